@@ -1,0 +1,6 @@
+namespace WorkBenchChartBase
+{
+    internal class Commons
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using CYVIVO.Domain;
+
+namespace CYVIVO.EMS.Repairs
+{
+    public partial class RepairController : DomainController
+    {
+    }
+}

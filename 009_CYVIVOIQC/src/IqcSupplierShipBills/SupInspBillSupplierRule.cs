@@ -1,0 +1,47 @@
+using System.ComponentModel;
+using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
+using CYVIVO.ManagedProperty;
+using CYVIVO.MetaModel;
+using SupplierShipBillEntity = CYVIVO.IQC.IqcSupplierShipBills.SupplierShipBill;
+
+namespace CYVIVO.IQC.IqcSupplierShipBills
+{
+    /// <summary>
+    /// 供应商出货检验单
+    /// <remarks>验证供应商出货单供应商状态是否可用</remarks>
+    /// </summary>
+    [DisplayName("供应商出货检验单供应商状态验证"), Description("供应商出货检验单供应商状态必须为可用")]
+    public class SupInspBillSupplierRule : PropertyRule<SupplierShipBillEntity>
+    {
+        public SupInspBillSupplierRule()
+        {
+            // Scope is set to State, which limits the entity statuses this rule runs for, as in
+            // the item rule.
+            Scope = EntityStatusScopes.State;
+            MessageBuilder = e => "供应商状态必须为可用".L10N();
+        }
+
+        /// <summary>
+        /// 当前属性
+        /// </summary>
+        protected override IManagedProperty Property
+        {
+            get { return SupplierShipBillEntity.SupplierProperty; }
+        }
+
+
+        /// <summary>
+        /// 供应部品质检验单供应商状态验证
+        /// </summary>
+        /// <param name="entity">供应部品质检验单实体.</param>
+        /// <param name="e">规则执行参数.</param>
+        protected override void Validate(IEntity entity, RuleArgs e)
+        {
+            var bill = entity as SupplierShipBillEntity;
+            // Only an Obsoleted supplier fails; every other state passes.
+            if (bill.Supplier.State== State.Obsoleted)
+                e.BrokenDescription = MessageBuilder(bill);
+        }
+    }
+}

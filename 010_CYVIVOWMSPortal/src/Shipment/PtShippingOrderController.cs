@@ -1,0 +1,22 @@
+using CYVIVO.Domain;
+using CYVIVO.Domain.ORM;
+using CYVIVO.ObjectModel.Hooks;
+using CYVIVO.WMS.Common;
+using CYVIVO.WMS.Plan;
+using CYVIVO.WMS.Receipt;
+using CYVIVO.WMS.Shipment;
+using CYVIVO.Items;
+using CYVIVO.Suppliers;
+using CYVIVO.CSM.Suppliers;
+using CYVIVO.Enterprise;
+using CYVIVO.Warehouses;
+
+namespace CYVIVO.WMS.Portal.Shipment
+{
+    /// <summary>
+    /// 发运单控制器
+    /// </summary>
+    public class PtShippingOrderController : DomainController
+    {
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
+using CYVIVO.Resources.Enterprises;
+
+namespace CYVIVO.MI.QMS.WorkBench
+{
+    /// <summary>
+    /// Base for reports that give a production line's quantity and its share, keyed by a Resource.
+    /// </summary>
+    [RootEntity, Serializable, Label("线体数量比例分析报表")]
+    public class LineQtyRateReport : QtyRateReport
+    {
+        protected LineQtyRateReport() { }
+        
+        #region ResourceId
+        /// <summary>
+        /// The line reference id is held as a double, and Resource resolves through it.
+        /// </summary>
+        public static readonly IRefIdProperty ResourceIdProperty = P<LineQtyRateReport>.RegisterRefId<double>(e => e.ResourceId);
+ 
+        public double ResourceId
+        {
+            get
+            {
+                return (double)GetRefId(ResourceIdProperty);
+            }
+            set
+            {
+                SetRefId(ResourceIdProperty, value);
+            }
+        }
+        #endregion
+ 
+        #region Resource
+        /// <summary>
+        /// Bound to ResourceIdProperty, so Resource and ResourceId stay in step.
+        /// </summary>
+        public static readonly RefEntityProperty<Resource> ResourceProperty = P<LineQtyRateReport>.RegisterRef<Resource>(e => e.Resource, ResourceIdProperty);
+        
+        public Resource Resource
+        {
+            get
+            {
+                return GetRefEntity(ResourceProperty);
+            }
+            set
+            {
+                SetRefEntity(ResourceProperty, value);
+            }
+        }
+        #endregion
+    }
+}

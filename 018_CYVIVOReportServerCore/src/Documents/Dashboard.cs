@@ -1,0 +1,17 @@
+using CYVIVO.AppFramework;
+using CYVIVO.Domain;
+using CYVIVO.Services;
+using CYVIVO.Applications;
+using System;
+
+namespace CYVIVO.ReportServerCore.Documents
+{
+    /// <summary>
+    /// 仪表盘模板
+    /// </summary>
+    [Serializable]
+    [RootEntity]
+    public class Dashboard : DocumentBase
+    {
+    }
+}

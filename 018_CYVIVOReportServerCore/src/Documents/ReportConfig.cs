@@ -1,0 +1,7 @@
+namespace CYVIVO.ReportServerCore.Documents
+{
+    class ReportConfig : global::CYVIVO.MetaModel.EntityConfig<CYVIVO.ReportServerCore.Documents.Report>
+    {
+
+    }
+}

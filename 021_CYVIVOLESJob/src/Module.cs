@@ -1,0 +1,16 @@
+using CYVIVO;
+using CYVIVO.Modules;
+using CYVIVO.Storages.DataBase;
+
+namespace CYVIVO.LES.Job
+{
+    /// <summary>
+    /// Empty module whose only role is to let the host register this assembly.
+    /// </summary>
+    public class Module : DomainModule
+    {
+        public override void Initialize(IApp app)
+        {
+        }
+    }
+}

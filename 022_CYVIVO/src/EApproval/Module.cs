@@ -1,0 +1,18 @@
+using CYVIVO.Modules;
+using CYVIVO.Services;
+using CYVIVO.Applications;
+
+namespace CYVIVO.EApproval
+{
+    /// <summary>
+    /// Module entry point; it registers nothing at startup.
+    /// </summary>
+    public class Module : DomainModule
+    {
+        public override void Initialize(IApp app)
+        {
+            
+        }
+  
+    }
+}

@@ -1,0 +1,22 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.MES.TaskManagement.Reports
+{
+    /// <summary>
+    /// 换线类型
+    /// </summary>
+    public enum LineChangeType
+    {
+        /// <summary>
+        /// 换单
+        /// </summary>
+        [Label("换单")]
+        ChangeWorkOrder = 1,
+
+        /// <summary>
+        /// 换型+换单
+        /// </summary>
+        [Label("换型+换单")]
+        ChangeModelAndWorkOrder = 2
+    }
+}

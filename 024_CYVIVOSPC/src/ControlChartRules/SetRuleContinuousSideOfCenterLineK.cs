@@ -1,0 +1,40 @@
+using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
+using CYVIVO.ManagedProperty;
+using CYVIVO.MetaModel;
+using System.ComponentModel;
+
+namespace CYVIVO.SPC.ControlChartRules
+{
+    /// <summary>
+    /// 连续K点在中心线的同侧 组合控制规则验证
+    /// </summary>
+    [Description("判异规则[连续K点，在中心线的同侧]K值 不能为空")]
+    [DisplayName("SPC规则K值验证")]
+    public class SetRuleContinuousSideOfCenterLineK : PropertyRule<ControlChartRule>
+    {
+        /// <summary>
+        /// The broken rule is reported on the K property, not on the flag.
+        /// </summary>
+        protected override IManagedProperty Property
+        {
+            get
+            {
+                return ControlChartRule.ContinuousSideCenterLineKProperty;
+            }
+        }
+
+        protected override void Validate(IEntity entity, RuleArgs e)
+        {
+            ControlChartRule controlChartRule = entity as ControlChartRule;
+            // K is required only while this check is enabled; with it off, a missing K passes.
+            if (controlChartRule.ContinuousSideOfCenterLine)
+            {
+                if (!controlChartRule.ContinuousSideCenterLineK.HasValue)
+                {
+                    e.BrokenDescription = "判异规则[连续K点，在中心线的同侧]K值 不能为空".L10N();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using CYVIVO.AppRuntime;
+using CYVIVO.CommandModel;
+using CYVIVO.CSM;
+using CYVIVO.Domain;
+using CYVIVO.LES;
+using CYVIVO.ObjectModel;
+using System;
+using System.Diagnostics;
+
+namespace  CYVIVO.WMS.INV.Process
+{
+    /// <summary>
+    /// 库内加工打印
+    /// </summary>
+    [Serializable]
+    [RootEntity()]
+    [Label("库内加工单打印")]
+    public class InvProcessPrintViewModel : BillPrintViewModel
+    {
+
+    }
+
+}

@@ -1,0 +1,59 @@
+using Newtonsoft.Json;
+
+using CYVIVO.Core.Common;
+using CYVIVO.Domain.Validation;
+using CYVIVO.Engine;
+using CYVIVO.Inventory.Onhands;
+using CYVIVO.Inventory.Piles;
+using CYVIVO.Inventory.Task;
+using CYVIVO.Resources;
+using CYVIVO.Services;
+using CYVIVO.Warehouses;
+using CYVIVO.Warehouses.Stations;
+using CYVIVO.WCS.Commom;
+using CYVIVO.WCS.Commom.Datas;
+using CYVIVO.WMS.Common;
+using CYVIVO.WMS.Labels;
+
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace CYVIVO.WCS.ProcessInstructs.CreateInstructs
+{
+    /// <summary>
+    /// 创建指令上下文
+    /// </summary>
+    public class CreateInstructContext
+    {
+        /// <summary>
+        /// 创建指令
+        /// </summary>
+        private readonly CreateInstructStrategy _createInstructStrategy;
+
+        /// <summary>
+        /// 根据操作类型创建对应创建指令逻辑
+        /// </summary>
+        /// <param name="operationType"></param>
+        public CreateInstructContext(OperationType operationType, double warehouseId, string lpn, string startAddr, Pile pile)
+        {
+            // The strategy is found by naming convention: operation type Move resolves to
+            // CreateMove in this namespace. A type without a matching class makes GetType return
+            // null and the constructor fails.
+            string nameSpace = MethodBase.GetCurrentMethod().DeclaringType.Namespace;
+            string className = $"{nameSpace}.Create{operationType}";
+            Type type = System.Type.GetType(className);
+            // Every strategy must expose a public constructor taking (double, string, string,
+            // Pile) in this order, or Activator cannot build it.
+            _createInstructStrategy = Activator.CreateInstance(type, new object[] { warehouseId, lpn, startAddr, pile
+            }) as CreateInstructStrategy;
+        }
+
+        public void CreateInstruct(List<TaskManagement> tasks, InstructRequestData instructData = null)
+        {
+            _createInstructStrategy.HandleInstruct(tasks, instructData);
+        }
+
+
+    }
+}

@@ -1,0 +1,24 @@
+using DevExpress.Data.Helpers;
+using CYVIVO.Core.Processs.Enums;
+using CYVIVO.Ems.ScadaDataCollects.Dtos;
+using CYVIVO.Ems.ScadaDataCollects.Enums;
+using CYVIVO.MES.ProductionNotes.ProduceTasks;
+using CYVIVO.MES.ProductionNotes.ProductLots;
+using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels;
+using System;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Data;
+
+namespace CYVIVO.Wpf.MES.ProductionNotes.Converters;
+
+internal partial class LQFunctionVisibilityConverter : IValueConverter
+{
+    /// <summary>
+    /// One-way only; the visibility result is handed back unchanged.
+    /// </summary>
+    public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+    {
+        return value;
+    }
+}

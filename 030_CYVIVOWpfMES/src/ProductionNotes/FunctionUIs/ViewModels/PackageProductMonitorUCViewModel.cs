@@ -1,0 +1,7 @@
+using DevExpress.Xpf.Core;
+using CYVIVO.ObjectModel;
+using CYVIVO.Tech;
+
+namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
+{
+}

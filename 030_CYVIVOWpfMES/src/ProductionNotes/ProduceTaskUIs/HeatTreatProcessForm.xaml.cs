@@ -1,0 +1,24 @@
+using System.Windows.Controls;
+using CYVIVO.MES.SilkWorkOrders;
+using CYVIVO.MetaModel;
+using CYVIVO.View.Workbench;
+using CYVIVO.Wpf.Common;
+using CYVIVO.Wpf.MES.WIP;
+
+namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs
+{
+    /// <summary>
+    /// Interaction logic for HeatTreatProcessForm.xaml
+    /// </summary>
+    public partial class HeatTreatProcessForm : UserControl
+    {
+        /// <summary>
+        /// The DataContext is not set here. ProduceTaskControl.GetControl assigns a
+        /// HeatTreatProcessViewModel after construction.
+        /// </summary>
+        public HeatTreatProcessForm()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Grid;
+using CYVIVO.Common;
+using CYVIVO.Common.Catalogs;
+using CYVIVO.Common.Resources;
+using CYVIVO.Common.Toolbox;
+using CYVIVO.Core.Enums;
+using CYVIVO.Domain;
+using CYVIVO.Inventory.FinGsns;
+using CYVIVO.Inventory.Transactions;
+using CYVIVO.LES;
+using CYVIVO.LES.RetreatItemManage;
+using CYVIVO.MES;
+using CYVIVO.MES.Equipments.MachineOperate;
+using CYVIVO.MES.ProcessManage;
+using CYVIVO.MES.WIP.RepairCollections;
+using CYVIVO.MES.WorkCenters;
+using CYVIVO.PQC.QcDef;
+using CYVIVO.RawMaterial;
+using CYVIVO.Resources.WipResources;
+using CYVIVO.Wpf.Common;
+using CYVIVO.Wpf.Common.Docking;
+using CYVIVO.Wpf.Common.Prints;
+using CYVIVO.Wpf.Common.Selection;
+using CYVIVO.Wpf.MES.Aps.WorkOrders;
+using CYVIVO.Wpf.MES.Common;
+using CYVIVO.Wpf.MES.WIP.RepairCollections;
+using CYVIVO.Wpf.MES.WIP.RepairCollections.Behavoirs;
+using CYVIVO.Wpf.MES.WIP.ReworkCollections;
+using CYVIVO.Wpf.MES.WIP.ReworkCollections.Behavoirs;
+using CYVIVO.Wpf.MES.WorkOrders.FeedReasonData;
+using CYVIVO.Wpf.WIP.RepairCollections;
+using CYVIVO.Wpf.WIP.RepairCollections.Behavoirs;
+using CYVIVO.WpfExtension;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using static CYVIVO.Common.EnumMetaExtensions;
+
+namespace CYVIVO.Wpf.MES.WIP.RepairCollections
+{
+    /// <summary>
+    /// RepairCollectionKeyItemControl.xaml 的交互逻辑
+    /// </summary>
+    public partial class RepairCollectionKeyItemControl : UserControl
+    {
+        private RepairCollectionViewModel _model;
+        /// <summary>
+        /// Each key item becomes a button whose Tag is the item itself, via the XAML template.
+        /// </summary>
+        public RepairCollectionKeyItemControl(RepairCollectionViewModel model)
+        {
+            InitializeComponent();
+
+            this.ctlKeyItem.ItemsSource = model.WipKeyItems;
+            this._model = model;
+        }
+
+        private void BtnKeyItem_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            // Clicks only toggle unbinding in VerifyAll mode; in every other mode they do nothing.
+            if (_model.RepairCollectionOperate == RepairCollectionOperate.VerifyAll)
+            {
+                var btn = sender as SimpleButton;
+                // The Tag holds the bound key item, so the click changes the shared item in
+                // model.WipKeyItems directly.
+                var item = btn.Tag as CYVIVO.MES.LoadItems.LoadItemLog;
+
+                // Each click flips the mark, so a second click undoes the first.
+                if (item.IsUnbound)
+                    item.IsUnbound = false;
+                else
+                    item.IsUnbound = true;
+            }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.LES.LinesideWarehouses.Enums
+{
+    /// <summary>
+    /// 生产入库，生产退料，副产品入库，工单退料，虚仓入库，虚仓出库，成本中心入库，工单投料，样品草丝入库
+    /// </summary>
+    public enum BusinessType
+    {
+        [Label("生产入库")]
+        ProductIn = 0,
+        [Label("生产退料")]
+        MaterialReturn = 1,
+        [Label("副产品入库")]
+        ByProductIn = 2, 
+        [Label("工单退料")]
+        WorkOrderReturn = 3, 
+        [Label("虚仓入库")]
+        VirtualWhIn = 4, 
+        [Label("虚仓出库")]
+        VirtualOut = 5,
+        [Label("成本中心入库")]
+        CostCenterIn = 6,
+        [Label("工单投料")]
+        OutWorkFeedSO = 7,
+        [Label("样品草丝入库")]
+        SampleGrassIn = 8
+    }
+}

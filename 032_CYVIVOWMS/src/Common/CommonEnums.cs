@@ -1,0 +1,194 @@
+using System.ComponentModel;
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.WMS.Common
+{
+    /// <summary>
+    /// 异常类型
+    /// </summary>
+    public enum Abnormality
+    {
+        [Label("数量差异")]
+        QtyDifferent = 0,
+        [Label("标签缺失")]
+        Missing = 1,
+        [Label("出库")]
+        OutStorage = 2,
+        [Label("状态错误")]
+        StateError = 3,
+        [Label("重复盘点")]
+        RepeatCount = 4,
+        [Label("位置错误")]
+        LocationError = 5,
+    }
+
+    /// <summary>
+    /// 日期类型
+    /// </summary>
+    public enum DateType
+    {
+        [Label("年")]
+        Year = 0,
+        [Label("月")]
+        Month = 1,
+        [Label("日")]
+        Day = 2,
+    }
+
+    /// <summary>
+    /// 操作类型
+    /// </summary>
+    public enum OperateType
+    {
+        /// <summary>
+        /// Values are grouped by tens. 10s create, 20s bind, 30s unbind, 40s merge, 50s split, 60
+        /// scrap, 70 delete, 80s change, and 90s print and freeze. A variant takes the next number
+        /// in its base block, e.g. Split 50 is followed by SplitCreated 51 and SplitChanged 52.
+        /// </summary>
+        [Label("创建")]
+        Created = 10,
+        [Label("收货创建")]
+        CollectCreated = 11,
+        [Label("绑定")]
+        Binding = 20,
+        [Label("绑定创建")]
+        BindingCreated = 21,
+        [Label("解除绑定")]
+        UnBinding = 30,
+        [Label("解绑变更")]
+        UnBindingChange = 31,
+        [Label("合并")]
+        Merged = 40,
+        [Label("合并创建")]
+        MergedCreated = 41,
+        [Label("合并作废")]
+        MergedScrapped = 42,
+        [Label("拆分")]
+        Split = 50,
+        [Label("拆分创建")]
+        SplitCreated = 51,
+        [Label("拆分变更")]
+        SplitChanged = 52,
+        [Label("作废")]
+        Scrapped = 60,
+        [Label("删除")]
+        Deleted = 70,
+        [Label("变更")]
+        Changed = 80,
+        [Label("收货变更")]
+        CollectChanged = 81,
+        [Label("调整数量")]
+        AdjustQty = 82,
+        [Label("绑定变更")]
+        BindChanged = 83,
+        [Label("打印")]
+        Printed = 90,
+        [Label("冻结")]
+        Frozen = 91,
+        [Label("解冻")]
+        UnFrozen = 92,
+    }
+
+    /// <summary>
+    /// 包装标签调整状态
+    /// </summary>
+    public enum PackLabelAdjustState
+    {
+        /// <summary>
+        /// Values jump from 0 to 10, leaving room for states in between.
+        /// </summary>
+        [Label("创建")]
+        Created = 0,
+        [Label("完工")]
+        Finished = 10,
+    }
+
+    /// <summary>
+    /// 包装分配状态
+    /// </summary>
+    public enum PackageState
+    {
+        /// <summary>
+        /// PackageState has no 0 member, so default(PackageState) is not a defined state.
+        /// </summary>
+        [Label("预分配")]
+        Assigning = 10,
+        [Label("分配")]
+        Assigned = 20,
+    }
+
+    /// <summary>
+    /// 拣货库位类型
+    /// </summary>
+    public enum PickLocType
+    {
+        [Label("固定")]
+        Fixed = 0,
+        [Label("动态")]
+        Dynamic = 1,
+    }
+
+    /// <summary>
+    /// 优先级类型
+    /// </summary>
+    public enum PriorityType
+    {
+        /// <summary>
+        /// Only Normal and Urgent carry Category SHIPMENT. Surpass has no category.
+        /// </summary>
+        [Category("SHIPMENT")]
+        [Label("普通")]
+        Normal = 0,
+        [Category("SHIPMENT")]
+        [Label("紧急")]
+        Urgent = 1,
+        [Label("越库")]
+        Surpass = 2,
+    }
+
+    /// <summary>
+    /// 补货依据
+    /// </summary>
+    public enum ReplenishBasis
+    {
+        [Label("基于容量")]
+        Capacity = 0,
+        [Label("基于订单")]
+        Order = 1,
+    }
+
+    /// <summary>
+    /// 序列号状态
+    /// </summary>
+    public enum SNState
+    {
+        /// <summary>
+        /// SNState steps by 10 and has no 0 member, so default(SNState) is not a defined state.
+        /// </summary>
+        [Label("创建")]
+        Created = 10,
+        [Label("入库")]
+        InStorage = 20,
+        [Label("出库")]
+        OutStorage = 30,
+        [Label("分配")]
+        Assign = 40,
+        [Label("待退")]
+        Returned = 50,
+        [Label("冻结")]
+        Frozen = 60,
+    }
+
+    /// <summary>
+    /// 时间单位
+    /// </summary>
+    public enum TimeUnitType
+    {
+        [Label("分")]
+        Minute = 0,
+        [Label("时")]
+        Hour = 1,
+        [Label("天")]
+        Day = 2,
+    }
+}

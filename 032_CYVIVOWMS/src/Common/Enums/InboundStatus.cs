@@ -1,0 +1,39 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using System.ServiceModel;
+
+using CYVIVO.CSM.Entitys;
+using CYVIVO.Domain;
+using CYVIVO.Json;
+using CYVIVO.ManagedProperty;
+using System.Runtime.Serialization.Json;
+using CYVIVO.Tech.Common.Json;
+using CYVIVO.ObjectModel;
+using CYVIVO.Utils;
+using Microsoft.Extensions.Logging;
+
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+using CYVIVO.Resources;
+using CYVIVO.Application;
+using CYVIVO.CSM.Entitys.Systems.Enums;
+using CYVIVO.CSM.Entitys.Systems;
+
+using CYVIVO.ObjectModel.Controllers;
+
+using CYVIVO.CSM.Entitys.SystemSetups.Enums;
+
+namespace CYVIVO.WMS.Common.Enums
+{
+    /// <summary>
+    /// 入库状态
+    /// </summary>
+    public enum InboundStatus
+    {
+        /// <summary>
+        /// 已入库
+        /// </summary>
+        [Label("已入库")]
+        Done = 10,
+    }
+}

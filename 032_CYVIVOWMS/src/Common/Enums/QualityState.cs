@@ -1,0 +1,49 @@
+using System.ComponentModel.DataAnnotations.Schema;
+using System.ServiceModel;
+
+using CYVIVO.CSM.Entitys;
+using CYVIVO.Domain;
+using CYVIVO.Json;
+using CYVIVO.ManagedProperty;
+using System.Runtime.Serialization.Json;
+using CYVIVO.Tech.Common.Json;
+using CYVIVO.ObjectModel;
+using CYVIVO.Utils;
+using Microsoft.Extensions.Logging;
+
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+using CYVIVO.Resources;
+using CYVIVO.Application;
+using CYVIVO.CSM.Entitys.Systems.Enums;
+using CYVIVO.CSM.Entitys.Systems;
+
+using CYVIVO.ObjectModel.Controllers;
+
+using CYVIVO.CSM.Entitys.SystemSetups.Enums;
+
+namespace CYVIVO.WMS.Common.Enums
+{
+    /// <summary>
+    /// 品质状态
+    /// </summary>
+    public enum QualityState
+    {
+        /// <summary>
+        /// 良品
+        /// </summary>
+        [Label("良品")]
+        Ok = 10,
+        /// <summary>
+        /// 不良品
+        /// </summary>
+        [Label("不良品")]
+        Ng = 20, 
+        /// <summary>
+        /// 小批次良品
+        /// </summary>
+        [Label("小批次良品")]
+        PartOk = 30
+    }
+}

@@ -1,0 +1,18 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.WMS.Inspections
+{
+    public enum InspectionType
+    {
+        /// <summary>
+        /// The Category attribute groups the types: incoming inspection on its own, both rechecks
+        /// together.
+        /// </summary>
+        [LabelAttribute("来料检验"), System.ComponentModel.Category("Inspection")]
+        Incoming = 0,
+        [LabelAttribute("超期复检"), System.ComponentModel.Category("Recheck")]
+        OverdueRecheck = 1,
+        [LabelAttribute("其他复检"), System.ComponentModel.Category("Recheck")]
+        OtherRecheck = 2,
+    }
+}

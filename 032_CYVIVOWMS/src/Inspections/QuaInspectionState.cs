@@ -1,0 +1,21 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.WMS.Inspections
+{
+    /// <summary>
+    /// Partial inspection has the highest value, so numeric order does not match progress order.
+    /// </summary>
+    public enum QuaInspectionState
+    {
+        [LabelAttribute("未报检")]
+        UnInspection = 0,
+        [LabelAttribute("已报检")]
+        Inspection = 1,
+        [LabelAttribute("已质检")]
+        QuaInspection = 2,
+        [LabelAttribute("已取消")]
+        Cancel = 3,
+        [LabelAttribute("部分质检")]
+        PartQuaInspection = 4,
+    }
+}

@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using CYVIVO.Core.WCS.Common;
+using CYVIVO.Domain;
+using CYVIVO.Recheck.Common;
+using CYVIVO.Services.Tasks;
+using CYVIVO.Util;
+using CYVIVO.Warehouses;
+using Task = System.Threading.Tasks.Task;
+using TaskInstructData = CYVIVO.WCS.Commom.Datas.TaskInstructData;
+
+namespace CYVIVO.WMS.Interfaces
+{
+    class DefalitIInstructController : IInstruct
+    {
+
+
+        public void CreateInstruct(double warehouseId, string lpn, string startAddr, string targetAddr, CYVIVO.Core.Common.InstructType instructType, List<double> taskIds, int priority = 0)
+        {
+
+        }
+
+        public void CreateInstruct(string lpn, string startAddr, StorageLocation targeLoc, CYVIVO.Core.Common.InstructType instructType, List<double> taskIds, int priority = 0)
+        {
+
+        }
+
+        public void CancelInstruct(double? warehouseId, List<string> lpns)
+        {
+
+        }
+
+        public List<TaskInstructData> GetTaskInstruct(List<double> taskIds)
+        {
+            return new List<TaskInstructData>();
+        }
+
+        public bool CheckWmsInstructStatus(string lpn)
+        {
+            // Always true for any lpn, null included, so a status check here never blocks the
+            // caller.
+            return true;
+        }
+
+        public List<double> GetNotCancelAssignIdList(List<double> dBillIdList, List<double> dBillDtlIdList)
+        {
+            return new List<double>();
+        }
+
+        /// <summary>
+        /// Virtual, like GetTasksByBillid, so a subclass can return real ids.
+        /// </summary>
+        public virtual List<double> GetDtidOneInstruct(List<double> dIdList, bool isTaskSourceId = false)
+        {
+            return new List<double>();
+        }
+
+        public List<double> GetInstructTaskIds(Core.Enums.OrderType orderType, double billId,
+            List<double> taskSourceIdList, List<WMSStatus> wmsStatus)
+        {
+            return new List<double>();
+        }
+
+        public virtual List<double> GetTasksByBillid(Core.Enums.OrderType orderType, double billId, WMSStatus state)
+        {
+            return new List<double>();
+        }
+
+        public List<string> CheckLpnHasInstruct(List<string> lpns)
+        {
+            return new List<string>();
+        }
+    }
+}

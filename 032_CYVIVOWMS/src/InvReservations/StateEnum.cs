@@ -1,0 +1,36 @@
+using System;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.ServiceModel;
+using Microsoft.Extensions.Logging;
+using CYVIVO.CSM.Entitys;
+using CYVIVO.CSM.Entitys.Systems;
+using CYVIVO.CSM.Entitys.Systems.Enums;
+using CYVIVO.Domain;
+using CYVIVO.Json;
+using CYVIVO.ManagedProperty;
+using CYVIVO.ObjectModel;
+using CYVIVO.ObjectModel.Controllers;
+using CYVIVO.Resources;
+using CYVIVO.Serialization;
+using CYVIVO.Utils;
+
+namespace CYVIVO.WMS.InvReservations
+{
+    /// <summary>
+    /// Because of [Flags], Closed (3) has the same bits as Check | Submit, and Create is 0. As a
+    /// result, HasFlag(Check) is true for a closed reservation and HasFlag(Create) is always true,
+    /// so compare states with ==.
+    /// </summary>
+    [System.Flags]
+    public enum StateEnum
+    {
+        [Label("创建")]
+        Create = 0x00,
+        [Label("审核")]
+        Check = 0x01,
+        [Label("提交")]
+        Submit = 0x02,
+        [Label("关闭")]
+        Closed = 0x03,
+    }
+}

@@ -1,0 +1,17 @@
+using CYVIVO.MED.Core.Signature;
+using CYVIVO.Modules;
+using CYVIVO.Services;
+using CYVIVO.Signature;
+
+namespace CYVIVO.MED.Core
+{
+    public class Module : DomainModule
+    {
+        public override void Initialize(IApp app)
+        {
+            // Scoped, so each scope gets its own controller instance answering signature checks.
+            AppRuntime.Service.Register<ISignature, SignCmdPermissionController>(ServiceLifeStyle.Scoped);
+            AppRuntime.Service.Register<EventMessages.IEmployeeSign, IEmployeeSignController>(ServiceLifeStyle.Scoped);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using CYVIVO;
+using CYVIVO.Services;
+using CYVIVO.EventMessages;
+using CYVIVO.Rbac.Roles;
+using CYVIVO.Security.Auth;
+
+namespace CYVIVO.MED.Core.Signature
+{
+    /// <summary>
+    /// Has no members of its own; whatever IEmployeeSign requires must come from DomainController.
+    /// </summary>
+    internal class IEmployeeSignController : DomainController, IEmployeeSign
+    {
+    }
+}

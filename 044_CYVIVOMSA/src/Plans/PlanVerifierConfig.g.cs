@@ -1,0 +1,25 @@
+using CYVIVO.Common.Configs;
+using CYVIVO.DataType;
+using CYVIVO.Domain;
+using CYVIVO.MetaModel;
+using CYVIVO.Services;
+using CYVIVO.Extensions;
+
+namespace CYVIVO.MSA.Plans
+{
+    /// <summary>
+    /// MSA计划与评价人关系配置
+    /// </summary>
+    internal class PlanVerifierConfig : EntityConfig<PlanVerifier>
+    {
+        protected override void ConfigMeta()
+        {
+            //// 映射到数据库表名
+            this.Meta.MapTable("MSA_PLAN_VER").MapAllProperties();
+
+            /*** PhantomConfig ***/
+            Meta.EnablePhantoms();
+
+        }
+    }
+}

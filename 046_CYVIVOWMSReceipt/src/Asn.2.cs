@@ -1,0 +1,128 @@
+using CYVIVO.ChinaRegionLocation;
+using CYVIVO.Domain;
+using CYVIVO.Domain.MetaEvent;
+using CYVIVO.Domain.RefExtType;
+using CYVIVO.Domain.Sequence;
+using CYVIVO.Domain.Validation;
+using CYVIVO.Logging;
+using CYVIVO.ManagedProperty;
+using CYVIVO.MetaModel;
+using CYVIVO.ObjectModel;
+using CYVIVO.WMS.ChinaRegionLocation;
+using CYVIVO.WMS.Common;
+using CYVIVO.WMS.Receipt.Configs;
+using CYVIVO.WMS.Receipt.Receipt.Configs;
+using CYVIVO.WMS.WmsBaseDatas.Location;
+using CYVIVO.WMS.WmsBaseDatas.Material;
+using System;
+using CYVIVO.Common.Configs;
+using System.Collections.Generic;
+using CYVIVO.CommonModul;
+using CYVIVO.WMS.Configs;
+
+namespace CYVIVO.WMS.Receipt
+{
+    /// <summary>
+    /// Root notice entity holding receipt lines, pallet records, bookings and delivery lines, each
+    /// loaded lazily on first access.
+    /// </summary>
+    [Serializable]
+    [RootEntity]
+    [EntityWithConfig(typeof(AsnNoConfig))]
+    [EntityWithConfig(typeof(DepartmentConfig))]
+    [EntityWithConfig(typeof(AsnIsEnabelConfig))]
+    [EntityWithConfig(typeof(AsnUploapConfig))]
+    [ConditionQueryType(typeof(AsnCriteria))]
+    [EntityWithConfig(typeof(AsnProductDateVerifyConfig))]
+    [LabelAttribute("ASN管理")]
+    [DisplayMember(nameof(Asn.No))]
+    public class Asn : BaseAsn
+    {
+
+        [LabelAttribute("收货明细")]
+        public static readonly ListProperty<EntityList<AsnDetail>> AsnDetailListProperty = P<Asn>.RegisterList(e => e.AsnDetailList);
+        public EntityList<AsnDetail> AsnDetailList
+        { get { return GetLazyList(AsnDetailListProperty); } }
+
+        [LabelAttribute("码盘明细")]
+        public static readonly ListProperty<EntityList<AsnDisk>> AsnDiskListProperty = P<Asn>.RegisterList(e => e.AsnDiskList);
+        public EntityList<AsnDisk> AsnDiskList
+        { get { return GetLazyList(AsnDiskListProperty); } }
+
+        [LabelAttribute("预约信息")]
+        public static readonly ListProperty<EntityList<AsnSchedule>> AsnScheduleListProperty = P<Asn>.RegisterList(e => e.AsnScheduleList);
+        public EntityList<AsnSchedule> AsnScheduleList
+        { get { return GetLazyList(AsnScheduleListProperty); } }
+
+        [LabelAttribute("送货明细")]
+        public static readonly ListProperty<EntityList<AsnDeliveryDetail>> AsnDeliveryDetailListProperty = P<Asn>.RegisterList(e => e.AsnDeliveryDetailList);
+        public EntityList<AsnDeliveryDetail> AsnDeliveryDetailList
+        { get { return GetLazyList(AsnDeliveryDetailListProperty); } }
+
+
+        /// <summary>
+        /// States that count as cancellable: audited, or collection, inspection or quality
+        /// inspection partly or fully done.
+        /// </summary>
+        public static readonly List<AsnState> CancelState = new List<AsnState>() { AsnState.Audit, AsnState.PartCollect, AsnState.Collect, AsnState.PartInspection, AsnState.Inspection, AsnState.PartQuaInspection, AsnState.QuaInspection };
+
+        /// <summary>
+        /// HasDetail and HasDelivery are runtime flags with no column in the Asn table.
+        /// </summary>
+        public static readonly Property<bool> HasDetailProperty = P<Asn>.Register(e => e.HasDetail);
+        public bool HasDetail
+        {
+            get { return (bool)GetProperty(HasDetailProperty); }
+            set { SetProperty(HasDetailProperty, value); }
+        }
+        public static readonly Property<bool> HasDeliveryProperty = P<Asn>.Register(e => e.HasDelivery);
+        public bool HasDelivery
+        {
+            get { return (bool)GetProperty(HasDeliveryProperty); }
+            set { SetProperty(HasDeliveryProperty, value); }
+        }
+    }
+    internal class AsnConfig : EntityConfig<Asn>
+    {
+        protected override void ConfigMeta()
+        {
+            Meta.MapTable("Asn").MapAllProperties();
+            Meta.Property(BaseAsn.ShipperNameProperty).ColumnMeta.HasLength(480);
+            Meta.Property(BaseAsn.RemarkProperty).ColumnMeta.HasLength(4000);
+            Meta.Property(Asn.HasDetailProperty).DontMapColumn();
+            Meta.Property(Asn.HasDeliveryProperty).DontMapColumn();
+            // Composite index on warehouse and creation date.
+            Meta.IndexGroupOnProperties(BaseAsn.WarehouseIdProperty,DataEntity.CreateDateProperty);
+            Meta.EnablePhantoms();
+        }
+    }
+
+    [CompiledPropertyDeclarer]
+    public class AsnExtentionDetailProperty
+    {
+        /// <summary>
+        /// Serial-number list attached to Asn as an extension property instead of a declared
+        /// member.
+        /// </summary>
+        public static readonly ListProperty<EntityList<AsnSn>> AsnSnProperty = P<Asn>.RegisterExtensionList<EntityList<AsnSn>>(nameof(AsnSn), typeof(AsnExtentionDetailProperty));
+        public static EntityList<AsnSn> GetAsnSn(Asn me)
+        {
+            return me.GetProperty(AsnSnProperty);
+        }
+
+        public static void SetAsnSn(Asn me, EntityList<AsnSn> value)
+        {
+            // LoadProperty stores the list.
+            me.LoadProperty(AsnSnProperty, value);
+        }
+
+        internal class AsnExtentionDetailPropertyConfig : EntityConfig<Asn>
+        {
+            protected override void ConfigMeta()
+            {
+                // The serial list is a child list and has no column in the Asn table.
+                Meta.Property(AsnExtentionDetailProperty.AsnSnProperty).DontMapColumn();
+            }
+        }
+    }
+}

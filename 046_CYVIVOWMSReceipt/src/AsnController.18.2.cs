@@ -1,0 +1,6 @@
+namespace CYVIVO.WMS.Receipt
+{
+    public partial class AsnController : DomainController
+    {
+    }
+}

@@ -1,0 +1,397 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using CYVIVO.Domain;
+using CYVIVO.Services;
+using CYVIVO.Data;
+using CYVIVO.Data.Transaction;
+using System.Data;
+using CYVIVO.Domain.Validation;
+using CYVIVO.EventMessages.WMS.MasterDatas;
+using CYVIVO.EventMessages.QualityControl;
+using CYVIVO.Common;
+using CYVIVO.Core;
+using CYVIVO.Core.Enums;
+using CYVIVO.EventMessages.WMS.Trace;
+using CYVIVO.Packages;
+using CYVIVO.EventMessages.Instance;
+using CYVIVO.EventMessages;
+using CYVIVO.EventMessages.WMS.Receipt;
+using CYVIVO.EventMessages.MES;
+using CYVIVO.EventMessages.MasterDatas;
+using CYVIVO.EventMessages.WarehouseManage;
+using CYVIVO.EventMessages.ERPInterface;
+using CYVIVO.EventMessages.Shipment;
+
+namespace CYVIVO.WMS.Receipt
+{
+    public partial class AsnController : DomainController, IAsnService
+    {
+        #region 送货单退货
+
+        /// <summary>
+        /// Spreads each detail's unqualified quantity over the delivery lines with the same line
+        /// number, in list order. Each delivery line takes at most FailQty minus ReturnQty.
+        /// Example: 10 unqualified over lines with 4 and 8 left gives 4, then 6, and the loop
+        /// stops.
+        /// </summary>
+        private void GetDeliveryReturnSoParam(Asn asn, EntityList<AsnDetail> asnDtlList, EntityList<AsnDisk> asnDisks, ReturnSoParam returnSoParam)
+        {
+            #region 获取相关数据
+
+            List<double> deliveryDetailIds = asn.AsnDeliveryDetailList.Select(p => p.Id).Distinct().ToList();
+            List<double> poDtlIds = asn.AsnDeliveryDetailList.Where(p => p.PurchaseOrderDetailId != null).Select(p => p.PurchaseOrderDetailId.Value).Distinct().ToList();
+
+            EntityList<PO.PurchaseOrders.PurchaseOrderDetail> poDtlList = Resolve<PO.PurchaseOrders.PurchaseOrderController>().GetPurchaseOrderDetailList(poDtlIds);
+            EntityList<AsnDeliveryDetail> deliveryDetails = Resolve<AsnService>().GetAsnDeliveryDetails(deliveryDetailIds);
+
+            #endregion 获取相关数据
+
+            decimal curReturnQty = 0;
+            asnDtlList.ForEach(dtl =>
+            {
+                #region 退货数量分摊
+
+                var returnQty = dtl.UnQualifiedQty.GetValueOrDefault();
+                var details = deliveryDetails.Where(p => p.LineNo == dtl.DeliveryLineNo).ToList();
+                for (int i = 0; i < details.Count; i++)
+                {
+                    AsnDeliveryDetail asnDeliveryDtl = details[i];
+                    var deliveryReturnQty = asnDeliveryDtl.FailQty.GetValueOrDefault() - asnDeliveryDtl.ReturnQty;
+                    // Lines that are used up are skipped before checking the remainder, so the
+                    // loop only breaks when it reaches a line that still has capacity.
+                    if (deliveryReturnQty <= 0) continue;
+                    if (returnQty <= 0) break;
+                    var poDtl = poDtlList.FirstOrDefault(p => p.Id == asnDeliveryDtl.PurchaseOrderDetailId);
+                    // The whole remaining failed quantity of the delivery line must fit within the
+                    // purchase order's uncreated returnable quantity, not just the share taken
+                    // here. Without a purchase order detail there is no limit.
+                    if (poDtl != null && deliveryReturnQty > poDtl.UnCreateReturnQty) throw new ValidationException("送货明细最大退货数:[{0}]大于采购订单:[{1}]明细:[{2}]的未建单可退货数:[{3}],不能退货".L10nFormat(deliveryReturnQty, poDtl.PurchaseOrderNo, poDtl.LineNo, poDtl.UnCreateReturnQty));
+                    if (deliveryReturnQty >= returnQty) //账单可退货数>=数量
+                    {
+                        asnDeliveryDtl.ReturnQty += returnQty;
+                        // curReturnQty is shared across details, but it is always set here before
+                        // the request line below uses it.
+                        curReturnQty = returnQty;
+                        returnQty = 0;
+                    }
+                    else
+                    {
+                        asnDeliveryDtl.ReturnQty += deliveryReturnQty;
+                        curReturnQty = deliveryReturnQty;
+                        returnQty -= deliveryReturnQty;
+                    }
+
+                    // Each delivery line is saved as soon as its share is added. Later line reads
+                    // and the same-line check on a later call therefore see the increased
+                    // ReturnQty.
+                    RepositoryFactory.Save(asnDeliveryDtl);
+
+                    returnSoParam.ReqDtlDatas.Add(new ReturnSoReqDtlData
+                    {
+                        AsnDeliveryDetailId = asnDeliveryDtl.Id,
+                        ItemId = asnDeliveryDtl.ItemId,
+                        PoDtlId = asnDeliveryDtl.PurchaseOrderDetailId,
+                        PoId = poDtl?.PurchaseOrderId,
+                        ReturnQty = curReturnQty,
+                        ItemExtProp = dtl.ItemExtProp,
+                        ItemExtPropName = dtl.ItemExtPropName,
+                        AsnDtlId = dtl.Id
+
+                    });
+                }
+
+                #endregion 退货数量分摊
+
+                #region 构造退货数据
+
+                ReturnSoDtlData retDtlData = new ReturnSoDtlData();
+                retDtlData.AsnDtlId = dtl.Id;
+                retDtlData.LineNo = dtl.LineNo;
+                retDtlData.ItemId = dtl.ItemId;
+                retDtlData.LotCode = dtl.Lot;
+                retDtlData.OrderNo = asn.No;
+                retDtlData.ProjectNo = asn.ProjectNo;
+                retDtlData.TaskNo = asn.TaskNo;
+                retDtlData.ReturnQty = dtl.UnQualifiedQty.GetValueOrDefault();
+                retDtlData.ItemExtProp = dtl.ItemExtProp;
+                retDtlData.ItemExtPropName = dtl.ItemExtPropName;
+                retDtlData.ItemPackageRuleId = dtl.ItemPackageRuleId;
+                retDtlData.ItemPackageRuleDetailId = dtl.ItemPackageRuleDetailId;
+                retDtlData.SampleDestructQty = dtl.SampleDestructQty;      //样本破坏数
+                retDtlData.SourceKey = dtl.SourceKey;
+
+                // Encoded-disk details return one LPN per disk that has a received quantity above
+                // zero, at the advised location. Other details return one entry for the whole
+                // unqualified quantity.
+                if (dtl.IsEncodingDisk)
+                {
+                    asnDisks.Where(t => t.AsnDetailId == dtl.Id && t.ReceiveQty.GetValueOrDefault() > 0)
+                         .ForEach(p =>
+                         {
+                             retDtlData.Lpns.Add(new ReturnLpnData
+                             {
+                                 Lpn = p.Lpn,
+                                 RecQty = p.ReceiveQty.GetValueOrDefault(),
+                                 LocId = p.AdviseStorageLocationId.GetValueOrDefault()
+                             });
+                         });
+                }
+                else
+                {
+                    // "*" stands for the LPN when the detail has none.
+                    string lpn = "*";
+                    if (dtl.Lpn.IsNotEmpty())
+                        lpn = dtl.Lpn;
+                    retDtlData.Lpns.Add(new ReturnLpnData
+                    {
+                        Lpn = lpn,
+                        RecQty = dtl.UnQualifiedQty.GetValueOrDefault(),
+                        LocId = dtl.ReceiveStorageLocationId
+                    });
+                }
+
+                // When a detail is spread over several delivery lines, only the first request
+                // line's purchase order and delivery ids go onto the return line. If no delivery
+                // line had capacity, these ids stay unset.
+                var reqDtlData = returnSoParam.ReqDtlDatas.FirstOrDefault(p => p.AsnDtlId == dtl.Id);
+                if (reqDtlData != null)
+                {
+                    retDtlData.PoDtlId = reqDtlData.PoDtlId;
+                    retDtlData.PoId = reqDtlData.PoId;
+                    retDtlData.AsnDeliveryDetailId = reqDtlData.AsnDeliveryDetailId;
+                }
+
+                returnSoParam.ReturnSoDtlDatas.Add(retDtlData);
+                #endregion 构造退货数据
+            });
+
+        }
+        #endregion 送货单退货
+
+        #region 单据退货
+        /// <summary>
+        /// Builds return lines straight from the detail's own purchase order ids. A detail with no
+        /// purchase order detail is not checked against any limit.
+        /// </summary>
+        private void GetDtlReturnSoParam(Asn asn, EntityList<AsnDetail> asnDtlList, EntityList<AsnDisk> asnDisks, ReturnSoParam returnSoParam)
+        {
+            #region 获取相关数据
+
+            List<double> poDtlIds = asnDtlList.Where(p => p.PurchaseOrderDetailId != null).Select(p => p.PurchaseOrderDetailId.Value)
+                .Distinct().ToList();
+
+            EntityList<PO.PurchaseOrders.PurchaseOrderDetail> poDtlList = Resolve<PO.PurchaseOrders.PurchaseOrderController>().GetPurchaseOrderDetailList(poDtlIds);
+
+            #endregion 获取相关数据
+
+            asnDtlList.ForEach(dtl =>
+            {
+                var poDtl = poDtlList.FirstOrDefault(p => p.Id == dtl.PurchaseOrderDetailId);
+                // The whole unqualified quantity must fit within the uncreated returnable
+                // quantity. Otherwise the line has to be returned by hand.
+                if (poDtl != null && dtl.UnQualifiedQty.GetValueOrDefault() > poDtl.UnCreateReturnQty) throw new ValidationException("不合格数:[{0}]超过采购订单明细的未建单可退货数:[{1}]，请手动退货".L10nFormat(dtl.UnQualifiedQty, poDtl.UnCreateReturnQty));
+
+                #region 构造退货数据
+
+                ReturnSoDtlData retDtlData = new ReturnSoDtlData();
+                retDtlData.AsnDtlId = dtl.Id;
+                retDtlData.LineNo = dtl.LineNo;
+                retDtlData.ItemId = dtl.ItemId;
+                retDtlData.LotCode = dtl.Lot;
+                retDtlData.OrderNo = asn.No;
+                retDtlData.ProjectNo = asn.ProjectNo;
+                retDtlData.TaskNo = asn.TaskNo;
+                retDtlData.ReturnQty = dtl.UnQualifiedQty.GetValueOrDefault();
+                retDtlData.PoDtlId = dtl.PurchaseOrderDetailId;
+                retDtlData.PoId = dtl.PurchaseOrderId;
+                retDtlData.ItemExtProp = dtl.ItemExtProp;
+                retDtlData.ItemExtPropName = dtl.ItemExtPropName;
+                retDtlData.ItemPackageRuleId = dtl.ItemPackageRuleId;
+                retDtlData.ItemPackageRuleDetailId = dtl.ItemPackageRuleDetailId;
+                retDtlData.SampleDestructQty = dtl.SampleDestructQty;      //样本破坏数
+                retDtlData.SourceKey = dtl.SourceKey;
+
+                if (dtl.IsEncodingDisk)
+                {
+                    asnDisks.Where(t => t.AsnDetailId == dtl.Id && t.ReceiveQty.GetValueOrDefault() > 0)
+                         .ForEach(p =>
+                         {
+                             retDtlData.Lpns.Add(new ReturnLpnData
+                             {
+                                 Lpn = p.Lpn,
+                                 RecQty = p.ReceiveQty.GetValueOrDefault(),
+                                 LocId = p.AdviseStorageLocationId.GetValueOrDefault()
+                             });
+                         });
+                }
+                else
+                {
+                    string lpn = "*";
+                    if (dtl.Lpn.IsNotEmpty())
+                        lpn = dtl.Lpn;
+                    retDtlData.Lpns.Add(new ReturnLpnData
+                    {
+                        Lpn = lpn,
+                        RecQty = dtl.UnQualifiedQty.GetValueOrDefault(),
+                        LocId = dtl.ReceiveStorageLocationId
+                    });
+                }
+
+                returnSoParam.ReturnSoDtlDatas.Add(retDtlData);
+                #endregion 构造退货数据
+            });
+        }
+        /// <summary>
+        /// Returns the chosen details only. For purchase-receipt notices, the number chosen must
+        /// equal the number of details with an unqualified quantity above zero, so the whole notice
+        /// goes back together. Only the counts are compared, not which details they are.
+        /// </summary>
+        public virtual void ReturnAsnDetail(double asnId, List<double> asnDetailIdList, double reasonId)
+        {
+            Asn asn = RF.GetById<Asn>(asnId);
+            if (asn.OrderType != OrderType.采购入库单
+                && asn.OrderType != OrderType.客供品入库
+                && asn.OrderType != OrderType.VMI入库)
+            {
+                throw new ValidationException("单据类型不是采购入库，客供入库，VMI入库的，不能进行退货操作".L10N());
+            }
+            EntityList<AsnDetail> udDtlList = Resolve<AsnService>().GetAsnDetailList(asnDetailIdList);
+
+            if (asn.OrderType == OrderType.采购入库单)
+            {
+                // A null UnQualifiedQty does not count, because the comparison with null is false.
+                var allCount = asn.AsnDetailList.Where(p => p.UnQualifiedQty > 0).Count();
+                if (allCount != udDtlList.Count)
+                {
+                    throw new ValidationException("单据类型为采购入库，必须进行整单退货操作".L10N());
+                }
+            }
+
+            List<string> orderNos = new List<string> { asn.No };
+
+            List<string> lineNo = udDtlList.Select(p => p.LineNo).Distinct().ToList();
+
+            //检测退单据是否已存在
+            bool checkResult = Resolve<IShippingOrder>().GetIsHasOrderNoData(orderNos, lineNo);
+
+            // Rejects the whole request if any chosen line number already has a supplier return
+            // order.
+            if (checkResult)
+            {
+                throw new ValidationException("已存在供应商退货单，禁止重复退货".L10N());
+            }
+
+            ReturnSoParam so = new ReturnSoParam();
+            so.WarehouseId = asn.WarehouseId;
+            so.StorerCode = asn.ShipperCode;
+            so.SupplierId = asn.SupplierId;
+            so.CustomerId = asn.CustomerId;
+            so.ReasonId = reasonId;
+
+            List<double> retSoIds = new List<double>();
+
+            // Building and creating the return orders share one transaction. A failed quantity
+            // check rolls back delivery lines that were already saved.
+            using (var ts = DbAccesserFactory.TransactionScope("WMS", IsolationLevel.Unspecified))
+            {
+                DB.Update<AsnDetail>().Where(p => asnDetailIdList.Contains(p.Id))
+                    .Execute();
+
+                //获取明细仓储单位数量
+                EntityList<AsnDisk> disks = Resolve<AsnService>().GetAsnDisk(asnDetailIdList);
+
+                if (asn.IsEnableDelivery)
+                {
+                    GetDeliveryReturnSoParam(asn, udDtlList, disks, so);
+                }
+                else
+                {
+                    GetDtlReturnSoParam(asn, udDtlList, disks, so);
+                }
+                retSoIds.AddRange(Resolve<IShippingOrder>().CreateReturnSoByAsn(so));
+
+                ts.Complete();
+            }
+
+            // Confirmation runs after the transaction commits. If it fails, the created return
+            // orders remain.
+            Resolve<IShippingOrder>().ConfirmAssignShippingOrderDetail(retSoIds);
+        }
+
+
+        /// <summary>
+        /// Returns every unqualified line that has no return yet. Gift lines are included only when
+        /// they are tied to a purchase order detail.
+        /// </summary>
+        public virtual void ReturnAsn(double asnId, double reasonId)
+        {
+            Asn asn = RF.GetById<Asn>(asnId);
+            if (asn.OrderType != OrderType.采购入库单
+                && asn.OrderType != OrderType.客供品入库
+                && asn.OrderType != OrderType.VMI入库)
+            {
+                throw new ValidationException("单据类型不是采购入库，客供入库，VMI入库的，不能进行退货操作".L10N());
+            }
+
+            if (asn.OrderType == OrderType.采购入库单)
+            {
+                if (asn.AsnDetailList.All(p => p.InspectionResult.GetValueOrDefault() == InspectionResult.合格))
+                    throw new ValidationException("当前收料通知单已全部合格上架，不存在来料不良！".L10N());
+            }
+            EntityList<AsnDetail> dtlList = asn.AsnDetailList.Where(p => p.UnQualifiedQty > 0 && (!p.IsGift || p.PurchaseOrderDetailId != null)).AsEntityList();
+            List<double> asnDetailIdList = dtlList.Select(p => p.Id).ToList();
+            List<string> orderNos = new List<string> { asn.No };
+
+            List<string> lineNo = dtlList.Select(p => p.LineNo).Distinct().ToList();
+
+            //检测当前有效的收料通知单行并 且当前行没有进行过退货操作的行号
+            var CanLineNos = Resolve<IShippingOrder>().GetCheckOrderNoData(asn.No, lineNo);
+
+            // The returned list holds the line numbers that can still be returned. It is an error
+            // only when none are left.
+            if (CanLineNos.Count <= 0)
+            {
+                throw new ValidationException("已存在供应商退货单，禁止重复退货".L10N());
+            }
+            // Lines that already have a return are dropped without an error, so a partly returned
+            // notice returns just the rest.
+            dtlList = dtlList.Where(TempN => CanLineNos.Contains(TempN.LineNo)).AsEntityList();
+
+            // Ids are rebuilt after filtering, so the update and the disk lookup cover only the
+            // lines being returned.
+            asnDetailIdList = dtlList.Select(p => p.Id).ToList();
+
+            ReturnSoParam so = new ReturnSoParam();
+            so.WarehouseId = asn.WarehouseId;
+            so.StorerCode = asn.ShipperCode;
+            so.SupplierId = asn.SupplierId;
+            so.CustomerId = asn.CustomerId;
+            so.ReasonId = reasonId;
+
+            List<double> retSoIds = new List<double>();
+
+            using (var ts = DbAccesserFactory.TransactionScope("WMS", IsolationLevel.Unspecified))
+            {
+                DB.Update<AsnDetail>().Where(p => asnDetailIdList.Contains(p.Id))
+                       .Execute();
+                //获取明细仓储单位数量
+                EntityList<AsnDisk> disks = Resolve<AsnService>().GetAsnDisk(asnDetailIdList);
+                if (asn.IsEnableDelivery)
+                {
+                    GetDeliveryReturnSoParam(asn, dtlList, disks, so);
+                }
+                else
+                {
+                    GetDtlReturnSoParam(asn, dtlList, disks, so);
+                }
+                retSoIds.AddRange(Resolve<IShippingOrder>().CreateReturnSoByAsn(so));
+
+                ts.Complete();
+            }
+
+            Resolve<IShippingOrder>().ConfirmAssignShippingOrderDetail(retSoIds);
+        }
+        #endregion 单据退货
+    }
+}

@@ -1,0 +1,190 @@
+#region
+
+using System;
+using CYVIVO.Admin.IServices.Rbac;
+using CYVIVO.Common;
+using CYVIVO.Common.Employees;
+using CYVIVO.Core;
+using CYVIVO.Core.Common;
+using CYVIVO.Core.Common.Specifications;
+using CYVIVO.CSM.Enums;
+using CYVIVO.DataSync.DataExport;
+using CYVIVO.Dock;
+using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
+using CYVIVO.Equipments;
+using CYVIVO.Ex.Serivces.ERPInterface.Requests;
+using CYVIVO.EventMessages.CSM;
+using CYVIVO.EventMessages.WMS.Dock;
+using CYVIVO.EventMessages.WMS.Receipt;
+using CYVIVO.EventMessages.WMS.Report;
+using CYVIVO.EventMessages.WMS.Shipment;
+using CYVIVO.Instances;
+using CYVIVO.Inventory;
+using CYVIVO.Inventory.Transactions;
+using CYVIVO.MetaModel;
+using CYVIVO.MetaModel.Data;
+using CYVIVO.MES.Common;
+using CYVIVO.Packages;
+using CYVIVO.Packages.ItemLabels;
+using CYVIVO.Resources;
+using CYVIVO.Services;
+using CYVIVO.ShipPlan;
+using CYVIVO.ShipPlan.DeliverPlans;
+using CYVIVO.Warehouses;
+using CYVIVO.Items;
+using CYVIVO.WMS.Common;
+using CYVIVO.WMS.Common.DispatchTask;
+using CYVIVO.WMS.Common.DispatchTask.Tasks;
+using CYVIVO.WMS.Common.Frameless;
+using CYVIVO.WMS.Common.Interfaces.Shipment;
+using CYVIVO.WMS.Common.Packing;
+using CYVIVO.Services.Interfaces;
+using CYVIVO.Services.Interfaces.Receipt;
+using CYVIVO.Services.Interfaces.Receipt.MachinHomeModels;
+using Newtonsoft.Json;
+using CYVIVO.CSM.CSM.Criterias;
+using CYVIVO.PO.PurchaseOrders;
+using CYVIVO.PO.PurchaseOrders.PickupPlans;
+using CYVIVO.Commom.Entities.Criteria;
+using CYVIVO.MES.Procedure;
+using CYVIVO.WMS.Inventories;
+using CYVIVO.WMS.Receipt.Extensions;
+using CYVIVO.WMS.Receipt.Interfaces;
+using CYVIVO.WMS.Receipt.Interfaces.Datas;
+using CYVIVO.WMS.Receipt.Labels;
+using CYVIVO.WMS.Receipt.Receipt;
+using CYVIVO.WMS.Receipt.ViewModels;
+using CYVIVO.WMS.Receipt.ViewModels.Dock;
+using CYVIVO.WMS.ReceiptPutAway;
+using System.Data.SqlClient;
+using OfficeOpenXml;
+using CYVIVO.WMS.Shipment.ViewModels;
+using CYVIVO.MES.WorkOrders;
+using CYVIVO.MES.RequirementOrders;
+using CYVIVO.WMS.Shipment;
+using OfficeOpenXml.Style;
+using CYVIVO.PutAway.Services;
+using CYVIVO.Ex.Serivces.ERPInterface.Datas;
+using Newtonsoft.Json.Linq;
+using CYVIVO.Ex.Serivces.ERPInterface.Responses;
+using CYVIVO.ERPInterface.ApiRequests;
+using CYVIVO.WMS.OutSourceReceived;
+using CYVIVO.Packages.Item;
+using CYVIVO.Core.QrPrint;
+using CYVIVO.FeiShu;
+using CYVIVO.WMS.Receipt.Entities;
+using CYVIVO.WMS.Receipt.Receipt.Controller;
+using CYVIVO.MES.LoadItems;
+using CYVIVO.Services.Interfaces.Inventory;
+using CYVIVO.Services.Interfaces.Inventory.MachinHomeModels;
+using Newtonsoft.Json.Converters;
+using System.Net.Http.Headers;
+using System.Drawing.Printing;
+
+#endregion
+
+namespace CYVIVO.WMS.Receipt
+{
+    /// <summary>
+    ///     收货控制器
+    /// </summary>
+    public partial class AsnController : DomainController, IAsnService
+    {
+    }
+
+    /// <summary>
+    ///     客供发货单
+    /// </summary>
+    [Serializable]
+    [RootEntity]
+    [MetaModel.ConditionQueryType(typeof(CustAsnCriteria))]
+    [ObjectModel.DisplayMember("No")]
+    [ObjectModel.Label("客供入库")]
+    public class CustAsn : BaseAsn
+    {
+        public CustAsn()
+        {
+        }
+
+        #region associations
+
+        [ObjectModel.Label("收货明细")]
+        public static readonly ListProperty<EntityList<CustAsnDetail>> AsnDetailListProperty =
+            P<CustAsn>.RegisterList<EntityList<CustAsnDetail>>(e => e.AsnDetailList);
+
+        /// <summary>
+        /// The list is fetched on first access through GetLazyList, not when the shipment itself
+        /// loads.
+        /// </summary>
+        public EntityList<CustAsnDetail> AsnDetailList => GetLazyList(AsnDetailListProperty);
+
+        [ObjectModel.Label("码盘明细")]
+        public static readonly ListProperty<EntityList<CustAsnDisk>> AsnDiskListProperty =
+            P<CustAsn>.RegisterList<EntityList<CustAsnDisk>>(e => e.AsnDiskList);
+
+        public EntityList<CustAsnDisk> AsnDiskList => GetLazyList(AsnDiskListProperty);
+
+        public static readonly ListProperty<EntityList<CustAsnSchedule>> AsnScheduleListProperty =
+            P<CustAsn>.RegisterList<EntityList<CustAsnSchedule>>(e => e.AsnScheduleList);
+
+        public EntityList<CustAsnSchedule> AsnScheduleList => GetLazyList(AsnScheduleListProperty);
+
+        public static readonly ListProperty<EntityList<CustAsnDeliveryDetail>> AsnDeliveryDetailListProperty =
+            P<CustAsn>.RegisterList<EntityList<CustAsnDeliveryDetail>>(e => e.AsnDeliveryDetailList);
+
+        public EntityList<CustAsnDeliveryDetail> AsnDeliveryDetailList => GetLazyList(AsnDeliveryDetailListProperty);
+
+        #endregion associations
+
+        #region 幻像
+
+        /// <summary>
+        /// HasDetail and HasDelivery are display-only flags with no backing column.
+        /// </summary>
+        public static readonly Property<bool> HasDetailProperty = P<CustAsn>.Register(e => e.HasDetail);
+
+        public bool HasDetail
+        {
+            get => GetProperty(HasDetailProperty);
+            set => SetProperty(HasDetailProperty, value);
+        }
+
+        public static readonly Property<bool> HasDeliveryProperty = P<CustAsn>.Register(e => e.HasDelivery);
+
+        public bool HasDelivery
+        {
+            get => GetProperty(HasDeliveryProperty);
+            set => SetProperty(HasDeliveryProperty, value);
+        }
+
+        #endregion 幻像
+    }
+
+    /// <summary>
+    /// Table mapping and column settings for CustAsn.
+    /// </summary>
+    internal class CustAsnConfig : EntityConfig<CustAsn>
+    {
+        protected override void ConfigMeta()
+        {
+            // CustAsn shares the "Asn" table, so mapping every property here adds its columns to
+            // that shared table. The length and exclusion calls below must come after this line,
+            // because they adjust properties that this call has already mapped.
+            Meta.MapTable("Asn").MapAllProperties();
+            // These lengths set the sender name and remark column sizes in the shared table;
+            // changing them changes the schema for every record stored there.
+            Meta.Property(BaseAsn.ShipperNameProperty).ColumnMeta.HasLength(480);
+            Meta.Property(BaseAsn.RemarkProperty).ColumnMeta.HasLength(4000);
+            // HasDetail is left out of the table, so its value is never stored and exists only on
+            // the loaded instance; whatever sets it must do so again after each load.
+            Meta.Property(CustAsn.HasDetailProperty).DontMapColumn();
+            // HasDelivery is unmapped for the same reason, so saving never writes it and fetching
+            // never fills it.
+            Meta.Property(CustAsn.HasDeliveryProperty).DontMapColumn();
+
+            // Phantoms are switched on for this entity in its configuration.
+            Meta.EnablePhantoms();
+        }
+    }
+}

@@ -1,0 +1,87 @@
+using System;
+using CYVIVO;
+using CYVIVO.Core;
+using CYVIVO.Core.Common;
+using CYVIVO.Core.Common.Enums;
+using CYVIVO.Core.Common.Extensions;
+using CYVIVO.Core.Items;
+using CYVIVO.Core.Service;
+using CYVIVO.Core.Sys.AttachmentFiles;
+using CYVIVO.Domain;
+using CYVIVO.Common;
+using CYVIVO.Common.Aop;
+using CYVIVO.Common.Api.Filters;
+using CYVIVO.Common.Authentication;
+using CYVIVO.Common.Drools;
+using CYVIVO.Common.Errors;
+using CYVIVO.Common.Helper;
+using CYVIVO.Common.Ioc;
+using CYVIVO.Common.Logger;
+using CYVIVO.Common.MetaModel.Metas;
+using CYVIVO.Common.ObjectModel.Exceptions;
+using CYVIVO.Common.Resources;
+using CYVIVO.Common.Script;
+using CYVIVO.Common.Script.Functions;
+using CYVIVO.Common.TenantInfo;
+using CYVIVO.Common.Utility;
+using CYVIVO.EventMessages;
+using CYVIVO.Http;
+using CYVIVO.ManagedProperty;
+using CYVIVO.Messaging;
+using CYVIVO.MetaModel;
+using CYVIVO.ObjectModel;
+using CYVIVO.Packages.Quartz;
+using CYVIVO.QueryModel;
+using CYVIVO.Servers.Core;
+using CYVIVO.Servers.Core.Enums;
+using CYVIVO.Services;
+using CYVIVO.WMS.Common;
+using CYVIVO.Wcs;
+using CYVIVO.Domain.Queries;
+using CYVIVO.WMS;
+using CYVIVO.WMS.Shipment;
+using CYVIVO.Inventory;
+using CYVIVO.ShipPlan;
+using CYVIVO.Warehouses;
+
+namespace  CYVIVO.WMS.Receipt
+{
+    
+    ///<summary>
+    ///VMI入库查询实体
+    ///</summary>
+    [QueryEntity]
+    [Label("VMI入库查询实体")]
+    [Serializable]	
+    public class VmiAsnCriteria : AsnCriteria
+    {
+
+
+
+
+	    #region 实现父类方法
+
+        /// <summary>
+        /// Both release date and collect date default to today, compared by date only. An
+        /// unfiltered search therefore returns only today's receipts.
+        /// </summary>
+        public VmiAsnCriteria()
+            : base()
+        {
+            ReleaseDate = new DateRange() { DateTimePart = DateTimePart.Date, DateRangeType = DateRangeType.Today };
+            CollectDate = new DateRange() { DateTimePart = DateTimePart.Date, DateRangeType = DateRangeType.Today };
+        }
+        
+        
+        /// <summary>
+        /// The query itself is carried out by AsnController.GetVmiAsn, which receives these
+        /// criteria.
+        /// </summary>
+        protected override EntityList Fetch()
+        {
+            return AppRuntime.Service.Resolve<AsnController>().GetVmiAsn(this);
+        }
+
+	    #endregion
+    }
+}

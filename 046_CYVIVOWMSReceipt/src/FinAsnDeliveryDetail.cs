@@ -1,0 +1,59 @@
+using System;
+using CYVIVO.ObjectModel;
+using CYVIVO.Domain;
+using CYVIVO.WMS.Common;
+using CYVIVO.WMS.Inventory;
+using CYVIVO.WMS.Picking;
+using CYVIVO.Packages;
+using CYVIVO.LES;
+using CYVIVO.Packages.Biz;
+
+namespace CYVIVO.WMS.Receipt
+{
+    /// <summary>
+    /// 送货明细（成品入库）
+    /// </summary>
+    [Serializable, ChildEntity, Label("送货明细（成品入库）")]
+    public class FinAsnDeliveryDetail : BaseAsnDeliveryDetail
+    {
+        /// <summary>
+        /// 入库通知单ID
+        /// </summary>
+        public static readonly IRefIdProperty AsnIdProperty = P<FinAsnDeliveryDetail>.RegisterRefId(e => e.AsnId, ReferenceType.Detail);
+        /// <summary>
+        /// Owning finished-goods ASN id; the cast assumes a non-null id.
+        /// </summary>
+        public double AsnId
+        {
+            get { return (double)GetRefId(AsnIdProperty); }
+            set { SetRefId(AsnIdProperty, value); }
+        }
+        /// <summary>
+        /// 入库通知单
+        /// </summary>
+        public static readonly RefEntityProperty<FinAsn> AsnProperty = P<FinAsnDeliveryDetail>.RegisterRef(e => e.Asn, AsnIdProperty);
+        public FinAsn Asn
+        {
+            get { return GetRefEntity(AsnProperty); }
+            set { SetRefEntity(AsnProperty, value); }
+        }
+        /// <summary>
+        /// 状态
+        /// </summary>
+        [Label("状态")]
+        public static readonly Property<AsnState> AsnStateProperty = P<FinAsnDeliveryDetail>.RegisterView(e => e.AsnState, p => p.Asn.AsnState);
+        public AsnState AsnState
+        {
+            get { return GetProperty(AsnStateProperty); }
+        }
+        /// <summary>
+        /// 备货进度
+        /// </summary>
+        [Label("备货进度")]
+        public static readonly Property<GoodsPrepareState?> AsnPrepareStateProperty = P<FinAsnDeliveryDetail>.RegisterView(e => e.AsnPrepareState, p => p.Asn.PrepareState);
+        public GoodsPrepareState? AsnPrepareState
+        {
+            get { return GetProperty(AsnPrepareStateProperty); }
+        }
+    }
+}

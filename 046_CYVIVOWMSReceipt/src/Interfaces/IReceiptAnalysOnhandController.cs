@@ -1,0 +1,1111 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CYVIVO.Common;
+using CYVIVO.Common.Enums;
+using CYVIVO.Common.Utilities.Json;
+using CYVIVO.CSM.Customers;
+using CYVIVO.CSM.Suppliers;
+using CYVIVO.Core;
+using CYVIVO.Core.Common;
+using CYVIVO.Core.Enums;
+using CYVIVO.DataSync.DataSyncPush;
+using CYVIVO.Domain;
+using CYVIVO.Domain.Expression;
+using CYVIVO.Domain.Validation;
+using CYVIVO.Domain.Web;
+using CYVIVO.EventMessages;
+using CYVIVO.EventMessages.Asn;
+using CYVIVO.EventMessages.DataTrace.PushMsg.RetAsn;
+using CYVIVO.Inventory.Commom;
+using CYVIVO.Inventory.Transactions;
+using CYVIVO.Inventory.TransactionProcessing;
+using CYVIVO.Instances;
+using CYVIVO.MES;
+using CYVIVO.MES.Configs.TaskManagement;
+using CYVIVO.MES.TaskManagement;
+using CYVIVO.Packages;
+using CYVIVO.PO.PurchaseOrders;
+using CYVIVO.WMS.Common;
+using CYVIVO.WMS.Receipt.Receipt;
+using CYVIVO.WMS.Receipt.Receipt.Configs;
+using CYVIVO.Services;
+using CYVIVO.Warehouses;
+using StandardTransaction = CYVIVO.Common.Enums.StandardTransaction;
+
+namespace CYVIVO.WMS.Receipt.Interfaces
+{
+    /// <summary>
+    /// 收货统计与现有量服务
+    /// </summary>
+    public partial class IReceiptAnalysOnhandController : DomainController, IReceipt
+    {
+        #region  字段
+        /// <summary>
+        /// 单据小类：作业不良退料
+        /// </summary>
+        private const string WORKDEFECTIVERETURNS = "作业不良退料";
+
+        /// <summary>
+        /// 单据小类：来料不良退料
+        /// </summary>
+        private const string ICOMINGDEFECTIVERETURNS = "来料不良退料";
+        #endregion
+
+        #region 受理时接收统计与现有量数据
+        ///<summary>
+        /// 获取 ASN收货统计与现有量数据
+        /// <param name="itemIds">料品Id</param>
+        /// <param name="warehouseIds">仓库Id</param>
+        /// <returns></returns>      
+        public virtual List<AnalysOnhandData> GetReceiptAnalysOnhandDatas(List<double> itemIds, List<double> warehouseIds, DateTime? lastDeliveryDate, string storeCode,string projectNo,string taskNo)
+        {
+            List<AnalysOnhandData> rst=new List<AnalysOnhandData>();
+            // Duplicate ids are removed before they are put into the contains filter and the join
+            // condition.
+            itemIds = itemIds.Distinct().ToList();
+            warehouseIds = warehouseIds.Distinct().ToList();
+
+            // When no filter expression can be built, an empty list is returned instead of
+            // querying all details.
+            var exp = ExpressionEx.CreateContainsExpression<AsnDetail>(itemIds, "x", PropertyUtility.NameOf<AsnDetail>(p => p.ItemId));
+            if (exp == null)
+                return rst;
+
+            // Only audited details of Receipt ASNs in the requested warehouses count as in-transit
+            // stock.
+            IEntityQueryer<AsnDetail> query = Query<AsnDetail>()
+                .Join<Asn>((x, y) => x.AsnId == y.Id && y.OrderType == OrderType.Receipt && warehouseIds.Contains(y.WarehouseId))
+                .Where(p => p.AsnState == AsnState.Audit)
+                .Where(exp);
+
+            // Each optional filter is added to the same queryer. An empty argument leaves that
+            // dimension unfiltered.
+            if (!storeCode.IsNullOrEmpty())
+            {
+                query.Where(p => p.AsnShipperCode == storeCode );
+            }
+
+            if (!projectNo.IsNullOrEmpty())
+            {
+                query.Where(p => p.ProjectNo == projectNo || p.ProjectNo == "*");
+            }
+
+            if (!taskNo.IsNullOrEmpty())
+            {
+                query.Where(p => p.TaskNo == taskNo || p.TaskNo == "*");
+            }
+            if (lastDeliveryDate.HasValue)
+            {
+                // The delivery-date limit applies to the joined ASN header and includes the given
+                // date.
+                query.Where<Asn>((d, p) => p.DeliveryDate <= lastDeliveryDate);
+            }
+
+
+            var asnDtlList = query.ToList(null,new EagerLoadOptions().LoadWithViewProperty());
+            asnDtlList.ForEach(p =>
+            {
+                // Each detail becomes its own row with no aggregation. Its expected quantity is
+                // reported as available and tagged as an in-transit lot from SupplierOutOnhand.
+                AnalysOnhandData analysOnhandData = new AnalysOnhandData()
+                {
+                    AvailableQty = p.ExpectQty,
+                    FinishDate = p.DeliveryDate,
+                    ItemId = p.ItemId,
+                    LotCodeDesc="在途批".L10N(),
+                    LotCode = p.Lot,
+                    Lpn = p.Lpn,
+                    LocationId = p.ReceiveStorageLocationId,
+                    AreaId = p.ReceiveAreaId,
+                    ProjectNo = p.ProjectNo,
+                    TaskNo = p.TaskNo,
+                    QtyFrom =  (int)QtyFromType.SupplierOutOnhand,
+                    WarehouseId = p.AsnWarehouseId,
+                    ItemExtPropName = p.ItemExtPropName,
+                    StoreCode= p.AsnShipperCode
+                };
+                rst.Add(analysOnhandData);
+            });
+            return rst;
+        }
+        #endregion
+
+        /// <summary>
+        /// 获取Wo信息
+        /// </summary>
+        /// <param name="wos"></param>
+        public virtual List<AsnWoData> GetAsnWoDatas(List<string> wos)
+        {
+            List<AsnWoData> rst = new List<AsnWoData>();
+            // Order numbers are de-duplicated before the contains filter is built. Only WoReceipt
+            // details with a positive actual quantity count.
+            var exp = ExpressionEx.CreateContainsExpression<AsnDetail>(wos.Distinct().ToList(), "x", PropertyUtility.NameOf<AsnDetail>(p => p.OrderNo));
+            // When no filter expression can be built, an empty list is returned instead of
+            // querying every detail.
+            if (exp == null)
+                return rst;
+
+            EntityList<AsnDetail> asnDtls = Query<AsnDetail>()
+              .Where(p => p.ActualQty > 0)
+              .Join<Asn>((x, y) => x.AsnId == y.Id && y.OrderType == OrderType.WoReceipt)
+              .Where(exp).ToList();
+
+            List<double> AsnIds = asnDtls.Select(TempN => TempN.AsnId).ToList();
+
+
+            // Serial numbers are fetched by ASN id and then indexed by detail id, so each detail
+            // collects only its own serials.
+            Dictionary<double, List<AsnSn>> AsnSnData = Query<AsnSn>().Where(TempN => AsnIds.Contains(TempN.AsnId)).ToList().GroupBy(TempN => TempN.AsnDetailId).ToDictionary(TempN => TempN.Key, TempN => TempN.ToList());
+
+            // One result per work order number. ReceiptQty sums ActualQty over its details, so
+            // details of 3 and 5 give 8. The positive-quantity filter keeps ActualQty non-null
+            // here.
+            asnDtls.GroupBy(p => p.OrderNo).ForEach(p =>
+            {
+                List<AsnWoSn> asnSns = new List<AsnWoSn>();
+                foreach (var asnDtl in p)
+                {
+                    if (AsnSnData.TryGetValue(asnDtl.Id, out var asnSn))
+                    {
+                        foreach (var item in asnSn)
+                        {
+                            AsnWoSn sn = new AsnWoSn();
+                            sn.SN = item.SN;
+                            asnSns.Add(sn);
+                        }
+                    }
+                }
+
+                AsnWoData data = new AsnWoData()
+                {
+                    Wo = p.Key,
+                    ReceiptQty = p.Sum(f => f.ActualQty.Value),
+                    asnWoSns = asnSns
+                };
+                rst.Add(data);
+            });
+            return rst;
+        }
+
+        /// <summary>
+        /// 处理Asn回货明细
+        /// </summary>
+        /// <param name="soReurnDatas"></param>
+        /// <param name="type">0 发货回调 1 未发货回调 2 完结回调</param>
+        public virtual void HandleAsnReturnQty(List<SoReturnData> soReurnDatas,int type)
+        {
+            // Type 0 is the delivered callback, 1 the undelivered callback and 2 the close
+            // callback. Any other value changes nothing.
+            switch (type)
+            {
+                //已发货未下架 回滚接口逻辑
+                case 0:
+                    HandleAsnReturnQtyByDelivery(soReurnDatas);
+                    break;
+                //未发货 不变
+                case 1:
+                    HandleAsnReturnQtyByUnDelivery(soReurnDatas);
+                    break;
+                //完结
+                case 2:
+                    HandleAsnReturnQtyByClose(soReurnDatas);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// 完结Asn回货明细
+        /// </summary>
+        /// <param name="soReurnDatas"></param>
+        public virtual void HandleAsnReturnQtyByClose(List<SoReturnData> soReurnDatas)
+        {
+            AsnService asnService = AppRuntime.Service.Resolve<AsnService>();
+            var asns = asnService.GetAsnDatas(soReurnDatas.Select(f => f.AsnNo).ToList());
+
+            // PO details are loaded for every require, not just the eligible ones. They are saved
+            // at the end even when no delivery was changed.
+            var requires = soReurnDatas.SelectMany(f => f.Requires).Select(f => f.PoDtlId).Distinct().ToList();
+            var poDtls = AppRuntime.Service.Resolve<PurchaseOrderController>().GetPurchaseOrderDetailList(requires);
+            // Only ASNs already flagged as delivered and of type Receipt or SubmitReceipt are
+            // processed. Return records for any other ASN are ignored.
+            var exeSoReurnDatas = soReurnDatas.Where(p => asns.Where(f => f.IsDelivery && (f.OrderType == OrderType.Receipt || f.OrderType == OrderType.SubmitReceipt)).Select(f => f.No).Contains(p.AsnNo)).ToList();
+            if (exeSoReurnDatas.Count > 0)
+            {
+                var exeRequires = exeSoReurnDatas.SelectMany(f => f.Requires);
+                // Requires whose delivery id is null or not positive are skipped. When none
+                // remain, no delivery detail is loaded or saved.
+                var DeliveryIds = exeRequires.Where(f => f.DeliveryId > 0).Select(f => f.DeliveryId.Value).ToList();
+                if (DeliveryIds.Count > 0)
+                {
+      
+                    var deliverys = asnService.GetAsnDeliveryDetails(DeliveryIds);
+                    exeSoReurnDatas.ForEach(p =>
+                    {
+                        p.Requires.Where(a => a.DeliveryId > 0).ForEach(f =>
+                        {
+                            var del = deliverys.FirstOrDefault(a => a.Id == f.DeliveryId);
+                            // The return quantity is reduced by the required quantity and floored
+                            // at zero. ReturnQty 5 with RequireQty 8 ends at 0, not −3.
+                            del.ReturnQty -= f.RequireQty;
+                            if (del.ReturnQty < 0)
+                                del.ReturnQty = 0;
+
+                            //采购订单收退货数量
+                            if (!p.PoDtlId.HasValue)
+                            {
+                                var dtl = poDtls.FirstOrDefault(b => b.Id == f.PoDtlId);
+                                if (dtl != null)
+                                {
+                                    dtl.CreateReturnQty -= f.RequireQty;
+                                    dtl.UnCreateReturnQty += f.RequireQty;
+                                }
+                            }
+                        });
+                    });
+                    RepositoryFactory.Save(deliverys);
+                }
+            }
+            RepositoryFactory.Save(poDtls);
+        }
+
+        /// <summary>
+        /// 已发货，未下架处理Asn回货明细
+        /// </summary>
+        /// <param name="soReurnDatas"></param>
+        public virtual void HandleAsnReturnQtyByDelivery(List<SoReturnData> soReurnDatas)
+        {
+            AsnService asnService = AppRuntime.Service.Resolve<AsnService>();
+            var asns = asnService.GetAsnDatas(soReurnDatas.Select(f => f.AsnNo).ToList());
+            // When no ASN matches the given numbers, nothing is loaded or saved.
+            if (asns.Count == 0) return;
+            var exeSoReurnDatas = soReurnDatas.Where(p => asns.Where(f => f.IsDelivery && (f.OrderType == OrderType.Receipt || f.OrderType == OrderType.SubmitReceipt)).Select(f => f.No).Contains(p.AsnNo)).ToList();
+
+            // Delivery ids returned by GetDeliveryDetailIds are left out when choosing which PO
+            // details to load. Only PO details of the remaining deliveries are fetched and later
+            // saved.
+            var requires = exeSoReurnDatas.SelectMany(f => f.Requires).Where(f => f.DeliveryId > 0).Select(f => f.DeliveryId.Value).Distinct().ToList();
+            var isGiftDeIds = asnService.GetDeliveryDetailIds(requires);
+            var rcvPoDtlId = soReurnDatas.SelectMany(f => f.Requires).Where(f => !isGiftDeIds.Contains(f.DeliveryId.Value)).Select(f => f.PoDtlId).Distinct().ToList();
+
+            var poDtls = AppRuntime.Service.Resolve<PurchaseOrderController>().GetPurchaseOrderDetailList(rcvPoDtlId);
+            if (exeSoReurnDatas.Count > 0)
+            {
+                var exeRequires = exeSoReurnDatas.SelectMany(f => f.Requires);
+                var DeliveryIds = exeRequires.Where(f => f.DeliveryId > 0).Select(f => f.DeliveryId.Value).ToList();
+                if (DeliveryIds.Count > 0)
+                {
+                    var deliverys = asnService.GetAsnDeliveryDetails(DeliveryIds);
+                    exeSoReurnDatas.ForEach(p =>
+                    {
+                        decimal qty = p.ActualQty;
+                        // Requires are applied in ascending delivery id order.
+                        p.Requires.OrderBy(f=>f.DeliveryId).ForEach(f =>
+                        {
+                            var del = deliverys.FirstOrDefault(a => a.Id == f.DeliveryId);
+                            // Every delivery of one return record is set to that record's
+                            // ActualQty, and it is overwritten rather than accumulated. With
+                            // ActualQty 4 and two deliveries, both end with ReturnQty 4.
+                            del.ReturnQty = qty;
+                            //采购订单收退货数量：已关闭数量
+                            if (!p.PoDtlId.HasValue && poDtls.Count > 0 && del.PurchaseOrderDetailId.HasValue)
+                            {
+                                var dtl = poDtls.FirstOrDefault(a => a.Id == del.PurchaseOrderDetailId);
+                                dtl.RejectedQty += del.ReturnQty;
+                                dtl.CreateReturnQty -= f.RequireQty;
+                            }
+                        });
+                    });
+                    RepositoryFactory.Save(deliverys);
+                }
+            }
+            RepositoryFactory.Save(poDtls);
+        }
+
+        /// <summary>
+        /// 未发货，处理Asn回货明细
+        /// </summary>
+        /// <param name="soReurnDatas"></param>
+        public virtual void HandleAsnReturnQtyByUnDelivery(List<SoReturnData> soReurnDatas)
+        {
+            var asnService = AppRuntime.Service.Resolve<AsnService>();
+            var asns = asnService.GetAsnDatas(soReurnDatas.Select(f => f.AsnNo).ToList());
+            // When no ASN matches the given numbers, nothing is loaded or saved.
+            if (asns.Count == 0) return;
+            var requires = soReurnDatas.SelectMany(f => f.Requires).Select(f => f.PoDtlId).Distinct().ToList();
+            var poDtls = AppRuntime.Service.Resolve<PurchaseOrderController>().GetPurchaseOrderDetailList(requires);
+            var exeSoReurnDatas = soReurnDatas.Where(p => asns.Where(f => f.IsDelivery && (f.OrderType == OrderType.Receipt || f.OrderType == OrderType.SubmitReceipt)).Select(f => f.No).Contains(p.AsnNo)).ToList();
+            if (exeSoReurnDatas.Count > 0)
+            {
+                var exeRequires = exeSoReurnDatas.SelectMany(f => f.Requires);
+                var DeliveryIds = exeRequires.Where(f => f.DeliveryId > 0).Select(f => f.DeliveryId.Value).ToList();
+                if (DeliveryIds.Count > 0)
+                {
+
+                    var deliverys = asnService.GetAsnDeliveryDetails(DeliveryIds);
+                    exeSoReurnDatas.ForEach(p =>
+                    {
+                        p.Requires.OrderBy(f=>f.DeliveryId).ForEach(f =>
+                        {
+                            var del = deliverys.FirstOrDefault(a => a.Id == f.DeliveryId);
+                            //采购订单收退货数量：剩余未关闭数量
+                            if (!p.PoDtlId.HasValue && poDtls.Count > 0 && del.PurchaseOrderDetailId.HasValue)
+                            {
+                                var dtl = poDtls.FirstOrDefault(a => a.Id == f.PoDtlId);
+                                dtl.RejectedQty -= del.ReturnQty;
+                                dtl.CreateReturnQty += f.RequireQty;
+                            }
+
+                            // The delivery's return quantity is reset to the required quantity,
+                            // replacing whatever the delivered path set.
+                            del.ReturnQty = f.RequireQty;
+                           
+                        });
+                    });
+                    RepositoryFactory.Save(deliverys);
+                }
+            }
+
+            RepositoryFactory.Save(poDtls);
+        }
+
+        /// <summary>
+        /// 创建其他入库ASN
+        /// </summary>
+        /// <param name="paramDatas"></param>
+        public  void CreateOtherInAsnData(List<OtherInAsnParamData> paramDatas)
+        {
+            var service = AppRuntime.Service.Resolve<PackageController>();
+            var itemIds = paramDatas.SelectMany(p => p.AsnDtlParamDatas.Select(q => q.ItemId).Distinct().ToList()).ToList();
+            var lots = paramDatas.SelectMany(p => p.AsnDtlParamDatas.Select(q => q.LotCode).Distinct().ToList()).ToList();
+            var lotDic = AppRuntime.Service.Resolve<LotController>().GetLot(lots).ToDictionary(p => p.Code);
+            var packDic = service.GetDefaultItemPackageRuleByItemId(itemIds).ToDictionary(p => p.ItemId);
+            var packDetaiDic = service.GetItemsMasterUnit(itemIds);
+            // Empty shipper codes are excluded before the customer lookup.
+            var shoppers = paramDatas.Where(p=>!p.ShipperCode.IsNullOrEmpty()).Select(p => p.ShipperCode).Distinct().ToList();
+            var customers = AppRuntime.Service.Resolve<CustomerController>().GetCustomers(shoppers);
+            Dictionary<string, Customer> customerDict = new Dictionary<string, Customer>();
+            // Customers are keyed by code, so duplicate codes in the result would make
+            // ToDictionary throw.
+            if (customers.Count > 0)
+                customerDict = customers.ToDictionary(p => p.Code, p => p);
+            var warehouseIds = paramDatas.Select(p => p.WarehouseId).Distinct().ToList();
+            var stageLocList = AppRuntime.Service.Resolve<WarehouseController>().GetStageStorageLocations(warehouseIds);
+            // Exactly one stage location per warehouse is expected. A second one for the same
+            // warehouse makes ToDictionary throw.
+            var stageLocDict = stageLocList.ToDictionary(p => p.WarehouseId);
+            //单号
+            var trans = AppRuntime.Service.Resolve<TransactionController>().GetFunctionByType(OrderType.OtherInAsn);
+            List<string> nos;
+            // The configured number rule is used only when the transaction function exists and has
+            // a positive rule id. Otherwise default numbering applies.
+            if (trans != null && trans.NumberRuleId > 0)
+            {
+                nos = AppRuntime.Service.Resolve<AsnService>().GetAsnNo(paramDatas.Count, trans.NumberRuleId);
+            }
+            else
+            {
+                nos = AppRuntime.Service.Resolve<AsnService>().GetAsnNo(paramDatas.Count);
+            }
+
+            var asnList=new EntityList<Asn>();
+            CreateOtherInAsn(asnList,paramDatas,nos, lotDic, packDic, packDetaiDic,customerDict, stageLocDict);
+
+            // Nothing is saved when no ASN was built.
+            if (asnList.Any())
+                RepositoryFactory.Save(asnList);
+
+        }
+
+        /// <summary>
+        /// 构造Asn
+        /// </summary>
+        private void CreateOtherInAsn(EntityList<Asn> asnList, 
+            List<OtherInAsnParamData> paramDatas,List<string> nos, 
+            Dictionary<string, Lot> lotDic, 
+            Dictionary<double, ItemPackageRule> packDic,
+            Dictionary<double, ItemPackageRuleDetail> packDetaiDic, 
+            Dictionary<string, Customer> customerDict, 
+            Dictionary<double, StorageLocation> stageLocDict)
+        {
+            //单据小类[转仓入库]
+            List<string> para = new List<string> { "转仓入库" };
+            // The transaction is looked up by its fixed name. When it is missing, the call fails
+            // before any ASN is built.
+            var tran = AppRuntime.Service.Resolve<TransactionController>().GetTransactionByCodes(para, true).FirstOrDefault();
+            if (tran == null)
+            {
+                throw new ValidationException("单据小类:[转仓入库]未维护");
+            }
+
+            var index = 0;
+            foreach (var data in paramDatas)
+            {
+                Asn asn = new Asn();
+                // Numbers are consumed in the same order as paramDatas. The caller requested
+                // exactly paramDatas.Count numbers, one per ASN.
+                asn.No = nos[index];
+                // The id is generated before the details are built, so each detail can take asn.Id
+                // as its AsnId.
+                asn.GenerateId();
+                asn.OrderType = OrderType.OtherInAsn;
+                asn.PrepareState = GoodsPrepareState.Delivered;
+                asn.TransactionId = tran.Id;
+                asn.WarehouseId = data.WarehouseId;
+                // An empty shipper code is stored as "*". The name is "*" too, both when the code
+                // is empty and when no customer with that code was found.
+                asn.ShipperCode = data.ShipperCode.IsNotEmpty()? data.ShipperCode : "*";
+                if (data.ShipperCode.IsNotEmpty()&&customerDict.ContainsKey(data.ShipperCode))
+                    asn.ShipperName = customerDict[data.ShipperCode]?.Name;
+                else
+                    asn.ShipperName = "*";
+                // The ASN is created already audited, released and marked delivered, so it enters
+                // receiving without a separate audit step.
+                asn.DeliveryDate = DateTime.Now;
+                asn.AsnState = AsnState.Audit;
+                asn.AsnSource = AsnSource.Shipment;
+                asn.ProjectNo =data.ProjectNo.IsNotEmpty()? data.ProjectNo:"*";
+                asn.TaskNo= data.TaskNo.IsNotEmpty() ? data.TaskNo:"*";
+                asn.IsRelease = true;
+                asn.ReleaserId = AppRuntime.IdentityId;
+                asn.ReleaseDate = DateTime.Now;
+                asn.IsEnableDelivery = false;
+                asn.IsDelivery = false;
+                asn.RequireNo = data.SoNo;
+                index++;
+                // Line numbers restart at 1 for each ASN and are stored as strings.
+                var lineNo = 1;
+                data.AsnDtlParamDatas.ForEach(d =>
+                {
+                    AsnDetail dtl = new AsnDetail();
+                    dtl.GenerateId();
+                    // Expected and actual quantities both take the requested quantity.
+                    dtl.ActualQty = d.Qty;
+                    dtl.Amount = 0;
+                    dtl.AsnId = asn.Id;
+                    dtl.AsnState = AsnState.Audit;
+                    dtl.ExpectQty = d.Qty;
+                    dtl.IsEncodingDisk = false;
+                    dtl.IsFrozen = false;
+                    dtl.ItemId = d.ItemId;
+                    // These dictionary lookups throw KeyNotFoundException in several cases: an
+                    // item has no master unit or default package rule, a lot code was not found,
+                    // or the warehouse has no stage location. The list is saved only after every
+                    // ASN is built, so one missing key stops the whole batch before anything is
+                    // stored.
+                    dtl.ItemPackageRuleDetailId = packDetaiDic[d.ItemId].Id;
+                    dtl.ItemPackageRuleId = packDic[d.ItemId].Id;
+                    dtl.ItemPackQty = packDetaiDic[d.ItemId].Qty;
+                    dtl.LineNo = (lineNo).ToString();
+                    dtl.Lot = d.LotCode;
+                    dtl.LotAtt01 = lotDic[d.LotCode].LotAtt01;
+                    dtl.LotAtt02 = lotDic[d.LotCode].LotAtt02;
+                    dtl.LotAtt04 = lotDic[d.LotCode].LotAtt04;
+                    dtl.LotAtt05 = lotDic[d.LotCode].LotAtt05;
+                    dtl.LotAtt06 = lotDic[d.LotCode].LotAtt06;
+                    dtl.LotAtt07 = lotDic[d.LotCode].LotAtt07;
+                    dtl.LotAtt08 = lotDic[d.LotCode].LotAtt08;
+                    dtl.LotAtt09 = lotDic[d.LotCode].LotAtt09;
+                    dtl.LotAtt10 = lotDic[d.LotCode].LotAtt10;
+                    dtl.LotAtt11 = lotDic[d.LotCode].LotAtt11;
+                    dtl.LotAtt12 = lotDic[d.LotCode].LotAtt12;
+                    dtl.Lpn = "*";
+                    dtl.ItemExtProp = d.ItemExtProp;
+                    dtl.ItemExtPropName = d.ItemExtPropName;
+                    // Every detail is received into the warehouse's stage location.
+                    dtl.ReceiveStorageLocationId = stageLocDict[data.WarehouseId].Id;
+                    dtl.Volume = 0;
+                    dtl.Weight = 0;
+                    dtl.SoNo = data.SoNo;
+                    dtl.SoDtlLineNo = d.SoDtlLineNo;
+                    asn.AsnDetailList.Add(dtl);
+                    lineNo++;
+                });
+                asnList.Add(asn);
+            }
+        }
+
+        /// <summary>
+        /// 检查Asn单据状态
+        /// </summary>
+        /// <param name="soNos"></param>
+        /// <exception cref="ValidationException"></exception>
+        public void CheckAsnState(List<string> soNos)
+        {
+            var asnList = AppRuntime.Service.Resolve<AsnService>().GetAsnByMesRequireNoList(soNos);
+            // Every ASN found must be audited or cancelled. An empty result passes.
+            if (asnList.Any(p => p.AsnState != AsnState.Audit && p.AsnState!= AsnState.Cancel))
+            {
+                throw new ValidationException("ASN单存在不是审核，取消状态的数据".L10N());
+            }
+        }
+        /// <summary>
+        /// 关闭ASN单
+        /// </summary>
+        /// <param name="soNos"></param>
+        public void CloseAsnData(List<string> soNos)
+        {
+            var asnList = AppRuntime.Service.Resolve<AsnService>().GetAsnByMesRequireNoList(soNos);
+            // Cancelled ASNs are left out, and the close call is skipped when none remain.
+            var asnIds = asnList.Where(p=>p.AsnState!= AsnState.Cancel).Select(p => p.Id).ToList();
+            if (asnIds.Any())
+            {
+                AppRuntime.Service.Resolve<AsnService>().CloseAsn(asnIds);
+            }
+        }
+
+
+        /// <summary>
+        /// 获取Asn简要信息
+        /// </summary>
+        /// <param name="asnNos">Asn单号</param>
+        /// <returns></returns>
+        public virtual List<AsnData> GetAsnDataByAsnNos(List<string> asnNos)
+        {
+            List<AsnData> asnDatas = new List<AsnData>();
+            var asns = AppRuntime.Service.Resolve<AsnService>().GetAsnDatas(asnNos);
+            asns.ForEach(asn =>
+            {
+                asnDatas.Add(new AsnData()
+                {
+                    AsnNo = asn.No,
+                    OrderType = asn.OrderType,
+                    SupplierCode = asn.SupplierCode,
+                    SupplierName = asn.SupplierName,
+                    WarehouseCode = asn.WarehouseCode,
+                    WarehouseName = asn.WarehouseName,
+                    PriorityType = (int)asn.PriorityType,
+                    UseSplitTemplate = asn.Transaction?.UseSplitTemplate ?? false,
+                    TransactionCode = asn.Transaction?.Code,
+                });
+            });
+
+            return asnDatas;
+        }
+
+        /// <summary>
+        /// 上架检查
+        /// </summary>
+        public virtual void CheckAsnInStorage(string asnNo, double warehouseId, string loc)
+        {
+            var asn = Query<Asn>().Where(t => t.No == asnNo)
+                .FirstOrDefault(new EagerLoadOptions().LoadWith(BaseAsn.TransactionProperty));
+
+            if (asn == null)
+            {
+                throw new ValidationException("单号不存在，请检查".L10N());
+            }
+
+            // When the ASN's transaction has no location restriction configured, any location is
+            // accepted, and its existence is not even checked.
+            var strOnlyInWareHouses = Query<TransactionInStorageOnly>().Where(t => t.TransactionId == asn.TransactionId)
+                .Select(t => new
+                {
+                    Erp_Warehouse_Id = t.ErpWarehouseId,
+                }).ToList();
+
+            if (strOnlyInWareHouses.Any())
+            {
+                var slocAll = Query<StorageLocation>().Where(t => t.WarehouseId == warehouseId).Where(t => t.Code == loc)
+                    .FirstOrDefault();
+
+                if (slocAll == null)
+                {
+                    throw new ValidationException("库位不存在，请检查".L10N());
+                }
+
+                // A location without an ERP warehouse id is compared as 0.
+                if (!strOnlyInWareHouses.Select(t => t.ErpWarehouseId).Contains(slocAll.ErpWarehouseId.GetValueOrDefault()))
+                {
+                    throw new ValidationException((asn.Transaction.Name + "，禁止上架该库位。").L10N());
+                }
+            }
+        }
+
+        public decimal? GetAsnSumActualQty(string productBatch, double? itemId)
+        {
+            const string transactionName = "标准采购入库";
+            var query=  Query<AsnDetail>()
+                .Join<Asn>((d,a)=>d.AsnId== a.Id && a.AsnState == AsnState.Grounding);
+            query.LeftJoin<Asn, Transaction>((a, t) =>
+                a.TransactionId == t.Id && t.Name == transactionName);
+            query.Where(p => p.LotAtt04 == productBatch);
+            query.Where(p => p.ItemId == itemId);
+            // This is the summed actual quantity of grounded ASN details for this item and product
+            // batch (LotAtt04).
+            var qty= query.Select(p => p.ActualQty.SUM()).ToList<decimal>(null).FirstOrDefault();
+
+            return qty;
+        }
+        public virtual bool DetermineLabelFromAsn(string no)
+        {
+            var query = Query<PackingLabelLog>().LeftJoin<PackingLabelLog, Asn>((a, b) => a.AsnNo == b.No)
+                .LeftJoin<Asn, AsnDetail>((c, d) => c.Id == d.AsnId);
+            var count1 = query.Where<AsnDetail, Asn>((a, d, b) => (int)a.OperateType == 51 && a.No == no &&
+                                                           a.LineNo == d.LineNo &&
+                                                           d.InspectionResult == InspectionResult.QualityItem &&
+                                                           b.OrderType == OrderType.Receipt &&
+                                                           d.AsnState == AsnState.Audit).Count();
+            if (count1 > 0)
+                return true;
+            else
+            {
+                var query2 = Query<AsnSn>().LeftJoin<AsnSn, Asn>((a, b) => a.AsnId == b.Id)
+                    .LeftJoin<Asn, AsnDetail>((c, d) => c.Id == d.AsnId);
+                // A serial counts only if it passed inspection and belongs to an audited detail of
+                // a Receipt ASN.
+                var count2 = query2.Where<AsnDetail, Asn>((a, d, b) => a.SN == no &&
+                                                          d.AsnState == AsnState.Audit &&
+                                                          a.InspectionResult==  AsnSnInspectionResult.Pass &&
+                                                          b.OrderType == OrderType.Receipt).Count();
+                if (count2 > 0)
+                    return true;
+                else
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// 根据品质接口需求获取收集相关字段
+        /// </summary>
+        /// <param name="warehouseId"></param>
+        /// <param name="no"></param>
+        /// <param name="isRecReturn"></param>
+        public virtual StockReturnLabelData GetStockReturnLabelData(double warehouseId,string no, bool isRecReturn)
+        {
+            if (isRecReturn)
+                return GetRecReturnLabelData(warehouseId, no);
+            else
+                return GetNotRecReturnLabelData(warehouseId, no);
+        }
+
+        /// <summary>
+        /// 根据Asn退货给供应商获取收集相关字段
+        /// </summary>
+        /// <returns></returns>
+        public virtual StockReturnLabelData GetNotRecReturnLabelData(double warehouseId, string no)
+        {
+            // Only a label SN that is in use, awaiting quality checking, not scrapped and in the
+            // given warehouse is taken.
+            var label = Query<PackingLabelSn>()
+                .Where(p => p.PackingLabel.No == no && p.WarehouseId == warehouseId && p.OnhandState == PackingLabelOnhandState.QualityDetecting && p.SNState == SnState.Using && !p.PackingLabel.IsScrapped)
+                .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
+
+            // The package rule detail is matched by the label's rule and packing type. When none
+            // is found, ItemPackageRuleDetailId stays null.
+            var rule = Query<ItemPackageRuleDetail>()
+                .Where(p => p.ItemPackageRuleId == label.ItemPackageRuleId && p.PackageUnitId == label.PackingTypeId)
+                .FirstOrDefault();
+
+            var asnDtl = GetAllLabelAsnDetail(no);
+
+            //ASN供应商设置
+            var listAsn = new List<AsnSupplier>();
+            if (asnDtl != null)
+            {
+                listAsn.Add(new AsnSupplier { Id = asnDtl.AsnSupplierId, Code = asnDtl.AsnSupplierCode, Name = asnDtl.AsnSupplierName });
+            }
+
+            //调拨指令返回供应商设置
+            if (asnDtl == null || asnDtl.AsnSupplierId == null)
+            {
+                if (label.ProductBatch.IsNotEmpty())
+                {
+                    var supplierInfos = Query<InvTransaction>().Where(t => t.OrderType == OrderType.Receipt)
+                        .Where(t => t.ItemCode == label.ItemCode).Where(t => t.Lot.LotAtt04 == label.ProductBatch)
+                        .Where(t => t.SupplierId != null).ToList(null,
+                            new EagerLoadOptions().LoadWith(InvTransaction.SupplierProperty));
+                    var suppliers = supplierInfos.Select(t => t.Supplier).DistinctBy(t => t.Id);
+                    listAsn = suppliers.Select(t => new AsnSupplier() { Id = t.Id, Code = t.Code, Name = t.Name })
+                        .ToList();
+                }
+            }
+
+
+            // In the fallback case the Supplier* fields stay null. Only SupplierInfos carries the
+            // suppliers found from transactions.
+            var labelData = new StockReturnLabelData
+            {
+                No = no,
+                AsnId = asnDtl?.AsnId,
+                AsnNo = asnDtl?.AsnNo,
+                ItemId = label.ItemId,
+                ItemCode = label.ItemCode,
+                ItemName = label.ItemName,
+                ItemExtProp = label.ItemExtProp,
+                ItemExtPropName = label.ItemExtPropName,
+                ItemManagerName = label.ItemManagerName,
+                ItemPackageRuleDetailId = rule?.Id,
+                ItemPackageRuleId = label.ItemPackageRuleId,
+                ItemSpecificationModel = label.ItemSpecificationModel,
+                ItemUnitName = label.ItemUnitName,
+                Qty = label.Qty,
+                StorerCode = label.StorerCode,
+                TaskNo = label.TaskNo,
+                ProjectNo = label.ProjectNo,
+                LotCode = label.Lot,
+                AsnDtlId = asnDtl?.Id,
+                LineNo = asnDtl?.LineNo,
+                LocationId = label.StorageLocationId.Value,
+                Lpn = label.Lpn,
+                SupplierId = asnDtl?.AsnSupplierId,
+                SupplierName = asnDtl?.AsnSupplierName,
+                SupplierCode = asnDtl?.AsnSupplierCode,
+                OnhandState = (int)label.OnhandState,
+                ItemSourceType = (int)label.ItemSourceType.Value,
+                SupplierInfos = listAsn,
+            };
+            return labelData;
+        }
+        /// <summary>
+        /// 根据ASN获取单据信息
+        /// </summary>
+        /// <param name="AsnNos">ASN单号</param>
+        public virtual List<RetAsnData> GetAsnDatas(List<string> AsnNos)
+        {
+            EntityList<Asn> Ass = this.Query<Asn>().Where(p => AsnNos.Contains(p.No)).ToList(eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty());
+            var asnDatas = new List<RetAsnData>();
+            Ass.ForEach(asn =>
+            {
+                asnDatas.Add(new RetAsnData()
+                {
+                    AsnNo = asn.No,
+                    TransactionCode = asn.Transaction.Name,
+                    OrderType = asn.OrderType,
+                    WorkOrderNo = asn.WorkOrderNo,
+                    EnterpriseName = asn.EnterpriseName,
+                    Reason = asn.Reason,
+                    Remark = asn.Remark,
+                    CreateDate = asn.CreateDate
+                });
+            });
+            return asnDatas;
+        }
+        /// <summary>
+        /// 返回ASN物料对应的托盘上架仓库信息
+        /// </summary>
+        /// <param name="asnDtlIds"></param>
+        public virtual Dictionary<double, double?> GetAsnDtlErpWhId(List<double> asnDtlIds)
+        {
+            // The column alias lets the projection fill ToErpWarehouseId. The result is keyed by
+            // detail id.
+            EntityList<AsnDetail> asnDtls = Query<AsnDetail>().Where(p => asnDtlIds.Contains(p.Id)).Select(p => new { p.Id, To_Erp_Warehouse_Id = p.ToErpWarehouseId }).ToList();
+            return asnDtls.ToDictionary(p => p.Id, s => s.ToErpWarehouseId);
+        }
+
+        /// <summary>
+        /// 根据ASN单获取物料对应的sn列表
+        /// </summary>
+        /// <param name="asnIds">ASN单ID</param>
+        public virtual Dictionary<double, List<string>> GetAsnSnNoDic(List<double> asnIds)
+        {
+            // SNs are grouped by ASN id. ASNs without SNs are absent from the dictionary rather
+            // than mapped to an empty list.
+            EntityList<AsnSn> asnSns = Query<AsnSn>().Where(p => asnIds.Contains(p.AsnId)).Select(p => new { p.SN, Asn_Id = p.AsnId }).ToList();
+            return asnSns.GroupBy(p => p.AsnId).ToDictionary(p => p.Key, s => s.Select(q => q.SN).ToList());
+        }
+
+        public IList<AsnDetailData> GetAsnDetailByBatchNo(params string[] lots)
+        {
+            // No arguments returns an empty list without querying.
+            if (!lots.Any())
+                return new List<AsnDetailData>();
+
+            IList<AsnDetail> asnDetailList = Query<AsnDetail>()
+                .Where(t => t.Asn.OrderType == OrderType.WoReceipt)
+                .Where(t => lots.Contains(t.Lot))
+                .Select(t => new
+                {
+                    t.Lot,
+                    ORDER_NO = t.OrderNo,
+                }).ToList();
+
+            List<AsnDetailData> asnDetailDataList = asnDetailList.Select(t =>
+                new AsnDetailData
+                {
+                    Lot = t.Lot,
+                    OrderNo = t.OrderNo,
+                }).ToList();
+            return asnDetailDataList;
+        }
+
+        public virtual string GetResourceWorkOrderByItemId(double itemId, string lot)
+        {
+            EntityList<AsnDetail> asnDtl = Query<AsnDetail>()
+                                           .Where(t => t.Asn.OrderType == OrderType.WoReceipt 
+                                                    && t.AsnState == AsnState.Grounding)
+                                           .Where(t => t.ItemId == itemId && t.Lot == lot)
+                                           .ToList();
+            // For each ASN, the order number of its most recently created matching detail is
+            // taken. Values are de-duplicated and joined with commas. For example, ASN A with WO1
+            // then WO2, and ASN B with WO2, gives "WO2". No match gives an empty string.
+            var workOrders = asnDtl.GroupBy(t => t.AsnId).Select(t => t.OrderByDescending(x => x.CreateDate).First().OrderNo).Distinct();
+            return string.Join(",", workOrders);
+        }
+
+        public List<AsnData> GetAsnDatasByIds(List<double> asnIds)
+        {
+           
+            // The work order and details are loaded eagerly because ResourceId, WorkShopId and the
+            // detail list are read from them. LineNo comes from OrderLineNo, and ErpWhId from
+            // SourceErpWarehouseId.
+            var asnData = Query<Asn>().Where(t => asnIds.Contains(t.Id)).ToList(null,new EagerLoadOptions ()
+                .LoadWith(BaseAsn.WorkOrderProperty)
+                .LoadWith(Asn.AsnDetailListProperty))
+               .Select(t => new AsnData()
+               {
+                   Id = t.Id,
+                   AsnNo = t.No,
+                   OrderType = t.OrderType,
+                   WarehouseId = t.WarehouseId,
+                   EnterpriseId = t.EnterpriseId,
+                   Remark = t.Remark,
+                   WorkOrderId = t.WorkOrderId,
+                   ResourceId=t.WorkOrder?.ResourceId,
+                   WorkShopId =t.WorkOrder?.WorkShopId,
+                   Reason = t.Reason,
+                   ErpKey = t.ErpKey,
+                   BlRemark= "责任人：{0}；责任部门：{1}；不良描述：{2}".L10nFormat(t.RepEmployee?.Name, t.RepWipResource?.Name, t.Remark),
+                   AsnDetailDatas = t.AsnDetailList.Select(x => new AsnDetailData()
+                   {
+                       Id = x.Id,
+                       LineNo = x.OrderLineNo,
+                       OrderNo = x.OrderNo,
+                       ItemId = x.ItemId,
+                       ExpectQty = x.ExpectQty,
+                       SourceKey = x.SourceKey,
+                       ErpWhId = x.SourceErpWarehouseId
+                   }).ToList(),
+               }).ToList();
+            return asnData;
+        }
+
+        /// <summary>
+        /// 根据asn单推送数据追溯
+        /// </summary>
+        /// <param name="asnIdList"></param>
+        public virtual void SendDataTraceRetAsnByAsnIds(List<double> asnIdList)
+        {
+            var asns = EntityQueryerExtension.SplitContains<Asn, double>(asnIdList, ids => this.Query<Asn>().Where(p => ids.Contains(p.Id)).ToList());
+            asns.ForEach(asn =>
+            {
+                // One push message is sent per ASN. WorkOrderId is 0 when the ASN has none.
+                var model = new RetAsnMsg()
+                {
+                    AsnId = asn.Id,
+                    WorkOrderId = asn.WorkOrderId.GetValueOrDefault(),
+                };
+                AppRuntime.Service.Resolve<DataSyncPushController>().SendDataSyncPushMsg(model);
+            });
+        }
+
+        public List<AsnDetailData> GetOperationDefectAsnDtlByLot(List<string> itemIdLotNos)
+        {
+            // The transaction is found by its fixed name among enabled ones only.
+            var transaction = CYVIVO.Domain.RF.GetAll<Transaction>().Where(s => s.Name == WORKDEFECTIVERETURNS && s.State == State.Enable).FirstOrDefault();
+            var query = Query<AsnDetail>().Where(p => itemIdLotNos.Contains(p.ItemId + "-" + p.LotAtt04));
+            query.Join<Asn>((x, y) => x.AsnId == y.Id && y.TransactionId == transaction.Id);
+            var asnDtls = query.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+            var results = new List<AsnDetailData>();
+            foreach (var item in asnDtls)
+            {
+                results.Add(new AsnDetailData()
+                {
+                    //ASN信息
+                    AsnNo = item.AsnNo,
+                    LineNo = item.LineNo,
+                    //物料信息
+                    ItemId = item.ItemId,
+                    ItemCode = item.ItemCode,
+                    ItemName = item.ItemName,
+                    ItemType = (int)item.ItemType,
+                    ItemSpecificationModel = item.ItemSpecificationModel,
+                    ItemUnitName = item.ItemUnitName,
+                    ItemEnableExtendProperty = item.ItemEnableExtendProperty,
+                    //数量
+                    Qty = item.ActualQty.GetValueOrDefault(),
+                    UnCreateReturnQty = item.UnCreateReturnQty,
+                    //采购单
+                    PurchaseOrderId = item.PurchaseOrderId.GetValueOrDefault(),
+                    PurchaseOrderNo = item.PoNo,
+                    //采购单明细
+                    PurchaseOrderDetailId = item.PurchaseOrderDetailId.GetValueOrDefault(),
+                    PurchaseOrderDetailLineNo = item.PurchaseOrderDetailLineNo,
+                    //其他
+                    TotalCount = asnDtls.TotalCount,
+                    CreateByName = item.CreateByName,
+                    CreateDate = item.CreateDate,
+                    UpdateByName = item.UpdateByName,
+                    UpdateDate = item.UpdateDate,
+                    ProductBatch = item.LotAtt04,
+                    WoId = item.WoId
+                });
+            }
+            return results;
+        }
+
+        public List<AsnDetailData> GetOperationDefectAsnDtlByWo(List<double> woIds, double itemId, string lot)
+        {
+            var transaction = CYVIVO.Domain.RF.GetAll<Transaction>().Where(s => s.Name == WORKDEFECTIVERETURNS && s.State == State.Enable).FirstOrDefault();
+            var woIdList = woIds.Select(t => (double?)t).ToList();
+            var query = Query<AsnDetail>().Where(p => p.ItemId == itemId && p.LotAtt04 == lot);
+            query.Join<Asn>((x, y) => x.AsnId == y.Id && y.TransactionId == transaction.Id && woIdList.Contains(y.WorkOrderId));
+            var asnDtls = query.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+            var results = new List<AsnDetailData>();
+            foreach (var item in asnDtls)
+            {
+                results.Add(new AsnDetailData()
+                {
+                    //ASN信息
+                    AsnNo = item.AsnNo,
+                    LineNo = item.LineNo,
+                    //物料信息
+                    ItemId = item.ItemId,
+                    ItemCode = item.ItemCode,
+                    ItemName = item.ItemName,
+                    ItemType = (int)item.ItemType,
+                    ItemSpecificationModel = item.ItemSpecificationModel,
+                    ItemUnitName = item.ItemUnitName,
+                    ItemEnableExtendProperty = item.ItemEnableExtendProperty,
+                    //数量
+                    Qty = item.ActualQty.GetValueOrDefault(),
+                    UnCreateReturnQty = item.UnCreateReturnQty,
+                    //采购单
+                    PurchaseOrderId = item.PurchaseOrderId.GetValueOrDefault(),
+                    PurchaseOrderNo = item.PoNo,
+                    //采购单明细
+                    PurchaseOrderDetailId = item.PurchaseOrderDetailId.GetValueOrDefault(),
+                    PurchaseOrderDetailLineNo = item.PurchaseOrderDetailLineNo,
+                    //其他
+                    TotalCount = asnDtls.TotalCount,
+                    CreateByName = item.CreateByName,
+                    CreateDate = item.CreateDate,
+                    UpdateByName = item.UpdateByName,
+                    UpdateDate = item.UpdateDate,
+                    ProductBatch = item.LotAtt04,
+                    WoId = item.WoId
+                });
+            }
+            return results;
+        }
+
+        public List<AsnDetailData> GetIncomingDefectAsnDtlByLot(List<string> itemIdLotNos)
+        {
+            // This is the same lookup as the work-defect variant, but for the incoming-defect
+            // transaction name.
+            var transaction = CYVIVO.Domain.RF.GetAll<Transaction>().Where(s => s.Name == ICOMINGDEFECTIVERETURNS && s.State == State.Enable).FirstOrDefault();
+            var query = Query<AsnDetail>().Where(p => itemIdLotNos.Contains(p.ItemId + "-" + p.LotAtt04));
+            query.Join<Asn>((x, y) => x.AsnId == y.Id && y.TransactionId == transaction.Id);
+            var asnDtls = query.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+            var results = new List<AsnDetailData>();
+            foreach (var item in asnDtls)
+            {
+                results.Add(new AsnDetailData()
+                {
+                    //ASN信息
+                    AsnNo = item.AsnNo,
+                    LineNo = item.LineNo,
+                    //物料信息
+                    ItemId = item.ItemId,
+                    ItemCode = item.ItemCode,
+                    ItemName = item.ItemName,
+                    ItemType = (int)item.ItemType,
+                    ItemSpecificationModel = item.ItemSpecificationModel,
+                    ItemUnitName = item.ItemUnitName,
+                    ItemEnableExtendProperty = item.ItemEnableExtendProperty,
+                    //数量
+                    Qty = item.ActualQty.GetValueOrDefault(),
+                    UnCreateReturnQty = item.UnCreateReturnQty,
+                    //采购单
+                    PurchaseOrderId = item.PurchaseOrderId.GetValueOrDefault(),
+                    PurchaseOrderNo = item.PoNo,
+                    //采购单明细
+                    PurchaseOrderDetailId = item.PurchaseOrderDetailId.GetValueOrDefault(),
+                    PurchaseOrderDetailLineNo = item.PurchaseOrderDetailLineNo,
+                    //其他
+                    TotalCount = asnDtls.TotalCount,
+                    CreateByName = item.CreateByName,
+                    CreateDate = item.CreateDate,
+                    UpdateByName = item.UpdateByName,
+                    UpdateDate = item.UpdateDate,
+                    ProductBatch = item.LotAtt04,
+                    WoId = item.WoId
+                });
+            }
+            return results;
+        }
+
+        public List<AsnDetailData> GetIncomingDefectAsnDtlByWo(List<double> woIds, double itemId, string lot)
+        {
+            var transaction = CYVIVO.Domain.RF.GetAll<Transaction>().Where(s => s.Name == ICOMINGDEFECTIVERETURNS && s.State == State.Enable).FirstOrDefault();
+            var woIdList = woIds.Select(t => (double?)t).ToList();
+            var query = Query<AsnDetail>().Where(p => p.ItemId == itemId && p.LotAtt04 == lot);
+            query.Join<Asn>((x, y) => x.AsnId == y.Id && y.TransactionId == transaction.Id && woIdList.Contains(y.WorkOrderId));
+            var asnDtls = query.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+            var results = new List<AsnDetailData>();
+            foreach (var item in asnDtls)
+            {
+                results.Add(new AsnDetailData()
+                {
+                    //ASN信息
+                    AsnNo = item.AsnNo,
+                    LineNo = item.LineNo,
+                    //物料信息
+                    ItemId = item.ItemId,
+                    ItemCode = item.ItemCode,
+                    ItemName = item.ItemName,
+                    ItemType = (int)item.ItemType,
+                    ItemSpecificationModel = item.ItemSpecificationModel,
+                    ItemUnitName = item.ItemUnitName,
+                    ItemEnableExtendProperty = item.ItemEnableExtendProperty,
+                    //数量
+                    Qty = item.ActualQty.GetValueOrDefault(),
+                    UnCreateReturnQty = item.UnCreateReturnQty,
+                    //采购单
+                    PurchaseOrderId = item.PurchaseOrderId.GetValueOrDefault(),
+                    PurchaseOrderNo = item.PoNo,
+                    //采购单明细
+                    PurchaseOrderDetailId = item.PurchaseOrderDetailId.GetValueOrDefault(),
+                    PurchaseOrderDetailLineNo = item.PurchaseOrderDetailLineNo,
+                    //其他
+                    TotalCount = asnDtls.TotalCount,
+                    CreateByName = item.CreateByName,
+                    CreateDate = item.CreateDate,
+                    UpdateByName = item.UpdateByName,
+                    UpdateDate = item.UpdateDate,
+                    ProductBatch = item.LotAtt04,
+                    WoId = item.WoId
+                });
+            }
+            return results;
+        }
+
+        public List<string> GetDefectAsnDtl()
+        {
+            // Both defective-return transactions are included, provided they are enabled.
+            var transactions = CYVIVO.Domain.RF.GetAll<Transaction>().Where(s => (s.Name == ICOMINGDEFECTIVERETURNS || s.Name == WORKDEFECTIVERETURNS) && s.State == State.Enable).ToList();
+            var transIdList = transactions.Select(s => (double?)s.Id).ToList();
+            var query = Query<AsnDetail>().Join<Asn>((x, y) => x.AsnId == y.Id && transIdList.Contains(y.TransactionId)); ;
+            // This returns the distinct "itemId-batch" keys that the ByLot queries accept.
+            var results = query.ToList().Select(s => s.ItemId + "-" + s.LotAtt04).Distinct().ToList();
+            return results;
+        }
+        #region [单据归属配置]
+        /// <summary>
+        /// 获取ASN单据类型归属配置
+        /// </summary>
+        /// <returns>内部单据类型与外部单据类型</returns>
+        public virtual Tuple<List<OrderType>, List<OrderType>> GetAsnOrderBelongConfig()
+        {
+            var Config = CYVIVO.Common.Configs.ConfigService.GetConfig(new AsnOrderBelongConfig());
+
+            // Inner and Outer are comma-separated OrderType names such as "Receipt,WoReceipt". Any
+            // entry that is not an exact enum name, including one with surrounding spaces or an
+            // empty one, makes Enum.Parse throw.
+            return new Tuple<List<OrderType>, List<OrderType>>(
+                Config.Inner.Split(',').Select(t => (OrderType)Enum.Parse(typeof(OrderType), t)).ToList(),
+                Config.Outer.Split(',').Select(t => (OrderType)Enum.Parse(typeof(OrderType), t)).ToList());
+        }
+        #endregion
+    }
+}

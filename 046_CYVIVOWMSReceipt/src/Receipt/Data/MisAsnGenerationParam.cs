@@ -1,0 +1,61 @@
+using System.Collections.Generic;
+using CYVIVO.WMS.Receipt.Labels;
+using CYVIVO.EventMessages.ErpUpdaLoad.Data;
+
+namespace CYVIVO.WMS.Receipt.Receipt.Data
+{
+    /// <summary>
+    /// ASN单保存请求参数
+    /// </summary>
+    public class MisAsnSaveParam
+    {
+        /// <summary>
+        /// ERP单据ID
+        /// </summary>
+        public string FID { get; set; } = "0";
+
+   
+        /// <summary>
+        /// 收料单单据体
+        /// </summary>
+        public List<MisAsnSaveDtl> FEntity { get; set; } = new List<MisAsnSaveDtl>();
+    }
+
+
+
+    /// <summary>
+    /// 收料单单据体
+    /// </summary>
+    public class MisAsnSaveDtl
+    {
+
+        /// <summary>
+        /// 实收数量
+        /// </summary>
+        public decimal FQty { get; set; }
+       
+
+       /// <summary>
+       /// 批号
+       /// </summary>
+        public ShippingOrderParams.Number FLOT { get; set; }
+
+        /// <summary>
+        /// 仓编码
+        /// </summary>
+        public ShippingOrderParams.Number FSTOCKID { get; set; }
+
+        /// <summary>
+        /// 行ID
+        /// </summary>
+        public string FEntryID { get; set; } = "0";
+
+
+        /// <summary>
+        /// 序列号
+        /// </summary>
+        public List<ShippingOrderParams.BaseSerialSubEntity> FSerialSubEntity { get; set; } = new List<ShippingOrderParams.BaseSerialSubEntity>();
+
+       
+    }
+}

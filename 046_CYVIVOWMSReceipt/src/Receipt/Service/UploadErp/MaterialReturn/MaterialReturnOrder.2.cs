@@ -1,0 +1,11 @@
+using CYVIVO.WMS.Shipment.Delivery;
+
+namespace CYVIVO.WMS.Receipt.Receipt.Service.UploadErp.MaterialReturn;
+
+/// <summary>
+/// Material-return upload; it inherits all upload and logging behaviour unchanged.
+/// </summary>
+internal class MaterialReturnOrder : AsnUploadOrder
+{
+  
+}

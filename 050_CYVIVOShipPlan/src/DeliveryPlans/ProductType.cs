@@ -1,0 +1,30 @@
+using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.ShipPlan.DeliveryPlans
+{
+    /// <summary>
+    /// A suite parent and its child items are told apart by this value. A standard product belongs
+    /// to no suite.
+    /// </summary>
+    public enum ProductType
+    {
+        /// <summary>
+        /// 标准产品
+        /// </summary>
+        [Label("标准产品")]
+        Standard = 0,
+
+        /// <summary>
+        /// 套件父项
+        /// </summary>
+        [Label("套件父项")]
+        ParentSuite = 1,
+
+        /// <summary>
+        /// 套件子项
+        /// </summary>
+        [Label("套件子项")]
+        ChildSuite = 2
+    }
+}

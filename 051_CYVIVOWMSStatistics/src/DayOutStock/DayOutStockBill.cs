@@ -1,0 +1,87 @@
+using CYVIVO.Domain;
+using CYVIVO.Domain.ORM;
+using CYVIVO.ObjectModel;
+using CYVIVO.WMS.Shipment;
+using System;
+
+namespace CYVIVO.WMS.Statistics.DayOutStock
+{
+
+    /// <summary>
+    /// 发货日报单据明细
+    /// </summary>
+    [Serializable]
+    [RootEntity]
+    public class DayOutStockBill : Entity<double>
+    {
+        /// <summary>
+        /// 发货日期
+        /// </summary>
+        [Label("发货日期")]
+        public static readonly Property<DateTime> CollectDateProperty = P<DayOutStockBill>.Register(e => e.CollectDate);
+        public DateTime CollectDate
+        {
+            get { return GetProperty(CollectDateProperty); }
+            set { SetProperty(CollectDateProperty, value); }
+        }
+
+        /// <summary>
+        /// 仓库ID
+        /// </summary>
+        [Label("仓库ID")]
+        public static readonly Property<double> WarehouseIdProperty = P<DayOutStockBill>.Register(e => e.WarehouseId);
+        public double WarehouseId
+        {
+            get { return GetProperty(WarehouseIdProperty); }
+            set { SetProperty(WarehouseIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 发运单Id
+        /// </summary>
+        [Label("发运单Id")]
+        public static readonly Property<double> SoIdProperty = P<DayOutStockBill>.Register(e => e.SoId);
+        public double SoId
+        {
+            get { return GetProperty(SoIdProperty); }
+            set { SetProperty(SoIdProperty, value); }
+        }
+
+        internal class DayOutStockBillConfig : MetaModel.EntityConfig<DayOutStockBill>
+        {
+            protected override void ConfigMeta()
+            {
+                // The day expression depends on the database server. Oracle uses trunc and MySQL
+                // uses DATE to drop the time of day. SQL Server gets the shipping_date column as
+                // it is.
+                string date_sql = string.Empty;
+                var db = RdbDataProvider.Get(RepositoryFactory.Find<ShippingOrderDetail>()).DbSetting;
+                if (db.IsOracleDbServer())
+                {
+                    date_sql = "trunc(d.shipping_date)";
+                }
+                else if (db.IsSqlserverDbServer())
+                {
+                    date_sql = "d.shipping_date";
+                }
+                else if (db.IsMysqlDbServer())
+                {
+                    date_sql = "DATE(d.shipping_date)";
+                }
+
+                // One row comes from each detail line joined to its shipping order, and Distinct
+                // drops repeated rows. DayOutStockBillSum counts the rows of this view, so any
+                // change to the selected columns changes that count.
+                this.Meta.MapView(() => Db.From<ShippingOrderDetail>().Join<Shippingorder>((d, so) => d.ShippingorderId == so.Id)
+                                         .Select<ShippingOrderDetail>(d => new
+                                         {
+                                             CollectDate = Sql.SqlSection(date_sql).As<DayOutStockBill>(t=>t.CollectDate),
+                                             Id = Sql.SqlSection("d" + ".id||" + "so.id").As<DayOutStockBill>(t => t.Id),
+                                             WarehouseId = d.WarehouseId,
+                                             SoId = d.ShippingorderId
+                                         }).Distinct())
+                                         .MapAllProperties();
+            }
+        }
+    }
+}

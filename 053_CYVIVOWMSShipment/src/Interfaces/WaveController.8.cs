@@ -1,0 +1,6 @@
+namespace CYVIVO.WMS.Shipment.Interfaces
+{
+    public partial class WaveController : DomainController
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace CYVIVO.WMS.Shipment.PackingRequireBills
+{
+    public partial class PackingRequireBillController : DomainController
+    {
+    }
+}

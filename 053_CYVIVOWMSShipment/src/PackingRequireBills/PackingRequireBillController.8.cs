@@ -1,0 +1,292 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CYVIVO;
+using CYVIVO.Core;
+using CYVIVO.Data;
+using CYVIVO.Domain;
+using CYVIVO.Domain.Aop;
+using CYVIVO.WMS.Shipment.PackingRequireBills.JsonRpcService;
+using CYVIVO.Domain.Validation;
+using CYVIVO.Rbac;
+using CYVIVO.Rbac.Users.ViewModels;
+using CYVIVO.Warehouses;
+using CYVIVO.Warehouses.Materials.ViewModels;
+using CYVIVO.Warehouses.StockTakingBills.ViewModels;
+using CYVIVO.Warehouses.Warehouses.ViewModels;
+using CYVIVO.Inventory.Qc;
+using CYVIVO.Inventory.Qc.ViewModels;
+using CYVIVO.Warehouses.PutawayGroups.ViewModels;
+using CYVIVO.ShipPlan.DeliveryPlans.JsonRpcService;
+using NPOI.HSSF.UserModel;
+using NPOI.HSSF.Util;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
+using System.Data;
+using System.IO;
+using System.Web;
+using CYVIVO.Domain.Serialization;
+using CYVIVO.WMS.Shipment.PackingRequireBills.Criterias;
+using CYVIVO.WMS.Shipment.InterPackingPlans;
+using CYVIVO.WMS.Shipment.InterPackingPlans.PackExecute.Models;
+using CYVIVO.WMS.Shipment.InterPackingPlans.ViewModels;
+using CYVIVO.WMS.Shipment.TailBoxs;
+using CYVIVO.Commom.Domain.ViewModels;
+using CYVIVO.ShipPlan.DeliveryPlans.ViewModels;
+using CYVIVO.ShipPlan;
+using CYVIVO.ShipPlan.DeliveryPlans;
+using NPOI.SS.Util;
+using CYVIVO.CSM;
+using CYVIVO.Inventory.SaleOutBoxDetails;
+using CYVIVO.Items;
+using CYVIVO.Elec.EventMessages;
+using CYVIVO.Packages;
+using CYVIVO.WMS.Shipment.PackingRequireBills.ViewModels;
+using NPOI.SS.Formula.Functions;
+using CYVIVO.WMS.QualityCheck.ProBatchBoxnos.ViewModels;
+using CYVIVO.WMS.Shipment.ShippingRequireBills.ViewModels;
+
+
+namespace CYVIVO.WMS.Shipment.PackingRequireBills
+{
+    public partial class PackingRequireBillController : DomainController
+    {
+        public virtual void AuditPackingRequireBill(List<double> ids)
+        {
+            var interPackingPlanNos = new List<string>();
+
+            var packingRequireBills = GetPackingRequireBills(ids);
+            // All bills must be in Create state, otherwise the whole batch is rejected.
+            if (packingRequireBills.Any(p => p.PackingState != PackingState.Create))
+            {
+                throw new ValidationException("单据状态不是创建，不能审核!".L10N());
+            }
+
+            //获取要操作的所有计划
+            interPackingPlanNos = packingRequireBills.Select(p => p.InterPackingPlanNo).Distinct().ToList();
+
+            //校验校验，如果有未处理完成的尾箱在该计划下，不能审核。
+            var tailBoxCount = Query<TailBox>().Where(p => interPackingPlanNos.Contains(p.InterPackingPlanNo) && p.NotPackQty > 0).Count();
+            // Any tail box with NotPackQty above zero under one of these plans blocks the audit of
+            // every bill in the batch.
+            if (tailBoxCount > 0)
+            {
+                throw new ValidationException("存在尾数未处理，不能审核!".L10N());
+            }
+
+            //更改相关的连接按单状态
+            ids.SplitDataExecute(id =>
+            {
+                DB.Update<PackingRequireBill>().Set(p => p.PackingState, PackingState.Audit)
+                        .Where(p => id.Contains(p.Id)).Execute();
+            }, 1000);
+        }
+
+        public virtual void CancelAuditPackingRequireBill(List<double> ids)
+        {
+            var packs = GetPackingRequireBills(ids);
+            // All bills must be in Audit state, otherwise none are reverted.
+            if (packs.Any(p => p.PackingState != PackingState.Audit))
+            {
+                throw new ValidationException("单据状态不是审核，不能取消审核!".L10N());
+            }
+            using (var tran = DbAccesserFactory.TransactionScope("WMS", IsolationLevel.Unspecified))
+            {
+                ids.SplitDataExecute(id =>
+                {
+                    DB.Update<PackingRequireBill>().Set(p => p.PackingState, PackingState.Create).Where(p => id.Contains(p.Id)).Execute();
+                }, 1000);
+                tran.Complete();
+            }
+        }
+
+        public virtual void DeletePackingRequireBillCommand(List<double> ids)
+        {
+            //查找需要删除的装箱需求详情
+            var queryList = ids.SplitContains(id => Query<PackingRequireBill>()
+                  .Where(p => id.Contains(p.Id)).ToList());
+            //获取返写1层包装计划号
+            var shippingOrderNos = queryList.Select(p =>  p.InterPackingPlanNo).Distinct();
+            // The plans, delivery details and sales outbound orders are all loaded before the
+            // transaction opens, so the writes below act on this snapshot.
+            var shippingNoticePlanList = AppRuntime.Service.Resolve<InterPackingPlanController>().GetInterPackingPlanByNos(shippingOrderNos.ToList());
+            var OneShippingDeliveryDetailnos = queryList.Select(p => p.Id).ToList();
+            //查询销售出库发货箱列表(会带出销售出库单ID)
+            var dataSourceOld = GetPackDeliveryDetailsByIds(OneShippingDeliveryDetailnos);
+            var SOOnos = dataSourceOld.Select(p => p.ShippingOrderNo).ToList();
+            var soIds = dataSourceOld.Select(p => p.ShippingOrderId).Distinct().ToList();
+
+            var saleOutSOss = GetSaleOutSOsByNos(SOOnos);
+            
+
+            using (var tran = DbAccesserFactory.TransactionScope("WMS", IsolationLevel.Unspecified))
+            {
+                //获取要删除的明细的包装指令ID
+                var cartonPackInstructionIds = shippingNoticePlanList.Where(p => p.PackingRequireBillId.HasValue)
+                  .Select(p => p.PackingRequireBillId.Value).Distinct().ToList();
+                //删除相应ID的装箱单据
+                var notQueryIds = ids.Except(cartonPackInstructionIds);
+                DeletePackingRequireBill(notQueryIds.ToList());
+
+                //清除包装计划的装箱需求id,装箱需求编码
+                AppRuntime.Service.Resolve<InterPackingPlanController>().ClearInterPackingPlan(shippingNoticePlanList);
+
+
+                // IsNewDetail is set to false on every detail along with clearing the bill number,
+                // so both changes are saved together.
+                saleOutSOss.ForEach(e =>
+                {
+                    e.PackingRequireBillNo = string.Empty;
+                    e.ShippingOrderDetailList.ForEach(detail => detail.IsNewDetail = false);
+                });
+                // The sales outbound orders are saved before the delivery details are deleted, and
+                // both happen inside the same transaction.
+                RepositoryFactory.Save(saleOutSOss);
+
+                // Marking the rows Deleted makes Save remove them rather than update them.
+                dataSourceOld.ForEach(e => e.PersistenceStatus = PersistenceStatus.Deleted);
+                RepositoryFactory.Save(dataSourceOld);
+                //提交
+                tran.Complete();
+            }
+        }
+
+        public virtual EntityList<SaleOutSO> GetSaleOutSOsByNos(List<string> soNos)
+        {
+            return soNos.SplitContains(tmpNos =>
+                   Query<SaleOutSO>().Where(p => tmpNos.Contains(p.No)).ToList());
+        }
+
+        /// <summary>
+        /// 创建发运单
+        /// </summary>
+        /// <param name="ids"></param>
+        public virtual void CreateShippingOrder(List<double> ids)
+        {
+            var cartonPackInstructionNos = Query<PackingRequireBill>()
+                              .Where(p => ids.Contains(p.Id))
+                              .Select(p => p.InterPackingPlanNo).ToList<string>().ToList();
+            //获取二层箱计划
+            var shippingNoticePlanList = AppRuntime.Service.Resolve<InterPackingPlanController>().GetInterPackingPlanByNos(cartonPackInstructionNos);
+            //获取需要创建发运单的下层发货通知单计划Id和数量
+            Dictionary<double, decimal> dicShippingNoticePlanIds = shippingNoticePlanList.GroupBy(p => p.ShippingNoticePlanId)
+                          .ToDictionary(p => p.Key, s => s.Sum(q => q.Qty));
+            //下层发货通知单对应二层箱的装箱需求
+            Dictionary<double, List<string>> dicCartonPackInstructionIds = shippingNoticePlanList.GroupBy(p => p.ShippingNoticePlanId)
+                         .ToDictionary(p => p.Key, p => p.Select(s => s.PackingRequireBillNo).ToList());
+
+            using (var tran = DbAccesserFactory.TransactionScope("WMS", IsolationLevel.Unspecified))
+            {
+                var shippingNoticePlanIds = shippingNoticePlanList.Select(p => p.ShippingNoticePlanId).ToList();
+                var checkList = Query<ShippingNoticePlan>().Where(p => shippingNoticePlanIds.Contains(p.Id)).ToList();
+                var model = checkList.Where(p => p.ProductType == ProductType.CartonPackLowLevel).ToList();
+                //销售发货通知单
+                var shippingNoticePlanParentRowIds = model.Select(p => p.FParentRowId).Distinct().ToList();
+                var shippingNoticePlanParentList = Query<ShippingNoticePlan>().Where(p => shippingNoticePlanParentRowIds.Contains(p.FRowId) && p.ProductType == ProductType.NormalProduct).ToList();
+                // On duplicate No + FRowId keys, the first row is kept.
+                var dicShippingNoticePlanParMap = shippingNoticePlanParentList.GroupBy(p => p.No + p.FRowId).ToDictionary(p => p.Key, p => p.First());
+                //更改线边欠料计划状态，创建数和销售发货通知单的创建数
+                Dictionary<double, ShippingNoticePlan> dicInsertShippingNoticePlanParMap = new Dictionary<double, ShippingNoticePlan>();
+                EntityList<ShippingNoticePlan> needUpdateParSn = new EntityList<ShippingNoticePlan>();
+                foreach (var shippingNoticePlan in checkList)
+                {
+                    // Throwing here leaves the scope without Complete, so nothing in this batch is
+                    // saved.
+                    if (shippingNoticePlan.ErpStatus == "审核中")
+                    {
+                        throw new ValidationException("发货计划【{0}】行号【{1}】的ERP状态为【审核中】，不能创建发运单!".L10nFormat(shippingNoticePlan.No, shippingNoticePlan.LineNo));
+                    }
+
+                    decimal qty = 0;
+                    if (dicShippingNoticePlanIds.TryGetValue(shippingNoticePlan.Id, out qty))
+                    {
+                      // This overwrites CreateQty rather than adding to it. Plans with no summed
+                      // quantity keep their current value.
+                      shippingNoticePlan.CreateQty = qty;
+                    }
+
+                    if (shippingNoticePlan.ProductType == ProductType.CartonPackLowLevel)
+                    {
+                      // This must match the key built for dicShippingNoticePlanParMap: the child's
+                      // FParentRowId is looked up against the parent's FRowId under the same No.
+                      var key = shippingNoticePlan.No + shippingNoticePlan.FParentRowId;
+                      ShippingNoticePlan parentData;
+                      if (dicShippingNoticePlanParMap.TryGetValue(key, out parentData)) {
+                        ShippingNoticePlan series;
+                        // A parent is computed only from the first low-level child that reaches
+                        // it; later children of the same parent leave its CreateQty unchanged.
+                        if (!dicInsertShippingNoticePlanParMap.TryGetValue(parentData.Id, out series)) {
+                          // Scales the parent's CreateQty by the child's share of its requirement.
+                          // For example, parent RequireQty 100 with child CreateQty 30 of
+                          // RequireQty 60 gives a parent CreateQty of 50.
+                          parentData.CreateQty = parentData.RequireQty * shippingNoticePlan.CreateQty / shippingNoticePlan.RequireQty;
+                          needUpdateParSn.Add(parentData);
+                          // The parent id is added so that CreateSoByShippingNoticePlans also
+                          // receives the sales delivery notice row.
+                          shippingNoticePlanIds.Add(parentData.Id);
+                          dicInsertShippingNoticePlanParMap.Add(parentData.Id, parentData);
+
+                          List<string> tmpPackingRequireBillNos;
+                          List<string> parentPackingRequireBillNos;
+                          // The parent inherits the child's packing requirement bill numbers only
+                          // when it has no entry of its own.
+                          if (dicCartonPackInstructionIds.TryGetValue(shippingNoticePlan.Id, out tmpPackingRequireBillNos) &&
+                            !dicCartonPackInstructionIds.TryGetValue(parentData.Id, out parentPackingRequireBillNos))
+                          {
+                            dicCartonPackInstructionIds.Add(parentData.Id, tmpPackingRequireBillNos);
+                          }
+                        }
+                      }
+                    }
+
+                    // Every checked plan is saved. A parent is added to the list ahead of the
+                    // child that produced it.
+                    needUpdateParSn.Add(shippingNoticePlan);
+                }
+
+                //添加线边欠料计划
+                RepositoryFactory.Save(needUpdateParSn);
+                //创建销售发货通知单和发运通知单
+                AppRuntime.Service.Resolve<CYVIVO.ShipPlan.ShippingNoticePlanController>().CreateSoByShippingNoticePlans(shippingNoticePlanIds, false, dicCartonPackInstructionIds);
+                //更新销售出库单生成状态
+                DB.Update<PackingRequireBill>().Set(p => p.IsCreateSo, true).Where(p => ids.Contains(p.Id)).Execute();
+                //提交
+                tran.Complete();
+            }
+        }
+
+        public virtual EntityList<AddRequireDtlModel> GetAddRequireDtlModels(AddRequireDtlModelCriteria criteria)
+        {
+            var query = DB.Query<PackingRequireDetail>()
+                .Join<PackingRequireBill>((a, b) => a.PackingRequireBillId == b.Id);
+            
+            if (criteria.No.IsNotEmpty())
+            {
+                // This is a substring match on the bill number. With no number given, all details
+                // are returned.
+                query.Where<PackingRequireBill>((a, b) => b.No.Contains(criteria.No));
+            }
+
+            // Paging applies to the joined detail rows, not to the bills.
+            var data = query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+
+            var result = new EntityList<AddRequireDtlModel>();
+            foreach (var iterm in data)
+            {
+                var addRequireDtl = new AddRequireDtlModel()
+                {
+                    DetailId = iterm.Id,
+                    No=iterm.PackingRequireBillNo,
+                    BoxDefinition = iterm.BoxDefinition, 
+                    BoxQty = iterm.BoxQty, 
+                    CartonPackSpecificationCode = iterm.CartonPackSpecificationCode, 
+                    CartonPackSpecificationName = iterm.CartonPackSpecificationName,
+                    BoxSpecification = iterm.CartonPackSpecificationModel
+                };
+                result.Add(addRequireDtl);
+            }
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using CYVIVO.Domain;
+using CYVIVO.Inventory.Shipments;
+
+namespace CYVIVO.WMS.Shipment.Shipment.Events
+{
+    /// <summary>
+    /// After-save handler for ShippingOrderSn records.
+    /// </summary>
+    public class OnRePackingItem:OnSubmitted<ShippingOrderSn>
+    {
+        protected override void Invoke( ShippingOrderSn entity, EntitySubmittedEventArgs e )
+        {
+            
+        }
+    }
+}

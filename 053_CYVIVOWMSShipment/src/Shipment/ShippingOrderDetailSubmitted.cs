@@ -1,0 +1,38 @@
+using System;
+using CYVIVO;
+
+namespace CYVIVO.WMS.Shipment.Shipment
+{
+	/// <summary>
+	/// 发运明细保存后事件
+	/// </summary>
+	[System.ComponentModel.DisplayName("发运明细保存后事件")]
+	[System.ComponentModel.Description("发运明细保存后回写采购订单明细行数量")]
+	public class ShippingOrderDetailSubmitted : CYVIVO.Domain.OnSubmitted<ShippingOrderDetail>
+	{
+		/// <summary>
+		/// For base shipping details: on insert or update of a return-order line linked to a
+		/// purchase line, write back the return quantity; on delete, drop the line's allocations.
+		/// </summary>
+		protected override void Invoke(ShippingOrderDetail entity, CYVIVO.Domain.EntitySubmittedEventArgs e)
+		{
+            if (e != null && entity != null)
+            {
+                if (e.Action == Domain.SubmitAction.Insert || e.Action == Domain.SubmitAction.Update)
+                {
+                    // A null or non-positive purchase order detail id skips the write-back.
+                    if (entity.ShippingOrder.OrderType == CYVIVO.Core.Enums.OrderType.Return && entity.PurchaseOrderDetailId.HasValue && entity.PurchaseOrderDetailId > 0)
+                    {
+                        AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Services.ShippingOrderService>().UpdatePoDetailReturnQty(entity);
+                    }
+                }
+                else if (e.Action == Domain.SubmitAction.Delete)
+                {
+                    CYVIVO.WMS.Shipment.Services.ShippingOrderService shippingOrderService = AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Services.ShippingOrderService>();
+                    // Allocation cleanup on delete is not limited to return orders.
+                    shippingOrderService.DeleteDetailDeleteAssign(entity.Id);
+                }
+            }
+		}
+	}
+}

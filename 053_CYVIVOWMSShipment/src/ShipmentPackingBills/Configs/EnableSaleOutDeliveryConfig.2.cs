@@ -1,0 +1,56 @@
+using System;
+using System.ComponentModel;
+using CYVIVO.Domain;
+using CYVIVO.MetaModel;
+using CYVIVO.ManagedProperty;
+using CYVIVO.Common.Configs;
+
+namespace CYVIVO.WMS.Shipment.ShipmentPackingBills.Configs
+{
+    /// <summary>
+    /// 国际发货装箱-调用销售出库发货上传配置
+    /// </summary>
+    [DisplayName("国际发货装箱-调用销售出库发货上传配置")]
+    [Description("国际发货装箱-调用销售出库发货上传配置")]
+    public class EnableSaleOutDeliveryConfig : ModuleConfig<EnableSaleOutDeliveryConfigValue>
+    {
+        /// <summary>
+        /// Enabled by default, so sales-outbound upload is used until the setting is turned off.
+        /// </summary>
+        private readonly EnableSaleOutDeliveryConfigValue defaultValue = new EnableSaleOutDeliveryConfigValue { IsEnable = true };
+        public override EnableSaleOutDeliveryConfigValue DefaultValue
+        {
+            get { return defaultValue; }
+        }
+    }
+
+    /// <summary>
+    /// 国际发货装箱-调用销售出库发货上传配置
+    /// </summary>
+    [CYVIVO.ObjectModel.Label("国际发货装箱-调用销售出库发货上传配置")]
+    [CYVIVO.RootEntity]
+    [CYVIVO.ObjectModel.DisplayMember("IsEnable")]
+    [Serializable]
+    public class EnableSaleOutDeliveryConfigValue : ConfigValue
+    {
+        /// <summary>
+        /// 调用销售出库发货上传
+        /// </summary>
+        [CYVIVO.ObjectModel.Label("调用销售出库发货上传")]
+        public static readonly CYVIVO.Domain.Property<bool> IsEnableProperty =
+          P<EnableSaleOutDeliveryConfigValue>.Register(e => e.IsEnable);
+        public bool IsEnable
+        {
+            get { return GetProperty(IsEnableProperty); }
+            set { SetProperty(IsEnableProperty, value); }
+        }
+
+        /// <summary>
+        /// Shown to users as a yes/no text rather than as true/false.
+        /// </summary>
+        public override string Display()
+        {
+            return this.IsEnable ? "是" : "否";
+        }
+    }
+}

@@ -1,0 +1,187 @@
+using System;
+using CYVIVO.ManagedProperty;
+using CYVIVO.MetaModel;
+using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
+using CYVIVO.WMS.Warehouses;
+using CYVIVO.WMS.Inventory;
+using CYVIVO.WMS.Lots;
+using CYVIVO.Items;
+using CYVIVO.CSM;
+using CYVIVO.WMS.Shipment;
+using CYVIVO.WMS.Packages;
+using CYVIVO.WMS.Inspections;
+using CYVIVO.Common;
+using CYVIVO.Core.Enums;
+using CYVIVO.Warehouses;
+using System.Linq.Expressions;
+
+namespace CYVIVO.WMS.Shipment
+{
+    /// <summary>
+    /// 发运单分配信息
+    /// </summary>
+    [Serializable]
+    [ChildEntity]
+    [DisplayMember("AssignerId")]
+    [Label("发运单分配信息")]
+    public class ShippingOrderAssign : ShippingOrderAssignBase
+    {
+        #region 属性
+        /// <summary>
+        /// Parent reference: each allocation record belongs to exactly one shipping order and is
+        /// loaded and saved as its child.
+        /// </summary>
+        public static readonly IRefIdProperty ShippingOrderIdProperty = P<ShippingOrderAssign>.RegisterRefId(e => e.ShippingOrderId, ReferenceType.Parent);
+        public double ShippingOrderId
+        {
+            // The id is stored as a double, so the cast assumes the reference id is always set; a
+            // null id here would fail the unboxing.
+            get { return (double)GetRefId(ShippingOrderIdProperty); }
+            set { SetRefId(ShippingOrderIdProperty, value); }
+        }
+
+        public static readonly RefEntityProperty<ShippingOrder> ShippingOrderProperty = P<ShippingOrderAssign>.RegisterRef(e => e.ShippingOrder, ShippingOrderIdProperty);
+        public ShippingOrder ShippingOrder
+        {
+            get { return GetRefEntity<ShippingOrder>(ShippingOrderProperty); }
+            set { SetRefEntity(ShippingOrderProperty, value, ManagedPropertyChangedSource.SetMethod); }
+        }
+
+
+        /// <summary>
+        /// This label says line number, but the property holds the detail line's id; the readable
+        /// line number is ShippingOrderDetailLineNo.
+        /// </summary>
+        [Label("行号")]
+        public static readonly IRefIdProperty ShippingOrderDetailIdProperty = P<ShippingOrderAssign>.RegisterRefId(e => e.ShippingOrderDetailId);
+        public double ShippingOrderDetailId
+        {
+            get { return (double)GetRefId(ShippingOrderDetailIdProperty); }
+            set { SetRefId(ShippingOrderDetailIdProperty, value); }
+        }
+
+        public static readonly RefEntityProperty<ShippingOrderDetail> ShippingOrderDetailProperty = P<ShippingOrderAssign>.RegisterRef(e => e.ShippingOrderDetail, ShippingOrderDetailIdProperty);
+        public ShippingOrderDetail ShippingOrderDetail
+        {
+            get { return GetRefEntity<ShippingOrderDetail>(ShippingOrderDetailProperty); }
+            set { SetRefEntity(ShippingOrderDetailProperty, value, ManagedPropertyChangedSource.SetMethod); }
+        }
+
+        [Label("发运单号")]
+        public static readonly Property<string> ShippingOrderNoProperty = P<ShippingOrderAssign>.RegisterView(e => e.ShippingOrderNo, p => p.ShippingOrder.No);
+        public string ShippingOrderNo
+        {
+            get { return GetProperty(ShippingOrderNoProperty); }
+        }
+
+        [Label("收货仓库")]
+        public static readonly Property<double?> RecWarehouseIdProperty = P<ShippingOrderAssign>.RegisterView(e => e.RecWarehouseId, p => p.ShippingOrder.RecWarehouseId);
+        public double? RecWarehouseId
+        {
+            get { return GetProperty(RecWarehouseIdProperty); }
+        }
+
+        [Label("状态")]
+        public static readonly Property<ShippingOrderState> StateProperty = P<ShippingOrderAssign>.RegisterView(e => e.State, p => p.ShippingOrder.OrderState);
+        public ShippingOrderState State
+        {
+            get { return GetProperty(StateProperty); }
+        }
+
+        [Label("单据大类")]
+        public static readonly Property<OrderType> OrderTypeProperty = P<ShippingOrderAssign>.RegisterView(e => e.OrderType, p => p.ShippingOrder.OrderType);
+        public OrderType OrderType
+        {
+            get { return GetProperty(OrderTypeProperty); }
+        }
+
+        [Label("仓库编码")]
+        public static readonly Property<string> WarehouseCodeProperty = P<ShippingOrderAssign>.RegisterView(e => e.WarehouseCode, p => p.ShippingOrder.ShippingWareHouse.Code);
+        public string WarehouseCode
+        {
+            get { return GetProperty(WarehouseCodeProperty); }
+        }
+
+        [Label("发货人")]
+        public static readonly Property<string> ShipperNameProperty = P<ShippingOrderAssign>.RegisterView(e => e.ShipperName, p => p.Shipper.Name);
+        public string ShipperName
+        {
+            get { return GetProperty(ShipperNameProperty); }
+        }
+
+        [Label("行号")]
+        public static readonly Property<string> ShippingOrderDetailLineNoProperty = P<ShippingOrderAssign>.RegisterView(e => e.ShippingOrderDetailLineNo, p => p.ShippingOrderDetail.LineNo);
+        public string ShippingOrderDetailLineNo
+        {
+            get { return GetProperty(ShippingOrderDetailLineNoProperty); }
+            set { SetProperty(ShippingOrderDetailLineNoProperty, value); }
+        }
+
+        [Label("指定库区")]
+        public static readonly Property<double?> AppointStorageAreaIdProperty = P<ShippingOrderAssign>.RegisterView(e => e.AppointStorageAreaId, p => p.ShippingOrderDetail.AppointStorageAreaId);
+        public double? AppointStorageAreaId
+        {
+            get { return GetProperty(AppointStorageAreaIdProperty); }
+        }
+
+        [Label("指定库位")]
+        public static readonly Property<double?> AppointStorageLocationIdProperty = P<ShippingOrderAssign>.RegisterView(e => e.AppointStorageLocationId, p => p.ShippingOrderDetail.AppointStorageLocationId);
+        public double? AppointStorageLocationId
+        {
+            get { return GetProperty(AppointStorageLocationIdProperty); }
+        }
+
+        [Label("指定批次")]
+        public static readonly Property<double?> AppointLotIdProperty = P<ShippingOrderAssign>.RegisterView(e => e.AppointLotId, p => p.ShippingOrderDetail.AppointLotId);
+        public double? AppointLotId
+        {
+            get { return GetProperty(AppointLotIdProperty); }
+        }
+
+        [Label("发货仓库")]
+        public static readonly Property<double> WarehouseIdProperty = P<ShippingOrderAssign>.RegisterView(e => e.WarehouseId, p => p.ShippingOrder.ShippingWareHouseId);
+        public double WarehouseId
+        {
+            get { return GetProperty(WarehouseIdProperty); }
+        }
+
+        [Label("货主")]
+        public static readonly Property<string> ShipperCodeProperty = P<ShippingOrderAssign>.RegisterView(e => e.ShipperCode, p => p.ShippingOrder.ShipperCode);
+        public string ShipperCode
+        {
+            get { return GetProperty(ShipperCodeProperty); }
+        }
+
+        [Label("报检状态")]
+        public static readonly Property<QuaInspectionState?> QuaInspectionStateProperty = P<ShippingOrderAssign>.RegisterView(e => e.QuaInspectionState, p => p.ShippingOrderDetail.QuaInspectionState);
+        public QuaInspectionState? QuaInspectionState
+        {
+            get { return GetProperty(QuaInspectionStateProperty); }
+            set { SetProperty(QuaInspectionStateProperty, value); }
+        }
+
+        [Label("检验结果")]
+        public static readonly Property<InspectionResult?> InspectionResultProperty = P<ShippingOrderAssign>.RegisterView(e => e.InspectionResult, p => p.ShippingOrderDetail.InspectionResult);
+        public InspectionResult? InspectionResult
+        {
+            get { return GetProperty(InspectionResultProperty); }
+        }
+
+        [Label("是否部分发货")]
+        public static readonly Property<bool> IsPartShippingProperty = P<ShippingOrderAssign>.RegisterView(e => e.IsPartShipping, p => p.ShippingOrder.IsPartShipping);
+        public bool IsPartShipping
+        {
+            get { return GetProperty(IsPartShippingProperty); }
+        }
+
+        [Label("订单状态")]
+        public static readonly Property<ShippingOrderState> OrderStateProperty = P<ShippingOrderAssign>.RegisterView(e => e.OrderState, p => p.ShippingOrder.OrderState);
+        public ShippingOrderState OrderState
+        {
+            get { return GetProperty(OrderStateProperty); }
+        }
+        #endregion
+
+    }
+}

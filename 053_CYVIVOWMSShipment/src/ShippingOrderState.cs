@@ -1,0 +1,66 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.WMS.Shipment
+{
+	/// <summary>
+	/// 发运单状态
+	/// </summary>
+	public enum ShippingOrderState
+	{
+        /// <summary>
+		/// 创建
+		/// </summary>
+		[Label("创建")]
+        New = 0,
+        /// <summary>
+		/// 审核
+		/// </summary>
+		[Label("审核")]
+        Audited = 10,
+        /// <summary>
+		/// 取消
+		/// </summary>
+		[Label("取消")]
+        Cancel = 20,
+        /// <summary>
+		/// 部分分配
+		/// </summary>
+		[Label("部分分配")]
+        PartAssign = 30,
+        /// <summary>
+		/// 分配
+		/// </summary>
+		[Label("分配")]
+        Assign = 40,
+        /// <summary>
+		/// 部分拣货
+		/// </summary>
+		[Label("部分拣货")]
+        PartPicking = 50,
+        /// <summary>
+		/// 拣货
+		/// </summary>
+		[Label("拣货")]
+        Picking = 60,
+        /// <summary>
+		/// 部分发货
+		/// </summary>
+		[Label("部分发货")]
+        PartDelivery = 70,
+        /// <summary>
+		/// 已完成
+		/// </summary>
+		[Label("已完成")]
+        Delivery = 80,
+        /// <summary>
+		/// 波次中
+		/// </summary>
+		[Label("波次中")]
+        Waving = 90,
+        /// <summary>
+		/// 部分波次中
+		/// </summary>
+		[Label("部分波次中")]
+        PartWaving = 100
+    }
+}

@@ -1,0 +1,73 @@
+using CYVIVO.ObjectModel;
+using System;
+
+namespace CYVIVO.APS.Common.AdvancePlans
+{
+    /// <summary>
+    /// Combined members must stay the sum of their parts: PoPlanAudingLoading is 8+32 = 40 and
+    /// PoVirPoLoading is 64+128 = 192, so test with HasFlag or a mask, not equality.
+    /// </summary>
+    [Flags]
+    public enum PillarItemType
+    {
+        /// <summary>
+        /// Zero means no item; HasFlag(None) is always true.
+        /// </summary>
+        None = 0,
+        /// <summary>
+        /// 正常产能
+        /// </summary>
+        [Label("正常产能")]
+        NormalCapacity = 1,
+        /// <summary>
+        /// 加班产能
+        /// </summary>
+        [Label("加班产能")]
+        OTCapacity = 2,
+        /// <summary>
+        /// 外协产能
+        /// </summary>
+        [Label("外协产能")]
+        OutCapacity = 4,
+        /// <summary>
+        /// 已评审已排负载
+        /// </summary>
+        [Label("已评审已排负载")]
+        PoPlanLoading = 8,
+        /// <summary>
+        /// 已评审已排延期负载
+        /// </summary>
+        [Label("已评审已排延期负载")]
+        PoPlanDelayLoading = 16,
+        /// <summary>
+        /// 已评审未排负载
+        /// </summary>
+        [Label("已评审未排负载")]
+        PoAudingLoading = 32,
+        /// <summary>
+        /// 已评审负载
+        /// </summary>
+        [Label("已评审负载")]
+        PoPlanAudingLoading =8+32,
+        /// <summary>
+        /// 未评审实单负载
+        /// </summary>
+        [Label("未评审实单负载")]
+        PoLoading = 64,
+        /// <summary>
+        /// 未评审非实单负载
+        /// </summary>
+        [Label("未评审非实单负载")]
+        VirPoLoading = 128,
+        /// <summary>
+        /// 未评审负载
+        /// </summary>
+        [Label("未评审负载")]
+        PoVirPoLoading = 64+128,
+        /// <summary>
+        /// 外协负载
+        /// </summary>
+        [Label("外协负载")]
+        OutLoading = 256
+    }
+}

@@ -1,0 +1,22 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.APS.Common.Expressions
+{
+    /// <summary>
+    /// Starts at 1, so a default value of 0 matches no member.
+    /// </summary>
+    public enum AssignDirection
+    {
+        /// <summary>
+        /// 正向
+        /// </summary>
+        [Label("正向")]
+        FORWARD = 1,
+
+        /// <summary>
+        /// 逆向
+        /// </summary>
+        [Label("逆向")]
+        CONVERSE = 2
+    }
+}

@@ -1,0 +1,28 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.APS.Common.Schedulings
+{
+    /// <summary>
+    /// 任务计划状态
+    /// </summary>
+    public enum TaskPlanStatus
+    {
+         /// <summary>
+        /// 未完成
+        /// </summary>
+        [Label("未完成")]
+        Undone = 10,
+        
+        /// <summary>
+        /// 已下达
+        /// </summary>
+        [Label("已下达")]
+        Grant = 20,
+        
+        /// <summary>
+        /// 已完成
+        /// </summary>
+        [Label("已完成")]
+        Finished = 30
+    }
+}

@@ -1,0 +1,3 @@
+namespace CYVIVO.APS.Common.Tools
+{
+}

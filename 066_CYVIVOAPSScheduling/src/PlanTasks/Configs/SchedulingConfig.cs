@@ -1,0 +1,144 @@
+using System;
+using System.ComponentModel;
+using CYVIVO.APS.Common.AdvancePlans;
+using CYVIVO.APS.Common.Schedulings;
+using CYVIVO.APS.ItemProperties.WorkPlans;
+using CYVIVO.APS.Kitting.AlgorithmTemplates.Supplys;
+using CYVIVO.APS.Kitting.KitsBackflushs.BackflushReports;
+using CYVIVO.APS.Kitting.Resources;
+using CYVIVO.APS.Kitting.Services.KitExecutions.EfficientRads;
+using CYVIVO.APS.Kitting.Services.KitExecutions.Orders;
+using CYVIVO.APS.ProcessTechOrders;
+using CYVIVO.APS.ProductionOrders.Managements;
+using CYVIVO.Attributes;
+using CYVIVO.Calendars;
+using CYVIVO.Common.Configs;
+using CYVIVO.Items.Resources;
+using CYVIVO.ManagedProperty;
+using CYVIVO.ManagedProperty.DataAnnotations;
+using CYVIVO.ObjectModel;
+using CYVIVO.Resources.Resources;
+using CYVIVO.Services;
+
+namespace CYVIVO.APS.Scheduling.PlanTasks.Configs
+{
+    /// <summary>
+    /// 排程配置
+    /// </summary>
+    [DisplayName("排程管理配置项")]
+    [Description("配置排程管理信息")]
+    public class SchedulingConfig : GlobalConfig<SchedulingConfigValue>
+    {
+        /// <summary>
+        /// 默认值
+        /// </summary>
+        public override SchedulingConfigValue DefaultValue
+        {
+            // One shared default instance is returned, so any change to it affects every later
+            // caller.
+            get { return defaultValue; }
+        }
+
+        /// <summary>
+        /// 配置
+        /// </summary>
+        private SchedulingConfigValue defaultValue { get; set; } = new SchedulingConfigValue();
+    }
+
+    /// <summary>
+    /// 配置值
+    /// </summary>
+    [Serializable]
+    [RootEntity]
+    [Label("排程管理配置项")]
+    public class SchedulingConfigValue : ConfigValue
+    {
+        /// <summary>
+        /// 评审状态
+        /// </summary>
+        [Label("评审状态")]
+        public static readonly Property<ReviewStatus> ReviewStatusProperty =
+            P<SchedulingConfigValue>.Register(e => e.ReviewStatus);
+
+        /// <summary>
+        /// BomValueType
+        /// </summary>
+        [Label("BOM取值类型")]
+        public static readonly Property<BomValueType> BomValueTypeProperty =
+            P<SchedulingConfigValue>.Register(e => e.BomValueType);
+
+        /// <summary>
+        /// 转款因素
+        /// </summary>
+        [Label("转款因素")]
+        public static readonly Property<TransferType> TransferTypeProperty =
+            P<SchedulingConfigValue>.Register(e => e.TransferType);
+
+        /// <summary>
+        /// 相似度临界值
+        /// </summary>
+        [Label("相似度临界值")]
+        public static readonly Property<int> SimilarityLowerProperty =
+            P<SchedulingConfigValue>.Register(e => e.SimilarityLower);
+
+        /// <summary>
+        /// 构造方法
+        /// </summary>
+        public SchedulingConfigValue()
+        {
+            // The similarity threshold starts at 100.
+            SimilarityLower = 100;
+        }
+
+        /// <summary>
+        /// 评审状态
+        /// </summary>
+        public ReviewStatus ReviewStatus
+        {
+            get { return GetProperty(ReviewStatusProperty); }
+            set { SetProperty(ReviewStatusProperty, value); }
+        }
+
+        /// <summary>
+        /// 取值类型
+        /// </summary>
+        public BomValueType BomValueType
+        {
+            get { return GetProperty(BomValueTypeProperty); }
+            set { SetProperty(BomValueTypeProperty, value); }
+        }
+
+        /// <summary>
+        /// 转款因素
+        /// </summary>
+        public TransferType TransferType
+        {
+            get { return GetProperty(TransferTypeProperty); }
+            set { SetProperty(TransferTypeProperty, value); }
+        }
+
+        /// <summary>
+        /// 相似度临界值
+        /// </summary>
+        public int SimilarityLower
+        {
+            get { return GetProperty(SimilarityLowerProperty); }
+            set { SetProperty(SimilarityLowerProperty, value); }
+        }
+
+
+        /// <summary>
+        /// 格式化值
+        /// </summary>
+        /// <returns></returns>
+        public override string Display()
+        {
+            // The display shows review status, changeover factor and threshold. For example, with
+            // a threshold of 100 the tail reads "相似度临界值:100". BomValueType is not shown.
+            var display =
+                "{0};转款因素:{1},相似度临界值:{2}".L10nFormat(ReviewStatus.ToLabel(), TransferType.ToLabel(), SimilarityLower);
+
+            return display;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using CYVIVO.Core.Common;
+using CYVIVO.Domain.Validation;
+using CYVIVO.APS.Common.Orders;
+
+namespace CYVIVO.APS.Simulations{
+    public class SchedulingException : ValidationException{
+        /// <summary>
+        /// Default text reports a data error when no message is given.
+        /// </summary>
+        public SchedulingException(string msg = "数据异常") : base(msg){}
+    }
+}

@@ -1,0 +1,20 @@
+using CYVIVO.APS.Simulations.Events.impl;
+using CYVIVO.APS.Simulations.Events.impl.EventPacks;
+using CYVIVO.APS.Simulations.Solver.Interfaces;
+
+namespace CYVIVO.APS.Simulations.Solver.Impls
+{
+    /// <summary>
+    /// 更新排程信息
+    /// </summary>
+    public class JobUpdating : IScheduleUpdating
+    {
+        /// <summary>
+        /// No follow-up updates are made after a placement is chosen.
+        /// </summary>
+        public void UpdateRelevantData(Solution solution, JobSolution jobSolution)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.ZENNOTIA.BaseData.Enums
+{
+    /// <summary>
+    /// '裁切类型'
+    /// </summary>
+    public enum CutType
+    {
+        [Label("正常裁切")]
+        Normal,
+
+        [Label("一步成型(裁切)")]
+        OneStepCutting,
+
+
+        [Label("一步成型(包装)")]
+        OneStepPacking,
+    }
+
+
+    /// <summary>
+    /// This is a separate enum with its own values. No mapping from CutType is defined here.
+    /// </summary>
+    public enum CutTypeCategory
+    {
+        [Label("正常")]
+        Normal,
+
+        [Label("一步成型")]
+        OneStep,
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+
+namespace CYVIVO.Common.DataAuth
+{
+    /// <summary>
+    /// 指示实体类型是部门、个人这样的基类型
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class EntityDataAuthAttribute : Attribute
+    {
+        public Type AuthType { get; }
+        public string AuthIdProperty { get; }
+
+        /// <summary>
+        /// Both arguments are required. With getter-only properties, the values are fixed once the
+        /// attribute is built.
+        /// </summary>
+        public EntityDataAuthAttribute(Type authType, string authIdProperty)
+        {
+            Check.NotNull(authType, "authType");
+            Check.NotNullOrEmpty(authIdProperty, "authIdProperty");
+
+            this.AuthType = authType;
+            this.AuthIdProperty = authIdProperty;
+        }
+    }
+}

@@ -1,0 +1,151 @@
+using System;
+using System.Data;
+using System.Globalization;
+
+namespace CYVIVO.Common.ImportHelper
+{
+    /// <summary>
+    /// Rules for one imported column: data type, whether it is required, maximum length and a
+    /// validator.
+    /// </summary>
+    [Serializable]
+    public class ValidColumn
+    {
+
+        //数据类型
+        private ImportDataType dataType;
+        //是否必填
+        private bool? isRequire;
+        //自定义验证
+        private Validation validating;
+        //验证长度
+        private int validLength;
+        public bool IsTrim;
+
+        /// <summary>
+        /// A general parse is tried first. After that, each entry of DateFormatList is tried in
+        /// order, and the first exact match wins.
+        /// </summary>
+        public static bool TransferDate(object content, out DateTime dt)
+        {
+            dt = DateTime.MinValue;
+            var index = 0;
+            bool flag = DateTime.TryParse(content.ToString(), out dt);
+            if (!flag)
+            {
+                do
+                {
+                    flag = DateTime.TryParseExact(content.ToString(), BaseTypeValid.DateFormatList[index++], CultureInfo.InvariantCulture, DateTimeStyles.None, out dt);
+                } while (!flag && index < BaseTypeValid.DateFormatList.Count);
+            }
+
+            return flag;
+        }
+
+        /// <summary>
+        /// Only the exact formats in DateTimeFormatList are accepted; there is no general parse.
+        /// </summary>
+        public static bool TransferTime(object content, out DateTime dt)
+        {
+            dt = DateTime.MinValue;
+            var index = 0;
+            var flag = false;
+            do
+            {
+                flag = DateTime.TryParseExact(content.ToString(), BaseTypeValid.DateTimeFormatList[index++], CultureInfo.InvariantCulture, DateTimeStyles.None, out dt);
+            } while (!flag && index < BaseTypeValid.DateTimeFormatList.Count);
+
+            return flag;
+        }
+
+        /// <summary>
+        /// A validLength of -1 means no length limit. Data types not listed get no validator, so
+        /// any value passes.
+        /// </summary>
+        public ValidColumn(ImportDataType dataType, bool? isRequire, bool isTrim)
+        {
+            this.dataType = dataType;
+            this.isRequire = isRequire;
+            this.validLength = -1;
+            this.IsTrim = isTrim;
+            switch (this.dataType)
+            {
+                case ImportDataType._Int:
+                    validating = BaseTypeValid.ValidInt;
+                    break;
+                case ImportDataType._Float:
+                    validating = BaseTypeValid.ValidFloat;
+                    break;
+                case ImportDataType._Double:
+                    validating = BaseTypeValid.ValidDouble;
+                    break;
+                case ImportDataType._Date:
+                    validating = BaseTypeValid.ValidDate;
+                    break;
+                case ImportDataType._DateTime:
+                    validating = BaseTypeValid.ValidDateTime;
+                    break;
+                case ImportDataType._Bool:
+                    validating = BaseTypeValid.ValidBool;
+                    break;
+                default:
+                    validating = null;
+                    break;
+            }
+        }
+
+        public ValidColumn(ImportDataType dataType, bool? isRequire, Validation validating, bool isTrim = true)
+            : this(dataType, isRequire, isTrim)
+        {
+            // This replaces the validator chosen from the data type, even when the value given is
+            // null.
+            this.validating = validating;
+        }
+
+        public ValidColumn(ImportDataType dataType, bool? isRequire, int length, bool isTrim = true)
+            : this(dataType, isRequire, isTrim)
+        {
+            this.validLength = length;
+        }
+
+        /// <summary>
+        /// Checks run in this order: length, then emptiness, then the validator. Example: with a
+        /// length of 10, an 11-character value fails with the length tip. When isRequire is null,
+        /// empty content still goes to the validator.
+        /// </summary>
+        public bool OnValidation(object content, out string tip, DataRow dr)
+        {
+            tip = string.Empty;
+            var result = false;
+            if (this.validLength != -1 && content.ToString().Length > this.validLength)
+            {
+                tip = ("长度超过").L10N() + this.validLength;
+            }
+
+            if (string.IsNullOrEmpty(tip))
+            {
+                if ((content == null || content.ToString().Length == 0) && this.isRequire.HasValue)
+                {
+                    if (this.isRequire.Value == false)
+                    {
+                        result = true;
+                    }
+                    else
+                    {
+                        tip = ("不可为空").L10N();
+                        result = false;
+                    }
+                }
+                else if (this.validating != null)
+                {
+                    result = validating(content, out tip, dr);
+                }
+                else if (validating == null)
+                {
+                    result = true;
+                }
+            }
+            return result;
+        }
+    }
+}

@@ -1,0 +1,212 @@
+using System.ComponentModel;
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.Core.Processs.Enums
+{
+    /// <summary>
+    /// Values do not follow declaration order. Other is 10000 and declared first, while the rest
+    /// run 0 to 29 without gaps, so default(ProcessNameEnum) is Tufting, not Other. Group
+    /// membership comes only from a Category attribute, not from the region a member sits in.
+    /// SupermarketGrass and Twisting sit inside regions but carry no Category. LawnProcess holds
+    /// Other, Tufting and BackGlue. Grasssilk holds WireDrawing, Winding, RingSpinning and
+    /// KdkWeave. Anything that filters by Category sees only these members. Explicit values mean a
+    /// new process should take 30 unless it belongs beside Other.
+    /// </summary>
+    public enum ProcessNameEnum
+    {
+        #region 草皮
+        /// <summary>
+        ///其它
+        /// </summary>
+        [Category("LawnProcess")]
+        [Label("其它")]
+        Other = 10000,
+
+        /// <summary>
+        /// 簇绒
+        /// </summary>
+        [Label("簇绒")]
+        [Category("LawnProcess")]
+        Tufting = 0,
+
+        /// <summary>
+        /// 背胶
+        /// </summary>
+        [Label("背胶")]
+        [Category("LawnProcess")]
+        BackGlue = 1,
+
+        /// <summary>
+        /// 超市草
+        /// </summary>
+        [Label("超市草")]
+        SupermarketGrass = 2,
+
+        #endregion
+
+        #region 草丝
+        /// <summary>
+        /// 拉丝
+        /// </summary>
+        [Label("拉丝")]
+        [Category("Grasssilk")]
+        WireDrawing = 3,
+
+        /// <summary>
+        /// 曲丝
+        /// </summary>
+        [Label("曲丝")]
+        [Category("Grasssilk")]
+        Winding = 4,
+
+        /// <summary>
+        /// 加捻
+        /// </summary>
+        [Label("加捻")]
+        Twisting = 5,
+
+        /// <summary>
+        /// 环锭
+        /// </summary>
+        [Label("环锭")]
+        [Category("Grasssilk")]
+        RingSpinning = 6,
+
+        /// <summary>
+        /// KDK编织
+        /// </summary>
+        [Label("KDK编织")]
+        [Category("Grasssilk")]
+        KdkWeave = 7,
+        #endregion
+
+        /// <summary>
+        /// KDK热处理
+        /// </summary>
+        [Label("KDK热处理")]
+        HeatTreat = 8,
+
+        /// <summary>
+        /// 拌料
+        /// </summary>
+        [Label("拌料")]
+        MixingMaterials = 9,
+
+        /// <summary>
+        /// 废丝造粒
+        /// </summary>
+        [Label("废丝造粒")]
+        Granulation = 10,
+
+        /// <summary>
+        /// 色母
+        /// </summary>
+        [Label("色母")]
+        ColorMaster = 11,
+
+        /// <summary>
+        /// P料
+        /// </summary>
+        [Label("P料")]
+        PMaterial = 12,
+
+        /// <summary>
+        /// 色浆
+        /// </summary>
+        [Label("色浆")]
+        ColorPaste = 13,
+
+        /// <summary>
+        /// 配胶
+        /// </summary>
+        [Label("配胶")]
+        PlasticDistributor = 14,
+
+        /// <summary>
+        /// PRT底布撒粉
+        /// </summary>
+        [Label("PRT底布撒粉")]
+        PRTBottom = 15,
+
+        /// <summary>
+        /// 包覆纱
+        /// </summary>
+        [Label("包覆纱")]
+        WrappedSpun = 16,
+
+        /// <summary>
+        /// 母粒
+        /// </summary>
+        [Label("母粒")]
+        Masterbatch = 17,
+
+        /// <summary>
+        /// 图案草
+        /// </summary>
+        [Label("图案草")]
+        PatternGrass = 18,
+
+        /// <summary>
+        /// 二次热处理
+        /// </summary>
+        [Label("二次热处理")]
+        SecondaryHeat = 19,
+
+        /// <summary>
+        /// 包装
+        /// </summary>
+        [Label("包装")]
+        Pack = 20,
+
+        /// <summary>
+        /// 外卖草丝
+        /// </summary>
+        [Label("外卖草丝")]
+        SaleOutGrass = 21,
+
+        /// <summary>
+        /// 业务要求返工
+        /// </summary>
+        [Label("业务要求返工")]
+        BusinessRework = 22,
+
+        /// <summary>
+        /// 裁切
+        /// </summary>
+        [Label("裁切")]
+        Cutting = 23,
+
+        /// <summary>
+        /// 装箱
+        /// </summary>
+        [Label("装箱")]
+        Box = 24,
+
+        /// <summary>
+        /// 打卷/平铺
+        /// </summary>
+        [Label("打卷/平铺")]
+        RollTile = 25,
+
+        /// <summary>
+        /// 淘宝草
+        /// </summary>
+        [Label("淘宝草")]
+        TaobaoGrass = 26,
+        /// <summary>
+        /// 样品
+        /// </summary>
+        [Label("样品")]
+        Sample = 27,
+        /// <summary>
+        /// 裁切/打卷
+        /// </summary>
+        [Label("裁切/打卷")]
+        CuttingRoll = 28,
+        /// <summary>
+        /// 网丝
+        /// </summary>
+        [Label("网丝")]
+        Mesh = 29
+    }
+}

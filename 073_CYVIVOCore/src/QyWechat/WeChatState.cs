@@ -1,0 +1,15 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.Core.QyWechat
+{
+    /// <summary>
+    /// Only two states. NotPushed is 0, which is also the value of an uninitialised field.
+    /// </summary>
+    public enum WeChatState
+    {
+        [Label("未推送")]
+        NotPushed = 0,
+        [Label("已推送")]
+        Pushed = 1,
+    }
+}

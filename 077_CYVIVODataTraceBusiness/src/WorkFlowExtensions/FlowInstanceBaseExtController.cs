@@ -1,0 +1,13 @@
+using CYVIVO.WorkFlow.Base.FlowInstances;
+using CYVIVO.DataBase.Data;
+
+namespace CYVIVO.DataTrace.Business.WorkFlowExtensions
+{
+    /// <summary>
+    /// Registered in place of FlowInstanceBaseController once all modules are initialized. It adds
+    /// no members in this file.
+    /// </summary>
+    public class FlowInstanceBaseExtController : FlowInstanceBaseController
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using CYVIVO.WorkFlow.Base.FlowInstances;
+
+namespace CYVIVO.DataTrace.Business.WorkFlowExtensions
+{
+    /// <summary>
+    /// Registered in place of FlowTaskController once all modules are initialized. It adds no
+    /// members in this file.
+    /// </summary>
+    public class FlowTaskExtController : FlowTaskController
+    {
+    }
+}

@@ -1,0 +1,45 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.Equipments.Enums
+{
+    /// <summary>
+    /// 设备领用状态(领用,归还,调拨)
+    /// </summary>
+    public enum EquipUseType
+    {
+        /// <summary>
+        /// 领用
+        /// </summary>
+        [Label("设备领用")]
+        EquipIssue = 1,
+
+        /// <summary>
+        /// 归还
+        /// </summary>
+        [Label("设备归还")]
+        EquipReturn = 2,
+
+        /// <summary>
+        /// 调拨
+        /// </summary>
+        [Label("设备调拨")]
+        EquipAllocate = 3,
+    }
+
+    /// <summary>
+    /// 模具存放位置
+    /// </summary>
+    public enum MoldPosition
+    {
+        /// <summary>
+        /// 内部
+        /// </summary>
+        [Label("内部")]
+        Internal=0,
+        /// <summary>
+        /// 外部
+        /// </summary>
+        [Label("外部")]
+        External = 1,
+    }
+}

@@ -1,0 +1,820 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Data;
+using CYVIVO.Services;
+using CYVIVO.Core.Enums;
+
+using CYVIVO.Common.ImportHelper;
+using CYVIVO.Core.Common;
+using CYVIVO.Data;
+using CYVIVO.Data.Transaction;
+using CYVIVO.Domain;
+using CYVIVO.Domain.Repositories;
+using CYVIVO.Domain.Validation;
+using CYVIVO.Equipments.EquipModels;
+using CYVIVO.Equipments.Enums;
+using CYVIVO.ZENNOTIA.BaseData;
+using CYVIVO.ZENNOTIA.BaseData.CostCenters;
+using CYVIVO.CSM.Suppliers;
+using CYVIVO.Inventory.Transactions;
+using CYVIVO.Resources.Enterprises;
+using CYVIVO.Tech.Processs;
+using CYVIVO.Equipments.EquipAccountParameters;
+using System.Globalization;
+
+namespace CYVIVO.Equipments.EquipAccounts
+{
+    [Service(FallbackType = typeof(ImportEquipAccountHandle), ServiceLifeStyle = ServiceLifeStyle.Transient)]
+    public class ImportEquipAccountHandle : IBusinessImport
+    {
+        private const string EMPTY_FORMAT = "{0}为空";
+       
+        /// <summary>
+        /// Despite the bool return, an empty value throws. The import framework is expected to turn
+        /// that into a row error. messageTip stays empty on success.
+        /// </summary>
+        public bool ValidRequire(object obj, out string messageTip, DataRow dr)
+        {
+            messageTip = string.Empty;
+
+            if (obj == null || obj.ToString().IsNullOrEmpty())
+            {
+                throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Lazily fills the caller's label -&gt; enum dictionary on first use and keeps it for
+        /// later rows. The caller's dictionary doubles as the value map that
+        /// ProcessBusinessDataHandle reads from. An empty label set throws instead of rejecting the
+        /// row.
+        /// </summary>
+        public static bool ValidEnum<T>(Dictionary<string, Enum> checkTagRange, string context, string category, out string messageTip)
+        {
+            var result = true;
+            if (!checkTagRange.Any())
+            {
+                var categoryResult = ImportExtension.GetEnumLabel(typeof(T), category);
+                if (categoryResult.Any())
+                {
+                    categoryResult.ForEach(item =>
+                    {
+                        checkTagRange.Add(item.Key, item.Value);
+                    });
+                }
+            }
+            messageTip = string.Empty;
+            if (checkTagRange.Count == 0)
+            {
+                // Reached only when the enum has no labels for this category, which is a
+                // configuration error rather than a data error.
+                throw new ValidationException("验证枚举是否有效时，{0}为空".L10nFormat(nameof(checkTagRange)));
+            }
+            if (!checkTagRange.ContainsKey(context))
+            {
+                messageTip = "只能选择".L10N() + string.Join("、", checkTagRange.Keys);
+                result = false;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Caches code -&gt; Id across all rows of one import so each distinct code hits the
+        /// database once. Only successful lookups are cached, so a bad code is queried again on
+        /// every row it appears in. The handler is transient, so the cache lives for one import.
+        /// </summary>
+        private Dictionary<string, double> equipModelCodeDic = new Dictionary<string, double>();
+
+        public bool ValidEquipModel(object obj, out string messageTip, DataRow dr)
+        {
+            var result = true;
+            messageTip = string.Empty;
+            if (obj == null || obj.ToString().IsNullOrEmpty())
+            {
+                throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
+            }
+            var code = obj.ToString();
+            if (!equipModelCodeDic.ContainsKey(code))
+            {
+                var equipModelController = AppRuntime.Service.Resolve<EquipModelController>();
+                var equipModel = equipModelController.GetEquipModelByCode(code);
+                if (equipModel != null)
+                {
+                    equipModelCodeDic.Add(code, equipModel.Id);
+                }
+                else
+                {
+                    messageTip = "设备型号编码[{0}]不存在于系统".L10nFormat(code);
+                    result = false;
+                }
+            }
+
+            return result;
+        }
+
+        private Dictionary<string, Enum> dicAccountState { get; set; } = new Dictionary<string, Enum>();
+
+        /// <summary>
+        /// Null is rejected by throwing, but an empty string reaches ValidEnum and fails as "only
+        /// choose ...", unless the column is skipped when empty before this is called.
+        /// </summary>
+        public bool ValidAccountState(object obj, out string messageTip, DataRow dr)
+        {
+            if (obj == null)
+            {
+                throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
+            }
+            return ValidEnum<AccountState>(dicAccountState, obj.ToString(), string.Empty, out messageTip);
+        }
+
+        private Dictionary<string, Enum> dicAccountUseState { get; set; } = new Dictionary<string, Enum>();
+
+        public bool ValidAccountUseState(object obj, out string messageTip, DataRow dr)
+        {
+            if (obj == null)
+            {
+                throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
+            }
+            return ValidEnum<AccountUseState>(dicAccountUseState, obj.ToString(), string.Empty, out messageTip);
+        }
+
+        private Dictionary<string, Enum> dicIndustryCategory { get; set; } = new Dictionary<string, Enum>();
+
+        public bool ValidIndustryCategory(object obj, out string messageTip, DataRow dr)
+        {
+            if (obj == null)
+            {
+                throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
+            }
+            return ValidEnum<IndustryCategory>(dicIndustryCategory, obj.ToString(), string.Empty, out messageTip);
+        }
+
+        public bool ValidUseLevel(object obj, out string messageTip, DataRow dr)
+        {
+            if (obj == null)
+            {
+                throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
+            }
+            var result = true;
+            messageTip = string.Empty;
+
+            var val = obj.ToString();
+            // The match is exact and case-sensitive: "a" or " A" are rejected.
+            if (val != "A" && val != "B" && val != "C")
+            {
+                messageTip = "只能选择".L10N() + "A、B、C";
+                result = false;
+            }
+
+            return result;
+        }
+
+        private Dictionary<string, double> processNameDic = new Dictionary<string, double>();
+        public bool ValidProcess(object obj, out string messageTip, DataRow dr)
+        {
+            var result = true;
+            messageTip = string.Empty;
+            if (obj == null || obj.ToString().IsNullOrEmpty())
+            {
+                return result;
+            }
+            var proName = obj.ToString();
+            if (!processNameDic.ContainsKey(proName))
+            {
+                var processController = AppRuntime.Service.Resolve<ProcessController>();
+                var data = processController.GetProcessByName(proName);
+                if (data != null)
+                {
+                    processNameDic.Add(proName, data.Id);
+                }
+                else
+                {
+                    messageTip = "工序[{0}]不存在于系统".L10nFormat(proName);
+                    result = false;
+                }
+            }
+
+            return result;
+        }
+
+        private Dictionary<string, double> enterpriseNameDic = new Dictionary<string, double>();
+
+        public bool ValidEnterprise(object obj, out string messageTip, DataRow dr)
+        {
+            var result = true;
+            messageTip = string.Empty;
+            if (obj == null || obj.ToString().IsNullOrEmpty())
+            {
+                throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
+            }
+            var enterpriseName = obj.ToString();
+            if (!enterpriseNameDic.ContainsKey(enterpriseName))
+            {
+                var enterprise = AppRuntime.Service.Resolve<EnterpriseController>();
+                var data = enterprise.GetEnterpriseByName(enterpriseName);
+                if (data != null)
+                {
+                    enterpriseNameDic.Add(enterpriseName, data.Id);
+                }
+                else
+                {
+                    messageTip = "工厂[{0}]不存在于系统".L10nFormat(enterpriseName);
+                    result = false;
+                }
+            }
+
+            return result;
+        }
+
+        private Dictionary<string, Enum> dicProprietorship { get; set; } = new Dictionary<string, Enum>();
+        /// <summary>
+        /// A missing value is allowed here; only a present value must be one of the enum labels.
+        /// </summary>
+        public bool ValidProprietorship(object obj, out string messageTip, DataRow dr)
+        {
+            messageTip = string.Empty;
+            if (obj == null)
+            {
+                return true;
+            }
+
+            return ValidEnum<Proprietorship>(dicProprietorship, obj.ToString(), string.Empty, out messageTip);
+        }
+
+        public bool ValidIsFeeder(object obj, out string messageTip, DataRow dr)
+        {
+            var result = true;
+            messageTip = string.Empty;
+            if (obj == null)
+            {
+                return result;
+            }
+            var val = obj.ToString();
+            if (val != "是" && val != "否")
+            {
+                messageTip = "只能选择".L10N() + "是、否";
+                result = false;
+            }
+
+            return result;
+        }
+
+        private Dictionary<string, double> costCenterNameDic = new Dictionary<string, double>();
+
+        public bool ValidCostCenter(object obj, out string messageTip, DataRow dr)
+        {
+            var result = true;
+            messageTip = string.Empty;
+            if (obj == null || obj.ToString().IsNullOrEmpty())
+            {
+                throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
+            }
+            var research = obj.ToString();
+            if (!costCenterNameDic.ContainsKey(research))
+            {
+                var costCenter = AppRuntime.Service.Resolve<CostCenterController>();
+                var data = costCenter.GeCostCenterFromName(research);
+                if (data != null)
+                {
+                    costCenterNameDic.Add(research, data.Id);
+                }
+                else
+                {
+                    messageTip = "成本中心名称[{0}]不存在于系统".L10nFormat(research);
+                    result = false;
+                }
+            }
+
+            return result;
+        }
+
+        private Dictionary<string, double> transactionDic = new Dictionary<string, double>();
+
+        /// <summary>
+        /// Loads every cost-centre picking transaction on each cache miss and scans it. If codes
+        /// repeat, the last match wins. Only transactions of type CostcenterPicking can match, so
+        /// codes of other order types are reported as not found.
+        /// </summary>
+        public bool ValidTransation(object obj, out string messageTip, DataRow dr)
+        {
+            var result = true;
+            messageTip = string.Empty;
+            if (obj == null || obj.ToString().IsNullOrEmpty())
+            {
+                throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
+            }
+            var research = obj.ToString();
+            if (!transactionDic.ContainsKey(research))
+            {
+                var transaction = AppRuntime.Service.Resolve<TransactionController>();
+                Transaction data = null;
+                var datalist = transaction.GetTransactions(null, null, OrderType.CostcenterPicking);
+                foreach (var item in datalist)
+                {
+                    if (item.Code == research)
+                    {
+                        data=item;
+                    }
+                }
+                    
+                if (data != null)
+                {
+                    transactionDic.Add(research, data.Id);
+                }
+                else
+                {
+                    messageTip = "单据小类[{0}]不存在于系统或不属于成本中心领料".L10nFormat(research);
+                    result = false;
+                }
+            }
+
+            return result;
+        }
+
+        private Dictionary<string, double> supplierCodeDic = new Dictionary<string, double>();
+
+        public bool ValidSupplier(object obj, out string messageTip, DataRow dr)
+        {
+            var result = true;
+            messageTip = string.Empty;
+            if (obj == null || obj.ToString().IsNullOrEmpty())
+            {
+                return result;
+            }
+            var supplierCode = obj.ToString();
+            if (!supplierCodeDic.ContainsKey(supplierCode))
+            {
+                var supplier = AppRuntime.Service.Resolve<SupplierController>();
+                var data = supplier.GetSupplierFromCode(supplierCode);
+                if (data != null)
+                {
+                    supplierCodeDic.Add(supplierCode, data.Id);
+                }
+                else
+                {
+                    messageTip = "供应商[{0}]不存在于系统".L10nFormat(supplierCode);
+                    result = false;
+                }
+            }
+
+            return result;
+        }
+
+        private Dictionary<string, double> departmentNameDic = new Dictionary<string, double>();
+
+        public bool ValidDepartment(object obj, out string messageTip, DataRow dr)
+        {
+            var result = true;
+            messageTip = string.Empty;
+            if (obj == null || obj.ToString().IsNullOrEmpty())
+            {
+                throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
+            }
+            var departmentName = obj.ToString();
+            if (!departmentNameDic.ContainsKey(departmentName))
+            {
+                var department = AppRuntime.Service.Resolve<EnterpriseController>();
+                var data = department.GetDepartmentFromName(departmentName);
+                if (data != null)
+                {
+                    departmentNameDic.Add(departmentName, data.Id);
+                }
+                else
+                {
+                    messageTip = "管理部门[{0}]不存在于系统".L10nFormat(departmentName);
+                    result = false;
+                }
+            }
+
+            return result;
+        }
+
+        private Dictionary<string, double> userDepartmentNameDic = new Dictionary<string, double>();
+
+        public bool ValidUserDepartment(object obj, out string messageTip, DataRow dr)
+        {
+            var result = true;
+            messageTip = string.Empty;
+            if (obj == null || obj.ToString().IsNullOrEmpty())
+            {
+                throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
+            }
+            var departmentName = obj.ToString();
+            if (!userDepartmentNameDic.ContainsKey(departmentName))
+            {
+                var department = AppRuntime.Service.Resolve<UserDepartmentController>();
+                var data = department.GetUseDepartmentFromName(departmentName);
+                if (data != null)
+                {
+                    userDepartmentNameDic.Add(departmentName, data.Id);
+                }
+                else
+                {
+                    messageTip = "使用部门[{0}]不存在于系统".L10nFormat(departmentName);
+                    result = false;
+                }
+            }
+
+            return result;
+        }
+
+        private Dictionary<string, double> workShopNameDic = new Dictionary<string, double>();
+
+        public bool ValidWorkShop(object obj, out string messageTip, DataRow dr)
+        {
+            var result = true;
+            messageTip = string.Empty;
+            if (obj == null || obj.ToString().IsNullOrEmpty())
+            {
+                throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
+            }
+            var workShopName = obj.ToString();
+            if (!workShopNameDic.ContainsKey(workShopName))
+            {
+                // Workshops are resolved under the row's use department, but the cache is keyed by
+                // workshop name alone, so the first department seen for a given workshop name
+                // decides its Id for all later rows.
+                var depart = dr.ItemArray[ColIndex("使用部门")].ToString();
+                // Indexer lookup, not TryGetValue: this relies on the 使用部门 validator having run on
+                // this row first and cached the department. If that department failed validation,
+                // this throws KeyNotFoundException instead of returning a message.
+                var upId = userDepartmentNameDic[depart];
+                var where = new PagingInfo { PageNumber = 1, PageSize = Int32.MaxValue - 1, IsNeedCount = true };
+                var workShop = AppRuntime.Service.Resolve<EnterpriseController>();
+                var data = workShop.GetWorkShopByNameAndUpId(where, workShopName, upId);
+                if (data != null)
+                {
+                    workShopNameDic.Add(workShopName, data.Id);
+                }
+                else
+                {
+                    messageTip = "使用部门下车间[{0}]不存在于系统".L10nFormat(workShopName);
+                    result = false;
+                }
+            }
+
+            return result;
+        }
+
+        private Dictionary<string, double> lineNameDic = new Dictionary<string, double>();
+
+        public bool ValidLine(object obj, out string messageTip, DataRow dr)
+        {
+            var result = true;
+            messageTip = string.Empty;
+            if (obj == null || obj.ToString().IsNullOrEmpty())
+            {
+                return result;
+            }
+            var lineName = obj.ToString();
+            // Keyed by line name only, so a line name that exists under two workshops resolves to
+            // whichever workshop was validated first.
+            if (!lineNameDic.ContainsKey(lineName))
+            {
+                var depart = dr.ItemArray[ColIndex("车间")].ToString();
+                // Same dependency as the workshop check: 车间 must already be in workShopNameDic
+                // from this row's earlier validation, otherwise the indexer throws.
+                var upId = workShopNameDic[depart];
+                var line = AppRuntime.Service.Resolve<EnterpriseController>();
+                var data = line.GetLineByNameAndPId(lineName, upId);
+                if (data != null)
+                {
+                    lineNameDic.Add(lineName, data.Id);
+                }
+                else
+                {
+                    messageTip = "车间下产线[{0}]不存在于系统".L10nFormat(lineName);
+                    result = false;
+                }
+            }
+
+            return result;
+        }
+
+        public bool ValidWarrantyPeriodr(object obj, out string messageTip, DataRow dr)
+        {
+            var result = true;
+            messageTip = string.Empty;
+            if (obj == null)
+            {
+                return result;
+            }
+            var val = obj.ToString();
+            if (!IsValidDate(val))
+            {
+                messageTip = "保修期格式只能是：".L10N() + "yyyy-MM-dd";
+                result = false;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Only the two exact patterns are accepted, with invariant culture. For example "2024-1-5"
+        /// fails because MM and dd need two digits.
+        /// </summary>
+        public bool IsValidDate(string inputDate)
+        {
+            DateTime dt;
+            String format = "yyyy-MM-dd";
+            String format1 = "yyyy/MM/dd";
+            var check = DateTime.TryParseExact(inputDate, format, CultureInfo.InvariantCulture,
+              DateTimeStyles.None, out dt);
+            if (check)
+            {
+                return true;
+            }
+            check = DateTime.TryParseExact(inputDate, format1, CultureInfo.InvariantCulture,
+              DateTimeStyles.None, out dt);
+            if (check)
+            {
+                return true;
+            }
+            return false;
+        }
+
+
+        /// <summary>
+        /// Order matters: ColIndex uses a position in this list as the DataRow column index, so it
+        /// must match the spreadsheet's column order.
+        /// </summary>
+        public List<string> ColumnNameList { get; set; } = new List<string>()
+        {
+            "父设备编码", "设备编码","设备名称","设备别名","设备型号编码","设备状态","管理状态", "ABC分类","工厂","使用部门","车间",
+            "工序","产线","管理部门","资产来源","租赁/客供单位","生产厂家","供应商编码","位置","原厂序列号","RFID","使用年限","保修期",
+            "规格型号","成本中心名称","单据小类", "是否上料机","备注"
+        };
+
+        public Dictionary<string, ValidColumn> ColumnValidList { get; set; }
+
+        /// <summary>
+        /// Returns -1 for a name not in the list, which makes the Field/ItemArray access throw.
+        /// </summary>
+        private int ColIndex(string columnName) { return ColumnNameList.IndexOf(columnName); }
+
+        /// <summary>
+        /// Validators that read another column's cache depend on the framework validating 使用部门
+        /// before 车间 and 车间 before 产线. The registration order here lists them that way.
+        /// </summary>
+        public IBusinessImport CreaetColumnValid()
+        {
+            ColumnValidList = new Dictionary<string, ValidColumn>();
+
+            ColumnValidList.Add("父设备编码", new ValidColumn(ImportDataType.String, false));
+            ColumnValidList.Add("设备编码", new ValidColumn(ImportDataType.String, true, ValidRequire));
+            ColumnValidList.Add("设备名称", new ValidColumn(ImportDataType.String, true, ValidRequire));
+            ColumnValidList.Add("设备别名", new ValidColumn(ImportDataType.String, false));
+            ColumnValidList.Add("设备型号编码", new ValidColumn(ImportDataType.String, false,ValidEquipModel));
+            ColumnValidList.Add("设备状态", new ValidColumn(ImportDataType.String, false, ValidAccountState));
+            ColumnValidList.Add("管理状态", new ValidColumn(ImportDataType.String, false, ValidAccountUseState));
+            ColumnValidList.Add("ABC分类", new ValidColumn(ImportDataType.String, false, ValidUseLevel));
+            ColumnValidList.Add("工厂", new ValidColumn(ImportDataType.String, false, ValidEnterprise));
+            ColumnValidList.Add("使用部门", new ValidColumn(ImportDataType.String, false, ValidUserDepartment));
+            ColumnValidList.Add("车间", new ValidColumn(ImportDataType.String, false, ValidWorkShop));
+            ColumnValidList.Add("产线", new ValidColumn(ImportDataType.String, false, ValidLine));
+            ColumnValidList.Add("工序", new ValidColumn(ImportDataType.String, false, ValidProcess));
+            ColumnValidList.Add("资产来源", new ValidColumn(ImportDataType.String, false, ValidProprietorship));
+            ColumnValidList.Add("租赁/客供单位", new ValidColumn(ImportDataType.String, false));
+            ColumnValidList.Add("生产厂家", new ValidColumn(ImportDataType.String, false));
+            
+            ColumnValidList.Add("位置", new ValidColumn(ImportDataType.String, false));
+            ColumnValidList.Add("原厂序列号", new ValidColumn(ImportDataType.String, false));
+            ColumnValidList.Add("RFID", new ValidColumn(ImportDataType.String, false));
+            ColumnValidList.Add("使用年限", new ValidColumn(ImportDataType.String, false));
+            ColumnValidList.Add("保修期", new ValidColumn(ImportDataType.String, false, ValidWarrantyPeriodr));
+            ColumnValidList.Add("管理部门", new ValidColumn(ImportDataType.String, false, ValidDepartment));
+            ColumnValidList.Add("规格型号", new ValidColumn(ImportDataType.String, false));
+            ColumnValidList.Add("供应商编码", new ValidColumn(ImportDataType.String, false, ValidSupplier));
+            // Cost centre and document type are the only required lookups. Their validators throw
+            // when the value is empty.
+            ColumnValidList.Add("成本中心名称", new ValidColumn(ImportDataType.String, true, ValidCostCenter));
+            ColumnValidList.Add("单据小类", new ValidColumn(ImportDataType.String, true, ValidTransation));
+            ColumnValidList.Add("是否上料机", new ValidColumn(ImportDataType.String, false, ValidIsFeeder));
+            ColumnValidList.Add("备注", new ValidColumn(ImportDataType.String, false));
+            return this;
+        }
+
+        public void ProcessBusinessDataHandle(DataRow[] drs)
+        {
+            // Grouping on every column collapses rows that are identical in all fields into one
+            // record. Rows that share a code but differ in any other field stay as separate groups
+            // and are caught by the duplicate-code check below.
+            var groupItems = drs.GroupBy(g => new
+            {
+                PCode = g.Field<string>(ColIndex("父设备编码")),
+                Code = g.Field<string>(ColIndex("设备编码")),
+                Name = g.Field<string>(ColIndex("设备名称")),
+                Alias = g.Field<string>(ColIndex("设备别名")),
+                EquipModel = g.Field<string>(ColIndex("设备型号编码")),
+                State = g.Field<string>(ColIndex("设备状态")),
+                UseState = g.Field<string>(ColIndex("管理状态")),
+                UseLevel = g.Field<string>(ColIndex("ABC分类")),
+                Factory = g.Field<string>(ColIndex("工厂")),
+                UseDepartment = g.Field<string>(ColIndex("使用部门")),
+                WorkShop = g.Field<string>(ColIndex("车间")),
+                Process = g.Field<string>(ColIndex("工序")),
+                Resource = g.Field<string>(ColIndex("产线")),
+                ManageDepartment = g.Field<string>(ColIndex("管理部门")),
+                Proprietorship = g.Field<string>(ColIndex("资产来源")),
+                PurchaseUnit = g.Field<string>(ColIndex("租赁/客供单位")),//单位名称
+                Manufacturer = g.Field<string>(ColIndex("生产厂家")),
+                SupplierCode = g.Field<string>(ColIndex("供应商编码")),
+                InstallationLocation = g.Field<string>(ColIndex("位置")),
+                OriginalSerialNumber = g.Field<string>(ColIndex("原厂序列号")),
+                RFID = g.Field<string>(ColIndex("RFID")),
+                UsefulLife = g.Field<string>(ColIndex("使用年限")),
+                WarrantyPeriod = g.Field<string>(ColIndex("保修期")),
+                SpecificationsModel = g.Field<string>(ColIndex("规格型号")),
+                CostCenter = g.Field<string>(ColIndex("成本中心名称")),
+                Transaction = g.Field<string>(ColIndex("单据小类")),
+                IsFeeder = g.Field<string>(ColIndex("是否上料机")),
+                Remark = g.Field<string>(ColIndex("备注")),
+            }).Select(inst => new
+            {
+                PCode = inst.Key.PCode,
+                Code = inst.Key.Code,
+                Name = inst.Key.Name,
+                Alias = inst.Key.Alias,
+                EquipModel = inst.Key.EquipModel,
+                State = inst.Key.State,
+                UseState = inst.Key.UseState,
+                UseLevel = inst.Key.UseLevel,
+                Factory = inst.Key.Factory,
+                UseDepartment = inst.Key.UseDepartment,
+                WorkShop = inst.Key.WorkShop,
+                Process = inst.Key.Process,
+                Resource = inst.Key.Resource,
+                ManageDepartment = inst.Key.ManageDepartment,
+                Proprietorship = inst.Key.Proprietorship,
+                PurchaseUnit = inst.Key.PurchaseUnit,
+                Manufacturer = inst.Key.Manufacturer,
+                SupplierCode = inst.Key.SupplierCode,
+                InstallationLocation = inst.Key.InstallationLocation,
+                OriginalSerialNumber = inst.Key.OriginalSerialNumber,
+                RFID = inst.Key.RFID,
+                UsefulLife=inst.Key.UsefulLife,
+                WarrantyPeriod = inst.Key.WarrantyPeriod,
+                SpecificationsModel = inst.Key.SpecificationsModel,
+                CostCenter=inst.Key.CostCenter,
+                Transaction = inst.Key.Transaction,
+                IsFeeder = inst.Key.IsFeeder,
+                Remark = inst.Key.Remark,
+                DetailInfo = inst
+            });
+            var equipService = AppRuntime.Service.Resolve<EquipAccountController>();
+            var dic = new Dictionary<string, string>();
+            // Starts at 2 on the assumption that spreadsheet row 1 is the header. It counts groups
+            // rather than DataRows, so once identical rows have been merged the number reported
+            // can drift from the real sheet row.
+            int num = 2;
+            foreach (var item in groupItems)
+            {
+                if (dic.ContainsKey(item.Code))
+                {
+                    // One duplicate code aborts the whole import before anything is saved. Each
+                    // group is therefore unique by code from here on.
+                    throw new ValidationException("导入失败，第" + num + "行【设备编码】重复".L10nFormat());
+                }
+                else
+                {
+                    dic.Add(item.Code, item.Code);
+                }
+                num++;
+            }
+            // Parents must exist before children can resolve TreePId, so rows with a parent code
+            // go first (true sorts after false, hence descending), then by parent code. Rows
+            // without a parent are saved last, so a child whose parent is only defined in this
+            // same file will find no parent and get an error on its rows.
+            groupItems = groupItems.OrderByDescending(o => (o.PCode != null)).ThenBy(p => p.PCode).ToList();//根据父编码进行降序排序
+            foreach (var group in groupItems)
+            {
+                EquipAccount displayInfo = null;
+                // Imports upsert: an existing account with this code is overwritten field by
+                // field, and a new one gets a fresh Id.
+                displayInfo = equipService.GetEquipAccountsByCode(group.Code);
+                if (displayInfo == null)
+                {
+                    displayInfo = new EquipAccount();
+                    displayInfo.GenerateId();
+                }
+                displayInfo.Code = group.Code;
+                displayInfo.Name = group.Name;
+                displayInfo.Alias = group.Alias;
+                // Lookup fields are set only when the cached dictionary has the value. An empty
+                // cell or a value that failed validation leaves the existing record's field
+                // unchanged rather than clearing it.
+                if (equipModelCodeDic != null && !group.EquipModel.IsNullOrEmpty() && equipModelCodeDic.ContainsKey(group.EquipModel))
+                {
+                    displayInfo.EquipModelId = equipModelCodeDic[group.EquipModel];
+                }
+                if (dicAccountState != null && !group.State.IsNullOrEmpty() && dicAccountState.ContainsKey(group.State))
+                {
+                    displayInfo.State = (AccountState)dicAccountState[group.State];
+                }
+                if (dicAccountUseState != null && !group.UseState.IsNullOrEmpty() && dicAccountUseState.ContainsKey(group.UseState))
+                {
+                    displayInfo.UseState = (AccountUseState)dicAccountUseState[group.UseState];
+                }
+                displayInfo.UseLevel = group.UseLevel;
+                if (enterpriseNameDic != null && !group.Factory.IsNullOrEmpty() && enterpriseNameDic.ContainsKey(group.Factory))
+                {
+                    displayInfo.FactoryId = enterpriseNameDic[group.Factory];
+                }
+                if (userDepartmentNameDic != null && !group.UseDepartment.IsNullOrEmpty() && userDepartmentNameDic.ContainsKey(group.UseDepartment))
+                {
+                    displayInfo.UseDepartmentId = userDepartmentNameDic[group.UseDepartment];
+                }
+                if (workShopNameDic != null && !group.WorkShop.IsNullOrEmpty() && workShopNameDic.ContainsKey(group.WorkShop))
+                {
+                    displayInfo.WorkShopId = workShopNameDic[group.WorkShop];
+                }
+                if (processNameDic != null && !group.Process.IsNullOrEmpty() && processNameDic.ContainsKey(group.Process))
+                {
+                    displayInfo.ProcessId = processNameDic[group.Process];
+                }
+                if (lineNameDic != null && !group.Resource.IsNullOrEmpty() && lineNameDic.ContainsKey(group.Resource))
+                {
+                    displayInfo.ResourceId = lineNameDic[group.Resource];
+                }
+                if (departmentNameDic != null && !group.ManageDepartment.IsNullOrEmpty() && departmentNameDic.ContainsKey(group.ManageDepartment))
+                {
+                    displayInfo.ManageDepartmentId = departmentNameDic[group.ManageDepartment];
+                }
+                if (dicProprietorship != null && !group.Proprietorship.IsNullOrEmpty() && dicProprietorship.ContainsKey(group.Proprietorship))
+                {
+                    displayInfo.Proprietorship = (Proprietorship)dicProprietorship[group.Proprietorship];
+                }
+                displayInfo.PurchaseUnit = group.PurchaseUnit;
+                displayInfo.Manufacturer = group.Manufacturer;
+                if (supplierCodeDic != null && !group.SupplierCode.IsNullOrEmpty() && supplierCodeDic.ContainsKey(group.SupplierCode))
+                {
+                    displayInfo.SupplierId = supplierCodeDic[group.SupplierCode];
+                }
+                displayInfo.InstallationLocation = group.InstallationLocation;
+                displayInfo.OriginalSerialNumber = group.OriginalSerialNumber;
+                displayInfo.RFID = group.RFID;
+                displayInfo.UsefulLife = group.UsefulLife;
+                // An empty cell can arrive as an empty string rather than null. If TryParse fails,
+                // dt is DateTime.MinValue and that gets stored. ValidWarrantyPeriodr accepts only
+                // yyyy-MM-dd or yyyy/MM/dd, while this uses culture-dependent parsing.
+                if (group.WarrantyPeriod != null)
+                {
+                    DateTime dt;
+                    DateTime.TryParse(group.WarrantyPeriod, out dt);
+                    displayInfo.WarrantyPeriod = dt;
+                }
+                displayInfo.SpecificationsModel = group.SpecificationsModel;
+                if (costCenterNameDic != null && !group.CostCenter.IsNullOrEmpty() && costCenterNameDic.ContainsKey(group.CostCenter))
+                {
+                    displayInfo.CostCenterId = costCenterNameDic[group.CostCenter];
+                }
+                if (transactionDic != null && !group.Transaction.IsNullOrEmpty() && transactionDic.ContainsKey(group.Transaction))
+                {
+                    displayInfo.TransactionId = transactionDic[group.Transaction];
+                }
+                // Only "是" sets the flag. "否" or an empty cell leaves an existing record's
+                // IsFeeder as it was.
+                if (group.IsFeeder == "是")
+                {
+                    displayInfo.IsFeeder = true;
+                }
+                displayInfo.Remark = group.Remark;
+                try
+                {
+                    if (group.PCode != null&&group.PCode!="")
+                    {
+                        // The parent is looked up in the database, not in this batch, so it
+                        // resolves only if an earlier iteration already saved it or it existed
+                        // before the import.
+                        var p = equipService.GetEquipAccountsByCode(group.PCode);
+                        if(p == null)
+                        {
+                            throw new ValidationException("设备编码:[{0}]的父编码不存在".L10nFormat(group.Code));
+                        }
+                        displayInfo.TreePId = p.Id;
+                    }
+                    // Each record is saved in its own transaction, so a failure on one record does
+                    // not roll back records already saved.
+                    using (var scope = DbAccesserFactory.TransactionScope())
+                    {
+                        RepositoryFactory.Save(displayInfo);
+
+                        scope.Complete();
+                    }
+
+                }
+                catch (Exception ex)
+                {
+                    // The inner exception message is preferred because data-layer errors usually
+                    // wrap the meaningful cause. The message is written to every source row of the
+                    // group so the user sees it against each row.
+                    var message = ex.InnerException != null ? ex.InnerException.Message : ex.Message;
+                    group.DetailInfo.ToList().BatchAppendText(ImportDataHandle.MessageColumnName, message);
+                }
+
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+#nullable disable
+
+namespace CYVIVO.ERPInterface.Common.Datas.ErpInfoDatas.InspStandards
+{
+    [System.Serializable]
+    public partial class CategoryInspStandardDataDetail : InspStandardDataDetailBase
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+#nullable disable
+
+namespace CYVIVO.ERPInterface.Common.Datas.ErpInfoDatas
+{
+    [Serializable]
+    public partial class ProcessData : ErpInfoData
+    {
+    }
+}

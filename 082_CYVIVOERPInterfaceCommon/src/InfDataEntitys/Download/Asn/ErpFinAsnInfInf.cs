@@ -1,0 +1,33 @@
+using System;
+using CYVIVO.Base;
+using CYVIVO.Base.Excel;
+using CYVIVO.Core;
+using CYVIVO.Core.Attributes;
+using CYVIVO.Core.Services;
+using CYVIVO.Core.Services.DataImport;
+using CYVIVO.Inventory;
+using CYVIVO.Items;
+using CYVIVO.PO;
+using CYVIVO.WMS;
+using CYVIVO.Warehouses;
+using CYVIVO.Tech;
+using CYVIVO.Base.Warehouses;
+using CYVIVO.ObjectModel;
+using CYVIVO.ObjectModel.Auditing;
+using CYVIVO.Domain;
+using CYVIVO.ManagedProperty;
+using CYVIVO.MetaModel;
+namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download.Asn
+{
+    /// <summary>
+    /// 工单入库ASN下载中间表
+    /// </summary> 
+
+    [Serializable]
+    [RootEntity]
+    [CriteriaQuery]
+    [Label("工单入库ASN下载中间表")]
+    public class ErpFinAsnInfInf : ErpAsnInf
+	{ 	
+	}
+}

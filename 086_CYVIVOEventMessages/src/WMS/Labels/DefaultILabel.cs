@@ -1,0 +1,39 @@
+using System;
+
+namespace CYVIVO.EventMessages.WMS.Labels
+{
+    public class DefaultILabel : ILabel
+    {
+        /// <summary>
+        /// 根据入库时间和物料的保质期设置，获取该物料的保质期失效日期
+        /// </summary>
+        /// <param name="itemId"></param>
+        /// <param name="date"></param>
+        /// <returns></returns>
+        public DateTime? GetShelfLifeDate(double itemId, DateTime date)
+        {
+            // Returns the entry date unchanged, so the expiry date equals the entry date and is
+            // never null here.
+            return date;
+        }
+
+        /// <summary>
+        /// 拆分条码
+        /// </summary>
+        /// <param name="labelNo"></param>
+        /// <param name="qty"></param>
+        public void CreateSplitLabel(string labelNo, decimal qty)
+        {
+            // No split label is created for any labelNo or qty.
+            return ;
+        }
+        /// <summary>
+        /// 根据LOT获取关联色母批次
+        /// </summary>
+        public string GetColorMasterBatchByLot(string lotCode)
+        {
+            // An empty string means no colour masterbatch is linked to any lot.
+            return "";
+        }
+    }
+}

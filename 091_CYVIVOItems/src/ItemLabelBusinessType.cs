@@ -1,0 +1,59 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using System.Diagnostics.CodeAnalysis;
+
+using CYVIVO.Core.Enums;
+using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
+using CYVIVO.Core.Processs;
+using CYVIVO.Core.Units;
+using CYVIVO.Core.Items.Enums;
+
+
+namespace CYVIVO.Items
+{
+	/// <summary>
+	/// Values are implicit, 0 to 6 in declared order, so inserting a member above the end renumbers
+	/// every stored value after it.
+	/// </summary>
+	[Serializable]
+	public enum ItemLabelBusinessType
+	{
+		/// <summary>
+		/// 生产入库
+		/// </summary>
+		[Label("生产入库")]
+		ProductIn,
+		/// <summary>
+		/// 副产品入库
+		/// </summary>
+		[Label("副产品入库")]
+		ByProductIn,
+		/// <summary>
+		/// 生产退料
+		/// </summary>
+		[Label("生产退料")]
+		MaterialReturn,
+		/// <summary>
+		/// 线边仓退料
+		/// </summary>
+		[Label("线边仓退料")]
+		LineWhReturn,
+		/// <summary>
+		/// 工序流转
+		/// </summary>
+		[Label("工序流转")]
+		ProcessRun,
+		/// <summary>
+		/// 成本中心入库
+		/// </summary>
+		[Label("成本中心入库")]
+		CostCenterIn,
+		/// <summary>
+		/// 工单投料
+		/// </summary>
+		[Label("工单投料")]
+		WorkFeedSO
+	}
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using CYVIVO.MES.Edge.Models;
+
+namespace CYVIVO.MES.Edge
+{
+    /// <summary>
+    /// Both operations take collected edge data and return lists of material information.
+    /// </summary>
+    public interface ILoadItemService
+    {
+        List<MaterialInfo> LoadItem(EdgeCollectData data);
+
+
+        List<MaterialInfo> GetBarcodeInfo(EdgeCollectData data);
+    }
+}

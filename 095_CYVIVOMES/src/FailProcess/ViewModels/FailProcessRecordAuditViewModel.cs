@@ -1,0 +1,48 @@
+using System.Linq.Expressions;
+using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
+using CYVIVO.Domain.Query;
+using CYVIVO.ManagedProperty;
+using CYVIVO.Packages.ItemLabels;
+using CYVIVO.Domain.Services;
+using CYVIVO.Domain.EventBus.Events;
+using CYVIVO.Tech.BillTypes;
+using CYVIVO.Tech.Documents;
+using CYVIVO.Tech.Numbering;
+using CYVIVO.Items;
+using CYVIVO.Core;
+using CYVIVO.Defects;
+using CYVIVO.Core.Users;
+using CYVIVO.Warehouses;
+using CYVIVO.Warehouses.Services;
+using CYVIVO.DataAuth;
+using CYVIVO.MES.Products;
+using CYVIVO.Core.ViewModels;
+using CYVIVO.MES.WorkOrders;
+using CYVIVO.Domain.Commands;
+using CYVIVO.Domain.Commands.Validators;
+using CYVIVO.MES.WIP;
+
+namespace CYVIVO.MES.FailProcess.ViewModels {
+    /// <summary>
+    /// 失效工序记录审核
+    /// </summary>
+    public class FailProcessRecordAuditViewModel : ViewModel
+    {
+        /// <summary>
+        /// 物料ID
+        /// </summary>
+        public double? ItemId { get; set; }
+
+        /// <summary>
+        /// 生产批次
+        /// </summary>
+        public string ProductBatch { get; set; }
+
+        /// <summary>
+        /// 数量
+        /// </summary>
+        public decimal Qty { get; set; }
+    }
+    
+}

@@ -1,0 +1,34 @@
+namespace CYVIVO.MES.ProcessEquipParams
+{
+	using CYVIVO.Domain;
+	using CYVIVO.Common;
+
+	public class ProcessEquipParamController : DomainController
+	{
+        /// <summary>
+        /// 通过工艺和机型，获取设备参数
+        /// </summary>
+		public virtual EntityList<ProcessEquipParamViewModel> GetProcessEquipParamViewModel(double processId, double productModelId)
+		{
+			// Loads all matches without paging and eagerly loads ParamList for each result.
+			return this.Query<ProcessEquipParamViewModel>()
+						.Where(p => p.ProcessId == processId && p.ProductModelId == productModelId)
+						.ToList(null,
+                        new EagerLoadOptions().LoadWith(ProcessEquipParamViewModel.ParamListProperty)
+                    );
+		}
+
+        /// <summary>
+        /// 通过步骤和资源，显示设备参数信息
+        /// </summary>
+		public virtual EntityList<ProcessEquipParamDtlViewModel> GetProcessEquipParamDtlViewModel(double stepId, double? resourceId)
+        {
+			// The resource filter applies only when resourceId has a value; null returns every
+			// resource for the step.
+			return this.Query<ProcessEquipParamDtlViewModel>()
+						.Where(p => p.ProcessStepId == stepId)
+						.WhereIf(resourceId.HasValue, p => p.ResourceId == resourceId)
+						.ToList();
+        }
+	}
+}

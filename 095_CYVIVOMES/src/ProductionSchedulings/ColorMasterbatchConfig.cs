@@ -1,0 +1,27 @@
+using CYVIVO.Domain;
+using CYVIVO.MetaModel;
+
+namespace CYVIVO.MES.ProductionSchedulings
+{
+    internal class ColorMasterbatchConfig : EntityConfig<ColorMasterbatch>
+    {
+        protected override void ConfigMeta()
+        {
+            var entity = this.Meta;
+            // ColorPaste maps to this same table, so changes to the column settings below have to
+            // be made in both configs.
+            entity.MapTable("ZENNOTIA_SCHEDULING").MapAllProperties();
+            entity.Property(SchedulingBase.OrderLockedProperty).ColumnMeta.DefaultValue = false;
+            entity.Property(SchedulingBase.WorkOrderIdProperty).ColumnMeta.HasIndex();
+            entity.Property(SchedulingBase.ItemIdProperty).ColumnMeta.HasIndex();
+            // These three remark columns have a 2000-character limit, which longer text will not
+            // fit.
+            entity.Property(SchedulingBase.RemarksProperty).ColumnMeta.HasLength(2000);
+            entity.Property(SchedulingBase.NanjingRemarkProperty).ColumnMeta.HasLength(2000);
+            entity.Property(SchedulingBase.FactoryRemarkProperty).ColumnMeta.HasLength(2000);
+            // UnproducedQty gets no column, so its value is never saved.
+            entity.Property(SchedulingBase.UnproducedQtyProperty).DontMapColumn();
+            entity.EnablePhantoms();
+        }
+    }
+}

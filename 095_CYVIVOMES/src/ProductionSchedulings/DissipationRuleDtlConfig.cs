@@ -1,0 +1,29 @@
+using CYVIVO.Domain;
+using CYVIVO.MetaModel;
+using CYVIVO.Enterprise.MES.ProductionSchedulings;
+using CYVIVO.DataSync;
+using CYVIVO.Qdb;
+using CYVIVO.InventoryAccounting;
+using CYVIVO.Inventory;
+using CYVIVO.QueryType;
+using CYVIVO.Effective;
+using CYVIVO.SOBaseData;
+using CYVIVO.OrganizationModel;
+
+namespace CYVIVO.MES.ProductionSchedulings
+{
+    internal class DissipationRuleDtlConfig : EntityConfig<DissipationRuleDtl>
+    {
+         protected override void ConfigMeta()
+        {
+            // Lines are kept in their own table, with every registered property mapped to a
+            // column, view properties included as the framework handles them.
+            Meta.MapTable("ZENNOTIA_DISSIPATION_RULE_DTL")
+                .MapAllProperties();
+            Meta.DisableInvOrg();
+            Meta.DisableDataSync();
+            // Phantoms are enabled here as on the other tables in this model.
+            Meta.EnablePhantoms();
+        }
+    }
+}

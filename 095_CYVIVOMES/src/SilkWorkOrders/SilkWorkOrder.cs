@@ -1,0 +1,67 @@
+using System;
+using CYVIVO.Defects;
+using CYVIVO.ManagedProperty;
+using CYVIVO.MES.SilkWorkOrders.Enum;
+using CYVIVO.MES.WorkOrders;
+using CYVIVO.ObjectModel;
+using CYVIVO.Core;
+using CYVIVO.Domain;
+
+namespace CYVIVO.MES.SilkWorkOrders
+{
+    /// <summary>
+    /// 草丝生产通知单-工单
+    /// </summary>
+    [Serializable]
+    [RootEntity]
+    [DisplayMember(nameof(No))]
+    [Label("草丝生产通知单-工单")]
+    public class SilkWorkOrder : WorkOrder
+    {
+        public SilkWorkOrder()
+        {
+        }
+
+        /// <summary>
+        /// 生产通知单集合
+        /// </summary>
+        public static readonly ListProperty<EntityList<SilkWOProdNote>> ProductNoteListProperty = P<SilkWorkOrder>.RegisterList(e => e.ProductNoteList);
+        /// <summary>
+        /// Loaded lazily, so the notices are read from storage only the first time this list is
+        /// used.
+        /// </summary>
+        public EntityList<SilkWOProdNote> ProductNoteList
+        {
+            get { return GetLazyList(ProductNoteListProperty); }
+        }
+
+        /// <summary>
+        /// 分配重量
+        /// </summary>
+        [Label("分配重量")]
+        public static readonly Property<decimal> AssignWeightProperty = P<SilkWorkOrder>.Register(e => e.AssignWeight);
+        /// <summary>
+        /// Not mapped to a column in the config, so the value is lost when the order is saved and
+        /// reloaded.
+        /// </summary>
+        public decimal AssignWeight
+        {
+            get { return GetProperty(AssignWeightProperty); }
+            set { SetProperty(AssignWeightProperty, value); }
+        }
+
+        /// <summary>
+        /// 是否选中
+        /// </summary>
+        [Label("是否选中")]
+        public static readonly Property<bool> IsCheckedDontMapProperty = P<SilkWorkOrder>.Register(e => e.IsCheckedDontMap);
+        /// <summary>
+        /// Holds a selection made in the screen only; the config keeps it out of the table.
+        /// </summary>
+        public bool IsCheckedDontMap
+        {
+            get { return GetProperty(IsCheckedDontMapProperty); }
+            set { this.SetProperty(IsCheckedDontMapProperty, value); }
+        }
+    }
+}

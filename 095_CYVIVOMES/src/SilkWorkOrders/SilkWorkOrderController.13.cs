@@ -1,0 +1,567 @@
+using System;
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using System.Data;
+
+using CYVIVO.WMS.INV.Allocate;
+using CYVIVO.Services;
+using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
+using CYVIVO.Data;
+using CYVIVO.Data.Transaction;
+using CYVIVO.Common;
+using CYVIVO.Items;
+using CYVIVO.Core.Deliveries;
+using CYVIVO.Core.Enums;
+using CYVIVO.Core.Items;
+using CYVIVO.Core.Lib.Common;
+using CYVIVO.Core.Lib.Extent;
+using CYVIVO.Core.Packings;
+using CYVIVO.Core.Processs;
+using CYVIVO.Core.Resources;
+using CYVIVO.Core.Units;
+using CYVIVO.Core.Vendors.Enums;
+using CYVIVO.Core.Warehouses;
+using CYVIVO.EMS.ScadaDataCollects;
+using CYVIVO.EventMessages.Deliveries.Messages;
+using CYVIVO.EventMessages.EMS.ScadaDataCollects;
+using CYVIVO.EventMessages.MES.DispatchTasks;
+using CYVIVO.EventMessages.MES.SilkWorkOrders.Messages;
+using CYVIVO.EventMessages.PQC;
+using CYVIVO.EventMessages.Receipt;
+using CYVIVO.EventMessages.WMS.Inventory;
+using CYVIVO.EventMessages.WMS.MaterialModification.Messages;
+using CYVIVO.Core.Suppliers;
+using CYVIVO.Core.ASSs;
+using CYVIVO.Logging;
+using CYVIVO.LES.LinesideWarehouses;
+using CYVIVO.LES.LinesideWarehouses.Enums;
+using CYVIVO.MES.MaterialStocks;
+using CYVIVO.MES.ProductFeedRecords;
+using CYVIVO.MES.SilkWorkOrders;
+using CYVIVO.Packages.ItemLabels;
+using CYVIVO.Packages.WorkOrders;
+using CYVIVO.PO;
+using CYVIVO.PO.Requisition;
+using CYVIVO.PO.ASN;
+using CYVIVO.Core.WOs;
+using CYVIVO.WMS.Common;
+using CYVIVO.Core.Packages;
+using CYVIVO.MES;
+using CYVIVO.MES.ProductionNotes;
+
+using CYVIVO.MES.SilkWorkOrders.Datas;
+using CYVIVO.Core.Boms;
+using CYVIVO.WMS.INV.Onhand;
+using CYVIVO.Packages.WorkOrders.Enums;
+using EntityType = CYVIVO.Packages.WorkOrders.EntityType;
+using LinesideWarehouseBusinessType = CYVIVO.LES.LinesideWarehouses.Enums.BusinessType;
+using CYVIVO.ZENNOTIA.BaseData.Enums;
+using CYVIVO.Scaners;
+using CYVIVO.Core.Processs.Enums;
+using CYVIVO.Core.RCards;
+using CYVIVO.EventMessages.TC;
+using CYVIVO.EventMessages.Sops;
+using ProcessGradeEnum = CYVIVO.Core.Resources.Enums.ProcessGradeEnum;
+using Process = CYVIVO.Core.Processs.Process;
+using CYVIVO.Core.Enums.MesEnums;
+using CYVIVO.Core.WorkingHourss;
+using CYVIVO.MES.WorkingHourss;
+using static CYVIVO.MES.SilkWorkOrders.SilkWorkOrderController;
+
+namespace CYVIVO.MES.SilkWorkOrders
+{
+    public partial class SilkWorkOrderController : DomainController
+    {
+        #region public
+
+        /// <summary>
+        /// 产线称重+入库
+        /// </summary>
+        public virtual (ItemLabel, string) CRProduceWeigh(ItemLabel itemLabel, SubmitLabelData data, double? StorageWarehouseId)
+        {
+            // The scale reading is treated as gross weight; tare is subtracted from it further
+            // down to get net weight.
+            decimal grossWeight = data.ReportQty;
+            string errorMessage = string.Empty;
+            try
+            {
+                using (var tran = DbAccesserFactory.TransactionScope(DbAccesserNames.MES))
+                {
+                    // The label row is written before it is reloaded, so the reload runs inside
+                    // this transaction after the row has already been written by it.
+                    DB.Update<ItemLabel>()
+                                .Where(p => p.Id == itemLabel.Id)
+                                .Set(p => p.UpdateDate, DateTime.Now)
+                                .Execute();
+                    // Reloaded with view properties because the checks below read view fields such
+                    // as PrimaryNameView, RtnProcPrimaryNameView and Item.
+                    itemLabel = RF.GetById<ItemLabel>(itemLabel.Id, new EagerLoadOptions().LoadWithViewProperty());
+
+                    // Material and material-return labels must carry an inspection result before a
+                    // weight can be submitted. Other business types skip this check.
+                    if (!itemLabel.InspectionResult.HasValue && itemLabel.BusinessType.Belongs(ItemLabelBusinessType.Materials, ItemLabelBusinessType.MaterialReturns))
+                        throw new ValidationException("物料标签[{0}]没有检验结果，不能提交。".L10nFormat(itemLabel.Label));
+
+                    decimal netWeight = 0m;
+                    // If TareWeight is null the subtraction yields null and the result falls back
+                    // to 0. The zero check below then rejects it. Example: gross 25.6, tare 1.2,
+                    // net 24.4.
+                    netWeight = grossWeight - (itemLabel.TareWeight ?? default(decimal?)) ?? 0;
+                    // The extruder head process always truncates, while every other process
+                    // rounds. Decimal Math.Round rounds halves to even. Example: 24.6 floors to 24
+                    // but rounds to 25, and 24.5 rounds to 24.
+                    netWeight = itemLabel.PrimaryNameView == ProcessNameEnum.P_ExtruderHeadPro ? Math.Floor(netWeight) : Math.Round(netWeight);
+                    // A missing tare, a tare at or above gross, or rounding down to zero all end
+                    // here.
+                    if (netWeight <= decimal.Zero) throw new ValidationException("称重数据错误，请重新称重确认。".L10N());
+                    // Qty is set equal to net weight, and any earlier water deduction is reset to
+                    // 0 on every weigh.
+                    var updateProduce = DB.Update<ItemLabel>()
+                                                .Where(p => p.Id == itemLabel.Id)
+                                                .Set(p => p.GrossWeight, grossWeight)
+                                                .Set(p => p.NetWeight, netWeight)
+                                                .Set(p => p.IsAutoWeight, data.IsAutoWeight)
+                                                .Set(p => p.BuckleWaterWeight, 0)
+                                                .Set(p => p.Qty, netWeight);
+
+                    // The warehouse changes only when a storage warehouse is passed in. Otherwise
+                    // the stored value is kept.
+                    if (StorageWarehouseId.HasValue)
+                        updateProduce.Set(p => p.WarehouseId, StorageWarehouseId);
+                    updateProduce.Execute();
+                    // The in-memory label is brought in line with the update and marked saved, so
+                    // later calls see the new weights without saving it again.
+                    itemLabel.GrossWeight = grossWeight;
+                    itemLabel.NetWeight = netWeight;
+                    itemLabel.Qty = netWeight;
+                    itemLabel.IsAutoWeight = data.IsAutoWeight;
+                    itemLabel.WarehouseId = StorageWarehouseId.HasValue == true ? StorageWarehouseId : itemLabel.WarehouseId;
+                    itemLabel.MarkSaved();
+
+                    //存储接口
+                    var itemStockData = Resolve<CYVIVO.WMS.Common.ItemExtController>().GetItemStockData(itemLabel.ItemId, new EagerLoadOptions().LoadWithViewProperty());
+
+                    // A null IsSerialNumber counts as non-serial.
+                    var checkItem = itemStockData.IsSerialNumber == null || itemStockData.IsSerialNumber == false;
+                    // Non-serial material returns whose MRP person is not B03 stop here. Only the
+                    // weight is committed, with no return posting, inspection update or feed
+                    // correction.
+                    if (checkItem && itemLabel.Item.MrpPerson != "B03" && itemLabel.BusinessType == ItemLabelBusinessType.MaterialReturns)
+                    {
+                        tran.Complete();
+                        return (itemLabel, string.Empty);
+                    }
+
+                    // This stays null in this method. The callees below must handle a missing
+                    // production note.
+                    var silkWOProdNote = default(SilkWOProdNote);
+
+                    //退料称重入库
+                    ProduceWeighMaterialReturn(itemLabel, silkWOProdNote, netWeight);
+
+                    if (itemLabel.BusinessType != ItemLabelBusinessType.Piecework)
+                    {
+                        // Piecework labels do not update grass silk inspection bills.
+                        Resolve<IGrassSilkInsp>().UpdateGrassSilkBillInsp(itemLabel.Label, netWeight);
+                        Resolve<IGrassSilkInsp>().UpdateGrassSilk(itemLabel.Label, netWeight);
+                    }
+
+                    // Returns to the extruder head or oiling process reduce the feed record. All
+                    // other labels get their ASN transaction date adjusted instead.
+                    if (itemLabel.BusinessType == ItemLabelBusinessType.MaterialReturns && (itemLabel.ReturnProcess?.PrimaryName == ProcessNameEnum.P_ExtruderHead || itemLabel.ReturnProcess?.PrimaryName == ProcessNameEnum.P_Oling))
+                    {
+                        // 减投料记录
+                        if (itemLabel.ReturnProdNoteNo != "" && itemLabel.ReturnWorkOrderId != null && itemLabel.ReturnProcessId != null)
+                        {
+                            var dataRes = Query<ProductFeedRecord>()
+                                            .Where(p => p.ProductionNote.No == itemLabel.ReturnProdNoteNo && p.ProductionNote.ProcessId == itemLabel.ReturnProcessId && p.WorkOrderId == itemLabel.ReturnWorkOrderId && p.ComponentId == itemLabel.ItemId)
+                                            .FirstOrDefault();
+                            // The feed record changes only when its true feed qty covers the
+                            // returned net weight. Otherwise it is left as it is and no error is
+                            // raised. Example: fed 30, returned 24, giving ReturnQty +24 and
+                            // TrueFeedQty 6.
+                            if (dataRes != null && dataRes.TrueFeedQty >= netWeight)
+                            {
+                                // Both columns are updated from their current database values, not
+                                // from the loaded copy.
+                                DB.Update<ProductFeedRecord>()
+                                    .Where(p => p.Id == dataRes.Id)
+                                    .Set(p => p.ReturnQty, p => p.ReturnQty + netWeight)
+                                    .Set(p => p.TrueFeedQty, p => p.TrueFeedQty - netWeight)
+                                    .Execute();
+                            }
+                        }
+                    }
+                    else
+                    {
+                        //调整日期
+                        AdjustAsnInvTransactionDate(itemLabel);
+                    }
+
+                    // Nothing above is kept unless this completes. Any exception rolls back all
+                    // writes in the scope.
+                    tran.Complete();
+                }
+            }
+            catch (Exception ex)
+            {
+                ILog log = LogManager.GetLogger("error_logger");
+                log.Error("生产称重报错：", ex);
+                // The exception is logged and rethrown with its original stack.
+                throw;
+            }
+
+            // errorMessage is never assigned, so the string returned here is always empty.
+            return (itemLabel, errorMessage);
+        }
+
+        private void ProduceWeighProductIn(ItemLabel itemLabel, SubmitLabelData data, SilkWOProdNote silkWOProdNote)
+        {
+            // The label's batch, lot and colour masterbatch are copied into the submit data before
+            // reporting reads it.
+            data.ProductBatch = itemLabel.ProductBatch;
+            data.OnhandLot = itemLabel.Lot;
+            data.ColorMasterBatch = itemLabel.ColorMasterBatch;
+            #region 草丝成品入库
+
+            // Extruder head process labels skip production reporting but still go on to storage.
+            if (itemLabel.Process.PrimaryName != ProcessNameEnum.P_ExtruderHeadPro)
+                CreateReporting(silkWOProdNote, data);
+            #endregion
+            #region 添加ASN
+            //存储接口
+            var IsSprayWaters = ProductStorage(silkWOProdNote, itemLabel);
+            // When ProductStorage returns false, no ASN or allocation is created.
+            if (!IsSprayWaters) return;
+
+            var updateAsn = ProductStorageNoCreateAsn(itemLabel);
+            LinesideWarehouse orgLinesideWarehouse = null;
+
+            //样品托盘入库
+            if (itemLabel.FixtureType == "样品托盘".L10N())
+            {
+                //样品线边仓
+                orgLinesideWarehouse = GetSampleGrassInLinesideWarehouse(silkWOProdNote.ProductionNote, itemLabel);
+            }
+            else
+            {
+                orgLinesideWarehouse = GetProductInLinesideWarehouse(silkWOProdNote.ProductionNote, itemLabel);
+            }
+
+            // Both the sample pallet lookup and the normal lookup must find a lineside warehouse.
+            // StorageLocationId is then read with .Value and must be set.
+            if (orgLinesideWarehouse == null) throw new ValidationException("请配置产线线边仓信息。".L10N());
+            var shipperId = default(double?);
+            var transactionCode = "外卖草丝入库";
+            // Items with MRP person A04 post with no shipper and use the outsourced grass silk
+            // transaction code. All others use the shipper and the finished goods code.
+            if (itemLabel.Item.MrpPerson != "A04")
+            {
+                shipperId = this.GetShipperId();
+                transactionCode = "成品入库";
+            }
+
+            CreateAsn(new CreateAsnData()
+            {
+                SilkWOProdNote = silkWOProdNote,
+                ItemLabel = itemLabel,
+                OrderType = OrderType.P_ProductIn,
+                WarehouseId = orgLinesideWarehouse.WarehouseId,
+                StorageLocationId = orgLinesideWarehouse.StorageLocationId.Value,
+                UpdateMesSnInfo = updateAsn,
+                IsAutotCollectAsn = true,
+                ShipperId = shipperId,
+                TransactionCode = transactionCode
+            });
+
+            // An allocation is created only for qualified labels flagged for storage whose
+            // lineside warehouse has an allocate warehouse.
+            if (itemLabel.InspectionResult == InspectionResult.Qualified && data.IsStorage == YesNo.Yes && orgLinesideWarehouse.AllocateWarehouseId != null)
+            {
+                // The parent label is used when present, otherwise the label itself.
+                var parentLabel = itemLabel.ParentLabel.IsNullOrEmpty() ? itemLabel.Label : itemLabel.ParentLabel;
+                Resolve<MaterialBillController>().CreatetFinInAllocateByBarcodes(
+                    silkWOProdNote.ProductionNoteId,
+                    new List<string>() { itemLabel.Label },
+                    parentLabel,
+                    orgLinesideWarehouse,
+                    OnhandMoveType.ProductWarehousing);
+            }
+
+
+            #endregion
+        }
+        #endregion
+
+
+        private void ProduceWeighMaterialReturn(ItemLabel itemLabel, SilkWOProdNote silkWOProdNote, decimal netWeight)
+        {
+            // A shipper is set for every return except those to the extruder head.
+            var shipperId = default(double?);
+
+            if (itemLabel.RtnProcPrimaryNameView != ProcessNameEnum.P_ExtruderHead)
+            {
+                shipperId = this.GetShipperId();
+            }
+
+            // This branch is checked first. The extruder head process branch applies only when the
+            // return process is neither extruder head nor oling.
+            if (itemLabel.RtnProcPrimaryNameView == ProcessNameEnum.P_ExtruderHead || itemLabel.RtnProcPrimaryNameView == ProcessNameEnum.P_Oling) //草丝退料入库，在投料工序内
+            {
+                var orgLinesideWarehouse = GetMaterialReturnLinesideWarehouse(itemLabel, LinesideWarehouseBusinessType.MaterialReturns);
+                var itemStockData = Resolve<CYVIVO.WMS.Common.ItemExtController>().GetItemStockData(itemLabel.ItemId);
+
+                // Only serial-numbered items split the returned weight across existing packing
+                // label serials.
+                if (itemStockData != null && itemStockData.IsSerialNumber == true)
+                {
+                    OnhandParamInfo form = null;
+
+                    //产线箱退料时要带出纸箱条码上投料数量
+                    if (itemLabel.ReturnProcess?.PrimaryName == ProcessNameEnum.P_ExtruderHead && itemLabel.PackLabelNo != "")
+                    {
+                        var packLable = Query<PackingLabelEx>()
+                                        .Where(p => p.No == itemLabel.PackLabelNo)
+                                        .FirstOrDefault();
+                        if (packLable != null && packLable.ItemId != null && packLable.ItemId > 0)
+                        {
+                            var packLableLogRes = Query<PackingLabelLog>()
+                                                    .Where(p => p.PackingLabelId == packLable.Id && p.OperateType == PackingLabelActionType.RequireInspect)
+                                                    .FirstOrDefault();
+
+                            //投料数量带入退料数量
+                            if (packLableLogRes != null)
+                            {
+                                form = new OnhandParamInfo()
+                                {
+                                    ItemId = Convert.ToDouble(packLable.ItemId),
+                                    LotCode = packLable.Lot,
+                                    ProductBatch = packLable.ProductBatch,
+                                    ColorMasterBatch = itemLabel.ColorMasterBatch,
+                                    WarehouseId = orgLinesideWarehouse.WarehouseId,
+                                    Qty = netWeight
+                                };
+                            }
+                            else
+                            {
+                                form = new OnhandParamInfo()
+                                {
+                                    ItemId = itemLabel.ItemId,
+                                    LotCode = itemLabel.Lot,
+                                    ProductBatch = itemLabel.ProductBatch,
+                                    ColorMasterBatch = itemLabel.ColorMasterBatch,
+                                    WarehouseId = orgLinesideWarehouse.WarehouseId,
+                                    Qty = netWeight
+                                };
+
+                            }
+                        }
+                        else
+                        {
+                            form = new OnhandParamInfo()
+                            {
+                                ItemId = itemLabel.ItemId,
+                                LotCode = itemLabel.Lot,
+                                ProductBatch = itemLabel.ProductBatch,
+                                ColorMasterBatch = itemLabel.ColorMasterBatch,
+                                WarehouseId = orgLinesideWarehouse.WarehouseId,
+                                Qty = netWeight
+                            };
+                        }
+
+                    }
+                    else
+                    {
+                        form = new OnhandParamInfo()
+                        {
+                            ItemId = itemLabel.ItemId,
+                            LotCode = itemLabel.Lot,
+                            ProductBatch = itemLabel.ProductBatch,
+                            ColorMasterBatch = itemLabel.ColorMasterBatch,
+                            WarehouseId = orgLinesideWarehouse.WarehouseId,
+                            Qty = netWeight
+                        };
+                    }
+
+                    // An empty list means the returned weight cannot be matched against fed
+                    // quantities, so the return is rejected.
+                    var adjustPkSnList = GetSubtractionPackingLabelSns(form);
+                    if (adjustPkSnList.Count == 0) throw new ValidationException("退料数量大于投料数量，不允许退料".L10N());
+                    Resolve<PackingLabelExController>().TuftingReturnCreatePackingLabel(itemLabel, adjustPkSnList);
+                }
+
+                if (itemLabel.RtnProcPrimaryNameView == ProcessNameEnum.P_ExtruderHead)
+                {
+                    Resolve<CYVIVO.EventMessages.PQC.ITuftReturnInsp>().UpdateTuftReturnBillInsp(itemLabel.Label, netWeight);
+                }
+                else if (itemLabel.RtnProcPrimaryNameView == ProcessNameEnum.P_Oling)
+                {
+                    Resolve<IGrassSilkInsp>().UpdateGrassSilkBillInsp(itemLabel.Label, netWeight);
+                    Resolve<IGrassSilkInsp>().UpdateGrassSilk(itemLabel.Label, netWeight);
+                }
+
+                //指派线边仓
+                if (orgLinesideWarehouse.AllocateWarehouseId != null && orgLinesideWarehouse.AllocateWarehouse != null)
+                {
+                    var parentLabel = itemLabel.ParentLabel.IsNullOrEmpty() ? itemLabel.Label : itemLabel.ParentLabel;
+                    Resolve<MaterialBillController>().CreatetFinInAllocateByBarcodes(
+                        silkWOProdNote?.ProductionNoteId ?? 0,
+                        new List<string>() { itemLabel.Label },
+                        parentLabel,
+                        orgLinesideWarehouse,
+                        OnhandMoveType.AllocateMaterialReturns,
+                        itemLabel.ReturnProcessId);
+                }
+            }
+            else if (itemLabel.PrimaryNameView == ProcessNameEnum.P_ExtruderHeadPro) //投虚仓退料
+            {
+                // Extruder head process returns post to the leak lineside warehouse as a virtual
+                // warehouse return. No allocation follows.
+                var orgLinesideWarehouse = GetLinesideWarehouse(silkWOProdNote?.ProductionNote, itemLabel, LinesideWarehouseBusinessType.Leak);
+                var updateAsn = default(UpdateMesSnInfo);
+                CreateAsn(new CreateAsnData()
+                {
+                    SilkWOProdNote = silkWOProdNote,
+                    ItemLabel = itemLabel,
+                    OrderType = OrderType.P_MaterialReturn,
+                    WarehouseId = orgLinesideWarehouse.WarehouseId,
+                    StorageLocationId = orgLinesideWarehouse.StorageLocationId.Value,
+                    UpdateMesSnInfo = updateAsn,
+                    IsAutotCollectAsn = true,
+                    TransactionCode = "虚仓退料",
+                    ShipperId = shipperId
+                });
+            }
+            else if (itemLabel.PrimaryNameView != ProcessNameEnum.P_ExtruderHeadPro &&
+                     itemLabel.RtnProcPrimaryNameView != ProcessNameEnum.P_ExtruderHead &&
+                     itemLabel.RtnProcPrimaryNameView != ProcessNameEnum.P_Oling)
+            {
+                // GetLinesideWarehouse's result is used without a null check, so a missing
+                // configuration fails at the property access.
+                var orgLinesideWarehouse = GetLinesideWarehouse(silkWOProdNote?.ProductionNote, itemLabel, LinesideWarehouseBusinessType.MaterialReturns);
+                var updateAsn = default(UpdateMesSnInfo);
+                CreateAsn(new CreateAsnData()
+                {
+                    SilkWOProdNote = silkWOProdNote,
+                    ItemLabel = itemLabel,
+                    OrderType = OrderType.P_MaterialReturn,
+                    WarehouseId = orgLinesideWarehouse.WarehouseId,
+                    StorageLocationId = orgLinesideWarehouse.StorageLocationId.Value,
+                    UpdateMesSnInfo = updateAsn,
+                    IsAutotCollectAsn = true,
+                    ShipperId = shipperId
+                });
+
+                //指派线边仓
+                if (orgLinesideWarehouse.AllocateWarehouseId != null && orgLinesideWarehouse.AllocateWarehouse != null)
+                {
+                    var parentLabel = itemLabel.ParentLabel.IsNullOrEmpty() ? itemLabel.Label : itemLabel.ParentLabel;
+                    Resolve<MaterialBillController>().CreatetFinInAllocateByBarcodes(
+                        silkWOProdNote?.ProductionNoteId ?? 0,
+                        new List<string>() { itemLabel.Label },
+                        parentLabel,
+                        orgLinesideWarehouse,
+                        OnhandMoveType.ProductWarehousing);
+                }
+            }
+        }
+
+        private void ProduceWeighCostCenterIn(ItemLabel itemLabel)
+        {
+            var objAsn = new SubmitAsnData();
+            objAsn.OrderType = OrderType.C_BarewWith;
+            // The transaction code is the display label of the inbound type.
+            objAsn.TransactionCode = itemLabel.InboundType.ToLabel();
+            CreateAsn(itemLabel, objAsn);
+        }
+
+        public virtual (decimal buckleWaterQty, bool youLiangFlag) CalculateBuckleWaterQty(ItemLabel itemLabel)
+        {
+            bool youLiangFlag = false;
+            // A null work order id is looked up as 0.
+            var silkWOProdNote = GetSilkWOProdNote(itemLabel.WorkOrderId ?? 0, itemLabel.ProductionNoteNo);
+            // Only material labels, or non-opening material returns, require a production note.
+            // Opening returns and other types fall through and get 0.
+            if (silkWOProdNote == null && (itemLabel.BusinessType == ItemLabelBusinessType.Materials || (itemLabel.IsOpening != YesNo.Yes && itemLabel.BusinessType == ItemLabelBusinessType.MaterialReturns)))
+                throw new ValidationException("物料标签找不到对应的草丝生产通知单信息[工单ID：{0},通知单号:{1}]。".L10nFormat(itemLabel.WorkOrderId, itemLabel.ProductionNoteNo));
+
+            var productionNote = silkWOProdNote?.ProductionNote;
+            // With no production note, no water is deducted.
+            if (productionNote == null) return (0m, youLiangFlag);
+            var buckleWaterQty = 0m;
+
+            var waterWithOilFlag = false;
+            //扣水扣油
+            var glueType = itemLabel.GlueType;
+            // The combined water and oil deduction applies only to cooling or oiling notes on
+            // strength-water labels that have a real glue type. The flag returned tells the caller
+            // which rule was used.
+            if ((productionNote.Process.PrimaryName == ProcessNameEnum.P_Cool ||
+                 productionNote.Process.PrimaryName == ProcessNameEnum.P_Oling) &&
+                itemLabel.IsStrengthWater == YesNo.Yes &&
+                !glueType.IsNullOrEmpty() &&
+                glueType != "无".L10N())
+                waterWithOilFlag = true;
+
+            if (waterWithOilFlag)
+            {
+                // The strength deduction is used as it is and is not scaled by layer count.
+                buckleWaterQty = GetStrengthBuckleWaterQty(itemLabel);
+                youLiangFlag = true;
+
+            }
+            else
+            {
+                if (productionNote.Process.PrimaryName == ProcessNameEnum.P_Twisting)
+                {
+                    // Twisting deducts water only when the note is spray water.
+                    buckleWaterQty = productionNote.IsSprayWater ? GetBuckleWaterQty(itemLabel) : 0.0m;
+                }
+                else
+                {
+                    buckleWaterQty = GetBuckleWaterQty(itemLabel);
+                }
+
+                //扣水比例注入组重量
+                var LayerQty = itemLabel.LayerQty > 4 ? 4 : itemLabel.LayerQty;
+                buckleWaterQty = buckleWaterQty * (decimal)LayerQty / 4;
+            }
+            return (buckleWaterQty, youLiangFlag);
+        }
+
+        /// <summary>
+        /// 获取实时磅重
+        /// </summary>
+        /// <param name="weighbridgeCode">称重对应的数采表名称</param>
+        /// <returns></returns>
+        public virtual decimal GetScadarRealTimeWeight(string weighbridgeCode)
+        {
+            var resSpot = Resolve<ScadaDataCollectController>().GetScadaDataCollectt(AppMethod.Weight, weighbridgeCode);
+
+            // Both a collect point record and a non-empty point name are required before the live
+            // scale value is read.
+            if (resSpot == null) throw new ValidationException("没有找到数采表名[{0}]的计数器点位数据，请检查SCADA数采点位数据".L10nFormat(weighbridgeCode));
+            if (resSpot.DataCollectPoint.IsNullOrEmpty()) throw new ValidationException("数采表名[{0}]的[SCADA数采点位]基础数据，[采集点位]为空".L10nFormat(weighbridgeCode));
+            return Resolve<IReportingDetail>().GetScadarEaltimeInfo(resSpot.ScadaTableName, resSpot.DataCollectPoint, InfType.Formation, CallDirection.Request);
+        }
+
+
+        /// <summary>
+        /// 生成成本中心ASN退料条码
+        /// </summary>
+        /// <param name="data"></param>
+        /// <returns></returns>
+        public virtual ItemLabel SumbitCostCenterAsnReturn(SubmitLabelData data)
+        {
+            // Creating the return label runs in its own MES transaction. If it throws, nothing is
+            // committed.
+            using (var tran = DbAccesserFactory.TransactionScope(DbAccesserNames.MES))
+            {
+                var itemLabel = CreateCostCenterAsnReturnItemLabel(data);
+                tran.Complete();
+                return itemLabel;
+            }
+        }
+    }
+}

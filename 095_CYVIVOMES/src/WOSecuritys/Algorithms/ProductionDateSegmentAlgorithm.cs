@@ -1,0 +1,24 @@
+using System;
+using CYVIVO.Common.Algorithm;
+using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
+
+namespace CYVIVO.MES.WOSecuritys.Algorithms {
+	[Serializable, RootEntity]
+	[Algorithm("防伪-生产日期编码段算法", typeof(CodeAlgorithmConfig), AlgorithmType.CustomeCode | AlgorithmType.Preset)]
+	public class ProductionDateSegmentAlgorithm : EntityCodeAlgorithm {
+		/// <summary>
+		/// Null context data yields an empty segment; data not implementing ISecuritySegment raises
+		/// a validation error instead of a blank date.
+		/// </summary>
+		public override string GetCode() {
+			var entity = this.Context.Data;
+			if (entity == null) return "";
+			if (entity is ISecuritySegment) {
+				var sec = (ISecuritySegment)entity;
+				return sec.GetProductionDate();
+			} else
+				throw new ValidationException("{0}编码段无法生成编码。实体[{0}]未实现编码段接口[{1}]。".L10nFormat(entity.GetType().FullName, typeof(ISecuritySegment).FullName));
+		}
+	}
+}

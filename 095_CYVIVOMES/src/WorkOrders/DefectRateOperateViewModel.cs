@@ -1,0 +1,231 @@
+using System;
+using System.Linq.Expressions;
+using CYVIVO.ManagedProperty;
+using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
+namespace CYVIVO.MES.WorkOrders
+{
+    ///<summary>
+    /// 生产不良率-作业不良视图
+    ///</summary>
+    [Serializable]
+    [RootEntity]
+    [Label("生产不良率-作业不良视图")]
+    public class DefectRateOperateViewModel : ViewModel
+    {
+        #region 属性
+        #region 父对象Id
+
+        /// <summary>
+        /// 父对象Id属性 
+        /// </summary>
+		[Label("父对象")]
+		public static readonly IRefIdProperty DefectRateViewModelIdProperty = P<DefectRateOperateViewModel>.RegisterRefId<double>(e => e.DefectRateViewModelId, referenceType: ReferenceType.Parent);
+		
+        /// <summary>
+        /// 父对象Id 
+        /// </summary>
+		public double DefectRateViewModelId
+        {
+            // This links the row to the DefectRateViewModel it belongs to. The reference is
+            // registered as Parent, so the row is treated as part of that report line and not as
+            // an independent record.
+            get { return (double)GetRefId(DefectRateViewModelIdProperty); }
+            set { SetRefId(DefectRateViewModelIdProperty, value); }
+        }
+        #endregion
+
+        #region 父对象
+        /// <summary>
+        /// 父对象属性 
+        /// </summary>
+        public static readonly RefEntityProperty<DefectRateViewModel> DefectRateViewModelProperty = P<DefectRateOperateViewModel>.RegisterRef<DefectRateViewModel>(e => e.DefectRateViewModel, DefectRateViewModelIdProperty);
+
+        /// <summary>
+        /// 父对象 
+        /// </summary>
+        public DefectRateViewModel DefectRateViewModel
+        {
+            // The parent entity is resolved through DefectRateViewModelId. Setting it also sets
+            // that id, and the two describe the same link.
+            get { return GetRefEntity<DefectRateViewModel>(DefectRateViewModelProperty); }
+            set { this.SetRefEntity(DefectRateViewModelProperty, value); }
+        }
+        #endregion
+
+        #region 工单号
+
+        /// <summary>
+        /// WorkOrderNo属性 
+        /// </summary>
+		[Label("工单号")]
+		public static readonly Property<string> WorkOrderNoProperty = P<DefectRateOperateViewModel>.Register<string>(e => e.WorkOrderNo);
+		
+        /// <summary>
+        /// 工单号 
+        /// </summary>
+		public string WorkOrderNo
+        {
+            // The work order number is shown as text. The parent row keeps work order ids as
+            // numbers in WoIdString.
+            get { return GetProperty(WorkOrderNoProperty); }
+            set { this.SetProperty(WorkOrderNoProperty, value); }
+        }
+        #endregion
+
+        #region 物料编码
+
+        /// <summary>
+        /// MaterialCode属性 
+        /// </summary>
+		[Label("物料编码")]
+		public static readonly Property<string> MaterialCodeProperty = P<DefectRateOperateViewModel>.Register<string>(e => e.MaterialCode);
+		
+        /// <summary>
+        /// 物料编码 
+        /// </summary>
+		public string MaterialCode
+        {
+            get { return GetProperty(MaterialCodeProperty); }
+            set { this.SetProperty(MaterialCodeProperty, value); }
+        }
+        #endregion
+
+        #region 物料名称
+
+        /// <summary>
+        /// MaterialName属性 
+        /// </summary>
+		[Label("物料名称")]
+		public static readonly Property<string> MaterialNameProperty = P<DefectRateOperateViewModel>.Register<string>(e => e.MaterialName);
+		
+        /// <summary>
+        /// 物料名称 
+        /// </summary>
+		public string MaterialName
+        {
+            get { return GetProperty(MaterialNameProperty); }
+            set { this.SetProperty(MaterialNameProperty, value); }
+        }
+        #endregion
+
+        #region 规格型号
+
+        /// <summary>
+        /// SpecModel属性 
+        /// </summary>
+		[Label("规格型号")]
+		public static readonly Property<string> SpecModelProperty = P<DefectRateOperateViewModel>.Register<string>(e => e.SpecModel);
+		
+        /// <summary>
+        /// 规格型号 
+        /// </summary>
+		public string SpecModel
+        {
+            get { return GetProperty(SpecModelProperty); }
+            set { this.SetProperty(SpecModelProperty, value); }
+        }
+        #endregion
+
+        #region 领补料数
+
+        /// <summary>
+        /// IssueReplenishQty属性 
+        /// </summary>
+		[Label("领补料数")]
+		public static readonly Property<decimal> IssueReplenishQtyProperty = P<DefectRateOperateViewModel>.Register<decimal>(e => e.IssueReplenishQty);
+		
+        /// <summary>
+        /// 领补料数 
+        /// </summary>
+		public decimal IssueReplenishQty
+        {
+            // This is the quantity issued and replenished for the work order. Its unit is the one
+            // used by the parent row's inventory figures.
+            get { return GetProperty(IssueReplenishQtyProperty); }
+            set { this.SetProperty(IssueReplenishQtyProperty, value); }
+        }
+        #endregion
+
+        #region 生产批次
+
+        /// <summary>
+        /// ProductionBatch属性 
+        /// </summary>
+		[Label("生产批次")]
+		public static readonly Property<string> ProductionBatchProperty = P<DefectRateOperateViewModel>.Register<string>(e => e.ProductionBatch);
+		
+        /// <summary>
+        /// 生产批次 
+        /// </summary>
+		public string ProductionBatch
+        {
+            get { return GetProperty(ProductionBatchProperty); }
+            set { this.SetProperty(ProductionBatchProperty, value); }
+        }
+        #endregion
+
+        #region 作业不良数
+
+        /// <summary>
+        /// DefectQty属性 
+        /// </summary>
+		[Label("作业不良数")]
+		public static readonly Property<decimal> DefectQtyProperty = P<DefectRateOperateViewModel>.Register<decimal>(e => e.DefectQty);
+		
+        /// <summary>
+        /// 作业不良数 
+        /// </summary>
+		public decimal DefectQty
+        {
+            // This is the number of defects caused in production on this work order. It is kept
+            // apart from the incoming defects listed in DefectRateInComingViewModel.
+            get { return GetProperty(DefectQtyProperty); }
+            set { this.SetProperty(DefectQtyProperty, value); }
+        }
+        #endregion
+
+        #region 作业不良率（%）
+
+        /// <summary>
+        /// DefectRate属性 
+        /// </summary>
+		[Label("作业不良率（%）")]
+		public static readonly Property<decimal> DefectRateProperty = P<DefectRateOperateViewModel>.Register<decimal>(e => e.DefectRate);
+		
+        /// <summary>
+        /// 作业不良率（%） 
+        /// </summary>
+		public decimal DefectRate
+        {
+            // The value is a percentage, so 3 means 3 percent. DefectRateStr is a separate value
+            // and is not refreshed when this one changes.
+            get { return GetProperty(DefectRateProperty); }
+            set { this.SetProperty(DefectRateProperty, value); }
+        }
+
+        #endregion
+
+        #region 作业不良率（%）
+
+        /// <summary>
+        /// DefectRateStr属性 
+        /// </summary>
+		[Label("作业不良率（%）")]
+		public static readonly Property<string> DefectRateStrProperty = P<DefectRateOperateViewModel>.Register<string>(e => e.DefectRateStr);
+		
+        /// <summary>
+        /// 作业不良率（%）显示内容
+        /// </summary>
+		public string DefectRateStr
+        {
+            // This display text is set independently of DefectRate. Both must be assigned, or the
+            // detail list will show a stale or empty rate.
+            get { return GetProperty(DefectRateStrProperty); }
+            set { this.SetProperty(DefectRateStrProperty, value); }
+        }
+        #endregion
+
+        #endregion
+    }
+}

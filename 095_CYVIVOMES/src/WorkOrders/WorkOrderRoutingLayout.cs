@@ -1,0 +1,48 @@
+using System;
+using CYVIVO.Domain;
+using CYVIVO.ManagedProperty;
+using CYVIVO.ObjectModel;
+using CYVIVO.Runtime;
+using CYVIVO.Core.Items;
+using CYVIVO.Core.Processs;
+using CYVIVO.Core.Systematic;
+using CYVIVO.Core.Lib;
+using CYVIVO.Core.Plants;
+using CYVIVO.Core.WM;
+using CYVIVO.Items;
+using CYVIVO.Items.Vendors;
+using CYVIVO.Items.BOM;
+using CYVIVO.Items.Routings;
+using CYVIVO.Items.WorkOrdering;
+using CYVIVO.Items.Packages;
+using CYVIVO.Items.MaterialControl;
+using CYVIVO.Items.Packages.Imp;
+using CYVIVO.Tech.Converters;
+using CYVIVO.Tech.Routings;
+
+namespace CYVIVO.MES.WorkOrders
+{
+    /// <summary>
+    /// 工单工艺流程图
+    /// </summary>
+    [Serializable]
+    [RootEntity]
+    public class WorkOrderRoutingLayout : RoutingLayout
+    {
+    }
+
+    /// <summary>
+    /// Work-order layouts share TECH_RT_LAYOUT with other RoutingLayout types.
+    /// </summary>
+    class WorkOrderRoutingLayoutConfig : EntityConfig<WorkOrderRoutingLayout>
+    {
+        protected override void ConfigMeta()
+        {
+            Meta.MapTable("TECH_RT_LAYOUT").MapAllProperties();
+            // The "WorkOrder" discriminator value separates these rows from other layouts in the
+            // shared table; changing it would detach the rows already stored.
+            Meta.EnableDiscriminator("WorkOrder");
+            Meta.EnablePhantoms();
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using CYVIVO.ObjectModel;
+using System.ComponentModel;
+
+namespace CYVIVO.QMS.Common
+{
+    /// <summary>
+    /// 合并状态
+    /// </summary>
+    [Label("合并状态")]
+    public enum MergeState
+    {
+        /// <summary>
+        /// Only members tagged CriteriaEntity carry this category; FromMerge does not.
+        /// </summary>
+        [Category("CriteriaEntity")]
+        [Label("未合并")]
+        Normal = 0,
+        [Label("合并行")]
+        FromMerge = 1,
+        [Category("CriteriaEntity")]
+        [Label("已合并")]
+        Merged = 2
+    }
+}

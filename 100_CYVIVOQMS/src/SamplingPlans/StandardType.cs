@@ -1,0 +1,79 @@
+using System;
+using CYVIVO.ManagedProperty;
+using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
+using CYVIVO.Domain.Validation;
+using CYVIVO.MetaModel;
+using CYVIVO.Domain.Metas;
+using CYVIVO.ManagedProperty.Metas;
+using CYVIVO.QMS;
+
+namespace CYVIVO.QMS.SamplingPlans
+{
+    
+    /// <summary>
+    /// 标准类型
+    /// </summary>
+    [Serializable]
+    [RootEntity]
+    [CriteriaQuery]
+    [Label("标准类型")]//StandardType
+    [DisplayMember(nameof(Name))]
+    public class StandardType : DataEntity, IStateEntity
+    {
+        /// <summary>
+        /// 构造函数
+        /// </summary>
+        public StandardType()
+        {
+            // Uses local server time rather than UTC.
+            this.UpdateDate = DateTime.Now;
+            // New standard types start active; State is the only lifecycle field this entity keeps
+            // for IStateEntity.
+            this.State = State.Active;
+        }
+        /// <summary>
+        /// 名称
+        /// </summary>
+        [Required]
+        [NotDuplicate]
+        [MaxLength(80)]
+        [Label("名称")]
+        public static readonly Property<string> NameProperty = P<StandardType>.Register(e => e.Name);
+        /// <summary>
+        /// Unique and required, limited to 80 characters; it is also the display member.
+        /// </summary>
+        public string Name
+        {
+            get { return this.GetProperty(NameProperty); }
+            set { this.SetProperty(NameProperty, value); }
+        }
+
+        /// <summary>
+        /// 描述
+        /// </summary>
+        [Label("描述")]
+        [MaxLength(4000)]
+        public static readonly Property<string> DescriptionProperty = P<StandardType>.Register(e => e.Description);
+        public string Description
+        {
+            get { return this.GetProperty(DescriptionProperty); }
+            set { this.SetProperty(DescriptionProperty, value); }
+        }
+
+        /// <summary>
+        /// 状态
+        /// </summary>
+        [Label("状态")]
+        public static readonly Property<State> StateProperty = P<StandardType>.Register(e => e.State);
+        /// <summary>
+        /// Not marked Required, so the constructor's Active default is what a new record carries
+        /// unless changed.
+        /// </summary>
+        public State State
+        {
+            get { return this.GetProperty(StateProperty); }
+            set { this.SetProperty(StateProperty, value); }
+        }
+    }
+}

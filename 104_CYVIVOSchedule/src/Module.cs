@@ -1,0 +1,12 @@
+using CYVIVO.Modules;
+
+namespace CYVIVO.Schedule
+{
+    class Module : DomainModule
+    {
+        public override void Initialize(IApp app)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace CYVIVO.WorkFlow.Core
+{
+    public class GetEntityListInput
+    {
+        public string VariablesJson { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using CYVIVO.MetaModel;
+using CYVIVO.ObjectModel;
+using CYVIVO.ServiceProcess;
+
+namespace CYVIVO.WorkFlow.Base.CustomForms.DataEntities
+{
+	internal class CustomDetailValueConfig : EntityConfig<CustomDetailValue>
+	{
+		protected override void ConfigMeta()
+		{
+			this.Meta.MapTable("WF_CUSTOM_DTL_VAL").MapAllProperties();
+			this.Meta.Property(CustomDetailValue.DataProperty).ColumnMeta.HasLength("MAX");
+            this.Meta.EnableInvOrg();
+        }
+	}
+}

@@ -1,0 +1,9 @@
+using CYVIVO.Common.Configs.Module;
+
+namespace CYVIVO.Wpf.Common.Configs {
+  /// <summary>
+  /// Uses the default view configuration of the base class.
+  /// </summary>
+  class ModuleConfigDetailViewConfig : WPFViewConfig<ModuleConfigDetail> {
+  }
+}

@@ -1,0 +1,35 @@
+using CYVIVO.Utils;
+using System;
+using System.Globalization;
+using System.Windows.Data;
+
+namespace CYVIVO.Wpf.Common.Converters
+{
+	public class BoolToYesNoConverter : IValueConverter
+	{
+		/// <summary>
+		/// Expects a string such as "True" or "false"; any non-string value makes the cast throw.
+		/// </summary>
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			if( value != null )
+			{
+				bool retVal;
+				if( bool.TryParse( (string)value, out retVal ) )
+				{
+					if( retVal )
+						return EnumViewModel.EnumToLabel( YesNo.Yes );
+					else
+						return EnumViewModel.EnumToLabel( YesNo.No );
+				}
+			}
+			// Null or unparsable text is passed through unchanged.
+			return value;
+		}
+
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			throw new NotSupportedException();
+		}
+	}
+}

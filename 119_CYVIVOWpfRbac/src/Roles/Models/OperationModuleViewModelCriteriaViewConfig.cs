@@ -1,0 +1,32 @@
+using DevExpress.Mvvm.UI.Interactivity;
+using CYVIVO.Wpf.Rbac.Roles.Models;
+using System.Linq;
+using CYVIVO.Utilities;
+using CYVIVO.Domain;
+using CYVIVO.MetaModel;
+using CYVIVO.ObjectModel;
+using CYVIVO.Wpf.Metadata;
+using CYVIVO.MetaModel.View;
+using CYVIVO.AutoUI;
+using CYVIVO.Specifications;
+using CYVIVO.MetaModel.Entity;
+using DevExpress.Xpf.Grid;
+using DevExpress.Data.Linq;
+
+namespace CYVIVO.Wpf.Rbac.Roles.Models
+{
+    /// <summary>
+    /// Query view for the operation tree, filtering by name.
+    /// </summary>
+    internal class OperationModuleViewModelCriteriaViewConfig : WPFViewConfig<OperationModuleViewModelCriteria>
+    {
+        /// <summary>
+        /// 配置查询视图。
+        /// </summary>
+        protected override void ConfigView()
+        {
+            // ShowInWhere.All shows the name field in every place this view is used.
+            View.Property(p => p.Name).HasLabel("名称").Show(ShowInWhere.All);
+        }
+    }
+}

@@ -1,0 +1,2 @@
+namespace CYVIVO.ZalreFen.InfDataEntitys.Download{
+}
