@@ -1,0 +1,55 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using CYVIVO;
+using CYVIVO.Context;
+using CYVIVO.DataPortal;
+using CYVIVO.Threading;
+
+namespace App.DataPortal.Invocation
+{
+    /// <summary>
+    /// 在服务端执行客户端代理转来的服务方法
+    /// </summary>
+    internal static class DataPortalInvoker
+    {
+        internal static DataPortalResponse ExecuteWithTimeout(DataPortalRequest request, Action<Exception> exceptionHandler = null)
+        {
+            DataPortalResponse response = null;
+            AsyncHelper.CallWithTimeout(() =>
+            {
+                try
+                {
+                    PortalContextHelper.SetContext(request.Context, false, false);
+                    response = new DataPortalResponse { Success = true, Data = Execute(request) };
+                    AsyncHelper.SyncContext(DistributionContext.ClientContext, response.Context);
+                }
+                catch (Exception exc)
+                {
+                    exceptionHandler?.Invoke(exc);
+                    response = PortalContextHelper.GetError(exc is TargetInvocationException && exc.InnerException != null ? exc.InnerException : exc);
+                }
+                finally
+                {
+                    PortalContextHelper.ClearContext();
+                }
+            }, PortalContextHelper.GetTimeout(request.Context));
+            return response;
+        }
+
+        private static object Execute(DataPortalRequest request)
+        {
+            var type = Type.GetType(request.ServiceName, true);
+            var declareTypes = (request.ArgumentDeclareTypes ?? new string[0]).Select(n => Type.GetType(n, true)).ToArray();
+            var genericArguments = (request.MethodGenericArguments ?? new string[0]).Select(n => Type.GetType(n, true)).ToArray();
+
+            var method = type.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)
+                .Where(m => m.Name == request.Method && m.GetGenericArguments().Length == genericArguments.Length)
+                .Select(m => genericArguments.Length > 0 ? m.MakeGenericMethod(genericArguments) : m)
+                .FirstOrDefault(m => m.GetParameters().Select(p => p.ParameterType).SequenceEqual(declareTypes))
+                ?? throw new PlatformException("服务 {0} 没有方法 {1}".FormatArgs(request.ServiceName, request.Method));
+
+            return method.Invoke(AppRuntime.Service.Resolve(type), request.Arguments ?? new object[0]);
+        }
+    }
+}

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Principal;
+using System.Threading;
+using CYVIVO.Configuration;
+using CYVIVO.Logging;
+using CYVIVO.Modules;
+using CYVIVO.Security;
+using CYVIVO.Services;
+
+namespace CYVIVO
+{
+    /// <summary>
+    /// 应用程序运行时：服务容器、配置、日志、当前身份与组织
+    /// </summary>
+    public static class AppRuntime
+    {
+        private static readonly AsyncLocal<IPrincipal> _principal = new AsyncLocal<IPrincipal>();
+        private static readonly AsyncLocal<int?> _invOrg = new AsyncLocal<int?>();
+
+        /// <summary>
+        /// 服务容器
+        /// </summary>
+        public static ServiceContainer Service { get; } = new ServiceContainer();
+
+        /// <summary>
+        /// 应用配置
+        /// </summary>
+        public static AppConfig Config { get; set; } = new AppConfig();
+
+        /// <summary>
+        /// 日志
+        /// </summary>
+        public static ILogger Logger { get; set; } = new TraceLogger();
+
+        /// <summary>
+        /// 应用程序运行的位置
+        /// </summary>
+        public static AppLocation Location { get; } = new AppLocation();
+
+        /// <summary>
+        /// 语言资源
+        /// </summary>
+        public static ResourceService ResourceService { get; } = new ResourceService();
+
+        /// <summary>
+        /// 当前应用
+        /// </summary>
+        public static IApp App { get; set; }
+
+        /// <summary>
+        /// 当前请求的用户
+        /// </summary>
+        public static IPrincipal Principal
+        {
+            get => _principal.Value;
+            set => _principal.Value = value;
+        }
+
+        /// <summary>
+        /// 当前请求的身份
+        /// </summary>
+        public static IPlatformIdentity Identity => Principal?.Identity as IPlatformIdentity;
+
+        /// <summary>
+        /// 当前身份的Id
+        /// </summary>
+        public static double IdentityId => Identity?.Id ?? 0;
+
+        /// <summary>
+        /// 当前库存组织
+        /// </summary>
+        public static int? InvOrg
+        {
+            get => _invOrg.Value;
+            set => _invOrg.Value = value;
+        }
+
+        /// <summary>
+        /// 当前租户
+        /// </summary>
+        public static object TenantId => Context.DistributionContext.ClientContext["TenantId"];
+
+        /// <summary>
+        /// 是否运行在客户端
+        /// </summary>
+        public static bool IsOnClient() => Location.IsUI;
+
+        /// <summary>
+        /// 是否运行在服务端
+        /// </summary>
+        public static bool IsOnServer() => !Location.IsUI;
+
+        /// <summary>
+        /// 已初始化的所有模块
+        /// </summary>
+        public static IList<DomainModule> GetAllModules() => App?.Modules ?? new List<DomainModule>();
+    }
+
+    /// <summary>
+    /// 应用程序运行的位置
+    /// </summary>
+    public class AppLocation
+    {
+        /// <summary>
+        /// 是否直接连接数据库（服务端为真）
+        /// </summary>
+        public bool ConnectDataDirectly { get; set; } = true;
+
+        /// <summary>
+        /// 是否为界面程序
+        /// </summary>
+        public bool IsUI { get; set; }
+
+        /// <summary>
+        /// 是否为WPF界面程序
+        /// </summary>
+        public bool IsWPFUI { get; set; }
+
+        /// <summary>
+        /// 是否运行在测试中
+        /// </summary>
+        public bool IsTest { get; set; }
+
+        /// <summary>
+        /// 数据门户模式
+        /// </summary>
+        public DataPortal.DataPortalMode DataPortalMode { get; set; } = DataPortal.DataPortalMode.Local;
+    }
+
+    /// <summary>
+    /// 语言资源服务
+    /// </summary>
+    public class ResourceService
+    {
+        private readonly AsyncLocal<string> _culture = new AsyncLocal<string>();
+
+        /// <summary>
+        /// 当前语言文化
+        /// </summary>
+        public string Culture
+        {
+            get => _culture.Value ?? Thread.CurrentThread.CurrentCulture.Name;
+            set => _culture.Value = value;
+        }
+    }
+}
