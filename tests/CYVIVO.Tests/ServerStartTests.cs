@@ -1,0 +1,54 @@
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using CYVIVO.DataPortal;
+using CYVIVO.Modules;
+using CYVIVO.Server;
+
+namespace CYVIVO.Tests
+{
+    public class ServerStartTests
+    {
+        [Fact]
+        public async Task Server_initializes_every_module_and_refuses_requests_without_a_licence()
+        {
+            var app = Program.Build(new[] { "--Server:Port=0" });
+            await app.StartAsync();
+            try
+            {
+                var moduleTypes = typeof(Program).Assembly.GetTypes()
+                    .Where(t => typeof(DomainModule).IsAssignableFrom(t) && !t.IsAbstract)
+                    .Select(t => t.FullName).OrderBy(n => n);
+                Assert.Equal(moduleTypes, AppRuntime.App.Modules.Select(m => m.GetType().FullName).OrderBy(n => n));
+
+                using var client = new HttpClient();
+                var response = await client.PostAsync(app.Urls.First() + "/api",
+                    new StringContent("{\"ApiType\":\"ItemController\",\"Method\":\"GetItems\",\"Parameters\":[]}", Encoding.UTF8, "application/json"));
+                var body = JObject.Parse(await response.Content.ReadAsStringAsync());
+                Assert.False((bool)body["Success"]);
+                Assert.Contains("未授权", (string)body["Message"]);
+            }
+            finally
+            {
+                await app.StopAsync();
+            }
+        }
+
+        [Fact]
+        public void Licence_registration_calls_pass_the_licence_check_while_data_portal_calls_do_not()
+        {
+            var server = new DataPortalServer();
+            var context = new System.Collections.Specialized.HybridDictionary { ["ClientIPAddress"] = "127.0.0.1" };
+
+            var exempt = server.Invoke(new ApiRequest { ApiType = "LicenseController", Method = "GetServerInfo", Context = context });
+            var executed = server.Execute(new DataPortalRequest { ServiceName = "X", Method = "Y", Context = context });
+
+            Assert.DoesNotContain("未授权", exempt.Message);
+            Assert.False(executed.Success);
+            Assert.Contains("未授权", ((System.Exception)executed.Data).Message);
+        }
+    }
+}
