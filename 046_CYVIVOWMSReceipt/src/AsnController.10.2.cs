@@ -14,7 +14,6 @@ namespace CYVIVO.WMS.Receipt
 {
     public partial class AsnController : DomainController
     {
-        private const string ItemNeedPackingRuleMsg = "物料【{0}】需要配置包装规则";
 
         /// <summary>
         /// 创建送货单明细
@@ -34,33 +33,6 @@ namespace CYVIVO.WMS.Receipt
             // A new delivery line starts with nothing received and nothing cancelled.
             asnDeliveryDetail.ReceiveQty = 0;
             asnDeliveryDetail.CancelQty = 0;
-        }
-
-        /// <summary>
-        /// 根据工单id查询对应的所属客户
-        /// </summary>
-        /// <param name="workId">工单ID</param>
-        /// <returns>所属客户名称</returns>
-        private string GetCustomerByWorkOrderId(double? workId)
-        {
-            if (!workId.HasValue)
-                return null;
-
-            //预加载所属客户
-            var options = new EagerLoadOptions();
-            // Eager loading brings Customer in with the work order, so reading Customer.Name does
-            // not need a separate query.
-            options.LoadWith(WorkOrder.CustomerProperty);
-
-            var workOrder = Query<WorkOrder>()
-                .Where(t => t.Id == workId)
-                .FirstOrDefault(options);
-            if (workOrder != null)
-            {
-                return workOrder.Customer?.Name;
-            }
-
-            return null;
         }
 
         /// <summary>
@@ -170,80 +142,6 @@ namespace CYVIVO.WMS.Receipt
             }
 
             return asnDTLLineNo;
-        }
-
-        /// <summary>
-        /// 带批次生成入库单明细
-        /// </summary>
-        /// <param name="asn">ASN单</param>
-        /// <param name="asnDetail">ASN明细</param>
-        /// <param name="stageLocation">暂存区</param>
-        /// <param name="itemPackageRule">物料包装规则</param>
-        /// <param name="itemPackageRuleDetail">包装规则明细</param>
-        /// <param name="lineNo">行号</param>
-        /// <param name="item">物料</param>
-        /// <param name="lotCode">批次号</param>
-        /// <param name="lotDics">批次字典</param>
-        private void CreateAsnDetailSetDetailData(Asn asn, AsnDetail asnDetail, StorageLocation stageLocation,
-            ItemPackageRule itemPackageRule, ItemPackageRuleDetail itemPackageRuleDetail, string lineNo, Item item,
-            string lotCode, Dictionary<string, Lot> lotDics)
-        {
-            asnDetail.GenerateId();
-            asnDetail.LineNo = lineNo;
-            // 体积
-            asnDetail.Volume = asnDetail.ExpectQty * item.Volume.GetValueOrDefault();
-            // 重量
-            asnDetail.Weight = asnDetail.ExpectQty * item.Weight.GetValueOrDefault();
-            // ASN状态
-            asnDetail.AsnState = asn.AsnState;
-            // 入库检位置
-            asnDetail.ReceiveStorageLocationId = stageLocation.Id;
-            // Both the Id and the navigation entity are set, so the line can be used without
-            // reloading the location; the same applies to the rule, item and ASN below.
-            asnDetail.ReceiveStorageLocation = stageLocation;
-            // 物料包装规则
-            asnDetail.ItemPackageRuleId = itemPackageRule.Id;
-            asnDetail.ItemPackageRule = itemPackageRule;
-            // 物料ID
-            asnDetail.ItemId = item.Id;
-            asnDetail.Item = item;
-            // 包装规则明细
-            asnDetail.ItemPackageRuleDetailId = itemPackageRuleDetail.Id;
-            asnDetail.ItemPackageRuleDetail = itemPackageRuleDetail;
-            asnDetail.ItemPackQty = itemPackageRuleDetail.Qty;
-            // ASN
-            asnDetail.AsnId = asn.Id;
-            asnDetail.Asn = asn;
-
-            // Every grouped line must have a known lot. A missing code throws and stops the whole
-            // call, but lines already added to asn.AsnDetailList stay there.
-            if (lotDics.TryGetValue(lotCode, out var lot))
-            {
-                // 批次
-                asnDetail.Lot = lot.Code;
-                asnDetail.LotAtt01 = lot.LotAtt01;
-                asnDetail.LotAtt02 = lot.LotAtt02;
-                asnDetail.CollectDate = lot.LotAtt03; // 采集日期
-                asnDetail.LotAtt04 = lot.LotAtt04;
-                asnDetail.LotAtt05 = lot.LotAtt05;
-                asnDetail.LotAtt06 = lot.LotAtt06;
-                asnDetail.LotAtt07 = lot.LotAtt07;
-                asnDetail.LotAtt08 = lot.LotAtt08;
-                asnDetail.LotAtt09 = lot.LotAtt09;
-                asnDetail.LotAtt10 = lot.LotAtt10;
-                asnDetail.LotAtt11 = lot.LotAtt11;
-                asnDetail.LotAtt12 = lot.LotAtt12;
-                // Marks the line as coming from an existing source lot and keeps that lot's Id for
-                // tracing.
-                asnDetail.IsReturnSourceLot = true;
-                asnDetail.SourceLotId = lot.Id;
-                asnDetail.ItemExtProp = lot.ItemExtProp;
-                asnDetail.ItemExtPropName = lot.ItemExtPropName;
-            }
-            else
-            {
-                throw new ValidationException("退料批次号[{0}]不存在".L10nFormat(lotCode));
-            }
         }
     }
 }

@@ -277,49 +277,6 @@ namespace CYVIVO.WMS.Receipt
         }
 
         /// <summary>
-        /// 新增复核包装、条码规则要求对应的包材的包装条码
-        /// </summary>
-        /// <param name="no"></param>
-        /// <param name="qty"></param>
-        /// <param name="remoteAsnDTLEvent"></param>
-        /// <param name="packingLabelList"></param>
-        public virtual void AddNotAsnDtlPackingLabelList(string no, decimal qty, RemoteAsnDTLEvent remoteAsnDTLEvent, Asn asn,
-            EntityList<PackingLabelEx> packingLabelList, double packageUnitId, string packageNo, ItemPackageRule itemPackageRule, bool isMasterUnit = false)
-        {
-            // Each label is its own root; RootId is the label's own id.
-            var packingLabel = new PackingLabelEx();
-            packingLabel.GenerateId();
-            packingLabel.RootId = packingLabel.Id;
-            packingLabel.No = no;
-            packingLabel.Qty = qty;
-            packingLabel.PackageNo = packageNo;
-            // Dates and the batch are taken from the remote line as-is, without the date
-            // truncation applied to ASN details. A null remote line leaves them null and sets
-            // SetQty and XPlateQty to 0.
-            packingLabel.ProductionDate = remoteAsnDTLEvent?.LotAtt01;//采购ASN批次存
-            packingLabel.InvalidDate = remoteAsnDTLEvent?.LotAtt02;
-            packingLabel.ProductBatch = remoteAsnDTLEvent?.LotAtt04;
-            packingLabel.AsnNo = asn.No;
-            packingLabel.OrderNo = remoteAsnDTLEvent?.WorkNo;
-            packingLabel.GenerateDate = DateTime.Now;
-            packingLabel.IsPrinted = false;
-            packingLabel.PrintTimes = 0;
-            packingLabel.IsScrapped = false;
-            packingLabel.PrintDate = null;
-            packingLabel.SupplierId = asn.SupplierId;
-            packingLabel.CustomerId = asn.CustomerId;
-            // itemPackageRule must not be null; the remote line and its fields may be.
-            packingLabel.ItemPackageRuleId = itemPackageRule.Id;
-            packingLabel.PackingTypeId = packageUnitId;
-            packingLabel.ItemExtPropName = remoteAsnDTLEvent?.ItemExtPropName;
-            packingLabel.ItemExtProp = remoteAsnDTLEvent?.ItemExtProp;
-            packingLabel.SetQty = remoteAsnDTLEvent?.SetQty ?? 0;
-            packingLabel.XPlateQty = remoteAsnDTLEvent?.XPlateQty ?? 0;
-            packingLabel.IsSequence = true;
-            packingLabelList.Add(packingLabel);
-        }
-
-        /// <summary>
         /// 是否有企业
         /// </summary>
         /// <param name="orderType"></param>

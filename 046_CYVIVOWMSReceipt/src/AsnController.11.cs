@@ -242,30 +242,6 @@ namespace CYVIVO.WMS.Receipt
         }
 
         /// <summary>
-        /// Recursive. If no relation has PackageNo equal to no, no itself is taken as the top. The
-        /// relations must not form a cycle, or the recursion never ends.
-        /// </summary>
-        private void GetTopPackNos(List<PackingRelation> packingRelations, string no, ref string topNo)
-        {
-            var p = packingRelations.FirstOrDefault(p => p.PackageNo == no);
-            if (p == null)
-            {
-                topNo = no;
-            }
-            else
-            {
-                if (p.ParentNo.IsNotEmpty())
-                {
-                    GetTopPackNos(packingRelations, p.ParentNo, ref topNo);
-                }
-                else
-                {
-                    topNo = p.PackageNo;
-                }
-            }
-        }
-
-        /// <summary>
         /// Creates one new label per detail event, never reusing an existing label. All of them
         /// share the rule's package unit and are inserted together.
         /// </summary>
@@ -385,39 +361,6 @@ namespace CYVIVO.WMS.Receipt
                 asnSns.Add(asnSn);
             }
             return asnSns;
-        }
-        /// <summary>
-        /// Writes only the fields listed below to the stored label with this Id. Lot attributes
-        /// from SetLotData and IsSample are not written here.
-        /// </summary>
-        private void UpdateLabelFromMes(PackingLabelEx packingLabel)
-        {
-            var service = AppRuntime.Service.Resolve<PackingLabelExService>();
-
-            service.UpdatePackingLabels(new List<double> { packingLabel.Id },
-                e =>
-                {
-                    e.Set(p => p.RootId, packingLabel.Id);
-                    e.Set(p => p.AsnCreateTime, packingLabel.CreateDate);
-                    e.Set(p => p.Remarks, packingLabel.Remarks);
-                    e.Set(p => p.CustomerId, packingLabel.CustomerId);
-                    e.Set(p => p.SupplierId, packingLabel.SupplierId);
-                    e.Set(p => p.GenerateDate, packingLabel.GenerateDate);
-                    e.Set(p => p.IsScrapped, false);
-                    e.Set(p => p.ItemId, packingLabel.ItemId);
-                    e.Set(p => p.ItemExtProp, packingLabel.ItemExtProp);
-                    e.Set(p => p.ItemExtPropName, packingLabel.ItemExtPropName);
-                    e.Set(p => p.ItemPackageRuleId, packingLabel.ItemPackageRuleId);
-                    e.Set(p => p.No, packingLabel.No);
-                    e.Set(p => p.PackageNo, packingLabel.PackageNo);
-                    e.Set(p => p.PackingTypeId, packingLabel.PackingTypeId);
-                    e.Set(p => p.Qty, packingLabel.Qty);
-                    e.Set(p => p.SourceType, packingLabel.SourceType);
-                    e.Set(p => p.SourceData, packingLabel.SourceData);
-                    e.Set(p => p.SourceId, packingLabel.SourceId);
-                    e.Set(p => p.AsnNo, packingLabel.AsnNo);
-                    e.Set(p => p.Lot, packingLabel.Lot);
-                }, OperateType.Update);
         }
 
         /// <summary>

@@ -64,7 +64,6 @@ namespace CYVIVO.WMS.Receipt
     public partial class AsnController : DomainController,IAsnService
     {
         
-        private const string ItemNeedPackingRuleMsg = "物料【{0}】需要配置包装规则";
         /// <summary>
         /// ASN明细处理
         /// </summary>
@@ -127,131 +126,6 @@ namespace CYVIVO.WMS.Receipt
             }
         }
 
-        private void CreateByDelivery(Asn asn,List<RemoteAsnDTLEvent> remoteAsnDtls,EntityList<Item> itemList,EntityList<ItemPackageRule> itemPackageRules, EntityList<ItemPackageRuleDetail> itemPackageRuleDetails, EntityList<PackingLabelEx> packingLabelList)
-        {
-            // Lines are grouped by item and extension property, and ExpectQty is summed per group.
-            // For example, lines of 10 and 5 for the same item and property give one delivery
-            // detail expecting 15. The ERP warehouse comes from the first line of the group.
-            var deltailRuleDeliveryList = remoteAsnDtls.GroupBy(p => new { p.ItemId, p.ItemExtPropName, p.ItemExtProp }).Select(p => new { p.Key.ItemId, ExpectQty = p.Sum(q => q.ExpectQty), p.Key.ItemExtPropName, p.Key.ItemExtProp, DetailList = p.ToList(), p.FirstOrDefault()?.ErpWarehouseId }).ToList();
-
-            var itemLabelController = AppRuntime.Service.Resolve<ItemLabelController>();
-            var sns = deltailRuleDeliveryList.SelectMany(p => p.DetailList).Select(p => p.SN).ToList();
-            var itemLabelDataList = itemLabelController.GetItemLabelBaseDatas(sns);
-
-            // ToDictionary throws if two label records share the same No.
-            var itemLabelDataDic = itemLabelDataList.ToDictionary(p => p.No);
-            for (int i = 0; i < deltailRuleDeliveryList.Count; i++)
-            {
-
-                var deliveryDtl = deltailRuleDeliveryList[i];
-
-                var asnDeliveryDetail = new AsnDeliveryDetail();
-                CreateDeliveryDetail(
-                                        asn, 
-                                        asnDeliveryDetail, 
-                                        deliveryDtl.ItemId,
-                                        deliveryDtl.ItemExtPropName,
-                                        deliveryDtl.ExpectQty,
-                                        deliveryDtl.ErpWarehouseId);
-                asn.AsnDeliveryDetailList.Add(asnDeliveryDetail);
-
-                var item = itemList.FirstOrDefault(p => p.Id == deliveryDtl.ItemId);
-
-                // The first rule found for the item is taken, so an item with several loaded rules
-                // uses whichever comes first.
-                var itemPackageRule = itemPackageRules.FirstOrDefault(p=>p.ItemId == deliveryDtl.ItemId);
-                if (itemPackageRule == null) throw new ValidationException(ItemNeedPackingRuleMsg.L10nFormat(item.Code));
-
-                // The detail must belong to the chosen rule, not merely to the same item.
-                var itemPackageRuleDetail = itemPackageRuleDetails.FirstOrDefault(p => p.ItemPackageRuleId == itemPackageRule.Id);
-
-                if (itemPackageRuleDetail == null) throw new ValidationException("物料【{0}】需要配置包装规则明细".L10nFormat(item.Code));
-
-              
-
-                // Within one group, either every line carries an LPN or none does. A group with
-                // none keeps its delivery detail and gets no packing relations. A mixed group
-                // throws below.
-                var deliveryLpnDtls = deliveryDtl.DetailList.Where(p => string.IsNullOrEmpty(p.LPN) == false).ToList();
-
-                if (!deliveryLpnDtls.Any())
-                {
-                    continue;
-                }
-
-                if (deliveryLpnDtls.Count != deliveryDtl.DetailList.Count) throw new ValidationException("LPN的汇总数量与明细数量不一致！".L10N());
-
-                var packingRelations = new EntityList<PackingRelation>();
-
-                // The master unit of the rule becomes the pack unit of every relation built for
-                // this group.
-                var msUnit = AppRuntime.Service.Resolve<PackageController>().GetMasterItemPackageRuleDetail(itemPackageRule.Id).PackageUnitId;
-
-                var barcodes = AppRuntime.Service.Resolve<IBarcode>().GetBarcodeInfo(deliveryLpnDtls.Select(p => p.SN).ToList());
-
-
-                var parNos = new List<string>();
-
-                // One packing relation is built per LPN and item. Expected, PackQty and
-                // DecreaseQty all equal the number of lines, which is one per label, under that
-                // LPN.
-                deliveryLpnDtls.GroupBy(p => new { No = p.LPN, ItemId = p.ItemId }).ForEach(m =>
-                {
-                   
-
-                    var barData = barcodes.Where(p => p.ItemId == m.Key.ItemId && p.LPN == m.Key.No).ToList();
-                    // The item unit quantity is taken from the first line of the LPN group.
-                    var qtyUn = m.FirstOrDefault(p => p.ItemId == m.Key.ItemId).ItemUnitQty;
-
-                    // Each label quantity is rounded to the number of decimals in its ItemQty
-                    // before summing. With the default to-even rounding, 2.345 at 2 decimals gives
-                    // 2.34. An SN with no label data aborts the whole build.
-                    var sum = (m.Sum(p =>
-                    {
-                        var labelData = itemLabelDataDic.GetValueOrDefault(p.SN);
-                        if(labelData == null)
-                        {
-                            throw new ValidationException($"{p.SN} 条码不存在。");
-                        }
-                        return decimal.Round(labelData.Qty,labelData.ItemQty);
-                    }));
-                    var parBar = new PackingRelation()
-                    {
-                        Id = IdGenerator.NextId(),
-                        ItemId = m.Key.ItemId,
-                        LuCode = m.Key.No,
-                        PackageQty = sum,
-                        Expected = m.Count(),
-                        PackQty = m.Count(),
-                        DecreaseQty = m.Count(),
-                        ItemPackUnitId = msUnit,
-                        Barcode = m.Key.No,
-                        LabelType = PackingLabelType.Package,
-                        IsEnable = true,
-                        ItemPackUnitQty = qtyUn,
-                        
-                    };
-                    parNos.Add(m.Key.No);
-                    parBar.SetDefaultAuditPropertiesWithoutLastOperate();
-                    packingRelations.Add(parBar);
-                });
-
-                // This check runs only after all relations exist. Any disabled barcode whose
-                // number equals an LPN rejects the whole delivery line.
-                packingRelations.ForEach(p =>
-                {
-                    if (barcodes.Any(m => m.BarcodeNo == p.LuCode && m.IsEnable == false))
-                    {
-                        throw new ValidationException($"LPN: {p.LuCode} 已失效");
-                    }
-                });
-
-
-                packingLabelList.Where(p => p.PackageNo.IsNotEmpty()).ForEach(p => CreatePackingLabelWithLine(p, asnDeliveryDetail));
-            }
-           
-
-        }
         private void CreateDeliveryDetail(Asn asn,AsnDeliveryDetail asnDeliveryDetail,double itemId, string itemExtPropName, decimal expectQty, double? erpWarehouseId)
         {
             asnDeliveryDetail.AsnId = asn.Id;
@@ -400,41 +274,6 @@ namespace CYVIVO.WMS.Receipt
             }
         }
 
-        /// <summary>
-        ///  非lot物料入库
-        /// </summary>
-        /// <param name="asn"></param>
-        /// <param name="remoteAsnDtls"></param>
-        /// <param name="itemList"></param>
-        /// <param name="itemPackageRules"></param>
-        /// <param name="itemPackageRuleDetails"></param>
-        /// <param name="lineNo"></param>
-        void NoLotHandle(Asn asn, List<RemoteAsnDTLEvent> remoteAsnDtls, EntityList<Item> itemList, EntityList<ItemPackageRule> itemPackageRules, EntityList<ItemPackageRuleDetail> itemPackageRuleDetails, int lineNo, Warehouses.StorageLocation stageLocation, Dictionary<double, ItemStockData> itemStockDataDic)
-        {
-            // This is the complement of the SourceLot filter in HasLotHandle.
-            var noLotDetails = remoteAsnDtls.Where(p => !p.SourceLot.IsNotEmpty()).ToList();
-            if (noLotDetails.Any())
-            {
-                var noLotNoSnDetails = new List<RemoteAsnDTLEvent>();
-                var noLotSnDetails = new List<RemoteAsnDTLEvent>();
-
-                foreach (var item in noLotDetails)
-                {
-                    itemStockDataDic.TryGetValue(item.ItemId, out var itemStockData);
-
-                    // The same split as the lot path: missing stock data goes with SN-managed
-                    // items.
-                    if (itemStockData == null || itemStockData.IsSnManage)
-                        noLotNoSnDetails.Add(item);
-                    else
-                        noLotSnDetails.Add(item);
-                }
-                lineNo = HandleNoLot(true, noLotNoSnDetails, ref lineNo);
-                lineNo = HandleNoLot(false, noLotSnDetails, ref lineNo);
-
-            }
-        }
-
 
         /// <summary>
         /// 新增包装标签
@@ -492,29 +331,6 @@ namespace CYVIVO.WMS.Receipt
 
         
 
-        /// <summary>
-        /// Order types 10 and 20 require an enterprise.
-        /// </summary>
-        private bool GetEnterpriseRequire(int orderType)
-        {
-            return (orderType == 10 || orderType == 20);
-        }
-
-        /// <summary>
-        /// Only order type 40 requires a customer.
-        /// </summary>
-        private bool GetCustomerRequire(int orderType)
-        {
-            return orderType == 40;
-        }
-        /// <summary>
-        /// Every other order type requires a supplier, so exactly one of the three checks is true
-        /// for any order type.
-        /// </summary>
-        private bool GetSupplierRequire(int orderType)
-        {
-            return !GetCustomerRequire(orderType) && !GetEnterpriseRequire(orderType);
-        }
 
 
 

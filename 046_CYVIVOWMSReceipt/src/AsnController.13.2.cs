@@ -26,7 +26,7 @@ namespace CYVIVO.WMS.Receipt
     /// <summary>
     ///  入库控制器
     /// </summary>
-    public class AsnController : DomainController
+    public partial class AsnController : DomainController
     {
         #region 出入库标签
         public virtual void UpdatePackingLabelByRootId(EntityList<PackingLabelEx> labels)
@@ -152,51 +152,6 @@ namespace CYVIVO.WMS.Receipt
             asnDetail.GroundingQty = p.Qty;
             asnDetail.UnGroundingQty = decimal.Zero;
             asnDetail.LotAtt04 = p.ProductBatch;
-        }
-        /// <summary>
-        /// 插入Lot信息
-        /// </summary>
-        /// <param name="asn"></param>
-        /// <param name="asnDetail"></param>
-        /// <returns></returns>
-        private Lot InsertLotByOnhandInit(Asn asn, AsnDetail asnDetail)
-        {
-
-            Lot lot = new Lot();
-            lot.Code = asnDetail.Lot;
-            lot.Qty = asnDetail.ExpectQty;
-            lot.ItemId = asnDetail.ItemId;
-            lot.ItemExtPropName = asnDetail.ItemExtPropName;
-            lot.LotAtt01 = asnDetail.LotAtt01;
-            lot.LotAtt02 = asnDetail.LotAtt02;
-            // LotAtt03 takes the collect date of the detail, not the detail's LotAtt03.
-            lot.LotAtt03 = asnDetail.CollectDate;
-            lot.LotAtt04 = asnDetail.LotAtt04;
-            lot.LotAtt05 = asnDetail.LotAtt05;
-            lot.LotAtt06 = asnDetail.LotAtt06;
-            lot.LotAtt07 = asnDetail.LotAtt07;
-            lot.LotAtt08 = asnDetail.LotAtt08;
-            lot.LotAtt09 = asnDetail.LotAtt09;
-            lot.LotAtt10 = asnDetail.LotAtt10;
-            lot.LotAtt11 = asnDetail.LotAtt11;
-            lot.LotAtt12 = asnDetail.LotAtt12;
-            lot.AsnDetailId = asnDetail.Id;
-            lot.ItemExtProp = asnDetail.ItemExtProp;
-
-            // The shipper code is used only when a shipper is set and the line is not a return to
-            // its source lot; in every other case StorerCode is empty. asn.Shipper must be loaded
-            // whenever ShipperId is set.
-            if (asn.ShipperId != null && (asnDetail.IsReturnSourceLot == null || asnDetail.IsReturnSourceLot.Value == false))
-            {
-                lot.StorerCode = asn.Shipper.Code;
-            }
-            else
-            {
-                lot.StorerCode = "";
-            }
-            lot.SupplierId = asn.SupplierId;
-            lot.AsnNo = asn.No;
-            return lot;
         }
         /// <summary>
         /// 插入标签

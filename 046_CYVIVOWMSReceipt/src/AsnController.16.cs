@@ -239,60 +239,6 @@ namespace CYVIVO.WMS.Receipt
             return asn;
         }
 
-        private void SetAsnData(Asn asn, PurchaseOrder purchaseOrder, double? warehouseId = null)
-        {
-            asn.GenerateId();
-            asn.OrderType = OrderType.PO;
-            asn.DeliveryDate = DateTime.Now;
-            asn.AsnSource = AsnSource.GateWay;
-            asn.PriorityType = PriorityType.NormalPriority;
-            asn.AsnState = AsnState.Save;
-            // The order's receiving warehouse wins. The warehouseId argument is used only when the
-            // order has none, and 0 when both are null.
-            asn.WarehouseId = purchaseOrder.ReceivingWarehouseId ?? warehouseId.GetValueOrDefault();
-            asn.SupplierId = purchaseOrder.SupplierId;
-            asn.ShipperCode = "*";
-            asn.ShipperName = "*";
-            asn.ProjectNo = "*";
-            asn.TaskNo = "*";
-            asn.PrepareState = GoodsPrepareState.Save;
-            // The number depends on OrderType, so OrderType must be set before this call.
-            asn.No = AppRuntime.Service.Resolve<AsnService>().GetAsnNo(asn.OrderType);
-        }
-
-        //采购单 更新采购单明细上面数量信息
-        private void UpdatePoState(EntityList<PurchaseOrderDetail> purchaseOrderDetailList)
-        {
-            List<double?> detailIdList = new List<double?>();
-            purchaseOrderDetailList.ForEach(q => detailIdList.Add(q.Id));
-            EntityList<AsnDetail> asnList = this.Query<AsnDetail>().Where(p => detailIdList.Contains(p.PurchaseOrderDetailId)).ToList();
-            // The total is reassigned for each order line, not accumulated across lines.
-            decimal receiveqtyTotal = 0;
-            foreach (var poDetail in purchaseOrderDetailList)
-            {
-                List<AsnDetail> asnDetailListRef = asnList.Where(p => p.PurchaseOrderDetailId == poDetail.Id).ToList();
-                // Order lines without any ASN line keep their quantities unchanged.
-                if (asnDetailListRef.Count > 0)
-                {
-                    //有效的asn状态,审核状态以后
-                    var asnDetailListUseful = asnDetailListRef.Where(p => p.AsnState != AsnState.Save && p.AsnState != AsnState.Audit && p.AsnState != AsnState.Cancel).ToList();
-                    receiveqtyTotal = asnDetailListUseful.Sum(p => p.ActualQty.Value);
-
-                    poDetail.ReceiveQty = receiveqtyTotal;
-                    // Example: Quantity 100 and 30 received give NotReceiveQty 70. Lines in Save
-                    // or Audit expecting 50 give DeliveredQty 50 and UnDeliveredQty 20.
-                    // NotReceiveQty is floored at zero; UnDeliveredQty is not and goes negative
-                    // when open ASN lines expect more than is left.
-                    poDetail.NotReceiveQty = poDetail.Quantity - poDetail.ReceiveQty;
-                    poDetail.NotReceiveQty = poDetail.NotReceiveQty < 0 ? 0 : poDetail.NotReceiveQty;
-                    poDetail.DeliveredQty = asnDetailListRef.Where(p => p.AsnState == AsnState.Save || p.AsnState == AsnState.Audit).Sum(p => p.ExpectQty);
-                    poDetail.UnDeliveredQty = poDetail.NotReceiveQty - poDetail.DeliveredQty;
-
-
-                    RepositoryFactory.Save(poDetail);
-                }
-            }
-        }
         #endregion
         #region ptasn相关
         /// <summary>
@@ -384,22 +330,6 @@ namespace CYVIVO.WMS.Receipt
             //--------------------内部循环--物料信息验证
             ValidatePtAsnSnData(asnDetailList, itemdic);
             //--------------------内部循环--物料信息验证
-        }
-
-        public virtual void ValidateLotAttribute(object attribute, string lineNo, EntityList<ItemBatchProgramDetail> batchDetailList, string detailCode)
-        {
-            //验证批次属性
-            if (attribute == null || string.IsNullOrEmpty(attribute.ToString()))
-            {
-                //批次属性明细列表
-                ItemBatchProgramDetail batchDetail = batchDetailList.FirstOrDefault(p => p.Code == detailCode);
-                // A missing value fails only when the lot attribute is configured as Required.
-                // Attributes with no matching detail code are not checked.
-                if (batchDetail != null && batchDetail.InputType == InputType.Required)
-                {
-                    throw new CYVIVO.Domain.Validation.ValidationException("ASN明细行的物料编码为:[{0}]的批次属性:[{1}]为必填项".L10nFormat(lineNo, batchDetail.Name));
-                }
-            }
         }
 
         /// <summary>

@@ -72,32 +72,6 @@ namespace CYVIVO.WMS.Receipt
             });
         }
 
-        /// <summary>
-        /// 验证平台送货单物料序列号对应的分盘标签情况
-        /// </summary>
-        /// <param name="p"></param>
-        private void ValidatePtAsnSnDataDisk(AsnDetail p)
-        {
-            var asnDisk = this.Service<AsnService>().GetAsnDiskListData(p.Id, true);
-            if (asnDisk.Count > 0)
-            {
-                asnDisk.ForEach(c =>
-                {
-                    var asnSns = this.Service<AsnService>().GetAsnSnByLpn(p.Id, c.Lpn);
-                    // Serial numbers are de-duplicated for the label lookup, but snSum below adds
-                    // every serial row.
-                    var snList = asnSns.Select(s => s.SN).Distinct().ToList();
-                    var labels = this.Service<PackingLabelExService>().GetHighestLabelBaseDatas(snList);
-                    // 序列号汇总数量
-                    decimal snSum = asnSns.Sum(s => s.Qty);
-                    decimal labSum = labels.Sum(s => s.Qty);
-                    // An LPN whose serial numbers match no label passes without a quantity check.
-                    if (labels.Count > 0 && labSum != snSum)
-                        throw new ValidationException("LPN:[{0}]序列号汇总数量:[{1}]与最上级包装数量:[{2}]不相等".L10nFormat(c.Lpn, snSum, labSum));
-                });
-            }
-        }
-
         ///<summary>
         ///验证平台送货单物料序列号没有LPN时,SN数量与标签数量是否一致
         /// </summary>
@@ -319,88 +293,6 @@ namespace CYVIVO.WMS.Receipt
                 if (supplierRequire != null && supplierRequire.IsAutoAppoint == true)
                 {
                     ConfirmAsnSchedule(asnSchedule, asn);
-                }
-            }
-        }
-
-        /// <summary>
-        /// 确认ASN/送货单明细预约信息
-        /// </summary>
-        /// <param name="asnSchedule">需要确认预约数据信息</param>
-        /// <param name="asn">送货单</param>
-        public virtual void ConfirmAsnSchedule(AsnSchedule asnSchedule, Asn asn)
-        {
-            //ASN单状态不为"保存"或备货进度不为"预约中"时不能确认预约
-            if (asn != null && (asn.AsnState != AsnState.Save || asn.PrepareState != GoodsPrepareState.Preparing))
-            {
-                // Only a notice in Save state and Preparing progress can be confirmed.
-                throw new ValidationException("ASN单号【{0}】状态不是[保存]状态或备货进度不是[预约中]状态,不能进行确认预约操作!".L10nFormat(asn.No));
-            }
-
-            using (var transactions = DbAccesserFactory.TransactionScope("WMS"))
-            {
-                // 进行确认预约操作（保存确认预约结果到送货单预约信息表）
-                asnSchedule.AppointConfirmResult = AppointConfirmResult.CONFIRM;
-                asnSchedule.ComfirmById = AppRuntime.IdentityId;
-                asnSchedule.ComfirmDate = DateTime.Now;
-
-                Save(asnSchedule);
-
-                // 修改ASN的备货进度为已预约
-                asn.PrepareState = GoodsPrepareState.Prepared;
-                Save(asn);
-                transactions.Complete();
-            }
-        }
-
-        /// <summary>
-        /// 取消预约
-        /// </summary>
-        /// <param name="asnSchedule"></param>
-        /// <param name="cancelReason">取消原因</param>
-        public virtual void CancelAsnSchedule(AsnSchedule asnSchedule, string cancelReason)
-        {
-            if (asnSchedule != null)
-            {
-                using (var transactions = DbAccesserFactory.TransactionScope("WMS"))
-                {
-                    // 取消预约数据
-                    var asn = CYVIVO.Domain.RF.GetById<Asn>(asnSchedule.AsnId);
-                    if (asn != null && asn.AsnState != AsnState.Save)
-                    {
-                        throw new ValidationException("ASN单号【{0}】状态不是[保存]状态,不能进行取消预约操作!".L10nFormat(asn.No));
-                    }
-
-                    //只有备货进度为“预约中”/“已预约”的送货单，才允许进行取消预约操作
-                    if (asn != null && asn.PrepareState.HasValue && asn.PrepareState != GoodsPrepareState.Prepared && asn.PrepareState != GoodsPrepareState.Preparing)
-                    {
-                        throw new ValidationException("ASN单号【{0}】备货进度不是预约中或已预约状态,不能进行取消预约操作!".L10nFormat(asn.No));
-                    }
-
-                    // A cancellation uses the same fields as a confirmation. The person cancelling
-                    // is stored in ComfirmById.
-                    asnSchedule.AppointConfirmResult = AppointConfirmResult.CANCEL;
-                    asnSchedule.CancelReason = cancelReason;
-                    asnSchedule.ComfirmById = AppRuntime.IdentityId;
-                    asnSchedule.ComfirmDate = DateTime.Now;
-
-                    Save(asnSchedule);
-
-                    // 把预约表对应的ASN单的备货进度状态更新为”审核中“
-                    if (asn != null)
-                    {
-                        asn.PrepareState = GoodsPrepareState.Audit;
-                        CYVIVO.Domain.RepositoryFactory.Save(asn);
-                    }
-                    //取消码头预约
-                    if (asnSchedule.SerialNumber.IsNotEmpty())
-                    {
-                        // SerialNumber holds the dock appointment number set at booking. Without
-                        // one, no dock appointment is cancelled.
-                        this.Service<DockAppointService>().CancelDockAppointByAsn(asnSchedule.SerialNumber, cancelReason);
-                    }
-
-                    transactions.Complete();
                 }
             }
         }

@@ -186,12 +186,6 @@ namespace CYVIVO.WMS.Receipt
                         .ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
 
-        public virtual VmiAsnSchedule GetVmiAsnSchedule(double asnId)
-        {
-            // Returns null when the ASN has no VMI schedule.
-            return this.Query<VmiAsnSchedule>().Where(p => p.AsnId == asnId).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
-        }
-
         /// <summary>
         /// Builds one receipt line per group of remote lines. It returns the next unused line
         /// number, which is also kept in context.

@@ -86,22 +86,11 @@ using System.Drawing.Printing;
 
 namespace CYVIVO.WMS.Receipt
 {
-    /// <summary>
-    ///     收货控制器
-    /// </summary>
-    public partial class AsnController : DomainController, IAsnService
-    {
-    }
 
     /// <summary>
     ///     客供发货单
     /// </summary>
-    [Serializable]
-    [RootEntity]
-    [MetaModel.ConditionQueryType(typeof(CustAsnCriteria))]
-    [ObjectModel.DisplayMember("No")]
-    [ObjectModel.Label("客供入库")]
-    public class CustAsn : BaseAsn
+    public partial class CustAsn : BaseAsn
     {
         public CustAsn()
         {
@@ -109,31 +98,11 @@ namespace CYVIVO.WMS.Receipt
 
         #region associations
 
-        [ObjectModel.Label("收货明细")]
-        public static readonly ListProperty<EntityList<CustAsnDetail>> AsnDetailListProperty =
-            P<CustAsn>.RegisterList<EntityList<CustAsnDetail>>(e => e.AsnDetailList);
-
         /// <summary>
         /// The list is fetched on first access through GetLazyList, not when the shipment itself
         /// loads.
         /// </summary>
         public EntityList<CustAsnDetail> AsnDetailList => GetLazyList(AsnDetailListProperty);
-
-        [ObjectModel.Label("码盘明细")]
-        public static readonly ListProperty<EntityList<CustAsnDisk>> AsnDiskListProperty =
-            P<CustAsn>.RegisterList<EntityList<CustAsnDisk>>(e => e.AsnDiskList);
-
-        public EntityList<CustAsnDisk> AsnDiskList => GetLazyList(AsnDiskListProperty);
-
-        public static readonly ListProperty<EntityList<CustAsnSchedule>> AsnScheduleListProperty =
-            P<CustAsn>.RegisterList<EntityList<CustAsnSchedule>>(e => e.AsnScheduleList);
-
-        public EntityList<CustAsnSchedule> AsnScheduleList => GetLazyList(AsnScheduleListProperty);
-
-        public static readonly ListProperty<EntityList<CustAsnDeliveryDetail>> AsnDeliveryDetailListProperty =
-            P<CustAsn>.RegisterList<EntityList<CustAsnDeliveryDetail>>(e => e.AsnDeliveryDetailList);
-
-        public EntityList<CustAsnDeliveryDetail> AsnDeliveryDetailList => GetLazyList(AsnDeliveryDetailListProperty);
 
         #endregion associations
 
@@ -143,20 +112,6 @@ namespace CYVIVO.WMS.Receipt
         /// HasDetail and HasDelivery are display-only flags with no backing column.
         /// </summary>
         public static readonly Property<bool> HasDetailProperty = P<CustAsn>.Register(e => e.HasDetail);
-
-        public bool HasDetail
-        {
-            get => GetProperty(HasDetailProperty);
-            set => SetProperty(HasDetailProperty, value);
-        }
-
-        public static readonly Property<bool> HasDeliveryProperty = P<CustAsn>.Register(e => e.HasDelivery);
-
-        public bool HasDelivery
-        {
-            get => GetProperty(HasDeliveryProperty);
-            set => SetProperty(HasDeliveryProperty, value);
-        }
 
         #endregion 幻像
     }

@@ -173,17 +173,6 @@ namespace CYVIVO.WMS.Receipt
             return false;
         }
 
-        public virtual void SetShipperData(Asn asn, bool isPsType)
-        {
-            // For non-project orders the shipper is set to "*". Project orders keep whatever
-            // shipper is already on the notice.
-            if (!isPsType)
-            {
-                asn.ShipperCode = "*";
-                asn.ShipperName = "*";
-            }
-        }
-
         /// <summary>
         /// 批量创建Asn明细校验lpn
         /// </summary>

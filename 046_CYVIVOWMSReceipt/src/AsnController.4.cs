@@ -113,23 +113,6 @@ namespace CYVIVO.WMS.Receipt
         ///     上传Asn单到ERP
         /// </summary>
         /// <param name="asnIdList">AsnId集合</param>
-        [ApiService("上传ASN至ERP")]
-        public virtual void UploadAsnToErp([ApiParameter("AsnId集合")] List<double> asnIdList)
-        {
-            // The upload is handed to AsyncHelper.InvokeSafe instead of being run inline.
-            // UploadAsnToErpBySynchronize is the direct path for callers that need it.
-            AsyncHelper.InvokeSafe(
-                () =>
-                    {
-                        UploadAsnToErpBySynchronize(asnIdList);
-                    },
-                null);
-        }
-
-        /// <summary>
-        ///     上传Asn单到ERP
-        /// </summary>
-        /// <param name="asnIdList">AsnId集合</param>
         public virtual void UploadAsnToErpBySynchronize(List<double> asnIdList)
         {
             // Nothing is uploaded while the ERP upload switch is off, and the ids are then

@@ -168,112 +168,6 @@ namespace CYVIVO.WMS.Receipt
             RepositoryFactory.Save(asn);
         }
 
-        public virtual EntityQuery GetEntityQueryByName(string moduleKey, string defaultName, double empId)
-        {
-            // Only the caller's own private query with this name and module is matched, so shared
-            // queries are never overwritten.
-            var entityQuery = Query<EntityQuery>().Where(p => p.Name == defaultName && p.ModuleKey == moduleKey && p.ShareType == QueryShareType.Owner && p.CreateBy == empId).FirstOrDefault();
-            return entityQuery;
-        }
-
-        public virtual void SaveEntityQuery<T>(T criteria, string moduleKey, string defaultName)
-        {
-            var asnCtrl = AppRuntime.Service.Resolve<AsnController>();
-            var entityQuery = asnCtrl.GetEntityQueryByName(moduleKey, defaultName, AppRuntime.IdentityId);
-
-            if (entityQuery == null)
-            {
-                entityQuery = new EntityQuery();
-                entityQuery.Name = defaultName;
-                entityQuery.ShareType = QueryShareType.Owner;
-                entityQuery.ModuleKey = moduleKey;
-                entityQuery.CreateBy = AppRuntime.Identity.Id;
-                entityQuery.CriteriaString = Newtonsoft.Json.JsonConvert.SerializeObject(criteria);
-                RF.Save(entityQuery);
-            }
-            else
-            {
-                var jsonStr = Newtonsoft.Json.JsonConvert.SerializeObject(criteria);
-
-                // Identical serialized criteria skip the write, so repeated saves with unchanged
-                // settings do not touch the stored query.
-                if (entityQuery.CriteriaString == jsonStr) return;
-                entityQuery.CriteriaString = Newtonsoft.Json.JsonConvert.SerializeObject(criteria);
-                RF.Save(entityQuery);
-            }
-        }
-
-        public virtual EntityList<Asn> GetAsnListByNo(List<string> noList, EagerLoadOptions elo = null)
-        {
-            // SplitContains runs the lookup in chunks so a long list does not create one oversized
-            // IN clause.
-            return noList.SplitContains(nos =>
-            {
-                var q = Query<Asn>().Where(p => nos.Contains(p.No));
-                var entityList = q.ToList(elo: elo);
-                return entityList;
-            });
-        }
-
-        public virtual void UpdatePackingLabelExSourceData(List<double> labelIds)
-        {
-            var labels = Query<PackingLabelEx>().Where(p => labelIds.Contains(p.Id)).ToList();
-            labels.ForEach(w =>
-            {
-                // Only labels with a delivery line number get it copied into SourceData; others
-                // keep their current value.
-                if (!w.DeliveryLineNo.IsNullOrEmpty())
-                    w.SourceData = w.DeliveryLineNo;
-            });
-            RF.Save(labels);
-        }
-
-        public virtual EntityList<AsnSn> GetAsnSnList(List<string> snList, EagerLoadOptions elo = null)
-        {
-            // Duplicates are removed before chunking so the same serial is not queried twice.
-            return snList.Distinct().SplitContains(sns =>
-            {
-                return Query<AsnSn>().Where(p => sns.Contains(p.SN)).ToList(elo: elo);
-            });
-        }
-        public virtual EntityList<AsnSn> GetAsnSnList(List<double> AsnDetailIds, EagerLoadOptions elo = null)
-        {
-            return AsnDetailIds.Distinct().SplitContains(Ids =>
-            {
-                return Query<AsnSn>().Where(p => Ids.Contains(p.AsnDetailId)).ToList(elo: elo);
-            });
-        }
-
-        public virtual EntityList<AsnSn> GetAsnSnByAsnList(List<double> AsnIds, EagerLoadOptions elo = null)
-        {
-            return AsnIds.Distinct().SplitContains(Ids =>
-            {
-                return Query<AsnSn>().Where(p => Ids.Contains(p.AsnId)).ToList(elo: elo);
-            });
-        }
-
-        public virtual EntityList<AsnDetail> GetAsnDetailList(List<double> asnDtlIds)
-        {
-            return asnDtlIds.SplitContains(ids =>
-            {
-                return Query<AsnDetail>().Where(p => ids.Contains(p.Id)).ToList();
-            }
-            );
-        }
-
-        public virtual EntityList<AsnDetail> GetAsnDetailsByAsnIds(List<double> asnIds, EagerLoadOptions eagerLoadOptions = null)
-        {
-            return asnIds.SplitContains(ids =>
-            {
-                return Query<AsnDetail>().Where(p => ids.Contains(p.AsnId)).ToList(elo: eagerLoadOptions);
-            });
-        }
-
-        public virtual EntityList<AsnDeliveryDetail> GetAsnDeliveryDetail()
-        {
-            var query = Query<AsnDeliveryDetail>();
-            return query.ToList(elo: new EagerLoadOptions().LoadWithViewProperty());
-        }
 
         public virtual EntityList<AsnDeliveryDetail> GetAsnDeliveryDetailDataSourceKeys(List<string> SourceKeyList)
         {
@@ -287,21 +181,6 @@ namespace CYVIVO.WMS.Receipt
             });
         }
 
-        public virtual EntityList<AsnSchedule> GetAsnSchedulesByAsnNo(List<string> asnNos)
-        {
-            return asnNos.SplitContains(nos =>
-            {
-                var q = Query<AsnSchedule>().Where(p => nos.Contains(p.Asn.No));
-                var entityList = q.ToList(elo: new EagerLoadOptions().LoadWithViewProperty());
-                return entityList;
-            });
-        }
-
-        public virtual void UpdateAsnUpdateDate(double asnId)
-        {
-            DB.Update<Asn>().Set(p => p.UpdateDate, DateTime.Now).Where(p => p.Id == asnId).Execute();
-        }
-
         public virtual EntityList<PackingLabelEx> GetPackingLabelsByAsnId(double asnId)
         {
             // Labels are matched through the notice number rather than its Id, and scrapped labels
@@ -309,38 +188,6 @@ namespace CYVIVO.WMS.Receipt
             var entries = Query<PackingLabelEx>().Join<Asn>((x, y) => y.Id == asnId && x.AsnNo == y.No && x.IsScrapped != true)
                 .ToList(elo: new EagerLoadOptions().LoadWithViewProperty());
             return entries;
-        }
-
-        /// <summary>
-        /// 执行ASN调整
-        /// </summary>
-        /// <returns>调整ASN的执行结果</returns>
-        public virtual string AdjustAsn()
-        {
-            int se = 0;
-            int fa = 0;
-            string err = string.Empty;
-            var asns = GetAdjustAsns();
-            // An empty batch returns early with a zero total.
-            if (asns.Count <= 0) return "执行总记录[0]条";
-            foreach (var item in asns)
-            {
-                // Each notice is adjusted on its own; one failure is counted and its message
-                // appended, and the loop carries on with the rest.
-                try
-                {
-                    //逐一调整ASN
-                    AppRuntime.Service.Resolve<IAllocate>().AsnCreateFinishInventoryAdjust(item.Id);
-                    se++;
-                }
-                catch (Exception ex)
-                {
-                    //记录调整失败的ASN和错误信息
-                    fa++;
-                    err += "ASN[{0}]调整失败:{1}".L10NFormat(item.No, ex.Message.ToString());
-                }
-            };
-            return "执行总记录[{0}]条，成功[{1}]条，失败[{2}]条。{3}".L10NFormat(asns.Count, se, fa, err);
         }
 
         /// <summary>
@@ -355,22 +202,6 @@ namespace CYVIVO.WMS.Receipt
             return asns;
         }
 
-        public virtual EntityList<Asn> GetAsnsById(List<double> asnIds)
-        {
-            var models = Query<Asn>().Where(p => asnIds.Contains(p.Id)).ToList(elo: new EagerLoadOptions().LoadWithViewProperty());
-            // Unlike GetAsnsByIds, this throws when none of the ids match.
-            if (models.Count == 0) throw new ValidationException("查找不到任一ASN单据".L10N());
-            return models;
-        }
-        public virtual EntityList<Asn> GetAsnsByIds(List<double> asnIds, EagerLoadOptions eagerLoadOptions = null)
-        {
-            return Query<Asn>().Where(p => asnIds.Contains(p.Id)).ToList(elo: eagerLoadOptions);
-        }
-
-        public virtual Asn GetAsnById(double id, EagerLoadOptions eagerLoadOptions = null)
-        {
-            return Query<Asn>().Where(p => id == p.Id).ToList(elo: eagerLoadOptions).FirstOrDefault();
-        }
 
         /// <summary>
         /// 获取BOM退料的Item
@@ -426,16 +257,6 @@ namespace CYVIVO.WMS.Receipt
         {
             return Query<AsnDetail>().Join<Asn>((x, y) => x.AsnId == y.Id && y.WorkOrderId == workOrderId && itemIdList.Contains(x.ItemId)
                               && y.AsnState != AsnState.Cancel && y.OrderType == OrderType.MaterialPick).ToList();
-        }
-
-        public virtual void IsSaveOrAudit(string asnNo)
-        {
-            var asn = Query<Asn>().Where(p => p.No == asnNo).FirstOrDefault();
-            if (asn == null) throw new ValidationException("该ASN单不存在!".L10N());
-
-            // Labels may be generated only while the notice is saved or audited.
-            if (asn.AsnState != AsnState.Save && asn.AsnState != AsnState.Audit)
-                throw new ValidationException("asn单不是保存或审核状态不允许生成标签！".L10N());
         }
 
         public virtual void IsSaveOrAudit(string asnNo, string lineNo)

@@ -144,58 +144,6 @@ namespace CYVIVO.WMS.Receipt
         }
 
         /// <summary>
-        /// 从中间库获取委外P03子请购单列表
-        /// </summary>
-        /// <param name="poNo"></param>
-        /// <returns></returns>
-        public virtual List<SubReqOrderParam> GetSubReqOrderParams(string poNo)
-        {
-            SubReqOrderParam param = new SubReqOrderParam();
-            // Single quotes are doubled so the PO number stays inside the quoted filter value. A
-            // null number becomes an empty string.
-            var GetSubReqOrderParams = AppRuntime.Service.Resolve<IErpUpload>().GetErpParamList<SubReqOrderParam>("SUB_SUBREQORDER", "and FPurOrderNo = '{0}'".L10nFormat((poNo ?? string.Empty).Replace("'", "''")), param);
-            return GetSubReqOrderParams;
-        }
-
-        /// <summary>
-        /// 采购订单明细 验证领料不齐套
-        /// </summary>
-        /// <param name="poDtl"></param>
-        /// <param name="qty"></param>
-        public virtual void ValidationPoDtlKitting(PurchaseOrderDetail poDtl, List<SubReqOrderParam> erpList, decimal qty, OperationNode node)
-        {
-           // Remaining kitting quantity starts as RejectedQty minus DeliveredQty minus ReceiveQty,
-           // and the picked quantities from ERP are added to it. For example, 0 rejected, 20
-           // delivered, 10 received and 50 picked leaves 20.
-           decimal remindQty = poDtl.RejectedQty - poDtl.DeliveredQty  - poDtl.ReceiveQty;
-            //子请购单通过采购单号，序号进行匹配。
-            if (erpList != null && erpList.Count > 0)
-            {
-                // Sub-requisitions match on item code and PO line number.
-                var kittingList = erpList.Where(p => p.FMaterialId__FNumber == poDtl.Item.Code && p.FPurOrderEntrySeq == poDtl.LineNo).ToList();
-                foreach (var item in kittingList)
-                {
-                    // A pick quantity that does not parse counts as 0.
-                    decimal.TryParse(item.FPickMtlQty, out decimal num);
-                    remindQty += num;
-                }
-            }
-            // When creating a purchase ASN the remaining quantity must cover the requested
-            // quantity. Other nodes only require it not to go negative.
-            if (node == OperationNode.CreatePurAsn)
-            {
-                if (remindQty < qty)
-                    throw new ValidationException("当前物料{0}委外领料不齐套({1})不允许{2}，请联系采购员！".L10nFormat(poDtl.Item.Code, remindQty, node.ToLabel()));
-            }
-            else
-            {
-                if (remindQty < 0)
-                    throw new ValidationException("当前物料{0}委外领料不齐套({1})不允许{2}，请联系采购员！".L10nFormat(poDtl.Item.Code, remindQty, node.ToLabel()));
-            }
-            
-        }
-
-        /// <summary>
         /// 标准采购订单基于采购建ASNbyPoNo
         /// </summary>
         /// <param name="createAsnData"></param>

@@ -114,112 +114,6 @@ namespace CYVIVO.WMS.Receipt
             return exportModel;
         }
 
-        public virtual ExportDataTable ExportAsnDetails(AsnCriteria criteria)
-        {
-            #region ASN数据获取
-            var asnList = this.ServiceResolver.Resolve<AsnService>().GetAsns(criteria);
-            List<double> ids = asnList.Select(p => p.Id).ToList();
-            // Unlike the delivery export, all details are fetched in one batched call for the
-            // whole id list.
-            var asnDetailList = this.ServiceResolver.Resolve<AsnService>().GetAsnDetails(ids, new EagerLoadOptions().LoadWithViewProperty());
-            #endregion
-
-            // The dr[i] assignments below are tied to positions in this array, so keep both in
-            // step when adding or reordering columns.
-            var columns = new string[] { "ASN单号", "行号", "行状态", "ERP子库", "物料负责人", "物料编码", "物料名称", "规格型号"
-            , "物料扩展属性", "单位(主)", "包装规则", "收货LPN", "物料批次号", "是否码盘", "预期数量(主)", "实到数量(主)", "合格数量(主)"
-            , "不合格数量(主)", "收货日期", "样本破坏数", "已上架数(主)", "未上架数(主)", "收货库位", "计划库位"
-            , "上架库位", "是否需要检验", "质检状态", "检验结果", "质检处理", "相关订单号", "相关订单行号", "采购订单号", "采购订单行号"
-            , "发运单号", "发运明细行号", "送货明细行号", "生产日期", "失效日期", "生产批次", "批次属性5", "注册证号"
-            , "备注", "批次属性8", "批次属性9", "批次属性10", "批次属性11", "批次属性12", "分子", "分母", "采购转主转换率"
-            , "预期数量(采)", "单位(采)", "实到数量(采)", "包装单位", "包装产品数", "原批次退", "批次号", "明细备注"
-            , "关闭人", "关闭时间", "创建人", "创建时间", "修改人", "修改时间" };
-
-            ExportDataTable exportModel = new ExportDataTable();
-
-            DataTable dt = new DataTable();
-            columns.ForEach(column =>
-            {
-                dt.Columns.Add(column);
-            });
-
-            asnDetailList.OrderBy(p => p.AsnNo).ThenBy(p => p.LineNo).ForEach(detail =>
-            {
-                var dr = dt.NewRow();
-                dr[0] = detail.AsnNo;
-                dr[1] = detail.LineNo;
-                // Enum values are written as their display labels, not as numbers. Nullable
-                // results stay empty when they have no value.
-                dr[2] = detail.AsnState.ToLabel();
-                dr[3] = detail.ToErpWarehouse?.Name;
-                dr[4] = detail.ItemManagerName;
-                dr[5] = detail.ItemCode;
-                dr[6] = detail.ItemName;
-                dr[7] = detail.ItemSpecificationModel;
-                dr[8] = detail.ItemExtPropName;
-                dr[9] = detail.ItemUnitName;
-                dr[10] = detail.ItemPackageRule?.Name;
-                dr[11] = detail.Lpn;
-                dr[12] = detail.Lot;
-                dr[13] = detail.IsEncodingDisk;
-                dr[14] = detail.ExpectQty;
-                dr[15] = detail.ActualQty;
-                dr[16] = detail.QualifiedQty;
-                dr[17] = detail.UnQualifiedQty;
-                dr[18] = detail.CollectDate;
-                dr[19] = detail.SampleDestructQty;
-                dr[20] = detail.GroundingQty;
-                dr[21] = detail.UnGroundingQty;
-                dr[22] = detail.ReceiveStorageLocation?.Name;
-                dr[23] = detail.PlanStorageLocation?.Name;
-                dr[24] = detail.GroudingStorageLocation?.Name;
-                dr[25] = detail.IsNeedIqc;
-                dr[26] = detail.QuaInspectionState.ToLabel();
-                dr[27] = detail.InspectionResult?.ToLabel();
-                dr[28] = detail.QuaInspectionProcess?.ToLabel();
-                dr[29] = detail.OrderNo;
-                dr[30] = detail.OrderLineNo;
-                dr[31] = detail.PoNo;
-                dr[32] = detail.PurchaseOrderDetailLineNo;
-                dr[33] = detail.SoNo;
-                dr[34] = detail.SoDtlLineNo;
-                dr[35] = detail.DeliveryLineNo;
-                dr[36] = detail.LotAtt01;
-                dr[37] = detail.LotAtt02;
-                dr[38] = detail.LotAtt04;
-                dr[39] = detail.LotAtt05;
-                dr[40] = detail.LotAtt06;
-                dr[41] = detail.LotAtt07;
-                dr[42] = detail.LotAtt08;
-                dr[43] = detail.LotAtt09;
-                dr[44] = detail.LotAtt10;
-                dr[45] = detail.LotAtt11;
-                dr[46] = detail.LotAtt12;
-                dr[47] = detail.Numerator;
-                dr[48] = detail.Denominator;
-                dr[49] = detail.ConvertFigre;
-                dr[50] = detail.PurchaseExpectQty;
-                dr[51] = detail.PurchaseUnit;
-                dr[52] = detail.PurchaseActualQty;
-                dr[53] = detail.ItemPackageRuleDetailPackageUnitName;
-                dr[54] = detail.ItemPackQty;
-                dr[55] = detail.SourceLot?.Code;
-                dr[56] = detail.SapVoucher;
-                dr[57] = detail.Remark;
-                dr[58] = detail.CloseBy?.Name;
-                dr[59] = detail.CloseTime;
-                dr[60] = detail.CreateByName;
-                dr[61] = detail.CreateDate;
-                dr[62] = detail.UpdateByName;
-                dr[63] = detail.UpdateDate;
-                dt.Rows.Add(dr);
-            });
-            exportModel.SheetNames.Add("收货明细");
-            exportModel.Tables.Add(dt);
-            exportModel.Columns.Add(columns);
-            return exportModel;
-        }
-
         /// <summary>
         /// CreateAsn
         /// </summary>
@@ -315,17 +209,6 @@ namespace CYVIVO.WMS.Receipt
 
             //通知排程
             ProcessAsnSchedule(asnList.ToList());
-        }
-
-        private void ProcessAsnSchedule(List<Asn> asnList)
-        {
-            // Notices without a RequireId are left out. The event is still sent when the resulting
-            // list is empty.
-            var asnNoList = asnList.Where(p => p.RequireId != null).Select(p => new RemoteAsn() { AsnNo = p.No, RequireId = p.RequireId.Value }).ToList();
-            RemoteAsnNo remoteAsnNo = new RemoteAsnNo();
-            remoteAsnNo.AsnNoList = new List<RemoteAsn>();
-            remoteAsnNo.AsnNoList.AddRange(asnNoList);
-            this.ServiceResolver.Resolve<CYVIVO.EventMessages.MES.ProductStorage.IProductStorage>().UpdateFromWMSAsn(remoteAsnNo);
         }
 
         /// <summary>

@@ -188,31 +188,6 @@ namespace CYVIVO.WMS.Receipt
             }
         }
 
-        private AssignWarehouseRule SetAssignWarehouseRule(List<RemoteAsnDTLEvent> remoteAsnDtls, Asn asn)
-        {
-            Dictionary<double, AssignWarehouseRule> dicAssignRule = new Dictionary<double, AssignWarehouseRule>();
-            List<double> itemIdList = new List<double>();
-            itemIdList.AddRange(remoteAsnDtls.Select(q => q.ItemId).Distinct());
-            itemIdList = itemIdList.Distinct().ToList();
-
-            EntityList<Item> itemList = ServiceResolver.Resolve<ItemController>().GetItemList(itemIdList, null);
-
-            if (itemIdList.Any(p => !itemList.Any(q => q.Id == p))) throw new ValidationException("请传入正确的物料信息".L10N());
-            itemList.ForEach(item =>
-            {
-                AssignWarehouseRule rule = ServiceResolver.Resolve<AssignWarehouseRuleController>().GetAssignWarehouseRuleData(asn.OrderType, item, asn.CustomerId, asn.SupplierId, asn.EnterpriseId, null);
-                if (rule != null && !dicAssignRule.ContainsKey(rule.Id))
-                    dicAssignRule.Add(rule.Id, rule);
-            });
-
-            // Every item in the project group must resolve to the same single rule. Zero rules, or
-            // two different rules (for example one item matching rule A and another matching rule
-            // B), mean no warehouse can be chosen, so the order is rejected.
-            if (dicAssignRule.Count == 0 || dicAssignRule.Count > 1)
-                throw new ValidationException("没有设置分配的仓库或分配不了唯一的仓库[单据类型{0}，请在'分配仓库规则'里面配置相关数据]".L10nFormat(asn.OrderType.ToLabel()));
-            AssignWarehouseRule assignRule = dicAssignRule.FirstOrDefault().Value;
-            return assignRule;
-        }
         private void ValidateRemoteAsnDTLEventData(RemoteAsnEvent remoteAsn, List<RemoteAsnDTLEvent> remoteAsnDtls, Asn asn, EntityList<PackingLabelEx> packingLabelList)
         {
             //识别明细信息

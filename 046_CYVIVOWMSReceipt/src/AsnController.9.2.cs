@@ -46,55 +46,6 @@ namespace CYVIVO.WMS.Receipt
 {
     public partial class AsnController : DomainController
     {
-		private const string ItemNeedPackingRuleMsg = "物料【{0}】需要配置包装规则";
-		public virtual EntityList<PackingLabelEx> InsertPackingLabel(Asn asn,AsnDetail asnDetail,List<PackingRelation> packingRelations,List<RemoteAsnDTLEvent> detailList)
-		{			
-			var newLabels = new EntityList<PackingLabelEx>();
-			// Every label from this detail takes the package unit of the rule's master detail,
-			// whatever its own quantity.
-			var msUnit = AppRuntime.Service.Resolve<PackageController>().GetMasterItemPackageRuleDetail(asnDetail.ItemPackageRuleId).PackageUnitId;
-			detailList.ForEach(p => 
-			{
-				AddPackingLabelList(p.SN,p.ExpectQty, asnDetail, asn,
-						            newLabels, msUnit, p.PackageNo,
-									p.LotAtt08,p.LotAtt09);
-			});
-			// All labels are inserted in one call under the Stockin operation type.
-			AppRuntime.Service.Resolve<PackingLabelExService>().InsertPackingLabels(newLabels, OperateType.Stockin, null);
-			
-			return newLabels;
-		}
-		public virtual void InsertAsnSn(Asn asn, AsnDetail asnDtl, EntityList<PackingLabelEx> packingLabels, Dictionary<double,ItemStockData> itemStockDataDic)
-		{
-			var newAsnSnList1 = new EntityList<PackingLabelSn>();
-			// Only TransToOrder receipts build serial records; for every other order type an empty
-			// list is passed to SavePackingLabelSns.
-			if (asn.OrderType == OrderType.TransToOrder)
-			{
-				var asnSn = AsnExtentionDetailProperty.GetAsnSn(asn);
-				if (asnSn == null)
-				{
-					asnSn = new EntityList<AsnSn>();
-				}
-				asnSn.AddRange(CreateAsnSn(packingLabels, asnDtl, asn));
-				// New serial rows are appended to those already stored on the receipt rather than
-				// replacing them.
-				AsnExtentionDetailProperty.SetAsnSn(asn, asnSn);
-				var lsDic = new Dictionary<string, CYVIVO.WMS.Labels.LabelSnLocationData>();
-				foreach (var labelSN in packingLabels)
-				{
-					ItemStockData itemStockData;
-					// Labels whose item has no stock data are skipped, so they get no serial
-					// record while still getting an AsnSn entry above.
-					if (itemStockDataDic.TryGetValue(labelSN.ItemId.GetValueOrDefault(), out itemStockData))
-					{
-						var snLable = AppRuntime.Service.Resolve<CommonCollectServcie>().CreatePackLabelSn(labelSN.No, labelSN.Id, asn, asnDtl, null, itemStockData, lsDic);
-						newAsnSnList1.Add(snLable);
-					}
-				}
-			}
-			AppRuntime.Service.Resolve<PackingLabelSnService>().SavePackingLabelSns(newAsnSnList1);
-		}
 		private void AddPackingLabelList(string no,
 										 decimal qty,
 										 AsnDetail asnDetail,
@@ -149,29 +100,6 @@ namespace CYVIVO.WMS.Receipt
 		}
 
 		/// <summary>
-		/// Creates one AsnSn per label, with its number as the SN and an empty PackageNo.
-		/// </summary>
-		private EntityList<AsnSn> CreateAsnSn( EntityList<PackingLabelEx> packingLabelList, AsnDetail asnDetail, Asn asn)
-		{
-            var asnSns = new EntityList<AsnSn>();
-            foreach (var label in packingLabelList)
-			{
-                var asnSn = new AsnSn();
-                asnSn.LineNo = asnDetail.LineNo;
-                asnSn.PackageNo = string.Empty;
-                asnSn.SN = label.No;
-                asnSn.Qty = label.Qty;
-                asnSn.Item = label.Item;
-                asnSn.SourceType = SourceType.asn;
-                asnSn.AsnId = asn.Id;
-                asnSn.AsnDetailId = asnDetail.Id;
-                asnSn.FSerialNote = asnDetail.SnRemark;
-				asnSns.Add(asnSn);
-			}
-			return asnSns;
-		}
-
-		/// <summary>
 		/// 通过mes同步，修改标签信息
 		/// </summary>
 		/// <param name="packingLabel"></param>
@@ -207,71 +135,6 @@ namespace CYVIVO.WMS.Receipt
 					  },
 				  OperateType.Mes,
 				  null);
-		}
-		/// <summary>
-		/// Copies LotAtt01 to LotAtt12 from the detail onto the label, except LotAtt03.
-		/// </summary>
-		private void SetLotData(PackingLabelEx packingLabel, AsnDetail asnDtl)
-		{
-			packingLabel.ProductionDate = asnDtl.LotAtt01;
-			packingLabel.InvalidDate = asnDtl.LotAtt02;
-			packingLabel.ProductBatch = asnDtl.LotAtt04;
-			packingLabel.LotAtt05 = asnDtl.LotAtt05;
-			packingLabel.LotAtt06 = asnDtl.LotAtt06;
-			packingLabel.LotAtt07 = asnDtl.LotAtt07;
-			packingLabel.LotAtt08 = asnDtl.LotAtt08;
-			packingLabel.LotAtt09 = asnDtl.LotAtt09;
-			packingLabel.LotAtt10 = asnDtl.LotAtt10;
-			packingLabel.LotAtt11 = asnDtl.LotAtt11;
-			packingLabel.LotAtt12 = asnDtl.LotAtt12;
-		}
-		public virtual void CreateAsnDetail(Asn asn, RemoteAsnEvent remoteAsnEvent, List<RemoteAsnDTLEvent> remoteAsnDtls,
-											EntityList<Item> itemList,
-											EntityList<PackingLabelEx> packingLabelList)
-		{
-			var packageController = AppRuntime.Service.Resolve<PackageController>();
-			SetItemExtPorpName(remoteAsnDtls);
-			EntityList<ItemPackageRule> itemPackageRules;
-			// Explicit LPN rule ids from the remote lines take precedence. The default rules of
-			// the items are used only when no line carries one.
-			var packingIds = remoteAsnDtls.Where(p => p.LPNPackageRuleId.HasValue && p.LPNPackageRuleId.Value > 0).Select(p => p.LPNPackageRuleId.Value).ToList();
-			if (packingIds.Count > 0)
-			{
-				itemPackageRules = packageController.GetItemPackageRules(packingIds);
-			}
-			else
-			{
-				itemPackageRules = packageController.GetDefaultItemPackageRuleByItemId(itemList.Select(p => p.Id).Distinct().ToList());
-			}
-			EntityList<ItemPackageRuleDetail> itemPackageRuleDetails;
-			// Explicit LPN rule detail ids likewise take precedence. Otherwise the master-unit
-			// details of the chosen rules are used.
-			var ruleDetailIds = remoteAsnDtls.Where(p => p.LPNPackageRuleDetailId.HasValue && p.LPNPackageRuleDetailId.Value > 0).Select(p => p.LPNPackageRuleDetailId.Value).ToList();
-			if (ruleDetailIds.Count > 0)
-			{
-				itemPackageRuleDetails = packageController.GetItemPackageRuleDetails(ruleDetailIds);
-			}
-			else
-			{
-				itemPackageRuleDetails = packageController.GetMasterUnitItemPackageRuleDetails(itemPackageRules.Select(p => p.Id).Distinct().ToList());
-			}
-			if (asn.IsEnableDelivery)
-			{
-				CreateByDelivery(asn, remoteAsnDtls,  itemList, itemPackageRules, itemPackageRuleDetails, packingLabelList);
-			}
-			else
-			{
-				var stage = AppRuntime.Service.Resolve<WarehouseController>().GetStageStorageLocation(asn.WarehouseId);
-				var itemIdList = remoteAsnDtls.Select(p => p.ItemId).Distinct().ToList();
-                // ToDictionary throws if the stock data holds the same ItemId twice.
-                var itemStockDataDic = AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(itemIdList).ToDictionary(p => p.ItemId);
-
-				// HasLotHandle must run first, because its returned label count seeds the
-				// numbering in NoLotHandle.
-				var totalLabelCount = 1;
-				totalLabelCount = HasLotHandle(asn, remoteAsnDtls, itemList, itemPackageRules, itemPackageRuleDetails, stage);
-				NoLotHandle(asn, remoteAsnDtls, itemList, itemPackageRules, itemPackageRuleDetails, totalLabelCount, stage, itemStockDataDic);
-			}
 		}
 
 		private void CreateByDelivery(Asn asn, List<RemoteAsnDTLEvent> remoteAsnDtls, 

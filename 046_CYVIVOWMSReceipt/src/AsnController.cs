@@ -30,45 +30,12 @@ namespace CYVIVO.WMS.Receipt
     /// <summary>
     /// ASN控制器
     /// </summary>
-    public class AsnController
+    public partial class AsnController
         : DomainController, IAsnService
     {
         private const string ItemNeedPackingRuleMsg = "物料【{0}】需要配置包装规则";
 
         #region 费用类型ASN
-
-        /// <summary>
-        /// 获取收货单明细
-        /// </summary>
-        /// <param name="asnId">收货单Id</param>
-        /// <param name="pagingInfo">分页对象</param>
-        /// <returns>收货单明细</returns>
-        public virtual EntityList<FinAsnDetail> GetFinAsnDetails(double asnId, PagingInfo pagingInfo)
-        {
-            var rst = new EntityList<FinAsnDetail>();
-            var finDetailList = Query<FinAsnDetail>()
-                .Where(p => asnId == p.AsnId)
-                .ToList(null, new EagerLoadOptions().LoadWithViewProperty());
-
-            var asnSnList = Query<AsnSn>()
-                .Where(p => p.AsnId == asnId)
-                .ToList();
-
-            // Serial numbers grouped by receipt line so each line is looked up once.
-            var asnSnDic = asnSnList.GroupBy(p => p.AsnDetailId).ToDictionary(p => p.Key, s => s.ToList());
-            List<AsnSn> sns = new List<AsnSn>();
-            finDetailList.ForEach(p =>
-            {
-                // Only whether the line has any serial numbers matters; the list found is not
-                // used.
-                if (asnSnDic.TryGetValue(p.Id, out sns))
-                    p.IsCreateSn = true;
-                rst.Add(p);
-            });
-
-            rst.SetTotalCount(rst.Count());
-            return rst;
-        }
 
         /// <summary>
         /// 绑定注册证信息

@@ -10,40 +10,13 @@ namespace CYVIVO.WMS.Receipt
     /// <summary>
     /// 送货明细
     /// </summary>
-    [Serializable]
-    [ChildEntity]
-    [Label("送货明细")]
-    public class AsnDeliveryDetail : BaseAsnDeliveryDetail
+    public partial class AsnDeliveryDetail : BaseAsnDeliveryDetail
     {
-        /// <summary>
-        /// ASN 信息主ID
-        /// </summary>
-        public double AsnId
-        {
-            // The reference id is read back as a double, so the stored id of the parent notice
-            // must fit a double without loss.
-            get { return (double)GetRefId(AsnIdProperty); }
-            set { SetRefId(AsnIdProperty, value); }
-        }
 
         /// <summary>
         /// ASN 信息主ID 引用属性
         /// </summary>
         public static readonly IRefIdProperty AsnIdProperty = P<AsnDeliveryDetail>.RegisterRefId(e => e.AsnId, ReferenceType.ParentChild);
-
-        /// <summary>
-        /// ASN 信息 对象引用
-        /// </summary>
-        public Asn Asn
-        {
-            get { return GetRefEntity<Asn>(AsnProperty); }
-            set { SetRefEntity(AsnProperty, value); }
-        }
-
-        /// <summary>
-        /// ASN 信息 对象引用 引用属性
-        /// </summary>
-        public static readonly RefEntityProperty<Asn> AsnProperty = P<AsnDeliveryDetail>.RegisterRef(e => e.Asn, AsnIdProperty);
 
         /// <summary>
         /// 状态
@@ -56,12 +29,6 @@ namespace CYVIVO.WMS.Receipt
         }
 
         /// <summary>
-        /// 状态 属性
-        /// </summary>
-        [Label("状态")]
-        public static readonly Property<AsnState> AsnStateProperty = P<AsnDeliveryDetail>.RegisterView(e => e.AsnState, p => p.Asn.AsnState);
-
-        /// <summary>
         /// 备货进度
         /// </summary>
         public GoodsPrepareState? AsnPrepareState
@@ -72,12 +39,6 @@ namespace CYVIVO.WMS.Receipt
         }
 
         /// <summary>
-        /// 备货进度 属性
-        /// </summary>
-        [Label("备货进度")]
-        public static readonly Property<GoodsPrepareState?> AsnPrepareStateProperty = P<AsnDeliveryDetail>.RegisterView(e => e.AsnPrepareState, p => p.Asn.PrepareState);
-
-        /// <summary>
         /// Asn单号
         /// </summary>
         public string AsnNo
@@ -86,12 +47,6 @@ namespace CYVIVO.WMS.Receipt
             // notice itself.
             get { return GetProperty(AsnNoProperty); }
         }
-
-        /// <summary>
-        /// Asn单号 属性
-        /// </summary>
-        [Label("Asn单号")]
-        public static readonly Property<string> AsnNoProperty = P<AsnDeliveryDetail>.RegisterView(e => e.AsnNo, p => p.Asn.No);
 
     }
 

@@ -16,7 +16,7 @@ namespace CYVIVO.WMS.Receipt
     /// 送货明细(从表，存储可存放在表记录中的数据)
     /// </summary>
     [ChildEntity, Serializable, Label("送货明细")]
-    public class AsnDeliveryDetail : BaseAsnDeliveryDetail
+    public partial class AsnDeliveryDetail : BaseAsnDeliveryDetail
     {
         #region 构造函数
         /// <summary>
@@ -28,10 +28,6 @@ namespace CYVIVO.WMS.Receipt
         #endregion
 
         #region AsnId 关联主表的编号
-        /// <summary>
-        /// Id值字段。
-        /// </summary>
-        public static readonly IRefIdProperty AsnIdProperty = P<AsnDeliveryDetail>.RegisterRefId<double>(e => e.AsnId, ReferenceType.Parent);
 
         /// <summary>
         /// 获取或设置所关联的Id值（关联主表的编号）。
@@ -66,10 +62,6 @@ namespace CYVIVO.WMS.Receipt
         /// </summary>
         [Label("状态")]
         public static readonly Property<AsnState> AsnStateProperty = P<AsnDeliveryDetail>.RegisterView<AsnState>(e => e.AsnState, p => p.Asn.AsnState);
-        public AsnState AsnState
-        {
-            get { return GetProperty(AsnStateProperty); }
-        }
 
         /// <summary>
         /// This is nullable because it mirrors Asn.PrepareState, which may have no preparation
@@ -77,20 +69,12 @@ namespace CYVIVO.WMS.Receipt
         /// </summary>
         [Label("备货进度")]
         public static readonly Property<GoodsPrepareState?> AsnPrepareStateProperty = P<AsnDeliveryDetail>.RegisterView<GoodsPrepareState?>(e => e.AsnPrepareState, p => p.Asn.PrepareState);
-        public GoodsPrepareState? AsnPrepareState
-        {
-            get { return GetProperty(AsnPrepareStateProperty); }
-        }
 
         /// <summary>
         /// This shows the parent notice's number for display. It is read-only.
         /// </summary>
         [Label("Asn单号")]
         public static readonly Property<string> AsnNoProperty = P<AsnDeliveryDetail>.RegisterView<string>(e => e.AsnNo, p => p.Asn.No);
-        public string AsnNo
-        {
-            get { return GetProperty(AsnNoProperty); }
-        }
         #endregion
 
         #region 供应商生产批次

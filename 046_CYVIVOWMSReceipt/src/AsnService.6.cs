@@ -49,7 +49,7 @@ namespace CYVIVO.WMS.Receipt
     /// <summary>
     /// WmsAsn
     /// </summary>
-    public class AsnService : DomainService
+    public partial class AsnService : DomainService
     {
         /// <summary>
         /// 创建料号查询sql

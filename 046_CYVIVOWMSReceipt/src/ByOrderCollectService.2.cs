@@ -22,12 +22,8 @@ namespace CYVIVO.WMS.Receipt
     /// <summary>
     /// 采集
     /// </summary>
-    public class ByOrderCollectService : DomainService
+    public partial class ByOrderCollectService : DomainService
     {
-        private readonly AsnService _asnService;
-        private readonly CommonCollectServcie _commonService;
-        private readonly PackingLabelExService _labelExService;
-        private readonly PackingLabelSnService _labelSnService;
 
         /// <summary>
         /// 构造函数
@@ -173,53 +169,6 @@ namespace CYVIVO.WMS.Receipt
             return cross;
         }
 
-        /// <summary>
-        /// 校验标签
-        /// </summary>
-        /// <param name="topSnDic"></param>
-        /// <param name="lowSnDic"></param>
-        /// <param name="labelTreeDic"></param>
-        /// <param name="collectLabelSns"></param>
-        private void ValidateLabels(Dictionary<string, string> topSnDic, Dictionary<string, string> lowSnDic, Dictionary<string, LabelCollectData> labelTreeDic,
-            List<LabelSnLocationData> collectLabelSns)
-        {
-            var topLabels = labelTreeDic.Values.Where(p => topSnDic.ContainsKey(p.No)).ToList();
-            // A scanned label absent from the tree lowers the matched count; the message lists
-            // every missing number, e.g. scanning A, B, C with only A found reports "B,C".
-            if (topLabels.Count != topSnDic.Count)
-            {
-                List<string> noFoundSns = topSnDic.Keys.Where(a => !topLabels.Select(b => b.No).ToList().Contains(a)).ToList();
-                throw new ValidationException("条码不存在[{0}]".L10nFormat(string.Join(",", noFoundSns)));
-            }
-
-            //校验不是最上级
-            if (topLabels.Any(f => f.PackageNo.IsNotEmpty()))
-            {
-                var packageNos = topLabels.Where(f => f.PackageNo.IsNotEmpty()).Select(a => a.No).ToList();
-                throw new ValidationException("扫描的标签[{0}]有上级标签".L10nFormat(string.Join(",", packageNos)));
-            }
-
-            //获取父ID集合
-            var parNoDic = labelTreeDic.Values.Where(f => f.PackageNo.IsNotEmpty()).Select(f => f.PackageNo).Distinct().ToDictionary(p => p);
-
-            topLabels.ForEach(f =>
-            {
-                // Sums only leaf labels under this root that were actually scanned; e.g. a carton
-                // of 10 with two scanned leaves of 4 and 5 gives 9 and is rejected.
-                decimal qty = labelTreeDic.Values.Where(p => p.RootId == f.Id && !parNoDic.ContainsKey(p.No) && lowSnDic.ContainsKey(p.No)).Sum(a => a.Qty);
-                if (qty != f.Qty)
-                {
-                    throw new ValidationException("{0}扫描条码的数量与最下级汇总的数量不一致".L10nFormat(f.No));
-                }
-            });
-
-            //校验最下级条码在序列号的状态
-            if (collectLabelSns != null && collectLabelSns.Any(p => p.SNState != SNState.AHasBeenExported))
-            {
-                throw new ValidationException("扫描标签最下级包装在序列号状态表存在并且不是出库".L10N());
-            }
-        }
-
         private void SetLabelsSourceId(SubmitBillCollectData data, List<LabelCollectData> lowlabels)
         {
             data.SubmitBillCollectSnDatas.ForEach(f =>
@@ -294,56 +243,6 @@ namespace CYVIVO.WMS.Receipt
                     }
                 });
             }
-        }
-
-        /// <summary>
-        /// 送货采集未临时库位时校验
-        /// </summary>
-        /// <param name="asn"></param>
-        /// <param name="locationData"></param>
-        /// <param name="snDatas"></param>
-        /// <exception cref="ValidationException"></exception>
-        private void ValidateAsnWithUnTemporaryLoc(Asn asn, StorageLocationData locationData, List<Interfaces.SubmitBillCollectSnData> snDatas)
-        {
-            //判断库位是否维护子库
-            var erpWarehouse = DB.Query<StorageLocation>().Join<ErpWarehouse>((x, y) => x.ErpWarehouseId == y.Id && x.Code == locationData.Code)?.FirstOrDefault();
-            if (erpWarehouse == null) throw new ValidationException("扫描库位未维护相应的ERP子库".L10N());
-            if (erpWarehouse.State == CYVIVO.Domain.State.Forbidden) throw new ValidationException("扫描库位未开启【启用】状态".L10N());
-
-            //根据条码查询包装条码
-            var sns = snDatas.SelectMany(p => p.SnList).Select(p => p.Sn).ToList();
-            var packingLabels = sns.SplitContains(snList => DB.Query<PackingLabelEx>().Where(p => snList.Contains(p.No)).Select(p => p.DeliveryLineNo).ToList());
-            var deliveryLineNos = packingLabels.Select(p => p.DeliveryLineNo).ToList();
-            if (deliveryLineNos.IsNotEmpty())
-            {
-                var dtls = asn.AsnDetailList.Where(p => deliveryLineNos.Contains(p.DeliveryLineNo)).ToList();
-                dtls.ForEach(dtl =>
-                {
-                    // Lines that need incoming inspection are exempt; others must keep the ERP
-                    // sub-warehouse set by their first partial receipt.
-                    if (!dtl.IsNeedIqc && dtl.ToErpWarehouseId != erpWarehouse.ErpWarehouseId)
-                        throw new ValidationException("物料[{0}]已部分收货至[ERP子库-{1}]，不允许收货至其他仓库！".L10nFormat(dtl.ItemCode, dtl.ToErpWarehouse.Name));
-                });
-            }
-        }
-
-        /// <summary>
-        /// 设置Asn属性
-        /// </summary>
-        /// <param name="asn"></param>
-        /// <param name="ShippingOrderNos"></param>
-        private void SetAsnValue(Asn asn, string ShippingOrderNos)
-        {
-            // 送货单号不为空则设置,采集优先级为关联单号
-            if (ShippingOrderNos.IsNotEmpty())
-            {
-                asn.PriorityType = PriorityType.SO;
-            }
-            else
-            {
-                asn.PriorityType = PriorityType.None;
-            }
-            asn.ShippingOrderNos = ShippingOrderNos;
         }
 
         /// <summary>

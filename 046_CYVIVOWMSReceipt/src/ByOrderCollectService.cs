@@ -26,158 +26,12 @@ namespace CYVIVO.WMS.Receipt
     /// serials and collect handling happen inside one WMS transaction scope. Publishing and
     /// cross-docking run after it.
     /// </summary>
-    public class ByOrderCollectService : DomainService
+    public partial class ByOrderCollectService : DomainService
     {
         private readonly AsnService _asnService;
         private readonly CommonCollectServcie _commonService;
         private readonly PackingLabelExService _labelExService;
         private readonly PackingLabelSnService _labelSnService;
-
-        public ByOrderCollectService(AsnService asnService, CommonCollectServcie commonService,
-            PackingLabelExService labelExService, PackingLabelSnService labelSnService)
-        {
-            _asnService = asnService;
-            _commonService = commonService;
-            _labelExService = labelExService;
-            _labelSnService = labelSnService;
-        }
-
-        /// <summary>
-        /// 根据ASN提交收货
-        /// </summary>
-        /// <param name="data">请求对象</param>
-        /// <returns>收货结果</returns>
-        public virtual string ByOrderCollectAsn(SubmitBillCollectData data)
-        {
-            var c = AppRuntime.Service.Resolve<ItemExtController>();
-            var wc = AppRuntime.Service.Resolve<WarehouseController>();
-            var pc = AppRuntime.Service.Resolve<PileController>();
-
-            //产生的入库对象
-            Dictionary<string, double> collectQtyToDic = new Dictionary<string, double>();
-            List<AsnDetail> collectAsnDetails = new List<AsnDetail>();
-            Asn collectAsn = null;
-            AsnCollectedMessage message = null;
-
-            // tran.Complete is reached only when every check below passes. Any ValidationException
-            // leaves the scope without it.
-            using (var tran = DbAccesserFactory.TransactionScope("WMS"))
-            {
-                DB.Update<Asn>().Where(p => p.No == data.AsnNo).Execute();
-
-                //托盘验证
-                pc.ValidatePileData(data.Lpn);
-
-                //标签验证
-                var snDatas = data.SubmitBillCollectSnDatas;
-                // Distinct comes before ToDictionary because repeated scans would otherwise throw
-                // on a duplicate key.
-                Dictionary<string, string> topSnDic = snDatas.Select(f => f.ScanSn).Distinct().ToDictionary(p => p, p => p);
-                var sonSnDic = snDatas.SelectMany(f => f.SnList.Select(a => a.Sn)).Distinct().ToDictionary(p => p, p => p);
-                var labelTreeDic = _labelExService.GetPackingLabelDatasTree(topSnDic.Keys.ToList())
-                    .ToDictionary(p => p.No);
-                // This set holds every label number that is some label's parent. A label not in it
-                // has no children and is a leaf.
-                var remoteParentIds = labelTreeDic.Values.Where(f => f.PackageNo.IsNotEmpty()).Select(f => f.PackageNo)
-                    .Distinct().ToDictionary(p => p, p => p);
-
-                //最底层的标签
-                var lowestlabels = labelTreeDic.Values.Where(f => !remoteParentIds.ContainsKey(f.No)).ToList();
-                // 中间收货层级
-                var labels = labelTreeDic.Values.Where(f => remoteParentIds.ContainsKey(f.No) || f.PackageNo.IsNullOrEmpty()).ToList();
-
-                var itemIds = lowestlabels.Where(p => p.ItemId > 0).Select(p => p.ItemId.Value).Distinct().ToList();
-                var itemStockItemDataDic = c.GetItemStockData(itemIds).ToDictionary(p => p.ItemId, p => p);
-
-                List<LabelSnLocationData> labelSnLocationDatas = null;
-                //判断条码最下级是否为序列号产品
-                if (itemStockItemDataDic.Any(p => p.Value.IsSerialNumber.GetValueOrDefault()))
-                {
-                    //获取批量扫描标签序列号关系
-                    labelSnLocationDatas = _labelSnService.GetLabelSnLocationDatas(sonSnDic.Keys.ToList());
-                }
-
-                //验证标签
-                ValidateLabels(topSnDic, sonSnDic, labelTreeDic, labelSnLocationDatas);
-
-                //最下级标签绑定来源ID
-                SetLabelsSourceId(data, lowestlabels);
-
-                StorageLocationData locationData = wc.GetEffectiveStorageLocationData(data.WarehouseId, data.LocCode);
-                if (locationData == null) throw new ValidationException("目前的仓库没有[{0}]库位".L10nFormat(data.LocCode));
-
-                //ASN查询
-                collectAsn = @_asnService.GetAsnData(data.WarehouseId, data.AsnNo, new EagerLoadOptions().LoadWithViewProperty());
-
-                //ASN验证
-                ValidatAsn(collectAsn, lowestlabels, data.AsnNo, data.LocCode);
-
-                //清空标签批次号和收货日期
-                ClearOtherInLabelLotData(collectAsn, lowestlabels, sonSnDic);
-
-                //ASN收货内容赋值
-                SetAsnValue(collectAsn, data.ShippingOrderNos);
-
-                //摊分ASN对应明细的收货数量
-                if (collectAsn.IsDelivery)
-                {
-                    // The extra ERP sub-warehouse checks run only for delivery receipts into a
-                    // non-temporary location.
-                    if (!locationData.IsTemporary)
-                    {
-                        ValidateAsnWithUnTemporaryLoc(collectAsn, locationData, data.SubmitBillCollectSnDatas);
-                    }
-
-                    collectAsnDetails = _commonService.DeliveryCollectCreateAsnDtl(
-                        collectAsn, lowestlabels, labels, collectQtyToDic, locationData.Id, data.Lpn, itemStockItemDataDic);
-                }
-                else {
-                    // In this branch the list is passed in rather than returned. Whatever
-                    // SetAsnDetailValue adds to it is what the later steps use.
-                    _commonService.SetAsnDetailValue(collectAsn, collectAsnDetails, locationData, data.Lpn, lowestlabels, collectQtyToDic);
-                }
-
-                //获取ASN明细行上的序列号
-                var asnSns = _commonService.CreateAsnDetailSns(collectAsn, collectAsnDetails, lowestlabels, collectQtyToDic, itemStockItemDataDic);
-
-                var collectAsnDtlIds = collectAsnDetails.Select(p => p.Id).Distinct().ToList();
-
-                var collectHandle = new CollectHandle();
-                collectHandle.LabelTreeDic = labelTreeDic;
-                if (labelSnLocationDatas != null) collectHandle.CollectLabelSnDic = labelSnLocationDatas.ToDictionary(p => p.Sn);
-                collectHandle.ItemStockDataDic = itemStockItemDataDic;
-                // SNs must be unique here, or ToDictionary throws.
-                collectHandle.CollectAsnSnDic = asnSns.ToDictionary(p => p.SN);
-                // A receipt always has exactly one receiving location.
-                collectHandle.ReceiveLocDic = new Dictionary<double, StorageLocationData>();
-                collectHandle.ReceiveLocDic.Add(locationData.Id, locationData);
-
-                message = collectHandle.Execute(collectAsn, collectAsnDtlIds);
-
-                // Delivery lines are updated only for normal-application delivery receipts.
-                if (collectAsn.IsDelivery && collectAsn.OrderType == OrderType.GroundsForNormalApplication)
-                {
-                    //更新送货明细
-                    FinishAsnDeliveryDetail(collectAsn, lowestlabels);
-                }
-
-                // The receipt work is marked complete before register data is applied.
-                // BindRegisterInfo then opens its own WMS transaction scope.
-                tran.Complete();
-
-                BindRegisterInfo(collectAsnDetails, collectAsn, asnSns);
-            }
-
-            // This runs only after the scope has ended without an exception, so message and
-            // collectAsn are set by this point.
-            AppRuntime.Service.Resolve<CommonCollectServcie>().PublishCollectedMQ(message);
-
-            var labelCollectData = AppRuntime.Service.Resolve<CommonCollectServcie>().AsnCross(
-                new EntityList<Asn> { collectAsn }, collectAsnDetails.Select(p => p.Id).Distinct().ToList()
-            );
-            
-            return labelCollectData;
-        }
 
         /// <summary>
         /// 根据物料注册证信息赋值相关批次属性
@@ -336,26 +190,6 @@ namespace CYVIVO.WMS.Receipt
         }
 
         /// <summary>
-        /// 为最下级标签赋值来源ID
-        /// </summary>
-        /// <param name="data"></param>
-        /// <param name="lowlabels"></param>
-        private void SetLabelsSourceId(SubmitBillCollectData data, List<LabelCollectData> lowlabels)
-        {
-            data.SubmitBillCollectSnDatas.ForEach(f =>
-            {
-                var snDic = f.SnList.Select(p => p.Sn).Distinct().ToDictionary(p => p, p => p);
-                var dbSnDics = lowlabels.Where(p => snDic.ContainsKey(p.No)).ToDictionary(p => p.No);
-
-                f.SnList.ForEach(a =>
-                {
-                    var label = dbSnDics[a.Sn];
-                    if (label != null) label.SourceId = a.SourceId;
-                });
-            });
-        }
-
-        /// <summary>
         /// 收货ASN单验证
         /// </summary>
         /// <param name="asn">ASN</param>
@@ -493,29 +327,6 @@ namespace CYVIVO.WMS.Receipt
                 asn.PriorityType = PriorityType.Normal;
             }
             asn.ShippingOrderNos = ShippingOrderNos;
-        }
-
-        /// <summary>
-        /// 更新送货明细到货日期&来源送货明细行状态为“等待”
-        /// </summary>
-        private void FinishAsnDeliveryDetail(Asn asn, List<LabelCollectData> labels)
-        {
-            List<AsnDeliveryDetailViewModel> models = new List<AsnDeliveryDetailViewModel>();
-            var deliLineNos = labels.Select(p => p.DeliveryLineNo);
-            // Only delivery lines matching a received label and still having open quantity are
-            // finished.
-            var asnDtl = asn.AsnDeliveryDetailList.Where(p => deliLineNos.Contains(p.LineNo) && p.ExpectQty > (p.CancelQty + p.ReceiveQty));
-            asnDtl.ForEach(p =>
-            {
-                models.Add(new AsnDeliveryDetailViewModel
-                {
-                    PoDetailIds = p.PurchaseOrderDetailId.HasValue ? p.PurchaseOrderDetailId.ToString() : "",
-                    DeliveryIds = p.Id.ToString(),
-                });
-            }
-            );
-            // The service is not called when no line qualifies.
-            if (models.Count > 0) AppRuntime.Service.Resolve<AsnService>().FinishDeliveryDetail(asn.Id, models);
         }
     }
 }

@@ -13,17 +13,9 @@ namespace CYVIVO.WMS.Receipt
     [Serializable]
     [DisplayMember(nameof(No))]
     [Label("客供入库")]
-    public class CustAsn : BaseAsn
+    public partial class CustAsn : BaseAsn
     {
         #region 属性声明
-        /// <summary>
-        /// 是否有ASN明细
-        /// </summary>
-        public static readonly Property<bool> HasDetailProperty = P<CustAsn>.Register(e => e.HasDetail);
-        /// <summary>
-        /// 是否有送货单明细
-        /// </summary>
-        public static readonly Property<bool> HasDeliveryProperty = P<CustAsn>.Register(e => e.HasDelivery);
         /// <summary>
         /// Receipt lines of this order, loaded lazily through AsnDetailList on first access rather
         /// than with the header.
@@ -48,10 +40,6 @@ namespace CYVIVO.WMS.Receipt
         public static readonly ListProperty<EntityList<CustAsnDeliveryDetail>> AsnDeliveryDetailListProperty = P<CustAsn>.RegisterList(e => e.AsnDeliveryDetailList);
         #endregion
         #region 属性
-        /// <summary>
-        /// Gets the AsnDetailList of the CustAsn.
-        /// </summary>
-        public EntityList<CustAsnDetail> AsnDetailList => GetLazyList<EntityList<CustAsnDetail>>(AsnDetailListProperty);
 
         /// <summary>
         /// Gets the AsnDiskList of the CustAsn.

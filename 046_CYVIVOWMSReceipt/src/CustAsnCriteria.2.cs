@@ -9,17 +9,9 @@ namespace CYVIVO.WMS.Receipt
     /// <summary>
     /// 客供入库查询实体
     /// </summary>
-    [Serializable, QueryEntity, Label("客供入库查询实体"), ConditionQueryType(typeof(CustAsnCriteria))]//QueryEntity 指定为查询实体 即使用CriteriaBase框架取作查询条件
-    public class CustAsnCriteria : AsnCriteria
+    [ConditionQueryType(typeof(CustAsnCriteria))]//QueryEntity 指定为查询实体 即使用CriteriaBase框架取作查询条件
+    public partial class CustAsnCriteria : AsnCriteria
     {
-        /// <summary>
-        /// Release and collect date filters both default to today.
-        /// </summary>
-        public CustAsnCriteria()
-        {
-            this.ReleaseDate = new DateRange(DateRangeType.Today);
-            this.CollectDate = new DateRange(DateRangeType.Today);
-        }
         /// <summary>
         /// 部门编码
         /// </summary>

@@ -12,7 +12,7 @@ namespace CYVIVO.WMS.Receipt
     [QueryEntity]
     [Label("客供入库查询实体")]
     [Serializable]
-    public class CustAsnCriteria : AsnCriteria
+    public partial class CustAsnCriteria : AsnCriteria
     {
         #region 属性
         [Label("客户编码")]
@@ -37,12 +37,6 @@ namespace CYVIVO.WMS.Receipt
         #endregion
         #region 方法
         #region 检索
-        protected override EntityList Fetch()
-        {
-            // The controller is resolved per fetch, so a registered AsnController must exist at
-            // call time.
-            return AppRuntime.Service.Resolve<AsnController>().GetCustAsn(this);
-        }
         #endregion
         #endregion
     }

@@ -10,7 +10,7 @@ namespace CYVIVO.WMS.Shipment
     /// <summary>
     /// This class queries ShippingOrderAssign rows through the base Query() of BaseDao.
     /// </summary>
-    public class ShippingOrderAssignDao : BaseDao<ShippingOrderAssign>
+    public partial class ShippingOrderAssignDao : BaseDao<ShippingOrderAssign>
     {
         /// <summary>
         /// 根据销售订单Id 获取 最大AssignId
@@ -183,17 +183,6 @@ namespace CYVIVO.WMS.Shipment
             // a ShippingDate set are returned. Because the join is one row per matching serial
             // record, one reel can match several assignments.
             return Query().Join<ShippingOrderSn>((x, y) => x.AssignId == y.AssignId && y.SN == reelId).Where(p => p.ShippingDate != null).ToList(elo: new EagerLoadOptions().LoadWithViewProperty());
-        }
-
-        /// <summary>
-        /// 根据目标卡板号获取转运详细
-        /// </summary>
-        /// <param name="lpn"></param>
-        /// <param name="elo"></param>
-        /// <returns></returns>
-        public virtual EntityList<ShippingOrderAssign> GetShipAssignByTargetLpn(string lpn, EagerLoadOptions elo)
-        {
-            return Query().Where(p => p.TargetLpn == lpn).ToList(elo: elo);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace CYVIVO.WMS.Shipment
     [RootEntity]
     [DisplayMember(nameof(SN))]
     [Label("序列号")]
-    public class ShippingOrderSn : DataEntity
+    public partial class ShippingOrderSn : DataEntity
     {
         /// <summary>
         /// New records start as manually entered; code that creates them from another source must
@@ -29,10 +29,6 @@ namespace CYVIVO.WMS.Shipment
             this.SourceType = SourceType.Manual;
         }
 
-        [Label("行号")]
-        [MaxLength(80)]
-        [Required]
-        public static readonly Property<string> LineNoProperty = P<ShippingOrderSn>.Register(e => e.LineNo);
         public string LineNo
         {
             get { return this.GetProperty(LineNoProperty); }
@@ -72,11 +68,6 @@ namespace CYVIVO.WMS.Shipment
         /// </summary>
         [Label("数量")]
         public static readonly Property<decimal> QtyProperty = P<ShippingOrderSn>.Register(e => e.Qty);
-        public decimal Qty
-        {
-            get { return this.GetProperty(QtyProperty); }
-            set { this.SetProperty(QtyProperty, value); }
-        }
 
         /// <summary>
         /// A strong reference to the header order, unlike the weak references to item, detail line
@@ -103,25 +94,13 @@ namespace CYVIVO.WMS.Shipment
             set { this.SetRefEntity(ShippingOrderProperty, value); }
         }
 
-        [Label("来源")]
-        public static readonly Property<SourceType> SourceTypeProperty =
-            P<ShippingOrderSn>.Register(e => e.SourceType);
         public SourceType SourceType
         {
             get { return this.GetProperty(SourceTypeProperty); }
             set { this.SetProperty(SourceTypeProperty, value); }
         }
 
-        [Label("物料")]
-        public static readonly IRefIdProperty ItemIdProperty = P<ShippingOrderSn>.RegisterRefId(e => e.ItemId, ReferenceType.Weak);
-        public double ItemId
-        {
-            get { return (double)this.GetRefId(ItemIdProperty); }
-            set { this.SetRefId(ItemIdProperty, value); }
-        }
 
-        public static readonly RefEntityProperty<Item> ItemProperty =
-            P<ShippingOrderSn>.RegisterRef<Item>(e => e.Item, ItemIdProperty);
         public Item Item
         {
             get { return this.GetRefEntity(ItemProperty); }
@@ -135,10 +114,6 @@ namespace CYVIVO.WMS.Shipment
         [Label("物料编码")]
         public static readonly Property<string> ItemCodeProperty = P<ShippingOrderSn>.RegisterView(e => e.ItemCode,
             main => main.Item.Code);
-        public string ItemCode
-        {
-            get { return this.GetProperty(ItemCodeProperty); }
-        }
 
         [Label("物料名称")]
         public static readonly Property<string> ItemNameProperty = P<ShippingOrderSn>.RegisterView(e => e.ItemName,
@@ -159,9 +134,6 @@ namespace CYVIVO.WMS.Shipment
             get { return this.GetProperty(UnitCodeProperty); }
         }
 
-        [Label("物料规格型号")]
-        public static readonly Property<string> SpecificationModelProperty = P<ShippingOrderSn>.RegisterView(e => e.SpecificationModel,
-            main => main.Item.SpecificationModel);
         public string SpecificationModel
         {
             get { return this.GetProperty(SpecificationModelProperty); }
@@ -174,11 +146,6 @@ namespace CYVIVO.WMS.Shipment
         [Label("行号")]
         public static readonly IRefIdProperty ShippingOrderDetailIdProperty =
             P<ShippingOrderSn>.RegisterRefId(e => e.ShippingOrderDetailId, ReferenceType.Weak);
-        public double ShippingOrderDetailId
-        {
-            get { return (double)this.GetRefId(ShippingOrderDetailIdProperty); }
-            set { this.SetRefId(ShippingOrderDetailIdProperty, value); }
-        }
 
         public static readonly RefEntityProperty<ShippingOrderDetail> ShippingOrderDetailProperty =
             P<ShippingOrderSn>.RegisterRef<ShippingOrderDetail>(e => e.ShippingOrderDetail, ShippingOrderDetailIdProperty);
@@ -220,14 +187,6 @@ namespace CYVIVO.WMS.Shipment
             get { return this.GetProperty(ShippingOrderNoProperty); }
         }
 
-        [Label("是否发货")]
-        public static readonly Property<bool> IsShipmentProperty =
-            P<ShippingOrderSn>.Register(e => e.IsShipment);
-        public bool IsShipment
-        {
-            get { return this.GetProperty(IsShipmentProperty); }
-            set { this.SetProperty(IsShipmentProperty, value); }
-        }
 
         /// <summary>
         /// Nullable, unlike the item and order ids, so a serial that has not been shipped can have
@@ -236,14 +195,6 @@ namespace CYVIVO.WMS.Shipment
         [Label("发货人")]
         public static readonly IRefIdProperty ShipperIdProperty =
             P<ShippingOrderSn>.RegisterRefId(e => e.ShipperId, ReferenceType.Weak);
-        /// <summary>
-        /// Read through the nullable accessor; a missing shipper comes back as null, not zero.
-        /// </summary>
-        public double? ShipperId
-        {
-            get { return (double?)this.GetRefNullableId(ShipperIdProperty); }
-            set { this.SetRefNullableId(ShipperIdProperty, value); }
-        }
 
         public static readonly RefEntityProperty<Employee> ShipperProperty =
             P<ShippingOrderSn>.RegisterRef<Employee>(e => e.Shipper, ShipperIdProperty);
@@ -259,42 +210,20 @@ namespace CYVIVO.WMS.Shipment
         [Label("发货时间")]
         public static readonly Property<DateTime?> ShippingDateProperty =
             P<ShippingOrderSn>.Register(e => e.ShippingDate);
-        public DateTime? ShippingDate
-        {
-            get { return this.GetProperty(ShippingDateProperty); }
-            set { this.SetProperty(ShippingDateProperty, value); }
-        }
 
-        [Label("已接收")]
-        public static readonly Property<bool> IsReceiveProperty =
-            P<ShippingOrderSn>.Register(e => e.IsReceive);
         public bool IsReceive
         {
             get { return this.GetProperty(IsReceiveProperty); }
             set { this.SetProperty(IsReceiveProperty, value); }
         }
 
-        [Label("生产批次")]
-        public static readonly Property<string> ProduceLotProperty =
-            P<ShippingOrderSn>.Register(e => e.ProduceLot);
-        public string ProduceLot
-        {
-            get { return this.GetProperty(ProduceLotProperty); }
-            set { this.SetProperty(ProduceLotProperty, value); }
-        }
 
-        [Label("发货装箱")]
-        public static readonly Property<bool> IsDeliveryPackingProperty =
-            P<ShippingOrderSn>.Register(e => e.IsDeliveryPacking);
         public bool IsDeliveryPacking
         {
             get { return this.GetProperty(IsDeliveryPackingProperty); }
             set { this.SetProperty(IsDeliveryPackingProperty, value); }
         }
 
-        [Label("是否出库采集")]
-        public static readonly Property<bool> IsCollectProperty =
-            P<ShippingOrderSn>.Register(e => e.IsCollect);
         public bool IsCollect
         {
             get { return this.GetProperty(IsCollectProperty); }
@@ -302,14 +231,6 @@ namespace CYVIVO.WMS.Shipment
         }
 
 
-        [Label("装箱单号")]
-        public static readonly Property<string> RePackingNoProperty =
-            P<ShippingOrderSn>.Register(e => e.RePackingNo);
-        public string RePackingNo
-        {
-            get { return this.GetProperty(RePackingNoProperty); }
-            set { this.SetProperty(RePackingNoProperty, value); }
-        }
 
         /// <summary>
         /// Mirrors the detail line's order state; it changes only when the line changes, never
@@ -318,10 +239,6 @@ namespace CYVIVO.WMS.Shipment
         [Label("明细行状态")]
         public static readonly Property<ShippingOrderState> DetailOrderStateProperty =
             P<ShippingOrderSn>.RegisterView(e => e.DetailOrderState, main => main.ShippingOrderDetail.OrderState);
-        public ShippingOrderState DetailOrderState
-        {
-            get { return this.GetProperty(DetailOrderStateProperty); }
-        }
 
         /// <summary>
         /// Mirrors the header order's OrderType, so filtering SN rows by order type needs no

@@ -23,15 +23,10 @@ namespace CYVIVO.PO.PurchaseOrders
     [EntityWithConfig(typeof(ShieldOtherItemConfig)), EntityWithConfig(typeof(AsnWhSelectConfig))]
     [ConditionQueryType(typeof(PurchaseOrderCriteria))]
     [Label("采购订单"), DisplayMember("No")]
-	public class PurchaseOrder : DataEntity
+	public partial class PurchaseOrder : DataEntity
     {
         #region Properties
 
-        /// <summary>
-        /// 采购订单号
-        /// </summary>
-        [Required, NotDuplicate, Label("采购订单号")]
-        public static readonly Property<string> NoProperty = P<PurchaseOrder>.Register(e => e.No);
         /// <summary>
         /// 采购订单号
         /// </summary>
@@ -77,11 +72,6 @@ namespace CYVIVO.PO.PurchaseOrders
         /// <summary>
         /// 已收数量(主)
         /// </summary>
-        [Label("已收数量(主)")]
-        public static readonly Property<decimal?> ReceiveQtyProperty = P<PurchaseOrder>.Register(e => e.ReceiveQty);
-        /// <summary>
-        /// 已收数量(主)
-        /// </summary>
         public decimal? ReceiveQty
         {
             // The quantity is nullable, so null and zero are distinct values. Code that totals or
@@ -90,11 +80,6 @@ namespace CYVIVO.PO.PurchaseOrders
             set { SetProperty(ReceiveQtyProperty, value); }
         }
 
-        /// <summary>
-        /// 采购订单明细列表
-        /// </summary>
-        [Label("采购订单明细列表")]
-        public static readonly ListProperty<EntityList<PurchaseOrderDetail>> PurchaseOrderDetailListProperty = P<PurchaseOrder>.RegisterList(e => e.PurchaseOrderDetailList);
         /// <summary>
         /// 采购订单明细列表
         /// </summary>
@@ -119,11 +104,6 @@ namespace CYVIVO.PO.PurchaseOrders
             set { SetProperty(SourceTypeProperty, value); }
         }
 
-        /// <summary>
-        /// 收货仓库Id
-        /// </summary>
-        [Label("收货仓库")]
-        public static readonly IRefIdProperty ReceivingWarehouseIdProperty = P<PurchaseOrder>.RegisterRefId(e => e.ReceivingWarehouseId, ReferenceType.Normal);
         /// <summary>
         /// 收货仓库Id
         /// </summary>
@@ -207,11 +187,6 @@ namespace CYVIVO.PO.PurchaseOrders
         /// <summary>
         /// 采购员Id
         /// </summary>
-        [Label("采购员")]
-        public static readonly IRefIdProperty AuditorIdProperty = P<PurchaseOrder>.RegisterRefId(e => e.AuditorId, ReferenceType.Normal);
-        /// <summary>
-        /// 采购员Id
-        /// </summary>
         public double? AuditorId
         {
             // AuditorName and AuditorCode are read through this reference, not through
@@ -260,11 +235,6 @@ namespace CYVIVO.PO.PurchaseOrders
             set { SetRefEntity(MerchandiserProperty, value); }
         }
 
-        /// <summary>
-        /// 来源主键
-        /// </summary>
-        [Label("来源主键")]
-        public static readonly Property<string> SourceKeyProperty = P<PurchaseOrder>.Register(e => e.SourceKey);
         /// <summary>
         /// 来源主键
         /// </summary>
@@ -408,11 +378,6 @@ namespace CYVIVO.PO.PurchaseOrders
         /// <summary>
         /// 审核人
         /// </summary>
-        [Label("审核人"), MaxLength(80)]
-        public static readonly Property<string> AuditorNameProperty = P<PurchaseOrder>.RegisterView(e => e.AuditorName, p => p.Auditor.Name);
-        /// <summary>
-        /// 审核人
-        /// </summary>
         public string AuditorName
         {
             // This is a view property with no setter, and its value comes from the linked
@@ -449,11 +414,6 @@ namespace CYVIVO.PO.PurchaseOrders
             get { return GetProperty(MerchandiserCodeProperty); }
         }
 
-        /// <summary>
-        /// 供应商编码
-        /// </summary>
-        [Label("供应商编码"), MaxLength(80)]
-        public static readonly Property<string> SupplierCodeProperty = P<PurchaseOrder>.RegisterView(e => e.SupplierCode, p => p.Supplier.Code);
         /// <summary>
         /// 供应商编码
         /// </summary>
@@ -509,11 +469,6 @@ namespace CYVIVO.PO.PurchaseOrders
         /// <summary>
         /// 仓库类型
         /// </summary>
-        [Label("仓库类型")]
-        public static readonly Property<LibraryType> LibraryTypeProperty = P<PurchaseOrder>.RegisterView(e => e.LibraryType, p => p.ReceivingWarehouse.LibraryType);
-        /// <summary>
-        /// 仓库类型
-        /// </summary>
         public LibraryType LibraryType
         {
             // Read-only view of the receiving warehouse's LibraryType. It follows
@@ -548,17 +503,5 @@ namespace CYVIVO.PO.PurchaseOrders
             get { return GetProperty(TransactionNameProperty); }
         }
         #endregion
-    }
-
-    //配置文件
-    class PurchaseOrderConfig : EntityConfig<PurchaseOrder>
-    {
-        protected override void ConfigMeta()
-        {
-            // MapAllProperties maps every property registered above to table PO. A new property
-            // therefore needs a matching column in that table.
-            Meta.MapTable("PO").MapAllProperties();
-            Meta.EnablePhantoms();
-        }
     }
 }

@@ -24,7 +24,7 @@ namespace CYVIVO.PO.PurchaseOrders
     /// <summary>
     /// The controller class for domain object PurchaseOrder ,you can write you custom methods in this class.
     /// </summary>
-    public class PurchaseOrderController : DomainController
+    public partial class PurchaseOrderController : DomainController
     {
         /// <summary>
         /// 根据id集合获取对应的订单
@@ -83,21 +83,6 @@ namespace CYVIVO.PO.PurchaseOrders
             // produces none.
             var tmp = this.Resolve<NumberRuleController>().GenerateSegment(cfg.PurchaseOrderNoRule.Id, 1, null);
             return tmp.FirstOrDefault();
-        }
-
-        /// <summary>
-        /// 是否配置采购订单编码
-        /// </summary>
-        /// <returns></returns>
-        public virtual bool IsConfigPurchaseOrderNo()
-        {
-            var result = true;
-            var cfg = ConfigService.GetConfig<PurchaseOrderNoConfigValue>(new PurchaseOrderNoConfig(), typeof(PurchaseOrder));
-            if (cfg == null || cfg.PurchaseOrderNoRule == null)
-            {
-                result = false;
-            }
-            return result;
         }
 
         /// <summary>
@@ -212,22 +197,6 @@ namespace CYVIVO.PO.PurchaseOrders
                 soqueryer = soqueryer.Where(p => nos.Contains(p.No));
                 return soqueryer.ToList(null, elo);
             });
-        }
-
-        public virtual PurchaseOrder GetPurchaseOrder(string no)
-        {
-            // Matching uses Contains, so "PO1" also matches "PO10"; only the first hit is returned
-            // and which one it is depends on store order.
-            var query = this.Query<PurchaseOrder>().Where(p => p.No.Contains(no));
-            return query.FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
-        }
-
-        public virtual PurchaseOrder GetPurchaseOrderData(string no)
-        {
-            // Same substring match as GetPurchaseOrder, but orders still in Saved or Close state
-            // are skipped.
-            var query = this.Query<PurchaseOrder>().Where(p => p.No.Contains(no) && p.State != State.Saved && p.State != State.Close);
-            return query.FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
         }
 
         /// <summary>
@@ -411,14 +380,6 @@ namespace CYVIVO.PO.PurchaseOrders
             });
         }
 
-        //根据采购订单号和行号查找订单行
-        public virtual PurchaseOrderDetail GetPurchaseOrderDetailData(string poNo, string lineNo)
-        {
-            IEntityQueryer<PurchaseOrderDetail> queryer = this.Query<PurchaseOrderDetail>()
-                .Join<PurchaseOrder>((a, b) => a.PurchaseOrderId == b.Id).Where<PurchaseOrder>((p, d) => d.No.Contains(poNo) && p.LineNo.Contains(lineNo));
-            return queryer.FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
-        }
-
         /// <summary>
         /// 采购订单明细查询
         /// FIFO算法
@@ -500,14 +461,6 @@ namespace CYVIVO.PO.PurchaseOrders
             return queryer.ToList(info, new EagerLoadOptions().LoadWithViewProperty());
         }
 
-        public virtual bool GetIsControlCount()
-        {
-            var config = ConfigService.GetConfig<PoCanOverChargeConfigValue>(
-                new PoCanOverChargeConfig());
-            // A missing config counts as false.
-            return config != null && config.CanOverCharge;
-        }
-
         /// <summary>
         /// 获取PO需要回告的转单行
         /// </summary>
@@ -547,59 +500,6 @@ namespace CYVIVO.PO.PurchaseOrders
             IEntityQueryer<PurchaseOrderDetail> queryer = this.Query<PurchaseOrderDetail>().
                 Join<PurchaseOrder>((x, y) => x.PurchaseOrderId == y.Id && y.State != State.Receiving) ;
             return queryer.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
-        }
-
-        /// <summary>
-        /// 设置批次属性列的显示
-        /// </summary>
-        /// <param name="data"></param>
-        /// <param name="dics"></param>
-        private void SetLotAttrVisible(CreateAsnPoDtlModel data, Dictionary<double, List<ItemBatchProgramDetail>> dics)
-        {
-            Dictionary<string, InputType> dic = new Dictionary<string, InputType>();
-            List<ItemBatchProgramDetail> listDetails;
-            // dics acts as a cache across calls: each batch program's details are loaded once and
-            // reused for later rows with the same program.
-            if (dics.ContainsKey(data.BatchProgramId.Value))
-            {
-                listDetails = dics[data.BatchProgramId.Value];
-            }
-            else
-            {
-                listDetails = this.Resolve<ItemBatchProgramController>().GetItemBatchProgramDetailByProgramId(data.BatchProgramId.Value).ToList();
-                dics.Add(data.BatchProgramId.Value, listDetails);
-            }
-
-            for (int i = 0; i < listDetails.Count; i++)
-            {
-                // Add throws if a program has two details with the same Code.
-                dic.Add(listDetails[i].Code, listDetails[i].InputType);
-            }
-            // Every key from LotAtt01 to LotAtt12 must exist in the program's details, or the
-            // indexer throws KeyNotFoundException.
-            data.IsProductDate = dic["LotAtt01"];
-            data.IsInvalidDate = dic["LotAtt02"];
-            data.IsCollectDate = dic["LotAtt03"];
-            data.IsProductBatch = dic["LotAtt04"];
-            data.IsBatchArr05 = dic["LotAtt05"];
-            data.IsBatchArr06 = dic["LotAtt06"];
-            data.IsBatchArr07 = dic["LotAtt07"];
-            data.IsBatchArr08 = dic["LotAtt08"];
-            data.IsBatchArr09 = dic["LotAtt09"];
-            data.IsBatchArr10 = dic["LotAtt10"];
-            data.IsBatchArr11 = dic["LotAtt11"];
-            data.IsBatchArr12 = dic["LotAtt12"];
-        }
-
-        /// <summary>根据物料ID、交货数量获取可交货的最大数量</summary>
-        public virtual decimal GetFDeliveryMaxQtyByItemId(double itemId, decimal quantity)
-        {
-            ItemIOLimit itemIoLimit = this.Query<ItemIOLimit>().Where(p => p.ItemId == itemId).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
-            if (itemIoLimit == null) throw new ValidationException("该物料未维护收发控制".L10N());
-            // InUpLimitMultiple is a percentage rounded up: quantity 10 with 105 gives
-            // ceiling(10.5) = 11. Without a multiple the result is 0.
-            if (itemIoLimit.InUpLimitMultiple.HasValue) return Math.Ceiling(quantity * itemIoLimit.InUpLimitMultiple.Value / 100);
-            return 0;
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace CYVIVO.Elec.Core.ProductBoms
 	[Serializable]
 	[RootEntity]
 	[Label("产品BOM明细工艺面")]
-	public class ProductBomDeck : DataEntity
+	public partial class ProductBomDeck : DataEntity
 	{
 		#region 屬性
 

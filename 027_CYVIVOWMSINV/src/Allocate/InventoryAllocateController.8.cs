@@ -43,7 +43,6 @@ namespace CYVIVO.WMS.INV.Allocate
 {
     public  partial class InventoryAllocateController : DomainController
     {
-        private readonly AllocateTransactionController InvallocateCtl;
 
 
         #region 库存分配
@@ -292,22 +291,6 @@ namespace CYVIVO.WMS.INV.Allocate
 
             //出库存，更新堆垛
             this.Service.Resolve<PileController>().UpdatePiles(updateLpnList, invallocate.No, BusinessType.OutAllocate);
-        }
-
-        /// <summary>
-        /// 分配状态修改
-        /// </summary>
-        /// <param name="invallocate"></param>
-        /// <param name="invdtlIds">分配明细id</param>
-        private void UpdateAllocateState(InventoryAllocate invallocate, List<double> invdtlIds)
-        {
-            // Requirements are found through the link table, so one detail line can refresh
-            // several requirements, and one requirement can be reached from several lines.
-            var reqIdsList = Domain.DB.Query<InventoryAllocateDetailRequirement>()
-                            .Where(p => invdtlIds.Contains(p.InventoryAllocateDetailId))
-                            .Select(p => p.RequirementId).ToList();
-            var reqList = this.GetRequirementList(reqIdsList);
-            this.UpdateRequirementSate(reqList);
         }
 
         /// <summary>

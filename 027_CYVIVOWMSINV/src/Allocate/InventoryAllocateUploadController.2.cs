@@ -30,18 +30,8 @@ namespace CYVIVO.WMS.INV.Allocate
     using System.Data;
     using CYVIVO.Lookups;
 
-    public class InventoryAllocateUploadController : DomainController
+    public partial class InventoryAllocateUploadController : DomainController
     {
-        /// <summary>
-        /// 保存库存事务到接口后上传ERP
-        /// </summary>
-        /// <param name="inv"></param>
-        /// <param name="cloudType"></param>
-        public virtual void InventoryAllocateUploadErpToInf(InventoryAllocate inv, int cloudType)
-        {
-            var inResult = AppRuntime.Service.Resolve<IErpUpload>().SaveUploadInvTransactionsToInf(inv.No);
-            InventoryAllocateUploadErp(inv, cloudType, inResult.Value);
-        }
 
         /// <summary>
         /// 库存调拨单同步ERP入口
@@ -405,64 +395,6 @@ namespace CYVIVO.WMS.INV.Allocate
             return upRes;
         }
 
-        /// <summary>
-        /// 修改保存的参数
-        /// </summary>
-        /// <param name="inv"></param>
-        /// <param name="dtlDic"></param>
-        /// <param name="snDic"></param>
-        /// <param name="erpKey"></param>
-        public virtual UpLoadParam<EditDirectParam> EditDirectUpLoadParam(InventoryAllocate inv, Dictionary<string, List<InventoryAllocateDetail>> dtlDic, Dictionary<double, List<InventoryAllocateSn>> snDic, string erpKey = null)
-        {
-            var direct = new EditDirectParam();
-            var dtlList = new List<EditDirectDetail>();
-            // An explicit key takes precedence over the header key. The per-line path passes
-            // BillErpKey because its header ErpKey is not set.
-            direct.FID = erpKey.IsNotEmpty() ? erpKey : inv.ErpKey;
-
-            List<InventoryAllocateSn> snList;
-            foreach (var item in dtlDic)
-            {
-                // Item, lot, warehouse and BOM are taken from the first line of the group. Only
-                // the quantity is summed across the group.
-                var deliv = item.Value.First();
-                var dtl = new EditDirectDetail
-                {
-                    FEntryID = item.Key,
-                    FMaterialId = new Number { FNumber = deliv.Item.Code },
-                    FQty = item.Value.Sum(s => s.AssignQty),
-                    FLot = new Number { FNumber = deliv.Lot?.LotAtt04 },
-                    FSrcStockId = new Number { FNumber = deliv.SourceErpWarehouse?.Code },
-                    FDestStockId = new Number { FNumber = deliv.ToErpWarehouse?.Code },
-                };
-                // The BOM number is sent only when LotAtt08 has a value. Otherwise the field stays
-                // unset.
-                if (!string.IsNullOrEmpty(deliv.Lot?.LotAtt08))
-                {
-                    dtl.FBomId = new Number { FNumber = deliv.Lot?.LotAtt08 };
-                }
-
-                List<BaseSerialSubEntity> snList2 = new List<BaseSerialSubEntity>();
-                // Serials are attached only for serial-managed items, and only those of the first
-                // line in the group.
-                if (CheckItemIsSnManage(deliv.ItemId) && snDic.TryGetValue(deliv.Id, out snList))
-                {
-                    foreach (var sn in snList)
-                    {
-                        var sner = new BaseSerialSubEntity { FSerialNo = sn.SN };
-                        snList2.Add(sner);
-                    }
-                }
-                // An empty list is still sent when no serials apply.
-                dtl.FSerialSubEntity = snList2;
-                dtlList.Add(dtl);
-            }
-            direct.FBillEntry = dtlList;
-
-            var upLoadParam = new UpLoadParam<EditDirectParam>(direct);
-            return upLoadParam;
-        }
-
         #endregion
 
         #region 创建保存
@@ -558,109 +490,6 @@ namespace CYVIVO.WMS.INV.Allocate
         }
 
         #endregion
-        /// <summary>
-        /// 选中的明细显示为直接调拨单的上传
-        /// </summary>
-        /// <param name="inv"></param>
-        /// <param name="cloudType"></param>
-        /// <param name="dtlIds"></param>
-        public virtual void ExtinterFaceDirectInvUploadErp(InventoryAllocate inv, int cloudType, List<double> dtlIds,double? ErpBatchId =null)
-        {
-
-            // This is the per-line flow. Step 1 pushes the selected lines, then runs 0 (edit), 3
-            // (submit) and 2 (approve). Each step continues only when the ERP reports success.
-            // Step 8 here does not continue to any further step.
-            switch (cloudType)
-            {
-                case 0://创建保存
-                    inv = RF.GetById<InventoryAllocate>(inv.Id);
-                    // Even the create step edits, because the push has already created the ERP
-                    // bill for these lines.
-                    var upResult = this.AppointDtlEditErpDirect(inv, dtlIds, ErpBatchId);
-                    var res = JsonConvert.DeserializeObject<ErpResult>(upResult.ResponseStr);
-                    if (res.Result.ResponseStatus.IsSuccess)
-                    {
-                        this.ExtinterFaceDirectInvUploadErp(inv, 3, dtlIds,ErpBatchId);
-                    }
-                    return;
-                case 1://下推
-                    inv = RF.GetById<InventoryAllocate>(inv.Id);
-                    var pushResult = this.AppointDtlPushDirectAllocate(inv, dtlIds, ErpBatchId);
-
-                    // The selected lines are marked as uploaded before the push result is checked,
-                    // so they stay marked even when the push fails.
-                    DB.Update<InventoryAllocateDetail>().Set(p=>p.IsUploadErp,true).Where(p => dtlIds.Contains(p.Id)).Execute();
-
-                    var pRes = JsonConvert.DeserializeObject<ErpResult>(pushResult.ResponseStr);
-                    if (pRes.Result.ResponseStatus.IsSuccess)
-                    {
-                        // Keys must be stored before step 0, which reads BillErpKey and ErpKey
-                        // from the reloaded lines.
-                        var setRes = this.AppointDtlDirectSetErpkey("STK_TransferDirect", pushResult.ResponseCode, inv, dtlIds);
-                        this.ExtinterFaceDirectInvUploadErp(inv, 0, dtlIds, ErpBatchId);
-                    }
-                    return;
-                case 2://审核
-                    inv = RF.GetById<InventoryAllocate>(inv.Id);
-
-                    var dtlList = inv.InventoryAllocateDetailList.Where(p => dtlIds.Contains(p.Id));
-                    // Selected lines can belong to several pushed bills. Every distinct BillErpKey
-                    // is approved in one call.
-                    var dtlGroup = dtlList.GroupBy(p => p.BillErpKey);
-                    AuditParam auditRes = new AuditParam
-                    {
-                        Ids = string.Join(",", dtlGroup.Select(p => p.Key))
-                    };
-
-                    var dtlIdsStr = string.Join(",", dtlIds);
-
-                    this.InvUploadErpAudit("库存调拨直接调拨单审核", "STK_TransferDirect", inv.No, inv.Id, dtlIdsStr, auditRes, ErpBatchId);
-                    return;
-                case 3://提交
-                    inv = RF.GetById<InventoryAllocate>(inv.Id);
-                    var dtlSb = inv.InventoryAllocateDetailList.Where(p => dtlIds.Contains(p.Id));
-                    // Submit uses the same distinct bill keys as approval.
-                    var dtlSubGroup = dtlSb.GroupBy(p => p.BillErpKey);
-                    SubmitParam subRes = new SubmitParam
-                    {
-                        Ids = string.Join(",", dtlSubGroup.Select(p => p.Key))
-                    };
-                    string fromId = "STK_TransferDirect";
-                    string logName = "库存调拨直接调拨单按明细提交";
-
-                    var dtlsStr = string.Join(",", dtlIds);
-
-                    var logSub = new UploadLog(logName, fromId, inv.No, inv.Id, dtlsStr, ErpBatchId);
-                    var subUpRes = AppRuntime.Service.Resolve<IErpUpload>().ErpUpload(fromId, 3, logSub, subRes);
-
-                    var subRes2 = JsonConvert.DeserializeObject<ErpResult>(subUpRes.ResponseStr);
-                    if (subRes2.Result.ResponseStatus.IsSuccess)
-                    {
-                        this.ExtinterFaceDirectInvUploadErp(inv, 2, dtlIds, ErpBatchId);
-                    }
-                    return;
-                case 8: // 申请单业务终止
-                    var mofiTer = "STK_TRANSFERAPPLY";
-
-                    // Only request lines with a cancelled quantity are ended. The termination
-                    // result is not checked because nothing follows it.
-                    var requerList = inv.RequirementList.Where(p => p.CancelQty > 0);
-
-                    var sorceNoDt = requerList.GroupBy(s => s.SourceKey).ToDictionary(s => s.Key, p => p.ToList());
-                    if (requerList.Count() > 0)
-                    {
-                        List<PKEntryId> terms = new List<PKEntryId>();
-                        terms.Add(new PKEntryId { Id = inv.SourceKey, EntryIds = string.Join(",", requerList.Select(p => p.SourceKey).Distinct()) });
-                        var termRes = new TerminationParam(terms, null, inv.SourceKey);
-
-                        List<string> dtlIdList = new List<string>();
-                        sorceNoDt.ForEach(p => dtlIdList.Add(string.Join(",", p.Value.Select(s => s.Id))));
-                        var log = new UploadLog("调拨申请单业务终止", mofiTer, inv.No, inv.Id, string.Join(";", dtlIdList), ErpBatchId);
-                        var termUpRes = AppRuntime.Service.Resolve<IErpUpload>().ErpUpload(mofiTer, 8, log, termRes);
-                    }
-                    return;
-            }
-        }
         /// <summary>
         /// 检测物料是否启用SN管理
         /// </summary>

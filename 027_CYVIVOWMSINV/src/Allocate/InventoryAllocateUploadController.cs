@@ -25,7 +25,7 @@ namespace CYVIVO.WMS.INV.Allocate
     /// Drives the ERP side of stock-transfer orders as a chain of steps chosen by cloudType. Each
     /// step logs its call and, on success, calls the next step recursively.
     /// </summary>
-    public class InventoryAllocateUploadController : DomainController
+    public partial class InventoryAllocateUploadController : DomainController
     {
         #region 推送ERP
         /// <summary>
@@ -301,103 +301,6 @@ namespace CYVIVO.WMS.INV.Allocate
                 qp.Complete();
             }
         }
-        public virtual PushParam CreateDetailPushParam(string toId, Dictionary<string, List<InventoryAllocateDetail>> dtlDic)
-        {
-            var param = new PushParam(toId, "", null);
-            param.EntryIds = string.Join(",", dtlDic.Select(TempN => TempN.Key));
-            param.IsEnableDefaultRule = "true";
-            param.IsDraftWhenSaveFail = "true";
-            param.RuleId = "evtatro_DJZH_DBSQ-ZJDBD_MOM"; //STK_TRANSFERAPPLY-STK_TransferDirect,默认转换规则id
-
-            var RecCount = new Dictionary<string, string>();
-            var ReclistCount = new List<InventoryAllocateDetail>();
-            foreach (var temp in dtlDic)
-            {
-                // Each source entry maps to its local line count minus one, as a string. A
-                // SourceKey with 3 lines gives "2", and one with a single line gives "0".
-                RecCount.Add(temp.Key, (temp.Value.Count - 1).ToString());
-            }
-
-            param.CustomParams = RecCount;
-            return param;
-        }
-        private ErpUpLoadResult InvUploadErpAudit(string logName, string fromId, string no, double billId, string detailIds, AuditParam auditParam, double? ErpBatchId = null)
-        {
-            var log = new UploadLog(logName, fromId, no, billId, detailIds, ErpBatchId);
-            return AppRuntime.Service.Resolve<IErpUpload>().ErpUpload(fromId, (int)ErpUploadType.Audit, log, auditParam);
-        }
-        private ErpUpLoadResult PushDirectAllocate(InventoryAllocate inv, double? ErpBatchId)
-        {
-            var fId = "STK_TRANSFERAPPLY";
-
-            var details = inv.InventoryAllocateDetailList.Where(s => s.AllocateState == AllocateState.Finish && s.IsUploadErp != true);
-            // Every selected line needs a non-null SourceKey, because ToDictionary rejects a null
-            // key. Each source entry becomes one push entry.
-            var detailDic = details.GroupBy(s => s.SourceKey).ToDictionary(s => s.Key, p => p.ToList());
-
-            var param = CreateDetailPushParam("STK_TransferDirect", detailDic);
-
-            var dtlIdList = new List<string>();
-            detailDic.ForEach(p => dtlIdList.Add(string.Join(",", p.Value.Select(s => s.Id))));
-            var log = new UploadLog("库存调拨申请单下推直接调拨单", fId, inv.No, inv.Id, string.Join(",", dtlIdList), ErpBatchId);
-            return AppRuntime.Service.Resolve<IErpUpload>().ErpUpload(fId, (int)ErpUploadType.Push, log, param);
-        }
-        private ErpUpLoadResult AppointDtlPushDirectAllocate(InventoryAllocate so, List<double> dtlIds, double? ErpBatchId)
-        {
-            var fId = "STK_TRANSFERAPPLY";
-            var details = so.InventoryAllocateDetailList.Where(s => dtlIds.Contains(s.Id));
-            var detailDic = details.GroupBy(s => s.SourceKey).ToDictionary(s => s.Key, p => p.ToList());
-            var param = CreateDetailPushParam("STK_TransferDirect", detailDic);
-
-            var log = new UploadLog("库存调拨申请单按明细下推直接调拨单", fId, so.No, so.Id, string.Join(";", dtlIds), ErpBatchId);
-            return AppRuntime.Service.Resolve<IErpUpload>().ErpUpload(fId, (int)ErpUploadType.Push, log, param);
-        }
-        public virtual Dictionary<double, string> DirectSetErpkey(string fromId, string ResponseCode, InventoryAllocate inv)
-        {
-
-            // This uses the same selection as the push in case 1, read from the detail list loaded
-            // before the IsUploadErp update.
-            var details = inv.InventoryAllocateDetailList.Where(s => s.AllocateState == AllocateState.Finish && s.IsUploadErp != true);
-            //回写ERP到调拨单
-            var results = AppRuntime.Service.Resolve<IErpUpload>().GetReceiveBillRes(fromId, ResponseCode, new DirectRes());
-            if (results.IsSuccess)
-            {
-                var directRes = results.Result as List<DirectRes>;
-                using (var qp = DbAccesserFactory.TransactionScope())
-                {
-                    // The header ErpKey stores ResponseCode, not FID. EditDirectUpLoadParam falls
-                    // back to this value as the bill FID when no key is passed.
-                    DB.Update<InventoryAllocate>()
-                        .Set(TempN => TempN.ErpKey, ResponseCode)
-                        .Set(TempN => TempN.ErpNo, directRes.First().FBillNo)
-                        .Where(TempN => TempN.Id == inv.Id).Execute();
-                    var ErpKeys = new List<string>();
-                    foreach (var deliv in details)
-                    {
-                        // Each local line takes the first result row linked to its SourceKey whose
-                        // entry id is not yet used, in list order. Example: lines A and B both
-                        // with SourceKey "11", and rows e1 and e2 linked to "11": A gets e1 and B
-                        // gets e2. A line with no matching row gets null, and that null is added
-                        // to ErpKeys.
-                        var direres = directRes.Where(TempN => TempN.FBillEntry_Link_FSId == deliv.SourceKey && !ErpKeys.Contains(TempN.FBillEntry_Fentryid)).FirstOrDefault();
-                        deliv.ErpKey = direres?.FBillEntry_Fentryid;
-                        DB.Update<InventoryAllocateDetail>()
-                            .Set(TempN => TempN.ErpKey, direres?.FBillEntry_Fentryid)
-                            .Set(Temp => Temp.BillErpNo, directRes.First().FBillNo)
-                            .Set(Temp => Temp.BillErpKey, directRes.First().FID)
-                            .Where(TempN => TempN.Id == deliv.Id).Execute();
-                        ErpKeys.Add(deliv.ErpKey);
-                    }
-
-                    qp.Complete();
-                }
-            }
-
-            // Returns every line of the order, not only those just updated. ErpKey was also set in
-            // memory above, so the new keys appear here.
-            var infes = inv.InventoryAllocateDetailList.ToDictionary(TempN => TempN.Id, TempN => TempN.ErpKey);
-            return infes;
-        }
 
         //更新调拨单明细是否推送Erp已保存
         public virtual void DirectSetIsUploadSaveErp(string fromId, string ResponseCode, List<double> dtlIds)
@@ -428,36 +331,6 @@ namespace CYVIVO.WMS.INV.Allocate
             return Ids;
         }
 
-        public virtual Dictionary<double, string> AppointDtlDirectSetErpkey(string fromId, string ResponseCode, InventoryAllocate inv, List<double> dtlIds)
-        {
-            //回写ERP到调拨单
-            var results = AppRuntime.Service.Resolve<IErpUpload>().GetReceiveBillRes(fromId, ResponseCode, new DirectRes());
-            if (results.IsSuccess)
-            {
-                var directRes = results.Result as List<DirectRes>;
-                using (var qp = DbAccesserFactory.TransactionScope())
-                {
-                    var ErpKeys = new List<string>();
-                    var delivs = inv.InventoryAllocateDetailList.Where(p => dtlIds.Contains(p.Id)).ToList();
-                    foreach (var deliv in delivs)
-                    {
-                        var direres = directRes.Where(TempN => TempN.FBillEntry_Link_FSId == deliv.SourceKey && !ErpKeys.Contains(TempN.FBillEntry_Fentryid)).FirstOrDefault();
-                        deliv.ErpKey = direres?.FBillEntry_Fentryid;
-                        // Unlike DirectSetErpkey, BillErpKey here holds ResponseCode and BillErpNo
-                        // holds the matched row's FBillNo. Cases 2 and 3 of
-                        // ExtinterFaceDirectInvUploadErp send these BillErpKey values as Ids.
-                        DB.Update<InventoryAllocateDetail>().Set(TempN => TempN.ErpKey, direres?.FBillEntry_Fentryid).Set(TempN => TempN.BillErpKey, ResponseCode).Set(TempN => TempN.BillErpNo, direres?.FBillNo).Where(TempN => TempN.Id == deliv.Id).Execute();
-                        ErpKeys.Add(deliv.ErpKey);
-                    }
-
-                    qp.Complete();
-                }
-            }
-
-            var infes = inv.InventoryAllocateDetailList.ToDictionary(TempN => TempN.Id, TempN => TempN.ErpKey); ;
-            return infes;
-        }
-
         private ErpUpLoadResult EditErpDirect(InventoryAllocate inv, List<double> dtlIds, double? ErpBatchId = null)
         {
             const string fromId = "STK_TransferDirect";
@@ -472,18 +345,6 @@ namespace CYVIVO.WMS.INV.Allocate
             var snDic = Query<InventoryAllocateSn>().Where(s => s.InventoryAllocateId == inv.Id).ToList().GroupBy(p => p.InventoryAllocateDetailId).ToDictionary(s => s.Key, p => p.ToList());
             var param = EditDirectUpLoadParam(inv, detailDic, snDic);
             var log = new UploadLog("库存调拨直接调拨单修改保存", fromId, inv.No, inv.Id, string.Join(",", details.Select(TempN => TempN.Id)), ErpBatchId);
-            return AppRuntime.Service.Resolve<IErpUpload>().ErpUpload(fromId, (int)ErpUploadType.Save, log, param);
-        }
-        private ErpUpLoadResult AppointDtlEditErpDirect(InventoryAllocate inv, List<double> dtlIds, double? ErpBatchId = null)
-        {
-            string fromId = "STK_TransferDirect";
-            var details = inv.InventoryAllocateDetailList.Where(s => dtlIds.Contains(s.Id));
-            var detailDic = details.GroupBy(s => s.ErpKey).ToDictionary(s => s.Key, p => p.ToList());
-            var snDic = Query<InventoryAllocateSn>().Where(s => s.InventoryAllocateId == inv.Id).ToList().GroupBy(p => p.InventoryAllocateDetailId).ToDictionary(s => s.Key, p => p.ToList());
-            // The first chosen line's BillErpKey becomes the bill FID. All of dtlIds must
-            // therefore be on one ERP bill and must match at least one line of the order.
-            var param = EditDirectUpLoadParam(inv, detailDic, snDic, details.FirstOrDefault().BillErpKey);
-            var log = new UploadLog("库存调拨直接调拨单按明细修改保存", fromId, inv.No, inv.Id, string.Join(",", details.Select(TempN => TempN.Id)), ErpBatchId);
             return AppRuntime.Service.Resolve<IErpUpload>().ErpUpload(fromId, (int)ErpUploadType.Save, log, param);
         }
         /// <summary>
@@ -554,58 +415,6 @@ namespace CYVIVO.WMS.INV.Allocate
 
             var log = new UploadLog("库存调拨直接调拨单创建保存", fromId, inv.No, inv.Id, string.Join(",", details.Select(TempN => TempN.Id)), ErpBatchId);
             return AppRuntime.Service.Resolve<IErpUpload>().ErpUpload(fromId, (int)ErpUploadType.Save, log, param);
-        }
-        public virtual UpLoadParam<CreateDirectParam> CreateDirectUpLoadParam(InventoryAllocate so, List<InventoryAllocateDetail> dtlList, Dictionary<double, List<InventoryAllocateSn>> snDic)
-        {
-            var createParam = new CreateDirectParam();
-            var details = new List<CreateDirectDetail>();
-            createParam.FBillTypeID = new Number() { FNumber = "ZJDB01_SYS" };
-            createParam.FStockOrgId = new Number() { FNumber = AppRuntime.Service.Resolve<InvOrgExtController>().GetExternalId() };
-            // DateTime.Now.ToString() formats with the current culture.
-            createParam.FDate = DateTime.Now.ToString();
-
-            // Each local line becomes its own ERP entry with no merging. The edit path merges
-            // lines by ErpKey instead.
-            foreach (var dtl in dtlList)
-            {
-                var detail = new CreateDirectDetail
-                {
-                    FNoteEntry = dtl.Remark,
-                    FMaterialId = new Number() { FNumber = dtl.Item.Code },
-                    FQty = dtl.AssignQty,
-                    FLot = new Number() { FNumber = dtl.Lot?.LotAtt04 },// 批次-传批次号后要求必须配置“BOMID”字段的值  
-                    FSrcStockId = new Number() { FNumber = dtl.SourceErpWarehouse?.Code },// 源仓库-编码
-                    FDestStockId = new Number() { FNumber = dtl.ToErpWarehouse?.Code },// 目标仓库-编码
-                };
-                if (!string.IsNullOrEmpty(dtl.Lot?.LotAtt08)) // 所需传入的批次号--否则直接调拨单数据流传入错误
-                {
-                    detail.FBomId = new Number() { FNumber = dtl.Lot?.LotAtt08 };
-                }
-                var itemstockdata = Query<ItemStockData>().Where(p => p.ItemId == dtl.ItemId).FirstOrDefault();
-                if (itemstockdata != null && itemstockdata.ShelfLife != null)
-                {
-                    detail.FProduceDate = dtl.Lot?.LotAtt01.ToString();  // 生产日期 
-                    detail.FExpiryDate = dtl.Lot?.LotAtt02.ToString();     // 到期日期
-                }
-                var serialList = new List<BaseSerialSubEntity>();
-                if (CheckItemIsSnManage(dtl.ItemId) && snDic.TryGetValue(dtl.Id, out List<InventoryAllocateSn> snList))
-                {
-                    foreach (var sn in snList)
-                    {
-                        var serial = new BaseSerialSubEntity
-                        {
-                            FSerialNo = sn.SN,
-                        };
-                        serialList.Add(serial);
-                    }
-                }
-                detail.FSerialSubEntity = serialList;
-                details.Add(detail);
-            }
-            createParam.FBillEntry = details;
-
-            UpLoadParam<CreateDirectParam> upParam = new UpLoadParam<CreateDirectParam>(createParam);
-            return upParam;
         }
         /// <summary>
         /// 手动推送ERP--免虚调直接调拨单下推,审批
@@ -715,11 +524,6 @@ namespace CYVIVO.WMS.INV.Allocate
                         break;
                     }
             }
-        }
-        public virtual bool CheckItemIsSnManage(double itemId)
-        {
-            // True when any stock-data row for the item has IsSnManage set.
-            return Query<ItemStockData>().Where(p => p.ItemId == itemId && p.IsSnManage == true).Count() > 0;
         }
         #endregion
     }

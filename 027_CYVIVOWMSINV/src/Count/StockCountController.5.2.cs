@@ -94,52 +94,6 @@ namespace CYVIVO.WMS.INV.Count
         }
 
         /// <summary>
-        /// 创建差异复盘的盘点任务
-        /// </summary>
-        /// <param name="bill"></param>
-        /// <param name="dtlList"></param>
-        private void CreateDiffReviewCount(StockCount bill, List<StockCountDetail> dtlList)
-        {
-            // The recount bill is created already audited and points back to the source bill
-            // through SourceBillNo.
-            var diffBill = new StockCount
-            {
-                No = GetCountNo(),
-                OrderType = OrderType.PDF,
-                TransactionDate = DateTime.Now,
-                SourceType = SourceType.Collect,
-                State = CountState.Audit,
-                SourceBillNo = bill.No,
-                SceneType = bill.SceneType,
-                TaskLevel = TaskLevel.First,
-                AuditById = AppRuntime.IdentityId,
-                AuditDate = DateTime.Now
-            };
-            var stockCountRange = new StockCountRange();
-            // The range is copied from the source bill, but the dimension is reset to None so the
-            // recount lines are not re-expanded by dimension.
-            stockCountRange.Clone(bill.StockCountRangeList.FirstOrDefault(), new CloneOptions(CloneActions.Default));
-            stockCountRange.CountDimension = CountDimension.None;
-            diffBill.StockCountRangeList.Add(stockCountRange);
-            HandleStockDetailData(diffBill, dtlList);
-
-            // If no line was abnormal, nothing is saved and no task is created.
-            if (diffBill.StockCountDetailList.Count > 0)
-            {
-                int lineNo = 1;
-                foreach (var dtl in diffBill.StockCountDetailList)
-                {
-                    dtl.LineNo = lineNo.ToString();
-                    lineNo++;
-                }
-                UpdateCountState(diffBill);
-
-                RepositoryFactory.Save(diffBill);
-                CreateTask(diffBill, stockCountRange);
-            }
-        }
-
-        /// <summary>
         /// 处理盘点单汇总
         /// </summary>
         /// <param name="diffBill"></param>

@@ -16,58 +16,6 @@ namespace CYVIVO.WMS.INV.Count
 {
     public partial class StockCountController : DomainController
     {
-        /// <summary>
-        /// 删除序列号
-        /// </summary>
-        /// <param name="snIdList"></param>
-        public virtual void DeleteStockCountSns(List<double> snIdList)
-        {
-            using (SingleTransactionScope tran = DbAccesserFactory.TransactionScope("WMS"))
-            {
-                EntityList<StockCountSn> snList = GetStockCountSns(snIdList);
-                StockCount bill = snList.FirstOrDefault().StockCount;
-                // Serials can be removed only while the sheet is audited, partly counted or fully
-                // counted.
-                if (bill.State != CountState.Audit && bill.State != CountState.PartCount && bill.State != CountState.FinishCount)
-                {
-                    throw new ValidationException("单据状态不是审核、部分盘点、已盘点,序列号不能进行删除".L10N());
-                }
-                List<double> idList = snList.Select(p => p.StockCountDetailId).Distinct().ToList();
-                EntityList<StockCountDetail> dtlList = GetStockCountDetailList(idList);
-                dtlList.ForEach(dtl =>
-                {
-                    decimal? confirmQty = snList.Where(t => t.StockCountDetailId == dtl.Id).Sum(t => t.ConfirmQty);
-                    decimal? secondConfirmQty = snList.Where(t => t.StockCountDetailId == dtl.Id).Sum(t => t.SecondCountConfirmQty ?? 0);
-                    dtl.ActualCountQty = dtl.ActualCountQty - confirmQty;
-                    // The recount is only reduced when a recount was recorded, so lines without
-                    // one keep a null recount.
-                    if (dtl.SecondCountQty != null)
-                    {
-                        dtl.SecondCountQty = dtl.SecondCountQty - secondConfirmQty;
-                    }
-                    // Difference is taken against the recount when one exists, otherwise against
-                    // the first count; e.g. Qty 10, SecondCountQty 8 gives -2.
-                    dtl.DiffCountQty = dtl.SecondCountQty != null ? dtl.SecondCountQty.Value - dtl.Qty : dtl.ActualCountQty - dtl.Qty;
-                    // Remaining serials are this line's serials on the bill that are not in the
-                    // deletion set.
-                    List<StockCountSn> remainSnList = bill.StockCountSnList.Where(t => !snIdList.Contains(t.Id) && t.StockCountDetailId == dtl.Id).ToList();
-                    if (!remainSnList.Any())
-                    {
-                        dtl.IsImportSn = false;
-                        // A line created during counting is removed once it has no serials left
-                        // and nothing counted.
-                        if (dtl.IsNewInventory && dtl.ActualCountQty <= 0)
-                            dtl.PersistenceStatus = PersistenceStatus.Deleted;
-                    }
-                });
-                // Serials and lines are saved in one transaction, so if either save fails, neither
-                // change is kept.
-                snList.ForEach(p => p.PersistenceStatus = PersistenceStatus.Deleted);
-                RepositoryFactory.Save(snList);
-                RepositoryFactory.Save(dtlList);
-                tran.Complete();
-            }
-        }
 
         /// <summary>
         /// 添加序列号

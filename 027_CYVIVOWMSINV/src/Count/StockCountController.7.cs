@@ -33,20 +33,6 @@ namespace CYVIVO.WMS.INV.Count
             );
         }
 
-        public virtual EntityList<StockCountSn> GetStockCountSns(List<string> snList)
-        {
-            return snList.SplitContains(sns =>
-                    this.Query<StockCountSn>().Where(p => sns.Contains(p.SN)).ToList(null, new EagerLoadOptions().LoadWithViewProperty())
-            );
-        }
-
-        public virtual EntityList<StockCountSn> GetStockCountSns(double dtlId, List<string> sns)
-        {
-            return sns.SplitContains(tempSns =>
-                this.Query<StockCountSn>().Where(p => tempSns.Contains(p.SN)).Where(p => p.StockCountDetailId == dtlId).ToList(null, new EagerLoadOptions().LoadWithViewProperty())
-            );
-        }
-
         /// <summary>
         /// Deleting serials must also take their quantities back off the count lines, so both saves
         /// share one transaction and either both apply or neither does.
@@ -102,71 +88,6 @@ namespace CYVIVO.WMS.INV.Count
                 RepositoryFactory.Save(dtls);
                 tran.Complete();
             }
-        }
-
-        public virtual void AddStockCountSn(StockCountDetail dtl, PackingLabel label, LabelSnLocationData snLabel, decimal confirmQty)
-        {
-            if (dtl == null || label == null || snLabel == null)
-            {
-                return;
-            }
-            var entity = new StockCountSn();
-            entity.LineNo = dtl.LineNo;
-            entity.PackageNo = label.PackageNo;
-            entity.SN = label.No;
-            entity.ItemId = dtl.ItemId;
-            entity.Qty = label.Qty;
-            entity.SourceType = SourceType.NotDefine;
-            entity.ConfirmQty = confirmQty;
-            entity.SnState = snLabel.SNState;
-            entity.FinalQty = confirmQty;
-            // Stock on shelves or already picked is abnormal only when the confirmed quantity
-            // differs from the label quantity.
-            if (snLabel.SNState == SNState.Shelves || snLabel.SNState == SNState.Picked)
-            {
-                if (label.Qty == entity.FinalQty)
-                {
-                    entity.Abnormality = null;
-                }
-                else
-                {
-                    entity.Abnormality = Abnormality.QtyChange.ToLabel();
-                }
-            }
-            // A shipped serial found in a count is always flagged as shipped, whatever its
-            // quantity.
-            if (snLabel.SNState == SNState.Shipped)
-            {
-                entity.Abnormality = Abnormality.Shipped.ToLabel();
-            }
-            entity.StockCountId = dtl.StockCountId;
-            entity.StockCountDetailId = dtl.Id;
-            RepositoryFactory.Save(entity);
-        }
-
-        /// <summary>
-        /// Turns a semicolon-separated list of external codes into the matching internal warehouse
-        /// codes, joined the same way. It returns null when nothing matches.
-        /// </summary>
-        public virtual string GetWarehouses(string ErpWarehouses)
-        {
-            var erps = ErpWarehouses.Split(';').ToList();
-            var srcWarehouses = Query<Warehouse>()
-                .Join<ErpWarehouse>((x, y) => erps.Contains(y.Code) && x.Code == y.WarehouseCode)
-                .ToList();
-            if (srcWarehouses.Count > 0)
-            {
-                var codeList = srcWarehouses.Select(p => p.Code).ToList();
-                var code = string.Join(";", codeList);
-                return code;
-            }
-            else
-                return null;
-        }
-
-        public virtual EntityList<ErpWarehouse> GetErpWarehouse()
-        {
-            return Query<ErpWarehouse>().Where(p => p.WarehouseCode != null && p.WarehouseCode != string.Empty).ToList();
         }
 
     }

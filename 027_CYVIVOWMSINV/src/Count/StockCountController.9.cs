@@ -121,47 +121,6 @@ namespace CYVIVO.WMS.INV.Count
         }
 
         /// <summary>
-        /// This overload takes the task level and operator directly and always clears the account
-        /// date window, so a reused scheme never carries fixed dates.
-        /// </summary>
-        public virtual void SaveCountScheme(StockCountScheme scheme, StockCountRange range,TaskLevel? countTaskLevel, double? OperatorId)
-        {
-          if (range == null) throw new ValidationException("盘点范围未维护，无法保存盘点方案".L10N());
-
-            scheme.ErpWarehouses = range.ErpWarehouses;
-            scheme.WarehousesIds = range.WarehousesIds;
-            scheme.Warehouses = range.Warehouses;
-            scheme.Areas = range.Areas;
-            scheme.AreaIds = range.AreaIds;
-            scheme.Loacations = range.Loacations;
-            scheme.LocationIds = range.LocationIds;
-            scheme.IsContainEmptyLoc = range.IsContainEmptyLoc;
-            scheme.ItemCategorys = range.ItemCategorys;
-            scheme.Items = range.Items;
-            scheme.Shippers = range.Shippers;
-            scheme.ProjectNos = range.ProjectNos;
-            scheme.CountDimension = range.CountDimension;
-
-            scheme.AccountDateType = range.AccountDateType;
-            scheme.BeginDate = null;
-            scheme.EndDate = null;
-
-            scheme.TaskLevel = countTaskLevel;
-            scheme.OperatorId = OperatorId;
-            scheme.IsContainZeroOnhand = range.IsContainZeroOnhand;
-            scheme.RandomRecordes = range.RandomRecordes;
-            scheme.IsDynamicOnhand = range.IsDynamicOnhand;
-            scheme.IsBlindCount = range.IsBlindCount;
-            scheme.AbcType = range.AbcType;
-            scheme.ConsumeMode = range.ConsumeMode;
-            scheme.IsConfirmQty = range.IsConfirmQty;
-            scheme.TaskGroupType = range.TaskGroupType;
-            scheme.IsForceScan = range.IsForceScan;
-
-            RepositoryFactory.Save(scheme);
-        }
-
-        /// <summary>
         /// 根据盘点单获取单头的盘点范围
         /// </summary>
         /// <param name="stockCountId">盘点单</param>
@@ -185,54 +144,6 @@ namespace CYVIVO.WMS.INV.Count
         {
             var query = this.Query<StockCountRangeDetail>().Where(p => p.StockCountRangeId == rangeId);
             return query.ToList();
-        }
-
-        private void SetQueryCriteriaSql(IEntityQueryer<StockCount> query, StockCountCriteria criteria, StringBuilder sb)
-        {
-            var meta = RepositoryFactory.Find<StockCount>().EntityMeta;
-            var dtlMeta = RepositoryFactory.Find<StockCountDetail>().EntityMeta;
-
-            var dtlTableName = dtlMeta.TableMeta.TableName;
-            var alias = query.Alias;
-            var stockIdColumn = meta.Property(Entity.IdProperty).ColumnMeta.ColumnName;
-            var dtlStockIdColumn = dtlMeta.Property(StockCountDetail.StockCountIdProperty).ColumnMeta.ColumnName;
-            var dtlIsPhantomColumn = dtlMeta.Property(PhantomEntityExtension.IS_PHANTOMProperty).ColumnMeta.ColumnName;
-
-            var itemMeta = RepositoryFactory.Find<Item>().EntityMeta;
-            var employeeMeta = RepositoryFactory.Find<Employee>().EntityMeta;
-            var itemTableName = itemMeta.TableMeta.TableName;
-            var itemIdColumn = itemMeta.Property(Entity.IdProperty).ColumnMeta.ColumnName;
-            var dtlItemIdColumn = dtlMeta.Property(StockCountDetail.ItemIdProperty).ColumnMeta.ColumnName;
-            var itemManagerIdColumn = itemMeta.Property(Item.ItemManagerIdProperty).ColumnMeta.ColumnName;
-            var employeeTableName = employeeMeta.TableMeta.TableName;
-            var employeeIdColumn = employeeMeta.Property(Entity.IdProperty).ColumnMeta.ColumnName;
-            var employeeNameColumn = employeeMeta.Property(Employee.NameProperty).ColumnMeta.ColumnName;
-
-            if (criteria.ItemManagerName.IsNotEmpty())
-            {
-                if (sb.Length > 0)
-                {
-                    sb.Append(" AND ");
-                }
-                sb.Append(" EXISTS (");
-                // Only the item manager name is user input; single quotes are doubled and the
-                // value is wrapped in % for a contains match. Table and column names come from
-                // entity metadata. Phantom detail rows (IS_PHANTOM other than '0') are excluded.
-                var sql = string.Format(@"SELECT 1
-                              FROM {0} P1
-                             INNER JOIN {1} P2
-                                ON P1.{2} = P2.{3}
-                             INNER JOIN {4} P3
-                                ON P3.{5} = P2.{6}
-                             WHERE P3.{7} LIKE '{8}'
-                               AND {9}.{10} = P1.{11}
-                               AND P1.{12} = '0'", dtlTableName, itemTableName,
-                                                   dtlItemIdColumn, itemIdColumn, employeeTableName,
-                                                   employeeIdColumn, itemManagerIdColumn, employeeNameColumn, "%" + criteria.ItemManagerName.Replace("'", "''") + "%", alias, stockIdColumn, dtlStockIdColumn, dtlIsPhantomColumn);
-                sb.Append(sql);
-                sb.Append(" ) ");
-
-            }
         }
 
         /// <summary>
@@ -354,14 +265,6 @@ namespace CYVIVO.WMS.INV.Count
                 dtl.State = CountState.FinishCount;
             }
 
-        }
-
-        public virtual void UpdateStockCountDtls(Action<IEntityUpdate<StockCountDetail>> queryAction)
-        {
-            var query = DB.Update<StockCountDetail>();
-            if (queryAction != null)
-                queryAction(query);
-            query.Execute();
         }
 
         /// <summary>

@@ -35,9 +35,6 @@ using CYVIVO.EventMessages.Warehouses;
 
 namespace CYVIVO.WMS.INV.Inspection
 {
-    public partial class InspectionController : DomainController, IIqcRecheck
-    {
-    }
 
     [Serializable]
     [EntityWithConfig(typeof(CommonConfigs.NoConfig))]

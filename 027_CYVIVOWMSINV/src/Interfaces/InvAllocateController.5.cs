@@ -214,28 +214,5 @@ namespace CYVIVO.WMS.INV.Interfaces
             }
             
         }
-
-        /// <summary>
-        /// 提交拣货信息
-        /// </summary>
-        private  void SubmitManualPick(List<SubmitMunualPickData> datas, bool isAutoUnBind)
-        {
-            var invAllocateCtl = AppRuntime.Service.Resolve<InventoryAllocateController>();
-            var billId = datas.FirstOrDefault().BillId;
-            var requirementIds = datas.Select(p => p.RequirementId).Distinct().ToList();
-            var eagerLoad = new EagerLoadOptions();
-            eagerLoad.LoadWith(InventoryAllocate.RequirementListProperty);
-            eagerLoad.LoadWithViewProperty();
-            var allocate = invAllocateCtl.GetInventoryAllocate(billId, eagerLoad);
-            var dtls = allocate.RequirementList.Where(p => requirementIds.Contains(p.Id)).ToList();//备料单
-            var onhandDatas = datas.SelectMany(p => p.Onhands).ToList();
-            // All checks run before any write. ValidateSn needs the onhands that ValidateOnhand
-            // returns, so that order must stay.
-            var locs = ValidateLoc(allocate, dtls, onhandDatas);
-            ValidateLot(dtls, onhandDatas);
-            var onhands = ValidateOnhand(allocate, dtls, onhandDatas);
-            var sns = ValidateSn(dtls, onhands, datas);
-            SubmitManualPick(allocate, dtls, onhands, locs, sns, datas, isAutoUnBind);
-        }
     }
 }

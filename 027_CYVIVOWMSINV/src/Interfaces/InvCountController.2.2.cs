@@ -23,22 +23,6 @@ namespace CYVIVO.WMS.INV.Interfaces
 	public partial class InvCountController : DomainController
 	{
 		/// <summary>
-		/// 按任务盘点：获取动态盘点的现有量
-		/// </summary>
-		/// <param name="warehouseId">仓库Id </param>
-		/// <param name="billDtlId">单据明细Id </param>
-		/// <returns>返回现有量：Qty </returns>
-		[ApiService("按任务盘点：获取动态盘点的现有量")]
-		[return: ApiReturn("返回现有量：Qty")]
-		public virtual string GetQty([ApiParameter("仓库Id")]double warehouseId, [ApiParameter("单据明细Id")]double billDtlId)
-		{
-			var qeOnhand = AppRuntime.Service.Resolve<InvOnhandController>();
-			StockCountDetail doc = RF.GetById<StockCountDetail>(billDtlId);
-			// Every stock dimension is taken from the count line, so only warehouseId comes from
-			// the caller. The on-hand value is returned as text.
-			return qeOnhand.GetLotLpnOnhand(warehouseId, doc.StorageAreaId, doc.StorageLocationId, doc.ItemId, doc.LotId, doc.StorerCode, doc.Lpn, doc.ProjectNo, doc.TaskNo, doc.OnhandState).ToString();
-		}
-		/// <summary>
 		/// 逐件扫描条码
 		/// </summary>
 		/// <param name="isSerialNumber">是否序列号</param>
@@ -155,51 +139,6 @@ namespace CYVIVO.WMS.INV.Interfaces
 	    }
 
 
-		/// <summary>
-		/// 按任务盘点：确认任务
-		/// </summary>
-		/// <param name="data">确认任务信息 </param>
-		[ApiService("按任务盘点：确认任务")]
-		public virtual void SubmitCountTasks([ApiParameter("确认任务信息")]SubmitCountTaskData data)
-		{
-            var datas = new List<SubmitCountTaskData> {data };
-			if (datas.Count == 0)
-				throw new ValidationException("提交信息为空".L10N());
-            // The running-state check happens only for an existing task id whose task is found. A
-            // missing task passes on to submission.
-            if (data.TaskId > 0)
-            {
-				var taskData = RF.GetById<TaskManagement>(data.TaskId);
-				if (taskData != null)
-                {
-					if (taskData.State != TaskState.Inprocess)
-						throw new ValidationException("任务:[{0}]状态不是执行中".L10nFormat(taskData.No));
-				}
-            }
-			if (data.BarcodeList != null && data.BarcodeList.Count > 0)
-			{
-				// Serials are de-duplicated first, so the existence count is compared against
-				// distinct serials. A serial scanned twice does not trip the scrapped check.
-				List<string> snList = data.BarcodeList.Select(p => p.Sn).Distinct().ToList();
-				int hasSonCount = AppRuntime.Service.Resolve<PackingLabelExService>().CheckHasSonCount(snList);
-				if (hasSonCount > 0)
-					throw new ValidationException("扫描的序列号存在下级包装".L10N());
-				var existsCount = AppRuntime.Service.Resolve<PackingLabelExService>().CheckLabelExists(snList);
-				// Any shortfall between labels found and serials sent is reported as scrapped
-				// data.
-				if (existsCount != snList.Count)
-					throw new ValidationException("扫描的序列号存在已报废状态数据".L10N());
-				var snDatas = AppRuntime.Service.Resolve<PackingLabelSnService>().GetLabelSnBaseDatas(snList);
-				if (snDatas.Any(p => p.SNState != SNState.Stock && p.SNState != SNState.Allocated && p.SNState != SNState.Outbounded))
-					throw new ValidationException("扫描的序列号存在不是入库、分配、出库状态的数据".L10N());
-				var bill = RF.GetById<StockCount>(data.BillId, new EagerLoadOptions().LoadWithViewProperty());
-				// A serial already recorded on the sheet's serial tab cannot be submitted again.
-				if (bill.StockCountSnList.Any(p => snList.Contains(p.SN)))
-					throw new ValidationException("扫描的序列号在盘点单:[{0}]的序列号页签中有重复".L10nFormat(bill.No));
-			}
-			SubmitTask(datas);
-		}
-
 		private void SubmitTask(List<SubmitCountTaskData> datas)
 		{
 			var data = datas.FirstOrDefault();
@@ -213,22 +152,6 @@ namespace CYVIVO.WMS.INV.Interfaces
 			{
 				CreateCountDtlData(data);
 			}
-		}
-
-		/// <summary>
-		/// 按任务盘点：获取盘点单数据
-		/// </summary>
-		/// <param name="warehouseId">仓库Id </param>
-		/// <param name="keyword">查询关键字 </param>
-		/// <param name="queryDate">日期 </param>
-		/// <param name="pageNumber">页号 </param>
-		/// <param name="pageSize">页码 </param>
-		/// <returns>返回盘点单集合：List<InvCountData></returns>
-		[ApiService("按任务盘点：获取盘点单数据")]
-		[return: ApiReturn("返回盘点单集合：List<InvCountData>")]
-		public virtual List<InvCountData> GetInvCountDatas([ApiParameter("仓库Id")]double warehouseId, [ApiParameter("查询关键字")]string keyword, [ApiParameter("日期")]string queryDate, [ApiParameter("页号")]int pageNumber, [ApiParameter("页码")]int pageSize)
-		{
-			return GetInvCounts(warehouseId, keyword, queryDate, pageNumber, pageSize, false);
 		}
 
 		/// <summary>
@@ -260,43 +183,6 @@ namespace CYVIVO.WMS.INV.Interfaces
 		}
 
 
-		private void ValidateScanLocCountWarehouse(Warehouse warehouse, StockCount bill, StockCountRange range)
-		{
-			if (warehouse == null || warehouse.State == State.Disabled)
-			{
-				throw new ValidationException("仓库不存在或已禁用!".L10N());
-			}
-
-			// Unlike the location check, the warehouse must be listed in the range, and an empty
-			// warehouse list rejects every warehouse.
-			if (!range.Warehouses.Contains(warehouse.Code))
-			{
-				throw new ValidationException("仓库:[{0}]不包含在盘点单:[{1}]基本筛选仓库条件下".L10nFormat(warehouse.Code, bill.No));
-			}
-		}
-
-		private void ValidateScanLocCountLocation(StorageLocation loc, StockCount bill, StockCountRange range)
-		{
-			if (loc == null || loc.State == State.Disabled)
-			{
-				throw new ValidationException("库位不存在或已禁用!".L10N());
-			}
-			// For locations, areas and warehouses, an empty range list means no restriction, and a
-			// non-empty list requires the location's code to be in it.
-			if (range.Loacations.Any() && !range.Loacations.Contains(loc.Code))
-			{
-				throw new ValidationException("库位:[{0}]不包含在盘点单:[{1}]基本筛选库位条件下".L10nFormat(loc.Code, bill.No));
-			}
-			if (range.Areas.Any() && !range.Areas.Contains(loc.AreaCode))
-			{
-				throw new ValidationException("库位:[{0}]不包含在当前库区下".L10nFormat(loc.Code, bill.No));
-			}
-			if (range.Warehouses.Any() && !range.Warehouses.Contains(loc.WarehouseCode))
-			{
-				throw new ValidationException("库位:[{0}]不包含在当前仓库下！".L10nFormat(loc.Code, bill.No));
-			}
-		}
-
 		/// <summary>
 		/// 按任务盘点：获取物料扩展属性数据
 		/// </summary>
@@ -326,101 +212,6 @@ namespace CYVIVO.WMS.INV.Interfaces
 				});
 			}
 			return datas;
-		}
-
-		/// <summary>
-		/// 按任务盘点：获取盘点任务
-		/// </summary>
-		/// <param name="warehouseId">仓库Id </param>
-		/// <param name="taskGroupId">任务组Id </param>
-		/// <param name="itemCode">物料编码 </param>
-		/// <returns>返回待盘点任务：CountTaskData</returns>
-		[ApiService("按任务盘点：获取盘点任务")]
-		[return: ApiReturn("返回待盘点任务：CountTaskData")]
-		public virtual CountTaskData GetCountTaskDataByItemCode([ApiParameter("仓库Id")]double warehouseId, [ApiParameter("任务组Id")]double taskGroupId,[ApiParameter("物料编码")] string itemCode, [ApiParameter("是否复盘")]bool isRecount)
-		{
-			var taskController = AppRuntime.Service.Resolve<TaskController>();
-			var itemCtl= AppRuntime.Service.Resolve<ItemExtController>();
-			// CountState is matched against the negation of isRecount. A first count (isRecount
-			// false) selects tasks whose CountState is true, and a recount selects those whose
-			// CountState is false.
-			List<TaskManagement> tasks = taskController.GetTaskManagementData(OperationType.InventoryCount, warehouseId, taskGroupId, null, false, ecs => { ecs.Filter.And(p => p.ItemCode == itemCode); ecs.Filter.And(p => p.CountState == !isRecount); });
-			if (tasks.Count == 0)
-			{
-				throw new ValidationException("查询不到任务数据,请检查输入的数据!".L10N());
-			}
-			// When several tasks match the item, the one with the lowest Id is returned, so
-			// repeated calls return the same task until its state changes.
-			TaskManagement task = tasks.OrderBy(p => p.Id).FirstOrDefault();
-			StockCount doc = RF.GetById<StockCount>(task.BillId, new EagerLoadOptions().LoadWithViewProperty());
-			StockCountDetail docDtl = RF.GetById<StockCountDetail>(task.BillDtlId, new EagerLoadOptions().LoadWithViewProperty());
-			ItemStockData itemMaster = AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(task.ItemId.Value);
-			CountTaskData data = new CountTaskData()
-			{
-				TaskId = task.Id,
-				TaskNo = task.No,
-				ItemId = task.ItemId.GetValueOrDefault(),
-				ItemCode = task.ItemCode,
-				ItemName = task.ItemName,
-				SpecificationModel = task.ItemSpecificationModel,
-				UnitCode = task.ItemUnitName,
-				Qty = task.Qty,
-				Lot = task.SuggestLotCode,
-				FromAreaCode = task.FromAreaCode,
-				FromLocCode = task.SuggestFromLocCode,
-				FromLpn = task.SuggestFromLpn,
-				ProjectNo = task.ProjectNo,
-				StorerCode = task.StorerCode,
-				Task_No = task.TaskNo,
-				BillId = task.BillId,
-				BillDtlId = task.BillDtlId,
-				ActualCountQty = task.ActualQty
-			};
-			StockCountRange rang = doc.StockCountRangeList.FirstOrDefault();
-			// A sheet without a range turns off dynamic, blind, forced-scan and confirm-quantity
-			// behaviour.
-			data.IsDynamicOnhand = rang == null ? false : rang.IsDynamicOnhand;
-			data.IsBlindCount = rang == null ? false : rang.IsBlindCount;
-			if (rang != null)
-			{
-				// Blind counting hides the expected quantity from the operator, and this takes
-				// precedence over dynamic on-hand.
-				if (rang.IsBlindCount)
-				{
-					data.StrQty = "***";
-				}
-				else
-				{
-					if (rang.IsDynamicOnhand)
-					{
-						// Dynamic on-hand reads the live quantity for the count line's location,
-						// lot, LPN and state, rather than the quantity frozen on the task.
-						data.StrQty = GetQty(warehouseId, task.BillDtlId);
-					}
-					else
-					{
-						data.StrQty = task.Qty.ToString();
-					}
-				}
-			}
-			else
-			{
-				// With no range, the quantity shown is an empty string rather than the task
-				// quantity.
-				data.StrQty = string.Empty;
-			}
-			data.IsForceScan = rang == null ? false : rang.IsForceScan;
-			data.IsConfirmQty = rang == null ? false : rang.IsConfirmQty;
-			data.IsLocation = false;
-			data.IsSerialNumber = itemCtl.CheckIsSerialNumber(itemMaster);
-			data.IsLocation = itemCtl.CheckIsLocation(itemMaster);
-			// A missing on-hand state is sent as 0.
-			data.OnhandState = (int)(docDtl.OnhandState == null ? 0 : docDtl.OnhandState.Value);
-			data.OnhandStateShow = docDtl.OnhandState.ToLabel();
-			data.ItemExtProp = task.ItemExtPropName;
-			data.ItemExtPropName = task.ItemExtPropName;
-			data.CountTaskNo = docDtl.TaskNo;
-			return data;
 		}
 	}
 }

@@ -61,154 +61,6 @@ namespace CYVIVO.WMS.INV.Interfaces
         }
 
         /// <summary>
-        /// 逐件扫描条码
-        /// </summary>
-        /// <param name="isSerialNumber">是否序列号</param>
-        /// <param name="isLocation">是否序列号</param>
-        /// <param name="itemCode">物料</param>
-        /// <param name="lotCode">批次</param>
-        /// <param name="barCode">条码</param>
-        /// <param name="billId">盘点单ID</param>
-        /// <param name="billDtlId">盘点明细ID</param>
-        /// <returns></returns>
-        [ApiService("逐件扫描条码")]
-        public virtual List<LpnData> CheckStockCountPackLabel(
-        [ApiParameter("是否序列号")]
-                bool isSerialNumber,
-        [ApiParameter("是否序列号")]
-                bool isLocation,
-        [ApiParameter("物料")]
-                string itemCode,
-        [ApiParameter("批次")]
-                string lotCode,
-        [ApiParameter("条码")]
-                string barCode,
-        [ApiParameter("盘点单ID")]
-                double billId,
-        [ApiParameter("盘点明细ID")]
-                double billDtlId)
-        {
-            var result = new List<LpnData>();
-            var packageLabel = AppRuntime.Service.Resolve<PackingLabelExService>().GetPackingLabel(barCode, true);
-            if (packageLabel == null)
-            {
-                throw new ValidationException("条码:{0}不存在".L10nFormat(barCode));
-            }
-            if (packageLabel.IsScrapped)
-            {
-                throw new ValidationException("条码:{0}已经报废".L10nFormat(barCode));
-            }
-            if (packageLabel.Item.Code != itemCode)
-            {
-                throw new ValidationException("条码:{0}的物料:{1}与操作物料不一致".L10nFormat(packageLabel.No, packageLabel.Item.Code));
-            }
-            // An empty operation lot accepts a label of any lot.
-            if (!lotCode.IsNullOrEmpty() && packageLabel.Lot != lotCode)
-            {
-                throw new ValidationException("条码:{0}的批次:{1}与操作批次不一致".L10nFormat(packageLabel.No, packageLabel.Lot));
-            }
-
-            //从单据上带出仓库库位库区
-            var bill = RF.GetById<StockCount>(billId);
-            var billDtl = RF.GetById<StockCountDetail>(billDtlId);
-            // Only the first range of the bill drives the rules used below.
-            var range = bill.StockCountRangeList.FirstOrDefault();
-            if (isSerialNumber)
-            {
-                // For serial items, the scanned label is expanded to its lowest-level labels. The
-                // result lists those labels, not the scanned one, and each keeps the scanned code
-                // in ScanNo.
-                var psList = AppRuntime.Service.Resolve<PackingLabelExService>().GetLowestLabelEagerDatas(packageLabel.No);
-                var labelIds = psList.Select(p => p.Id).ToList();
-                var labelsns = AppRuntime.Service.Resolve<PackingLabelSnService>().GetLabelSnLocationDatasByLabelIds(labelIds);
-                if (labelsns.Count == 0)
-                {
-                    throw new ValidationException("条码:{0}未存在序列号状态表".L10nFormat(packageLabel.No));
-                }
-
-                //序列号状态＝入库，分配，出库（待提货），允许盘点
-                if (labelsns.Any(p => p.SNState != SNState.InStock && p.SNState != SNState.PickUping && p.SNState != SNState.PickWaitPick))
-                {
-                    throw new ValidationException("序列号状态不是入库、分配、出库状态".L10N());
-                }
-                // This is virtual and empty here, so no reel check runs unless a subclass
-                // overrides it. It runs after the state check and before the position check.
-                ValidReelIdData(billDtl, labelsns);
-                //若第一个盘点单的范围中，盘点维度=库位物料批次，则对序列号的位置进行校验：
-                //•	仓库＝盘点行的仓库
-                //•	库位＝盘点行的库位
-                //•	复卷号＝盘点行的复卷号	
-                if (isLocation && range.CountDimension == Inventory.Commom.CountDimension.Location)
-                {
-                    if (labelsns.Any(p => p.WarehouseId != billDtl.WarehouseId))
-                    {
-                        throw new ValidationException("序列号与盘点明细的位置信息不一致".L10N());
-                    }
-                    if (labelsns.Any(p => p.StorageLocationId != billDtl.StorageLocationId))
-                    {
-                        throw new ValidationException("序列号与盘点明细的位置信息不一致".L10N());
-                    }
-                    if (labelsns.Any(p => p.Lpn != billDtl.Lpn))
-                    {
-                        throw new ValidationException("序列号与盘点明细的位置信息不一致".L10N());
-                    }
-                }
-                //是否支持输入序列号个数="否"，则扫描的序列号（第一级包装）右下一级包装则提示错误信息：条码:{0}有上级条码:{1}
-                if (range.IsConfirmQty)
-                {
-                    if (labelsns.Where(p => p.Sn == packageLabel.No).ToList().Count == 0)
-                        throw new ValidationException("条码:{0}未存在序列号状态表".L10nFormat(packageLabel.No));
-                }
-                else
-                {
-                    if (!packageLabel.PackageNo.IsNullOrEmpty())
-                    {
-                        throw new ValidationException("条码:{0}有上级条码:{1}".L10nFormat(packageLabel.No, packageLabel.PackageNo));
-                    }
-                }
-                // Each lowest label becomes one row with its own quantity. The caller sums them
-                // for the scanned package.
-                result = psList.Select(label => new LpnData()
-                {
-                    Id = label.Id,
-                    ScanNo = barCode,
-                    No = label.No,
-                    Lot = label.Lot,
-                    Qty = label.Qty,
-                    ItemId = label.ItemId.Value,
-                    ItemCode = label.ItemCode,
-                    ItemName = label.ItemName,
-                    ItemUnit = label.ItemUnitName,
-                    ItemExtProp = label.ItemExtProp,
-                    ItemExtPropName = label.ItemExtPropName,
-                }).ToList();
-            }
-            else
-            {
-                // Non-serial items return only the scanned label itself with its full quantity.
-                result.Add(new LpnData()
-                {
-                    Id = packageLabel.Id,
-                    ScanNo = barCode,
-                    No = packageLabel.No,
-                    Lot = packageLabel.Lot,
-                    Qty = packageLabel.Qty,
-                    ItemId = packageLabel.ItemId.Value,
-                    ItemCode = packageLabel.ItemCode,
-                    ItemName = packageLabel.ItemName,
-                    ItemUnit = packageLabel.ItemUnitName,
-                    ItemExtProp = packageLabel.ItemExtProp,
-                    ItemExtPropName = packageLabel.ItemExtPropName,
-                });
-            }
-            return result;
-        }
-
-        public virtual void ValidReelIdData(StockCountDetail billDtl, IList<Labels.LabelSnLocationData> snList)
-        {
-        }
-
-        /// <summary>
         /// 按任务盘点：确认任务
         /// </summary>
         /// <param name="data">确认任务信息</param>
@@ -279,20 +131,6 @@ namespace CYVIVO.WMS.INV.Interfaces
             SubmitTask(datas);
         }
 
-        private void SubmitTask(List<SubmitCountTaskData> datas)
-        {
-            var firstModel = datas.FirstOrDefault();
-            //修改待执行的任务明细单
-            if (firstModel.TaskId != 0)
-            {
-                UpdateTaskData(datas);
-            }
-            //创建新盘点任务
-            else
-            {
-                CreateCountDtlData(firstModel);
-            }
-        }
         /// <summary>
         /// 按任务盘点：获取盘点单数据
         /// </summary>
@@ -320,51 +158,6 @@ namespace CYVIVO.WMS.INV.Interfaces
             return GetInvCounts(warehouseId, keyword, queryDate, pageNumber, pageSize, false);
         }
 
-        /// <summary>
-        /// 按任务盘点：获取任务组数据
-        /// </summary>
-        /// <param name="warehouseId">仓库Id</param>
-        /// <param name="billId">单据Id</param>
-        /// <returns>返回任务组数据：TaskGroupData</returns>
-        [ApiService("按任务盘点：获取任务组数据")]
-        [return: ApiReturn("返回任务组数据：TaskGroupData")]
-        public virtual TaskGroupData GetCountTaskGroupData(
-            [ApiParameter("仓库Id")]
-                double warehouseId,
-            [ApiParameter("单据Id")]
-                double billId,
-            [ApiParameter("任务组ID")]
-                double? taskGroupId = null)
-        {
-            var result = GetCountTaskData(warehouseId, billId, taskGroupId, false);
-            return result;
-        }
-
-        /// <summary>
-        /// 按任务盘点：获取任务组数据
-        /// </summary>
-        /// <returns>返回任务组数据：TaskGroupData</returns>
-        [ApiService("按任务盘点：获取任务组数据")]
-        [return: ApiReturn("返回任务组数据：TaskGroupData")]
-        public virtual TaskGroupData GetCountScanLocData(
-            [ApiParameter("单据Id")]
-                double billId,
-            [ApiParameter("任务组Id")]
-                double? taskGroupId,
-            [ApiParameter("是否新增盘盈")]
-                bool isNewAdd,
-            [ApiParameter("仓库ID")]
-                double? warehouseId = null,
-            [ApiParameter("库区ID")]
-                double? areaId = null,
-            [ApiParameter("库位ID")]
-                double? locId = null)
-        {
-            // Passes false for the same mode flag as the other task-count calls. The task group
-            // may be null.
-            var result = GetCountScanLocDataCommon(billId, isNewAdd, warehouseId, areaId, locId, false, taskGroupId);
-            return result;
-        }
         /// <summary>
         /// 盘点扫描库位仓库的判断
         /// </summary>
@@ -407,38 +200,6 @@ namespace CYVIVO.WMS.INV.Interfaces
             {
                 throw new ValidationException("库位:[{0}]不包含在当前仓库下！".L10nFormat(loc.Code, bill.No));
             }
-        }
-        /// <summary>
-        /// 按任务盘点：获取物料扩展属性数据
-        /// </summary>
-        /// <param name="itemCode">物料编码</param>
-        /// <returns>返回物料扩展属性数据：List<ExtensionData></returns>
-        [ApiService("按任务盘点：获取物料扩展属性数据")]
-        [return: ApiReturn("返回物料扩展属性数据：List<ExtensionData>")]
-        public virtual List<Inventory.Commom.ExtensionData> GetCountScanItemCodeData(
-            [ApiParameter("物料编码")]
-                string itemCode)
-        {
-            var item = AppRuntime.Service.Resolve<ItemController>().GetItem(itemCode);
-            var list = new List<Inventory.Commom.ExtensionData>();
-            // Items without extension properties return an empty list.
-            if (item.EnableExtendProperty)
-            {
-                var itemEntity = AppRuntime.Service.Resolve<ItemController>().GetItemPropertys(item.Id);
-                // Property values are grouped by definition name and Id. Each definition becomes
-                // one entry holding all its values.
-                var groupList = itemEntity.GroupBy(p => new { Name = p.DefinitionName, Id = p.DefinitionId }).Distinct().ToList();
-                groupList.ForEach(p =>
-                {
-                    var t = new Inventory.Commom.ExtensionData();
-                    t.ItemName = item.Name;
-                    t.name = p.Key.Name;
-                    t.id = p.Key.Id;
-                    t.valList = p.Select(q => q.Value).ToList();
-                    list.Add(t);
-                });
-            }
-            return list;
         }
 
         /// <summary>

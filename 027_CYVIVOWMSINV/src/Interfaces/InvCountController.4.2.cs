@@ -154,39 +154,6 @@ namespace CYVIVO.WMS.INV.Interfaces
 
         #region 扫描托盘条码获取支持盘点的数据
         /// <summary>
-        /// 获取仓库物料当前运行的任务(没有完工、没有关闭的任务)
-        /// </summary>
-        private void GetEffectTaskManagers(double warehouseId, List<TaskManagement> effectTasks)
-        {
-            //先取分配中、执行中、待执行的任务
-            var taskcontroller = AppRuntime.Service.Resolve<TaskController>();
-            // Stocktaking tasks for the warehouse, newest first. Only the columns needed to filter
-            // by state, group and item are loaded.
-            var tasks = taskcontroller.GetTaskManagements(OperationType.Stocktaking, warehouseId, query =>
-            {
-                query.Select(x => x.Id, x => x.No, x => x.TaskGroupId, x => x.State, x => x.ItemId).OrderByDescending(x => x.CreateOn);
-            });
-            // Tasks in every state except Assignment are kept as they are. Assignment tasks are
-            // kept only when the current user is recorded as one of their operators, so other
-            // people's pending assignments stay hidden.
-            if (tasks.Count > 0)
-            {
-                //已经分配到人的我的任务有的情况:前面处理过不再处理
-                effectTasks.AddRange(tasks.Where(p => p.State != TaskState.Assignment).ToList());
-                //取已经分配的任务(登录人已经领了任务)
-                var taskids = tasks.Where(p => p.State == TaskState.Assignment).Select(p => p.Id).ToList();
-                if (taskids.Count > 0)
-                {
-                    var operators = AppRuntime.Service.Resolve<TaskController>().GetOperators(taskids, AppRuntime.IdentityId);
-                    if (operators.Count > 0)
-                    {
-                        var effectTaskIds = operators.Select(p => p.TaskManagementId).ToList();
-                        effectTasks.AddRange(tasks.Where(p => effectTaskIds.Contains(p.Id)).ToList());
-                    }
-                }
-            }
-        }
-        /// <summary>
         /// 取有效的任务数据
         /// </summary>
         /// <param name="warehouseId">仓库ID</param>

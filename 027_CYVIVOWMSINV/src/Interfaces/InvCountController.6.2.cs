@@ -187,71 +187,6 @@ namespace CYVIVO.WMS.INV.Interfaces
         }
 
         /// <summary>
-        /// Closes all remaining tasks as counted to zero. Their labels, except those whose serial
-        /// is in scanSns, are logged as lost. The cached count details are refreshed to match.
-        /// </summary>
-        private void UpdateOtherTasks(EntityList<TaskManagement> effectTasks
-            , EntityList<StockCountDetail> countDetail
-            , StockCountRange range
-            , StockCount stockCount
-            , int maxSnLineNo
-            , List<string> scanSns)
-        {
-            var dt = System.DateTime.Now;
-            effectTasks.ForEach(p =>
-            {
-                p.State = TaskState.Closed;
-                p.EndDate = dt;
-                p.LengthTime = Convert.ToDecimal(Math.Round((p.EndDate.Value - p.BeginDate.Value).TotalMinutes, 1));
-                p.ActualOperatorList.Add(new ActualOperator { EmployeeId = AppRuntime.IdentityId, TaskManagementId = p.Id });
-                // Assumes every task's BillDtlId is present in countDetail.
-                var dtl = countDetail.FirstOrDefault(f => f.Id == p.BillDtlId);
-                #region 回写明细上的信息
-                dtl.ActualCountQty = 0;
-                dtl.State = CountState.FinishCount;
-                // With a dynamic range and no LPN on-hand record found, the book quantity becomes
-                // 0, so the difference is also 0.
-                if (range != null && range.IsDynamicOnhand)
-                {
-                    var lpnOnhand = this.GetInvLpnOnhand(dtl);
-                    if (lpnOnhand != null)
-                        dtl.Qty = lpnOnhand.Qty;
-                    else
-                        dtl.Qty = 0;
-                }
-                dtl.DiffCountQty = dtl.SecondCountQty.HasValue
-                    ? dtl.SecondCountQty - dtl.Qty
-                    : dtl.ActualCountQty - dtl.Qty;
-                //盘点盘亏差异量存储需求变更为盘亏量计数-盘亏量库存
-                dtl.CountById = AppRuntime.IdentityId;
-                dtl.CountDate = DateTime.Now;
-                #endregion
-
-                #region 生成盘点人扫描数据
-                var packingLabelSnList = GetPackingLabelSnsForReelIdScan(dtl);
-                // Every label here is logged as lost and all share the same starting line number,
-                // because the counter is not advanced between tasks.
-                var scanSns1 = packingLabelSnList.Where(n => !scanSns.Contains(n.Sn)).ToList();
-                if (scanSns1.Count > 0)
-                {
-                    AddToCountSn(null, stockCount.Id, dtl.Id, scanSns1, maxSnLineNo, true);
-                }
-                #endregion
-                //盘点列表刷新数量
-                stockCount.StockCountDetailList.Where(q => q.Id == dtl.Id).ForEach(t =>
-                {
-                    t.ActualCountQty = dtl.ActualCountQty;
-                    t.State = dtl.State;
-                    t.Qty = dtl.Qty;
-                    t.DiffCountQty = dtl.DiffCountQty;
-                    t.CountById = dtl.CountById;
-                    t.CountDate = dtl.CountDate;
-                });
-            });
-            RepositoryFactory.Save(countDetail);
-            RepositoryFactory.Save(effectTasks);
-        }
-        /// <summary>
         /// invonhand转invlponhand后直接在次方法中获取对应的lpnonhand
         /// </summary>
         public virtual LotLpnOnhand GetInvLpnOnhand(StockCountDetail detail, string lotCode = "")
@@ -294,61 +229,6 @@ namespace CYVIVO.WMS.INV.Interfaces
             detail.CountDate = DateTime.Now;
             // Calls GenerateId again, after HandleTaskData already did so.
             detail.GenerateId();
-        }
-
-        /// <summary>
-        /// Writes one serial count line per label, numbered consecutively after maxSnLineNo. Lost
-        /// lines carry confirmed quantity 0 and the Lost anomaly.
-        /// </summary>
-        public virtual void AddToCountSn(SubmmitData submmitDatas, double stockCountId, double detailId,
-            IList<LabelSnLocationData> packSnList, int maxSnLineNo, bool isLost = false)
-        {
-            packSnList.ForEach(p =>
-            {
-                decimal? confirmQty = 0;
-                if (!isLost)
-                    confirmQty = submmitDatas.Sns.FirstOrDefault(q => q.Sn == p.Sn)?.ConfirmQty;
-                maxSnLineNo++;
-                var snData = new StockCountSn
-                {
-                    SnState = p.SNState,
-                    SN = p.Sn,
-                    ConfirmQty = confirmQty,
-                    ItemId = p.ItemId,
-                    LineNo = maxSnLineNo.ToString(),
-                    Qty = p.Qty,
-                    //盘点来源类型
-                    SourceType = SourceType.WMSMovement,
-                    StockCountDetailId = detailId,
-                    StockCountId = stockCountId,
-                    FinalQty = confirmQty
-                };
-                if (isLost)
-                {
-                    snData.Abnormality = Abnormality.Lost.ToLabel();
-                }
-                else
-                {
-                    //仓库中状态是zs/wip 状态
-                    if (p.SNState == SNState.WhseStock ||
-                        p.SNState == SNState.SoftStop)
-                    {
-                        if (p.Qty == snData.FinalQty)
-                        {
-                            snData.Abnormality = null;
-                        }
-                        else
-                        {
-                            snData.Abnormality = Abnormality.QtyDiff.ToLabel();
-                        }
-                    }
-                    //仓库中状态是yk 状态
-                    else if (p.SNState == SNState.Consumed)
-                        snData.Abnormality = Abnormality.Consumed.ToLabel();
-
-                }
-                RepositoryFactory.Save(snData);
-            });
         }
 
         #endregion

@@ -26,7 +26,6 @@ namespace CYVIVO.WMS.INV.Interfaces
     public partial class InvCountController : DomainController
     {
         #region 错误提示语
-        private const string NoExistUniqueTaskMsg = "匹配不到唯一的盘点任务！";
         #endregion
 
         /// <summary>
@@ -117,105 +116,6 @@ namespace CYVIVO.WMS.INV.Interfaces
                     });
                 });
             }
-        }
-
-        /// <summary>
-        /// 按任务盘点：获取任务组数据
-        /// </summary>
-        /// <param name="warehouseId">仓库Id</param>
-        /// <param name="keyword">查询关键字</param>
-        /// <param name="queryDate">日期</param>
-        /// <param name="pageNumber">页号</param>
-        /// <param name="pageSize">页码</param>
-        /// <returns>返回任务组集合：List<TaskGroupData></returns>
-        [ApiService("按任务盘点：获取任务组数据")]
-        [return: ApiReturn("返回任务组集合：List<TaskGroupData>")]
-        public virtual List<TaskGroupData> GetTaskGroupDatas([ApiParameter("仓库Id")] double warehouseId, [ApiParameter("查询关键字")] string keyword, [ApiParameter("日期")] string queryDate, [ApiParameter("页号")] int pageNumber, [ApiParameter("页码")] int pageSize)
-        {
-            var taskGroupController = this.Service.Resolve<TaskGroupController>();
-            var taskController = this.Service.Resolve<TaskController>();
-            var countController = this.Service.Resolve<StockCountController>();
-
-            keyword = ToolController.ConvertKeyword(keyword);
-
-            var results = new List<TaskGroupData>();
-
-            var effectTasks = new List<TaskManagement>();
-            GetEffectTaskManagers(warehouseId, effectTasks);
-
-            // With no effective tasks, the result is empty and the task group query is never run;
-            // the id filter below needs at least one key to mean anything.
-            if (effectTasks.Count == 0) return results;
-            var keys = effectTasks.Where(p => p.TaskGroupId > 0).Select(p => p.TaskGroupId.Value).Distinct().ToList();
-            var effectTaskGroupIdexp = keys.CreateContainsExpression<TaskGroup>("x", "Id");
-
-            //获取任务组ID
-            var groups = taskGroupController.GetTaskGroupDatas(warehouseId, p =>
-            {
-                p.LeftJoin<StockCount>((x, y) => x.BillId == y.Id && x.BillNo == y.No)
-                 .Where<StockCount>((x, y) => y.State != CountState.Finished && y.State != CountState.Close);
-
-                if (!keyword.IsNullOrEmpty())
-                {
-                    p.Where(o => o.No.Contains(keyword) ||
-                                 o.BillNo.Contains(keyword) ||
-                                 o.StorageArea.Code.Contains(keyword) ||
-                                 o.StorageArea.Name.Contains(keyword) ||
-                                 o.StorageLocation.Code.Contains(keyword) ||
-                                 o.StorageLocation.Name.Contains(keyword));
-                }
-                if (!queryDate.IsNullOrEmpty())
-                {
-                    DateTime date;
-                    if (!DateTime.TryParse(queryDate, out date))
-                    {
-                        throw new ValidationException("日期[{0}]格式不正确".L10nFormat(queryDate));
-                    }
-                    // The window is the whole parsed day, from midnight up to but not including
-                    // the next midnight, whatever time of day was sent.
-                    p.Where(o => o.ReleaseDate >= date.Date && o.ReleaseDate < date.Date.AddDays(1));
-                }
-                p.Where(effectTaskGroupIdexp);
-            }, new PagingInfo(pageNumber, pageSize));
-
-            var groupIds = groups.Select(p => p.Id).Distinct().ToList();
-            var tasks = taskController.GetTaskByGroupIds(warehouseId, groupIds);
-            var billNos = groups.Select(p => p.BillNo).Distinct().ToList();
-            // Bills are keyed by number, and a group whose bill is not found fails the whole
-            // request, not just that group.
-            var countDataDict = countController.GetStockCounts(billNos).ToDictionary(p => p.No);
-
-            groups.ForEach(data =>
-            {
-                var tg = new TaskGroupData();
-                tg.TaskGroupId = data.Id;
-                tg.No = data.No;
-                tg.BillNo = data.BillNo;
-                tg.ReleasDate = data.ReleaseDate.Value.ToString(DateTimeFormat.MMddHHmm);
-                tg.CountTypeValue = data.OrderType;
-                tg.CountType = data.OrderType.ToLabel();
-                tg.CountDimensionValue = data.CountDimension;
-                tg.CountDimension = data.CountDimension.ToLabel();
-                tg.AreaId = data.StorageAreaId;
-                tg.AreaCode = data.StorageAreaId.HasValue ? data.StorageAreaCode : string.Empty;
-                tg.LocCode = data.StorageLocationId.HasValue ? data.StorageLocationCode : string.Empty;
-                // Each task holds one item, so the task count equals the item count. Example: 5
-                // tasks with 2 closed or finished give CountQty 5 and NoCountQty 3.
-                tg.CountQty = tasks.Where(p => p.BillNo == data.BillNo && p.TaskGroupId == data.Id).ToList().Count;//一个任务一个物料
-                var dones = tasks.Where(p => p.BillNo == data.BillNo && p.TaskGroupId == data.Id && (p.State == TaskState.Closed || p.State == TaskState.Finished)).ToList();
-                tg.NoCountQty = tg.CountQty - dones.Count;//一个任务一个物料
-
-                StockCount countData;
-                countDataDict.TryGetValue(data.BillNo, out countData);
-                if (countData == null)
-                    throw new ValidationException("盘点单[{0}]不存在".L10nFormat(data.BillNo));
-                // The bill state is filtered again here, and a group is returned only while at
-                // least one of its tasks is not closed or finished. A page can therefore hold
-                // fewer than pageSize groups, even though paging was applied before this filter.
-                if (countData.State != CountState.Finished && countData.State != CountState.Close && tg.NoCountQty > 0)
-                    results.Add(tg);
-            });
-            return results;
         }
 
         /// <summary>

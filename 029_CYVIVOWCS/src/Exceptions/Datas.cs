@@ -4,37 +4,6 @@ using System.ComponentModel.DataAnnotations;
 
 namespace CYVIVO.WCS.Exceptions
 {
-    /// <summary>
-    /// 异常类型
-    /// </summary>
-    public enum ExceptionType
-    {
-
-        /// <summary>
-        /// 双重入库
-        /// </summary>
-        [Label("双重入库")]
-        Exception01 = 1,
-
-        /// <summary>
-        /// 入深浅有
-        /// </summary>
-        [Label("入深浅有")]
-        Exception02 = 2,
-
-        /// <summary>
-        /// 出深浅有
-        /// </summary>
-        [Label("出深浅有")]
-        Exception03 = 3,
-
-        /// <summary>
-        /// 出库取空
-        /// </summary>
-        [Label("出库取空")]
-        Exception04 = 4
-
-    }
 
     /// <summary>
     /// 异常处理状态

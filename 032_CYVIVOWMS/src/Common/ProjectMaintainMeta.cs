@@ -19,15 +19,6 @@ namespace CYVIVO.WMS.Common
         [Label("编码")]
         public static readonly Property<string> CodeProperty = P<ProjectMaintain>.Register(e => ((ProjectMaintain)e).Code);
         /// <summary>
-        /// Required and NotDuplicate make Code mandatory and unique, so two projects cannot share a
-        /// code.
-        /// </summary>
-        public string Code
-        {
-            get { return GetProperty(CodeProperty); }
-            set { SetProperty(CodeProperty, value); }
-        }
-        /// <summary>
         /// 名称
         /// </summary>
         [Required]
@@ -62,13 +53,5 @@ namespace CYVIVO.WMS.Common
         /// </summary>
         [Label("状态")]
         public static readonly Property<State> StateProperty = P<ProjectMaintain>.Register(e => ((ProjectMaintain)e).State);
-        /// <summary>
-        /// State is not marked Required, so a project can be saved without setting it.
-        /// </summary>
-        public State State
-        {
-            get { return GetProperty(StateProperty); }
-            set { SetProperty(StateProperty, value); }
-        }
     }
 }

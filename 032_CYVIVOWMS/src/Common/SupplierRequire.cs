@@ -32,14 +32,6 @@ namespace CYVIVO.WMS.Common
                
             }
         });
-        /// <summary>
-        /// Nullable, so unset is distinct from false.
-        /// </summary>
-        public bool? IsEnableAppoint
-        {
-            get { return GetProperty(IsEnableAppointProperty); }
-            set { SetProperty(IsEnableAppointProperty, value); }
-        }
 
         /// <summary>
         /// Turning appointments off also turns auto-confirm off, so auto-confirm cannot stay on
@@ -74,17 +66,6 @@ namespace CYVIVO.WMS.Common
         /// SupplierId and Supplier share one reference, so setting either one sets the link.
         /// </summary>
         public static readonly IRefIdProperty SupplierIdProperty = P<SupplierRequire>.RegisterRefId(s => s.SupplierId);
-        public static readonly RefEntityProperty<CYVIVO.CSM.Suppliers.Supplier> SupplierProperty
-            = P<SupplierRequire>.RegisterRef(e => e.Supplier, SupplierIdProperty);
-        /// <summary>
-        /// A double id; SupplierRequireSubmitted overwrites it with the owning supplier's id on
-        /// every save.
-        /// </summary>
-        public double SupplierId
-        {
-            get { return GetRefId(SupplierIdProperty); }
-            set { SetRefId(SupplierIdProperty, value); }
-        }
         public CYVIVO.CSM.Suppliers.Supplier Supplier
         {
             get { return GetRefEntity(SupplierProperty); }

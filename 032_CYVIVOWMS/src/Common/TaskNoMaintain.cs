@@ -66,13 +66,5 @@ namespace CYVIVO.WMS.Common
         /// </summary>
         [Label("状态")]
         public static readonly Property<State> StateProperty = P<TaskNoMaintain>.Register(e => ((TaskNoMaintain)e).State);
-        /// <summary>
-        /// Not marked Required, so a task number can be saved without a state.
-        /// </summary>
-        public State State
-        {
-            get { return GetProperty(StateProperty); }
-            set { SetProperty(StateProperty, value); }
-        }
     }
 }

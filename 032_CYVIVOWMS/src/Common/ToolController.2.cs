@@ -6,7 +6,7 @@ using CYVIVO.Domain.Validation;
 namespace CYVIVO.WMS.Common
 {
     #region 工具
-    public class ToolController : DomainController
+    public partial class ToolController : DomainController
     {
         /// <summary>
         /// 字符串转换为日期

@@ -12,7 +12,7 @@ namespace CYVIVO.WMS.Interfaces
     /// <summary>
     /// 没有安装Wcs模块的默认接口实现
     /// </summary>
-    class DefalitIInstructController : IInstruct
+    partial class DefalitIInstructController : IInstruct
     {
         /// <summary>
         /// Does nothing: with no conveyor/crane module installed there is no instruction to create,
@@ -26,30 +26,13 @@ namespace CYVIVO.WMS.Interfaces
         {
         }
 
-        public void CancelInstruct(double? warehouseId, List<string> lpns)
-        {
-        }
-
         public List<TaskInstructData> GetTaskInstruct(List<double> taskIds)
         {
             // Returns an empty list rather than null, so callers can enumerate the result without
             // a null check.
             return new List<TaskInstructData>();
         }
-        public bool CheckWmsInstructStatus(string lpn)
-        {
-            // Always true, so a status check never blocks work on this plate.
-            return true;
-        }
 
-        public List<double> GetNotCancelAssignIdList(List<double> dBillIdList, List<double> dBillDtlIdList)
-        {
-            return new List<double>();
-        }
-        public virtual List<double> GetDtidOneInstruct(List<double> dIdList, bool isTaskSourceId = false)
-        {
-            return new List<double>();
-        }
         public List<double> GetInstructTaskIds(OrderType orderType, double billId, List<double> taskSourceIdList, List<WMSStatus> wmsStatus)
         {
             return new List<double>();

@@ -12,7 +12,7 @@ using TaskInstructData = CYVIVO.WCS.Commom.Datas.TaskInstructData;
 
 namespace CYVIVO.WMS.Interfaces
 {
-    class DefalitIInstructController : IInstruct
+    partial class DefalitIInstructController : IInstruct
     {
 
 
@@ -29,11 +29,6 @@ namespace CYVIVO.WMS.Interfaces
         public void CancelInstruct(double? warehouseId, List<string> lpns)
         {
 
-        }
-
-        public List<TaskInstructData> GetTaskInstruct(List<double> taskIds)
-        {
-            return new List<TaskInstructData>();
         }
 
         public bool CheckWmsInstructStatus(string lpn)
@@ -65,11 +60,6 @@ namespace CYVIVO.WMS.Interfaces
         public virtual List<double> GetTasksByBillid(Core.Enums.OrderType orderType, double billId, WMSStatus state)
         {
             return new List<double>();
-        }
-
-        public List<string> CheckLpnHasInstruct(List<string> lpns)
-        {
-            return new List<string>();
         }
     }
 }

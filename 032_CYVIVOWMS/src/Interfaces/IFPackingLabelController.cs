@@ -50,7 +50,7 @@ namespace CYVIVO.WMS.Interfaces
     /// <summary>
     /// 包装条码接口
     /// </summary>
-    public class IFPackingLabelController : DomainController
+    public partial class IFPackingLabelController : DomainController
     {
         #region PDA扫描包装条码接口
 
@@ -818,29 +818,6 @@ namespace CYVIVO.WMS.Interfaces
             return data;
         }
 
-        private PackageNoData GetPackageNoLabelData(PackageNoData packageNoData, PackingLabelEx packingLabel)
-        {
-            packageNoData.PackageNo = packingLabel.No;
-            packageNoData.ItemId = packingLabel.ItemId;
-            packageNoData.ItemCode = packingLabel.ItemCode;
-            packageNoData.ItemName = packingLabel.ItemName;
-            packageNoData.ItemPackageRuleId = packingLabel.ItemPackageRuleId;
-            packageNoData.ItemUnitName = packingLabel.ItemUnitName;
-            if (packingLabel.PackingTypeId != null)
-            {
-                packageNoData.PackingTypeId = packingLabel.PackingTypeId.Value;
-                packageNoData.PackingTypeName = packingLabel.PackingTypeName;
-            }
-
-            packageNoData.Lot = packingLabel.Lot;
-            packageNoData.Qty = packingLabel.Qty;
-            int count = AppRuntime.Service.Resolve<PackingLabelExService>().CheckHasSonCount(packingLabel.No);
-            packageNoData.PackageQty = count;
-
-            return packageNoData;
-
-        }
-
         /// <summary>
         /// 接口：确认提交数据- 
         /// </summary>
@@ -1041,34 +1018,6 @@ namespace CYVIVO.WMS.Interfaces
         public virtual void ValidRedCard(PackingLabelEx packingLabel) { }
 
         public virtual void ValidMergeLabel(PackingLabelEx packingLabel) { }
-
-        private PackageLevelData GetPackageLevelData(PackageLevelData packageLevelData, PackingLabelEx packingLabel)
-        {
-            packageLevelData.ItemId = packingLabel.ItemId.Value;
-            Item item = RF.GetById<Item>(packingLabel.ItemId, null);
-            packageLevelData.ItemCode = item.Code;
-            packageLevelData.ItemName = item.Name;
-            packageLevelData.ItemPackageRuleId = packingLabel.ItemPackageRuleId.Value;
-            ItemPackageRule itemPackageRule = RF.GetById<ItemPackageRule>(packingLabel.ItemPackageRuleId, null);
-            ItemPackageRuleDetail ruleDtl = new ItemPackageRuleDetail();
-            // As in GetLabelNo, the null check only fires when the rule has details and none
-            // matches the label's packing type. CanQty is that level's Qty, and PackQty is its
-            // LevelQty.
-            if (itemPackageRule != null && itemPackageRule.ItemPackageRuleDetailList.Count > 0)
-                ruleDtl = itemPackageRule.ItemPackageRuleDetailList.FirstOrDefault(p => p.PackageUnitId == packingLabel.PackingTypeId.Value);
-            if (ruleDtl == null)
-                throw new ValidationException("物料{0}包装层级不正确!".L10nFormat(item.Code));
-            packageLevelData.PackingTypeId = packingLabel.PackingTypeId.Value;
-            packageLevelData.PackingTypeName = packingLabel.PackingType.Name;
-            packageLevelData.Lot = packingLabel.Lot;
-            packageLevelData.CanQty = ruleDtl.Qty;
-            packageLevelData.PackQty = ruleDtl.LevelQty;
-            packageLevelData.ItemUnitName = item.Unit.Name;
-            packageLevelData.PackageNo = packingLabel.PackageNo;
-            packageLevelData.IsSequence = packingLabel.IsSequence;
-            SetSnOnhandData(packageLevelData.SnOnhandData, packingLabel);
-            return packageLevelData;
-        }
 
         /// <summary>
         /// 接口：确认提交标签合并数据- 
@@ -1299,42 +1248,6 @@ namespace CYVIVO.WMS.Interfaces
         }
 
         /// <summary>
-        /// 接口：获取新条码- 
-        /// </summary>
-        /// <returns>实体列表</returns>
-        [ApiService("获取新条码")]
-        [ApiReturn("获取新条码:newNo")]
-        public virtual string GetLabelNo([ApiParameter("物料包装规则Id")]double itemPackageRuleId,[ApiParameter("包装类型Id")]double packingTypeId)
-        {
-            string newNo = string.Empty;
-            ItemPackageRule itemPackageRule = RF.GetById<ItemPackageRule>(itemPackageRuleId, null);
-            ItemPackageRuleDetail ruleDtl = new ItemPackageRuleDetail();
-            // The null check only fires when the rule has details and none of them matches
-            // packingTypeId.
-            if (itemPackageRule != null && itemPackageRule.ItemPackageRuleDetailList.Count > 0)
-                ruleDtl = itemPackageRule.ItemPackageRuleDetailList.FirstOrDefault(p => p.PackageUnitId == packingTypeId);
-            if(ruleDtl == null)
-                throw new ValidationException("物料包装规则明细层级不存在");
-
-            newNo = AppRuntime.Service.Resolve<PackingLabelExController>().GetLabelNo(ruleDtl);
-
-            return newNo;
-        }
-
-        /// <summary>
-        /// 接口：获取新条码- 
-        /// </summary>
-        /// <returns>实体列表</returns>
-        [ApiService("获取新条码")]
-        [ApiReturn("获取新条码:newNo")]
-        public virtual string GetLabelNewNo([ApiParameter("物料包装规则Id")]double itemPackageRuleId, [ApiParameter("包装类型Id")]double packingTypeId,[ApiParameter("条码号")] string No)
-        {
-            // Returns the given number with "-1" appended; for example "A100" becomes "A100-1".
-            string newNo = No;
-            return newNo + "-1"; 
-        }
-
-        /// <summary>
         /// 接口：检查条码- 
         /// </summary>
         [ApiService("检查条码")]
@@ -1552,21 +1465,6 @@ namespace CYVIVO.WMS.Interfaces
             return data;
         }
 
-        /// <summary>
-        /// 接口:包装混包获取是否混物料配置
-        /// </summary>
-        /// <returns></returns>
-        [ApiService("包装混包：获取是否混物料配置")]
-        [ApiReturn("返回内包装数据:True 混物料，False 不混物料")]
-        public virtual bool GetMixConfig() 
-        {
-            var result = false;
-            // False when no config exists.
-            var config = ConfigService.GetConfig(new PackingLabelExIsMixConfig(), typeof(PackingLabelEx));
-            if (config != null)
-                result = config.IsMixItemPacking;
-            return result;
-        }
         /// <summary>
         /// 接口:包装混包：扫码内包接口 
         /// </summary>
@@ -2491,24 +2389,6 @@ namespace CYVIVO.WMS.Interfaces
             s => s.FirstOrDefault()
                 .StorageLocation.ErpWarehouse);
             return erpSnStorageLoc;
-        }
-
-        /// <summary>
-        /// 取默认蓝牙指令模板
-        /// </summary>
-        /// <returns></returns>
-        public virtual string GetDefaultTemplate()
-        {
-            // If several templates are marked default, whichever the query returns first is used.
-            var defalut = Query<BtCmdPrint>().Where(t => t.IsDefault == true).FirstOrDefault();
-            if (defalut == null)
-                throw new ValidationException("不存在默认的PDA蓝牙指令打印配置，请先维护！".L10N());
-            if (defalut.State != State.Enabled)
-                throw new ValidationException("默认模板配置【{0}】未启用，请先启用！".L10nFormat(defalut.Code));
-            if (defalut.BtCmdModel.IsNullOrEmpty())
-                throw new ValidationException("默认模板配置【{0}】未维护蓝牙指令模板参数，请先维护！".L10nFormat(defalut.Code));
-
-            return defalut.BtCmdModel;
         }
 
         /// <summary>

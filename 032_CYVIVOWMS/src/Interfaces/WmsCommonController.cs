@@ -35,7 +35,7 @@ namespace CYVIVO.WMS.Interfaces
     /// Serves handheld scans. Each lookup returns an AutoScanData whose Type says what the code
     /// matched: 0 location, 1 LPN, 2 label, 3 item, 4 project, 5 customer, 6 task number, 7 lot.
     /// </summary>
-    public class WmsCommonController : DomainController
+    public partial class WmsCommonController : DomainController
     {
         /// <summary>
         /// 设置序列号信息

@@ -12,7 +12,7 @@ namespace CYVIVO.Instances.Ftp
     /// Holds one FTP client per instance, reused while it stays connected and replaced once the
     /// connection drops.
     /// </summary>
-    public class FtpFactory: IDisposable
+    public partial class FtpFactory: IDisposable
     {
         IFtpClient ftpClient;
         /// <summary>

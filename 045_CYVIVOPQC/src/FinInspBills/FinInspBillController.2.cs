@@ -60,177 +60,11 @@ using CYVIVO.WorkFlow.Base;
 
 namespace CYVIVO.PQC.FinInspBills
 {
-    public class FinInspBillController : BillController, IFinInspBill
+    public partial class FinInspBillController : BillController, IFinInspBill
     {
-        public virtual EntityList<FinInspBill> GetFinInspBills(FinInspBillCriteria criteria, PagingInfo info)
-        {
-            var query = GetFinInspBillsQuery(criteria);
-            return query.ToList(info, new EagerLoadOptions().LoadWithViewProperty());
-        }
 
-        public virtual EntityList<FinInspBill> GetByIds(List<double> ids,
-            EagerLoadOptions eagerLoadOptions = null)
-        {
-            var result = new EntityList<FinInspBill>();
-            // Ids are queried in batches of 1000 to keep each IN list bounded. Results are
-            // appended batch by batch.
-            DataProcessEx.SplitDataExecute(ids,
-                temIds =>
-                {
-                    var finInspectBills = Query<FinInspBill>()
-                        .Where(t => temIds
-                            .Contains(t.Id)).ToList(null,
-                            new EagerLoadOptions().LoadWithViewProperty());
-                    result.AddRange(finInspectBills);
-                }, 1000);
-            return result;
-        }
-        public virtual IEntityQueryer<FinInspBill> GetFinInspBillsQuery(FinInspBillCriteria criteria)
-        {
-            if (criteria == null)
-                throw new ArgumentNullException(nameof(criteria), "查询实体参数不能为空".L10N());
-            var query = Query<FinInspBill>().Where(p => p.IsFinInsp == true);
-            if (criteria.No.IsNotEmpty())
-                query.Where(p => p.No.Contains(criteria.No));
-            if (criteria.WorkOrderId.HasValue)
-                query.Where(p => p.WorkOrderId == criteria.WorkOrderId);
 
-            // The criteria filter on EmployeeResourceId but read EmployeeResource, so that
-            // navigation must be loaded whenever the Id is set.
-            if (criteria.EmployeeResourceId != null)
-            {
-                var resouce = RF.GetById<WipResource>(criteria.EmployeeResource.ResourceId);
-                query.Where(p => p.WorkShop.Code == resouce.Code);
-            }
 
-            if (criteria.ResourceId.HasValue)
-                query.Where(p => p.LineId == criteria.ResourceId);
-
-            if (criteria.ItemId.HasValue)
-                query.Where(p => p.ItemId == criteria.ItemId);
-
-            if (criteria.ProcessId.HasValue)
-                query.Where(p => p.ProcessId == criteria.ProcessId);
-
-            if (criteria.StationId.HasValue)
-                query.Where(p => p.StationId == criteria.StationId);
-
-            if (criteria.InspectionStatus != null)
-                query.Where(p => p.InspectionStatus == criteria.InspectionStatus);
-
-            if (criteria.InspectionResult != null)
-                query.Where(p => p.InspectionResult == criteria.InspectionResult);
-
-            if (criteria.CreateDate.BeginValue != null)
-                query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue);
-
-            if (criteria.CreateDate.EndValue != null)
-                query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue);
-
-            if (criteria.InspectorId != null)
-                query.Where(p => p.InspectorId == criteria.InspectorId);
-
-            // The group filter applies only to users who belong to an inspection group. Other
-            // users see every final-inspection bill.
-            var groupUsers = ((IServiceResolver)AppRuntime.Service).Resolve<InspectionGroupController>().GetInspectionGroups(AppRuntime.IdentityId);
-            if (groupUsers != null && groupUsers.Count() > 0)
-            {
-                QueryByInspectionGroup(ref query, groupUsers, InspectionType.FinalInspection);
-            }
-
-            if (criteria.OrderInfoList != null && criteria.OrderInfoList.Count > 0)
-                query.OrderBy(criteria.OrderInfoList);
-
-            return query;
-        }
-
-        /// <summary>
-        /// Limits the query to bills whose item category is linked to an inspection group of the
-        /// given type that the current user belongs to. Throws if the user's groups include none of
-        /// that type.
-        /// </summary>
-        private void QueryByInspectionGroup(ref IEntityQueryer<FinInspBill> query, EntityList<InspectGroupUser> groupUsers, InspectionType inspType)
-        {
-            var groups = groupUsers.Select(f => f.InspectionGroup).Where(f => f.InspectionType == inspType);
-            if(groups != null && groups.Count() == 0)
-                throw new ValidationException("未找到与当前用户关联的检验类型为[{0}]的检验组".L10nFormat(inspType.ToLabel()));
-
-            var db = query.Join<Item>((bill, it) => bill.ItemId == it.Id)
-                .Join<Item, ItemCategoryRelation>((it, icRelation) => it.Id == icRelation.ItemId)
-                .Join<ItemCategoryRelation, ItemCategory>((icRelation, category) => icRelation.ItemCategoryId == category.Id)
-                .Join<ItemCategory, InspectGroupItemCategory>((category, groupItemRelation) => category.Id == groupItemRelation.ItemCategoryId)
-                .Join<InspectGroupItemCategory, InspectionGroup>((groupItemRelation, group) => groupItemRelation.InspectionGroupId == group.Id)
-                .Join<InspectionGroup, InspectGroupUser>((group, groupUser) => group.Id == groupUser.InspectionGroupId);
-            db.Where((bill, groupUser, group) => groupUser.UsersId == AppRuntime.IdentityId && group.InspectionType == inspType);
-        }
-
-        public virtual EntityList<FinInspSampleDetail> GetWritingReportDetails(double sampleId, CheckTag checkTag, List<OrderInfo> sortInfo = null, PagingInfo pagingInfo = null)
-        {
-            var sampleDetails = Query<FinInspSampleDetail>().Where(p => p.FinInspSampleId == sampleId && p.CheckTag == checkTag);
-            var list = sampleDetails.OrderBy(sortInfo).ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
-
-            //缺陷代码，得到所有缺陷描述
-            var ids = GetDefectIds(list);
-            var defects = ((IServiceResolver)AppRuntime.Service).Resolve<DefectController>().GetDefectList(ids);
-            foreach (var detail in list.Where(p => !p.DefectCodes.IsNullOrEmpty()))
-            {
-                var tempStrs = new List<string>();
-                tempStrs.AddRange(detail.DefectCodes.Split(','));
-                var tempData = from q in tempStrs
-                               select defects.FirstOrDefault(k => k.Id.ToString() == q) into item
-                               where item != null
-                               select item;
-                detail.JoinDefectCodes = string.Join(",", tempData.Select(p => p.Code));
-                detail.JoinDefectCodeDescriptions = string.Join(",", tempData.Select(p => p.Description));
-            }
-            return list;
-        }
-        public virtual FinInspBill GetFinInspBillById(double id)
-        {
-            using (DataAuths.LoadAll())
-                return RF.GetById<FinInspBill>(id, new EagerLoadOptions().LoadWithViewProperty());
-        }
-
-        //从检验详情中得到缺陷代码，并获得所有缺陷代码ID集合
-        private List<double> GetDefectIds(IList<FinInspSampleDetail> details)
-        {
-            var join = new List<string>();
-
-            if (details != null && details.Count > 0)
-            {
-                foreach (var p in details)
-                {
-                    if (p == null || p.DefectCodes.IsNullOrEmpty()) continue;
-                    var temDestr = p.DefectCodes.Split(',');
-                    join = join.Union(temDestr).ToList();
-                }
-            }
-
-            // Every stored code must parse as a number. Union removes duplicate Ids across
-            // details.
-            return join.ConvertAll(p => Convert.ToDouble(p));
-        }
-
-        //得到成品检验单号
-        public virtual string GetFinInspBillNo()
-        {
-            var ruleSetting = ConfigService.GetConfig<NoConfigValue>(new NoConfig(), typeof(FinInspBill));
-            if (ruleSetting == null || ruleSetting.BacodeRule == null)
-                throw new ValidationException("未找到成品检验单号生成规则，请检查规则配置".L10N());
-            return
-                ((IServiceResolver)AppRuntime.Service).Resolve<NumberRuleController>().GenerateSegment(ruleSetting.BacodeRule.Id, 1)
-                    .FirstOrDefault();
-        }
-
-        //相同工单、相同工序不允许重复添加//判断是否重复权检和已录入
-        public virtual bool ValidateSameWoFinInspBill(FinInspBill bill)
-        {
-            // Counts other bills with the same work order, process and IsFinInsp flag whose result
-            // is not Failed. A failed bill does not block a new one.
-            return Query<FinInspBill>().Count(s => s.WorkOrderId == (bill.WorkOrderId) && s.ProcessId == (bill.ProcessId) && s.Id != bill.Id
-                && (s.InspectionResult != InspectionResult.Failed
-            || (s.InspectionResult == null)) && s.IsFinInsp == bill.IsFinInsp) > 0;
-        }
         /// <summary>
         /// Builds the check items from the newest item and category standards, then copies the
         /// smallest sample quantity, AQL, Ac and Re across the items onto the bill. Returns null
@@ -286,8 +120,6 @@ namespace CYVIVO.PQC.FinInspBills
                 return bill;
             }
         }
-
-        private const string itemNoQuality = "产品{0}[{1}]尚未维护质量分类";
 
         /// <summary>
         /// Turns standard rows into check items for the bill's process. With no process on the
@@ -382,105 +214,6 @@ namespace CYVIVO.PQC.FinInspBills
             return standardfinDetails;
         }
 
-        /// <summary>
-        /// 判断此工单是否已检验
-        /// </summary>
-        public virtual EntityList<FinInspBill> FinInspBillHasWO(double workorderId)
-        {
-            return Query<FinInspBill>().Where(p => p.WorkOrderId == workorderId).ToList();
-        }
-        /// <summary>
-        /// 判断此工序是否已检验
-        /// </summary>
-        public virtual EntityList<FinInspBill> FinInspBillHasProcess(double processId)
-        {
-            return Query<FinInspBill>().Where(p => p.ProcessId == processId).ToList();
-        }
-        /// <summary>
-        /// 判断此工站是否已检验
-        /// </summary>
-        public virtual EntityList<FinInspBill> FinInspBillHasStation(double stationId)
-        {
-            return Query<FinInspBill>().Where(p => p.StationId == stationId).ToList();
-        }
-        /// <summary>
-        /// 判断此产品是否已检验
-        /// </summary>
-        public virtual EntityList<FinInspBill> SamplInspBillHasItem(double itemId)
-        {
-            return Query<FinInspBill>().Where(p => p.ItemId == itemId).ToList();
-        }
-        /// <summary>
-        /// 判断检验方式是否已检验
-        /// </summary>
-        public virtual bool FinInspBillHasInspectionMode(double modeId)
-        {
-            var query = Query<FinInspBill>();
-            query.Where(p => p.InspectionModeId == modeId);
-            return query.Count() > 0;
-        }
-
-        public virtual FinInspBill WritingReport(double billId)
-        {
-            using (var scope = DbAccesserFactory.TransactionScope(PqcEntityDataProvider.ConnectionStringName))
-            {
-                var bill = GetById<FinInspBill>(billId);
-                bill.IsShow = GetFinInspIsShowFillCommand();
-                SetInitStandardVer(bill, null, bill.IsFinInsp);
-                var standardDetails = GetStandardDetails(bill);
-                if (standardDetails.Count < 1)
-                {
-                    if (bill.ProcessId != null)
-                        throw new ValidationException("{0}单据 {1}产品 {2}工序未找到检验项目，请检查".L10N().FormatArgs(bill.No, bill.Item.Name, bill.Process.Name));
-                    if (bill.InspectionMode != null)
-                        throw new ValidationException("{0}单据 {1}产品 {2}检验方式未找到检验项目，请检查".L10N().FormatArgs(bill.No, bill.Item.Name, bill.InspectionMode.Name));
-                    throw new ValidationException("{0}单据{1}产品未找到检验项目，请检查".L10N().FormatArgs(bill.No, bill.Item.Name));
-                }
-
-                bill.StandardDetails.Clear();
-                bill.StandardDetails.AddRange(BuildFinStdDetails(bill));
-                bill.SampleQty = bill.StandardDetails.Select(p => p.SamplingQty).Min();
-                bill.Aql = bill.StandardDetails.Select(p => p.Aql).Min();
-                bill.Ac = bill.StandardDetails.Select(p => p.Ac).Min();
-                bill.Re = bill.StandardDetails.Select(p => p.Re).Min();
-                RepositoryFactory.Save(bill);
-                scope.Complete();
-                return bill;
-            }
-        }
-
-        public virtual FinInspBill SaveBillMethod(FinInspBill bill)
-        {
-            bill = GetAllBillInfo(bill);
-            if (bill.StandardDetails.Count < 1)
-                throw new ValidationException("未找到产品：{0} 对应的检验项目".L10nFormat(bill.Item.Name));
-            // Forces every surviving standard detail and sample to be saved. Samples the client
-            // marked as changed have IsFill cleared, so an auto-filled sample that is edited by
-            // hand counts as manual.
-            foreach (var p in bill.StandardDetails)
-            {
-                if (p.PersistenceStatus != PersistenceStatus.Deleted)
-                    p.PersistenceStatus = PersistenceStatus.Modified;
-            }
-            foreach (var temBillDetail in bill.DetailList)
-            {
-                if (temBillDetail.PersistenceStatus == PersistenceStatus.Modified)
-                    temBillDetail.IsFill = false;
-                if (temBillDetail.PersistenceStatus != PersistenceStatus.Deleted)
-                    temBillDetail.PersistenceStatus = PersistenceStatus.Modified;
-            }
-
-            // The inspector and start time are claimed only on the first save of a waiting bill.
-            if (bill.InspectionStatus == InspectionStatus.Waiting)
-            {
-                bill.InspectionStatus = InspectionStatus.Doing;
-                bill.InspectorId = AppRuntime.IdentityId;
-                bill.InspectDateBegin = ((EntityRepository)bill.GetRepository()).GetDbTime();
-            }
-            bill.PersistenceStatus = PersistenceStatus.Modified;
-            RepositoryFactory.Save(bill);
-            return bill;
-        }
 
         /// <summary>
         /// 将数据库中的StandardDetails以及DetailList与bill中的相互覆盖
@@ -524,43 +257,6 @@ namespace CYVIVO.PQC.FinInspBills
             }
             return bill;
         }
-        public virtual FinInspBill FillFinInspBillMethod(FinInspBill bill)
-        {
-            bill = GetAllBillInfo(bill);
-            if (bill.StandardDetails.Count < 1)
-                throw new ValidationException("未找到产品：{0} 对应的检验项目".L10nFormat(bill.Item.Name));
-            // Auto-fill marks the bill Doing and Passed before checking Waiting, so the
-            // InspectDateBegin branch below never runs.
-            bill.InspectionStatus = InspectionStatus.Doing;
-            bill.InspectionResult = InspectionResult.Passed;
-            bill.InspectorId = AppRuntime.IdentityId;
-            if (bill.InspectionStatus == InspectionStatus.Waiting)
-            {
-                bill.InspectDateBegin = ((EntityRepository)bill.GetRepository()).GetDbTime();
-            }
-            // Existing samples are discarded and replaced with SampleQty random barcodes from the
-            // work order, each with every item filled as passing.
-            bill.DetailList.Clear();
-            var barcodes = Query<Barcode>().Where(p => p.WorkOrderId == bill.WorkOrderId).ToList().Select(p => p.Sn).ToList();
-            // Barcodes are not deduplicated, so this count includes repeats. GetRandomList needs
-            // enough distinct values to finish.
-            if (barcodes.Count() < bill.SampleQty)
-                throw new ValidationException("工单条码数{0}小于样本数{1}，请打印工单条码后重试".L10nFormat(barcodes.Count(), bill.SampleQty)); ;
-            barcodes = GetRandomList(barcodes, (int)bill.SampleQty);
-            foreach (var p in barcodes)
-            {
-                var detail = new FinInspSample();
-                detail.Code = p;
-                detail.TestQty = bill.StandardDetails.Count();
-                detail.IsFill = true;
-                detail.InspectionResult = InspectionResult.Passed;
-                detail.DetailList.AddRange(CreateFillFinInspSampleDetail(bill, null));
-                bill.DetailList.Add(detail);
-            }
-            bill.PersistenceStatus = PersistenceStatus.Modified;
-            RepositoryFactory.Save(bill);
-            return bill;
-        }
 
         /// <summary>
         /// Picks count distinct elements by retrying random indexes until enough unique ones are
@@ -586,141 +282,6 @@ namespace CYVIVO.PQC.FinInspBills
             return selectedNumbers;
         }
 
-        /// <summary>
-        /// Submits a bill in two phases. Validation, status, the failure audit, report counts,
-        /// defect rows and the PDCA report all commit in one transaction. The failure workflow,
-        /// data sync and ASN audit run only after that commit.
-        /// </summary>
-        public virtual FinInspBill Submit(FinInspBill bill)
-        {
-            var data = new SignatureData()
-            {
-                EntityType = typeof(FinInspBill).FullName,
-                ParentType = typeof(FinInspBill).FullName,
-                CommandName = "提交",
-                Platform = 2,
-            };
-            var needToSign = ((IServiceResolver)AppRuntime.Service).Resolve<SignCmdPermissionController>().CheckIsNeedToSign(data);
-            using (var scope = DbAccesserFactory.TransactionScope(PqcEntityDataProvider.ConnectionStringName))
-            {
-                try
-                {
-                    // A signature record is written only when the submit command requires signing
-                    // and the need-sign config is off.
-                    if (needToSign && !GetFinInspBillNeedSign())
-                    {
-                        var moduleKeyAndScopeKey = typeof(FinInspBill).GetQualifiedName();
-                        double[] modelIds = new double[] { bill.Id };
-                        var modelName = "成品检验";
-                        var signatureObj = new SignatureInfo()
-                        {
-                            TraceId = LogContext.TraceId,
-                            OperatorBy = AppRuntime.IdentityId,
-                            SignatureBy = AppRuntime.IdentityId,
-                            ModelType = moduleKeyAndScopeKey,
-                            ModelName = modelName,
-                            ModelIds = modelIds,
-                            Models = new EntityList<FinInspBill>() { bill },
-                            SignatureType = LogContext.SignatureType,
-                            CommandName = "提交",
-                            CommandClass = "CYVIVO.Web.PQC.FinInspBills.Commands.SubmitFinInspBillCommand",
-                            ModuleKey = moduleKeyAndScopeKey,
-                            ScopeKey = moduleKeyAndScopeKey
-                        };
-                        ((IServiceResolver)AppRuntime.Service).Resolve<ISignatureService>().Save(signatureObj);
-                    }
-                    bill = GetAllBillInfo(bill);
-                    // The number of scanned samples must equal SampleQty exactly before
-                    // submitting.
-                    if (bill.DetailList.Count() != bill.SampleQty)
-                        throw new ValidationException("单据样本数为{0}，扫描条码数{1}不符合，请修改后提交".L10nFormat(bill.SampleQty, bill.DetailList.Count()));
-                    foreach (var sample in bill.DetailList)
-                    {
-                        if (sample.InspectionResult == null)
-                            throw new ValidationException("扫描条码{0}未检验，请检验后提交".L10nFormat(sample.Code));
-                        // Only enabled qualitative items must have a value. Quantitative items are
-                        // not checked here.
-                        foreach (var sampleDetail in sample.DetailList.Where(p => p.CheckTag == CheckTag.Qualitative))
-                        {
-                            if (sampleDetail.IsEnable && sampleDetail.QuaVal == null)
-                                throw new ValidationException("定性检验项目{0}为必检，标签{1}样本值必须全部填写后保存".L10nFormat(sampleDetail.InspectItemName, sample.Code));
-                        }
-
-                        if (sample.DetailList.Any(p => p.InspectionResult == InspectionResult.Failed && p.DefectCodes.IsNullOrEmpty()))
-                            throw new ValidationException("扫描条码{0}存在不合格但缺陷代码为空的检验项目，请填写后提交".L10nFormat(sample.Code));
-                    }
-
-                    //提交时将检验时间修改为提交时间
-                    var repository = (EntityRepository)bill.GetRepository();
-                    // InspectDateBegin is kept if it was already set. InspectDateEnd is always the
-                    // database time of submission.
-                    if (bill.InspectDateBegin == null)
-                        bill.InspectDateBegin = repository.GetDbTime();
-                    bill.InspectionStatus = InspectionStatus.Done;
-                    bill.InspectDateEnd = repository.GetDbTime();
-                    bill.InspectorId = AppRuntime.IdentityId;
-                    RecordRuleStage(bill);
-                    if (bill.InspectionResult == InspectionResult.Failed)
-                    {
-                        bill.FailedListAuditId = AddFailedListAudit(bill, null, bill.FactoryId);
-                    }
-                    RepositoryFactory.Save(bill);
-                    //生成成品检验报表
-                    PrepareDataForReport(bill);
-                    //缺陷明细记录
-                    RecordDefectsToDetails(bill);
-                    //根据成品检验结果，发起处理
-                    if (bill.InspectionResult == InspectionResult.Failed)
-                    {
-                        BillInspSubmitted(bill);
-                    }
-                    scope.Complete();
-                }
-                catch (Exception ex)
-                {
-                    // On a validation failure the in-memory bill goes back to Doing before the
-                    // exception is rethrown. The transaction is not completed, so nothing in the
-                    // database changes.
-                    if (ex.GetBaseException() is ValidationException)
-                    {
-                        bill.InspectionStatus = InspectionStatus.Doing;
-                    }
-                    throw;
-                }
-            }
-
-            // Everything below runs after the transaction has committed. A failure here leaves the
-            // submitted bill in the Done state.
-            try
-            {
-                if (bill.InspectionResult == InspectionResult.Failed)
-                {
-                    StartFailedAuditWorkFlow(bill);
-                }
-
-                if (bill.InspectionResult == InspectionResult.Passed)
-                {
-                    if (bill.WorkOrderId != null)
-                    {
-                        //生成数据同步信息
-                        ((IServiceResolver)AppRuntime.Service).Resolve<DataSyncPushController>().SendDataSyncPushMsg(new FinInspBillMsg()
-                        {
-                            BillId = bill.Id,
-                            WorkOrderId = bill.WorkOrderId.Value
-                        });
-
-                        //审核ASN
-                        ((IServiceResolver)AppRuntime.Service).Resolve<IAsnErpUpload>().AuditAsnByWoId(bill.WorkOrderId.Value, 10);
-                    }
-
-                }
-                return bill;
-            }
-            catch (Exception)
-            {
-                throw;
-            }
-        }
         /// <summary>
         /// Writes one row per defect Id per sample detail, stamped with the inspection end date.
         /// PDCA creation reads these rows afterwards, so this must run before BillInspSubmitted.
@@ -760,57 +321,6 @@ namespace CYVIVO.PQC.FinInspBills
             }
         }
 
-        public virtual bool GetFinInspBillNeedSign()
-        {
-            var ruleSetting = ConfigService.GetConfig<FinInspNeedSignConfigValue>(new FinInspNeedSignConfig(), typeof(FinInspBill));
-            if (ruleSetting == null)
-                throw new ValidationException("未找到成品检验单【签名是否校验密码配置项】，请检查规则配置".L10N());
-            return ruleSetting.NeedSign;
-        }
-
-        public virtual bool GetFinInspIsShowFillCommand()
-        {
-            var ruleSetting = ConfigService.GetConfig<FinInspIsShowFillCommandConfigValue>(new FinInspIsShowFillCommandConfig(), typeof(FinInspBill));
-            if (ruleSetting == null)
-                throw new ValidationException("未找到成品检验单【是否显示填充按钮】，请检查规则配置".L10N());
-            return ruleSetting.IsShow;
-        }
-
-        public virtual Process GetFinInspBillProcess()
-        {
-            var ruleSetting = ConfigService.GetConfig<FinInspBillProcessConfigValue>(new FinInspBillProcessConfig(), typeof(FinInspBill));
-            if (ruleSetting == null)
-                throw new ValidationException("成品检验单【默认生成单据工序】未配置，请检查规则配置".L10N());
-            return ruleSetting.Process;
-        }
-
-        protected virtual void PrepareDataForReport(FinInspBill bill)
-        {
-            var category = ((IServiceResolver)AppRuntime.Service).Resolve<ItemController>().GetQualityCategory(bill.ItemId, CategoryType.SFGCategory);
-            // Report rows are keyed by workshop, line and work group, so a bill missing any of
-            // these is left out of the daily report. The category is read before this check and
-            // used after it.
-            if ((bill.WorkShopId != null && bill.LineId != null && bill.WorkGroupId != null) == false)
-                return;
-            var report = ((IServiceResolver)AppRuntime.Service).Resolve<PqcBillReportController>().GetReportRecord(bill, category.ItemCategoryId.Value, DateTime.Today);
-            if (report == null)
-            {
-                var temReport = new PrepareDataForSamplBillReport()
-                {
-                    ItemId = bill.ItemId,
-                    ItemCategoryId = category.ItemCategoryId.Value,
-                    WorkShopId = bill.WorkShopId.Value,
-                    LineId = bill.LineId.Value,
-                    ProcessId = bill.ProcessId,
-                    WorkGroupId = bill.WorkGroupId.Value
-                };
-                RepositoryFactory.Save(temReport);
-                WriteReportData(bill, temReport);
-            }
-            else
-                UpdateReportData(bill, report);
-        }
-
         private void WriteReportData(FinInspBill bill, PrepareDataForSamplBillReport report)
         {
             // A stored count below 1 is treated as empty, so the first bill sets the count to 1
@@ -840,24 +350,6 @@ namespace CYVIVO.PQC.FinInspBills
             }
             updater.Where(p => p.Id == report.Id).Execute();
         }
-        private void UpdateReportData(FinInspBill bill, PrepareDataForSamplBillReport result)
-        {
-            // Same counting rule as WriteReportData: a stored count below 1 restarts at 1,
-            // otherwise it adds one. Only the total and the pass or fail counter change here.
-            int totalValue = result.TotalQty < 1 ? 1 : result.TotalQty + 1;
-            var updater = DB.Update<PrepareDataForSamplBillReport>().Set(p => p.TotalQty, totalValue);
-            if (bill.InspectionResult == InspectionResult.Passed)
-            {
-                int value = result.PassQty < 1 ? 1 : result.PassQty + 1;
-                updater.Set(p => p.PassQty, value);
-            }
-            else if (bill.InspectionResult == InspectionResult.Failed)
-            {
-                int value = result.FailQty < 1 ? 1 : result.FailQty + 1;
-                updater.Set(p => p.FailQty, value);
-            }
-            updater.Where(p => p.Id == result.Id).Execute();
-        }
 
         /// <summary>
         /// 成品检验单提交
@@ -881,53 +373,6 @@ namespace CYVIVO.PQC.FinInspBills
             return theEvent;
         }
 
-        /// <summary>
-        /// 根据成品检验标准，成品检验单样本数为一个，把detail内检验结果置为合格
-        /// </summary>
-        /// <param name="ids"></param>
-        public virtual void AllQualifiedSampleValue(List<double> ids, EntityList<FinInspSampleDetail> details)
-        {
-            // Marks the given samples and all their items as passed. The bill becomes Passed only
-            // once its passed samples reach SampleQty; otherwise it just moves to Doing.
-            using (var scope = DbAccesserFactory.TransactionScope(PqcEntityDataProvider.ConnectionStringName))
-            {
-                //定性结果置为合格
-                //定量检验结果置为合格
-                DB.Update<FinInspSample>().Set(p => p.InspectionResult, InspectionResult.Passed).Where(p => ids.Contains(p.Id)).Execute();
-                DB.Update<FinInspSampleDetail>().Set(p => p.QuaVal, QualifiedMode.Passed).Where(p => ids.Contains(p.FinInspSampleId)).Execute();
-
-                // The bill is taken from the first detail, so details must be non-empty and all
-                // belong to one bill.
-                var bill = details.FirstOrDefault().FinInspSample.FinInspBill;
-                if (Query<FinInspSample>().Count(p => p.FinInspBillId == bill.Id && p.InspectionResult == InspectionResult.Passed) >= bill.SampleQty)
-                {
-                    // InspectDateBegin here uses server local time, not database time.
-                    DB.Update<FinInspBill>().Set(p => p.InspectDateBegin, DateTime.Now).Set(p => p.InspectorId, AppRuntime.IdentityId).Set(p => p.InspectionStatus, InspectionStatus.Doing).Set(p => p.InspectionResult, InspectionResult.Passed).Where(p => p.Id == bill.Id).Execute();
-                }
-                else
-                {
-                    DB.Update<FinInspBill>().Set(p => p.InspectDateBegin, DateTime.Now).Set(p => p.InspectorId, AppRuntime.IdentityId).Set(p => p.InspectionStatus, InspectionStatus.Doing).Where(p => p.Id == bill.Id).Execute();
-                }
-                scope.Complete();
-            }
-        }
-
-        public virtual EntityList<PrintTemplate> GetPrintTemplateByEntityName(string entityName, string keyword,
-           PagingInfo pagingInfo = null, EagerLoadOptions eagerLoadOptions = null)
-        {
-            return Query<PrintTemplate>()
-               .Where(t => t.EntityName == entityName)
-               .Where(t => t.State == PrintTemplateState.Enabled)
-               .WhereIf(!string.IsNullOrEmpty(keyword), t => t.EntityName.Contains(keyword))
-               .ToList(pagingInfo, eagerLoadOptions);
-        }
-
-        public virtual bool WoHasPassFinInspBill(double woId)
-        {
-            var count = Query<FinInspBill>().Where(p => p.WorkOrderId == woId && p.InspectionStatus == InspectionStatus.Done && p.InspectionResult == InspectionResult.Passed).Count();
-            return count > 0;
-        }
-
         public virtual void ToStorageSendFeiShu(double woId)
         {
             var wo = RF.GetById<WorkOrder>(woId);
@@ -946,31 +391,6 @@ namespace CYVIVO.PQC.FinInspBills
             }
         }
 
-        public virtual FinInspSample GetFinSampInspDetail(string code, FinInspBill Bill)
-        {
-            var id = Bill.Id;
-            var bill = GetById<FinInspBill>(id);
-            // The stored sample count must stay below SampleQty before another scan is accepted.
-            if (bill.DetailList.Count() >= bill.SampleQty)
-            {
-                throw new ValidationException("扫描样本数量不能超过检验项目样本数!".L10N());
-            }
-            //验证扫描条码是否属于当前检验单的工单   
-            var fqc_ScanningInfo = Query<Barcode>().Where(p => p.Sn == code && p.WorkOrderId == bill.WorkOrderId).FirstOrDefault();
-            if (fqc_ScanningInfo == null)
-                throw new ValidationException("扫描条码不属于当前检验单的工单!".L10N());
-
-            var detail = new FinInspSample()
-            {
-                Code = code,
-                TestQty = bill.StandardDetails.Count(),
-            };
-            detail.DetailList.AddRange(CreateFinInspSampleDetail(bill, null));
-            bill.DetailList.Add(detail);
-            bill.InspectionStatus = InspectionStatus.Doing;
-            RepositoryFactory.Save(bill);
-            return detail;
-        }
         /// <summary>
         /// 根据标准详情生成检验项目创建方法
         /// </summary>
@@ -1039,27 +459,6 @@ namespace CYVIVO.PQC.FinInspBills
             return dtls;
         }
 
-        public virtual EntityList<FinInspSampleDetail> CreateFillFinInspSampleDetail(FinInspBill bill, CheckTag? checkTag)
-        {
-            var dtls = CreateFinInspSampleDetail(bill, checkTag);
-            foreach (var dtl in dtls)
-            {
-                if (dtl.CheckTag == CheckTag.Quantitative)
-                {
-                    // Auto-fill requires both limits and both compare types on every quantitative
-                    // item.
-                    if (dtl.LimitLow == null || dtl.LimitLowCompare == null || dtl.LimitMax == null || dtl.LimitMaxCompare == null)
-                        throw new ValidationException("成品检验单定量检验项目【{0}】存在上/下限为空，不可自动填充".L10nFormat(dtl.InspectItemName));
-                    int count = 0;
-                    dtl.CheckValue = GetRandomNumber(dtl.LimitMax.Value, dtl.LimitLow.Value, dtl.LimitLowCompare.Value, dtl.LimitMaxCompare.Value, dtl.Accuracy, count);
-                }
-                else if (dtl.CheckTag == CheckTag.Qualitative)
-                    dtl.QuaVal = QualifiedMode.Passed;
-                dtl.InspectionResult = InspectionResult.Passed;
-            }
-            return dtls;
-        }
-
         /// <summary>
         /// Fills a quantitative value randomly within the limits, in steps of 10^-precision. With
         /// max 10.5, min 9.5 and precision 1, the multiplier is 10 and Random.Next(95, 105) yields
@@ -1093,70 +492,6 @@ namespace CYVIVO.PQC.FinInspBills
                 randomNumber = GetRandomNumber(max, min, limitLowCompare, limitMaxCompare, precision, count);
             }
             return randomNumber;
-        }
-
-        public virtual void CreateFinInspBills(List<FinInspBillCreateInfo> infos)
-        {
-            // The factory and the "正常" inspection mode are looked up by fixed names. A missing
-            // mode causes a failure when it is dereferenced.
-            var factory = ((IServiceResolver)AppRuntime.Service).Resolve<EnterpriseController>().GetEmployeeFactories(null, "啄木鸟工厂").FirstOrDefault();
-            var FinSampInspMode = ((IServiceResolver)AppRuntime.Service).Resolve<InspectionItemController>().GetInspectionModes(null, "正常").FirstOrDefault();
-            var process = GetFinInspBillProcess();
-            foreach (var info in infos)
-            {
-
-                var finInsp = new FinInspBill
-                {
-                    No = GetFinInspBillNo(),
-                    InspectionStatus = InspectionStatus.Waiting,
-                    InspectionType = InspectionType.FinalInspection,
-                    WorkOrderId = info.WorkOrderId,
-                    ItemId = info.ItemId,
-                    WorkShopId = info.WorkShopId,
-                    LineId = info.ResourceId,
-                    ProcessId = process.Id,
-                    InspectionModeId = FinSampInspMode.Id,
-                    FactoryId = factory?.Id,
-                    Qty = info.Qty,
-                    AsnId = info.AsnId,
-                    IsFinInsp = true
-                };
-                RepositoryFactory.Save(finInsp);
-                // Each bill is saved and then given its standard details. A failure partway leaves
-                // the earlier bills created.
-                GetFinStdDetails(finInsp.Id);
-            }
-        }
-
-        public virtual List<StandardDetailInfo> GetProcessStandardDetails(double itemId, double processId)
-        {
-            var standardDetails = new List<StandardDetailInfo>();
-            var category = ((IServiceResolver)AppRuntime.Service).Resolve<ItemController>().GetQualityCategory(itemId, CategoryType.SFGCategory);
-            if (category == null || category.ItemCategory == null) return standardDetails;
-            // Takes the approved category standard with the highest version, compared by
-            // getVersion after loading. The compare types on each detail must be set.
-            var standard = Query<CategoryInspectionStandard>().Where(p => p.QualityCategoryId == category.ItemCategoryId && p.InspectionType == InspectionType.FinalInspection && p.State == InspectionDocumentStateEnum.Approved)
-                .ToList().OrderByDescending(p => p.Version.getVersion()).FirstOrDefault();
-            if (standard == null) return standardDetails;
-            var details = Query<CategoryInspectionDetail>().Where(p => p.CategoryInspectionId == standard.Id && p.ProcessId == processId).ToList();
-            foreach (var category1 in details)
-                standardDetails.Add(new StandardDetailInfo
-                {
-                    Category = category1.Category,
-                    Name = category1.Name,
-                    LimitLowCompare = (int)category1.LimitLowCompare.Value,
-                    LimitLow = category1.LimitLow,
-                    LimitLowDisplay = category1.LimitLowCompare.ToLabel() + category1.LimitLow,
-                    LimitMaxCompare = (int)category1.LimitMaxCompare.Value,
-                    LimitMax = category1.LimitMax,
-                    LimitMaxDisplay = category1.LimitMaxCompare.ToLabel() + category1.LimitMax,
-                    UnitId = category1.UnitId,
-                    Accuracy = category1.Accuracy,
-                    CheckEquipCodes = category1.CheckEquipCodes,
-                    CheckEquipNames = category1.CheckEquipNames,
-                    InspectionBasis = category1.InspectionBasis//新添加检验依据
-                });
-            return standardDetails;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace CYVIVO.PQC.FinInspBills
     /// items, records and auto-fills samples, submits with the related checks and records, and
     /// builds failure reports that cover both finished-goods and process bills.
     /// </summary>
-    public class FinInspBillController : BillController, IFinInspBill
+    public partial class FinInspBillController : BillController, IFinInspBill
     {
         /// <summary>
         /// Format arguments: {0} is the item code and {1} the item name.
@@ -303,134 +303,6 @@ namespace CYVIVO.PQC.FinInspBills
         }
 
         /// <summary>
-        /// 展开成品检验标准,返回成品检验标准明细
-        /// </summary>
-        /// <param name="billId">成品检验Id</param>
-        /// <returns>成品检验单</returns>
-        public virtual FinInspBill GetFinStdDetails(double billId)
-        {
-            FinInspBill bill;
-            using (var scope = DbAccesserFactory.TransactionScope(PqcEntityDataProvider.ConnectionStringName, IsolationLevel.Unspecified))
-            {
-                bill = GetById<FinInspBill>(billId);
-                if (bill.ItemId == 0) return null;
-                // If a standard is already attached, the bill is returned unchanged. The details
-                // are rebuilt only for bills still in Waiver status or with no standard.
-                if ((bill.ItemStandardId != null || bill.CategoryStandardId != null) &&
-                    bill.InspectionStatus != InspectionStatus.Waiver) return bill;
-
-                var qualityCategory = AppRuntime.Service.Resolve<ItemController>()
-                    .GetQualityCategory(bill.ItemId, CategoryType.Quality);
-                if (qualityCategory == null || qualityCategory.ItemCategory == null)
-                {
-                    if (bill.Item == null) return null;
-                    throw new ValidationException(itemNoQuality.L10nFormat(bill.Item.Code, bill.Item.Name));
-                }
-
-                var standardsController = AppRuntime.Service.Resolve<StandardsController>();
-                //基于产品获取产品标准
-                var productStandard = standardsController.GetHighestVersionDoc(bill.ItemId, InspectionType.OQC, null, true);
-
-                //获取最新类别标准
-                var categoryStandard = standardsController.ItemGetHighestCategoryVersionDoc(qualityCategory.ItemCategoryId.Value,
-                      InspectionType.OQC, bill.Item, null, bill.IsFinInsp);
-
-                bill.ItemStandardId = productStandard?.Id;
-                bill.ProductStandardVer = productStandard?.Version;
-                bill.CategoryStandardId = categoryStandard?.Id;
-                bill.CategoryStandardVer = categoryStandard?.Version;
-                if (bill.ItemStandardId == null && bill.CategoryStandardId == null)
-                    throw new ValidationException("单据：{0}，未维护{1}标准".L10nFormat(bill.No, InspectionType.OQC.EnumToLabel()));
-
-                var newStdDetails = BuildFinStdDetails(bill);
-
-                bill.StandardDetails.Clear();
-                bill.StandardDetails.AddRange(newStdDetails);
-                // Each header figure is the smallest value among the details. For example, items
-                // sampling 5, 8 and 13 give SampleQty 5. BuildFinStdDetails throws on an empty
-                // list, so Min always has input.
-                bill.SampleQty = bill.StandardDetails.Select(p => p.SamplingQty).Min();
-                bill.Aql = bill.StandardDetails.Select(p => p.Aql).Min();
-                bill.Ac = bill.StandardDetails.Select(p => p.Ac).Min();
-                bill.Re = bill.StandardDetails.Select(p => p.Re).Min();
-                RF.Save(bill);
-                scope.Complete();
-            }
-            return bill;
-        }
-
-        public virtual List<FinStdDetail> BuildFinStdDetails(FinInspBill bill)
-        {
-            var processId = bill.ProcessId;
-            var standardDetails = GetStandardDetails(bill);
-            var stdDetails = new List<FinStdDetail>();
-            var rle = new List<double>();
-            if (processId.HasValue) rle.Add(processId.Value);
-            // When the bill has no process, flag is true and every standard detail is taken.
-            // Otherwise only details whose ProcessId equals the bill's process are kept.
-            bool flag = rle.Count < 1;
-            foreach (var detail in standardDetails)
-            {
-                // This stays -1 for detail types other than the two checked below.
-                double? proId = -1;
-                if (detail.GetType() == typeof(ItemInspectionStandardDetail))
-                    proId = (detail as ItemInspectionStandardDetail).ProcessId;
-                if (detail.GetType() == typeof(CategoryInspectionDetail))
-                    proId = (detail as CategoryInspectionDetail).ProcessId;
-                if (!flag && !rle.Contains(proId.Value))
-                    continue;
-
-                var stdDetail = (Domain.RepositoryFactory.Find(bill.StandardDetails.EntityType)).New() as FinStdDetail;
-
-                stdDetail.SetParentEntity(bill);
-                stdDetail.GenerateId();
-
-                stdDetail.InspectItemClasses = detail.Category;
-                stdDetail.InspectItemName = detail.Name;
-                stdDetail.TestTool = detail.TestTool;
-                stdDetail.CheckTag = detail.CheckTag;
-                stdDetail.InspectionBasis = detail.InspectionBasis;
-                stdDetail.DefectGrade = detail.DefectGrade;
-                stdDetail.TechnicalRequirements = detail.TechnicalRequirements;
-                stdDetail.IsSuitable = detail.IsSuitable;
-                stdDetail.LimitLowCompare = detail.LimitLowCompare;
-                stdDetail.LimitMaxCompare = detail.LimitMaxCompare;
-                stdDetail.LimitLow = detail.LimitLow;
-                stdDetail.LimitMax = detail.LimitMax;
-                stdDetail.Accuracy = detail.Accuracy;
-                stdDetail.Unit = detail.Unit;
-                stdDetail.StandardInspectItemId = detail.Id;
-                // Every standard detail must carry a sampling step. CalcAql needs the bill
-                // quantity and throws a validation error when it is null.
-                stdDetail.SamplingStepId = detail.SamplingStepId.Value;
-                stdDetail.ProcessId = proId;
-                stdDetail.SortIndex = detail.SortIndex + 100000;
-                stdDetail.CheckEquipCodes = detail.CheckEquipCodes;
-                stdDetail.CheckEquipNames = detail.CheckEquipNames;
-
-                CalcAql(stdDetail, stdDetail.SamplingStep, bill.Qty ?? throw new ValidationException("单据数量不能为空".L10N()));
-
-                stdDetails.Add(stdDetail);
-            }
-
-            if (stdDetails.Count < 1)
-            {
-                if (bill.ProcessId != null)
-                    throw new ValidationException("{0}单据 {1}产品 {2}工序未找到检验项目，请检查".L10N().FormatArgs(bill.No, bill.Item.Name,
-                        bill.Process.Name));
-                if (bill.InspectionMode != null)
-                    throw new ValidationException("{0}单据 {1}产品 {2}检验方式未找到检验项目，请检查".L10N().FormatArgs(bill.No, bill.Item.Name,
-                        bill.InspectionMode.Name));
-                throw new ValidationException("{0}单据{1}产品未找到检验项目，请检查".L10N().FormatArgs(bill.No, bill.Item.Name));
-            }
-            // An item is enabled exactly when it is marked suitable.
-            foreach (var stdDet in stdDetails)
-                if (stdDet.IsSuitable) stdDet.IsEnable = true;  //默认启用
-                else stdDet.IsEnable = false;
-            return stdDetails;
-        }
-
-        /// <summary>
         /// 工单是否存在成品检验单
         /// </summary>
         /// <param name="workorderId">工单id</param>
@@ -560,42 +432,6 @@ namespace CYVIVO.PQC.FinInspBills
 
 
         /// <summary>
-        /// 获取保存的信息全部数据
-        /// </summary>
-        /// <param name="bill"></param>
-        /// <returns></returns>
-        public virtual FinInspBill GetAllBillInfo(FinInspBill bill)
-        {
-            var billOld = RF.GetById<FinInspBill>(bill.Id, new EagerLoadOptions().LoadWith(FinInspBill.StandardDetailsProperty).LoadWith(FinInspBill.DetailListProperty).LoadWith(FinInspSample.DetailListProperty));
-            if (billOld == null) return bill;
-
-            foreach (var srcBillDetail in billOld.DetailList)
-            {
-                // A stored sample is re-added only when the incoming list neither holds it nor has
-                // it in DeletedList, so explicit deletions still take effect.
-                if (!bill.DetailList.Any(x => x.Id == srcBillDetail.Id) && !bill.DetailList.DeletedList.Any(x => Convert.ToDouble(x.GetId()) == srcBillDetail.Id))
-                {
-                    foreach (var dtl in srcBillDetail.DetailList)
-                    {
-                        if (!srcBillDetail.DetailList.Any(x => x.Id == dtl.Id) && !srcBillDetail.DetailList.DeletedList.Any(x => Convert.ToDouble(x.GetId()) == dtl.Id))
-                            srcBillDetail.DetailList.Add(dtl);
-                    }
-                    bill.DetailList.Add(srcBillDetail);
-                }
-            }
-            // Standard details follow the same rule: they are restored unless they are present or
-            // were explicitly deleted.
-            foreach (var srcBillDetail in billOld.StandardDetails)
-            {
-                if (!bill.StandardDetails.Any(x => x.Id == srcBillDetail.Id) && !bill.StandardDetails.DeletedList.Any(x => Convert.ToDouble(x.GetId()) == srcBillDetail.Id))
-                {
-                    bill.StandardDetails.Add(srcBillDetail);
-                }
-            }
-            return bill;
-        }
-
-        /// <summary>
         /// 填充
         /// </summary>
         /// <param name="bill"></param>
@@ -652,31 +488,6 @@ namespace CYVIVO.PQC.FinInspBills
                 scope.Complete();
                 return bill;
             }
-        }
-
-        /// <summary>
-        /// 随机取出指定数量的产品条码
-        /// </summary>
-        /// <typeparam name="T"></typeparam>
-        /// <param name="numbers"></param>
-        /// <param name="count"></param>
-        /// <returns></returns>
-        public virtual List<T> GetRandomList<T>(List<T> numbers, int count)
-        {
-            var random = new Random();
-            var outputList = new List<T>();
-            // Equal values count once because of Contains. The loop ends only when count distinct
-            // values have been collected.
-            while (outputList.Count < count)
-            {
-                var randomIndex = random.Next(numbers.Count);
-                var selectedNumber = numbers[randomIndex];
-                if (!outputList.Contains(selectedNumber))
-                {
-                    outputList.Add(selectedNumber);
-                }
-            }
-            return outputList;
         }
 
         public virtual FinInspBill Submit(FinInspBill bill)
@@ -839,56 +650,6 @@ namespace CYVIVO.PQC.FinInspBills
         }
 
         /// <summary>
-        /// 记录报表明细-缺陷
-        /// </summary>
-        /// <param name="bill"></param>
-        protected virtual void RecordDefectsToDetails(FinInspBill bill)
-        {
-            // One DefectsInFinBillDtls row is written per defect id per sample detail, dated from
-            // InspectDateEnd, which Submit sets beforehand.
-            foreach (var item in bill.DetailList)
-            {
-                foreach (var detail in item.DetailList)
-                {
-                    if (detail.DefectCodes.IsNotEmpty())
-                    {
-                        var year = bill.InspectDateEnd.Value.Year;
-                        var month = bill.InspectDateEnd.Value.Month;
-                        var day = bill.InspectDateEnd.Value.Day;
-                        var week = GetWeekOfYear(bill.InspectDateEnd.Value);
-                        var date = bill.InspectDateEnd.Value.Date;
-                        foreach (var item2 in detail.DefectCodes.Split(','))
-                        {
-                            // Defect codes hold numeric defect ids separated by commas. An entry
-                            // that is not numeric makes Convert throw and aborts the submit.
-                            var defectId = Convert.ToDouble(item2);
-
-                            #region DefectsInFinBillDtls  
-
-                            var defectsInFinBillDtls = new DefectsInFinBillDtls
-                            {
-                                Year = year,
-                                Month = month,
-                                Day = day,
-                                Week = week,
-                                InspectionDate = date,
-                                BillId = bill.Id,
-                                ItemId = bill.ItemId,
-                                WorkShopId = bill.WorkShopId,
-                                BillDetailId = detail.Id,
-                                DefectId = defectId
-                            };
-                            defectsInFinBillDtls.GenerateId();
-                            RF.Save(defectsInFinBillDtls);
-
-                            #endregion
-                        }
-                    }
-                }
-            }
-        }
-
-        /// <summary>
         /// 获取成品检验单配置Value：签名是否校验密码
         /// </summary>
         /// <returns></returns>
@@ -964,42 +725,6 @@ namespace CYVIVO.PQC.FinInspBills
         }
 
         /// <summary>
-        /// 写报表
-        /// </summary>
-        /// <param name="bill"></param>
-        /// <param name="report"></param>
-        private void WriteReportData(FinInspBill bill, PrepareDataForSamplBillReport report)
-        {
-            // Counters below 1 are treated as zero before adding this bill. For example, TotalQty
-            // 0 becomes 1 and 4 becomes 5.
-            var totalQty = (report.TotalQty) < 1 ? 1 : (report.TotalQty) + 1;
-            var year = bill.InspectDateEnd.Value.Year;
-            var month = bill.InspectDateEnd.Value.Month;
-            var day = bill.InspectDateEnd.Value.Day;
-            var week = GetWeekOfYear(bill.InspectDateEnd.Value);
-            var date = bill.InspectDateEnd.Value.Date;
-            var result = DB.Update<PrepareDataForSamplBillReport>()
-                .Set(p => p.TotalQty, totalQty)
-                .Set(p => p.Year, year)
-                .Set(p => p.Month, month)
-                .Set(p => p.Day, day)
-                .Set(p => p.Week, week)
-                .Set(p => p.InspectionDate, date);
-            if (bill.InspectionResult == InspectionResult.Qualified)
-            {
-                var passQty = (report.PassQty < 1) ? 1 : (report.PassQty) + 1;
-                result.Set(p => p.PassQty, passQty);
-            }
-            else if (bill.InspectionResult == InspectionResult.Disqualified)
-            {
-                var failQty = report.FailQty < 1 ? 1 : (report.FailQty) + 1;
-                result.Set(p => p.FailQty, failQty);
-            }
-            result.Where(p => p.Id == report.Id)
-                .Execute();
-        }
-
-        /// <summary>
         /// 更新报表
         /// </summary>
         /// <param name="bill"></param>
@@ -1023,26 +748,6 @@ namespace CYVIVO.PQC.FinInspBills
             }
             sql.Where(p => p.Id == result.Id)
                 .Execute();
-        }
-
-        protected virtual void BillInspSubmitted(FinInspBill bill)
-        {
-            // Runs only for disqualified bills, after their defect rows exist.
-            var @event = CreatePdcaReportSubmittedEvent(bill);
-            AppRuntime.Service.Resolve<ICreatePdcaReportEvent>().GeneratePdcaReport(@event);
-        }
-
-        private CreatePdcaReportEvent CreatePdcaReportSubmittedEvent(FinInspBill bill)
-        {
-            var defects = Query<Defect>()
-                .Join<DefectsInFinBillDtls>((it, p) => it.Id == p.DefectId && p.BillId == bill.Id).Distinct()
-                .ToList(eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty());
-            var @event = CreatePdcaEventInfo(bill, defects);
-            @event.FactoryId = bill.FactoryId;
-            @event.WorkShopId = bill.WorkShopId;
-            @event.LineId = bill.LineId;
-            @event.WorkGroupId = bill.WorkGroupId;
-            return @event;
         }
 
         /// <summary>
@@ -1124,29 +829,6 @@ namespace CYVIVO.PQC.FinInspBills
                                                         p.InspectionResult == InspectionResult.Qualified) > 0;
         }
 
-        /// <summary>
-        /// 工单完工入库转发飞书
-        /// </summary>
-        /// <param name="woId">工单id</param>
-        public virtual void ToStorageSendFeiShu(double woId)
-        {
-            var wo = RF.GetById<WorkOrder>(woId);
-            // The message is sent only when the work order has no bill with a result other than
-            // disqualified.
-            var isFinInspBill = Query<FinInspBill>()
-                .Count(p => p.WorkOrderId == woId && p.InspectionResult != InspectionResult.Disqualified) <= 0;
-            if (isFinInspBill)
-            {
-                var config =
-              ConfigService.GetConfig<OrganizationConfigValue>(new OrganizationConfig());
-                // The organisation config holds a comma-separated recipient list for this message.
-                var opens = config.FinInsp.Split(',').ToList();
-                var msg =
-              "产线：{0}，产品机型：{1}，工单：{2}，已经有产品触发入库流程，请速前往做成品检验！".L10nFormat(wo.Resource?.Name, wo.Product?.Model?.Name, wo.No);
-                AppRuntime.Service.Resolve<IErpUpload>().FeiShuBatchSendMsgByOrg(opens, msg, "FinInspBillController.ToStorageSendFeiShu");
-            }
-        }
-
         public virtual FinInspSample GetFinSampInspDetail(string code, FinInspBill Bill)
         {
             double id = Bill.Id;
@@ -1170,76 +852,6 @@ namespace CYVIVO.PQC.FinInspBills
             bill.InspectionStatus = InspectionStatus.Inspecting;
             RF.Save(bill);
             return finInspSample;
-        }
-
-        /// <summary>
-        /// 生成样本详情
-        /// </summary>
-        /// <param name="bill"></param>
-        /// <returns></returns>
-        public virtual EntityList<FinInspSampleDetail> CreateFinInspSampleDetail(FinInspBill bill, CheckTag? checkTag)
-        {
-            var details = new EntityList<FinInspSampleDetail>();
-            foreach (var detail in bill.StandardDetails)
-            {
-                var finInspSampleDetail = new FinInspSampleDetail
-                {
-                    TestTool = detail.TestTool,
-
-                    Ac = detail.Ac,
-                    AC1 = detail.AC1,
-                    Aql = detail.Aql,
-                    CheckTag = detail.CheckTag,
-                    DyRule = detail.DyRule,
-                    InspectionBasis = detail.InspectionBasis,
-                    InspectItemClasses = detail.InspectItemClasses,
-
-                    IsEnable = detail.IsEnable,
-                    IsKeyInspItems = detail.IsKeyInspItems,
-                    IsSuitable = detail.IsSuitable,
-                    JoinCheckValues = detail.JoinCheckValues,
-                    JoinDefectCodeDescriptions = detail.JoinDefectCodeDescriptions,
-                    JoinDefectCodes = detail.JoinDefectCodes,
-
-                    LimitLow = detail.LimitLow,
-                    LimitLowCompare = detail.LimitLowCompare,
-                    LimitMax = detail.LimitMax,
-                    LimitMaxCompare = detail.LimitMaxCompare,
-                    Accuracy = detail.Accuracy,
-
-                    InspectItemName = detail.InspectItemName,
-                    Process = detail.Process,
-                    ProcessId = detail.ProcessId,
-
-                    Re = detail.Re,
-                    Remark = detail.Remark,
-                    Responsibility = detail.Responsibility,
-                    ResponsibilityId = detail.ResponsibilityId,
-                    SamplingMode = detail.SamplingMode,
-                    SamplingQty = 1,
-                    SamplingStepId = detail.SamplingStepId,
-
-                    StandardInspectItemId = detail.StandardInspectItemId,
-                    Stringency = detail.Stringency,
-                    TechnicalRequirements = detail.TechnicalRequirements,
-                    TransferRuleDtl = detail.TransferRuleDtl,
-                    TransferRuleDtlId = detail.TransferRuleDtlId,
-                    TransferRuleId = detail.TransferRuleId,
-                    Unit = detail.Unit,
-                    UnitId = detail.UnitId,
-                    DefectGrade = detail.DefectGrade,
-                    DefectGradeId = detail.DefectGradeId,
-                    CheckEquipCodes = detail.CheckEquipCodes,
-                    CheckEquipNames = detail.CheckEquipNames,
-                    SortIndex = detail.SortIndex
-                };
-                details.Add(finInspSampleDetail);
-            }
-            // The optional filter is applied after every standard detail has been copied, and a
-            // null tag keeps all of them.
-            if (checkTag != null)
-                details = details.Where(c => c.CheckTag == checkTag).AsEntityList();
-            return details;
         }
 
         /// <summary>
@@ -1267,33 +879,6 @@ namespace CYVIVO.PQC.FinInspBills
                 detail.InspectionResult = InspectionResult.Qualified;
             }
             return details;
-        }
-
-        /// <summary>
-        /// Returns a random value between the limits, rounded to precision decimal places. It calls
-        /// itself again on a rejected draw, and count records how many draws have been rejected.
-        /// </summary>
-        public static decimal GetRandomNumber(decimal max, decimal min, CompareType limitLowCompare, CompareType limitMaxCompare, int precision, int count)
-        {
-            // The retry cap: after ten rejected draws the lower limit is returned as it is.
-            if (count == 10) return min;
-            var rangeINumber = new Random();
-            var intMultiple = (decimal)Math.Pow(10, precision);
-            var MinData = min * intMultiple;
-            var MaxData = max * intMultiple;
-            // Worked example: max 5.5, min 2.0, precision 1 gives a multiplier of 10 and Next(20,
-            // 55), which returns 20..54, so the result is 2.0..5.4. The upper bound of Next is
-            // exclusive, so max itself is never drawn.
-            int rrr = rangeINumber.Next((int)MinData, (int)MaxData);
-            decimal rst = (decimal)rrr / intMultiple;
-            //小数位数转化
-            if ((rst < min || rst > max) ||
-                (limitMaxCompare == CompareType.LessThan && rst <= min) || (limitLowCompare == CompareType.MoreThan && rst >= max))
-            {
-                count++;
-                rst = GetRandomNumber(max, min, limitLowCompare, limitMaxCompare, precision, count);
-            }
-            return rst;
         }
 
         public virtual void CreateFinInspBills(List<FinInspBillCreateInfo> infos)

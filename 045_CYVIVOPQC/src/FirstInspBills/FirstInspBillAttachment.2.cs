@@ -21,11 +21,6 @@ namespace CYVIVO.PQC.FirstInspBills
 
     }
 
-    [DataProvider(typeof(PqcEntityDataProvider))]
-    public class FirstInspBillAttachmentRepository : AttachmentRepository<FirstInspBillAttachment>
-    {
-    }
-
     class FirstInspBillAttachmentConfig : AttachmentEntityConfig<FirstInspBillAttachment>
     {
         protected override void ConfigMeta()

@@ -20,6 +20,7 @@ using CYVIVO.Collections;
 
 namespace CYVIVO.PQC.PatrolInspBills
 {
+    [Serializable]
     [DisplayName("巡检单")]
     class PatrolInspBillPrintable : BillPrintable<PatrolInspBill>
     {

@@ -18,18 +18,9 @@ using System.Threading.Tasks;
 
 namespace CYVIVO.WMS.Receipt.FinReceipt
 {
-    public class FinAsnDetailExtController: DomainController
+    public partial class FinAsnDetailExtController: DomainController
     {
         #region 获取asn信息
-
-        /// <summary>
-        /// 获取item附件
-        /// </summary>
-        public virtual EntityList<FinAsnDetailAttachment> GetFinAsnDetailAttachment(double FinAsnDetailId)
-        {
-            var finAsnDetail = Domain.RF.GetById<FinAsnDetail>(FinAsnDetailId);
-            return FindItemAttachments(finAsnDetail.ItemId);
-        }
 
         /// <summary>
         /// 获取item附件
@@ -43,50 +34,6 @@ namespace CYVIVO.WMS.Receipt.FinReceipt
         }
 
         #region 照片相关方法
-        /// <summary>
-        /// 删除Asn图片
-        /// </summary>
-        /// <param name="idsToDelete">图片ID</param>
-        private void DeleteImagesFunc(List<double> idsToDelete, EntityList<FinAsnDetailAttachment> FinAsnDetailAttachments, double FinAsnDetailId)
-        {
-            var attachmentController = Service.Resolve<AttachmentController>();
-            try
-            {
-                using (var scope = DbAccesserFactory.TransactionScope("MES"))
-                {
-                    foreach (var deleteId in idsToDelete)
-                    {
-                        var finAsnDetailAttachment = FinAsnDetailAttachments?.FirstOrDefault(a => a.Id == deleteId);
-                        if (finAsnDetailAttachment == null) continue;
-                        try
-                        {
-                            DeleteFinAsnDetailImages(deleteId, FinAsnDetailId);
-                        }
-                        catch (Exception ex)
-                        {
-                            continue;
-                        }
-                    }
-                    scope.Complete();
-                }
-            }
-            catch (Exception ex)
-            {
-                throw new Exception("图片删除失败：" + ex.Message, ex);
-            }
-        }
-
-        private void DeleteFinAsnDetailImages(double deleteId, double FinAsnDetailId)
-        {
-
-            var attachment = Query<FinAsnDetailAttachment>()
-            .Where(p => p.Id == deleteId && p.OwnerId == FinAsnDetailId).FirstOrDefault();
-            if (attachment != null)
-            {
-                DB.Delete<FinAsnDetailAttachment>()
-                    .Where(p => p.Id == attachment.Id).Execute();
-            }
-        }
 
         /// <summary>
         /// 获取ASN照片信息
@@ -173,61 +120,6 @@ namespace CYVIVO.WMS.Receipt.FinReceipt
             {
                 x.Status = attachments.ContainsKey(x.ItemId) ? 1 : 0;
             });
-            return result;
-        }
-
-        [ApiService("获取显示对应仓库明细Id以及Asn单号信息")]
-        public virtual FinAsnDtlVO GetAsnAnsDtlInfo(
-            double dtlId, string no
-            )
-        {
-            var erpWarehouse = DB.Query<ErpWarehouse>()
-            .Join<FinAsnDetail>((wa, dtl) => wa.Id == dtl.ToErpWarehouseId && dtl.Id == dtlId)
-            .FirstOrDefault();
-
-            var res = new FinAsnDtlVO();
-            res.Id = dtlId;
-            res.No = no;
-            if (erpWarehouse != null && !string.IsNullOrWhiteSpace(erpWarehouse.Name))
-            {
-                if (erpWarehouse.Name.Contains("成品仓"))
-                {
-                    res.WarehouseName = 1m;
-                }
-                else if (erpWarehouse.Name.Contains("配件仓"))
-                {
-                    res.WarehouseName = 2m;
-                }
-                else
-                {
-                    res.WarehouseName = 0m;
-                }
-            }
-            else
-            {
-                res.WarehouseName = 0m;
-            }
-
-            return res;
-        }
-
-        public virtual FinAsnDtlVO GetAsnAnsDtlAndWareName(string sn)
-        {
-            if (string.IsNullOrWhiteSpace(sn))
-            {
-                throw new ArgumentNullException(nameof(sn), "SN码不能为空或仅包含空白字符");
-            }
-            var result = DB.Query<FinAsnDetail>()
-            .Join<AsnSn>((dtl, asnSn) => dtl.Id == asnSn.AsnDetailId && asnSn.SN == sn)
-            .LeftJoin<ErpWarehouse>((dtl, wa) => dtl.ToErpWarehouseId == wa.Id)
-            .LeftJoin<FinAsn>((dtl, finAsn) => dtl.AsnId == finAsn.Id)
-            .Select<AsnSn, ErpWarehouse, FinAsn>((dtl, asnSn, wa, finAsn) => new
-            {
-                No = finAsn.No,
-                Id = dtl.Id,
-                WarehouseName = wa.Name
-            })
-            .FirstOrDefault<FinAsnDtlVO>();
             return result;
         }
 
@@ -395,30 +287,6 @@ namespace CYVIVO.WMS.Receipt.FinReceipt
             }
         }
 
-        /// <summary>
-        /// 字节大小转文件大小字符串，根据大小自动选择合适的单位。
-        /// </summary>
-        /// <param name="bytes">字节大小</param>
-        /// <returns>文件大小</returns>
-        private string ConvertBytesToFileSizeString(long bytes)
-        {
-            string[] sizes = { "B", "KB", "MB", "GB", "TB" };
-            double len = bytes;
-            int order = 0;
-            while (len >= 1024 && order < sizes.Length - 1)
-            {
-                len = len / 1024;
-                order++;
-            }
-
-            return string.Format("{0:0.##}{1}", len, sizes[order]);
-        }
-
-        public enum AsnFileTypeEnum
-        {
-            CP = 1,
-            PJ = 2
-        }
         /// <summary>
         /// 保存ASN明细附件
         /// </summary>

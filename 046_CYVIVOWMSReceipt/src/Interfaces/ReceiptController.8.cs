@@ -38,7 +38,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
     /// <summary>
     /// 上架入库接口
     /// </summary>
-    public class ReceiptController : DomainController
+    public partial class ReceiptController : DomainController
     {
         #region 入库上架
         /// <summary>

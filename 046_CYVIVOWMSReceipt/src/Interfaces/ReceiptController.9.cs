@@ -31,7 +31,7 @@ using System.Linq;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {
-    public class ReceiptController : DomainController
+    public partial class ReceiptController : DomainController
     {
         /// <summary>
         /// 码盘理货扫描条码

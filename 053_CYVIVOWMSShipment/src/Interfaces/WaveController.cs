@@ -11,7 +11,7 @@ using System.Linq;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {
-    public class WaveController : DomainController
+    public partial class WaveController : DomainController
     {
         [ApiService("分配播种资源:根据识别编码获取定位信息")]
         [ApiReturn("返回定位信息：FixedData")]

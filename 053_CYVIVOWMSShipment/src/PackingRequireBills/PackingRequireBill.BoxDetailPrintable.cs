@@ -17,8 +17,7 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
     #region PackingRequireBoxDetailPrintable
 
     /// <summary>装箱明细打印实体</summary>
-    [Serializable, DisplayName("装箱明细打印实体")]
-    public class PackingRequireBoxDetailPrintable : BillPrintable<PackingRequireBoxDetail>, IDisposable
+    public partial class PackingRequireBoxDetailPrintable : BillPrintable<PackingRequireBoxDetail>, IDisposable
     {
         /// <summary>上下文属性</summary>
         /// <param name="type">类型</param>
@@ -79,46 +78,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
             }
 
             return propertys;
-        }
-
-        /// <summary>转换数据</summary>
-        /// <param name="data">数据</param>
-        public override string ConverterData(object data)
-        {
-            var result = base.ConverterData(data);
-            var pi = string.Empty;
-            var po = string.Empty;
-
-            if (data is PackingRequireBoxDetail detail)
-            {
-                var interPackingPlans = GetInterPackingPlans(detail.PackingRequireBill?.InterPackingPlanNo);
-                // PI is taken from the first plan only, even when the plan number returns several
-                // rows.
-                pi = interPackingPlans.FirstOrDefault()?.ShippingNoticePlan?.F_evtatro_PIHAO;
-                // PO lists each item's PO once, joined by commas with empty values dropped, e.g.
-                // "A", "", "A", "B" gives "A,B".
-                po = string.Join(",", detail.ItemDetailList.Select(p => GetItemPo(p)).Where(p => !string.IsNullOrEmpty(p)).Distinct());
-
-                var controller = AppRuntime.Service.Resolve<PackingRequireBillController>();
-                var labels = controller.GetLabelListByBoxDetailId(detail.Id);
-                // Label numbers go into one field, one per line.
-                var labelNos = string.Join("\n", labels);
-
-                // Values follow the R_BoxState to R_Labels order above, each followed by
-                // Separator, so a missing value still takes its slot.
-                result = $"{result}{detail.BoxState.ToLabel()}{Separator}{detail.CartonPackSpecification?.Code}{Separator}{detail.CartonPackSpecification?.Item?.Name}{Separator}{detail.CartonPackSpecification?.Item?.BubbleWeight}{Separator}{detail.CartonPackSpecification?.Item?.Volume}{Separator}{detail.PackingRequireBill?.PackingState.ToLabel()}{Separator}{detail.PackingRequireBill?.Customer?.Code}{Separator}{detail.PackingRequireBill?.Customer?.Name}{Separator}{detail.PackingRequireBill?.Customer?.ShortName}{Separator}{detail.PackingRequireBill?.Remark1}{Separator}{detail.PackingRequireBill?.Remark2}{Separator}{detail.PackingRequireBill?.Remark3}{Separator}{detail.PackingRequireDetail?.IsMachine?.ToLabel()}{Separator}{pi}{Separator}{po}{Separator}{labelNos}{Separator}";
-            }
-            else if (data is PackingRequireBoxDetailLabel label)
-            {
-                result += GetLabelContent(label);
-            }
-            else if (data is PackingRequireBoxDetailItem item)
-            {
-                var cusCode = GetCustomerCode(item);
-                result = $"{result}{item.EnName}{Separator}{item.EnSpecification}{Separator}{cusCode?.Code}{Separator}{cusCode?.Name}{Separator}{cusCode?.SpecificationModel}{Separator}{item.CustomerSpecifications}{Separator}{GetItemPo(item)}{Separator}";
-            }
-
-            return result;
         }
 
         /// <summary>获取序列号明细的拼接文本</summary>

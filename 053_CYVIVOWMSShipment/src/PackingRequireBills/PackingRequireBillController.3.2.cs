@@ -102,17 +102,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
         #region 国际装箱挪物料
 
         /// <summary>
-        /// 获取纸箱条码
-        /// </summary>
-        /// <returns></returns>
-        [ApiService("获取新增纸箱条码")]
-        public virtual string GetPackingRequireBoxNo()
-        {
-            // A single new carton number is taken from the batch generator.
-            return GetPackingRequireBoxDetailNos(1).FirstOrDefault();
-        }
-
-        /// <summary>
         /// 国际装箱：扫描原纸箱条码校验
         /// </summary>
         /// <returns></returns>

@@ -178,33 +178,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
             return resultState;
         }
 
-        /// <summary>
-        /// Adds the packed quantity of the given serials to each matching requirement item, or
-        /// subtracts it when isUnbind is true, and saves the items.
-        /// </summary>
-        public virtual EntityList<RequireDetailItem> UpdateRequireItemsPackingQty(List<double> soSnIds, double packingRequireDetailId, bool isUnbind = false)
-        {
-            var itemList = Query<PackingLabelEx>().Join<ShippingOrderSn>((x, y) => x.No == y.SN && soSnIds.Contains(y.Id)).ToList(new EagerLoadOptions().LoadWithViewProperty());
-            // Labels are grouped by ItemId and LotAtt08, and each group's Qty is summed; two
-            // labels of item 5 with lot A and quantities 2 and 3 give key "5_A" with 5.
-            var itemBomDic = itemList.GroupBy(e => e.ItemId.ToString() + "_" + e.LotAtt08).ToDictionary(p => p.Key, s => s.Sum(e => e.Qty));
-            var requireItemList = Query<RequireDetailItem>().Where(p => p.PackingRequireDetailId == packingRequireDetailId)
-                                                            .ToList(new EagerLoadOptions().LoadWithViewProperty());
-            requireItemList.ForEach(e =>
-            {
-                // Requirement items are matched by BomNumber against the LotAtt08 part of the
-                // label key, so both must hold the same value for a match.
-                string key = e.ItemId.ToString() + "_" + e.BomNumber;
-                if (itemBomDic.TryGetValue(key, out decimal qty))
-                {
-                    // On unbind the result can go below zero; nothing here clamps it.
-                    e.PackingQty = isUnbind ? (e.PackingQty ?? 0) - qty : (e.PackingQty ?? 0) + qty;
-                }
-            });
-            RepositoryFactory.Save(requireItemList);
-            return requireItemList;
-        }
-
         public virtual string GetPackingRequireBillNo()
         {
             var config = ConfigService.GetConfig<PackingRequireBillNoConfigValue>(new PackingRequireBillNoConfig(), typeof(PackingRequireBill));
@@ -215,21 +188,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
             return AppRuntime.Service.Resolve<NumberRuleController>().GenerateSegment(config.PackingNoRuleId.Value, 1).FirstOrDefault();
         }
 
-        public virtual string GetPackingRequireBoxDetailNo()
-        {
-            var config = ConfigService.GetConfig<PackingRequireBoxDetailNoConfigValue>(new PackingRequireBoxDetailNoConfig(), typeof(PackingRequireBill));
-            if (config == null || config.PackingNoRule == null) throw new ValidationException("未找到箱码明细箱号生成规则,请检查规则配置".L10N());
-            return AppRuntime.Service.Resolve<NumberRuleController>().GenerateSegment(config.PackingNoRuleId.Value, 1).FirstOrDefault();
-        }
-
-        public virtual List<string> GetPackingRequireBoxDetailNos(int qty)
-        {
-            var config = ConfigService.GetConfig<PackingRequireBoxMarkConfigValue>(new PackingRequireBoxMarkConfig(), typeof(PackingRequireBill));
-            if (config == null || config.PackingNoRule == null) throw new ValidationException("未找到箱码明细单号生成规则,请检查规则配置".L10N());
-            // Generates qty numbers in one call from the box mark rule, which is a different
-            // config from the single box number above.
-            return AppRuntime.Service.Resolve<NumberRuleController>().GenerateSegment(config.PackingNoRuleId.Value, qty).ToList();
-        }
         /// <summary>
         /// 根据ID获取需求清单
         /// </summary>
@@ -301,44 +259,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
             if (sortInfo != null && sortInfo.Count > 0) queryBuilder.OrderBy(sortInfo);
             else queryBuilder.OrderBy(p => p.BoxIndex);
             return queryBuilder.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
-        }
-
-        /// <summary>
-        /// 保存装箱需求清单
-        /// </summary>
-        /// <param name="list"></param>
-        public virtual void SavePackingRequireBillList(EntityList<PackingRequireBill> list)
-        {
-            // The bills are replaced with the fully loaded versions, so later checks read their
-            // detail lists and not the caller's objects.
-            list = GetAllBillInfo(list);
-            // Zero counts as missing for Weight, BubbleWeight and PackingNum, just like null.
-            if (list.Any(p => p.Customer == null || p.Weight == null || p.Weight == decimal.Zero || p.BubbleWeight == null || p.BubbleWeight == decimal.Zero || p.PackingNum == null || p.PackingNum.Value == decimal.Zero))
-            {
-                throw new ValidationException("发货装箱清单中客户、总泡重、总重量、总箱数信息不完整，请先补录！".L10N());
-            }
-            var allRequireDetailList = list.SelectMany(p => p.DetailList).ToList();
-            // A StartAt or EndAt of 0 is treated as not filled in.
-            if (allRequireDetailList.Any(p => p.StartAt == 0 || p.EndAt == 0))
-            {
-                throw new ValidationException("发货装箱清单中存在开始/结束为空的需求明细，请先补录！".L10N());
-            }
-            // The checks find every detail without items across all bills and report them in one
-            // combined message before anything is saved.
-            var noItemList = allRequireDetailList.Where(p => p.DetailList.Count <= 0).ToList();
-            var noItemDic = noItemList.GroupBy(p => p.PackingRequireBillId).ToDictionary(p => p.Key, s => s.ToList());
-            string err = string.Empty;
-            foreach (var dic in noItemDic)
-            {
-                err += "装箱需求单[{0}]箱定义[{1}]的物料清单不能为空！\r\n".L10nFormat(dic.Value.First().PackingRequireBill.No, string.Join(",", dic.Value.Select(p => p.BoxDefinition).ToList()));
-            }
-            if (err.IsNotEmpty()) throw new ValidationException(err);
-            // All bills are saved in one WMS transaction, so a failure leaves none of them saved.
-            using (var trans = DbAccesserFactory.TransactionScope("WMS"))
-            {
-                RepositoryFactory.Save(list);
-                trans.Complete();
-            }
         }
     }
 }

@@ -32,107 +32,8 @@ using ModuleConfig = CYVIVO.WMS.Shipment.PackingRequireBills.Configs;
 
 namespace CYVIVO.WMS.Shipment.PackingRequireBills
 {
-    public partial class PackingRequireBillController
-    {
-        public virtual IList<BoxDetailLabelData> GetBoxDetailLabelDatas(double boxDetailId)
-        {
-            // Labels are matched to packing labels through the SN text, not an id.
-            return Query<PackingRequireBoxDetailLabel>()
-                .LeftJoin<PackingRequireBoxDetail>((a, b) => a.PackingRequireBoxDetailId == b.Id)
-                .LeftJoin<ShippingOrderSn>((a, b) => a.ShippingOrderSnId == b.Id)
-                .LeftJoin<ShippingOrderSn, PackingLabelEx>((c, d) => c.SN == d.No)
-                .Where(p=>p.PackingRequireBoxDetailId == boxDetailId)
-               .Select<PackingLabelEx, PackingRequireBoxDetail>((a, b, c) => new { Id = b.Id, BoxDetailId = a.PackingRequireBoxDetailId, RequireDetailId = c.Id, Sn = b.No, ItemId = b.ItemId, LotAtt08 = b.LotAtt08, Qty = b.Qty }).ToList<BoxDetailLabelData>(pagingInfo: null);
-        }
-
-        /// <summary>
-        /// 更新SO备货状态
-        /// </summary>
-        /// <param name="soSnIds"></param>
-        public virtual void UpdateSoRePackingState(List<double> soSnIds)
-        {
-            EntityList<ShippingOrderSn> snList = new EntityList<ShippingOrderSn>();
-            // The ids are queried in chunks of 1000 to keep the IN list bounded.
-            DataProcessEx.SplitDataExecute(soSnIds, (ids) =>
-             {
-                 snList.AddRange(Query<ShippingOrderSn>().Where(p => ids.Contains(p.Id)).Select(p => p.ShippingOrderId).ToList());
-             }, 1000);
-            List<double> shippingOrderIds = snList.Select(p => p.ShippingOrderId).Distinct().ToList();
-            var soList = Query<SaleOutSO>().Where(p => shippingOrderIds.Contains(p.Id)).ToList();
-            var soDics = soList.ToDictionary(p=>p.Id);
-            // All SN rows of the affected orders are reloaded, not just the ones passed in, so the
-            // state reflects the whole order.
-            var snData = Query<ShippingOrderSn>().Where(p => shippingOrderIds.Contains(p.ShippingOrderId)).ToList();
-            var snGroup = snData.GroupBy(p => p.ShippingOrderId).ToDictionary(p=>p.Key,s=>s.ToList());
-
-            foreach (var item in snGroup)
-            {
-                if (soDics.TryGetValue(item.Key, out SaleOutSO so))
-                {
-                    // IsCollect is only ever raised here, never cleared. An order is collected
-                    // once all of its SN rows are collected.
-                    if (item.Value.All(p => p.IsCollect)) so.IsCollect = true;
-                    // None delivery-packed gives NoPacking, all gives RePacked plus
-                    // IsDeliveryPacking, and a mix gives RePacking. Orders with no SN rows keep
-                    // their state but are still saved.
-                    if (item.Value.All(p => !p.IsDeliveryPacking)) so.RePackingState = RePackingState.NoPacking;
-                    else if (item.Value.All(p => p.IsDeliveryPacking))
-                    {
-                        so.RePackingState = RePackingState.RePacked;
-                        so.IsDeliveryPacking = true;
-                    }
-                    else so.RePackingState = Enums.RePackingState.RePacking;
-                }
-            }
-
-            RepositoryFactory.Save(soList);
-        }
-    }
     public partial class PackingRequireBillController:DomainController
     {
-        /// <summary>
-        /// 更新物料清单箱状态
-        /// </summary>
-        public virtual PackingState UpdateRequireItemsBoxState(EntityList<RequireDetailItem> requireDetailItems,double boxId, EntityList<PackingRequireBoxDetail> boxDetailList)
-        {
-            PackingState packingState = PackingState.Binding;
-            decimal packingQty = requireDetailItems.Sum(p => p.PackingQty ?? 0);
-            decimal cancelQty = requireDetailItems.Sum(p=>p.CancelQty ?? 0);
-            decimal boxQty = requireDetailItems.Sum(p => p.BoxQty);
-            // Zero packed means NotUsed even when some quantity has been cancelled.
-            if (packingQty==0)
-            {
-                //title1:未使用
-                DB.Update<PackingRequireBoxDetail>()
-              .Set(p => p.BoxState, BoxState.NotUsed)
-              .Where(p => p.Id == boxId).Execute();
-            }
-            else if (packingQty+cancelQty< boxQty)
-            {
-                //title2:使用中
-                DB.Update<PackingRequireBoxDetail>()
-              .Set(p => p.BoxState, BoxState.Using)
-              .Where(p => p.Id == boxId).Execute();
-            }
-            else
-            {
-                //title3:已完成
-                DB.Update<PackingRequireBoxDetail>()
-              .Set(p => p.BoxState, BoxState.Finish)
-              .Where(p => p.Id == boxId).Execute();
-                // The request only moves to BindConfirm when every other box in the list is
-                // Finish. The current box is excluded because its state was just written straight
-                // to the database, so its in-memory state may be stale. A null list leaves the
-                // result at Binding.
-                if (boxDetailList != null &&
-                    boxDetailList.Where(p => p.Id != boxId && p.BoxState != BoxState.Finish).Count() <= 0)
-                {
-                    //title3:全部已完成
-                    packingState = PackingState.BindConfirm;
-                }
-            }
-            return packingState;
-        }
 
         /// <summary>
         /// 更新物料清单装箱数量
@@ -202,21 +103,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
         }
 
         /// <summary>
-        /// 装箱需求单号
-        /// </summary>
-        public virtual string GetPackingRequireBillNo()
-        {
-            var model = ConfigService.GetConfig(new ModuleConfig.PackingRequireBillNoConfig(), typeof(PackingRequireBill));
-            // A missing config or rule is rejected before the rule id is read.
-            if (model == null||model.PackingNoRule==null)
-                throw new ValidationException(
-                   "未找到装箱需求单号生成规则,请检查规则配置".L10N());
-            // One number is generated. FirstOrDefault gives null if the rule yields none.
-            return AppRuntime.Service.Resolve<NumberRuleController>()
-                .GenerateSegment(model.PackingNoRuleId.Value, 1).FirstOrDefault();
-        }
-
-        /// <summary>
         /// 箱码单号
         /// </summary>
         public virtual string GetPackingRequireBoxDetailNo()
@@ -245,78 +131,7 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                 .GenerateSegment(model.PackingNoRuleId.Value, qty).ToList();
         }
 
-        /// <summary>
-        /// 装箱需求单出货明细
-        /// </summary>
-        public virtual EntityList<PackingRequireDetail> GetPackingRequireDetailByBillId(double billId, IList<OrderInfo> sortInfo, PagingInfo pagingInfo)
-        {
-            IEntityQueryer<PackingRequireDetail> qu = Query<PackingRequireDetail>().Where(p => p.PackingRequireBillId == billId);
-            if (sortInfo != null && sortInfo.Count > 0)
-                qu.OrderBy(sortInfo);
-            else
-                qu.OrderBy(p => p.StartAt);
-            return qu.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
-        }
 
-        /// <summary>
-        /// 装箱需求单出货明细
-        /// </summary>
-        public virtual EntityList<PackingDeliveryDetail> GetPackDeliveryDetailsByNo(double requireId, IList<OrderInfo> sortInfo, PagingInfo pagingInfo)
-        {
-            // Waste product lines are never listed.
-            IEntityQueryer<PackingDeliveryDetail> qu = Query<PackingDeliveryDetail>().Where(p => p.PackingRequireBillId == requireId
-            && p.ShippingOrderDetail.ProductType != ProductType.Waste);
-            if (sortInfo != null && sortInfo.Count > 0)
-                qu.OrderBy(sortInfo);
-            else
-                qu.OrderBy(p => p.ShippingOrderId).OrderBy(p => p.ShippingOrderDetailId);
-            EntityList<PackingDeliveryDetail> details = qu.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
-
-            var detailIds = details.Select(p => p.ShippingOrderDetailId);
-            var snList = Query<ShippingOrderSn>().Where(p => detailIds.Contains(p.ShippingOrderDetailId)).ToList();
-            var snDic = snList.GroupBy(p => p.ShippingOrderDetailId)
-                .ToDictionary(p => p.Key, p => p.Where(s => s.IsDeliveryPacking).ToList());
-            details.ForEach(p =>
-            {
-                // Every returned detail must have at least one SN row, otherwise this lookup
-                // throws. The list only keeps delivery-packed SNs.
-                var sns = snDic[p.ShippingOrderDetailId];
-                // The SN is shown only when some delivery-packed SN is collected. It is the last
-                // one in query order, not necessarily a collected one.
-                if (sns.Any(q => q.IsCollect))
-                    p.Sn = sns[sns.Count() - 1].SN;
-                else p.Sn = null;
-            });
-            return details;
-        }
-
-
-        /// <summary>
-        /// 通过单据id获取装箱出货明细
-        /// </summary>
-        /// <param name="requireIds"></param>
-        /// <returns></returns>
-        public virtual EntityList<PackingDeliveryDetail> GetPackDeliveryDetailsByIds(List<double> requireIds)
-        {
-            // Ids are queried in chunks and the results are merged.
-            return requireIds.SplitContains(tmpIds =>
-            {
-                return Query<PackingDeliveryDetail>().Where(p => tmpIds.Contains(p.PackingRequireBillId))
-                .ToList(pagingInfo: null, new EagerLoadOptions().LoadWithViewProperty());
-            });
-        }
-        /// <summary>
-        /// 装箱需求单箱码明细
-        /// </summary>
-        public virtual EntityList<PackingRequireBoxDetail> GetRequireBoxDetailByBillId(double billId, IList<OrderInfo> sortInfo, PagingInfo pagingInfo)
-        {
-            IEntityQueryer<PackingRequireBoxDetail> qu = Query<PackingRequireBoxDetail>().Where(p => p.PackingRequireBillId == billId);
-            if (sortInfo != null && sortInfo.Count > 0)
-                qu.OrderBy(sortInfo);
-            else
-                qu.OrderBy(p => p.BoxIndex);
-            return qu.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
-        }
       
     }
 }

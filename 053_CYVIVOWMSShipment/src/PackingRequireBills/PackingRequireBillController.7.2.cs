@@ -224,51 +224,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
     }
 
     /// <summary>
-    /// 装箱单生成国内销售订单
-    /// </summary>
-    /// <param name="ids"></param>
-    public virtual void CreateShippingOrder(List<double> ids)
-    {
-      var InterPackingPlanNos = this.Query<PackingRequireBill>()
-                                        .Where(p => ids.Contains(p.Id)).Select(p => p.InterPackingPlanNo).ToList<string>().ToList();
-      var interPackingPlanViews = AppRuntime.Service.Resolve<InterPackingPlanController>().GetInterPackingPlanByNos(InterPackingPlanNos);//申请单装箱单中的装箱信息
-      //发货计划单与要求装箱单拆的数量信息
-      var noticePlanToInterPackingPlanQtys = interPackingPlanViews.GroupBy(p => p.ShippingNoticePlanId)
-                .ToDictionary(p => p.Key, s => s.Sum(q => q.Qty));
-      // Collects, per notice plan, the bill numbers its plans belong to; duplicates are kept.
-      var noticeNos = interPackingPlanViews.GroupBy(p => p.ShippingNoticePlanId).ToDictionary(p=>p.Key,p=>p.Select(s=>s.PackingRequireBillNo).ToList());
-      using (var tran = DbAccesserFactory.TransactionScope("WMS"))
-      {
-
-        var shippingNoticePlanIds = interPackingPlanViews.Select(p => p.ShippingNoticePlanId).ToList();
-        var shippingNoticePlans = this.Query<ShippingNoticePlan>().Where(p => shippingNoticePlanIds.Contains(p.Id)).ToList();
-        foreach (var shippingNoticePlan in shippingNoticePlans)
-        {
-          // A single notice plan still under ERP review aborts the whole creation before any sales
-          // order is made.
-          if (shippingNoticePlan.ErpStatus == "审核中")
-            throw new ValidationException("发货计划【{0}】行号【{1}】的ERP状态为【审核中】，不能创建发运单!".L10nFormat(shippingNoticePlan.No, shippingNoticePlan.LineNo));
-          // Notice plans with no summed quantity keep their existing CreateQty.
-          if (noticePlanToInterPackingPlanQtys.TryGetValue(shippingNoticePlan.Id, out var qty))
-          {
-            shippingNoticePlan.CreateQty = qty;
-          }
-
-
-        }
-
-        RepositoryFactory.Save(shippingNoticePlans);
-        // Runs inside the same transaction, so a failure while creating orders also undoes the
-        // CreateQty saves.
-        CYVIVO.AppRuntime.Service.Resolve<ShippingNoticePlanController>().CreateSoByShippingNoticePlans(shippingNoticePlanIds, false, noticeNos);
-        // Marks the bills only after the orders are created; the flag is not checked here, so
-        // calling again repeats the creation.
-        DB.Update<PackingRequireBill>().Set(p => p.IsCreateSo, true).Where(p => ids.Contains(p.Id))
-          .Execute();
-        tran.Complete();
-      }
-    }
-    /// <summary>
     /// 营业补料增加携带物模型
     /// </summary>
     /// <param name="criteria"></param>

@@ -74,92 +74,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
             }
         }
 
-        /// <summary>
-        /// <para>标题：根据传入的list获取所有的装箱需求,装箱需求明细和装箱需求明细的物料清单，并结合之前的修改数据整合后返回该数据</para>
-        /// </summary>
-        public virtual EntityList<PackingRequireBill> GetAllBillInfo(EntityList<PackingRequireBill> list)
-        {
-            var idList = list.Select(p => p.Id).Distinct().ToList();
-            EntityList<PackingRequireBill> srcBillList = Query<PackingRequireBill>()
-                .Where(p => idList.Contains(p.Id))
-                .ToList( eagerLoadOptions: new EagerLoadOptions()
-                    .LoadWith(PackingRequireBill.DetailListProperty)
-                    .LoadWith(PackingRequireBill.BoxDetailListProperty)
-                    .LoadWith(PackingRequireDetail.DetailListProperty)
-                   );
-            if (srcBillList.Count <= 0)
-            {
-                // With no stored bills there is nothing to merge, so the input is returned
-                // unchanged.
-                return list;
-            }
-
-            //转化为装箱需求字典
-            var dicSrcBillList = srcBillList.ToDictionary(p => p.Id);
-
-            // 遍历传入的装箱需求集合
-            foreach (var bill in list)
-            {
-
-                //这种情况不应该会发生
-                if (!dicSrcBillList.TryGetValue(bill.Id, out var srcBillItem) )
-                {
-                    // A bill with no stored counterpart is kept as sent.
-                    continue;
-                }
-
-                //当装箱需求明细的物料清单修改了内容
-                foreach (var srcBillDetail in srcBillItem.DetailList)
-                {
-                    // Only for details the caller still holds and has not deleted, each stored
-                    // item is added back unless the caller already has it or deleted it.
-                    if (bill.DetailList.Any(x => x.Id == srcBillDetail.Id) && bill.DetailList.DeletedList.All(x => Convert.ToDouble(x.GetId()) != srcBillDetail.Id))
-                    {
-                        foreach (var item in srcBillDetail.DetailList)
-                        {
-                            if (bill.DetailList.Where(p => p.Id == srcBillDetail.Id).First().DetailList.All(x => x.Id != item.Id) &&
-                                bill.DetailList.Where(p => p.Id == srcBillDetail.Id).First().DetailList.DeletedList.All(x => Convert.ToDouble(x.GetId()) != item.Id))
-                            {
-                                bill.DetailList.Where(p => p.Id == srcBillDetail.Id).First().DetailList.Add(item);
-                            }
-                        }
-                    }
-
-                    //如果装箱需求单的明细不包含在内且是没有被删除的需求单
-                    if (bill.DetailList.All(x => x.Id != srcBillDetail.Id) && bill.DetailList.DeletedList.All(x => Convert.ToDouble(x.GetId()) != srcBillDetail.Id))
-                    {
-                        //如果原始的物料清单中包含未返回的物料清单，补充进去
-                        foreach (var dtl in srcBillDetail.DetailList)
-                        {
-                            if (srcBillDetail.DetailList.All(x => x.Id != dtl.Id) && (srcBillDetail.DetailList.DeletedList.All(x => Convert.ToDouble(x.GetId()) != dtl.Id)))
-                            {
-                                srcBillDetail.DetailList.Add(dtl);
-                            }
-                        }
-                        // A stored detail that the caller neither returned nor deleted is added
-                        // back whole.
-                        bill.DetailList.Add(srcBillDetail);
-                    }
-                }
-
-
-                //如果装箱需求的定义箱规格中包含了未返回的明细，补充进去
-                foreach (var srcBillDetail in srcBillItem.BoxDetailList)
-                {
-                    //当原始的明细未返回时添加
-                    if (bill.BoxDetailList.All(x => x.Id != srcBillDetail.Id) && bill.BoxDetailList.DeletedList.All(x => Convert.ToDouble(x.GetId()) != srcBillDetail.Id))
-                    {
-                        // Box details follow the same rule: a stored row that is missing from the
-                        // request and not deleted is appended.
-                        bill.BoxDetailList.Add(srcBillDetail);
-                    }
-                }
-            }
-            // This is the same list instance that was passed in, with merged children added in
-            // place.
-            return list;
-        }
-
 
         /// <summary>
         /// <para>标题：生成箱编号</para>
@@ -335,26 +249,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
         }
 
         /// <summary>
-        /// <para>标题：校验打印</para>
-        /// </summary>
-        public virtual EntityList<PackingRequireBoxDetail> ValidationPrintMarks(double billId, bool isPart, int? startIndex, int? endIndex)
-        {
-            var query = Query<PackingRequireBoxDetail>().Where(p => p.PackingRequireBillId == billId);
-            if (isPart)
-            {
-                query.Where(p=>p.BoxIndex >= startIndex && p.BoxIndex <= endIndex);
-            }
-            var packingRequireBoxDetails = query.ToList();
-
-            // An empty result is an error rather than an empty print job.
-            if (packingRequireBoxDetails.Count() <= 0)
-            {
-                throw new ValidationException("未找到可打印的箱编号".L10N());
-            }
-            return packingRequireBoxDetails;
-        }
-
-        /// <summary>
         /// <para>标题：获取装箱需求单的箱编号明细的打印模板</para>
         /// </summary>
         public virtual PrintTemplate GetPackingRequireBoxMarkTemplate()
@@ -369,27 +263,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
             return config.Template;
         }
 
-        //打印出库装装箱的
-        public virtual PrintTemplate GetPackingRequireBillTemplate()
-        {
-
-            var config = ConfigService.GetConfig<OutboundPackingListConfigValue>(new OutboundPackingListTemplateConfig(), typeof(OutboundPackingList));
-            if (config == null || config.Template == null)
-            {
-                throw new ValidationException("未找到出库装箱打印模板,请检查规则配置".L10N());
-            }
-            return config.Template;
-        }
-
-        /// <summary>
-        /// <para>标题：获取装箱需求单</para>
-        /// </summary>
-        public virtual EntityList<PackingRequireBill> GetPackingRequireBills(List<double> ids)
-        {
-
-            return ids.SplitContains(id=>Query<PackingRequireBill>().Where(p => id.Contains(p.Id)).ToList());
-        }
-
         /// <summary>
         /// <para>标题：获取箱码明细</para>
         /// </summary>
@@ -402,48 +275,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                 query.EagerLoad(elo);
             }
             return billIds.SplitContains(x=>query.Where(p=>x.Contains(p.PackingRequireBillId)).ToList()); 
-        }
-
-        /// <summary>
-        /// <para>标题：删除明细信息</para>
-        /// </summary>
-        public virtual void ClearPackingRequireBill(List<double> ids)
-        {
-            var requireBillList = ids.SplitContains(id=>Query<PackingRequireBill>().Where(p => id.Contains(p.Id)).ToList());
-            foreach (var item in requireBillList)
-            {
-                // The bill itself is kept, with its children removed and its totals zeroed.
-                // SavePackingRequireBillList will reject it until the customer and totals are
-                // filled in again.
-                item.BoxDetailList.Clear();
-                item.DetailList.Clear();
-                item.PackingDetailList.Clear();
-                item.PackingNum = 0;
-                item.Weight = 0;
-                item.BubbleWeight = 0;
-            }
-            RepositoryFactory.Save(requireBillList);
-        }
-
-        /// <summary>
-        /// <para>标题：删除装箱需求单</para>
-        /// </summary>
-        public virtual void DeletePackingRequireBill(List<double> ids)
-        {
-            var requireBillList = ids.SplitContains(id => Query<PackingRequireBill>().Where(p => id.Contains(p.Id)).ToList());
-            foreach (var item in requireBillList)
-            {
-                // Children are cleared in the same way as in ClearPackingRequireBill, and then the
-                // bill is marked Deleted, so a single save covers both.
-                item.BoxDetailList.Clear();
-                item.DetailList.Clear();
-                item.PackingDetailList.Clear();
-                item.PackingNum = 0;
-                item.Weight = 0;
-                item.BubbleWeight = 0;
-                item.PersistenceStatus = PersistenceStatus.Deleted;
-            }
-            RepositoryFactory.Save(requireBillList);
         }
     }
 }

@@ -26,43 +26,10 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
     {
         #region 实体操作
 
-        /// <summary>
-        /// 批量匹配发运箱型
-        /// </summary>
-        /// <param name="ids"></param>
-        /// <param name="boxId"></param>
-        public virtual void UpdatePackingRequireDetailBox(List<double> ids, double boxId)
-        {
-            using (SingleTransactionScope tranScope = DbAccesserFactory.TransactionScope("WMS"))
-            {
-                // Both updates run inside the same transaction, so a detail and its box rows end
-                // up with the same carton spec or neither changes.
-                ids.SplitDataExecute(id =>
-                {
-                    DB.Update<PackingRequireDetail>().Set(p => p.CartonPackSpecificationId, boxId).Where(p => id.Contains(p.Id)).Execute();
-                    DB.Update<PackingRequireBoxDetail>().Set(p => p.CartonPackSpecificationId, boxId).Where(p => id.Contains(p.PackingRequireDetailId)).Execute();
-                });
-                tranScope.Complete();
-            }
-        }
-
 
         #endregion
 
         #region 查询
-
-        /// <summary>
-        /// 通过Id获得装箱需求信息
-        /// </summary>
-        /// <param name="billId">装箱需求单Id</param>
-        public virtual PackingRequireBill GetPackingRequireBillById(double billId)
-        {
-            EagerLoadOptions eagerLoadOptions = new EagerLoadOptions();
-            eagerLoadOptions.LoadWith(PackingRequireBill.DetailListProperty);
-            eagerLoadOptions.LoadWith(PackingRequireBill.BoxDetailListProperty);
-            eagerLoadOptions.LoadWithViewProperty();
-            return this.Query<PackingRequireBill>().Where(p => p.Id==billId).FirstOrDefault(eagerLoadOptions);
-        }
 
         #endregion
 
@@ -141,34 +108,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                 RepositoryFactory.Save(boxDetails);
                 tranScope.Complete();
             }
-        }
-
-        /// <summary>
-        /// 判断是否已生成唛头号
-        /// </summary>
-        /// <param name="ids">装箱需求Id</param>
-        /// <returns></returns>
-        public virtual string GetIsGenerateMarkNo(List<double> ids)
-        {
-            EntityList<PackingRequireBill> billList = Query<PackingRequireBill>().Where(p => ids.Contains(p.Id)).ToList(null, new EagerLoadOptions().LoadWith(PackingRequireBill.BoxDetailListProperty));
-            List<string> noList = new List<string>();
-            foreach (var bill in billList)
-            {
-                // A bill counts as already marked only when none of its box details has an empty
-                // MarkNo. A bill with no box details at all therefore also counts as marked.
-                var list = bill.BoxDetailList.Where(p => p.MarkNo == null || p.MarkNo == "").ToList();
-                if (!(list.Count() > 0))
-                {
-                    noList.Add(bill.No);
-                }
-            }
-            if (noList.Count() > 0)
-            {
-                var noMarsk = string.Join(",", noList);
-                return "单号【{0}】已生成唛头，重新生成需要重新打印唛头，确认是否重新生成唛头号？".L10nFormat(noMarsk);
-            }
-            // Null means no bill has marks yet, so no confirmation is needed.
-            return null;
         }
 
         /// <summary>

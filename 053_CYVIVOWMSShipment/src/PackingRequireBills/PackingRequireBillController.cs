@@ -13,55 +13,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 {
     public partial class PackingRequireBillController : DomainController
     {
-        /// <summary>
-        /// 国际出库采集：扫描纸箱条码
-        /// </summary>
-        /// <param name="no"></param>
-        /// <returns></returns>
-        [ApiService("国际出库采集：扫描纸箱条码")]
-        public virtual InterOutCollectData ScanBoxNo(string no)
-        {
-            // Only boxes that are not finished can be opened, and the first match on the number is
-            // used.
-            var box = this.Query<PackingRequireBoxDetail>().Where(p => p.No == no  && p.BoxState!= BoxState.Finish).FirstOrDefault();
-            if (box == null) throw new ValidationException("请扫描未使用或使用中的纸箱条码！".L10N());
-             var data = new InterOutCollectData()
-             {
-                 BoxId = box.Id,
-                 BoxNo = box.No,
-                 BillId = box.PackingRequireBillId,
-                 CustomerId = box.PackingRequireBill.CustomerId,
-                 CustomerCode = box.PackingRequireBill.Customer?.Code,
-                 CustomerName= box.PackingRequireBill.Customer?.Name,
-
-                 CartonId = box.CartonPackSpecificationId.Value,
-                 CartonCode = box.CartonPackSpecification?.Code,
-                 CartonName = box.CartonPackSpecification?.Item?.Name,
-                 ItemSpecificationModel = box.CartonPackSpecification?.Item?.SpecificationModel,
-                 CollectedDataList = new List<CollectedData>(),
-                 CollectingDataList =new List<CollectingData>()
-             };
-            // Saved item rows become the requirement list, and a missing PackingQty counts as zero
-            // already packed.
-            var items = this.Query<PackingRequireBoxDetailItem>().Where(p => p.PackingRequireBoxDetailId == box.Id).ToList();
-            foreach (var item in items)
-            {
-                var c = new CollectedData() {
-
-                     ItemId = item.ItemId,
-                     ItemCode = item.ItemCode,
-                     ItemName = item.ItemName,
-                     UnitCode = item.UnitCode,
-                     RequireQty = item.BoxQty,
-                     SpecificationModel= item.SpecificationModel,
-                     CollectedQty = item.PackingQty.GetValueOrDefault(),
-                     BomNumber=item.BomNumber,
-                };
-                data.CollectedDataList.Add(c);
-            }
-            // The pending list starts empty and is filled by later ScanSn calls.
-            return data;
-        }
 
         /// <summary>
         /// 根据装箱明细主键通过关联的出库序列号SN得到物料条码

@@ -15,7 +15,7 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 	[Serializable]
 	[ChildEntity]
 	[Label("装箱明细")]
-	public class PackingRequireBoxDetail : DataEntity
+	public partial class PackingRequireBoxDetail : DataEntity
     {
         #region 属性
 
@@ -24,11 +24,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
         ///</summary>
         [Label("箱编号")]
         public static readonly Property<int> IndexProperty = P<PackingRequireBoxDetail>.Register<int>(e => e.BoxIndex);
-        public int BoxIndex
-        {
-            get { return GetProperty<int>(IndexProperty); }
-            set { this.SetProperty(IndexProperty, value); }
-        }
 
         ///<summary>
         ///获取或设置 箱码号
@@ -55,10 +50,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
             set { SetRefNullableId(CartonPackSpecificationIdProperty, value); }
         }
 
-        ///<summary>
-        ///获取或设置 包装规格
-        ///</summary>
-        public static readonly RefEntityProperty<CartonPackSpecification> CartonPackSpecificationProperty = P<PackingRequireBoxDetail>.RegisterRef<CartonPackSpecification>(e => e.CartonPackSpecification, CartonPackSpecificationIdProperty);
         public CartonPackSpecification CartonPackSpecification
         {
             get { return GetRefEntity(CartonPackSpecificationProperty); }
@@ -94,27 +85,13 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
         ///</summary>
         [Label("打印次数")]
         public static readonly Property<int> PrintCountProperty = P<PackingRequireBoxDetail>.Register<int>(e => e.PrintCount);
-        public int PrintCount
-        {
-            get { return GetProperty<int>(PrintCountProperty); }
-            set { this.SetProperty(PrintCountProperty, value); }
-        }
 
         ///<summary>
         ///获取或设置 可装箱数
         ///</summary>
         [Label("可装箱数")]
         public static readonly Property<decimal> BoxQtyProperty = P<PackingRequireBoxDetail>.Register<decimal>(e => e.BoxQty);
-        public decimal BoxQty
-        {
-            get { return GetProperty<decimal>(BoxQtyProperty); }
-            set { this.SetProperty(BoxQtyProperty, value); }
-        }
 
-        ///<summary>
-        ///获取或设置 装箱需求单
-        ///</summary>
-        public static readonly IRefIdProperty PackingRequireBillIdProperty = P<PackingRequireBoxDetail>.RegisterRefId<double>(e => e.PackingRequireBillId, ReferenceType.Owner);
         /// <summary>
         /// This is the owner reference, so every carton row belongs to exactly one packing request.
         /// The id is not nullable, unlike the carton specification id.
@@ -125,10 +102,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
             set { SetRefId(PackingRequireBillIdProperty, value); }
         }
 
-        ///<summary>
-        ///获取或设置 装箱需求单
-        ///</summary>
-        public static readonly RefEntityProperty<PackingRequireBill> PackingRequireBillProperty = P<PackingRequireBoxDetail>.RegisterRef<PackingRequireBill>(e => e.PackingRequireBill, PackingRequireBillIdProperty);
         public PackingRequireBill PackingRequireBill
         {
             get { return GetRefEntity(PackingRequireBillProperty); }
@@ -150,10 +123,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
             set { SetRefId(PackingRequireDetailIdProperty, value); }
         }
 
-        ///<summary>
-        ///获取或设置 需求明细
-        ///</summary>
-        public static readonly RefEntityProperty<PackingRequireDetail> PackingRequireDetailProperty = P<PackingRequireBoxDetail>.RegisterRef<PackingRequireDetail>(e => e.PackingRequireDetail, PackingRequireDetailIdProperty);
         public PackingRequireDetail PackingRequireDetail
         {
             get { return GetRefEntity(PackingRequireDetailProperty); }
@@ -164,12 +133,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
         ///获取 物料明细列表
         ///</summary>
         public static readonly ListProperty<EntityList<PackingRequireBoxDetailItem>> ItemDetailListProperty = P<PackingRequireBoxDetail>.RegisterList<EntityList<PackingRequireBoxDetailItem>>(e => e.ItemDetailList);
-        public EntityList<PackingRequireBoxDetailItem> ItemDetailList
-        {
-            // There is no setter, so items are added to or removed from the returned list rather
-            // than replacing it.
-            get { return GetLazyList(ItemDetailListProperty); }
-        }
 
         ///<summary>
         ///获取 标签明细列表
@@ -236,21 +199,12 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
         ///</summary>
         [Label("泡重")]
         public static readonly Property<decimal?> BubbleWeightProperty = P<PackingRequireBoxDetail>.RegisterView<decimal?>(e => e.BubbleWeight, p => p.CartonPackSpecification.Item.BubbleWeight);
-        public decimal? BubbleWeight
-        {
-            get { return GetProperty(BubbleWeightProperty); }
-            set{this.SetProperty(BubbleWeightProperty,value);}
-        }
 
         ///<summary>
         ///获取 体积
         ///</summary>
         [Label("体积")]
         public static readonly Property<decimal?> VolumeProperty = P<PackingRequireBoxDetail>.RegisterView<decimal?>(e => e.Volume, p => p.CartonPackSpecification.Item.Volume);
-        public decimal? Volume
-        {
-            get { return GetProperty(VolumeProperty); }
-        }
 
         ///<summary>
         ///获取 装箱状态

@@ -14,63 +14,8 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
     /// </summary>
     [DisplayName("装箱明细打印实体")]
     [Serializable]
-    public class PackingRequireBoxDetailPrintable : BillPrintable<PackingRequireBoxDetail>
+    public partial class PackingRequireBoxDetailPrintable : BillPrintable<PackingRequireBoxDetail>
     {
-        public override IEnumerable<string> GetPropertys(Type type = null)
-        {
-            var result = base.GetPropertys(type).ToList();
-            // Each branch adds column names that must match, in count and order, the values
-            // ConverterData appends for the same type; adding or moving one here without the same
-            // change there shifts every later printed field.
-            if (type == typeof(PackingRequireBoxDetail))
-            {
-                // Box columns: box state, carton spec, customer and bill remarks, read by
-                // ConverterData through the box's carton specification and packing request bill.
-                result.Add("R_BoxState");
-
-                result.Add("R_CartonCode");
-                result.Add("R_CartonName");
-                result.Add("R_BubbleWeight");
-                result.Add("R_Volume");
-
-                result.Add("R_PackingState");
-                result.Add("R_CustomerCode");
-                result.Add("R_CustomerName");
-                result.Add("R_CustomerShortName");
-
-                result.Add("R_Remark1");
-                result.Add("R_Remark2");
-                result.Add("R_Remark3");
-            }
-            else if (type == typeof(PackingRequireBoxDetailLabel))
-            {
-                // Label columns describe the serial number in the box; the two Chinese names are
-                // the English item name and English specification columns, kept as they stand
-                // because print templates look them up by that text.
-                result.Add("R_ItemCode");
-                result.Add("R_ItemName");
-                result.Add("R_SpecificationModel");
-
-                result.Add("R_ItemModelCode");
-                result.Add("R_ItemModelName");
-
-                result.Add("R_Sn");
-                result.Add("R_Qty");
-
-                result.Add("R_UnitCode");
-                result.Add("R_UnitName");
-
-                result.Add("英文名称");
-                result.Add("英文规格");
-            }
-            else if (type == typeof(PackingRequireBoxDetailItem))
-            {
-                result.Add("英文名称");
-                result.Add("英文规格");
-            }
-
-            return result;
-        }
 
         public override string ConverterData(object data)
         {

@@ -23,9 +23,7 @@ namespace CYVIVO.WMS.Shipment.Printables
     /// <summary>
     /// 发运单打印类
     /// </summary>
-    [Serializable]
-    [DisplayName("发运单")]
-    public class ShippingOrderBillPrintable : BillPrintable<ShippingOrder>
+    public partial class ShippingOrderBillPrintable : BillPrintable<ShippingOrder>
     {
         /// <summary>
         /// 获取属性，进行属性补填

@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace CYVIVO.WMS.Shipment.ShipmentPackingBills
 {
-    public class ShipmentPackingBillController : DomainController
+    public partial class ShipmentPackingBillController : DomainController
     {
         #region 国际出货装箱
         /// <summary>
@@ -70,22 +70,6 @@ namespace CYVIVO.WMS.Shipment.ShipmentPackingBills
 			return data;
 		}
 
-		/// <summary>
-		/// 取消指定的出货装箱记录
-		/// </summary>
-		/// <param name="ids">指定的出货装箱记录ID</param>
-		public virtual void CancelShipmentPackingBill(List<double> ids)
-        {
-		}
-
-
-        /// <summary>
-		/// 重新上传指定的出货装箱记录
-		/// </summary>
-		/// <param name="ids">指定的出货装箱记录ID</param>
-		public virtual void ReUploadShipmentPackingBill(List<double> ids)
-		{
-		}
 
         /// <summary>
 		/// 获取指定出货装箱明细

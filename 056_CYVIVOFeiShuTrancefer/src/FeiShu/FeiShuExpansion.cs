@@ -21,12 +21,6 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
     public class FeishuTableConfigList : EntityList<FeishuTableConfig> { }
 
     /// <summary>
-    /// 飞书记录列表
-    /// </summary>
-    [Serializable]
-    public class FeishuTableRecordList : EntityList<FeishuTableRecord> { }
-
-    /// <summary>
     /// 飞书设备台账附件
     /// </summary>
     [ChildEntity]

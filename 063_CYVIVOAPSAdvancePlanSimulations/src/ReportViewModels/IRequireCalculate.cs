@@ -13,13 +13,6 @@ using CYVIVO.APS.Scheduling.Simulations.GanttModel;
 using CYVIVO.Domain.Validation;
 namespace CYVIVO.APS.AdvancePlan.Simulations.ReportViewModels
 {
-    /// <summary>
-    /// Turns one process order into quantities keyed by day.
-    /// </summary>
-    public interface IRequireCalculate
-    {
-        Dictionary<DateTime, decimal> CalculateRequire(ProcessTechOrder ptOrder);
-    }
     public class TotalRequireCalculate : IRequireCalculate
     {
         /// <summary>

@@ -94,7 +94,7 @@ namespace CYVIVO.MES.LawnWorkOrders
     /// <summary>
     /// 草坪生产通知单控制器
     /// </summary>
-    public class LawnProdNoteController : DomainController, ILawnProdNote
+    public partial class LawnProdNoteController : DomainController, ILawnProdNote
     {
         #region 下发
         /// <summary>

@@ -505,17 +505,5 @@ namespace CYVIVO.MES.ProductionNotes
         }
 
         #endregion GetProductBatchParas 取得批次工艺参数
-
-        /// <summary>
-        /// This is the result of the back-item lookup. The defaults of type No, rate 0, item id 0
-        /// and an empty name mean nothing was found.
-        /// </summary>
-        public class BackItemInfo
-        {
-            public BackItemType BackItemType { get; set; }
-            public decimal? BackItemRate { get; set; }
-            public double? ItemId { get; set; }
-            public string ItemName { get; set; }
-        }
     }
 }

@@ -10,7 +10,7 @@ using CYVIVO.EventMessages.MES.ProductReport.Models;
 
 namespace CYVIVO.MES.ProductionSchedulings
 {
-    public class SchedulingController : DomainController
+    public partial class SchedulingController : DomainController
     {
         /// <summary>
         /// Builds one scheduling query from the optional criteria, orders and pages it by process

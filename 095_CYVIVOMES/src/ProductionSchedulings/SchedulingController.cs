@@ -11,7 +11,7 @@ namespace CYVIVO.MES.ProductionSchedulings
     /// <summary>
     /// SchedulingController 。
     /// </summary>
-    public class SchedulingController : DomainController
+    public partial class SchedulingController : DomainController
     {
         /// <summary>
         /// 获取排产工序

@@ -169,46 +169,6 @@ namespace CYVIVO.MES.SilkWorkOrders
         }
 
         #region 拉丝和网丝和曲丝报工子类
-        /// <summary>
-        /// 称重报工-自动
-        /// </summary>
-        /// <param name="silkWOProdNote"></param>
-        /// <param name="data"></param>
-        /// <returns></returns>
-        public virtual (ItemLabel InLabel, string EffectiveMessge) AutoWeighReport(SilkWOProdNote silkWOProdNote, SubmitLabelData data)
-        {
-            var productionNote = Query<ProductionNote>().
-                                 Where(p => p.Id == silkWOProdNote.ProductionNoteId).FirstOrDefault();
-            if (productionNote == null)
-                throw new ValidationException("没有找到Id为[{0}]的生产通知单".L10nFormat(silkWOProdNote.ProductionNoteId));
-
-            // Reporting is allowed only while the note is Producing or Sended.
-            if (productionNote.State != ProdNoteState.Producing && productionNote.State != ProdNoteState.Sended)
-                throw new ValidationException("生产通知单[{0}]为[{1}]状态，不能报工。".L10nFormat(productionNote.No, productionNote.State.ToLabel()));
-
-            using (var transcope = DbAccesserFactory.TransactionScope("MES"))
-            {
-                //生成条码
-                var itemLabel = CreateItemLabel(silkWOProdNote, data);
-
-                //任务分配以后，是自动报工的"按锭重+有化验单+CSM需要报工+是该工序报工"，系统自动产生报工数据，如果需要录入工资吨数，需要人工报工
-                if (productionNote.IsSampleOrderNew == null || productionNote.IsSampleOrderNew == YesNo.No)
-                    CreatePqcBill(silkWOProdNote, itemLabel, data.VolumeQty, 4);
-
-                //自动关机
-                App.Resolve<CoreFixtureController>().ForcedShutdown(productionNote.Id, 
-                    "不需要进行喷丝板更换".L10N());
-
-                // Completing the scope before ValidateVolumeSumQty means a failing validity check
-                // can no longer roll back the label, inspection bill or shutdown; the check only
-                // produces a message returned with the label.
-                transcope.Complete();
-                //报工有效性
-                string effectiveMessge = ValidateVolumeSumQty(itemLabel, productionNote, false);
-
-                return (itemLabel, effectiveMessge);
-            }
-        }
 
         /// <summary>
         /// 称重报工-标准

@@ -15,7 +15,7 @@ using System.Linq;
 
 namespace CYVIVO.MES.SilkWorkOrders
 {
-    public class SilkWorkOrderController: DomainController
+    public partial class SilkWorkOrderController: DomainController
     {
         #region 生产通知单工单
 

@@ -20,7 +20,7 @@ using CYVIVO.Services;
 
 namespace CYVIVO.MES.SilkWorkOrders
 {
-    public class SilkWorkOrderController : DomainController
+    public partial class SilkWorkOrderController : DomainController
     {
         private YesNo GetIsSaleOutGrass(SilkWOProdNote silkWOProdNote, ProductionNote productionNote)
         {

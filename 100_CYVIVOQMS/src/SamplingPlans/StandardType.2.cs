@@ -9,13 +9,8 @@ namespace CYVIVO.QMS.SamplingPlans
     /// <summary>
     /// 标准类型META
     /// </summary>
-    [ObjectModel.Label("检验标准类")]
     [ObjectModel.Description("BD.StandardType")]
-    [ObjectModel.DisplayMember("Name")]
-    [RootEntity]
-    [CriteriaQuery]
-    [Serializable]
-    public class StandardType : DataEntity
+    public partial class StandardType : DataEntity
     {
         #region RegisterProperty
 
@@ -55,15 +50,6 @@ namespace CYVIVO.QMS.SamplingPlans
         {
             get { return GetProperty(CodeProperty); }
             set { SetProperty(CodeProperty, value); }
-        }
-
-        /// <summary>
-        /// 名称
-        /// </summary>
-        public string Name
-        {
-            get { return GetProperty(NameProperty); }
-            set { SetProperty(NameProperty, value); }
         }
 
         /// <summary>

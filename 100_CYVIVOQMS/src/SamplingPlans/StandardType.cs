@@ -19,7 +19,7 @@ namespace CYVIVO.QMS.SamplingPlans
     [CriteriaQuery]
     [Label("标准类型")]//StandardType
     [DisplayMember(nameof(Name))]
-    public class StandardType : DataEntity, IStateEntity
+    public partial class StandardType : DataEntity, IStateEntity
     {
         /// <summary>
         /// 构造函数
@@ -33,14 +33,6 @@ namespace CYVIVO.QMS.SamplingPlans
             this.State = State.Active;
         }
         /// <summary>
-        /// 名称
-        /// </summary>
-        [Required]
-        [NotDuplicate]
-        [MaxLength(80)]
-        [Label("名称")]
-        public static readonly Property<string> NameProperty = P<StandardType>.Register(e => e.Name);
-        /// <summary>
         /// Unique and required, limited to 80 characters; it is also the display member.
         /// </summary>
         public string Name
@@ -49,17 +41,6 @@ namespace CYVIVO.QMS.SamplingPlans
             set { this.SetProperty(NameProperty, value); }
         }
 
-        /// <summary>
-        /// 描述
-        /// </summary>
-        [Label("描述")]
-        [MaxLength(4000)]
-        public static readonly Property<string> DescriptionProperty = P<StandardType>.Register(e => e.Description);
-        public string Description
-        {
-            get { return this.GetProperty(DescriptionProperty); }
-            set { this.SetProperty(DescriptionProperty, value); }
-        }
 
         /// <summary>
         /// 状态

@@ -14,7 +14,7 @@ namespace CYVIVO
     /// <summary>
     /// 应用程序运行时：服务容器、配置、日志、当前身份与组织
     /// </summary>
-    public static class AppRuntime
+    public static partial class AppRuntime
     {
         private static readonly AsyncLocal<IPrincipal> _principal = new AsyncLocal<IPrincipal>();
         private static readonly AsyncLocal<int?> _invOrg = new AsyncLocal<int?>();

@@ -10,11 +10,7 @@ namespace CYVIVO.FMEA.Standards.SeverityStandards
     /// 过程严重度标准
     /// 功能描述：过程严重度标准
     /// </summary>
-    [Serializable]
-    [RootEntity]
-    [Label("严重度（S）")]
-    [DisplayMember(nameof(Index))]
-    public class ProcessSeverityStandard: SeverityStandard
+    public partial class ProcessSeverityStandard: SeverityStandard
     {
         /// <summary>
         /// 对您的工厂的影响

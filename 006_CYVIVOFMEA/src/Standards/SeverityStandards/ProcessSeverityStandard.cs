@@ -14,7 +14,7 @@ namespace CYVIVO.FMEA.Standards.SeverityStandards
     [RootEntity]
     [Label("严重度（S）")]
     [DisplayMember("Index")]
-    public class ProcessSeverityStandard : SeverityStandard
+    public partial class ProcessSeverityStandard : SeverityStandard
     {
         #region 属性
         /// <summary>

@@ -27,30 +27,6 @@ namespace CYVIVO.Elec.MES.DashboardDemo.Ageing
         [Label("设备编码"), MaxLength(100)]
         public static readonly Property<string> CodeProperty = P<DemoEquipAccountTotalInfo>.Register(e => e.Code);
 
-		/// <summary>
-        /// 设备总数
-        /// </summary>
-        [Label("设备总数")]
-        public static readonly Property<int> TotalQtyProperty = P<DemoEquipAccountTotalInfo>.Register(e => e.TotalQty);
-
-		/// <summary>
-        /// 使用中数量
-        /// </summary>
-        [Label("使用中数量")]
-        public static readonly Property<int> UseQtyProperty = P<DemoEquipAccountTotalInfo>.Register(e => e.UseQty);
-
-		/// <summary>
-        /// 闲置数量
-        /// </summary>
-        [Label("闲置数量")]
-        public static readonly Property<int> UnusedQtyProperty = P<DemoEquipAccountTotalInfo>.Register(e => e.UnusedQty);
-
-		/// <summary>
-        /// 异常数量
-        /// </summary>
-        [Label("异常数量")]
-        public static readonly Property<int> AbnormalQtyProperty = P<DemoEquipAccountTotalInfo>.Register(e => e.AbnormalQty);
-
 
 
         /// <summary>
@@ -93,16 +69,6 @@ namespace CYVIVO.Elec.MES.DashboardDemo.Ageing
         {
             get { return GetProperty(UnusedQtyProperty); }
             set { SetProperty(UnusedQtyProperty, value); }
-        }
-
-        /// <summary>
-        /// 异常数量
-        /// </summary>
-        [Label("异常数量")]
-        public int AbnormalQty
-        {
-            get { return GetProperty(AbnormalQtyProperty); }
-            set { SetProperty(AbnormalQtyProperty, value); }
         }
        
         #endregion Entity属性

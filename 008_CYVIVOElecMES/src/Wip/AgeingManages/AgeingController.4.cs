@@ -34,7 +34,7 @@ using CYVIVO.MES.Equipments;
 
 namespace CYVIVO.Elec.MES.Wip.AgeingManages
 {
-    public class AgeingController : WipController
+    public partial class AgeingController : WipController
     {
         /// <summary>
         /// 验证工单失败列表
@@ -282,80 +282,6 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
                 ProductBatch = p.ProductBatch,
                 ProductBatchId = p.Id
             }).ToList();
-        }
-        //老化时间计算
-        public virtual string ComputeAgeingRecordEndTime(AgeingRecord record, DateTime now )
-        {
-
-            //已暂停时间
-            var stopTimeSapns = Query<AgeingStopRecord>().Where(p => p.AgeingRecordId == record.Id)
-                .OrderByDescending(p=>p.UpdateDate).ToList();
-         
-           
-            // Despite its name, this accumulates running time: elapsed ageing time with the pauses
-            // left out.
-            TimeSpan stopSpan = new TimeSpan();
-
-            // With no pause rows, running time is everything since BeginTime, whatever the status.
-            if (stopTimeSapns.Count <= 0)
-            {
-                stopSpan = now - record.BeginTime;
-            }
-            
-            //停止获取最后一次记录
-            if (record.ExecutionStatus == ExecutionStatus.Stop )
-            {
-                // The rows are newest first, so index i+1 is the pause before i. Each run segment
-                // goes from the previous restart to this stop, and the oldest segment starts at
-                // BeginTime.
-                for (int i  = 0; i < stopTimeSapns.Count; i++)
-                {
-                    if (i + 1 == stopTimeSapns.Count)
-                    {
-                        stopSpan += stopTimeSapns[i].StopAtTime - record.BeginTime;
-                    }
-                    else
-                    {
-                        stopSpan += stopTimeSapns[i].StopAtTime - stopTimeSapns[i+1].RestartAtTime;
-                    }
-                }
-            }
-            else if ( record.ExecutionStatus == ExecutionStatus.Execute )
-            {
-                for (int i = 0; i < stopTimeSapns.Count; i++)
-                {
-                    if (i == 0)
-                    {
-                        // While executing, the segment since the latest restart also counts toward
-                        // running time.
-                        stopSpan += now - stopTimeSapns[i].RestartAtTime;
-                    }
-
-                    if (i + 1 == stopTimeSapns.Count)
-                    {
-                        stopSpan += stopTimeSapns[i].StopAtTime - record.BeginTime;
-                    }
-                    else
-                    {
-                        stopSpan += stopTimeSapns[i].StopAtTime - stopTimeSapns[i + 1].RestartAtTime;
-                    }
-                }
-            }
-            var stopDates = stopSpan.TotalMilliseconds;
-            // AgingDuration is taken as hours and converted to milliseconds. Example: begin 8:00,
-            // stop 8:30, restart 9:00, now 9:45 and a duration of 2 give 75 minutes run and
-            // "0小时45分0秒" left.
-            var sumDates = (double)record.AgingDuration.Value * 60.0d * 60.0d *1000;
-            if (stopDates < sumDates)
-            {
-                var last = TimeSpan.FromMilliseconds(sumDates - stopDates);
-                // Hours is the hour component, not total hours. A remainder of 25 hours prints as
-                // 1 hour.
-                return (last.Hours+"小时"+ last.Minutes+"分"+ last.Seconds+"秒").ToString();
-            }
-            // Once running time reaches the duration, the remaining time is zero rather than
-            // negative.
-            return "0小时0分0秒";
         }
     }
 }

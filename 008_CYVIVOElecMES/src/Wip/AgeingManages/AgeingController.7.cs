@@ -52,7 +52,7 @@ using CYVIVO.Common.Attachments;
 
 namespace CYVIVO.Elec.MES.Wip.AgeingManages
 {
-    public class AgeingController : WipController
+    public partial class AgeingController : WipController
     {
         /// <summary>
         /// Runs the same checks as FailDownShelves but changes nothing. It only rejects a scan

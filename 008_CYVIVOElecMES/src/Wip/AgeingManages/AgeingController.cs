@@ -91,28 +91,6 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
             }
         }
 		#region 接口
-		/// <summary>
-		/// 扫描设备条码
-		/// </summary>
-        [ApiService("老化上架-扫描设备条码")]
-        [return: ApiReturn("老化方式")]
-		public virtual void ScanEquipAccount([ApiParameter("采集查询信息")] WipQueryInfo wipInfo)
-		{
-			using (DataAuths.LoadAll())
-			{
-                //采集查询条件验证
-                AppRuntime.Service.Resolve<MoveController>().ValidateWipQueryInfo(wipInfo);
-
-                // Here wipInfo.Sn carries the equipment code, not a product barcode.
-                var equipAccount = AppRuntime.Service.Resolve<EquipAccountController>().GetEquipAccountsByCode(wipInfo.Sn);
-                if (equipAccount == null) throw new ValidationException("设备【{0}】不存在！".L10nFormat(wipInfo.Sn));
-                if (equipAccount.UseState != AccountUseState.在用) throw new ValidationException("设备状态为【{0}】，禁止上架！".L10nFormat(equipAccount.UseState.ToLabel()));
-                // The equipment must be linked to the process being scanned.
-                var equipProccessIds = RF.GetAll<EquipAccountProcess>().Where(p => p.EquipAccountId == equipAccount.Id).ToList().Select(p => p.ProcessId);
-                if (!equipProccessIds.Contains(wipInfo.ProcessId))
-                    throw new ValidationException("设备【{0}】不属于当前工序".L10nFormat(equipAccount.Code));
-			}
-		}
 
         /// <summary>
         /// 在上架页面扫描产品

@@ -219,7 +219,7 @@ namespace App.Licensing
             // whatever capacity was summed, possibly zero.
             try
             {
-                information.Ram.CapacityHRF = CultureExtensions.FormatBytes(information.Ram.Capacity);
+                information.Ram.CapacityHRF = ProcessHelper.FormatBytes(information.Ram.Capacity);
             }
             catch (Exception)
             {

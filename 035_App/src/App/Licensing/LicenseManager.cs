@@ -16,7 +16,7 @@ namespace App.Licensing
         public static void CheckServer(string clientIPAddress)
         {
             if (!IsLicensed(out var reason))
-                throw new SecurityException("服务器未授权({0})，拒绝来自[{1}]的请求".FormatArgs(reason, clientIPAddress));
+                throw new SecurityException("服务器未授权({0})，拒绝来自[{1}]的请求。本机信息:\r\n{2}".FormatArgs(reason, clientIPAddress, PlatformInfo.GetUUData(0)));
         }
 
         /// <summary>

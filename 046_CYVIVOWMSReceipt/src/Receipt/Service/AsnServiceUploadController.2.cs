@@ -25,56 +25,6 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
 {
     public partial class AsnServiceUploadController : DomainController
     {
-        /// <summary>
-        /// 回写收料通知单ErpKey信息
-        /// </summary>
-        /// <param name="ResponseCode"></param>
-        /// <param name="asn"></param>
-        /// <returns></returns>
-        public virtual Dictionary<double, string> SetErpkey(string ResponseCode, Asn asn)
-        {
-            ErpUpLoadResult erpupl = AppRuntime.Service.Resolve<IErpUpload>().GetReceiveBillRes<PurReceiveBillRes>("PUR_ReceiveBill", ResponseCode, new PurReceiveBillRes());
-            if (erpupl.IsSuccess)
-            {
-                List<PurReceiveBillRes> result = erpupl.Result as List<PurReceiveBillRes>;
-                if (result.Count > 0)
-                {
-                    asn.SourceKey = ResponseCode;
-                    DB.Update<Asn>().Set(TempN => TempN.SourceKey, ResponseCode).Set(TempN => TempN.ErpNo, result?.First().FBillNo).Where(TempN => TempN.Id == asn.Id).Execute();
-                    foreach (AsnDeliveryDetail deliv in asn.AsnDeliveryDetailList)
-                    {
-                        PurReceiveBillRes asnDel = new PurReceiveBillRes();
-                        if (deliv.PurchaseOrderDetailId == null)
-                        {
-                            // Lines without a purchase order detail are matched by gift flag,
-                            // expected quantity and item code, all compared as strings. The first
-                            // match wins, so two such lines with equal values get the same ERP
-                            // entry id.
-                            asnDel = result.Where(TempN => TempN.FGiveAway == deliv.IsGift.ToString() && TempN.FActReceiveQty == deliv.ExpectQty.ToString() && TempN.FMaterialId__FNumber == deliv.ItemCode).FirstOrDefault();
-                            deliv.SourceKey = asnDel?.FDetailEntity_Fentryid;
-                        }
-                        else
-                        {
-                            // Purchase order lines are matched where the ERP link source id equals
-                            // the order detail's SourceKey. With no match, SourceKey becomes null
-                            // and that null is still written.
-                            asnDel = result.Where(TempN => TempN.FDetailEntity_Link_FSId == deliv.PurchaseOrderDetail.SourceKey).FirstOrDefault();
-                            deliv.SourceKey = asnDel?.FDetailEntity_Fentryid;
-                        }
-                        DB.Update<AsnDeliveryDetail>().Set(TempN => TempN.SourceKey, deliv.SourceKey).Where(TempN => TempN.Id == deliv.Id).Execute();
-                        // The entry id is copied to every ASN detail that shares this delivery
-                        // line number, so details split from one delivery line all point at one
-                        // ERP entry.
-                        DB.Update<AsnDetail>().Set(TempN => TempN.SourceKey, deliv.SourceKey).Where(TempN => TempN.AsnId == deliv.AsnId && TempN.DeliveryLineNo == deliv.LineNo).Execute();
-                    }
-                }
-                // This runs whenever the lookup succeeds, even with zero rows. In that case the
-                // inspections get the SourceKey the ASN already had.
-                SetAsnIqcInspectionErpkey(asn);
-            }
-            // The result holds every delivery line, with null for lines that were not matched.
-            return asn.AsnDeliveryDetailList.ToDictionary(TempN => TempN.Id, TempN => TempN.SourceKey);
-        }
         public virtual void SetAsnIqcInspectionErpkey(Asn asn)
         {
 
@@ -285,44 +235,6 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
             // This asks the ERP to submit and audit the saved bill automatically.
             JsonParm.IsAutoSubmitAndAudit = "true";
             return JsonParm;
-        }
-        /// <summary>
-        /// 回写采购入库单ErpKey信息
-        /// </summary>
-        /// <returns></returns>
-        public virtual void SetAsnDetaiErpkey(string ResponseCode, AsnDetail asnDetail, List<InvTransaction> invTransactions)
-        {
-            ErpUpLoadResult erpupl = AppRuntime.Service.Resolve<IErpUpload>().GetReceiveBillRes<PuInStockBillRes>("STK_InStock", ResponseCode, new PuInStockBillRes());
-            if (erpupl.IsSuccess)
-            {
-                List<PuInStockBillRes> result = erpupl.Result as List<PuInStockBillRes>;
-                if (result.Count > 0)
-                {
-                    using (SingleTransactionScope scope = DbAccesserFactory.TransactionScope("WMS", IsolationLevel.Unspecified))
-                    {
-                        var asn = asnDetail.Asn;
-                        asn.ErpKey = ResponseCode;
-                        asn.ErpNoAttr1 = result.First().FBillNo;
-                        RepositoryFactory.Save(asn);
-
-                        // This overload takes the first ERP row for the single detail, without
-                        // matching by link id.
-                        var asnDel = result.FirstOrDefault();
-                        asnDetail.ErpKey = asnDel?.FInStockEntry_Fentryid;
-                        asnDetail.SapVoucher = asnDel.FBillNo;
-                        RepositoryFactory.Save(asnDetail);
-
-                        //回写所有批次到库存交易
-                        var tranBills = invTransactions.Where(TempN => TempN.BillDtlId == asnDetail?.Id);
-                        foreach (var tran in tranBills)
-                        {
-                            tran.ErpNo = result.First().FBillNo;
-                            tran.ErpDetailId = asnDetail.ErpKey;
-                        }
-                        scope.Complete();
-                    }
-                }
-            }
         }
 
     }

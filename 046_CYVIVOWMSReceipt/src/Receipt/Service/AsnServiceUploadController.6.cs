@@ -157,32 +157,6 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
 
 
         /// <summary>
-        /// Reads the PRD_INSTOCK result and stores the key on the order and every detail in one
-        /// transaction.
-        /// </summary>
-        public virtual Dictionary<double, string> SetFinishedInStockErpkey(string ResponseCode, Asn asn)
-        {
-            ErpUpLoadResult result = AppRuntime.Service.Resolve<IErpUpload>().GetReceiveBillRes("PRD_INSTOCK", ResponseCode, new FinishedInStock());
-            if (result.IsSuccess)
-            {
-                List<FinishedInStock> PoReceiveBillRes = result.Result as List<FinishedInStock>;
-                using (var scope = DbAccesserFactory.TransactionScope("WMS"))
-                {
-                    asn.ErpKey = ResponseCode;
-                    DB.Update<Asn>().Set(TempN => TempN.ErpKey, ResponseCode).Set(TempN => TempN.ErpNo, PoReceiveBillRes.First()?.FBILLNO).Where(TempN => TempN.Id == asn.Id).Execute();
-                    foreach (AsnDetail AsnDetail in asn.AsnDetailList)
-                    {
-                        // Every detail receives the entry key of the first response row.
-                        AsnDetail.ErpKey = PoReceiveBillRes.FirstOrDefault()?.FEntity_FEntryID;
-                        DB.Update<AsnDetail>().Set(TempN => TempN.ErpKey, AsnDetail.ErpKey).Where(TempN => TempN.Id == AsnDetail.Id).Execute();
-                    }
-                    scope.Complete();
-                }
-            }
-            var result2 = asn.AsnDetailList.ToDictionary(TempN => TempN.Id, TempN => TempN.ErpKey);
-            return result2;
-        }
-        /// <summary>
         /// Only lines that already have an ERP key and a target warehouse are sent; others are
         /// skipped.
         /// </summary>

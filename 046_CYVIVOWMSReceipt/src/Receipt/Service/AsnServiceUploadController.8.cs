@@ -116,7 +116,7 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
     /// ERP helpers for an ASN: audit parameters, storing and clearing the ERP document number,
     /// deleting the synced ERP bill, and the serial-management check.
     /// </summary>
-    public  class AsnServiceUploadController:DomainController
+    public  partial class AsnServiceUploadController:DomainController
     {
 
 

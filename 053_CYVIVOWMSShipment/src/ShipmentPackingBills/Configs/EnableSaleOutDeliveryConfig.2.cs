@@ -23,34 +23,4 @@ namespace CYVIVO.WMS.Shipment.ShipmentPackingBills.Configs
             get { return defaultValue; }
         }
     }
-
-    /// <summary>
-    /// 国际发货装箱-调用销售出库发货上传配置
-    /// </summary>
-    [CYVIVO.ObjectModel.Label("国际发货装箱-调用销售出库发货上传配置")]
-    [CYVIVO.RootEntity]
-    [CYVIVO.ObjectModel.DisplayMember("IsEnable")]
-    [Serializable]
-    public class EnableSaleOutDeliveryConfigValue : ConfigValue
-    {
-        /// <summary>
-        /// 调用销售出库发货上传
-        /// </summary>
-        [CYVIVO.ObjectModel.Label("调用销售出库发货上传")]
-        public static readonly CYVIVO.Domain.Property<bool> IsEnableProperty =
-          P<EnableSaleOutDeliveryConfigValue>.Register(e => e.IsEnable);
-        public bool IsEnable
-        {
-            get { return GetProperty(IsEnableProperty); }
-            set { SetProperty(IsEnableProperty, value); }
-        }
-
-        /// <summary>
-        /// Shown to users as a yes/no text rather than as true/false.
-        /// </summary>
-        public override string Display()
-        {
-            return this.IsEnable ? "是" : "否";
-        }
-    }
 }

@@ -7,26 +7,6 @@ using System.ComponentModel;
 
 namespace CYVIVO.WMS.Shipment.ShipmentPackingBills.Configs
 {
-	/// <summary>
-	/// 国际发货装箱-调用销售出库发货上传
-	/// </summary>
-	[DisplayName("国际发货装箱-调用销售出库发货上传配置")]
-	[Description("国际发货装箱-调用销售出库发货上传配置")]
-	public class EnableSaleOutDeliveryConfig : ModuleConfig<EnableSaleOutDeliveryConfigValue>
-	{
-		/// <summary>
-		/// 默认值
-		/// </summary>
-		private readonly EnableSaleOutDeliveryConfigValue defaultValue = new EnableSaleOutDeliveryConfigValue()
-		{
-			IsEnable = true,
-		};
-
-		/// <summary>
-		/// 默认值
-		/// </summary>
-		public override EnableSaleOutDeliveryConfigValue DefaultValue => defaultValue;
-	}
 
 	/// <summary>
 	/// 国际发货装箱-调用销售出库发货上传配置

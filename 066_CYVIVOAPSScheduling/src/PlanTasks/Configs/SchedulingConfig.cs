@@ -43,6 +43,15 @@ namespace CYVIVO.APS.Scheduling.PlanTasks.Configs
         /// 配置
         /// </summary>
         private SchedulingConfigValue defaultValue { get; set; } = new SchedulingConfigValue();
+
+        /// <summary>
+        /// 创建一个默认的新实例
+        /// </summary>
+        public SchedulingConfig()
+           : base("SchedulingManage", "排程管理信息".L10N())
+        {
+
+        }
     }
 
     /// <summary>
@@ -140,5 +149,29 @@ namespace CYVIVO.APS.Scheduling.PlanTasks.Configs
 
             return display;
         }
+
+        /// <summary>
+        /// 前后工序冲突时释放方法
+        /// </summary>
+        [Description("前后工序冲突时释放方法:自动释放=AUTO ,工序内工序前后顺序释放,通过释放之后的工序的排产冲突(前后工序的公差)")]
+        public string ReleasePTOrderRule { get; set; }
+
+        /// <summary>
+        /// 前后工序冲突时自动释放上道工序
+        /// </summary>
+        [Description("前后工序冲突时自动释放上道工序")]
+        public bool AutoReleaseLastprocessOrder { get; set; }
+
+        /// <summary>
+        /// 前后工序冲突时自动释放上道工序次数
+        /// </summary>
+        [Description("前后工序冲突时自动释放上道工序次数")]
+        public int AutoReleaseLastprocessOrderNum { get; set; }
+
+		/// <summary>
+		/// 是否重新排程永久排产
+		/// </summary>
+		[Description("重新排程时进行2次排程")]
+		public bool IsReSortScheduling { get; set; }
     }
 }

@@ -8,13 +8,8 @@ namespace CYVIVO.EventMessages.MES.Andons
     /// <summary>
     /// The fallback DefaultAndonManage raises no andon alerts.
     /// </summary>
-    [Service(FallbackType = typeof(DefaultAndonManage))]
-    public interface IAndonManage
+    public partial interface IAndonManage
     {
-        /// <summary>
-        /// 获取报警推送方式
-        /// </summary>
-        PushWay GetPushWay(System.Type type);
 
         /// <summary>
         /// 修理单状态变更更新Andon
@@ -22,11 +17,6 @@ namespace CYVIVO.EventMessages.MES.Andons
         /// <param name="repairId">设备修理申请单id</param>
         /// <param name="type">更改类型</param>
         void RepairUpdateAndonManage(double repairId, RepairUpdateType type);
-
-        /// <summary>
-        /// The fallback always returns an empty string.
-        /// </summary>
-        string GetTJAD(List<double> repairId, DateTime closetimeBen, DateTime closetimeEnd, double WipResourceId);
 
         /// <summary>
         /// 线边仓割草待处理生产通知单
@@ -102,12 +92,6 @@ namespace CYVIVO.EventMessages.MES.Andons
         void CreateAndonManageFromCsRepair(double? andonId, double prodNoteId, FaultType? faultType, string msg, double equipRepairBillId, out string andonCode);
 
         void CreateAndonManageSupGrassRemind(double prodNoteId, System.Type type, string billNo, string msg);
-
-        void CreateUploadTransactionAlter(string msg);
-
-        void CreateAndonManageGluePatrolInsp(double? billId, string billNo, string msg, int? invOrg);
-
-        void CreateAndonManageOutboundBill(double? billId, string billNo, string msg, int? invOrg);
 
         /// <summary>
         /// 创建安灯-治具-归还

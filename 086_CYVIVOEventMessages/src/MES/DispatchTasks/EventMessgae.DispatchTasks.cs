@@ -5,29 +5,6 @@ using System.Collections.Generic;
 
 namespace CYVIVO.EventMessages.MES.DispatchTasks
 {
-    /// <summary>
-    /// This fallback makes no dispatch tasks at all.
-    /// </summary>
-    [Service(FallbackType = typeof(DefaultGenerateDispatchTask))]
-    public interface IGenerateDispatchTask
-    {
-        /// <summary>
-        /// 生成派工单
-        /// </summary>
-        /// <param name="workerOrderId"></param>
-        void GenerateDispatchTask(double workerOrderId);
-
-        /// <summary>
-        /// This updates the dispatch task for one work order and one process.
-        /// </summary>
-        void UpdateDispatchTask(double workerOrderId, double processId);
-
-        /// <summary>
-        /// 丝条根据派工单条码报工线边仓传工单
-        /// </summary>
-        /// <param name="workerOrderId"></param>
-        void SilkUpdateDispatchTask(double workerOrderId, double processId);
-    }
 
     /// <summary>
     /// The fallback meter read returns 0, so energy differences computed from it come out as zero.

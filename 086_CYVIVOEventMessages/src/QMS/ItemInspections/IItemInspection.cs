@@ -1,3 +1,4 @@
+using CYVIVO.Services;
 using System.Collections.Generic;
 
 namespace CYVIVO.EventMessages.QMS.ItemInspections
@@ -5,6 +6,7 @@ namespace CYVIVO.EventMessages.QMS.ItemInspections
     /// <summary>
     /// 物料检验标准接口
     /// </summary>
+    [Service(FallbackType = typeof(DefaultItemInspection))]
     public interface IItemInspection
     {
         /// <summary>

@@ -4,9 +4,6 @@ using CYVIVO.Common;
 
 namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
 {
-    public partial class AdhesiveBackNoteController : DomainController
-    {
-    }
 
     /// <summary>
     /// 工折功能子项

@@ -16,6 +16,15 @@ namespace CYVIVO.Context
         public static HybridDictionary GlobalContext => _globalContext.Value ??= new HybridDictionary();
 
         /// <summary>
+        /// 以新的字典作为当前调用（及其后续异步流程）的上下文，不影响原来的字典
+        /// </summary>
+        public static void Replace(HybridDictionary clientContext, HybridDictionary globalContext)
+        {
+            _clientContext.Value = clientContext ?? new HybridDictionary();
+            _globalContext.Value = globalContext ?? new HybridDictionary();
+        }
+
+        /// <summary>
         /// 清空当前调用的上下文
         /// </summary>
         public static void Clear()

@@ -13,6 +13,20 @@ namespace CYVIVO.Logging
         void Warn(string message);
 
         void Error(string message, Exception exception = null);
+
+        /// <summary>
+        /// 调试信息，默认按信息写入
+        /// </summary>
+        void Debug(string message) => this.Info(message);
+
+        void InfoFormat(string format, params object[] args) => this.Info(Format(format, args));
+
+        void WarnFormat(string format, params object[] args) => this.Warn(Format(format, args));
+
+        void ErrorFormat(string format, params object[] args) => this.Error(Format(format, args));
+
+        private static string Format(string format, object[] args)
+            => args == null || args.Length == 0 ? format : string.Format(format, args);
     }
 
     /// <summary>
@@ -23,6 +37,8 @@ namespace CYVIVO.Logging
         public void Info(string message) => Write("INFO", message);
 
         public void Warn(string message) => Write("WARN", message);
+
+        public void Debug(string message) => Write("DEBUG", message);
 
         public void Error(string message, Exception exception = null)
             => Write("ERROR", exception == null ? message : message + Environment.NewLine + exception);

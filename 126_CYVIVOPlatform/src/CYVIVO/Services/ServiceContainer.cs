@@ -49,19 +49,24 @@ namespace CYVIVO.Services
         {
             if (!_registrations.TryGetValue(type, out var registration))
             {
+                if (ServiceActivator.TryGetFallback(type, out var fallback, out var lifeStyle))
+                {
+                    _registrations.TryAdd(type, new Registration { Implementation = fallback, LifeStyle = lifeStyle });
+                    return this.Resolve(type);
+                }
                 if (type.IsAbstract || type.IsInterface)
                     throw new InvalidOperationException($"服务 {type.FullName} 没有注册实现");
-                return Activator.CreateInstance(type, true);
+                return ServiceActivator.CreateInstance(type, this.Resolve);
             }
 
             if (registration.Instance != null) return registration.Instance;
             if (registration.Implementation != type && _registrations.ContainsKey(registration.Implementation))
                 return this.Resolve(registration.Implementation);
             if (registration.LifeStyle == ServiceLifeStyle.Transient)
-                return Activator.CreateInstance(registration.Implementation, true);
+                return ServiceActivator.CreateInstance(registration.Implementation, this.Resolve);
             lock (registration)
             {
-                return registration.Instance ??= Activator.CreateInstance(registration.Implementation, true);
+                return registration.Instance ??= ServiceActivator.CreateInstance(registration.Implementation, this.Resolve);
             }
         }
     }

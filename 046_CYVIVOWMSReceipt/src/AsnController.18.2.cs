@@ -1,6 +1,0 @@
-namespace CYVIVO.WMS.Receipt
-{
-    public partial class AsnController : DomainController
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace CYVIVO.WMS.Shipment.Interfaces
-{
-    public partial class WaveController : DomainController
-    {
-    }
-}

@@ -1,6 +1,0 @@
-namespace CYVIVO.WMS.Shipment.PackingRequireBills
-{
-    public partial class PackingRequireBillController : DomainController
-    {
-    }
-}

@@ -1,0 +1,124 @@
+using System;
+
+namespace CYVIVO.Domain
+{
+    /// <summary>
+    /// 聚合根实体
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    public class RootEntityAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// 子实体（随父实体保存）
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    public class ChildEntityAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// 查询用实体（不映射到表，或映射到视图）
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    public class QueryEntityAttribute : Attribute
+    {
+        public QueryEntityAttribute() { }
+        public QueryEntityAttribute(Type entityType) { this.EntityType = entityType; }
+
+        /// <summary>对应的实体类型</summary>
+        public Type EntityType { get; set; }
+    }
+
+    /// <summary>
+    /// 查询条件实体；可指定条件的提供者类型
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    public class CriteriaQueryAttribute : Attribute
+    {
+        public CriteriaQueryAttribute() { }
+        public CriteriaQueryAttribute(Type providerType) { this.ProviderType = providerType; }
+
+        /// <summary>条件提供者类型</summary>
+        public Type ProviderType { get; set; }
+    }
+
+    /// <summary>
+    /// 必填
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true, Inherited = true)]
+    public class RequiredAttribute : Attribute
+    {
+        /// <summary>是否允许空串</summary>
+        public bool AllowEmptyStrings { get; set; }
+    }
+
+    /// <summary>
+    /// 字符串最大长度
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true, Inherited = true)]
+    public class MaxLengthAttribute : Attribute
+    {
+        public MaxLengthAttribute() { this.Length = -1; }
+        public MaxLengthAttribute(int length) { this.Length = length; }
+
+        /// <summary>最大长度，-1 表示不限</summary>
+        public int Length { get; private set; }
+    }
+
+    /// <summary>
+    /// 数值最小值
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true, Inherited = true)]
+    public class MinValueAttribute : Attribute
+    {
+        public MinValueAttribute(double value) { this.Value = value; }
+        public MinValueAttribute(object value) { this.Value = Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture); }
+
+        public double Value { get; private set; }
+    }
+
+    /// <summary>
+    /// 数值最大值
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true, Inherited = true)]
+    public class MaxValueAttribute : Attribute
+    {
+        public MaxValueAttribute(double value) { this.Value = value; }
+        public MaxValueAttribute(object value) { this.Value = Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture); }
+
+        public double Value { get; private set; }
+    }
+
+    /// <summary>
+    /// 值不能与同类的其它实体重复
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true, Inherited = true)]
+    public class NotDuplicateAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// 不映射到数据库列
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+    public class NotMappedAttribute : Attribute
+    {
+    }
+}
+
+namespace CYVIVO.MetaModel
+{
+    /// <summary>
+    /// 实体的查询条件类型
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+    public class ConditionQueryTypeAttribute : Attribute
+    {
+        public ConditionQueryTypeAttribute(Type queryType) { this.QueryType = queryType; }
+
+        /// <summary>查询条件类型</summary>
+        public Type QueryType { get; private set; }
+    }
+}

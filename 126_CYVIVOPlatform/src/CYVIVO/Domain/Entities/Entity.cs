@@ -1,0 +1,716 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using CYVIVO.Domain.Validation;
+using CYVIVO.ManagedProperty;
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.Domain
+{
+    /// <summary>
+    /// 实体的持久化状态。同义的名称取相同的值。
+    /// </summary>
+    public enum PersistenceStatus
+    {
+        /// <summary>未修改（与数据库一致）</summary>
+        Unchanged = 0,
+        Saved = 0, Clean = 0, clean = 0, Original = 0, Normal = 0, Persisted = 0, Persistent = 0, NOCHANGED = 0,
+        NoChanged = 0, Unchaged = 0, Unmodified = 0, None = 0,
+        /// <summary>已修改</summary>
+        Modified = 1,
+        Updated = 1, Update = 1, UPDATED = 1, Modify = 1, Changed = 1, Dirty = 1,
+        /// <summary>新建，未保存</summary>
+        New = 2,
+        Added = 2, Add = 2, Insert = 2, Inserted = 2, NEW = 2, Create = 2, Created = 2,
+        /// <summary>标记为删除</summary>
+        Deleted = 3,
+        Delete = 3, DELETE = 3, DELETED = 3, Removed = 3, Remove = 3, ToRemove = 3, Discarded = 3,
+    }
+
+    /// <summary>
+    /// 实体接口
+    /// </summary>
+    public interface IEntity : System.ComponentModel.INotifyPropertyChanged
+    {
+        /// <summary>主键</summary>
+        object Id { get; set; }
+        /// <summary>持久化状态</summary>
+        PersistenceStatus PersistenceStatus { get; set; }
+        /// <summary>读取托管属性</summary>
+        object GetProperty(IManagedProperty property);
+        /// <summary>设置托管属性</summary>
+        object SetProperty(IManagedProperty property, object value, ManagedPropertyChangedSource source = ManagedPropertyChangedSource.FromProperty);
+        /// <summary>所在的父实体（子实体时）</summary>
+        Entity ParentEntity { get; }
+    }
+
+    /// <summary>
+    /// 带启用状态的实体
+    /// </summary>
+    public interface IStateEntity
+    {
+        State State { get; set; }
+    }
+
+    /// <summary>
+    /// 启用状态（同义的名称取相同的值）
+    /// </summary>
+    public enum State
+    {
+        [Label("可用")]
+        Enable = 0,
+        Enabled = 0, Active = 0, Available = 0, Valid = 0, Effective = 0, Actived = 0, Activited = 0, Using = 0, Usable = 0, 可用 = 0, 生效 = 0,
+        [Label("禁用")]
+        Disable = 1,
+        Disabled = 1, Unavailable = 1, Inactive = 1, Invalid = 1, DisEnable = 1, Deactived = 1, Unused = 1, 禁用 = 1, 无效 = 1,
+    }
+
+    /// <summary>
+    /// 加载引用实体、子列表与生成主键的接入点：由数据层在启动时填写。
+    /// 未填写时引用实体只能由 SetRefEntity 设置，子列表为空列表，主键在进程内生成。
+    /// </summary>
+    public static class EntityDataHooks
+    {
+        /// <summary>按实体类型与主键加载一个实体（找不到时返回 null）</summary>
+        public static Func<Type, object, Entity> LoadById { get; set; }
+
+        /// <summary>加载父实体的子列表：参数为父实体、列表属性，返回列表（可为 null）</summary>
+        public static Func<Entity, IListProperty, EntityList> LoadChildren { get; set; }
+
+        /// <summary>为实体类型生成新主键</summary>
+        public static Func<Type, object> GenerateId { get; set; }
+
+        /// <summary>取实体类型的仓库</summary>
+        public static Func<Type, object> GetRepository { get; set; }
+
+        private static long _last;
+
+        /// <summary>
+        /// 进程内的主键生成：基于时间且单调递增。
+        /// </summary>
+        internal static double NextLocalId()
+        {
+            while (true)
+            {
+                var last = Interlocked.Read(ref _last);
+                var next = Math.Max(last + 1, DateTime.UtcNow.Ticks / 10000 - 63_800_000_000_000L);
+                if (Interlocked.CompareExchange(ref _last, next, last) == last) return next;
+            }
+        }
+    }
+
+    /// <summary>
+    /// 实体的基类：托管属性、引用、子列表、持久化状态与验证。
+    /// </summary>
+    [Serializable]
+    public abstract partial class Entity : ManagedPropertyObject, IEntity
+    {
+        /// <summary>主键属性</summary>
+        public static readonly Property<object> IdProperty = P<Entity>.Register(e => e.Id);
+
+        /// <summary>树形实体的父节点 Id</summary>
+        public static readonly IRefIdProperty TreePIdProperty = P<Entity>.RegisterRefId(e => e.TreePId, ReferenceType.TreeParent);
+
+        /// <summary>树形实体的编码（序号）</summary>
+        public static readonly Property<string> TreeIndexProperty = P<Entity>.Register(e => e.TreeIndex);
+
+        private PersistenceStatus _status = PersistenceStatus.New;
+        [NonSerialized]
+        private Dictionary<IManagedProperty, Entity> _refEntities;
+        [NonSerialized]
+        private EntityList _parentList;
+        [NonSerialized]
+        private Entity _parentEntity;
+        [NonSerialized]
+        private EntityList _treeChildren;
+
+        protected Entity()
+        {
+        }
+
+        #region 主键
+
+        /// <summary>主键</summary>
+        public object Id
+        {
+            get { return this.GetId(); }
+            set { this.SetId(value); }
+        }
+
+        /// <summary>主键的 CLR 类型</summary>
+        protected virtual Type KeyType { get { return typeof(object); } }
+
+        /// <summary>读取主键</summary>
+        public virtual object GetId()
+        {
+            return this.ReadValue(IdProperty);
+        }
+
+        /// <summary>设置主键</summary>
+        public virtual void SetId(object id)
+        {
+            this.SetProperty(IdProperty, CoerceValue(this.KeyType, id));
+        }
+
+        /// <summary>是否已有主键</summary>
+        [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        public virtual bool HasId
+        {
+            get
+            {
+                var id = this.GetId();
+                if (id == null) return false;
+                if (id is string) return ((string)id).Length > 0;
+                if (id is IConvertible && id.GetType().IsPrimitive) return Convert.ToDouble(id) != 0;
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// 生成新主键并设置（经数据层的接入点，未接入时在进程内生成）。
+        /// </summary>
+        public virtual object GenerateId()
+        {
+            object id = EntityDataHooks.GenerateId != null ? EntityDataHooks.GenerateId(this.GetType()) : null;
+            if (id == null)
+            {
+                if (this.KeyType == typeof(string)) id = Guid.NewGuid().ToString("N");
+                else if (this.KeyType == typeof(Guid)) id = Guid.NewGuid();
+                else id = EntityDataHooks.NextLocalId();
+            }
+            this.SetId(id);
+            return this.GetId();
+        }
+
+        /// <summary>取本实体类型的仓库（由数据层提供）</summary>
+        public virtual object GetRepository()
+        {
+            return EntityDataHooks.GetRepository != null ? EntityDataHooks.GetRepository(this.GetType()) : null;
+        }
+
+        #endregion
+
+        #region 持久化状态
+
+        /// <summary>持久化状态</summary>
+        public PersistenceStatus PersistenceStatus
+        {
+            get { return _status; }
+            set
+            {
+                _status = value;
+            }
+        }
+
+        /// <summary>是否为新建的实体</summary>
+        [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        public bool IsNew { get { return _status == PersistenceStatus.New; } }
+        /// <summary>是否标记为删除</summary>
+        [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        public bool IsDeleted { get { return _status == PersistenceStatus.Deleted; } }
+        /// <summary>是否需要保存（新建、修改、删除，或子列表中有需要保存的实体）</summary>
+        [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        public virtual bool IsDirty
+        {
+            get
+            {
+                if (_status != PersistenceStatus.Unchanged) return true;
+                foreach (var kv in this.Values)
+                {
+                    var list = kv.Value as EntityList;
+                    if (list != null && list.IsDirty) return true;
+                }
+                return false;
+            }
+        }
+
+        /// <summary>标记为已保存：状态置为未修改，子列表一并标记并清除已删除项</summary>
+        public virtual void MarkSaved()
+        {
+            _status = PersistenceStatus.Unchanged;
+            foreach (var kv in this.Values.ToArray())
+            {
+                var list = kv.Value as EntityList;
+                if (list != null) list.MarkSaved();
+            }
+        }
+
+        /// <summary>标记为已修改（未保存的新实体保持新建状态）</summary>
+        public virtual void MarkChanged()
+        {
+            if (_status == PersistenceStatus.Unchanged) _status = PersistenceStatus.Modified;
+        }
+
+        /// <summary>标记为已修改</summary>
+        public void MarkModified() { this.MarkChanged(); }
+
+        /// <summary>标记为删除</summary>
+        public virtual void MarkDeleted()
+        {
+            _status = PersistenceStatus.Deleted;
+        }
+
+        /// <summary>标记为新建</summary>
+        public virtual void MarkNew()
+        {
+            _status = PersistenceStatus.New;
+        }
+
+        #endregion
+
+        #region 属性读写
+
+        public override object GetProperty(IManagedProperty property)
+        {
+            if (property == null) throw new ArgumentNullException("property");
+            var computed = property as IComputedProperty;
+            if (computed != null)
+            {
+                object stored;
+                if (this.Values.TryGetValue(property, out stored)) return stored;
+                return computed.Compute(this);
+            }
+            var rp = property as IRefEntityProperty;
+            if (rp != null) return this.GetRefEntity(rp);
+            var lp = property as IListProperty;
+            if (lp != null) return this.GetList(lp);
+            return base.GetProperty(property);
+        }
+
+        public override object SetProperty(IManagedProperty property, object value, ManagedPropertyChangedSource source = ManagedPropertyChangedSource.FromProperty)
+        {
+            var rp = property as IRefEntityProperty;
+            if (rp != null) { this.SetRefEntity(rp, value as Entity, source); return value; }
+            var rid = property as IRefIdProperty;
+            if (rid != null) { this.SetRefId(rid, value, source); return value; }
+            var lp = property as IListProperty;
+            if (lp != null) { this.SetList(lp, value as EntityList); return value; }
+            return base.SetProperty(property, value, source);
+        }
+
+        public override void LoadProperty(IManagedProperty property, object value)
+        {
+            var lp = property as IListProperty;
+            if (lp != null)
+            {
+                var list = value as EntityList;
+                if (list != null) list.SetParent(this);
+                this.WriteValue(property, list);
+                return;
+            }
+            var rp = property as IRefEntityProperty;
+            if (rp != null)
+            {
+                this.RefEntities.Remove(rp);
+                if (value != null) this.RefEntities[rp] = (Entity)value;
+                return;
+            }
+            base.LoadProperty(property, value);
+        }
+
+        protected override void OnPropertyChanged(ManagedPropertyChangedEventArgs e)
+        {
+            if (e.Property != IdProperty || !this.IsNew) this.MarkChanged();
+            this.RaiseDependents(e);
+            base.OnPropertyChanged(e);
+        }
+
+        /// <summary>
+        /// 依赖于变更属性的只读属性、以它为起点的视图属性一起通知变更。
+        /// </summary>
+        private void RaiseDependents(ManagedPropertyChangedEventArgs e)
+        {
+            foreach (var p in ManagedPropertyRepository.GetProperties(this.GetType()))
+            {
+                var ro = p as IComputedProperty;
+                if (ro == null || p == e.Property) continue;
+                var deps = GetDependencies(p);
+                if (deps != null && deps.Contains(e.Property))
+                {
+                    this.OnPropertyChanged(p.Name);
+                }
+            }
+        }
+
+        private static IManagedProperty[] GetDependencies(IManagedProperty p)
+        {
+            var t = p.GetType();
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(ReadOnlyProperty<>))
+                return (IManagedProperty[])t.GetProperty("Dependencies").GetValue(p);
+            return null;
+        }
+
+        #endregion
+
+        #region 引用
+
+        private Dictionary<IManagedProperty, Entity> RefEntities
+        {
+            get { return _refEntities ?? (_refEntities = new Dictionary<IManagedProperty, Entity>()); }
+        }
+
+        /// <summary>
+        /// 读取引用 Id。Id 为空且属性不可空时返回键类型的默认值（如 0）。
+        /// </summary>
+        public dynamic GetRefId(IRefIdProperty property)
+        {
+            object value;
+            if (this.Values.TryGetValue(property, out value) && value != null) return value;
+            return property.GetDefaultValue(this);
+        }
+
+        /// <summary>读取引用 Id 的原值（未设置时为 null）</summary>
+        public object GetRefNullableIdObject(IRefIdProperty property)
+        {
+            object value;
+            return this.Values.TryGetValue(property, out value) ? value : null;
+        }
+
+        /// <summary>
+        /// 读取可空的引用 Id。
+        /// </summary>
+        public double? GetRefNullableId(IRefIdProperty property)
+        {
+            object value;
+            if (this.Values.TryGetValue(property, out value) && value != null)
+            {
+                if (value is double) return (double)value;
+                try { return Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture); }
+                catch (FormatException) { return null; }
+                catch (InvalidCastException) { return null; }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// 设置引用 Id：Id 改变时，已加载的引用实体若不再匹配则清除（下次读取时重新加载）。
+        /// </summary>
+        public void SetRefId(IRefIdProperty property, object value, ManagedPropertyChangedSource source = ManagedPropertyChangedSource.FromProperty)
+        {
+            value = NormalizeId(CoerceValue(property.KeyType, value));
+            object old;
+            this.Values.TryGetValue(property, out old);
+            if (object.Equals(old, value)) return;
+            this.Values[property] = value;
+            var ep = property.RefEntityProperty;
+            Entity oldEntity = null;
+            if (ep != null && this.RefEntities.TryGetValue(ep, out oldEntity))
+            {
+                if (oldEntity == null || !object.Equals(NormalizeId(oldEntity.GetId()), value)) this.RefEntities.Remove(ep);
+                else oldEntity = null;
+            }
+            this.ClearViewValues(ep);
+            this.RaisePropertyChanged(new ManagedPropertyChangedEventArgs(property, old, value, source));
+            if (ep != null && oldEntity != null)
+                this.RaisePropertyChanged(new ManagedPropertyChangedEventArgs(ep, oldEntity, null, source));
+        }
+
+        /// <summary>设置可空的引用 Id</summary>
+        public void SetRefNullableId(IRefIdProperty property, object value, ManagedPropertyChangedSource source = ManagedPropertyChangedSource.FromProperty)
+        {
+            this.SetRefId(property, value, source);
+        }
+
+        /// <summary>
+        /// 读取引用实体：未加载时按 Id 经数据层加载一次。
+        /// </summary>
+        public T GetRefEntity<T>(RefEntityProperty<T> property)
+        {
+            return (T)(object)this.GetRefEntity((IRefEntityProperty)property);
+        }
+
+        /// <summary>读取引用实体</summary>
+        public Entity GetRefEntity(IRefEntityProperty property)
+        {
+            Entity entity;
+            if (this.RefEntities.TryGetValue(property, out entity)) return entity;
+            object id;
+            if (property.RefIdProperty == null || !this.Values.TryGetValue(property.RefIdProperty, out id) || id == null) return null;
+            if (EntityDataHooks.LoadById == null) return null;
+            entity = EntityDataHooks.LoadById(property.RefEntityType, id);
+            if (entity != null) this.RefEntities[property] = entity;
+            return entity;
+        }
+
+        /// <summary>
+        /// 设置引用实体，同时把 Id 设为该实体的 Id（为空时清空 Id）。
+        /// </summary>
+        public void SetRefEntity<T>(RefEntityProperty<T> property, T value, ManagedPropertyChangedSource source = ManagedPropertyChangedSource.FromProperty)
+        {
+            this.SetRefEntity((IRefEntityProperty)property, (Entity)(object)value, source);
+        }
+
+        /// <summary>设置引用实体</summary>
+        public void SetRefEntity(IRefEntityProperty property, Entity value, ManagedPropertyChangedSource source = ManagedPropertyChangedSource.FromProperty)
+        {
+            Entity old;
+            this.RefEntities.TryGetValue(property, out old);
+            var idProperty = property.RefIdProperty;
+            object oldId = null;
+            if (idProperty != null) this.Values.TryGetValue(idProperty, out oldId);
+            var newId = value == null ? null : NormalizeId(value.GetId());
+            if (value == null) this.RefEntities.Remove(property); else this.RefEntities[property] = value;
+            this.ClearViewValues(property);
+            if (idProperty != null && !object.Equals(oldId, newId))
+            {
+                this.Values[idProperty] = newId;
+                this.RaisePropertyChanged(new ManagedPropertyChangedEventArgs(idProperty, oldId, newId, source));
+            }
+            if (!object.ReferenceEquals(old, value))
+            {
+                this.RaisePropertyChanged(new ManagedPropertyChangedEventArgs(property, old, value, source));
+            }
+        }
+
+        /// <summary>引用实体是否已加载</summary>
+        public bool IsRefLoaded(IRefEntityProperty property)
+        {
+            return this.RefEntities.ContainsKey(property);
+        }
+
+        private static object NormalizeId(object id)
+        {
+            if (id == null) return null;
+            if (id is string) return ((string)id).Length == 0 ? null : id;
+            if (id is IConvertible && id.GetType().IsPrimitive)
+            {
+                var d = Convert.ToDouble(id);
+                return d;
+            }
+            return id;
+        }
+
+        private void ClearViewValues(IManagedProperty refProperty)
+        {
+            if (refProperty == null || this.Values.Count == 0) return;
+            foreach (var key in this.Values.Keys.ToArray())
+            {
+                var t = key.GetType();
+                if (!t.IsGenericType || t.GetGenericTypeDefinition() != typeof(ViewProperty<>)) continue;
+                var root = (string)t.GetProperty("RootPropertyName").GetValue(key);
+                if (root == refProperty.Name) this.Values.Remove(key);
+            }
+        }
+
+        #endregion
+
+        #region 子列表与父实体
+
+        /// <summary>所在的列表</summary>
+        [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        public EntityList ParentList
+        {
+            get { return _parentList; }
+            internal set { _parentList = value; }
+        }
+
+        /// <summary>父实体（子实体时）</summary>
+        [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        public Entity ParentEntity
+        {
+            get
+            {
+                if (_parentEntity != null) return _parentEntity;
+                if (_parentList != null) return _parentList.Parent;
+                return null;
+            }
+        }
+
+        /// <summary>取父实体</summary>
+        public Entity GetParentEntity() { return this.ParentEntity; }
+
+        /// <summary>
+        /// 设置父实体：同时设置指向父实体的引用（Parent 类型的引用属性）。
+        /// </summary>
+        public void SetParentEntity(Entity parent)
+        {
+            _parentEntity = parent;
+            if (parent == null) return;
+            foreach (var p in ManagedPropertyRepository.GetProperties(this.GetType()).OfType<IRefIdProperty>())
+            {
+                if (!p.IsParentReference || p.RefEntityProperty == null) continue;
+                if (p.RefEntityType != null && p.RefEntityType.IsInstanceOfType(parent))
+                {
+                    object id;
+                    this.Values.TryGetValue(p, out id);
+                    if (parent.HasId && object.Equals(id, NormalizeId(parent.GetId())))
+                        this.RefEntities[p.RefEntityProperty] = parent;
+                    else
+                        this.SetRefEntity(p.RefEntityProperty, parent);
+                    break;
+                }
+            }
+        }
+
+        /// <summary>在所在列表中的位置</summary>
+        public int GetIndex()
+        {
+            return _parentList == null ? -1 : _parentList.IndexOf(this);
+        }
+
+        /// <summary>读取列表属性</summary>
+        public EntityList GetList(IListProperty property)
+        {
+            object value;
+            if (this.Values.TryGetValue(property, out value) && value != null) return (EntityList)value;
+            EntityList list = null;
+            if (!this.IsNew)
+            {
+                var provider = property.ListMeta == null ? null : property.ListMeta.DataProvider;
+                if (provider != null) list = provider.Load(this) as EntityList;
+                else if (EntityDataHooks.LoadChildren != null && this.HasId) list = EntityDataHooks.LoadChildren(this, property);
+            }
+            if (list == null)
+            {
+                list = EntityList.CreateList(property.PropertyType, property.ItemType);
+            }
+            list.SetParent(this);
+            this.WriteValue(property, list);
+            return list;
+        }
+
+        /// <summary>设置列表属性</summary>
+        public void SetList(IListProperty property, EntityList list)
+        {
+            object old;
+            this.Values.TryGetValue(property, out old);
+            if (list != null) list.SetParent(this);
+            this.WriteValue(property, list);
+            if (!object.ReferenceEquals(old, list))
+                this.RaisePropertyChanged(new ManagedPropertyChangedEventArgs(property, old, list, ManagedPropertyChangedSource.FromProperty));
+        }
+
+        /// <summary>列表属性是否已加载</summary>
+        public bool IsListLoaded(IListProperty property)
+        {
+            object value;
+            return this.Values.TryGetValue(property, out value) && value != null;
+        }
+
+        #endregion
+
+        #region 树
+
+        /// <summary>树形实体的父节点 Id</summary>
+        public double? TreePId
+        {
+            get { return this.GetRefNullableId(TreePIdProperty); }
+            set { this.SetRefId(TreePIdProperty, value); }
+        }
+
+        /// <summary>树形实体的编码</summary>
+        public string TreeIndex
+        {
+            get { return this.GetProperty(TreeIndexProperty); }
+            set { this.SetProperty(TreeIndexProperty, value); }
+        }
+
+        /// <summary>树形实体的子节点</summary>
+        [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        public EntityList TreeChildren
+        {
+            get
+            {
+                if (_treeChildren == null)
+                {
+                    _treeChildren = EntityList.CreateList(typeof(EntityList<>).MakeGenericType(this.GetType()), this.GetType());
+                    _treeChildren.SetParent(this);
+                }
+                return _treeChildren;
+            }
+        }
+
+        #endregion
+
+        #region 验证
+
+        /// <summary>
+        /// 验证实体（含子列表中的实体），返回违反的规则。
+        /// </summary>
+        public BrokenRulesCollection Validate()
+        {
+            return EntityValidator.Validate(this);
+        }
+
+        /// <summary>
+        /// 验证实体，有违反的规则时抛出 ValidationException。
+        /// </summary>
+        public void ValidateAndThrow()
+        {
+            var broken = this.Validate();
+            if (broken.Count > 0) throw new ValidationException(broken.ToString(), broken);
+        }
+
+        #endregion
+
+        public override string ToString()
+        {
+            return this.GetType().Name + "(" + this.GetId() + ")";
+        }
+    }
+
+    /// <summary>
+    /// 主键类型为 TKey 的实体
+    /// </summary>
+    [Serializable]
+    public abstract class Entity<TKey> : Entity
+    {
+        protected override Type KeyType { get { return typeof(TKey); } }
+
+        /// <summary>主键</summary>
+        public new TKey Id
+        {
+            get
+            {
+                var id = this.GetId();
+                return id == null ? default(TKey) : ConvertValue<TKey>(id);
+            }
+            set { this.SetId(value); }
+        }
+    }
+
+    /// <summary>
+    /// 数据实体：主键为 double，记录创建与修改的人和时间。
+    /// </summary>
+    [Serializable]
+    public abstract class DataEntity : Entity<double>
+    {
+        /// <summary>创建人</summary>
+        public static readonly Property<double> CreateByProperty = P<DataEntity>.Register(e => e.CreateBy);
+        /// <summary>创建时间</summary>
+        public static readonly Property<DateTime> CreateDateProperty = P<DataEntity>.Register(e => e.CreateDate);
+        /// <summary>修改人</summary>
+        public static readonly Property<double> UpdateByProperty = P<DataEntity>.Register(e => e.UpdateBy);
+        /// <summary>修改时间</summary>
+        public static readonly Property<DateTime> UpdateDateProperty = P<DataEntity>.Register(e => e.UpdateDate);
+
+        protected DataEntity()
+        {
+        }
+
+        public double CreateBy
+        {
+            get { return this.GetProperty(CreateByProperty); }
+            set { this.SetProperty(CreateByProperty, value); }
+        }
+
+        public DateTime CreateDate
+        {
+            get { return this.GetProperty(CreateDateProperty); }
+            set { this.SetProperty(CreateDateProperty, value); }
+        }
+
+        public double UpdateBy
+        {
+            get { return this.GetProperty(UpdateByProperty); }
+            set { this.SetProperty(UpdateByProperty, value); }
+        }
+
+        public DateTime UpdateDate
+        {
+            get { return this.GetProperty(UpdateDateProperty); }
+            set { this.SetProperty(UpdateDateProperty, value); }
+        }
+    }
+}

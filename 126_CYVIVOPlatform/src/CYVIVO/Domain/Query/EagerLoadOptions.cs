@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using CYVIVO.ManagedProperty;
+
+namespace CYVIVO.Domain
+{
+    /// <summary>
+    /// 预加载选项：查询实体时一并加载的引用实体、子列表与视图属性
+    /// </summary>
+    [Serializable]
+    public class EagerLoadOptions
+    {
+        private readonly List<IManagedProperty> _properties = new List<IManagedProperty>();
+
+        /// <summary>要一并加载的引用属性与列表属性</summary>
+        public IList<IManagedProperty> Properties => _properties;
+
+        /// <summary>是否加载视图属性</summary>
+        public bool IsLoadViewProperty { get; set; }
+
+        /// <summary>
+        /// 一并加载引用实体或子列表（属性可属于已加载的任一实体类型，以支持多级加载）
+        /// </summary>
+        public EagerLoadOptions LoadWith(IManagedProperty property)
+        {
+            if (property != null && !_properties.Contains(property)) _properties.Add(property);
+            return this;
+        }
+
+        /// <summary>
+        /// 一并加载多个引用实体或子列表
+        /// </summary>
+        public EagerLoadOptions LoadWith(params IManagedProperty[] properties)
+        {
+            foreach (var p in properties) this.LoadWith(p);
+            return this;
+        }
+
+        /// <summary>
+        /// 一并加载视图属性的值
+        /// </summary>
+        public EagerLoadOptions LoadWithViewProperty()
+        {
+            this.IsLoadViewProperty = true;
+            return this;
+        }
+    }
+
+    /// <summary>
+    /// 创建预加载选项
+    /// </summary>
+    public static class DomainEager
+    {
+        /// <summary>
+        /// 查询实体 <typeparamref name="T"/> 的预加载选项
+        /// </summary>
+        public static EagerLoadOptions Criteria<T>() where T : Entity => new EagerLoadOptions();
+    }
+}

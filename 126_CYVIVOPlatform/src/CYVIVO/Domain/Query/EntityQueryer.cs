@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Linq.Expressions;
+using CYVIVO.Domain.Query;
+using CYVIVO.ManagedProperty;
+
+namespace CYVIVO.Domain.Query
+{
+    /// <summary>
+    /// 可以给出查询结构的对象
+    /// </summary>
+    public interface IQueryProvider
+    {
+        /// <summary>查询结构</summary>
+        IQuery ToQuery();
+    }
+}
+
+namespace CYVIVO.Domain
+{
+    /// <summary>
+    /// 实体查询：条件、连接、排序都加在同一个查询上（方法返回自身，也可以不接收返回值）
+    /// </summary>
+    public interface IEntityQueryer<T> : CYVIVO.Domain.Query.IQueryProvider where T : Entity
+    {
+        IEntityQueryer<T> Where(Expression<Func<T, bool>> predicate);
+        IEntityQueryer<T> Where<TJoin>(Expression<Func<T, TJoin, bool>> predicate) where TJoin : Entity;
+        IEntityQueryer<T> WhereIf(bool condition, Expression<Func<T, bool>> predicate);
+        IEntityQueryer<T> WhereIf<TJoin>(bool condition, Expression<Func<T, TJoin, bool>> predicate) where TJoin : Entity;
+        IEntityQueryer<T> Join<TJoin>(Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity;
+        IEntityQueryer<T> Join<TLeft, TJoin>(Expression<Func<TLeft, TJoin, bool>> condition) where TLeft : Entity where TJoin : Entity;
+        IEntityQueryer<T> LeftJoin<TJoin>(Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity;
+        IEntityQueryer<T> LeftJoin<TLeft, TJoin>(Expression<Func<TLeft, TJoin, bool>> condition) where TLeft : Entity where TJoin : Entity;
+        IEntityQueryer<T> RightJoin<TJoin>(Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity;
+        IEntityQueryer<T> OrderBy<TKey>(Expression<Func<T, TKey>> key);
+        IEntityQueryer<T> OrderByDescending<TKey>(Expression<Func<T, TKey>> key);
+        IEntityQueryer<T> ThenBy<TKey>(Expression<Func<T, TKey>> key);
+        IEntityQueryer<T> ThenByDescending<TKey>(Expression<Func<T, TKey>> key);
+        IEntityQueryer<T> OrderBy<TJoin, TKey>(Expression<Func<T, TJoin, TKey>> key) where TJoin : Entity;
+        IEntityQueryer<T> OrderByDescending<TJoin, TKey>(Expression<Func<T, TJoin, TKey>> key) where TJoin : Entity;
+        IEntityQueryer<T> OrderBy(IEnumerable<OrderInfo> orderInfos);
+        IEntityQueryer<T> Distinct();
+        IEntityQueryer<T> Take(int count);
+        IEntityQueryer<T> Exists<TOther>(Expression<Func<T, IEntityQueryer<TOther>, IEntityQueryer<TOther>>> subQuery) where TOther : Entity;
+        IEntityQueryer<T> NotExists<TOther>(Expression<Func<T, IEntityQueryer<TOther>, IEntityQueryer<TOther>>> subQuery) where TOther : Entity;
+
+        ISelectQueryer<TResult> Select<TResult>(Expression<Func<T, TResult>> selector);
+        ISelectQueryer<TResult> Select<T2, TResult>(Expression<Func<T, T2, TResult>> selector) where T2 : Entity;
+        ISelectQueryer<TResult> Select<T2, T3, TResult>(Expression<Func<T, T2, T3, TResult>> selector) where T2 : Entity where T3 : Entity;
+        ISelectQueryer<TResult> Select<T2, T3, T4, TResult>(Expression<Func<T, T2, T3, T4, TResult>> selector) where T2 : Entity where T3 : Entity where T4 : Entity;
+
+        EntityList<T> ToList();
+        EntityList<T> ToList(PagingInfo pagingInfo, EagerLoadOptions eagerLoad = null);
+        EntityList<T> ToList(EagerLoadOptions eagerLoad);
+        List<TOut> ToList<TOut>();
+        List<TOut> ToList<TOut>(PagingInfo pagingInfo);
+        T FirstOrDefault();
+        T FirstOrDefault(EagerLoadOptions eagerLoad);
+        T FirstOrDefault(Expression<Func<T, bool>> predicate);
+        TOut FirstOrDefault<TOut>();
+        int Count();
+        int Count(Expression<Func<T, bool>> predicate);
+        bool Any();
+        bool Any(Expression<Func<T, bool>> predicate);
+    }
+
+    /// <summary>
+    /// 投影后的查询
+    /// </summary>
+    public interface ISelectQueryer<TResult> : CYVIVO.Domain.Query.IQueryProvider
+    {
+        ISelectQueryer<TResult> Distinct();
+        ISelectQueryer<TResult> Take(int count);
+        List<TResult> ToList();
+        List<TResult> ToList(PagingInfo pagingInfo);
+        List<TOut> ToList<TOut>();
+        List<TOut> ToList<TOut>(PagingInfo pagingInfo);
+        TResult FirstOrDefault();
+        TOut FirstOrDefault<TOut>();
+        int Count();
+    }
+
+    /// <summary>
+    /// 实体查询的实现
+    /// </summary>
+    internal class EntityQueryer<T> : IEntityQueryer<T> where T : Entity
+    {
+        internal readonly SqlQuery Query;
+        internal readonly IRepository Repository;
+
+        public EntityQueryer(IRepository repository)
+        {
+            this.Repository = repository;
+            this.Query = new SqlQuery(typeof(T));
+        }
+
+        public IQuery ToQuery() => this.Query;
+
+        public IEntityQueryer<T> Where(Expression<Func<T, bool>> predicate) { if (predicate != null) Query.AddWhere(predicate); return this; }
+        public IEntityQueryer<T> Where<TJoin>(Expression<Func<T, TJoin, bool>> predicate) where TJoin : Entity { Query.AddWhere(predicate, typeof(TJoin)); return this; }
+        public IEntityQueryer<T> WhereIf(bool condition, Expression<Func<T, bool>> predicate) => condition ? this.Where(predicate) : this;
+        public IEntityQueryer<T> WhereIf<TJoin>(bool condition, Expression<Func<T, TJoin, bool>> predicate) where TJoin : Entity => condition ? this.Where(predicate) : this;
+        public IEntityQueryer<T> Join<TJoin>(Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity { Query.AddJoin(typeof(TJoin), null, condition, JoinKind.Inner); return this; }
+        public IEntityQueryer<T> Join<TLeft, TJoin>(Expression<Func<TLeft, TJoin, bool>> condition) where TLeft : Entity where TJoin : Entity { Query.AddJoin(typeof(TJoin), typeof(TLeft), condition, JoinKind.Inner); return this; }
+        public IEntityQueryer<T> LeftJoin<TJoin>(Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity { Query.AddJoin(typeof(TJoin), null, condition, JoinKind.Left); return this; }
+        public IEntityQueryer<T> LeftJoin<TLeft, TJoin>(Expression<Func<TLeft, TJoin, bool>> condition) where TLeft : Entity where TJoin : Entity { Query.AddJoin(typeof(TJoin), typeof(TLeft), condition, JoinKind.Left); return this; }
+        public IEntityQueryer<T> RightJoin<TJoin>(Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity { Query.AddJoin(typeof(TJoin), null, condition, JoinKind.Right); return this; }
+        public IEntityQueryer<T> OrderBy<TKey>(Expression<Func<T, TKey>> key) { Query.AddOrderBy(key, ListSortDirection.Ascending); return this; }
+        public IEntityQueryer<T> OrderByDescending<TKey>(Expression<Func<T, TKey>> key) { Query.AddOrderBy(key, ListSortDirection.Descending); return this; }
+        public IEntityQueryer<T> ThenBy<TKey>(Expression<Func<T, TKey>> key) => this.OrderBy(key);
+        public IEntityQueryer<T> ThenByDescending<TKey>(Expression<Func<T, TKey>> key) => this.OrderByDescending(key);
+        public IEntityQueryer<T> OrderBy<TJoin, TKey>(Expression<Func<T, TJoin, TKey>> key) where TJoin : Entity { Query.AddOrderBy(key, ListSortDirection.Ascending, typeof(TJoin)); return this; }
+        public IEntityQueryer<T> OrderByDescending<TJoin, TKey>(Expression<Func<T, TJoin, TKey>> key) where TJoin : Entity { Query.AddOrderBy(key, ListSortDirection.Descending, typeof(TJoin)); return this; }
+
+        public IEntityQueryer<T> OrderBy(IEnumerable<OrderInfo> orderInfos)
+        {
+            if (orderInfos == null) return this;
+            foreach (var o in orderInfos.OrderBy(o => o.SortIndex))
+            {
+                if (string.IsNullOrEmpty(o.Property)) continue;
+                Query.AddOrderBy(o.Property, o.SortOrder);
+            }
+            return this;
+        }
+
+        public IEntityQueryer<T> Distinct() { Query.Distinct = true; return this; }
+        public IEntityQueryer<T> Take(int count) { Query.Take = count; return this; }
+
+        public IEntityQueryer<T> Exists<TOther>(Expression<Func<T, IEntityQueryer<TOther>, IEntityQueryer<TOther>>> subQuery) where TOther : Entity
+            => this.AddExists(subQuery, false);
+
+        public IEntityQueryer<T> NotExists<TOther>(Expression<Func<T, IEntityQueryer<TOther>, IEntityQueryer<TOther>>> subQuery) where TOther : Entity
+            => this.AddExists(subQuery, true);
+
+        private IEntityQueryer<T> AddExists<TOther>(Expression<Func<T, IEntityQueryer<TOther>, IEntityQueryer<TOther>>> subQuery, bool not) where TOther : Entity
+        {
+            // 子查询表达式形如 (a, b) => b.Where(p => ...)：把其中的条件作为相关子查询的条件
+            var ctx = Query.Context;
+            var other = ctx.AddTable(typeof(TOther), JoinKind.Main);
+            ctx.Tables.Remove(other);
+            ctx.Bindings[subQuery.Parameters[0]] = Query.Main;
+            var conditions = new List<string>();
+            var e = subQuery.Body;
+            while (e is MethodCallExpression mc && (mc.Method.Name == "Where" || mc.Method.Name == "WhereIf"))
+            {
+                var lambda = (LambdaExpression)SqlTranslator.StripQuote(mc.Arguments[mc.Arguments.Count - 1]);
+                var apply = mc.Method.Name == "Where" || (bool)SqlTranslator.Evaluate(mc.Arguments[0]);
+                if (apply)
+                {
+                    ctx.Bindings[lambda.Parameters[0]] = other;
+                    conditions.Add(Query.Translator.Predicate(lambda.Body));
+                }
+                e = mc.Object;
+            }
+            var table = other.Table;
+            if (table.PhantomColumn != null) conditions.Add("IFNULL(" + other.Alias + "." + ORM.DbTable.Quote(table.PhantomColumn.Name) + ", 0) = 0");
+            var sql = "EXISTS (SELECT 1 FROM " + table.GetSource(other.Alias) + (conditions.Count > 0 ? " WHERE " + string.Join(" AND ", conditions) : "") + ")";
+            Query.AddWhereSql(not ? "NOT " + sql : sql);
+            return this;
+        }
+
+        public ISelectQueryer<TResult> Select<TResult>(Expression<Func<T, TResult>> selector) { Query.SetProjection(selector); return new SelectQueryer<TResult>(this.Repository, this.Query); }
+        public ISelectQueryer<TResult> Select<T2, TResult>(Expression<Func<T, T2, TResult>> selector) where T2 : Entity { Query.SetProjection(selector, typeof(T2)); return new SelectQueryer<TResult>(this.Repository, this.Query); }
+        public ISelectQueryer<TResult> Select<T2, T3, TResult>(Expression<Func<T, T2, T3, TResult>> selector) where T2 : Entity where T3 : Entity { Query.SetProjection(selector, typeof(T2), typeof(T3)); return new SelectQueryer<TResult>(this.Repository, this.Query); }
+        public ISelectQueryer<TResult> Select<T2, T3, T4, TResult>(Expression<Func<T, T2, T3, T4, TResult>> selector) where T2 : Entity where T3 : Entity where T4 : Entity { Query.SetProjection(selector, typeof(T2), typeof(T3), typeof(T4)); return new SelectQueryer<TResult>(this.Repository, this.Query); }
+
+        public EntityList<T> ToList() => this.ToList(null, null);
+        public EntityList<T> ToList(EagerLoadOptions eagerLoad) => this.ToList(null, eagerLoad);
+
+        public EntityList<T> ToList(PagingInfo pagingInfo, EagerLoadOptions eagerLoad = null)
+        {
+            var list = new EntityList<T>();
+            foreach (var e in EntityLoader.Load(this.Repository, this.Query, pagingInfo, eagerLoad, null)) list.Add((T)e);
+            foreach (var e in list) e.MarkSaved();
+            if (!PagingInfo.IsNullOrEmpty(pagingInfo)) list.TotalCount = pagingInfo.TotalCount;
+            else list.TotalCount = list.Count;
+            return list;
+        }
+
+        public List<TOut> ToList<TOut>() => this.ToList<TOut>(null);
+
+        public List<TOut> ToList<TOut>(PagingInfo pagingInfo) => EntityLoader.LoadProjected<TOut>(this.Repository, this.Query, pagingInfo, null);
+
+        public T FirstOrDefault() => this.FirstOrDefault((EagerLoadOptions)null);
+
+        public T FirstOrDefault(EagerLoadOptions eagerLoad)
+        {
+            var e = EntityLoader.Load(this.Repository, this.Query, null, eagerLoad, 1).FirstOrDefault();
+            e?.MarkSaved();
+            return (T)e;
+        }
+
+        public T FirstOrDefault(Expression<Func<T, bool>> predicate) => this.Where(predicate).FirstOrDefault();
+
+        public TOut FirstOrDefault<TOut>() => EntityLoader.LoadProjected<TOut>(this.Repository, this.Query, null, 1).FirstOrDefault();
+
+        public int Count() => EntityLoader.Count(this.Repository, this.Query);
+
+        public int Count(Expression<Func<T, bool>> predicate) => this.Where(predicate).Count();
+
+        public bool Any() => EntityLoader.LoadProjected<object>(this.Repository, this.Query, null, 1, "1").Count > 0;
+
+        public bool Any(Expression<Func<T, bool>> predicate) => this.Where(predicate).Any();
+    }
+
+    internal class SelectQueryer<TResult> : ISelectQueryer<TResult>
+    {
+        private readonly IRepository _repository;
+        private readonly SqlQuery _query;
+
+        internal SelectQueryer(IRepository repository, SqlQuery query)
+        {
+            _repository = repository;
+            _query = query;
+        }
+
+        public IQuery ToQuery() => _query;
+        public ISelectQueryer<TResult> Distinct() { _query.Distinct = true; return this; }
+        public ISelectQueryer<TResult> Take(int count) { _query.Take = count; return this; }
+        public List<TResult> ToList() => EntityLoader.LoadProjected<TResult>(_repository, _query, null, null);
+        public List<TResult> ToList(PagingInfo pagingInfo) => EntityLoader.LoadProjected<TResult>(_repository, _query, pagingInfo, null);
+        public List<TOut> ToList<TOut>() => EntityLoader.LoadProjected<TOut>(_repository, _query, null, null);
+        public List<TOut> ToList<TOut>(PagingInfo pagingInfo) => EntityLoader.LoadProjected<TOut>(_repository, _query, pagingInfo, null);
+        public TResult FirstOrDefault() => EntityLoader.LoadProjected<TResult>(_repository, _query, null, 1).FirstOrDefault();
+        public TOut FirstOrDefault<TOut>() => EntityLoader.LoadProjected<TOut>(_repository, _query, null, 1).FirstOrDefault();
+        public int Count() => EntityLoader.Count(_repository, _query);
+    }
+}

@@ -1,0 +1,317 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Text;
+using CYVIVO.Domain.ORM;
+using CYVIVO.ManagedProperty;
+
+namespace CYVIVO.Domain.Query
+{
+    /// <summary>
+    /// 一个实体查询的 SQL 结构：主表、连接、条件、排序、分组与投影
+    /// </summary>
+    internal class SqlQuery : IQuery, ISource
+    {
+        private readonly SqlContext _ctx = new SqlContext();
+        private readonly SqlTranslator _translator;
+        private readonly List<IConstraint> _wheres = new List<IConstraint>();
+
+        public SqlQuery(Type entityType)
+        {
+            _translator = new SqlTranslator(_ctx);
+            this.EntityType = entityType;
+            this.Main = _ctx.AddTable(entityType, JoinKind.Main);
+        }
+
+        public Type EntityType { get; }
+        public TableSource Main { get; }
+        public ITableSource MainTable => this.Main;
+        public IList<IOrderBy> OrderBy { get; } = new List<IOrderBy>();
+        public IList<string> GroupBy { get; } = new List<string>();
+        public IList<IConstraint> Wheres => _wheres;
+
+        public IConstraint Where
+        {
+            get => _wheres.Count == 0 ? null : _wheres.Count == 1 ? _wheres[0] : new GroupConstraint(true, _wheres);
+            set
+            {
+                _wheres.Clear();
+                if (value != null) _wheres.Add(value);
+            }
+        }
+
+        public ISource From => this;
+
+        public IList<IJoin> Joins => _ctx.Tables.Skip(1).Cast<IJoin>().ToList();
+
+        public ITableSource FindTable(IRepository repository)
+            => repository == null ? this.Main : (ITableSource)_ctx.FindTable(repository.EntityType) ?? this.Main;
+        public SqlContext Context => _ctx;
+        public SqlTranslator Translator => _translator;
+
+        /// <summary>投影的列：SQL 与别名</summary>
+        public List<KeyValuePair<string, string>> Projection { get; set; }
+
+        /// <summary>投影的 Lambda（用于生成结果）</summary>
+        public LambdaExpression ProjectionLambda { get; set; }
+
+        public bool Distinct { get; set; }
+        public int? Take { get; set; }
+
+        /// <summary>是否包含已伪删除的行</summary>
+        public bool IncludePhantoms { get; set; }
+
+        #region 构造
+
+        private void Bind(LambdaExpression lambda, params TableSource[] tables)
+        {
+            for (int i = 0; i < lambda.Parameters.Count && i < tables.Length; i++)
+                _ctx.Bindings[lambda.Parameters[i]] = tables[i];
+        }
+
+        public void AddWhere(LambdaExpression predicate, params Type[] otherTypes)
+        {
+            var tables = new List<TableSource> { this.Main };
+            foreach (var t in otherTypes) tables.Add(this.FindOrThrow(t));
+            this.Bind(predicate, tables.ToArray());
+            _wheres.Add(new SqlConstraint(_translator.Predicate(predicate.Body)));
+        }
+
+        public void AddWhereSql(string sql) => _wheres.Add(new SqlConstraint(sql));
+
+        private TableSource FindOrThrow(Type t)
+            => _ctx.FindTable(t) ?? throw new InvalidOperationException("查询中还没有连接实体 " + t.Name + "。");
+
+        /// <summary>
+        /// 连接新表：condition 的第一个参数为 leftType 的表（null 为主表），第二个为新表
+        /// </summary>
+        public void AddJoin(Type newType, Type leftType, LambdaExpression condition, JoinKind kind)
+        {
+            var left = leftType == null ? this.Main : this.FindOrThrow(leftType);
+            var right = _ctx.AddTable(newType, kind);
+            right.Left = left;
+            this.Bind(condition, left, right);
+            var on = _translator.Predicate(condition.Body);
+            var phantom = PhantomCondition(right);
+            right.JoinCondition = phantom == null ? on : "(" + on + ") AND " + phantom;
+        }
+
+        public void AddOrderBy(LambdaExpression key, ListSortDirection direction, params Type[] otherTypes)
+        {
+            var tables = new List<TableSource> { this.Main };
+            foreach (var t in otherTypes) tables.Add(this.FindOrThrow(t));
+            this.Bind(key, tables.ToArray());
+            this.OrderBy.Add(new OrderByNode(_translator.Value(key.Body), direction));
+        }
+
+        public void AddOrderBy(string propertyName, ListSortDirection direction)
+        {
+            this.OrderBy.Add(new OrderByNode(_translator.ColumnOf(this.Main, propertyName), direction));
+        }
+
+        public void SetProjection(LambdaExpression selector, params Type[] otherTypes)
+        {
+            var tables = new List<TableSource> { this.Main };
+            foreach (var t in otherTypes) tables.Add(this.FindOrThrow(t));
+            this.Bind(selector, tables.ToArray());
+            var list = new List<KeyValuePair<string, string>>();
+            var body = SqlTranslator.StripConvert(selector.Body);
+            if (body is NewExpression ne && ne.Members != null)
+            {
+                for (int i = 0; i < ne.Arguments.Count; i++)
+                    list.Add(new KeyValuePair<string, string>(_translator.Value(ne.Arguments[i]), ne.Members[i].Name));
+            }
+            else if (body is MemberInitExpression mi)
+            {
+                foreach (var b in mi.Bindings.OfType<MemberAssignment>())
+                    list.Add(new KeyValuePair<string, string>(_translator.Value(b.Expression), b.Member.Name));
+            }
+            else if (body is ParameterExpression pe)
+            {
+                var t = _ctx.Bindings[pe];
+                foreach (var c in t.Table.Columns.Where(c => c.Property != null))
+                    list.Add(new KeyValuePair<string, string>(t.Alias + "." + DbTable.Quote(c.Name), c.Property.Name));
+            }
+            else
+            {
+                list.Add(new KeyValuePair<string, string>(_translator.Value(body), "Value"));
+            }
+            this.Projection = list;
+            this.ProjectionLambda = selector;
+        }
+
+        /// <summary>
+        /// 在主表上加入视图属性的列，返回别名与属性
+        /// </summary>
+        public List<KeyValuePair<string, IManagedProperty>> AddViewColumns(List<KeyValuePair<string, string>> select)
+        {
+            var result = new List<KeyValuePair<string, IManagedProperty>>();
+            int i = 0;
+            foreach (var p in ManagedPropertyRepository.GetProperties(this.EntityType))
+            {
+                var t = p.GetType();
+                if (!t.IsGenericType || t.GetGenericTypeDefinition() != typeof(ViewProperty<>)) continue;
+                string sql;
+                try { sql = _translator.ColumnOf(this.Main, p.Name); }
+                catch (Exception) { continue; }
+                var alias = "__V" + (i++);
+                select.Add(new KeyValuePair<string, string>(sql, alias));
+                result.Add(new KeyValuePair<string, IManagedProperty>(alias, p));
+            }
+            return result;
+        }
+
+        #endregion
+
+        #region 生成 SQL
+
+        private string PhantomCondition(TableSource t)
+        {
+            if (this.IncludePhantoms || t.Table.PhantomColumn == null) return null;
+            return "IFNULL(" + t.Alias + "." + DbTable.Quote(t.Table.PhantomColumn.Name) + ", 0) = 0";
+        }
+
+        private string InvOrgCondition(TableSource t)
+        {
+            if (t.Table.InvOrgColumn == null || !AppRuntime.InvOrg.HasValue) return null;
+            return t.Alias + "." + DbTable.Quote(t.Table.InvOrgColumn.Name) + " = " + _ctx.AddParameter(AppRuntime.InvOrg.Value);
+        }
+
+        /// <summary>所有条件（含伪删除、库存组织）</summary>
+        public string BuildWhere()
+        {
+            var parts = _wheres.Select(w => QueryFactory.Render(w, _ctx)).Where(w => !string.IsNullOrEmpty(w)).ToList();
+            var ph = PhantomCondition(this.Main);
+            if (ph != null) parts.Add(ph);
+            var org = InvOrgCondition(this.Main);
+            if (org != null) parts.Add(org);
+            return parts.Count == 0 ? string.Empty : " WHERE " + string.Join(" AND ", parts);
+        }
+
+        public string BuildFrom()
+        {
+            var sb = new StringBuilder(" FROM ");
+            sb.Append(this.Main.Table.GetSource(this.Main.Alias));
+            foreach (var t in _ctx.Tables.Skip(1))
+            {
+                var kind = t.Kind == JoinKind.Inner ? " INNER JOIN " : t.Kind == JoinKind.Right ? " RIGHT JOIN " : " LEFT JOIN ";
+                var on = QueryFactory.Render(t.Condition, _ctx);
+                if (t.NavigationKey != null)
+                {
+                    var ph = PhantomCondition(t);
+                    if (ph != null) on = "(" + on + ") AND " + ph;
+                }
+                sb.Append(kind).Append(t.Table.GetSource(t.Alias)).Append(" ON ").Append(on ?? "1=1");
+            }
+            return sb.ToString();
+        }
+
+        public string BuildOrderBy(bool defaultById)
+        {
+            if (this.OrderBy.Count == 0)
+            {
+                if (!defaultById || this.Main.Table.PrimaryKey == null) return string.Empty;
+                return " ORDER BY " + this.Main.Alias + "." + DbTable.Quote(this.Main.Table.PrimaryKey.Name);
+            }
+            return " ORDER BY " + string.Join(", ", this.OrderBy.Select(o => o is OrderByNode n ? n.ToString()
+                : o.Column.Owner.Alias + "." + DbTable.Quote(o.Column.ColumnName) + (o.Direction == ListSortDirection.Descending ? " DESC" : " ASC")));
+        }
+
+        /// <summary>
+        /// 生成查询语句
+        /// </summary>
+        /// <param name="select">选择的列（SQL 与别名）；null 时选择主表所有映射列</param>
+        /// <param name="paging">分页</param>
+        public string BuildSelect(List<KeyValuePair<string, string>> select, PagingInfo paging, int? take = null)
+        {
+            var sb = new StringBuilder("SELECT ");
+            if (this.Distinct) sb.Append("DISTINCT ");
+            if (select == null) select = this.MainColumns();
+            sb.Append(string.Join(", ", select.Select(s => s.Key + " AS " + DbTable.Quote(s.Value))));
+            var from = this.BuildFrom();
+            var where = this.BuildWhere();
+            sb.Append(from).Append(where);
+            if (this.GroupBy.Count > 0) sb.Append(" GROUP BY ").Append(string.Join(", ", this.GroupBy));
+            var paged = !PagingInfo.IsNullOrEmpty(paging);
+            sb.Append(this.BuildOrderBy(paged && !this.Distinct && this.GroupBy.Count == 0));
+            if (paged)
+                sb.Append(" LIMIT ").Append(paging.PageSize).Append(" OFFSET ").Append(paging.Skip);
+            else if ((take ?? this.Take).HasValue)
+                sb.Append(" LIMIT ").Append((take ?? this.Take).Value);
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// 统计语句
+        /// </summary>
+        public string BuildCount()
+        {
+            if (this.Distinct || this.GroupBy.Count > 0)
+            {
+                var select = this.Projection ?? this.MainColumns();
+                var inner = "SELECT " + (this.Distinct ? "DISTINCT " : "") + string.Join(", ", select.Select(s => s.Key + " AS " + DbTable.Quote(s.Value)))
+                    + this.BuildFrom() + this.BuildWhere() + (this.GroupBy.Count > 0 ? " GROUP BY " + string.Join(", ", this.GroupBy) : "");
+                return "SELECT COUNT(*) FROM (" + inner + ") C";
+            }
+            var hasJoins = _ctx.Tables.Skip(1).Any(t => t.NavigationKey == null);
+            var pk = this.Main.Table.PrimaryKey;
+            var what = hasJoins && pk != null ? "COUNT(DISTINCT " + this.Main.Alias + "." + DbTable.Quote(pk.Name) + ")" : "COUNT(*)";
+            return "SELECT " + what + this.BuildFrom() + this.BuildWhere();
+        }
+
+        /// <summary>
+        /// 作为 EXISTS 子查询的 SQL（值写为字面量）
+        /// </summary>
+        public string BuildSubquery(SqlContext outer)
+        {
+            var old = _ctx.InlineValues;
+            _ctx.InlineValues = true;
+            try
+            {
+                var sql = "SELECT 1" + this.BuildFrom() + this.BuildWhere();
+                for (int i = _ctx.Parameters.Count - 1; i >= 0; i--)
+                    sql = sql.Replace("@p" + i, SqlContext.Literal(_ctx.Parameters[i]));
+                return sql;
+            }
+            finally { _ctx.InlineValues = old; }
+        }
+
+        /// <summary>主表为视图时视图实际提供的列（缺少的列取 NULL）</summary>
+        public HashSet<string> AvailableColumns { get; set; }
+
+        public List<KeyValuePair<string, string>> MainColumns()
+            => this.Main.Table.Columns.Select(c => new KeyValuePair<string, string>(
+                this.AvailableColumns == null || this.AvailableColumns.Contains(c.Name) ? this.Main.Alias + "." + DbTable.Quote(c.Name) : "NULL", c.Name)).ToList();
+
+        public string ToSql(out List<object> parameters)
+        {
+            var sql = this.BuildSelect(this.Projection, null);
+            parameters = _ctx.Parameters.ToList();
+            return sql;
+        }
+
+        /// <summary>
+        /// 值写为字面量的 SQL（用于视图）
+        /// </summary>
+        public string ToInlineSql()
+        {
+            var old = _ctx.InlineValues;
+            _ctx.InlineValues = true;
+            try
+            {
+                var projection = this.Projection?.Select(kv => new KeyValuePair<string, string>(kv.Key, CYVIVO.MetaModel.EntityMeta.ToColumnName(kv.Value))).ToList();
+                var sql = this.BuildSelect(projection, null);
+                if (_ctx.Parameters.Count == 0) return sql;
+                // 已作为参数的值写回为字面量（从后往前，避免 @p1 与 @p10 混淆）
+                for (int i = _ctx.Parameters.Count - 1; i >= 0; i--)
+                    sql = sql.Replace("@p" + i, SqlContext.Literal(_ctx.Parameters[i]));
+                return sql;
+            }
+            finally { _ctx.InlineValues = old; }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace CYVIVO.MetaModel
+{
+    /// <summary>
+    /// 实体配置的基类：找到程序中所有的实体配置，按实体类型（基类的配置在前）对实体元数据运行它们。
+    /// </summary>
+    public abstract class EntityConfig
+    {
+        private static readonly ConcurrentDictionary<Type, EntityMeta> _metas = new ConcurrentDictionary<Type, EntityMeta>();
+        private static readonly Dictionary<Type, EntityMeta> _building = new Dictionary<Type, EntityMeta>();
+        private static readonly object _scanLock = new object();
+        private static List<Type> _configTypes;
+
+        /// <summary>
+        /// 实体元数据配置完成后（每个实体类型一次）
+        /// </summary>
+        public static event EventHandler<EntityMetaEventArgs> EntityMetaConfigured;
+
+        /// <summary>
+        /// 配置的实体类型
+        /// </summary>
+        public abstract Type EntityType { get; }
+
+        /// <summary>
+        /// 正在配置的实体元数据
+        /// </summary>
+        public EntityMeta Meta { get; internal set; }
+
+        /// <summary>
+        /// 配置实体元数据（表映射等）
+        /// </summary>
+        protected virtual void ConfigMeta() { }
+
+        /// <summary>
+        /// 声明实体的验证规则
+        /// </summary>
+        protected virtual void AddValidations(IValidationDeclarer rules) { }
+
+        internal void RunConfigMeta() => this.ConfigMeta();
+
+        internal void RunAddValidations(IValidationDeclarer rules) => this.AddValidations(rules);
+
+        /// <summary>
+        /// 找到（或创建并配置）实体类型的元数据
+        /// </summary>
+        public static EntityMeta GetMeta(Type entityType)
+        {
+            if (_metas.TryGetValue(entityType, out var meta)) return meta;
+            lock (_scanLock)
+            {
+                if (_metas.TryGetValue(entityType, out meta)) return meta;
+                if (_building.TryGetValue(entityType, out meta)) return meta;
+                meta = new EntityMeta(entityType);
+                // 先登记为正在配置，配置中再取本类型的元数据时不会无限递归
+                _building[entityType] = meta;
+                foreach (var config in CreateConfigs(entityType))
+                {
+                    config.Meta = meta;
+                    try { config.RunConfigMeta(); }
+                    catch (Exception ex) { AppRuntime.Logger.Error("实体配置 " + config.GetType().FullName + " 运行失败", ex); }
+                }
+                try { EntityMetaConfigured?.Invoke(null, new EntityMetaEventArgs(meta)); }
+                catch (Exception ex) { AppRuntime.Logger.Error("实体元数据配置事件处理失败: " + entityType.FullName, ex); }
+                _building.Remove(entityType);
+                _metas[entityType] = meta;
+                return meta;
+            }
+        }
+
+        /// <summary>
+        /// 为实体类型创建其所有配置的实例（基类的在前）
+        /// </summary>
+        public static IList<EntityConfig> CreateConfigs(Type entityType)
+        {
+            var chain = new List<Type>();
+            for (var t = entityType; t != null && t != typeof(object); t = t.BaseType) chain.Insert(0, t);
+            var result = new List<EntityConfig>();
+            foreach (var t in chain)
+            {
+                if (!ConfigsByEntity().TryGetValue(t, out var configTypes)) continue;
+                foreach (var ct in configTypes)
+                {
+                    try { result.Add((EntityConfig)Activator.CreateInstance(ct, true)); }
+                    catch (Exception ex) { AppRuntime.Logger.Warn("无法创建实体配置 " + ct.FullName + ": " + ex.Message); }
+                }
+            }
+            return result;
+        }
+
+        private static Dictionary<Type, List<Type>> _byEntity;
+
+        private static Dictionary<Type, List<Type>> ConfigsByEntity()
+        {
+            if (_byEntity != null) return _byEntity;
+            var dict = new Dictionary<Type, List<Type>>();
+            foreach (var ct in GetConfigTypes())
+            {
+                var t = GetConfiguredType(ct);
+                if (!dict.TryGetValue(t, out var list)) dict[t] = list = new List<Type>();
+                list.Add(ct);
+            }
+            foreach (var list in dict.Values) list.Sort((a, b) => string.CompareOrdinal(a.FullName, b.FullName));
+            _byEntity = dict;
+            return dict;
+        }
+
+        /// <summary>
+        /// 程序中所有实体配置类型
+        /// </summary>
+        public static IList<Type> GetConfigTypes()
+        {
+            if (_configTypes != null) return _configTypes;
+            lock (_scanLock)
+            {
+                if (_configTypes != null) return _configTypes;
+                var list = new List<Type>();
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    if (asm.IsDynamic) continue;
+                    Type[] types;
+                    try { types = asm.GetTypes(); }
+                    catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
+                    catch { continue; }
+                    foreach (var t in types)
+                    {
+                        if (t.IsAbstract || t.ContainsGenericParameters || !typeof(EntityConfig).IsAssignableFrom(t)) continue;
+                        if (GetConfiguredType(t) != null) list.Add(t);
+                    }
+                }
+                _configTypes = list;
+                return list;
+            }
+        }
+
+        /// <summary>
+        /// 所有有配置的实体类型
+        /// </summary>
+        public static IEnumerable<Type> GetConfiguredEntityTypes() => GetConfigTypes().Select(GetConfiguredType).Distinct();
+
+        private static Type GetConfiguredType(Type configType)
+        {
+            for (var t = configType; t != null; t = t.BaseType)
+            {
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(EntityConfig<>))
+                    return t.GetGenericArguments()[0];
+            }
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// 实体元数据事件的参数
+    /// </summary>
+    public class EntityMetaEventArgs : EventArgs
+    {
+        public EntityMetaEventArgs(EntityMeta meta) { this.Meta = meta; }
+
+        /// <summary>实体元数据</summary>
+        public EntityMeta Meta { get; }
+    }
+
+    /// <summary>
+    /// 实体 <typeparamref name="TEntity"/> 的配置：在 ConfigMeta 中配置表映射
+    /// </summary>
+    public abstract class EntityConfig<TEntity> : EntityConfig
+    {
+        public override Type EntityType => typeof(TEntity);
+
+        /// <summary>
+        /// 映射到数据表
+        /// </summary>
+        protected EntityMeta MapTable(string tableName) => this.Meta.MapTable(tableName);
+
+        /// <summary>
+        /// 映射到视图
+        /// </summary>
+        protected EntityMeta MapView(string viewSql) => this.Meta.MapView(viewSql);
+
+        /// <summary>
+        /// 映射所有属性
+        /// </summary>
+        protected EntityMeta MapAllProperties() => this.Meta.MapAllProperties();
+    }
+}

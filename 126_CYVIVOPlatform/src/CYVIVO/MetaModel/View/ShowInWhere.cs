@@ -1,0 +1,61 @@
+using System;
+
+namespace CYVIVO.Domain
+{
+    /// <summary>
+    /// 属性在界面的哪些地方显示（可组合）
+    /// </summary>
+    [Flags]
+    public enum ShowInWhere
+    {
+        /// <summary>
+        /// 不显示
+        /// </summary>
+        Hide = 0,
+
+        /// <summary>
+        /// 列表
+        /// </summary>
+        List = 1,
+
+        /// <summary>
+        /// 明细（表单查看）
+        /// </summary>
+        Detail = 2,
+
+        /// <summary>
+        /// 编辑
+        /// </summary>
+        Edit = 4,
+
+        /// <summary>
+        /// 新增
+        /// </summary>
+        Add = 8,
+
+        /// <summary>
+        /// 查看
+        /// </summary>
+        View = 16,
+
+        /// <summary>
+        /// 查询框
+        /// </summary>
+        SearchBox = 32,
+
+        /// <summary>
+        /// 表格
+        /// </summary>
+        Table = 64,
+
+        /// <summary>
+        /// 表单
+        /// </summary>
+        Form = 128,
+
+        /// <summary>
+        /// 所有地方
+        /// </summary>
+        All = List | Detail | Edit | Add | View | SearchBox | Table | Form
+    }
+}

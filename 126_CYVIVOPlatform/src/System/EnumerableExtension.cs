@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace System
+{
+    /// <summary>
+    /// 集合扩展
+    /// </summary>
+    public static class EnumerableExtension
+    {
+        /// <summary>
+        /// 集合为 null 或没有元素
+        /// </summary>
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> source) => source == null || !source.Any();
+
+        /// <summary>
+        /// 集合不为 null 且有元素
+        /// </summary>
+        public static bool IsNotEmpty<T>(this IEnumerable<T> source) => source != null && source.Any();
+
+        /// <summary>
+        /// 对每个元素执行操作
+        /// </summary>
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            if (source == null) return;
+            if (action == null) throw new ArgumentNullException(nameof(action));
+            foreach (var item in source) action(item);
+        }
+    }
+}

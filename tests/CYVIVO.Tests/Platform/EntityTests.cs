@@ -1,0 +1,237 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
+using CYVIVO.ManagedProperty;
+using CYVIVO.MetaModel;
+using CYVIVO.ObjectModel;
+using Xunit;
+
+namespace CYVIVO.Tests
+{
+    public enum EntTestKind
+    {
+        [Label("普通")]
+        Normal,
+        [Label("加急")]
+        Urgent,
+    }
+
+    [RootEntity, Label("测试客户")]
+    public class EntTestCustomer : DataEntity
+    {
+        [Label("名称")]
+        public static readonly Property<string> NameProperty = P<EntTestCustomer>.Register(e => e.Name);
+        public string Name
+        {
+            get { return GetProperty(NameProperty); }
+            set { SetProperty(NameProperty, value); }
+        }
+    }
+
+    [RootEntity, Label("测试订单")]
+    public class EntTestOrder : DataEntity
+    {
+        [Label("单号"), Required, MaxLength(5), NotDuplicate]
+        public static readonly Property<string> NoProperty = P<EntTestOrder>.Register(e => e.No);
+        public string No
+        {
+            get { return GetProperty(NoProperty); }
+            set { SetProperty(NoProperty, value); }
+        }
+
+        [Label("数量"), MinValue(0)]
+        public static readonly Property<decimal> QtyProperty = P<EntTestOrder>.Register(e => e.Qty, new PropertyMetadata<decimal> { DefaultValue = 1m });
+        public decimal Qty
+        {
+            get { return GetProperty(QtyProperty); }
+            set { SetProperty(QtyProperty, value); }
+        }
+
+        public static readonly Property<EntTestKind> KindProperty = P<EntTestOrder>.Register(e => e.Kind);
+        public EntTestKind Kind
+        {
+            get { return GetProperty(KindProperty); }
+            set { SetProperty(KindProperty, value); }
+        }
+
+        [Label("客户")]
+        public static readonly IRefIdProperty CustomerIdProperty = P<EntTestOrder>.RegisterRefId<double>(e => e.CustomerId, ReferenceType.Normal);
+        public double? CustomerId
+        {
+            get { return (double?)GetRefNullableId(CustomerIdProperty); }
+            set { SetRefNullableId(CustomerIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<EntTestCustomer> CustomerProperty = P<EntTestOrder>.RegisterRef(e => e.Customer, CustomerIdProperty);
+        public EntTestCustomer Customer
+        {
+            get { return GetRefEntity(CustomerProperty); }
+            set { SetRefEntity(CustomerProperty, value); }
+        }
+
+        public static readonly Property<string> CustomerNameProperty = P<EntTestOrder>.RegisterView(e => e.CustomerName, p => p.Customer.Name);
+        public string CustomerName
+        {
+            get { return GetProperty(CustomerNameProperty); }
+        }
+
+        public static readonly Property<decimal> DoubleQtyProperty = P<EntTestOrder>.RegisterReadOnly(e => e.DoubleQty, e => e.Qty * 2, QtyProperty);
+        public decimal DoubleQty
+        {
+            get { return GetProperty(DoubleQtyProperty); }
+        }
+
+        public static readonly ListProperty<EntityList<EntTestOrderLine>> LinesProperty = P<EntTestOrder>.RegisterList(e => e.Lines);
+        public EntityList<EntTestOrderLine> Lines
+        {
+            get { return GetLazyList(LinesProperty); }
+        }
+
+        public List<string> Changes = new List<string>();
+
+        protected override void OnPropertyChanged(ManagedPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+            Changes.Add(e.Property.Name);
+        }
+    }
+
+    [ChildEntity, Label("测试订单行")]
+    public class EntTestOrderLine : DataEntity
+    {
+        public static readonly IRefIdProperty OrderIdProperty = P<EntTestOrderLine>.RegisterRefId<double>(e => e.OrderId, ReferenceType.Parent);
+        public double OrderId
+        {
+            get { return (double)GetRefId(OrderIdProperty); }
+            set { SetRefId(OrderIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<EntTestOrder> OrderProperty = P<EntTestOrderLine>.RegisterRef(e => e.Order, OrderIdProperty);
+        public EntTestOrder Order
+        {
+            get { return GetRefEntity(OrderProperty); }
+            set { SetRefEntity(OrderProperty, value); }
+        }
+
+        [Label("物料")]
+        public static readonly Property<string> ItemProperty = P<EntTestOrderLine>.Register(e => e.Item);
+        public string Item
+        {
+            get { return GetProperty(ItemProperty); }
+            set { SetProperty(ItemProperty, value); }
+        }
+    }
+
+    /// <summary>加急订单的数量不能超过 100（用于验证 EntityRule 自动运行）</summary>
+    public class EntTestUrgentQtyRule : EntityRule<EntTestOrder>
+    {
+        protected override void Validate(IEntity entity, RuleArgs e)
+        {
+            var order = (EntTestOrder)entity;
+            if (order.Kind == EntTestKind.Urgent && order.Qty > 100) e.BrokenDescription = "加急订单数量不能超过100";
+        }
+    }
+
+    public class EntityTests
+    {
+        [Fact]
+        public void PropertyHoldsDefaultThenValueAndTellsOfChange()
+        {
+            var order = new EntTestOrder();
+            Assert.Equal(1m, order.Qty);
+            order.Qty = 5;
+            Assert.Equal(5m, order.Qty);
+            Assert.Contains("Qty", order.Changes);
+            Assert.Equal(10m, order.DoubleQty);
+        }
+
+        [Fact]
+        public void LoadedEntityBecomesModifiedWhenAPropertyChanges()
+        {
+            var order = new EntTestOrder();
+            order.Id = 7;
+            order.MarkSaved();
+            Assert.Equal(PersistenceStatus.Unchanged, order.PersistenceStatus);
+            order.No = "A1";
+            Assert.Equal(PersistenceStatus.Modified, order.PersistenceStatus);
+        }
+
+        [Fact]
+        public void ReferenceKeepsIdAndEntityTogether()
+        {
+            var customer = new EntTestCustomer { Name = "ACME" };
+            customer.Id = 42;
+            var order = new EntTestOrder { Customer = customer };
+            Assert.Equal(42d, order.CustomerId);
+            Assert.Equal("ACME", order.CustomerName);
+
+            order.CustomerId = 43;
+            Assert.Null(order.Customer); // 与新 Id 不符的实体被清除，且没有数据层可加载
+            Assert.Null(order.CustomerName);
+        }
+
+        [Fact]
+        public void ReferenceLoadsByIdThroughTheDataHook()
+        {
+            var old = EntityDataHooks.LoadById;
+            try
+            {
+                EntityDataHooks.LoadById = (type, id) => type == typeof(EntTestCustomer) ? new EntTestCustomer { Id = (double)id, Name = "C" + id } : null;
+                var order = new EntTestOrder { CustomerId = 9 };
+                Assert.Equal("C9", order.Customer.Name);
+                Assert.Equal("C9", order.CustomerName);
+            }
+            finally { EntityDataHooks.LoadById = old; }
+        }
+
+        [Fact]
+        public void ListHoldsChildrenAndKnowsItsParent()
+        {
+            var order = new EntTestOrder();
+            order.Id = 1;
+            var line = new EntTestOrderLine { Item = "X" };
+            order.Lines.Add(line);
+            Assert.Same(order, order.Lines.Parent);
+            Assert.Same(order, line.ParentEntity);
+            Assert.Same(order, line.Order);
+            Assert.Equal(order.Id, line.OrderId);
+
+            line.MarkSaved();
+            order.Lines.Remove(line);
+            Assert.Equal(PersistenceStatus.Deleted, line.PersistenceStatus);
+            Assert.Contains(line, order.Lines.DeletedList);
+        }
+
+        [Fact]
+        public void DeclaredRulesRunOnValidateAndNameWhatIsBroken()
+        {
+            var order = new EntTestOrder { No = "TOO-LONG", Qty = -1 };
+            var broken = order.Validate();
+            Assert.Contains(broken, b => b.Property == EntTestOrder.NoProperty && b.Rule is StringLengthRangeRule);
+            Assert.Contains(broken, b => b.Property == EntTestOrder.QtyProperty);
+
+            var empty = new EntTestOrder { Kind = EntTestKind.Urgent, Qty = 500 };
+            broken = empty.Validate();
+            Assert.Contains(broken, b => b.Property == EntTestOrder.NoProperty && b.Description.Contains("单号"));
+            Assert.Contains(broken, b => b.Description == "加急订单数量不能超过100");
+            var ex = Assert.Throws<ValidationException>(() => empty.ValidateAndThrow());
+            Assert.Equal(broken.Count, ex.BrokenRules.Count);
+        }
+
+        [Fact]
+        public void NotDuplicateFindsTheSameValueAmongSiblings()
+        {
+            var customer = new EntTestCustomer();
+            var list = new EntityList<EntTestOrder> { new EntTestOrder { No = "A1" }, new EntTestOrder { No = "A1" } };
+            var broken = list[0].Validate();
+            Assert.Contains(broken, b => b.Rule is NotDuplicateRule);
+        }
+
+        [Fact]
+        public void EnumLabelComesFromTheLabelAttribute()
+        {
+            Assert.Equal("加急", EntTestKind.Urgent.ToLabel());
+            Assert.Equal("禁用", State.Disabled.ToLabel());
+        }
+    }
+}
