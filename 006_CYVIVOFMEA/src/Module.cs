@@ -1,4 +1,3 @@
-using CYVIVO.Auth.Services;
 using CYVIVO.Domain;
 using CYVIVO.Modules;
 

@@ -1,8 +1,5 @@
 using CYVIVO.Domain;
-using CYVIVO.Helper;
 using CYVIVO.ObjectModel;
-using CYVIVO.Runtime;
-using CYVIVO.WorkBenchCommon.Workbench.Base;
 
 namespace CYVIVO.MI.QMS.WorkBench
 {

@@ -1,12 +1,9 @@
 using CYVIVO.ManagedProperty;
 using CYVIVO.Data;
 using CYVIVO.Resources;
-using CYVIVO.Messages;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
-using CYVIVO.Domain.DataProviderComposition;
 using CYVIVO.Services;
-using CYVIVO.Data.DatabaseMigration;
 using CYVIVO.Domain.ORM;
 
 namespace CYVIVO.PO

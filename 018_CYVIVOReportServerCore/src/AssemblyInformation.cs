@@ -1,4 +1,3 @@
-using CYVIVO.Configuration.Items;
 
 namespace CYVIVO.ReportServerCore
 {

@@ -1,6 +1,5 @@
 using CYVIVO;
 using CYVIVO.Modules;
-using CYVIVO.Storages.DataBase;
 
 namespace CYVIVO.LES.Job
 {

@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Business;
 using CYVIVO.Domain;
 using CYVIVO.Inventory;
 using CYVIVO.ManagedProperty;

@@ -1,7 +1,6 @@
 namespace CYVIVO.PQC
 {
     using CYVIVO.Domain.ORM;
-    using CYVIVO.ORM;
 
     /// <summary>
     /// Data provider that points entities at the connection string setting named "QMS".

@@ -1,5 +1,4 @@
 using CYVIVO.ObjectModel;
-using CYVIVO.DataSync.MsgCenter;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -1,5 +1,3 @@
-using CYVIVO.Client;
-using CYVIVO.Common.Printing;
 using CYVIVO.Domain;
 using System.Threading.Tasks;
 

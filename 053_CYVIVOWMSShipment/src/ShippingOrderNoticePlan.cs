@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.Units;
 using CYVIVO.Warehouses;
 using System.Linq.Expressions;
 using CYVIVO.Services;

@@ -4,7 +4,6 @@ using CYVIVO.Common;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.Domain.Config;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Core;

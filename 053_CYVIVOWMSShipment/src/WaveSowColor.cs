@@ -2,7 +2,6 @@ using System;
 using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.Domain.Config;
 using CYVIVO.ManagedProperty;
 using CYVIVO.CSM;
 using CYVIVO.ObjectModel;

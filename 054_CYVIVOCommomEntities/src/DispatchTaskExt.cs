@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
 using CYVIVO.MES.TaskManagement.Dispatchs;
 namespace CYVIVO.Commom.Entities {
 	/// <summary>

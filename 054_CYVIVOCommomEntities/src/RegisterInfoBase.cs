@@ -4,7 +4,6 @@ using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
 namespace CYVIVO.Commom.Entities {
 	/// <summary>
 	/// 注册信息

@@ -2,9 +2,7 @@ using System.Linq.Expressions;
 using CYVIVO.Commom.Entities;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
-using CYVIVO.Metabase;
 using CYVIVO.MetaModel;
-using CYVIVO.Metadata;
 using CYVIVO.Domain.Validation;
 using CYVIVO;
 

@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
 namespace CYVIVO.Commom.Entities {
 	/// <summary>
 	/// 工单

@@ -1,16 +1,10 @@
-using CYVIVO.Collections;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.Text;
-using CYVIVO.Specification;
-using CYVIVO.Security.Permissions;
-using CYVIVO.Domain.Commands;
 using CYVIVO.Domain.ORM;
-using CYVIVO.Storage;
 using CYVIVO.Security;
 
 namespace CYVIVO.Alert

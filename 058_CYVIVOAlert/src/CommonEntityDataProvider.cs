@@ -5,9 +5,7 @@ using CYVIVO.MetaModel;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.Domain.Services;
 using CYVIVO.Domain.ORM;
-using CYVIVO.Domain.Schema;
 
 namespace CYVIVO.Alert
 {

@@ -1,6 +1,5 @@
 using System.Linq.Expressions;
 
-using CYVIVO.App;
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
 

@@ -2,7 +2,6 @@ using CYVIVO.APS.Common.AdvancePlans;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Resources.API.Resources;
 using System;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations

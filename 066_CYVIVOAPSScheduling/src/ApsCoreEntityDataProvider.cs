@@ -1,30 +1,7 @@
 using CYVIVO.APS.Common.Calendars;
-using CYVIVO.APS.Kitting.KittingPartTraits;
-using CYVIVO.APS.PartFeederConfigs;
 using CYVIVO.Domain.ORM;
-using CYVIVO.Items.BomTrees;
-using CYVIVO.Items.BomVariantGroups;
-using CYVIVO.Items.Capacities;
-using CYVIVO.Items.Countries;
-using CYVIVO.Items.EngineerCosts;
-using CYVIVO.Items.Markets;
-using CYVIVO.Items.Materials;
-using CYVIVO.Items.PartNos;
-using CYVIVO.Items.PartTraits;
-using CYVIVO.Items.PartTypes;
-using CYVIVO.Items.ProductionStatuses;
-using CYVIVO.Items.ProductLines;
-using CYVIVO.Items.SteelReleases;
 using CYVIVO.Items.Units;
-using CYVIVO.Resources.Assets;
-using CYVIVO.Resources.Barcodes;
-using CYVIVO.Resources.Bu;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Resources.Items;
-using CYVIVO.Resources.Operation;
-using CYVIVO.Resources.PartNoUsedQualifies;
-using CYVIVO.Resources.ProcessTechs;
-using CYVIVO.Resources.Reasons;
 
 namespace CYVIVO.APS.Scheduling
 {

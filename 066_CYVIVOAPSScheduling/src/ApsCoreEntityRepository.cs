@@ -1,29 +1,6 @@
-using CYVIVO.Resources.Items;
-using CYVIVO.Resources.Barcodes;
-using CYVIVO.Items.PartNos;
-using CYVIVO.Items.PartTypes;
-using CYVIVO.Resources.ProcessTechs;
-using CYVIVO.Resources.Reasons;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Resources.Operation;
-using CYVIVO.Resources.Assets;
-using CYVIVO.Items.Capacities;
-using CYVIVO.Resources.PartNoUsedQualifies;
 using CYVIVO.APS.Common.Calendars;
-using CYVIVO.APS.PartFeederConfigs;
-using CYVIVO.Items.BomTrees;
 using CYVIVO.Items.Units;
-using CYVIVO.Items.BomVariantGroups;
-using CYVIVO.Items.Countries;
-using CYVIVO.Items.EngineerCosts;
-using CYVIVO.Items.Markets;
-using CYVIVO.Items.Materials;
-using CYVIVO.Items.ProductLines;
-using CYVIVO.Items.PartTraits;
-using CYVIVO.Items.ProductionStatuses;
-using CYVIVO.Items.SteelReleases;
-using CYVIVO.Resources.Bu;
-using CYVIVO.APS.Kitting.KittingPartTraits;
 
 namespace CYVIVO.APS.Scheduling
 {

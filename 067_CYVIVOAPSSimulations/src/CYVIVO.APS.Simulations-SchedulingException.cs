@@ -1,6 +1,5 @@
 using CYVIVO.Core.Common;
 using CYVIVO.Domain.Validation;
-using CYVIVO.APS.Common.Orders;
 
 namespace CYVIVO.APS.Simulations{
     public class SchedulingException : ValidationException{

@@ -1,6 +1,5 @@
 using CYVIVO.Common.Domain;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataAccess;
 using static CYVIVO.ZENNOTIA.BaseData.BaseDataEntityDataProvider;
 
 namespace CYVIVO.ZENNOTIA.BaseData

@@ -2,8 +2,6 @@ using CYVIVO.Api;
 using CYVIVO.ZENNOTIA.BaseData.CostCenters;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Sql;
-using CYVIVO.Messages;
 using System;
 using System.Collections.Generic;
 using System.Linq;

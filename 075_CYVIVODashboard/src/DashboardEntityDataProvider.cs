@@ -1,11 +1,8 @@
 using System.Data.Common;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Data;
 using CYVIVO.Domain.ORM;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Resolution;
-using CYVIVO.Domain.Resolution.Conventions;
 using CYVIVO.Domain.Query;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Log;

@@ -1,5 +1,4 @@
 using CYVIVO.Common;
-using CYVIVO.Collections;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 

@@ -2,12 +2,7 @@ using System.Reflection;
 using CYVIVO.Common;
 using CYVIVO.Modules;
 using CYVIVO.Services;
-using CYVIVO.Rdb;
 using CYVIVO.Common.Configs;
-using CYVIVO.Options;
-using CYVIVO.Messages;
-using CYVIVO.Common.Notifications;
-using CYVIVO.Common.LoginTracables;
 
 namespace CYVIVO.Dashboard
 {

@@ -7,8 +7,6 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Core.Processs;
-using CYVIVO.Core.Units;
-using CYVIVO.Core.Items.Enums;
 
 
 namespace CYVIVO.Items

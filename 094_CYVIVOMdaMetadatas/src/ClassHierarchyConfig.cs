@@ -1,7 +1,6 @@
 using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Container;
 using CYVIVO.Reflection;
 
 namespace CYVIVO.Mda.Metadatas

@@ -1,8 +1,5 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataProviderAttributes;
 using CYVIVO.Domain.ORM;
-using CYVIVO.Domain.Repositories;
-using CYVIVO.Domain.Uow;
 
 namespace CYVIVO.MES
 {

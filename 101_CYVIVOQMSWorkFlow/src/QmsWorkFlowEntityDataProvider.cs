@@ -2,7 +2,6 @@ namespace CYVIVO.QMS.WorkFlow;
 
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
-using CYVIVO.Domain.ORM.Sql;
 using CYVIVO.ObjectModel;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Http;
 using Microsoft.Scripting.Hosting;
 using Microsoft.Scripting;
-using CYVIVO.Abstracts.SecurityIntercepter;
 using CYVIVO.ISript;
 using System;
 using System.IO;

@@ -1,12 +1,5 @@
-using CYVIVO.FileService;
 using CYVIVO.Modules;
-using CYVIVO.MVCModule;
-using CYVIVO.MvcModule;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Data;
-using CYVIVO.ObjectModel.Dtos;
-using CYVIVO.PaaS.Data;
-using CYVIVO.PlatformDataAccessModel;
 using CYVIVO.Resources;
 using CYVIVO.WorkFlow;
 

@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
-using CYVIVO.MetaModel.EntityFramework;
 using CYVIVO.Resources;
 
 namespace CYVIVO.WorkFlow.Base

@@ -7,9 +7,7 @@ using CYVIVO.CSM;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Objects;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectServices;
 
 namespace CYVIVO.Packages.ItemLabels
 {

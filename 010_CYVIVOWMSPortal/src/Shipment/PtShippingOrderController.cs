@@ -1,14 +1,10 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
-using CYVIVO.ObjectModel.Hooks;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Plan;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.Items;
-using CYVIVO.Suppliers;
 using CYVIVO.CSM.Suppliers;
-using CYVIVO.Enterprise;
 using CYVIVO.Warehouses;
 
 namespace CYVIVO.WMS.Portal.Shipment

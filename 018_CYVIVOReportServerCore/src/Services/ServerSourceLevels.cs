@@ -1,4 +1,3 @@
-using CYVIVO.Extensions.ObjectModel;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.ReportServerCore.Services

@@ -1,6 +1,5 @@
 using CYVIVO.Modules;
 using CYVIVO.Services;
-using CYVIVO.Applications;
 
 namespace CYVIVO.EApproval
 {

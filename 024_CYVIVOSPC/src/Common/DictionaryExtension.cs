@@ -1,4 +1,3 @@
-using CYVIVO.ControlChart.SpcUtils;
 using CYVIVO.Domain;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using CYVIVO.Core.Common.Plugins;
 using CYVIVO.ObjectModel;
 using System.ComponentModel.DataAnnotations;
 

@@ -2,27 +2,18 @@ using System;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Reflection;
 using System.ServiceModel;
-using CYVIVO.CSM.Entitys;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Utils;
 using Microsoft.Extensions.Logging;
-using CYVIVO.ObjectModel.Controllers;
-using CYVIVO.ObjectModel.View;
 using CYVIVO.Serialization;
 using Newtonsoft.Json;
-using CYVIVO.Json;
 using System.Runtime.Serialization.Json;
-using CYVIVO.Tech.Common.Json;
 using CYVIVO.Resources;
-using CYVIVO.Application;
-using CYVIVO.CSM.Entitys.Systems.Enums;
-using CYVIVO.CSM.Entitys.Systems;
 
 using Newtonsoft.Json.Linq;
 
-using CYVIVO.CSM.Entitys.SystemSetups.Enums;
 /// <summary>
 /// 底布面积转换规则
 /// </summary>

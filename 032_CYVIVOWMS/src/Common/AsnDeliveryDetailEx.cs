@@ -2,17 +2,12 @@ using Newtonsoft.Json;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Instances;
-using CYVIVO.IO;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.CodeTemplate;
 using CYVIVO.ObjectModel;
 using CYVIVO.Packages;
-using CYVIVO.Rbac.Authorization;
 using CYVIVO.Services;
-using CYVIVO.Services.Actions.Attributes;
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.StorageReservationLines;
 using System;
 
 namespace CYVIVO.WMS.Common

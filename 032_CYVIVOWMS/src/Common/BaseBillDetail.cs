@@ -2,9 +2,7 @@ using System;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Mes.DomainServices;
 using CYVIVO.MetaModel;
-using CYVIVO.Mes.DomainServices.Repository;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.WMS.Common

@@ -2,12 +2,10 @@ using System;
 
 using CYVIVO;
 using CYVIVO.Core;
-using CYVIVO.Core.Entities;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.Enums;
 using CYVIVO.Items;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 

@@ -3,9 +3,7 @@ using System.ComponentModel;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Mes.DomainServices;
 using CYVIVO.MetaModel;
-using CYVIVO.Mes.DomainServices.Repository;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS.Common;
 

@@ -1,6 +1,5 @@
 using CYVIVO.Common;
 using CYVIVO.Common.Catalogs;
-using CYVIVO.Common.Customers;
 using CYVIVO.Data;
 using CYVIVO.Data.DbMigration;
 using CYVIVO.Domain;

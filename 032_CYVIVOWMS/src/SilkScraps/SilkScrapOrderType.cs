@@ -1,12 +1,9 @@
 using System.ComponentModel.DataAnnotations.Schema;
 using System.ServiceModel;
 
-using CYVIVO.CSM.Entitys;
 using CYVIVO.Domain;
-using CYVIVO.Json;
 using CYVIVO.ManagedProperty;
 using System.Runtime.Serialization.Json;
-using CYVIVO.Tech.Common.Json;
 using CYVIVO.ObjectModel;
 using CYVIVO.Utils;
 using Microsoft.Extensions.Logging;
@@ -15,13 +12,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using CYVIVO.Resources;
-using CYVIVO.Application;
-using CYVIVO.CSM.Entitys.Systems.Enums;
-using CYVIVO.CSM.Entitys.Systems;
 
-using CYVIVO.ObjectModel.Controllers;
 
-using CYVIVO.CSM.Entitys.SystemSetups.Enums;
 
 namespace CYVIVO.WMS.SilkScraps
 {

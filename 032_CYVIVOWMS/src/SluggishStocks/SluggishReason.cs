@@ -1,9 +1,7 @@
 using CYVIVO.Data;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Services.Parameters;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MetaModels.Variable;
 using CYVIVO.ObjectModel;
 using System;
 using CYVIVO.MetaModel;

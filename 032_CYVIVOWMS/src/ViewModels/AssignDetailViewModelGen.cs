@@ -4,7 +4,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
-using CYVIVO.UIModel;
 using CYVIVO.Resources;
 namespace CYVIVO.WMS.ViewModels
 {

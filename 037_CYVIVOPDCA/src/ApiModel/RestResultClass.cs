@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CYVIVO.DataResource.PDCA;
 
 namespace CYVIVO.PDCA.ApiModel
 {

@@ -1,26 +1,14 @@
 using System;
-using CYVIVO.Collections;
 using CYVIVO.Common.Algorithm;
 using CYVIVO.Core.Common;
 using CYVIVO.ComponentModel;
-using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
-using CYVIVO.Factory;
-using CYVIVO.FileManagement;
-using CYVIVO.Formula;
 using CYVIVO.Items;
-using CYVIVO.LifeCycle;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Projects;
-using CYVIVO.QCMgmt;
 using CYVIVO.Resources;
 using CYVIVO.Warehouses;
-using CYVIVO.CTQ;
-using CYVIVO.DataResource.PDCA;
-using CYVIVO.Processes;
-using CYVIVO.WorkBench;
 
 namespace CYVIVO.PDCA.Common
 {

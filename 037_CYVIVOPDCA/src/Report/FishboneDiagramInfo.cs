@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Terms;
 using System;
 
 namespace CYVIVO.PDCA.Report

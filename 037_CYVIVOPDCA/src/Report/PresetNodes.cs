@@ -2,11 +2,9 @@ using System;
 using System.Linq.Expressions;
 
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Entity;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.DocumentModel;
 
 using CYVIVO.Common;
 
@@ -15,23 +13,16 @@ using CYVIVO.PDCA;
 using CYVIVO.PDCA.Common;
 
 using CYVIVO.Resources;
-using CYVIVO.Resources.Lines;
 using CYVIVO.Resources.Employees;
 
 using CYVIVO.DataAuth;
 
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.InventoryAccounts;
 
-using CYVIVO.Defects;
-using CYVIVO.Defects.Defects;
 
 using CYVIVO.CSM;
-using CYVIVO.CSM.KeyCharacteristic.MeasurementPlans;
-using CYVIVO.CSM.KeyCharacteristic.MeasurementResults;
 
 using CYVIVO.Items;
-using CYVIVO.Items.Categories;
 
 using CYVIVO.WorkFlow;
 using CYVIVO.WorkFlow.Base;

@@ -4,7 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ObjectModel;
-using CYVIVO.Core.Common.Entity;
 
 namespace CYVIVO.MSA.Const
 {

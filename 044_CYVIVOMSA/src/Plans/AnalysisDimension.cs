@@ -1,5 +1,4 @@
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Enums;
 
 namespace CYVIVO.MSA.Plans
 {

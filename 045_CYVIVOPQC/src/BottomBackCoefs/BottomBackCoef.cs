@@ -2,12 +2,9 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Core.Lib;
-using CYVIVO.Common.Persons;
 using CYVIVO.Items;
 using System;
 using CYVIVO.Core;
-using CYVIVO.Core.Units;
 
 namespace CYVIVO.PQC.BottomBackCoefs
 {

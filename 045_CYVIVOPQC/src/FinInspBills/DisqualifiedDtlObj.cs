@@ -1,9 +1,7 @@
-using CYVIVO.Application;
 using CYVIVO.Domain;
 using System;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Metadata;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.PQC.FinInspBills

@@ -1,11 +1,8 @@
-using CYVIVO.Common.Units;
 using CYVIVO.DataAuth;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MES.LotInfos;
 using CYVIVO.ObjectModel;
-using CYVIVO.Organization;
 using CYVIVO.Resources;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS;

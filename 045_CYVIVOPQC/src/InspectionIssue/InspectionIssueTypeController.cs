@@ -1,4 +1,3 @@
-using CYVIVO.Application;
 using CYVIVO.Domain;
 using System;
 

@@ -1,8 +1,6 @@
-using CYVIVO.Application;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Metadata;
 using CYVIVO.ObjectModel;
 using System;
 using CYVIVO.Domain.Validation;

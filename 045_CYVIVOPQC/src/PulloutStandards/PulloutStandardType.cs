@@ -1,4 +1,3 @@
-using CYVIVO.Message;
 using CYVIVO.ObjectModel;
 using System;
 

@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Labels;
 using CYVIVO.WMS.Enums;
 using CYVIVO.ObjectModel;
 

@@ -1,4 +1,3 @@
-using CYVIVO.Inventory.Activity;
 using CYVIVO.Inventory.Onhands;
 using System;
 

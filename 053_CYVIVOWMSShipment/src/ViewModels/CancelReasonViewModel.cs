@@ -2,7 +2,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Attributes;
 using System;
 using System.Linq.Expressions;
 

@@ -1,4 +1,3 @@
-using CYVIVO.ObjectModel.Attributes;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using System;

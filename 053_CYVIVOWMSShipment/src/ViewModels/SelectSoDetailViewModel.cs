@@ -1,7 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.WMS.SO;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;

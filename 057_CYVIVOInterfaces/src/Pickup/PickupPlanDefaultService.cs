@@ -1,7 +1,6 @@
 using CYVIVO.Services;
 using System;
 using System.Collections.Generic;
-using CYVIVO.Services.Filter;
 using CYVIVO.Interfaces.Pickup.Models;
 using CYVIVO.Interfaces.Pickup;
 

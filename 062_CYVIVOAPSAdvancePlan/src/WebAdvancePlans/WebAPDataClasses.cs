@@ -1,6 +1,5 @@
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Common.AdvancePlans;
-using CYVIVO.GeneralData.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -4,18 +4,15 @@ using CYVIVO.MetaModel;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ComponentModel;
-using CYVIVO.EntityActivation;
 using CYVIVO.APS.Common;
 using CYVIVO.Domain.Query;
 using CYVIVO.Data;
 using CYVIVO.Items;
-using CYVIVO.Resources.ProcessTechs;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.Scheduling;
 using CYVIVO.APS.Common.AdvancePlans;
 using CYVIVO.Common;
-using CYVIVO.GeneralData.Exceptions;
 using CYVIVO.Resources;
 
 namespace CYVIVO.APS.AdvancePlan.WebAdvancePlans

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CYVIVO.Utils;
-using CYVIVO.Resources.DataCollections;
-using CYVIVO.Common.Helpers;
 
 namespace CYVIVO.APS.Common.Extend
 {

@@ -1,5 +1,4 @@
 using CYVIVO.APS.Common.Items;
-using CYVIVO.Core.Common.ObjectPropertys.Models;
 
 namespace CYVIVO.APS.Common.Items
 {

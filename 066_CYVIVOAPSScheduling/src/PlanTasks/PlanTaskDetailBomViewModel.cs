@@ -1,4 +1,3 @@
-using CYVIVO.Core.Scheduling;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
@@ -8,7 +7,6 @@ using CYVIVO.Resources.WipResources;
 using CYVIVO.Core;
 using CYVIVO.APS.ProcessTechOrders;
 using System.Linq.Expressions;
-using CYVIVO.APS.Management;
 
 namespace CYVIVO.APS.Scheduling.PlanTasks
 {

@@ -2,7 +2,6 @@ using CYVIVO.APS.Scheduling.TargetProjects.Enums;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.Items;
 using System;
 
 namespace CYVIVO.APS.Scheduling.TargetProjects

@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.Resources.Items;
 
 namespace CYVIVO.APS.Scheduling.TargetProjects
 {

@@ -1,9 +1,6 @@
 using System.Collections.Concurrent;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
-using CYVIVO.EventMessages.Criteria;
-using CYVIVO.EventMessages.Publish;
-using CYVIVO.Messages.Publish;
 
 namespace CYVIVO.APS.Simulations.EventWorkOrderUrges
 {

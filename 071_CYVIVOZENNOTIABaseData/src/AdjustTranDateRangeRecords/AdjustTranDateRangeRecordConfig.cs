@@ -1,4 +1,3 @@
-using CYVIVO.Common.ApplicationConstants;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 

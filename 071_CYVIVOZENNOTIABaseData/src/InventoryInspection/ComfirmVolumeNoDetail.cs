@@ -3,8 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ServiceModel;
-using CYVIVO.ServiceModel.Composition;
 
 namespace CYVIVO.ZENNOTIA.BaseData.InventoryInspection
 {

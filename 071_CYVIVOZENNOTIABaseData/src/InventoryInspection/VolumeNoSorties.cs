@@ -2,8 +2,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.ServiceModel;
-using CYVIVO.ServiceModel.Composition;
 
 
 namespace CYVIVO.ZENNOTIA.BaseData.InventoryInspection

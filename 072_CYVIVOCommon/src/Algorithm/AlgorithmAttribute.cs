@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Domain;
-using CYVIVO.Extensions;
 
 namespace CYVIVO.Common.Algorithm
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataAccessService;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ObjectModel;
 

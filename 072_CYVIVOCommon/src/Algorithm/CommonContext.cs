@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Common.CodeRules;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 

@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Common.Helpers;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 

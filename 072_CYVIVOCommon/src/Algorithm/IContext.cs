@@ -1,4 +1,3 @@
-using CYVIVO.Common.CodeRules;
 using CYVIVO.Domain;
 
 namespace CYVIVO.Common.Algorithm

@@ -7,7 +7,6 @@ namespace CYVIVO.Common.Catalogs
 
     using CYVIVO.Data;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.Persistence;
     using CYVIVO.Domain.Validation;
     using CYVIVO.MetaModel;
     using ManagedProperty;

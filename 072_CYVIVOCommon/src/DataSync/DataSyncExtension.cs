@@ -1,9 +1,7 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.Linq;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Validation;
 
 namespace CYVIVO.Common.DataSync {
 	[CompiledPropertyDeclarer]

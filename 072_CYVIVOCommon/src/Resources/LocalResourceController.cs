@@ -1,5 +1,4 @@
 using CYVIVO.ManagedProperty;
-using CYVIVO.Domain.ValueTypes;
 using System;
 using System.IO;
 using System.Linq.Expressions;

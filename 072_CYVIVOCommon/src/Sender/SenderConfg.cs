@@ -2,12 +2,9 @@ using System;
 using System.Text.Json.Serialization;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Ui.Controls;
 using CYVIVO.ObjectModel;
 using System.Linq.Expressions;
-using CYVIVO.Collections;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Expressions;  
 
 namespace CYVIVO.Common.Sender
 {

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
-using CYVIVO.Domain.Query.Model;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 

@@ -4,8 +4,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.MetaModel;
-using CYVIVO.EntityStore;
-using CYVIVO.Domain.DataSync;
 
 namespace CYVIVO.Core.Warehouses 
 {

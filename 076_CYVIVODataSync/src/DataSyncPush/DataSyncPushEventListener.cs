@@ -1,7 +1,6 @@
 namespace CYVIVO.DataSync.DataSyncPush
 {
     using CYVIVO.Event.MQueue;
-    using CYVIVO.MQueue;
     using CYVIVO.Modules;
     using System;
     using System.Diagnostics;

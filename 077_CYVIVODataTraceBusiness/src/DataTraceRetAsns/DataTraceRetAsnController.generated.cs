@@ -1,9 +1,7 @@
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Rules;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.DistrCache;
 
 namespace CYVIVO.DataTrace.Business.DataTraceRetAsns
 {

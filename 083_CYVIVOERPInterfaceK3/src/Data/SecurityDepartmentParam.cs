@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using CYVIVO.Services;
-using CYVIVO.Services.Entities;
-using CYVIVO.Common.Entity.Tree;
 using CYVIVO.ERPInterface.Common.Helper;
-using CYVIVO.Services.Definitions.DataTypes;
 using CYVIVO.Common;
 using CYVIVO.ERPInterface.Common.Datas;
-using CYVIVO.ERPInterface.K3.ERPData;
 
 namespace CYVIVO.ERPInterface.K3.Data
 {

@@ -1,9 +1,6 @@
 using System;
 using CYVIVO.Services;
-using CYVIVO.Services.Entities;
-using CYVIVO.Common.Entity.Tree;
 using CYVIVO.ERPInterface.Common.Helper;
-using CYVIVO.Services.Definitions.DataTypes;
 
 namespace CYVIVO.ERPInterface.K3.Data
 {

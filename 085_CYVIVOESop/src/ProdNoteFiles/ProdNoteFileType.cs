@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using CYVIVO.Domain.Metadata;
 using CYVIVO.ObjectModel;
 
 using CYVIVO.Common;

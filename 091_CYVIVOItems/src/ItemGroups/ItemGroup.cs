@@ -1,8 +1,6 @@
 using CYVIVO.Domain;
 using System;
 
-using CYVIVO.Core.Organizations;
-using CYVIVO.Core.Roles;
 using CYVIVO.ObjectModel;
 
 

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Collections;
 using CYVIVO.Services;
 using CYVIVO.MetaModel;
 

@@ -2,11 +2,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.Security;
 using CYVIVO.Services;
-using CYVIVO.Collections;
-using CYVIVO.Collections.Generic;
-using CYVIVO.DataObjectModel;
-using CYVIVO.DataAccess;
-using CYVIVO.PersistModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 

@@ -2,7 +2,6 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Equipments.EquipAccounts;
 using System;
-using CYVIVO.Equipments.EquipModels;
 
 namespace CYVIVO.MES.ProcessEquipParams
 {

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.Meta;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
@@ -9,8 +8,6 @@ namespace CYVIVO.MES.ProductSilkWaters
 {
 	using System.Linq.Expressions;
 	using CYVIVO.Domain;
-	using CYVIVO.Domain.Jsons;
-	using CYVIVO.Domain.Meta;
 	using CYVIVO.ManagedProperty;
 	using CYVIVO.MetaModel;
 	using CYVIVO.ObjectModel;

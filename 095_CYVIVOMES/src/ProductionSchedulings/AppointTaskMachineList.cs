@@ -1,9 +1,6 @@
 using System;
-using CYVIVO.Data.Common;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata.Support;
-using CYVIVO.Metadata.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 

@@ -1,11 +1,7 @@
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.PhantomOptions;
-using CYVIVO.MES.Materials;
-using CYVIVO.MES.Techs;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
-using CYVIVO.Transfers;
 using CYVIVO.Domain;
 using CYVIVO;
 using System;

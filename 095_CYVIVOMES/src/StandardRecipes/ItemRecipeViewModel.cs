@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MES.StandardRecipes.Enums;
 using CYVIVO.Items.ItemGroups;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain.Validation;

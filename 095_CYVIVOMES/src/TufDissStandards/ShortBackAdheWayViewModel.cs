@@ -1,4 +1,3 @@
-using CYVIVO.Basis;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

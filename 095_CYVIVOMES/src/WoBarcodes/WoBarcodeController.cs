@@ -1,10 +1,8 @@
 using CYVIVO.MetaModel;
 using System.Linq.Expressions;
-using CYVIVO.Barcodes;
 using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.MES.WorkOrders.Services;
 
 namespace CYVIVO.MES.WoBarcodes
 {

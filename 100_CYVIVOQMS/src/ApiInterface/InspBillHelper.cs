@@ -1,4 +1,3 @@
-using CYVIVO.Core.Inspections;
 using System.Collections.Generic;
 
 namespace CYVIVO.QMS.ApiInterface

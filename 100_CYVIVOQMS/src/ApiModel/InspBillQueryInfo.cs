@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CYVIVO.Core.Inspections;
-using CYVIVO.Defects.InspectionItems;
 using CYVIVO.QMS.Common;
 
 namespace CYVIVO.QMS.ApiModel

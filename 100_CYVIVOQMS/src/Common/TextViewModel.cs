@@ -2,8 +2,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.DataDictionary;
-using CYVIVO.Domain.BatchOperation;
 
 
 namespace CYVIVO.QMS.Common

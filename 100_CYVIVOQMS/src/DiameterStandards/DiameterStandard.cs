@@ -4,11 +4,8 @@ using CYVIVO.Common.Catalogs;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Building;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
-using CYVIVO.WorkBench.Workspaces;
-using CYVIVO.WorkBenchCommon;
 
 namespace CYVIVO.QMS.DiameterStandards
 {

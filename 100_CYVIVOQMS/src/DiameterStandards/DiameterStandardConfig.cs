@@ -1,10 +1,6 @@
 using System.Linq.Expressions;
 using CYVIVO.Common;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Building;
-using CYVIVO.MetaModel.View.QueryView;
-using CYVIVO.WorkBench.Workspaces;
-using CYVIVO.WorkBenchCommon;
 
 namespace CYVIVO.QMS.DiameterStandards
 {

@@ -4,8 +4,6 @@ using CYVIVO.Common.Catalogs;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
-using CYVIVO.WorkBench.Workspaces;
-using CYVIVO.WorkBenchCommon;
 
 namespace CYVIVO.QMS.DiameterStandards
 {

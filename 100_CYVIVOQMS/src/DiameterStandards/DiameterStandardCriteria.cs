@@ -7,7 +7,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
-using CYVIVO.WorkBenchCommon;
 
 namespace CYVIVO.QMS.DiameterStandards
 {

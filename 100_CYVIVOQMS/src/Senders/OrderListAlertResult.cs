@@ -1,8 +1,6 @@
 using CYVIVO.Common.Alert;
-using CYVIVO.Core.Lib.Extent;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.WorkBenchCommon.WorkBench;
 using System;
 
 

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Rbac;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

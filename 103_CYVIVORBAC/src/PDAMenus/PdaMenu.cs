@@ -8,7 +8,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.Events;
 using System.ComponentModel;
 using CYVIVO.Rbac;
-using CYVIVO.Data.TypeConverter;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Rbac.PDAMenus

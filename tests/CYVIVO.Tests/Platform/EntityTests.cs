@@ -203,6 +203,17 @@ namespace CYVIVO.Tests
         }
 
         [Fact]
+        public void ChildOfANewParentReadsTheParentIdOnceTheParentHasOne()
+        {
+            var order = new EntTestOrder();
+            var line = new EntTestOrderLine();
+            order.Lines.Add(line);
+            Assert.Equal(0d, line.OrderId);
+            order.Id = 5;
+            Assert.Equal(5d, line.OrderId);
+        }
+
+        [Fact]
         public void DeclaredRulesRunOnValidateAndNameWhatIsBroken()
         {
             var order = new EntTestOrder { No = "TOO-LONG", Qty = -1 };
@@ -225,6 +236,33 @@ namespace CYVIVO.Tests
             var list = new EntityList<EntTestOrder> { new EntTestOrder { No = "A1" }, new EntTestOrder { No = "A1" } };
             var broken = list[0].Validate();
             Assert.Contains(broken, b => b.Rule is NotDuplicateRule);
+        }
+
+        [Fact]
+        public void EntityRoundTripsThroughSerializationWithoutLazyLoading()
+        {
+            var old = EntityDataHooks.LoadById;
+            try
+            {
+                var loads = 0;
+                EntityDataHooks.LoadById = (type, id) => { loads++; return null; };
+                var order = new EntTestOrder { No = "S1", Qty = 3, CustomerId = 77 };
+                order.Id = 12;
+                order.Lines.Add(new EntTestOrderLine { Item = "L1" });
+                order.MarkSaved();
+                order.Qty = 4;
+
+                var copy = (EntTestOrder)CYVIVO.Serialization.SerializationExtension.Deserialize(CYVIVO.Serialization.SerializationExtension.Serialize(order));
+
+                Assert.Equal(0, loads);
+                Assert.Equal(12d, copy.Id);
+                Assert.Equal(77d, copy.CustomerId);
+                Assert.Equal(4m, copy.Qty);
+                Assert.Equal(PersistenceStatus.Modified, copy.PersistenceStatus);
+                Assert.Equal("L1", Assert.Single(copy.Lines).Item);
+                Assert.Same(copy, copy.Lines[0].ParentEntity);
+            }
+            finally { EntityDataHooks.LoadById = old; }
         }
 
         [Fact]

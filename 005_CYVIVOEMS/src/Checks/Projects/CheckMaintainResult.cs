@@ -2,7 +2,6 @@ using CYVIVO.Domain;
 using CYVIVO.EMS.Fittings;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.TypeSupport;
 
 namespace CYVIVO.EMS.Checks.Projects
 {

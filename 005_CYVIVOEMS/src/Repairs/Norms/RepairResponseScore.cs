@@ -1,19 +1,11 @@
 using Newtonsoft.Json.Linq;
-using CYVIVO.Assets;
-using CYVIVO.Assets.Wa;
 using CYVIVO.CSM;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EMS.Common;
-using CYVIVO.EMS.RepairNormLevels;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.SCS.Facility.Extension;
-using CYVIVO.SCS.Facility.Extension.Repair;
-using CYVIVO.SCS.Facility.Repair;
-using CYVIVO.SystemModel;
 using System;
 using System.Linq.Expressions;
 

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.Tech.Domain;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Tech;
 using System.Linq.Expressions;

@@ -1,10 +1,8 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.Tech.Domain;
 using CYVIVO.Resources.Employees;
 using System.Linq.Expressions;
 using CYVIVO.ObjectModel;
-using CYVIVO.Tech.ObjectModel;
 using CYVIVO.FMEA.Standards.ApStandards;
 using CYVIVO.FMEA;
 using CYVIVO.FMEA.Common;

@@ -5,10 +5,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.CSM;
-using CYVIVO.CSM.Products;
 using CYVIVO.CSM.Customers;
-using CYVIVO.CSM.Supplies;
-using CYVIVO.EMS.EquipmentPrograms;
 
 namespace CYVIVO.Elec.MES.DashboardDemo.Ageing
 {

@@ -1,10 +1,8 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.Extension;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Tech.Infrastructure;
 
 namespace CYVIVO.Elec.MES.DashboardDemo.Ageing
 {

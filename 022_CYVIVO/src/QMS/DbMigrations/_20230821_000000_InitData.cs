@@ -9,9 +9,7 @@ using CYVIVO.Domain;
 using CYVIVO.Common.Catalogs;
 using CYVIVO.EApproval;
 using CYVIVO.EApproval.Common;
-using CYVIVO.Extensions;
 using CYVIVO.Common.Configs;
-using CYVIVO.LookupTypes;
 
 namespace CYVIVO.QMS.DbMigrations
 {

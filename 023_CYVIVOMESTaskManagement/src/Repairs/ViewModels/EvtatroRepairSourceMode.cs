@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Packages.Packs;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.TaskManagement.Repairs.ViewModels

@@ -1,11 +1,8 @@
 using System;
 using CYVIVO;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Serialization;
-using CYVIVO.Misc;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Query;
 
 
 

@@ -1,7 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.SPC.Parameters.ViewModels;
 using System;
 
 namespace CYVIVO.SPC.SpcCharts.ViewModels

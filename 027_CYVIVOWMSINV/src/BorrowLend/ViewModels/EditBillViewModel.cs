@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.WMS.INV.BorrowLend;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;

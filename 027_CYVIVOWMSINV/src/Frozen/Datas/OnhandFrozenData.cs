@@ -1,4 +1,3 @@
-using CYVIVO.WMS.INV.Frozen.Controllers;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using System;

@@ -1,4 +1,3 @@
-using CYVIVO.Inventory.Task;
 
 namespace CYVIVO.WMS.INV.Interfaces.Datas
 {

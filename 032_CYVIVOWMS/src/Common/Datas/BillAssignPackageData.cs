@@ -1,7 +1,6 @@
 using System;
 using CYVIVO;
 using CYVIVO.Core;
-using CYVIVO.SystemData;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common;
@@ -9,7 +8,6 @@ using CYVIVO.Common;
 using CYVIVO.WMS;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
-using CYVIVO.Inventory.Task;
 using CYVIVO.Packages;
 using System.Collections.Generic;
 

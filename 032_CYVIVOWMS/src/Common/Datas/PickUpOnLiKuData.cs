@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Inventory.Task;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;
 using CYVIVO.Warehouses;

@@ -1,6 +1,5 @@
 using CYVIVO;
 using CYVIVO.Core;
-using CYVIVO.SystemData;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common;
@@ -8,7 +7,6 @@ using CYVIVO.Common;
 using CYVIVO.WMS;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
-using CYVIVO.Inventory.Task;
 using CYVIVO.Packages;
 using System.Collections.Generic;
 

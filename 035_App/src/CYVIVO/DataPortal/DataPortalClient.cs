@@ -20,7 +20,6 @@ using CYVIVO.Diagnostics;
 using CYVIVO.Domain;
 using CYVIVO.Modules;
 using CYVIVO.Reflection;
-using CYVIVO.Runtime;
 using CYVIVO.Security;
 using CYVIVO.Serialization;
 using CYVIVO.Threading;

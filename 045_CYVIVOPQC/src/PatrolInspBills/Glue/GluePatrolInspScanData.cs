@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Exceptions;
 namespace CYVIVO.PQC.PatrolInspBills.Glue
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using CYVIVO.Core.Common.Exts;
 using System;
 
 namespace CYVIVO.WMS.Receipt.Interfaces.Datas

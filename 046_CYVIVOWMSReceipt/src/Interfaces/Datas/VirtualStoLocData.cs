@@ -1,4 +1,3 @@
-using CYVIVO.Core.Common.Utils;
 
 namespace CYVIVO.WMS.Receipt.Interfaces.Datas
 {

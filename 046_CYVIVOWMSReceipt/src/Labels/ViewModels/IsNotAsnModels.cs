@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using CYVIVO.Domain;
 using CYVIVO.Inventory;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Multilingual;
 using CYVIVO.Warehouses;
 using CYVIVO.MES;
 using CYVIVO.Packages;
@@ -12,9 +11,7 @@ using CYVIVO.Items;
 using CYVIVO.WMS.Enums;
 using System;
 using System.Linq.Expressions;
-using CYVIVO.WMS.Rbac;
 using CYVIVO.ObjectModel;
-using CYVIVO.MES.Packages;
 using CYVIVO.WMS.Shipment;
 
 namespace CYVIVO.WMS.Receipt.Labels.ViewModels

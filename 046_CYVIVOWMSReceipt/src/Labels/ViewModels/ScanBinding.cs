@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Packages;
-using CYVIVO.WMS.Barcodes;
 
 namespace CYVIVO.WMS.Receipt.Labels.ViewModels
 {

@@ -1,19 +1,13 @@
 using System;
 using System.ComponentModel;
 using System.Linq.Expressions;
-using CYVIVO.Dock;
 using CYVIVO.Domain;
-using CYVIVO.Inventory.Reason;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
-using CYVIVO.Services.Query;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.Inventory.Inventories;
-using CYVIVO.WMS.Shipment.InventoryTask;
 
 namespace CYVIVO.WMS.Receipt.OtherReceipt.ViewModels
 {

@@ -1,5 +1,4 @@
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.Shipment.Entities;
 
 namespace CYVIVO.WMS.Shipment.Interfaces.Data
 {

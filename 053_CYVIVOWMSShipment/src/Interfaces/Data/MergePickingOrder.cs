@@ -1,5 +1,4 @@
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.Shipment.Entities;
 using System;
 
 namespace CYVIVO.WMS.Shipment.Interfaces.Data

@@ -1,4 +1,3 @@
-using CYVIVO.Datas.Excels.ExportExps;
 using System;
 
 namespace CYVIVO.WMS.Shipment.Interfaces.Data

@@ -1,17 +1,13 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
-using CYVIVO.EventBus;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MaterialDistribution;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.EntityConfig;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using System;
 using System.Linq.Expressions;
 using CYVIVO.Packages.ItemLabels;
 using System.ComponentModel.DataAnnotations;
-using CYVIVO.WMS.Receipt.Receipts.VMIReceipts.Views;
 using CYVIVO.Data;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;

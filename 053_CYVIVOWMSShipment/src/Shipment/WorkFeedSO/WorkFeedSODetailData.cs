@@ -1,15 +1,6 @@
 using System;
 using CYVIVO.Core;
-using CYVIVO.Core.IdentityMultilingual;
-using CYVIVO.Core.OrderMarkups;
-using CYVIVO.ZENNOTIA.BaseData.Common;
-using CYVIVO.Core.BaseDatas;
-using CYVIVO.Core.Datas;
-using CYVIVO.Core.Organizations;
-using CYVIVO.Core.Datas.InOutBoundEnum;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Location;
-using CYVIVO.WMS.Common.Codes;
 using CYVIVO.Domain;
 
 namespace CYVIVO.WMS.Shipment.Shipment.WorkFeedSO

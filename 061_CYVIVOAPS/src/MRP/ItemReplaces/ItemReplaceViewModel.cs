@@ -1,9 +1,6 @@
 using System;
 using CYVIVO.ManagedProperty;
-using Infrastructure;
 using CYVIVO.APS.ProcessTechOrders;
-using CYVIVO.CSM.Common.Domain;
-using CYVIVO.CSM.Factories;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;

@@ -1,7 +1,5 @@
 using System;
-using CYVIVO.Core.Assignment;
 
-using CYVIVO.Domain.Enums;
 
 namespace CYVIVO.APS.Kitting.ItemKittingConfigs.Models
 {

@@ -1,4 +1,3 @@
-using CYVIVO.APS.Common.Kitting;
 using CYVIVO.APS.Kitting.SupplyOnways;
 using System;
 

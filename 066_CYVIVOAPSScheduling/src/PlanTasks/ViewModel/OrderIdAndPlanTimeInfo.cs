@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.ProductionOrders.Managements;
 
 namespace CYVIVO.APS.Scheduling.PlanTasks.ViewModel
 {

@@ -1,12 +1,10 @@
 using System;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.DataAnnotations;
 
 namespace CYVIVO.APS.Scheduling.PlanTasks.ViewModel
 {
     using CYVIVO.APS.Common.Schedulings;
     using CYVIVO.APS.ProcessTechOrders;
-    using CYVIVO.APS.ProductionOrders.Managements;
     using CYVIVO.Resources;
 
     /// <summary>

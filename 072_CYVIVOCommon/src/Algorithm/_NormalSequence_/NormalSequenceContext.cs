@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CYVIVO.Common.CodeRules;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 

@@ -1,4 +1,3 @@
-using CYVIVO.Common.CYVIVOObject;
 using System.ComponentModel.DataAnnotations;
 
 namespace CYVIVO.Core.Interfases.Datas

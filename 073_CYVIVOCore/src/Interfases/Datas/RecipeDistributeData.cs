@@ -1,4 +1,3 @@
-using CYVIVO.Common.CYVIVOObject;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using CYVIVO.ObjectModel;
 using CYVIVO.WorkFlow.Base.FlowDefinitions.Categorys;
-using CYVIVO.Domain.Database;
 using CYVIVO.Domain;
 using Newtonsoft.Json;
 

@@ -1,4 +1,3 @@
-using CYVIVO.EventMessages.Receipt;
 using CYVIVO.Services;
 
 namespace CYVIVO.EventMessages.QMS.StorageInspections

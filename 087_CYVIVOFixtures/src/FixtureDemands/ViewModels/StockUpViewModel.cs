@@ -2,10 +2,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain;
-using CYVIVO.Extensions;
 using CYVIVO.ObjectModel;
-using CYVIVO.Warehouses.Models;
-using CYVIVO.TurnoverTools.Enums;
 
 namespace CYVIVO.Fixtures.FixtureDemands.ViewModels
 {

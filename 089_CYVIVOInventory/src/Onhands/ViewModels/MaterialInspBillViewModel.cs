@@ -3,8 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
-using CYVIVO.RuleEngine;
-using CYVIVO.UIModel;
 
 namespace CYVIVO.Inventory.Onhands.ViewModels
 {

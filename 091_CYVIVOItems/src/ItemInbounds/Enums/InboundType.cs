@@ -1,4 +1,3 @@
-using CYVIVO.Core.Items.Enums;
 using CYVIVO.ObjectModel;
 
 

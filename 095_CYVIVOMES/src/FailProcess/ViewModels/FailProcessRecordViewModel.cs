@@ -5,24 +5,12 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Domain.Query;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Packages.ItemLabels;
-using CYVIVO.Domain.Services;
-using CYVIVO.Domain.EventBus.Events;
-using CYVIVO.Tech.BillTypes;
-using CYVIVO.Tech.Documents;
-using CYVIVO.Tech.Numbering;
 using CYVIVO.Items;
 using CYVIVO.Core;
-using CYVIVO.Defects;
-using CYVIVO.Core.Users;
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.Services;
 using CYVIVO.DataAuth;
-using CYVIVO.MES.Products;
 using System.Reflection;
-using CYVIVO.Core.ViewModels;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.Domain.Commands;
-using CYVIVO.Domain.Commands.Validators;
 using CYVIVO.MES.WIP;
 
 namespace CYVIVO.MES.FailProcess.ViewModels

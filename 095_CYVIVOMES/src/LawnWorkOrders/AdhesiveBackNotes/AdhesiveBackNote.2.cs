@@ -1,4 +1,3 @@
-using CYVIVO.MES.Common;
 using CYVIVO.Domain;
 using CYVIVO.Common;
 

@@ -1,13 +1,7 @@
 using System;
 
 using CYVIVO.Common;
-using CYVIVO.Common.CodeRules;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Content;
-using CYVIVO.Common.Intl;
-using CYVIVO.Common.Metadata;
-using CYVIVO.Common.Querying;
-using CYVIVO.Common.Querying.Linq;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

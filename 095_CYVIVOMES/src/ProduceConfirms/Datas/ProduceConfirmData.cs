@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CYVIVO.Core.ApiModels;
 
 namespace CYVIVO.MES.ProduceConfirms.Datas
 {

@@ -1,7 +1,6 @@
 namespace CYVIVO.MES.ProductionSchedulings.ViewModels
 {
     using CYVIVO.Configuration;
-    using CYVIVO.Core.MetaExtension;
     using CYVIVO.Domain;
     using CYVIVO.MetaModel;
     using CYVIVO.ObjectModel;

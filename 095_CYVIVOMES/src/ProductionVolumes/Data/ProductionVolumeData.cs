@@ -2,12 +2,7 @@ using Newtonsoft.Json;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
-using CYVIVO.Metadata.Annotations;
-using CYVIVO.Metadata.Support;
-using CYVIVO.Metadata.Validation;
 using CYVIVO.ObjectModel;
-using CYVIVO.Data.Common;
 using CYVIVO.Items.Items.Enums;
 
 namespace CYVIVO.MES.ProductionVolumes.Data

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.LES.PriceLists;
 using CYVIVO.Services;
 
 namespace CYVIVO.MES.WIP.ApiModels

@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items.Items.Enums;
 using CYVIVO.ObjectModel;
-using CYVIVO.WorkBench;
 using System;
 using System.ComponentModel.DataAnnotations;
 

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Sql;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 

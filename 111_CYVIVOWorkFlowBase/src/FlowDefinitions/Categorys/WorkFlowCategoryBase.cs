@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using CYVIVO.Domain;
-using CYVIVO.Data.Enums;
 using System;
 
 namespace CYVIVO.WorkFlow.Base.FlowDefinitions.Categorys

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.Serialization;
 using CYVIVO.ObjectModel;
 using System;
 using System.Linq.Expressions;

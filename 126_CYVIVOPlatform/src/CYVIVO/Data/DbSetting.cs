@@ -43,16 +43,22 @@ namespace CYVIVO.Data
         public static DbSetting FindOrCreate(string dbSettingName)
         {
             if (string.IsNullOrWhiteSpace(dbSettingName)) dbSettingName = DefaultName;
-            return _settings.GetOrAdd(dbSettingName, name =>
+            if (_settings.TryGetValue(dbSettingName, out var existing) && existing.IsExplicit) return existing;
+            var cs = AppRuntime.Config.GetConnectionString(dbSettingName);
+            if (string.IsNullOrWhiteSpace(cs) && !string.Equals(dbSettingName, DefaultName, StringComparison.OrdinalIgnoreCase))
             {
-                var cs = AppRuntime.Config.GetConnectionString(name);
-                if (string.IsNullOrWhiteSpace(cs) && !string.Equals(name, DefaultName, StringComparison.OrdinalIgnoreCase))
-                    cs = AppRuntime.Config.GetConnectionString(DefaultName);
-                if (string.IsNullOrWhiteSpace(cs))
-                    throw new InvalidOperationException("没有找到数据库连接字符串：" + name);
-                var provider = AppRuntime.Config.Get<string>("ConnectionProviders." + name, null) ?? ProviderMySql;
-                return new DbSetting { Name = name, ConnectionString = cs, ProviderName = provider };
-            });
+                // 未配置的连接名使用 master（也可能是用 SetSetting 设置的 master）
+                if (_settings.TryGetValue(DefaultName, out var master) && master.IsExplicit) cs = master.ConnectionString;
+                else cs = AppRuntime.Config.GetConnectionString(DefaultName);
+            }
+            if (string.IsNullOrWhiteSpace(cs))
+                throw new InvalidOperationException("没有找到数据库连接字符串：" + dbSettingName);
+            // 设置文件变化（如服务器重新读取设置）后按新的连接字符串重建
+            if (existing != null && existing.ConnectionString == cs) return existing;
+            var provider = AppRuntime.Config.Get<string>("ConnectionProviders." + dbSettingName, null) ?? ProviderMySql;
+            var setting = new DbSetting { Name = dbSettingName, ConnectionString = cs, ProviderName = provider };
+            _settings[dbSettingName] = setting;
+            return setting;
         }
 
         /// <summary>

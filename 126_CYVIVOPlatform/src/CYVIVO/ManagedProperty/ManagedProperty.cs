@@ -96,6 +96,9 @@ namespace CYVIVO.ManagedProperty
         private static readonly Dictionary<Type, List<Type>> _declarersByOwner = new Dictionary<Type, List<Type>>();
         private static bool _declarersScanned;
         private static int _index;
+        private static int _version;
+        private static readonly Dictionary<Type, KeyValuePair<int, IReadOnlyList<IManagedProperty>>> _cache = new Dictionary<Type, KeyValuePair<int, IReadOnlyList<IManagedProperty>>>();
+        private static readonly HashSet<Type> _initialized = new HashSet<Type>();
 
         internal static int NextIndex()
         {
@@ -117,6 +120,7 @@ namespace CYVIVO.ManagedProperty
                 }
                 var old = list.FindIndex(p => p.Name == property.Name);
                 if (old >= 0) list[old] = property; else list.Add(property);
+                _version++;
             }
         }
 
@@ -138,6 +142,23 @@ namespace CYVIVO.ManagedProperty
         /// </summary>
         public static IReadOnlyList<IManagedProperty> GetProperties(Type ownerType)
         {
+            KeyValuePair<int, IReadOnlyList<IManagedProperty>> cached;
+            lock (_lock)
+            {
+                if (_cache.TryGetValue(ownerType, out cached) && cached.Key == _version) return cached.Value;
+            }
+            var version = _version;
+            var result = BuildProperties(ownerType);
+            lock (_lock)
+            {
+                // 构建期间有新的注册（静态构造中注册）时，下次重新构建
+                _cache[ownerType] = new KeyValuePair<int, IReadOnlyList<IManagedProperty>>(version == _version ? version : -1, result);
+            }
+            return result;
+        }
+
+        private static IReadOnlyList<IManagedProperty> BuildProperties(Type ownerType)
+        {
             var chain = new List<Type>();
             for (var t = ownerType; t != null && t != typeof(object); t = t.BaseType) chain.Insert(0, t);
             var result = new List<IManagedProperty>();
@@ -149,7 +170,7 @@ namespace CYVIVO.ManagedProperty
                     if (i >= 0) result[i] = p; else result.Add(p);
                 }
             }
-            return result;
+            return result.ToArray();
         }
 
         /// <summary>
@@ -166,6 +187,10 @@ namespace CYVIVO.ManagedProperty
         public static void EnsureInitialized(Type ownerType)
         {
             if (ownerType == null || ownerType.ContainsGenericParameters) return;
+            lock (_lock)
+            {
+                if (!_initialized.Add(ownerType)) return;
+            }
             try { RuntimeHelpers.RunClassConstructor(ownerType.TypeHandle); } catch (TypeInitializationException) { }
             foreach (var declarer in GetDeclarers(ownerType))
             {

@@ -1,8 +1,5 @@
 using System;
-using CYVIVO.Common.ObjectModel;
 using CYVIVO.EMS.Equipments.Accounts;
-using CYVIVO.EMS.Repairs.Applys;
-using CYVIVO.EMS.Statistices;
 
 
 namespace CYVIVO.EMS.Repairs.QualityRepairs.Models

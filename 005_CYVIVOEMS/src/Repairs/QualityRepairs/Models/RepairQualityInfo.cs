@@ -1,5 +1,4 @@
 using CYVIVO.Common.Attachments;
-using CYVIVO.Common.ObjectModel;
 using CYVIVO.EMS.Repairs.QualityRepairs;
 using System;
 

@@ -1,8 +1,6 @@
-using CYVIVO.CSM.DevSystems.Systems;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.QMS.IdentificationMap.CodingSoftware;
 using System;
 
 namespace CYVIVO.PQC.PatrolInspBills.Glue.ViewModels

@@ -1,7 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.QMS.IdentificationMap.CodingSoftware;
 using System;
 
 namespace CYVIVO.PQC.PatrolInspBills.Glue.ViewModels

@@ -1,8 +1,6 @@
 using System;
 
 using CYVIVO.Domain;
-using CYVIVO.Domain.Entities;
-using CYVIVO.Domain.Persistent;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ObjectModel;
 

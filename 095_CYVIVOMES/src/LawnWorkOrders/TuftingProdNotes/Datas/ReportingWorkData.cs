@@ -1,6 +1,4 @@
-using CYVIVO.CSM.Services;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.MES.LawnWorkOrders.LawnWorkProcs;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Resources.WipResources;
 using System;

@@ -4,8 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Services;
 using CYVIVO.ObjectModel;
-using CYVIVO.Core.CodeManager;
-using CYVIVO.ZENNOTIA.BaseData.CodeManager;
 using CYVIVO.ManagedProperty;
 
 namespace CYVIVO.MES.ProduceConfirms.Common.Entity

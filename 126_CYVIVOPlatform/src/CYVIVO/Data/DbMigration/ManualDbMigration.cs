@@ -166,8 +166,16 @@ namespace CYVIVO.Data.DbMigration
         {
             var names = GetConfiguredNames();
             var entityTypes = GetMappedEntityTypes();
-            foreach (var name in names) MigrateTables(name, entityTypes);
-            foreach (var name in names) RunManualMigrations(name);
+            foreach (var name in names)
+            {
+                try { MigrateTables(name, entityTypes); }
+                catch (Exception ex) { AppRuntime.Logger.Error("连接 " + name + " 的表未能建立", ex); }
+            }
+            foreach (var name in names)
+            {
+                try { RunManualMigrations(name); }
+                catch (Exception ex) { AppRuntime.Logger.Error("连接 " + name + " 的迁移未能运行", ex); }
+            }
         }
 
         /// <summary>
@@ -176,6 +184,7 @@ namespace CYVIVO.Data.DbMigration
         public static int MigrateTables(string dbSettingName, IEnumerable<Type> entityTypes)
         {
             var setting = Data.DbSetting.FindOrCreate(dbSettingName);
+            EnsureDatabase(setting);
             var count = 0;
             using (var db = DbAccesserFactory.Create(setting))
             {
@@ -237,6 +246,26 @@ namespace CYVIVO.Data.DbMigration
                 catch (Exception ex)
                 {
                     AppRuntime.Logger.Error("迁移 " + key + " 运行失败", ex);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 连接字符串中的数据库不存在时建立它
+        /// </summary>
+        public static void EnsureDatabase(DbSetting setting)
+        {
+            var builder = new MySqlConnector.MySqlConnectionStringBuilder(setting.ConnectionString);
+            var database = builder.Database;
+            if (string.IsNullOrWhiteSpace(database)) return;
+            builder.Database = string.Empty;
+            using (var conn = new MySqlConnector.MySqlConnection(builder.ConnectionString))
+            {
+                conn.Open();
+                using (var cmd = conn.CreateCommand())
+                {
+                    cmd.CommandText = "CREATE DATABASE IF NOT EXISTS `" + database.Replace("`", "``") + "` DEFAULT CHARACTER SET utf8mb4";
+                    cmd.ExecuteNonQuery();
                 }
             }
         }

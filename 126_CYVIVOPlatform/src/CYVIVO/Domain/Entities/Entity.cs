@@ -86,6 +86,33 @@ namespace CYVIVO.Domain
 
         private static long _last;
 
+        [ThreadStatic]
+        private static int _suppressLazyLoad;
+
+        /// <summary>当前线程是否暂停了延迟加载（序列化实体时）</summary>
+        public static bool IsLazyLoadSuppressed { get { return _suppressLazyLoad > 0; } }
+
+        /// <summary>
+        /// 在当前线程暂停引用实体与子列表的延迟加载，直到返回的对象被释放。
+        /// 序列化、反序列化实体时自动使用，使其只写出（读入）已加载的部分。
+        /// </summary>
+        public static IDisposable SuppressLazyLoad()
+        {
+            _suppressLazyLoad++;
+            return new Releaser();
+        }
+
+        private sealed class Releaser : IDisposable
+        {
+            private bool _done;
+            public void Dispose()
+            {
+                if (_done) return;
+                _done = true;
+                if (_suppressLazyLoad > 0) _suppressLazyLoad--;
+            }
+        }
+
         /// <summary>
         /// 进程内的主键生成：基于时间且单调递增。
         /// </summary>
@@ -184,9 +211,9 @@ namespace CYVIVO.Domain
         }
 
         /// <summary>取本实体类型的仓库（由数据层提供）</summary>
-        public virtual object GetRepository()
+        public virtual IRepository GetRepository()
         {
-            return EntityDataHooks.GetRepository != null ? EntityDataHooks.GetRepository(this.GetType()) : null;
+            return EntityDataHooks.GetRepository != null ? EntityDataHooks.GetRepository(this.GetType()) as IRepository : null;
         }
 
         #endregion
@@ -275,6 +302,8 @@ namespace CYVIVO.Domain
             if (rp != null) return this.GetRefEntity(rp);
             var lp = property as IListProperty;
             if (lp != null) return this.GetList(lp);
+            var rid = property as IRefIdProperty;
+            if (rid != null) return this.ReadRefId(rid) ?? rid.GetDefaultValue(this);
             return base.GetProperty(property);
         }
 
@@ -311,7 +340,8 @@ namespace CYVIVO.Domain
 
         protected override void OnPropertyChanged(ManagedPropertyChangedEventArgs e)
         {
-            if (e.Property != IdProperty || !this.IsNew) this.MarkChanged();
+            // 反序列化时状态由读入的 PersistenceStatus 决定
+            if (_serializationState != 2 && (e.Property != IdProperty || !this.IsNew)) this.MarkChanged();
             this.RaiseDependents(e);
             base.OnPropertyChanged(e);
         }
@@ -323,22 +353,10 @@ namespace CYVIVO.Domain
         {
             foreach (var p in ManagedPropertyRepository.GetProperties(this.GetType()))
             {
-                var ro = p as IComputedProperty;
-                if (ro == null || p == e.Property) continue;
-                var deps = GetDependencies(p);
-                if (deps != null && deps.Contains(e.Property))
-                {
-                    this.OnPropertyChanged(p.Name);
-                }
+                var dp = p as IDependentProperty;
+                if (dp == null || p == e.Property) continue;
+                if (Array.IndexOf(dp.Dependencies, e.Property) >= 0) this.OnPropertyChanged(p.Name);
             }
-        }
-
-        private static IManagedProperty[] GetDependencies(IManagedProperty p)
-        {
-            var t = p.GetType();
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(ReadOnlyProperty<>))
-                return (IManagedProperty[])t.GetProperty("Dependencies").GetValue(p);
-            return null;
         }
 
         #endregion
@@ -355,16 +373,32 @@ namespace CYVIVO.Domain
         /// </summary>
         public dynamic GetRefId(IRefIdProperty property)
         {
+            var value = this.ReadRefId(property);
+            return value ?? property.GetDefaultValue(this);
+        }
+
+        /// <summary>
+        /// 引用 Id 的当前值：已保存的 Id；没有时取已设置的引用实体的 Id（实体在设置后才得到 Id 时）。
+        /// </summary>
+        private object ReadRefId(IRefIdProperty property)
+        {
             object value;
             if (this.Values.TryGetValue(property, out value) && value != null) return value;
-            return property.GetDefaultValue(this);
+            Entity entity;
+            var ep = property.RefEntityProperty;
+            if (ep != null && _refEntities != null && _refEntities.TryGetValue(ep, out entity) && entity != null && entity.HasId)
+            {
+                value = NormalizeId(entity.GetId());
+                this.Values[property] = value;
+                return value;
+            }
+            return null;
         }
 
         /// <summary>读取引用 Id 的原值（未设置时为 null）</summary>
         public object GetRefNullableIdObject(IRefIdProperty property)
         {
-            object value;
-            return this.Values.TryGetValue(property, out value) ? value : null;
+            return this.ReadRefId(property);
         }
 
         /// <summary>
@@ -372,15 +406,12 @@ namespace CYVIVO.Domain
         /// </summary>
         public double? GetRefNullableId(IRefIdProperty property)
         {
-            object value;
-            if (this.Values.TryGetValue(property, out value) && value != null)
-            {
-                if (value is double) return (double)value;
-                try { return Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture); }
-                catch (FormatException) { return null; }
-                catch (InvalidCastException) { return null; }
-            }
-            return null;
+            var value = this.ReadRefId(property);
+            if (value == null) return null;
+            if (value is double) return (double)value;
+            try { return Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture); }
+            catch (FormatException) { return null; }
+            catch (InvalidCastException) { return null; }
         }
 
         /// <summary>
@@ -427,7 +458,7 @@ namespace CYVIVO.Domain
             if (this.RefEntities.TryGetValue(property, out entity)) return entity;
             object id;
             if (property.RefIdProperty == null || !this.Values.TryGetValue(property.RefIdProperty, out id) || id == null) return null;
-            if (EntityDataHooks.LoadById == null) return null;
+            if (EntityDataHooks.LoadById == null || !this.CanLazyLoad) return null;
             entity = EntityDataHooks.LoadById(property.RefEntityType, id);
             if (entity != null) this.RefEntities[property] = entity;
             return entity;
@@ -444,6 +475,8 @@ namespace CYVIVO.Domain
         /// <summary>设置引用实体</summary>
         public void SetRefEntity(IRefEntityProperty property, Entity value, ManagedPropertyChangedSource source = ManagedPropertyChangedSource.FromProperty)
         {
+            // 反序列化时，空的引用实体表示“未加载”，不清除已读入的 Id
+            if (value == null && _serializationState == 2) return;
             Entity old;
             this.RefEntities.TryGetValue(property, out old);
             var idProperty = property.RefIdProperty;
@@ -486,10 +519,8 @@ namespace CYVIVO.Domain
             if (refProperty == null || this.Values.Count == 0) return;
             foreach (var key in this.Values.Keys.ToArray())
             {
-                var t = key.GetType();
-                if (!t.IsGenericType || t.GetGenericTypeDefinition() != typeof(ViewProperty<>)) continue;
-                var root = (string)t.GetProperty("RootPropertyName").GetValue(key);
-                if (root == refProperty.Name) this.Values.Remove(key);
+                var vp = key as IViewProperty;
+                if (vp != null && vp.RootPropertyName == refProperty.Name) this.Values.Remove(key);
             }
         }
 
@@ -555,18 +586,20 @@ namespace CYVIVO.Domain
             object value;
             if (this.Values.TryGetValue(property, out value) && value != null) return (EntityList)value;
             EntityList list = null;
-            if (!this.IsNew)
+            if (!this.IsNew && this.CanLazyLoad)
             {
                 var provider = property.ListMeta == null ? null : property.ListMeta.DataProvider;
                 if (provider != null) list = provider.Load(this) as EntityList;
                 else if (EntityDataHooks.LoadChildren != null && this.HasId) list = EntityDataHooks.LoadChildren(this, property);
             }
+            var notLoaded = list == null && !this.IsNew && !this.CanLazyLoad && _serializationState != 2;
             if (list == null)
             {
                 list = EntityList.CreateList(property.PropertyType, property.ItemType);
             }
             list.SetParent(this);
-            this.WriteValue(property, list);
+            // 序列化等暂停加载时读到的空列表不记下，之后读取时仍会加载
+            if (!notLoaded) this.WriteValue(property, list);
             return list;
         }
 
@@ -648,6 +681,32 @@ namespace CYVIVO.Domain
         {
             return this.GetType().Name + "(" + this.GetId() + ")";
         }
+
+        #region 序列化时不做延迟加载
+
+        /// <summary>0：无；1：正在序列化；2：正在反序列化</summary>
+        [NonSerialized]
+        private byte _serializationState;
+
+        /// <summary>是否可以延迟加载：本实体正在（反）序列化或当前线程暂停时不加载</summary>
+        private bool CanLazyLoad
+        {
+            get { return _serializationState == 0 && !EntityDataHooks.IsLazyLoadSuppressed; }
+        }
+
+        [System.Runtime.Serialization.OnSerializing]
+        private void OnSerializingEntity(System.Runtime.Serialization.StreamingContext context) { _serializationState = 1; }
+
+        [System.Runtime.Serialization.OnSerialized]
+        private void OnSerializedEntity(System.Runtime.Serialization.StreamingContext context) { _serializationState = 0; }
+
+        [System.Runtime.Serialization.OnDeserializing]
+        private void OnDeserializingEntity(System.Runtime.Serialization.StreamingContext context) { _serializationState = 2; }
+
+        [System.Runtime.Serialization.OnDeserialized]
+        private void OnDeserializedEntity(System.Runtime.Serialization.StreamingContext context) { _serializationState = 0; }
+
+        #endregion
     }
 
     /// <summary>

@@ -57,8 +57,6 @@ namespace CYVIVO.Domain
         public DateTimePart DateTimePart { get; set; }
         /// <summary>是否参与序列化</summary>
         public bool Serializable { get; set; } = true;
-        /// <summary>值改变时的回调</summary>
-        public Action<Entity, ManagedPropertyChangedEventArgs> PropertyChangedCallBack { get; set; }
     }
 
     /// <summary>
@@ -159,10 +157,26 @@ namespace CYVIVO.Domain
     }
 
     /// <summary>
+    /// 有依赖属性的只读属性
+    /// </summary>
+    internal interface IDependentProperty : IManagedProperty
+    {
+        IManagedProperty[] Dependencies { get; }
+    }
+
+    /// <summary>
+    /// 视图属性
+    /// </summary>
+    internal interface IViewProperty : IManagedProperty
+    {
+        string RootPropertyName { get; }
+    }
+
+    /// <summary>
     /// 视图属性：沿引用路径（如 p =&gt; p.Item.Code）读取值。
     /// </summary>
     [Serializable]
-    public class ViewProperty<T> : Property<T>, IComputedProperty
+    public class ViewProperty<T> : Property<T>, IComputedProperty, IViewProperty
     {
         private readonly MemberInfo[] _path;
         private readonly Func<object, object> _compiled;
@@ -242,7 +256,7 @@ namespace CYVIVO.Domain
     /// 只读属性：值由委托算出，依赖的属性改变时一起通知改变。
     /// </summary>
     [Serializable]
-    public class ReadOnlyProperty<T> : Property<T>, IComputedProperty
+    public class ReadOnlyProperty<T> : Property<T>, IComputedProperty, IDependentProperty
     {
         private readonly Func<object, T> _getter;
 
@@ -355,6 +369,7 @@ namespace CYVIVO.Domain
                     case ReferenceType.ChildParent:
                     case ReferenceType.MasterDetail:
                     case ReferenceType.Composition:
+                    case ReferenceType.TreeParent:
                         return true;
                     default:
                         return false;

@@ -50,6 +50,13 @@ namespace CYVIVO.ObjectModel
         Time,
         Seconds,
         CurrentWeek,
+        ShortDate,
+        Today,
+        End,
+        YearMonthDay,
+        OnlyDate,
+        EndOfDate,
+        DatePart,
     }
 
     /// <summary>

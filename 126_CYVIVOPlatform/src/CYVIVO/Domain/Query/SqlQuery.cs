@@ -173,20 +173,12 @@ namespace CYVIVO.Domain.Query
             return "IFNULL(" + t.Alias + "." + DbTable.Quote(t.Table.PhantomColumn.Name) + ", 0) = 0";
         }
 
-        private string InvOrgCondition(TableSource t)
-        {
-            if (t.Table.InvOrgColumn == null || !AppRuntime.InvOrg.HasValue) return null;
-            return t.Alias + "." + DbTable.Quote(t.Table.InvOrgColumn.Name) + " = " + _ctx.AddParameter(AppRuntime.InvOrg.Value);
-        }
-
-        /// <summary>所有条件（含伪删除、库存组织）</summary>
+        /// <summary>所有条件（含伪删除；库存组织的条件由 Querying 事件的处理者追加）</summary>
         public string BuildWhere()
         {
             var parts = _wheres.Select(w => QueryFactory.Render(w, _ctx)).Where(w => !string.IsNullOrEmpty(w)).ToList();
             var ph = PhantomCondition(this.Main);
             if (ph != null) parts.Add(ph);
-            var org = InvOrgCondition(this.Main);
-            if (org != null) parts.Add(org);
             return parts.Count == 0 ? string.Empty : " WHERE " + string.Join(" AND ", parts);
         }
 

@@ -204,6 +204,9 @@ namespace CYVIVO.Domain
     [Serializable]
     public abstract class Criteria : Entity
     {
+        /// <summary>服务容器</summary>
+        protected static CYVIVO.Services.ServiceContainer Service => AppRuntime.Service;
+
         /// <summary>分页信息（默认不分页）</summary>
         public PagingInfo PagingInfo { get; set; } = new PagingInfo(1, int.MaxValue, false);
 

@@ -448,6 +448,11 @@ namespace CYVIVO.Domain.ORM
     public class RdbDataProvider : RepositoryDataProvider
     {
         /// <summary>
+        /// 明细表列名的前缀
+        /// </summary>
+        public const string DtlColumnPrefix = "";
+
+        /// <summary>
         /// 连接字符串的名称
         /// </summary>
         protected virtual string ConnectionStringSettingName => DbSetting.DefaultName;

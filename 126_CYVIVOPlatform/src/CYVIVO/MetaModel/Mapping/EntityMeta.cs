@@ -430,9 +430,20 @@ namespace CYVIVO.MetaModel
             if (this.ColumnMeta == null)
             {
                 IsExplicitlyUnmapped = false;
-                this.ColumnMeta = new ColumnMeta(this, EntityMeta.ToColumnName(this.Name));
+                this.ColumnMeta = new ColumnMeta(this, this.ExplicitColumnName() ?? EntityMeta.ToColumnName(this.Name));
             }
             return this.ColumnMeta;
+        }
+
+        /// <summary>
+        /// CLR 属性或属性字段上 [Column] 指定的列名
+        /// </summary>
+        private string ExplicitColumnName()
+        {
+            var flags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            var pi = this.Owner.EntityType.GetProperties(flags).FirstOrDefault(p => p.Name == this.Name);
+            var attr = pi == null ? null : (CYVIVO.Domain.ColumnAttribute)Attribute.GetCustomAttribute(pi, typeof(CYVIVO.Domain.ColumnAttribute), true);
+            return string.IsNullOrWhiteSpace(attr?.ColumnName) ? null : attr.ColumnName;
         }
 
         /// <summary>
