@@ -1,6 +1,7 @@
 using System;
 using CYVIVO.QMS.Common;
 using CYVIVO.ObjectModel;
+using CYVIVO.Domain;
 
 namespace CYVIVO.IQC.IqcBills
 {

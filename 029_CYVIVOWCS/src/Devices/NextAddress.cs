@@ -3,7 +3,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using System.Linq.Expressions;
 using CYVIVO.Equipments;
-using CYVIVO.WMS.Locations;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.WCS.Devices
 {

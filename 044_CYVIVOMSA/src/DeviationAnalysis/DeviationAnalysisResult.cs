@@ -2,8 +2,8 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.MetaModel;
 using CYVIVO.MSA.Common;
-using CYVIVO.MSA.MethodResults;
 using CYVIVO.ObjectModel;
+using CYVIVO.Domain;
 
 namespace CYVIVO.MSA.DeviationAnalysis
 {

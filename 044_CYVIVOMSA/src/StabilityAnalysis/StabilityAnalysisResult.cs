@@ -3,6 +3,7 @@ using CYVIVO.Domain;
 using CYVIVO.MSA.Common;
 using System;
 using System.Linq.Expressions;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MSA.StabilityAnalysis
 {

@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Concurrency;
 using CYVIVO.MSA.Common;
 
 namespace CYVIVO.MSA.StabilityAnalysis

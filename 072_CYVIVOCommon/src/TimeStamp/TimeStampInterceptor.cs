@@ -5,9 +5,7 @@ using CYVIVO.Domain.Query;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Utils;
-using CYVIVO.EventRoute;
 using CYVIVO.ObjectModel;
-using CYVIVO.Domain.EventRoute;
 using CYVIVO.Context;
 
 namespace CYVIVO.Common.TimeStamp {

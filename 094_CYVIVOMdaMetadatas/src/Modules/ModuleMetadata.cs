@@ -1,7 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.IO;
 using CYVIVO.ObjectModel;
 using System;
 using System.Diagnostics;

@@ -2,6 +2,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using System;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Mda.Metadatas.Modules
 {

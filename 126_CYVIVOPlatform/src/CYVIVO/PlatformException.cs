@@ -13,5 +13,10 @@ namespace CYVIVO
         public PlatformException(string message) : base(message) { }
 
         public PlatformException(string message, Exception inner) : base(message, inner) { }
+
+        /// <summary>
+        /// 反序列化时还原异常
+        /// </summary>
+        protected PlatformException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
     }
 }

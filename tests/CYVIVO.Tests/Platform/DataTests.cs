@@ -92,6 +92,38 @@ namespace CYVIVO.Tests.DataTestEntities
     {
         protected override void ConfigMeta() => Meta.MapTable("DT_ORDER_LINE").MapAllProperties();
     }
+
+    /// <summary>按客户汇总订单的视图（由多实体查询生成）</summary>
+    [Serializable]
+    public class DtCustomerTotal : DataEntity
+    {
+        public static readonly Property<string> CustomerNameProperty = P<DtCustomerTotal>.Register(e => e.CustomerName);
+        public string CustomerName { get => GetProperty(CustomerNameProperty); set => SetProperty(CustomerNameProperty, value); }
+
+        public static readonly Property<decimal> TotalQtyProperty = P<DtCustomerTotal>.Register(e => e.TotalQty);
+        public decimal TotalQty { get => GetProperty(TotalQtyProperty); set => SetProperty(TotalQtyProperty, value); }
+
+        public static readonly Property<int> OrderCountProperty = P<DtCustomerTotal>.Register(e => e.OrderCount);
+        public int OrderCount { get => GetProperty(OrderCountProperty); set => SetProperty(OrderCountProperty, value); }
+    }
+
+    internal class DtCustomerTotalConfig : EntityConfig<DtCustomerTotal>
+    {
+        protected override void ConfigMeta()
+        {
+            Meta.MapView(() => DB.Query<DtOrder>("o")
+                .Join<DtCustomer>("c", (o, c) => o.CustomerId == c.Id)
+                .GroupBy((o, c) => new { c.Id, c.Name })
+                .Select((o, c) => new { Id = c.Id, Customer_Name = c.Name, Total_Qty = o.Qty.SUM(), Order_Count = o.Id.COUNT() })
+                .ToQuery()).MapAllProperties();
+        }
+    }
+
+    /// <summary>只用于观察元数据配置事件的实体（封闭泛型，程序扫描不到，只在测试中第一次配置）</summary>
+    [Serializable]
+    public class DtMetaProbe<TTag> : DataEntity { }
+
+    public sealed class DtMetaProbeTag { }
 }
 
 namespace CYVIVO.Tests
@@ -254,6 +286,23 @@ namespace CYVIVO.Tests
         }
 
         [Fact]
+        public void EagerLoad_and_WithView_on_the_query_apply_when_it_runs()
+        {
+            var tag = Unique("W");
+            var customer = NewCustomer(tag + "Cust");
+            var order = new DtOrder { No = tag, CustomerId = customer.Id };
+            order.Lines.Add(new DtOrderLine { Item = "Z" });
+            RF.Save(order);
+
+            var first = RF.Query<DtOrder>().Where(o => o.No == tag).WithView().FirstOrDefault();
+            Assert.Equal(tag + "Cust", first.CustomerName);
+
+            var loaded = RF.Query<DtOrder>().Where(o => o.No == tag).EagerLoad(DtOrder.LinesProperty).ToList().Single();
+            Assert.True(loaded.IsListLoaded(DtOrder.LinesProperty));
+            Assert.Equal("Z", loaded.Lines.Single().Item);
+        }
+
+        [Fact]
         public void A_transaction_commits_or_rolls_back_as_a_whole()
         {
             var tag = Unique("T");
@@ -313,6 +362,130 @@ namespace CYVIVO.Tests
             RF.Delete(order);
             Assert.Null(RF.GetById<DtOrder>(order.Id));
             Assert.Equal(1, Scalar("SELECT IS_PHANTOM FROM DT_ORDER WHERE ID = " + order.Id));
+        }
+
+        [Fact]
+        public void A_join_chain_passes_every_joined_entity_to_the_next_lambda()
+        {
+            var tag = Unique("C");
+            var customer = NewCustomer(tag + "Cust");
+            var order = new DtOrder { No = tag, CustomerId = customer.Id };
+            order.Lines.Add(new DtOrderLine { Item = tag + "X" });
+            RF.Save(order);
+            RF.Save(new DtOrder { No = tag + "Other", CustomerId = customer.Id });
+
+            // 位置：(l, o, c) 依次为主表与连接的表；Where 只取前两个
+            var all = DB.Query<DtOrderLine>("l")
+                .Join<DtOrder>("o", (l, o) => l.OrderId == o.Id)
+                .Join<DtOrder, DtCustomer>("c", (o, c) => o.CustomerId == c.Id)
+                .Where((l, o) => o.No == tag)
+                .Select((l, o, c) => new { l.Item, o.No, c.Name })
+                .ToList();
+            Assert.Equal(new[] { tag + "X|" + tag + "|" + tag + "Cust" }, all.Select(r => r.Item + "|" + r.No + "|" + r.Name).ToArray());
+
+            // 参数名与 Join 时给出的别名相同时对应该表：c 为客户表
+            var byAlias = DB.Query<DtOrderLine>("l")
+                .Join<DtOrder>("o", (l, o) => l.OrderId == o.Id)
+                .Join<DtOrder, DtCustomer>("c", (o, c) => o.CustomerId == c.Id)
+                .Where(l => l.Item == tag + "X")
+                .Select((l, c) => new { CustomerId = c.Id })
+                .ToList();
+            Assert.Equal(customer.Id, byAlias.Single().CustomerId);
+
+            // 显式给出类型：按类型对应连接的表
+            var typed = DB.Query<DtOrderLine>(null)
+                .Join<DtOrder>((l, o) => l.OrderId == o.Id)
+                .Join<DtOrder, DtCustomer>((o, c) => o.CustomerId == c.Id)
+                .Select<DtCustomer>((l, c) => new { OrderNo = l.Item, CustomerName = c.Name })
+                .Where(l => l.Item == tag + "X")
+                .ToList<OrderRow>();
+            Assert.Equal(tag + "Cust", typed.Single().CustomerName);
+        }
+
+        [Fact]
+        public void A_view_mapped_from_a_grouped_join_query_sums_per_group()
+        {
+            var tag = Unique("G");
+            var a = NewCustomer(tag + "A");
+            var b = NewCustomer(tag + "B");
+            RF.Save(new DtOrder { No = tag + "1", CustomerId = a.Id, Qty = 2 });
+            RF.Save(new DtOrder { No = tag + "2", CustomerId = a.Id, Qty = 3 });
+            RF.Save(new DtOrder { No = tag + "3", CustomerId = b.Id, Qty = 4 });
+
+            var totals = RF.Query<DtCustomerTotal>().Where(t => t.CustomerName.StartsWith(tag)).OrderBy(t => t.CustomerName).ToList();
+            Assert.Equal(new[] { tag + "A:5:2", tag + "B:4:1" },
+                totals.Select(t => t.CustomerName + ":" + t.TotalQty.ToString("0") + ":" + t.OrderCount).ToArray());
+            Assert.Equal(a.Id, totals[0].Id);
+        }
+
+        [Fact]
+        public void Sql_counts_and_sections_are_written_into_a_grouped_projection()
+        {
+            var tag = Unique("Q");
+            RF.Save(new DtOrder { No = tag + "1", Qty = 6 });
+            RF.Save(new DtOrder { No = tag + "2", Qty = 6 });
+
+            var rows = Db.From<DtOrder>().Where(o => o.No.StartsWith(tag))
+                .GroupBy(o => o.Qty)
+                .Select(o => new { o.Qty, N = Sql.Count(o.Id), Label = Sql.SqlSection("'fixed'").As<DtOrder>(x => x.No) })
+                .ToList();
+
+            var row = Assert.Single(rows);
+            Assert.Equal(6m, row.Qty);
+            Assert.Equal(2, row.N);
+            Assert.Equal("fixed", row.Label);
+        }
+
+        [Fact]
+        public void SplitContains_runs_the_query_per_batch_and_drops_each_batch_condition()
+        {
+            var tag = Unique("B");
+            var nos = Enumerable.Range(1, 5).Select(i => tag + i).ToList();
+            foreach (var no in nos) RF.Save(new DtOrder { No = no });
+
+            var query = RF.Query<DtOrder>();
+            var found = query.SplitContains(nos, batch => query.Where(o => batch.Contains(o.No)).ToList(elo: new EagerLoadOptions().LoadWithViewProperty()), 2);
+            Assert.Equal(nos, found.Select(o => o.No).OrderBy(x => x).ToArray());
+
+            var again = EntityQueryerExtension.SplitContains(nos, batch => RF.Query<DtOrder>().Where(o => batch.Contains(o.No)).ToList(eagerLoadOptions: null), 3);
+            Assert.Equal(5, again.Count);
+        }
+
+        [Fact]
+        public void A_DbAccesser_can_be_made_from_a_connection_string_and_provider()
+        {
+            var cs = DbSetting.FindOrCreate(DtDataProvider.ConnectionStringName).ConnectionString;
+            using (var db = new DbAccesser(cs, "MySql"))
+            {
+                db.Connection.Open();
+                var expected = new MySqlConnector.MySqlConnectionStringBuilder(cs).Database;
+                Assert.Equal(expected, Convert.ToString(db.ExecuteScalar("SELECT DATABASE()")));
+            }
+        }
+
+        [Fact]
+        public void EntityMetaRepository_reports_each_configured_entity_meta()
+        {
+            var seen = new List<Type>();
+            EventHandler<EntityMetaEventArgs> handler = (s, e) => seen.Add(e.Meta.EntityType);
+            EntityMetaRepository.EntityMetaConfigured += handler;
+            try { EntityConfig.GetMeta(typeof(DtMetaProbe<DtMetaProbeTag>)); }
+            finally { EntityMetaRepository.EntityMetaConfigured -= handler; }
+            Assert.Contains(typeof(DtMetaProbe<DtMetaProbeTag>), seen);
+        }
+
+        [Fact]
+        public void Migration_creates_the_database_named_in_the_connection_string_when_missing()
+        {
+            const string database = "cyvivo_check";
+            using (var db = DbAccesserFactory.Create(DtDataProvider.ConnectionStringName))
+                db.ExecuteNonQuery("DROP DATABASE IF EXISTS " + database);
+            var builder = new MySqlConnector.MySqlConnectionStringBuilder(DbSetting.FindOrCreate(DtDataProvider.ConnectionStringName).ConnectionString) { Database = database };
+            DbSetting.SetSetting("DataCheck", builder.ConnectionString);
+
+            DbMigrationRunner.MigrateTables("DataCheck", new Type[0]);
+
+            Assert.Equal(1, Scalar("SELECT COUNT(*) FROM information_schema.SCHEMATA WHERE SCHEMA_NAME = '" + database + "'"));
         }
     }
 }

@@ -132,8 +132,19 @@ namespace CYVIVO.Tests
         }
     }
 
-    public class EntityTests
+    /// <summary>
+    /// 实体模型的测试：不接数据库。每个测试在自己的 DataHookScope 中运行，数据层的接入点只在本测试的异步流程中被替换。
+    /// </summary>
+    public class EntityTests : IDisposable
     {
+        private readonly DataHookScope _hooks = new DataHookScope
+        {
+            LoadById = null, LoadChildren = null, GenerateId = null, GetRepository = null,
+            ExistsDuplicate = null, CountReferences = null, DeclareRules = null,
+        };
+
+        public void Dispose() { _hooks.Dispose(); }
+
         [Fact]
         public void PropertyHoldsDefaultThenValueAndTellsOfChange()
         {
@@ -173,15 +184,10 @@ namespace CYVIVO.Tests
         [Fact]
         public void ReferenceLoadsByIdThroughTheDataHook()
         {
-            var old = EntityDataHooks.LoadById;
-            try
-            {
-                EntityDataHooks.LoadById = (type, id) => type == typeof(EntTestCustomer) ? new EntTestCustomer { Id = (double)id, Name = "C" + id } : null;
-                var order = new EntTestOrder { CustomerId = 9 };
-                Assert.Equal("C9", order.Customer.Name);
-                Assert.Equal("C9", order.CustomerName);
-            }
-            finally { EntityDataHooks.LoadById = old; }
+            _hooks.LoadById = (type, id) => type == typeof(EntTestCustomer) ? new EntTestCustomer { Id = (double)id, Name = "C" + id } : null;
+            var order = new EntTestOrder { CustomerId = 9 };
+            Assert.Equal("C9", order.Customer.Name);
+            Assert.Equal("C9", order.CustomerName);
         }
 
         [Fact]
@@ -241,11 +247,9 @@ namespace CYVIVO.Tests
         [Fact]
         public void EntityRoundTripsThroughSerializationWithoutLazyLoading()
         {
-            var old = EntityDataHooks.LoadById;
-            try
             {
                 var loads = 0;
-                EntityDataHooks.LoadById = (type, id) => { loads++; return null; };
+                _hooks.LoadById = (type, id) => { loads++; return null; };
                 var order = new EntTestOrder { No = "S1", Qty = 3, CustomerId = 77 };
                 order.Id = 12;
                 order.Lines.Add(new EntTestOrderLine { Item = "L1" });
@@ -262,7 +266,6 @@ namespace CYVIVO.Tests
                 Assert.Equal("L1", Assert.Single(copy.Lines).Item);
                 Assert.Same(copy, copy.Lines[0].ParentEntity);
             }
-            finally { EntityDataHooks.LoadById = old; }
         }
 
         [Fact]

@@ -1,8 +1,8 @@
 using System;
 using System.Linq.Expressions;
 using CYVIVO;
-using CYVIVO.Query;
 using CYVIVO.ObjectModel;
+using CYVIVO.Domain;
 
 namespace CYVIVO.SPC.CpkReport.Settings
 {

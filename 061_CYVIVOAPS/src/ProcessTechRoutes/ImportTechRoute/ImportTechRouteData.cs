@@ -1,5 +1,5 @@
 using System;
-using CYVIVO.Domain.Serializations;
+using CYVIVO.Domain;
 
 namespace CYVIVO.APS.ProcessTechRoutes.ImportTechRoute
 {

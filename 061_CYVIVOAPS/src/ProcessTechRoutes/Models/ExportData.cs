@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using CYVIVO.Domain.Serializations;
+using CYVIVO.Domain;
 
 namespace CYVIVO.APS.ProcessTechRoutes.Models
 {

@@ -113,6 +113,11 @@ namespace CYVIVO.Data
 
         public DbAccesser(string dbSettingName) : this(DbSetting.FindOrCreate(dbSettingName)) { }
 
+        /// <summary>
+        /// 由连接字符串与提供程序名直接建立（如外部数据源）
+        /// </summary>
+        public DbAccesser(string connectionString, string providerName) : this(DbSetting.FromConnectionString(connectionString, providerName)) { }
+
         public DbSetting DbSetting { get; }
 
         public IDbConnection Connection => _scope?.Connection ?? (IDbConnection)_ownConnection;
@@ -242,6 +247,9 @@ namespace CYVIVO.Data
     /// </summary>
     public static class DbAccesserFactory
     {
+        /// <summary>MES 模块的连接名</summary>
+        public const string MES_DB_KEY = "MES";
+
         /// <summary>
         /// 命令执行出错时触发
         /// </summary>

@@ -72,6 +72,15 @@ namespace CYVIVO.Data
         }
 
         /// <summary>
+        /// 直接由连接字符串建立的设置（不登记连接名）
+        /// </summary>
+        public static DbSetting FromConnectionString(string connectionString, string providerName = ProviderMySql)
+        {
+            if (string.IsNullOrWhiteSpace(connectionString)) throw new ArgumentNullException(nameof(connectionString));
+            return new DbSetting { Name = connectionString, ConnectionString = connectionString, ProviderName = string.IsNullOrWhiteSpace(providerName) ? ProviderMySql : providerName, IsExplicit = true };
+        }
+
+        /// <summary>
         /// 连接名是否有连接字符串（设置文件中有，或已由 SetSetting 设置）
         /// </summary>
         public static bool IsConfigured(string dbSettingName)

@@ -15,6 +15,11 @@ namespace CYVIVO.Logging
         void Error(string message, Exception exception = null);
 
         /// <summary>
+        /// 记录异常：以异常的消息为日志消息
+        /// </summary>
+        void Error(Exception exception) => this.Error(exception?.Message, exception);
+
+        /// <summary>
         /// 调试信息，默认按信息写入
         /// </summary>
         void Debug(string message) => this.Info(message);

@@ -29,6 +29,15 @@ namespace CYVIVO.MetaModel
     public class EntityMetaRepository : IEnumerable<EntityMeta>
     {
         /// <summary>
+        /// 实体元数据配置完成后（每个实体类型一次），同 EntityConfig.EntityMetaConfigured
+        /// </summary>
+        public static event EventHandler<EntityMetaEventArgs> EntityMetaConfigured
+        {
+            add => EntityConfig.EntityMetaConfigured += value;
+            remove => EntityConfig.EntityMetaConfigured -= value;
+        }
+
+        /// <summary>
         /// 实体类型的元数据；不是实体类型时为空
         /// </summary>
         public EntityMeta Find(Type entityType)

@@ -62,7 +62,13 @@ namespace CYVIVO.ObjectModel
         /// <summary>多个显示属性名</summary>
         public string[] MemberNames { get; set; }
     }
+}
 
+namespace CYVIVO
+{
+    using CYVIVO.ObjectModel;
+
+    // 放在根命名空间 CYVIVO：所有 CYVIVO.* 命名空间中的代码不需 using 即可对枚举调用 ToLabel()。
     /// <summary>
     /// 枚举显示名的扩展方法
     /// </summary>

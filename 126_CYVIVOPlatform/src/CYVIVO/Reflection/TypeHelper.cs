@@ -90,10 +90,21 @@ namespace CYVIVO.Reflection
         /// <summary>
         /// 类型的继承层次：从类型自己到 object
         /// </summary>
-        public static IList<Type> GetHierarchy(Type type)
+        public static IList<Type> GetHierarchy(this Type type)
         {
             var result = new List<Type>();
             for (var current = type; current != null; current = current.BaseType)
+                result.Add(current);
+            return result;
+        }
+
+        /// <summary>
+        /// 类型的继承层次：从类型自己往上，到 <paramref name="stopAt"/> 为止（不含 stopAt；stopAt 为 null 时到 object）
+        /// </summary>
+        public static IList<Type> GetHierarchy(this Type type, Type stopAt)
+        {
+            var result = new List<Type>();
+            for (var current = type; current != null && current != stopAt; current = current.BaseType)
                 result.Add(current);
             return result;
         }

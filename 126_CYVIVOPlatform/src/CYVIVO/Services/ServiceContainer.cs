@@ -15,7 +15,7 @@ namespace CYVIVO.Services
     /// <summary>
     /// 服务容器：注册接口或类型的实现，按类型解析
     /// </summary>
-    public class ServiceContainer
+    public class ServiceContainer : IServiceResolver
     {
         private readonly ConcurrentDictionary<Type, Registration> _registrations = new ConcurrentDictionary<Type, Registration>();
 

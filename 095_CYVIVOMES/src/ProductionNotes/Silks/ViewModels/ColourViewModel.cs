@@ -1,5 +1,6 @@
 using System;
 using CYVIVO.ObjectModel;
+using CYVIVO.Domain;
 
 namespace CYVIVO.MES.ProductionNotes.Silks.ViewModels
 {

@@ -109,6 +109,23 @@ namespace CYVIVO.Data.DbMigration
     }
 
     /// <summary>
+    /// 数据库迁移的状态
+    /// </summary>
+    public static class DbMigration
+    {
+        private static int _running;
+
+        /// <summary>
+        /// 是否正在做数据库迁移（迁移中保存数据时，提交事件、规则等拦截可据此跳过）
+        /// </summary>
+        public static bool IsRuning
+        {
+            get => System.Threading.Volatile.Read(ref _running) > 0;
+            set => System.Threading.Volatile.Write(ref _running, value ? 1 : 0);
+        }
+    }
+
+    /// <summary>
     /// 数据库迁移：按实体映射建表补列，然后运行尚未运行的手工迁移
     /// </summary>
     public static class DbMigrationRunner
@@ -163,6 +180,14 @@ namespace CYVIVO.Data.DbMigration
         /// 为每个配置的连接名建表补列并运行手工迁移
         /// </summary>
         public static void MigrateAll()
+        {
+            var wasRunning = DbMigration.IsRuning;
+            DbMigration.IsRuning = true;
+            try { MigrateAllCore(); }
+            finally { DbMigration.IsRuning = wasRunning; }
+        }
+
+        private static void MigrateAllCore()
         {
             var names = GetConfiguredNames();
             var entityTypes = GetMappedEntityTypes();

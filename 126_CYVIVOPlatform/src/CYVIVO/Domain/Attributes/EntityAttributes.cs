@@ -65,6 +65,9 @@ namespace CYVIVO.Domain
 
         /// <summary>最大长度，-1 表示不限</summary>
         public int Length { get; private set; }
+
+        /// <summary>最大长度（同 Length）</summary>
+        public int MaxLength { get { return this.Length; } }
     }
 
     /// <summary>
@@ -77,6 +80,9 @@ namespace CYVIVO.Domain
         public MinValueAttribute(object value) { this.Value = Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture); }
 
         public double Value { get; private set; }
+
+        /// <summary>最小值（同 Value）</summary>
+        public double MinValue { get { return this.Value; } }
     }
 
     /// <summary>
@@ -89,6 +95,9 @@ namespace CYVIVO.Domain
         public MaxValueAttribute(object value) { this.Value = Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture); }
 
         public double Value { get; private set; }
+
+        /// <summary>最大值（同 Value）</summary>
+        public double MaxValue { get { return this.Value; } }
     }
 
     /// <summary>

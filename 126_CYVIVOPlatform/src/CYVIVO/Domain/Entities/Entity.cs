@@ -73,16 +73,36 @@ namespace CYVIVO.Domain
     public static class EntityDataHooks
     {
         /// <summary>按实体类型与主键加载一个实体（找不到时返回 null）</summary>
-        public static Func<Type, object, Entity> LoadById { get; set; }
+        public static Func<Type, object, Entity> LoadById
+        {
+            get { var scope = DataHookScope.Current; return scope != null ? scope.LoadById : _LoadById; }
+            set { _LoadById = value; }
+        }
+        private static Func<Type, object, Entity> _LoadById;
 
         /// <summary>加载父实体的子列表：参数为父实体、列表属性，返回列表（可为 null）</summary>
-        public static Func<Entity, IListProperty, EntityList> LoadChildren { get; set; }
+        public static Func<Entity, IListProperty, EntityList> LoadChildren
+        {
+            get { var scope = DataHookScope.Current; return scope != null ? scope.LoadChildren : _LoadChildren; }
+            set { _LoadChildren = value; }
+        }
+        private static Func<Entity, IListProperty, EntityList> _LoadChildren;
 
         /// <summary>为实体类型生成新主键</summary>
-        public static Func<Type, object> GenerateId { get; set; }
+        public static Func<Type, object> GenerateId
+        {
+            get { var scope = DataHookScope.Current; return scope != null ? scope.GenerateId : _GenerateId; }
+            set { _GenerateId = value; }
+        }
+        private static Func<Type, object> _GenerateId;
 
         /// <summary>取实体类型的仓库</summary>
-        public static Func<Type, object> GetRepository { get; set; }
+        public static Func<Type, object> GetRepository
+        {
+            get { var scope = DataHookScope.Current; return scope != null ? scope.GetRepository : _GetRepository; }
+            set { _GetRepository = value; }
+        }
+        private static Func<Type, object> _GetRepository;
 
         private static long _last;
 
@@ -124,6 +144,47 @@ namespace CYVIVO.Domain
                 var next = Math.Max(last + 1, DateTime.UtcNow.Ticks / 10000 - 63_800_000_000_000L);
                 if (Interlocked.CompareExchange(ref _last, next, last) == last) return next;
             }
+        }
+    }
+
+    /// <summary>
+    /// 在当前异步流程中临时替换数据层接入点（EntityDataHooks、ValidationDataHooks）的作用域：
+    /// 创建时复制当前的接入点，可逐个改写（设为 null 表示不接入），释放时恢复。用于测试与离线处理，不影响其它线程。
+    /// </summary>
+    public sealed class DataHookScope : IDisposable
+    {
+        private static readonly AsyncLocal<DataHookScope> _current = new AsyncLocal<DataHookScope>();
+        private readonly DataHookScope _outer;
+        private bool _disposed;
+
+        internal static DataHookScope Current { get { return _current.Value; } }
+
+        public DataHookScope()
+        {
+            this.LoadById = EntityDataHooks.LoadById;
+            this.LoadChildren = EntityDataHooks.LoadChildren;
+            this.GenerateId = EntityDataHooks.GenerateId;
+            this.GetRepository = EntityDataHooks.GetRepository;
+            this.ExistsDuplicate = CYVIVO.Domain.Validation.ValidationDataHooks.ExistsDuplicate;
+            this.CountReferences = CYVIVO.Domain.Validation.ValidationDataHooks.CountReferences;
+            this.DeclareRules = CYVIVO.Domain.Validation.ValidationDataHooks.DeclareRules;
+            _outer = _current.Value;
+            _current.Value = this;
+        }
+
+        public Func<Type, object, Entity> LoadById { get; set; }
+        public Func<Entity, IListProperty, EntityList> LoadChildren { get; set; }
+        public Func<Type, object> GenerateId { get; set; }
+        public Func<Type, object> GetRepository { get; set; }
+        public Func<Entity, IList<IManagedProperty>, bool> ExistsDuplicate { get; set; }
+        public Func<IRefIdProperty, object, int> CountReferences { get; set; }
+        public Action<Type, CYVIVO.MetaModel.IValidationDeclarer> DeclareRules { get; set; }
+
+        public void Dispose()
+        {
+            if (_disposed) return;
+            _disposed = true;
+            _current.Value = _outer;
         }
     }
 
@@ -320,6 +381,11 @@ namespace CYVIVO.Domain
 
         public override void LoadProperty(IManagedProperty property, object value)
         {
+            if (property == IdProperty)
+            {
+                this.WriteValue(property, CoerceValue(this.KeyType, value is DBNull ? null : value));
+                return;
+            }
             var lp = property as IListProperty;
             if (lp != null)
             {
@@ -351,11 +417,16 @@ namespace CYVIVO.Domain
         /// </summary>
         private void RaiseDependents(ManagedPropertyChangedEventArgs e)
         {
+            string refName = null;
+            if (e.Property is IRefEntityProperty) refName = e.Property.Name;
+            else if (e.Property is IRefIdProperty && ((IRefIdProperty)e.Property).RefEntityProperty != null) refName = ((IRefIdProperty)e.Property).RefEntityProperty.Name;
             foreach (var p in ManagedPropertyRepository.GetProperties(this.GetType()))
             {
+                if (p == e.Property) continue;
                 var dp = p as IDependentProperty;
-                if (dp == null || p == e.Property) continue;
-                if (Array.IndexOf(dp.Dependencies, e.Property) >= 0) this.OnPropertyChanged(p.Name);
+                if (dp != null && Array.IndexOf(dp.Dependencies, e.Property) >= 0) this.OnPropertyChanged(p.Name);
+                var vp = p as IViewProperty;
+                if (vp != null && refName != null && vp.RootPropertyName == refName) this.OnPropertyChanged(p.Name);
             }
         }
 

@@ -23,17 +23,19 @@ namespace CYVIVO.Domain
     /// <summary>
     /// 实体查询：条件、连接、排序都加在同一个查询上（方法返回自身，也可以不接收返回值）
     /// </summary>
-    public interface IEntityQueryer<T> : CYVIVO.Domain.Query.IQueryProvider where T : Entity
+    /// <summary>
+    /// 实体查询（不指定实体类型时的引用）
+    /// </summary>
+    public interface IEntityQueryer : CYVIVO.Domain.Query.IQueryProvider
+    {
+    }
+
+    public partial interface IEntityQueryer<T> : IEntityQueryer where T : Entity
     {
         IEntityQueryer<T> Where(Expression<Func<T, bool>> predicate);
         IEntityQueryer<T> Where<TJoin>(Expression<Func<T, TJoin, bool>> predicate) where TJoin : Entity;
         IEntityQueryer<T> WhereIf(bool condition, Expression<Func<T, bool>> predicate);
         IEntityQueryer<T> WhereIf<TJoin>(bool condition, Expression<Func<T, TJoin, bool>> predicate) where TJoin : Entity;
-        IEntityQueryer<T> Join<TJoin>(Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity;
-        IEntityQueryer<T> Join<TLeft, TJoin>(Expression<Func<TLeft, TJoin, bool>> condition) where TLeft : Entity where TJoin : Entity;
-        IEntityQueryer<T> LeftJoin<TJoin>(Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity;
-        IEntityQueryer<T> LeftJoin<TLeft, TJoin>(Expression<Func<TLeft, TJoin, bool>> condition) where TLeft : Entity where TJoin : Entity;
-        IEntityQueryer<T> RightJoin<TJoin>(Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity;
         IEntityQueryer<T> OrderBy<TKey>(Expression<Func<T, TKey>> key);
         IEntityQueryer<T> OrderByDescending<TKey>(Expression<Func<T, TKey>> key);
         IEntityQueryer<T> ThenBy<TKey>(Expression<Func<T, TKey>> key);
@@ -43,21 +45,27 @@ namespace CYVIVO.Domain
         IEntityQueryer<T> OrderBy(IEnumerable<OrderInfo> orderInfos);
         IEntityQueryer<T> Distinct();
         IEntityQueryer<T> Take(int count);
+        /// <summary>查询实体时一并加载这些引用或子列表（ToList/FirstOrDefault 未给出预加载选项时使用）</summary>
+        IEntityQueryer<T> EagerLoad(params IManagedProperty[] properties);
+        /// <summary>查询实体时使用的预加载选项（与 ToList/FirstOrDefault 给出的选项合并）</summary>
+        IEntityQueryer<T> EagerLoad(EagerLoadOptions options);
+        /// <summary>查询实体时一并加载视图属性</summary>
+        IEntityQueryer<T> WithView();
         IEntityQueryer<T> Exists<TOther>(Expression<Func<T, IEntityQueryer<TOther>, IEntityQueryer<TOther>>> subQuery) where TOther : Entity;
         IEntityQueryer<T> NotExists<TOther>(Expression<Func<T, IEntityQueryer<TOther>, IEntityQueryer<TOther>>> subQuery) where TOther : Entity;
 
-        ISelectQueryer<TResult> Select<TResult>(Expression<Func<T, TResult>> selector);
-        ISelectQueryer<TResult> Select<T2, TResult>(Expression<Func<T, T2, TResult>> selector) where T2 : Entity;
-        ISelectQueryer<TResult> Select<T2, T3, TResult>(Expression<Func<T, T2, T3, TResult>> selector) where T2 : Entity where T3 : Entity;
-        ISelectQueryer<TResult> Select<T2, T3, T4, TResult>(Expression<Func<T, T2, T3, T4, TResult>> selector) where T2 : Entity where T3 : Entity where T4 : Entity;
+        ISelectQueryer<T, TResult> Select<TResult>(Expression<Func<T, TResult>> selector);
+        ISelectQueryer<T, TResult> Select<T2, TResult>(Expression<Func<T, T2, TResult>> selector) where T2 : Entity;
+        ISelectQueryer<T, TResult> Select<T2, T3, TResult>(Expression<Func<T, T2, T3, TResult>> selector) where T2 : Entity where T3 : Entity;
+        ISelectQueryer<T, TResult> Select<T2, T3, T4, TResult>(Expression<Func<T, T2, T3, T4, TResult>> selector) where T2 : Entity where T3 : Entity where T4 : Entity;
 
         EntityList<T> ToList();
-        EntityList<T> ToList(PagingInfo pagingInfo, EagerLoadOptions eagerLoad = null);
-        EntityList<T> ToList(EagerLoadOptions eagerLoad);
+        EntityList<T> ToList(PagingInfo pagingInfo, EagerLoadOptions eagerLoadOptions = null);
+        EntityList<T> ToList(EagerLoadOptions eagerLoadOptions);
         List<TOut> ToList<TOut>();
         List<TOut> ToList<TOut>(PagingInfo pagingInfo);
         T FirstOrDefault();
-        T FirstOrDefault(EagerLoadOptions eagerLoad);
+        T FirstOrDefault(EagerLoadOptions eagerLoadOptions);
         T FirstOrDefault(Expression<Func<T, bool>> predicate);
         TOut FirstOrDefault<TOut>();
         int Count();
@@ -85,15 +93,25 @@ namespace CYVIVO.Domain
     /// <summary>
     /// 实体查询的实现
     /// </summary>
-    internal class EntityQueryer<T> : IEntityQueryer<T> where T : Entity
+    internal partial class EntityQueryer<T> : IEntityQueryer<T> where T : Entity
     {
         internal readonly SqlQuery Query;
         internal readonly IRepository Repository;
 
-        public EntityQueryer(IRepository repository)
+        public EntityQueryer(IRepository repository) : this(repository, (string)null) { }
+
+        /// <summary>主表使用给出的别名（可为 null）</summary>
+        public EntityQueryer(IRepository repository, string alias)
         {
             this.Repository = repository;
-            this.Query = new SqlQuery(typeof(T));
+            this.Query = new SqlQuery(typeof(T), alias);
+        }
+
+        /// <summary>共用另一个查询的结构（多实体查询的各个类型视图）</summary>
+        internal EntityQueryer(IRepository repository, SqlQuery query)
+        {
+            this.Repository = repository;
+            this.Query = query;
         }
 
         public IQuery ToQuery() => this.Query;
@@ -102,11 +120,6 @@ namespace CYVIVO.Domain
         public IEntityQueryer<T> Where<TJoin>(Expression<Func<T, TJoin, bool>> predicate) where TJoin : Entity { Query.AddWhere(predicate, typeof(TJoin)); return this; }
         public IEntityQueryer<T> WhereIf(bool condition, Expression<Func<T, bool>> predicate) => condition ? this.Where(predicate) : this;
         public IEntityQueryer<T> WhereIf<TJoin>(bool condition, Expression<Func<T, TJoin, bool>> predicate) where TJoin : Entity => condition ? this.Where(predicate) : this;
-        public IEntityQueryer<T> Join<TJoin>(Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity { Query.AddJoin(typeof(TJoin), null, condition, JoinKind.Inner); return this; }
-        public IEntityQueryer<T> Join<TLeft, TJoin>(Expression<Func<TLeft, TJoin, bool>> condition) where TLeft : Entity where TJoin : Entity { Query.AddJoin(typeof(TJoin), typeof(TLeft), condition, JoinKind.Inner); return this; }
-        public IEntityQueryer<T> LeftJoin<TJoin>(Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity { Query.AddJoin(typeof(TJoin), null, condition, JoinKind.Left); return this; }
-        public IEntityQueryer<T> LeftJoin<TLeft, TJoin>(Expression<Func<TLeft, TJoin, bool>> condition) where TLeft : Entity where TJoin : Entity { Query.AddJoin(typeof(TJoin), typeof(TLeft), condition, JoinKind.Left); return this; }
-        public IEntityQueryer<T> RightJoin<TJoin>(Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity { Query.AddJoin(typeof(TJoin), null, condition, JoinKind.Right); return this; }
         public IEntityQueryer<T> OrderBy<TKey>(Expression<Func<T, TKey>> key) { Query.AddOrderBy(key, ListSortDirection.Ascending); return this; }
         public IEntityQueryer<T> OrderByDescending<TKey>(Expression<Func<T, TKey>> key) { Query.AddOrderBy(key, ListSortDirection.Descending); return this; }
         public IEntityQueryer<T> ThenBy<TKey>(Expression<Func<T, TKey>> key) => this.OrderBy(key);
@@ -126,6 +139,44 @@ namespace CYVIVO.Domain
         }
 
         public IEntityQueryer<T> Distinct() { Query.Distinct = true; return this; }
+
+        /// <summary>查询上登记的预加载选项（各个类型视图共用）</summary>
+        internal EagerLoadOptions QueryEagerLoad
+        {
+            get => Query.EagerLoad;
+            set => Query.EagerLoad = value;
+        }
+
+        public IEntityQueryer<T> EagerLoad(params IManagedProperty[] properties)
+        {
+            if (properties == null || properties.Length == 0) return this;
+            (this.QueryEagerLoad ?? (this.QueryEagerLoad = new EagerLoadOptions())).LoadWith(properties);
+            return this;
+        }
+
+        public IEntityQueryer<T> EagerLoad(EagerLoadOptions options)
+        {
+            this.QueryEagerLoad = Merge(this.QueryEagerLoad, options);
+            return this;
+        }
+
+        public IEntityQueryer<T> WithView()
+        {
+            (this.QueryEagerLoad ?? (this.QueryEagerLoad = new EagerLoadOptions())).LoadWithViewProperty();
+            return this;
+        }
+
+        /// <summary>合并两个预加载选项（任一为 null 时返回另一个）</summary>
+        internal static EagerLoadOptions Merge(EagerLoadOptions a, EagerLoadOptions b)
+        {
+            if (a == null) return b;
+            if (b == null || ReferenceEquals(a, b)) return a;
+            var result = new EagerLoadOptions();
+            foreach (var p in a.Properties) result.LoadWith(p);
+            foreach (var p in b.Properties) result.LoadWith(p);
+            result.IsLoadViewProperty = a.IsLoadViewProperty || b.IsLoadViewProperty;
+            return result;
+        }
         public IEntityQueryer<T> Take(int count) { Query.Take = count; return this; }
 
         public IEntityQueryer<T> Exists<TOther>(Expression<Func<T, IEntityQueryer<TOther>, IEntityQueryer<TOther>>> subQuery) where TOther : Entity
@@ -161,16 +212,17 @@ namespace CYVIVO.Domain
             return this;
         }
 
-        public ISelectQueryer<TResult> Select<TResult>(Expression<Func<T, TResult>> selector) { Query.SetProjection(selector); return new SelectQueryer<TResult>(this.Repository, this.Query); }
-        public ISelectQueryer<TResult> Select<T2, TResult>(Expression<Func<T, T2, TResult>> selector) where T2 : Entity { Query.SetProjection(selector, typeof(T2)); return new SelectQueryer<TResult>(this.Repository, this.Query); }
-        public ISelectQueryer<TResult> Select<T2, T3, TResult>(Expression<Func<T, T2, T3, TResult>> selector) where T2 : Entity where T3 : Entity { Query.SetProjection(selector, typeof(T2), typeof(T3)); return new SelectQueryer<TResult>(this.Repository, this.Query); }
-        public ISelectQueryer<TResult> Select<T2, T3, T4, TResult>(Expression<Func<T, T2, T3, T4, TResult>> selector) where T2 : Entity where T3 : Entity where T4 : Entity { Query.SetProjection(selector, typeof(T2), typeof(T3), typeof(T4)); return new SelectQueryer<TResult>(this.Repository, this.Query); }
+        public ISelectQueryer<T, TResult> Select<TResult>(Expression<Func<T, TResult>> selector) { Query.SetProjection(selector); return new SelectQueryer<T, TResult>(this); }
+        public ISelectQueryer<T, TResult> Select<T2, TResult>(Expression<Func<T, T2, TResult>> selector) where T2 : Entity { Query.SetProjection(selector, typeof(T2)); return new SelectQueryer<T, TResult>(this); }
+        public ISelectQueryer<T, TResult> Select<T2, T3, TResult>(Expression<Func<T, T2, T3, TResult>> selector) where T2 : Entity where T3 : Entity { Query.SetProjection(selector, typeof(T2), typeof(T3)); return new SelectQueryer<T, TResult>(this); }
+        public ISelectQueryer<T, TResult> Select<T2, T3, T4, TResult>(Expression<Func<T, T2, T3, T4, TResult>> selector) where T2 : Entity where T3 : Entity where T4 : Entity { Query.SetProjection(selector, typeof(T2), typeof(T3), typeof(T4)); return new SelectQueryer<T, TResult>(this); }
 
         public EntityList<T> ToList() => this.ToList(null, null);
-        public EntityList<T> ToList(EagerLoadOptions eagerLoad) => this.ToList(null, eagerLoad);
+        public EntityList<T> ToList(EagerLoadOptions eagerLoadOptions) => this.ToList(null, eagerLoadOptions);
 
-        public EntityList<T> ToList(PagingInfo pagingInfo, EagerLoadOptions eagerLoad = null)
+        public EntityList<T> ToList(PagingInfo pagingInfo, EagerLoadOptions eagerLoadOptions = null)
         {
+            var eagerLoad = Merge(this.QueryEagerLoad, eagerLoadOptions);
             var list = new EntityList<T>();
             foreach (var e in EntityLoader.Load(this.Repository, this.Query, pagingInfo, eagerLoad, null)) list.Add((T)e);
             foreach (var e in list) e.MarkSaved();
@@ -185,8 +237,9 @@ namespace CYVIVO.Domain
 
         public T FirstOrDefault() => this.FirstOrDefault((EagerLoadOptions)null);
 
-        public T FirstOrDefault(EagerLoadOptions eagerLoad)
+        public T FirstOrDefault(EagerLoadOptions eagerLoadOptions)
         {
+            var eagerLoad = Merge(this.QueryEagerLoad, eagerLoadOptions);
             var e = EntityLoader.Load(this.Repository, this.Query, null, eagerLoad, 1).FirstOrDefault();
             e?.MarkSaved();
             return (T)e;
@@ -205,10 +258,10 @@ namespace CYVIVO.Domain
         public bool Any(Expression<Func<T, bool>> predicate) => this.Where(predicate).Any();
     }
 
-    internal class SelectQueryer<TResult> : ISelectQueryer<TResult>
+    internal partial class SelectQueryer<TResult> : ISelectQueryer<TResult>
     {
-        private readonly IRepository _repository;
-        private readonly SqlQuery _query;
+        internal readonly IRepository _repository;
+        internal readonly SqlQuery _query;
 
         internal SelectQueryer(IRepository repository, SqlQuery query)
         {

@@ -113,6 +113,9 @@ namespace CYVIVO.Domain.Query
         public Type EntityType { get; }
         public JoinKind Kind { get; set; }
 
+        /// <summary>调用者给出的表名（别名），查询表达式中同名的参数对应此表</summary>
+        public string Name { get; set; }
+
         /// <summary>连接条件</summary>
         public IConstraint Condition { get; set; }
 

@@ -18,11 +18,13 @@ namespace CYVIVO.Domain.Query
         private readonly SqlTranslator _translator;
         private readonly List<IConstraint> _wheres = new List<IConstraint>();
 
-        public SqlQuery(Type entityType)
+        public SqlQuery(Type entityType) : this(entityType, null) { }
+
+        public SqlQuery(Type entityType, string alias)
         {
             _translator = new SqlTranslator(_ctx);
             this.EntityType = entityType;
-            this.Main = _ctx.AddTable(entityType, JoinKind.Main);
+            this.Main = _ctx.AddTable(entityType, JoinKind.Main, alias);
         }
 
         public Type EntityType { get; }
@@ -60,6 +62,9 @@ namespace CYVIVO.Domain.Query
         public bool Distinct { get; set; }
         public int? Take { get; set; }
 
+        /// <summary>查询上登记的预加载选项（EagerLoad / WithView）</summary>
+        public EagerLoadOptions EagerLoad { get; set; }
+
         /// <summary>是否包含已伪删除的行</summary>
         public bool IncludePhantoms { get; set; }
 
@@ -71,12 +76,66 @@ namespace CYVIVO.Domain.Query
                 _ctx.Bindings[lambda.Parameters[i]] = tables[i];
         }
 
-        public void AddWhere(LambdaExpression predicate, params Type[] otherTypes)
+        /// <summary>
+        /// 表达式参数对应的表：第一个参数为主表，其余按给出的实体类型依次对应已连接的表
+        /// （同一类型出现多次时依次对应该类型的第几个表）
+        /// </summary>
+        public TableSource[] TablesByTypes(params Type[] otherTypes)
         {
             var tables = new List<TableSource> { this.Main };
-            foreach (var t in otherTypes) tables.Add(this.FindOrThrow(t));
-            this.Bind(predicate, tables.ToArray());
+            var joined = _ctx.JoinedTables;
+            var used = new HashSet<TableSource> { this.Main };
+            foreach (var t in otherTypes)
+            {
+                var match = joined.FirstOrDefault(x => !used.Contains(x) && x.EntityType == t)
+                    ?? joined.FirstOrDefault(x => !used.Contains(x) && t.IsAssignableFrom(x.EntityType))
+                    ?? this.FindOrThrow(t);
+                used.Add(match);
+                tables.Add(match);
+            }
+            return tables.ToArray();
+        }
+
+        /// <summary>
+        /// 多实体查询的表达式参数对应的表：参数名与某个表的名称（Query/Join 时给出的别名）相同时对应该表，
+        /// 否则按位置对应主表与依次连接的表
+        /// </summary>
+        public TableSource[] TablesByPosition(LambdaExpression lambda)
+        {
+            var joined = _ctx.JoinedTables;
+            var result = new TableSource[lambda.Parameters.Count];
+            for (int i = 0; i < result.Length; i++)
+            {
+                var name = lambda.Parameters[i].Name;
+                var named = joined.Where(t => t.Name != null && t.Name == name).ToList();
+                if (named.Count == 1) result[i] = named[0];
+                else if (i < joined.Count) result[i] = joined[i];
+                else throw new InvalidOperationException("查询表达式的参数 " + name + " 没有对应的连接表。");
+            }
+            return result;
+        }
+
+        public void AddWhere(LambdaExpression predicate, params Type[] otherTypes) => this.AddWhere(predicate, this.TablesByTypes(otherTypes));
+
+        public void AddWhere(LambdaExpression predicate, TableSource[] tables)
+        {
+            this.Bind(predicate, tables);
             _wheres.Add(new SqlConstraint(_translator.Predicate(predicate.Body)));
+        }
+
+        /// <summary>
+        /// 分组：表达式为匿名对象时按其每个成员分组，否则按表达式的值分组
+        /// </summary>
+        public void AddGroupBy(LambdaExpression key, TableSource[] tables)
+        {
+            this.Bind(key, tables);
+            var body = SqlTranslator.StripConvert(key.Body);
+            if (body is NewExpression ne && ne.Arguments.Count > 0)
+                foreach (var a in ne.Arguments) this.GroupBy.Add(_translator.Value(a));
+            else if (body is MemberInitExpression mi)
+                foreach (var b in mi.Bindings.OfType<MemberAssignment>()) this.GroupBy.Add(_translator.Value(b.Expression));
+            else
+                this.GroupBy.Add(_translator.Value(body));
         }
 
         public void AddWhereSql(string sql) => _wheres.Add(new SqlConstraint(sql));
@@ -87,10 +146,10 @@ namespace CYVIVO.Domain.Query
         /// <summary>
         /// 连接新表：condition 的第一个参数为 leftType 的表（null 为主表），第二个为新表
         /// </summary>
-        public void AddJoin(Type newType, Type leftType, LambdaExpression condition, JoinKind kind)
+        public void AddJoin(Type newType, Type leftType, LambdaExpression condition, JoinKind kind, string alias = null)
         {
             var left = leftType == null ? this.Main : this.FindOrThrow(leftType);
-            var right = _ctx.AddTable(newType, kind);
+            var right = _ctx.AddTable(newType, kind, alias);
             right.Left = left;
             this.Bind(condition, left, right);
             var on = _translator.Predicate(condition.Body);
@@ -99,10 +158,11 @@ namespace CYVIVO.Domain.Query
         }
 
         public void AddOrderBy(LambdaExpression key, ListSortDirection direction, params Type[] otherTypes)
+            => this.AddOrderBy(key, direction, this.TablesByTypes(otherTypes));
+
+        public void AddOrderBy(LambdaExpression key, ListSortDirection direction, TableSource[] tables)
         {
-            var tables = new List<TableSource> { this.Main };
-            foreach (var t in otherTypes) tables.Add(this.FindOrThrow(t));
-            this.Bind(key, tables.ToArray());
+            this.Bind(key, tables);
             this.OrderBy.Add(new OrderByNode(_translator.Value(key.Body), direction));
         }
 
@@ -112,10 +172,11 @@ namespace CYVIVO.Domain.Query
         }
 
         public void SetProjection(LambdaExpression selector, params Type[] otherTypes)
+            => this.SetProjection(selector, this.TablesByTypes(otherTypes));
+
+        public void SetProjection(LambdaExpression selector, TableSource[] tables)
         {
-            var tables = new List<TableSource> { this.Main };
-            foreach (var t in otherTypes) tables.Add(this.FindOrThrow(t));
-            this.Bind(selector, tables.ToArray());
+            this.Bind(selector, tables);
             var list = new List<KeyValuePair<string, string>>();
             var body = SqlTranslator.StripConvert(selector.Body);
             if (body is NewExpression ne && ne.Members != null)

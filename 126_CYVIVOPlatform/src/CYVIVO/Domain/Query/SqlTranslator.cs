@@ -23,15 +23,42 @@ namespace CYVIVO.Domain.Query
         /// <summary>为真时值直接写成字面量（用于视图 SQL）</summary>
         public bool InlineValues { get; set; }
 
-        public string NextAlias() => "T" + (_aliasIndex++);
+        public string NextAlias()
+        {
+            string alias;
+            do { alias = "T" + (_aliasIndex++); } while (this.Tables.Any(t => string.Equals(t.Alias, alias, StringComparison.OrdinalIgnoreCase)));
+            return alias;
+        }
 
-        public TableSource AddTable(Type entityType, JoinKind kind)
+        private static readonly HashSet<string> _reserved = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+        {
+            "ADD","ALL","ALTER","AND","AS","ASC","BETWEEN","BOTH","BY","CASE","CHECK","COLUMN","CONDITION","CREATE","CROSS","DATABASE","DEFAULT",
+            "DELETE","DESC","DISTINCT","DIV","DROP","DUAL","ELSE","END","EXISTS","FALSE","FOR","FORCE","FOREIGN","FROM","GROUP","HAVING","IF",
+            "IGNORE","IN","INDEX","INNER","INSERT","INTERVAL","INTO","IS","JOIN","KEY","KEYS","LEFT","LIKE","LIMIT","LOCK","MATCH","MOD","NATURAL",
+            "NOT","NULL","ON","OPTION","OR","ORDER","OUTER","PARTITION","PRIMARY","RANGE","READ","REFERENCES","REGEXP","RETURN","RIGHT","ROW","ROWS",
+            "SCHEMA","SELECT","SET","SHOW","TABLE","THEN","TO","TRUE","UNION","UNIQUE","UPDATE","USAGE","USE","USING","VALUES","WHEN","WHERE","WITH","XOR"
+        };
+
+        /// <summary>调用者给出的别名可用作 SQL 别名时返回它，否则返回 null</summary>
+        private string UsableAlias(string alias)
+        {
+            if (string.IsNullOrWhiteSpace(alias)) return null;
+            alias = alias.Trim();
+            if (alias.Length > 64 || !System.Text.RegularExpressions.Regex.IsMatch(alias, "^[A-Za-z_][A-Za-z0-9_]*$") || _reserved.Contains(alias)) return null;
+            if (this.Tables.Any(t => string.Equals(t.Alias, alias, StringComparison.OrdinalIgnoreCase))) return null;
+            return alias;
+        }
+
+        public TableSource AddTable(Type entityType, JoinKind kind, string alias = null)
         {
             var table = DbTable.For(entityType) ?? throw new InvalidOperationException("实体 " + entityType.FullName + " 没有映射到数据表。");
-            var t = new TableSource(table, this.NextAlias(), entityType) { Kind = kind };
+            var t = new TableSource(table, this.UsableAlias(alias) ?? this.NextAlias(), entityType) { Kind = kind, Name = string.IsNullOrWhiteSpace(alias) ? null : alias.Trim() };
             this.Tables.Add(t);
             return t;
         }
+
+        /// <summary>主表与显式连接的表（不含引用导航自动加入的表），按加入顺序</summary>
+        public List<TableSource> JoinedTables => this.Tables.Where(t => t.NavigationKey == null).ToList();
 
         /// <summary>按类型找已加入的表（最后加入的优先）</summary>
         public TableSource FindTable(Type entityType)
@@ -294,6 +321,8 @@ namespace CYVIVO.Domain.Query
         public string Value(Expression e)
         {
             e = StripQuote(e);
+            if (StripConvert(e) is MethodCallExpression section && section.Method.DeclaringType == typeof(SqlSection) && section.Method.Name == "As")
+                return "(" + ((SqlSection)Evaluate(section.Object)).Sql + ")";
             if (!DependsOnParameters(e))
             {
                 var v = Evaluate(e);
@@ -375,6 +404,10 @@ namespace CYVIVO.Domain.Query
                         return "(CASE WHEN " + CallPredicate(call) + " THEN 1 ELSE 0 END)";
                 }
             }
+            if (m.DeclaringType == typeof(Sql) && m.Name == "Count")
+                return "COUNT(" + Value(call.Arguments[0]) + ")";
+            if (m.DeclaringType == typeof(SqlAggregateExtension))
+                return m.Name + "(" + Value(call.Arguments[0]) + ")";
             if (m.DeclaringType == typeof(string) && m.IsStatic && m.Name == "Concat")
                 return "CONCAT(" + string.Join(", ", call.Arguments.Select(Value)) + ")";
             if (m.DeclaringType == typeof(Math))

@@ -22,6 +22,15 @@ namespace CYVIVO.Domain
         /// <summary>实体查询</summary>
         protected internal virtual IEntityQueryer<T> Query<T>() where T : Entity => RepositoryFactory.Query<T>();
 
+        /// <summary>主表使用给出的别名的实体查询</summary>
+        protected virtual IEntityQueryer<T> Query<T>(string alias) where T : Entity => DB.Query<T>(alias);
+
+        /// <summary>带条件的实体查询</summary>
+        protected virtual IEntityQueryer<T> Query<T>(System.Linq.Expressions.Expression<Func<T, bool>> predicate) where T : Entity => RepositoryFactory.Query<T>().Where(predicate);
+
+        /// <summary>实体查询；viewDb 为真时表示可以读只读库（本平台只有一个库，同 Query）</summary>
+        protected virtual IEntityQueryer<T> Query<T>(bool viewDb) where T : Entity => RepositoryFactory.Query<T>();
+
         /// <summary>从服务容器解析服务或控制器</summary>
         protected virtual T Resolve<T>() => AppRuntime.Service.Resolve<T>();
 
@@ -51,11 +60,31 @@ namespace CYVIVO.Domain
     }
 
     /// <summary>
+    /// 只读查询的入口
+    /// </summary>
+    public sealed class ReadOnlyDB
+    {
+        internal static readonly ReadOnlyDB Instance = new ReadOnlyDB();
+        private ReadOnlyDB() { }
+
+        /// <summary>实体查询</summary>
+        public IEntityQueryer<T> Query<T>() where T : Entity => RepositoryFactory.Query<T>();
+
+        /// <summary>主表使用给出的别名的实体查询</summary>
+        public IEntityQueryer<T> Query<T>(string alias) where T : Entity => DB.Query<T>(alias);
+    }
+
+    /// <summary>
     /// 数据库操作的入口：查询、按条件更新与删除
     /// </summary>
     public static class DB
     {
         public static IEntityQueryer<T> Query<T>() where T : Entity => RepositoryFactory.Query<T>();
+
+        /// <summary>主表使用给出的别名（可为 null）的实体查询；多实体表达式中与别名同名的参数对应该表</summary>
+        public static IEntityQueryer<T> Query<T>(string alias) where T : Entity => new EntityQueryer<T>(RepositoryFactory.Find(typeof(T)), alias);
+        /// <summary>只读查询的入口（本平台只有一个库，只读查询与普通查询读同一个库）</summary>
+        public static ReadOnlyDB ReadOnly() => ReadOnlyDB.Instance;
         public static EntityUpdater<T> Update<T>() where T : Entity => new EntityUpdater<T>();
         public static EntityDeleter<T> Delete<T>() where T : Entity => new EntityDeleter<T>();
     }

@@ -156,6 +156,9 @@ namespace CYVIVO.Domain.Validation
             // 1. 属性上的特性
             foreach (var p in ManagedPropertyRepository.GetProperties(entityType))
             {
+                var clr = FindClrProperty(entityType, p.Name);
+                var length = clr == null ? null : (CYVIVO.ObjectModel.Validation.LengthAttribute)Attribute.GetCustomAttributes(clr, typeof(CYVIVO.ObjectModel.Validation.LengthAttribute), true).FirstOrDefault();
+                if (length != null && length.Length > 0) declarer.AddRule(p, new StringLengthRangeRule { Max = length.Length });
                 var field = GetField(p);
                 if (field == null) continue;
                 if (field.IsDefined(typeof(RequiredAttribute), true)) declarer.AddRule(p, new RequiredRule());
@@ -233,6 +236,19 @@ namespace CYVIVO.Domain.Validation
 
         #region 辅助
 
+        /// <summary>
+        /// 按名称找 CLR 属性：子类用 new 隐藏了基类同名属性（如 Entity&lt;TKey&gt;.Id）时取最外层的，不抛出歧义异常。
+        /// </summary>
+        public static PropertyInfo FindClrProperty(Type type, string name)
+        {
+            for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+            {
+                var pi = t.GetProperty(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+                if (pi != null) return pi;
+            }
+            return null;
+        }
+
         private static readonly ConcurrentDictionary<IManagedProperty, FieldInfo> _fields = new ConcurrentDictionary<IManagedProperty, FieldInfo>();
 
         /// <summary>
@@ -265,7 +281,7 @@ namespace CYVIVO.Domain.Validation
             var label = LabelAttribute.GetLabel(GetField(property));
             if (label == null && property.OwnerType != null)
             {
-                var pi = property.OwnerType.GetProperty(property.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
+                var pi = FindClrProperty(property.OwnerType, property.Name);
                 if (pi != null) label = LabelAttribute.GetLabel(pi);
             }
             return label == null ? property.Name : label.L10N();

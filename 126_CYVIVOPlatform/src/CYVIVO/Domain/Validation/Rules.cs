@@ -325,17 +325,32 @@ namespace CYVIVO.Domain.Validation
         /// <summary>
         /// 数据库中是否有另一个同类实体（Id 不同）在这些属性上取相同的值。
         /// </summary>
-        public static Func<Entity, IList<IManagedProperty>, bool> ExistsDuplicate { get; set; }
+        public static Func<Entity, IList<IManagedProperty>, bool> ExistsDuplicate
+        {
+            get { var scope = DataHookScope.Current; return scope != null ? scope.ExistsDuplicate : _ExistsDuplicate; }
+            set { _ExistsDuplicate = value; }
+        }
+        private static Func<Entity, IList<IManagedProperty>, bool> _ExistsDuplicate;
 
         /// <summary>
         /// 数据库中引用 Id 属性等于 id 的实体数。
         /// </summary>
-        public static Func<IRefIdProperty, object, int> CountReferences { get; set; }
+        public static Func<IRefIdProperty, object, int> CountReferences
+        {
+            get { var scope = DataHookScope.Current; return scope != null ? scope.CountReferences : _CountReferences; }
+            set { _CountReferences = value; }
+        }
+        private static Func<IRefIdProperty, object, int> _CountReferences;
 
         /// <summary>
         /// 实体配置声明的规则：验证器对每个实体类型调用一次，由实体配置调用其 AddValidations。
         /// </summary>
-        public static Action<Type, IValidationDeclarer> DeclareRules { get; set; }
+        public static Action<Type, IValidationDeclarer> DeclareRules
+        {
+            get { var scope = DataHookScope.Current; return scope != null ? scope.DeclareRules : _DeclareRules; }
+            set { _DeclareRules = value; }
+        }
+        private static Action<Type, IValidationDeclarer> _DeclareRules;
     }
 
     /// <summary>

@@ -223,6 +223,15 @@ namespace CYVIVO.MetaModel
             return this;
         }
 
+        /// <summary>
+        /// 指定属性不映射到列
+        /// </summary>
+        public EntityMeta DontMapColumn(EntityPropertyMeta property)
+        {
+            property?.DontMapColumn();
+            return this;
+        }
+
 
 
 
