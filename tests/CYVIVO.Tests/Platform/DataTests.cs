@@ -119,6 +119,30 @@ namespace CYVIVO.Tests.DataTestEntities
         }
     }
 
+    /// <summary>订单的查询条件（属性按名称对应 DtOrder 的属性）</summary>
+    [Serializable]
+    public class DtOrderCriteria : Criteria
+    {
+        public static readonly Property<string> NoProperty = P<DtOrderCriteria>.Register(e => e.No);
+        public string No { get => GetProperty(NoProperty); set => SetProperty(NoProperty, value); }
+
+        public static readonly Property<DtState?> StateProperty = P<DtOrderCriteria>.Register(e => e.State);
+        public DtState? State { get => GetProperty(StateProperty); set => SetProperty(StateProperty, value); }
+
+        public static readonly Property<decimal> QtyProperty = P<DtOrderCriteria>.Register(e => e.Qty);
+        public decimal Qty { get => GetProperty(QtyProperty); set => SetProperty(QtyProperty, value); }
+    }
+
+    /// <summary>经控制器查询订单</summary>
+    public class DtOrderController : DomainController
+    {
+        public virtual EntityList<DtOrder> GetPage(string prefix, DtState state, PagingInfo paging)
+            => this.Query<DtOrder>().Where(o => o.No.StartsWith(prefix) && o.State == state).OrderBy(o => o.Qty).ToList(paging);
+
+        public virtual EntityList GetByCriteria(DtOrderCriteria criteria)
+            => this.Query<DtOrder>(criteria).ToList<DtOrder>();
+    }
+
     /// <summary>只用于观察元数据配置事件的实体（封闭泛型，程序扫描不到，只在测试中第一次配置）</summary>
     [Serializable]
     public class DtMetaProbe<TTag> : DataEntity { }
@@ -472,6 +496,68 @@ namespace CYVIVO.Tests
             try { EntityConfig.GetMeta(typeof(DtMetaProbe<DtMetaProbeTag>)); }
             finally { EntityMetaRepository.EntityMetaConfigured -= handler; }
             Assert.Contains(typeof(DtMetaProbe<DtMetaProbeTag>), seen);
+        }
+
+        [Fact]
+        public void A_controller_query_with_a_condition_and_a_page_gives_the_page_and_the_total_count()
+        {
+            var tag = Unique("P");
+            for (int i = 1; i <= 23; i++) RF.Save(new DtOrder { No = tag + i.ToString("00"), Qty = i, State = i % 2 == 0 ? DtState.Closed : DtState.Open });
+
+            var controller = AppRuntime.Service.Resolve<DtOrderController>();
+            var paging = new PagingInfo(3, 4);
+            var page = controller.GetPage(tag, DtState.Open, paging);
+
+            Assert.Equal(12, paging.TotalCount);
+            Assert.Equal(12, page.TotalCount);
+            Assert.Equal(new decimal[] { 17, 19, 21, 23 }, page.Select(o => o.Qty));
+        }
+
+        [Fact]
+        public void A_criteria_query_filters_by_the_filled_criteria_properties_and_pages()
+        {
+            var tag = Unique("C");
+            for (int i = 1; i <= 9; i++) RF.Save(new DtOrder { No = tag + "-" + i, Qty = i, State = i <= 5 ? DtState.Closed : DtState.Open });
+
+            var controller = AppRuntime.Service.Resolve<DtOrderController>();
+            var criteria = new DtOrderCriteria { No = tag, State = DtState.Closed, PagingInfo = new PagingInfo(2, 2) };
+            criteria.OrderInfoList.Add(new OrderInfo { Property = nameof(DtOrder.Qty), SortOrder = System.ComponentModel.ListSortDirection.Descending });
+            var list = controller.GetByCriteria(criteria);
+
+            Assert.Equal(5, list.TotalCount);
+            Assert.Equal(new decimal[] { 3, 2 }, list.Cast<DtOrder>().Select(o => o.Qty));
+        }
+
+        [Fact]
+        public void My_queries_find_by_id_single_and_run_an_action_per_match()
+        {
+            var tag = Unique("M");
+            var a = new DtOrder { No = tag + "a", Qty = 1 };
+            var b = new DtOrder { No = tag + "b", Qty = 2 };
+            RF.Save(a); RF.Save(b);
+
+            Assert.Equal(tag + "b", My.Query<DtOrder>().Find(b.Id).No);
+            Assert.Null(My.Query<DtOrder>().Where(o => o.No == tag + "a").Find(b.Id));
+            Assert.Equal(a.Id, My.Query<DtOrder>().SingleOrDefault(o => o.No == tag + "a").Id);
+            Assert.Throws<InvalidOperationException>(() => My.Query<DtOrder>().SingleOrDefault(o => o.No.StartsWith(tag)));
+
+            var seen = new List<string>();
+            My.QueryWhere<DtOrder>(o => o.No.StartsWith(tag), o => seen.Add(o.No));
+            Assert.Equal(new[] { tag + "a", tag + "b" }, seen.OrderBy(x => x).ToArray());
+        }
+
+        [Fact]
+        public void MigrateService_migrates_the_named_databases_and_wraps_total_failure()
+        {
+            var service = AppRuntime.Service.Resolve<MigrateService>();
+            var result = service.Migrate(new MigratingOptions { Databases = new[] { DtDataProvider.ConnectionStringName }, InitMetadata = true });
+            Assert.Equal(0, result.FailedCount);
+            Assert.True(result.TableCount >= 3);
+            Assert.Equal(1, Scalar("SELECT COUNT(*) FROM information_schema.TABLES WHERE TABLE_SCHEMA = DATABASE() AND TABLE_NAME = 'DT_ORDER'"));
+
+            var bad = new MySqlConnector.MySqlConnectionStringBuilder(DbSetting.FindOrCreate(DtDataProvider.ConnectionStringName).ConnectionString) { Password = "wrong-password" };
+            DbSetting.SetSetting("DataBad", bad.ConnectionString);
+            Assert.Throws<DbMigrationException>(() => service.Execute(new MigratingOptions { Databases = new[] { "DataBad" } }));
         }
 
         [Fact]

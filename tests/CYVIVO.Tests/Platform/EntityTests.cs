@@ -122,6 +122,52 @@ namespace CYVIVO.Tests
         }
     }
 
+    /// <summary>带自己 Label 的派生实体（基类也有 Label）</summary>
+    [Label("测试加急订单")]
+    public class EntTestUrgentOrder : EntTestOrder
+    {
+    }
+
+    /// <summary>评分实体：元数据中给出取值范围与变更回调</summary>
+    public class EntTestRated : DataEntity
+    {
+        public static int CallbackCount;
+
+        [Label("评分")]
+        public static readonly Property<int> RatingProperty = P<EntTestRated>.Register(e => e.Rating, new PropertyMetadata<int>
+        {
+            MinValue = 0,
+            MaxValue = 5,
+            PropertyChangedCallBack = (o, e) => (o as EntTestRated).OnRatingChanged(e),
+        });
+        public int Rating
+        {
+            get { return GetProperty(RatingProperty); }
+            set { SetProperty(RatingProperty, value); }
+        }
+
+        public int LastOldRating = -1;
+
+        private void OnRatingChanged(ManagedPropertyChangedEventArgs e)
+        {
+            LastOldRating = (int)e.OldValue;
+        }
+    }
+
+    /// <summary>评分为 4 时违反；违反记在 Rating 属性上</summary>
+    public class EntTestRatedRule : EntityRule<EntTestRated>
+    {
+        public EntTestRatedRule()
+        {
+            Property = EntTestRated.RatingProperty;
+        }
+
+        protected override void Validate(IEntity entity, RuleArgs e)
+        {
+            if (((EntTestRated)entity).Rating == 4) e.BrokenDescription = "评分不能为4";
+        }
+    }
+
     /// <summary>加急订单的数量不能超过 100（用于验证 EntityRule 自动运行）</summary>
     public class EntTestUrgentQtyRule : EntityRule<EntTestOrder>
     {
@@ -273,6 +319,135 @@ namespace CYVIVO.Tests
         {
             Assert.Equal("加急", EntTestKind.Urgent.ToLabel());
             Assert.Equal("禁用", State.Disabled.ToLabel());
+        }
+
+        [Fact]
+        public void CriteriaQueryBecomesAPredicateOnTheEntity()
+        {
+            var query = new CriteriaQuery(typeof(EntTestOrder));
+            query["No"] = "A";                                   // 字符串：包含
+            query["Qty"] = "5";                                  // 按属性类型转换后相等
+            query["Kind"] = new[] { EntTestKind.Urgent };        // 集合：In
+            query["NoSuchProperty"] = 1;                         // 实体上没有的属性略过
+            query["Kind"] = null;                                // 设为 null 即去掉条件
+            query["Kind"] = new List<EntTestKind> { EntTestKind.Urgent };
+            Assert.Equal(4, query.Criteria.Count);
+
+            var predicate = query.Criteria.ToExpression<EntTestOrder>().Compile();
+            Assert.True(predicate(new EntTestOrder { No = "BA1", Qty = 5, Kind = EntTestKind.Urgent }));
+            Assert.False(predicate(new EntTestOrder { No = "B1", Qty = 5, Kind = EntTestKind.Urgent }));
+            Assert.False(predicate(new EntTestOrder { No = "A1", Qty = 6, Kind = EntTestKind.Urgent }));
+            Assert.False(predicate(new EntTestOrder { No = "A1", Qty = 5, Kind = EntTestKind.Normal }));
+
+            query["No"] = null; query["Qty"] = null; query["Kind"] = null; query["NoSuchProperty"] = null;
+            Assert.Null(query.Criteria.ToExpression<EntTestOrder>());
+        }
+
+        [Fact]
+        public void CriteriaDateRangeKeepsTheWholeLastDay()
+        {
+            var query = new CriteriaQuery(typeof(EntTestOrder));
+            query["CreateDate"] = new DateRange(new DateTime(2026, 1, 1), new DateTime(2026, 1, 31));
+            var predicate = query.Criteria.ToExpression<EntTestOrder>().Compile();
+            Assert.True(predicate(new EntTestOrder { CreateDate = new DateTime(2026, 1, 31, 23, 0, 0) }));
+            Assert.False(predicate(new EntTestOrder { CreateDate = new DateTime(2026, 2, 1) }));
+            Assert.False(predicate(new EntTestOrder { CreateDate = new DateTime(2025, 12, 31) }));
+        }
+
+        [Fact]
+        public void IdIsFoundWithoutAmbiguityAndLabelsOfBaseAndDerivedDoNotClash()
+        {
+            var id = EntityReflection.FindProperty(typeof(EntTestOrder), "Id");
+            Assert.Equal(typeof(double), id.PropertyType);
+            Assert.Equal(typeof(double), EntityReflection.FindProperty(typeof(EntTestOrder), "id", true).PropertyType);
+            Assert.Null(EntityReflection.FindProperty(typeof(EntTestOrder), "Nothing"));
+
+            var label = System.Reflection.CustomAttributeExtensions.GetCustomAttribute<LabelAttribute>(typeof(EntTestUrgentOrder), true);
+            Assert.Equal("测试加急订单", label.Label);
+            Assert.Equal("测试订单", EntityReflection.GetLabelAttribute(typeof(EntTestOrder)).Label);
+        }
+
+        [Fact]
+        public void TotalCountIsAnIntAndALongCountIsCapped()
+        {
+            var list = new EntityList<EntTestOrder>();
+            list.SetTotalCount(5_000_000_000L);
+            int total = list.TotalCount;
+            Assert.Equal(int.MaxValue, total);
+        }
+
+        [Fact]
+        public void PropertyContainerListsWritablePropertiesAndTheirLabels()
+        {
+            var order = new EntTestOrder();
+            var writable = order.PropertyContainer.GetNonReadOnlyProperties();
+            Assert.Contains(EntTestOrder.NoProperty, writable);
+            Assert.DoesNotContain(EntTestOrder.DoubleQtyProperty, writable);
+            Assert.Contains(EntTestOrder.DoubleQtyProperty, order.PropertyContainer.GetProperties());
+            Assert.Equal("单号", EntTestOrder.NoProperty.Display());
+            Assert.Equal("Kind", EntTestOrder.KindProperty.Display());
+        }
+
+        [Fact]
+        public void EnumToLabelAndSetTreePIdWorkAsExtensionAndMethod()
+        {
+            Assert.Equal("加急", EntTestKind.Urgent.EnumToLabel());
+            EntTestKind? none = null;
+            Assert.Equal(string.Empty, none.EnumToLabel());
+
+            var order = new EntTestOrder();
+            order.SetTreePId(3d);
+            Assert.Equal(3d, order.TreePId);
+        }
+
+        [Fact]
+        public void MetadataCallbackRangeAndEntityRulePropertyAreUsed()
+        {
+            var rated = new EntTestRated();
+            rated.Rating = 2;
+            Assert.Equal(0, rated.LastOldRating);
+            rated.Rating = 4;
+            Assert.Equal(2, rated.LastOldRating);
+
+            var broken = rated.Validate();
+            Assert.Contains(broken, b => b.Description == "评分不能为4" && b.Property == EntTestRated.RatingProperty);
+
+            rated.Rating = 9;
+            Assert.Contains(rated.Validate(), b => b.Property == EntTestRated.RatingProperty && b.Rule is NumberRangeRule);
+
+            Assert.Same(EntTestRated.RatingProperty, P<EntTestRated>.GetProperty(e => e.Rating));
+            Assert.Same(Entity.IdProperty, P<EntTestRated>.GetProperty(e => ((Entity)e).Id));
+        }
+
+        [Fact]
+        public void GetAllChildDataLoadsTheChildListsThroughTheDataHook()
+        {
+            var loads = 0;
+            _hooks.LoadChildren = (owner, property) =>
+            {
+                loads++;
+                return new EntityList<EntTestOrderLine> { new EntTestOrderLine { Item = "L" + owner.Id } };
+            };
+            var order = new EntTestOrder();
+            order.Id = 8;
+            order.MarkSaved();
+            Assert.False(order.IsListLoaded(EntTestOrder.LinesProperty));
+            order.GetAllChildData(false);
+            Assert.True(order.IsListLoaded(EntTestOrder.LinesProperty));
+            Assert.Equal("L8", Assert.Single(order.Lines).Item);
+
+            var other = new EntTestOrder();
+            other.Id = 9;
+            other.MarkSaved();
+            other.GetAllChildData(o => o.Lines, false);
+            Assert.True(other.IsListLoaded(EntTestOrder.LinesProperty));
+
+            var third = new EntTestOrder();
+            third.Id = 10;
+            third.MarkSaved();
+            third.GetAllChildData<EntTestOrder, EntTestOrderLine>(false);
+            Assert.True(third.IsListLoaded(EntTestOrder.LinesProperty));
+            Assert.Equal(3, loads);
         }
     }
 }

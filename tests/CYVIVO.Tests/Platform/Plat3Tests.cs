@@ -5,6 +5,7 @@ using System.Net;
 using CYVIVO.Configuration;
 using CYVIVO.Core;
 using CYVIVO.Core.Common;
+using CYVIVO.Core.Lib.Extent;
 using CYVIVO.Diagnostics;
 using CYVIVO.Reflection;
 using CYVIVO.Services;
@@ -108,7 +109,7 @@ namespace CYVIVO.Tests
             var old = AppRuntime.Config;
             try
             {
-                AppRuntime.Config = new AppConfig(new ConfigurationBuilder()
+                AppRuntime.Config = new CYVIVO.Configuration.AppConfig(new ConfigurationBuilder()
                     .AddInMemoryCollection(new Dictionary<string, string> { ["Erp:BaseUrl"] = "http://erp/", ["Erp:Lcid"] = "2052" }).Build());
 
                 Assert.Equal("http://erp/", AppConfiguration.GetConfig<string>("Erp.BaseUrl"));
@@ -129,6 +130,23 @@ namespace CYVIVO.Tests
             Assert.Same(instance, ((IServiceResolver)AppRuntime.Service).Resolve<Plat3Service>());
             Assert.Same(instance, IServiceResolver.Service.Resolve<Plat3Service>());
             Assert.Same(instance, Resolver.Resolve<Plat3Service>());
+        }
+
+        private enum Shade { Red, Green, Blue }
+
+        [Fact]
+        public void Extent_ConvertsTextAndNumbersWithDefaults()
+        {
+            Assert.True(Shade.Green.Belongs(Shade.Red, Shade.Green));
+            Assert.False(Shade.Blue.Belongs(new[] { Shade.Red, Shade.Green }));
+
+            Assert.Equal(1.235m, "1.23456".ToDecimal(3));
+            Assert.Equal(0m, "abc".ToDecimal(-1));
+            Assert.Null("".ToNullDecimal(-1));
+            Assert.Equal(12.5d, Extension_Number.ToDouble(" 12.5 "));
+            Assert.Equal(0d, Extension_Number.ToDouble(DBNull.Value));
+            Assert.Equal(15m, new List<decimal?> { 10m, null, 20m }.ToAvgValue());
+            Assert.Equal("ab%cd%e", "  ab cd*e ".ToFuzzyQuery());
         }
     }
 }

@@ -29,6 +29,15 @@ namespace CYVIVO.ManagedProperty
         }
 
         /// <summary>
+        /// 本对象类型上注册的托管属性的容器。
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        public ManagedPropertyContainer PropertyContainer
+        {
+            get { return ManagedPropertyContainer.For(this.GetType()); }
+        }
+
+        /// <summary>
         /// 本对象的所有托管属性（含基类与扩展属性）。
         /// </summary>
         public IReadOnlyList<IManagedProperty> GetRegisteredProperties()
@@ -146,6 +155,8 @@ namespace CYVIVO.ManagedProperty
         /// </summary>
         protected void RaisePropertyChanged(ManagedPropertyChangedEventArgs e)
         {
+            var cb = e.Property as IPropertyChangedCallbackOwner;
+            if (cb != null) cb.OnValueChanged(this, e);
             this.OnPropertyChanged(e);
             var h = this.ManagedPropertyChanged;
             if (h != null) h(this, e);

@@ -7,7 +7,9 @@ namespace CYVIVO.ObjectModel
     /// <summary>
     /// 显示名：标在实体类、托管属性字段、枚举值等上。
     /// </summary>
-    [AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = true)]
+    // AllowMultiple = false：派生类型、重写成员上的 Label 取代基类上的，
+    // GetCustomAttribute<LabelAttribute>() 因而只得到一个，不会因继承来的第二个 Label 抛出 AmbiguousMatchException。
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
     public class LabelAttribute : Attribute
     {
         public LabelAttribute() { }
@@ -116,6 +118,18 @@ namespace CYVIVO
         public static string ToLabel<T>(this T? value) where T : struct, Enum
         {
             return value.HasValue ? ToLabel((Enum)value.Value) : string.Empty;
+        }
+
+        /// <summary>枚举值的显示名（同 <see cref="ToLabel(Enum)"/>）</summary>
+        public static string EnumToLabel(this Enum value)
+        {
+            return ToLabel(value);
+        }
+
+        /// <summary>可空枚举值的显示名，为空时为空串</summary>
+        public static string EnumToLabel<T>(this T? value) where T : struct, Enum
+        {
+            return ToLabel(value);
         }
     }
 }

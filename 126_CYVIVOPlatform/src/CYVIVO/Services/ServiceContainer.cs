@@ -8,8 +8,18 @@ namespace CYVIVO.Services
     /// </summary>
     public enum ServiceLifeStyle
     {
-        Transient,
-        Singleton
+        /// <summary>每次解析都创建新实例</summary>
+        Transient = 0,
+        /// <summary>整个应用共用一个实例</summary>
+        Singleton = 1,
+        /// <summary>同一个服务范围（<see cref="ServiceContainer.BeginScope"/>，如一次请求）内共用一个实例；不在范围内时同 Transient</summary>
+        Scoped = 2,
+
+        // 调用方使用的同义名
+        PerScope = Scoped, Scope = Scoped, PerLifetimeScope = Scoped, PerRequest = Scoped,
+        PerOperationContext = Scoped, Wcf = Scoped, Hybrid = Scoped,
+        PerResolve = Transient, EachDependency = Transient, Dependency = Transient, OneTime = Transient,
+        Self = Transient, Instance = Transient, InHouse = Transient,
     }
 
     /// <summary>
@@ -40,6 +50,42 @@ namespace CYVIVO.Services
 
         public bool IsRegistered<T>() => _registrations.ContainsKey(typeof(T));
 
+        private readonly System.Threading.AsyncLocal<ServiceScope> _scope = new System.Threading.AsyncLocal<ServiceScope>();
+
+        /// <summary>
+        /// 开始一个服务范围（如一次数据门户调用）：范围内 Scoped 的服务只创建一次，
+        /// 范围结束时释放其中实现了 IDisposable 的实例；嵌套调用时共用外层范围。
+        /// </summary>
+        public IDisposable BeginScope()
+        {
+            var current = _scope.Value;
+            if (current != null && !current.Disposed) return new ServiceScope(null, null);
+            var scope = new ServiceScope(this, current);
+            _scope.Value = scope;
+            return scope;
+        }
+
+        private sealed class ServiceScope : IDisposable
+        {
+            private readonly ServiceContainer _owner;
+            private readonly ServiceScope _previous;
+            public readonly System.Collections.Generic.Dictionary<object, object> Instances = new System.Collections.Generic.Dictionary<object, object>();
+            public bool Disposed;
+
+            public ServiceScope(ServiceContainer owner, ServiceScope previous) { _owner = owner; _previous = previous; }
+
+            public void Dispose()
+            {
+                if (Disposed) return;
+                Disposed = true;
+                if (_owner == null) return; // 嵌套的范围：由外层释放
+                if (_owner._scope.Value == this) _owner._scope.Value = _previous;
+                object[] instances;
+                lock (Instances) { instances = new object[Instances.Count]; Instances.Values.CopyTo(instances, 0); Instances.Clear(); }
+                foreach (var instance in instances) (instance as IDisposable)?.Dispose();
+            }
+        }
+
         public T Resolve<T>() => (T)this.Resolve(typeof(T));
 
         /// <summary>
@@ -62,6 +108,22 @@ namespace CYVIVO.Services
             if (registration.Instance != null) return registration.Instance;
             if (registration.Implementation != type && _registrations.ContainsKey(registration.Implementation))
                 return this.Resolve(registration.Implementation);
+            if (registration.LifeStyle == ServiceLifeStyle.Scoped)
+            {
+                var scope = _scope.Value;
+                if (scope == null || scope.Disposed) return ServiceActivator.CreateInstance(registration.Implementation, this.Resolve);
+                lock (scope.Instances)
+                {
+                    if (scope.Instances.TryGetValue(registration, out var scoped)) return scoped;
+                }
+                var created = ServiceActivator.CreateInstance(registration.Implementation, this.Resolve);
+                lock (scope.Instances)
+                {
+                    if (scope.Instances.TryGetValue(registration, out var scoped)) return scoped;
+                    scope.Instances[registration] = created;
+                }
+                return created;
+            }
             if (registration.LifeStyle == ServiceLifeStyle.Transient)
                 return ServiceActivator.CreateInstance(registration.Implementation, this.Resolve);
             lock (registration)

@@ -4,25 +4,12 @@ using CYVIVO.Domain.ORM;
 using CYVIVO.Services;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Serialization;
 using CYVIVO.QMS;
 using CYVIVO.QMS.Common;
-using CYVIVO.Core.DataSources;
 using CYVIVO.EventMessages;
-using CYVIVO.EventMessages.Security;
-using CYVIVO.Core.Internationalization;
 using CYVIVO.Data;
-using CYVIVO.Data.ORM.Linq;
 using CYVIVO.Common;
-using CYVIVO.WorkBenchCommon.Workbench.Tasks;
-using CYVIVO.WorkBenchCommon.WorkBench.WorkAssignment;
-using CYVIVO.IQC.DataSources;
 using CYVIVO.IQC.IqcBills;
-using CYVIVO.IQC.IqcDetails;
-using CYVIVO.IQC.IqcItems;
-using CYVIVO.IQC.IqcItemSamples;
-using CYVIVO.IQC.IqcSamples;
-using CYVIVO.EventMessages.Atom;
 using CYVIVO.Data.Transaction;
 
 namespace CYVIVO.QMS.WorkBench

@@ -7,7 +7,6 @@ using CYVIVO.APS.Kitting.Common.AssignPrograms.Daos;
 using CYVIVO.APS.Kitting.Common.AssignPrograms;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Service;
-using CYVIVO.Core.Common.UDC;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;

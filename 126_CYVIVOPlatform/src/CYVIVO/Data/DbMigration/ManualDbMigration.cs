@@ -57,6 +57,9 @@ namespace CYVIVO.Data.DbMigration
         /// <summary>迁移的名称（类名，以时间戳开头）</summary>
         public virtual string Name => this.GetType().Name;
 
+        /// <summary>服务容器：迁移代码用它取控制器或服务</summary>
+        protected static CYVIVO.Services.ServiceContainer Service => AppRuntime.Service;
+
         /// <summary>升级：用 RunCode / RunSql 登记要做的事</summary>
         protected abstract void Up();
 

@@ -21,7 +21,7 @@ namespace CYVIVO.Domain
     /// <summary>
     /// 查询用实体（不映射到表，或映射到视图）
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, AllowMultiple = true, Inherited = false)]
     public class QueryEntityAttribute : Attribute
     {
         public QueryEntityAttribute() { }
@@ -129,5 +129,71 @@ namespace CYVIVO.MetaModel
 
         /// <summary>查询条件类型</summary>
         public Type QueryType { get; private set; }
+    }
+}
+
+namespace CYVIVO.ObjectModel
+{
+    /// <summary>
+    /// 实体在下拉、快速查询中参与匹配的属性名
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
+    public class QueryMembersAttribute : Attribute
+    {
+        public QueryMembersAttribute(params string[] members) { this.Members = members ?? new string[0]; }
+
+        /// <summary>参与匹配的属性名</summary>
+        public string[] Members { get; private set; }
+    }
+
+    /// <summary>
+    /// 实体的高级查询提供者（同 [CriteriaQuery(typeof(提供者))]）
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
+    public class CriteriaQueryProviderAttribute : CYVIVO.Domain.CriteriaQueryAttribute
+    {
+        public CriteriaQueryProviderAttribute(Type providerType) : base(providerType) { }
+    }
+}
+
+namespace CYVIVO
+{
+    // 调用方也写 [CYVIVO.RootEntity]、[CYVIVO.QueryEntity] 等，或在没有 using CYVIVO.Domain / CYVIVO.MetaModel
+    // 的文件中使用这些标记；这里在根命名空间 CYVIVO 放它们的同名子类（CYVIVO.* 中的代码都看得到）。
+    // 读取这些标记时请写基类的全名（如 typeof(CYVIVO.Domain.RootEntityAttribute)），这样两种写法都能找到。
+
+    /// <summary>聚合根实体（见 <see cref="CYVIVO.Domain.RootEntityAttribute"/>）</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    public class RootEntityAttribute : CYVIVO.Domain.RootEntityAttribute
+    {
+    }
+
+    /// <summary>子实体（见 <see cref="CYVIVO.Domain.ChildEntityAttribute"/>）</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    public class ChildEntityAttribute : CYVIVO.Domain.ChildEntityAttribute
+    {
+    }
+
+    /// <summary>查询用实体（见 <see cref="CYVIVO.Domain.QueryEntityAttribute"/>）</summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, AllowMultiple = true, Inherited = false)]
+    public class QueryEntityAttribute : CYVIVO.Domain.QueryEntityAttribute
+    {
+        public QueryEntityAttribute() { }
+        public QueryEntityAttribute(Type entityType) : base(entityType) { }
+    }
+
+    /// <summary>查询条件实体（见 <see cref="CYVIVO.Domain.CriteriaQueryAttribute"/>）</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    public class CriteriaQueryAttribute : CYVIVO.Domain.CriteriaQueryAttribute
+    {
+        public CriteriaQueryAttribute() { }
+        public CriteriaQueryAttribute(Type providerType) : base(providerType) { }
+    }
+
+    /// <summary>实体的查询条件类型（见 <see cref="CYVIVO.MetaModel.ConditionQueryTypeAttribute"/>）</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+    public class ConditionQueryTypeAttribute : CYVIVO.MetaModel.ConditionQueryTypeAttribute
+    {
+        public ConditionQueryTypeAttribute(Type queryType) : base(queryType) { }
     }
 }

@@ -64,6 +64,9 @@ namespace CYVIVO.Domain
         [Label("禁用")]
         Disable = 1,
         Disabled = 1, Unavailable = 1, Inactive = 1, Invalid = 1, DisEnable = 1, Deactived = 1, Unused = 1, 禁用 = 1, 无效 = 1,
+        /// <summary>已删除（逻辑删除，记录保留）</summary>
+        [Label("已删除")]
+        Deleted = 2,
     }
 
     /// <summary>
@@ -275,6 +278,12 @@ namespace CYVIVO.Domain
         public virtual IRepository GetRepository()
         {
             return EntityDataHooks.GetRepository != null ? EntityDataHooks.GetRepository(this.GetType()) as IRepository : null;
+        }
+
+        /// <summary>保存本实体（按持久化状态新增、修改或删除，含子列表；先验证）</summary>
+        public void Save()
+        {
+            RepositoryFactory.Save((object)this);
         }
 
         #endregion
@@ -692,6 +701,31 @@ namespace CYVIVO.Domain
             return this.Values.TryGetValue(property, out value) && value != null;
         }
 
+        /// <summary>
+        /// 加载本实体的全部子列表（尚未加载的经数据层读取）；recursive 为真时也加载子实体的子列表。
+        /// </summary>
+        public void GetAllChildData(bool recursive = true)
+        {
+            foreach (var p in ManagedPropertyRepository.GetProperties(this.GetType()).OfType<IListProperty>().ToList())
+            {
+                this.LoadChildData(p, recursive);
+            }
+        }
+
+        /// <summary>
+        /// 加载一个子列表；recursive 为真时也加载其中子实体的全部子列表。
+        /// </summary>
+        public EntityList LoadChildData(IListProperty property, bool recursive = true)
+        {
+            if (property == null) throw new ArgumentNullException(nameof(property));
+            var list = this.GetList(property);
+            if (recursive && list != null)
+            {
+                foreach (var child in list.Cast<Entity>().ToList()) child.GetAllChildData(true);
+            }
+            return list;
+        }
+
         #endregion
 
         #region 树
@@ -701,6 +735,12 @@ namespace CYVIVO.Domain
         {
             get { return this.GetRefNullableId(TreePIdProperty); }
             set { this.SetRefId(TreePIdProperty, value); }
+        }
+
+        /// <summary>设置树形实体的父节点 Id（null 为根节点）</summary>
+        public void SetTreePId(object treePId)
+        {
+            this.SetRefId(TreePIdProperty, treePId);
         }
 
         /// <summary>树形实体的编码</summary>

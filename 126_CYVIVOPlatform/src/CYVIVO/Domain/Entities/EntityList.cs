@@ -42,14 +42,32 @@ namespace CYVIVO.Domain
             foreach (var e in this.Items) this.Attach(e);
         }
 
-        /// <summary>分页查询时的总行数</summary>
-        public long TotalCount { get; set; }
+        /// <summary>分页查询时的总行数（调用方把它赋给 int 字段、与 int 累加，故为 int）</summary>
+        public int TotalCount { get; set; }
 
         /// <summary>设置分页查询时的总行数</summary>
-        public void SetTotalCount(long count) { this.TotalCount = count; }
+        public void SetTotalCount(int count) { this.TotalCount = count; }
+
+        /// <summary>设置分页查询时的总行数（超出 int 范围时取 int.MaxValue）</summary>
+        public void SetTotalCount(long count) { this.TotalCount = count > int.MaxValue ? int.MaxValue : (int)count; }
 
         /// <summary>已从列表移除、需要在保存时删除的实体</summary>
         public IList<Entity> DeletedList { get { return _deleted; } }
+
+        /// <summary>已从列表移除、需要在保存时删除的实体（同 DeletedList）</summary>
+        public IList<Entity> Deleted { get { return _deleted; } }
+
+        /// <summary>保存列表中的实体与已移除的实体（先验证）</summary>
+        public void Save()
+        {
+            RepositoryFactory.Save((object)this);
+        }
+
+        /// <summary>取列表实体类型的仓库（由数据层提供）</summary>
+        public IRepository GetRepository()
+        {
+            return EntityDataHooks.GetRepository != null ? EntityDataHooks.GetRepository(this.EntityType) as IRepository : null;
+        }
 
         /// <summary>列表中是否有需要保存的实体</summary>
         public bool IsDirty
@@ -217,6 +235,9 @@ namespace CYVIVO.Domain
         }
 
         public override Type EntityType { get { return typeof(T); } }
+
+        /// <summary>已从列表移除、需要在保存时删除的实体（强类型的副本）</summary>
+        public new List<T> Deleted { get { return this.DeletedList.Cast<T>().ToList(); } }
 
         public new T this[int index]
         {

@@ -57,6 +57,22 @@ namespace CYVIVO.Domain
         public DateTimePart DateTimePart { get; set; }
         /// <summary>是否参与序列化</summary>
         public bool Serializable { get; set; } = true;
+        /// <summary>值变更后调用（参数为属性所在的对象与变更参数）</summary>
+        public Action<ManagedPropertyObject, ManagedPropertyChangedEventArgs> PropertyChangedCallBack { get; set; }
+        /// <summary>数值的最小值（验证时检查）</summary>
+        public double? MinValue { get; set; }
+        /// <summary>数值的最大值（验证时检查）</summary>
+        public double? MaxValue { get; set; }
+    }
+
+    /// <summary>
+    /// 有值变更回调的托管属性
+    /// </summary>
+    internal interface IPropertyChangedCallbackOwner
+    {
+        void OnValueChanged(ManagedPropertyObject owner, ManagedPropertyChangedEventArgs e);
+        double? MinValue { get; }
+        double? MaxValue { get; }
     }
 
     /// <summary>
@@ -83,7 +99,7 @@ namespace CYVIVO.Domain
     /// 强类型托管属性。
     /// </summary>
     [Serializable]
-    public class Property<T> : IManagedProperty
+    public class Property<T> : IManagedProperty, IPropertyChangedCallbackOwner
     {
         private readonly T _default;
 
@@ -113,6 +129,15 @@ namespace CYVIVO.Domain
 
         /// <summary>强类型的默认值</summary>
         public T GetDefault() { return _default; }
+
+        void IPropertyChangedCallbackOwner.OnValueChanged(ManagedPropertyObject owner, ManagedPropertyChangedEventArgs e)
+        {
+            var cb = this.Meta.PropertyChangedCallBack;
+            if (cb != null) cb(owner, e);
+        }
+
+        double? IPropertyChangedCallbackOwner.MinValue { get { return this.Meta.MinValue; } }
+        double? IPropertyChangedCallbackOwner.MaxValue { get { return this.Meta.MaxValue; } }
 
         /// <summary>
         /// 为某个实体类型（及其子类）覆盖本属性的元数据，如默认值、是否序列化。
@@ -492,6 +517,17 @@ namespace CYVIVO.Domain
     /// </summary>
     public static class P<TEntity>
     {
+        /// <summary>
+        /// 取 e => e.Xxx 所指属性在 TEntity 上注册的托管属性（含基类、扩展属性）；没有注册时抛出异常。
+        /// </summary>
+        public static IManagedProperty GetProperty<TProperty>(Expression<Func<TEntity, TProperty>> propertyExp)
+        {
+            var name = NameOf(propertyExp);
+            var property = ManagedPropertyRepository.Find(typeof(TEntity), name);
+            if (property == null) throw new ArgumentException("类型 " + typeof(TEntity).FullName + " 没有注册托管属性 " + name);
+            return property;
+        }
+
         private static string NameOf(LambdaExpression expression)
         {
             var body = expression.Body;

@@ -90,6 +90,9 @@ namespace CYVIVO.Domain
     {
         public Type EntityType => typeof(T);
 
+        /// <summary>服务容器：处理中取控制器或服务</summary>
+        protected static CYVIVO.Services.ServiceContainer Service => AppRuntime.Service;
+
         /// <summary>
         /// 处理事件
         /// </summary>
@@ -108,6 +111,9 @@ namespace CYVIVO.Domain
     public abstract class OnSubmitted<T> : ISubmitted where T : class
     {
         public Type EntityType => typeof(T);
+
+        /// <summary>服务容器：处理中取控制器或服务</summary>
+        protected static CYVIVO.Services.ServiceContainer Service => AppRuntime.Service;
 
         /// <summary>
         /// 处理事件

@@ -18,6 +18,14 @@ namespace CYVIVO.Domain
         /// <summary>
         /// 删除
         /// </summary>
-        Delete = 3
+        Delete = 3,
+
+        // 调用方使用的同义名：与上面三个值相同（只收含义唯一的名字）
+        /// <summary>同 Insert</summary>
+        Create = Insert, Add = Insert, Inserted = Insert, Insertion = Insert, InsertSaved = Insert,
+        /// <summary>同 Update</summary>
+        Modify = Update, Modified = Update, Edit = Update, Change = Update, UpdateSaved = Update,
+        /// <summary>同 Delete</summary>
+        Deleted = Delete, Deletion = Delete, PersistentRemove = Delete,
     }
 }

@@ -226,7 +226,7 @@ namespace CYVIVO.Domain
             var list = new EntityList<T>();
             foreach (var e in EntityLoader.Load(this.Repository, this.Query, pagingInfo, eagerLoad, null)) list.Add((T)e);
             foreach (var e in list) e.MarkSaved();
-            if (!PagingInfo.IsNullOrEmpty(pagingInfo)) list.TotalCount = pagingInfo.TotalCount;
+            if (!PagingInfo.IsNullOrEmpty(pagingInfo)) list.SetTotalCount(pagingInfo.TotalCount);
             else list.TotalCount = list.Count;
             return list;
         }

@@ -10,6 +10,11 @@ namespace CYVIVO.Domain
     {
         /// <summary>以实体 <typeparamref name="T"/> 为主表的查询</summary>
         public static IEntityQueryer<T> From<T>() where T : Entity => DB.Query<T>();
+
+        /// <summary>
+        /// 数据访问上下文：Query&lt;T&gt;() 实体查询，FromSql(sql) 直接执行 SQL（默认连接名，或给出的连接名）
+        /// </summary>
+        public static DbQueryContext Context(string dbSettingName = CYVIVO.Data.DbSetting.DefaultName) => new DbQueryContext(dbSettingName);
     }
 
     /// <summary>

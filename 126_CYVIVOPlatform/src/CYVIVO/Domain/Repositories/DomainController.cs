@@ -28,6 +28,11 @@ namespace CYVIVO.Domain
         /// <summary>带条件的实体查询</summary>
         protected virtual IEntityQueryer<T> Query<T>(System.Linq.Expressions.Expression<Func<T, bool>> predicate) where T : Entity => RepositoryFactory.Query<T>().Where(predicate);
 
+        /// <summary>
+        /// 按查询条件对象查询：条件对象中已填的属性对应实体的同名属性成为条件，ToList 按其分页与排序执行
+        /// </summary>
+        protected virtual ICriteriaQueryer<T> Query<T>(Criteria criteria) where T : Entity => new CriteriaQueryer<T>(RepositoryFactory.Find(typeof(T)), criteria);
+
         /// <summary>实体查询；viewDb 为真时表示可以读只读库（本平台只有一个库，同 Query）</summary>
         protected virtual IEntityQueryer<T> Query<T>(bool viewDb) where T : Entity => RepositoryFactory.Query<T>();
 
@@ -57,6 +62,12 @@ namespace CYVIVO.Domain
 
         /// <summary>按条件删除</summary>
         protected virtual EntityDeleter<T> Delete<T>() where T : Entity => DB.Delete<T>();
+
+        /// <summary>多语言：文本在当前语言文化下的译文（没有译文时为原文），同 <c>text.L10N()</c></summary>
+        protected static string L10N(string text) => text.L10N();
+
+        /// <summary>多语言格式化：先翻译格式串，再用参数格式化，同 <c>format.L10nFormat(args)</c></summary>
+        protected static string L10nFormat(string format, params object[] args) => format.L10nFormat(args);
     }
 
     /// <summary>
@@ -241,6 +252,12 @@ namespace CYVIVO.Domain
 
         /// <summary>排序信息</summary>
         public List<OrderInfo> OrderInfoList { get; set; } = new List<OrderInfo>();
+
+        /// <summary>服务容器（同 Service）</summary>
+        protected static CYVIVO.Services.ServiceContainer ServiceResolver => AppRuntime.Service;
+
+        /// <summary>从服务容器解析服务或控制器（条件对象的 Fetch 常用它取控制器执行查询）</summary>
+        protected static T Resolve<T>() => AppRuntime.Service.Resolve<T>();
 
         /// <summary>执行查询</summary>
         protected virtual EntityList Fetch() => null;

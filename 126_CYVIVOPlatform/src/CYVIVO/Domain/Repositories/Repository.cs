@@ -97,7 +97,7 @@ namespace CYVIVO.Domain
             var list = EntityList.CreateList(this.EntityType);
             foreach (var e in EntityLoader.Load(this, new SqlQuery(this.EntityType), paging, eagerLoad, null)) list.Add(e);
             foreach (var e in list.Cast<Entity>()) e.MarkSaved();
-            list.TotalCount = PagingInfo.IsNullOrEmpty(paging) ? list.Count : paging.TotalCount;
+            list.SetTotalCount(PagingInfo.IsNullOrEmpty(paging) ? list.Count : paging.TotalCount);
             return list;
         }
 
@@ -122,7 +122,7 @@ namespace CYVIVO.Domain
             var list = EntityList.CreateList(this.EntityType);
             foreach (var e in EntityLoader.Load(this, query, criteria?.PagingInfo, eagerLoad, null)) list.Add(e);
             foreach (var e in list.Cast<Entity>()) e.MarkSaved();
-            list.TotalCount = PagingInfo.IsNullOrEmpty(criteria?.PagingInfo) ? list.Count : criteria.PagingInfo.TotalCount;
+            list.SetTotalCount(PagingInfo.IsNullOrEmpty(criteria?.PagingInfo) ? list.Count : criteria.PagingInfo.TotalCount);
             return list;
         }
 

@@ -166,8 +166,11 @@ namespace CYVIVO.Domain.Validation
                 if (max != null && max.Length > 0) declarer.AddRule(p, new StringLengthRangeRule { Max = max.Length });
                 var minV = (MinValueAttribute)Attribute.GetCustomAttributes(field, typeof(MinValueAttribute), true).FirstOrDefault();
                 var maxV = (MaxValueAttribute)Attribute.GetCustomAttributes(field, typeof(MaxValueAttribute), true).FirstOrDefault();
-                if (minV != null || maxV != null)
-                    declarer.AddRule(p, new NumberRangeRule { Min = minV == null ? (double?)null : minV.Value, Max = maxV == null ? (double?)null : maxV.Value });
+                var metaRange = p as IPropertyChangedCallbackOwner;
+                var min = minV != null ? minV.Value : metaRange?.MinValue;
+                var maxValue = maxV != null ? maxV.Value : metaRange?.MaxValue;
+                if (min != null || maxValue != null)
+                    declarer.AddRule(p, new NumberRangeRule { Min = min, Max = maxValue });
                 if (field.IsDefined(typeof(NotDuplicateAttribute), true))
                 {
                     var rule = new NotDuplicateRule();

@@ -183,10 +183,13 @@ namespace CYVIVO.Domain.Validation
     /// <summary>
     /// 实体规则：定义后自动对 TEntity 类型（及子类）的实体运行。
     /// </summary>
-    public abstract class EntityRule<TEntity> : ValidationRule
+    public abstract class EntityRule<TEntity> : ValidationRule, IPropertyRule
     {
         /// <summary>由实体生成违反描述</summary>
         public Func<IEntity, string> MessageBuilder { get; set; }
+
+        /// <summary>违反时记在哪个属性上（为空时记在实体上）</summary>
+        public IManagedProperty Property { get; set; }
     }
 
     /// <summary>

@@ -185,5 +185,11 @@ namespace CYVIVO.MetaModel
         /// 映射所有属性
         /// </summary>
         protected EntityMeta MapAllProperties() => this.Meta.MapAllProperties();
+
+        /// <summary>多语言：文本在当前语言文化下的译文（同 <c>text.L10N()</c>）</summary>
+        protected static string L10N(string text) => text.L10N();
+
+        /// <summary>多语言格式化（同 <c>format.L10nFormat(args)</c>）</summary>
+        protected static string L10nFormat(string format, params object[] args) => format.L10nFormat(args);
     }
 }

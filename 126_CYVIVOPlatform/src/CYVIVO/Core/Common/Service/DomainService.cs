@@ -17,6 +17,16 @@ namespace CYVIVO.Core.Common.Service
         protected static T Resolve<T>() => AppRuntime.Service.Resolve<T>();
 
         /// <summary>
+        /// 服务容器：Service.Resolve&lt;T&gt;() 取其它服务或控制器
+        /// </summary>
+        protected static ServiceContainer Service => AppRuntime.Service;
+
+        /// <summary>
+        /// 服务容器（同 <see cref="Service"/>）
+        /// </summary>
+        protected static ServiceContainer ServiceResolver => AppRuntime.Service;
+
+        /// <summary>
         /// 同 <see cref="Resolve{T}"/>
         /// </summary>
         protected static T GetService<T>() => AppRuntime.Service.Resolve<T>();
