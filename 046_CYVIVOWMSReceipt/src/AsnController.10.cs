@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using CYVIVO.Rbac;
 using CYVIVO.Services;
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Services;
 using CYVIVO.Domain.Entities;

@@ -1,7 +1,6 @@
 namespace CYVIVO.WMS.Receipt
 {
     using CYVIVO;
-    using CYVIVO.Collections;
     using CYVIVO.Core;
     using CYVIVO.Core.Enums;
     using CYVIVO.Data;

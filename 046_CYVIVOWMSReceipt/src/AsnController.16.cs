@@ -22,7 +22,6 @@ using CYVIVO.Util;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Patrol;
 
-using CYVIVO.Collections;
 using CYVIVO.Domain.Service;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.WMS.Receipt;

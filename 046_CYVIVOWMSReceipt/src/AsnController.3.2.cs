@@ -1,6 +1,5 @@
 using CYVIVO.Api;
 using CYVIVO.Core;
-using CYVIVO.Collections;
 using CYVIVO.CSM;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Relations;

@@ -5,7 +5,6 @@ using System.Linq;
 
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Collections;
 using CYVIVO.Services;
 using CYVIVO.Common;
 using CYVIVO.Domain.Validation;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.MesInterface;

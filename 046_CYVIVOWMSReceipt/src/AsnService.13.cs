@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Core.Enums;

@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Core.Common.Logger;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Core.Enums;
@@ -10,7 +9,6 @@ using CYVIVO.Dock.Dock;
 using CYVIVO.Dock.RF;
 using CYVIVO.Domain;
 using CYVIVO.Domain.DataAccess;
-using CYVIVO.Domain.Repository;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Common;
 using CYVIVO.Inventory.Common.Inventory;

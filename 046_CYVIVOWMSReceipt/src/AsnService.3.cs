@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Collections;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Core.Businesss;
 using CYVIVO.Core.Workflows;

@@ -8,7 +8,6 @@ using CYVIVO.Domain;
 using CYVIVO.Packages.Packages;
 using CYVIVO.WMS.Common;
 using CYVIVO.MES.Message;
-using CYVIVO.Collections;
 using CYVIVO.Resources;
 using CYVIVO.Inventory.Inventorys;
 using CYVIVO.Common;

@@ -37,7 +37,6 @@ using CYVIVO.Logging;
 using CYVIVO.Services;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Common.Schedulers;
-using CYVIVO.Collections;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Core.Extensions.Object;
 using CYVIVO.Inventory.Commom.Dtos;

@@ -3,7 +3,6 @@ namespace CYVIVO.WMS.Receipt
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using CYVIVO.Collections;
     using CYVIVO.Collections.Generic;
     using CYVIVO.Common;
     using CYVIVO.PO.PurchaseOrders;

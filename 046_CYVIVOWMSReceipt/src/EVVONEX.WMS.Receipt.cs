@@ -85,7 +85,6 @@ using System.ComponentModel.DataAnnotations;
 using CYVIVO.Domain.RemoteChange;
 using CYVIVO.Domain.Resources;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MetaModel.Validation;
 using CYVIVO.Domain.ValidationBuilder;
 using CYVIVO.Resources.Language;
 using CYVIVO.Services.SpecialListHandles;

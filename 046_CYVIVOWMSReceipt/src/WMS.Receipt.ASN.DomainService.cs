@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using CYVIVO.Base;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Core.Common.API;
 using CYVIVO.Core.Common.Service;

@@ -5,7 +5,6 @@ using CYVIVO.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.Inventory.PickRules;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Inventory.TransactionProcessing;

@@ -8,7 +8,6 @@ using CYVIVO.Core;
 using CYVIVO.Data;
 using CYVIVO.Services;
 using CYVIVO.Threading;
-using CYVIVO.Collections;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Log;

@@ -5,7 +5,6 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Comparing;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Collections;
 using CYVIVO.WMS.QualityControl;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.WMS.Labels;

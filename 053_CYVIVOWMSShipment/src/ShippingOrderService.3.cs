@@ -49,7 +49,6 @@ using CYVIVO.EventMessages.ErpUpdaLoad;
 using System.Data;
 using CYVIVO.Domain.Extensions;
 using CYVIVO.Billing.BillingSchemes;
-using CYVIVO.Collections;
 using CYVIVO.Extensions;
 using CYVIVO.LogEvent;
 using CYVIVO.WMS.LogEvents;

@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Interface;

@@ -46,7 +46,6 @@ using CYVIVO.Logging;
 using CYVIVO.WMS.Forecast;
 using CYVIVO.WMS.Trans.PDA;
 using CYVIVO.Resources.Attachments;
-using CYVIVO.Collections;
 using CYVIVO.PO.PurchaseOrders;
 using CYVIVO.PO.Enums;
 using CYVIVO.WMS.Configs.TriggerConfig;

@@ -6,7 +6,6 @@ using CYVIVO.Common.Alert;
 using CYVIVO.Common.Sender;
 using CYVIVO.Common.Sender.SystemSender;
 using CYVIVO.Core;
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Modules;

@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.Specification;
 using System.Linq.Expressions;
-using CYVIVO.Collections;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Services;
 using CYVIVO.Domain;

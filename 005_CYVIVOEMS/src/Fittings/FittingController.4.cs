@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Api;

@@ -2,7 +2,6 @@ namespace CYVIVO.FMEA.FmeaElementCore
 {
     using CYVIVO.Core.Common.Dao;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.Repository;
 
     public class FmeaElementAnalyseBaseDao : BaseDao<FmeaElementAnalyseBase>
     {

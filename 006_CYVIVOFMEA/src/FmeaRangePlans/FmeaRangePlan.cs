@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Collections;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

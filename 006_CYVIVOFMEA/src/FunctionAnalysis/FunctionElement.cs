@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Dependency.Mapper.Utils;
 using CYVIVO.Dependency.QueryCriteria;
 using CYVIVO.Domain;

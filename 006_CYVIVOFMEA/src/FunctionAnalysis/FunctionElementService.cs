@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Dependency.QueryCriteria;
 using CYVIVO.FMEA.Common;

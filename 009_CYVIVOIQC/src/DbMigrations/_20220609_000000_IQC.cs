@@ -48,7 +48,7 @@ namespace CYVIVO.IQC.DbMigrations
         private void InitIqcBillNoConfig()
         {
             var numberRule = AppRuntime.Service.Resolve<NumberRuleExtController>().CreateFormNoNumberRule("来料检验编码规则", "IQC"
-                , CYVIVO.Common.Algorithm.DateFormat.YYMM);
+                , CYVIVO.Common.Algorithm.DateFormat.yyMM);
             // A null rule skips the binding, so one rule that fails to create does not stop the
             // other three.
             if (numberRule != null)
@@ -62,7 +62,7 @@ namespace CYVIVO.IQC.DbMigrations
         private void InitSupplierBillNoConfig()
         {
             var numberRule = AppRuntime.Service.Resolve<NumberRuleExtController>().CreateFormNoNumberRule("供应商检验编码规则", "GF"
-                , CYVIVO.Common.Algorithm.DateFormat.YYMM);
+                , CYVIVO.Common.Algorithm.DateFormat.yyMM);
             if (numberRule != null)
             {
                 var noConfigValue = new CYVIVO.Common.Configs.CommonConfigs.NoConfigValue();
@@ -74,7 +74,7 @@ namespace CYVIVO.IQC.DbMigrations
         private void InitResidentBillNoConfig()
         {
             var numberRule = AppRuntime.Service.Resolve<NumberRuleExtController>().CreateFormNoNumberRule("驻厂检验编码规则", "ZC"
-                , CYVIVO.Common.Algorithm.DateFormat.YYMM);
+                , CYVIVO.Common.Algorithm.DateFormat.yyMM);
             if (numberRule != null)
             {
                 var noConfigValue = new CYVIVO.Common.Configs.CommonConfigs.NoConfigValue();
@@ -86,7 +86,7 @@ namespace CYVIVO.IQC.DbMigrations
         private void InitIqcPickBillNoConfig()
         {
             var numberRule = AppRuntime.Service.Resolve<NumberRuleExtController>().CreateFormNoNumberRule("来料挑选编码规则", "TX"
-                , CYVIVO.Common.Algorithm.DateFormat.YYMM, 3);
+                , CYVIVO.Common.Algorithm.DateFormat.yyMM, 3);
             if (numberRule != null)
             {
                 var noConfigValue = new CYVIVO.Common.Configs.CommonConfigs.NoConfigValue();

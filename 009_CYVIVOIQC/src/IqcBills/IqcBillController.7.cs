@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
-using CYVIVO.Collections;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Inspections;

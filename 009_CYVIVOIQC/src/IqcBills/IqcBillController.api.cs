@@ -11,7 +11,6 @@ using CYVIVO.QMS.ApiModel.DataAnalysis;
 using CYVIVO.QMS.QuaAlerts.Interactions;
 using CYVIVO.Services;
 using Newtonsoft.Json;
-using CYVIVO.Collections;
 using CYVIVO.Common.Configs;
 using CYVIVO.QMS.Configs;
 using CYVIVO.Defects;

@@ -14,7 +14,6 @@ using CYVIVO.QMS.ApiModel.DataAnalysis;
 using CYVIVO.Domain;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Collections;
 using CYVIVO.IQC.IqcBills.ApiModel;
 using CYVIVO.Common.Attachments;
 using CYVIVO.QMS.StdInspectionTimeSettings.ViewModels;

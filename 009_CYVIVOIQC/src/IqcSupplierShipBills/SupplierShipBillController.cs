@@ -7,7 +7,6 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 	using System.Linq;
 	using System.Linq.Expressions;
 	using CYVIVO;
-	using CYVIVO.Collections;
 	using CYVIVO.CSM.Suppliers;
 	using CYVIVO.Common;
 	using CYVIVO.Common.Configs;

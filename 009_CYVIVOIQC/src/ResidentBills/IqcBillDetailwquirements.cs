@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Accounts;
 using CYVIVO.Core.QMS;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using CYVIVO;
 using CYVIVO.Domain;
-using CYVIVO.Collections;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
 using CYVIVO.Common;

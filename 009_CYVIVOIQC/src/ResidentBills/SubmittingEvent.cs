@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.Common;
 using CYVIVO.QMS.Common;
 using CYVIVO.Domain;
-using CYVIVO.Collections;
 using CYVIVO.ObjectModel;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Items;

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using CYVIVO.Collections;
 using CYVIVO.Core.QMS;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Defects.InspectionItems;

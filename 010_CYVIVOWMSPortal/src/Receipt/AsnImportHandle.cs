@@ -16,7 +16,6 @@ using CYVIVO.Items;
 using CYVIVO.Packages;
 using CYVIVO.WMS.Receipt.Configs;
 using CYVIVO.WMS.Inspections;
-using CYVIVO.Collections;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.WMS.Common;

@@ -3,7 +3,6 @@ using CYVIVO.Default.Resources;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Runtime;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;

@@ -2,7 +2,6 @@ using CYVIVO.Default.Resources;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Runtime;
 using System.ComponentModel;
 using CYVIVO.Resources;
 using CYVIVO.WMS.Common;

@@ -9,7 +9,6 @@ using CYVIVO.Portal;
 using CYVIVO.Enums;
 using CYVIVO.Service.Remoting;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.Service;
 using CYVIVO.WMS.Inventory;
 using CYVIVO.WMS.Receipt;

@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.CommandSurface;
 using CYVIVO.ConfigCenter.Definitions;
 using CYVIVO.Domain;
@@ -17,7 +16,6 @@ using CYVIVO.Caching;
 using System;
 using CYVIVO.Core.Enums;
 using CYVIVO.Logging;
-using CYVIVO.MetaModel.Runtime;
 using CYVIVO.Resources;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;

@@ -2,10 +2,8 @@ using CYVIVO.Domain;
 using System.ComponentModel;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Runtime;
 using CYVIVO.Services;
 using CYVIVO.WMS.Receipt;
-using CYVIVO.Collections;
 using System;
 
 namespace CYVIVO.WMS.Portal.Receipt

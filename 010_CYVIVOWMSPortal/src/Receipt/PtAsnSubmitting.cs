@@ -2,11 +2,9 @@ using CYVIVO.Domain;
 using System.ComponentModel;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Runtime;
 using CYVIVO.Services;
 using CYVIVO.WMS.Receipt;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.Common.Resources;
 using CYVIVO.WMS.Labels;
 

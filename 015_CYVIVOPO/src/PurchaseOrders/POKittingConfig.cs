@@ -27,7 +27,7 @@ namespace CYVIVO.PO.PurchaseOrders
 
     [Serializable]
     [Label("是否委外领料齐套后才允许建单")]
-    [CYVIVO.ObjectModel.RootEntity]
+    [CYVIVO.Domain.RootEntity]
     public class POKittingConfigValue : ConfigValue
     {
         [Label("是否委外领料齐套后才允许建单")]

@@ -30,7 +30,7 @@ namespace CYVIVO.PO.PurchaseOrders
 
     [Serializable]
     [Label("创建ASN单据启用送货明细配置规则内容")]
-    [CYVIVO.ObjectModel.RootEntity]
+    [CYVIVO.Domain.RootEntity]
     public class PoCreateAsnConfigValue : ConfigValue
     {
         [Label("启用送货明细")]

@@ -29,7 +29,7 @@ namespace CYVIVO.PO.PurchaseOrders
 
     [Serializable]
     [Label("采购订单单据小类配置")]
-    [CYVIVO.ObjectModel.RootEntity]
+    [CYVIVO.Domain.RootEntity]
     public class PoTransactionConfigValue : ConfigValue
     {
         /// <summary>

@@ -31,7 +31,7 @@ namespace CYVIVO.PO.PurchaseOrders
     [Serializable]
     [Label("采购订单编码配置项内容")]
     [DisplayMember("PurchaseOrderNoRule")]
-    [CYVIVO.ObjectModel.RootEntity]
+    [CYVIVO.Domain.RootEntity]
     public class PurchaseOrderNoConfigValue : ConfigValue
     {
         /// <summary>

@@ -27,7 +27,7 @@ namespace CYVIVO.PO.PurchaseOrders
 
     [Serializable]
     [Label("屏蔽其他物料类型配置")]
-    [CYVIVO.ObjectModel.RootEntity]
+    [CYVIVO.Domain.RootEntity]
     public class ShieldOtherItemConfigValue : ConfigValue
     {
         [Label("是否屏蔽其他物料类型")]

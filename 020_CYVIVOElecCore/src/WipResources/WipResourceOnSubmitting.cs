@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.CSM;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

@@ -1,5 +1,4 @@
 using CYVIVO.Barcodes;
-using CYVIVO.Collections;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;

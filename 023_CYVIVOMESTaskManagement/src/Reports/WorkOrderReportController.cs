@@ -7,7 +7,6 @@ using System.Linq.Expressions;
 using Newtonsoft.Json;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.ZENNOTIA.BaseData.Interfaces;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;

@@ -6,7 +6,6 @@ namespace CYVIVO.SPC.ControlChartDefinitions
     using System;
     using System.Linq;
     using System.Linq.Expressions;
-    using CYVIVO.Collections;
 using CYVIVO.Core.Common;
     using CYVIVO.ManagedProperty;
     using CYVIVO.ObjectModel;

@@ -11,7 +11,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.Collections;
 using CYVIVO;
 
 namespace CYVIVO.WMS.INV.Adjust

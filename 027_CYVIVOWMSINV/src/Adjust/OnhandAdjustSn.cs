@@ -8,7 +8,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using CYVIVO.Items;
-using CYVIVO.Collections;
 using CYVIVO;
 
 namespace CYVIVO.WMS.INV.Adjust

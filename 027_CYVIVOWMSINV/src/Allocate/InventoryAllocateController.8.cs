@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using CYVIVO;
 using CYVIVO.Core;
 using CYVIVO.Domain;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Common.Addition;
 using CYVIVO.Inventory;

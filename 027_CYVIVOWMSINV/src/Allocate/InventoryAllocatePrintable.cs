@@ -15,7 +15,6 @@ using CYVIVO.Resources.Employees;
 
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.Collections;
 using CYVIVO.WMS.INV.LotLpnOnhand;
 using CYVIVO.Resources.Plans;
 using CYVIVO.Core.CommonEntity;

@@ -7,7 +7,6 @@ using CYVIVO;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Expressions;
 using CYVIVO.WMS.Common;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.WMS.Shipment.ShipPlan;
 namespace CYVIVO.WMS.INV.Allocate

@@ -10,7 +10,6 @@ using CYVIVO.Resources.Shifts;
 using CYVIVO.Common;
 using CYVIVO.Expressions;
 using CYVIVO.Composition;
-using CYVIVO.Collections;
 using CYVIVO.Core.CommonEntity;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS.Common;

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Collections;
 using System;
 using System.Collections.Generic;
 using System.Linq;

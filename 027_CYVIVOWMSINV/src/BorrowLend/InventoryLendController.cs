@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.NumberRules;

@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using CYVIVO.Common;
-using CYVIVO.Collections;
 using CYVIVO.Core.Origins;
 using CYVIVO.Core.Trxs;
 

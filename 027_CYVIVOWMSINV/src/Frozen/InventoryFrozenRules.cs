@@ -2,7 +2,6 @@ using System.Linq.Expressions;
 using System.ComponentModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Common;
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using CYVIVO.Core.Delivery;
 using CYVIVO.Core.Origins;

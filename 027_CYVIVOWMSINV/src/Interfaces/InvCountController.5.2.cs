@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO;
 using CYVIVO.Api;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;

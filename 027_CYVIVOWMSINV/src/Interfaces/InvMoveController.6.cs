@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using CYVIVO.Api;
-using CYVIVO.Collections;
 using CYVIVO.Core;
 using CYVIVO.Core.Labels;
 using CYVIVO.Data;

@@ -1,5 +1,4 @@
 using CYVIVO.Api;
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Task;

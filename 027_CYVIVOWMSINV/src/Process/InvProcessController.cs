@@ -9,7 +9,6 @@ using CYVIVO.WMS.INV.Process.Datas;
 using CYVIVO.WMS.INV.Common.Datas;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Piles;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;

@@ -15,7 +15,6 @@ using CYVIVO.Services.Files;
 using CYVIVO.Common;
 using CYVIVO.Rbac;
 using CYVIVO.EventMessages;
-using CYVIVO.Collections;
 using CYVIVO.CSM;
 using CYVIVO.Messaging;
 

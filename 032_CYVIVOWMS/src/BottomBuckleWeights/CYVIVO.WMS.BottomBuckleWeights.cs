@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.Collections;
 using CYVIVO.Services;
 using CYVIVO.Application;
 using CYVIVO.Data;

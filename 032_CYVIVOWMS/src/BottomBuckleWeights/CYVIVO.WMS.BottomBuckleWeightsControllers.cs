@@ -15,7 +15,6 @@ using CYVIVO.Core.Lib.Extent;
 
 
 using CYVIVO.Application;
-using CYVIVO.Collections;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Common.ImportHelper.MetaModel;

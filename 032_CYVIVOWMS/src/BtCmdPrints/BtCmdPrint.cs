@@ -2,7 +2,6 @@ using System;
 using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.ObjectModel;
 using CYVIVO.ObjectModel.Query;

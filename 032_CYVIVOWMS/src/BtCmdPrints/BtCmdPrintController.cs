@@ -15,7 +15,6 @@ using CYVIVO.Warehouses;
 using CYVIVO.Configurations;
 using CYVIVO;
 using CYVIVO.ObjectModel;
-using CYVIVO.Collections;
 using CYVIVO.EventMessages;
 using CYVIVO.Common.Csm.Caught;
 

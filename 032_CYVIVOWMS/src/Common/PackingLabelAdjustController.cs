@@ -11,7 +11,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.WMS.Labels;
 using CYVIVO.Packages;
-using CYVIVO.Collections;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Common.Configs;
 using CYVIVO.ObjectModel;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Extensions;
-using CYVIVO.Collections;
 using CYVIVO.WMS.Labels;
 using CYVIVO.Packages;
 using CYVIVO.Warehouses;

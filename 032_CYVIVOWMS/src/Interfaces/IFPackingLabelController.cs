@@ -1,5 +1,4 @@
 using CYVIVO.Api;
-using CYVIVO.Collections;
 using CYVIVO.Commom.Enums;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;

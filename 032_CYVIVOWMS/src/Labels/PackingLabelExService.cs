@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Core.Packages;
 using CYVIVO.Core.Warehouses;
-using CYVIVO.Collections;
 using CYVIVO.Core.Common.Utils;
 using CYVIVO.Core.Labels;
 using CYVIVO.Core.Lots;

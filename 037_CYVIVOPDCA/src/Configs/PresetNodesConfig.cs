@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Common.Algorithm;
 using CYVIVO.Common.Configs;
 using CYVIVO.ComponentModel;

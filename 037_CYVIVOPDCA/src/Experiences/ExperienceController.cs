@@ -6,7 +6,6 @@ using CYVIVO.Services;
 using CYVIVO.Rules;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.Collections;
 using CYVIVO.Defects;
 using CYVIVO.Items;
 

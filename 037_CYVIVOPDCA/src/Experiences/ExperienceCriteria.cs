@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Collections;
 using System.Linq.Expressions;
 using CYVIVO.Services;
 using CYVIVO.ObjectModel;

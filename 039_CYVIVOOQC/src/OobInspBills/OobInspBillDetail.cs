@@ -8,7 +8,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
 using System;
 using System.ComponentModel;
-using CYVIVO.Collections;
 using System.Linq.Expressions;
 using CYVIVO.Common.Configs;
 using CYVIVO.QMS.Configs;

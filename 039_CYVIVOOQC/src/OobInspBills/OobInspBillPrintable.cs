@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
-using CYVIVO.Collections;
 
 namespace CYVIVO.OQC.OobInspBills
 {

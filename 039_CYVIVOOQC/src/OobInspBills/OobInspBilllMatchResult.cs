@@ -7,7 +7,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.QMS.Common;
 using System;
-using CYVIVO.Collections;
 using System.ComponentModel;
 using CYVIVO.OQC;
 using CYVIVO.MessageHandling;

@@ -5,7 +5,6 @@
 // 如果重新生成代码，将覆盖对此文件的手动更改。
 //------------------------------------------------------------------------------
 using System.ComponentModel;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;

@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;

@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Validation;
 
 namespace CYVIVO.OQC.ShippingInspBills {
     #region 检验单条码实体配置

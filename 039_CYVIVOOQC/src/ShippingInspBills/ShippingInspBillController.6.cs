@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Common.Compares;
 using CYVIVO.Common.Configs;

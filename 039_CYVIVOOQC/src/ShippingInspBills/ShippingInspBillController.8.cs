@@ -11,7 +11,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Data.Query.Expressions;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Collections;
 using CYVIVO.Settings;
 using CYVIVO.Resources;
 using CYVIVO.Common;

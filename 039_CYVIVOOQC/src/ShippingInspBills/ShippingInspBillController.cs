@@ -21,7 +21,6 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.QMS.ApiModel.DataAnalysis;
 using CYVIVO.WorkBenchCommon.Workbench.KPI;
 using CYVIVO.OQC.Reports;
-using CYVIVO.Collections;
 using CYVIVO.Items;
 
 namespace CYVIVO.OQC.ShippingInspBills

@@ -16,7 +16,6 @@ using CYVIVO.QMS.WorkOrders;
 using CYVIVO.QMS.InspectionGroups;
 using CYVIVO.Core.Common;
 using CYVIVO.Items;
-using CYVIVO.Collections;
 using CYVIVO.QMSDefect;
 using CYVIVO.QMS.ApiModel.Enum;
 using CYVIVO.Core;

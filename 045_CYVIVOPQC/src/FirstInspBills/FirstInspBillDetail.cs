@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 
 using System.Linq;
-using CYVIVO.Collections;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,7 +13,6 @@ using CYVIVO.Enterprises;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ObjectModel;
-using CYVIVO.Collections;
 using CYVIVO.MethodServices;
 using CYVIVO.QMS.Common;
 using CYVIVO.Services;

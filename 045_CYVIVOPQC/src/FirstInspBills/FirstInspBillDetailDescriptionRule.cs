@@ -1,7 +1,6 @@
 using CYVIVO.ManagedProperty;
 using CYVIVO.QMS.Common;
 using CYVIVO.QMS.WorkOrders;
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;

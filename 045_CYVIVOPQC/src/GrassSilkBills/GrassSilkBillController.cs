@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using CYVIVO.Authorizations;
 using CYVIVO.Calendars;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;

@@ -45,7 +45,6 @@ using CYVIVO.Services;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Data;
 using System.Data;
-using CYVIVO.Collections;
 
 namespace CYVIVO.PQC.MaterialInspBills
 {

@@ -13,7 +13,6 @@ using CYVIVO.QMS.Standards;
 using CYVIVO.Services;
 using CYVIVO.QMS.Common;
 using CYVIVO.Utils;
-using CYVIVO.Collections;
 using CYVIVO.EventMessages.PatrolInspBills;
 using CYVIVO.Tech.Processs;
 using CYVIVO.Common;

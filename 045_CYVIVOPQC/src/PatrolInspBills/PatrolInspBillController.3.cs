@@ -2,7 +2,6 @@ namespace CYVIVO.PQC.PatrolInspBills
 {
     using System;
     using System.Collections.Generic;
-    using CYVIVO.Collections;
     using CYVIVO.Core;
     using CYVIVO.Core.Items;
     using CYVIVO.Domain;

@@ -6,7 +6,6 @@ namespace CYVIVO.PQC.PatrolInspBills
     using CYVIVO.Domain.Validation;
     using CYVIVO.Items;
     using CYVIVO.ObjectModel;
-    using CYVIVO.Collections;
     using CYVIVO.PQC.Common;
     using CYVIVO.QMS.ApiInterface;
     using CYVIVO.QMS.ApiModel;

@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Inspections;
 using CYVIVO.Items;
-using CYVIVO.Collections;
 using CYVIVO.Core;
 using CYVIVO.Api;
 using CYVIVO.WorkFlow.Core;

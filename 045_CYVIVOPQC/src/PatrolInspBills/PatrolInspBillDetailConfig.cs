@@ -16,7 +16,6 @@ using CYVIVO.QMS;
 using CYVIVO.QMS.Common;
 using CYVIVO.WorkFlow.Base;
 using CYVIVO.QMS.WorkOrders;
-using CYVIVO.Collections;
 using CYVIVO.Resources.Enterprises;
 
 

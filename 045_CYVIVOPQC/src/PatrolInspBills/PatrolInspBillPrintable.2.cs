@@ -16,7 +16,6 @@ using PQC = CYVIVO.PQC.PatrolInspBills.PatrolInspBillConfig;
 using CYVIVO.QMS.WorkOrders;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Message;
-using CYVIVO.Collections;
 
 namespace CYVIVO.PQC.PatrolInspBills
 {

@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Defects.InspectionItems;

@@ -12,7 +12,6 @@ using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.Collections;
 
 using CYVIVO.WMS.Inspections;
 using CYVIVO.WMS.Receipt.Service;

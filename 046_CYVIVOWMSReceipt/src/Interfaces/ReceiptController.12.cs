@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.WMS.Common;
 using CYVIVO.Api;
 using CYVIVO.Core;

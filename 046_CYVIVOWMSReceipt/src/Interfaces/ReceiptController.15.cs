@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using CYVIVO.Api;
-using CYVIVO.Collections;
 using CYVIVO.Received;
 using CYVIVO.Receipt;
 using CYVIVO.WMS.Interfaces.Datas;

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using CYVIVO.Collections;
 using CYVIVO.Core;
 using CYVIVO.Devices;
 using CYVIVO.Domain;

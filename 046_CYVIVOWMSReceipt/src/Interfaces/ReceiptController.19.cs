@@ -8,7 +8,6 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
 	using Packages.Boxs;
 	using Resources.Common;
 	using Resources.Employees;
-	using CYVIVO.Collections;
 	using CYVIVO.Common;
 	using CYVIVO.Core.Common;
 	using CYVIVO.DataSync.Data;

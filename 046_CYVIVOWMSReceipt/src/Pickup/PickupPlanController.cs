@@ -37,7 +37,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
-using CYVIVO.Collections;
 using CYVIVO.Threading;
 using CYVIVO.QMS.REWQ;
 using CYVIVO.QMS.ITSLSJLH;

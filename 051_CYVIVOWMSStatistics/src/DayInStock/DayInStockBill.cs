@@ -12,7 +12,6 @@ using CYVIVO.Inventory.Transactions;
 using CYVIVO.Items;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Attributes;
 using CYVIVO.ObjectModel;
 using CYVIVO.Inventory.Warehouses ;
 using CYVIVO.Resources;

@@ -9,7 +9,6 @@ using CYVIVO.Domain.Query;
 using CYVIVO.Inventory.Documents;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Attributes;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.Resources.Enterprises;

@@ -6,7 +6,6 @@ using CYVIVO.Domain;
 using CYVIVO.Core;
 using CYVIVO.Core.Pages;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Attributes;
 using CYVIVO.ObjectModel;
 using CYVIVO.Performances;
 using CYVIVO.Resources;

@@ -6,7 +6,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Attributes;
 using CYVIVO.Tech.MetaModel.PropertyEditors;
 using CYVIVO.Tech.MetaModel.DbMapping;
 using CYVIVO.MetaModel.View;

@@ -1,5 +1,4 @@
 using Configs = CYVIVO.WMS.Shipment.Deliverys.Configs;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.InvOrg;

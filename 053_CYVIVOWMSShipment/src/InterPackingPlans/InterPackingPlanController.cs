@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Transactions;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;

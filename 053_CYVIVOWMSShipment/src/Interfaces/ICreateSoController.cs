@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using CYVIVO.Collections;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages.WMS.Shipment;

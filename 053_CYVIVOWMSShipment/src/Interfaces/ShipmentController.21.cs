@@ -2,7 +2,6 @@ using CYVIVO.Api;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Core.Enums;
 using CYVIVO.EventMessages.WMS.Onhand;

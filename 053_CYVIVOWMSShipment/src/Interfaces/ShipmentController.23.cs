@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.CSMP;
 using CYVIVO.Data;

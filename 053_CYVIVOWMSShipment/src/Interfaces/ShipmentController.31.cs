@@ -1,7 +1,6 @@
 using CYVIVO.Api;
 using CYVIVO.AppRuntime.Configuration;
 using CYVIVO.CSM.Customers;
-using CYVIVO.Collections;
 using CYVIVO.Core.Enums;
 using CYVIVO.Data;
 using CYVIVO.Data.Exceptions;

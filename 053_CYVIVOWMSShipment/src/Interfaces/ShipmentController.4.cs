@@ -13,7 +13,6 @@ using CYVIVO.WMS.Common;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Warehouses;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Collections;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Core.Items;
 using CYVIVO.WMS.Services;

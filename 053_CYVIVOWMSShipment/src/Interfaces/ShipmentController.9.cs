@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using CYVIVO.Api;
-using CYVIVO.Collections;
 using CYVIVO.Core.Items;
 using CYVIVO.Core.Labels;
 using CYVIVO.Data;

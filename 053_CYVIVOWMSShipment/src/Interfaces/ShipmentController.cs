@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Api;
-using CYVIVO.Collections;
 using CYVIVO.Core.AssemblyUnits;
 using CYVIVO.Core.Labels;
 using CYVIVO.Data;

@@ -1,5 +1,4 @@
 using CYVIVO.Api;
-using CYVIVO.Collections;
 using CYVIVO.Core.Items;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Transactions;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.CSM.Units;
 using CYVIVO.Domain;

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using CYVIVO.Api;
-using CYVIVO.Collections;
 using CYVIVO.DB;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

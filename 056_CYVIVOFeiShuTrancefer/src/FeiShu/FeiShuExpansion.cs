@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using CYVIVO.Api;
-using CYVIVO.Collections;
 using CYVIVO.Common.Attachments;
 using CYVIVO.DataRevision;
 using CYVIVO.Domain;

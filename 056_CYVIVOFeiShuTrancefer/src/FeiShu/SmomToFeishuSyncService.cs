@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using CYVIVO.Collections;
 using CYVIVO.Core.Common.Helper;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Data;

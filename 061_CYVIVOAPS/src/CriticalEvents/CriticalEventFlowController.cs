@@ -1,7 +1,6 @@
 using CYVIVO.APS.CriticalEvents.Configs;
 using CYVIVO.APS.CriticalEvents.Interfaces;
 using CYVIVO.APS.CriticalEvents.Models;
-using CYVIVO.Collections;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Context;
 using CYVIVO.Common.Employees;

@@ -10,7 +10,6 @@ using System.ServiceModel;
 using System.Xml.Linq;
 using CYVIVO.Common;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Collections;
 using CYVIVO.EventMessages;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Common.Configs;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using CYVIVO.Collections;
 using CYVIVO.Core.Common;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;

@@ -2,7 +2,6 @@ using CSRedis;
 using CYVIVO;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.Collections;
 using CYVIVO.Common.Users;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;

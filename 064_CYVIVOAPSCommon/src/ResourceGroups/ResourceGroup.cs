@@ -1,5 +1,4 @@
 using CYVIVO.APS.Common;
-using CYVIVO.Collections;
 using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;

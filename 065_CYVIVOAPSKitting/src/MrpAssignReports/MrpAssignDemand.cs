@@ -7,8 +7,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Builder;
-using CYVIVO.MetaModel.Validation;
 using CYVIVO.MetaModel.AcceptanceValidation;
 using CYVIVO.MetaModel.Phantoms;
 using CYVIVO.MetaModel.Serialization;

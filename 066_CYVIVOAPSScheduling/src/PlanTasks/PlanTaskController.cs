@@ -6,7 +6,6 @@ using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Collections;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Services.Messaging.Command;
 using CYVIVO.Services.Messaging.Event;

@@ -1,7 +1,6 @@
 using CYVIVO.APS.Scheduling.ScheduleExceptionReports.Enums;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Attributes;
 using CYVIVO.ObjectModel;
 using System;
 

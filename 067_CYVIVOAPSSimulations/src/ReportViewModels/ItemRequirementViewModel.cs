@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

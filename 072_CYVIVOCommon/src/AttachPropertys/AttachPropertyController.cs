@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;
-using CYVIVO.Collections;
 
 namespace CYVIVO.Common.AttachPropertys
 {

@@ -1,12 +1,9 @@
 using System;
 using System.Linq;
-using CYVIVO.Caching;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Linq;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Validation;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Common.Configs {

@@ -1,10 +1,8 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Linq;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Validation;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Common.Configs {

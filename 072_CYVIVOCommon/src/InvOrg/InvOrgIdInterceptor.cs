@@ -6,6 +6,7 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.MetaModel;
 using CYVIVO.Context;
+using AppContext = CYVIVO.Context.AppContext;
 
 namespace CYVIVO.Common.InvOrg
 {

@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Entities;
 using CYVIVO.Domain.Validation;

@@ -8,7 +8,6 @@ using System.Linq.Expressions;
 using CYVIVO.Common;
 using CYVIVO.Common.Utils;
 using System.Collections.Generic;
-using CYVIVO.Collections;
 
 //组织查询
 

@@ -17,7 +17,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.Data.SqlClient;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel.Interpreter;
-using CYVIVO.MetaModel.Builder;
 using CYVIVO.MetaModel.Configuration;
 using CYVIVO.Resources;
 using CYVIVO.Common.Organizations;

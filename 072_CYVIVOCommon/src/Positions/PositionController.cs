@@ -12,7 +12,6 @@ using CYVIVO.Domain.PolicyFramework;
 using CYVIVO.Domain.ServiceModel;
 using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.ModelConfiguration;
-using CYVIVO.MetaModel.Builder;
 using CYVIVO.ObjectModel;
 using CYVIVO.ObjectModel.CYVIVO.ObjectBuilder;
 using CYVIVO.Resources;

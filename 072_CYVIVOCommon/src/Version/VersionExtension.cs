@@ -6,7 +6,7 @@ using System;
 namespace CYVIVO.Common.Version
 {
     [CompiledPropertyDeclarer]
-    public class VersionExtension
+    public static class VersionExtension
     {
         /// <summary>
         /// Meta key read to decide whether versioning applies to an entity type.
@@ -19,12 +19,12 @@ namespace CYVIVO.Common.Version
         [Label("实体版本来源Id")]
         public static readonly Property<double> SOURCE_ID_Property = P<Entity>.RegisterExtension("SOURCE_ID_", typeof(VersionExtension), new PropertyMetadata<double>() { Serializable = false });
 
-        public static int GetVersion(Entity me)
+        public static int GetVersion(this Entity me)
         {
             return me.GetProperty(VERSION_Property);
         }
 
-        public static void SetVersion(Entity me, int value)
+        public static void SetVersion(this Entity me, int value)
         {
             me.SetProperty(VERSION_Property, value);
         }
@@ -33,12 +33,12 @@ namespace CYVIVO.Common.Version
         /// The stored source id is converted to a double, falling back to 0.0 if it cannot be
         /// converted.
         /// </summary>
-        public static double GetSourceId(Entity me)
+        public static double GetSourceId(this Entity me)
         {
             return me.GetProperty(SOURCE_ID_Property).ConvertTo(0.0);
         }
 
-        public static void SetSourceId(Entity me, double value)
+        public static void SetSourceId(this Entity me, double value)
         {
             me.SetProperty(SOURCE_ID_Property, value);
         }

@@ -2,6 +2,7 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.Context;
+using AppContext = CYVIVO.Context.AppContext;
 using CYVIVO.ObjectModel;
 using CYVIVO.Utils;
 

@@ -1,6 +1,5 @@
 namespace CYVIVO.DataSync.Jobs
 {
-    using CYVIVO.Collections;
     using CYVIVO.Common.Schdules;
     using CYVIVO.DataSync.Core;
     using CYVIVO.DataSync.DataSyncTasks;

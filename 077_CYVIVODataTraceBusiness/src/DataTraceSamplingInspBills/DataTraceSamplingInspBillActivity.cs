@@ -1,6 +1,5 @@
 using Elsa.Attributes;
 using Elsa.Services.Models;
-using CYVIVO.MetaModel.Attributes;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.WebApi;

@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Attributes;
 using System.Linq;
 
 namespace CYVIVO.Mda.Metadatas.Modules

@@ -10,7 +10,6 @@ using CYVIVO.MES.BatchMaterialReturns.Configs;
 using CYVIVO.MES.SerialNumbers.Configs;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Validation;
 using CYVIVO.Numbers;
 using CYVIVO.ObjectModel;
 using CYVIVO.Repositories;

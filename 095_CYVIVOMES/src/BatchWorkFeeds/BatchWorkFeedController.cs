@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using CYVIVO.Collections;
 using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.ZENNOTIA.BaseData.Warehouses;

@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Builder;
 
 namespace CYVIVO.MES.BatchWorkFeeds
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using System.Data;
-using CYVIVO.Collections;
 using CYVIVO.Core;
 using CYVIVO.Core.Identifiers;
 using CYVIVO.CSM;

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using CYVIVO;
 using CYVIVO.Barcodes.BillBarcodes;
-using CYVIVO.Collections;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.CSM;
 using CYVIVO.CSM.BaseDatas.CsmMtlGrpMaps;

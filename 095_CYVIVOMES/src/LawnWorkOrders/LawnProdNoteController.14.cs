@@ -19,7 +19,6 @@ using CYVIVO.MES.WorkOrders;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.SO.SaleOrders;
 using Ins = CYVIVO.Data.Transaction;
-using CYVIVO.Collections;
 using CYVIVO.Data;
 using CYVIVO.Domain.Filters;
 using System.Data;

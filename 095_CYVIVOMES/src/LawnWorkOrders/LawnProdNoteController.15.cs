@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Exceptions;
 using CYVIVO.Common.Prints;

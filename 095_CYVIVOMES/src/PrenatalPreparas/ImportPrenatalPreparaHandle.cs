@@ -2,7 +2,6 @@ using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.Collections;
 using CYVIVO.CSM.Exceptions;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.MES.PrenatalPreparas.Controllers;

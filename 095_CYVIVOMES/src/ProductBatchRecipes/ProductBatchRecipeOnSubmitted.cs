@@ -2,7 +2,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System;
 using System.ComponentModel;
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 
 namespace CYVIVO.MES.ProductBatchRecipes

@@ -12,7 +12,6 @@ using Enums = CYVIVO.MES.ProductionVolumes.Enums;
 using CYVIVO.MES.TufDissStandards;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Services;
-using CYVIVO.Collections;
 using CYVIVO.Diagnostics;
 using CYVIVO.EMS.Equipments;
 using CYVIVO.Equipments;

@@ -4,7 +4,6 @@ using CYVIVO.Domain.Access;
 using CYVIVO.Domain.Criteria;
 using CYVIVO.Domain.Criterion;
 using CYVIVO.Domain.Query;
-using CYVIVO.Domain.Repository;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ExecutionContext;
 using CYVIVO.ManagedProperty;

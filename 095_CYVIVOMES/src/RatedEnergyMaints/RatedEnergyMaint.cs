@@ -9,7 +9,6 @@ using CYVIVO.Resources;
 using CYVIVO.Tech.Processs;
 using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.Attribute;
-using CYVIVO.MetaModel.Builder;
 
 namespace CYVIVO.MES.RatedEnergyMaints
 {

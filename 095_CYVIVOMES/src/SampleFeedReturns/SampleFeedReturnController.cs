@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;

@@ -7,7 +7,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Common;
 using CYVIVO.Data.Utility;
-using CYVIVO.Collections;
 using CYVIVO.Data;
 using CYVIVO.Sequence;
 using System.Net.Http;

@@ -1,7 +1,6 @@
 namespace CYVIVO.MES.SilkWorkOrders
 {
     using CYVIVO;
-    using CYVIVO.Collections;
     using CYVIVO.Common;
     using CYVIVO.Core.Lib.Extent;
     using CYVIVO.Core.Processs.Enums;

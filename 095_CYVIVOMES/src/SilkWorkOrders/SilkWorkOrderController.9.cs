@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.Core.Processs;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.Core.Enums;

@@ -16,7 +16,7 @@ namespace CYVIVO.MES.SuperToBigGoods
 	/// </summary>
 	[CYVIVO.Domain.RootEntity]
 	[System.SerializableAttribute]
-	[CYVIVO.ManagedProperty.CriteriaQuery]
+	[CriteriaQuery]
 	[CYVIVO.ObjectModel.Label("超市草转大货规则")]
 	public partial class SuperToBigGood : CYVIVO.Domain.DataEntity
 	{

@@ -17,7 +17,7 @@ namespace CYVIVO.MES.SuperToBigGoods
 	/// </summary>
 	[CYVIVO.Domain.RootEntity]
 	[System.SerializableAttribute]
-	[CYVIVO.ManagedProperty.CriteriaQuery]
+	[CriteriaQuery]
 	[CYVIVO.ObjectModel.Label("工序人员安排")]
 	public partial class WorkforceScheduling : CYVIVO.Domain.DataEntity
 	{

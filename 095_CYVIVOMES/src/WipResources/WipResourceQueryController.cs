@@ -1,5 +1,6 @@
 using CYVIVO.Api;
 using CYVIVO.Context;
+using AppContext = CYVIVO.Context.AppContext;
 using CYVIVO.DataAuth;
 using CYVIVO.Domain;
 using CYVIVO.MES.WipResources.Models;

@@ -1,7 +1,6 @@
 using log4net;
 using Newtonsoft.Json;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Common.ApiModels;
 using CYVIVO.Common.Configs;

@@ -5,7 +5,6 @@ using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Common;
-using CYVIVO.Collections;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Warehouses;
 

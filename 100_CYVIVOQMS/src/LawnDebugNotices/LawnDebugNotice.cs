@@ -33,7 +33,6 @@ using CYVIVO.Core.Lots.Enums;
 using CYVIVO.QMS.ProductionLostTimes.Enums;
 using CYVIVO.MES.AndonNotices;
 using CYVIVO.QMS.ProductionLostTimes;
-using CYVIVO.MetaModel.Validation;
 using CYVIVO.ManagedProperty;
 
 namespace CYVIVO.QMS.LawnDebugNotices

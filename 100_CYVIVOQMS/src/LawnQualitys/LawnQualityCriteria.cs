@@ -44,7 +44,6 @@ using CYVIVO.EMS.OutBoundNote;
 using CYVIVO.EMS.InBoundNotes;
 using CYVIVO.EMS.ReturnBoundNote;
 using CYVIVO.ZENNOTIA.BaseData;
-using CYVIVO.MetaModel.Validation;
 
 namespace CYVIVO.QMS.LawnQualitys
 {

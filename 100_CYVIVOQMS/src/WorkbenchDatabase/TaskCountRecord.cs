@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.Linq;
-using CYVIVO.Collections;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;

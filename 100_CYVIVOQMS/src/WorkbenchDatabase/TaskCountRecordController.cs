@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Globalization;
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using CYVIVO.EventMessage;
 using CYVIVO.Linq;

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using CYVIVO.WMS.INV.Adjust;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.WorkFlows.WMS;

@@ -2,7 +2,6 @@ using Elsa.Services.Models;
 
 using Newtonsoft.Json;
 
-using CYVIVO.Collections;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Employees;
 using CYVIVO.Common.Sender;

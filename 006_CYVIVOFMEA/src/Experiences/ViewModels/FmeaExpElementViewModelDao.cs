@@ -8,7 +8,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Common;
 using CYVIVO.Core.Common.Dao;
 using CYVIVO.Services.CustomerProject;
-using CYVIVO.Collections;
 using CYVIVO.Domain.Common.Helper.Prints;
 using CYVIVO.Tech.CustomerProject.Services;
 using CYVIVO.Common.Prints;

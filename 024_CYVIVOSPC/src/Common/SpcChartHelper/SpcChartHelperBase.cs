@@ -32,7 +32,6 @@ using System.Data;
 using CYVIVO.SPC.DataBases;
 using CYVIVO.SPC.MonitorItems;
 using CYVIVO.ControlChart.Configs;
-using CYVIVO.Collections;
 using CYVIVO.Domain.Validation;
 using ProcessData = CYVIVO.SPC.Common.ControlChartSampling.ProcessData;
 

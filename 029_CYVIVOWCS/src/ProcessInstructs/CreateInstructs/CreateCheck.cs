@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 
-using CYVIVO.Collections;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

@@ -6,7 +6,6 @@ using CYVIVO.Resources;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.DataAuth;
 using CYVIVO.EventMessages;
 using System.Linq.Expressions;

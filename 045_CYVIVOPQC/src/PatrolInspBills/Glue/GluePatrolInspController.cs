@@ -10,7 +10,6 @@ using CYVIVO.Api;
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.ZENNOTIA.BaseData.AdjustTranDateRangeRecords;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;

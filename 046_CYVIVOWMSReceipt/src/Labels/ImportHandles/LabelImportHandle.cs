@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 
-using CYVIVO.Collections;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;

@@ -17,7 +17,6 @@ using CYVIVO.Domain.Message;
 using System.Data;
 using CYVIVO.EventMessages.WR;
 using CYVIVO.Collections.Generic;
-using CYVIVO.Collections;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Util;
 using CYVIVO.WMS.Receipt.Data;

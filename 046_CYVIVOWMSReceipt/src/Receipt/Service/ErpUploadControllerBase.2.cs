@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Core;
 using System.Collections.Generic;
 

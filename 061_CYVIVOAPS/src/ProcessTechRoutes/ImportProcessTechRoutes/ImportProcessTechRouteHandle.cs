@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text.RegularExpressions;
-using CYVIVO.Collections;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;

@@ -10,7 +10,6 @@ using CYVIVO.APS.Common.Tools;
 using CYVIVO.Items.ProductBoms;
 using CYVIVO.Domain;
 using CYVIVO.Items;
-using CYVIVO.Collections;
 using CYVIVO.Items.ProductBoms.Models;
 
 namespace CYVIVO.APS.ProductionOrders.ProductOrderHandle

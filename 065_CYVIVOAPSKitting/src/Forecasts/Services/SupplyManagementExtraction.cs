@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using System;
 using System.Collections.Generic;

@@ -20,7 +20,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.ViewModels
     /// </summary>
     [CYVIVO.ObjectModel.Label("需求明细")]
     [System.Serializable]
-    [CYVIVO.ObjectModel.RootEntity]
+    [CYVIVO.Domain.RootEntity]
     public class MrpDemandDetailViewModel : Entity<string>
     {
         /// <summary>

@@ -6,7 +6,6 @@ using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.Simulations.PlanManageViewModels.Configs;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.ImportHelper;

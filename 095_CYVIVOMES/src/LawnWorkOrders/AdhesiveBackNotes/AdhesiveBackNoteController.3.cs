@@ -5,7 +5,6 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
     using System.Linq;
     using Domain;
     using CYVIVO.Domain.Validation;
-    using CYVIVO.Collections;
     using CYVIVO.Common;
     using CYVIVO.Common.Configs;
     using CYVIVO.Common.NumberRules;

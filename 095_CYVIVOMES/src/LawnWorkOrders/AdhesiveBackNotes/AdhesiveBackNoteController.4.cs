@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.Collections;
 using CYVIVO.CommonEventArgs;
 using CYVIVO.Core.Lib;
 using CYVIVO.Core.Lib.Extent;

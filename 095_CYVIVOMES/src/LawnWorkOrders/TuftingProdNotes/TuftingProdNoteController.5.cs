@@ -1,7 +1,6 @@
 using CYVIVO.Barcodes;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.ZENNOTIA.BaseData.Materials;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Common.Attachments;
 using CYVIVO.Core.Lib.Extent;

@@ -4,7 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Validation;
 using CYVIVO.MetaModel.AccessControl;
 using CYVIVO.MetaModel.Computation;
 using CYVIVO.ObjectModel;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Barcodes;
-using CYVIVO.Collections;
 using CYVIVO.Context;
 using CYVIVO.Core;
 using CYVIVO.Core.Barcodes;

@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Attributes;
 using CYVIVO.MetaModel.Conditions;
 using CYVIVO.Singulation;
 using CYVIVO.MES.Optionals;

@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.ZENNOTIA.BaseData.BaseInfos.Lines;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Common;

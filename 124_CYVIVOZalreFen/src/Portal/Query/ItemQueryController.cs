@@ -1,5 +1,4 @@
 using CYVIVO.Api;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.Items;

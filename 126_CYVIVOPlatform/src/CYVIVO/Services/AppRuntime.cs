@@ -42,6 +42,9 @@ namespace CYVIVO.Services
         /// <summary>从服务容器解析服务</summary>
         public static T GetService<T>() => CYVIVO.AppRuntime.Service.Resolve<T>();
 
+        /// <summary>Redis 操作（见 CYVIVO.AppRuntime.Redis）</summary>
+        public static IRedis Redis => CYVIVO.AppRuntime.Redis;
+
         /// <summary>进程内事件总线</summary>
         public static CYVIVO.Events.EventBus EventBus => CYVIVO.AppRuntime.EventBus;
 

@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
@@ -6,7 +5,6 @@ using CYVIVO.QMS.Standards;
 using CYVIVO.QMS.Common;
 using CYVIVO.Services;
 using System.ComponentModel;
-using static CYVIVO.MetaModel.EnumStatus;
 
 namespace CYVIVO.IQC.Standards
 {

@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
@@ -7,7 +6,7 @@ using CYVIVO.Services;
 using CYVIVO.Utils;
 using System.ComponentModel;
 using System.Linq;
-using static CYVIVO.MetaModel.EnumStatus;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.IQC.Standards
 {

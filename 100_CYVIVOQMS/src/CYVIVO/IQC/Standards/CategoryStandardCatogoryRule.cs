@@ -4,7 +4,7 @@ using CYVIVO.Domain;
 using System.ComponentModel;
 using CYVIVO.QMS.Common;
 using CYVIVO.Items.Items;
-using static CYVIVO.MetaModel.EnumStatus;
+using CYVIVO.MetaModel;
 using CYVIVO.Services;
 using CYVIVO.Items;
 using CYVIVO.Application;

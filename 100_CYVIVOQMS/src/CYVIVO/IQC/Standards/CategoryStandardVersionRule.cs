@@ -3,7 +3,7 @@ using CYVIVO.QMS.Standards;
 using CYVIVO.Domain;
 using System.ComponentModel;
 using CYVIVO.QMS.Common;
-using static CYVIVO.MetaModel.EnumStatus;
+using CYVIVO.MetaModel;
 using CYVIVO.Application;
 using CYVIVO.Services;
 

@@ -4,7 +4,7 @@ using CYVIVO.Domain;
 using CYVIVO.QMS.Standards;
 using CYVIVO.Core.Inspections;
 using System.ComponentModel;
-using static CYVIVO.MetaModel.EnumStatus;
+using CYVIVO.MetaModel;
 using CYVIVO.Application;
 using CYVIVO.QMS.SamplingPlans;
 

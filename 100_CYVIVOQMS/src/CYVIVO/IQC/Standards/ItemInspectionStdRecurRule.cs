@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
@@ -7,7 +6,6 @@ using CYVIVO.QMS.Common;
 using CYVIVO.Services;
 using CYVIVO.Core.Inspections;
 using System.ComponentModel;
-using static CYVIVO.MetaModel.EnumStatus;
 using System.Linq;
 
 namespace CYVIVO.IQC.Standards

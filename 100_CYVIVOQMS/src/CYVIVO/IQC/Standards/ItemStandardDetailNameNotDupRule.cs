@@ -5,7 +5,6 @@ using CYVIVO.QMS.Standards;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 using System.ComponentModel;
-using static CYVIVO.MetaModel.EnumStatus;
 
 namespace CYVIVO.IQC.Standards
 {

@@ -7,7 +7,7 @@ using CYVIVO.Extensibility;
 using CYVIVO.QMS.SamplingPlans;
 using System.Linq;
 using CYVIVO.Resources;
-using static CYVIVO.MetaModel.EnumStatus;
+using CYVIVO.MetaModel;
 using CYVIVO.QMS.InspectionTypes;
 using CYVIVO.Services;
 using CYVIVO.Core.Common;

@@ -3,7 +3,7 @@ using CYVIVO.Items;
 using CYVIVO.QMS.Standards;
 using CYVIVO.Domain;
 using System.ComponentModel;
-using static CYVIVO.MetaModel.EnumStatus;
+using CYVIVO.MetaModel;
 using CYVIVO.Services;
 using CYVIVO.Application;
 

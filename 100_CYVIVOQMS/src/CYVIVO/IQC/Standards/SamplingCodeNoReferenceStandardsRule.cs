@@ -3,7 +3,7 @@ using CYVIVO.Domain;
 using System.ComponentModel;
 using CYVIVO.QMS.SamplingPlans;
 using CYVIVO.QMS.Standards;
-using static CYVIVO.MetaModel.EnumStatus;
+using CYVIVO.MetaModel;
 using CYVIVO.Services;
 using CYVIVO.Application;
 

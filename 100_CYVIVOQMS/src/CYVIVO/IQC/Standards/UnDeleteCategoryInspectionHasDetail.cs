@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
@@ -8,7 +7,6 @@ using CYVIVO.QMS.Standards.IServices;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 using System.ComponentModel;
-using static CYVIVO.MetaModel.EnumStatus;
 
 namespace CYVIVO.IQC.Standards
 {

@@ -27,7 +27,7 @@ namespace CYVIVO.Core.Common
             Expression member = parameter;
             foreach (var name in propertyName.Split('.'))
             {
-                var property = member.Type.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
+                var property = CYVIVO.Domain.EntityReflection.FindProperty(member.Type, name);
                 if (property == null) throw new ArgumentException($"类型 {member.Type.FullName} 没有属性 {name}", nameof(propertyName));
                 member = Expression.Property(member, property);
             }

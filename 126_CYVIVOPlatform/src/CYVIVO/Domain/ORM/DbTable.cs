@@ -299,7 +299,7 @@ namespace CYVIVO.Domain.ORM
             {
                 var name = IndexName("IX_" + this.Name + "_" + c.Name);
                 if (indexes.Contains(name)) continue;
-                TryCreateIndex(db, name, IndexColumn(c));
+                TryCreateIndex(db, name, IndexColumn(c), c.PropertyMeta?.ColumnMeta?.IndexType == CYVIVO.MetaModel.IndexTypeMeta.Unique);
                 indexes.Add(name);
             }
             var n = 0;
@@ -315,11 +315,11 @@ namespace CYVIVO.Domain.ORM
             }
         }
 
-        private void TryCreateIndex(IDbAccesser db, string name, string columns)
+        private void TryCreateIndex(IDbAccesser db, string name, string columns, bool unique = false)
         {
             try
             {
-                db.ExecuteNonQuery("CREATE INDEX " + Quote(name) + " ON " + Quote(this.Name) + " (" + columns + ")");
+                db.ExecuteNonQuery((unique ? "CREATE UNIQUE INDEX " : "CREATE INDEX ") + Quote(name) + " ON " + Quote(this.Name) + " (" + columns + ")");
             }
             catch (Exception ex)
             {

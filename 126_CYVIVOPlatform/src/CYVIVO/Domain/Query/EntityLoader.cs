@@ -188,7 +188,8 @@ namespace CYVIVO.Domain.Query
         {
             var n = Normalize(name);
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-            return (MemberInfo)type.GetProperty(name, flags | BindingFlags.IgnoreCase)
+            return (MemberInfo)EntityReflection.FindProperty(type, name, true)
+                ?? type.GetProperty(name, flags | BindingFlags.IgnoreCase)
                 ?? type.GetProperties(flags).FirstOrDefault(p => Normalize(p.Name) == n)
                 ?? (MemberInfo)type.GetField(name, flags | BindingFlags.IgnoreCase)
                 ?? type.GetFields(flags).FirstOrDefault(f => Normalize(f.Name) == n);

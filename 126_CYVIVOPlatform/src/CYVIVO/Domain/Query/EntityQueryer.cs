@@ -65,6 +65,8 @@ namespace CYVIVO.Domain
         List<TOut> ToList<TOut>();
         List<TOut> ToList<TOut>(PagingInfo pagingInfo);
         T FirstOrDefault();
+        /// <summary>第一个实体；FirstOrDefault(null) 也选这个重载（无预加载、无条件）</summary>
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
         T FirstOrDefault(EagerLoadOptions eagerLoadOptions);
         T FirstOrDefault(Expression<Func<T, bool>> predicate);
         TOut FirstOrDefault<TOut>();

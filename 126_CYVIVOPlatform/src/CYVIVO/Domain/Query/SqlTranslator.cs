@@ -406,7 +406,7 @@ namespace CYVIVO.Domain.Query
             }
             if (m.DeclaringType == typeof(Sql) && m.Name == "Count")
                 return "COUNT(" + Value(call.Arguments[0]) + ")";
-            if (m.DeclaringType == typeof(SqlAggregateExtension))
+            if (m.DeclaringType == typeof(SqlAggregateExtension) || m.DeclaringType == typeof(FunctionExtension))
                 return m.Name + "(" + Value(call.Arguments[0]) + ")";
             if (m.DeclaringType == typeof(string) && m.IsStatic && m.Name == "Concat")
                 return "CONCAT(" + string.Join(", ", call.Arguments.Select(Value)) + ")";

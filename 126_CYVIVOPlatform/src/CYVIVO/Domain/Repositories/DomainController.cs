@@ -105,6 +105,8 @@ namespace CYVIVO.Domain
     /// </summary>
     public interface IEntityUpdate<T> where T : Entity
     {
+        /// <summary>设置列值；Set(p => p.X, null/default) 选这个重载（设为 NULL）</summary>
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
         IEntityUpdate<T> Set<TProperty>(Expression<Func<T, TProperty>> property, TProperty value);
         IEntityUpdate<T> Set<TProperty>(Expression<Func<T, TProperty>> property, Expression<Func<T, TProperty>> value);
         IEntityUpdate<T> Where(Expression<Func<T, bool>> predicate);
@@ -119,6 +121,7 @@ namespace CYVIVO.Domain
         private readonly SqlQuery _query = new SqlQuery(typeof(T));
         private readonly List<string> _sets = new List<string>();
 
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
         public EntityUpdater<T> Set<TProperty>(Expression<Func<T, TProperty>> property, TProperty value)
         {
             var column = this.Column(property);

@@ -566,6 +566,12 @@ namespace CYVIVO.MetaModel
 
         public ColumnMeta HasIndex(bool hasIndex) { this.HasIndexFlag = hasIndex; return this; }
 
+        /// <summary>索引的类型（HasIndex(IndexTypeMeta) 给出；默认普通索引）</summary>
+        public IndexTypeMeta IndexType { get; private set; }
+
+        /// <summary>为该列建立给定类型的索引（唯一索引在建表/升级时以 CREATE UNIQUE INDEX 建立）</summary>
+        public ColumnMeta HasIndex(IndexTypeMeta indexType) { this.HasIndexFlag = true; this.IndexType = indexType; return this; }
+
         public ColumnMeta IgnoreFK() { this.IsIgnoreFK = true; return this; }
 
         public ColumnMeta NoUpdate() { this.IsNoUpdate = true; return this; }

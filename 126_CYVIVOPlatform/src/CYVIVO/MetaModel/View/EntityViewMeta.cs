@@ -108,7 +108,7 @@ namespace CYVIVO.MetaModel.View
             if (meta == null)
             {
                 var managed = ManagedPropertyRepository.Find(this.EntityType, name);
-                var clr = this.EntityType.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
+                var clr = CYVIVO.Domain.EntityReflection.FindProperty(this.EntityType, name);
                 if (managed == null && clr == null)
                     throw new InvalidOperationException($"实体 {this.EntityType.FullName} 没有属性 {name}");
                 meta = new EntityPropertyViewMeta(this, name, managed, managed?.PropertyType ?? clr.PropertyType,
@@ -316,7 +316,7 @@ namespace CYVIVO.MetaModel.View
                 var label = GetLabel(field);
                 if (label != null) return label;
             }
-            return GetLabel(entityType.GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy));
+            return GetLabel(CYVIVO.Domain.EntityReflection.FindProperty(entityType, name));
         }
     }
 }
