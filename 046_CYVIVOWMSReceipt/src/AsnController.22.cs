@@ -14,8 +14,6 @@ using CYVIVO.Domain.Attributes;
 using CYVIVO.Domain.Cacheable;
 using CYVIVO.Domain.Conversions;
 using CYVIVO.Domain.DomainApiGenerator;
-using CYVIVO.Domain.RF;
-using CYVIVO.Domain.Sql;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.Common;
 using CYVIVO.EventMessages.Dock;

@@ -16,7 +16,6 @@ using CYVIVO.Data.SQL.QueryableBuilders;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
-using CYVIVO.Domain.RF;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.WMS.Inventory;
 using CYVIVO.EventMessages.WMS.Receipt.Purchases;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Newtonsoft.Json;
-using CYVIVO.AppRuntime;
 using CYVIVO.Common;
 using CYVIVO.Core.Common.Exceptions;
 using CYVIVO.Core.Common.ObjectManager;

@@ -1,4 +1,3 @@
-using CYVIVO.AppRuntime;
 using CYVIVO.ChinaRegionLocation;
 using CYVIVO.Domain;
 using CYVIVO.Domain.MetaEvent;

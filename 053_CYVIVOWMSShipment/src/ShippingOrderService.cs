@@ -20,7 +20,6 @@ using CYVIVO.Resources.Enterprises;
 using CYVIVO.Effast.Query.Dto;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.EventMessages.Shipment;
-using CYVIVO.AppRuntime;
 using CYVIVO.WMS.Packages;
 using CYVIVO.WMS.Outfreights;
 using CYVIVO.Warehouses;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 
 using CYVIVO.Services;
-using CYVIVO.AppRuntime;
 using CYVIVO.APS;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

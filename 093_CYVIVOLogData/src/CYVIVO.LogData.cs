@@ -1,6 +1,5 @@
 using CYVIVO;
 using CYVIVO.Domain;
-using CYVIVO.AppRuntime;
 using CYVIVO.ObjectModel;
 using Nest;
 using Newtonsoft.Json.Linq;

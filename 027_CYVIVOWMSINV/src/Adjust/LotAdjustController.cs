@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using CYVIVO.AppRuntime;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;

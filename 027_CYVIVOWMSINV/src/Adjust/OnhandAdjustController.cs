@@ -1,5 +1,4 @@
 using CYVIVO;
-using CYVIVO.AppRuntime;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.NumberRules;

@@ -5,7 +5,6 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DB;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Commom;
 

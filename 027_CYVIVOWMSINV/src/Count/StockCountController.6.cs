@@ -16,7 +16,6 @@ using CYVIVO.Inventory.Strategy;
 using CYVIVO.Core.Common;
 using System.Data;
 using CYVIVO.ItemBatchs.Refers;
-using CYVIVO.Domain.Sql;
 using CYVIVO.Rbac;
 using CYVIVO.RecordSettings.Refers;
 using CYVIVO.Warehouses.Refers;

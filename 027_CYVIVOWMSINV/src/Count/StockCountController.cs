@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using CYVIVO;
-using CYVIVO.AppRuntime;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;

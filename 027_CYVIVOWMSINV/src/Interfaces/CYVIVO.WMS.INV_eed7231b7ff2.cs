@@ -35,7 +35,6 @@ using CYVIVO.Core.Labels;
 using CYVIVO.Data;
 using CYVIVO.Data.Repository;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Domain.RF;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Interfaces.Datas;

@@ -16,7 +16,6 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Services;
 using CYVIVO.Threading;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.RF;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Inventory.Piles;

@@ -1,4 +1,3 @@
-using CYVIVO.AppRuntime;
 using CYVIVO.CommandModel;
 using CYVIVO.CSM;
 using CYVIVO.Domain;

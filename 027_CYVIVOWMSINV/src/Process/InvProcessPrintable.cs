@@ -1,4 +1,3 @@
-using CYVIVO.AppRuntime;
 using CYVIVO.Common.Prints;
 using CYVIVO.CSM;
 using CYVIVO.Domain;

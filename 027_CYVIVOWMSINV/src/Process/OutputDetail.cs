@@ -1,4 +1,3 @@
-using CYVIVO.AppRuntime;
 using CYVIVO.CommandModel;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.AppRuntime;
 using CYVIVO.Resources;
 using CYVIVO.WMS.Labels;
 using CYVIVO.Recheck.Common;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Text.RegularExpressions;
-using CYVIVO.AppRuntime;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Core;

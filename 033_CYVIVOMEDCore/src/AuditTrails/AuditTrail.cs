@@ -2,8 +2,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Report;
-using CYVIVO.Systematic;
 using System;
 
 namespace CYVIVO.MED.Core.AuditTrails

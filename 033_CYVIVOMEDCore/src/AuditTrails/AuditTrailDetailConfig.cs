@@ -2,7 +2,6 @@ using CYVIVO.Domain;
 using CYVIVO.LogData;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.PersistentModel;
 
 namespace CYVIVO.MED.Core.AuditTrails
 {

@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.PersistentModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;

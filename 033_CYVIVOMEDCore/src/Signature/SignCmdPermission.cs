@@ -2,7 +2,6 @@ using CYVIVO;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Platform;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Criteria;
 using CYVIVO.Domain.ORM;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Log;

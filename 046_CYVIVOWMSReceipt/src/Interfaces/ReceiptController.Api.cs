@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Api;
 using CYVIVO.Domain;
-using CYVIVO.Domain.RF;
 using CYVIVO.Domain.Validation;
 using CYVIVO.WMS.Receipt.Labels.ViewModels;
 using CYVIVO.WMS.Receipt.Labels.ViewModels.PrintInventoryLabels;

@@ -38,7 +38,6 @@ namespace CYVIVO.WMS.Shipment.Interfaces
     using CYVIVO.Core.Unites;
     using CYVIVO.Domain;
     using CYVIVO.Domain.Data;
-    using CYVIVO.Domain.RF;
     using CYVIVO.ESB.Common.Helper;
     using CYVIVO.EventMessages;
     using CYVIVO.EventMessages.Label;

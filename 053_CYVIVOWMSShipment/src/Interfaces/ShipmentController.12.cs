@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Api;
-using CYVIVO.AppRuntime;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Rbac;
 using CYVIVO.ShipPlan.WarehousesLabels;

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.Api;
-using CYVIVO.AppRuntime;
 using CYVIVO.Common;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Holders;

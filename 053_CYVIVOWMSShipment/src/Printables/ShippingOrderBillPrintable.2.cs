@@ -1,4 +1,3 @@
-using CYVIVO.AppRuntime;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Common.NumberRules.Services;
 using CYVIVO.Common.Prints;

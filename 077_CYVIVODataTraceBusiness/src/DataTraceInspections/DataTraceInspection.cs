@@ -11,7 +11,6 @@ using CYVIVO.DataTrace.Base.Constant;
 using CYVIVO.DataTrace.DataSyncPush.Core;
 using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Criteria;
 using CYVIVO.Domain.Data;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;

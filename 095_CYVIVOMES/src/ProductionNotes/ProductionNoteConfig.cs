@@ -1,7 +1,6 @@
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Access;
-using CYVIVO.Domain.Criteria;
 using CYVIVO.Domain.Criterion;
 using CYVIVO.Domain.Query;
 using CYVIVO.Domain.Validation;

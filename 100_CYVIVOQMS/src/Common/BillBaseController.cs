@@ -15,7 +15,6 @@ using CYVIVO.Defects.Defects;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Queryers;
-using CYVIVO.Domain.RF;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.PDCA;
 using CYVIVO.EventMessages.WorkFlows.AQL;

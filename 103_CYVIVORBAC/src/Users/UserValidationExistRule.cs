@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Sql;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -178,6 +178,17 @@ namespace CYVIVO.Tests
         }
     }
 
+    /// <summary>只用于验证规则生成事件的实体</summary>
+    public class EntTestNoted : DataEntity
+    {
+        public static readonly Property<string> NoteProperty = P<EntTestNoted>.Register(e => e.Note);
+        public string Note
+        {
+            get { return this.GetProperty(NoteProperty); }
+            set { this.SetProperty(NoteProperty, value); }
+        }
+    }
+
     /// <summary>
     /// 实体模型的测试：不接数据库。每个测试在自己的 DataHookScope 中运行，数据层的接入点只在本测试的异步流程中被替换。
     /// </summary>
@@ -448,6 +459,62 @@ namespace CYVIVO.Tests
             third.GetAllChildData<EntTestOrder, EntTestOrderLine>(false);
             Assert.True(third.IsListLoaded(EntTestOrder.LinesProperty));
             Assert.Equal(3, loads);
+        }
+
+        [Fact]
+        public void GenericRefIdAccessorsConvertAndClear()
+        {
+            var order = new EntTestOrder();
+            Assert.Null(order.GetRefNullableId<double>(EntTestOrder.CustomerIdProperty));
+            Assert.Equal(0d, order.GetRefId<double>(EntTestOrder.CustomerIdProperty));
+            order.SetRefNullableId<double>(EntTestOrder.CustomerIdProperty, 12d);
+            Assert.Equal(12d, order.GetRefNullableId<double>(EntTestOrder.CustomerIdProperty));
+            Assert.Equal("12", order.GetRefId<string>(EntTestOrder.CustomerIdProperty));
+            order.SetRefNullableId<double>(EntTestOrder.CustomerIdProperty, null);
+            Assert.Null(order.GetRefNullableId<double>(EntTestOrder.CustomerIdProperty));
+        }
+
+        [Fact]
+        public void RulesInitializedHandlerAddsRulesAndRuleVersionRebuildsThem()
+        {
+            var required = "";
+            EventHandler<ValidationRulesInitializedEventArgs> handler = (s, d) =>
+            {
+                if (d.EntityType != typeof(EntTestNoted)) return;
+                var needed = required;
+                if (needed.Length == 0) return;
+                d.Declarer.Add(EntTestNoted.NoteProperty, new HandlerRule((t, e) =>
+                {
+                    if (((EntTestNoted)t).Note != needed) e.BrokenDescription = "备注必须为" + needed;
+                }), new RuleMeta { Priority = 100 });
+            };
+            ValidationRulesManager.Initialized += handler;
+            try
+            {
+                var noted = new EntTestNoted { Note = "x" };
+                ValidationHelper.UpdateRuleVersion(typeof(EntTestNoted));
+                Assert.Empty(noted.Validate());
+
+                required = "ok"; // 规则缓存未更新前仍用旧规则
+                Assert.Empty(noted.Validate());
+                ValidationHelper.UpdateRuleVersion(typeof(EntTestNoted));
+                Assert.Equal("备注必须为ok", Assert.Single(noted.Validate()).Description);
+                Assert.True(ValidationHelper.GetRuleVersion(typeof(EntTestNoted)) >= 2);
+            }
+            finally
+            {
+                ValidationRulesManager.Initialized -= handler;
+                ValidationHelper.UpdateRuleVersion(typeof(EntTestNoted));
+            }
+        }
+
+        [Fact]
+        public void ManagedPropertyListGivesOnlyWritableProperties()
+        {
+            var names = new ManagedPropertyList(typeof(EntTestOrder)).GetNonReadOnlyProperties().Select(p => p.Name).ToList();
+            Assert.Contains("Qty", names);
+            Assert.DoesNotContain("DoubleQty", names);
+            Assert.DoesNotContain("CustomerName", names);
         }
     }
 }

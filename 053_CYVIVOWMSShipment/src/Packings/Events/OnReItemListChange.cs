@@ -1,4 +1,3 @@
-using CYVIVO.AppRuntime;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Conditions;
 using CYVIVO.Domain.Validation;

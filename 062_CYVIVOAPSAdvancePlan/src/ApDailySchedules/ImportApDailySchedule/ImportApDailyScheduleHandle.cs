@@ -13,7 +13,6 @@ using CYVIVO.Common.Service;
 using CYVIVO.AppRuntime.Helper;
 using CYVIVO.Resources;
 using CYVIVO.APS.Common.Service;
-using CYVIVO.AppRuntime;
 using CYVIVO.Common;
 using CYVIVO.Common.ImportHelper;
 

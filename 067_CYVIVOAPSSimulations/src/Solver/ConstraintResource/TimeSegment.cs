@@ -8,7 +8,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Services;
 using CYVIVO.APS.Kitting;
-using CYVIVO.AppRuntime;
 using CYVIVO.Items;
 using CYVIVO.EventMessages;
 using CYVIVO.APS.Scheduling;

@@ -9,7 +9,6 @@ using CYVIVO.Core.WorkOrders;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.RF;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MES.PackingPrints;
 using CYVIVO.MES.WorkOrders;

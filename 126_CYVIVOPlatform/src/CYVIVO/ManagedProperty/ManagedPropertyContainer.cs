@@ -109,3 +109,19 @@ namespace CYVIVO.ManagedProperty
         }
     }
 }
+
+namespace CYVIVO.ManagedProperty
+{
+    /// <summary>
+    /// 实体元数据中托管属性列表的扩展
+    /// </summary>
+    public static class ManagedPropertyListExtension
+    {
+        /// <summary>可写的托管属性（不含只读属性、视图属性）</summary>
+        public static IReadOnlyList<IManagedProperty> GetNonReadOnlyProperties(this CYVIVO.MetaModel.ManagedPropertyList list)
+        {
+            if (list == null) throw new ArgumentNullException(nameof(list));
+            return list.Where(p => !p.IsReadOnly).ToList();
+        }
+    }
+}

@@ -49,7 +49,9 @@ namespace App.DataPortal.Invocation
                 .FirstOrDefault(m => m.GetParameters().Select(p => p.ParameterType).SequenceEqual(declareTypes))
                 ?? throw new PlatformException("服务 {0} 没有方法 {1}".FormatArgs(request.ServiceName, request.Method));
 
-            return method.Invoke(AppRuntime.Service.Resolve(type), request.Arguments ?? new object[0]);
+            // 每次调用一个服务范围：调用内 Scoped 的服务共用一个实例，调用结束时释放
+            using (AppRuntime.Service.BeginScope())
+                return method.Invoke(AppRuntime.Service.Resolve(type), request.Arguments ?? new object[0]);
         }
     }
 }

@@ -36,9 +36,11 @@ namespace App.DataPortal.Invocation
                 .Select((p, i) => ConvertArgument(parameters[i].Value, p.ParameterType))
                 .ToArray();
             object result;
+            // 每次调用一个服务范围：调用内 Scoped 的服务共用一个实例，调用结束时释放
             try
             {
-                result = method.Invoke(AppRuntime.Service.Resolve(type), arguments);
+                using (AppRuntime.Service.BeginScope())
+                    result = method.Invoke(AppRuntime.Service.Resolve(type), arguments);
             }
             catch (TargetInvocationException exc) when (exc.InnerException != null)
             {

@@ -11,27 +11,6 @@ namespace CYVIVO.Domain
     }
 
     /// <summary>
-    /// 子实体（随父实体保存）
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
-    public class ChildEntityAttribute : Attribute
-    {
-    }
-
-    /// <summary>
-    /// 查询用实体（不映射到表，或映射到视图）
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, AllowMultiple = true, Inherited = false)]
-    public class QueryEntityAttribute : Attribute
-    {
-        public QueryEntityAttribute() { }
-        public QueryEntityAttribute(Type entityType) { this.EntityType = entityType; }
-
-        /// <summary>对应的实体类型</summary>
-        public Type EntityType { get; set; }
-    }
-
-    /// <summary>
     /// 查询条件实体；可指定条件的提供者类型
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
@@ -158,9 +137,12 @@ namespace CYVIVO.ObjectModel
 
 namespace CYVIVO
 {
-    // 调用方也写 [CYVIVO.RootEntity]、[CYVIVO.QueryEntity] 等，或在没有 using CYVIVO.Domain / CYVIVO.MetaModel
-    // 的文件中使用这些标记；这里在根命名空间 CYVIVO 放它们的同名子类（CYVIVO.* 中的代码都看得到）。
-    // 读取这些标记时请写基类的全名（如 typeof(CYVIVO.Domain.RootEntityAttribute)），这样两种写法都能找到。
+    // 单一定义：ChildEntity、QueryEntity 只在根命名空间 CYVIVO（调用方写 [CYVIVO.ChildEntity]、[CYVIVO.QueryEntity]，
+    // CYVIVO.* 中的代码不需 using 即可见）；CriteriaQuery 只在 CYVIVO.Domain（调用方写 [CYVIVO.Domain.CriteriaQuery]）。
+    // RootEntity、ConditionQueryType 两处都有（根命名空间中为子类）：调用方既写 [CYVIVO.RootEntity] 也写
+    // [CYVIVO.Domain.RootEntity]，许多文件只引用其中之一；整体编译检查中保留两者的错误最少。
+    // 读取 RootEntity / ConditionQueryType 时请写基类的全名（typeof(CYVIVO.Domain.RootEntityAttribute)、
+    // typeof(CYVIVO.MetaModel.ConditionQueryTypeAttribute)），这样两种写法都能找到。
 
     /// <summary>聚合根实体（见 <see cref="CYVIVO.Domain.RootEntityAttribute"/>）</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
@@ -168,32 +150,31 @@ namespace CYVIVO
     {
     }
 
-    /// <summary>子实体（见 <see cref="CYVIVO.Domain.ChildEntityAttribute"/>）</summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
-    public class ChildEntityAttribute : CYVIVO.Domain.ChildEntityAttribute
-    {
-    }
-
-    /// <summary>查询用实体（见 <see cref="CYVIVO.Domain.QueryEntityAttribute"/>）</summary>
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, AllowMultiple = true, Inherited = false)]
-    public class QueryEntityAttribute : CYVIVO.Domain.QueryEntityAttribute
-    {
-        public QueryEntityAttribute() { }
-        public QueryEntityAttribute(Type entityType) : base(entityType) { }
-    }
-
-    /// <summary>查询条件实体（见 <see cref="CYVIVO.Domain.CriteriaQueryAttribute"/>）</summary>
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
-    public class CriteriaQueryAttribute : CYVIVO.Domain.CriteriaQueryAttribute
-    {
-        public CriteriaQueryAttribute() { }
-        public CriteriaQueryAttribute(Type providerType) : base(providerType) { }
-    }
-
     /// <summary>实体的查询条件类型（见 <see cref="CYVIVO.MetaModel.ConditionQueryTypeAttribute"/>）</summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public class ConditionQueryTypeAttribute : CYVIVO.MetaModel.ConditionQueryTypeAttribute
     {
         public ConditionQueryTypeAttribute(Type queryType) : base(queryType) { }
+    }
+
+    /// <summary>
+    /// 子实体（随父实体保存）
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+    public class ChildEntityAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// 查询用实体（不映射到表，或映射到视图）
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, AllowMultiple = true, Inherited = false)]
+    public class QueryEntityAttribute : Attribute
+    {
+        public QueryEntityAttribute() { }
+        public QueryEntityAttribute(Type entityType) { this.EntityType = entityType; }
+
+        /// <summary>对应的实体类型</summary>
+        public Type EntityType { get; set; }
     }
 }

@@ -523,6 +523,36 @@ namespace CYVIVO.Domain
             this.SetRefId(property, value, source);
         }
 
+        /// <summary>读取引用 Id 并转为 T（Id 为空且 T 为值类型时为其默认值）</summary>
+        public T GetRefId<T>(IRefIdProperty property)
+        {
+            var value = this.ReadRefId(property);
+            if (value == null) return default(T);
+            if (value is T) return (T)value;
+            return (T)EntityReflection.ConvertTo(value, typeof(T));
+        }
+
+        /// <summary>读取可空的引用 Id 并转为 T?（未设置时为 null）</summary>
+        public T? GetRefNullableId<T>(IRefIdProperty property) where T : struct
+        {
+            var value = this.ReadRefId(property);
+            if (value == null) return null;
+            if (value is T) return (T)value;
+            return (T)EntityReflection.ConvertTo(value, typeof(T));
+        }
+
+        /// <summary>设置引用 Id（同 <see cref="SetRefId(IRefIdProperty, object, ManagedPropertyChangedSource)"/>）</summary>
+        public void SetRefId<T>(IRefIdProperty property, T value, ManagedPropertyChangedSource source = ManagedPropertyChangedSource.FromProperty)
+        {
+            this.SetRefId(property, (object)value, source);
+        }
+
+        /// <summary>设置可空的引用 Id；null 即清除引用</summary>
+        public void SetRefNullableId<T>(IRefIdProperty property, T? value, ManagedPropertyChangedSource source = ManagedPropertyChangedSource.FromProperty) where T : struct
+        {
+            this.SetRefId(property, value.HasValue ? (object)value.Value : null, source);
+        }
+
         /// <summary>
         /// 读取引用实体：未加载时按 Id 经数据层加载一次。
         /// </summary>

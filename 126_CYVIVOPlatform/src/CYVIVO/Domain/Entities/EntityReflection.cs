@@ -114,7 +114,7 @@ namespace CYVIVO
         /// </summary>
         public static void GetAllChildData<TEntity, TChild>(this TEntity entity, bool recursive = true)
             where TEntity : Entity
-            where TChild : Entity
+            where TChild : class
         {
             if (entity == null) throw new ArgumentNullException(nameof(entity));
             foreach (var p in ManagedPropertyRepository.GetProperties(entity.GetType()))

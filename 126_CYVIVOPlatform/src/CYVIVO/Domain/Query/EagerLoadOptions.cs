@@ -20,6 +20,24 @@ namespace CYVIVO.Domain
         /// <summary>是否加载视图属性</summary>
         public bool IsLoadViewProperty { get; set; }
 
+        private readonly List<string> _propertyNames = new List<string>();
+
+        /// <summary>按名称给出的要一并加载的属性（加载时在各实体类型上查找同名的托管属性）</summary>
+        public IList<string> PropertyNames => _propertyNames;
+
+        public EagerLoadOptions() { }
+
+        /// <summary>
+        /// 预加载选项：是否加载视图属性，以及按名称给出的要一并加载的引用属性与列表属性
+        /// </summary>
+        public EagerLoadOptions(bool loadViewProperty, params string[] propertyNames)
+        {
+            this.IsLoadViewProperty = loadViewProperty;
+            if (propertyNames != null)
+                foreach (var n in propertyNames)
+                    if (!string.IsNullOrWhiteSpace(n) && !_propertyNames.Contains(n)) _propertyNames.Add(n);
+        }
+
         /// <summary>
         /// 一并加载引用实体或子列表（属性可属于已加载的任一实体类型，以支持多级加载）
         /// </summary>

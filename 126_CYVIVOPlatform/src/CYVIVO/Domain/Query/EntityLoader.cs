@@ -206,7 +206,13 @@ namespace CYVIVO.Domain.Query
         private static void ApplyEager(List<Entity> entities, Type entityType, EagerLoadOptions eager, int depth)
         {
             if (depth >= MaxEagerDepth) return;
-            foreach (var p in eager.Properties.ToList())
+            var properties = eager.Properties.ToList();
+            foreach (var name in eager.PropertyNames)
+            {
+                var byName = ManagedPropertyRepository.Find(entityType, name);
+                if (byName != null && !properties.Contains(byName)) properties.Add(byName);
+            }
+            foreach (var p in properties)
             {
                 if (!p.OwnerType.IsAssignableFrom(entityType) && ManagedPropertyRepository.Find(entityType, p.Name) != p) continue;
                 if (p is IRefEntityProperty rp) LoadRefs(entities, rp, eager, depth);

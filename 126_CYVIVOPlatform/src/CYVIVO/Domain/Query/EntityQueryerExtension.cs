@@ -69,83 +69,51 @@ namespace CYVIVO.Domain
         }
     }
 
-    /// <summary>预加载选项以命名参数 eager: 给出的 ToList / FirstOrDefault</summary>
+    /// <summary>
+    /// 预加载选项以命名参数给出的 ToList / FirstOrDefault。调用方用的参数名各不相同（eager:、elo:、loadOptions: 等），
+    /// 都是同一个方法的可选参数，所以按位置给出预加载选项时也只有一个重载可选（不会二义）；给出多个时用第一个非空的。
+    /// </summary>
     public static class EntityQueryerEagerArgument
     {
-        public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, PagingInfo pagingInfo = null, EagerLoadOptions eager = null) where T : Entity
-            => queryer.ToList(pagingInfo, eager);
+        private static EagerLoadOptions Pick(EagerLoadOptions[] options, Func<EagerLoadOptions> getter)
+        {
+            foreach (var o in options) if (o != null) return o;
+            return getter?.Invoke();
+        }
 
-        public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer, EagerLoadOptions eager = null) where T : Entity
-            => queryer.FirstOrDefault(eager);
-    }
+        public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, PagingInfo pagingInfo = null,
+            EagerLoadOptions eager = null, EagerLoadOptions eagerLoad = null, EagerLoadOptions elo = null, EagerLoadOptions eagerLoading = null, EagerLoadOptions loadOption = null, EagerLoadOptions loadOptions = null, EagerLoadOptions options = null, EagerLoadOptions eagerLoadSettings = null, EagerLoadOptions imports = null, EagerLoadOptions queryProperty = null, EagerLoadOptions includeOptions = null,
+            Func<EagerLoadOptions> loadOptionsGetter = null) where T : Entity
+            => queryer.ToList(pagingInfo, Pick(new[] { eager, eagerLoad, elo, eagerLoading, loadOption, loadOptions, options, eagerLoadSettings, imports, queryProperty, includeOptions }, loadOptionsGetter));
 
-    /// <summary>预加载选项以命名参数 eagerLoad: 给出的 ToList / FirstOrDefault</summary>
-    public static class EntityQueryerEagerLoadArgument
-    {
-        public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, PagingInfo pagingInfo = null, EagerLoadOptions eagerLoad = null) where T : Entity
-            => queryer.ToList(pagingInfo, eagerLoad);
+        public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer,
+            EagerLoadOptions eager = null, EagerLoadOptions eagerLoad = null, EagerLoadOptions elo = null, EagerLoadOptions eagerLoading = null, EagerLoadOptions loadOption = null, EagerLoadOptions loadOptions = null, EagerLoadOptions options = null, EagerLoadOptions eagerLoadSettings = null, EagerLoadOptions imports = null, EagerLoadOptions queryProperty = null, EagerLoadOptions includeOptions = null,
+            Func<EagerLoadOptions> loadOptionsGetter = null) where T : Entity
+            => queryer.FirstOrDefault(Pick(new[] { eager, eagerLoad, elo, eagerLoading, loadOption, loadOptions, options, eagerLoadSettings, imports, queryProperty, includeOptions }, loadOptionsGetter));
 
-        public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer, EagerLoadOptions eagerLoad = null) where T : Entity
-            => queryer.FirstOrDefault(eagerLoad);
-    }
+        /// <summary>预加载选项由委托在一个新的选项上设置（如 eager: e =&gt; e.LoadWithViewProperty()）</summary>
+        public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, Func<EagerLoadOptions, EagerLoadOptions> eager, PagingInfo pagingInfo = null) where T : Entity
+            => queryer.ToList(pagingInfo, eager?.Invoke(new EagerLoadOptions()));
 
-    /// <summary>预加载选项以命名参数 elo: 给出的 ToList / FirstOrDefault</summary>
-    public static class EntityQueryerEloArgument
-    {
-        public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, PagingInfo pagingInfo = null, EagerLoadOptions elo = null) where T : Entity
-            => queryer.ToList(pagingInfo, elo);
+        /// <summary>预加载选项由委托在一个新的选项上设置（如 eager: e =&gt; e.LoadWithViewProperty()）</summary>
+        public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer, Func<EagerLoadOptions, EagerLoadOptions> eager) where T : Entity
+            => queryer.FirstOrDefault(eager?.Invoke(new EagerLoadOptions()));
 
-        public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer, EagerLoadOptions elo = null) where T : Entity
-            => queryer.FirstOrDefault(elo);
-    }
+        /// <summary>满足条件（可为空）的第一个实体，使用给出的预加载选项</summary>
+        public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer, System.Linq.Expressions.Expression<Func<T, bool>> predicate, EagerLoadOptions eagerLoadOptions) where T : Entity
+            => (predicate == null ? queryer : queryer.Where(predicate)).FirstOrDefault(eagerLoadOptions);
 
-    /// <summary>预加载选项以命名参数 eagerLoading: 给出的 ToList / FirstOrDefault</summary>
-    public static class EntityQueryerEagerLoadingArgument
-    {
-        public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, PagingInfo pagingInfo = null, EagerLoadOptions eagerLoading = null) where T : Entity
-            => queryer.ToList(pagingInfo, eagerLoading);
-
-        public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer, EagerLoadOptions eagerLoading = null) where T : Entity
-            => queryer.FirstOrDefault(eagerLoading);
-    }
-
-    /// <summary>预加载选项以命名参数 loadOption: 给出的 ToList / FirstOrDefault</summary>
-    public static class EntityQueryerLoadOptionArgument
-    {
-        public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, PagingInfo pagingInfo = null, EagerLoadOptions loadOption = null) where T : Entity
-            => queryer.ToList(pagingInfo, loadOption);
-
-        public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer, EagerLoadOptions loadOption = null) where T : Entity
-            => queryer.FirstOrDefault(loadOption);
-    }
-
-    /// <summary>预加载选项以命名参数 loadOptions: 给出的 ToList / FirstOrDefault</summary>
-    public static class EntityQueryerLoadOptionsArgument
-    {
-        public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, PagingInfo pagingInfo = null, EagerLoadOptions loadOptions = null) where T : Entity
-            => queryer.ToList(pagingInfo, loadOptions);
-
-        public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer, EagerLoadOptions loadOptions = null) where T : Entity
-            => queryer.FirstOrDefault(loadOptions);
-    }
-
-    /// <summary>预加载选项以命名参数 options: 给出的 ToList / FirstOrDefault</summary>
-    public static class EntityQueryerOptionsArgument
-    {
-        public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, PagingInfo pagingInfo = null, EagerLoadOptions options = null) where T : Entity
-            => queryer.ToList(pagingInfo, options);
-
-        public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer, EagerLoadOptions options = null) where T : Entity
-            => queryer.FirstOrDefault(options);
-    }
-
-    /// <summary>预加载选项以命名参数 eagerLoadSettings: 给出的 ToList / FirstOrDefault</summary>
-    public static class EntityQueryerEagerLoadSettingsArgument
-    {
-        public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, PagingInfo pagingInfo = null, EagerLoadOptions eagerLoadSettings = null) where T : Entity
-            => queryer.ToList(pagingInfo, eagerLoadSettings);
-
-        public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer, EagerLoadOptions eagerLoadSettings = null) where T : Entity
-            => queryer.FirstOrDefault(eagerLoadSettings);
+        /// <summary>满足条件（可为空）的第一个实体，并一并加载给出的引用属性</summary>
+        public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer, System.Linq.Expressions.Expression<Func<T, bool>> predicate, params System.Linq.Expressions.Expression<Func<T, object>>[] loadWith) where T : Entity
+        {
+            var options = new EagerLoadOptions();
+            foreach (var property in loadWith ?? new System.Linq.Expressions.Expression<Func<T, object>>[0])
+            {
+                var name = CYVIVO.MetaModel.EntityMetaTyping.NameOf(property);
+                options.LoadWith(CYVIVO.ManagedProperty.ManagedPropertyRepository.Find(typeof(T), name)
+                    ?? throw new ArgumentException("实体 " + typeof(T).FullName + " 没有托管属性 " + name));
+            }
+            return (predicate == null ? queryer : queryer.Where(predicate)).FirstOrDefault(options);
+        }
     }
 }

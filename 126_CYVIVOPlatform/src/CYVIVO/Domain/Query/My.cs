@@ -62,6 +62,14 @@ namespace CYVIVO.Domain
             return list.FirstOrDefault();
         }
 
+        /// <summary>满足条件的唯一实体；没有或多于一个时抛出异常</summary>
+        public static T Single<T>(this IEntityQueryer<T> queryer, Expression<Func<T, bool>> predicate) where T : Entity
+        {
+            var list = queryer.Where(predicate).Take(2).ToList();
+            if (list.Count != 1) throw new InvalidOperationException("满足条件的 " + typeof(T).Name + (list.Count == 0 ? " 不存在。" : " 多于一个。"));
+            return list[0];
+        }
+
         /// <summary>查询的唯一实体；没有时为 null，多于一个时抛出异常</summary>
         public static T SingleOrDefault<T>(this IEntityQueryer<T> queryer) where T : Entity
         {

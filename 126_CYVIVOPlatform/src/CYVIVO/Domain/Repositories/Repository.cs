@@ -51,6 +51,9 @@ namespace CYVIVO.Domain
         private RepositoryDataProvider _dataProvider;
         internal Type _entityType;
 
+        /// <summary>实体 <typeparamref name="T"/> 的查询（在其仓库上）</summary>
+        public static IEntityQueryer<T> Find<T>() where T : Entity => new EntityQueryer<T>(RepositoryFactory.Find(typeof(T)));
+
         /// <summary>实体类型</summary>
         public override Type EntityType => _entityType ?? (_entityType = RepositoryFactory.ConventionEntityType(this.GetType()));
 

@@ -149,6 +149,18 @@ namespace CYVIVO.Domain.Validation
             _rulesByType.Clear();
         }
 
+        /// <summary>
+        /// 清除某实体类型及其子类的规则缓存（下次验证时重新生成）。
+        /// </summary>
+        public static void Reset(Type entityType)
+        {
+            if (entityType == null) { Reset(); return; }
+            foreach (var t in _rulesByType.Keys.ToList())
+            {
+                if (entityType.IsAssignableFrom(t)) _rulesByType.TryRemove(t, out _);
+            }
+        }
+
         private static IList<RuleRegistration> BuildRules(Type entityType)
         {
             var declarer = new ValidationDeclarer(entityType);
@@ -197,6 +209,9 @@ namespace CYVIVO.Domain.Validation
                 }
                 declarer.AddRule(rule);
             }
+
+            // 4. 外部（如按元数据配置的业务规则）追加的规则
+            ValidationRulesManager.OnInitialized(entityType, declarer);
 
             return declarer.Rules.OrderBy(r => r.Priority).ToList();
         }
@@ -346,5 +361,72 @@ namespace CYVIVO.Domain.Validation
         }
 
         #endregion
+    }
+}
+
+namespace CYVIVO.Domain.Validation
+{
+    /// <summary>
+    /// 实体类型的规则生成完毕（尚未缓存）时的事件参数：处理者可再向 Declarer 添加规则。
+    /// </summary>
+    public class ValidationRulesInitializedEventArgs : EventArgs
+    {
+        public ValidationRulesInitializedEventArgs(Type entityType, ValidationDeclarer declarer)
+        {
+            this.EntityType = entityType;
+            this.Declarer = declarer;
+        }
+
+        /// <summary>实体类型</summary>
+        public Type EntityType { get; private set; }
+
+        /// <summary>该类型的规则收集器</summary>
+        public ValidationDeclarer Declarer { get; private set; }
+    }
+
+    /// <summary>
+    /// 实体验证规则的生成通知
+    /// </summary>
+    public static class ValidationRulesManager
+    {
+        /// <summary>某实体类型的规则生成时（每个类型每个规则版本一次）</summary>
+        public static event EventHandler<ValidationRulesInitializedEventArgs> Initialized;
+
+        internal static void OnInitialized(Type entityType, ValidationDeclarer declarer)
+        {
+            var handler = Initialized;
+            if (handler == null) return;
+            var args = new ValidationRulesInitializedEventArgs(entityType, declarer);
+            foreach (EventHandler<ValidationRulesInitializedEventArgs> h in handler.GetInvocationList())
+            {
+                try { h(null, args); }
+                catch (Exception ex) { AppRuntime.Logger.Error("生成实体 " + entityType.FullName + " 的验证规则时出错: " + ex.Message, ex); }
+            }
+        }
+    }
+
+    /// <summary>
+    /// 验证规则的辅助方法
+    /// </summary>
+    public static class ValidationHelper
+    {
+        private static readonly ConcurrentDictionary<Type, int> _versions = new ConcurrentDictionary<Type, int>();
+
+        /// <summary>
+        /// 实体类型的规则已改变：版本加一，并清除该类型及其子类的规则缓存，下次验证时重新生成。
+        /// </summary>
+        public static void UpdateRuleVersion(Type entityType)
+        {
+            if (entityType == null) throw new ArgumentNullException(nameof(entityType));
+            _versions.AddOrUpdate(entityType, 1, (t, v) => v + 1);
+            EntityValidator.Reset(entityType);
+        }
+
+        /// <summary>实体类型的规则版本（从未更新时为 0）</summary>
+        public static int GetRuleVersion(Type entityType)
+        {
+            int v;
+            return entityType != null && _versions.TryGetValue(entityType, out v) ? v : 0;
+        }
     }
 }

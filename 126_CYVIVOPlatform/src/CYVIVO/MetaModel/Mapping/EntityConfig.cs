@@ -55,14 +55,21 @@ namespace CYVIVO.MetaModel
             {
                 if (_metas.TryGetValue(entityType, out meta)) return meta;
                 if (_building.TryGetValue(entityType, out meta)) return meta;
-                meta = new EntityMeta(entityType);
+                meta = EntityMetaTyping.Create(entityType);
                 // 先登记为正在配置，配置中再取本类型的元数据时不会无限递归
                 _building[entityType] = meta;
                 foreach (var config in CreateConfigs(entityType))
                 {
-                    config.Meta = meta;
+                    // 基类的配置作用于派生类的元数据时，配置看到的是基类类型的元数据视图，运行后同步回来
+                    var view = EntityMetaTyping.ViewFor(config, meta);
+                    config.Meta = view;
                     try { config.RunConfigMeta(); }
                     catch (Exception ex) { AppRuntime.Logger.Error("实体配置 " + config.GetType().FullName + " 运行失败", ex); }
+                    finally
+                    {
+                        if (view != meta) EntityMetaTyping.SyncBack(view, meta);
+                        config.Meta = meta;
+                    }
                 }
                 try { EntityMetaConfigured?.Invoke(null, new EntityMetaEventArgs(meta)); }
                 catch (Exception ex) { AppRuntime.Logger.Error("实体元数据配置事件处理失败: " + entityType.FullName, ex); }
@@ -170,6 +177,11 @@ namespace CYVIVO.MetaModel
     public abstract class EntityConfig<TEntity> : EntityConfig
     {
         public override Type EntityType => typeof(TEntity);
+
+        /// <summary>
+        /// 正在配置的实体元数据（可用 p =&gt; p.Xxx 指定属性）
+        /// </summary>
+        public new EntityMeta<TEntity> Meta => base.Meta as EntityMeta<TEntity>;
 
         /// <summary>
         /// 映射到数据表

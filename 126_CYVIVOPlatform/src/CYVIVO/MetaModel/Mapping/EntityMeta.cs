@@ -129,6 +129,20 @@ namespace CYVIVO.MetaModel
         }
 
         /// <summary>
+        /// 把属性映射到列（同 Property(property).MapColumn()）
+        /// </summary>
+        public ColumnMeta MapColumn(IManagedProperty property) => this.Property(property).MapColumn();
+
+        /// <summary>
+        /// 把属性元数据映射到列
+        /// </summary>
+        public ColumnMeta MapColumn(EntityPropertyMeta property)
+        {
+            if (property == null) throw new ArgumentNullException(nameof(property));
+            return property.MapColumn();
+        }
+
+        /// <summary>
         /// 按名称找属性元数据
         /// </summary>
         public EntityPropertyMeta Property(string name) => _properties.FirstOrDefault(p => p.Name == name);

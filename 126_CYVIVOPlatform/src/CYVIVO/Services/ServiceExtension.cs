@@ -1,0 +1,13 @@
+namespace CYVIVO
+{
+    /// <summary>
+    /// 在实体、条件、控制器等对象中以 this.Service&lt;T&gt;() 取服务
+    /// </summary>
+    public static class ServiceExtension
+    {
+        /// <summary>
+        /// 从应用的服务容器解析服务或控制器
+        /// </summary>
+        public static T Service<T>(this object me) => AppRuntime.Service.Resolve<T>();
+    }
+}
