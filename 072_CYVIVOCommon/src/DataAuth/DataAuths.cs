@@ -4,7 +4,7 @@ using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 
-namespace CYVIVO.Common.DataAuth
+namespace CYVIVO.DataAuth
 {
     public class DataAuths
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace CYVIVO.Common.DataAuth
+namespace CYVIVO.DataAuth
 {
     /// <summary>
     /// 指示实体类型是部门、个人这样的基类型

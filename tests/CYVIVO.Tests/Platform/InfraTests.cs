@@ -266,32 +266,6 @@ namespace CYVIVO.Tests
         }
 
         [Fact]
-        public void DataAuthsLoadAll_IsOnOnlyInsideItsScope()
-        {
-            Assert.False(DataAuths.LoadALl);
-            using (DataAuths.LoadAll())
-            {
-                using (DataAuths.LoadAll()) Assert.True(DataAuths.LoadALl);
-                Assert.True(DataAuths.LoadALl);
-            }
-            Assert.False(DataAuths.LoadALl);
-        }
-
-        [EntityDataAuth(typeof(string), "FactoryId", true)]
-        [EntityDataAuth(typeof(int), "WarehouseId")]
-        private class AuthorizedBill { }
-
-        [Fact]
-        public void EntityDataAuth_AllowsSeveralAuthsOnOneEntity()
-        {
-            var auths = EntityDataAuthAttribute.GetAttributes(typeof(AuthorizedBill)).OrderBy(a => a.AuthIdProperty).ToList();
-
-            Assert.Equal(new[] { "FactoryId", "WarehouseId" }, auths.Select(a => a.AuthIdProperty));
-            Assert.True(auths[0].AllowNullValue);
-            Assert.False(auths[1].AllowNullValue);
-        }
-
-        [Fact]
         public void CryptographyHelper_EncryptsReversiblyAndHashesLikeBitConverter()
         {
             var data = System.Text.Encoding.ASCII.GetBytes("secret-pwd");

@@ -5,6 +5,8 @@ using Newtonsoft.Json;
 using CYVIVO;
 using CYVIVO.Context;
 using CYVIVO.DataPortal;
+using CYVIVO.Diagnostics;
+using CYVIVO.Reflection;
 using CYVIVO.Security;
 using CYVIVO.Serialization;
 using CYVIVO.Threading;
