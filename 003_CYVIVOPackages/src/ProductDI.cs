@@ -4,7 +4,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Packages.Packages.Controllers;
-using CYVIVO.Packages.Shared;
 using System;
 using System.Linq;
 

@@ -23,6 +23,7 @@ using CYVIVO.Core;
 using CYVIVO.Common.Basic;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Core.Extensions;
+using CYVIVO.ObjectModel.Validation;
 
 
 namespace CYVIVO.WMS

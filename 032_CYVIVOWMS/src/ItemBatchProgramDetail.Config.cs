@@ -7,6 +7,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
 using CYVIVO.WMS.Instance;
 using CYVIVO.WMS.Resources;
+using CYVIVO.Domain.Validation;
 
 
 namespace CYVIVO.WMS

@@ -7,6 +7,7 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
 using CYVIVO.WMS.Resources;
+using CYVIVO.ObjectModel.Validation;
 using INV = CYVIVO.Inventory;
 
 namespace CYVIVO.WMS

@@ -98,6 +98,8 @@ using Host.Commons.Models;
 using CYVIVO.Core.TaskRecordCategorys;
 using CYVIVO.WMS.Receipt.Extends.MelteTro.Models;
 using CYVIVO.WMS.Receipt.Extends.Generic.Services;
+using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -33,6 +33,7 @@ using CYVIVO.WMS.Common.Print;
 using CYVIVO.Common.Commom;
 using CYVIVO.Common.Configs;
 using CYVIVO.WMS.Receipt.Configs;
+using CYVIVO.Domain.Validation;
 namespace CYVIVO.WMS.Receipt
 {
 	public partial class AsnController : CYVIVO.DomainController

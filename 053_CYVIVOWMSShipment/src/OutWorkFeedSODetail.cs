@@ -6,6 +6,7 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS.Shipment;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -54,6 +54,7 @@ using CYVIVO.Oauth2Request.Common.Models;
 using CYVIVO.Oauth2Request.Common.Extensions;
 using CYVIVO.CSM;
 using CYVIVO.CSM.Rules;
+using CYVIVO.DataPortal;
 
 namespace CYVIVO.WMS.Shipment
 {

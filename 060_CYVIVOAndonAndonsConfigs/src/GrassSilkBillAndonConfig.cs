@@ -3,6 +3,7 @@ using CYVIVO.Andon.Andons;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using System.ComponentModel;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Andon.Andons.Configs
 {

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Andon.Andons.Configs
 {

@@ -20,6 +20,7 @@ using CYVIVO.Messages;
 using CYVIVO.MES.Messages;
 using CYVIVO.Utilities;
 using CYVIVO.MES.DtoClass;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.Job
 {

@@ -2,6 +2,8 @@ using System;
 using CYVIVO.Schedule;
 using CYVIVO.Common.Schdules;
 using CYVIVO.Services;
+using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Schedule
 {

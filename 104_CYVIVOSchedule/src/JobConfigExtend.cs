@@ -1,6 +1,9 @@
 using CronExpressionDescriptor;
 using CYVIVO.Common.Schdules;
 using System;
+using CYVIVO.Domain;
+using CYVIVO.ManagedProperty;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Schedule
 {

@@ -3,7 +3,7 @@ using CYVIVO.Core.Inspections;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
 using CYVIVO.ObjectModel;
-using CYVIVO.UI;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.Packages.Packings
 {

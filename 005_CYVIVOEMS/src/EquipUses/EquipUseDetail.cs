@@ -7,6 +7,7 @@ using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Core.Enums;
 using CYVIVO.Equipments.Enums;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.EMS.EquipUses
 {

@@ -16,6 +16,7 @@ using CYVIVO.Services.Ef;
 using CYVIVO.Utils.Data;
 using Newtonsoft.Json;
 using CYVIVO.Common;
+using CYVIVO.ObjectModel;
 using NotNullAttribute = CYVIVO.MetaModel.NotNullAttribute;
 
 namespace CYVIVO.EMS.Projects

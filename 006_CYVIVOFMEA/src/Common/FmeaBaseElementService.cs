@@ -7,6 +7,7 @@ using CYVIVO.Services;
 using System;
 using System.Data;
 using System.Linq;
+using CYVIVO.Domain;
 
 namespace CYVIVO.FMEA.Common
 {

@@ -3,6 +3,8 @@ using CYVIVO.FMEA.Standards;
 using CYVIVO.Items;
 using CYVIVO.Resources.Employees;
 using System;
+using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.FMEA.Common
 {

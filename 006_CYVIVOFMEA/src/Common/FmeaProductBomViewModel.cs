@@ -1,4 +1,5 @@
 using System;
+using CYVIVO.Domain;
 
 namespace CYVIVO.FMEA.Common
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using CYVIVO.FMEA.DesignFmea;
 using CYVIVO.FMEA.ProcessFmea;
 using CYVIVO.FMEA.MsrFmea;
+using CYVIVO.Domain;
 
 namespace CYVIVO.FMEA.Common
 {

@@ -5,6 +5,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
 using CYVIVO.ManagedProperty;
 using CYVIVO.QMS.Config;
+using CYVIVO.Domain;
 
 namespace CYVIVO.IQC.IqcBills
 {

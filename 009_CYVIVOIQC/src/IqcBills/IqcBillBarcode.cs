@@ -2,6 +2,7 @@ using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using System;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.IQC.IqcBills
 {

@@ -8,6 +8,7 @@ using CYVIVO.Resources.Employees;
 using System;
 using CYVIVO.Packages;
 using CYVIVO.WorkFlow.Base;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.IQC.IqcPickBills
 {

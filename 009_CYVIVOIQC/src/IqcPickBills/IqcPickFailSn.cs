@@ -9,6 +9,7 @@ using CYVIVO.Packages;
 using CYVIVO.WorkFlow.Base;
 using CYVIVO.Services;
 using CYVIVO.Resources.Employees;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.IQC.IqcPickBills
 {

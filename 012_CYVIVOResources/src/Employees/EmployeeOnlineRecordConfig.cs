@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.IssueFlow;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

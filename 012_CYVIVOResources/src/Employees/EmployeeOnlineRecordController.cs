@@ -3,7 +3,6 @@ using CYVIVO.Api;
 using CYVIVO.Resources.Employees.Enums;
 using CYVIVO.Services;
 using CYVIVO.Domain;
-using CYVIVO.Domain.IssueFlow;
 using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.Resources.Employees

@@ -3,7 +3,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Services;
 using System;
-using CYVIVO.Domain.IssueFlow;
 namespace CYVIVO.Resources.Employees
 {
     /// <summary>

@@ -9,7 +9,7 @@ namespace CYVIVO.Resources.Enterprises
     /// <summary>
     /// 部门与成本中心关联关系
     /// </summary>
-    [RootEntity, Label("部门与成本中心关联关系"), DisplayMember(NameProperty)]
+    [RootEntity, Label("部门与成本中心关联关系"), DisplayMember(nameof(Name))]
     [Serializable]
     [ConditionQueryType(typeof(PartShopLineCriteria))]
     public class PartShopLine : DataEntity
@@ -64,7 +64,7 @@ namespace CYVIVO.Resources.Enterprises
         /// 层级标识属性
         /// </summary>
         [Label("层级")]
-        public static readonly IRefIdProperty LevelIdProperty = RegisterRefId<double>(e => e.LevelId);
+        public static readonly IRefIdProperty LevelIdProperty = P<PartShopLine>.RegisterRefId<double>(e => e.LevelId);
 
         /// <summary>
         /// 层级标识
@@ -79,7 +79,7 @@ namespace CYVIVO.Resources.Enterprises
         /// 层级属性
         /// </summary>
         [Label("层级")]
-        public static readonly RefEntityProperty<EnterpriseLevel> LevelProperty = RegisterRef<EnterpriseLevel>(e => e.Level, LevelIdProperty);
+        public static readonly RefEntityProperty<EnterpriseLevel> LevelProperty = P<PartShopLine>.RegisterRef<EnterpriseLevel>(e => e.Level, LevelIdProperty);
 
         /// <summary>
         /// 层级
@@ -93,7 +93,7 @@ namespace CYVIVO.Resources.Enterprises
         /// 成本中心标识属性
         /// </summary>
         [Label("成本中心")]
-        public static readonly IRefIdProperty CostCenterIdProperty = RegisterRefId<double>(e => e.CostCenterId);
+        public static readonly IRefIdProperty CostCenterIdProperty = P<PartShopLine>.RegisterRefId<double>(e => e.CostCenterId);
 
         /// <summary>
         /// 成本中心标识
@@ -108,7 +108,7 @@ namespace CYVIVO.Resources.Enterprises
         /// <summary>
         /// 成本中心属性
         /// </summary>
-        public static readonly RefEntityProperty<CostCenter> CostCenterProperty = RegisterRef<CostCenter>(e => e.CostCenter, CostCenterIdProperty);
+        public static readonly RefEntityProperty<CostCenter> CostCenterProperty = P<PartShopLine>.RegisterRef<CostCenter>(e => e.CostCenter, CostCenterIdProperty);
 
         /// <summary>
         /// 成本中心

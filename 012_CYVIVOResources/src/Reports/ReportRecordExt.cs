@@ -8,7 +8,7 @@ namespace CYVIVO.Resources.Reports
     /// <summary>
     /// 报工记录实体扩展模型
     /// </summary>
-    [RootEntity, Label("报工记录"), DisplayMember(BatchNoProperty)]
+    [RootEntity, Label("报工记录"), DisplayMember(nameof(BatchNo))]
     [Serializable]
     public class ReportRecordExt : DataEntity
     {

@@ -10,7 +10,7 @@ namespace CYVIVO.Resources.WipResources
     /// <summary>
     /// 物料扩展模型
     /// </summary>
-    [RootEntity, CriteriaQuery, Label("物料"), DisplayMember(NameProperty)]
+    [RootEntity, CriteriaQuery, Label("物料"), DisplayMember(nameof(Name))]
     [Serializable]
     public class ItemExt : Item
     {
@@ -23,7 +23,7 @@ namespace CYVIVO.Resources.WipResources
         /// 物料负责人属性
         /// </summary>
         [Label("物料负责人")]
-        public static readonly IRefIdProperty ItemManagerIdProperty = RegisterRefId<double>(e => e.ItemManagerId);
+        public static readonly IRefIdProperty ItemManagerIdProperty = P<ItemExt>.RegisterRefId<double>(e => e.ItemManagerId);
 
         /// <summary>
         /// 物料负责人标识
@@ -40,7 +40,7 @@ namespace CYVIVO.Resources.WipResources
         /// <summary>
         /// 物料负责人属性
         /// </summary>
-        public static readonly RefEntityProperty<Employee> ItemManagerProperty = RegisterRef<Employee>(e => e.ItemManager, ItemManagerIdProperty);
+        public static readonly RefEntityProperty<Employee> ItemManagerProperty = P<ItemExt>.RegisterRef<Employee>(e => e.ItemManager, ItemManagerIdProperty);
 
         /// <summary>
         /// 物料负责人

@@ -25,7 +25,7 @@ namespace CYVIVO.Resources.WipResources
         /// 生产资源属性
         /// </summary>
         [Label("生产资源")]
-        public static readonly IRefIdProperty WipResourceIdProperty = RegisterRefId<double>(e => e.WipResourceId,ReferenceType.Parent);
+        public static readonly IRefIdProperty WipResourceIdProperty = P<ItemPersonProcessPull>.RegisterRefId<double>(e => e.WipResourceId,ReferenceType.Parent);
 
         /// <summary>
         /// 生产资源标识
@@ -41,7 +41,7 @@ namespace CYVIVO.Resources.WipResources
         /// <summary>
         /// 生产资源属性
         /// </summary>
-        public static readonly RefEntityProperty<WipResource> WipResourceProperty = RegisterRef<WipResource>(e => e.WipResource, WipResourceIdProperty);
+        public static readonly RefEntityProperty<WipResource> WipResourceProperty = P<ItemPersonProcessPull>.RegisterRef<WipResource>(e => e.WipResource, WipResourceIdProperty);
 
         /// <summary>
         /// 生产资源
@@ -56,7 +56,7 @@ namespace CYVIVO.Resources.WipResources
         /// 物料负责人属性
         /// </summary>
         [Label("物料负责人")]
-        public static readonly IRefIdProperty ResponsiblePersonIdProperty = RegisterRefId<double>(e => e.ResponsiblePersonId);
+        public static readonly IRefIdProperty ResponsiblePersonIdProperty = P<ItemPersonProcessPull>.RegisterRefId<double>(e => e.ResponsiblePersonId);
 
         /// <summary>
         /// 物料负责人标识
@@ -71,7 +71,7 @@ namespace CYVIVO.Resources.WipResources
         /// <summary>
         /// 物料负责人属性
         /// </summary>
-        public static readonly RefEntityProperty<Employee> ResponsiblePersonProperty = RegisterRef<Employee>(e => e.ResponsiblePerson, ResponsiblePersonIdProperty);
+        public static readonly RefEntityProperty<Employee> ResponsiblePersonProperty = P<ItemPersonProcessPull>.RegisterRef<Employee>(e => e.ResponsiblePerson, ResponsiblePersonIdProperty);
 
         /// <summary>
         /// 物料负责人
@@ -86,7 +86,7 @@ namespace CYVIVO.Resources.WipResources
         /// 工序属性
         /// </summary>
         [Label("工序")]
-        public static readonly IRefIdProperty ProcessIdProperty = RegisterRefId<double>(e => e.ProcessId);
+        public static readonly IRefIdProperty ProcessIdProperty = P<ItemPersonProcessPull>.RegisterRefId<double>(e => e.ProcessId);
 
         /// <summary>
         /// 工序标识
@@ -101,7 +101,7 @@ namespace CYVIVO.Resources.WipResources
         /// <summary>
         /// 工序属性
         /// </summary>
-        public static readonly RefEntityProperty<ProcessExt> ProcessProperty = RegisterRef<ProcessExt>(e => e.Process, ProcessIdProperty);
+        public static readonly RefEntityProperty<ProcessExt> ProcessProperty = P<ItemPersonProcessPull>.RegisterRef<ProcessExt>(e => e.Process, ProcessIdProperty);
 
         /// <summary>
         /// 工序

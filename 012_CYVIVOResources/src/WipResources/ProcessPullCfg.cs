@@ -25,7 +25,7 @@ namespace CYVIVO.Resources.WipResources
         /// 生产资源属性
         /// </summary>
         [Label("生产资源")]
-        public static readonly IRefIdProperty WipResourceIdProperty = RegisterRefId<double>(e => e.WipResourceId,ReferenceType.Parent);
+        public static readonly IRefIdProperty WipResourceIdProperty = P<ProcessPullCfg>.RegisterRefId<double>(e => e.WipResourceId,ReferenceType.Parent);
 
         /// <summary>
         /// 生产资源标识
@@ -40,7 +40,7 @@ namespace CYVIVO.Resources.WipResources
         /// <summary>
         /// 生产资源属性
         /// </summary>
-        public static readonly RefEntityProperty<WipResource> WipResourceProperty = RegisterRef<WipResource>(e => e.WipResource, WipResourceIdProperty);
+        public static readonly RefEntityProperty<WipResource> WipResourceProperty = P<ProcessPullCfg>.RegisterRef<WipResource>(e => e.WipResource, WipResourceIdProperty);
 
         /// <summary>
         /// 生产资源
@@ -55,7 +55,7 @@ namespace CYVIVO.Resources.WipResources
         /// 物料属性
         /// </summary>
         [Label("物料")]
-        public static readonly IRefIdProperty ItemIdProperty = RegisterRefId<double>(e => e.ItemId);
+        public static readonly IRefIdProperty ItemIdProperty = P<ProcessPullCfg>.RegisterRefId<double>(e => e.ItemId);
 
         /// <summary>
         /// 物料标识
@@ -70,7 +70,7 @@ namespace CYVIVO.Resources.WipResources
         /// <summary>
         /// 物料属性
         /// </summary>
-        public static readonly RefEntityProperty<Item> ItemProperty = RegisterRef<Item>(e => e.Item, ItemIdProperty);
+        public static readonly RefEntityProperty<Item> ItemProperty = P<ProcessPullCfg>.RegisterRef<Item>(e => e.Item, ItemIdProperty);
 
         /// <summary>
         /// 物料
@@ -85,7 +85,7 @@ namespace CYVIVO.Resources.WipResources
         /// 工序属性
         /// </summary>
         [Label("工序")]
-        public static readonly IRefIdProperty ProcessIdProperty = RegisterRefId<double>(e => e.ProcessId);
+        public static readonly IRefIdProperty ProcessIdProperty = P<ProcessPullCfg>.RegisterRefId<double>(e => e.ProcessId);
 
         /// <summary>
         /// 工序标识
@@ -101,7 +101,7 @@ namespace CYVIVO.Resources.WipResources
         /// <summary>
         /// 工序属性
         /// </summary>
-        public static readonly RefEntityProperty<ProcessExt> ProcessProperty = RegisterRef<ProcessExt>(e => e.Process, ProcessIdProperty);
+        public static readonly RefEntityProperty<ProcessExt> ProcessProperty = P<ProcessPullCfg>.RegisterRef<ProcessExt>(e => e.Process, ProcessIdProperty);
 
         /// <summary>
         /// 工序

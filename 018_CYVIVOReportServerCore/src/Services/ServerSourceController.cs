@@ -8,6 +8,7 @@ using CYVIVO.Security;
 using CYVIVO.Api;
 using CYVIVO.Services;
 using CYVIVO.ReportServerCore.Documents;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.ReportServerCore.Services
 {

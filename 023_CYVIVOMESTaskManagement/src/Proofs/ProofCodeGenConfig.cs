@@ -2,6 +2,7 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using System;
 using System.ComponentModel;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.TaskManagement.Proofs
 {

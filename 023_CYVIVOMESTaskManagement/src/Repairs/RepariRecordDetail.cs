@@ -7,6 +7,7 @@ using CYVIVO.Tech.ProcessSteps;
 using System;
 using System.Linq;
 using System.Linq.Expressions;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.TaskManagement.Repairs
 {

@@ -3,6 +3,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using System;
 using System.Linq.Expressions;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.TaskManagement.Repairs
 {

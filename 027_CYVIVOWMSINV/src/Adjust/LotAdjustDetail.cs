@@ -4,6 +4,7 @@ using CYVIVO.Inventory.Commom;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS.Common;
+using CYVIVO.ObjectModel.Validation;
 
 namespace CYVIVO.WMS.INV.Adjust
 {

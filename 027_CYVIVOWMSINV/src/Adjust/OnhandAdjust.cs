@@ -12,6 +12,7 @@ using CYVIVO.Warehouses;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
+using CYVIVO.ObjectModel.Validation;
 
 namespace CYVIVO.WMS.INV.Adjust
 {

@@ -23,6 +23,7 @@ using CYVIVO.Exceptions;
 using CYVIVO.WMS.INV.Receipt;
 using CYVIVO.Core.Configs;
 using CYVIVO.WMS.INV.Allocate.Configs;
+using CYVIVO.ManagedProperty;
 
 
 namespace CYVIVO.WMS.INV.Allocate

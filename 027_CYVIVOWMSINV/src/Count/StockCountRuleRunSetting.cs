@@ -7,6 +7,7 @@ using CYVIVO.ComponentModel.L10N;
 using CYVIVO.Resources.CalendarSchemes;
 using CYVIVO.ManagedProperty;
 using Newtonsoft.Json;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.WMS.INV.Count
 {

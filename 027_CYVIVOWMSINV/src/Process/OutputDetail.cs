@@ -9,6 +9,7 @@ using CYVIVO.WMS.Enums;
 using CYVIVO.WorkFlow.Base;
 using System;
 using System.Linq.Expressions;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.WMS.INV.Process
 {

@@ -4,6 +4,7 @@ using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
+using CYVIVO.MetaModel;
 
 
 namespace CYVIVO.WMS.INV.Process

@@ -38,6 +38,7 @@ using CYVIVO.Items;
 using CYVIVO.Items.Categories;
 
 using CYVIVO.PDCA.Common;
+using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.PDCA.Report
 {

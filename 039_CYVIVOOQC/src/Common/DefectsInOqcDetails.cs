@@ -1,6 +1,8 @@
 using CYVIVO.CSM.Customers;
 using CYVIVO.MetaModel;
 using CYVIVO.QMS.Common;
+using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.OQC.Common
 {

@@ -1,6 +1,8 @@
 using System.ComponentModel;
 using CYVIVO.Common.Configs;
 using CYVIVO.Defects.InspectionItems;
+using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.OQC.Configs
 {

@@ -7,6 +7,7 @@ using CYVIVO.OQC.CustomerBills;
 using System;
 using System.Linq;
 using System.Linq.Expressions;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.OQC.CustomerBills
 {

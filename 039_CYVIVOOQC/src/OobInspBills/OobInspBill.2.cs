@@ -1,6 +1,7 @@
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
+using CYVIVO.Domain;
 
 namespace CYVIVO.OQC.OobInspBills
 {

@@ -3,6 +3,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
 using System;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.OQC.ShippingInspBills
 {

@@ -8,6 +8,7 @@ using CYVIVO.MSA.Algorithms.DataModels;
 using CYVIVO.MSA.Common;
 using CYVIVO.Services;
 using System.Linq.Expressions;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MSA.JudgeRules
 {

@@ -4,6 +4,7 @@ using CYVIVO.MetaModel;
 using CYVIVO.Core;
 using System.ComponentModel;
 using CYVIVO.Extensions;
+using CYVIVO.Domain;
 
 namespace CYVIVO.MSA.Plans
 {

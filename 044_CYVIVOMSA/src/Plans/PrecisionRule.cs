@@ -2,6 +2,7 @@ using CYVIVO.Core.Common.RuleEngine.Rules;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using System.ComponentModel;
+using CYVIVO.Domain;
 
 namespace CYVIVO.MSA.Plans
 {

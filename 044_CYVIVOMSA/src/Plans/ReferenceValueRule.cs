@@ -5,6 +5,7 @@ using CYVIVO.MetaModel;
 using System;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
+using CYVIVO.Domain;
 
 namespace CYVIVO.MSA.Plans
 {

@@ -3,6 +3,7 @@ using CYVIVO.Core;
 using CYVIVO.Core.Common.RuleEngine.Rules;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
+using CYVIVO.Domain;
 
 namespace CYVIVO.MSA.Plans
 {

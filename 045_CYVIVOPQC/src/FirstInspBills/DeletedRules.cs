@@ -10,6 +10,7 @@ using CYVIVO.Services;
 using CYVIVO.Suppliers;
 using CYVIVO.Workflow;
 using CYVIVO.Defects.InspectionItems;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.PQC.FirstInspBills
 {

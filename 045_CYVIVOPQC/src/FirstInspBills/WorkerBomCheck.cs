@@ -5,6 +5,7 @@ using CYVIVO.QMS.Common;
 using CYVIVO.Services;
 using System;
 using System.Linq.Expressions;
+using CYVIVO.MetaModel;
 
 
 namespace CYVIVO.PQC.FirstInspBills

@@ -13,6 +13,7 @@ using CYVIVO.Parameters;
 using CYVIVO.Platform.Localization;
 using CYVIVO.QMS.Common;
 using CYVIVO.Tech.Items;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.PQC.Fixtures
 {

@@ -1,3 +1,4 @@
+using CYVIVO.ObjectModel;
 namespace CYVIVO.PQC.SamplingInspBills
 {
     using System;

@@ -6,6 +6,7 @@ using CYVIVO.Domain.Query;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
+using CYVIVO.MetaModel;
 using ManagedPropertyObject = CYVIVO.ManagedProperty.ManagedPropertyObject;
 
 namespace CYVIVO.WMS.Receipt.FinReceipt

@@ -23,6 +23,7 @@ using CYVIVO.Warehouses;
 using CYVIVO.EventMessages.DataTrace.PushMsg.FinAsn;
 using CYVIVO.EventMessages.DataTrace.PushMsg.WholePack;
 using CYVIVO.DataSync.DataSyncPush;
+using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

@@ -4,6 +4,7 @@ using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.WMS.Statistics.Commons;
 using System;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.WMS.Statistics.BillStock
 {

@@ -1,3 +1,4 @@
+using CYVIVO.ObjectModel;
 namespace CYVIVO.WMS.Statistics.TimoutOnhand {
     using System;
     using CYVIVO.Domain;

@@ -17,6 +17,7 @@ using CYVIVO.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CYVIVO.Data.Transaction;
 
 namespace CYVIVO.WMS.Shipment.DeliveryPlans
 {

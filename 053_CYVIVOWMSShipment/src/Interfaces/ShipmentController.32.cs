@@ -35,6 +35,7 @@ using CYVIVO.WMS.ReceivingTime.Persistence;
 using CYVIVO.LogEvent;
 using CYVIVO.WO;
 using CYVIVO.EventMessages.WMS.Shipment;
+using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

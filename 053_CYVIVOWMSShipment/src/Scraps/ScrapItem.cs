@@ -6,6 +6,7 @@ using CYVIVO.Resources.Enterprises;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
 using System;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.WMS.Shipment.Scraps
 {

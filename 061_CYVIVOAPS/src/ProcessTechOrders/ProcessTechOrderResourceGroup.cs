@@ -3,6 +3,7 @@ using CYVIVO.APS.Common.ResourceGroups;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using System;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.APS.ProcessTechOrders
 {

@@ -4,6 +4,7 @@ using CYVIVO.Resources.WipResources;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using System;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.APS.ProcessTechOrders
 {

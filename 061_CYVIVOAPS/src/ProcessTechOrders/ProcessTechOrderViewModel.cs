@@ -2,6 +2,7 @@ using CYVIVO;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.Domain;
 using System;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.APS.ProcessTechOrders
 {

@@ -3,6 +3,7 @@ using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using System;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.APS.ProcessTechOrders
 {

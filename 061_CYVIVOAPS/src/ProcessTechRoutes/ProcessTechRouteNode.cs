@@ -3,6 +3,7 @@ using CYVIVO.ObjectModel;
 using System;
 using CYVIVO.Domain;
 using CYVIVO.Resources.ProcessTechs;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.APS.ProcessTechRoutes
 {

@@ -5,6 +5,7 @@ using CYVIVO.Resources;
 using CYVIVO.Resources.Specs;
 using CYVIVO.Services;
 using System;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.APS.SubResources
 {

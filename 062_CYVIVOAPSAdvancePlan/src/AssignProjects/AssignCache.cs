@@ -6,6 +6,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Data;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.APS.AdvancePlan.AssignProjects
 {

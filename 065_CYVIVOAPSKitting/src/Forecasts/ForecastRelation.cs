@@ -2,6 +2,7 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.APS.Kitting.Forecasts
 {

@@ -7,6 +7,7 @@ using CYVIVO.Items;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.APS.Kitting.MrpAssignReports
 {

@@ -8,6 +8,7 @@ using CYVIVO.Items;
 using CYVIVO.APS;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS.PlanTasks;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.APS.Scheduling.PlanTasks
 {

@@ -8,6 +8,7 @@ using System.Linq.Expressions;
 using CYVIVO.Common;
 using CYVIVO.Common.Utils;
 using System.Collections.Generic;
+using CYVIVO.ObjectModel;
 
 //组织查询
 

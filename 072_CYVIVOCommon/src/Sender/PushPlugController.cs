@@ -1,3 +1,4 @@
+using CYVIVO.Domain.Validation;
 namespace CYVIVO.Common.Sender
 {
     using Domain.Validation;

@@ -1,3 +1,4 @@
+using CYVIVO.Domain;
 namespace CYVIVO.Common.Sender
 {
     using System;

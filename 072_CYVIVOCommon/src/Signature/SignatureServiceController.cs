@@ -7,6 +7,7 @@ using CYVIVO.Security;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CYVIVO.ManagedProperty;
 
 
 namespace CYVIVO.Common.Signature

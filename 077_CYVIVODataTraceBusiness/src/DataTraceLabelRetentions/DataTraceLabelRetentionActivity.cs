@@ -1,5 +1,4 @@
 using Elsa.Attributes;
-using Elsa.Results;
 using Elsa.Services.Models;
 using CYVIVO.Core.ObjectModel;
 using CYVIVO.DataTrace.Activities.Core;

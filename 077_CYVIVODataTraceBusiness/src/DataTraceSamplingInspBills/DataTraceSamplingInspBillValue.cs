@@ -1,3 +1,5 @@
+using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
 namespace CYVIVO.DataTrace.Business.DataTraceSamplingInspBills
 {
     using CYVIVO.Common;

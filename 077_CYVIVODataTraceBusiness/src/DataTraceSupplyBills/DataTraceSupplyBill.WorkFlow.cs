@@ -1,11 +1,9 @@
 using Elsa;
 using Elsa.Attributes;
-using Elsa.Expressions;
 using Elsa.Metadata;
 using Elsa.Models;
 using Elsa.Services;
 using Elsa.Services.Models;
-using Elsa.Services.WorkflowStorage;
 using Newtonsoft.Json;
 using CYVIVO.Core.Common;
 using CYVIVO.DataTrace.Activities.Core;

@@ -13,6 +13,7 @@ using CYVIVO.Resources.Employees;
 using CYVIVO.WorkFlow.Core.Attributes;
 using System.Linq.Expressions;
 using CYVIVO.Common.Prints;
+using CYVIVO.MetaModel;
 namespace CYVIVO.DataTrace.Business.DataTraceWholePacks
 {
     /// <summary>

@@ -3,7 +3,6 @@ using CYVIVO.DataTrace.Activities.Core;
 using CYVIVO.DataTrace.DataSyncPush.Core;
 using CYVIVO.DataTrace.TraceMainDatas;
 using Elsa.Attributes;
-using Elsa.Results;
 using Elsa.Services.Models;
 using CYVIVO.Services;
 using CYVIVO.WorkFlow;

@@ -6,7 +6,6 @@ using CYVIVO.Tech.SerialNumberAllocators.Rules;
 using CYVIVO.WorkFlow.Base.FlowInstances;
 using CYVIVO.EventMessages.WorkFlows;
 using Elsa.Services.Models;
-using Elsa.Services.WorkflowStorage;
 using CYVIVO.Domain;
 using CYVIVO.DataTrace.Business.WorkFlowExtensions;
 using CYVIVO.DataTrace.DataSyncPush.Core;

@@ -13,6 +13,7 @@ using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
+using CYVIVO.ObjectModel.Validation;
 
 namespace CYVIVO.Equipments.EquipChanges
 {

@@ -2,6 +2,7 @@ using CYVIVO.MetaModel;
 using System;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Equipments.EquipmentCards
 {

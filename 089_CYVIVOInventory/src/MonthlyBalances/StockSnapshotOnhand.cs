@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.Extension;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

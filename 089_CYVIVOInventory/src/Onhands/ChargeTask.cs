@@ -7,6 +7,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.WipResources;
 
 namespace CYVIVO.Inventory.Onhands

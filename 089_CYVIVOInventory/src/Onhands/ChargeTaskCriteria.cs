@@ -2,6 +2,7 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Services;
 using System;

@@ -1,7 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Conversion;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;
 using CYVIVO.Warehouses;

@@ -1,20 +1,14 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.Services.Query;
-using CYVIVO.ValueModel;
-using CYVIVO.ValueModel.Query;
 using CYVIVO.MetaModel;
 using System.Linq.Expressions;
-using CYVIVO.ApplicationService;
 using CYVIVO.ObjectModel;
-using CYVIVO.Core.Codes;
-using CYVIVO.Core.Pieces;
 using CYVIVO.Core.Labels;
-using CYVIVO.Core.InvOrgs;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Core.Warehouses;
 using CYVIVO.Inventory.Commom;
+using CYVIVO.Packages.ItemLabels;
 
 
 

@@ -6,8 +6,6 @@ using CYVIVO.Inventory.Commom;
 using CYVIVO.MetaModel;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;
-using CYVIVO.RuleEngine;
-using CYVIVO.SO;
 using CYVIVO.Warehouses;
 
 namespace CYVIVO.Inventory.Onhands

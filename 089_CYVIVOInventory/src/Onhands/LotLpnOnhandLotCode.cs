@@ -6,10 +6,10 @@ using CYVIVO.Inventory.Commom;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
-using CYVIVO.RuleEngine;
 using CYVIVO.Warehouses;
 using CYVIVO.Items;
 using CYVIVO.ZENNOTIA.BaseData;
+using CYVIVO.ManagedProperty;
 
 namespace CYVIVO.Inventory.Onhands
 {

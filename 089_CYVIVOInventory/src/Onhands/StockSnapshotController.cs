@@ -9,13 +9,12 @@ using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
-using CYVIVO.Inventory.Adjustments;
 using CYVIVO.Inventory.MonthlyBalances;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Inventory.Onhands.ViewModels;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources;
-using CYVIVO.Resources.Orgs;
+using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.Inventory.Onhands
 {

@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.EventMessages;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Message;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Inventory.ViewModels

@@ -1,11 +1,6 @@
 using CYVIVO.Items.AuxWeights;
-using CYVIVO.Core.Organizations;
-using CYVIVO.Core.Positions;
-using CYVIVO.Core.Roles;
-using CYVIVO.Core.Users;
 using CYVIVO.Domain;
 using System.Linq;
-using CYVIVO.Core.Units;
 using CYVIVO.Core.Processs;
 
 namespace CYVIVO.Items.AssistWeights

@@ -4,11 +4,9 @@ using System.Data;
 using System.Linq;
 
 using System.ComponentModel.DataAnnotations;
-using CYVIVO.Common.Controllers;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.Services;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Units;
 using CYVIVO.Core.Processs;
 using CYVIVO.Items.AuxWeights;
 using CYVIVO.Data;

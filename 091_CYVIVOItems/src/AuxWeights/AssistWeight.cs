@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using System;
-using CYVIVO.Core.Units;
 using CYVIVO.ObjectModel;
 using CYVIVO.Core.Processs;
 using CYVIVO.Items.AssistWeights;

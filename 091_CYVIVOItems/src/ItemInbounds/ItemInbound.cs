@@ -1,7 +1,5 @@
 using CYVIVO.Domain;
 using System;
-using CYVIVO.Core.ItemCategorys;
-using CYVIVO.Core.Vendors;
 using CYVIVO.Items.ItemGroups;
 using CYVIVO.Items.ItemInbounds.Enums;
 using CYVIVO.Items.Items;

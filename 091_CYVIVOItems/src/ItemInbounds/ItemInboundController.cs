@@ -1,7 +1,3 @@
-using CYVIVO.Core.Organizations;
-using CYVIVO.Core.Positions;
-using CYVIVO.Core.Roles;
-using CYVIVO.Core.Users;
 using CYVIVO.Domain;
 using System.Linq;
 

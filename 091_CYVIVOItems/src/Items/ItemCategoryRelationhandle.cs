@@ -1,6 +1,4 @@
 using CYVIVO.Common.ImportHelper;
-using CYVIVO.Core.ItemCategorys;
-using CYVIVO.Core.ItemCategorys.ItemCategorys;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

@@ -1,11 +1,6 @@
-using CYVIVO.Commom.Resources.ResourceUtility;
-using CYVIVO.Common.Consts;
-using CYVIVO.Common.Entities.ReferenceTypes;
-using CYVIVO.Common.Helpers;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.OQL;
 using System;
 
 namespace CYVIVO.Items.Items

@@ -1,7 +1,6 @@
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.ManagedExtensibility;
 using CYVIVO.Resources.Processes;
 using CYVIVO.Services;
 using System;

@@ -1,7 +1,5 @@
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Managed.Recurrent;
-using CYVIVO.ManagedExtensibility;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Processes;
 using CYVIVO.Services;

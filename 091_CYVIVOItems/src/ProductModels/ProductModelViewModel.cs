@@ -1,9 +1,7 @@
 using CYVIVO.Core.Items;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.ManagedExtensibility;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Ranges;
 using System;
 
 namespace CYVIVO.Items.ProductModels

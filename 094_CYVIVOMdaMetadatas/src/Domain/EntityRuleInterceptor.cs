@@ -4,6 +4,7 @@ using CYVIVO.ObjectModel;
 using System;
 using CYVIVO.Domain;
 using CYVIVO.Data.DbMigration;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.Mda.Metadatas.Domain
 {

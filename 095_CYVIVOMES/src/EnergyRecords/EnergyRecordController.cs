@@ -27,6 +27,7 @@ using CYVIVO.MES.ProductRoutes;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.WMS.Shipment.Models.Referencer;
 using CYVIVO.MES.LawnWorkOrders;
+using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.MES.EnergyRecords
 {

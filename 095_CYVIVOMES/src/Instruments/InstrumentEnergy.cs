@@ -1,3 +1,4 @@
+using CYVIVO.Domain;
 namespace CYVIVO.MES.Instruments
 {
     using CYVIVO.Items;

@@ -44,6 +44,7 @@ using CYVIVO.SO.Orders;
 using CYVIVO.Tech.Routings;
 using CYVIVO.Tech.Routings.RoutingProcesss;
 using System;
+using CYVIVO.Domain;
 
 namespace CYVIVO.MES.LawnWorkOrders
 {

@@ -4,6 +4,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.WorkOrders;
 using System;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.MES.MaterialStocks
 {

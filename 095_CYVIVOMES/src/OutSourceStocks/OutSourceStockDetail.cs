@@ -12,6 +12,7 @@ using CYVIVO.Warehouses;
 using CYVIVO.MES.Materials;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MES.OutSourceItemBills;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.OutSourceStocks
 {

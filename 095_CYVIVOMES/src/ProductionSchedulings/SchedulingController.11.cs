@@ -41,6 +41,7 @@ using CYVIVO.EventMessages;
 using CYVIVO.Tech.Materials;
 using CYVIVO.Tech.Routes;
 using CYVIVO.Tech.RouteXppUpdates;
+using CYVIVO.Domain;
 
 namespace CYVIVO.MES.ProductionSchedulings
 {

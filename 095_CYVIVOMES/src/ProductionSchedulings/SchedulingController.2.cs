@@ -4,6 +4,7 @@ using DispatchingType = CYVIVO.Core.Enums.DispatchingType;
 using CYVIVO.Services;
 using CYVIVO.EventMessages.MES.ProductReport;
 using CYVIVO.EventMessages.MES.ProductReport.Models;
+using CYVIVO.Domain;
 
 namespace CYVIVO.MES.ProductionSchedulings
 {

@@ -1,3 +1,4 @@
+using CYVIVO.MetaModel;
 namespace CYVIVO.MES.RegisterInfos
 {
     using System;

@@ -5,6 +5,7 @@ using CYVIVO.Items;
 using CYVIVO.Util;
 using CYVIVO.WMS.Inventory;
 using System;
+using CYVIVO.ObjectModel;
 
 
 namespace CYVIVO.MES.WorkOrders

@@ -27,6 +27,7 @@ using CYVIVO.WMS.INV.IQC;
 using CYVIVO.Tech.Routings;
 using CYVIVO.Tech.Equip;
 using CYVIVO.Tech.Equipments;
+using CYVIVO.MetaModel;
 
 
 namespace CYVIVO.MES.WorkOrders

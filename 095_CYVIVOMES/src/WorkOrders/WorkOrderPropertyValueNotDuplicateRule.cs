@@ -10,6 +10,7 @@ using CYVIVO.Packages;
 using CYVIVO.Services;
 using CYVIVO.MES.BaseData;
 using CYVIVO.WMS.INV;
+using CYVIVO.ManagedProperty;
 
 namespace CYVIVO.MES.WorkOrders
 {

@@ -19,6 +19,7 @@ using CYVIVO.Items.MaterialControl;
 using CYVIVO.Items.Packages.Imp;
 using CYVIVO.Tech.Converters;
 using CYVIVO.Tech.Routings;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.MES.WorkOrders
 {

@@ -22,6 +22,7 @@ using CYVIVO.MES.Messages;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.MES.ProducePlans;
 using CYVIVO.MES.ProductionNotes;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.Job.ProductionNoteJobs
 {

@@ -34,6 +34,7 @@ using CYVIVO.QMS.ProductionLostTimes.Enums;
 using CYVIVO.MES.AndonNotices;
 using CYVIVO.QMS.ProductionLostTimes;
 using CYVIVO.ManagedProperty;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.QMS.LawnDebugNotices
 {

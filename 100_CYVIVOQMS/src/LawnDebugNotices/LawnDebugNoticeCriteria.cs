@@ -13,6 +13,7 @@ using System.Linq.Expressions;
 using CYVIVO.Core;
 using CYVIVO.Tech;
 using CYVIVO.Resources;
+using CYVIVO.MetaModel;
 
 
 namespace CYVIVO.QMS.LawnDebugNotices

@@ -9,6 +9,7 @@ using System.Linq.Expressions;
 using CYVIVO.Core;
 using CYVIVO.MES;
 using CYVIVO.Resources;
+using CYVIVO.MetaModel;
 namespace CYVIVO.QMS.LawnDebugNotices
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using CYVIVO.MetaModel;
 namespace CYVIVO.QMS.Standards
 {
     using CYVIVO.Core.Inspections;

@@ -5,6 +5,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.Rbac.Users;
 using CYVIVO.Common.BizAuthorize;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Rbac.InvOrgs
 {

@@ -19,6 +19,7 @@ using System.DirectoryServices;
 using System.Drawing;
 using CYVIVO.Security.Authentications;
 using System.IO.Compression;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Rbac.Menus
 {

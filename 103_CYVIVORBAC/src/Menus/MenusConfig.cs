@@ -8,6 +8,7 @@ using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Common.Platform;
 using CYVIVO.Common.Configs;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Rbac.Menus
 {

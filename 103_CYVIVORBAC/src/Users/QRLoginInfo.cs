@@ -6,6 +6,7 @@ using CYVIVO.Domain.DataAccess;
 using CYVIVO.Rbac.Users;
 using System.Collections.Concurrent;
 using CYVIVO.Common.Users;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Rbac.Users
 {

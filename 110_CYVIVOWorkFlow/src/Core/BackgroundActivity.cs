@@ -1,6 +1,5 @@
 using Elsa.ActivityResults;
 using Elsa.Attributes;
-using Elsa.Expressions;
 using Elsa.Services.Models;
 
 namespace CYVIVO.WorkFlow.Core

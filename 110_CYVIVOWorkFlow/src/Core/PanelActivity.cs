@@ -2,7 +2,6 @@ using Humanizer;
 using Elsa;
 using Elsa.ActivityResults;
 using Elsa.Attributes;
-using Elsa.Expressions;
 using CYVIVO.Common.WorkFlow.Models;
 using CYVIVO.WorkFlow.Controller;
 using CYVIVO.WorkFlow.Models;

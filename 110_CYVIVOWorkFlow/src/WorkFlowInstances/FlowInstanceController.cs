@@ -15,7 +15,6 @@ using Elsa.Services;
 using Elsa.Services.Models;
 using Elsa.Models;
 using CYVIVO.WorkFlow.Base.Common.Interfaces;
-using Elsa.Services.WorkflowInstances;
 using Elsa.Persistence;
 using Microsoft.Extensions.DependencyInjection;
 using CYVIVO.Common;

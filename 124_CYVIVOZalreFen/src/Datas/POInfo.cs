@@ -2,6 +2,7 @@ using CYVIVO.Common;
 using CYVIVO.PO.PurchaseOrders;
 using System;
 using System.Collections.Generic;
+using CYVIVO.Domain;
 
 namespace CYVIVO.ZalreFen.Datas
 {

@@ -2,6 +2,7 @@ using CYVIVO.Common.Schdules;
 using CYVIVO.Domain;
 using CYVIVO.Forms;
 using System;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.ZalreFen.Job.Portal.Common
 {

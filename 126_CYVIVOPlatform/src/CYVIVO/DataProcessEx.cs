@@ -18,6 +18,7 @@ namespace CYVIVO
         /// <summary>
         /// 把数据分成每批不超过 <paramref name="size"/> 个（去掉重复项），逐批执行查询并合并结果
         /// </summary>
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
         public static List<TResult> SplitContains<TResult, TKey>(this IEnumerable<TKey> keys, Func<List<TKey>, IEnumerable<TResult>> query, int size = DefaultBatchSize)
         {
             if (query == null) throw new ArgumentNullException(nameof(query));
@@ -33,6 +34,7 @@ namespace CYVIVO
         /// <summary>
         /// 把数据分成每批不超过 <paramref name="size"/> 个（去掉重复项），逐批查询实体并合并为一个实体列表
         /// </summary>
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
         public static EntityList<TEntity> SplitContains<TEntity, TKey>(this IEnumerable<TKey> keys, Func<List<TKey>, EntityList<TEntity>> query, int size = DefaultBatchSize)
             where TEntity : Entity
         {
@@ -47,12 +49,31 @@ namespace CYVIVO
         }
 
         /// <summary>
-        /// 把数据分成每批不超过 <paramref name="size"/> 个，逐批执行操作
+        /// 同上，查询的参数声明为 IEnumerable&lt;TKey&gt;（如 delegate (IEnumerable&lt;double&gt; ids) { ... }）
         /// </summary>
-        public static void SplitDataExecute<TKey>(this IEnumerable<TKey> keys, Action<List<TKey>> action, int size = DefaultBatchSize)
+        public static List<TResult> SplitContains<TResult, TKey>(this IEnumerable<TKey> keys, Func<IEnumerable<TKey>, IEnumerable<TResult>> query, int size = DefaultBatchSize)
+        {
+            if (query == null) throw new ArgumentNullException(nameof(query));
+            return keys.SplitContains<TResult, TKey>((List<TKey> batch) => query(batch), size);
+        }
+
+        /// <summary>
+        /// 同上，查询的参数声明为 IEnumerable&lt;TKey&gt;，结果合并为一个实体列表
+        /// </summary>
+        public static EntityList<TEntity> SplitContains<TEntity, TKey>(this IEnumerable<TKey> keys, Func<IEnumerable<TKey>, EntityList<TEntity>> query, int size = DefaultBatchSize)
+            where TEntity : Entity
+        {
+            if (query == null) throw new ArgumentNullException(nameof(query));
+            return keys.SplitContains<TEntity, TKey>((List<TKey> batch) => query(batch), size);
+        }
+
+        /// <summary>
+        /// 把数据分成每批不超过 <paramref name="splitNumber"/> 个，逐批执行操作
+        /// </summary>
+        public static void SplitDataExecute<TKey>(this IEnumerable<TKey> keys, Action<List<TKey>> action, int splitNumber = DefaultBatchSize)
         {
             if (action == null) throw new ArgumentNullException(nameof(action));
-            foreach (var batch in Split(keys, size)) action(batch);
+            foreach (var batch in Split(keys, splitNumber)) action(batch);
         }
 
         /// <summary>

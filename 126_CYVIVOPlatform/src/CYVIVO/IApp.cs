@@ -23,5 +23,15 @@ namespace CYVIVO
         /// 应用启动完成
         /// </summary>
         event EventHandler StartupCompleted;
+
+        /// <summary>
+        /// 实体元数据编译完成：所有模块都已初始化（各模块的实体配置都已登记）时发生。
+        /// 应用未另行实现时，与 AllModulesIntialized 同时发生。
+        /// </summary>
+        event EventHandler MetaCompiled
+        {
+            add { this.AllModulesIntialized += value; }
+            remove { this.AllModulesIntialized -= value; }
+        }
     }
 }

@@ -10,9 +10,9 @@ namespace System
     public static class ContainsExpressionExtension
     {
         /// <summary>
-        /// 构造 <c>x =&gt; values.Contains(x.Property)</c>，查询时译为 IN
+        /// 构造 <c>x =&gt; values.Contains(x.Property)</c>，查询时译为 IN；未给出属性名时为主键 Id
         /// </summary>
-        public static Expression<Func<T, bool>> CreateContainsExpression<T>(this IEnumerable values, string parameterName, string propertyName)
+        public static Expression<Func<T, bool>> CreateContainsExpression<T>(this IEnumerable values, string parameterName = "x", string propertyName = "Id")
             => ExpressionEx.CreateContainsExpression<T>(values, parameterName, propertyName);
     }
 }

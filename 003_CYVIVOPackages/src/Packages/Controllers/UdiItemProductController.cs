@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.DynamicLinq;
 using CYVIVO.EventMessages.Common.Udis;
 using CYVIVO.EventMessages.Common.Udis.Models;
 using CYVIVO.Items;

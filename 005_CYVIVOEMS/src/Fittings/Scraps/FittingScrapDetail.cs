@@ -6,6 +6,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Items;
 using CYVIVO.EMS.Fittings.Manages;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.EMS.Fittings.Scraps
 {

@@ -3,6 +3,7 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ManagedProperty.Reflection;
 using CYVIVO.ObjectModel;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.EMS.Fittings.Scraps
 {

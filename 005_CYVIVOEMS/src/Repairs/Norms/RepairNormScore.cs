@@ -4,6 +4,7 @@ using CYVIVO.Domain;
 using CYVIVO.Resources.Persons;
 using CYVIVO.EMS.Repairs.Applys;
 using CYVIVO.ObjectModel;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.EMS.Repairs.Norms
 {

@@ -3,6 +3,7 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.EMS.Repairs.Applys;
 using CYVIVO.ObjectModel;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.EMS.Repairs.Norms
 {

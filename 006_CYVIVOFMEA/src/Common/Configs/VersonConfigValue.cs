@@ -1,5 +1,6 @@
 using CYVIVO.Common.Configs;
 using System;
+using CYVIVO.Domain;
 
 namespace CYVIVO.FMEA.Common.Configs
 {

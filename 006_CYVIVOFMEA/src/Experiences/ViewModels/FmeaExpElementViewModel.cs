@@ -8,6 +8,7 @@ using CYVIVO.FMEA.FmeaRangePlans;
 using CYVIVO.FMEA.Standards;
 using CYVIVO.Tech.CustomerProject.Systems;
 using System;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.FMEA.Experiences.ViewModels
 {

@@ -7,6 +7,7 @@ using CYVIVO.Tech.CustomerProject.Services;
 using CYVIVO.FMEA.FmeaRangePlans;
 using CYVIVO.Tech.CustomerProject.Systems;
 using System;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.FMEA.Experiences.ViewModels
 {

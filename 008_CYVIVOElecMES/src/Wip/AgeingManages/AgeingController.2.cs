@@ -1,3 +1,4 @@
+using CYVIVO.Domain.Validation;
 namespace CYVIVO.Elec.MES.Wip.AgeingManages;
 
 using Common;

@@ -3,6 +3,7 @@ using System;
 using System.ComponentModel;
 using CYVIVO.Defects;
 using CYVIVO.ObjectModel;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Elec.MES.Wip.Configs
 {

@@ -3,6 +3,7 @@ using CYVIVO;
 using System.ComponentModel;
 using CYVIVO.Common.Configs;
 using CYVIVO.ObjectModel;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Elec.MES.Wip.Configs
 {

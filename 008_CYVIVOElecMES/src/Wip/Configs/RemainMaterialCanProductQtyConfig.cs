@@ -2,6 +2,7 @@ using CYVIVO.Common.Configs;
 using System;
 using System.ComponentModel;
 using CYVIVO.ObjectModel;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Elec.MES.Wip.Configs
 {

@@ -9,6 +9,7 @@ using CYVIVO.Domain.Configuration;
 using CYVIVO.SPC.ControlChart.ControlChartRevision.Points;
 using CYVIVO.SPC.CpkReport.Reports;
 using CYVIVO.Log;
+using CYVIVO.Domain;
 
 namespace CYVIVO.SPC.CpkReport.Reports
 {

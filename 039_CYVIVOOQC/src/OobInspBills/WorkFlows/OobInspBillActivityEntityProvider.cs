@@ -2,6 +2,8 @@ using CYVIVO.Core.Common;
 using CYVIVO.EventMessages.WorkFlows.QMS.UnqualifiedAudit;
 using CYVIVO.QMS.Common;
 using CYVIVO.WorkFlow.Base.Common;
+using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.OQC.OobInspBills.WorkFlows
 {

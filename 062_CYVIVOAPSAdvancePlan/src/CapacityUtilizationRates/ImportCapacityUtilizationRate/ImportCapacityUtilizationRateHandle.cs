@@ -13,6 +13,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Resources;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.ProcessTechTypes;
+using CYVIVO.Services;
 
 namespace CYVIVO.APS.AdvancePlan.CapacityUtilizationRates.ImportCapacityUtilizationRate
 {

@@ -18,6 +18,7 @@ using CYVIVO.EventMessages;
 using SQL = CYVIVO.Data.SQLManager;
 using CYVIVO.APS.Kitting.DemandMaterials;
 using CYVIVO.APS.Common.MrpDatas;
+using CYVIVO.Domain;
 
 namespace CYVIVO.APS.Kitting.DemandMaterials.Daos
 {

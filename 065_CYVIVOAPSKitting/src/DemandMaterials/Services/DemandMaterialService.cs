@@ -16,6 +16,7 @@ using CYVIVO.EventMessages;
 using SQL = CYVIVO.Data.SQLManager;
 using CYVIVO.APS.Kitting.DemandMaterials.Daos;
 using CYVIVO.Core.Common;
+using CYVIVO.Domain;
 
 namespace CYVIVO.APS.Kitting.DemandMaterials.Services
 {

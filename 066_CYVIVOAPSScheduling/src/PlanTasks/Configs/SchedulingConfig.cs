@@ -19,6 +19,7 @@ using CYVIVO.ManagedProperty.DataAnnotations;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Resources;
 using CYVIVO.Services;
+using CYVIVO.Domain;
 
 namespace CYVIVO.APS.Scheduling.PlanTasks.Configs
 {

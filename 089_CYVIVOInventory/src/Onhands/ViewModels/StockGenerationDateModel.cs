@@ -6,6 +6,7 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
+using CYVIVO.Domain.Query;
 
 namespace CYVIVO.Inventory.Onhands.ViewModels
 {

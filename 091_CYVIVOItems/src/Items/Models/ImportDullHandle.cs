@@ -1,4 +1,3 @@
-using CYVIVO.Common.ExcelTemplate.Models;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.WMS.Inventory;

@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.OQL;
 using CYVIVO.Services;
 using System;
 using CYVIVO.ObjectModel;

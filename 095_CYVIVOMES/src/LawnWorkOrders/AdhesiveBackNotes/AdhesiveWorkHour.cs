@@ -6,6 +6,7 @@ using CYVIVO.Resources.WipResources;
 using CYVIVO.Tech.Processs;
 using System;
 using System.Linq.Expressions;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
 {

@@ -14,6 +14,7 @@ using CYVIVO.Tech.Commons;
 using CYVIVO.Tech.Routes;
 using CYVIVO.Resources.Employees;
 using CYVIVO.ESop.WorkHours;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
 {

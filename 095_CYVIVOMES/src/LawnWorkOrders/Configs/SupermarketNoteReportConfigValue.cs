@@ -1,6 +1,7 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using System;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.LawnWorkOrders.Configs
 {

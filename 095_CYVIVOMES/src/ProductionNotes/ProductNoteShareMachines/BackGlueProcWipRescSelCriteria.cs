@@ -9,6 +9,7 @@ using System.Linq.Expressions;
 using CYVIVO.Resources.WipResources;
 using System.Data.SqlClient;
 using CYVIVO.ManagedProperty;
+using CYVIVO.ObjectModel;
 namespace CYVIVO.MES.ProductionNotes.ProductNoteShareMachines
 {
     /// <summary>

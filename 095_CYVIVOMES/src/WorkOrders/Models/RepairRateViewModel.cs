@@ -15,6 +15,7 @@ using CYVIVO.Montage.WorkOrders.Models.VisualAssemblys;
 using CYVIVO.Tech.Entities;
 using CYVIVO.VerTechs.Entities;
 using CYVIVO.WMS.Entities;
+using CYVIVO.ObjectModel;
 
 
 namespace CYVIVO.MES.WorkOrders.Models {

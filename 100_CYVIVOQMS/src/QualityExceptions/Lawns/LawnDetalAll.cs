@@ -7,6 +7,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using System.Linq.Expressions;
 using CYVIVO.Common;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.QMS.QualityExceptions.Lawns
 {

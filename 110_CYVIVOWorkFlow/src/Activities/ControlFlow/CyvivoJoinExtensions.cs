@@ -1,9 +1,7 @@
 using Elsa.Attributes;
 using Elsa.Design;
-using Elsa.Expressions;
 using Elsa.Services;
 using Elsa.Services.Models;
-using Elsa.Services.WorkflowStorage;
 using Microsoft.Extensions.Logging;
 using CYVIVO.Domain.Validation;
 using CYVIVO.WorkFlow.Core;

@@ -272,8 +272,9 @@ namespace CYVIVO.Data
 
         public static IDbAccesser Create(CYVIVO.Domain.IRepository repository) => new DbAccesser(repository.DbSetting);
 
-        public static SingleTransactionScope TransactionScope(string dbSettingName = DbSetting.DefaultName, IsolationLevel isolationLevel = IsolationLevel.Unspecified)
-            => new SingleTransactionScope(DbSetting.FindOrCreate(dbSettingName), isolationLevel, false);
+        /// <summary>在连接名（DbSetting 的名称）对应的库上开启事务范围</summary>
+        public static SingleTransactionScope TransactionScope(string connectionInfo = DbSetting.DefaultName, IsolationLevel isolationLevel = IsolationLevel.Unspecified)
+            => new SingleTransactionScope(DbSetting.FindOrCreate(connectionInfo), isolationLevel, false);
 
         public static SingleTransactionScope TransactionScope(DbSetting dbSetting, IsolationLevel isolationLevel = IsolationLevel.Unspecified)
             => new SingleTransactionScope(dbSetting, isolationLevel, false);

@@ -127,7 +127,20 @@ namespace CYVIVO.DataPortal
             this.Identity = new DataPortalIdentity { Id = identityId, UserId = userId, Name = name };
         }
 
+        /// <summary>
+        /// 已登录用户的身份：身份 Id 为其员工 Id（没有员工时为用户 Id），名称为“姓名[编码]”
+        /// </summary>
+        public DataPortalPrincipal(LoginUser user)
+            : this((user ?? throw new ArgumentNullException(nameof(user))).EmployeeId ?? user.Id, user.Id, user.Name + "[" + user.Code + "]")
+        {
+        }
+
         public IIdentity Identity { get; }
+
+        /// <summary>
+        /// 随身份传递的上下文数据（如当前库存组织）
+        /// </summary>
+        public HybridDictionary Context => ((DataPortalIdentity)this.Identity).Context;
 
         public bool IsInRole(string role) => false;
 

@@ -11,5 +11,11 @@ namespace System.Linq
         /// 以分隔符连接
         /// </summary>
         public static string Concat(this IEnumerable<string> values, string separator) => string.Join(separator, values);
+
+        /// <summary>
+        /// 各项的文字以分隔符（默认逗号）连接；序列为 null 时为空字符串
+        /// </summary>
+        public static string Join<T>(this IEnumerable<T> values, string separator = ",")
+            => values == null ? string.Empty : string.Join(separator, values);
     }
 }

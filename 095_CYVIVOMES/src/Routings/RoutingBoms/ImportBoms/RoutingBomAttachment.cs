@@ -1,6 +1,7 @@
 using System;
 using CYVIVO.Common.Attachments;
 using CYVIVO.Domain;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.Routings.RoutingBoms.ImportBoms
 {

@@ -19,8 +19,8 @@ namespace CYVIVO.Core.Common
         /// <typeparam name="T">条件所针对的类型</typeparam>
         /// <param name="values">取值集合</param>
         /// <param name="parameterName">表达式参数名，如 "x"</param>
-        /// <param name="propertyName">属性名，可用“.”连接多级属性</param>
-        public static Expression<Func<T, bool>> CreateContainsExpression<T>(IEnumerable values, string parameterName, string propertyName)
+        /// <param name="propertyName">属性名，可用“.”连接多级属性；未给出时为主键 Id</param>
+        public static Expression<Func<T, bool>> CreateContainsExpression<T>(IEnumerable values, string parameterName = "x", string propertyName = "Id")
         {
             if (string.IsNullOrEmpty(propertyName)) throw new ArgumentNullException(nameof(propertyName));
             var parameter = Expression.Parameter(typeof(T), string.IsNullOrEmpty(parameterName) ? "x" : parameterName);

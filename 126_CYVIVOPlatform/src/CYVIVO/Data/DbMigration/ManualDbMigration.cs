@@ -51,6 +51,9 @@ namespace CYVIVO.Data.DbMigration
         /// <summary>说明</summary>
         public virtual string Description => this.GetType().Name;
 
+        /// <summary>从服务容器解析服务或控制器（迁移中初始化数据时用）</summary>
+        protected T Resolve<T>() => AppRuntime.Service.Resolve<T>();
+
         /// <summary>类型</summary>
         public virtual ManualMigrationType Type => ManualMigrationType.Data;
 

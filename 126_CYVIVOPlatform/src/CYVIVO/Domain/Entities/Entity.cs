@@ -61,12 +61,18 @@ namespace CYVIVO.Domain
         [Label("可用")]
         Enable = 0,
         Enabled = 0, Active = 0, Available = 0, Valid = 0, Effective = 0, Actived = 0, Activited = 0, Using = 0, Usable = 0, 可用 = 0, 生效 = 0,
+        /// <summary>正常（可用）</summary>
+        Normal = 0,
         [Label("禁用")]
         Disable = 1,
         Disabled = 1, Unavailable = 1, Inactive = 1, Invalid = 1, DisEnable = 1, Deactived = 1, Unused = 1, 禁用 = 1, 无效 = 1,
+        /// <summary>关闭（禁用）</summary>
+        Off = 1,
         /// <summary>已删除（逻辑删除，记录保留）</summary>
         [Label("已删除")]
         Deleted = 2,
+        /// <summary>同 Deleted</summary>
+        Delete = 2,
     }
 
     /// <summary>
@@ -884,6 +890,10 @@ namespace CYVIVO.Domain
         public static readonly Property<double> UpdateByProperty = P<DataEntity>.Register(e => e.UpdateBy);
         /// <summary>修改时间</summary>
         public static readonly Property<DateTime> UpdateDateProperty = P<DataEntity>.Register(e => e.UpdateDate);
+        /// <summary>创建人的名称（保存新实体时记下当前身份的名称）</summary>
+        public static readonly Property<string> CreateByNameProperty = P<DataEntity>.Register(e => e.CreateByName);
+        /// <summary>修改人的名称（每次保存时记下当前身份的名称）</summary>
+        public static readonly Property<string> UpdateByNameProperty = P<DataEntity>.Register(e => e.UpdateByName);
 
         protected DataEntity()
         {
@@ -893,6 +903,20 @@ namespace CYVIVO.Domain
         {
             get { return this.GetProperty(CreateByProperty); }
             set { this.SetProperty(CreateByProperty, value); }
+        }
+
+        /// <summary>创建人的名称</summary>
+        public string CreateByName
+        {
+            get { return this.GetProperty(CreateByNameProperty); }
+            set { this.SetProperty(CreateByNameProperty, value); }
+        }
+
+        /// <summary>修改人的名称</summary>
+        public string UpdateByName
+        {
+            get { return this.GetProperty(UpdateByNameProperty); }
+            set { this.SetProperty(UpdateByNameProperty, value); }
         }
 
         public DateTime CreateDate

@@ -112,6 +112,25 @@ namespace CYVIVO.Domain
             return (TList)(object)this.GetList(property);
         }
 
+        /// <summary>
+        /// 读取列表属性；首次读取时按父引用加载子实体，并按给出的预加载选项一并加载子实体的引用、子列表与视图属性。
+        /// 已加载（或父实体尚未保存）时直接返回已有的列表。
+        /// </summary>
+        public EntityList GetLazyList(IListProperty property, EagerLoadOptions eagerLoadOptions)
+        {
+            if (property == null) throw new ArgumentNullException(nameof(property));
+            if (eagerLoadOptions == null || this.IsListLoaded(property) || this.IsNew || !this.HasId || !this.CanLazyLoad
+                || property.ListMeta?.DataProvider != null)
+                return this.GetList(property);
+            var parentRef = CYVIVO.Domain.Query.EntityLoader.ParentRefOf(property.ItemType, this.GetType());
+            if (parentRef == null) return this.GetList(property);
+            var children = CYVIVO.Domain.Query.EntityLoader.LoadChildren(property.ItemType, parentRef, new List<object> { this.GetId() }, eagerLoadOptions, 0);
+            var list = EntityList.CreateList(property.PropertyType, property.ItemType);
+            foreach (var child in children.Values.SelectMany(c => c)) { child.MarkSaved(); list.Add(child); }
+            this.LoadProperty(property, list);
+            return this.GetList(property);
+        }
+
         /// <summary>未修改时标记为已修改</summary>
         public void MarkModifiedIfUnchanged()
         {
@@ -195,8 +214,8 @@ namespace CYVIVO.Domain
     public static class EntityListExtension
     {
 
-        /// <summary>复制列表中的实体为新实体列表</summary>
-        public static EntityList<T> Clone<T>(this EntityList<T> source, CloneActions actions) where T : Entity
+        /// <summary>复制列表中的实体为新实体列表（默认如 CloneOptions.NewComposition：值、引用与子列表，不复制主键）</summary>
+        public static EntityList<T> Clone<T>(this EntityList<T> source, CloneActions actions = CloneActions.RefEntities | CloneActions.ChildrenRecur) where T : Entity
         {
             var result = new EntityList<T>();
             result.Clone(source, new CloneOptions(actions));

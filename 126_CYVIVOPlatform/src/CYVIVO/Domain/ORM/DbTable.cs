@@ -34,6 +34,10 @@ namespace CYVIVO.Domain.ORM
         public bool IsIdentity { get; internal set; }
         public bool HasIndex { get; internal set; }
         public bool NoUpdate { get; internal set; }
+        /// <summary>插入行时不写这一列</summary>
+        public bool NoInsert { get; internal set; }
+        /// <summary>写这一列时用数据库的当前时间（NOW()）</summary>
+        public bool UseDbTime { get; internal set; }
         public DbColumnKind Kind { get; internal set; }
         public EntityPropertyMeta PropertyMeta { get; internal set; }
         public IManagedProperty Property => this.PropertyMeta?.ManagedProperty;
@@ -68,6 +72,8 @@ namespace CYVIVO.Domain.ORM
                     IsPrimaryKey = isKey,
                     HasIndex = pm.ColumnMeta.HasIndexFlag || (pm.ManagedProperty is IRefIdProperty && !pm.ColumnMeta.IsIgnoreFK),
                     NoUpdate = pm.ColumnMeta.IsNoUpdate,
+                    NoInsert = pm.ColumnMeta.IsNoInsert && !isKey,
+                    UseDbTime = pm.ColumnMeta.IsUseDbTime && !isKey,
                     Kind = DbColumnKind.Property,
                 };
                 col.SqlType = SqlTypeOf(pm, isKey, col.ClrType);
@@ -311,6 +317,17 @@ namespace CYVIVO.Domain.ORM
                 var name = IndexName("IX_" + this.Name + "_G" + n);
                 if (indexes.Contains(name)) continue;
                 TryCreateIndex(db, name, string.Join(", ", cols.Select(IndexColumn)));
+                indexes.Add(name);
+            }
+            n = 0;
+            foreach (var group in this.Meta.UniqueIndexGroups)
+            {
+                var cols = group.Select(this.FindColumn).Where(c => c != null).ToList();
+                n++;
+                if (cols.Count == 0) continue;
+                var name = IndexName("UX_" + this.Name + "_G" + n);
+                if (indexes.Contains(name)) continue;
+                TryCreateIndex(db, name, string.Join(", ", cols.Select(IndexColumn)), true);
                 indexes.Add(name);
             }
         }

@@ -124,6 +124,15 @@ namespace CYVIVO.ObjectModel
         [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 
+        /// <summary>开始值属性（PropertyChanged 通知中的属性名为其 Name）</summary>
+        public static readonly System.Reflection.PropertyInfo BeginValueProperty = typeof(DateRange).GetProperty(nameof(BeginValue));
+
+        /// <summary>结束值属性（PropertyChanged 通知中的属性名为其 Name）</summary>
+        public static readonly System.Reflection.PropertyInfo EndValueProperty = typeof(DateRange).GetProperty(nameof(EndValue));
+
+        /// <summary>范围类型属性（PropertyChanged 通知中的属性名为其 Name）</summary>
+        public static readonly System.Reflection.PropertyInfo DateRangeTypeProperty = typeof(DateRange).GetProperty(nameof(DateRangeType));
+
         /// <summary>
         /// 开始值
         /// </summary>

@@ -57,6 +57,22 @@ namespace CYVIVO.Domain
         }
 
         /// <summary>
+        /// 一并加载实体 <typeparamref name="TEntity"/> 上表达式 p =&gt; p.Xxx 所指的引用实体或子列表
+        /// </summary>
+        public EagerLoadOptions LoadWith<TEntity>(params Expression<Func<TEntity, object>>[] properties)
+        {
+            foreach (var property in properties ?? new Expression<Func<TEntity, object>>[0])
+            {
+                var name = CYVIVO.MetaModel.EntityMetaTyping.NameOf(property);
+                var mp = ManagedPropertyRepository.Find(typeof(TEntity), name);
+                if (!(mp is CYVIVO.Domain.IRefEntityProperty) && !(mp is CYVIVO.Domain.IListProperty))
+                    throw new ArgumentException("实体 " + typeof(TEntity).FullName + " 的 " + name + " 不是引用实体属性或列表属性，不能一并加载。");
+                this.LoadWith(mp);
+            }
+            return this;
+        }
+
+        /// <summary>
         /// 一并加载视图属性的值
         /// </summary>
         public EagerLoadOptions LoadWithViewProperty()

@@ -75,6 +75,7 @@ namespace CYVIVO.Domain.Query
                 result.Add(entity);
             }
             if (eager != null && result.Count > 0) ApplyEager(result, query.EntityType, eager, depth);
+            if (eager != null && eager.IsLoadViewProperty && result.Count > 0 && depth < MaxEagerDepth) LoadDisplayValues(result, query.EntityType, depth);
             if (paging != null && paging != PagingInfo.Empty && PagingInfo.IsNullOrEmpty(paging)) paging.TotalCount = result.Count;
             return result;
         }
@@ -203,6 +204,15 @@ namespace CYVIVO.Domain.Query
 
         #region 预加载
 
+        /// <summary>
+        /// 对已读出的实体按预加载选项加载引用实体与子列表（视图属性须在查询时读出，这里不加载）
+        /// </summary>
+        internal static void ApplyEagerLoad(List<Entity> entities, EagerLoadOptions eager)
+        {
+            if (eager == null || entities == null || entities.Count == 0) return;
+            ApplyEager(entities, entities[0].GetType(), eager, 0);
+        }
+
         private static void ApplyEager(List<Entity> entities, Type entityType, EagerLoadOptions eager, int depth)
         {
             if (depth >= MaxEagerDepth) return;
@@ -232,6 +242,40 @@ namespace CYVIVO.Domain.Query
                 if (id != null && refs.TryGetValue(Key(id), out var r))
                 {
                     e.LoadProperty(rp, r);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 引用 Id 属性的显示值：被引用实体的显示属性（[DisplayMember]）的值记在 ExtValues["属性名_Display"]；
+        /// 引用为空或找不到被引用的实体时记为 null
+        /// </summary>
+        private static void LoadDisplayValues(List<Entity> entities, Type entityType, int depth)
+        {
+            foreach (var rid in ManagedPropertyRepository.GetProperties(entityType).OfType<IRefIdProperty>())
+            {
+                var refType = rid.RefEntityType;
+                if (refType == null || refType.IsAbstract) continue;
+                var table = DbTable.For(refType);
+                if (table?.PrimaryKey == null) continue;
+                var display = CYVIVO.MetaModel.EntityConfig.GetMeta(refType)?.DisplayProperty;
+                if (display == null) continue;
+                var ids = entities.Select(e => e.GetProperty(rid)).Where(id => id != null && !(id is double d && d == 0)).Distinct().ToList();
+                var refs = new Dictionary<object, Entity>();
+                try
+                {
+                    if (ids.Count > 0) refs = LoadByIds(refType, ids, null, depth + 1);
+                }
+                catch (System.Data.Common.DbException ex)
+                {
+                    // 显示值只是附带的信息：被引用的表读不出时不影响主查询，记下原因
+                    AppRuntime.Logger.Warn("读取 " + entityType.Name + "." + rid.Name + " 的显示值失败：" + ex.Message);
+                }
+                var key = rid.Name + Entity.DisplayValueSuffix;
+                foreach (var e in entities)
+                {
+                    var id = e.GetProperty(rid);
+                    e.ExtValues[key] = id != null && refs.TryGetValue(Key(id), out var r) ? r.GetProperty(display) : null;
                 }
             }
         }

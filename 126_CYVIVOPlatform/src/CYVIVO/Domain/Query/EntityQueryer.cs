@@ -79,7 +79,7 @@ namespace CYVIVO.Domain
     /// <summary>
     /// 投影后的查询
     /// </summary>
-    public interface ISelectQueryer<TResult> : CYVIVO.Domain.Query.IQueryProvider
+    public partial interface ISelectQueryer<TResult> : CYVIVO.Domain.Query.IQueryProvider
     {
         ISelectQueryer<TResult> Distinct();
         ISelectQueryer<TResult> Take(int count);

@@ -1786,7 +1786,7 @@ namespace CYVIVO.Domain
     }
 
     /// <summary>投影后的实体查询：仍可按主实体加条件、排序与分组</summary>
-    public interface ISelectQueryer<T, TResult> : ISelectQueryer<TResult> where T : Entity
+    public partial interface ISelectQueryer<T, TResult> : ISelectQueryer<TResult> where T : Entity
     {
         new ISelectQueryer<T, TResult> Distinct();
         new ISelectQueryer<T, TResult> Take(int count);
@@ -1821,7 +1821,7 @@ namespace CYVIVO.Domain
         ISelectQueryer<T, TResult> Where<T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12>(Expression<Func<T, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, bool>> predicate) where T2 : Entity where T3 : Entity where T4 : Entity where T5 : Entity where T6 : Entity where T7 : Entity where T8 : Entity where T9 : Entity where T10 : Entity where T11 : Entity where T12 : Entity;
     }
 
-    internal class SelectQueryer<T, TResult> : SelectQueryer<TResult>, ISelectQueryer<T, TResult> where T : Entity
+    internal partial class SelectQueryer<T, TResult> : SelectQueryer<TResult>, ISelectQueryer<T, TResult> where T : Entity
     {
         internal readonly EntityQueryer<T> Queryer;
         internal SelectQueryer(EntityQueryer<T> queryer) : base(queryer.Repository, queryer.Query) { this.Queryer = queryer; }

@@ -82,14 +82,22 @@ namespace CYVIVO.Domain
         }
 
         public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, PagingInfo pagingInfo = null,
-            EagerLoadOptions eager = null, EagerLoadOptions eagerLoad = null, EagerLoadOptions elo = null, EagerLoadOptions eagerLoading = null, EagerLoadOptions loadOption = null, EagerLoadOptions loadOptions = null, EagerLoadOptions options = null, EagerLoadOptions eagerLoadSettings = null, EagerLoadOptions imports = null, EagerLoadOptions queryProperty = null, EagerLoadOptions includeOptions = null,
+            EagerLoadOptions eager = null, EagerLoadOptions eagerLoad = null, EagerLoadOptions elo = null, EagerLoadOptions eagerLoading = null, EagerLoadOptions loadOption = null, EagerLoadOptions loadOptions = null, EagerLoadOptions options = null, EagerLoadOptions eagerLoadSettings = null, EagerLoadOptions imports = null, EagerLoadOptions queryProperty = null, EagerLoadOptions includeOptions = null, EagerLoadOptions eagerLoadOptions = null,
             Func<EagerLoadOptions> loadOptionsGetter = null) where T : Entity
-            => queryer.ToList(pagingInfo, Pick(new[] { eager, eagerLoad, elo, eagerLoading, loadOption, loadOptions, options, eagerLoadSettings, imports, queryProperty, includeOptions }, loadOptionsGetter));
+            => queryer.ToList(pagingInfo, Pick(new[] { eager, eagerLoad, elo, eagerLoading, loadOption, loadOptions, options, eagerLoadSettings, imports, queryProperty, includeOptions, eagerLoadOptions }, loadOptionsGetter));
 
         public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer,
-            EagerLoadOptions eager = null, EagerLoadOptions eagerLoad = null, EagerLoadOptions elo = null, EagerLoadOptions eagerLoading = null, EagerLoadOptions loadOption = null, EagerLoadOptions loadOptions = null, EagerLoadOptions options = null, EagerLoadOptions eagerLoadSettings = null, EagerLoadOptions imports = null, EagerLoadOptions queryProperty = null, EagerLoadOptions includeOptions = null,
+            EagerLoadOptions eager = null, EagerLoadOptions eagerLoad = null, EagerLoadOptions elo = null, EagerLoadOptions eagerLoading = null, EagerLoadOptions loadOption = null, EagerLoadOptions loadOptions = null, EagerLoadOptions options = null, EagerLoadOptions eagerLoadSettings = null, EagerLoadOptions imports = null, EagerLoadOptions queryProperty = null, EagerLoadOptions includeOptions = null, EagerLoadOptions eagerLoadOptions = null,
             Func<EagerLoadOptions> loadOptionsGetter = null) where T : Entity
-            => queryer.FirstOrDefault(Pick(new[] { eager, eagerLoad, elo, eagerLoading, loadOption, loadOptions, options, eagerLoadSettings, imports, queryProperty, includeOptions }, loadOptionsGetter));
+            => queryer.FirstOrDefault(Pick(new[] { eager, eagerLoad, elo, eagerLoading, loadOption, loadOptions, options, eagerLoadSettings, imports, queryProperty, includeOptions, eagerLoadOptions }, loadOptionsGetter));
+
+        /// <summary>
+        /// 投影查询以命名参数给出预加载选项：只读出选择的列的主实体，再按选项加载引用实体与子列表（见 ISelectQueryer&lt;T, TResult&gt;.ToList(PagingInfo, EagerLoadOptions)）
+        /// </summary>
+        public static EntityList<T> ToList<T, TResult>(this ISelectQueryer<T, TResult> queryer, PagingInfo pagingInfo = null,
+            EagerLoadOptions eager = null, EagerLoadOptions eagerLoad = null, EagerLoadOptions elo = null, EagerLoadOptions eagerLoading = null, EagerLoadOptions loadOption = null, EagerLoadOptions loadOptions = null, EagerLoadOptions options = null, EagerLoadOptions eagerLoadSettings = null, EagerLoadOptions imports = null, EagerLoadOptions queryProperty = null, EagerLoadOptions includeOptions = null, EagerLoadOptions eagerLoadOptions = null,
+            Func<EagerLoadOptions> loadOptionsGetter = null) where T : Entity
+            => queryer.ToList(pagingInfo, Pick(new[] { eager, eagerLoad, elo, eagerLoading, loadOption, loadOptions, options, eagerLoadSettings, imports, queryProperty, includeOptions, eagerLoadOptions }, loadOptionsGetter));
 
         /// <summary>预加载选项由委托在一个新的选项上设置（如 eager: e =&gt; e.LoadWithViewProperty()）</summary>
         public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, Func<EagerLoadOptions, EagerLoadOptions> eager, PagingInfo pagingInfo = null) where T : Entity

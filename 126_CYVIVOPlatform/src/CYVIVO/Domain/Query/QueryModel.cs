@@ -59,6 +59,11 @@ namespace CYVIVO.Domain.Query
         ISource From { get; }
         /// <summary>连接</summary>
         IList<IJoin> Joins { get; }
+        /// <summary>
+        /// 选择的内容：没有指定（选择主表的所有映射列）时为 null；
+        /// 设为 QueryFactory.Literal("1") 等字面量时只选择这一项（如 EXISTS 子查询）
+        /// </summary>
+        IQueryNode Selection { get; set; }
         /// <summary>生成 SQL，值为参数</summary>
         string ToSql(out List<object> parameters);
     }

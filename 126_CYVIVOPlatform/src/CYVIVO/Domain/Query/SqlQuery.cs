@@ -59,6 +59,22 @@ namespace CYVIVO.Domain.Query
         /// <summary>投影的 Lambda（用于生成结果）</summary>
         public LambdaExpression ProjectionLambda { get; set; }
 
+        /// <summary>选择的内容（见 IQuery.Selection）：投影的 SQL 作为字面量节点</summary>
+        public IQueryNode Selection
+        {
+            get => this.Projection == null || this.Projection.Count == 0 ? null
+                : new LiteralNode(string.Join(", ", this.Projection.Select(p => p.Key)));
+            set
+            {
+                this.ProjectionLambda = null;
+                if (value == null) { this.Projection = null; return; }
+                var sql = value is LiteralNode literal ? literal.Sql
+                    : value is IColumnNode column ? QueryFactory.ColumnSql(column)
+                    : throw new NotSupportedException("选择的内容只能是字面量或列：" + value.GetType().Name);
+                this.Projection = new List<KeyValuePair<string, string>> { new KeyValuePair<string, string>(sql, "X") };
+            }
+        }
+
         public bool Distinct { get; set; }
         public int? Take { get; set; }
 

@@ -19,6 +19,12 @@ namespace CYVIVO.Domain
         /// <summary>服务容器（同 Service）</summary>
         protected CYVIVO.Services.ServiceContainer ServiceResolver => AppRuntime.Service;
 
+        /// <summary>服务容器（同 Service）</summary>
+        protected CYVIVO.Services.ServiceContainer ResolverService => AppRuntime.Service;
+
+        /// <summary>服务容器（同 Service）</summary>
+        protected CYVIVO.Services.ServiceContainer AppService => AppRuntime.Service;
+
         /// <summary>实体查询</summary>
         protected internal virtual IEntityQueryer<T> Query<T>() where T : Entity => RepositoryFactory.Query<T>();
 
@@ -42,8 +48,16 @@ namespace CYVIVO.Domain
         /// <summary>同 Resolve</summary>
         protected virtual T GetService<T>() => AppRuntime.Service.Resolve<T>();
 
+        /// <summary>从服务容器解析服务或控制器（同 Resolve）</summary>
+        protected T R<T>() => this.Resolve<T>();
+
         /// <summary>按主键取实体</summary>
+        [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
         protected virtual T GetById<T>(object id, EagerLoadOptions eagerLoad = null) where T : Entity => RepositoryFactory.GetById<T>(id, eagerLoad);
+
+        /// <summary>按主键取实体，预加载选项由委托在一个新的选项上设置（如 e =&gt; e.LoadWithViewProperty()）</summary>
+        protected T GetById<T>(object id, Func<EagerLoadOptions, EagerLoadOptions> eagerLoad) where T : Entity
+            => RepositoryFactory.GetById<T>(id, eagerLoad?.Invoke(new EagerLoadOptions()));
 
         /// <summary>所有实体</summary>
         protected virtual EntityList<T> GetAll<T>(PagingInfo paging = null, EagerLoadOptions eagerLoad = null) where T : Entity => RepositoryFactory.GetAll<T>(paging, eagerLoad);
@@ -261,6 +275,9 @@ namespace CYVIVO.Domain
 
         /// <summary>从服务容器解析服务或控制器（条件对象的 Fetch 常用它取控制器执行查询）</summary>
         protected static T Resolve<T>() => AppRuntime.Service.Resolve<T>();
+
+        /// <summary>从服务容器解析服务或控制器（同 Resolve）</summary>
+        protected static T R<T>() => AppRuntime.Service.Resolve<T>();
 
         /// <summary>执行查询</summary>
         protected virtual EntityList Fetch() => null;

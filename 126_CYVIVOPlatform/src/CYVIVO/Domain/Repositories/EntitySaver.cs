@@ -60,6 +60,8 @@ namespace CYVIVO.Domain
                     {
                         ude.UpdateBy = AppRuntime.IdentityId;
                         ude.UpdateDate = DateTime.Now;
+                        var updaterName = IdentityName();
+                        if (updaterName != null) ude.UpdateByName = updaterName;
                     }
                     repo.DataProvider.OnUpdating(entity);
                     repo.DoUpdate(entity);
@@ -110,6 +112,13 @@ namespace CYVIVO.Domain
             return table;
         }
 
+        /// <summary>当前身份的名称；没有身份（或名称为空）时为 null</summary>
+        private static string IdentityName()
+        {
+            var name = AppRuntime.Identity?.Name;
+            return string.IsNullOrWhiteSpace(name) ? null : name;
+        }
+
         private static void PrepareInsert(Entity entity)
         {
             if (entity is DataEntity de)
@@ -119,6 +128,9 @@ namespace CYVIVO.Domain
                 if (de.CreateDate == default(DateTime)) de.CreateDate = now;
                 de.UpdateBy = AppRuntime.IdentityId;
                 de.UpdateDate = now;
+                var name = IdentityName();
+                if (string.IsNullOrEmpty(de.CreateByName)) de.CreateByName = name;
+                if (name != null) de.UpdateByName = name;
             }
             if (!entity.HasId)
             {
@@ -133,12 +145,13 @@ namespace CYVIVO.Domain
         internal static void InsertRow(Entity entity, IRepository repo)
         {
             var table = TableOf(entity);
-            var columns = table.Columns.ToList();
+            var columns = table.Columns.Where(c => !c.NoInsert).ToList();
             using (var db = DbAccesserFactory.Create(repo.DbSetting))
             {
-                var ps = columns.Select((c, i) => db.ParameterFactory.CreateParameter("p" + i, PropertyKinds.ToDbValue(ValueOf(entity, c)))).ToArray();
+                var ps = columns.Select((c, i) => c.UseDbTime ? null : db.ParameterFactory.CreateParameter("p" + i, PropertyKinds.ToDbValue(ValueOf(entity, c))))
+                    .Where(p => p != null).ToArray();
                 var sql = "INSERT INTO " + DbTable.Quote(table.Name) + " (" + string.Join(", ", columns.Select(c => DbTable.Quote(c.Name)))
-                    + ") VALUES (" + string.Join(", ", columns.Select((c, i) => "@p" + i)) + ")";
+                    + ") VALUES (" + string.Join(", ", columns.Select((c, i) => c.UseDbTime ? "NOW()" : "@p" + i)) + ")";
                 db.ExecuteNonQuery(sql, ps);
             }
         }
@@ -151,9 +164,10 @@ namespace CYVIVO.Domain
             if (columns.Count == 0 || table.PrimaryKey == null) return;
             using (var db = DbAccesserFactory.Create(repo.DbSetting))
             {
-                var ps = columns.Select((c, i) => db.ParameterFactory.CreateParameter("p" + i, PropertyKinds.ToDbValue(ValueOf(entity, c)))).ToList();
+                var ps = columns.Select((c, i) => c.UseDbTime ? null : db.ParameterFactory.CreateParameter("p" + i, PropertyKinds.ToDbValue(ValueOf(entity, c))))
+                    .Where(p => p != null).ToList();
                 ps.Add(db.ParameterFactory.CreateParameter("id", PropertyKinds.ToDbValue(entity.GetId())));
-                var sql = "UPDATE " + DbTable.Quote(table.Name) + " SET " + string.Join(", ", columns.Select((c, i) => DbTable.Quote(c.Name) + " = @p" + i))
+                var sql = "UPDATE " + DbTable.Quote(table.Name) + " SET " + string.Join(", ", columns.Select((c, i) => DbTable.Quote(c.Name) + " = " + (c.UseDbTime ? "NOW()" : "@p" + i)))
                     + " WHERE " + DbTable.Quote(table.PrimaryKey.Name) + " = @id";
                 db.ExecuteNonQuery(sql, ps.ToArray());
             }

@@ -94,6 +94,54 @@ namespace CYVIVO.Domain
             return e;
         }
 
+        /// <summary>
+        /// 按一组主键取实体（分批 IN 查询；空值与重复的主键忽略，找不到的主键不出现在结果中）
+        /// </summary>
+        public virtual EntityList GetByIdList(params object[] ids)
+        {
+            var list = EntityList.CreateList(this.EntityType);
+            var table = this.TableInfo;
+            if (ids == null || ids.Length == 0 || table?.PrimaryKey == null) return list;
+            var keyType = ORM.PropertyKinds.KeyType(this.EntityType);
+            var keys = ids.Where(id => id != null && !(id is string s && string.IsNullOrWhiteSpace(s)))
+                .Select(id => ConvertKey(id, keyType)).Distinct().ToList();
+            foreach (var batch in DataProcessEx.Split(keys))
+            {
+                var query = new SqlQuery(this.EntityType);
+                query.AddWhereSql(query.Main.Alias + "." + ORM.DbTable.Quote(table.PrimaryKey.Name) + " IN (" + string.Join(", ", batch.Select(query.Context.AddParameter)) + ")");
+                foreach (var e in EntityLoader.Load(this, query, null, null, null)) list.Add(e);
+            }
+            foreach (var e in list.Cast<Entity>()) e.MarkSaved();
+            list.TotalCount = list.Count;
+            return list;
+        }
+
+        /// <summary>
+        /// 按查询结构（QueryFactory.Query 创建）取第一个实体；没有时为 null
+        /// </summary>
+        public virtual Entity QueryFirst(IQuery query)
+        {
+            if (query == null) throw new ArgumentNullException(nameof(query));
+            var sql = query as SqlQuery ?? throw new ArgumentException("查询须由 QueryFactory 或实体查询创建。", nameof(query));
+            var e = EntityLoader.Load(this, sql, null, null, 1).FirstOrDefault();
+            e?.MarkSaved();
+            return e;
+        }
+
+        private static object ConvertKey(object id, Type keyType)
+        {
+            if (keyType == null || id.GetType() == keyType) return id;
+            try
+            {
+                if (keyType == typeof(Guid)) return id is Guid ? id : Guid.Parse(id.ToString());
+                return Convert.ChangeType(id, keyType, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException)
+            {
+                throw new ArgumentException("主键 " + id + " 不能转换为 " + keyType.Name + "。", ex);
+            }
+        }
+
         /// <summary>取所有实体</summary>
         public virtual EntityList GetAll(PagingInfo paging = null, EagerLoadOptions eagerLoad = null)
         {
@@ -390,6 +438,8 @@ namespace CYVIVO.Domain
     {
         public ExecutedEventArgs(ExecuteArgs args) { this.Args = args; }
         public ExecuteArgs Args { get; }
+        /// <summary>受影响的行数（同 Args.RowsAffected）</summary>
+        public int RowAffected => this.Args?.RowsAffected ?? 0;
     }
 
     /// <summary>批量插入后的事件参数</summary>

@@ -169,6 +169,14 @@ namespace CYVIVO.Domain
             BatchInsert((object)new EntityList<T>(entities));
         }
 
+        /// <summary>批量插入新实体：每批不超过 batchSize 个，逐批插入（batchSize 不大于 0 时一次插入）</summary>
+        public static void BatchInsert<T>(IEnumerable<T> entities, int batchSize) where T : Entity
+        {
+            if (entities == null) return;
+            if (batchSize <= 0) { BatchInsert(entities); return; }
+            foreach (var batch in DataProcessEx.Split(entities, batchSize)) BatchInsert((object)new EntityList<T>(batch));
+        }
+
         /// <summary>删除实体</summary>
         public static void Delete(Entity entity) => EntitySaver.Delete(entity);
 
@@ -263,6 +271,26 @@ namespace CYVIVO.Domain
     }
 
     /// <summary>
+    /// 实体 <typeparamref name="TEntity"/> 的仓库操作
+    /// </summary>
+    public static class RepositoryFactory<TEntity> where TEntity : Entity
+    {
+        /// <summary>实体的仓库</summary>
+        public static EntityRepository Repository => RepositoryFactory.Find(typeof(TEntity));
+
+        /// <summary>保存实体</summary>
+        public static void Save(TEntity entity) => RepositoryFactory.Save(entity);
+
+        /// <summary>保存一组实体（含列表中已移除的实体）</summary>
+        public static void Save(IEnumerable<TEntity> entities)
+        {
+            if (entities == null) return;
+            if (entities is EntityList list) { RepositoryFactory.Save((object)list); return; }
+            RepositoryFactory.Save(entities);
+        }
+    }
+
+    /// <summary>
     /// 仓库工厂的简写
     /// </summary>
     public static class RF
@@ -278,5 +306,7 @@ namespace CYVIVO.Domain
         public static void Save<T>(IEnumerable<T> entities) where T : Entity => RepositoryFactory.Save(entities);
         public static void Delete(Entity entity) => RepositoryFactory.Delete(entity);
         public static T Resolve<T>() => AppRuntime.Service.Resolve<T>();
+        /// <summary>服务容器（同 AppRuntime.Service）</summary>
+        public static CYVIVO.Services.ServiceContainer Services => AppRuntime.Service;
     }
 }

@@ -159,6 +159,9 @@ namespace CYVIVO.Domain.Validation
         /// <summary>优先级（小的先运行）</summary>
         public int Priority { get; set; }
 
+        /// <summary>服务容器：规则中取控制器或服务</summary>
+        protected CYVIVO.Services.ServiceContainer Service => AppRuntime.Service;
+
         /// <summary>
         /// 验证实体，违反时设置 e.BrokenDescription。
         /// </summary>
@@ -371,6 +374,19 @@ namespace CYVIVO.Domain.Validation
         /// <summary>参与判断的属性</summary>
         public List<IManagedProperty> Properties { get; set; }
 
+        /// <summary>
+        /// 只有一个参与判断的属性时的简写：设置时 Properties 只含这个属性
+        /// </summary>
+        public IManagedProperty Property
+        {
+            get => this.Properties.Count == 1 ? this.Properties[0] : null;
+            set
+            {
+                this.Properties = new List<IManagedProperty>();
+                if (value != null) this.Properties.Add(value);
+            }
+        }
+
         /// <summary>由实体生成违反描述</summary>
         public Func<IEntity, string> MessageBuilder { get; set; }
 
@@ -421,11 +437,31 @@ namespace CYVIVO.Domain.Validation
                 var count = ValidationDataHooks.CountReferences(p, target.GetId());
                 if (count > 0)
                 {
-                    e.BrokenDescription = this.MessageBuilder != null ? this.MessageBuilder(entity, count)
-                        : string.Format("数据已被 {0} 引用，不能删除。".L10N(), EntityValidator.GetTypeLabel(p.OwnerType));
+                    if (this.MessageBuilder != null)
+                    {
+                        e.BrokenDescription = this.MessageBuilder(entity, count);
+                    }
+                    else
+                    {
+                        var title = this.GetTitleValue(entity);
+                        e.BrokenDescription = string.IsNullOrEmpty(title)
+                            ? string.Format("数据已被 {0} 引用，不能删除。".L10N(), EntityValidator.GetTypeLabel(p.OwnerType))
+                            : string.Format("[{0}] 已被 {1} 引用，不能删除。".L10N(), title, EntityValidator.GetTypeLabel(p.OwnerType));
+                    }
                     return;
                 }
             }
+        }
+
+        /// <summary>
+        /// 违反描述中称呼被删除实体的文字：实体显示属性（[DisplayMember]）的值，没有时为空
+        /// </summary>
+        protected virtual string GetTitleValue(IEntity entity)
+        {
+            var target = entity as Entity;
+            if (target == null) return null;
+            var display = CYVIVO.MetaModel.EntityConfig.GetMeta(target.GetType())?.DisplayProperty;
+            return display == null ? null : target.GetProperty(display)?.ToString();
         }
     }
 

@@ -37,6 +37,16 @@ namespace CYVIVO.MetaModel
         protected virtual void ConfigMeta() { }
 
         /// <summary>
+        /// 实体启用伪删除：表中加 IS_PHANTOM 列，删除时只标记；删除父实体时在内存中删除子实体
+        /// </summary>
+        protected void EnablePhantoms()
+        {
+            this.Meta.IsPhantomEnabled = true;
+            this.Meta.DeletingChildrenInMemory = true;
+            this.Meta.Property("IS_PHANTOM")?.MapColumn();
+        }
+
+        /// <summary>
         /// 声明实体的验证规则
         /// </summary>
         protected virtual void AddValidations(IValidationDeclarer rules) { }

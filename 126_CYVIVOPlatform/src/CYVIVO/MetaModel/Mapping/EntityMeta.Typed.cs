@@ -9,7 +9,7 @@ namespace CYVIVO.MetaModel
     /// <summary>
     /// 实体 <typeparamref name="T"/> 的元数据：可用 p =&gt; p.Xxx 指定属性
     /// </summary>
-    public class EntityMeta<T> : EntityMeta
+    public partial class EntityMeta<T> : EntityMeta
     {
         public EntityMeta() : base(typeof(T)) { }
 

@@ -10,7 +10,7 @@ namespace CYVIVO.MetaModel
     /// 实体的表映射元数据：表（或视图）名、属性与列的映射、伪删除、库存组织等持久化选项。
     /// 由实体的 EntityConfig&lt;T&gt;.ConfigMeta 配置。
     /// </summary>
-    public class EntityMeta
+    public partial class EntityMeta
     {
         private readonly Dictionary<string, object> _bag = new Dictionary<string, object>();
         private readonly List<EntityPropertyMeta> _properties = new List<EntityPropertyMeta>();
@@ -354,7 +354,7 @@ namespace CYVIVO.MetaModel
     /// <summary>
     /// 实体属性的映射元数据
     /// </summary>
-    public class EntityPropertyMeta
+    public partial class EntityPropertyMeta
     {
         internal EntityPropertyMeta(EntityMeta owner, IManagedProperty property)
         {
@@ -495,7 +495,7 @@ namespace CYVIVO.MetaModel
     /// <summary>
     /// 列的映射元数据
     /// </summary>
-    public class ColumnMeta
+    public partial class ColumnMeta
     {
         internal ColumnMeta(EntityPropertyMeta property, string columnName)
         {

@@ -27,6 +27,11 @@ namespace CYVIVO.Core.Common.Service
         protected static ServiceContainer ServiceResolver => AppRuntime.Service;
 
         /// <summary>
+        /// 服务容器（同 <see cref="Service"/>）
+        /// </summary>
+        protected static ServiceContainer AppService => AppRuntime.Service;
+
+        /// <summary>
         /// 同 <see cref="Resolve{T}"/>
         /// </summary>
         protected static T GetService<T>() => AppRuntime.Service.Resolve<T>();

@@ -1,0 +1,61 @@
+using System;
+using CYVIVO.Domain;
+using CYVIVO.ManagedProperty;
+using CYVIVO.MetaModel;
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.Tech.Stations
+{
+    /// <summary>
+    /// 工位（产线上的作业位置，表 TECH_STATION）
+    /// </summary>
+    [Serializable]
+    [RootEntity]
+    [Label("工位")]
+    [DisplayMember(nameof(Name))]
+    public class Station : DataEntity
+    {
+        #region 属性
+
+        /// <summary>
+        /// 编码
+        /// </summary>
+        [Required]
+        [NotDuplicate]
+        [MaxLength(80)]
+        [Label("编码")]
+        public static readonly Property<string> CodeProperty = P<Station>.Register(e => e.Code);
+        public string Code
+        {
+            get { return GetProperty(CodeProperty); }
+            set { SetProperty(CodeProperty, value); }
+        }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        [Required]
+        [MaxLength(200)]
+        [Label("名称")]
+        public static readonly Property<string> NameProperty = P<Station>.Register(e => e.Name);
+        public string Name
+        {
+            get { return GetProperty(NameProperty); }
+            set { SetProperty(NameProperty, value); }
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// 工位表映射
+    /// </summary>
+    internal class StationConfig : EntityConfig<Station>
+    {
+        protected override void ConfigMeta()
+        {
+            Meta.MapTable("TECH_STATION").MapAllProperties();
+            Meta.EnablePhantoms();
+        }
+    }
+}

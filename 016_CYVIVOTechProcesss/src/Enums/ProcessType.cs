@@ -1,0 +1,67 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.Tech.Processs
+{
+    /// <summary>
+    /// 工序类型
+    /// 各模块的叫法不同，同一类型的别名取同一个值（如 检验 即 InspectionProcess）。
+    /// </summary>
+    public enum ProcessType
+    {
+        /// <summary>
+        /// 检验工序
+        /// </summary>
+        [Label("检验工序")]
+        InspectionProcess = 0,
+        [Label("检验工序")]
+        检验 = InspectionProcess,
+
+        /// <summary>
+        /// 包装工序
+        /// </summary>
+        [Label("包装工序")]
+        PackingProcess = 1,
+        [Label("包装工序")]
+        PACK = PackingProcess,
+
+        /// <summary>
+        /// 内包装工序
+        /// </summary>
+        [Label("内包装工序")]
+        INT_PACK = 2,
+
+        /// <summary>
+        /// 维修包装工序
+        /// </summary>
+        [Label("维修包装工序")]
+        RepairPackingProcess = 3,
+
+        /// <summary>
+        /// 维修工序
+        /// </summary>
+        [Label("维修工序")]
+        Repair = 4,
+
+        /// <summary>
+        /// 零件工序
+        /// </summary>
+        [Label("零件工序")]
+        ArticlePart = 5,
+
+        /// <summary>
+        /// 老化工序
+        /// </summary>
+        [Label("老化工序")]
+        AgingProcess = 6,
+        [Label("老化工序")]
+        Age = AgingProcess,
+        [Label("老化工序")]
+        ElecAgeing = AgingProcess,
+
+        /// <summary>
+        /// 发货工序
+        /// </summary>
+        [Label("发货工序")]
+        发货工序 = 7,
+    }
+}

@@ -1,0 +1,497 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.Core.Inspections
+{
+    /// <summary>
+    /// 检验类型（来料、制程、出货等各类检验单共用）
+    /// 数值存入检验单、检验组及检验标准，已有的值不可改动；新增类型往后追加。
+    /// </summary>
+    public enum InspectionType
+    {
+        /// <summary>
+        /// 来料检验
+        /// </summary>
+        [Label("来料检验")]
+        IQC = 0,
+
+        /// <summary>
+        /// 第一检验单
+        /// </summary>
+        [Label("第一检验单")]
+        DiYiJianYanDan = 1,
+
+        /// <summary>
+        /// 拉丝检验
+        /// </summary>
+        [Label("拉丝检验")]
+        DrawInsp = 2,
+
+        /// <summary>
+        /// 成品检验
+        /// </summary>
+        [Label("成品检验")]
+        FQC = 3,
+
+        /// <summary>
+        /// FQC_SAMPLING
+        /// </summary>
+        [Label("FQC_SAMPLING")]
+        FQC_SAMPLING = 4,
+
+        /// <summary>
+        /// 终检
+        /// </summary>
+        [Label("终检")]
+        FinalInspection = 5,
+
+        /// <summary>
+        /// 首件检验
+        /// </summary>
+        [Label("首件检验")]
+        First = 6,
+
+        /// <summary>
+        /// 首件检验
+        /// </summary>
+        [Label("首件检验")]
+        FirstInsp = 7,
+
+        /// <summary>
+        /// 首件检验
+        /// </summary>
+        [Label("首件检验")]
+        FirstInspection = 8,
+
+        /// <summary>
+        /// 胶水检验
+        /// </summary>
+        [Label("胶水检验")]
+        Glue = 9,
+
+        /// <summary>
+        /// 草丝检验
+        /// </summary>
+        [Label("草丝检验")]
+        GrassSilkBill = 10,
+
+        /// <summary>
+        /// 制程检验
+        /// </summary>
+        [Label("制程检验")]
+        IPQC = 11,
+
+        /// <summary>
+        /// IPQC_FIRSTSAMPLE
+        /// </summary>
+        [Label("IPQC_FIRSTSAMPLE")]
+        IPQC_FIRSTSAMPLE = 12,
+
+        /// <summary>
+        /// IPQC_PATROL
+        /// </summary>
+        [Label("IPQC_PATROL")]
+        IPQC_PATROL = 13,
+
+        /// <summary>
+        /// IPQC_SAMPLING
+        /// </summary>
+        [Label("IPQC_SAMPLING")]
+        IPQC_SAMPLING = 14,
+
+        /// <summary>
+        /// 入库批检
+        /// </summary>
+        [Label("入库批检")]
+        InBatch = 15,
+
+        /// <summary>
+        /// 入库抽检
+        /// </summary>
+        [Label("入库抽检")]
+        InSample = 16,
+
+        /// <summary>
+        /// 入库特检
+        /// </summary>
+        [Label("入库特检")]
+        InSpecial = 17,
+
+        /// <summary>
+        /// 来料检验
+        /// </summary>
+        [Label("来料检验")]
+        IncomeInspection = 18,
+
+        /// <summary>
+        /// 来料检验
+        /// </summary>
+        [Label("来料检验")]
+        Incoming = 19,
+
+        /// <summary>
+        /// 来料检验
+        /// </summary>
+        [Label("来料检验")]
+        IncomingCheck = 20,
+
+        /// <summary>
+        /// 来料检验
+        /// </summary>
+        [Label("来料检验")]
+        IncomingInspection = 21,
+
+        /// <summary>
+        /// 检验复核
+        /// </summary>
+        [Label("检验复核")]
+        InspecCheck = 22,
+
+        /// <summary>
+        /// 工序检验
+        /// </summary>
+        [Label("工序检验")]
+        InspectionProcess = 23,
+
+        /// <summary>
+        /// 来料检验
+        /// </summary>
+        [Label("来料检验")]
+        Iqc = 24,
+
+        /// <summary>
+        /// 物料检验
+        /// </summary>
+        [Label("物料检验")]
+        ItemInspection = 25,
+
+        /// <summary>
+        /// 控产检验单
+        /// </summary>
+        [Label("控产检验单")]
+        KongChanJianYanDan = 26,
+
+        /// <summary>
+        /// 物料检验
+        /// </summary>
+        [Label("物料检验")]
+        MaterialsCheck = 27,
+
+        /// <summary>
+        /// 出库检验
+        /// </summary>
+        [Label("出库检验")]
+        ODSORTIE = 28,
+
+        /// <summary>
+        /// 出货检验
+        /// </summary>
+        [Label("出货检验")]
+        OQC = 29,
+
+        /// <summary>
+        /// 出货检验单
+        /// </summary>
+        [Label("出货检验单")]
+        OQC_ShippingInspBill = 30,
+
+        /// <summary>
+        /// 开箱检验
+        /// </summary>
+        [Label("开箱检验")]
+        OobInsp = 31,
+
+        /// <summary>
+        /// 其他
+        /// </summary>
+        [Label("其他")]
+        Other = 32,
+
+        /// <summary>
+        /// 出库批检
+        /// </summary>
+        [Label("出库批检")]
+        OutBatch = 33,
+
+        /// <summary>
+        /// 出库特检
+        /// </summary>
+        [Label("出库特检")]
+        OutSpecial = 34,
+
+        /// <summary>
+        /// 出库检验
+        /// </summary>
+        [Label("出库检验")]
+        Outbound = 35,
+
+        /// <summary>
+        /// 生产入库批检
+        /// </summary>
+        [Label("生产入库批检")]
+        PInBatch = 36,
+
+        /// <summary>
+        /// 生产入库抽检
+        /// </summary>
+        [Label("生产入库抽检")]
+        PInSample = 37,
+
+        /// <summary>
+        /// 生产入库特检
+        /// </summary>
+        [Label("生产入库特检")]
+        PInSpecial = 38,
+
+        /// <summary>
+        /// 制程检验
+        /// </summary>
+        [Label("制程检验")]
+        PQC = 39,
+
+        /// <summary>
+        /// 巡检
+        /// </summary>
+        [Label("巡检")]
+        Patrol = 40,
+
+        /// <summary>
+        /// 巡检
+        /// </summary>
+        [Label("巡检")]
+        PatrolInspect = 41,
+
+        /// <summary>
+        /// 巡检
+        /// </summary>
+        [Label("巡检")]
+        PatrolInspection = 42,
+
+        /// <summary>
+        /// 周期检验
+        /// </summary>
+        [Label("周期检验")]
+        PeriodInsp = 43,
+
+        /// <summary>
+        /// 制程检验
+        /// </summary>
+        [Label("制程检验")]
+        Pqc = 44,
+
+        /// <summary>
+        /// 产前检验
+        /// </summary>
+        [Label("产前检验")]
+        PreProduction = 45,
+
+        /// <summary>
+        /// 生产终检
+        /// </summary>
+        [Label("生产终检")]
+        ProduceFinalInspect = 46,
+
+        /// <summary>
+        /// 生产中检
+        /// </summary>
+        [Label("生产中检")]
+        ProduceMiddleInspect = 47,
+
+        /// <summary>
+        /// 生产自检
+        /// </summary>
+        [Label("生产自检")]
+        ProduceSelfInspect = 48,
+
+        /// <summary>
+        /// 生产检验
+        /// </summary>
+        [Label("生产检验")]
+        ProductionInspection = 49,
+
+        /// <summary>
+        /// 生产巡检申请
+        /// </summary>
+        [Label("生产巡检申请")]
+        ProductionPatrolInspAppliType = 50,
+
+        /// <summary>
+        /// 外购检验
+        /// </summary>
+        [Label("外购检验")]
+        Purchased = 51,
+
+        /// <summary>
+        /// 背胶上料检验
+        /// </summary>
+        [Label("背胶上料检验")]
+        QCMIN_ADHESIVE_BACK_LOAD = 52,
+
+        /// <summary>
+        /// 驻厂检验
+        /// </summary>
+        [Label("驻厂检验")]
+        Resident = 53,
+
+        /// <summary>
+        /// ResidentBill
+        /// </summary>
+        [Label("ResidentBill")]
+        ResidentBill = 54,
+
+        /// <summary>
+        /// 退货检验
+        /// </summary>
+        [Label("退货检验")]
+        Returns = 55,
+
+        /// <summary>
+        /// 抽样检验
+        /// </summary>
+        [Label("抽样检验")]
+        Sampl = 56,
+
+        /// <summary>
+        /// 出货检验
+        /// </summary>
+        [Label("出货检验")]
+        Ship = 57,
+
+        /// <summary>
+        /// 出货检验
+        /// </summary>
+        [Label("出货检验")]
+        ShipInspect = 58,
+
+        /// <summary>
+        /// 出货检验
+        /// </summary>
+        [Label("出货检验")]
+        ShipmentInspect = 59,
+
+        /// <summary>
+        /// 出货检验单
+        /// </summary>
+        [Label("出货检验单")]
+        ShippingBill = 60,
+
+        /// <summary>
+        /// 出货检验
+        /// </summary>
+        [Label("出货检验")]
+        ShippingInsp = 61,
+
+        /// <summary>
+        /// 库存检验
+        /// </summary>
+        [Label("库存检验")]
+        StockInspection = 62,
+
+        /// <summary>
+        /// 簇绒检验
+        /// </summary>
+        [Label("簇绒检验")]
+        Tuft = 63,
+
+        /// <summary>
+        /// 供应商检验
+        /// </summary>
+        [Label("供应商检验")]
+        Vendor = 64,
+
+        /// <summary>
+        /// 虚拟检验
+        /// </summary>
+        [Label("虚拟检验")]
+        Virtual = 65,
+
+        /// <summary>
+        /// 成品检验
+        /// </summary>
+        [Label("成品检验")]
+        WP_FQC = 66,
+
+        /// <summary>
+        /// 出货检验
+        /// </summary>
+        [Label("出货检验")]
+        WP_OQC = 67,
+
+        /// <summary>
+        /// 自动检验
+        /// </summary>
+        [Label("自动检验")]
+        WQ_AutoCheck = 68,
+
+        /// <summary>
+        /// 过程检验
+        /// </summary>
+        [Label("过程检验")]
+        WQ_ProcessCheck = 69,
+
+        /// <summary>
+        /// 维修检验
+        /// </summary>
+        [Label("维修检验")]
+        WQ_RepairCheck = 70,
+
+        /// <summary>
+        /// 入库检验
+        /// </summary>
+        [Label("入库检验")]
+        入库检验 = 71,
+
+        /// <summary>
+        /// 出库检验
+        /// </summary>
+        [Label("出库检验")]
+        出库检验 = 72,
+
+        /// <summary>
+        /// 制程检验
+        /// </summary>
+        [Label("制程检验")]
+        制程检验 = 73,
+
+        /// <summary>
+        /// 复检
+        /// </summary>
+        [Label("复检")]
+        复检 = 74,
+
+        /// <summary>
+        /// 巡检
+        /// </summary>
+        [Label("巡检")]
+        巡检 = 75,
+
+        /// <summary>
+        /// 成品检验
+        /// </summary>
+        [Label("成品检验")]
+        成品检验 = 76,
+
+        /// <summary>
+        /// 抽检
+        /// </summary>
+        [Label("抽检")]
+        抽检 = 77,
+
+        /// <summary>
+        /// 背胶巡检
+        /// </summary>
+        [Label("背胶巡检")]
+        背胶巡检 = 78,
+
+        /// <summary>
+        /// 返工
+        /// </summary>
+        [Label("返工")]
+        返工 = 79,
+
+        /// <summary>
+        /// 首件检验
+        /// </summary>
+        [Label("首件检验")]
+        首件检验 = 80,
+    }
+}

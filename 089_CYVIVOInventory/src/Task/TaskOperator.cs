@@ -1,0 +1,55 @@
+using System;
+using CYVIVO.Domain;
+using CYVIVO.ManagedProperty;
+using CYVIVO.MetaModel;
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.Inventory.Task
+{
+    /// <summary>
+    /// 任务的作业人员
+    /// </summary>
+    [ChildEntity]
+    [Serializable]
+    [Label("任务作业人员")]
+    public class TaskOperator : DataEntity
+    {
+        [Label("任务")]
+        public static readonly IRefIdProperty TaskManagementIdProperty = P<TaskOperator>.RegisterRefId(e => e.TaskManagementId, ReferenceType.Tight);
+        public double TaskManagementId
+        {
+            get { return (double)GetRefId(TaskManagementIdProperty); }
+            set { SetRefId(TaskManagementIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<TaskManagement> TaskManagementProperty = P<TaskOperator>.RegisterRef(e => e.TaskManagement, TaskManagementIdProperty);
+        public TaskManagement TaskManagement
+        {
+            get { return GetRefEntity(TaskManagementProperty); }
+            set { SetRefEntity(TaskManagementProperty, value); }
+        }
+
+        [Label("作业人员")]
+        public static readonly Property<double> EmployeeIdProperty = P<TaskOperator>.Register(e => e.EmployeeId);
+        public double EmployeeId
+        {
+            get { return GetProperty(EmployeeIdProperty); }
+            set { SetProperty(EmployeeIdProperty, value); }
+        }
+
+        [Label("是否实际作业人")]
+        public static readonly Property<bool> IsActualProperty = P<TaskOperator>.Register(e => e.IsActual);
+        public bool IsActual
+        {
+            get { return GetProperty(IsActualProperty); }
+            set { SetProperty(IsActualProperty, value); }
+        }
+    }
+
+    internal class TaskOperatorConfig : EntityConfig<TaskOperator>
+    {
+        protected override void ConfigMeta()
+        {
+            Meta.MapTable("TASK_OPERATOR").MapAllProperties();
+        }
+    }
+}

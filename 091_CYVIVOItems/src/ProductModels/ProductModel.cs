@@ -1,0 +1,113 @@
+using System;
+using CYVIVO.Domain;
+using CYVIVO.MetaModel;
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.Items
+{
+    /// <summary>
+    /// 实体类--产品机型
+    /// </summary>
+    [RootEntity]
+    [CriteriaQuery]
+    [Label("产品机型")]
+    [DisplayMember(nameof(Name))]
+    [Serializable]
+    public class ProductModel : DataEntity
+    {
+        /// <summary>
+        ///  编码 Property
+        /// </summary>
+        [Label("编码")]
+        [Required]
+        public static readonly Property<String> CodeProperty = P<ProductModel>.Register(e => e.Code);
+        /// <summary>
+        /// 编码
+        /// </summary>
+        public String Code
+        {
+            get { return GetProperty(CodeProperty); }
+            set { SetProperty(CodeProperty, value); }
+        }
+
+        /// <summary>
+        ///  名称 Property
+        /// </summary>
+        [Label("名称")]
+        [Required]
+        public static readonly Property<String> NameProperty = P<ProductModel>.Register(e => e.Name);
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public String Name
+        {
+            get { return GetProperty(NameProperty); }
+            set { SetProperty(NameProperty, value); }
+        }
+
+        /// <summary>
+        ///  描述 Property
+        /// </summary>
+        [Label("描述")]
+        public static readonly Property<String> DescriptionProperty = P<ProductModel>.Register(e => e.Description);
+        /// <summary>
+        /// 描述
+        /// </summary>
+        public String Description
+        {
+            get { return GetProperty(DescriptionProperty); }
+            set { SetProperty(DescriptionProperty, value); }
+        }
+
+        /// <summary>
+        ///  产品族 Property
+        /// </summary>
+        [Label("产品族")]
+        public static readonly IRefIdProperty ProductFamilyIdProperty = P<ProductModel>.RegisterRefId(e => e.ProductFamilyId);
+        /// <summary>
+        /// 产品族
+        /// </summary>
+        public static readonly RefEntityProperty<ProductFamily> ProductFamilyProperty = P<ProductModel>.RegisterRef(e => e.ProductFamily, ProductFamilyIdProperty);
+        /// <summary>
+        /// 产品族
+        /// </summary>
+        public Double? ProductFamilyId
+        {
+            get { return GetRefNullableId(ProductFamilyIdProperty); }
+            set { SetRefNullableId(ProductFamilyIdProperty, value); }
+        }
+        /// <summary>
+        /// 产品族
+        /// </summary>
+        public ProductFamily ProductFamily
+        {
+            get { return GetRefEntity(ProductFamilyProperty); }
+            set { SetRefEntity(ProductFamilyProperty, value); }
+        }
+
+        /// <summary>
+        ///  关重件采集 Property
+        /// </summary>
+        [Label("关重件采集")]
+        public static readonly ListProperty<EntityList<CriticalComponentCollect>> CriticalComponentCollectListProperty = P<ProductModel>.RegisterList(e => e.CriticalComponentCollectList);
+        /// <summary>
+        /// 关重件采集
+        /// </summary>
+        public EntityList<CriticalComponentCollect> CriticalComponentCollectList
+        {
+            get { return this.GetLazyList(CriticalComponentCollectListProperty); }
+        }
+    }
+
+    /// <summary>
+    /// 产品机型配置
+    /// </summary>
+    internal class ProductModelConfig : EntityConfig<ProductModel>
+    {
+        protected override void ConfigMeta()
+        {
+            Meta.MapTable("PRODUCT_MODEL").MapAllProperties();
+            Meta.EnablePhantoms();
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Linq;
+using CYVIVO.Domain;
+
+namespace CYVIVO.Items.ProductModels
+{
+    /// <summary>
+    /// 产品机型控制器
+    /// </summary>
+    public class ProductModelController : DomainController
+    {
+        /// <summary>
+        /// 按 Id 获取产品机型
+        /// </summary>
+        public virtual ProductModel GetProductModel(double id)
+        {
+            return Query<ProductModel>().Where(p => p.Id == id).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 按编码（其次按名称）获取产品机型
+        /// </summary>
+        public virtual ProductModel GetProductModel(string key)
+        {
+            if (string.IsNullOrWhiteSpace(key)) return null;
+            var k = key.Trim();
+            return Query<ProductModel>().Where(p => p.Code == k).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty())
+                ?? Query<ProductModel>().Where(p => p.Name == k).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 全部产品机型（按编码排序）
+        /// </summary>
+        public virtual EntityList<ProductModel> GetProductModels()
+        {
+            return Query<ProductModel>().OrderBy(p => p.Code).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+        }
+    }
+}

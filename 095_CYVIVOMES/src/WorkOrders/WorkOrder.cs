@@ -1,0 +1,104 @@
+using System;
+using CYVIVO;
+using CYVIVO.Domain;
+using CYVIVO.ManagedProperty;
+using CYVIVO.MetaModel;
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.MES.WorkOrders
+{
+    /// <summary>
+    /// 生产工单（MES），表 WO：在工单数据上加 MES 的工单BOM明细与类型
+    /// </summary>
+    [Serializable]
+    [RootEntity]
+    [Label("工单")]
+    [DisplayMember(nameof(No))]
+    [ConditionQueryType(typeof(WorkOrderCriteria))]
+    public partial class WorkOrder : CYVIVO.Core.WorkOrders.WorkOrder
+    {
+        #region 明细
+
+        /// <summary>
+        /// 工单BOM
+        /// </summary>
+        [NonSerialized]
+        public static readonly new ListProperty<EntityList<WorkOrderBom>> BomListProperty = P<WorkOrder>.RegisterList(e => e.BomList);
+        public new EntityList<WorkOrderBom> BomList
+        {
+            get { return GetLazyList(BomListProperty); }
+        }
+
+        /// <summary>
+        /// 工序BOM
+        /// </summary>
+        [NonSerialized]
+        public static readonly ListProperty<EntityList<WorkOrderProcessBom>> ProcessBomListProperty = P<WorkOrder>.RegisterList(e => e.ProcessBomList);
+        public EntityList<WorkOrderProcessBom> ProcessBomList
+        {
+            get { return GetLazyList(ProcessBomListProperty); }
+        }
+
+        /// <summary>
+        /// 包装规则明细
+        /// </summary>
+        [NonSerialized]
+        public static readonly ListProperty<EntityList<WorkOrderPackageRuleDetail>> PackageRuleDetailListProperty = P<WorkOrder>.RegisterList(e => e.PackageRuleDetailList);
+        public EntityList<WorkOrderPackageRuleDetail> PackageRuleDetailList
+        {
+            get { return GetLazyList(PackageRuleDetailListProperty); }
+        }
+        #endregion
+
+        #region 类型
+
+        /// <summary>
+        /// 工单类型(ERP)
+        /// </summary>
+        [Label("工单类型(ERP)")]
+        public static readonly Property<WorkOrderTypeEnum?> WorkOrderTypeEnumProperty = P<WorkOrder>.Register(e => e.WorkOrderTypeEnum);
+        public WorkOrderTypeEnum? WorkOrderTypeEnum
+        {
+            get { return this.GetProperty(WorkOrderTypeEnumProperty); }
+            set { this.SetProperty(WorkOrderTypeEnumProperty, value); }
+        }
+
+        /// <summary>
+        /// 通知单类型
+        /// </summary>
+        [Label("通知单类型")]
+        public static readonly Property<WorkOrderNoteType?> NoteTypeProperty = P<WorkOrder>.Register(e => e.NoteType);
+        public WorkOrderNoteType? NoteType
+        {
+            get { return this.GetProperty(NoteTypeProperty); }
+            set { this.SetProperty(NoteTypeProperty, value); }
+        }
+
+        /// <summary>
+        /// 来源
+        /// </summary>
+        [Label("来源")]
+        public static readonly Property<SourceType> SourceProperty = P<WorkOrder>.Register(e => e.Source);
+        public SourceType Source
+        {
+            get { return this.GetProperty(SourceProperty); }
+            set { this.SetProperty(SourceProperty, value); }
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// MES 工单映射到表 WO
+    /// </summary>
+    internal class WorkOrderConfig : EntityConfig<WorkOrder>
+    {
+        protected override void ConfigMeta()
+        {
+            Meta.MapTable("WO").MapAllProperties();
+            Meta.Property(WorkOrder.IsReGenerateTaskProperty).DontMapColumn();
+            Meta.Property(WorkOrder.IsNotTriggerSumbitProperty).DontMapColumn();
+            Meta.EnablePhantoms();
+        }
+    }
+}
