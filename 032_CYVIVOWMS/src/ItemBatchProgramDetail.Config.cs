@@ -5,8 +5,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
-using CYVIVO.WMS.Instance;
-using CYVIVO.WMS.Resources;
 using CYVIVO.Domain.Validation;
 
 

@@ -6,7 +6,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
-using CYVIVO.WMS.Resources;
 using CYVIVO.ObjectModel.Validation;
 using INV = CYVIVO.Inventory;
 

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Rules;
 using System.ComponentModel;
 
 namespace CYVIVO.WMS

@@ -4,8 +4,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
-using CYVIVO.WMS.Instance;
-using CYVIVO.WMS.Resources;
 
 namespace CYVIVO.WMS
 {

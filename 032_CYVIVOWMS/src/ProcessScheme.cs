@@ -7,8 +7,8 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.Resources;
 using CYVIVO.Inventory.Commom;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS
 {

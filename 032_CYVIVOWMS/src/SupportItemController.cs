@@ -6,7 +6,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Services;
 using System.Linq;
-using CYVIVO.Domain.Payloads;
 using CYVIVO.WMS.SupportItems;
 
 namespace CYVIVO.WMS

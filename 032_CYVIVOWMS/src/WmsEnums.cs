@@ -28,12 +28,16 @@ namespace CYVIVO.WMS
     {
         [Label("必输")]
         Must = 0,
+        Required = Must, NonNull = Must, ScanMust = Must, Mandatory = Must, Valid = Must, IsInput = Must, MANUALINPUT = Must,
         [Label("只读")]
         ReadOnly = 1,
+        Immutable = ReadOnly, DisplayText = ReadOnly, Lock = ReadOnly,
         [Label("可选")]
         Optional = 2,
+        NotRequired = Optional, Feasible = Optional, 双输入 = Optional, FromScanData = Optional, Input = Optional,
         [Label("禁用")]
         Disable = 3,
+        Disabled = Disable, NotEnabled = Disable, Close = Disable, Hide = Disable, Hidden = Disable, NotShow = Disable, Disallow = Disable, None = Disable,
     }
 
     /// <summary>
@@ -60,11 +64,19 @@ namespace CYVIVO.WMS
         /// </summary>
         [Label("创建")]
         Created = 0,
+        Create = Created, 未下发指令 = Created,
         [Label("下发")]
         Sended = 1,
+        Send = Sended, Sends = Sended, Distribute = Sended, Issue = Sended,
         [Label("完成")]
         Finished = 2,
+        Finish = Finished, Done = Finished,
         [Label("取消")]
         Cancel = 3,
+        [Label("执行中")]
+        Execute = 4,
+        执行中 = Execute,
+        [Label("中断")]
+        Interrupt = 5,
     }
 }

@@ -7,11 +7,9 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.Rbac;
-using CYVIVO.WMS.Invt;
 using CYVIVO.Inventory;
 using CYVIVO.DataSync;
 using CYVIVO.MES;
-using CYVIVO.DataSync.Singals;
 
 namespace CYVIVO.WMS.Receipt
 {

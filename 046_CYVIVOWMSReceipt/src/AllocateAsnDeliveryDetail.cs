@@ -7,7 +7,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.EventMessages;
 using CYVIVO.MES;
-using CYVIVO.DataSync.Singals;
 
 namespace CYVIVO.WMS.Receipt
 {

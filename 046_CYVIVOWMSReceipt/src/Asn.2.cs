@@ -1,23 +1,15 @@
-using CYVIVO.ChinaRegionLocation;
 using CYVIVO.Domain;
-using CYVIVO.Domain.MetaEvent;
-using CYVIVO.Domain.RefExtType;
-using CYVIVO.Domain.Sequence;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Logging;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.WMS.ChinaRegionLocation;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Receipt.Configs;
 using CYVIVO.WMS.Receipt.Receipt.Configs;
-using CYVIVO.WMS.WmsBaseDatas.Location;
-using CYVIVO.WMS.WmsBaseDatas.Material;
 using System;
 using CYVIVO.Common.Configs;
 using System.Collections.Generic;
-using CYVIVO.CommonModul;
 using CYVIVO.WMS.Configs;
 
 namespace CYVIVO.WMS.Receipt

@@ -1,27 +1,19 @@
 using System;
 using CYVIVO;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.Internals;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Rbac;
 using CYVIVO.ObjectModel.Validation;
 using CYVIVO.Domain;
 using CYVIVO.Log;
 using CYVIVO.MetaModel;
-using CYVIVO.Root;
 using CYVIVO.WMS.Receipt.OtherReceipt;
 using CYVIVO.Core;
-using CYVIVO.SingleGratis;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.Inventory.Service;
 using CYVIVO.Inventory;
 using CYVIVO.WMS.Common;
-using CYVIVO.DFConfig;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.Items;
 using static CYVIVO.MetaModel.ColumnMeta;
 using CYVIVO.Common;
-using CYVIVO.Inventory.BizImpl;
 
 namespace CYVIVO.WMS.Receipt
 {

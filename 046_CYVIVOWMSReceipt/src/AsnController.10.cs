@@ -49,7 +49,6 @@ using CYVIVO.WMS.Tasks;
 using CYVIVO.Util.Tools;
 using CYVIVO.Util.Transaction;
 using CYVIVO.WMS.Receipt;
-using IItemService = CYVIVO.Items.IItemService;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -100,6 +100,7 @@ using CYVIVO.WMS.Receipt.Extends.MelteTro.Models;
 using CYVIVO.WMS.Receipt.Extends.Generic.Services;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
+using Item = CYVIVO.Items.Item;
 
 namespace CYVIVO.WMS.Receipt
 {

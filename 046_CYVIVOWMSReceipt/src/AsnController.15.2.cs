@@ -5,7 +5,6 @@ namespace CYVIVO.WMS.Receipt
     using CYVIVO.Core.Enums;
     using CYVIVO.Data;
     using CYVIVO.Data.Transaction;
-    using CYVIVO.Dock;
     using CYVIVO.Domain;
     using CYVIVO.Domain.Validation;
     using CYVIVO.EventMessages;
@@ -13,7 +12,6 @@ namespace CYVIVO.WMS.Receipt
     using CYVIVO.LES;
     using CYVIVO.Packages;
     using CYVIVO.PO;
-    using CYVIVO.PO.Constants;
     using CYVIVO.PO.PurchaseOrders;
     using CYVIVO.ShipPlan;
     using CYVIVO.WMS;

@@ -7,7 +7,6 @@ using System.Linq.Expressions;
 using CYVIVO.Api;
 using CYVIVO.Common;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.ExtProps;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
@@ -17,15 +16,14 @@ using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Packages;
-using CYVIVO.QMS.Entities;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Receipt.Models;
-using CYVIVO.WMS.Rules;
 using CYVIVO.Domain.Validation;
 using CYVIVO.WMS.Receipt.Trans;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.EventMessages.WMS.Receipt;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WMS.Receipt
 {

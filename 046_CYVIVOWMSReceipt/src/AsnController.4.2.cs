@@ -8,15 +8,12 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Services;
 using CYVIVO.Common;
 using CYVIVO.Domain.Validation;
-using BatchBindMode = CYVIVO.Common.BatchBindMode;
 
 using CYVIVO.Resources;
 using CYVIVO.Warehouses;
 using CYVIVO.EventMessages;
 using CYVIVO.CSM;
 using CYVIVO.Core.DynamicLink;
-using OrderType = CYVIVO.Common.OrderType;
-using BusinessClassificationExtCommand = CYVIVO.Inventory.Onhands.BusinessClassificationExtCommand;
 using CYVIVO.DataSync;
 using CYVIVO.Items;
 using Function = CYVIVO.Inventory.Transactions.Function;
@@ -33,7 +30,6 @@ using CYVIVO.QMS.InspectionPlans;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Rbac;
 using CYVIVO.PO.PurchaseOrders;
-using ItemService = CYVIVO.Items.ItemService;
 
 namespace CYVIVO.WMS.Receipt
 {

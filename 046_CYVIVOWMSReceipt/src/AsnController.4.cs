@@ -99,8 +99,8 @@ namespace CYVIVO.WMS.Receipt
     using CYVIVO.Warehouses.Container;
     using CYVIVO.Warehouses.Enums;
     using CYVIVO.WMS.Receipt.Receipt.ExceptionHandle;
+    using CYVIVO.Data;
 
-    using ExchangeSync = Instances.ExchangeSynchronizes.ExchangeSync;
 
     /// <summary>
     /// 上架单控制器

@@ -6,11 +6,7 @@ namespace CYVIVO.WMS.Receipt
 {
     using MES.WorkOrders;
     using Core.Enums;
-    using Core.LES.Enums;
-    using Core.Util;
-    using Core.WorkProcedures;
     using CSM;
-    using DataSync.Transfer.DomainTransfer;
     using Common;
     using Domain;
     using Domain.Validation;
@@ -19,22 +15,14 @@ namespace CYVIVO.WMS.Receipt
     using Inventory.Onhands;
     using Inventory.Transactions;
     using Items;
-    using LES.Contracts.Domain;
-    using LES.Contracts.Object;
-    using LES.Contracts.Service;
     using Rbac.Query;
-    using Rbac.Services;
     using Resources;
     using Rbac;
     using Packages.ItemLabels;
-    using ShipPlan.ServiceInterface;
     using WMS.Common;
-    using QualityInspects.Contract.Objects;
     using Warehouses;
     using Services;
     using CYVIVO.Common;
-    using MES.TaskManagement.TaskProcedures;
-    using Collections;
 
     public partial class AsnController : DomainController
     {

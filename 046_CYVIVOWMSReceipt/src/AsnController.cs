@@ -26,6 +26,7 @@ namespace CYVIVO.WMS.Receipt
     using Inventory.Entities;
     using System.Data;
     using CYVIVO.Services;
+using AppRuntime = CYVIVO.AppRuntime;
 
     /// <summary>
     /// ASN控制器

@@ -2,7 +2,6 @@ using System;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
 using CYVIVO;
-using CYVIVO.ServiceInterfaces;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.WMS.Receipt

@@ -3,11 +3,9 @@ using System.Linq.Expressions;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.EntityModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Util;
-using EntityState = CYVIVO.Domain.EntityState;
 using CYVIVO.WMS.Receipt.Pickup;
 
 namespace CYVIVO.WMS.Receipt

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using CYVIVO.AccessPolicy;
 using CYVIVO.Domain;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Dao;

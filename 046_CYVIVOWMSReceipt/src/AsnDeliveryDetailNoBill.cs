@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MultiLanguage;
 using CYVIVO.ObjectModel;
 using CYVIVO.Rbac;
 using CYVIVO.Warehouses;
@@ -11,7 +10,6 @@ using CYVIVO.WMS.Shipment;
 using CYVIVO.Packages;
 using CYVIVO.Inventory;
 using System.Dynamic;
-using CYVIVO.Dock;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -10,7 +10,6 @@ using CYVIVO.ShipPlan;
 using CYVIVO.Inventory;
 using CYVIVO.Resources;
 using CYVIVO.Packages;
-using CYVIVO.Dock;
 using CYVIVO.CSM;
 using CYVIVO.Rbac;
 using CYVIVO.MES;

@@ -1,14 +1,11 @@
-using CYVIVO.AOPKernal;
 using System;
 using CYVIVO.Domain;
-using CYVIVO.Core.Exceptions;
 using CYVIVO.Core.Enums;
 using CYVIVO.Inventory;
 using CYVIVO.Items;
 using CYVIVO.Resources;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.PO;
-using CYVIVO.WMS.Receipt.Service;
 
 
 
@@ -115,11 +112,11 @@ namespace CYVIVO.WMS.Receipt
 		}
 
 		[CYVIVO.ObjectModel.LabelAttribute("备货进度")]
-		public static readonly Domain.Property<CYVIVO.WMS.Shipment.GoodsPrepareState?> AsnPrepareStateProperty = P<AsnDetail>.RegisterView<CYVIVO.WMS.Shipment.GoodsPrepareState?>(e => e.AsnPrepareState, p => p.Asn.PrepareState);
+		public static readonly Domain.Property<CYVIVO.WMS.Receipt.GoodsPrepareState?> AsnPrepareStateProperty = P<AsnDetail>.RegisterView<CYVIVO.WMS.Receipt.GoodsPrepareState?>(e => e.AsnPrepareState, p => p.Asn.PrepareState);
 		/// <summary>
 		/// 备货进度
 		/// </summary>
-		public CYVIVO.WMS.Shipment.GoodsPrepareState? AsnPrepareState
+		public CYVIVO.WMS.Receipt.GoodsPrepareState? AsnPrepareState
 		{
 			get { return GetProperty(AsnPrepareStateProperty); }
 		}

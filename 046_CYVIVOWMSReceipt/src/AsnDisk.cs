@@ -3,12 +3,9 @@ using System.Transactions;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Dock;
 using CYVIVO.Instances;
-using CYVIVO.ErrorGeting.MessageModels;
 using CYVIVO.ObjectModel;
 using System.Linq.Expressions;
-using CYVIVO.Core.Base;
 using CYVIVO.Core.Enums;
 
 namespace CYVIVO.WMS.Receipt

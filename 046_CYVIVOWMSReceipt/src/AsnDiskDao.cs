@@ -1,6 +1,5 @@
 using CYVIVO.Common;
 using CYVIVO.Core.Common.Dao;
-using CYVIVO.Core.Common.Session;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
 using CYVIVO.Inventory;

@@ -15,6 +15,7 @@ using CYVIVO.Packages;
 using CYVIVO.Resources.Employees;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.WMS.Receipt.Configs;
+using SourceType = CYVIVO.Common.SourceType;
 
 namespace CYVIVO.WMS.Receipt
 {
@@ -53,7 +54,7 @@ namespace CYVIVO.WMS.Receipt
             IsBatchArr12 = InputType.Lock;
             // InspectionResult is declared in the base class. Its default is set here, so it also
             // applies to records created without any inspection step.
-            InspectionResult= InspectionResult.Qualified;
+            InspectionResult= CYVIVO.Common.InspectionResult.Qualified;
         }
 
         #region ASN行引用        

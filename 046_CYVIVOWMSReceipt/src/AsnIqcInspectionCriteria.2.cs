@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.Services.Recognition;
 using CYVIVO.Packages;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Packages.ItemLabels;

@@ -8,7 +8,6 @@ using CYVIVO.Core.Labels;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Warehouses;
-using CYVIVO.MetaModel.Mapping;
 using CYVIVO.ManagedProperty;
 using CYVIVO.CSM.Customers;
 using CYVIVO.ObjectModel;

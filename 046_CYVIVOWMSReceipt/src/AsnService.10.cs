@@ -44,10 +44,8 @@ using CYVIVO.MES.TaskManagement;
 using CYVIVO.QMS.Conditions;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.EventMessages.Dock;
-using ValidationResult = CYVIVO.Domain.Validation.ValidationResult;
 using ValidationException = CYVIVO.Domain.Validation.ValidationException;
 using CYVIVO.QMS.Standards;
-using RuleExecuteResult = CYVIVO.Common.Rules.RuleExecuteResult;
 
 namespace CYVIVO.WMS.Receipt
 {

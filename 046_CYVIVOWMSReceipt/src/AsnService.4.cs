@@ -88,7 +88,6 @@ using CYVIVO.Packages;
 using CYVIVO.QMS.Dispositions.Enums;
 using CYVIVO.Resources.Calendar;
 using CYVIVO.Warehouses.WarehouseAreas;
-using Function = CYVIVO.Data.SQL.Function;
 using CYVIVO.WMS.Logging;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.Functions.ObjectCustomShowSet.Service;

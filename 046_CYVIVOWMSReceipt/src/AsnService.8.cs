@@ -55,7 +55,6 @@ using CYVIVO.WMS.Receipt.Inspect.Templates;
 using CYVIVO.WMS.Receipt.Transactions;
 using CYVIVO.WMS.Reports;
 using CYVIVO.WMS.Shipment.PickTasks;
-using StringExtension = CYVIVO.L10n.StringExtension;
 using CYVIVO.Services.Connectors;
 using CYVIVO.WCS.Tasks;
 using CYVIVO.Core.Serialization;

@@ -61,6 +61,7 @@ using CYVIVO.WMS.Shipment.Domain;
 using CYVIVO.WMS.Shipment.Domain.Dtos;
 
 using CYVIVO.WMS.Shipment.Dtos.Cmds;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 namespace CYVIVO.WMS.Receipt
 {
     public partial class AsnService : DomainService

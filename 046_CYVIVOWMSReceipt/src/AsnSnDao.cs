@@ -7,7 +7,6 @@ using CYVIVO.Core.Common.Dao;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Common.Interfaces;
 using CYVIVO.WMS.Labels;
 
 namespace CYVIVO.WMS.Receipt

@@ -11,6 +11,7 @@ using CYVIVO.WMS.Core;
 using CYVIVO.WMS.Core.Objects;
 using CYVIVO.WMS.Inventory;
 using CYVIVO.WMS.Receipt.Receipt.Data;
+using CYVIVO.Data;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -4,7 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.ObjectModel.Validation;
-using CYVIVO.WMS.ShipOrder;
 using CYVIVO.Common;
 using CYVIVO.Packages;
 namespace CYVIVO.WMS.Receipt

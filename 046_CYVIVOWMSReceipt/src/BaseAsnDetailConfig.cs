@@ -1,10 +1,7 @@
 using CYVIVO.WMS;
 using CYVIVO;
-using CYVIVO.Base;
 using CYVIVO.Domain;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.ObjectModel;
-using CYVIVO.Package;
 using System.Linq.Expressions;
 using CYVIVO.MetaModel;
 using CYVIVO.Warehouses;

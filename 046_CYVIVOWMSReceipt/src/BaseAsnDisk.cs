@@ -1,10 +1,6 @@
 using System;
 using C = System.Collections;
-using CYVIVO.Authentication;
-using CYVIVO.Base;
 using CYVIVO.ObjectModel;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.Task;
 using CYVIVO.WMS;
 using CYVIVO;
 using CYVIVO.Warehouses;

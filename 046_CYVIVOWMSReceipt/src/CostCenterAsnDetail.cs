@@ -2,19 +2,11 @@ using System;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.WMS.Shipments;
 using CYVIVO.Core.Enums;
-using CYVIVO.Localization.Fluent;
 using CYVIVO.Core;
-using CYVIVO.ZENNOTIA.Sapi;
 using CYVIVO.Common;
-using CYVIVO.Common.ObjectModel;
-using CYVIVO.Resources.ObjectModel;
-using CYVIVO.WMS.Resources;
-using CYVIVO.Packages.ObjectModel;
 using CYVIVO.Inventory;
 using CYVIVO.PO;
-using CYVIVO.SO;
 using CYVIVO.Equipments.Common;
 namespace CYVIVO.WMS.Receipt
 {

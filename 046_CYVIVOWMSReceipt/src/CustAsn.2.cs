@@ -3,11 +3,8 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ProjectSite;
 using CYVIVO.Services;
-using CYVIVO.Web.Aide;
 using CYVIVO.Packages;
-using CYVIVO.Web.Aide.Packages;
 using CYVIVO.WMS.Common;
 using CYVIVO.Inventory;
 

@@ -2,11 +2,8 @@ using System;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.Picking;
 using CYVIVO.Packages;
 using CYVIVO.LES;
-using CYVIVO.Packages.Biz;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -1,11 +1,9 @@
 using System;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
-using CYVIVO.Core.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Core.Enums;
 using CYVIVO.Common;
-using CYVIVO.Core.Exceptions;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -2,8 +2,6 @@ using System;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.Core.Enums;
-using CYVIVO.Boot;
-using CYVIVO.ChangeBehavior;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 

@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using System.ComponentModel;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;
-using CYVIVO.Web.Aide;
 using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.WMS.Receipt

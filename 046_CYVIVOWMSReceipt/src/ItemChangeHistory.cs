@@ -1,24 +1,17 @@
 using System;
 using CYVIVO;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.Internals;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Rbac;
 using CYVIVO.ObjectModel.Validation;
 using CYVIVO.Domain;
 using CYVIVO.Log;
 using CYVIVO.MetaModel;
-using CYVIVO.Root;
 using System.Linq.Expressions;
 using CYVIVO.Core;
-using CYVIVO.SingleGratis;
 using CYVIVO.WMS.Receipt.OtherReceipt;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.Items;
-using CYVIVO.DFConfig;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Shipment.Other;
-using CYVIVO.Enterprises;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -2,12 +2,10 @@ using System;
 using System.Linq.Expressions;
 
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.Internals;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Log;
 using CYVIVO.MetaModel;
-using CYVIVO.Root;
 using CYVIVO.WMS.Receipt.OtherReceipt;
 using CYVIVO.WMS.Receipt;
 namespace CYVIVO.WMS.Receipt

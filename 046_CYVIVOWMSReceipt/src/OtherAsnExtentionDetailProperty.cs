@@ -1,10 +1,8 @@
 using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.Internals;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.ObjectModel.Rbac;
 using CYVIVO.WMS.Receipt.OtherReceipt;
 namespace CYVIVO.WMS.Receipt
 {

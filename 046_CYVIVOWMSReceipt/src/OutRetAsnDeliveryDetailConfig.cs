@@ -1,11 +1,9 @@
-using CYVIVO.Domain.Services;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Core;
 using CYVIVO.ObjectModel;
 using CYVIVO.Inventory;
 using CYVIVO.Rbac;
-using CYVIVO.Rbac.Services;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.LES.Common;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.LES.Common;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.LES.Common;
 using CYVIVO.WMS.Common;
 
 namespace CYVIVO.WMS.Receipt

@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.Common;
 using CYVIVO.Domain;
-using CYVIVO.LES.Common;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 

@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.LES.Common;
 
 namespace CYVIVO.WMS.Receipt
 {

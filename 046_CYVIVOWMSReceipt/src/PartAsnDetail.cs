@@ -1,6 +1,5 @@
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
-using CYVIVO.ExpandProerty;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using System;

@@ -4,6 +4,7 @@ using CYVIVO.WMS.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.ComponentModel;
 
 namespace CYVIVO.WMS.Receipt
 {

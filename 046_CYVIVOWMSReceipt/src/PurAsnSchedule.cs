@@ -1,21 +1,14 @@
-using CYVIVO.ChinaRegionLocation;
 using CYVIVO.Domain;
-using CYVIVO.Domain.MetaEvent;
-using CYVIVO.Domain.RefExtType;
-using CYVIVO.Domain.Sequence;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.WMS.ChinaRegionLocation;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Receipt.Configs;
 using CYVIVO.WMS.Receipt.Receipt.Configs;
-using CYVIVO.WMS.WmsBaseDatas.Location;
-using CYVIVO.WMS.WmsBaseDatas.Material;
 using System;
 using CYVIVO.WMS.Configs;
-using CYVIVO.WMS.Inventory;
+using System.ComponentModel;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -1,6 +1,7 @@
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
+using System.ComponentModel;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -1,4 +1,3 @@
-using CYVIVO.Common.Enums;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.WMS.Common;

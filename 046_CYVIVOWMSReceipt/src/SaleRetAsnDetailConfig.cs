@@ -1,7 +1,5 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.QueryCriteria;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MES.MO;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;

@@ -17,6 +17,7 @@ using CYVIVO.Warehouses;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Item = CYVIVO.Items.Item;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -7,6 +7,7 @@ namespace CYVIVO.WMS.Receipt
 	using CYVIVO.Resources;
 	using CYVIVO.Resources.Employees;
 	using CYVIVO.Services;
+using AppRuntime = CYVIVO.AppRuntime;
 
 	/// <summary>
 	/// Query criteria for choosing outsourced material issue and return records for an ASN delivery

@@ -3,9 +3,7 @@ using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.WMS.Settings;
 using CYVIVO.Packages;
-using CYVIVO.WMS.Outbounds;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -1,5 +1,4 @@
 using CYVIVO.Common;
-using CYVIVO.Common.DataDictionaries;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;

@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Tenant;
 using CYVIVO.Warehouses;
 using System;
 

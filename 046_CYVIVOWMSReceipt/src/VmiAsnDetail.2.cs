@@ -2,7 +2,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Organizations;
 using CYVIVO.Resources;
 using CYVIVO.WMS.Common;
 using System.Collections.Generic;

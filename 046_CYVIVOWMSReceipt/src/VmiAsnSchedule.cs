@@ -1,7 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Organizations;
 using CYVIVO.Resources;
 using CYVIVO.WMS.Common;
 using System;

@@ -2,11 +2,8 @@ using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Oauth2Request.Core;
-using CYVIVO.Warehouses.BBT;
 using System;
 using System.Linq.Expressions;
-using CYVIVO.WMS.Inv;
 using CYVIVO.Resources;
 
 namespace CYVIVO.WMS.Shipment

@@ -2,9 +2,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using System;
-using CYVIVO.WMS.Inventories;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.Warehouses;
 using CYVIVO.CSM.Customers;
 
 namespace CYVIVO.WMS.Shipment

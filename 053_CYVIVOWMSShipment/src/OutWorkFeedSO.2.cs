@@ -2,17 +2,11 @@ using System;
 using CYVIVO;
 using CYVIVO.Common;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Rbac.CustomResource;
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
-using CYVIVO.Expr;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Rbac.Entities;
-using CYVIVO.WMS.Inventory.Entities;
-using CYVIVO.WMS.Warehouses.Entities;
-using CYVIVO.Common.I18N;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -5,7 +5,6 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.Common.I18N;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -3,8 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Core.Enums;
-using CYVIVO.Common.QueryableExt;
-using CYVIVO.Common.Expressions;
 
 
 using CYVIVO.Inventory.Onhands;

@@ -37,6 +37,7 @@ using CYVIVO.WMS.Shipment.EventHandling;
 using CYVIVO.WMS.Staging;
 using CYVIVO.WMS.Strategy;
 using CYVIVO.Warehouses;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -4,15 +4,13 @@ using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.LES;
-using CYVIVO.WMS.Locations;
-using CYVIVO.WMS.DistributionIssues;
-using CYVIVO.Common.Tenants;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
 using CYVIVO.ShipPlan;
 using CYVIVO.WMS;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.Shipment
 {

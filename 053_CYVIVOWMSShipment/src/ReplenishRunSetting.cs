@@ -1,17 +1,14 @@
 using CYVIVO;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Runtime;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.Core.Enums;
 using CYVIVO.Items;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.Inbound;
 using CYVIVO.WMS.Common;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.OperationalData;
 using System;
 
 

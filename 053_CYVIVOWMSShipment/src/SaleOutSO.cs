@@ -4,14 +4,10 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
-using CYVIVO.Expr;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.WMS.Packages.Entities;
 using CYVIVO.WMS.Shipment.Shipment.Configs;
-using CYVIVO.WMS.Warehouses.Entities;
-using CYVIVO.Common.I18N;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -7,19 +7,12 @@ using CYVIVO.Util;
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
 using CYVIVO.Services;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.Items;
 using CYVIVO.Common;
-using CYVIVO.ValueObjectModel;
-using CYVIVO.WMS.Warehouses;
-using CYVIVO.WMS.PackageModel;
 using CYVIVO.EventMessages;
 using CYVIVO.CSM;
 using CYVIVO.ZENNOTIA.BaseData;
-using CYVIVO.WMS.Tech;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ShipPlan;
-using CYVIVO.MongoDB;
 using CYVIVO.Common.Attachments;
 
 namespace CYVIVO.WMS.Shipment

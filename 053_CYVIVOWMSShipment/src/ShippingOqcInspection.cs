@@ -8,6 +8,7 @@ using CYVIVO.WMS.Inspections;
 using CYVIVO.WMS.Receipt.Configs;
 using CYVIVO.WMS.Shipment.Configs;
 using System;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -5,8 +5,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Packages.Packaging;
-using CYVIVO.Warehouses.Goods;
 using CYVIVO.Warehouses;
 
 namespace CYVIVO.WMS.Shipment

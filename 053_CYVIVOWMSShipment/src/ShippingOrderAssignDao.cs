@@ -3,7 +3,6 @@ namespace CYVIVO.WMS.Shipment {
     using System.Collections.Generic;
     using System.Linq;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.DataSourceProduction;
     using CYVIVO.Common;
     using CYVIVO.Core.Common.Dao;
     using System.Linq.Expressions;

@@ -21,11 +21,10 @@ using CYVIVO.Resources.Enterprises;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Resources.Employees;
-using CYVIVO.WMS.Shipment.Daos;
-using CYVIVO.WMS.Shipment.Services;
 using CYVIVO.Warehouses.Stations;
 using CYVIVO.WMS.Shipment.Shipment;
 using CYVIVO.WMS.Shipment.Shipment.WorkFeedSO;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -28,7 +28,6 @@ using CYVIVO.WMS.Services;
 using CYVIVO.WMS.Inventory;
 using Newtonsoft.Json;
 using Op = CYVIVO.WMS.Common.OperationTypeEnum;
-using ShippingMode = CYVIVO.WMS.Common.ShippingMode;
 
 
 

@@ -1,13 +1,9 @@
 using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Ex;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Rbac;
 using CYVIVO.Services;
-using CYVIVO.Settings;
-using CYVIVO.WMS.Background;
-using CYVIVO.WMS.Borrows;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.WMS.Labels;

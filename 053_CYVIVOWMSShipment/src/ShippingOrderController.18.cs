@@ -57,6 +57,7 @@ using CYVIVO.WMS.VehicleManager;
 using CYVIVO.EventMessages.Shipment;
 using CYVIVO.Oauth2Request.Enums;
 using CYVIVO.PO.PurchaseOrders;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 namespace CYVIVO.WMS.Shipment
 {
     public partial class ShippingOrderController

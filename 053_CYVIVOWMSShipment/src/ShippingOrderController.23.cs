@@ -30,6 +30,7 @@ using CYVIVO.Services.Pagination.Filters;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.WMS.Pushes;
 using CYVIVO.Warehouses.LocationCollection;
+using CYVIVO.Data;
 
 namespace CYVIVO.WMS.Shipment
 {

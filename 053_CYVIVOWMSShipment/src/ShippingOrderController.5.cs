@@ -34,7 +34,6 @@ using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Inventory.Onhands.Model;
 using CYVIVO.WMS.Items;
 using CYVIVO.WMS.Shipment.Model.QueryObjects;
-using SVM = CYVIVO.ViewModel;
 using CYVIVO.WMS.Tasks.Tasks.Model;
 using CYVIVO.WMS.Tasks.Tasks.Service;
 using CYVIVO.WMS.Tasks.Tasks.Service.Model;
@@ -47,11 +46,11 @@ using CYVIVO.Resources.Employees;
 using CYVIVO.WMS.Preparation.PickLabel;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Data.Transaction;
-using TransactionTask = CYVIVO.WMS.Tasks.Tasks.Model.Task;
 using TransactionType = CYVIVO.Inventory.Transactions.TransactionType;
 using CYVIVO.Inventory.Task;
 using CYVIVO.WMS.Time.Statistics;
 using CYVIVO.WMS.Shipment.Time;
+using CYVIVO.Data;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -6,15 +6,12 @@ using CYVIVO.Core.Common;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Inventory.BaseData;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Resources.BaseData;
 using CYVIVO.Resources.Employees;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.WMS.Interfaces;
 
 namespace CYVIVO.WMS.Shipment

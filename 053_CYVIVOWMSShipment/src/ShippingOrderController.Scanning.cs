@@ -3,21 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Comparing;
 using CYVIVO.Domain.Validation;
-using CYVIVO.WMS.QualityControl;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.PurchaseOrder;
 using CYVIVO.Core.Enums;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Data;
-using CYVIVO.Tasks;
-using CYVIVO.Inventory.ItemOwnerships;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Receivement;
-using CYVIVO.WMS.Onhands;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -1,17 +1,10 @@
-using CYVIVO.Activity;
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
-using CYVIVO.Enums;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Mappers;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Services;
-using CYVIVO.Services.Exceptions;
-using CYVIVO.Services.Logging;
-using CYVIVO.Timing;
-using CYVIVO.Trace;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.Warehouses;
 using System;

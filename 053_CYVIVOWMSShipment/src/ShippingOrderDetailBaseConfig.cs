@@ -1,19 +1,11 @@
 using System.Linq.Expressions;
-using CYVIVO.Basic.Products;
-using CYVIVO.Basic.Profiles;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
-using CYVIVO.Inventory.Batches;
-using CYVIVO.Inventory.Lots;
 using CYVIVO.Items;
-using CYVIVO.LES.ProductionOrders;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Packages;    
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Units;
-using CYVIVO.WMS.BatchAttribute;
-using CYVIVO.WMS.BatchAttribute.Utils;
 using CYVIVO.Warehouses;
 
 namespace CYVIVO.WMS.Shipment

@@ -1,9 +1,7 @@
 using System;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Resources.Staffs;
 using CYVIVO.Rbac;
-using CYVIVO.Resources.HumanResources;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.MetaModel;

@@ -4,7 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Units;
 using CYVIVO.Core.Enums;
 using CYVIVO.Inventory.Task;
 

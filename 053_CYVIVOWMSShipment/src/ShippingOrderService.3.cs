@@ -91,6 +91,7 @@ using CYVIVO.KA.T;
 using CYVIVO.PO;
 using CYVIVO.WMS.Clouds.ShippingOrderUploads;
 using CYVIVO.WMS.Customers;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WMS.Shipment
 {

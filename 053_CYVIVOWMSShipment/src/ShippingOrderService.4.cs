@@ -28,6 +28,7 @@ using CYVIVO.WMS.Shipment.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Item = CYVIVO.Items.Item;
 
 namespace CYVIVO.WMS.Shipment
 {

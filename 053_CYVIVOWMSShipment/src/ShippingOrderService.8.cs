@@ -47,7 +47,6 @@ using CYVIVO.EventMessages.OQC;
 using CYVIVO.OQC.Inspection;
 using CYVIVO.EventMessages.OQC.Data;
 using CYVIVO.CSM.SalesForecasts;
-using LESIN = CYVIVO.EventMessages.LESIN;
 using CYVIVO.EventMessages.LESRetrun.Data;
 using CYVIVO.LES.OutboundDeliveries;
 

@@ -6,25 +6,19 @@ using CYVIVO.Warehouses;
 using CYVIVO.Common;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Items;
-using CYVIVO.SO;
-using CYVIVO.Domain.Repositories;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Data;
 using CYVIVO.WMS.Common;
-using CYVIVO.Shipment;
 using CYVIVO.WMS.Configs;
 using CYVIVO.Data.Transaction;
 using System.Data;
 using CYVIVO.WMS.Labels;
-using CYVIVO.SO.Services;
 using CYVIVO.Domain.Validation;
 using CYVIVO.WMS;
-using CYVIVO.SO.Process;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.WMS.Shipment.ViewModels;
 using Newtonsoft.Json;
-using CYVIVO.CSM.FollowDemand.Utilities;
 
 namespace CYVIVO.WMS.Shipment
 {

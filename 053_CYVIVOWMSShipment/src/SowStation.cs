@@ -3,13 +3,11 @@ using System;
 using System.Linq.Expressions;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
-using CYVIVO.Domain.InternalValidations;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Persistent;
 using CYVIVO.WMS.Shipment;
 
 namespace CYVIVO.WMS.Shipment

@@ -4,20 +4,16 @@ using System.Linq;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using System.Linq.Expressions;
-using CYVIVO.Common.ConditionDynamicQuery;
 using CYVIVO.Items;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Warehouses;
 using CYVIVO.Common;
-using CYVIVO.Common.Rules;
-using CYVIVO.Persistent;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Common.Configs;
 using CYVIVO.WMS.Shipment.WavePlans.Configs;
 using System.Data;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Domain.Rules;
 namespace CYVIVO.WMS.Shipment
 {
     public class SowStationController : DomainController

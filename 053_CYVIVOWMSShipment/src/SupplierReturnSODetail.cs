@@ -3,7 +3,6 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.WMS.BusinessRules.Shipment.Validations;
 
 namespace CYVIVO.WMS.Shipment
 {

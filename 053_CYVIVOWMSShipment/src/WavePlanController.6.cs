@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using DE = CYVIVO.Domain;
-using AE = CYVIVO.Domain.AppEnvironment;
-using DM = CYVIVO.Domain.Metadata;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Services;

@@ -1,4 +1,3 @@
-using CYVIVO.Resources.Warehouses;
 using CYVIVO.Services;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Domain;

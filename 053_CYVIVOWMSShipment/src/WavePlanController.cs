@@ -23,6 +23,7 @@ using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.ShippingOrders;
 using Transaction = CYVIVO.Inventory.Transactions.Transaction;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -2,7 +2,6 @@ using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
-using CYVIVO.EntityMeta;
 using System.ComponentModel.DataAnnotations;
 using System.CodeDom.Compiler;
 

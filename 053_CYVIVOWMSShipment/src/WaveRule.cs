@@ -5,6 +5,7 @@ using System;
 using CYVIVO.Common.Configs;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.Shipment
 {

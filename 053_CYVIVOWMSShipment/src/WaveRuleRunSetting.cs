@@ -1,12 +1,8 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.ControlLogic;
-using CYVIVO.Domain.PersistenceMapping;
-using CYVIVO.Domain.RuleMapping;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.ControlLogic;
 using CYVIVO.ObjectModel;
 using System;
 

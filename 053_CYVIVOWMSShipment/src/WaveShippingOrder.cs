@@ -2,16 +2,11 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Warehouse;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Resources;
-using CYVIVO.Utilities;
-using CYVIVO.Exceptions;
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Extensions;
-using CYVIVO.Utilities.Net;
 
 namespace CYVIVO.WMS.Shipment
 {

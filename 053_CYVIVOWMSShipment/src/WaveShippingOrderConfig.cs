@@ -1,13 +1,9 @@
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.WMS.Receipt;
-using CYVIVO.WMS.InventoryLock;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.Warehouses.Config;
 using CYVIVO.Resources;
 using CYVIVO.ManagedProperty;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Warehouse;
 
 namespace CYVIVO.WMS.Shipment
 {

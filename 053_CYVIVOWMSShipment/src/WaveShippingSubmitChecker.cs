@@ -4,7 +4,6 @@ using CYVIVO.Common;
 using CYVIVO.CSM;
 using CYVIVO.Items;
 using CYVIVO.Resources;
-using CYVIVO.WMS.Warehouses;
 using CYVIVO.Packages;
 using CYVIVO.ShipPlan;
 using CYVIVO.Inventory;
@@ -14,8 +13,6 @@ using CYVIVO.MES;
 using CYVIVO.PO;
 using CYVIVO.Core;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.SystemDefaults;
 using CYVIVO.Domain;
 
 namespace CYVIVO.WMS.Shipment

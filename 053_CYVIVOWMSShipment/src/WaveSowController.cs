@@ -16,6 +16,7 @@ using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Common.Datas;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Shipment.WavePlans.WaveSow;
+using CYVIVO.Data;
 
 namespace CYVIVO.WMS.Shipment
 {

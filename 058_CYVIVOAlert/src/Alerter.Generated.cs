@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Specification;
 using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Services;

@@ -4,7 +4,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Common.Sender;
-using CYVIVO.Alert.Severitys;
 using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.Alert

@@ -8,7 +8,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.Common;
 using CYVIVO.MetaModel;
-using CYVIVO.Services.Base;
 using CYVIVO.Util;
 using CYVIVO.APS.AdvancePlan;
 

@@ -2,14 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using CYVIVO.Items.UnitOfMeasures.Domain;
-using CYVIVO.Resources.OperationResources.Domain;
-using CYVIVO.Resources.Machines.Domain;
-using CYVIVO.CSM.Customers.Domain;
-using CYVIVO.Items.ProductCategorys.Domain;
-using CYVIVO.Items.ProductGroups.Domain;
-using CYVIVO.Items.Products.Domain;
-using CYVIVO.Items.ItemPackagingSpecs.Domain;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Common.AdvancePlans;
 

@@ -1,7 +1,6 @@
 using CYVIVO.APS.Common.AdvancePlans;
 using CYVIVO.APS.Common.Calendars;
 using CYVIVO.APS.Common.Facilitys;
-using CYVIVO.APS.Common.ScheduleReports;
 
 using System;
 using System.Collections.Generic;

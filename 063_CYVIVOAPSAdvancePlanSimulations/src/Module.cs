@@ -1,21 +1,10 @@
 using CYVIVO.APS.Kitting.LoadingAssignRules;
 using CYVIVO.Services;
 using CYVIVO.Modules;
-using CYVIVO.AOP.Transactions;
-using CYVIVO.AOP.UI;
-using CYVIVO.CodeMessages;
-using CYVIVO.Common.Logs;
-using CYVIVO.DataAccess;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
-using CYVIVO.Grids;
 using CYVIVO.MetaModel;
-using CYVIVO.ObjectQuery;
-using CYVIVO.Workflows.Tables;
-using CYVIVO.Workflows.Tasks;
-using CYVIVO.Integration;
 using CYVIVO.APS.AdvancePlan.Simulations;
-using CYVIVO.APS.Currency;
 using CYVIVO.APS.Kitting;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations

@@ -8,6 +8,7 @@ using CYVIVO.Domain;
 using CYVIVO.Services;
 using System.Collections.Generic;
 using System.Linq;
+using MouldMainItemViewModel = CYVIVO.APS.AdvancePlan.Simulations.Assign.ViewModel.MouldMainItemViewModel;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations
 {

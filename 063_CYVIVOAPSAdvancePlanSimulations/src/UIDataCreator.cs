@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.Common.AdvancePlans;
 using CYVIVO.APS.Common;
-using CYVIVO.AppBase;
 using CYVIVO.Services;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.Common.Facilitys;
@@ -19,12 +18,10 @@ using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.AdvancePlan.Simulations.VersionCompares;
 using CYVIVO.APS.AdvancePlan.Simulations.Pool;
 using CYVIVO.APS.Common.Calendars;
-using CYVIVO.APS.WorkTimeDetails;
 using CYVIVO.CSM.Customers;
 using CYVIVO.APS.AdvancePlan.Simulations.OrderPlans;
 using CYVIVO.APS.Common.KpiParamSettings;
 using CYVIVO.APS.Common.KpiParamSettings.Models;
-using CYVIVO.APS.AdvancePlan.Simulations.Pool.Data;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations
 {

@@ -1,5 +1,4 @@
 using CYVIVO.APS.Kitting.KittingProjects; namespace CYVIVO.APS.Kitting.MrpAssignReports {
-    using CYVIVO.DataAccess;
     using CYVIVO.MetaModel;
     using CYVIVO.Services;
 

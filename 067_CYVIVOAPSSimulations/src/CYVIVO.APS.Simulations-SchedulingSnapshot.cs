@@ -5,7 +5,6 @@ using CYVIVO.Core.Common;
 using CYVIVO.Memento;
 using CYVIVO.Services;
 using CYVIVO.APS.Common.Calendars;
-using CYVIVO.APS.Common.Orders;
 using CYVIVO.APS.Common.SpecialTimes;
 using System.Linq.Expressions;
 using CYVIVO.APS.Common.Schedulings;

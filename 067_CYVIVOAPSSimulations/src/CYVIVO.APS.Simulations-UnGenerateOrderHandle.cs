@@ -6,7 +6,6 @@ using CYVIVO.Core.Common;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Common.Orders;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.Scheduling.PlanTasks;
 namespace CYVIVO.APS.Simulations

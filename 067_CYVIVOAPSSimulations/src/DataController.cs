@@ -1,7 +1,5 @@
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Common.Simulations;
 using CYVIVO.APS.ProductionOrders;
-using CYVIVO.APS.Resources;
 using CYVIVO.Domain;
 
 namespace CYVIVO.APS.Simulations

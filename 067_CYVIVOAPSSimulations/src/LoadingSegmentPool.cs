@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Common.EqLoadAnalysis;
 
 namespace CYVIVO.APS.Simulations
 {

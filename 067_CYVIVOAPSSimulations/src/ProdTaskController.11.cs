@@ -1,14 +1,10 @@
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.CriticalEvents;
 using CYVIVO.APS.Scheduling;
-using CYVIVO.APS.Scheduling.BOMs;
-using CYVIVO.APS.Scheduling.Common;
-using CYVIVO.APS.Scheduling.Engines;
 using CYVIVO.APS.Scheduling.EventWorkOrderSchedules;
 using CYVIVO.APS.Scheduling.PlanTasks;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.SubResources;
-using CYVIVO.APS.SubResources.DomainObjects;
 using CYVIVO.APS.SubResources.ViewModel;
 using CYVIVO.Domain;
 using CYVIVO.Services;

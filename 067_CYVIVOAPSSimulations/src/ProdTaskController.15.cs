@@ -13,7 +13,6 @@ using CYVIVO.Services;
 
 namespace CYVIVO.APS.Simulations
 {
-    [Service(FallbackType = typeof(ProdTaskController), ServiceLifeStyle = ServiceLifeStyle.Singleton)]
     public partial class ProdTaskController : DataController
     {
         protected string GetPrepositionProcessTechOrderCodes(ProductionTask task)

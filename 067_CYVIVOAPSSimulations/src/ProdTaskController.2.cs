@@ -1,12 +1,6 @@
-using CYVIVO.ApiServices;
-using CYVIVO.APS.Common.Enums;
 using CYVIVO.APS.Common.Facilitys;
-using CYVIVO.APS.Common.Queries;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Scheduling.Implementation;
 using CYVIVO.Core;
-using CYVIVO.Items.Logistics;
-using CYVIVO.Performance;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 using System;

@@ -1,10 +1,8 @@
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Resources;
 using CYVIVO.APS.Scheduling;
 using CYVIVO.APS.Simulations.Solver;
 using CYVIVO.EventMessages;
 using CYVIVO.Services;
-using CYVIVO.SystemUtil;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

@@ -4,14 +4,9 @@ using System.Linq;
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Common.Schedulings.AutoSchedulings;
-using CYVIVO.APS.Common.Schedulings.VirtualTasks;
-using CYVIVO.APS.Simulations.Schedulings;
 using CYVIVO.APS.Simulations.Solver;
-using CYVIVO.CSM.Integration.Serivces.Iservices;
 using CYVIVO.Domain;
 using CYVIVO.Items;
-using CYVIVO.Keys;
 using CYVIVO.Services;
 
 namespace CYVIVO.APS.Simulations

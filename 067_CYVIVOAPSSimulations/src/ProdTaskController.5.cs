@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.Services;
-using CYVIVO.APS.Common.Schedulings.LogMessage;
 using CYVIVO.APS.Common.Facilitys;
 
 namespace CYVIVO.APS.Simulations

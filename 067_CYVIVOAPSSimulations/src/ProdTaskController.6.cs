@@ -5,8 +5,6 @@ using CYVIVO.APS;
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.Core.Business;
-using CYVIVO.CSM.Core;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 using CYVIVO.Resources.ProcessTechTypes;

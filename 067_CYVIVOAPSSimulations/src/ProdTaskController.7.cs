@@ -3,22 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.Services.CacheService;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
-using CYVIVO.WorkFlows.Tasks;
 using CYVIVO.Resources.ProcessTechTypes;
-using CYVIVO.Resources.ProcessTechMouldMaps;
-using CYVIVO.Resources.Teams;
 
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Common.Facilitys;
-using CYVIVO.APS.Common.Board;
-using CYVIVO.APS.Common.Board.Enums;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Scheduling.DailySchedules;
-using CYVIVO.APS.Common.AvalibilityProviders;
-using CYVIVO.Resources.Equipments;
 
 namespace CYVIVO.APS.Simulations
 {

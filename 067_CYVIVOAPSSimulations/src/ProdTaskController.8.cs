@@ -3,8 +3,6 @@
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Scheduling.PlanTasks;
 using CYVIVO.APS.Simulations.PlanTasks;
-using CYVIVO.Base;
-using CYVIVO.Extension;
 using CYVIVO.Services;
 using CYVIVO.Domain.Validation;
 using System.Collections.Generic;

@@ -1,16 +1,11 @@
-using CYVIVO.APS.Common.Caculations;
-using CYVIVO.APS.Common.Events;
 using CYVIVO.APS.Common.Facilitys;
-using CYVIVO.APS.Common.RouteProcess;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Common.Tasks;
 using CYVIVO.APS.Simulations;
 using CYVIVO.APS.Simulations.Solver;
 using CYVIVO.EventMessages;
 using CYVIVO.Items;
 using CYVIVO.Resources;
 using CYVIVO.Services;
-using CYVIVO.TimePeriods;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -6,8 +6,6 @@ using CYVIVO;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.APS;
-using CYVIVO.APS.Schedulings;
-using CYVIVO.APS.ProductionTasks;
 using CYVIVO.APS.SubResStrategys;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Common;

@@ -35,12 +35,8 @@ using CYVIVO.APS.Simulations.KpiParamSettings;
 using CYVIVO.APS.Simulations.Solver;
 
 using CYVIVO.APS.Common.SpecialTimes;
-using CYVIVO.APS.Common.Calendars.Configs;
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Simulations.PlanValidates;
-using CYVIVO.APS.ProductionOrders.Boms;
-using CYVIVO.APS.Scheduling.PlanEdition.PlanTaskVersions;
-using CYVIVO.APS.WipResources.WipTasks;
 
 namespace CYVIVO.APS.Simulations
 {
@@ -760,7 +756,7 @@ namespace CYVIVO.APS.Simulations
                     Priority = samObj.Priority,
                     SamValue = samObj.GetSamValue(toStart),
                     TechOrderId = processTechId,
-                    SubResStrategy = subRes == null ? (int?)null : subRes.SubResStrategy
+                    SubResStrategy = subRes == null ? null : subRes.SubResStrategy
                 });
             }
             return lstNewFas;

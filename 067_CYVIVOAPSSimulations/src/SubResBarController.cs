@@ -6,15 +6,10 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using CYVIVO;
 using CYVIVO.Services;
-using CYVIVO.Extensions;
 using CYVIVO.Domain;
 using CYVIVO.APS;
-using CYVIVO.WorkTimes;
-using CYVIVO.APS.Schedulings;
-using CYVIVO.APS.ProductionTasks;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Common;
-using CYVIVO.APS.Common.Logging;
 
 namespace CYVIVO.APS.Simulations
 {

@@ -1,5 +1,4 @@
 using CYVIVO.APS.Common;
-using CYVIVO.APS.Common.Caches;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.SubResources.ViewModel;

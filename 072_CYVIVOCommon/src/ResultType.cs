@@ -24,6 +24,10 @@ namespace CYVIVO.Common
     /// <summary>
     ///   可选。
     /// </summary>
-    [Label("可选")] Optional = 8
+    [Label("可选")] Optional = 8,
+    /// <summary>同 Pass</summary>
+    Passed = Pass, Qualified = Pass,
+    /// <summary>同 Fail</summary>
+    Bad = Fail
   }
 }

@@ -5,12 +5,10 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
-using CYVIVO.Extension;
 using CYVIVO.Services;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Employees;
 using CYVIVO.Items;
-using CYVIVO.Items.Tasks;
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 

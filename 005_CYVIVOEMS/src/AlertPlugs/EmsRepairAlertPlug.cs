@@ -9,6 +9,7 @@ using CYVIVO.Services;
 using System;
 using System.Linq;
 using System.Text;
+using CYVIVO.ERPInterface.Common.Datas;
 
 namespace CYVIVO.EMS.AlertPlugs
 {

@@ -1,27 +1,15 @@
 using System;
-using CYVIVO.Common.Accounting;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Core.Base;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Equipments.EquipAccounts;
-using CYVIVO.Equipments.EquipEdgeComputers;
-using CYVIVO.Equipments.EquipMaintains;
-using CYVIVO.Equipments.EquipManufacturerModels;
 using CYVIVO.Equipments.EquipmentCards;
-using CYVIVO.Equipments.EquipModels;
-using CYVIVO.Equipments.EquipOuterOA;
-using CYVIVO.Equipments.EquipServiceManages;
-using CYVIVO.Equipments.EquipSupplierModels;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Resources.Materials;
-using CYVIVO.Resources.Users;
 using CYVIVO.Rbac.Users;
 using CYVIVO.Services;
 using CYVIVO.Warehouses.Warehouses;
-using CYVIVO.Equipments.EquipServiceRequests;
 using CYVIVO.ObjectModel;
 namespace CYVIVO.EMS.EquipPOs
 {

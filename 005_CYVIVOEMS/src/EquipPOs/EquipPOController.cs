@@ -26,6 +26,7 @@ using CYVIVO.Warehouses.Warehouses;
 using CYVIVO.Equipments.EquipServiceRequests;
 using CYVIVO.ObjectModel;
 using CYVIVO.Interfaces.Display;
+using CYVIVO.EMS.Equipments.Models;
 namespace CYVIVO.EMS.EquipPOs
 {
     public class EquipPOController : DomainController

@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Resources.Materials;
 using CYVIVO.ObjectModel;
 using CYVIVO.PO.PurchaseOrders;
 

@@ -3,7 +3,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Services;
-using CYVIVO.Resources.Materials;
 using CYVIVO.Warehouses.Warehouses;
 using CYVIVO.PO.PurchaseOrders;
 namespace CYVIVO.EMS.EquipPOs

@@ -1,5 +1,4 @@
 using CYVIVO.Core;
-using CYVIVO.Core.Equipments;
 using CYVIVO.Equipments.Enums;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;

@@ -1,7 +1,6 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Domain;
-using CYVIVO.DomainServices;
 using CYVIVO.ObjectModel;
 using System;
 

@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.Services.Queries;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Equipments.Enums;
 using CYVIVO.Resources.Employees;

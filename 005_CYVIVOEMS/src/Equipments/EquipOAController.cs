@@ -28,6 +28,7 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Common.Catalogs;
 
 using CYVIVO.Resources.Employees;
+using CYVIVO.EMS.Equipments.Models;
 
 namespace CYVIVO.EMS.Equipments
 {

@@ -3,7 +3,6 @@ namespace CYVIVO.EMS.Fittings
     using CYVIVO.Domain;
     using CYVIVO.ManagedProperty;
     using CYVIVO.MetaModel;
-    using CYVIVO.Model.Extensions;
     using CYVIVO.ObjectModel;
     using System;
 

@@ -8,6 +8,7 @@ using System;
 using System.Data;
 using System.Linq;
 using CYVIVO.Domain;
+using CYVIVO.Common;
 
 namespace CYVIVO.FMEA.Common
 {

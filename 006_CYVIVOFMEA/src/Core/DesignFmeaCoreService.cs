@@ -5,12 +5,10 @@ namespace CYVIVO.FMEA.Core
     using CYVIVO.Core.Common.Service;
     using CYVIVO.Common;
     using CYVIVO.FMEA.Common;
-    using CYVIVO.FMEA.DataModel;
     using CYVIVO.FMEA.DesignFmea;
     using CYVIVO.FMEA.RiskAnalysis;
     using CYVIVO.Services;
     using CYVIVO.Domain;
-    using CYVIVO.FMEA.Core.DesignCore;
 
     public class DesignFmeaCoreService : FmeaCoreBaseService
     {

@@ -5,11 +5,9 @@ namespace CYVIVO.FMEA.Core
     using CYVIVO.Core.Common.Service;
     using CYVIVO.Common;
     using CYVIVO.FMEA.Common;
-    using CYVIVO.FMEA.DataModel;
     using CYVIVO.FMEA.MsrFmea;
     using CYVIVO.Services;
     using CYVIVO.Domain;
-    using CYVIVO.FMEA.Core.MsrCore;
 
     public class MsrFmeaCoreService : FmeaCoreBaseService
     {

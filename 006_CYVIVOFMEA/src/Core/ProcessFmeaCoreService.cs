@@ -8,8 +8,6 @@ namespace CYVIVO.FMEA.Core
     using CYVIVO.FMEA.ProcessFmea;
     using CYVIVO.Services;
     using CYVIVO.Domain;
-    using CYVIVO.FMEA.Core.ProcessCore;
-    using CYVIVO.FMEA.DataModel;
 
     public class ProcessFmeaCoreService : FmeaCoreBaseService
     {

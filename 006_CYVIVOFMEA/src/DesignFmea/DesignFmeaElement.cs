@@ -3,15 +3,11 @@ using CYVIVO.FMEA.Standards;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.FMEA.Core.Handles;
 using CYVIVO.ObjectModel;
 using CYVIVO.FMEA.Core;
-using CYVIVO.FMEA.Core.Rules;
 using CYVIVO.Common;
-using CYVIVO.Permissions;
 using CYVIVO.FMEA.FmeaElementCore;
 using CYVIVO.FMEA.FmeaRangePlans;
-using CYVIVO.FMEA.Core.Rules.CreateFmeaElement;
 using CYVIVO.FMEA.Core.FailureCore;
 
 namespace CYVIVO.FMEA.DesignFmea

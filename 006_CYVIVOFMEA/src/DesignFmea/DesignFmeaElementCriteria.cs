@@ -1,4 +1,3 @@
-using CYVIVO.FMEA.Resources;
 using CYVIVO.Domain;
 using CYVIVO.FMEA.FmeaRangePlans;
 using CYVIVO.FMEA.Standards;

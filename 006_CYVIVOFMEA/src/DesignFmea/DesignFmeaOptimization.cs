@@ -1,7 +1,5 @@
-using CYVIVO.Common.Json;
 using CYVIVO.Domain;
 using CYVIVO.FMEA.Core.FailureCore;
-using CYVIVO.FMEA.Core.FmeaElementCore;
 using CYVIVO.FMEA.Core.OptimizationCore;
 using CYVIVO.FMEA.Standards.ApStandards;
 using CYVIVO.ManagedProperty;

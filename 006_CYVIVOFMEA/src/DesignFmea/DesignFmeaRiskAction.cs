@@ -1,15 +1,8 @@
-using CYVIVO.Core.Common.Const;
 using CYVIVO.Core.Common.Dao;
-using CYVIVO.Common.Exceptions;
-using CYVIVO.Common.Utilities;
 using CYVIVO.Domain;
 using CYVIVO.FMEA.Core.FailureCore;
-using CYVIVO.FMEA.Core.FmeaCore;
-using CYVIVO.FMEA.Core.FmeaElementCore;
 using CYVIVO.FMEA.Core.RiskCore;
 using CYVIVO.FMEA.Standards.ApStandards;
-using CYVIVO.FMEA.Standards.FmeaStandrds;
-using CYVIVO.FMEA.Tech.Shared.Standards.FmeaStandards;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -1,4 +1,3 @@
-using CYVIVO.Common.Exceptions;
 using CYVIVO.Core.Common.Dao;
 using CYVIVO.Domain;
 using System;

@@ -1,11 +1,7 @@
-using CYVIVO.Core.Common.Const;
 using CYVIVO.Core.Common.Dao;
 using CYVIVO.Domain;
 using CYVIVO.FMEA.Core.FailureCore;
-using CYVIVO.FMEA.Core.FmeaCore;
-using CYVIVO.FMEA.Core.FmeaElementCore;
 using CYVIVO.FMEA.Core.RiskCore;
-using CYVIVO.FMEA.Tech.Shared.Standards.FmeaStandards;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

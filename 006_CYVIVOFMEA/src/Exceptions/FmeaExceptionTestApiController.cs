@@ -1,5 +1,6 @@
 using CYVIVO.Api;
 using CYVIVO.Core.Exceptions;
+using CYVIVO.Domain;
 
 namespace CYVIVO.FMEA.Exceptions
 {

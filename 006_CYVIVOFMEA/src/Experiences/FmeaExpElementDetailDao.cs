@@ -3,7 +3,6 @@ namespace CYVIVO.FMEA.Experiences
     using CYVIVO.Core.Common.Dao;
     using CYVIVO.MetaModel;
     using CYVIVO.Domain;
-    using CYVIVO.Core.Common.Exceptions;
     using System.Linq;
     
 	/// <summary>

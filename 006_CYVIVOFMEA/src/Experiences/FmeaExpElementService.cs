@@ -3,7 +3,6 @@ using CYVIVO.Core.Common.Service;
 using CYVIVO.FMEA.Experiences;
 using System;
 using CYVIVO.FMEA.Experiences.ViewModels;
-using CYVIVO.Core.Common.DATACODE;
 
 namespace CYVIVO.FMEA.Experiences
 {

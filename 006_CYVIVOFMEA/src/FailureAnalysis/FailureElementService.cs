@@ -9,6 +9,7 @@ using CYVIVO.FMEA.MsrFmea;
 using CYVIVO.FMEA.ProcessFmea;
 using CYVIVO.FMEA.Standards;
 using Settings = CYVIVO.FMEA.Common.Settings;
+using CYVIVO.FMEA.FmeaRangePlans;
 
 namespace CYVIVO.FMEA.FailureAnalysis
 {

@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.FMEA.FmeaRangePlans;
-using CYVIVO.FMEA.FmeaRangePlans.Metadata;
 using CYVIVO.FMEA.Standards;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;

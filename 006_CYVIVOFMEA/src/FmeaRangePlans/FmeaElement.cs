@@ -4,7 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Runtime;
 using CYVIVO.Common;
 using CYVIVO.Items;
 using CYVIVO.Tech;

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.Constraint;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using System;

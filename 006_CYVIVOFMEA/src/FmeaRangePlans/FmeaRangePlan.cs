@@ -115,8 +115,8 @@ namespace CYVIVO.FMEA.FmeaRangePlans
             set { SetRefId(ResponsiblePersonIdProperty, value); }
         }
 
-        public static readonly RefEntityProperty<CYVIVO.Resources.Employee> ResponsiblePersonProperty = P<FmeaRangePlan>.RegisterRef(e => e.ResponsiblePerson, ResponsiblePersonIdProperty);
-        public CYVIVO.Resources.Employee ResponsiblePerson
+        public static readonly RefEntityProperty<CYVIVO.Resources.Employees.Employee> ResponsiblePersonProperty = P<FmeaRangePlan>.RegisterRef(e => e.ResponsiblePerson, ResponsiblePersonIdProperty);
+        public CYVIVO.Resources.Employees.Employee ResponsiblePerson
         {
             get { return GetRefEntity(ResponsiblePersonProperty); }
             set { SetRefEntity(ResponsiblePersonProperty, value); }

@@ -10,7 +10,6 @@ using System.Text;
 using CYVIVO.FMEA.FailureAnalysis;
 using CYVIVO.Core.Common;
 using CYVIVO.Common;
-using CYVIVO.Common.Util;
 using CYVIVO.Domain;
 
 namespace CYVIVO.FMEA.FunctionAnalysis

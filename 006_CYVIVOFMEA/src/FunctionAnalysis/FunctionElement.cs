@@ -1,11 +1,8 @@
-using CYVIVO.Dependency.Mapper.Utils;
-using CYVIVO.Dependency.QueryCriteria;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.FMEA.Common;
 using CYVIVO.FMEA.FmeaRangePlans;
 using CYVIVO.FMEA.Standards;
-using CYVIVO.FMEA.StructureAnalysis;
 using System;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

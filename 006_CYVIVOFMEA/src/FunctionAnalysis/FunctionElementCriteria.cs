@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.FMEA.Common;
-using CYVIVO.FMEA.DesignFmea.ViewModel;
 using CYVIVO.FMEA.FmeaElementCore;
 using CYVIVO.FMEA.FmeaRangePlans;
 using CYVIVO.FMEA.Standards;

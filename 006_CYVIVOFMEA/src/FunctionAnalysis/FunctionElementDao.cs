@@ -3,9 +3,7 @@ using CYVIVO.Core.Common.Dao;
 using CYVIVO.Domain;
 using CYVIVO.FMEA.DesignFmea;
 using CYVIVO.FMEA.FmeaRangePlans;
-using CYVIVO.FMEA.StructureAnalysis;
 using System.Linq;
-using CYVIVO.SEPA;
 using CYVIVO.ManagedProperty;
 
 namespace CYVIVO.FMEA.FunctionAnalysis

@@ -1,5 +1,4 @@
 using CYVIVO.Core.Common.Service;
-using CYVIVO.Dependency.QueryCriteria;
 using CYVIVO.FMEA.Common;
 using CYVIVO.FMEA.DesignFmea;
 using CYVIVO.FMEA.DesignFmea.DesignFmeaFunction.Validators;
@@ -8,8 +7,6 @@ using CYVIVO.FMEA.FunctionAnalysis.ViewModel;
 using CYVIVO.FMEA.MsrFmea;
 using CYVIVO.FMEA.ProcessFmea;
 using CYVIVO.FMEA.Standards;
-using CYVIVO.Tech.Scene;
-using CYVIVO.Tech.CYVIVO_Tasks;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Common;

@@ -248,7 +248,7 @@ namespace CYVIVO.FMEA.MsrFmea
 			// Every property is mapped to the table except SelectNodeProperty, which stays in
 			// memory only.
 			Meta.MapTable("FMEA_MSR_ELEMENT")
-                    .MapAllPropertiesExcept(SelectNodeProperty);
+                    .MapAllPropertiesExcept(MsrFmeaElement.SelectNodeProperty);
 
             // Phantoms are enabled, so deleted rows are kept and marked rather than removed.
             Meta.EnablePhantoms();

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Data;
+using CYVIVO.Common;
 
 namespace CYVIVO.FMEA.MsrFmea
 {

@@ -1,9 +1,7 @@
 using CYVIVO.Core.Common.Dao;
-using CYVIVO.Data.Config;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
-using CYVIVO.Tools.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Runtime;
 
 namespace CYVIVO.FMEA.MsrFmea
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using OLinq = CYVIVO.Domain.OQL;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Core.Common.Dao;

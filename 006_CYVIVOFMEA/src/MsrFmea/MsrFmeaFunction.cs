@@ -4,9 +4,7 @@ using CYVIVO.FMEA.Standards;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.FMEA.Core.FeatureCore;
-using CYVIVO.Text;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MetaData.Entities;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.FMEA.MsrFmea

@@ -1,8 +1,5 @@
-using CYVIVO.PolicyInjection;
 using CYVIVO.ObjectModel;
-using CYVIVO.I18N;
 using CYVIVO.Domain;
-using CYVIVO.MetaData;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.FMEA.MsrFmea

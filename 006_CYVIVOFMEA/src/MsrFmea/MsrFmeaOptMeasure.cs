@@ -3,9 +3,7 @@ using CYVIVO.Domain;
 using CYVIVO.FMEA.Core.OptimizationCore;
 using CYVIVO.FMEA.Standards;
 using CYVIVO.ObjectModel;
-using CYVIVO.Text;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MetaData.Entities;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
 

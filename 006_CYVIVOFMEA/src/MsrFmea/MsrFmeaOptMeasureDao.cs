@@ -1,4 +1,3 @@
-using OLinq = CYVIVO.Domain.OQL;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Core.Common.Dao;

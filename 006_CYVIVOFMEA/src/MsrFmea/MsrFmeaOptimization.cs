@@ -4,9 +4,7 @@ using CYVIVO.Domain;
 using CYVIVO.FMEA.Standards.ApStandards;
 using CYVIVO.FMEA.Core.OptimizationCore;
 using CYVIVO.ObjectModel;
-using CYVIVO.Text;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MetaData.Entities;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
 

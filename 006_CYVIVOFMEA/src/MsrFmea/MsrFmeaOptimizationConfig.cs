@@ -1,9 +1,6 @@
-using CYVIVO.PolicyInjection;
 using CYVIVO.ObjectModel;
-using CYVIVO.I18N;
 using CYVIVO.Domain;
 using CYVIVO.FMEA.Core.OptimizationCore;
-using CYVIVO.MetaData;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.FMEA.MsrFmea

@@ -178,7 +178,7 @@ namespace CYVIVO.FMEA.Optimizations
             {
                 foreach (MsrFmeaOptimization optimization in element.OptimizationList)
                 {
-                    if (optimization.ApLevel == ApStandards.ApLevel.High || optimization.ApLevel == ApStandards.ApLevel.Middle)
+                    if (optimization.ApLevel == Standards.ApStandards.ApLevel.High || optimization.ApLevel == Standards.ApStandards.ApLevel.Middle)
                     {
                         //必须输入优化措施
                         if (optimization.MeasureList.IsNotEmpty())
@@ -462,7 +462,7 @@ namespace CYVIVO.FMEA.Optimizations
             FmeaExpElementDetail.Detection = riskAcion?.Detection;
             // A missing risk action or missing AP is stored as Low, so Low in the library also
             // covers "not rated".
-            if (riskAcion != null && riskAcion.ApLevel.HasValue) FmeaExpElementDetail.ApLevel = riskAcion.ApLevel.Value; else FmeaExpElementDetail.ApLevel = ApStandards.ApLevel.Low;
+            if (riskAcion != null && riskAcion.ApLevel.HasValue) FmeaExpElementDetail.ApLevel = riskAcion.ApLevel.Value; else FmeaExpElementDetail.ApLevel = Standards.ApStandards.ApLevel.Low;
             FmeaExpElementDetail.PreventMeasure = measure.PreventMeasure;
             FmeaExpElementDetail.DetectMeasure = measure.DetectMeasure;
             FmeaExpElementDetail.PlanFinishTime = measure.PlanFinishTime;
@@ -471,7 +471,7 @@ namespace CYVIVO.FMEA.Optimizations
             FmeaExpElementDetail.OptSeverity = optimization?.Severity;
             FmeaExpElementDetail.OptOccurance = optimization?.Occurance;
             FmeaExpElementDetail.OptDetection = optimization?.Detection;
-            if (optimization != null && optimization.ApLevel.HasValue) FmeaExpElementDetail.OptApLevel = optimization.ApLevel.Value; else FmeaExpElementDetail.OptApLevel = ApStandards.ApLevel.Low;
+            if (optimization != null && optimization.ApLevel.HasValue) FmeaExpElementDetail.OptApLevel = optimization.ApLevel.Value; else FmeaExpElementDetail.OptApLevel = Standards.ApStandards.ApLevel.Low;
             FmeaExpElementDetail.Remark = optimization?.Remark;
             // Calling .Value throws when no responsible person is set; measures that passed
             // ValidationMeasureRequire always have one, but measures of Low optimizations pass

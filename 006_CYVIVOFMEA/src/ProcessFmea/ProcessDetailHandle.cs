@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using CYVIVO.Common.ImportHelper;
-using CYVIVO.Core.Security;
 using CYVIVO.Services;
 
 namespace CYVIVO.FMEA.ProcessFmea

@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Core.Common.Domain;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Core.Common.Dao;
-using CYVIVO.Core.Security;
-using CYVIVO.Data.Common;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using CYVIVO.Core.Check;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Resources;
 

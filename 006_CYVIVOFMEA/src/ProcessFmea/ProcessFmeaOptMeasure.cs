@@ -5,7 +5,6 @@ using CYVIVO.ObjectModel;
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-using SaaS.Domain.Infrastructure.Phantoms;
 using CYVIVO.Core;
 using CYVIVO.Core.Common.Dao;
 

@@ -3,7 +3,6 @@ using CYVIVO.FMEA.Core.OptimizationCore;
 using CYVIVO.FMEA.Standards.ApStandards;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.SaaS.Domain.Infrastructure.Phantoms;
 using System;
 using System.Linq.Expressions;
 

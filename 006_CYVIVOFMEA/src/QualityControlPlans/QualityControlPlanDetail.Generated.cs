@@ -3,36 +3,18 @@ using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Localization;
-using CYVIVO.Common.Rules;
-using CYVIVO.Common.Typing;
-using CYVIVO.Domain.EagerLoading;
-using CYVIVO.Domain.EntityState;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Security;
 using CYVIVO.Common;
-using CYVIVO.Kernel;
-using CYVIVO.Common.Data;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.TypeConverters;
-using CYVIVO.Core.Security;
-using CYVIVO.Workflow;
-using CYVIVO.Common.Auth;
 using CYVIVO.Core.Common.Dao;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.FMEA.QualityControlPlans;
 using CYVIVO.FMEA;
 using CYVIVO.FMEA.ProcessFmea;
-using CYVIVO.FMEA.ProcessFmea.Davies;
-using CYVIVO.FMEA.ProcessFmea.AP;
 using CYVIVO.FMEA.DesignFmea; 
-using CYVIVO.FMEA.DfmeaIssues;
-using CYVIVO.FMEA.DesignFmea.Davies;
-using CYVIVO.FMEA.DesignFmea.AP;
-using CYVIVO.FMEA.ReviewIssue;
-using CYVIVO.FMEA.ControlPlan;
 
 namespace CYVIVO.FMEA.QualityControlPlans
 {

@@ -11,7 +11,7 @@ using CYVIVO.FMEA.Common.Configs;
 using CYVIVO.FMEA.ProcessFmea;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Domain.EagerLoading;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.FMEA.QualityControlPlans
 {

@@ -2,10 +2,7 @@ using System;
 using System.ComponentModel;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Common.Rules;
-using CYVIVO.Services.Dev;
 using CYVIVO.MetaModel;
-using CYVIVO.Common.Data;
 using CYVIVO.Common.NumberRules;
 
 namespace CYVIVO.FMEA.QualityControlPlans

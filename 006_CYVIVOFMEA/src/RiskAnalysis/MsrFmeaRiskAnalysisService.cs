@@ -9,7 +9,6 @@ using CYVIVO.FMEA.Core.RiskCore;
 using CYVIVO.FMEA.FmeaElementCore;
 using CYVIVO.FMEA.FmeaRangePlans;
 using CYVIVO.FMEA.MsrFmea;
-using CYVIVO.FMEA.Policys;
 using CYVIVO.FMEA.Standards;
 using CYVIVO.FMEA.Standards.ApStandards;
 

@@ -2,7 +2,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Database;
 using CYVIVO.FMEA.Standards.SeverityStandards;
 using CYVIVO.FMEA.Standards.OccurStandards;
 

@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.Common;
 using CYVIVO.Core.Common.Dao;
-using CYVIVO.Database;
 using CYVIVO.Domain;
 using System.Collections.Generic;
 using System.Linq;

@@ -5,16 +5,11 @@ using System.Text;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Compare;
 using CYVIVO.Domain.Validation;
-using CYVIVO.ExceptionProcess;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Common.Context;
 using CYVIVO.Core.Common.Dao;
-using CYVIVO.Core.Common.Permission;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Common;
-using CYVIVO.Common.Session;
 using CYVIVO.FMEA.Standards.ApStandards;
 
 namespace CYVIVO.FMEA.Standards

@@ -5,7 +5,6 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.FMEA.Common;
-using CYVIVO.FMEA.FmeaCommon;
 using CYVIVO.FMEA.FmeaElementCore;
 using CYVIVO.FMEA.FmeaRangePlans;
 using CYVIVO.FMEA.FunctionAnalysis;

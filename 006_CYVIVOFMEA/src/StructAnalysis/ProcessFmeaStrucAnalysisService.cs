@@ -2,7 +2,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.FMEA.FmeaRangePlans;
 using CYVIVO.FMEA.ProcessFmea;
-using CYVIVO.FMEA.ReliableEngineering;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;

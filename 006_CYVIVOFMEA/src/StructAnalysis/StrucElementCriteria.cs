@@ -3,8 +3,6 @@ using CYVIVO.FMEA.FmeaRangePlans;
 using CYVIVO.ObjectModel;
 using System;
 using CYVIVO.Domain;
-using CYVIVO.MultiUser;
-using CYVIVO.Database;
 
 namespace CYVIVO.FMEA.StructAnalysis
 {

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.ObjectModel;
-using CYVIVO.Database;
 using CYVIVO.FMEA.FmeaRangePlans;
 
 namespace CYVIVO.FMEA.StructAnalysis

@@ -1,5 +1,6 @@
 using CYVIVO.Defects;
 using CYVIVO.Domain;
+using CYVIVO.EMS.Equipments.Models;
 
 namespace CYVIVO.Elec.MES.EquipFaults
 {

@@ -5,16 +5,9 @@ using System.ComponentModel.DataAnnotations;
 
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MetaModel.Adapter;
 using CYVIVO.ObjectModel;
-using CYVIVO.Elec.Core.Controllers;
-using CYVIVO.CSM.EquTypes;
 using CYVIVO.MetaModel;
-using CYVIVO.CSM.Enterprises;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Barcodes;
-using CYVIVO.CSM.Products;
-using CYVIVO.Doc;
 
 namespace CYVIVO.Elec.MES.Repairs
 {

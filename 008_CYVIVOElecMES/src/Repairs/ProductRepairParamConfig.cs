@@ -1,6 +1,5 @@
 using CYVIVO;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.PersistentModel.Expressions;
 
 namespace CYVIVO.Elec.MES.Repairs
 {

@@ -4,7 +4,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
 using CYVIVO.ManagedProperty;
-using CYVIVO.QMS.Config;
 using CYVIVO.Domain;
 
 namespace CYVIVO.IQC.IqcBills

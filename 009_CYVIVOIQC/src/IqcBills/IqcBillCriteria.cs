@@ -3,7 +3,6 @@ using System;
 using CYVIVO.Common;
 using CYVIVO.CSM.Common;
 using CYVIVO.CSM.Suppliers;
-using CYVIVO.Defects;
 using CYVIVO.Domain;
 
 using CYVIVO.Items;
@@ -17,9 +16,6 @@ using CYVIVO.QMS.ItemInspCharacteristicses;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.EventMessages;
-using CYVIVO.Defects.BillDefectCodes;
-using CYVIVO.QMS.Asns;
-using CYVIVO.DataAuthorization;
 
 namespace CYVIVO.IQC.IqcBills {
     [QueryEntity]

@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 
 using CYVIVO.CSM.Common;
-using CYVIVO.DataAuthorization;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;

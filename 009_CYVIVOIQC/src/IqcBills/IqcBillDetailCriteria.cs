@@ -2,7 +2,6 @@ using System;
 
 using CYVIVO.Common;
 using CYVIVO.CSM.Common;
-using CYVIVO.DataAuthorization;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
 

@@ -12,7 +12,6 @@ using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Warehouses;
 using CYVIVO.QMS.Common;
-using CYVIVO.SystemAdmin;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.IQC.IqcPickBills
@@ -438,7 +437,6 @@ namespace CYVIVO.IQC.IqcPickBills
 	using CYVIVO.Domain;
 	using CYVIVO.ManagedProperty;
 	using CYVIVO.MetaModel;
-    using CYVIVO.SystemAdmin;
 
     /// <summary>
     /// [来料挑选单据] 的实体元对象配置
@@ -476,7 +474,6 @@ namespace CYVIVO.IQC.IqcPickBills
     using CYVIVO.Common.Attachments;
     using CYVIVO.Domain;
     using CYVIVO.MetaModel;
-    using CYVIVO.SystemAdmin;
 
     #region 来料挑选附件
     /// <summary>

@@ -18,7 +18,6 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 	using CYVIVO.Core.Items;
 	using CYVIVO.DataAuth;
 	using CYVIVO.Data;
-	using CYVIVO.Data.Query;
 	using CYVIVO.Data.Transaction;
 	using CYVIVO.Defects;
 	using CYVIVO.Defects.InspectionItems;
@@ -32,6 +31,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 	using CYVIVO.QMS.Configs;
 	using CYVIVO.QMS.Standards;
 	using CYVIVO.Services;
+	using AppRuntime = CYVIVO.AppRuntime;
 	using StringExtension = System.StringExtension; //Don't remove (for string extension)
 	using CYVIVO.Items;
 	using CYVIVO.Items.Items;

@@ -5,13 +5,10 @@ using System.Linq;
 using System.Text;
 using CYVIVO.Common;
 using CYVIVO.Common.Prints;
-using CYVIVO.ObjectModel.I18n;
-using CYVIVO.Core.WorkFlows;
 using CYVIVO.Core.Items;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.ObjectModel;
-using CYVIVO.Core.Suppliers;
 
 namespace CYVIVO.IQC.IqcSupplierShipBills
 {

@@ -7,11 +7,8 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Items;
 using static CYVIVO.Domain.RF;
-using CYVIVO.Core.Companies;
-using CYVIVO.Core.Users;
 using CYVIVO.QMS.Common;
 
-using CYVIVO.SecureKit;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Warehouses;
 

@@ -3,8 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.I18n;
-using CYVIVO.QMS.CheckValues;
 using System.ComponentModel;
 using System.Linq;
 

@@ -195,7 +195,6 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 	using CYVIVO.Domain;
 	using CYVIVO.ManagedProperty;
 	using CYVIVO.MetaModel;
-    using CYVIVO.SystemAdmin;
 
     /// <summary>
     /// [供应商出货检验值] 的实体元对象配置

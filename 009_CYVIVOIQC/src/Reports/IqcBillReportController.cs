@@ -1,9 +1,6 @@
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Common;
-using CYVIVO.Common.Authoriztions;
-using CYVIVO.Common.Documents;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Common.EntityNote;
 using CYVIVO.Data;
 using CYVIVO.DataAuth;
 using CYVIVO.EventMessages;
@@ -12,7 +9,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
-using CYVIVO.DataAuth.ViewPropertyDataAuths;
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
 using CYVIVO.Domain.Validation;
@@ -20,7 +16,6 @@ using CYVIVO.IQC.IqcBills;
 using CYVIVO.Items;
 using CYVIVO.QMS.Common;
 using CYVIVO.Warehouses;
-using CYVIVO.Data.Common.Sql;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 

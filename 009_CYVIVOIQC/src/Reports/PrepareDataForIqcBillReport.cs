@@ -1,10 +1,7 @@
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Common;
-using CYVIVO.Common.Authoriztions;
-using CYVIVO.Common.Documents;
 using System;
 using System.ComponentModel;
-using CYVIVO.DataAuth.ViewPropertyDataAuths;
 using CYVIVO.Domain;
 using CYVIVO.IQC.IqcBills;
 using CYVIVO.Items;

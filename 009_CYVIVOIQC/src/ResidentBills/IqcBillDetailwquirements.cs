@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using System.Linq;
 using CYVIVO.Common.Configs;
-using CYVIVO.Core.Accounts;
-using CYVIVO.Core.QMS;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

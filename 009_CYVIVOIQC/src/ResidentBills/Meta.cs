@@ -17,19 +17,8 @@ using CYVIVO.QMS.Configs;
 using CYVIVO.QMS.ItemInspCharacteristicses;
 using CYVIVO.Items;
 using CYVIVO.IQC.Common;
-using CYVIVO.IQC.IqcConfigures;
 using CYVIVO.DataAuth;
-using CYVIVO.Unities.Sets;
-using CYVIVO.Module;
-using CYVIVO.Module.WorkFlows;
-using CYVIVO.Defects;
 using CYVIVO.Domain.ORM;
-using CYVIVO.QMS.DefectCodes;
-using CYVIVO.Unities.Domain;
-using CYVIVO.MessageCore;
-using CYVIVO.ManagedProperty.Validation;
-using CYVIVO.WorkBench.Reports;
-using CYVIVO.ORMapping;
 
 #region 关联对象
 

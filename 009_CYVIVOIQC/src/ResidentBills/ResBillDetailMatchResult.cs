@@ -5,8 +5,6 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
 using CYVIVO.Common;
-using CYVIVO.Common.Extend;
-using CYVIVO.Defects.InspectionItems.QMS;
 using CYVIVO.Services;
 
 namespace CYVIVO.IQC.ResidentBills

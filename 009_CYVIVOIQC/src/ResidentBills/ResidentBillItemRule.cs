@@ -4,7 +4,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
-using CYVIVO.Design;
 using CYVIVO.QMS.Common;
 using CYVIVO.Services;
 using CYVIVO.Items;

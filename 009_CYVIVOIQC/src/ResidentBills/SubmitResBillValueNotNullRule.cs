@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using CYVIVO.Core.QMS;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

@@ -10,9 +10,7 @@ using CYVIVO.CSM.Suppliers;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
 using CYVIVO.Common;
-using CYVIVO.Common.Extend;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Services;
 
 namespace CYVIVO.IQC.ResidentBills

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using CYVIVO.Core.QMS;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;

@@ -3,8 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using System;
 using System.ComponentModel;
-using System.ComponentModel.Composition;
-using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 
 namespace CYVIVO.PO.PurchaseOrders

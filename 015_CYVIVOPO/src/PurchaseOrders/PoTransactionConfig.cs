@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.ComponentModel.Composition;
 using System.Linq.Expressions;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;

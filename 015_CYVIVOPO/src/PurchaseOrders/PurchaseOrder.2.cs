@@ -7,7 +7,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Warehouses;
-using CYVIVO.Workflow;
 using CYVIVO.MetaModel;
 using CYVIVO.Common.Configs;
 

@@ -2,22 +2,12 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Rule;
-using CYVIVO.Rule.Commands;
-using CYVIVO.Extension.Components;
-using CYVIVO.Workflow;
 using CYVIVO.WMS;
 using CYVIVO.Warehouses;
 using CYVIVO.EventMessages;
 using CYVIVO.Items;
 using CYVIVO.Packages;
-using CYVIVO.ApplicationContext;
-using CYVIVO.Metadata;
-using CYVIVO.Inventory.ErpClient;
 using CYVIVO.Common;
-using CYVIVO.Inventory.Capacity;
-using static CYVIVO.Warehouses.InventoryChangedEvent;
-using CYVIVO.Packages.Logging;
 
 namespace CYVIVO.PO.PurchaseOrders {
 	/// <summary>

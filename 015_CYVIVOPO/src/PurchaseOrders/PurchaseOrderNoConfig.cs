@@ -5,8 +5,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using System;
 using System.ComponentModel;
-using System.ComponentModel.Composition;
-using System.Linq.Expressions;
 
 namespace CYVIVO.PO.PurchaseOrders
 {

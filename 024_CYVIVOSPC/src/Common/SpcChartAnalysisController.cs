@@ -1,5 +1,5 @@
-using CYVIVO.Base;
 using CYVIVO.SPC.Common.SpcChartHelper;
+using CYVIVO.Domain;
 
 namespace CYVIVO.SPC.Common
 {

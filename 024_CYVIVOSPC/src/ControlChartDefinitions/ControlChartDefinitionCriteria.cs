@@ -1,3 +1,4 @@
+using CYVIVO.SPC.AnalyzerManagement;
 namespace CYVIVO.SPC.ControlChartDefinitions
 {
     using System;

@@ -10,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using CYVIVO.SPC.AnalyzerManagement;
 
 namespace CYVIVO.SPC.ControlChartDefinitions
 {

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.ManagedProperty;
-using CYVIVO.IScript;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common;
 using CYVIVO.Core;

@@ -2,13 +2,10 @@ using System;
 using CYVIVO.SPC.ControlChartDefinitions;
 using CYVIVO.Domain;
 using System.Linq;
-using CYVIVO.Extensions;
-using CYVIVO.Data.Expressions;
 using CYVIVO.ManagedProperty;
 using System.Linq.Expressions;
 using CYVIVO.SPC.InputDatas;
 using CYVIVO.SPC.MonitorItems;
-using CYVIVO.ControlChart.Common;
 
 namespace CYVIVO.SPC.ControlChartRules
 {

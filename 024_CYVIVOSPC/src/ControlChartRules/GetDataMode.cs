@@ -17,7 +17,8 @@ namespace CYVIVO.SPC.ControlChartRules
         /// 手工获取
         /// </summary>
         [Label("手工录入")]
-        Manual
+        Manual,
+        Auto = Automatic
 
     }
 }

@@ -1,4 +1,3 @@
-using CYVIVO.ControlChart.Common;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;

@@ -1,4 +1,3 @@
-using CYVIVO.Domain.DataAccess;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 

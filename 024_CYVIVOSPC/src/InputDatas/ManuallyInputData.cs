@@ -7,6 +7,7 @@ using CYVIVO.Senders;
 using CYVIVO.SPC.ControlChartRules;
 using CYVIVO.SPC.InspectionStations;
 using CYVIVO.SPC.MonitorItems;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.SPC.InputDatas
 {

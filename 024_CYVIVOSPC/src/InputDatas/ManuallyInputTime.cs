@@ -1,4 +1,3 @@
-using CYVIVO.ControlChart;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Linq.Expressions;
 
 using CYVIVO.Domain;
-using CYVIVO.Domain.Linq;
-using CYVIVO.Domain.IData.Expressions;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;

@@ -3,8 +3,6 @@ using CYVIVO.Resources.Employees;
 using System.Linq.Expressions;
 
 using CYVIVO.Domain;
-using CYVIVO.Domain.Linq;
-using CYVIVO.Domain.IData.Expressions;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using System.Runtime.CompilerServices;

@@ -1,13 +1,10 @@
 using System;
 using CYVIVO.ComponentModel;
-using CYVIVO.Consumers;
 using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MessageMaker;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.SPC.Backgrounds;
 
 
 

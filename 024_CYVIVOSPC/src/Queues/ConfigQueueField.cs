@@ -6,7 +6,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.RuntimeL10N;
 using CYVIVO.SPC.DataBases;
 using CYVIVO.SPC.InspectionStations;
 

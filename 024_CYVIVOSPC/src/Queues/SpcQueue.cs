@@ -1,28 +1,15 @@
 using System;
 using System.Linq;
 using CYVIVO.ComponentModel;
-using CYVIVO.ComponentModel.Caching;
-using CYVIVO.Consumers;
 using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MessageMaker;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.RuntimeModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.RuntimeL10N;
-using CYVIVO.SPC.Backgrounds;
-using CYVIVO.SPC.Backgrounds.ActionSubscribers;
 using CYVIVO.SPC.Common;
 using CYVIVO.SPC.DataBases;
-using CYVIVO.UserContext;
 using System.Data;
-using CYVIVO.DataSources.EFCore;
-using CYVIVO.Domain.Caches;
-using CYVIVO.Messages.BusAgents;
-using CYVIVO.Messages.EventBus;
 using Newtonsoft.Json;
-using CYVIVO.SPC.Queues.MetaConverts;
 
 namespace CYVIVO.SPC.Queues
 {

@@ -3,10 +3,7 @@ using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
-using CYVIVO.ECAP;
-using CYVIVO.ECAP.Services;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Permission;
 using CYVIVO.SPC.SamplingRtas;
 
 namespace CYVIVO.SPC.SamplingRtas

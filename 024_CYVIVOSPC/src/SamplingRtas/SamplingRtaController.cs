@@ -3,8 +3,6 @@ using System.Linq;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.ECAP;
-using CYVIVO.ECAP.Services;
 using CYVIVO.Common.Queues;
 using CYVIVO.SPC.Common;
 

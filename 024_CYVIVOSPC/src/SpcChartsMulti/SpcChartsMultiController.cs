@@ -1,8 +1,6 @@
 using CYVIVO.ControlChart;
-using CYVIVO.Core.Bus;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Bll;
 using CYVIVO.Domain.Validation;
 using System;
 using System.Collections.Generic;
@@ -11,8 +9,6 @@ using CYVIVO.SPC.ControlChartDefinitions;
 using CYVIVO.SPC.ControlChartRules;
 using CYVIVO.SPC.SpcChartsMulti.ViewModels;
 using CYVIVO.SPC.Common.EventModels;
-using CYVIVO.SPC.ManuallyInputDatas;
-using CYVIVO.SPC.Query;
 
 namespace CYVIVO.SPC.SpcChartsMulti {
 

@@ -31,6 +31,7 @@ using CYVIVO.Shared;
 using CYVIVO.Enums;
 using CYVIVO.Items;
 using StringExtension = System.StringExtension;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.INV.Adjust
 {

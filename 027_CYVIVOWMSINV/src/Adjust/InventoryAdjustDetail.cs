@@ -1,6 +1,5 @@
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
-using CYVIVO.ExtendModelStandard;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.MetaModel;

@@ -12,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WMS.INV.Adjust
 {

@@ -3,7 +3,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Util;
 using CYVIVO.WMS.Common;
 using CYVIVO.Items;
 using CYVIVO.Inventory.Commom;

@@ -13,6 +13,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.ObjectModel.Validation;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.INV.Adjust
 {

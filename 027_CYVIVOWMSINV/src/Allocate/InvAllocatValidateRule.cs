@@ -2,28 +2,16 @@ using CYVIVO;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.WMS;
-using CYVIVO.Common.Log;
 using CYVIVO.Domain;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.Resources.Warehouses;
 using CYVIVO.Domain.Validation;
-using CYVIVO.WMS.INV.LotLpnOnhand;
 using CYVIVO.ObjectModel;
-using CYVIVO.Domain.UnitOfWork;
-using CYVIVO.Resources.Plans;
 using CYVIVO.WMS.Common;
-using CYVIVO.Resources.Machines;
-using CYVIVO.Resources.Equipments;
-using CYVIVO.Resources.Teams;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Resources.Customers;
-using CYVIVO.Resources.Vendors;
 using CYVIVO.WMS.INV.Allocate;
 using System.Security.AccessControl;
 using System.ComponentModel;
-using CYVIVO.Core.Lots;
-using CYVIVO.Core.CommonEntity;
 using CYVIVO.Core.Enums;
 
 

@@ -13,7 +13,6 @@ using System.IO;
 using CYVIVO.WMS.Inventorys.Interface;
 using CYVIVO.Inventory.Count;
 using CYVIVO.Inventory.Transactions;
-using X = CYVIVO.Inventory.Transactions.InvTransAttribute;
 using CYVIVO.Inventory.Batch;
 using CYVIVO.Items;
 using CYVIVO.Packages;

@@ -31,6 +31,7 @@ using CYVIVO.Items.LotLpn;
 using CYVIVO.Warehouses;
 using System.Data;
 using CYVIVO.WMS.Shipment.Allocate;
+using CYVIVO.Data;
 
 #endregion
 

@@ -3,22 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Enums;
-using CYVIVO.Application.Enums;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Services;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Core.Extentions;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.StorageLocations;
-using CYVIVO.WMS.Onhands;
 using CYVIVO.Inventory;
-using CYVIVO.Inventory.Infrastructures;
-using CYVIVO.WMS.INV.Services;
-using CYVIVO.WMS.INV.Services.V10;
-using CYVIVO.WMS.Warehouses;
 using CYVIVO.WMS.Labels;
+using CYVIVO.Data;
 
 namespace CYVIVO.WMS.INV.Allocate
 {

@@ -1,14 +1,10 @@
-using CYVIVO.Composition;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Programs;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Expressions;
 using CYVIVO.WMS.Common;
 using CYVIVO.Common;
-using CYVIVO.WMS.Shipment.ShipPlan;
 namespace CYVIVO.WMS.INV.Allocate
 {
     /// <summary>

@@ -29,6 +29,7 @@ namespace CYVIVO.WMS.INV.Allocate
     using CYVIVO.WMS.IN;
     using System.Data;
     using CYVIVO.Lookups;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
     public partial class InventoryAllocateUploadController : DomainController
     {

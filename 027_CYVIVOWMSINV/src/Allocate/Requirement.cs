@@ -1,10 +1,8 @@
 using System;
 using CYVIVO;
 using CYVIVO.Domain;
-using CYVIVO.Permissions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.WF;
 using CYVIVO.Warehouses;
 using CYVIVO.Items;
 using CYVIVO.Inventory.Strategy;

@@ -10,6 +10,7 @@ using CYVIVO.Warehouses;
 using CYVIVO.WMS.Receipt;
 using Newtonsoft.Json;
 using System;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.INV.BorrowLend
 {

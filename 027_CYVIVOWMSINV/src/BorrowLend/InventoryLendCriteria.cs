@@ -7,7 +7,6 @@ namespace CYVIVO.WMS.INV.BorrowLend
     using CYVIVO.Inventory;
     using CYVIVO.Inventory.Transactions;
     using CYVIVO.Inventory.Onhands;
-    using CYVIVO.Utility;
     using CYVIVO.ManagedProperty;
     using CYVIVO.Warehouses;
     using CYVIVO.Resources.Enterprises;

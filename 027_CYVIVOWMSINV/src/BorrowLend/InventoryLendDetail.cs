@@ -4,7 +4,6 @@ namespace CYVIVO.WMS.INV.BorrowLend
     using CYVIVO.ObjectModel;
     using CYVIVO.Core;
     using CYVIVO.MetaModel;
-    using CYVIVO.WMS.Manufacture;
     using CYVIVO.Domain;
     using CYVIVO.WMS.Common;
     using CYVIVO.Inventory;

@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.DomainModelBuilder;
 
 namespace CYVIVO.WMS.INV.BorrowLend
 {

@@ -3,24 +3,22 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.Prints;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Exceptions;
 using CYVIVO.Domain;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.Inventory.Task;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MooExceptions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
 using CYVIVO.ShipPlan;
-using CYVIVO.ShipPlan.Release;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Receipt.ProductPutIn;
-using CYVIVO.WMS.Shipment.Allocate;
 using System;
 using System.ComponentModel.DataAnnotations;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
+using MaxLengthAttribute = CYVIVO.Domain.MaxLengthAttribute;
+using RequiredAttribute = CYVIVO.Domain.RequiredAttribute;
 
 namespace CYVIVO.WMS.INV.Count
 {

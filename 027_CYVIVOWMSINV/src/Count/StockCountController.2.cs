@@ -19,7 +19,6 @@ using CYVIVO.Items;
 using CYVIVO.WMS.INV.Web;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Common.CacheHelper;
-using CacheKeys = CYVIVO.Inventory.CacheHelper.CacheKeys;
 using CYVIVO.Inventory.Locations;
 using CYVIVO.WMS.INV.Web.Count;
 using CYVIVO.Inventory.Locations.Web;

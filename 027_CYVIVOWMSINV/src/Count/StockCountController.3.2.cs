@@ -34,7 +34,6 @@ using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.Operations;
 using CYVIVO.WMS.MasterData.Controllers;
 using CYVIVO.WMS.Services.MasterData;
-using WorkFlowInstance = CYVIVO.WorkFlow.Base.WorkFlowInstance;
 using CYVIVO.WMS.Services.PdaService;
 
 namespace CYVIVO.WMS.INV.Count

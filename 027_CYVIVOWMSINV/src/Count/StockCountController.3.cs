@@ -15,6 +15,7 @@ using CYVIVO.WMS.Shipment;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.INV.Count
 {

@@ -20,6 +20,7 @@ using CYVIVO.Rbac;
 using CYVIVO.RecordSettings.Refers;
 using CYVIVO.Warehouses.Refers;
 using CYVIVO.Inventory.Refers;
+using CYVIVO.Data;
 
 namespace CYVIVO.WMS.INV.Count
 {

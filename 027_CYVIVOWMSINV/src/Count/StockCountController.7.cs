@@ -5,7 +5,6 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Core.LookupTypes;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Items;

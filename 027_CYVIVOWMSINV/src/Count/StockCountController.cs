@@ -7,31 +7,20 @@ using CYVIVO;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.CoreAttributes;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Event;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
-using CYVIVO.Inventory.Piles.Events;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.Inventory.Task;
-using CYVIVO.Inventory.Task.Jobs;
 using CYVIVO.MetaModel;
-using CYVIVO.Query;
-using CYVIVO.Domain.DataAcessControl;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Resources.SiTenants;
-using CYVIVO.DataSharding;
 using CYVIVO.Warehouses.Stations;
 using CYVIVO.Warehouses.Warehouses;
-using CYVIVO.Warehouses.Warehouses.Events;
-using CYVIVO.Warehouses.Warehouses.Jobs;
 using CYVIVO.Items;
-using CYVIVO.DataAccess;
 
 namespace CYVIVO.WMS.INV.Count
 {

@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using CYVIVO.Domain;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Inventory.Onhands.Commands;
-using CYVIVO.Core.Trxs;
 using CYVIVO.Core.Enums;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Items;

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 
 using System.Linq;
 using CYVIVO.Services;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.INV.Count
 {

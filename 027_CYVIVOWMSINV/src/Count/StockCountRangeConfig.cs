@@ -1,7 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.WMS.INV.Checks;
 
 namespace CYVIVO.WMS.INV.Count
 {

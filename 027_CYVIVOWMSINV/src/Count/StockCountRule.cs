@@ -5,6 +5,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using System;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.INV.Count
 {

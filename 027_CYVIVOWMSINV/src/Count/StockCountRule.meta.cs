@@ -1,8 +1,6 @@
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Chart;
 using CYVIVO.Domain.Query;
-using CYVIVO.Domain.Query.Linq;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using System.Linq.Expressions;

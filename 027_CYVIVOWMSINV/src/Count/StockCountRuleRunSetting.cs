@@ -3,7 +3,6 @@ using CYVIVO.Warehouses;
 using CYVIVO.Items;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.ComponentModel.L10N;
 using CYVIVO.Resources.CalendarSchemes;
 using CYVIVO.ManagedProperty;
 using Newtonsoft.Json;

@@ -3,7 +3,7 @@ using CYVIVO.ComponentModel;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Services;
-using CYVIVO.ComponentModel.L10N;
+using System.ComponentModel;
 
 namespace CYVIVO.WMS.INV.Count
 {

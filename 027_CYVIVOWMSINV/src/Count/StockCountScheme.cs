@@ -1,4 +1,3 @@
-using CYVIVO.Database;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
@@ -8,7 +7,6 @@ using CYVIVO.Inventory.Task;
 using CYVIVO.Items;
 using CYVIVO.Resources;
 using CYVIVO.Resources.Employees;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
 using System;

@@ -1,6 +1,5 @@
 using System;
 using System.Linq.Expressions;
-using CYVIVO.Core.Resources;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS.Common;

@@ -1,36 +1,22 @@
 using System;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
-using CYVIVO.Common.Data;
-using CYVIVO.Common.MasterData;
-using CYVIVO.Common.Notifications;
 using CYVIVO.Common.Prints;
-using CYVIVO.Common.Services;
-using CYVIVO.Common.Services.Criteria;
-using CYVIVO.Common.Sorting;
 using CYVIVO.Domain;
-using CYVIVO.Inventory.FrozenRecord;
-using CYVIVO.Inventory.Tasks;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Common;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Packages.Packaging;
-using CYVIVO.QualityCommon;
 using CYVIVO.Resources;
-using CYVIVO.Resources.Employees.Data;
-using CYVIVO.ShipPlan.Data;
 using CYVIVO.EventMessages;
-using CYVIVO.ObjectQuery;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.INV.Frozen;
 using CYVIVO.WMS.Common;
-using CYVIVO.CSM.Serial.Data;
-using CYVIVO.Serials;
 using CYVIVO.WMS.INV.Frozen.Configs;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WMS.INV.Frozen
 {

@@ -5,8 +5,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 using CYVIVO.Common;
-using CYVIVO.Core.Origins;
-using CYVIVO.Core.Trxs;
 
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;

@@ -1,24 +1,12 @@
 using System;
 
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.MessagePacks;
-using CYVIVO.Controllers;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
-using CYVIVO.Inventory.Common;
-using CYVIVO.Inventory.Diagnostics;
-using CYVIVO.Inventory.ExtPropValue;
-using CYVIVO.Inventory.Lots;
-using CYVIVO.Inventory.Locations;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Inventory.Options;
-using CYVIVO.Inventory.Statuses;
-using CYVIVO.Inventory.StorerExtension;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Inventory.Utils;
 using CYVIVO.Items;
-using CYVIVO.MasterData;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Warehouses;
@@ -26,12 +14,9 @@ using CYVIVO.Warehouses.Configs;
 using CYVIVO.WorkFlow;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Inspections;
-using CYVIVO.WMS.INV.Common;
-using CYVIVO.WMS.INV.Exceptions;
 using CYVIVO.WMS.INV.Inspection.Configs;
-using CYVIVO.WMS.INV.Utils;
 using CYVIVO.WMS.Labels;
-using CYVIVO.EventMessages.Warehouses;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.INV.Inspection
 {

@@ -9,7 +9,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory;
 using CYVIVO.Items;
-using CYVIVO.Warehouses.Resources;
 using CYVIVO.Warehouses;
 using CYVIVO.Rbac;
 

@@ -12,7 +12,7 @@ using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.WorkFlow.Base;
 using CYVIVO.Items;
-using CYVIVO.Warehouses.Resources;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.INV.Inspection
 {
@@ -35,7 +35,7 @@ namespace CYVIVO.WMS.INV.Inspection
         public IqcRecheck()
         {
             // Default result assigned before any user input.
-            InspectionResult = InspectionResult.HGe;
+            InspectionResult = CYVIVO.Common.InspectionResult.HG;
             //默认日期校验都有效
             IsProductDate = InputType.Valid;
             // The flag properties are nullable, so these assignments are what keep a new record

@@ -44,6 +44,7 @@ using CYVIVO.Threading;
 using CYVIVO.WMS.INV.Allocate.Dapper;
 using CYVIVO.WMS.INV.Datas;
 using CYVIVO.WMS.INV.Interfaces.endPoints;
+using SNState = CYVIVO.WMS.Common.SNState;
 using static CYVIVO.WMS.INV.Exceptions.Exceptions;
 
 namespace CYVIVO.WMS.INV.Interfaces

@@ -51,7 +51,6 @@ using CYVIVO.EventMessages.ErpUpdaLoad;
 
 namespace CYVIVO.WMS.INV.Interfaces
 {
-    using CM = WMS.Interfaces.CommonInterfaceData;
 
     public partial class InvAllocateController : DomainController
     {

@@ -42,7 +42,6 @@ using CYVIVO.NOEnums.Errors;
 using CYVIVO.NOEnums.Pickup;
 using CYVIVO.Core.Labels;
 using CYVIVO.WMS.INV.Trans.Dtos;
-using PackingLabel = CYVIVO.WMS.INV.Allocate.PackingLabel;
 using PackingLabelEx = CYVIVO.WMS.Common.PackingLabelEx;
 namespace CYVIVO.WMS.INV.Interfaces
 {

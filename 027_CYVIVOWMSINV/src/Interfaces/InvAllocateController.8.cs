@@ -4,7 +4,6 @@ using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.WMS.INV.Interfaces.Datas;
-using CYVIVO.WMS.TransferLocs.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.Linq;

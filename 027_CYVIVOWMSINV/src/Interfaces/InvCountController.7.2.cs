@@ -31,6 +31,7 @@ using CYVIVO.WMS.Shared;
 using CYVIVO.Core;
 using CYVIVO.WMS.Packages;
 using CYVIVO.WMS.INV.Interfaces.Quest;
+using Item = CYVIVO.Items.Item;
 
 namespace CYVIVO.WMS.INV.Interfaces
 {

@@ -34,6 +34,7 @@ namespace CYVIVO.WMS.INV.Interfaces
 	using CYVIVO.WMS.INV.Move;
 	using CYVIVO.WMS.INV.Interfaces.Datas;
     using CYVIVO.EventMessages.WMS.Inv;
+using AppRuntime = CYVIVO.AppRuntime;
 
     public partial class InvMoveController : DomainController, IInvMove
     {

@@ -68,7 +68,6 @@ using Location = CYVIVO.Inventory.Common.Location;
 using CYVIVO.WMS.Shipment.WhWholeAllotatePick;
 using System.Collections.Concurrent;
 using static CYVIVO.WorkFlow.WFItemComm;
-using DeliveredLabelType = CYVIVO.WMS.Shipment.Queries.DeliveredLabelType;
 using OfficeOpenXml;
 using CYVIVO.WMS.INV.Interfaces.Vo;
 using CYVIVO.Packages.ItemPkgRules;
@@ -81,7 +80,6 @@ using CYVIVO.WMS.INV.Interfaces.Tools.Interfaces;
 using CYVIVO.WMS.INV.MaterialTradeManagement;
 using CYVIVO.WMS.INV.Outsource;
 using CYVIVO.WMS.Outsource.MaterialMerge;
-using WHLocation = CYVIVO.WMS.INV.Interfaces.Datas.WHLocation;
 
 
 namespace CYVIVO.WMS.INV.Interfaces

@@ -46,7 +46,6 @@ using CYVIVO.WMS.TaskDispatching;
 using CYVIVO.WMS.TaskFlows;
 using CYVIVO.WMS.WorkFlow;
 using CYVIVO.WorkFlow.Base;
-using RecheckTypes = CYVIVO.Recheck.Common.Types;
 using CYVIVO.WMS.Interfaces;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Stopping;

@@ -54,6 +54,8 @@ using CYVIVO.VELMERIX.NoticeMq.Services;
 using CYVIVO.EventMessages.VELMERIX.Onhands;
 using CYVIVO.EventMessages.Datas.WMS.Onhands;
 using CYVIVO.EventMessages.WMS.Data;
+using SNState = CYVIVO.WMS.Common.SNState;
+using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
 namespace CYVIVO.WMS.INV.Interfaces
 {
     public partial class InvMoveController : DomainController, IInvMove

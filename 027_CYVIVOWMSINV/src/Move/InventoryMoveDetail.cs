@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
-using CYVIVO.Exceptions;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Items;

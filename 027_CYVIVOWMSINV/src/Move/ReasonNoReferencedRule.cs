@@ -1,7 +1,5 @@
 namespace CYVIVO.WMS.INV.Move
 {
-    using CYVIVO.Core.Customers;
-    using CYVIVO.Core.Resources;
     using CYVIVO.Domain;
     using CYVIVO.Domain.Validation;
     using CYVIVO.WMS.INV;
@@ -9,11 +7,7 @@ namespace CYVIVO.WMS.INV.Move
     using CYVIVO.Warehouses;
     using System.ComponentModel;
     using CYVIVO.Inventory;
-    using CYVIVO.WMS.Shipment.OutPlan;
     using CYVIVO.WorkFlow.Base;
-    using CYVIVO.LES.Orders;
-    using CYVIVO.WMS.Receipt.InPlan;
-    using CYVIVO.Recheck.Common;
     using CYVIVO.CSM;
 
     [DisplayName("事务原因删除验证规则")]

@@ -49,6 +49,7 @@ using CYVIVO.WMS.Labels.Datas;
 using CYVIVO.WMS.Statistical;
 using CYVIVO.Items;
 using CYVIVO.Common.Configs;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 using static System.StringExtension;
 using static CYVIVO.AppRuntime;
 

@@ -3,10 +3,8 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Events;
 using CYVIVO.Inventory;
 using CYVIVO.Items;
-using CYVIVO.MeasurementsWithUnit;
 using CYVIVO.Resources;
 using CYVIVO.WMS.Enums;
-using CYVIVO.WMS.Inventory;
 using System;
 using System.ComponentModel;
 

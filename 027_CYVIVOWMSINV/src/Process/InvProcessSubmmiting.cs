@@ -1,12 +1,9 @@
-using CYVIVO.CommandModel;
 using CYVIVO.CSM;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.Items;
-using CYVIVO.MeasurementsWithUnit;
 using CYVIVO.Resources;
-using CYVIVO.Tools;
 using CYVIVO.WMS.Receipt;
 using System;
 using System.Collections.Generic;

@@ -1,25 +1,13 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
-using CYVIVO.Core.Entities;
 using CYVIVO.Domain;
-using CYVIVO.Idx.Basic;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Rules;
-using CYVIVO.Scmp;
 using CYVIVO.Services;
-using CYVIVO.Validation;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.INV.Enginee.Api.Models;
-using CYVIVO.WMS.INV.Picking;
-using CYVIVO.WMS.INV.Report.Dtos;
-using CYVIVO.WMS.INV.Validation;
-using CYVIVO.WMS.Picking.Runtime.Enginee.Api.Dtos;
-using CYVIVO.WMS.Picking.Runtime.Enginee.Api.Response;
-using CYVIVO.WMS.Shipment.Enums;
 using System;
 
 namespace CYVIVO.WMS.INV.Process

@@ -1,10 +1,7 @@
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Scmp;
 using CYVIVO.Services;
-using CYVIVO.WMS.INV.Enginee.Api.Models;
-using CYVIVO.WMS.INV.Validation;
 using System;
 
 namespace CYVIVO.WMS.INV.Process

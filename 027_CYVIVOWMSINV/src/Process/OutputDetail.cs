@@ -1,9 +1,7 @@
-using CYVIVO.CommandModel;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Recheck.Common.Inventorys;
 using CYVIVO.Resources;
 using CYVIVO.WMS.Enums;
 using CYVIVO.WorkFlow.Base;

@@ -10,7 +10,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.Rbac;
 using CYVIVO.Resources;
 using CYVIVO.Services;
-using CYVIVO.Validation;
 using CYVIVO.WMS;
 using CYVIVO.WMS.INV;
 using CYVIVO.Warehouses;

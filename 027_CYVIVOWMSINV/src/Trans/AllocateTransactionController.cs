@@ -1,7 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.Inventory;
-using CYVIVO.Inventory.BasicData;
-using CYVIVO.Inventory.BasicData.LotFeatures;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.Items;
 using CYVIVO.Resources;
@@ -11,7 +9,6 @@ using CYVIVO.Inventory.Transactions;
 using CYVIVO.Rbac;
 using CYVIVO.Packages;
 using CYVIVO.WMS.INV.Allocate;
-using CYVIVO.Inventory.Transactions.InvTransInfos;
 
 namespace CYVIVO.WMS.INV.Trans
 {

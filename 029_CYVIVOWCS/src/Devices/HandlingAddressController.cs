@@ -10,9 +10,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.WMS.INV;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain.Validation;
-using CYVIVO.WCS.Asrs;
 using CYVIVO.Equipments.EquipAccounts;
-using CYVIVO.WMS.Locations;
 
 namespace CYVIVO.WCS.Devices
 {

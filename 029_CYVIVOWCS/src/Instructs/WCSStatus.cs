@@ -3,17 +3,14 @@ using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.Common.Utils;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Common.Plugins;
 using CYVIVO.WCS.Devices;
 using CYVIVO.WCS.Statistics;
 using CYVIVO.ObjectModel;
 using CYVIVO.Rbac.Users;
 using CYVIVO.Equipments;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.Inventory;
 using CYVIVO.Packages;
 using CYVIVO.Resources.Employees;
-using CYVIVO.WMS.Packages;
 
 namespace CYVIVO.WCS.Instructs
 {

@@ -4,12 +4,8 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Services;
 using CYVIVO.WCS.Commom.Datas;
 using CYVIVO.WCS.Devices;
-using CYVIVO.WCS.EventMessages;
-using CYVIVO.WCS.Events;
 using CYVIVO.WCS.Move;
-using CYVIVO.WCS.RouteOperations;
 using CYVIVO.WMS;
-using CYVIVO.WMS.Inventory.DataSets;
 using System.Collections.Generic;
 
 namespace CYVIVO.WCS.Interfaces

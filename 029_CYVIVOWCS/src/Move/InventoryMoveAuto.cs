@@ -1,15 +1,10 @@
 using CYVIVO.Common;
-using CYVIVO.Common.Attributes;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Prints;
-using CYVIVO.Common.UDC;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Packages.Attributes;
-using CYVIVO.Packages.Pkg;
 using CYVIVO.Rbac;
-using CYVIVO.WMS.INV.Base;
 using CYVIVO.WMS.INV.Move;
 using CYVIVO.WMS.INV.Move.Configs;
 using System;

@@ -24,6 +24,7 @@ using CYVIVO.WMS.Common;
 using CYVIVO.WMS.INV.Move;
 using CYVIVO.WMS.INV.Interfaces.Datas;
 using CYVIVO.WMS.INV.Interfaces;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WCS.Move
 {

@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using CYVIVO.Common;
-using CYVIVO.Criterias;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;

@@ -2,7 +2,6 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.MetaModel;
-using CYVIVO.ORM;
 using CYVIVO.Services;
 
 namespace CYVIVO.WCS.Statistics

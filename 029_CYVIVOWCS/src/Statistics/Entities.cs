@@ -1,12 +1,9 @@
 using CYVIVO.Common;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Common.DefaultValues;
-using CYVIVO.Core.Common.Plugins;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Warehouses;
 using CYVIVO.WCS.Instructs;
-using CYVIVO.WMS.WCSReceive;
 
 namespace CYVIVO.WCS.Statistics
 {

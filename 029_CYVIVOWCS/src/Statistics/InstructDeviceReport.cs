@@ -7,9 +7,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using System.Linq.Expressions;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Exceptions;
 using CYVIVO.ObjectModel;
-using CYVIVO.Infrastructure;
 
 namespace CYVIVO.WCS.Statistics
 {

@@ -20,6 +20,7 @@ using CYVIVO.Domain.Validation;
 using System.Xml.Serialization;
 using CYVIVO.CloneManager;
 using CYVIVO.CSM.Suppliers;
+using NotMappedAttribute = CYVIVO.Domain.NotMappedAttribute;
 
 
 namespace CYVIVO.WMS.BottomBuckleWeights

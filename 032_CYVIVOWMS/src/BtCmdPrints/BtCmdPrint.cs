@@ -4,19 +4,10 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Common;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Query;
 using CYVIVO.MetaModel;
-using CYVIVO.Common.DataSources;
-using CYVIVO.Common.DataSources.SqlQueryer;
-using CYVIVO.Common.Orgs;
-using CYVIVO.Common.DataBizRights;
 using CYVIVO.Services;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.ResourceModels;
-using CYVIVO.Common.LanguageDictionaries;
-using CYVIVO.Currencies;
 using CYVIVO.Warehouses.BtCmdPrints;
-using CYVIVO.Common.Csm.Caught;
 
 namespace CYVIVO.WMS.BtCmdPrints
 {

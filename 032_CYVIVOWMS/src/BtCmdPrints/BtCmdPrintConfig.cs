@@ -2,8 +2,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.Common;
-using CYVIVO.Common.Csm.Events;
-using CYVIVO.ObjectModel.Query;
 using CYVIVO.EventMessages;
 using CYVIVO.Warehouses.BtCmdPrints;
 

@@ -3,20 +3,15 @@ using System.Data;
 using System.Linq;
 
 using CYVIVO.Common;
-using CYVIVO.Common.DataSources.SqlQueryer;
-using CYVIVO.Common.DataSources;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.Services.Security;
 using CYVIVO.Warehouses.BtCmdPrints;
 using CYVIVO.Warehouses;
-using CYVIVO.Configurations;
 using CYVIVO;
 using CYVIVO.ObjectModel;
 using CYVIVO.EventMessages;
-using CYVIVO.Common.Csm.Caught;
 
 namespace CYVIVO.WMS.BtCmdPrints
 {

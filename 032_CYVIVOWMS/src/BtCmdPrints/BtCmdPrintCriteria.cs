@@ -1,11 +1,8 @@
 using System;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Query;
 using CYVIVO.Domain;
 using CYVIVO.Common;
-using CYVIVO.Common.CompoundValues;
 using CYVIVO.Services;
-using CYVIVO.Services.Security;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.WMS.BtCmdPrints

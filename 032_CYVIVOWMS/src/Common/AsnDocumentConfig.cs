@@ -1,7 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.CodeTemplate;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 

@@ -9,7 +9,7 @@ namespace CYVIVO.WMS.Common
 	using CYVIVO.MetaModel;
 	using CYVIVO.ObjectModel;
 	using CYVIVO.Services;
-	using CYVIVO.WMS.Receipt.Asns;
+using RootEntityAttribute = CYVIVO.Domain.RootEntityAttribute;
 
     /// <summary>
     /// ASN文档集操作记录。（ASN文档集操作记录）

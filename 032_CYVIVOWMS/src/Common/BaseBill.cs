@@ -3,9 +3,7 @@ using System.Linq.Expressions;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Mes.DomainServices;
 using CYVIVO.MetaModel;
-using CYVIVO.Mes.DomainServices.Repository;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.WMS.Common

@@ -2,16 +2,11 @@ using System;
 
 using CYVIVO;
 
-using CYVIVO.Persistence.Criteria;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Packages;
-using CYVIVO.Warehouses.Inventories;
-using CYVIVO.Warehouses.Locations;
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.InventoryTransactions;
-using CYVIVO.Items.Batches;
 using CYVIVO.Items;
 
 namespace CYVIVO.WMS.Common

@@ -167,6 +167,7 @@ namespace CYVIVO.WMS.Common
         /// </summary>
         [Label("创建")]
         Created = 10,
+        Create = Created,
         [Label("入库")]
         InStorage = 20,
         [Label("出库")]

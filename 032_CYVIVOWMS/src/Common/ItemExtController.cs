@@ -956,13 +956,13 @@ namespace CYVIVO.WMS.Common
             {
                 switch (itemStockData.ShelfLifeUnit)
                 {
-                    case Enums.ShelfLifeUnitEnum.D:
+                    case WMS.Enums.ShelfLifeUnitEnum.D:
                         EndDate = startDate.AddDays(val);
                         break;
-                    case Enums.ShelfLifeUnitEnum.M:
+                    case WMS.Enums.ShelfLifeUnitEnum.M:
                         EndDate = startDate.AddMonths(val);
                         break;
-                    case Enums.ShelfLifeUnitEnum.Y:
+                    case WMS.Enums.ShelfLifeUnitEnum.Y:
                         EndDate = startDate.AddYears(val);
                         break;
                 }

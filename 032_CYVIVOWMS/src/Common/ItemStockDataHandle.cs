@@ -2,17 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO;
 using CYVIVO.MetaModel;
-using CYVIVO.Persistence;
-using CYVIVO.Persistence.Criteria;
 using CYVIVO.Domain;
-using CYVIVO.Persistence.DbObjects;
 using CYVIVO.ObjectModel;
 using CYVIVO.Items;
-using CYVIVO.Bases;
-using CYVIVO.Conditions;
 using CYVIVO.Services;
-using CYVIVO.Items.Boms;
-using CYVIVO.Items.Patterns;
 using CYVIVO.Warehouses;
 
 namespace CYVIVO.WMS.Common

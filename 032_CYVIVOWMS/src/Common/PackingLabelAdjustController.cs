@@ -14,6 +14,7 @@ using CYVIVO.Packages;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Common.Configs;
 using CYVIVO.ObjectModel;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.Common
 {

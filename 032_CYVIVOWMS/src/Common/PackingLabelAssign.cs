@@ -3,14 +3,13 @@ namespace CYVIVO.WMS.Common
     using System;
     using CYVIVO.Domain;
     using CYVIVO.ObjectModel;
-    using CYVIVO.CollectionExtension;
     using CYVIVO.Packages;
-    using CYVIVO.WMS.BaseData;
     using CYVIVO.Items;
     using System.Linq.Expressions;
     using CYVIVO.MetaModel;
     using CYVIVO.WMS.Common;
     using CYVIVO;
+using RootEntityAttribute = CYVIVO.Domain.RootEntityAttribute;
 
     /// <summary>
     /// 包装分配表

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO;
-using CYVIVO.Core.Files;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -645,12 +645,12 @@ namespace CYVIVO.WMS.Common
         /// 保质期单位
         /// </summary>
         [Label("保质期单位")]
-        public static readonly Property<Enums.ShelfLifeUnitEnum> ShelfLifeUnitProperty = P<PrintLabelViewModelBase>.Register(e=>e.ShelfLifeUnit);
+        public static readonly Property<WMS.Enums.ShelfLifeUnitEnum> ShelfLifeUnitProperty = P<PrintLabelViewModelBase>.Register(e=>e.ShelfLifeUnit);
 
         /// <summary>
         /// 保质期单位
         /// </summary>
-        public Enums.ShelfLifeUnitEnum ShelfLifeUnit
+        public WMS.Enums.ShelfLifeUnitEnum ShelfLifeUnit
         {
             // Unit for ShelfLife. For example, a ShelfLife of 12 reads differently depending on
             // the unit chosen here.

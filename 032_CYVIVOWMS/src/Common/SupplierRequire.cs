@@ -1,6 +1,5 @@
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Domain;
-using CYVIVO.Domain.ObjectParser;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;

@@ -13,6 +13,7 @@ namespace CYVIVO.WMS.Common
   using CYVIVO.Core.Common;
   using CYVIVO.WMS.Common.Datas;
   using AppRuntime = CYVIVO.AppRuntime;
+using RootEntityAttribute = CYVIVO.Domain.RootEntityAttribute;
 
   #region 合并源代码:WareHouseExt.cs
   /// <summary>

@@ -5,11 +5,9 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Core;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.Config;
 using CYVIVO.Common;
 using CYVIVO.Common.Sender;
 using CYVIVO.Common.Configs;
-using CYVIVO.WMS.CostCenterApplys.Controllers;
 using CYVIVO.Services;
 
 namespace CYVIVO.WMS.Configs

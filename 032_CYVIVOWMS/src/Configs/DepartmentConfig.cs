@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.MetaModel;
-using CYVIVO.Mes.DomainServices;
 using CYVIVO.Resources.Enterprises;
 using System.ComponentModel;
 

@@ -3,22 +3,13 @@ using System.ComponentModel;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Mes.DomainServices;
 using CYVIVO.MetaModel;
-using CYVIVO.Mes.DomainServices.Repository;
 using CYVIVO.ObjectModel;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Resources;
-using CYVIVO.Core.Address;
-using CYVIVO.CSM.SemiProducts;
 using CYVIVO.Items;
-using CYVIVO.Packages.Materials;
-using CYVIVO.WMS.ShippingOrders;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Packages.Storage.ProductionWarehouses;
-using CYVIVO.Warehouses.Storages;
-using CYVIVO.WMS.TransferOrderChanges;
 using CYVIVO.Warehouses;
 
 namespace CYVIVO.WMS.Containers

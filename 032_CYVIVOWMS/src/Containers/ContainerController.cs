@@ -9,6 +9,7 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.Containers
 {

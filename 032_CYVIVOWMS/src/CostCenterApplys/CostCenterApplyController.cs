@@ -17,6 +17,7 @@ using CYVIVO.WMS.CostCenterApplys.Enums;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.SO;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.CostCenterApplys
 {

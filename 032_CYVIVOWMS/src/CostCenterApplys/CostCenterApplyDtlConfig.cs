@@ -6,9 +6,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Core.ResourceLib;
 using System.ComponentModel.DataAnnotations;
-using CYVIVO.Content.Files;
 
 namespace CYVIVO.WMS.CostCenterApplys
 {

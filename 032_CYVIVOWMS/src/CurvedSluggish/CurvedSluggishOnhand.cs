@@ -13,8 +13,6 @@ using CYVIVO.Warehouses;
 using CYVIVO.Inventory.Commom;
 using Lot = CYVIVO.Inventory.Commom.Lot;
 using System.Data;
-using SQLinq;
-using CYVIVO.Common.QueryObject;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Core.QyWechat;
 using CYVIVO.Common.Sender;

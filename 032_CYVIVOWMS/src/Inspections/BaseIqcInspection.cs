@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.WMS.Properties;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Common;
 using CYVIVO.Items;
@@ -11,9 +10,6 @@ using CYVIVO.CSM.Suppliers;
 using CYVIVO.Packages;
 using CYVIVO.ManagedProperty;
 using CYVIVO.EventMessages;
-using CYVIVO.WMS.Attachments;
-using CYVIVO.WMS.ApplicationInterface;
-using CYVIVO.WMS.SNMge;
 
 namespace CYVIVO.WMS.Inspections
 {

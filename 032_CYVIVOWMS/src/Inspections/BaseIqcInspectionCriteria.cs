@@ -3,7 +3,6 @@ using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
-using CYVIVO.WMS.Properties;
 
 namespace CYVIVO.WMS.Inspections
 {

@@ -1,6 +1,5 @@
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Enums;
-using CYVIVO.Recheck.Common;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.WCS.Commom.Datas;

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
-using CYVIVO.Core.WCS.Common;
 using CYVIVO.Domain;
-using CYVIVO.Recheck.Common;
-using CYVIVO.Services.Tasks;
 using CYVIVO.Util;
 using CYVIVO.Warehouses;
 using Task = System.Threading.Tasks.Task;

@@ -15,6 +15,7 @@ using CYVIVO.Instances.PackingLabel;
 using CYVIVO.Security;
 using CYVIVO.Security.Authentications;
 using CYVIVO.Util.Auth;
+using SNState = CYVIVO.WMS.Common.SNState;
 
 namespace CYVIVO.WMS.Interfaces
 {

@@ -11,6 +11,7 @@ using CYVIVO.Common.Configs;
 using CYVIVO.WMS.Inventory.ObjectModel;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.InvReservations.Configs;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.InvReservations
 {

@@ -4,8 +4,7 @@ using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Application;
-using CYVIVO.WMS.Common.Criterias;
+using RequiredAttribute = CYVIVO.Domain.RequiredAttribute;
 
 namespace CYVIVO.WMS.Labels
 {

@@ -35,6 +35,7 @@ using CYVIVO.Resources.Employees;
 using CYVIVO.CrossDomainServices.Common.DataModels;
 using CYVIVO.Common;
 using PackingLabel = CYVIVO.Packages.ItemLabels.PackingLabel;
+using SNState = CYVIVO.WMS.Common.SNState;
 
 namespace CYVIVO.WMS.Labels
 {

@@ -23,6 +23,7 @@ using CYVIVO.Core.Organizations;
 using CYVIVO.WMS.StorageActions;
 using CYVIVO.WMS.Sns;
 using CYVIVO.WMS.Items;
+using SNState = CYVIVO.WMS.Common.SNState;
 
 namespace CYVIVO.WMS.Labels
 {

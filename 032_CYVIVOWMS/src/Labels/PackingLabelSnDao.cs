@@ -10,6 +10,8 @@ using CYVIVO.WMS.Common;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SNState = CYVIVO.WMS.Common.SNState;
+using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
 
 namespace CYVIVO.WMS.Labels
 {

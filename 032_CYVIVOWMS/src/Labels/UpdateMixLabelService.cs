@@ -2,7 +2,6 @@ using CYVIVO.Core.Common.Service;
 using System.Collections.Generic;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.Domain;
-using CYVIVO.Packages.Common;
 using CYVIVO.Packages.Packages.Datas;
 using CYVIVO.WMS.Labels.Handles;
 using CYVIVO.Domain.Validation;

@@ -1,6 +1,4 @@
-using CYVIVO.Common.Domain.Entity;
 using CYVIVO.Domain;
-using CYVIVO.Domain.JsonDataType;
 using System;
 using CYVIVO.Common;
 using CYVIVO.Domain.Validation;
@@ -8,7 +6,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.Domain.Fetcher;
 using CYVIVO.Items;
 using CYVIVO.Core.Lib;
 

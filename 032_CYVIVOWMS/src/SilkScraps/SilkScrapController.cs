@@ -3,12 +3,10 @@ using System.Linq.Expressions;
 using System.Collections.Generic;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
-using CYVIVO.MetaModel.WCF;
 using CYVIVO.WMS.SilkScraps;
 using CYVIVO.WMS.SilkScraps.Configs;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Domain.Parameter;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Services;
 using CYVIVO.Data;
@@ -16,7 +14,6 @@ using System.Data;
 using System;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.EventMessages.WMS.Receipt;
-using CYVIVO.EventMessages.WMS.Location;
 
 namespace CYVIVO.WMS.SilkScraps
 {

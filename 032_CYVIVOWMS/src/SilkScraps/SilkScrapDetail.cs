@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Extension;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

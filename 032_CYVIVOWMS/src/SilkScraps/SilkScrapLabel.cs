@@ -4,7 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Application;
 using CYVIVO.WMS.Common;
 
 namespace CYVIVO.WMS.SilkScraps

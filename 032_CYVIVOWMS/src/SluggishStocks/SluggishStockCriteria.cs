@@ -7,16 +7,13 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Common;
 using CYVIVO.Domain;
 
-using CYVIVO.CommonDAO;
 
-using CYVIVO.Recheck.Common;
 using CYVIVO.Core;
 
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Common.Enums;
 
 using CYVIVO.Services;
-using CYVIVO.Services.Contracts;
 using CYVIVO.Inventory.Onhands;
 namespace CYVIVO.WMS.SluggishStocks
 {

@@ -1,5 +1,4 @@
 using CYVIVO.Core.Enums;
-using CYVIVO.Domain.QueryExpression;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.Invertory.Strategy;

@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Linq;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.CodeTemplate;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using System;

@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Tech.Util;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS.SpareParts;

@@ -4,8 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Packages;
-using CYVIVO.Packages.LS;
-using CYVIVO.Security.Core;
 using System;
 using System.Collections.Generic;
 

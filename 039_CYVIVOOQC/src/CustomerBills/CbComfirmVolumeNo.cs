@@ -3,9 +3,7 @@ using Newtonsoft.Json;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Items;
-using CYVIVO.SO.ABS.Core;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Defects;
 namespace CYVIVO.OQC.CustomerBills
 {
     /// <summary>

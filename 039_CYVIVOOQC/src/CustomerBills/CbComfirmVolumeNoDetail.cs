@@ -2,9 +2,7 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Items;
-using CYVIVO.SO.ABS.Core;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Defects;
 
 namespace CYVIVO.OQC.CustomerBills
 {

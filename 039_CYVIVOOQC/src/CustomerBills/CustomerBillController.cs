@@ -35,6 +35,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Linq;
+using CYVIVO.Common.Configs.CommonConfigs;
+using CYVIVO.Data;
 
 namespace CYVIVO.OQC.CustomerBills
 {

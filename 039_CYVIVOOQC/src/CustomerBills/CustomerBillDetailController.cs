@@ -4,13 +4,10 @@ using System.Linq;
 namespace CYVIVO.OQC.CustomerBills 
 {
     using CYVIVO.Domain;
-    using CYVIVO.Contracts;
     using CYVIVO.ObjectModel;
-    using CYVIVO.Resources.Equipments;
     using CYVIVO.EventMessages;
     using CYVIVO.Resources.Employees;
     using Newtonsoft.Json;
-    using CYVIVO.QMS.IncomingMaterialBill;
     using CYVIVO.MES.ProductionNotes;
     using CYVIVO.WMS.INV;
     using CYVIVO.Items;

@@ -4,14 +4,9 @@ using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Common;
-using CYVIVO.Common.EntityAction;
-using CYVIVO.Common.Transactions;
-using CYVIVO.Base.Services;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.Reporting;
 using CYVIVO.ObjectModel;
-using CYVIVO.Query;
 namespace CYVIVO.OQC.CustomerBills
 {
 	/// <summary>
@@ -94,9 +89,7 @@ namespace CYVIVO.OQC.CustomerBills
 namespace CYVIVO.OQC.CustomerBills.Configuration
 {
     using System;
-    using CYVIVO.Common.MetaExtensions;
     using CYVIVO.MetaModel;
-    using CYVIVO.MetaModel.TypeExtensions;
     using CYVIVO.OQC.CustomerBills;
     /// <summary>
     /// CustomerCheckValConfig

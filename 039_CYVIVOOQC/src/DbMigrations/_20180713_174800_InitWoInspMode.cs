@@ -1,6 +1,7 @@
 using CYVIVO.Common.Catalogs;
 using CYVIVO.Data;
 using CYVIVO.Data.DbMigration;
+using CYVIVO.Domain;
 
 namespace CYVIVO.OQC.DbMigrations
 {

@@ -23,10 +23,10 @@ using CYVIVO.MetaModel;
 
 using CYVIVO.ObjectModel;
 
-using CYVIVO.Tasks;
 
 using Config = CYVIVO.QMS.Configs.ValueConfig;
 using InspMode = CYVIVO.OQC.Configs.OobInspectionModeConfig;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.OQC.OobInspBills
 {

@@ -1,6 +1,4 @@
 using CYVIVO.Common;
-using CYVIVO.Defects;
-using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

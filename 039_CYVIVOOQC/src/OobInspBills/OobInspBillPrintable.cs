@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
+using CYVIVO.Common;
 
 namespace CYVIVO.OQC.OobInspBills
 {

@@ -1,6 +1,4 @@
 using CYVIVO.Common;
-using CYVIVO.Defects;
-using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
@@ -9,15 +7,11 @@ using CYVIVO.QMS.Common;
 using System;
 using System.ComponentModel;
 using CYVIVO.OQC;
-using CYVIVO.MessageHandling;
 using CYVIVO.Resources;
-using CYVIVO.BaseService.Services;
 using CYVIVO.Core.Items;
 using CYVIVO.DataAuth;
-using CYVIVO.Defects.Rules;
 using CYVIVO.Common.Configs;
 using CYVIVO.QMS.Configs;
-using CYVIVO.Database;
 
 namespace CYVIVO.OQC.OobInspBills
 {

@@ -141,12 +141,12 @@ namespace CYVIVO.OQC.OobInspBills
         /// 检验结果
         /// </summary>
         [ObjectModel.Label("检验结果")]
-        public static readonly Property<Common.InspectionResult?> InspectionResultProperty = P<OobInspBillsCriteria>.Register(_ => _.InspectionResult);
+        public static readonly Property<CYVIVO.Common.InspectionResult?> InspectionResultProperty = P<OobInspBillsCriteria>.Register(_ => _.InspectionResult);
 
         /// <summary>
         /// 检验结果
         /// </summary>
-        public Common.InspectionResult? InspectionResult
+        public CYVIVO.Common.InspectionResult? InspectionResult
         {
             get { return GetProperty(InspectionResultProperty); }
             set { SetProperty(InspectionResultProperty, value); }

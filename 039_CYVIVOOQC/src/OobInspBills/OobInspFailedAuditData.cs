@@ -2,6 +2,7 @@ using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.MES.Inspection;
 using CYVIVO.EventMessages.MES.Inspection.Models;
 using CYVIVO.Services;
+using CYVIVO.Domain;
 
 namespace CYVIVO.OQC.OobInspBills
 {

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using CYVIVO.Domain;
-using CYVIVO.QMS.Common.Index;
 
 namespace CYVIVO.OQC.OobInspBills
 {

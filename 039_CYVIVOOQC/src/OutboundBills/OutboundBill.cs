@@ -6,7 +6,6 @@ using CYVIVO.Common;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Common.Configs;
 using CYVIVO.CSM.Customers;
-using CYVIVO.Defects;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.ObjectModel;
 using CYVIVO.OQC.Reports;
@@ -16,7 +15,6 @@ using CYVIVO.WMS.INV.Inspection;
 using CYVIVO.Domain;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Tech.Processs;
-using CYVIVO.EventMessages.Messages.PQC;
 using CYVIVO.EventMessages;
 using CYVIVO.Core.Enums;
 

@@ -4,10 +4,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS;
-using CYVIVO.Resources.Lots;
-using CYVIVO.Core.Lib.Objects;
 using CYVIVO.Domain;
-using CYVIVO.DataAccess;
 
 namespace CYVIVO.OQC.OutboundBills
 {

@@ -1,7 +1,5 @@
 using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Components.DataRelations;
-using CYVIVO.DataRelations.Extensions;
 
 
 namespace CYVIVO.OQC.OutboundBills

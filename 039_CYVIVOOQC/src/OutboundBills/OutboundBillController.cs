@@ -69,6 +69,7 @@ using CYVIVO.WMS.ModelCommons;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.QMS.InspectionTasks;
 using CYVIVO.WMS.Receipt.Express.Commands;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.OQC.OutboundBills
 {
@@ -661,10 +662,10 @@ namespace CYVIVO.OQC.OutboundBills
                     if (bill.OutboundBillInspectionType == OutboundBillInspectionType.SaleReturnAsn)
                     {
                         //投料检的条码集合
-                        var obFailSnList = bill.OutboundBillDetailList.Where(p => p.InspectionResult == Common.InspectionResult.不合格).Select(p => p.Labels).ToList();
+                        var obFailSnList = bill.OutboundBillDetailList.Where(p => p.InspectionResult == CYVIVO.Common.InspectionResult.不合格).Select(p => p.Labels).ToList();
 
                         //4.2改变PackingLabelSn条码质量异常处理方案
-                        bill.OutboundBillDetailList.Where(p => p.InspectionResult == Common.InspectionResult.不合格).ForEach(f =>
+                        bill.OutboundBillDetailList.Where(p => p.InspectionResult == CYVIVO.Common.InspectionResult.不合格).ForEach(f =>
                         {
                             // The label exception record is keyed by the whole Labels string of
                             // the detail, so this matches only when Labels holds a single label
@@ -706,7 +707,7 @@ namespace CYVIVO.OQC.OutboundBills
                             // are tracked through UnQualifiedQty and the per-SN update above, not
                             // through this result.
                             dtl.AsnState = AsnState.已检验;
-                            dtl.InspectionResult = Common.InspectionResult.合格;
+                            dtl.InspectionResult = CYVIVO.Common.InspectionResult.合格;
                             dtl.QuaInspectionState = QuaInspectionState.检验完成;
                             dtl.QualifiedQty = qualifiedQty;
                             dtl.UnQualifiedQty = unQualifiedQty;
@@ -837,11 +838,11 @@ namespace CYVIVO.OQC.OutboundBills
                             invInspBill.InvInspectState = InvInspectState.检验完成;
                             
                             //商品检验
-                            if (bill.InspectionResult == Common.InspectionResult.合格)
+                            if (bill.InspectionResult == CYVIVO.Common.InspectionResult.合格)
                             {
                                 onhandState = OnhandState.合格品;
                             }
-                            else if (bill.InspectionResult == Common.InspectionResult.不合格)
+                            else if (bill.InspectionResult == CYVIVO.Common.InspectionResult.不合格)
                             {
                                 // "让步" acts as a concession. A failed bill still puts stock into
                                 // 合格品, and the detail and SN lines below record it as 合格 with the
@@ -860,26 +861,26 @@ namespace CYVIVO.OQC.OutboundBills
                             foreach (var dtl in invInspBill.InventoryInspectionDetailList)
                             {
                                 dtl.InventoryLineState = InventoryLineState.完成;
-                                if (bill.InspectionResult == Common.InspectionResult.合格)
+                                if (bill.InspectionResult == CYVIVO.Common.InspectionResult.合格)
                                 {
                                     dtl.OnhandState = OnhandState.合格品;
-                                    dtl.InspectionResult = Common.InspectionResult.合格;
+                                    dtl.InspectionResult = CYVIVO.Common.InspectionResult.合格;
                                     dtl.QualifiedQty = dtl.Qty;
                                     dtl.UnQualifiedQty = 0;
                                 }
-                                else if (bill.InspectionResult == Common.InspectionResult.不合格)
+                                else if (bill.InspectionResult == CYVIVO.Common.InspectionResult.不合格)
                                 {
                                     if (bill.SolutionType == "让步")
                                     {
                                         dtl.OnhandState = OnhandState.合格品;
-                                        dtl.InspectionResult = Common.InspectionResult.合格;
+                                        dtl.InspectionResult = CYVIVO.Common.InspectionResult.合格;
                                         dtl.QualifiedQty = dtl.Qty;
                                         dtl.UnQualifiedQty = 0;
                                     }
                                     else
                                     {
                                         dtl.OnhandState = OnhandState.不合格品;
-                                        dtl.InspectionResult = Common.InspectionResult.不合格;
+                                        dtl.InspectionResult = CYVIVO.Common.InspectionResult.不合格;
                                         dtl.QualifiedQty = 0;
                                         dtl.UnQualifiedQty = dtl.Qty;
                                     }
@@ -888,26 +889,26 @@ namespace CYVIVO.OQC.OutboundBills
                         
                             foreach (var invSnDtl in invInspBill.InventoryInspectionSnList)
                             {
-                                if (bill.InspectionResult == Common.InspectionResult.合格)
+                                if (bill.InspectionResult == CYVIVO.Common.InspectionResult.合格)
                                 {
                                     invSnDtl.OnhandState = OnhandState.合格品;
-                                    invSnDtl.InspectionResult = Common.InspectionResult.合格;
+                                    invSnDtl.InspectionResult = CYVIVO.Common.InspectionResult.合格;
                                     invSnDtl.QualifiedQty = invSnDtl.Qty;
                                     invSnDtl.UnQualifiedQty = 0;
                                 }
-                                else if (bill.InspectionResult == Common.InspectionResult.不合格)
+                                else if (bill.InspectionResult == CYVIVO.Common.InspectionResult.不合格)
                                 {
                                     if (bill.SolutionType == "让步")
                                     {
                                         invSnDtl.OnhandState = OnhandState.合格品;
-                                        invSnDtl.InspectionResult = Common.InspectionResult.合格;
+                                        invSnDtl.InspectionResult = CYVIVO.Common.InspectionResult.合格;
                                         invSnDtl.QualifiedQty = invSnDtl.Qty;
                                         invSnDtl.UnQualifiedQty = 0;
                                     }
                                     else
                                     {
                                         invSnDtl.OnhandState = OnhandState.不合格品;
-                                        invSnDtl.InspectionResult = Common.InspectionResult.不合格;
+                                        invSnDtl.InspectionResult = CYVIVO.Common.InspectionResult.不合格;
                                         invSnDtl.QualifiedQty = 0;
                                         invSnDtl.UnQualifiedQty = invSnDtl.Qty;
                                     }
@@ -1021,7 +1022,7 @@ namespace CYVIVO.OQC.OutboundBills
                                 // Whether a concession applies is read from the bill-level
                                 // SolutionType, while the handling scheme comes from each detail's
                                 // own SolutionType.
-                                if (outboundBillDetail.InspectionResult.HasValue && outboundBillDetail.InspectionResult == Common.InspectionResult.不合格)
+                                if (outboundBillDetail.InspectionResult.HasValue && outboundBillDetail.InspectionResult == CYVIVO.Common.InspectionResult.不合格)
                                 {
                                     if (bill.SolutionType == "让步")
                                         labelOnhandState = OnhandState.合格品;
@@ -1542,7 +1543,7 @@ namespace CYVIVO.OQC.OutboundBills
             // solution produce exceptions.
             var details = Query<OutboundBillDetail>()
                           .Where(p => p.OutboundBillId == bill.Id
-                                   && p.InspectionResult == Common.InspectionResult.不合格
+                                   && p.InspectionResult == CYVIVO.Common.InspectionResult.不合格
                                    && (p.SolutionType == CYVIVO.EventMessages.ZENNOTIAProcessMode.返工返修
                                        || p.SolutionType == CYVIVO.EventMessages.ZENNOTIAProcessMode.返回工序
                                        || p.SolutionType == CYVIVO.EventMessages.ZENNOTIAProcessMode.返回业管中心))

@@ -1,6 +1,5 @@
 using CYVIVO.MetaModel;
 using CYVIVO.OQC.OutboundBills;
-using CYVIVO.OQC.OutboundBills.AndInspectionFlows;
 using CYVIVO.QMS.Common;
 
 namespace CYVIVO.OQC.OutboundBills

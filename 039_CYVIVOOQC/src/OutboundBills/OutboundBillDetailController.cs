@@ -45,7 +45,7 @@ namespace CYVIVO.OQC.OutboundBills
                 .Set(p => p.Package, InspResult.Missed)
                 .Set(p => p.Label, InspResult.Missed)
                 .Set(p => p.CarpetAppearance, InspResult.Missed)
-                .Set(p => p.InspectionResult, Common.InspectionResult.Found)
+                .Set(p => p.InspectionResult, CYVIVO.Common.InspectionResult.Found)
                 .Where(p => ids.Contains(p.Id))
                 .Execute();
         }
@@ -63,7 +63,7 @@ namespace CYVIVO.OQC.OutboundBills
             detail.ReDate = null;
 
             //70631WMS调仓J9-做异常品数量
-            if (detail.InspectionResult == Common.InspectionResult.OutLine && detail.StandVolumeLong > 0)
+            if (detail.InspectionResult == CYVIVO.Common.InspectionResult.OutLine && detail.StandVolumeLong > 0)
             {
                 // Example: width 2 and inspected roll length 25 give an abnormal quantity of 50. A
                 // zero or negative length leaves the earlier quantity unchanged.

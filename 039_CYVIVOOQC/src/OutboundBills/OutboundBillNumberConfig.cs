@@ -8,7 +8,6 @@ using System.ComponentModel;
 using CYVIVO.Common;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
-using CYVIVO.Metas;
 using CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.OQC.OutboundBills

@@ -47,7 +47,7 @@ namespace CYVIVO.OQC.OutboundBills
 
             // An empty detail list is allowed only when the inspection type is set and the status
             // is still the default.
-            if (OB.OutboundBillDetailList.Count == 0 && (OB.OutboundBillInspectionType == default(OutboundBillInspectionType) || OB.InspectionStatus != default(OutboundBillInspectionStatus)))
+            if (OB.OutboundBillDetailList.Count == 0 && (OB.OutboundBillInspectionType == default(OutboundBillInspectionType) || OB.InspectionStatus != default(QMS.Common.InspectionStatus)))
             {
                 e.BrokenDescription = "检验明细不能为空".L10N();
             }

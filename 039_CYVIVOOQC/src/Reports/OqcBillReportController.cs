@@ -4,13 +4,11 @@ using System.Text;
 using CYVIVO.Core.Common;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Data;
-using CYVIVO.Data.Entity;
 using CYVIVO.Domain.ORM;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.OQC.ShippingInspBills;
-using CYVIVO.QMS.Common.Reports;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Utils;
 

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using CYVIVO.Core.Common;
-using CYVIVO.Data.Entity;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;

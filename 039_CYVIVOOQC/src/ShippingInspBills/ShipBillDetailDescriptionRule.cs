@@ -1,4 +1,3 @@
-using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;

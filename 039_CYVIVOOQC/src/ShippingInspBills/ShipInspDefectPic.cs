@@ -1,11 +1,8 @@
 using System;
 using System.Linq.Expressions;
-using CYVIVO.Common.CodeRules.Numbers;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Etl;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Permissions;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
 

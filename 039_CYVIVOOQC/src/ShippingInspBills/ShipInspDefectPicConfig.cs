@@ -1,4 +1,3 @@
-using CYVIVO.Domain.Etl;
 using CYVIVO.MetaModel;
 
 

@@ -5,7 +5,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.QMS.Common;
-using CYVIVO.MetaModel.Permissions;
 
 namespace CYVIVO.OQC.ShippingInspBills {
     #region 产品检验单条码实体

@@ -35,6 +35,7 @@ using CYVIVO.QMS.WorkbenchBoard;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.ManHours;
 using CYVIVO.Utils;
+using CYVIVO.Data;
 #endregion
 
 

@@ -28,6 +28,7 @@ using CYVIVO.Warehouses;
 using CYVIVO.WorkFlow.Defects.Models;
 using CYVIVO.QMS.StdInspectionTimeSettings;
 using System.Diagnostics;
+using CYVIVO.Common.Configs;
 
 namespace CYVIVO.OQC.ShippingInspBills
 {

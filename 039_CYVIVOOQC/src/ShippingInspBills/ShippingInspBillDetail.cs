@@ -199,7 +199,7 @@ namespace CYVIVO.OQC.ShippingInspBills
             // defect codes, the joined defect descriptions and JoinCheckValues; those three are
             // kept in memory only and are neither stored nor read back.
             Meta.MapTable("OQC_SHIP_INSP_BILL_DTL")
-                .MapAllPropertiesExcept(BillDetailBase.JoinDefectCodesProperty,BillDetailBase.JoinDefectCodeDescriptionsProperty, JoinCheckValuessProperty);
+                .MapAllPropertiesExcept(BillDetailBase.JoinDefectCodesProperty,BillDetailBase.JoinDefectCodeDescriptionsProperty, ShippingInspBillDetail.JoinCheckValuessProperty);
             // Explicit column lengths override the mapper's default string size. The defect
             // description, inspection basis and technical requirements each allow 2000 characters
             // and the remark allows 400; longer text will not fit the column.

@@ -5,7 +5,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Core.Common.Entity;
 
 namespace CYVIVO.MSA.Const
 {

@@ -4,7 +4,6 @@ using CYVIVO.Core.Common.Dao;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Core.Common.Service;
-using CYVIVO.Core.Common.Security;
 using CYVIVO.ManagedProperty;
 
 namespace CYVIVO.MSA.Const

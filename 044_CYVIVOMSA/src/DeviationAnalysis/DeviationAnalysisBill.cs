@@ -1,22 +1,14 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MSA.Algorithms.Deviation;
-using CYVIVO.MSA.Algorithms.Linearity;
-using CYVIVO.MSA.Algorithms.Linearity.FixedEffect;
-using CYVIVO.MSA.Algorithms.Stability;
 using CYVIVO.MSA.Common;
-using CYVIVO.MSA.DataAllocation;
-using CYVIVO.MSA.DataAllocation.DataProvider;
-using CYVIVO.MSA.MachineStateAllocation;
-using CYVIVO.MSA.MachineStateAllocation.ViewModels;
 using CYVIVO.MSA.Plans;
-using CYVIVO.MSA.Results.Stabilities;
 using CYVIVO.ObjectModel;
 using System;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.MSA.DeviationAnalysis
 {

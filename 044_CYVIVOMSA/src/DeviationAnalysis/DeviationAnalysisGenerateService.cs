@@ -7,6 +7,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Domain;
 using CYVIVO.MSA.Common;
 using CYVIVO.MSA.Plans;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.MSA.DeviationAnalysis
 {

@@ -8,6 +8,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.MSA.Common;
 using CYVIVO.Equipments;
 using CYVIVO.MSA.JudgeRules;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.MSA.GrrAnalysis
 {

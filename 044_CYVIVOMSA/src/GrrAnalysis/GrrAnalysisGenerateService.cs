@@ -1,3 +1,4 @@
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 namespace CYVIVO.MSA.GrrAnalysis
 {
     using System;

@@ -1,7 +1,5 @@
 using CYVIVO.Core;
-using CYVIVO.Design;
 using CYVIVO.Domain;
-using CYVIVO.DomainExtensions.ItemAttribute;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -1,9 +1,7 @@
 using CYVIVO.Common.Configs;
-using CYVIVO.DataType;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
-using CYVIVO.Extensions;
 
 namespace CYVIVO.MSA.LinearAnalysis
 {

@@ -4,8 +4,6 @@ using CYVIVO.Core.Common.Service;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Common;
-using CYVIVO.Core.Common.Database;
-using CYVIVO.Common.Assets;
 using CYVIVO.MSA.Common;
 
 namespace CYVIVO.MSA.LinearAnalysis

@@ -3,8 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.Core.Common.Service;
 using System.Linq;
 using CYVIVO.Common;
-using CYVIVO.Core.Common.Database;
-using CYVIVO.Common.Assets;
 
 namespace CYVIVO.MSA.LinearAnalysis
 {

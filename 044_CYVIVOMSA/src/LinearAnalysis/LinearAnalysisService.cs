@@ -12,7 +12,6 @@ using CYVIVO.MSA.Plans;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Service;
 using Newtonsoft.Json;
-using CYVIVO.Core.Common.Caching;
 using CYVIVO.MSA.Algorithms.DataModels;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
-using CYVIVO.Core.Common.RuleEngine.Rules;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.Core;
 using System.ComponentModel;
-using CYVIVO.Extensions;
 using CYVIVO.Domain;
 
 namespace CYVIVO.MSA.Plans

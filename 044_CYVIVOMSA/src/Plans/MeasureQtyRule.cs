@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using CYVIVO.Core;
-using CYVIVO.Core.Common.RuleEngine.Rules;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;

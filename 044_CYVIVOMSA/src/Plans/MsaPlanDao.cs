@@ -11,6 +11,7 @@ using CYVIVO.MSA.DeviationAnalysis;
 using CYVIVO.MSA.GrrAnalysis;
 using CYVIVO.MSA.LinearAnalysis;
 using CYVIVO.MSA.StabilityAnalysis;
+using CYVIVO.Core.Enums;
 
 namespace CYVIVO.MSA.Plans
 {

@@ -21,6 +21,8 @@ using CYVIVO.MSA.Common;
 using System.Linq.Expressions;
 using CYVIVO.MSA.LinearAnalysis;
 using CYVIVO.MSA.GrrAnalysis;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
+using CYVIVO.EMS.Equipments.Models;
 
 namespace CYVIVO.MSA.Plans
 {

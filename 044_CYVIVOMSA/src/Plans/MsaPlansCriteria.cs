@@ -4,6 +4,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 
 namespace CYVIVO.MSA.Plans
 {

@@ -1,9 +1,6 @@
 using CYVIVO.ObjectModel;
 
 using CYVIVO.Domain;
-using CYVIVO.CodeGenerator;
-using CYVIVO.Core.ExtendedProperties;
-using CYVIVO.Domain.ChangeTracking;
 using System;
 using CYVIVO.ManagedProperty;
 

@@ -1,4 +1,3 @@
-using CYVIVO.Core.Common.RuleEngine.Rules;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using System.ComponentModel;

@@ -1,5 +1,4 @@
 using CYVIVO.Core;
-using CYVIVO.Core.Common.RuleEngine.Rules;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using System;

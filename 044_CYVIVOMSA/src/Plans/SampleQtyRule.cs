@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using CYVIVO.Core;
-using CYVIVO.Core.Common.RuleEngine.Rules;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;

@@ -1,5 +1,3 @@
-using CYVIVO.Core.Common.Session;
-using CYVIVO.Core.Common.RuleEngine.Rules;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;

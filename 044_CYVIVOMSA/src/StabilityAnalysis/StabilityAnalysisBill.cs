@@ -2,7 +2,6 @@ using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Serialization;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

@@ -1,6 +1,5 @@
 using CYVIVO.Common.NumberRules;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Concurrency;
 using CYVIVO.MSA.Common;
 
 namespace CYVIVO.MSA.StabilityAnalysis

@@ -6,7 +6,6 @@ using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Serialization;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MSA.Common;
 using CYVIVO.MSA.Plans;

@@ -1,13 +1,9 @@
-using CYVIVO.Dto.Enums;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.Common;
-using CYVIVO.Common.Exceptions;
 using CYVIVO.Common.Algorithm;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Common.Logs;
-using CYVIVO.Tech.Technologys;
 using CYVIVO.Core.Common;
 using CYVIVO.QMS.Common;
 

@@ -1,20 +1,14 @@
 using System;
 using System.Linq.Expressions;
-using CYVIVO.Dto;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common;
-using CYVIVO.Common.Exceptions;
-using CYVIVO.Common.UndoChanges;
-using CYVIVO.Defects.Defects;
 using CYVIVO.Items.Items;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Tech.Processs;
-using CYVIVO.Tech.Technologys;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.InspItems;
 
 namespace CYVIVO.PQC.Common
 {

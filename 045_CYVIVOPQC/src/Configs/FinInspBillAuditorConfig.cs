@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using System.ComponentModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
-using CYVIVO.Dto;
 using CYVIVO.Domain;
 using CYVIVO.Resources.Employees;
 

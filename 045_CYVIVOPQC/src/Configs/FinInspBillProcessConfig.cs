@@ -3,9 +3,7 @@ using System.Linq.Expressions;
 using System.ComponentModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
-using CYVIVO.Dto;
 using CYVIVO.Domain;
-using CYVIVO.Tech.Technologys;
 using CYVIVO.Tech.Processs;
 
 namespace CYVIVO.PQC.Configs

@@ -2,7 +2,6 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Metadata;
 using CYVIVO.ObjectModel;
 using System;
 

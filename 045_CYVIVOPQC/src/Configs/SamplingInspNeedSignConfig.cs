@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
-using CYVIVO.Dto;
 using CYVIVO.Domain;
 
 namespace CYVIVO.PQC.Configs

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
 using CYVIVO.QMS.Configs;
-using CYVIVO.Dto;
 using CYVIVO.Domain;
 
 namespace CYVIVO.PQC.Configs

@@ -9,6 +9,7 @@ using CYVIVO.Core.Common;
 using CYVIVO.PQC.FirstInspBills;
 using CYVIVO.PQC.PatrolInspBills;
 using CYVIVO.PQC.SamplingInspBills;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.PQC.DbMigrations
 {

@@ -2,10 +2,8 @@ using CYVIVO.EventMessages.QMS.QualityExceptions;
 using CYVIVO.PQC.GrassSilkBills;
 using CYVIVO.PQC.PatrolInspBills;
 using CYVIVO.PQC.PatrolInspBills.Glue;
-using CYVIVO.QMS.Common.SampleDatas;
 using CYVIVO.QMS.QualityExceptions.GrassSilks;
 using CYVIVO.QMS.QualityExceptions.Lawns;
-using CYVIVO.WMS.WMSCommon;
 
 namespace CYVIVO.PQC.Events
 {

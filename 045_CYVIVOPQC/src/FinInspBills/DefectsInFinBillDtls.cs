@@ -3,7 +3,6 @@ using System;
 using System.Linq.Expressions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.QMS.Suppliers;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.PQC.Common;

@@ -57,6 +57,7 @@ using CYVIVO.Signature;
 using CYVIVO.Tech.Processs;
 using CYVIVO.Utils;
 using CYVIVO.WorkFlow.Base;
+using CYVIVO.Common.Organizations;
 
 namespace CYVIVO.PQC.FinInspBills
 {

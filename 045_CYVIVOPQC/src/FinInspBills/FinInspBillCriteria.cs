@@ -4,8 +4,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Tech.Types;
-using CYVIVO.Core.Currencies;
 using CYVIVO.Common;
 using CYVIVO.QMS.WorkOrders;
 

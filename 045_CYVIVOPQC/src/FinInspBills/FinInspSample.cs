@@ -4,7 +4,6 @@ using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.OrgStructure.Persons;
 
 namespace CYVIVO.PQC.FinInspBills {
     /// <summary>

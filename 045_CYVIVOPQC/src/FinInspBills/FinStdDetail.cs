@@ -2,13 +2,11 @@ using System;
 using System.Linq;
 
 using CYVIVO.Domain;
-using CYVIVO.Tech.Technologies;
 using CYVIVO.Items;
 using CYVIVO.Tech.Processs;
 using CYVIVO.Defects;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.Base;
 
 using CYVIVO.Defects.InspectionItems;
 

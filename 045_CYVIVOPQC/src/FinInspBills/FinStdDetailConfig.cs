@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.EAV;
 
 namespace CYVIVO.PQC.FinInspBills
 {

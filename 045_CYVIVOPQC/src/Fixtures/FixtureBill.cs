@@ -5,15 +5,10 @@ namespace CYVIVO.PQC.Fixtures
   using CYVIVO.ManagedProperty;
   using CYVIVO.MetaModel;
   using CYVIVO.Services;
-  using CYVIVO.Caching.Interfaces;
   using CYVIVO.Data;
   using CYVIVO.EventMessages.PQC.Models;
   using CYVIVO.PQC.PatrolInspBills.Base;
-  using CYVIVO.PQC.PatrolInspBills.Fxture;
   using CYVIVO.PQC.PatrolInspBills.Glue;
-  using CYVIVO.PQC.PatrolInspBills.Product;
-  using CYVIVO.PQC.PatrolInspBills.SilkSewing;
-  using CYVIVO.PQC.PatrolInspBills.Sk;
   using CYVIVO.ObjectModel;
   using CYVIVO.Common.Configs;
   using CYVIVO.Common;

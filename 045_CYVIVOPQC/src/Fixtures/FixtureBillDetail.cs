@@ -1,15 +1,12 @@
-using CYVIVO.ZENNOTIA.BaseData.Entities;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
-using CYVIVO.Files;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.PQC.PatrolInspBills.Glue;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.Defects;
 using CYVIVO.Resources.Employees;
 using System;
 

@@ -3,7 +3,6 @@ namespace CYVIVO.PQC.Fixtures
 	using CYVIVO.Core.Lib;
 	using CYVIVO.Core.Lib.Extent;
 	using CYVIVO.Domain;
-	using CYVIVO.Localization.Domain;
 	using CYVIVO.ManagedProperty;
 	using CYVIVO.MetaModel;
 	using CYVIVO.ObjectModel;

@@ -2,27 +2,20 @@ using System;
 
 using CYVIVO.Domain;
 using CYVIVO.MES;
-using CYVIVO.MES.Statistic;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS;
 using CYVIVO.Resources;
 using CYVIVO.Core;
-using CYVIVO.QMS.BaseData;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Enums;
 using CYVIVO.QMS.Common;
-using CYVIVO.package;
 using CYVIVO.Items;
-using CYVIVO.Packages.Configs;
 using CYVIVO.MetaModel;
 using CYVIVO.Packages.Packings;
-using CYVIVO.MES.Materials;
 using CYVIVO.EventMessages;
 using CYVIVO.Resources.Employees;
 using CYVIVO.QMS.Processes;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.QMS.Choations;
-using CYVIVO.OutsourceProcesses.Configs;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MES.ProductionNotes;
 

@@ -1,5 +1,4 @@
 using CYVIVO.Core.Inspections;
-using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;

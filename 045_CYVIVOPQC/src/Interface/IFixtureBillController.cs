@@ -1,13 +1,8 @@
-using CYVIVO.Common.AppServices;
 using CYVIVO.Common.Configs;
-using CYVIVO.Core.Lib.DocType.Query;
-using CYVIVO.Core.Lib.Service;
 using CYVIVO.DataAuth;
-using CYVIVO.DataAuth.Domain;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages.PQC;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MES.PQC;
 using CYVIVO.PQC.Fixtures;
 using CYVIVO.QMS.QualityExceptions.Lawns;
 using System.Linq;
@@ -29,7 +24,7 @@ namespace CYVIVO.PQC.Interface
             var fixtureBills = Query<FixtureBill>()
                                  .Where(p => p.ContractNo == contractNo && p.ProductionNoteNo == productionNoteNo)
                                  .ToList();
-            if (fixtureBills.Any(p => p.InspectionResult == Common.InspectionResult.InspectionNg && p.SolutionType == EventMessages.ZENNOTIAProcessMode.NoAcceptance))
+            if (fixtureBills.Any(p => p.InspectionResult == CYVIVO.Common.InspectionResult.InspectionNg && p.SolutionType == EventMessages.ZENNOTIAProcessMode.NoAcceptance))
             {
                 var lawnBills = Query<Lawn>().Where(p => p.ProductionNote.ContractNo == contractNo && p.ProductionNote.No == productionNoteNo).ToList();
                 if (lawnBills.Count == 0)
@@ -38,7 +33,7 @@ namespace CYVIVO.PQC.Interface
                 }
                 // Lawn bills whose source is MO_Completed are left out of the re-inspection check.
                 var lawnList = lawnBills.Where(p => p.LawmSource != LawmSource.MO_Completed).ToList();
-                if (lawnList.SelectMany(p => p.LawnDetailList.ToList()).Any(p => (p.SolutionType == EventMessages.ZENNOTIAProcessMode.Acceptance || p.SolutionType == EventMessages.ZENNOTIAProcessMode.NoAcceptance) && p.ReInspectionResult == Common.InspectionResult.InspectionNg && p.ReSolutionType == EventMessages.ZENNOTIAProcessMode.Scrap))
+                if (lawnList.SelectMany(p => p.LawnDetailList.ToList()).Any(p => (p.SolutionType == EventMessages.ZENNOTIAProcessMode.Acceptance || p.SolutionType == EventMessages.ZENNOTIAProcessMode.NoAcceptance) && p.ReInspectionResult == CYVIVO.Common.InspectionResult.InspectionNg && p.ReSolutionType == EventMessages.ZENNOTIAProcessMode.Scrap))
                 {
                     throw new Domain.Validation.ValidationException("拔脱力测试不合格，无法发货".L10N());
                 }

@@ -17,6 +17,7 @@ using CYVIVO.EventMessages.PatrolInspBills;
 using CYVIVO.Tech.Processs;
 using CYVIVO.Common;
 using CYVIVO.QMS.SamplingPlans;
+using CYVIVO.PQC.MaterialInspBills.Enum;
  
 namespace CYVIVO.PQC.MaterialInspBills
 {

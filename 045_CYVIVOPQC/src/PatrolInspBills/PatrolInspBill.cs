@@ -12,6 +12,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.PQC;
 using CYVIVO.PQC.Configs;
 using CYVIVO.QMS.Common;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.PQC.PatrolInspBills
 {

@@ -3,40 +3,23 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Configs.Server;
-using CYVIVO.Core.Approval;
-using CYVIVO.Core.Documents;
 using CYVIVO.Core.Inspections;
 using CYVIVO.Defects.InspectionItems;
 
 using CYVIVO.Domain;
 
-using CYVIVO.Domain.RepositoryExtension;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EventMessages.WorkFlows.Approval;
 using CYVIVO.EventMessages.WorkFlows.QMS.UnqualifiedAudit;
-using CYVIVO.Messaging;
-using CYVIVO.Notices;
 using CYVIVO.PQC.Common;
-using CYVIVO.PQC.EventMessages;
 using CYVIVO.QMS.ApiInterface;
 using CYVIVO.QMS.AuditFailedList;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.WorkFlows.QMS.UnqualifiedAudit;
-using CYVIVO.Reports;
 using CYVIVO.Services;
 using CYVIVO.WorkFlow;
-using CYVIVO.WorkFlow.Common;
-using CYVIVO.PQC.QcNcrReports;
-using CYVIVO.Suppliers;
 using CYVIVO.PQC.Configs;
-using CYVIVO.PQC.Measures;
-using CYVIVO.Core.Employees;
-using CYVIVO.Core.Customer;
 using CYVIVO.QMS.Standards;
 using CYVIVO.Items;
 using CYVIVO.Defects;
-using CYVIVO.PQC.QcStepReports;
 namespace CYVIVO.PQC.PatrolInspBills
 {
     public partial class PatrolInspBillController : BillController, IInspBillInterface

@@ -11,23 +11,13 @@ namespace CYVIVO.PQC.PatrolInspBills
     using CYVIVO.QMS.ApiModel;
     using CYVIVO.QMS.Common;
     using CYVIVO.QMS.InspectionGroups;
-    using CYVIVO.QMS.Inspections;
-    using CYVIVO.QMS.InspItems;
     using CYVIVO.QMS.WorkOrders;
     using CYVIVO.Tech.Processs;
     using System.Linq;
-    using CYVIVO.Defects;
-    using CYVIVO.Tech.Routers;
     using CYVIVO.Common;
     using CYVIVO.Resources.Employees;
-    using CYVIVO.Defects.Defects;
-    using CYVIVO.DataSync.EntityEvents;
     using CYVIVO.EventMessages;
     using CYVIVO.Resources.WipResources;
-    using CYVIVO.QMS.IdAllocators;
-    using CYVIVO.Barcodes.ExecBarcodeRules;
-    using CYVIVO.EMService.Common.EventMessages;
-    using CYVIVO.Tech.Operations;
 
     public partial class PatrolInspBillController : BillController, IInspBillInterface
     {

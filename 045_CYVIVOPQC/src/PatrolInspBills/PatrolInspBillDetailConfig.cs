@@ -1,17 +1,7 @@
-using CYVIVO.Core.Items.ProcessRoutes;
-using CYVIVO.Core.Parameters;
 using CYVIVO.DataAuth;
-using CYVIVO.Defects.DefectProcess;
-using CYVIVO.Defects.DefectProcess.Models;
-using CYVIVO.Defects.InspectionItems;
-using CYVIVO.Defects.InspectionItems.Models;
 using CYVIVO.Domain;
-using CYVIVO.DynamicLinq;
-using CYVIVO.Extensions.Configuration;
-using CYVIVO.ExtensionService;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Constraints;
 using CYVIVO.QMS;
 using CYVIVO.QMS.Common;
 using CYVIVO.WorkFlow.Base;

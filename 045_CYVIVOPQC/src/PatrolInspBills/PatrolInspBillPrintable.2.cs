@@ -2,7 +2,6 @@ using CYVIVO.Common;
 using CYVIVO.Common.Prints;
 using CYVIVO.DataAuth;
 using CYVIVO.Domain;
-using CYVIVO.ExtensionService;
 using CYVIVO.ManagedProperty;
 using CYVIVO.QMS.Common;
 using System;
@@ -10,12 +9,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
-using CYVIVO.System.Reflection;
-using CYVIVO.Core.Items.ProcessRoutes;
 using PQC = CYVIVO.PQC.PatrolInspBills.PatrolInspBillConfig;
 using CYVIVO.QMS.WorkOrders;
 using CYVIVO.Defects.InspectionItems;
-using CYVIVO.Message;
 
 namespace CYVIVO.PQC.PatrolInspBills
 {

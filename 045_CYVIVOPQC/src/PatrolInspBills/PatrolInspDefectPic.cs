@@ -1,27 +1,14 @@
 using CYVIVO.Core;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Customers;
-using CYVIVO.Core.Systems;
 using CYVIVO.Core.WorkOrders;
-using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Exports;
-using CYVIVO.Imports;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Options;
-using CYVIVO.Parameters;
-using CYVIVO.QMS.BinCards;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.Customers;
-using CYVIVO.QMS.Items;
 using CYVIVO.QMS.WorkOrders;
 using CYVIVO.Services;
-using CYVIVO.Sorts;
-using CYVIVO.Systems.ExcelHelper;
-using CYVIVO.Systems.Logging;
 using CYVIVO.Utils;
 using System;
 

@@ -2,7 +2,6 @@ using CYVIVO.Domain;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Lines;
 using CYVIVO.MetaModel;
 using CYVIVO.PQC.PatrolInspBills.Base;
 using CYVIVO.PQC.PatrolInspBills.Singles;
@@ -10,7 +9,6 @@ using CYVIVO.PQC.PatrolInspBills.ViewModels;
 using CYVIVO.QMS.Common;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Warehouses.Warehouses;
-using CYVIVO.WMS.Receipt.QualityDocuments;
 
 namespace CYVIVO.PQC.PatrolInspBills
 {

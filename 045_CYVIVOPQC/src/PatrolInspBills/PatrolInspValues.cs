@@ -1,16 +1,10 @@
-using CYVIVO.Core.Systems;
 using CYVIVO.Core.WorkOrders;
-using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Exports;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.Customers;
-using CYVIVO.QMS.Employees;
-using CYVIVO.QMS.Items;
 using CYVIVO.QMS.WorkOrders;
 using CYVIVO.Utils;
 using System;

@@ -1,21 +1,13 @@
-using CYVIVO.Core.Systems;
-using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Imports;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Options;
 using CYVIVO.QMS.Common;
 using CYVIVO.QMS.Processes;
 using CYVIVO.Services;
-using CYVIVO.Sorts;
-using CYVIVO.Systems.ExcelHelper;
-using CYVIVO.Systems.Logging;
 using CYVIVO.Utils;
 using CYVIVO.WorkFlow.Base.Common;
-using CYVIVO.WorkFlow.Base.WorkFlows;
 using System;
 
 namespace CYVIVO.PQC.PatrolInspBills

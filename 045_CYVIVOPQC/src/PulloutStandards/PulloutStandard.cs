@@ -1,6 +1,7 @@
 using System;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
+using CYVIVO.Domain;
 
 
 namespace CYVIVO.PQC.PulloutStandards

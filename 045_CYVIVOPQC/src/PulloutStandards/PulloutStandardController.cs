@@ -7,9 +7,6 @@ using CYVIVO.EventMessages.QMS.InspectionStandards;
 using CYVIVO.EventMessages.QMS.InspectionStandards.Models;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.Common.Controllers;
-using CYVIVO.QMS.Common.Helper;
-using CYVIVO.QMS.Common.Models;
 
 
 namespace CYVIVO.PQC.PulloutStandards

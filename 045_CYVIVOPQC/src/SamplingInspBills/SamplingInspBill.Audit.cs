@@ -1,7 +1,4 @@
-using CYVIVO.Defects;
-using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Search;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.QMS.Common;

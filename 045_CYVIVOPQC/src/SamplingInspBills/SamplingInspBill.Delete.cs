@@ -1,6 +1,5 @@
 using CYVIVO.Defects;
 using CYVIVO.Defects.InspectionItems;
-using CYVIVO.Domain.Search;
 using CYVIVO.MetaModel;
 using CYVIVO.QMS.WorkOrders;
 using System.ComponentModel;

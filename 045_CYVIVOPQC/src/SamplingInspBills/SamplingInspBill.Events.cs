@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using CYVIVO.Domain;
-using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Common;
 using CYVIVO.QMS.Common;
 

@@ -38,7 +38,7 @@ namespace CYVIVO.PQC.SamplingInspBills
             var ctr = AppRuntime.Service.Resolve<SamplingInspBillController>();
             var dtlList = ctr.GetSamplingInspDetails(new SamplingInspBillDetailCriteria {
                 SamplingInspBillId = billId,
-                InspectionResult = Common.InspectionResult.Failed
+                InspectionResult = CYVIVO.Common.InspectionResult.Failed
             });
             // Only failed details are fetched, and they are then passed through the report filter;
             // a null result also gives an empty list.

@@ -1,4 +1,5 @@
 using CYVIVO.ObjectModel;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 namespace CYVIVO.PQC.SamplingInspBills
 {
     using System;
@@ -15,17 +16,14 @@ namespace CYVIVO.PQC.SamplingInspBills
     using CYVIVO.QMS.WorkOrders;
     using CYVIVO.QMS.Resources;
     using CYVIVO.Items;
-    using CYVIVO.QMS.Finance;
     using CYVIVO.Common.Attachments;
     using CYVIVO.Domain.Validation;
     using CYVIVO.DataAuth;
     using CYVIVO.Common.Prints;
     using CYVIVO.Common.Configs;
-    using CYVIVO.QMS.CodeRules;
     using CYVIVO.PQC.PatrolInspBills;
     using CYVIVO.PQC.FirstInspBills;
     using CYVIVO.Core.Inspections;
-    using CYVIVO.CSM.Handheld.Models.BillExec;
     using CYVIVO.PQC.Configs;
 
     //根实体

@@ -41,6 +41,7 @@ using CYVIVO.Resources.Enterprises;
 using CYVIVO.Tech.Processs;
 using static CYVIVO.Resources.Employees.Employee;
 using CYVIVO.Common.NumberRules;
+using CYVIVO.Common.Organizations;
 
 namespace CYVIVO.PQC.SamplingInspBills
 {

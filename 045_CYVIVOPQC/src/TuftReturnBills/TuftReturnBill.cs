@@ -3,6 +3,7 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.Common.Configs;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.PQC.TuftReturnBills
 {

@@ -1,6 +1,5 @@
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.MacroPermission;
 
 namespace CYVIVO.PQC.TuftReturnBills {
     internal class TuftReturnBillConfig : EntityConfig<TuftReturnBill> {

@@ -33,6 +33,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using CYVIVO.Data;
 
 namespace CYVIVO.PQC.TuftReturnBills
 {

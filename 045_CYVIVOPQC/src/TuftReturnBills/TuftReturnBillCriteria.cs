@@ -3,8 +3,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.Common.Controllers;
-using CYVIVO.QMS.Common.Models;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;

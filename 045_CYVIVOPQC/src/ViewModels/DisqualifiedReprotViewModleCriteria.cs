@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
 using CYVIVO.ObjectModel;
 using CYVIVO.PQC.Enums;
 using CYVIVO.MetaModel;

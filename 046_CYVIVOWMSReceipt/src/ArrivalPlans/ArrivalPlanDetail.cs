@@ -4,7 +4,6 @@ namespace CYVIVO.WMS.Receipt.ArrivalPlans
 	using CYVIVO.Domain;
 	using CYVIVO.ManagedProperty;
 	using CYVIVO.MetaModel;
-	using CYVIVO.MetaModel.EntityDataModel;
 	using CYVIVO.ObjectModel;
 	using CYVIVO.Services;
 	using System;

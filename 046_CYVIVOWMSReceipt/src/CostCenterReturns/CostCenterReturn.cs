@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Core.Extensions;
 using CYVIVO.Domain;
 using CYVIVO.WMS.Enums;
 using CYVIVO.ObjectModel;

@@ -10,7 +10,6 @@ using CYVIVO.FeiShu.Trancefer.FeiShu;
 using CYVIVO.Instances.Ftp;
 using CYVIVO.WMS.Receipt.AsnAttachment;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Shipment.Shipments;
 using CYVIVO.Warehouses;
 using System;
 using System.Collections.Generic;

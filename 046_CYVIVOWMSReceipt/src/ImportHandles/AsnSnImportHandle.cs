@@ -32,6 +32,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using SNState = CYVIVO.WMS.Common.SNState;
+using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
 
 namespace CYVIVO.WMS.Receipt.ImportHandles
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Utils;
 using CYVIVO.Items;
 using CYVIVO.Packages;
 using CYVIVO.WMS.Receipt;

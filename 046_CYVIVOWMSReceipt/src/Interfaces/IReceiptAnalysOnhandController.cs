@@ -31,7 +31,6 @@ using CYVIVO.WMS.Receipt.Receipt;
 using CYVIVO.WMS.Receipt.Receipt.Configs;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
-using StandardTransaction = CYVIVO.Common.Enums.StandardTransaction;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

@@ -1,5 +1,4 @@
 using CYVIVO.Common;
-using CYVIVO.Participants;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Interfaces;
 using CYVIVO.WMS.Interfaces.Datas;

@@ -26,7 +26,6 @@ using CYVIVO.WMS.QuerierClient;
 using CYVIVO.WMS.ReceiptManagent.Datas.Responses;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.WMS.Warehousing.WarehouseZone;
-using WarehousePosition = CYVIVO.Warehouses.WarehousePosition;
 using System.Data;
 using Newtonsoft.Json;
 using CYVIVO.Core.Labels;
@@ -36,6 +35,7 @@ using CYVIVO.Shipment;
 using CYVIVO.WMS.Common.Transfer;
 using CYVIVO.WMS.Labels.SpecialFunction;
 using CYVIVO.WMS.WaveExecute;
+using SNState = CYVIVO.WMS.Common.SNState;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

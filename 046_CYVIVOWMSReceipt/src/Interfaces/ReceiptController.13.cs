@@ -31,6 +31,8 @@ using CYVIVO.Inventory.Onhands;
 using CYVIVO.PO.Models;
 using CYVIVO.Packages;
 using CYVIVO.WMS.Common.Events;
+using SNState = CYVIVO.WMS.Common.SNState;
+using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

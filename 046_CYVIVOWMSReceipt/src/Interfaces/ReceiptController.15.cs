@@ -69,7 +69,6 @@ using CYVIVO.QMS;
 using CYVIVO.WMS.Received.Consts.Exceptions;
 using CYVIVO.MES.ProRuntime;
 using CYVIVO.ProNumber.ProDateTime;
-using w = CYVIVO.WMS.Inventory;
 using CYVIVO.DataSync;
 using Newtonsoft.Json.Serialization;
 using static CYVIVO.WMS.ReceiveRework.CustomAssistance;
@@ -80,6 +79,7 @@ using CYVIVO.WIS.SysAlert;
 using CYVIVO.WMS.Custom;
 using CYVIVO.MES.Equip.Models;
 using CYVIVO.WMS.CodeSource;
+using Item = CYVIVO.Items.Item;
 
 
 namespace CYVIVO.WMS.Receipt.Interfaces

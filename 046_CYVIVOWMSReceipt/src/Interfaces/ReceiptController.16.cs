@@ -40,6 +40,7 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.Core.Mathematics;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 
 namespace CYVIVO.WMS.Receipt.Interfaces {

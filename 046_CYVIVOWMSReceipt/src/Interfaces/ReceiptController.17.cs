@@ -38,6 +38,7 @@ using CYVIVO.WMS.Task.Interfaces;
 using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.ARoad;
 using CYVIVO.Warehouses.Locations;
+using Item = CYVIVO.Items.Item;
 
 
 namespace CYVIVO.WMS.Receipt.Interfaces

@@ -35,11 +35,7 @@ using CYVIVO.WMS.Shipment.Interfaces.ModelApi;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CheckingStatus = CYVIVO.WMS.Checking.CheckingStatus;
 using ItemType = CYVIVO.Items.ItemType;
-using Picking = CYVIVO.WMS.Picking;
-using ShippingMark = CYVIVO.WMS.Common.ShippingMark;
-using WarehousingNoteStatus = CYVIVO.WMS.Common.WarehousingNoteStatus;
 
 namespace CYVIVO.WMS.Receipt.Interfaces;
 

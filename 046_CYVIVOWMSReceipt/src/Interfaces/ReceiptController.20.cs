@@ -83,6 +83,9 @@ using CYVIVO.Small.Tool.Products;
 using CYVIVO.Tools;
 using CYVIVO.WMS.Receipt.Trans;
 using CYVIVO.WMS.Receipt.Services;
+using CYVIVO.Services;
+using SNState = CYVIVO.WMS.Common.SNState;
+using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
 namespace CYVIVO.WMS.Receipt.Interfaces{
 
 	public partial class ReceiptController:DomainController{

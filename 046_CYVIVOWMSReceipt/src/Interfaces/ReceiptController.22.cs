@@ -48,7 +48,6 @@ using StockTrans = CYVIVO.Inventory.Transactions.StockTrans;
 using CYVIVO.WMS.Common.PackingLabelEventMessages.EventOwners;
 using CYVIVO.MES;
 using AsnState = CYVIVO.Inventory.Receipt.AsnState;
-using ProjectState = CYVIVO.PO.Projects.ProjectState;
 using static CYVIVO.WMS.Receipt.Receipt.DoPackedExtentions;
 using CYVIVO.Warehouses.Enums;
 using CYVIVO.Packages;

@@ -82,6 +82,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Core.Common.BarCodeScanner.Interfaces;
 using CYVIVO.Core.Common.BarCodeScanner.Models;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 
 namespace CYVIVO.WMS.Receipt.Interfaces

@@ -27,6 +27,7 @@ using CYVIVO.WMS.Shipment.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

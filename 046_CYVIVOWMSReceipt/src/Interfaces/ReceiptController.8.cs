@@ -31,6 +31,7 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Packages.Boxs;
 using CYVIVO.Warehouses.Mdatas;
+using CYVIVO.Data;
 
 
 namespace CYVIVO.WMS.Receipt.Interfaces

@@ -43,8 +43,6 @@ using CYVIVO.Inventory.Controllers;
 using CYVIVO.Inventory.Common.MaterialAllot;
 using Newtonsoft.Json;
 using CYVIVO.Common;
-using AsnCollectLogService = CYVIVO.WMS.Receipt.Services.AsnCollectLogService;
-using AsnCollectLogItemDetailService = CYVIVO.WMS.Receipt.Services.AsnCollectLogItemDetailService;
 using CYVIVO.WMS.Receipt.Services;
 using CYVIVO.LES;
 using CYVIVO.Common.Common;

@@ -21,6 +21,8 @@ using CYVIVO.Core.Labels;
 using CYVIVO.WMS.SluggishStocks;
 using CYVIVO.WMS.Common.Enums;
 using CYVIVO.WMS.Interfaces.Datas;
+using SNState = CYVIVO.WMS.Common.SNState;
+using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
 
 namespace CYVIVO.WMS.Receipt.LabelSplits
 {

@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Core.Extensions;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;

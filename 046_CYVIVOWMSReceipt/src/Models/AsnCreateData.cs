@@ -7,8 +7,6 @@ using CYVIVO.Inventory;
 using CYVIVO.EventMessages;
 using CYVIVO.CSM;
 using CYVIVO.Inventory.Task;
-using CYVIVO.WMS.Shipment.Models.ShipRetreat;
-using CYVIVO.Inventory.Tag;
 namespace CYVIVO.WMS.Receipt.Models
 {
     /// <summary>

@@ -1,16 +1,15 @@
 using System;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Material;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Domain;
-using CYVIVO.Domain.QueryBuilder;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.Resources.Employees;
 using CYVIVO.WMS.Receipt.FinReceipt;
 using CYVIVO.WMS.Shipment;
+using Item = CYVIVO.Items.Item;
 
 namespace CYVIVO.WMS.Receipt.Pickup
 {

@@ -6,7 +6,6 @@ using System.Transactions;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Exceptions;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
 using CYVIVO.Services;

@@ -1,13 +1,10 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.Inventory;
-using CYVIVO.Enums;
 using CYVIVO.Warehouses;
-using CYVIVO.Inventory.Queries;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Packages;
-using CYVIVO.Packages.Controllers.Receipt;
 using CYVIVO.PO.PurchaseOrders;
 using CYVIVO.Core;
 using CYVIVO.Core.Lib.Extent;

@@ -4,7 +4,6 @@ using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Organization.Organization;
 using CYVIVO.WMS.Common;
 
 namespace CYVIVO.WMS.Receipt.Receipt

@@ -2,7 +2,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.ServiceModel;
 using CYVIVO.MetaModel;
 using CYVIVO.Core.Enums;
 using CYVIVO.Inventory.Transactions;

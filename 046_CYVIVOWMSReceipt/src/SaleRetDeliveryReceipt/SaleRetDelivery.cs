@@ -9,14 +9,10 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Resources;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Tech;
-using CYVIVO.WMS.Asns;
 using CYVIVO.Warehouses.Warehouses;
 using CYVIVO.Items;
 using CYVIVO.ZENNOTIA.BaseData;
-using CYVIVO.WMS.Receipts;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Common.BasicInformation;
-using CYVIVO.Inventory.Batches;
 
 namespace CYVIVO.WMS.Receipt.SaleRetDeliveryReceipt
 {

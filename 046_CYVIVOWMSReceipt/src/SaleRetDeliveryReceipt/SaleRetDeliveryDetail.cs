@@ -1,15 +1,12 @@
 using System;
 using CYVIVO.Common;
-using CYVIVO.Dock;
 using CYVIVO.Domain;
 using CYVIVO.EMS;
 using CYVIVO.EventMessages;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;
 using CYVIVO.Packages;
-using CYVIVO.Packages.Dtos;
 using CYVIVO.ShipPlan;
-using CYVIVO.SO;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Shipment;
 

@@ -31,6 +31,7 @@ using CYVIVO.ObjectModel.Irtl;
 using CYVIVO.Shipments.ErrorTaskManager.CallbackStrategies;
 using CYVIVO.WMS.Receipt.AsnReceiveSrv;
 using CYVIVO.Resources.Employees;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.Receipt.SparePartChecks
 {

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.WMS.Shipment.Properties;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.WMS.Shipment.Configs

@@ -1,9 +1,8 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
-using CYVIVO.WMS.Shipment.Properties;
-using CYVIVO.ZENNOTIA.BaseData.Suppliers;
 using CYVIVO.ObjectModel;
 using CYVIVO.ZENNOTIA.BaseData.InductionGates;
+using System.ComponentModel;
 
 namespace CYVIVO.WMS.Shipment.Configs
 {

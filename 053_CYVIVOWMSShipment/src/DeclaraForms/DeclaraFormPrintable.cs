@@ -3,12 +3,9 @@ using System.Text;
 using System.Linq;
 using System.ComponentModel;
 using CYVIVO.Services;
-using CYVIVO.MES.Packages;
 using CYVIVO.Common.Prints;
 using System.Collections.Generic;
-using CYVIVO.WMS.Receives;
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.Storeroom;
 using CYVIVO.PO;
 
 

@@ -1,16 +1,7 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.Common.Terms;
-using CYVIVO.Common.Codings;
-using CYVIVO.Common.Units;
-using CYVIVO.CSM.Appointments;
 using CYVIVO.Items.Items;
-using CYVIVO.SO.Customers;
-using CYVIVO.SO.PriceConditions;
-using CYVIVO.SO.PriceEvents;
-using CYVIVO.SO.SaleOrders;
-using CYVIVO.Tech.Users;
 using CYVIVO.Services;
 
 namespace CYVIVO.WMS.Shipment.DeliveryPlans

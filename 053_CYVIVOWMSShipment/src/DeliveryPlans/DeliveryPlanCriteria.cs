@@ -6,9 +6,6 @@ using CYVIVO.Services;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.LES.Packages;
-using CYVIVO.SO.SaleOrders;
-using CYVIVO.PO.Purchases;
 
 namespace CYVIVO.WMS.Shipment.DeliveryPlans
 {

@@ -5,6 +5,7 @@ using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using System;
+using DisplayAttribute = System.ComponentModel.DataAnnotations.DisplayAttribute;
 
 namespace CYVIVO.WMS.Shipment.Deliverys
 {

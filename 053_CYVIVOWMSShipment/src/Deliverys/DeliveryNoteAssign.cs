@@ -11,6 +11,7 @@ using CYVIVO.Resources;
 using CYVIVO.ShipPlan;
 using CYVIVO.Warehouses;
 using System;
+using DisplayAttribute = System.ComponentModel.DataAnnotations.DisplayAttribute;
 
 namespace CYVIVO.WMS.Shipment.Deliverys
 {

@@ -6,19 +6,7 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.Inventory.Balances;
-using CYVIVO.WMS.Deliverys;
-using CYVIVO.WMS.Inventory.Balances;
-using CYVIVO.WMS.Inventory.Commom;
-using CYVIVO.Inventory.Managements;
-using CYVIVO.WMS.Inventory.Incomings;
-using CYVIVO.WMS.Inventory.Managements;
-using CYVIVO.Inventory.Incomings;
 using CYVIVO.ZENNOTIA;
-using CYVIVO.WMS.Shipment.ShipmentBoxs;
-using CYVIVO.WMS.MoveOperations;
-using CYVIVO.WMS.Shipment.Shippings;
-using CYVIVO.CYVIVOPlatform.FileManagement;
 using CYVIVO.PO.PurchaseOrders;
 
 namespace CYVIVO.WMS.Shipment.Deliverys

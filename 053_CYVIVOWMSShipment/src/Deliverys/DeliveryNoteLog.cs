@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Base;
 using CYVIVO.Domain;
 using CYVIVO.Inventory;
 using CYVIVO.ManagedProperty;
@@ -9,9 +8,6 @@ using CYVIVO.Inventory.Onhands;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
-using CYVIVO.DbAccess;
-using CYVIVO.OrgModel;
-using CYVIVO.Common.Base;
 using CYVIVO.Common;
 
 namespace CYVIVO.WMS.Shipment.Deliverys

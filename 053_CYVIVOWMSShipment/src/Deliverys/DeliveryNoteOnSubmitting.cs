@@ -4,13 +4,10 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Items;
-using CYVIVO.DbAccess;
 using CYVIVO.Resources;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Common;
-using CYVIVO.SO;
-using CYVIVO.Common.Base;
 using CYVIVO.Tech;
 
 namespace CYVIVO.WMS.Shipment.Deliverys

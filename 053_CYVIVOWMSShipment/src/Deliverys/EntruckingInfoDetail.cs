@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Base;
 using CYVIVO.Domain;
 using CYVIVO.Inventory;
 using CYVIVO.ManagedProperty;
@@ -9,11 +8,8 @@ using CYVIVO.Inventory.Onhands;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
-using CYVIVO.DbAccess;
-using CYVIVO.OrgModel;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Common;
-using CYVIVO.Domain.Mapping;
 
 namespace CYVIVO.WMS.Shipment.Deliverys
 {

@@ -1,12 +1,10 @@
 using System;
-using CYVIVO.Base;
 using CYVIVO.Domain;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Common.Base;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
 

@@ -16,6 +16,7 @@ using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Delivery;
 using CYVIVO.PO;
 using CYVIVO.Services;
+using SNState = CYVIVO.WMS.Common.SNState;
 namespace CYVIVO.WMS.Shipment.ImportHandles
 {
     /// <summary>

@@ -23,6 +23,7 @@ using CYVIVO.WMS.Shipment.Service;
 using System.Collections.Generic;
 using System.Linq;
 using System;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

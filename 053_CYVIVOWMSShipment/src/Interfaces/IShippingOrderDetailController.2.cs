@@ -64,6 +64,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
     using System;
     using System.Collections.Generic;
     using System.Linq;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
     /// <summary>
     /// 发运单明细控制器

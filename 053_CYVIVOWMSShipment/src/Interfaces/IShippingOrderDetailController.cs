@@ -49,7 +49,6 @@ using CYVIVO.WMS.Shipment.Dao;
 using CYVIVO.WMS.Shipment.Shipment;
 using CYVIVO.WMS.Shipment.Shippment.Helpers;
 using CYVIVO.Inventory.Transactions.Querys;
-using OutSoParam = CYVIVO.EventMessages.Shipment.OutSoParam;
 using CYVIVO.Common;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.WMS.Shipment.Shipment.PackStd;
@@ -64,6 +63,8 @@ using CYVIVO.Containers;
 using CYVIVO.WMS.Shipment.Shipment.Controllers;
 using CYVIVO.WMS.Shipment.Shipment.Configs;
 using CYVIVO.WMS.Shipment.PackingRequireBills;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
+using Transaction = CYVIVO.Inventory.Transactions.Transaction;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

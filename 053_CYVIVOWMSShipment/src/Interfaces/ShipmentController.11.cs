@@ -29,6 +29,7 @@ using CYVIVO.Inventory.Commom;
 using CYVIVO.WMS.Attributes.Shared;
 using CYVIVO.Core.OutTasks;
 using CYVIVO.Warehouses;
+using SNState = CYVIVO.WMS.Common.SNState;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -25,6 +25,7 @@ using CYVIVO.Core.Enums;
 using CYVIVO.ShipPlan.DeliveryPlans;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Logging;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

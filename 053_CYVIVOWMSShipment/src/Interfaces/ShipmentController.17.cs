@@ -28,7 +28,6 @@ using CYVIVO.WMS.SnCodes;
 using CYVIVO.WMS.Waves;
 using CYVIVO.Packages;
 using Item = CYVIVO.Items.Item;
-using ListSorter = CYVIVO.Services.ListSorter;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

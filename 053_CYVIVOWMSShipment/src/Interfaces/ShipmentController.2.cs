@@ -4,7 +4,6 @@ using System.Linq;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.WMS.Outbound;
 using CYVIVO.ShipPlan;
 using CYVIVO.Inventory.Task;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
@@ -13,14 +12,13 @@ using CYVIVO.Inventory.Onhands;
 using CYVIVO.Items;
 using System.Data.SqlClient;
 using CYVIVO.EventMessages;
-using CYVIVO.Inventory.Account;
 using CYVIVO.Warehouses;
 using CYVIVO.Common;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Packages;
 using CYVIVO.Inventory;
 using CYVIVO.WMS.Labels;
 using CYVIVO.Resources;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

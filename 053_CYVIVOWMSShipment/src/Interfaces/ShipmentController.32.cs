@@ -36,6 +36,7 @@ using CYVIVO.LogEvent;
 using CYVIVO.WO;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.Domain.Validation;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

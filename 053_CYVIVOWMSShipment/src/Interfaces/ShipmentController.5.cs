@@ -37,7 +37,6 @@ using CYVIVO.WMS.Stock;
 using CYVIVO.WMS.Stock.StockTaskBll;
 using CYVIVO.WMS.Stock.StockTaskBll.Args;
 using CYVIVO.WMS.Stock.StockTaskBll.Checkers;
-using StockData = CYVIVO.WMS.Stock.Data.StockData;
 using CYVIVO.WMS.Instore.Controllers;
 using CYVIVO.WMS.Shipment.Controllers.Other;
 using System.Collections.Concurrent;
@@ -80,6 +79,8 @@ using CYVIVO.Domain.Web;
 using CYVIVO.Services;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.WMS.possession.Interfaces;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
+using SNState = CYVIVO.WMS.Common.SNState;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

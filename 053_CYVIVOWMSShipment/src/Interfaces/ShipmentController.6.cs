@@ -18,6 +18,7 @@ using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.Common;
 using CYVIVO.Utils;
 using CYVIVO.Core.Enums;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

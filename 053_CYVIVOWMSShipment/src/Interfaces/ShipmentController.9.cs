@@ -43,6 +43,9 @@ using System.Data;
 using System.Linq;
 using CYVIVO.Services;
 using CYVIVO.WMS.Questionnaires;
+using SNState = CYVIVO.WMS.Common.SNState;
+using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
+using Item = CYVIVO.Items.Item;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

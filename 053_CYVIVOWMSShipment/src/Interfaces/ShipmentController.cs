@@ -30,6 +30,7 @@ using CYVIVO.Upload;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Zebra;
 using System.Data;
+using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -40,6 +40,7 @@ using CYVIVO.ShipPlan;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Core.Manufactures.MOs;
 using CYVIVO.Inventory.Enums;
+using CYVIVO.Data;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

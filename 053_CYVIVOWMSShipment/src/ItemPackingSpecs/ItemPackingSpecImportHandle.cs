@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using CYVIVO.Common.ImportHelper;
-using CYVIVO.AppFramework;
 using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.Services;

@@ -26,6 +26,7 @@ using CYVIVO.Services;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.Enums;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.Shipment.Kittings
 {

@@ -5,7 +5,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
-using CYVIVO.Services.Info;
 using CYVIVO.Warehouses.Enums;
 using CYVIVO.WMS.Common;
 using CYVIVO.Core.Enums;

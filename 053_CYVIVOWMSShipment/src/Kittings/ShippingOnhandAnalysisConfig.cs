@@ -4,7 +4,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
-using CYVIVO.Services.Info;
 using CYVIVO.Warehouses.Enums;
 
 namespace CYVIVO.WMS.Shipment.Kittings

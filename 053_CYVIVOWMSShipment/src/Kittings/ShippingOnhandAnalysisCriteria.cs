@@ -5,7 +5,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
-using CYVIVO.Services.Info;
 
 namespace CYVIVO.WMS.Shipment.Kittings
 {

@@ -7,17 +7,14 @@ using System.Xml.Serialization;
 using CYVIVO.WMS.Shipment.Kittings;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Common.Configs;
-using CYVIVO.Core.Files;
 using CYVIVO.Domain;
-using CYVIVO.ExBase;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.Enums;
 using CYVIVO.Packages;
-using CYVIVO.Core.Utility;
 using CYVIVO.LES;
-using CYVIVO.LES.DimensionBoundControl;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.WMS.Shipment.Kittings
 {

@@ -6,16 +6,12 @@ using System.Linq.Expressions;
 using System.Xml.Serialization;
 using CYVIVO.WMS.Shipment.Kittings;
 using CYVIVO.Common.Configs;
-using CYVIVO.Core.Files;
 using CYVIVO.Domain;
-using CYVIVO.ExBase;
 using CYVIVO.MetaModel;
 using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.Enums;
 using CYVIVO.Packages;
-using CYVIVO.Core.Utility;
 using CYVIVO.LES;
-using CYVIVO.LES.DimensionBoundControl;
 
 namespace CYVIVO.WMS.Shipment.Kittings
 {

@@ -1,9 +1,7 @@
-using CYVIVO.Classification.Categories;
 using CYVIVO.Common.Configs;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.Internals;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
 using CYVIVO.WMS.Shipment.PackingRequireBills.Configs;

@@ -4,9 +4,7 @@ using System.Linq;
 using CYVIVO.Core.Common;
 using CYVIVO.Resources;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DbQueryer;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Base;
 using CYVIVO.Data;
 using CYVIVO.WMS.Shipment.PackingRequireBills;
 using CYVIVO.WMS.Common;
@@ -14,7 +12,6 @@ using CYVIVO.Core.Items;
 using CYVIVO.Common;
 using System.Security.Cryptography;
 using CYVIVO.WMS.Shipment.PackingRequireBills.Datas;
-using CYVIVO.Core.Rbac;
 using CYVIVO.Api;
 using CYVIVO.EventMessages;
 

@@ -17,6 +17,7 @@ using CYVIVO.WMS.Inventory;
 using OutboundPackingList = CYVIVO.WMS.Outbounds.OutboundPackingLists.OutboundPackingList;
 using CYVIVO.Common.Prints;
 using CYVIVO.Common;
+using SourceType = CYVIVO.WMS.Shipment.Packings.SourceType;
 
 namespace CYVIVO.WMS.Shipment.PackingRequireBills
 {

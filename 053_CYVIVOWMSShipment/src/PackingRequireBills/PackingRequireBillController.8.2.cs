@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Common;
-using CYVIVO.CSM.SubscriptionTrackingNos;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
-using CYVIVO.LES.BinOnHands;
-using CYVIVO.LES.Receipts;
 using CYVIVO.Resources;
 using CYVIVO.WMS.Shipment.TailBoxs;
 

@@ -11,7 +11,6 @@ using CYVIVO.WMS.Items;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Resources.L10n;
 using CYVIVO.WMS.Shipment.PackingRequireBills.ViewModels;
-using SaleOrder = CYVIVO.PO.Sale.SaleOrder;
 using CYVIVO.WMS.Shipment.TailBoxs;
 using CYVIVO.WMS.Shipment.InterPackingPlans;
 using CYVIVO.WMS.Shipment.ShippingOrders;

@@ -5,7 +5,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Rbac;
 using CYVIVO.WMS.Shipment.Interfaces;
-using CYVIVO.WMS.Shipment.LogicalWarehouseRelationShips;
 using CYVIVO.WMS.Shipment.PackingRequireBills.Datas;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using CYVIVO.ObjectModel;
 using System;
 using CYVIVO.Domain;
 using System.Linq.Expressions;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS;

@@ -5,7 +5,6 @@ using System;
 using System.ComponentModel.DataAnnotations.Schema;
 
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Transactions;
 using CYVIVO.Core.Warehouses;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;

@@ -1,4 +1,3 @@
-using CYVIVO.Base.Common;
 using CYVIVO.WMS.Shipment.ShippingBoxs;
 using System;
 using CYVIVO.Domain;

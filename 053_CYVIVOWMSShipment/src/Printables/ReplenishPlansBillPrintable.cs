@@ -1,5 +1,4 @@
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Common.NumberRules.Services;
 using CYVIVO.Common.Prints;
 using CYVIVO.Core.Items;
 using CYVIVO.Domain;

@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using System.SystemExtension;
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Resources.Employees;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Articles;
-using CYVIVO.Items.ItemExts;
 
 namespace CYVIVO.WMS.Shipment.Printables
 {

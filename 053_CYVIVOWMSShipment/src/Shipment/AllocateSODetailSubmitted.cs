@@ -24,12 +24,12 @@ namespace CYVIVO.WMS.Shipment.Shipment
                     // only lines linked to a purchase line are updated.
                     if (entity.ShippingOrder.OrderType == CYVIVO.Core.Enums.OrderType.Return && entity.PurchaseOrderDetailId.HasValue && entity.PurchaseOrderDetailId > 0)
                     {
-                        AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Services.ShippingOrderService>().UpdatePoDetailReturnQty(entity);
+                        AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.ShippingOrderService>().UpdatePoDetailReturnQty(entity);
                     }
                 }
                 else if (e.Action == Domain.SubmitAction.Delete)
                 {
-                    CYVIVO.WMS.Shipment.Services.ShippingOrderService shippingOrderService = AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Services.ShippingOrderService>();
+                    CYVIVO.WMS.Shipment.ShippingOrderService shippingOrderService = AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.ShippingOrderService>();
                     // Runs on delete for every order type, not just returns.
                     shippingOrderService.DeleteDetailDeleteAssign(entity.Id);
                 }

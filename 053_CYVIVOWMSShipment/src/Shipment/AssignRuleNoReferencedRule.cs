@@ -1,15 +1,11 @@
 using System.ComponentModel;
-using CYVIVO.Core.Wh;
-using CYVIVO.WMS.Inventory.Onhands;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Inventory.Shipments;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 
-using CYVIVO.Wh.Warehouses;
 
 namespace CYVIVO.WMS.Shipment.Shipment
 {

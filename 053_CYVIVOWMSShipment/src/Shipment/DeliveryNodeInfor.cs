@@ -6,24 +6,14 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.WMS.Common;
-using CYVIVO.Core.OrderMarkups;
-using CYVIVO.Core.SaleOrders;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Calendars;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.WMS.InvReservations;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.PDA.Base.Service;
 using CYVIVO.Inventory.Task;
-using CYVIVO.WMS.Location;
-using CYVIVO.WMS.Outbound;
-using CYVIVO.PDA.Base.Common;
-using CYVIVO.PDA.Base.Datas;
-using CYVIVO.WMS.Shelf;
 using CYVIVO.Common;
-using CYVIVO.WMS.ShipPlans;
 using CYVIVO.CSM.Common;
 
 namespace CYVIVO.WMS.Shipment.Shipment

@@ -38,8 +38,8 @@ namespace CYVIVO.WMS.Shipment.Shipment
         /// The parent is typed as SaleOutSO while the id is called ShippingOrderId. The order
         /// number view below reads through this reference.
         /// </summary>
-        public static readonly RefEntityProperty<SaleOutSO> ShippingOrderProperty = P<GiftPackChildSn>.RegisterRef(e => e.ShippingOrder, ShippingOrderIdProperty);
-        public SaleOutSO ShippingOrder
+        public static readonly RefEntityProperty<WMS.Shipment.SaleOutSO> ShippingOrderProperty = P<GiftPackChildSn>.RegisterRef(e => e.ShippingOrder, ShippingOrderIdProperty);
+        public WMS.Shipment.SaleOutSO ShippingOrder
         {
             get { return GetRefEntity(ShippingOrderProperty); }
             set { SetRefEntity(ShippingOrderProperty, value); }

@@ -25,12 +25,12 @@ namespace CYVIVO.WMS.Shipment.Shipment
                     // nothing is written back.
                     if (entity.ShippingOrder.OrderType == CYVIVO.Core.Enums.OrderType.Return && entity.PurchaseOrderDetailId.HasValue && entity.PurchaseOrderDetailId > 0)
                     {
-                        AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Services.ShippingOrderService>().UpdatePoDetailReturnQty(entity);
+                        AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.ShippingOrderService>().UpdatePoDetailReturnQty(entity);
                     }
                 }
                 else if (e.Action == Domain.SubmitAction.Delete)
                 {
-                    CYVIVO.WMS.Shipment.Services.ShippingOrderService shippingOrderService = AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Services.ShippingOrderService>();
+                    CYVIVO.WMS.Shipment.ShippingOrderService shippingOrderService = AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.ShippingOrderService>();
                     // Allocation cleanup on delete applies to every order type.
                     shippingOrderService.DeleteDetailDeleteAssign(entity.Id);
                 }

@@ -23,12 +23,12 @@ namespace CYVIVO.WMS.Shipment.Shipment
                     // Lines with a null or non-positive purchase order detail id are left alone.
                     if (entity.ShippingOrder.OrderType == CYVIVO.Core.Enums.OrderType.Return && entity.PurchaseOrderDetailId.HasValue && entity.PurchaseOrderDetailId > 0)
                     {
-                        AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Services.ShippingOrderService>().UpdatePoDetailReturnQty(entity);
+                        AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.ShippingOrderService>().UpdatePoDetailReturnQty(entity);
                     }
                 }
                 else if (e.Action == Domain.SubmitAction.Delete)
                 {
-                    CYVIVO.WMS.Shipment.Services.ShippingOrderService shippingOrderService = AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Services.ShippingOrderService>();
+                    CYVIVO.WMS.Shipment.ShippingOrderService shippingOrderService = AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.ShippingOrderService>();
                     // Runs on delete for any order type.
                     shippingOrderService.DeleteDetailDeleteAssign(entity.Id);
                 }

@@ -1,8 +1,6 @@
 using System.ComponentModel;
-using CYVIVO.WMS.Inventory.Onhands;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Inventory.Shipments;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Inventory.Shipments;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 

@@ -23,12 +23,12 @@ namespace CYVIVO.WMS.Shipment.Shipment
                     // A null or non-positive purchase order detail id skips the write-back.
                     if (entity.ShippingOrder.OrderType == CYVIVO.Core.Enums.OrderType.Return && entity.PurchaseOrderDetailId.HasValue && entity.PurchaseOrderDetailId > 0)
                     {
-                        AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Services.ShippingOrderService>().UpdatePoDetailReturnQty(entity);
+                        AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.ShippingOrderService>().UpdatePoDetailReturnQty(entity);
                     }
                 }
                 else if (e.Action == Domain.SubmitAction.Delete)
                 {
-                    CYVIVO.WMS.Shipment.Services.ShippingOrderService shippingOrderService = AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Services.ShippingOrderService>();
+                    CYVIVO.WMS.Shipment.ShippingOrderService shippingOrderService = AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.ShippingOrderService>();
                     // Allocation cleanup on delete is not limited to return orders.
                     shippingOrderService.DeleteDetailDeleteAssign(entity.Id);
                 }

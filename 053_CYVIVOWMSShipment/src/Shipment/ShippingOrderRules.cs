@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.WMS.Shipment.Services;
 using System.ComponentModel;
 using CYVIVO.CSM.Customers;
 namespace CYVIVO.WMS.Shipment.Shipment

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using CYVIVO.WMS.Inventory.Inferfaces;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;

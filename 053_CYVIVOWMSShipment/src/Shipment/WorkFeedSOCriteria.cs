@@ -1,17 +1,12 @@
 using System;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Parties;
-using CYVIVO.Core.Wh;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Inventory.Shipments;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.OrderTypes;
 using CYVIVO.Services;
-using CYVIVO.Wh.Warehouses;
 
 namespace CYVIVO.WMS.Shipment.Shipment
 {

@@ -4,7 +4,6 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
-using CYVIVO.WMS.Inventory.Shipments;
 
 namespace CYVIVO.WMS.Shipment.Shipment
 {

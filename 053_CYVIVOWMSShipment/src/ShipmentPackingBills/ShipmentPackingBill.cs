@@ -5,7 +5,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ComponentModel;
 using CYVIVO.Common.Configs;
 using CYVIVO.WMS.Shipment.PackingRequireBills;
-using CYVIVO.WMS.Warehouses;
 using CYVIVO.CSM.Customers;
 using CYVIVO.WMS.Shipment.Packings;
 using CYVIVO.WMS.Shipment.ShipmentPackingBills.Configs;
@@ -15,7 +14,7 @@ namespace CYVIVO.WMS.Shipment.ShipmentPackingBills
     /// <summary>
     /// 发货装箱单
     /// </summary>
-    [CYVIVO.RootEntity, CYVIVO.CriteriaQuery]
+    [CYVIVO.RootEntity, CYVIVO.Domain.CriteriaQuery]
     [EntityWithConfig(typeof(ShipmentPackingBillNoConfig))]
     [EntityWithConfig(typeof(EnableSaleOutDeliveryConfig))]
     [Label("国际发货装箱单")]

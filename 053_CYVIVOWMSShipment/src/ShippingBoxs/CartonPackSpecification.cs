@@ -3,11 +3,9 @@ using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Resources.Companies;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS;
 using CYVIVO.Items;
-using CYVIVO.Inventory.Stocks;
 
 namespace CYVIVO.WMS.Shipment.ShippingBoxs
 {

@@ -1,13 +1,10 @@
 using System;
-using CYVIVO.Inventory.WarehouseLocations;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS;
-using CYVIVO.Inventory.StockRule;
-using CYVIVO.Common.Extension;
 
 namespace CYVIVO.WMS.Shipment.ShippingBoxs
 {

@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Resources.Labors;
 using CYVIVO.Services;
 using System;
 using System.Linq.Expressions;

@@ -5,8 +5,6 @@ using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.LES;
-using CYVIVO.Linq;
-using CYVIVO.ModelHelper;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.ShipPlan.DeliveryPlans;

@@ -1,5 +1,4 @@
 using CYVIVO.Services;
-using CYVIVO.WMS.Warehouses;
 using System;
 using CYVIVO;
 using CYVIVO.Core;

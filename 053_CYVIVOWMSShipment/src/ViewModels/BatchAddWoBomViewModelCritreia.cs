@@ -5,7 +5,6 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Items;
-using CYVIVO.ObjectModel.Attributes;
 
 namespace CYVIVO.WMS.Shipment.ViewModels
 {

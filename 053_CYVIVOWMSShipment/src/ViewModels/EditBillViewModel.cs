@@ -1,4 +1,3 @@
-using CYVIVO.ObjectModel.Attributes;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Core.Enums;
 using CYVIVO.Services;

@@ -4,7 +4,6 @@ using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.PO.PurchaseOrders;
-using CYVIVO.WMS.ASN;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;

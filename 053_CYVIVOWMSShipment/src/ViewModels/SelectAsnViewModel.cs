@@ -1,4 +1,3 @@
-using CYVIVO.ObjectModel.Attributes;
 using System;
 using System.Linq.Expressions;
 using CYVIVO.Domain;

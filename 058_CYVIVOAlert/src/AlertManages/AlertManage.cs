@@ -181,9 +181,9 @@ namespace CYVIVO.Alert.AlertManages
             get { return (double?)GetRefNullableId(CancelOperatorIdProperty); }
             set { SetRefNullableId(CancelOperatorIdProperty, value); }
         }
-        public static readonly RefEntityProperty<CYVIVO.Resources.Employee> CancelOperatorProperty = P<AlertManage>.RegisterRef(e => e.CancelOperator, CancelOperatorIdProperty);
+        public static readonly RefEntityProperty<CYVIVO.Resources.Employees.Employee> CancelOperatorProperty = P<AlertManage>.RegisterRef(e => e.CancelOperator, CancelOperatorIdProperty);
 
-        public CYVIVO.Resources.Employee CancelOperator
+        public CYVIVO.Resources.Employees.Employee CancelOperator
         {
             get { return GetRefEntity(CancelOperatorProperty); }
             set { SetRefEntity(CancelOperatorProperty, value); }

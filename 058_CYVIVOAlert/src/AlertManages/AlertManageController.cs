@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using CYVIVO.Alert.Alerts;
 using CYVIVO.Common;
 using CYVIVO.Common.Alert;
 using CYVIVO.Common.Configs;

@@ -93,7 +93,7 @@ namespace CYVIVO.Alert.AlertSqlManages
 
             var alertSqlManage = entity as CYVIVO.Alert.AlertManages.AlertSqlManage;
             //获取正在使用的配置
-            var alertList = CYVIVO.Services.AppRuntime.Service.Resolve<CYVIVO.Alert.Alerters.AlertController>().GetAllAlerter();
+            var alertList = CYVIVO.Services.AppRuntime.Service.Resolve<CYVIVO.Alert.AlertController>().GetAllAlerter();
             int AlertCount = 0;
             // Matches the id as it appears in each alerter's JSON Config, for example
             // "AlertSqlManageId":5. Each alerter whose text contains it counts once.

@@ -2,13 +2,11 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.Resources.ProcessTechs;
-using CYVIVO.Resources.Resources;
 using CYVIVO.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.ProcessTechOrders;
-using CYVIVO.APS.CriticalEvents.Criterias;
 using CYVIVO.APS.CriticalEvents.Enums;
 
 namespace CYVIVO.APS.CriticalEvents

@@ -1,6 +1,5 @@
 using CYVIVO.Common;
 using CYVIVO.Domain;
-using CYVIVO.CSM.DomainCommon;
 using CYVIVO.MetaModel;
 using CYVIVO.Core;
 using CYVIVO.ObjectModel;

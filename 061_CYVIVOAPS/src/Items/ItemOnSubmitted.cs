@@ -2,11 +2,8 @@ using CYVIVO.Domain;
 using CYVIVO.Items;
 using CSRedis;
 using Newtonsoft.Json;
-using CYVIVO.CSM.Core;
 using CYVIVO.ObjectModel;
-using CYVIVO.CallbackProxy;
 using System.ComponentModel;
-using CYVIVO.CSM.Rules;
 
 namespace CYVIVO.APS.Items
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using CYVIVO.Core.Services;
 using CYVIVO.Items.ProductBoms;
 using CYVIVO.Items.ProductBoms.Models;
 using CYVIVO.APS.Items.Models;

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using CYVIVO.Core.Services;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 

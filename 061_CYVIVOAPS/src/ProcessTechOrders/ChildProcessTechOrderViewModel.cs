@@ -68,8 +68,8 @@ namespace CYVIVO.APS.ProcessTechOrders
 			set { SetRefNullableId(ProcessTechItemIdProperty, value); }
 		}
 
-		public static readonly RefEntityProperty<Items.Item> ProcessTechItemProperty = P<ChildProcessTechOrderViewModel>.RegisterRef(e => e.ProcessTechItem, ProcessTechItemIdProperty);
-		public Items.Item ProcessTechItem
+		public static readonly RefEntityProperty<CYVIVO.Items.Item> ProcessTechItemProperty = P<ChildProcessTechOrderViewModel>.RegisterRef(e => e.ProcessTechItem, ProcessTechItemIdProperty);
+		public CYVIVO.Items.Item ProcessTechItem
 		{
 			get { return GetRefEntity(ProcessTechItemProperty); }
 			set { SetRefEntity(ProcessTechItemProperty, value); }

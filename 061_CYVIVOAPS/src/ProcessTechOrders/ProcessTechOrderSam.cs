@@ -1,5 +1,4 @@
 using CYVIVO;
-using CYVIVO.APS.Common.TechProcessRoutes;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

@@ -1,7 +1,6 @@
 using CYVIVO;
 using CYVIVO.APS.ProductionOrders;
 using System.ComponentModel;
-using CYVIVO.APS.Common.Logging;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.Domain.Validation;

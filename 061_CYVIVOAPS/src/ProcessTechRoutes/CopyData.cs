@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Contacts;
 using CYVIVO.Resources.ProcessTechs;
 
 namespace CYVIVO.APS.ProcessTechRoutes

@@ -7,7 +7,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.WorkFlows;
 using System;
 
 namespace CYVIVO.APS.ProcessTechRoutes

@@ -3,8 +3,6 @@ using System;
 using System.ComponentModel;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Services;
-using CYVIVO.Domain.Security;
-using CYVIVO.Domain.InternalMessages;
 
 namespace CYVIVO.APS.ProcessTechRoutes
 {

@@ -10,8 +10,6 @@ using CYVIVO.Items;
 using CYVIVO.Resources.ProcessTechs;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Services;
-using CYVIVO.Services.Runtimes;
-using CYVIVO.Utilities;
 
 namespace CYVIVO.APS.ProcessTechs
 {

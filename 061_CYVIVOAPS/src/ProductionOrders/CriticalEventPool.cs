@@ -1,6 +1,5 @@
 using CYVIVO.APS.CriticalEvents;
 using CYVIVO.APS.CriticalEvents.Enums;
-using CYVIVO.APS.Entities;
 using CYVIVO.APS.ProcessTechs;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.Services;

@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.ApplicationContext;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;

@@ -10,7 +10,7 @@ namespace CYVIVO.APS.ProductionOrders
     using System.ComponentModel.DataAnnotations;
     using CYVIVO.APS.Common.Schedulings;
     using CYVIVO;
-    using CYVIVO.Data.AdoModel;
+    using RootEntityAttribute = CYVIVO.Domain.RootEntityAttribute;
     using CYVIVO.Resources.Holidays;
 
     /// <summary>

@@ -5,7 +5,6 @@ using CYVIVO;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS;
-using CYVIVO.APS.ProcessTechOrders.UiModels;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Data.Transaction;

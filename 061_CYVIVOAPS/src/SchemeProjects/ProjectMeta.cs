@@ -1,5 +1,4 @@
 using CYVIVO.APS.Common.Expressions;
-using CYVIVO.Basic.ManageBasicProperty.EntityLastModifiedProperty;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -1,13 +1,11 @@
 using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Validation.Constraints;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
 using System;
 using System.Linq.Expressions;
-using CYVIVO.Core.Util;
 using CYVIVO.APS.SetTimes.Enums;
 using CYVIVO.ObjectModel;
 

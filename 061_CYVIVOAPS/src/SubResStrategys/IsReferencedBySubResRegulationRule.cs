@@ -4,7 +4,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Services;
-using CYVIVO.Domain.Contents;
 using CYVIVO.APS.SubResources;
 
 namespace CYVIVO.APS.SubResStrategys

@@ -4,7 +4,8 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Validation.DataAnnotations;
+using RequiredAttribute = CYVIVO.Domain.RequiredAttribute;
+using MaxLengthAttribute = CYVIVO.Domain.MaxLengthAttribute;
 
 namespace CYVIVO.APS.SubResStrategys
 {

@@ -3,7 +3,6 @@ using System.Linq;
 
 using CYVIVO.APS.SubResources;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Properties;
 using CYVIVO.Services;
 using System.Data;
 

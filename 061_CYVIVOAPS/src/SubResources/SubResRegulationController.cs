@@ -12,8 +12,6 @@ using CYVIVO.Data;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Services;
-using CYVIVO.Framework;
-using CYVIVO.Framework.Services;
 using CYVIVO.APS.SubResStrategys;
 using CYVIVO.APS.SubResources.ViewModel;
 

@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.DBAccess;
 using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.APS.SubResources

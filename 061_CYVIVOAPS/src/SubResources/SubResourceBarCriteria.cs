@@ -2,8 +2,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.DBAccess;
-using CYVIVO.Warehouses.Common;
 
 namespace CYVIVO.APS.SubResources
 {

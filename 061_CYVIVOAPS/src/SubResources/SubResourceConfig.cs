@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.DBAccess;
 
 namespace CYVIVO.APS.SubResources
 {

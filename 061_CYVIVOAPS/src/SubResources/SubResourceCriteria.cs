@@ -2,7 +2,6 @@ using CYVIVO.APS.SubResStrategys;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.Resources;
-using CYVIVO.Resources.Specs;
 using CYVIVO.Services;
 using System;
 using CYVIVO.ObjectModel;

@@ -1,18 +1,9 @@
 using CYVIVO.Resources;
 using CYVIVO.APS.Common.AdvancePlans;
-using CYVIVO.APS.Common.ProductionAnalysis;
-using CYVIVO.APS.Common.SubResources.Helpers;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS.ProductionOrders;
-using CYVIVO.APS.ResourcePlanSimulations.UI.Gantt.ViewModel;
 using CYVIVO.APS.SubResources;
-using CYVIVO.Customers;
 using CYVIVO.Resources.ProcessTechs;
-using CYVIVO.ProcessTechRouteInfos;
-using CYVIVO.Resources.ProductModels;
-using CYVIVO.Resources.SubResources;
-using CYVIVO.Resources.SubResourceTypes;
-using CYVIVO.SimpleItems;
 using System.Collections.Generic;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations.Assign

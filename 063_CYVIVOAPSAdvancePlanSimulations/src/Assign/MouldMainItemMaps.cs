@@ -1,5 +1,6 @@
 using CYVIVO.APS.AdvancePlan.Simulations.Assign.ViewModel;
 using CYVIVO.APS.SubResources;
+using MouldMainItemViewModel = CYVIVO.APS.AdvancePlan.Simulations.Assign.ViewModel.MouldMainItemViewModel;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.AdvancePlan.Simulations.Assign.Data;
-using CYVIVO.APS.Kitting.View;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
 {

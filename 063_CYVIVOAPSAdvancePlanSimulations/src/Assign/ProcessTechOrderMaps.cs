@@ -1,10 +1,7 @@
 using CYVIVO.Resources;
-using CYVIVO.APS.Common.ProductionAnalysis;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS.ProductionOrders;
-using CYVIVO.APS.ResourcePlanSimulations.UI.Gantt.ViewModel;
 using CYVIVO.Resources.ProcessTechs;
-using CYVIVO.SimpleItems;
 using System.Collections.Generic;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations.Assign

@@ -1,4 +1,3 @@
-using CYVIVO.APS.AdvancePlan.Simulations.AssignHelpers.Reader;
 using CYVIVO.APS.AdvancePlan.Simulations.Pool;
 using CYVIVO.APS.Common.Calendars;
 using CYVIVO.APS.Kitting.LoadingAssignRules;

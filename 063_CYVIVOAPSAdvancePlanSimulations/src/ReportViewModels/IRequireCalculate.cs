@@ -1,7 +1,6 @@
 using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.Resources.ProcessTechs;
-using CYVIVO.Resources.ResourceGroups;
 using CYVIVO.APS.AdvancePlan.Simulations.Pool;
 using CYVIVO.APS.Common.Calendars;
 using CYVIVO.APS.ProcessTechOrders;
@@ -9,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using CYVIVO.APS.ProductionOrders;
-using CYVIVO.APS.Scheduling.Simulations.GanttModel;
 using CYVIVO.Domain.Validation;
 namespace CYVIVO.APS.AdvancePlan.Simulations.ReportViewModels
 {

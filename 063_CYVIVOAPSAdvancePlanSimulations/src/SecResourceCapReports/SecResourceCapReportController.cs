@@ -1,5 +1,4 @@
 using CYVIVO.APS.AdvancePlan.OrderLoadings;
-using CYVIVO.APS.Infrastructure.Utilities;
 using CYVIVO.APS.SubResources;
 using CYVIVO.Domain;
 using CYVIVO.Resources.ProcessTechTypes;

@@ -1,5 +1,4 @@
 using CYVIVO.APS.AdvancePlan.OrderLoadings;
-using CYVIVO.APS.Schedules;
 using CYVIVO.APS.SubResources;
 using CYVIVO.Domain;
 using CYVIVO.Services;

@@ -1,6 +1,4 @@
 using CYVIVO.APS.AdvancePlan.Simulations.AdvancePlanKPIs;
-using CYVIVO.APS.AdvancePlan.Simulations.DemandReports;
-using CYVIVO.APS.AdvancePlan.Simulations.DemandReports.ViewModels;
 using CYVIVO.APS.WipResources;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;

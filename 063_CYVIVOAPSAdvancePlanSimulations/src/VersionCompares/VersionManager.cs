@@ -1,12 +1,5 @@
 using CYVIVO.APS.AdvancePlan.Simulations.AdvancePlanKPIs;
-using CYVIVO.APS.AdvancePlan.Simulations.DemandReports;
-using CYVIVO.APS.AdvancePlan.Simulations.DemandReports.ViewModels;
-using CYVIVO.APS.AdvancePlan.Simulations.WipQueues;
-using CYVIVO.APS.AdvancePlan.Simulations.WipQueues.ViewModels;
-using CYVIVO.APS.Infrastructure.Utilities;
 using CYVIVO.Core;
-using CYVIVO.Items.ItemOrganizations;
-using CYVIVO.Resources.Requirements;
 using CYVIVO.Services;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations.VersionCompares

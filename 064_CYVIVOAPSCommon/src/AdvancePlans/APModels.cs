@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Base;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Common.ProcessTechs;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.Utils;
-using CYVIVO.APS.Common.Resources;
 
 namespace CYVIVO.APS.Common.AdvancePlans
 {

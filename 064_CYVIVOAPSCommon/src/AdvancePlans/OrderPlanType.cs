@@ -12,5 +12,8 @@ namespace CYVIVO.APS.Common.AdvancePlans
 
         [Label("制程工艺单")]
         Process = 10,
+
+        PoTech = Process,
+        PO = Product,
     }
 }

@@ -68,6 +68,27 @@ namespace CYVIVO.APS.Common.AdvancePlans
         /// 外协负载
         /// </summary>
         [Label("外协负载")]
-        OutLoading = 256
+        OutLoading = 256,
+        /// <summary>
+        /// 已锁定负载
+        /// </summary>
+        [Label("已锁定负载")]
+        已锁定负载 = 512,
+        /// <summary>
+        /// 未锁定负载
+        /// </summary>
+        [Label("未锁定负载")]
+        未锁定负载 = 1024,
+
+        标准产能 = NormalCapacity,
+        加班产能 = OTCapacity,
+        外协产能 = OutCapacity,
+        已排负载 = PoPlanLoading,
+        已排延期负载 = PoPlanDelayLoading,
+        已评审未排负载 = PoAudingLoading,
+        已评审负载 = PoPlanAudingLoading,
+        实单负载 = PoLoading,
+        工单负载 = VirPoLoading,
+        外协负载 = OutLoading
     }
 }

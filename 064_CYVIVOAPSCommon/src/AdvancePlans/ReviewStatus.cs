@@ -17,6 +17,8 @@ namespace CYVIVO.APS.Common.AdvancePlans
         /// 已评审
         /// </summary>
         [Label("已评审")]
-        ReView = 1
+        ReView = 1,
+
+        已评审 = ReView
     }
 }

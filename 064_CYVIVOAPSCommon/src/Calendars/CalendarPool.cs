@@ -100,7 +100,7 @@ namespace CYVIVO.APS.Common.Calendars
 			if (resIds != null) lstAllCalScId = DicResCalendar.Values.ToList();
 			//取资源日历
 			this.DicAllCalScheme = AppRuntime.Service.Resolve<CalendarSchemeController>().GetCurrCalendarScheme(lstAllCalScId).ToDictionary(x => x.Id);
-			CalendarScheme dfCirSc = this.DicAllCalScheme.Values.FirstOrDefault(x => x.IsDefault == YesNo.yes);
+			CalendarScheme dfCirSc = this.DicAllCalScheme.Values.FirstOrDefault(x => x.IsDefault == YesNo.Yes);
 
 			if (dfCirSc == null)
 			{
@@ -632,7 +632,7 @@ namespace CYVIVO.APS.Common.Calendars
 				var dayCalendar = GetDayCalendar(resId, referenceDate);
 				// A day counts if it has its own Original shift work, or if the next day holds a
 				// LastDay tail started on this day.
-				if (dayCalendar.Any(p => !p.IsRest && p.TypeOfTime == TypeOfTime.Original && p.WorkHour > 0) ||
+				if (dayCalendar.Any(p => !p.IsRest && p.TypeOfTime == TypeOfTime.Today && p.WorkHour > 0) ||
 					GetDayCalendar(resId, referenceDate.AddDays(1))
 					.Any(p => !p.IsRest && p.TypeOfTime == TypeOfTime.LastDay && p.WorkHour > 0))
 					count++;

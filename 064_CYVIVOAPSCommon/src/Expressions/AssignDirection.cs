@@ -17,6 +17,12 @@ namespace CYVIVO.APS.Common.Expressions
         /// 逆向
         /// </summary>
         [Label("逆向")]
-        CONVERSE = 2
+        CONVERSE = 2,
+
+        Forward = FORWARD,
+        Backward = CONVERSE,
+        Reverse = CONVERSE,
+        Front = FORWARD,
+        Back = CONVERSE
     }
 }

@@ -17,6 +17,12 @@ namespace CYVIVO.APS.Common.Expressions
         /// 或
         /// </summary>
         [Label("或")]
-        OR = 2
+        OR = 2,
+
+        /// <summary>
+        /// 无（不连接）
+        /// </summary>
+        None = 0,
+        Null = None
     }
 }

@@ -2,10 +2,8 @@ using CYVIVO.Domain;
 using System;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.EntityAccessControlManagement;
 using System.Data;
 using CYVIVO.MetaModel;
-using CYVIVO.Core.Common.ObjectSerialNumbers;
 using CYVIVO.Resources.ProcessTechTypes;
 using CYVIVO.Resources.WipResources;
 

@@ -1,4 +1,3 @@
-using CYVIVO.ExceptionManager;
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Common.KpiParamSettings;
 using CYVIVO.MetaModel;
@@ -9,12 +8,8 @@ using CYVIVO.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using CYVIVO.EntityAccessControlManagement;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MetaModel.Meta;
-using CYVIVO.ObjectModel.MetaData;
 using System.Linq;
-using CYVIVO.Data.Query;
 using CYVIVO.Core.Common.Controllers;
 using System.ComponentModel;
 using CYVIVO.Data.Transaction;

@@ -17,6 +17,9 @@ namespace CYVIVO.APS.Common.KpiParamSettings
         /// 高级计划
         /// </summary>
         [Label("高级计划")]
-        AdvancePlan = 10
+        AdvancePlan = 10,
+
+        Optimization = Scheduling,
+        APKpi = AdvancePlan
     }
 }

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Framework;
 using CYVIVO.MetaModel;
 using CYVIVO.Resources.ProcessTechTypes;
 

@@ -1,11 +1,8 @@
-using CYVIVO.Common.BomItems;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Data;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.ProcessTechs;
 using CYVIVO.Resources.ProcessTechTypes;
-using CYVIVO.Resources.Schemes;
 using CYVIVO.Resources.WipResources;
 using System;
 using System.Collections.Generic;

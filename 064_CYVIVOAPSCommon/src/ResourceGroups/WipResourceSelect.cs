@@ -1,4 +1,3 @@
-using MetaData;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.MetaModel;

@@ -314,8 +314,8 @@ namespace CYVIVO.APS.Common.Schedulings
                 // states of the details change.
                 if (_dataState == TaskPlanDataState.Initial)
                 {
-                    if (ActiveDetails.Any(x => x.ProductOrderState == CYVIVO.Resources.ProductOrderState.INVALID ||
-                                      x.ProductOrderState == CYVIVO.Resources.ProductOrderState.HANGUP))
+                    if (ActiveDetails.Any(x => x.ProductOrderState == ProductOrderState.INVALID ||
+                                      x.ProductOrderState == ProductOrderState.HANGUP))
                         _dataState = TaskPlanDataState.Invalid;
                     else
                         _dataState = TaskPlanDataState.Valid;

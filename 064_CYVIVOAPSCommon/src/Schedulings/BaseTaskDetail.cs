@@ -1,6 +1,6 @@
 using System;
 using CYVIVO.Resources;
-using CYVIVO.Services.BasicData;
+using CYVIVO.Resources.ProcessTechTypes;
 
 namespace CYVIVO.APS.Common.Schedulings
 {

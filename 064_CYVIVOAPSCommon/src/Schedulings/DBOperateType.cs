@@ -8,6 +8,12 @@ namespace CYVIVO.APS.Common.Schedulings
         UnChanged = 0,
         Insert = 1,
         Modified = 2,
-        Delete = 3
+        Delete = 3,
+
+        None = UnChanged,
+        Added = Insert,
+        DELETE = Delete,
+        delete = Delete,
+        删除 = Delete
     }
 }

@@ -26,6 +26,9 @@ namespace CYVIVO.APS.Common.Schedulings
         /// 不允许操作数据
         /// </summary>
         [Label("隐藏")]
-        Hide = 20
+        Hide = 20,
+
+        None = Hide,
+        Planning = Edit
     }
 }

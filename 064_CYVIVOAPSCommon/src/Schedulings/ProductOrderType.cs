@@ -23,6 +23,8 @@ namespace CYVIVO.APS.Common.Schedulings
         /// 后工序工单
         /// </summary>
         [Label("后工序工单")]
-        POSTPROCESS = 20
+        POSTPROCESS = 20,
+
+        WorkOrder = BOTTLENECK
     }
 }

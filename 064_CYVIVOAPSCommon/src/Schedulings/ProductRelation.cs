@@ -14,6 +14,8 @@ namespace CYVIVO.APS.Common.Schedulings
         ES = 0,
 
         [Label("SS")]
-        SS = 1
+        SS = 1,
+
+        FS = ES
     }
 }

@@ -1,9 +1,6 @@
 namespace CYVIVO.APS.Common.Schedulings
 {
-    using CYVIVO.Base;
-    using CYVIVO.Core.Orders;
     using CYVIVO.Core.WorkOrders;
-    using CYVIVO.Domain.Schedulings;
     using CYVIVO.Domain.Validation;
     using CYVIVO.Resources.ProcessTechTypes;
 

@@ -23,6 +23,19 @@ namespace CYVIVO.APS.Common.Schedulings
         /// 已完成
         /// </summary>
         [Label("已完成")]
-        Finished = 30
+        Finished = 30,
+
+        Unpublished = Undone,
+        Unlocked = Undone,
+        Locked = Grant,
+        Finish = Finished,
+        SAM = Finished,
+        Executing = Grant,
+        Doing = Grant,
+        Complete = Finished,
+        Init = Undone,
+        Completed = Finished,
+        Released = Grant,
+        Release = Grant
     }
 }

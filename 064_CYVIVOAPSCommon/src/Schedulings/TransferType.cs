@@ -18,6 +18,8 @@ namespace CYVIVO.APS.Common.Schedulings
         /// 相似度
         /// </summary>
         [Label("相似度")]
-        Similarity = 10
+        Similarity = 10,
+
+        ReferenceTransfer = Similarity
     }
 }

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Metadata;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.APS.Common.ShiftTypes

@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
 using CYVIVO.MetaModel;
 using CYVIVO.Resources.ShiftTypes;
 

@@ -3,9 +3,6 @@ using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Models;
-using CYVIVO.Object.Features;
-using CYVIVO.Object.Features.Models;
 using CYVIVO.ObjectModel;
 using System;
 

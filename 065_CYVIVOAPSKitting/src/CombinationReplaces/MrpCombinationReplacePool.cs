@@ -2,14 +2,12 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Justification;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.Items.ProductBoms.Models;
 using CYVIVO.Items;
 using CYVIVO.Items.ProductBoms;
 using CYVIVO.APS.Kitting.CombinationReplaces.Models;
-using CYVIVO.APS.Kitting.ItemReplaces.Models;
 using CYVIVO.APS.Kitting.ForbidItemReplaces.Models;
 using CYVIVO.APS.Kitting.ForbidItemReplaces;
 

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Metadata;
 using CYVIVO.Serialization;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Domain;

@@ -1,16 +1,11 @@
 using System;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Metadata;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
-using CYVIVO.Organizations;
-using CYVIVO.Parameters;
-using CYVIVO.Sequences;
-using CYVIVO.Transactions;
 using CYVIVO.APS.Common.MrpDatas;
 using CYVIVO.APS.Kitting.DemandMaterials.Services;
 

@@ -2,7 +2,6 @@ using CYVIVO.Common;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Criterion;
 using CYVIVO.Domain.Query;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;

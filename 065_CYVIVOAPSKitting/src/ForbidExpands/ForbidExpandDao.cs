@@ -86,16 +86,16 @@ namespace CYVIVO.APS.Kitting.ForbidExpands
             {
                 // Product and material both join the item table, so each join needs its own alias,
                 // "prd" or "i", to keep the two filters apart.
-                query.LeftJoin<Items.Item>("prd", (x, prd) => x.ProductId == prd.Id);
+                query.LeftJoin<CYVIVO.Items.Item>("prd", (x, prd) => x.ProductId == prd.Id);
 
                 if (!criteria.ProductCode.IsNullOrEmpty())
                 {
-                    query.Where<Items.Item>((x, prd) => prd.Code.Contains(criteria.ProductCode));
+                    query.Where<CYVIVO.Items.Item>((x, prd) => prd.Code.Contains(criteria.ProductCode));
                 }
 
                 if (!criteria.ProductName.IsNullOrEmpty())
                 {
-                    query.Where<Items.Item>((x, prd) => prd.Name.Contains(criteria.ProductName));
+                    query.Where<CYVIVO.Items.Item>((x, prd) => prd.Name.Contains(criteria.ProductName));
                 }
             }
 
@@ -103,16 +103,16 @@ namespace CYVIVO.APS.Kitting.ForbidExpands
             // 物料名称
             if (!criteria.ItemCode.IsNullOrEmpty() || !criteria.ItemName.IsNullOrEmpty())
             {
-                query.LeftJoin<Items.Item>("i", (x, i) => x.ItemId == i.Id);
+                query.LeftJoin<CYVIVO.Items.Item>("i", (x, i) => x.ItemId == i.Id);
 
                 if (!criteria.ItemCode.IsNullOrEmpty())
                 {
-                    query.Where<Items.Item>((x, i) => i.Code.Contains(criteria.ItemCode));
+                    query.Where<CYVIVO.Items.Item>((x, i) => i.Code.Contains(criteria.ItemCode));
                 }
 
                 if (!criteria.ItemName.IsNullOrEmpty())
                 {
-                    query.Where<Items.Item>((x, i) => i.Name.Contains(criteria.ItemName));
+                    query.Where<CYVIVO.Items.Item>((x, i) => i.Name.Contains(criteria.ItemName));
                 }
             }
 
@@ -146,16 +146,16 @@ namespace CYVIVO.APS.Kitting.ForbidExpands
             // it. An empty one matches only rules with an empty string stored.
             if (itemExtProp.IsNotEmpty())
             {
-                var itemPropertyValuePool = new Items.ItemPropertyValuePool();
+                var itemPropertyValuePool = new CYVIVO.Items.ItemPropertyValuePool();
                 itemPropertyValuePool.Load(new List<double>() { itemId.Value });
-                var itemPropList = itemPropertyValuePool.SetPropertyGroup(Items.ProductBoms.ItemPropertyExtension.ItemExtPropToList(itemExtProp, itemId.Value));
+                var itemPropList = itemPropertyValuePool.SetPropertyGroup(CYVIVO.Items.ProductBoms.ItemPropertyExtension.ItemExtPropToList(itemExtProp, itemId.Value));
 
                 allEntity.ForEach(p =>
                 {
                     // p.ItemId.Value cannot throw here, because the query above kept only rows
                     // whose ItemId equals the non-null itemId.
-                    var temp = itemPropertyValuePool.SetPropertyGroup(Items.ProductBoms.ItemPropertyExtension.ItemExtPropToList(p.ItemExtProp, p.ItemId.Value));
-                    if (Items.ProductBoms.ItemPropertyExtension.IntersectPropertyGroup(temp, itemPropList)) returns.Add(p);
+                    var temp = itemPropertyValuePool.SetPropertyGroup(CYVIVO.Items.ProductBoms.ItemPropertyExtension.ItemExtPropToList(p.ItemExtProp, p.ItemId.Value));
+                    if (CYVIVO.Items.ProductBoms.ItemPropertyExtension.IntersectPropertyGroup(temp, itemPropList)) returns.Add(p);
                 });
 
                 return returns;

@@ -42,7 +42,7 @@ namespace CYVIVO.APS.Kitting.ForbidItemReplaces
         /// <param name="keyword"></param>
         /// <param name="pageinfo"></param>
         /// <returns></returns>
-        public virtual EntityList<Items.Item> GetItemsFormTypeIncluded(List<double> itemIds, List<int> itemTypeValueList, State? state, string keyword, PagingInfo pageinfo = null)
+        public virtual EntityList<CYVIVO.Items.Item> GetItemsFormTypeIncluded(List<double> itemIds, List<int> itemTypeValueList, State? state, string keyword, PagingInfo pageinfo = null)
         {
             return _forbidItemReplaceDao.GetItemsFormTypeIncluded(itemIds, itemTypeValueList, state, keyword, pageinfo);
         }

@@ -1,12 +1,10 @@
 using System;
 using System.Linq;
-using CYVIVO.Constants;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Util;
-using CYVIVO.Warehouses.Constants;
 
 namespace CYVIVO.APS.Kitting.ForecastReports
 {

@@ -1,7 +1,6 @@
 using System.Linq.Expressions;
 
 using CYVIVO.MetaModel;
-using CYVIVO.Core.Common.Enums;
 
 namespace CYVIVO.APS.Kitting.ForecastReports
 {

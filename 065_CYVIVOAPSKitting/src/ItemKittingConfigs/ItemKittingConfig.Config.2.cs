@@ -1,5 +1,4 @@
 using CYVIVO.Core.Items;
-using CYVIVO.Domain.Enums;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.APS.Kitting.ItemKittingConfigs

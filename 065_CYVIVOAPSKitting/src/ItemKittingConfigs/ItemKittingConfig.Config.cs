@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Enums;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.APS.Kitting;

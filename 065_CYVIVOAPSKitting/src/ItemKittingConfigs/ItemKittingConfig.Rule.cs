@@ -6,7 +6,6 @@ using CYVIVO.APS.Kitting;
 using CYVIVO.APS.Kitting.ItemKittingConfigs;
 using CYVIVO.Services;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Enums;
 
 namespace CYVIVO.APS.Kitting.ItemKittingConfigs
 {

@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.Kitting.ItemKittingConfigs;
 using CYVIVO.APS.Kitting.ItemKittingConfigs.Models;
-using CYVIVO.Domain.Enums;
 using CYVIVO.Items.ProductBoms.Models;
 using CYVIVO.Services;
-using CYVIVO.Services.Kernel.DependencyInjection;
-using CYVIVO.Services.Kernel.DependencyInjection.Registrations;
 
 namespace CYVIVO.APS.Kitting.ItemKittingConfigs
 {

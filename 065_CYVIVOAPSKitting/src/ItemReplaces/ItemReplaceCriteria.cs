@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ServiceModel;
 using System.Linq.Expressions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CYVIVO.Common;
-using CYVIVO.Common.Criterias;
-using CYVIVO.EntityFramework.Daos.Repository;
-using CYVIVO.EntityFramework.Services;
 using CYVIVO.Items;
 using CYVIVO.Items.ProductBoms;
 using CYVIVO.Items.ProductBoms.Models;

@@ -2,11 +2,8 @@ using System.Collections.Generic;
 using CYVIVO.Core;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Service;
-using CYVIVO.Core.Transactions;
 using CYVIVO.Services;
-using CYVIVO.Data.DbMapping;
 using CYVIVO.Data;
-using CYVIVO.Core.Globalization;
 using CYVIVO.Domain;
 
 namespace CYVIVO.APS.Kitting.LoadingAssignRules

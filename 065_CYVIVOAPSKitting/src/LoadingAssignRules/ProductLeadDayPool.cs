@@ -1,19 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Core;
-using CYVIVO.Core.Transactions;
 using CYVIVO.Services;
 using CYVIVO.Items;
-using CYVIVO.Items.ItemImports.Imports;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Globalization;
 using CYVIVO.Domain;
 using CYVIVO.Data;
-using CYVIVO.Data.DbMapping;
 using CYVIVO.Resources;
-using CYVIVO.Items.ProductBomScraps;
 using CYVIVO.Items.ProductBoms;
-using CYVIVO.Items.ProductBoms.Criteria;
 using CYVIVO.Items.ProductBoms.Models;
 using CYVIVO.APS.Kitting.LoadingAssignRules;
 

@@ -1,17 +1,11 @@
 using CYVIVO.APS.Kitting.LoadingAssignRules;
 using CYVIVO.Core;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Globalization;
-using CYVIVO.Core.Transactions;
 using CYVIVO.Data;
-using CYVIVO.Data.DbMapping;
 using CYVIVO.Domain;
 using CYVIVO.Items;
-using CYVIVO.Items.ItemImports.Imports;
 using CYVIVO.Items.ProductBoms;
-using CYVIVO.Items.ProductBoms.Criteria;
 using CYVIVO.Items.ProductBoms.Models;
-using CYVIVO.Items.ProductBomScraps;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 using System;

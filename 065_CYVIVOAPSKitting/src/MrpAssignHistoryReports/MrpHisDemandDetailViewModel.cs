@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.Persist;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.APS.Kitting.KittingProjects;

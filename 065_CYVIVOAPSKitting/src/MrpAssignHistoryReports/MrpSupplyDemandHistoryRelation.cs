@@ -6,7 +6,6 @@ namespace CYVIVO.APS.Kitting.MrpAssignHistoryReports
     using CYVIVO.Domain;
     using CYVIVO.MetaModel;
     using CYVIVO.ObjectModel;
-    using CYVIVO.APS.MrpAssignReports;
 
     /// <summary>
     /// 供需关系

@@ -1,6 +1,5 @@
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.EntityMetaBuilder;
 
 namespace CYVIVO.APS.Kitting.MrpAssignHistoryReports
 {

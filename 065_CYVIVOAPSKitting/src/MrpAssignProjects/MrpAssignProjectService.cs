@@ -1,14 +1,9 @@
 using CYVIVO.Common;
-using CYVIVO.Core.Common.DI;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Service;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using CYVIVO.Common.Tools;
-using CYVIVO.Common.Log;
-using CYVIVO.Core.Common.Authentication;
 using System.Transactions;
 using CYVIVO.Warehouses;
 using CYVIVO.APS.Common.Expressions;

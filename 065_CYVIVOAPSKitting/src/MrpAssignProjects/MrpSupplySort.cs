@@ -1,12 +1,10 @@
 using System;
-using EntityMetaPhantomExtension = CYVIVO.MetaModel.EntityPhantomMetaExtension;
 
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain.Serialization;
-using CYVIVO.Core.Common.DI;
 using CYVIVO.APS.Common.Expressions;
 
 namespace CYVIVO.APS.Kitting.MrpAssignProjects

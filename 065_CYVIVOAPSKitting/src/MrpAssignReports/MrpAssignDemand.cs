@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.ObjectModel.ComponentModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Common;
 using CYVIVO.Serialization;
@@ -7,22 +6,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.AcceptanceValidation;
-using CYVIVO.MetaModel.Phantoms;
-using CYVIVO.MetaModel.Serialization;
-using CYVIVO.MetaModel.SerializationMappings;
-using CYVIVO.MetaModel.DataAccess.Mappings;
-using CYVIVO.DataService;
-using CYVIVO.MetaModel.DataAccess.Converters;
-using CYVIVO.Services.Fetch.QueryMappings;
-using CYVIVO.Domain.QueryConditions;
-using CYVIVO.Domain.Statistic.QueryConditions;
-using CYVIVO.MetaModel.DataAccess.QueryMappings;
-using CYVIVO.PubSub;
-using CYVIVO.PubSub.Aop;
-using CYVIVO.PubSub.Philos;
-using CYVIVO.Services.Validation;
-using CYVIVO.Resources.Langs;
 using CYVIVO.APS.Kitting.KittingProjects;
 namespace CYVIVO.APS.Kitting.MrpAssignReports
 {

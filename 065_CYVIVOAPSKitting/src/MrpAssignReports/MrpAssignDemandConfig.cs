@@ -1,19 +1,8 @@
 using CYVIVO.ManagedProperty;
 using System.Data.Common;
-using CYVIVO.MetaModel.DataAccess.Mappings;
-using CYVIVO.DataService;
 using CYVIVO.Domain;
-using CYVIVO.Services.Fetch.QueryMappings;
-using CYVIVO.Domain.QueryConditions;
-using CYVIVO.Domain.Statistic.QueryConditions;
-using CYVIVO.MetaModel.DataAccess.QueryMappings;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.AcceptanceValidation;
-using CYVIVO.MetaModel.Phantoms;
-using CYVIVO.MetaModel.Serialization;
-using CYVIVO.MetaModel.SerializationMappings;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.Langs;
 using CYVIVO.Common;
 
 namespace CYVIVO.APS.Kitting.MrpAssignReports

@@ -4,7 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ResourceObjectModel.Extension;
 using System;
 
 namespace CYVIVO.APS.Kitting.MrpAssignReports

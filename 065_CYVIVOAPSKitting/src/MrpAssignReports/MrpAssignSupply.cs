@@ -7,7 +7,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 
-using CYVIVO.Globalization;
 using CYVIVO.Items;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.CSM.Suppliers;

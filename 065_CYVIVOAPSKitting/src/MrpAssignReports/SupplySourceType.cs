@@ -84,5 +84,8 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports
         /// </summary>
         [Label("在制工单")]
         WipOrder = 90,
+
+        PlanOrder = ProductPlan,
+        SuggestOrder = ProductAdvice,
     }
 }

@@ -12,7 +12,6 @@ using CYVIVO.Data;
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Common.Tools;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.APS.Kitting.MrpAssignAlgorithm;
 
 
 

@@ -3,27 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.Kitting.MrpAssignHistoryReports;
 using CYVIVO.APS.Kitting.MrpAssignHistoryReports.ViewModels;
-using CYVIVO.APS.Common.Services;
 using CYVIVO.APS.Kitting.MrpAssignReports;
-using CYVIVO.CSM.Entities;
-using CYVIVO.Core.ServiceCore;
-using CYVIVO.Core.GenericManager;
 using CYVIVO.Core;
-using CYVIVO.Core.ExportImport;
-using CYVIVO.Items.Entities;
 using CYVIVO.Resources;
 
 using CYVIVO.Domain;
-using CYVIVO.Core.Data;
 using CYVIVO.Items;
-using CYVIVO.Warehouses.Entities;
 using CYVIVO.Warehouses;
 using CYVIVO.Common.Resources;
 using CYVIVO.APS.Kitting.MrpVersionCompares.ViewModels;
-using CYVIVO.Items.Services;
-using CYVIVO.APS.Core;
-using CYVIVO.Resources.Services;
-using CYVIVO.APS.Common.Enums;
 using CYVIVO.APS.Common.Tools;
 
 namespace CYVIVO.APS.Kitting.MrpVersionCompares

@@ -1,15 +1,8 @@
 using CYVIVO;
-using CYVIVO.APS.Common.Enums;
 using CYVIVO.APS.Kitting.MrpAssignHistoryReports;
 using CYVIVO.APS.Kitting.MrpAssignHistoryReports.ViewModels;
-using CYVIVO.APS.Kitting.MrpAssignHistoryReports.ViewModels.VersionSetting;
-using CYVIVO.APS.Kitting.MrpAssignHistoryReports.Views;
 using CYVIVO.APS.Kitting.MrpAssignReports;
 using CYVIVO.Common;
-using CYVIVO.Common.Tools;
-using CYVIVO.Common.Tools.LogTool;
-using CYVIVO.Core.Database;
-using CYVIVO.Items.Configuration.Entities;
 using System;
 using System.Collections.Generic;
 using System.Data;

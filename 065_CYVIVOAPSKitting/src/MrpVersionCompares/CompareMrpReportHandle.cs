@@ -7,7 +7,6 @@ using CYVIVO.Core.Common.Controllers;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
-using CYVIVO.Resources.Tools;
 using System;
 using System.Collections.Generic;
 using System.Linq;

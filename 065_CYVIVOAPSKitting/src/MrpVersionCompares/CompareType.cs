@@ -30,5 +30,8 @@ namespace CYVIVO.APS.Kitting.MrpVersionCompares
         /// </summary>
         [Label("没变更")]
         UnChange = 3,
+
+        NoChange = UnChange,
+        Close = Cancel,
     }
 }

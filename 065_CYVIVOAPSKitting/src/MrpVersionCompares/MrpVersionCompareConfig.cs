@@ -2,7 +2,6 @@ using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Data.Metadata.Expressions;
 
 namespace CYVIVO.APS.Kitting.MrpVersionCompares
 {

@@ -3,11 +3,6 @@ using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.APS.ProductOrders;
-using CYVIVO.APS.ProcessOrders;
-using CYVIVO.APS.Mrp.MrpScenes;
-using CYVIVO.APS.Mrp.MrpPlans;
-using CYVIVO.APS.WIP;
 
 namespace CYVIVO.APS.Kitting.MrpVersionCompares
 {

@@ -1,9 +1,5 @@
 using CYVIVO;
 using CYVIVO.MetaModel;
-using CYVIVO.APS.ProductOrders;
-using CYVIVO.APS.Mrp.MrpScenes;
-using CYVIVO.APS.Mrp.MrpPlans;
-using CYVIVO.APS.WIP;
 
 namespace CYVIVO.APS.Kitting.MrpVersionCompares
 {

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Resources.MacRoutings.Workers.ResultViewModels;
 using System.Collections.Generic;
 
 namespace CYVIVO.APS.Kitting.MrpVersionCompares

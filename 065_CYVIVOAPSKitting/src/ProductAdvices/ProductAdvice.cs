@@ -5,7 +5,6 @@ using CYVIVO.APS.Kitting.ProductAdvices.Configs;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
-using CYVIVO.Domain.EntityPersist;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -1,6 +1,4 @@
-using CYVIVO.APS.Common.Kitting;
 using CYVIVO.APS.Kitting.SupplyOnways.Models;
-using CYVIVO.ConfigManagement;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;

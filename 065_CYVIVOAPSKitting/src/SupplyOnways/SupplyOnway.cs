@@ -1,5 +1,3 @@
-using CYVIVO.APS.Common.Kitting;
-using CYVIVO.ConfigManagement;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;

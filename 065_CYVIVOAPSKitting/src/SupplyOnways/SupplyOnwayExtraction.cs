@@ -5,8 +5,6 @@ using CYVIVO.APS.Kitting.AlgorithmTemplates.Supplys;
 using CYVIVO.APS.Kitting.MrpAssignReports;
 using CYVIVO.APS.Kitting.SupplyOnways.Daos;
 using CYVIVO.APS.Kitting.SupplyOnways.Models;
-using CYVIVO.Items.ItemProperties.Daos;
-using CYVIVO.Items.ItemProperties.Models;
 using CYVIVO.Items.ProductBoms;
 using CYVIVO.Items.ProductBoms.Models;
 using System.Collections.Generic;

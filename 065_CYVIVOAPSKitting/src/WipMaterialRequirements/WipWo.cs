@@ -1,9 +1,7 @@
 using System;
 using CYVIVO.APS.Common;
 using CYVIVO.CSM.Customers;
-using CYVIVO.Core.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.Domain.ClientServices;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

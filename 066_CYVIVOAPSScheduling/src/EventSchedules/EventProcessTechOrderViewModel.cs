@@ -1,7 +1,5 @@
 using System;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.I18N;
-using CYVIVO.Core.Security;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;

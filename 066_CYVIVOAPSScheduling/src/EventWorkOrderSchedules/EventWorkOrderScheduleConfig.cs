@@ -1,7 +1,6 @@
 using CYVIVO.MetaModel;
 using CYVIVO.APS.CriticalEvents;
 using CYVIVO.Domain;
-using CYVIVO.MetaModel.Phantoms;
 
 namespace CYVIVO.APS.Scheduling.EventWorkOrderSchedules
 {

@@ -5,7 +5,6 @@ using CYVIVO.Domain;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Conditions;
 using CYVIVO.ObjectModel;
 using System.Data.Common;
 using System.ComponentModel.DataAnnotations;

@@ -1,7 +1,5 @@
 using System;
 using CYVIVO.APS.Scheduling.PlanTasks;
-using CYVIVO.Base;
-using CYVIVO.Base.ApplicationModel;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;

@@ -3,7 +3,6 @@ namespace CYVIVO.APS.Scheduling.ImportEventSchedule
     using System.Collections.Generic;
     using CYVIVO.APS.CriticalEvents;
     using CYVIVO.APS.Scheduling.EventSchedules;
-    using CYVIVO.APS.Scheduling.ImportProcessTechSchedule;
     using CYVIVO.Data;
     using CYVIVO.Common.ImportHelper;
     using CYVIVO.Data.Transaction;

@@ -1,5 +1,4 @@
 using CYVIVO.APS.Common.Tools;
-using CYVIVO.APS.Kitting.Project;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS.ProductionOrderBoms;
 using CYVIVO.APS.ProductionOrders;

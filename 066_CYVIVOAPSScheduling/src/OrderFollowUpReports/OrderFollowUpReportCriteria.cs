@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using System;
 using CYVIVO.Resources.ProcessTechs;
-using CYVIVO.ObjectModel.Extensions;
 using CYVIVO.APS.Common.Schedulings;
 namespace CYVIVO.APS.Scheduling.OrderFollowUpReports
 {

@@ -2,7 +2,6 @@ using System;
 using CYVIVO;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.UnitOfWork;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 

@@ -1,4 +1,3 @@
-using CYVIVO.Core.Scheduling;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;

@@ -6,7 +6,7 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using System;
-using Label = CYVIVO.ObjectModel.LabelAttribute;
+using LabelAttribute = CYVIVO.ObjectModel.LabelAttribute;
 
 namespace CYVIVO.APS.Scheduling.PlanTasks
 {

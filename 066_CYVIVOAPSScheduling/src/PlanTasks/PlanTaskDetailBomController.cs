@@ -1,8 +1,6 @@
 using CYVIVO.Core.Common;
-using CYVIVO.Core.PathManager;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
-using CYVIVO.EventMessages.Sql;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
@@ -13,12 +11,9 @@ using CYVIVO.Senders;
 using MimeKit;
 using CYVIVO.Common;
 using CYVIVO.APS.ProcessTechOrders;
-using CYVIVO.APS.PlanTasks;
 using CYVIVO.APS.Kitting;
-using CYVIVO.CSM.Templates;
 using CYVIVO.Items;
 using System.Data;
-using CYVIVO.Core.Common.Models;
 using CYVIVO.CSM;
 
 namespace CYVIVO.APS.Scheduling.PlanTasks

@@ -10,7 +10,7 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
     using APS.Kitting.AlgorithmTemplates.Attributes;
     using APS.Kitting.AlgorithmTemplates.Supplys;
 
-    using Items.ProductBoms;
+    using CYVIVO.Items.ProductBoms;
 
 
     /// <summary>

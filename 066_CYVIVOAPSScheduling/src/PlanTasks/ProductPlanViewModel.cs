@@ -4,9 +4,7 @@ using System.Linq;
 using System.Data;
  
 using CYVIVO.Domain; 
-using CYVIVO.Domain.Extensions; 
 using CYVIVO.Domain.Query; 
-using CYVIVO.Domain.Services; 
 using CYVIVO.MetaModel; 
 using CYVIVO.ObjectModel; 
 

@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel;
 
 using CYVIVO.Domain;
-using CYVIVO.Domain.Extensions;
 using CYVIVO.Domain.Query;
-using CYVIVO.Domain.Services;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 

@@ -2,7 +2,6 @@ using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Resources.ProcessTechTypes;
 using System;
-using CYVIVO.Items.Materials;  
 
 namespace CYVIVO.APS.Scheduling.PlanTasks
 {

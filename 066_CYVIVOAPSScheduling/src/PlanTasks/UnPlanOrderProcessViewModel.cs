@@ -4,7 +4,6 @@ using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.DataAnnotations;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.ProductionOrders.Managements;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.APS.Scheduling.PlanTasks

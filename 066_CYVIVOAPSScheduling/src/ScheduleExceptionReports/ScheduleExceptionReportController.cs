@@ -45,7 +45,7 @@ namespace CYVIVO.APS.Scheduling.ScheduleExceptionReports
                 //客户
                 .LeftJoin<ProductionOrders.ProductOrder, CSM.Customers.Customer>((po, cu) => po.CustomerId == cu.Id)
                 //物料
-                .LeftJoin<ProcessTechOrders.ProcessTechOrder, Items.Item>((pto, it) => pto.ProcessTechItemId == it.Id)
+                .LeftJoin<ProcessTechOrders.ProcessTechOrder, CYVIVO.Items.Item>((pto, it) => pto.ProcessTechItemId == it.Id)
                 //只查可以见的工厂下的生产资源
                 .Join<Resources.Employees.EmployeeEnterprise>((ptd, ee) => ee.EnterpriseId == ptd.PlanTask.Resource.FactoryId && ee.EmployeeId == identityId);
 
@@ -72,7 +72,7 @@ namespace CYVIVO.APS.Scheduling.ScheduleExceptionReports
             {
                 // Item was left-joined, but filtering on its columns here drops rows whose item is
                 // missing.
-                query.Where<Items.Item>((ptd, item) => item.Code.Contains(criteria.Item) || item.Name.Contains(criteria.Item));
+                query.Where<CYVIVO.Items.Item>((ptd, item) => item.Code.Contains(criteria.Item) || item.Name.Contains(criteria.Item));
             }
 
             if ((StringExtension.IsNotEmpty(criteria.Customer)))
@@ -144,7 +144,7 @@ namespace CYVIVO.APS.Scheduling.ScheduleExceptionReports
 
             // Done quantity comes from the left-joined finished amounts, so it can be empty for
             // tasks with no recorded output.
-            return query.Select<PlanTasks.PlanTask, ProductionOrders.ProductOrder, ProcessTechOrders.ProcessTechOrder, Items.Item, DailySchedules.ViewModels.FinishedAmountViewModel>(
+            return query.Select<PlanTasks.PlanTask, ProductionOrders.ProductOrder, ProcessTechOrders.ProcessTechOrder, CYVIVO.Items.Item, DailySchedules.ViewModels.FinishedAmountViewModel>(
                 (ptd, pt, po, pto, item, f) => new
                 {
                     PlanTaskId = pt.Id,

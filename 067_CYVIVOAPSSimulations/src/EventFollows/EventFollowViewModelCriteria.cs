@@ -1,7 +1,6 @@
 using CYVIVO.APS.CriticalEvents;
 using CYVIVO.APS.Simulations.EventFollows.ViewModels;
 using CYVIVO.Domain;
-using CYVIVO.Identity;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

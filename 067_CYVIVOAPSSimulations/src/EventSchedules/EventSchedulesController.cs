@@ -1,18 +1,13 @@
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.CriticalEvents;
-using CYVIVO.APS.KnowledgeService;
-using CYVIVO.APS.SchedulingTaskService;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Common.Logging;
 using System.Linq;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.ProcessTechOrders;
 using System.Linq.Expressions;
-using CYVIVO.APS.Scheduling.ProcessTechTaskSchedulings.ViewModels;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Labeling;
 using CYVIVO.APS.Scheduling.EventSchedules;
 
 namespace CYVIVO.APS.Simulations.EventSchedules

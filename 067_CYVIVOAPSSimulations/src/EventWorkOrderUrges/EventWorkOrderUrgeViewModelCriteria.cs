@@ -1,7 +1,6 @@
 using CYVIVO;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.DataSource;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Resources;
 using System;

@@ -5,7 +5,6 @@ using CYVIVO.APS.Common;
 using CYVIVO.APS.Common.KpiParamSettings;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Simulations;
-using CYVIVO.Extensions;
 using CYVIVO.Services;
 
 namespace CYVIVO.APS.Simulations.KpiParamSettings

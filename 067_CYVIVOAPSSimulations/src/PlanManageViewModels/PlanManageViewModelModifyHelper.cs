@@ -1,9 +1,7 @@
 using CYVIVO.APS.Common.Calendars;
-using CYVIVO.APS.Common.Resources;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.ProductionOrders.Configs;
-using CYVIVO.APS.Scheduling.Enums;
 using CYVIVO.APS.Simulations.PlanManageViewModels.Configs;
 using CYVIVO.APS.Simulations.PlanManageViewModels.Enums;
 using CYVIVO.Common.Configs;

@@ -1,5 +1,4 @@
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Resources.WorkCenters;
 using CYVIVO.APS.SubResources;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Domain;
@@ -7,9 +6,6 @@ using System;
 using System.Collections.Generic;
 using CYVIVO.APS.Scheduling.PlanTasks;
 using CYVIVO.APS.Common.ResourceGroups;
-using CYVIVO.APS.Common.Exceptions;
-using CYVIVO.APS.Common.Utility;
-using CYVIVO.APS.Resources.Masters;
 namespace CYVIVO.APS.Simulations.PlanTasks
 {
     public class BaseGenerateProductTask

@@ -4,7 +4,6 @@ using System.Linq;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.ResourceGroups;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Kittings;
 using CYVIVO.APS.Scheduling.PlanTasks;
 using CYVIVO.APS.SubResources;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.EventMessages;
-using CYVIVO.Services.DataAccess;
 using CYVIVO.Threading;
 
 

@@ -4,7 +4,6 @@ using System.Linq;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.ProcessTechOrders;
-using CYVIVO.Services.DataAccess;
 
 namespace CYVIVO.APS.Simulations.PlanValidates{
     /// <summary> 数量变化修改数量</summary>

@@ -1,8 +1,6 @@
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Resources;
 using CYVIVO.APS.Scheduling;
-using CYVIVO.APS.Scheduling.SchedulingServices;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;

@@ -1,5 +1,4 @@
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Common.Validates;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Common.Validates;
 using CYVIVO.APS.SubResources;
 using CYVIVO.Domain;
 using System;

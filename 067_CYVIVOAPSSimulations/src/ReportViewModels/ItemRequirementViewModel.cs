@@ -5,7 +5,6 @@ using System;
 using System.Data;
 using System.Linq.Expressions;
 using CYVIVO.APS.ProductionOrders;
-using CYVIVO.APS.PurchaseRequests;
 using CYVIVO.Items;
 using System.ComponentModel.DataAnnotations;
 

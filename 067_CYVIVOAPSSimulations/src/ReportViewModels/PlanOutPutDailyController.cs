@@ -9,7 +9,6 @@ using System.Data;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Scheduling.DailySchedules;
 using CYVIVO.Core.Common;
-using CYVIVO.DB;
 using CYVIVO.Core;
 
 namespace CYVIVO.APS.Simulations.ReportViewModels

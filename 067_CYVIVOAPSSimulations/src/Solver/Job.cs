@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.Simulations.Solver.ConstraintResource;
 using CYVIVO.APS.Common;
-using CYVIVO.APS.Common.Enums;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.SubResources;
@@ -196,7 +195,7 @@ namespace CYVIVO.APS.Simulations.Solver
         public double GetFrontTime(Simulation sim, double resId, CompareTask currCompareTask, CompareTask preCompareTask)
         {
             // 快换
-            return sim.SetTimePool.GetFrontTime(resId, currCompareTask, preCompareTask);
+            return (double)sim.SetTimePool.GetFrontTime(resId, currCompareTask, preCompareTask);
         }
 
         /// <summary>
@@ -220,7 +219,7 @@ namespace CYVIVO.APS.Simulations.Solver
         public double GetPostTime(Simulation sim, double resId, CompareTask currCompareTask, CompareTask nextCompareTask)
         {
             // 慢换
-            return sim.SetTimePool.GetBehindTime(resId, currCompareTask, nextCompareTask);
+            return (double)sim.SetTimePool.GetBehindTime(resId, currCompareTask, nextCompareTask);
         }
 
         /// <summary>
@@ -257,7 +256,7 @@ namespace CYVIVO.APS.Simulations.Solver
         /// <summary>
         /// 给定时间段计算当前资源消耗时间
         /// </summary>
-        public double GetResourceLimitConsumption(Simulation sim, double resId, DateTime toStart, DateTime toEnd, bool isMin, double? planAmount = default(double?))
+        public double GetResourceLimitConsumption(Simulation sim, double resId, DateTime toStart, DateTime toEnd, bool isMin = true, double? planAmount = default(double?))
         {
             var needhour = sim.ProdTaskController.GetLimitDurationOnFacility(this, resId, toStart, toEnd, isMin);
             if (planAmount == null) return needhour;

@@ -1,5 +1,4 @@
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.Core.Exceptions;
 
 namespace CYVIVO.APS.Simulations.Solver
 {

@@ -3,7 +3,6 @@ using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.SubResources.ViewModel;
 using CYVIVO.Core;
-using CYVIVO.Core.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,14 +1,11 @@
 using CYVIVO.APS.Common.BinarySorts;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Common.SetTimes;
 using CYVIVO.Core;
 using CYVIVO.APS.Simulations.Solver.ConstraintResource;
-using CYVIVO.Core.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.APS.Common.SubResources;
 using CYVIVO.APS.SubResources.ViewModel;
 
 namespace CYVIVO.APS.Simulations.Solver

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.Base;
 using CYVIVO.APS.SubResources.ViewModel;
 using CYVIVO.Core;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.Common.Facilitys;
-using CYVIVO.APS.Common.Facilitys.Schemas;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Simulations.Solver.RuleAlgorithm;
 using CYVIVO.APS.Simulations.Solver.Interfaces;

@@ -1,10 +1,8 @@
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Kitting.MrpPriorAssigns;
-using CYVIVO.APS.Scheduling.ContinuousSchedulings;
 using CYVIVO.APS.Scheduling.DailySchedules;
 using CYVIVO.APS.Scheduling.ManualEfficients;
 using CYVIVO.APS.Scheduling.PlanTasks;
-using CYVIVO.APS.Scheduling.PlanTasks.Extension;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;

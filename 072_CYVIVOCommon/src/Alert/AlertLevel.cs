@@ -11,6 +11,9 @@ namespace CYVIVO.Common.Alert
 
     [Label("中")] Mild = 2,
 
-    [Label("高")] Grave = 3
+    [Label("高")] Grave = 3,
+
+    /// <summary>同 Gently</summary>
+    Low = Gently
   }
 }

@@ -29,6 +29,17 @@ namespace CYVIVO.Common.Alert
 
     ///<summary>预警通知执行成功</summary>
     [Label("推送成功")]
-    PusherSuccess
+    PusherSuccess,
+
+    ///<summary>间隔、解除、基准时间未到或未达重复次数，本次不预警</summary>
+    [Label("时间未到")]
+    IntervalTimeFalse,
+
+    /// <summary>同 Pusher</summary>
+    Sending = Pusher,
+    /// <summary>同 PusherSuccess</summary>
+    SendSuccess = PusherSuccess,
+    /// <summary>同 PusherError</summary>
+    SendFalse = PusherError
   }
 }

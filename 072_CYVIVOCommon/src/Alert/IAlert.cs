@@ -1,4 +1,3 @@
-using CYVIVO.Domain.DataAccessService;
 
 namespace CYVIVO.Common.Alert
 {

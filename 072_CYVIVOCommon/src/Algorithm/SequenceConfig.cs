@@ -1,6 +1,5 @@
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Domain;
-using CYVIVO.Extensions;
 using CYVIVO.JDynamics;
 using CYVIVO.Logging;
 using CYVIVO.ObjectModel;

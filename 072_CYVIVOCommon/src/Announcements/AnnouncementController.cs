@@ -1,7 +1,5 @@
-using CYVIVO.Common.Authentication;
 using CYVIVO.Common.Employees;
 using CYVIVO.Documents;
-using CYVIVO.DBAccess;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using System;

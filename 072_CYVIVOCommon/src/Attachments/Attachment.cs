@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using CYVIVO.Common.Discriminator;
-using CYVIVO.Documents;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -15,6 +15,11 @@ namespace CYVIVO
     /// <summary>
     ///   否
     /// </summary>
-    [Label("否")] No = 0
+    [Label("否")] No = 0,
+
+    /// <summary>同 Yes</summary>
+    Y = Yes, YES = Yes, 是 = Yes,
+    /// <summary>同 No</summary>
+    N = No, NO = No, 否 = No
   }
 }

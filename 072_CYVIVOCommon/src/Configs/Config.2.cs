@@ -18,6 +18,19 @@ namespace CYVIVO.Common.Configs
     [Serializable]
     public abstract class Config<V> : IConfig<V> where V : ConfigValue
     {
+        protected Config() { }
+
+        /// <summary>
+        /// 以名称与说明创建；类型上的 DisplayName、Description 特性优先
+        /// </summary>
+        protected Config(string name, string description)
+        {
+            defaultName = name;
+            defaultDescription = description;
+        }
+
+        private readonly string defaultName;
+        private readonly string defaultDescription;
 
         private string name;
         /// <summary>
@@ -29,7 +42,7 @@ namespace CYVIVO.Common.Configs
             {
                 // Computed once and cached: DisplayName attribute on the type itself, else its
                 // qualified type name.
-                return name ?? (name = GetType().GetCustomAttribute<DisplayNameAttribute>(false)?.DisplayName ?? GetType().GetQualifiedName());
+                return name ?? (name = GetType().GetCustomAttribute<DisplayNameAttribute>(false)?.DisplayName ?? defaultName ?? GetType().GetQualifiedName());
             }
         }
         private string discription;
@@ -42,7 +55,7 @@ namespace CYVIVO.Common.Configs
             {
                 // Cached; an empty string, not null, when no Description attribute exists, so it
                 // is looked up once.
-                return discription ?? (discription = GetType().GetCustomAttribute<DescriptionAttribute>(false)?.Description ?? "");
+                return discription ?? (discription = GetType().GetCustomAttribute<DescriptionAttribute>(false)?.Description ?? defaultDescription ?? "");
             }
         }
 
@@ -91,6 +104,10 @@ namespace CYVIVO.Common.Configs
     [Serializable]
     public abstract class GlobalConfig<V> : Config<V>, IGlobalConfig where V : ConfigValue
     {
+        protected GlobalConfig() { }
+
+        protected GlobalConfig(string name, string description) : base(name, description) { }
+
         /// <summary>
         /// Untyped access for listings, using the stored value or the default.
         /// </summary>

@@ -1,7 +1,5 @@
 using System;
 using CYVIVO.Data.DbMigration;
-using CYVIVO.Data.DbMigration.Ddl;
-using CYVIVO.Utils.Data;
 using CYVIVO.Common.Organizations;
 using CYVIVO.Domain;
 using CYVIVO.Utils;

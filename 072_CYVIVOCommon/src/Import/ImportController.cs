@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CYVIVO.Domain.Validation;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Common.Import
 {
@@ -11,7 +12,7 @@ namespace CYVIVO.Common.Import
             // Every row is attempted. Failures are collected and reported together as one
             // validation error after the loop.
             string errorMsgs = "";
-            Domain.IRepository repository = null;
+            CYVIVO.Domain.IRepository repository = null;
             foreach (var d in data)
             {
                 try
@@ -37,7 +38,7 @@ namespace CYVIVO.Common.Import
         {
             List<ImportMessageResult> messages = new List<ImportMessageResult>();
 
-            Domain.EntityRepository repository = null;
+            CYVIVO.Domain.EntityRepository repository = null;
             // For non-snowflake keys one fetched id is reused with a fractional suffix. For
             // example, base 42 and counter 3 give 42.00003.
             double sequence = 0.0;
@@ -49,12 +50,12 @@ namespace CYVIVO.Common.Import
 
                     if (repository == null)
                     {
-                        repository = d.Entity.GetRepository() as Domain.EntityRepository;
+                        repository = d.Entity.GetRepository() as CYVIVO.Domain.EntityRepository;
                         sequence = repository.GetDoubleKeyNextId();
                     }
 
                     //处理保存
-                    if(d.Entity.PersistenceStatus == Domain.PersistenceStatus.New)
+                    if(d.Entity.PersistenceStatus == CYVIVO.Domain.PersistenceStatus.New)
                     {
                         if(!d.Entity.HasId)
                         {

@@ -3,6 +3,7 @@ using System.Data;
 using System.Linq;
 using CYVIVO.Logging;
 using CYVIVO.Services;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Common.ImportHelper
 {

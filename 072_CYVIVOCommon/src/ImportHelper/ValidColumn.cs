@@ -62,7 +62,7 @@ namespace CYVIVO.Common.ImportHelper
         /// A validLength of -1 means no length limit. Data types not listed get no validator, so
         /// any value passes.
         /// </summary>
-        public ValidColumn(ImportDataType dataType, bool? isRequire, bool isTrim)
+        public ValidColumn(ImportDataType dataType, bool? isRequire, bool isTrim = true)
         {
             this.dataType = dataType;
             this.isRequire = isRequire;

@@ -2,6 +2,7 @@ namespace CYVIVO.Common.NumberRules
 {
     using CYVIVO.Common.Algorithm;
     using CYVIVO.Common.CheckAlgorithms;
+    using CYVIVO.Common.CheckAlgorithms.Configs;
     using CYVIVO.Data;
     using CYVIVO.Data.Transaction;
     using CYVIVO.Domain;

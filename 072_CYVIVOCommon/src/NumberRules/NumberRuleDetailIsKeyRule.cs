@@ -26,7 +26,7 @@ namespace CYVIVO.Common.NumberRules
         /// <summary>
         /// A detail whose segment is a sequence generator cannot be marked as a key.
         /// </summary>
-        protected override void Validate(Domain.IEntity entity, RuleArgs e)
+        protected override void Validate(CYVIVO.Domain.IEntity entity, RuleArgs e)
         {
             NumberRuleDetail detail = entity as NumberRuleDetail;
 

@@ -24,7 +24,7 @@ namespace CYVIVO.Common.NumberRules
         /// The declared length of a detail must equal the width its segment actually produces. For
         /// example, a fixed code "AB" needs Length 2, and a date format "yyyyMMdd" needs Length 8.
         /// </summary>
-        protected override void Validate(Domain.IEntity entity, RuleArgs e)
+        protected override void Validate(CYVIVO.Domain.IEntity entity, RuleArgs e)
         {
             NumberRuleDetail detail = entity as NumberRuleDetail;
 

@@ -9,7 +9,7 @@ namespace CYVIVO.Common.NumberRules
     public class NumberSegmentDisableRule : NotUsedByReferenceRule
     {
 
-        protected override void Validate(Domain.IEntity entity, MetaModel.RuleArgs e)
+        protected override void Validate(CYVIVO.Domain.IEntity entity, MetaModel.RuleArgs e)
         {
             var seg = entity as NumberSegment;
 

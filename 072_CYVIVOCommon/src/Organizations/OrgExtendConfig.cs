@@ -1,8 +1,6 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.Entities;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.Internals;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
 

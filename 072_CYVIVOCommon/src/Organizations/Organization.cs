@@ -1,4 +1,3 @@
-using CYVIVO.Common.Organizations.OrgManager;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

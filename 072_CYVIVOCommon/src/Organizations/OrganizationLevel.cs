@@ -1,8 +1,6 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.Entities;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.Internals;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
@@ -33,7 +31,7 @@ namespace CYVIVO.Common.Organizations
        [Required]
        [Label("编码")]
        [MaxLength(80)]
-       public static readonly Domain.Property<string> CodeProperty = P<OrganizationLevel>.Register(e => e.Code);
+       public static readonly CYVIVO.Domain.Property<string> CodeProperty = P<OrganizationLevel>.Register(e => e.Code);
        public string Code
        {
            get { return GetProperty(CodeProperty); }
@@ -43,7 +41,7 @@ namespace CYVIVO.Common.Organizations
        [Required]
        [Label("名称")]
        [MaxLength(80)]
-       public static readonly Domain.Property<string> NameProperty = P<OrganizationLevel>.Register(e => e.Name);
+       public static readonly CYVIVO.Domain.Property<string> NameProperty = P<OrganizationLevel>.Register(e => e.Name);
        public string Name
        {
            get { return GetProperty(NameProperty); }
@@ -55,7 +53,7 @@ namespace CYVIVO.Common.Organizations
        /// queries.
        /// </summary>
        [Label("库存组织ID")]
-       public static readonly Domain.Property<int?> InvOrgIdProperty = P<OrganizationLevel>.Register(e => e.InvOrgId);
+       public static readonly CYVIVO.Domain.Property<int?> InvOrgIdProperty = P<OrganizationLevel>.Register(e => e.InvOrgId);
        public int? InvOrgId
        {
            get { return GetProperty(InvOrgIdProperty); }
@@ -63,7 +61,7 @@ namespace CYVIVO.Common.Organizations
        }
 
        [Label("是否手工录入")]
-       public static readonly Domain.Property<YesNo> IsByHandProperty = P<OrganizationLevel>.Register(e => e.IsByHand);
+       public static readonly CYVIVO.Domain.Property<YesNo> IsByHandProperty = P<OrganizationLevel>.Register(e => e.IsByHand);
        public YesNo IsByHand
        {
            get { return GetProperty(IsByHandProperty); }
@@ -72,7 +70,7 @@ namespace CYVIVO.Common.Organizations
 
       [Label("类型")]
       [Required]
-      public static readonly Domain.Property<OrganizationType?> TypeProperty = P<OrganizationLevel>.Register(e => e.Type);
+      public static readonly CYVIVO.Domain.Property<OrganizationType?> TypeProperty = P<OrganizationLevel>.Register(e => e.Type);
       /// <summary>
       /// Declared nullable but Required, so saving without a type fails validation.
       /// </summary>

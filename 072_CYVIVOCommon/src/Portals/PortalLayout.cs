@@ -1,5 +1,4 @@
 using System;
-using Svt.Excel;
 using CYVIVO.ManagedProperty;
 
 namespace CYVIVO.Common.Portals
@@ -7,10 +6,8 @@ namespace CYVIVO.Common.Portals
 using System;
 using CYVIVO;
 using CYVIVO.Data;
-using CYVIVO.Hql;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Services;
 using CYVIVO.Domain.Serialization;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
@@ -20,7 +17,7 @@ using CYVIVO.Resources;
 	/// 首页布局
 	/// </summary>
 	[Serializable]
-	[RootEntity]
+	[CYVIVO.Domain.RootEntity]
 	[Label("首页布局")]
 	[DisplayMember("LayoutId")]
 	public class PortalLayout : CYVIVO.Domain.DataEntity {
@@ -33,29 +30,29 @@ using CYVIVO.Resources;
 		/// 配置
 		/// </summary>
 		[Label("配置")]
-		[Domain.MaxLength(4000)]
+		[CYVIVO.Domain.MaxLength(4000)]
 		public static readonly Property<string>  ConfigProperty  = P<PortalLayout>.Register(e => e.Config);
 		/// <summary>
     	///员工
     	/// </summary>
     	[Label("员工")]
-		public static readonly Domain.IRefIdProperty  EmployeeIdProperty  = P<PortalLayout>.RegisterRefId(e=>e.EmployeeId, ReferenceType.Normal);
+		public static readonly CYVIVO.Domain.IRefIdProperty  EmployeeIdProperty  = P<PortalLayout>.RegisterRefId(e=>e.EmployeeId, ReferenceType.Normal);
 
 		/// <summary>
 		/// 员工
 		/// </summary>
 		[Label("员工")]
-		public static readonly  Domain.RefEntityProperty<Employee>  EmployeeProperty = P<PortalLayout>.RegisterRef(e => e.Employee, EmployeeIdProperty);
+		public static readonly  CYVIVO.Domain.RefEntityProperty<Employee>  EmployeeProperty = P<PortalLayout>.RegisterRef(e => e.Employee, EmployeeIdProperty);
 		/// <summary>
     	///小部件
     	/// </summary>
     	[Label("小部件")]
-		public static readonly Domain.IRefIdProperty  WidgetIdProperty  = P<PortalLayout>.RegisterRefId(e=>e.WidgetId, ReferenceType.Normal);
+		public static readonly CYVIVO.Domain.IRefIdProperty  WidgetIdProperty  = P<PortalLayout>.RegisterRefId(e=>e.WidgetId, ReferenceType.Normal);
 
 		/// <summary>
 		/// 小部件
 		/// </summary>
-		public static readonly  Domain.RefEntityProperty<Widget>  WidgetProperty = P<PortalLayout>.RegisterRef(e => e.Widget, WidgetIdProperty);
+		public static readonly  CYVIVO.Domain.RefEntityProperty<Widget>  WidgetProperty = P<PortalLayout>.RegisterRef(e => e.Widget, WidgetIdProperty);
 
 		/// <summary>
 		/// 页面Id

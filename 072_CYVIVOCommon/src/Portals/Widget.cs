@@ -1,5 +1,4 @@
 using System;
-using Svt.Excel;
 using CYVIVO.ManagedProperty;
 
 namespace CYVIVO.Common.Portals
@@ -7,10 +6,8 @@ namespace CYVIVO.Common.Portals
 using System;
 using CYVIVO;
 using CYVIVO.Data;
-using CYVIVO.Hql;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Services;
 using CYVIVO.Domain.Serialization;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
@@ -20,11 +17,11 @@ using CYVIVO.Resources;
 	/// 小部件
 	/// </summary>
 	[Serializable]
-	[RootEntity]
+	[CYVIVO.Domain.RootEntity]
 	[CriteriaQuery]
 	[Label("小部件")]
 	[DisplayMember("Name" )]
-	public class Widget : CYVIVO.Domain.DataEntity, Domain.IStateEntity {
+	public class Widget : CYVIVO.Domain.DataEntity, CYVIVO.Domain.IStateEntity {
 		/// <summary>
 		/// 名称
 		/// </summary>
@@ -39,13 +36,13 @@ using CYVIVO.Resources;
 		/// dll名称
 		/// </summary>
 		[Label("dll名称")]
-		[Domain.MaxLength(200)]
+		[CYVIVO.Domain.MaxLength(200)]
 		public static readonly Property<string>  DllNameProperty  = P<Widget>.Register(e => e.DllName);
 		/// <summary>
 		/// 部件类
 		/// </summary>
 		[Label("部件类")]
-		[Domain.MaxLength(200)]
+		[CYVIVO.Domain.MaxLength(200)]
 		public static readonly Property<string>  WidgetClassProperty  = P<Widget>.Register(e => e.WidgetClass);
 		/// <summary>
 		/// 状态

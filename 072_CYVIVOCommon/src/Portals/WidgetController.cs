@@ -5,12 +5,8 @@ using CYVIVO;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Services;
-using CYVIVO.Domain.ServiceModel;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.ModelConfiguration;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.CYVIVO.ObjectBuilder;
 using CYVIVO.Resources;
 
 namespace CYVIVO.Common.Portals

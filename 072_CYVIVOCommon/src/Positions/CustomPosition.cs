@@ -1,5 +1,4 @@
 using System;
-using Svt.Excel;
 using CYVIVO.ManagedProperty;
 
 namespace CYVIVO.Common.Positions
@@ -7,17 +6,11 @@ namespace CYVIVO.Common.Positions
 using System;
 using CYVIVO;
 using CYVIVO.Data;
-using CYVIVO.Hql;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.PolicyFramework;
-using CYVIVO.Domain.Services;
 using CYVIVO.Domain.Serialization;
 using CYVIVO.MetaModel;
-using CYVIVO.Data.SqlClient;
 using CYVIVO.ObjectModel;
-using CYVIVO.MetaModel.Interpreter;
-using CYVIVO.MetaModel.Configuration;
 using CYVIVO.Resources;
 using CYVIVO.Common.Organizations;
 
@@ -25,7 +18,7 @@ using CYVIVO.Common.Organizations;
 	/// 自定义岗位
 	/// </summary>
 	[Serializable]
-	[RootEntity]
+	[CYVIVO.Domain.RootEntity]
 	[CriteriaQuery(typeof(OrgCriteriaProvider))]
 	[Label("岗位")]
 	[DisplayMember("Name")]

@@ -1,21 +1,14 @@
 using System;
-using Svt.Excel;
 using CYVIVO.ManagedProperty;
 namespace CYVIVO.Common.Positions {
 using System;
 using CYVIVO;
 using CYVIVO.Data;
-using CYVIVO.Hql;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.PolicyFramework;
-using CYVIVO.Domain.Services;
 using CYVIVO.Domain.Serialization;
 using CYVIVO.MetaModel;
-using CYVIVO.Data.SqlClient;
 using CYVIVO.ObjectModel;
-using CYVIVO.MetaModel.Interpreter;
-using CYVIVO.MetaModel.Configuration;
 using CYVIVO.Resources;
 using CYVIVO.Common.Organizations;
 
@@ -23,7 +16,7 @@ using CYVIVO.Common.Organizations;
 	/// 岗位
 	/// </summary>
 	[Serializable]
-	[RootEntity]
+	[CYVIVO.Domain.RootEntity]
 	[CriteriaQuery]
 	[Label("岗位")]
 	[DisplayMember("Name")]
@@ -32,24 +25,24 @@ using CYVIVO.Common.Organizations;
 		/// <summary>
 		/// 编码
 		/// </summary>
-		[Domain.NotDuplicate]
-		[Domain.MaxLength(30)]
-		[Domain.Required]    //必填
+		[CYVIVO.Domain.NotDuplicate]
+		[CYVIVO.Domain.MaxLength(30)]
+		[CYVIVO.Domain.Required]    //必填
 		[Label("编码")]
 		public static readonly Property<string>  CodeProperty = P<Position>.Register(e => e.Code);
 		/// <summary>
 		/// 名称
 		/// </summary>
-		[Domain.NotDuplicate]
-		[Domain.MaxLength(400)]
-		[Domain.Required]    //必填
+		[CYVIVO.Domain.NotDuplicate]
+		[CYVIVO.Domain.MaxLength(400)]
+		[CYVIVO.Domain.Required]    //必填
 		[Label("名称")]
 		public static readonly Property<string>  NameProperty = P<Position>.Register(e => e.Name);
 		/// <summary>
 		/// 岗位类型
 		/// </summary>
 		[Label("岗位类型")]
-		public static readonly Domain.IRefIdProperty  PositionTypeIdProperty  = P<Position>.RegisterRefId(e=>e.PositionTypeId, ReferenceType.Normal);
+		public static readonly CYVIVO.Domain.IRefIdProperty  PositionTypeIdProperty  = P<Position>.RegisterRefId(e=>e.PositionTypeId, ReferenceType.Normal);
 
 		/// <summary>
 		/// Code
@@ -79,7 +72,7 @@ using CYVIVO.Common.Organizations;
 		/// <summary>
 		/// 岗位类型
 		/// </summary>
-		public static readonly  Domain.RefEntityProperty<PositionType>  PositionTypeProperty = P<Position>.RegisterRef(e => e.PositionType, PositionTypeIdProperty);
+		public static readonly  CYVIVO.Domain.RefEntityProperty<PositionType>  PositionTypeProperty = P<Position>.RegisterRef(e => e.PositionType, PositionTypeIdProperty);
 
 		/// <summary>
 		/// 岗位类型

@@ -1,28 +1,21 @@
 using System;
-using Svt.Excel;
 using CYVIVO.ManagedProperty;
 namespace CYVIVO.Common.Positions {
 using System;
 using CYVIVO;
 using CYVIVO.Data;
-using CYVIVO.Hql;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.PolicyFramework;
-using CYVIVO.Domain.Services;
 using CYVIVO.Domain.Serialization;
 using CYVIVO.MetaModel;
-using CYVIVO.Data.SqlClient;
 using CYVIVO.ObjectModel;
-using CYVIVO.MetaModel.Interpreter;
-using CYVIVO.MetaModel.Configuration;
 using CYVIVO.Resources;
 
 	/// <summary>
 	/// 岗位类型
 	/// </summary>
 	[Serializable]
-	[RootEntity]
+	[CYVIVO.Domain.RootEntity]
 	[CriteriaQuery]
 	[Label("岗位类型")]
 	[DisplayMember("Name")]
@@ -31,17 +24,17 @@ using CYVIVO.Resources;
 		/// <summary>
 		/// 编码
 		/// </summary>
-		[Domain.NotDuplicate]
-		[Domain.MaxLength(30)]
-		[Domain.Required]    //必填
+		[CYVIVO.Domain.NotDuplicate]
+		[CYVIVO.Domain.MaxLength(30)]
+		[CYVIVO.Domain.Required]    //必填
 		[Label("编码")]
 		public static readonly Property<string>  CodeProperty = P<PositionType>.Register(e => e.Code);
 		/// <summary>
 		/// 名称
 		/// </summary>
-		[Domain.NotDuplicate]
-		[Domain.MaxLength(200)]
-		[Domain.Required]    //必填
+		[CYVIVO.Domain.NotDuplicate]
+		[CYVIVO.Domain.MaxLength(200)]
+		[CYVIVO.Domain.Required]    //必填
 		[Label("名称")]
 		public static readonly Property<string>  NameProperty = P<PositionType>.Register(e => e.Name);
 

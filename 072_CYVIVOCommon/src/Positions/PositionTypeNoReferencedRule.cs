@@ -3,10 +3,8 @@ using System.ComponentModel;
 namespace CYVIVO.Common.Positions {
 using CYVIVO;
 using CYVIVO.Data;
-using CYVIVO.Hql;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Services;
 using CYVIVO.Domain.Serialization;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -8,7 +8,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.SIExceptionCode;
 
 namespace CYVIVO.Common.Prints
 {

@@ -9,7 +9,7 @@ namespace CYVIVO.Common.Prints
     /// 打印配置
     /// </summary>
     [Serializable]
-    [CYVIVO.MetaModel.RootEntity]
+    [RootEntity]
     [CriteriaQuery]
     [Label("打印配置")]
     [DisplayMember(nameof(PrintName))]

@@ -1,4 +1,3 @@
-using CYVIVO.Base.Meta;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.Common.Prints

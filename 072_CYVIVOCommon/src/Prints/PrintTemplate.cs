@@ -7,13 +7,11 @@ namespace CYVIVO.Common.Prints
     using System.Linq;
     using Attachments;
     using Common;
-	using CYVIVO.Data.MetaProvider;
 	using Domain;
     using CYVIVO.MetaModel;
     using ObjectModel;
     using CYVIVO.Prints;
     using Services;
-    using Task;
 
     /// <summary>
     /// 打印模板实体
@@ -194,7 +192,7 @@ namespace CYVIVO.Common.Prints
     /// </summary>
     [System.ComponentModel.DisplayName("打印模板删除校验")]
     [System.ComponentModel.Description("打印模板关联条码规则不允许删除")]
-    public class PrintTemplateInvolveNumberRule : Domain.Validation.NoReferencedRule<PrintTemplate>
+    public class PrintTemplateInvolveNumberRule : CYVIVO.Domain.Validation.NoReferencedRule<PrintTemplate>
     {
         #region Constructors
 
@@ -223,7 +221,7 @@ namespace CYVIVO.Common.Prints
             }
             else if (e.Action == SubmitAction.Persistent)
             {
-                var oldTemplate = Domain.RF.GetById<PrintTemplate>(template.Id);
+                var oldTemplate = CYVIVO.Domain.RF.GetById<PrintTemplate>(template.Id);
                 if (oldTemplate.State == template.State)
                 {
                     this.UpdateAction(template, oldTemplate);

@@ -6,7 +6,6 @@ using CYVIVO.Configuration;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.CommonModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 

@@ -13,19 +13,17 @@ namespace CYVIVO.Common.Prints
 	using CYVIVO.Domain.Validation;
 	using Api;
 	using Common;
+	using CYVIVO.Common.Version;
 	using Configs;
-	using Data.MetaProvider;
+	using CYVIVO.Common.Configs;
 	using Domain;
-	using Domain.Query;
-	using Domain.Storage;
+	using CYVIVO.Domain.Query;
 	using Modules;
 	using CYVIVO.Prints;
 	using ObjectModel;
-	using Plugin;
 	using Prints.Configs;
 	using Security;
 	using Services;
-	using Task;
 
 	#endregion
 
@@ -273,6 +271,22 @@ namespace CYVIVO.Common.Prints
 			}
 
 			return pathFileName;
+		}
+
+		/// <summary>
+		/// 获取打印模板的实体版本号
+		/// </summary>
+		/// <param name="templateId">模板Id</param>
+		/// <returns>版本号</returns>
+		public virtual int GetTemplateVersion(double templateId)
+		{
+			var template = RF.GetById<PrintTemplate>(templateId);
+			if (template == null)
+			{
+				throw new EntityNotFoundException(typeof(PrintTemplate), templateId);
+			}
+
+			return template.GetVersion();
 		}
 
 		/// <summary>

@@ -6,7 +6,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain.Validation;
-using CYVIVO.I18N;
 
 namespace CYVIVO.Common.Resources
 {

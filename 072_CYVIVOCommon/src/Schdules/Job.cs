@@ -1,3 +1,4 @@
+using CYVIVO.Domain;
 namespace CYVIVO.Common.Schdules
 {
     using System;

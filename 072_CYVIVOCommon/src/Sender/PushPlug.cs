@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Security;
-using CYVIVO.Caching;
 using CYVIVO.MetaModel;
 using CYVIVO.Context;
 using CYVIVO.ObjectModel;

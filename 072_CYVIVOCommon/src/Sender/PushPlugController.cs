@@ -1,7 +1,7 @@
 using CYVIVO.Domain.Validation;
 namespace CYVIVO.Common.Sender
 {
-    using Domain.Validation;
+    using CYVIVO.Domain.Validation;
     using CYVIVO.Domain;
     using CYVIVO.ManagedProperty;
     using CYVIVO.Common.Alert;

@@ -2,7 +2,7 @@ using CYVIVO.Domain;
 namespace CYVIVO.Common.Sender
 {
     using Domain;
-    using Domain.Validation;
+    using CYVIVO.Domain.Validation;
     using ManagedProperty;
     using ObjectModel;
     using Services;

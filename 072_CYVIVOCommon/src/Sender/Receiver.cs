@@ -3,7 +3,6 @@ namespace CYVIVO.Common.Sender
 {
     using System;
     using Domain;
-    using Domain.Entities;
     using MetaModel;
     using ObjectModel;
 

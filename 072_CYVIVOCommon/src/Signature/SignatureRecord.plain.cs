@@ -1,10 +1,7 @@
 using System;
-using CYVIVO.AuthoringNLS;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
 using CYVIVO.ObjectModel;
-using CYVIVO.SFL;
 
 namespace CYVIVO.Common.Signature
 {

@@ -4,12 +4,8 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Common.Employees;
 using CYVIVO.ObjectModel;
-using CYVIVO.OrgModel;
-using CYVIVO.Springbeans;
 using System.Security.Cryptography;
-using CYVIVO.Common.Enterprise;
 using CYVIVO.Domain.Query;
-using CYVIVO.Emailing;
 using CYVIVO.Context;
 
 
@@ -55,7 +51,7 @@ namespace CYVIVO.Common.Users {
         [Label("员工编号")]
         public static readonly Property<string> EmployeeCodeProperty = P<User>.RegisterView( e => e.EmployeeCode,
             p => p.Employee.Code ,
-            typeof( CYVIVO.Resources.Employee ) );
+            typeof( CYVIVO.Resources.Employees.Employee ) );
         public string EmployeeCode {
             get { return this.GetProperty( EmployeeCodeProperty ); }
         }

@@ -1,7 +1,5 @@
 using CYVIVO.Common.InvOrg;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Options;
-using CYVIVO.Domain.Persistent;
 using CYVIVO.Common.Employees;
 using CYVIVO.Rbac.InvOrgs;
 using System;

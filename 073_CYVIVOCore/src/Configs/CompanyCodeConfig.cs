@@ -1,7 +1,6 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Domain.Persistent;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

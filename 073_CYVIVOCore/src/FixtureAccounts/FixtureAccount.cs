@@ -5,6 +5,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Fixtures.Fixtures.Accounts;
 using CYVIVO.ObjectModel;
 using CYVIVO.Core.Enums;
+using RequiredAttribute = CYVIVO.Domain.RequiredAttribute;
 
 namespace CYVIVO.Core.FixtureAccounts
 {

@@ -1,6 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.DataTrace.TraceLibraryCriticalProcesses;
-using CYVIVO.DataTrace.Items;
 
 
 namespace CYVIVO.DataTrace.Business.DataTraceAgeingRecords

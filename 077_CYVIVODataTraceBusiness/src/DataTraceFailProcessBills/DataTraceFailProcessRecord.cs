@@ -7,7 +7,7 @@ using CYVIVO.MES.FailProcess;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
-using CYVIVO.Sam;
+using CYVIVO.Resources.Employees;
 using System;
 
 namespace CYVIVO.DataTrace.Business.DataTraceFailProcessBills

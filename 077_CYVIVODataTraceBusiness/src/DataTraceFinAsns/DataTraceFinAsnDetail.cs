@@ -4,7 +4,6 @@ using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.SingleOrg;
 using System;
 
 namespace CYVIVO.DataTrace.Business.DataTraceFinAsns

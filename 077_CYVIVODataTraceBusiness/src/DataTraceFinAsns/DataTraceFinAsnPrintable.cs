@@ -2,18 +2,12 @@ using CYVIVO.Common;
 using CYVIVO.Common.Catalogs;
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Common;
 using CYVIVO.DataTrace.Business.Common;
-using CYVIVO.DataTrace.TraceMainDatas;
-using CYVIVO.DataTrace.TraceMainDtls;
-using CYVIVO.DataTrace.Common;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.WorkFlow;
-using CYVIVO.Base.Tech.Identities;
-using CYVIVO.WorkFlow.Audits;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.PQC.FinInspBills;
 using System;
@@ -21,7 +15,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
-using CYVIVO.DataTrace.Base.Common;
 
 namespace CYVIVO.DataTrace.Business.DataTraceFinAsns
 {

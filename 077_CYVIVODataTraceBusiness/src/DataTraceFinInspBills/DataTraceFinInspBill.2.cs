@@ -5,7 +5,6 @@ using CYVIVO.Common;
 using CYVIVO.Common.Prints;
 using CYVIVO.DataSync.DataSyncPush;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Extension;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
@@ -13,9 +12,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.DataTrace.Business.DataTraceWorkFlows.WorkOrder;
-using CYVIVO.EventMessages.DataTrace.PushMsg.FinInspBill;
-using CYVIVO.DataTrace.Activities.MessageQueue;
-using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.DataTrace.Business.Common;
 namespace CYVIVO.DataTrace.Business.DataTraceFinInspBills
 {

@@ -20,6 +20,7 @@ using CYVIVO.MetaModel.Domain.Relationship;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Prints;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using CYVIVO.Tech.Processs;
 
 namespace CYVIVO.DataTrace.Business.DataTraceInspections

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using CYVIVO.Common.Prints;
-using CYVIVO.Common.Reports;
-using CYVIVO.Core.Defects;
 using CYVIVO.Domain;
 using CYVIVO.DataTrace.Business.Common;
 using CYVIVO.Services;

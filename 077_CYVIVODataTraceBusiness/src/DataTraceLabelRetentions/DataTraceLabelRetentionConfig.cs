@@ -1,4 +1,3 @@
-using CYVIVO.DataTrace.Base.Common;
 using CYVIVO.DataTrace.Business.DataTracePackageRetentions;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;

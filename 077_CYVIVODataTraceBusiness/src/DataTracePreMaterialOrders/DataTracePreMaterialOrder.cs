@@ -6,6 +6,7 @@ using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using CYVIVO.WMS.Shipment;
 
 namespace CYVIVO.DataTrace.Business.DataTracePreMaterialOrders

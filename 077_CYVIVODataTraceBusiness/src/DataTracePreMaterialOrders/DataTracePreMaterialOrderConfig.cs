@@ -1,7 +1,6 @@
 using CYVIVO.MetaModel;
 using CYVIVO.Common.Catalogs;
 using CYVIVO.CSM.Customers;
-using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.Domain;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Resources;

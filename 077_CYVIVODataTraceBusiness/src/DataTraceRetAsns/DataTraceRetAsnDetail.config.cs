@@ -1,6 +1,5 @@
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
-using CYVIVO.Data.Meta;
 
 namespace CYVIVO.DataTrace.Business.DataTraceRetAsns
 {

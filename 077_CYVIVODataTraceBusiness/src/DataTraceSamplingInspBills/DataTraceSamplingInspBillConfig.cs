@@ -1,4 +1,3 @@
-using CYVIVO.DynamicTypes;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 

@@ -7,6 +7,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using CYVIVO.Serialization;
 using CYVIVO.ObjectModel;
 using System;

@@ -1,13 +1,10 @@
 using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Encrypt;
-using CYVIVO.LambdaCompiler;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
-using CYVIVO.Security.Principal;
 using System;
 using System.Linq.Expressions;
 

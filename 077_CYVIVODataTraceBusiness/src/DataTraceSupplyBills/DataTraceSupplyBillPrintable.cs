@@ -3,14 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using CYVIVO.Common.Prints;
-using CYVIVO.Core.GateWays;
 using CYVIVO.DataTrace.Business.Common;
-using CYVIVO.Files;
 using CYVIVO.Services;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.Domain;
-using CYVIVO.DataTrace.Base.Common;
-using CYVIVO.Files.Attachments;
 using System.Text;
 
 namespace CYVIVO.DataTrace.Business.DataTraceSupplyBills

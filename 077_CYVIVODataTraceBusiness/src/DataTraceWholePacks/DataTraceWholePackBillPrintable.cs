@@ -1,6 +1,5 @@
 using CYVIVO.Common.Prints;
 using CYVIVO.DataTrace.Business.Common;
-using CYVIVO.DataTrace.DataSyncPush.Core;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using System.ComponentModel;

@@ -3,9 +3,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
 using CYVIVO.Common;
-using CYVIVO.Phantoms;
-using CYVIVO.InvOrgs;
-using CYVIVO.DataTrace.Base.Common;
 
 namespace CYVIVO.DataTrace.Business.DataTraceWholePacks
 {

@@ -8,6 +8,7 @@ using CYVIVO.Core.Authentication;
 using CYVIVO.Domain.Metas;
 using CYVIVO.MetaModel.Users;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using CYVIVO.Core.WorkOrders.Models;
 using CYVIVO.DataTrace.Base.Common;
 using CYVIVO.DataTrace.TraceMainDatas;

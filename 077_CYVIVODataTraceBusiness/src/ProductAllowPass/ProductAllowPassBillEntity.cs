@@ -12,6 +12,7 @@ using CYVIVO.MES.WorkOrders;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Prints;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using CYVIVO.WorkFlow.Core.Attributes;
 using CYVIVO.WorkFlow.Core.Enums;
 using Entity = CYVIVO.Domain.Entity;

@@ -6,20 +6,11 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using CYVIVO.DataTrace.Business.Common;
-using CYVIVO.DataTrace.DataTraces;
-using CYVIVO.DataTrace.Base.Common;
-using CYVIVO.DataTrace.TraceMainDtls;
-using CYVIVO.DataTrace.Activities.Common;
 using CYVIVO.WorkFlow.Base.Common;
-using CYVIVO.DataTrace.BillIDInfos;
-using CYVIVO.DataTrace.SourceDocs;
 using CYVIVO.Common;
-using CYVIVO.DataTrace.WorkFlow.Models;
 using CYVIVO.WorkFlow.Base;
 using CYVIVO.EventMessages;
 using CYVIVO.Services;
-using CYVIVO.DataTrace.BCS;
-using CYVIVO.DataTrace.DataTraceRecords;
 
 namespace CYVIVO.DataTrace.Business.ProductAllowPass
 {

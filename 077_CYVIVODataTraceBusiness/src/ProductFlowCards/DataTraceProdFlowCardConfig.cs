@@ -1,10 +1,6 @@
 namespace CYVIVO.DataTrace.Business.ProductFlowCards
 {
-    using CYVIVO.DataTrace.Definitions.ProductFlowCards;
-    using CYVIVO.Domain.Properties;
-    using CYVIVO.InvOrg.Domain;
     using CYVIVO.MetaModel;
-    using CYVIVO.Organizations.Products;
 
     /// <summary>
     ///     生产流转卡配置文件

@@ -5,6 +5,7 @@ using CYVIVO.MES.TaskManagement.Dispatchs;
 using CYVIVO.MES.TaskManagement.Reports;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using System;
 
 namespace CYVIVO.DataTrace.Business.ProductFlowCards

@@ -1,7 +1,5 @@
-using CYVIVO.Core.Resources;
 using CYVIVO.DataTrace.Base;
 using CYVIVO.Domain;
-using CYVIVO.MES.Equipments;
 using CYVIVO.ObjectModel;
 using System;
 

@@ -1,15 +1,6 @@
-using CYVIVO.Common.BarcodeLinks;
-using CYVIVO.DataBase.Meta;
-using CYVIVO.DataBase.Schema;
-using CYVIVO.DataBase.Utils;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Validation.Rules;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.ORMapping;
-using CYVIVO.Tech.Items;
-using CYVIVO.WMS.Common.WMSConstantExtensions;
-using CYVIVO.WMS.Receipt.ProductStorageIns;
 
 namespace CYVIVO.DataTrace.Business.ProductStorageIn
 {

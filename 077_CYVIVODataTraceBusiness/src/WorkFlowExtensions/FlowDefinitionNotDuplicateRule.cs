@@ -2,7 +2,6 @@ using System.ComponentModel;
 using CYVIVO.DataTrace.Business.WorkFlowExtensions;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Validation.Rules;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;

@@ -1,5 +1,4 @@
 using CYVIVO.WorkFlow.Base.FlowInstances;
-using CYVIVO.DataBase.Data;
 
 namespace CYVIVO.DataTrace.Business.WorkFlowExtensions
 {

@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.WorkFlow.Base.FlowInstances;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
-using CYVIVO.ORMapping;
 using CYVIVO.WorkFlow.Base.FlowDefinitions;
 
 namespace CYVIVO.DataTrace.Business.WorkFlowExtensions

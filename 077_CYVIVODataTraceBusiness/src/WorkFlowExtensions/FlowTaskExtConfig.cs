@@ -1,10 +1,6 @@
-using CYVIVO.DataBase.Meta;
-using CYVIVO.DataBase.Schema;
-using CYVIVO.DataBase.Utils;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.ORMapping;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.WorkFlow.Base.FlowInstances;
 

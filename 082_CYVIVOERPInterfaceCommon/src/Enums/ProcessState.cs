@@ -31,5 +31,41 @@ namespace CYVIVO.ERPInterface.Common.Enums
         /// 放弃
         /// </summary>
         [Label("放弃")]Abandon=5,
+        /// <summary>
+        /// 已处理
+        /// </summary>
+        [Label("已处理")] Success = Processed,
+        /// <summary>
+        /// 失败
+        /// </summary>
+        [Label("失败")] Fail = Failed,
+        /// <summary>
+        /// 失败
+        /// </summary>
+        [Label("失败")] Failing = Failed,
+        /// <summary>
+        /// 失败
+        /// </summary>
+        [Label("失败")] Failure = Failed,
+        /// <summary>
+        /// 失败
+        /// </summary>
+        [Label("失败")] Error = Failed,
+        /// <summary>
+        /// 未处理
+        /// </summary>
+        [Label("未处理")] Pending = Unprocessed,
+        /// <summary>
+        /// 未处理
+        /// </summary>
+        [Label("未处理")] Free = Unprocessed,
+        /// <summary>
+        /// 未处理
+        /// </summary>
+        [Label("未处理")] Nothing = Unprocessed,
+        /// <summary>
+        /// 重试
+        /// </summary>
+        [Label("重试")] Reprocess = Retry,
     }
 }

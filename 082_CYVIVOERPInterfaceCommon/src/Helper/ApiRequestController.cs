@@ -9,7 +9,7 @@ namespace CYVIVO.ERPInterface.Common.Helper
     /// <summary>
     /// API请求控制器
     /// </summary>
-    public class ApiRequestController :CYVIVO.Domain.DomainController
+    public class ApiRequestController :CYVIVO.DomainController
     {
         /// <summary>
         /// 获取访问令牌

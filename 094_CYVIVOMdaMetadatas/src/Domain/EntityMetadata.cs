@@ -4,11 +4,8 @@ using CYVIVO.Serialization;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.OAClient;
-using CYVIVO.Collections.Generic;
 using CYVIVO.Domain.Validation;
 using CYVIVO;
-using CYVIVO.PermissionCenter;
 
 namespace CYVIVO.Mda.Metadatas.Domain
 {

@@ -3,7 +3,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Data;
 using CYVIVO;
-using CYVIVO.MicroKernel;
 using CYVIVO.Security;
 using CYVIVO.Domain.Validation;
 

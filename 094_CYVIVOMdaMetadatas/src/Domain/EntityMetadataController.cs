@@ -3,10 +3,7 @@ using System.Linq;
 using CYVIVO;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Serialization;
-using CYVIVO.OAClient;
-using CYVIVO.Collections.Generic;
 using CYVIVO.Domain;
-using CYVIVO.SharedEntities;
 
 namespace CYVIVO.Mda.Metadatas.Domain
 {

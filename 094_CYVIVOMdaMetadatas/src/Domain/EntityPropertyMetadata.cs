@@ -4,7 +4,6 @@ using CYVIVO.Serialization;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.OAClient;
 
 namespace CYVIVO.Mda.Metadatas.Domain
 {

@@ -25,7 +25,7 @@ namespace CYVIVO.Mda.Metadatas.Modules
 
 
 
-        public static readonly CYVIVO.Domain.IRefIdProperty ModuleViewConfigIdProperty = P<CmdConfig>.RegisterRefId(e => e.ModuleViewConfigId, Domain.ReferenceType.Association);
+        public static readonly CYVIVO.Domain.IRefIdProperty ModuleViewConfigIdProperty = P<CmdConfig>.RegisterRefId(e => e.ModuleViewConfigId, CYVIVO.Domain.ReferenceType.Association);
         /// <summary>
         /// The cast to double assumes a referenced config is set; GetRefId returning null would
         /// throw here.

@@ -1,4 +1,3 @@
-using CYVIVO.Mda.Configs;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using System;

@@ -11,7 +11,6 @@ using CYVIVO.Logging;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Tech.ObjectModel;
 using CYVIVO.MES.ProductionNotes.ProductNodeVolumns;
 
 namespace CYVIVO.MES.AdhesiveReportSeqs

@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.AppLocale;
 using CYVIVO.MES.AdhesiveReportSeqs;
 
 namespace CYVIVO.MES.AdhesiveReportSeqs

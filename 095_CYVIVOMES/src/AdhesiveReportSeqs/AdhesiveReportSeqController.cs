@@ -7,7 +7,6 @@ namespace CYVIVO.MES.AdhesiveReportSeqs
     using System.Linq;
     using Domain;
     using Resources.WipResources;
-    using Tech.WorkCells;
     using Tech.Processs;
     using CYVIVO.Core.Processs.Enums;
 

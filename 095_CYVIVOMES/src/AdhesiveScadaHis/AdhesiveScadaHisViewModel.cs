@@ -4,13 +4,9 @@ using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Misc;
 using CYVIVO.ObjectModel;
-using CYVIVO.SystemFramework;
 using CYVIVO.WorkFlow;
 using CYVIVO.ESop;
-using CYVIVO.EvengMessages;
-using CYVIVO.Technology;
 using CYVIVO.Packages;
 namespace CYVIVO.MES.AdhesiveScadaHis
 {

@@ -1,11 +1,8 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
-using CYVIVO.Metadata.View;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.MES.ZENNOTIA_BaseData;
 
 namespace CYVIVO.MES.AdhesiveScadaHis
 {

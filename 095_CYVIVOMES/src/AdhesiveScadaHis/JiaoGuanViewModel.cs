@@ -1,8 +1,6 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
-using CYVIVO.Metadata.View;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.WipResources;

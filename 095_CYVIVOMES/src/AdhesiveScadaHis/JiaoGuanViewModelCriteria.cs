@@ -1,12 +1,9 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
-using CYVIVO.Metadata.View;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Services;
-using CYVIVO.MES.ZENNOTIA_BaseData;
 
 namespace CYVIVO.MES.AdhesiveScadaHis
 {

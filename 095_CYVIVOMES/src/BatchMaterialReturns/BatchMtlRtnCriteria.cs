@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.InversionOfControl;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Services;

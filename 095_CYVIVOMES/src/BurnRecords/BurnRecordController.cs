@@ -1,16 +1,11 @@
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-using CYVIVO.Common.StationCategory;
 using CYVIVO.Domain;
 using CYVIVO.MES.LoadItems;
-using CYVIVO.MES.LotUses;
-using CYVIVO.MES.Receipts;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.Odata;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.Services.Configs;
 
 namespace CYVIVO.MES.BurnRecords
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using CYVIVO.MES.Edge.Models;
+using CYVIVO.EMS.WMS.ApiModels;
 
 namespace CYVIVO.MES.Edge
 {

@@ -33,6 +33,7 @@ using CYVIVO.MED.Core.Signature;
 using CYVIVO.MES.FailProcess.Configs;
 using CYVIVO.MES.FailProcess.ViewModels;
 using CYVIVO.Signature;
+using ValidationException = CYVIVO.Domain.Validation.ValidationException;
 
 namespace CYVIVO.MES.FailProcess
 {

@@ -1,10 +1,7 @@
 using CYVIVO.Domain;
-using CYVIVO.Item;
 using CYVIVO.Items;
 using CYVIVO.MES.FailProcess;
 using CYVIVO.MES.FailProcess.ViewModels;
-using CYVIVO.MES.ProductBatchs;
-using CYVIVO.MES.ViewModels;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -1,5 +1,4 @@
 using CYVIVO.MES.PrenatalPreparas;
-using CYVIVO.Metadata;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.MES.FirstArticleAssurances

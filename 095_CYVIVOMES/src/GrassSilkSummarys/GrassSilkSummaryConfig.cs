@@ -1,6 +1,5 @@
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Packages.Configs;
 
 namespace CYVIVO.MES.GrassSilkSummarys
 {

@@ -9,9 +9,8 @@ using CYVIVO.MES.WorkOrders;
 using CYVIVO.Items;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.Core.Warehouses;
-using CYVIVO.MES.Enumerations;
-using CYVIVO.Core.Enumerations;
 using CYVIVO.Core.WorkOrders;
+using WorkOrder = CYVIVO.MES.WorkOrders.WorkOrder;
 
 namespace CYVIVO.MES.GrassSilkSummarys
 {

@@ -1,7 +1,5 @@
 using CYVIVO.MetaModel;
-using CYVIVO.MES.Enumerations;
 using CYVIVO.Tech.Processs;
-using CYVIVO.Core.Enumerations;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Items;
 using CYVIVO.Core.Warehouses;

@@ -12,6 +12,7 @@ using CYVIVO.Resources.WipResources;
 using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
+using WorkOrder = CYVIVO.MES.WorkOrders.WorkOrder;
 
 
 namespace CYVIVO.MES.GrassSilkSummarys

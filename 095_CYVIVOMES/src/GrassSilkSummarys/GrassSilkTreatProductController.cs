@@ -82,6 +82,7 @@ using CYVIVO.MES.GrassSilkSummarys.Datas;
 using CYVIVO.MES.Exports;
 
 using CYVIVO.MES.SilkOnhandScraps; 
+using ValidationException = CYVIVO.Domain.Validation.ValidationException;
 namespace CYVIVO.MES.GrassSilkSummarys
 { 
 	/// <summary>

@@ -6,24 +6,18 @@ using CYVIVO.Domain;
 using CYVIVO.Fixtures;
 using CYVIVO.Items;
 using CYVIVO.LES.LinesideWarehouses;
-using CYVIVO.LES.WorkSequences;
 using CYVIVO.Logging;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.MES.HybridWorkShares.Enum;
 using CYVIVO.MES.ProductFeedRecords;
-using CYVIVO.MES.ProductFeedRecords.Enums;
-using CYVIVO.MES.ProductFeeds;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.WeavingPrograms;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Services;
-using CYVIVO.SYS.BusinessCodes;
-using CYVIVO.SYS.BusinessCodes.Managers;
 using CYVIVO.WMS.Shipment;
 
 // ReSharper disable InconsistentNaming

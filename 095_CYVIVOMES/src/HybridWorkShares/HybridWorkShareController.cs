@@ -25,6 +25,8 @@ namespace CYVIVO.MES.HybridWorkShares
     using System.Linq;
     using CYVIVO.Domain.Validation;
     using CYVIVO.Data;
+    using ValidationException = CYVIVO.Domain.Validation.ValidationException;
+    using WorkOrderBom = CYVIVO.MES.WorkOrders.WorkOrderBom;
 
     /// <summary>
     /// 簇绒套产均摊控制器

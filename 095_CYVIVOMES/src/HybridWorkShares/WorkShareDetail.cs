@@ -1,8 +1,6 @@
 #pragma warning disable
 using System;
-using CYVIVO.Basis;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Serialization;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.MES.ProductionNotes;

@@ -1,8 +1,5 @@
-using CYVIVO.Core.Lib.Common;
 using CYVIVO.Domain;
-using CYVIVO.MES.Enums;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.Resources;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using System;

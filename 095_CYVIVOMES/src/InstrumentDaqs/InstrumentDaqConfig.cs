@@ -1,7 +1,5 @@
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.MES.InstrumentDaqs.Properties;
-using CYVIVO.MES.Resources;
 
 namespace CYVIVO.MES.InstrumentDaqs
 {

@@ -1,14 +1,10 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.ECEMS.Datas;
-using CYVIVO.MES.Enums;
-using CYVIVO.MES.InstrumentDaqs.Properties;
 using CYVIVO.MES.Instruments;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.Resources;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ORM;
 using CYVIVO.Services;
 using System;
 using System.Collections.Generic;

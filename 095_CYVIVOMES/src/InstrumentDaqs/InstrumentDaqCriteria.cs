@@ -1,8 +1,6 @@
 using CYVIVO.Domain;
-using CYVIVO.MES.Enums;
 using CYVIVO.MES.Instruments;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.Resources;
 using CYVIVO.ObjectModel;
 using System;
 using CYVIVO.Services;

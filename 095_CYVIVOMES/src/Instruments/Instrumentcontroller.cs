@@ -4,7 +4,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.ECEMS;
 using CYVIVO.EventMessages.ECEMS.Datas;
 using CYVIVO.MES.Instruments.Enum;
-using CYVIVO.MES.Instruments.Ruler;
 using CYVIVO.Services;
 using System;
 using System.Collections.Generic;

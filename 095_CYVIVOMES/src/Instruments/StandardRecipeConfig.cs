@@ -1,7 +1,6 @@
 using System.Linq.Expressions;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
-using CYVIVO.Config;
 using CYVIVO.Domain;
 
 namespace CYVIVO.MES.Instruments

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
 using CYVIVO;
-using CYVIVO.Core.Lib.Helper;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.MES.WorkOrders;
@@ -10,7 +9,6 @@ using CYVIVO.MES;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.SG;
 using System;
 
 namespace CYVIVO.MES.ItemCateFeedRules

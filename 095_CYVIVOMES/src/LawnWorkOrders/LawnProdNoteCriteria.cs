@@ -1,5 +1,4 @@
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.Core.Certifications;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.Domain;
 using CYVIVO.EMS;
@@ -10,8 +9,6 @@ using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.MES.SilkWorkOrders.Enum;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Authorization;
-using CYVIVO.ProductionPlans;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.WipResources;
 using System;

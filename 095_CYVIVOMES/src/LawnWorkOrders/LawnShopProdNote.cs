@@ -1,15 +1,12 @@
 using CYVIVO;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
-using CYVIVO.Advance;
 using System;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
-using CYVIVO.Utility;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.ZENNOTIA.BaseData;
-using CYVIVO.Foundation;
 using CYVIVO.Common.Configs;
 using CYVIVO.MES.LawnWorkOrders.Configs;
 namespace CYVIVO.MES.LawnWorkOrders

@@ -1,6 +1,5 @@
 using CYVIVO;
 using CYVIVO.Domain;
-using CYVIVO.Advance;
 using System;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.MES.ProductionNotes;

@@ -14,7 +14,7 @@ namespace CYVIVO.MES.LawnWorkOrders
     /// </summary>
     [Serializable]
     [RootEntity]
-    [DisplayMember(nameof(WorkOrder.Code))]
+    [DisplayMember(nameof(WorkOrder.No))]
     [Label("草坪工单")]
     public class LawnWorkOrder : WorkOrder
     {

@@ -1,9 +1,7 @@
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.Domain;
-using CYVIVO.Foundations.Organizations;
 using CYVIVO.Items.Items.Enums;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.ProductionNotes.ProductionLabels;
 using CYVIVO.MES.ProductionNotes.ProductNodeVolumns;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

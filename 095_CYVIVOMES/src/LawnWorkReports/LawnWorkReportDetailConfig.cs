@@ -1,16 +1,9 @@
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Lib.CSM;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.ProductionNotes.AdhesReports;
 using CYVIVO.MES.ProductionNotes.ProductNodeVolumns;
 using CYVIVO.MES.ProductionNotes.ProductNoteVolumns;
-using CYVIVO.MES.WipLocations;
-using CYVIVO.MES.WipMaterialLots;
-using CYVIVO.MES.WipMaterialLots.Configs;
-using CYVIVO.MES.WipMaterialLots.Enums;
 using CYVIVO.MetaModel;
-using CYVIVO.Resources.Entities;
 using CYVIVO.Resources.WipResources;
 
 namespace CYVIVO.MES.LawnWorkReports

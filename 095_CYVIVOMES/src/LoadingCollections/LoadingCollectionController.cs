@@ -24,6 +24,7 @@ using CYVIVO.MES.LoadingCollections.Datas;
 using CYVIVO.MES.ProductionNotes.ProductNoteBatchs;
 using CYVIVO.WMS.INV.Allocate;
 using CYVIVO.MES.ItemCateFeedRules;
+using CYVIVO.WMS.Interfaces;
 
 namespace CYVIVO.MES.LoadingCollections
 {

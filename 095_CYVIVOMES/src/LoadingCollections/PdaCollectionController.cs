@@ -71,6 +71,9 @@ using CYVIVO.WMS.Shipment.Shipment.WorkFeedSO.Datas;
 using CYVIVO.LES.LinesideBarcodes;
 using CYVIVO.LES.LinesideBarcodes.Dtos;
 using Item = CYVIVO.Items.Item;
+using CYVIVO.WMS.Interfaces;
+using WorkOrder = CYVIVO.MES.WorkOrders.WorkOrder;
+using WorkOrderBom = CYVIVO.MES.WorkOrders.WorkOrderBom;
 
 namespace CYVIVO.MES.LoadingCollections
 {

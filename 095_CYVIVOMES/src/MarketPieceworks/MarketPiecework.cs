@@ -4,11 +4,8 @@ using System.ComponentModel.DataAnnotations;
 
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Rescour.Machine;
-using CYVIVO.Resources.WorkUnits;
 using CYVIVO.ObjectModel;
 using CYVIVO.Core;
-using CYVIVO.Core.Utility;
 using CYVIVO.Tech;
 using Newtonsoft.Json.Linq;
 using CYVIVO.Diagnostics;

@@ -1,10 +1,8 @@
 using System;
-using CYVIVO.MES.Common;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Barcodes;
 
 namespace CYVIVO.MES.Marks
 {

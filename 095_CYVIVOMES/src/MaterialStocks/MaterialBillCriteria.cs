@@ -1,12 +1,9 @@
 using CYVIVO.Domain;
 using CYVIVO.Core.Processs.Enums;
-using CYVIVO.EMS.Metadata;
 using CYVIVO.ObjectModel;
 using CYVIVO.Tech.Processs;
 using System;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.MES.Enums;
-using CYVIVO.CSM.Organs;
 
 namespace CYVIVO.MES.MaterialStocks
 {

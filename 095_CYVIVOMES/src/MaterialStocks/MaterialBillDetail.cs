@@ -1,17 +1,11 @@
-using CYVIVO.DataEntity;
 using CYVIVO.Domain;
 using CYVIVO.Core.Processs.Enums;
-using CYVIVO.CSM.DataEntity;
-using CYVIVO.EMS.Metadata;
 using CYVIVO.Tech.Processs;
 using System;
 using CYVIVO.ObjectModel;
 using CYVIVO.Warehouses;
-using CYVIVO.Resources.Materials;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Items;
-using CYVIVO.MES.DataEntity;
-using CYVIVO.TransferOrders;
 
 namespace CYVIVO.MES.MaterialStocks
 {

@@ -1,5 +1,4 @@
 using CYVIVO.Common.Configs;
-using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EMS;
@@ -8,7 +7,6 @@ using CYVIVO.MES.MaterialStocks;
 using CYVIVO.MES.MaterialStocks.Configs;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionVolumes;
-using CYVIVO.MES.ShiftManagement;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;
@@ -17,6 +15,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
+using ValidationException = CYVIVO.Domain.Validation.ValidationException;
 
 
 namespace CYVIVO.MES.MaterialStocks

@@ -1,7 +1,6 @@
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Mapping;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Services;

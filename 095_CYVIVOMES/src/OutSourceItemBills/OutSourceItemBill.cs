@@ -4,16 +4,14 @@ using CYVIVO.CSM.Suppliers;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MED.Core.ESops;
 using CYVIVO.MES.OutSourceItemBills.Configs;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.PO.PurchaseOrders;
-using CYVIVO.ProcessCore.CYVIVOPlatformLink;
-using CYVIVO.Types;
 using System;
 using System.Xml.Serialization;
+using CYVIVO.Core.WorkOrders;
 
 namespace CYVIVO.MES.OutSourceItemBills {
 	/// <summary>
@@ -36,15 +34,15 @@ namespace CYVIVO.MES.OutSourceItemBills {
 		/// 单据状态
 		/// </summary>
 		[Label("单据状态")]
-		public static readonly CYVIVO.Domain.Property<WorkOrderStates> StateProperty = P<OutSourceItemBill>.Register<WorkOrderStates>(p => p.State);
+		public static readonly CYVIVO.Domain.Property<WorkOrderState> StateProperty = P<OutSourceItemBill>.Register<WorkOrderState>(p => p.State);
 		/// <summary>
 		/// 单据状态属性
 		/// </summary>
 		[XmlIgnore, JsonIgnore]
-		public WorkOrderStates State {
-		    // The bill reuses the work-order state enum, so any value added to WorkOrderStates
+		public WorkOrderState State {
+		    // The bill reuses the work-order state enum, so any value added to WorkOrderState
 		    // becomes a possible bill state.
-		    get { return GetProperty<WorkOrderStates>(StateProperty); }
+		    get { return GetProperty<WorkOrderState>(StateProperty); }
 			set { this.SetProperty(StateProperty,value); }
 		}
 

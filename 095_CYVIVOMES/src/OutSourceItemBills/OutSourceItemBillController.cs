@@ -7,11 +7,36 @@ using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.ObjectModel;
 using CYVIVO.MES.WorkOrders;
+using CYVIVO.Core.WorkOrders;
 
 namespace CYVIVO.MES.OutSourceItemBills
 {
     public partial class OutSourceItemBillController : DomainController
     {
+        /// <summary>
+        /// 分页查询委外用料清单. Text conditions match as substrings; the pop-up query (IsSpecial)
+        /// lists only released and producing lists, like GetStockOSItemBills.
+        /// </summary>
+        public virtual EntityList<OutSourceItemBill> GetOutSourceItemBills(OutSourceItemBillCriteria criteria)
+        {
+            var query = Query<OutSourceItemBill>();
+            if (criteria.PlanBeginDate != null)
+            {
+                if (criteria.PlanBeginDate.BeginValue.HasValue) query.Where(p => p.PlanBeginDate >= criteria.PlanBeginDate.BeginValue);
+                if (criteria.PlanBeginDate.EndValue.HasValue) query.Where(p => p.PlanBeginDate <= criteria.PlanBeginDate.EndValue);
+            }
+            if (!string.IsNullOrEmpty(criteria.ItemCode)) query.Where(p => p.Item.Code.Contains(criteria.ItemCode));
+            if (!string.IsNullOrEmpty(criteria.No)) query.Where(p => p.No.Contains(criteria.No));
+            if (!string.IsNullOrEmpty(criteria.BillNo)) query.Where(p => p.BillNo.Contains(criteria.BillNo));
+            if (!string.IsNullOrEmpty(criteria.BillLineNo)) query.Where(p => p.BillLineNo == criteria.BillLineNo);
+            if (!string.IsNullOrEmpty(criteria.BomNumber)) query.Where(p => p.BomNumber.Contains(criteria.BomNumber));
+            if (!string.IsNullOrEmpty(criteria.SupplierCode)) query.Where(p => p.Supplier.Code.Contains(criteria.SupplierCode));
+            if (!string.IsNullOrEmpty(criteria.PoNo)) query.Where(p => p.PoNo.Contains(criteria.PoNo));
+            if (criteria.IsSpecial) query.Where(p => p.State == WorkOrderState.Release || p.State == WorkOrderState.Producing);
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
         /// <summary>
         /// 根据计划Key获取OutSourceItemBill/计划订单
         /// </summary>
@@ -60,7 +85,7 @@ namespace CYVIVO.MES.OutSourceItemBills
         public virtual EntityList<OutSourceItemBill> GetStockOSItemBills(string keyword, PagingInfo pagingInfo = null)
         {
             return Query<OutSourceItemBill>()
-                .Where(p => p.State == WorkOrderStates.Release || p.State == WorkOrderStates.Producing)
+                .Where(p => p.State == WorkOrderState.Release || p.State == WorkOrderState.Producing)
                 .WhereIf(keyword.IsNotEmpty(), p => p.No.Contains(keyword))
                 .ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
@@ -163,7 +188,7 @@ namespace CYVIVO.MES.OutSourceItemBills
                     // The list update and its lines' update use the same chunk of ids, so each
                     // closed list also has its lines reset.
                     DB.Update<OutSourceItemBill>()
-                    .Set(p => p.State, WorkOrderStates.Close)
+                    .Set(p => p.State, WorkOrderState.Close)
                     .Where(p => id.Contains(p.Id))
                     .Execute();
 

@@ -1,13 +1,11 @@
 using System;
 using System.Linq.Expressions;
 using CYVIVO.Common;
-using CYVIVO.Common.Extensions;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.SystemConfigs;
 using CYVIVO.Warehouses;
 namespace CYVIVO.MES.OutSourceItemBills
 {

@@ -1,8 +1,6 @@
 using CYVIVO;
-using CYVIVO.Common.QueryExtension;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
 using System;

@@ -2,7 +2,6 @@ using System.Linq.Expressions;
 using System.Reflection.Emit;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Filters;
 using CYVIVO.MetaModel;
 using Entity=CYVIVO.MES.OutSourceStocks.OutSourceStockSn;
 

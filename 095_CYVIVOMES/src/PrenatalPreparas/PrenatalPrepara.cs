@@ -1,13 +1,9 @@
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.CSM.DataModel;
-using CYVIVO.CSM.Models;
 using CYVIVO.Domain;
-using CYVIVO.Extensions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.PrenatalPreparas.Controllers;
 using CYVIVO.MES.PrenatalPreparas.Enums;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Construction;
 using CYVIVO.ObjectModel;
 using CYVIVO.Tech.Processs;
 using System;

@@ -1,5 +1,4 @@
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.CSM.DataModel;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.PrenatalPreparas.Controllers;

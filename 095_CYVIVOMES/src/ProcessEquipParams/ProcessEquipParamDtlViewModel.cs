@@ -12,6 +12,7 @@ using CYVIVO.Tech.Processs;
 using CYVIVO.Warehouses;
 using System;
 using System.Linq.Expressions;
+using CYVIVO.EMS.Equipments.Models;
 
 namespace CYVIVO.MES.ProcessEquipParams
 {

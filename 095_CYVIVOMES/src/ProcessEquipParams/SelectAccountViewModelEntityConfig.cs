@@ -5,6 +5,7 @@ using CYVIVO.MetaModel;
 using System;
 using System.Linq.Expressions;
 using CYVIVO.Equipments.EquipModels;
+using CYVIVO.EMS.Equipments.Models;
 
 
 namespace CYVIVO.MES.ProcessEquipParams

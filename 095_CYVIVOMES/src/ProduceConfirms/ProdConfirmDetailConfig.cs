@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Extensions;
 using CYVIVO.MES.PrenatalPreparas.Enums;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.ProduceConfirms.Enum;

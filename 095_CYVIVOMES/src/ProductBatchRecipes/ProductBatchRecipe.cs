@@ -19,6 +19,7 @@ using CYVIVO.Items.Items;
 using CYVIVO.MES.StandardRecipes;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.Domain.Validation;
+using CYVIVO.EMS.Equipments.Models;
 
 namespace CYVIVO.MES.ProductBatchRecipes
 {

@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.Effort;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;

@@ -1,6 +1,5 @@
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
-using CYVIVO.Linq;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.ProductionVolumes;
 using CYVIVO.ObjectModel;

@@ -1,8 +1,6 @@
 using System.ComponentModel;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MES.ProductionDesigns.Enums;
-using CYVIVO.MES.ProductNodeParameters.ProductNodeParameterDetails;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;
 

@@ -1,10 +1,7 @@
 using CYVIVO.Domain;
-using CYVIVO.EntityFramework;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.WMS.INV.PO.ProductionNotes;
-using CYVIVO.WMS.INV.PO.PurchaseNotes;
 using System;
 
 namespace CYVIVO.MES.ProductionNotes

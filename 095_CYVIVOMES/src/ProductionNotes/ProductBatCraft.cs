@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using CYVIVO.Domain.Attributes;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using System;

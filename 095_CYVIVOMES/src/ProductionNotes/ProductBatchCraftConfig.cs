@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.Items;
-using CYVIVO.MES.StandardUnits;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;

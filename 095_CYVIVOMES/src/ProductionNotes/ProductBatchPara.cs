@@ -9,6 +9,7 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using System;
 using System.Linq.Expressions;
+using CYVIVO.Core.FixtureAccounts;
 
 namespace CYVIVO.MES.ProductionNotes
 {

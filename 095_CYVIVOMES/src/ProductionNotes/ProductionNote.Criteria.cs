@@ -1,4 +1,3 @@
-using CYVIVO.ML;
 using CYVIVO.ObjectModel;
 using System;
 using CYVIVO.Domain;

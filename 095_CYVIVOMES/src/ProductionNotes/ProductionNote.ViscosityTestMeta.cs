@@ -1,6 +1,5 @@
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.DAOs;
 
 namespace CYVIVO.MES.ProductionNotes
 {

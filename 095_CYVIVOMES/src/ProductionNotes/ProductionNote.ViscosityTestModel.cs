@@ -1,6 +1,5 @@
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Domain;
-using CYVIVO.ML;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;

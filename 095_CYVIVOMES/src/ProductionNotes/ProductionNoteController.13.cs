@@ -39,6 +39,8 @@ using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.MES.Resources.Resources;
 using CYVIVO.MES.SilkWorkOrders.Enum;
 using CYVIVO.Fixtures.Models;
+using CYVIVO.Core.FixtureAccounts;
+using Process = CYVIVO.Tech.Processs.Process;
 
 namespace CYVIVO.MES.ProductionNotes
 {

@@ -21,6 +21,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using YesNo = CYVIVO.Domain.YesNo;
+using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;
 
 namespace CYVIVO.MES.ProductionNotes
 {

@@ -21,6 +21,7 @@ using CYVIVO.Services;
 using CYVIVO.SO.SaleOrders;
 using CYVIVO.Items;
 using CYVIVO.MES.SpecialContracts;
+using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;
 
 namespace CYVIVO.MES.ProductionNotes
 {

@@ -1,16 +1,9 @@
 using System;
 using Newtonsoft.Json;
 using CYVIVO.Domain;
-using CYVIVO.Items.Packages.Enums;
-using CYVIVO.Items.Tech.Enums;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
-using CYVIVO.Metadata.Support;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Warehouses.Warehouses.Enums;
-using CYVIVO.Inventory.Inventory.Btachs.Enum;
-using CYVIVO.ESop.ESop.Enums;
 namespace CYVIVO.MES.ProductionSchedulings
 {
 

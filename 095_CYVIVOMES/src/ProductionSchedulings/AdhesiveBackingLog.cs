@@ -2,9 +2,6 @@ using System;
 
 
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
-using CYVIVO.Metadata.Support;
-using CYVIVO.Metadata.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;

@@ -7,7 +7,6 @@ using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MES.Factorys;
 
 namespace CYVIVO.MES.ProductionSchedulings
 {

@@ -28,7 +28,7 @@ namespace CYVIVO.MES.ProductionSchedulings
     [CriteriaQuery]
 	[EntityWithConfig(typeof(NoConfig))]
 	[Label("草丝放耗规则")]
-	[DisplayMember(DissipationRule.DescriptionProperty)]
+	[DisplayMember(nameof(DissipationRule.Description))]
 	public class DissipationRule : DataEntity
 	{
 		#region 属性

@@ -1,8 +1,6 @@
 using System;
-using CYVIVO.Enterprise.MES.ProductionSchedulings;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.SystemExtension;
 
 namespace CYVIVO.MES.ProductionSchedulings
 {

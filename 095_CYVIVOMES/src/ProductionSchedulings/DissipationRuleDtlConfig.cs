@@ -1,14 +1,7 @@
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.Enterprise.MES.ProductionSchedulings;
 using CYVIVO.DataSync;
-using CYVIVO.Qdb;
-using CYVIVO.InventoryAccounting;
 using CYVIVO.Inventory;
-using CYVIVO.QueryType;
-using CYVIVO.Effective;
-using CYVIVO.SOBaseData;
-using CYVIVO.OrganizationModel;
 
 namespace CYVIVO.MES.ProductionSchedulings
 {

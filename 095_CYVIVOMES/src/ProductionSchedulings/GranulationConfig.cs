@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.Enterprise.MES;
 using CYVIVO.MES.ProductionSchedulings;
 
 

@@ -1,8 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.Enterprise.MES.ProductionSchedulings;
 using CYVIVO.DataSync;
-using CYVIVO.OrganizationModel;
 
 namespace CYVIVO.MES.ProductionSchedulings
 {

@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.Enterprise.MES.ProductionSchedulings;
 using CYVIVO.MES.ProductionSchedulings;
 
 namespace CYVIVO.MES.ProductionSchedulings

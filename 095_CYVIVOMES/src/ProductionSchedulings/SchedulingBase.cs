@@ -1,35 +1,22 @@
 using CYVIVO.Core.Lib.DataEntitys;
-using CYVIVO.Core.Measure;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Core.Common;
 using CYVIVO.DataAuth;
 using CYVIVO.Domain;
-using CYVIVO.Equipments.Enum;
 using CYVIVO.Items;
-using CYVIVO.MES.ProductionNotes.Aggregates;
 using CYVIVO.MES.ProductionNotes.Enum;
-using CYVIVO.MES.ProductionScheduling.Aggregates;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.MES.WorkOrders.Enum;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.Solutions.CssfySchedulerArrangement.Enum;
-using CYVIVO.Solutions.DepartmentArrangement.Aggregates;
-using CYVIVO.SSMS.Enterprises.Aggregates;
-using CYVIVO.Task;
 using CYVIVO.Tech.Processs;
-using CYVIVO.Warehouses.WarehouseLocations;
-using CYVIVO.WMS.Receipt.Domain;
 using System;
 using SapOrderType = CYVIVO.MES.ProductionScheduling.SapOrderType;
 using CYVIVO.WMS.INV;
 using CYVIVO.MES.ProductionScheduling;
-using CYVIVO.PO.Options.Aggregates;
-using CYVIVO.PO.Option;
-using CYVIVO.CSM.Customizations;
+using WorkOrder = CYVIVO.MES.WorkOrders.WorkOrder;
 
 namespace CYVIVO.MES.ProductionSchedulings
 {

@@ -42,6 +42,10 @@ using CYVIVO.Tech.Materials;
 using CYVIVO.Tech.Routes;
 using CYVIVO.Tech.RouteXppUpdates;
 using CYVIVO.Domain;
+using CYVIVO.MES.ProductionScheduling;
+using CYVIVO.Rbac.Query;
+using CYVIVO.Warehouses;
+using Process = CYVIVO.Tech.Processs.Process;
 
 namespace CYVIVO.MES.ProductionSchedulings
 {

@@ -5,6 +5,8 @@ using CYVIVO.Services;
 using CYVIVO.EventMessages.MES.ProductReport;
 using CYVIVO.EventMessages.MES.ProductReport.Models;
 using CYVIVO.Domain;
+using CYVIVO.Core.Processs.Enums;
+using CYVIVO.Core.WorkOrders;
 
 namespace CYVIVO.MES.ProductionSchedulings
 {

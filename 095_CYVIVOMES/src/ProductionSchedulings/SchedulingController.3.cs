@@ -1,14 +1,4 @@
-using CYVIVO.Core.Criterias;
-using CYVIVO.Core.DataAuth;
-using CYVIVO.Core.ProductBoms;
-using CYVIVO.Core.ProductProcesses;
-using CYVIVO.Core.Reports;
 using CYVIVO.Domain;
-using CYVIVO.MES.ESops;
-using CYVIVO.MES.Facture;
-using CYVIVO.MES.REPORTS.IService;
-using CYVIVO.MES.ScheduleGantts;
-using CYVIVO.MES.Views;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

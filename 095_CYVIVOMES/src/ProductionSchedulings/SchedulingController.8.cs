@@ -4,7 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Interfases.Datas;
-using CYVIVO.Core.Tech;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Data;
 using CYVIVO.Domain;
@@ -13,8 +12,8 @@ using CYVIVO.EventMessages.APS.ProductOrders;
 using CYVIVO.EventMessages.MES;
 using CYVIVO.EventMessages.MES.Andons;
 using CYVIVO.MES.ProductionSchedulings.Configs;
-using CYVIVO.MES.ProductionSchedulings.Create;
 using CYVIVO.MES.WorkOrders;
+using WorkOrder = CYVIVO.MES.WorkOrders.WorkOrder;
 
 namespace CYVIVO.MES.ProductionSchedulings
 {

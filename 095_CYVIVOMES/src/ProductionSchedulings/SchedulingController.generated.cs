@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Core;
-using CYVIVO.Core.BaseData;
-using CYVIVO.Core.BaseData.Enums;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Interfases.Datas;
 using CYVIVO.Core.Items;
@@ -19,6 +17,7 @@ using CYVIVO.EventMessages.MES;
 using CYVIVO.EventMessages.MES.Andons;
 using CYVIVO.EventMessages.APS.ProductOrders;
 using CYVIVO.Services;
+using WorkOrder = CYVIVO.MES.WorkOrders.WorkOrder;
 
 namespace CYVIVO.MES.ProductionSchedulings    
 {

@@ -4,8 +4,6 @@ namespace CYVIVO.MES.ProductionSchedulings
     using CYVIVO.Items;
     using CYVIVO.ManagedProperty;
     using CYVIVO.ObjectModel;
-    using CYVIVO.QueryModel;
-    using CYVIVO.Services;
     using System;
     using System.Linq.Expressions;
 

@@ -2,11 +2,9 @@ namespace CYVIVO.MES.ProductionSchedulings
 {
     using CYVIVO.Data;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.Meta;
     using CYVIVO.Domain.Validation;
     using CYVIVO.ManagedProperty;
     using CYVIVO.MetaModel;
-    using CYVIVO.Metas;
     using CYVIVO.ObjectModel;
     using CYVIVO.Services;
     using System;

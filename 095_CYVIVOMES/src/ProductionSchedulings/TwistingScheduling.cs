@@ -1,29 +1,13 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Visualization;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Configuration.Attributes;
-using CYVIVO.Core.MetaExtension.StringField;
 using CYVIVO.Common.Configs;
 using CYVIVO.MES.ProductionSchedulings.Configs;
-using CYVIVO.Core.BatchLoads.FieldDefinitions;
-using CYVIVO.Core.Packagings;
-using CYVIVO.MetaModel.DataGridViews;
 using CYVIVO.Core.Warehouses;
-using CYVIVO.MetaModel.Views;
-using CYVIVO.Core.WorkCenters;
-using CYVIVO.Core.Exports;
-using CYVIVO.Attributes;
-using CYVIVO.ZENNOTIA.BaseData.Customers;
-using CYVIVO.Core.Authorization;
-using CYVIVO.Core.Pickings.Enums;
-using CYVIVO.Core.Items.Descriptors;
-using CYVIVO.Core.Listeners;
 using System.ComponentModel;
-using CYVIVO.Core.Summaries.Enums;
 using CYVIVO.MES.ProductionSchedulings.Twistings;
 
 namespace CYVIVO.MES.ProductionSchedulings {

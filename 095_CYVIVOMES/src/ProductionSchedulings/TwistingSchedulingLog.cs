@@ -1,9 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.Domain;
-using CYVIVO.Core.WorkCenters;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Visualization;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Core.Items;

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.ExtensionMethods;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.ObjectModel;
 using System;

@@ -3,13 +3,9 @@ using Newtonsoft.Json;
 using CYVIVO.Configuration;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
-using CYVIVO.Metadata.Support;
-using CYVIVO.Metadata.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.MES.ProductionVolumes.Enums;
 using CYVIVO.ObjectModel;
-using CYVIVO.Equipments.Equipments.Enums;
 
 using CYVIVO.Items.Items.Enums;
 

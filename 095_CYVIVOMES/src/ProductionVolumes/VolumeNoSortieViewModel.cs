@@ -3,9 +3,6 @@ using Newtonsoft.Json;
 using CYVIVO.Configuration;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
-using CYVIVO.Metadata.Support;
-using CYVIVO.Metadata.Validation;
 using CYVIVO.MES.ProductionVolumes.Enums;
 using CYVIVO.ObjectModel;
 

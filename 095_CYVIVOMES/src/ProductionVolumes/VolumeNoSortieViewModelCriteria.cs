@@ -3,13 +3,8 @@ using Newtonsoft.Json;
 using CYVIVO.Configuration;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
-using CYVIVO.Metadata.Support;
-using CYVIVO.Metadata.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Equipments.Equipments.Enums;
-using CYVIVO.MES.PatrolInspection.PatrolInspBills.Enums;
 using CYVIVO.Items.Items.Enums;
 
 namespace CYVIVO.MES.ProductionVolumes

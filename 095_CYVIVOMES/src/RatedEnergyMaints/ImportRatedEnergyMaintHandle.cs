@@ -11,6 +11,7 @@ using System.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Business;
+using CYVIVO.MES.ProductFeedRecords;
 
 namespace CYVIVO.MES.RatedEnergyMaints
 {

@@ -9,6 +9,7 @@ using CYVIVO.Resources;
 using CYVIVO.Tech.Processs;
 using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.Attribute;
+using CYVIVO.MES.ProductFeedRecords;
 
 namespace CYVIVO.MES.RatedEnergyMaints
 {

@@ -8,6 +8,7 @@ using CYVIVO.Security;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Core.Lib.Extent;
 using CYVIVO.Items;
+using CYVIVO.MES.ProductFeedRecords;
 
 namespace CYVIVO.MES.RatedEnergyMaints
 {

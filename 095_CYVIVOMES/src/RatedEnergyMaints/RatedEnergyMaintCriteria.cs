@@ -7,6 +7,7 @@ using CYVIVO.Metadata;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Services;
+using CYVIVO.MES.ProductFeedRecords;
 
 namespace CYVIVO.MES.RatedEnergyMaints
 {

@@ -4,7 +4,7 @@ using System.Linq.Expressions;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.EMS.ScadaDataCollects;
+using CYVIVO.MES.ProductBatchRecipes;
 
 namespace CYVIVO.MES.Recipes
 {

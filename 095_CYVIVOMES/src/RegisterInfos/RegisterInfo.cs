@@ -6,7 +6,6 @@ namespace CYVIVO.MES.RegisterInfos
     using CYVIVO.Common;
     using CYVIVO.Common.Algorithm;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.Metas.Expressions;
     using CYVIVO.Domain.Validation;
     using CYVIVO.Items;
     using CYVIVO.MES.WorkOrders;

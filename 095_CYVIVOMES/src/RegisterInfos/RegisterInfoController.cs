@@ -6,7 +6,6 @@ namespace CYVIVO.MES.RegisterInfos
 	using CYVIVO.Common.Algorithm;
 	using CYVIVO.Security;
 	using CYVIVO.Items;
-	using CYVIVO.Domain.Metas.Expressions;
 	using CYVIVO.MES.WorkOrders;
 
 	public class RegisterInfoController : DomainController

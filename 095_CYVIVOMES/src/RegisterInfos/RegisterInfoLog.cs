@@ -2,7 +2,6 @@ using System;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.PhantomOptions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using System.Transactions;

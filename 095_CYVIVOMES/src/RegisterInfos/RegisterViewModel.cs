@@ -4,10 +4,6 @@ namespace CYVIVO.MES.RegisterInfos
     using System.Linq.Expressions;
     using CYVIVO.Common.Algorithm;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.Lookups;
-    using CYVIVO.Domain.Metas.Expressions;
-    using CYVIVO.Domain.Metas.Lookups;
-    using CYVIVO.Domain.Metas.Orderings;
     using CYVIVO.Domain.Validation;
     using CYVIVO.Items;
     using CYVIVO.ObjectModel;

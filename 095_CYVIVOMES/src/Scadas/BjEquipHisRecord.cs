@@ -2,8 +2,6 @@ using System;
 
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.TransactionModel;
-using CYVIVO.Validation;
 
 namespace CYVIVO.MES.Scadas
 {

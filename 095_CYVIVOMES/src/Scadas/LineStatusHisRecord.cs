@@ -1,5 +1,4 @@
 using CYVIVO.DataAuth;
-using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

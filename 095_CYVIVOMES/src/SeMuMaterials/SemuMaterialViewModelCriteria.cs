@@ -1,26 +1,10 @@
-using CYVIVO.Domain.Command;
 using System;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Resources.MoResources;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.Packages.Carriers;
-using CYVIVO.Resources.AlarmResources;
-using CYVIVO.Tech.Flows;
-using CYVIVO.Equipments.Areas;
-using CYVIVO.Resources.Workers;
 using CYVIVO.Items.Items;
-using CYVIVO.CSM.RouteOperation.Queries;
-using CYVIVO.Resources.ToolResources;
-using CYVIVO.Resources.FixtureResources;
-using CYVIVO.Equipments.EquipmentResources;
-using CYVIVO.LogData.Queries;
-using CYVIVO.Resources.BiQuoteResources;
-using CYVIVO.Resources.BurnInResources.Queries;
-using CYVIVO.Equipments.ReportSpcs;
-using CYVIVO.EMS.Queries;
 
 namespace CYVIVO.MES.SeMuMaterials
 {

@@ -36,6 +36,7 @@ using CYVIVO.Api;
 using CYVIVO.Items;
 using CYVIVO.MES.ProcessEquipParams;
 using CYVIVO.Tech.Processs;
+using CYVIVO.Warehouses.Stations;
 
 namespace CYVIVO.MES.Securitys
 {

@@ -3,7 +3,6 @@ using CYVIVO.ObjectModel;
 using Newtonsoft.Json;
 using System;
 using System.Security;
-using CYVIVO.Systems;
 using CYVIVO.Domain;
 
 namespace CYVIVO.MES.Securitys

@@ -1,7 +1,5 @@
 using CYVIVO.Domain;
-using CYVIVO.Message;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Meta;
 using CYVIVO.ObjectModel;
 using System;
 

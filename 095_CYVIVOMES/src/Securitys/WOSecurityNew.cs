@@ -1,6 +1,5 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
-using CYVIVO.Message;
 using CYVIVO.MetaModel;
 using CYVIVO.MES.WOSecuritys.Configs;
 using CYVIVO.ObjectModel;

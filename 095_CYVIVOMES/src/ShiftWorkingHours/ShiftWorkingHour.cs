@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Base.Resources;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
@@ -11,6 +10,7 @@ using CYVIVO.Common.Configs;
 using CYVIVO.MES.ShiftWorkingHours.Configs;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Tech.Processs;
+using RequiredAttribute = CYVIVO.Domain.RequiredAttribute;
 namespace CYVIVO.MES.ShiftWorkingHours
 {
     ///<summary>

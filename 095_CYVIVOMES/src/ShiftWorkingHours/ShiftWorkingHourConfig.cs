@@ -1,15 +1,12 @@
 using CYVIVO.MetaModel;
-using CYVIVO.Base.Resources;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Services;
-using CYVIVO.RemoteServices;
 using CYVIVO.EventMessages.MES.GrassSilkWorkHours;
 using CYVIVO.Core.Processs;
-using CYVIVO.Core.Employees;
 using CYVIVO.Tech.Processs;
 using System.Linq.Expressions;
 

@@ -1,13 +1,10 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using Newtonsoft.Json;
-using CYVIVO.Core.Employees;
 using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Base.Resources;
 using CYVIVO.Domain;
-using CYVIVO.ObjectModel.ManagedProperty;
 using CYVIVO.Services;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 

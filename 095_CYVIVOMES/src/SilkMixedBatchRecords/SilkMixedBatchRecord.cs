@@ -4,7 +4,6 @@ using CYVIVO.Tech.Processs;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Items;
-using CYVIVO.WMS.Warehouses;
 using CYVIVO.MetaModel;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.Enterprises;

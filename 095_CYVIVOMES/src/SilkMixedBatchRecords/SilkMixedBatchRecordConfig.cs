@@ -1,7 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.WMS.Warehouses;
 
 namespace CYVIVO.MES.SilkMixedBatchRecords
 {

@@ -2,7 +2,6 @@ using CYVIVO.Domain;
 using System;
 using System.Linq;
 using CYVIVO.ObjectModel;
-using CYVIVO.CSM.ContactHistories;
 using System.Linq.Expressions;
 
 

@@ -2,8 +2,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.Core.Processs.Enums;
-using CYVIVO.MES.ProductionNotes.PreItems;
-using CYVIVO.MES.ProductRoutings;
 using CYVIVO.Domain;
 using CYVIVO.Core.WorkOrders;
 using Newtonsoft.Json;

@@ -1,11 +1,10 @@
 using System;
-using CYVIVO.Defects;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MES.SilkWorkOrders.Enum;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.ObjectModel;
 using CYVIVO.Core;
 using CYVIVO.Domain;
+using CYVIVO.MES.SilkWorkOrders.Enum;
 
 namespace CYVIVO.MES.SilkWorkOrders
 {
@@ -62,6 +61,39 @@ namespace CYVIVO.MES.SilkWorkOrders
         {
             get { return GetProperty(IsCheckedDontMapProperty); }
             set { this.SetProperty(IsCheckedDontMapProperty, value); }
+        }
+
+        /// <summary>
+        /// 排产状态
+        /// </summary>
+        [Label("排产状态")]
+        public static readonly Property<ScheduleState?> ScheduleStateProperty = P<SilkWorkOrder>.Register(e => e.ScheduleState);
+        public ScheduleState? ScheduleState
+        {
+            get { return GetProperty(ScheduleStateProperty); }
+            set { SetProperty(ScheduleStateProperty, value); }
+        }
+
+        /// <summary>
+        /// 排产单号
+        /// </summary>
+        [Label("排产单号")]
+        public static readonly Property<string> ScheduleNoProperty = P<SilkWorkOrder>.Register(e => e.ScheduleNo);
+        public string ScheduleNo
+        {
+            get { return GetProperty(ScheduleNoProperty); }
+            set { SetProperty(ScheduleNoProperty, value); }
+        }
+
+        /// <summary>
+        /// 待产数量
+        /// </summary>
+        [Label("待产数量")]
+        public static readonly Property<decimal?> DeliveredQtyProperty = P<SilkWorkOrder>.Register(e => e.DeliveredQty);
+        public decimal? DeliveredQty
+        {
+            get { return GetProperty(DeliveredQtyProperty); }
+            set { SetProperty(DeliveredQtyProperty, value); }
         }
     }
 }

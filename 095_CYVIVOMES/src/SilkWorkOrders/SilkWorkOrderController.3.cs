@@ -87,6 +87,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
+using CYVIVO.MES.SilkWorkOrders.Enum;
 
 namespace CYVIVO.MES.SilkWorkOrders
 {

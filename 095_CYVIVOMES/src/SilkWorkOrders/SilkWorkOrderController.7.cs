@@ -37,6 +37,8 @@ using CYVIVO.Resources.Equipments;
 using CYVIVO.SO.SaleOrders;
 using CYVIVO.Tech.Routings;
 using CYVIVO.Core.Processs.Enums;
+using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;
+using WorkOrder = CYVIVO.MES.WorkOrders.WorkOrder;
 
 namespace CYVIVO.MES.SilkWorkOrders
 {

@@ -35,6 +35,7 @@ using AppRuntime = CYVIVO.Services.AppRuntime;
 using CYVIVO.MES.ProductionNotes;
 using System.Security.Principal;
 using CYVIVO.EventMessages.EMS.Repairs;
+using CYVIVO.Core.FixtureAccounts;
 
 namespace CYVIVO.MES.SilkWorkOrders
 {

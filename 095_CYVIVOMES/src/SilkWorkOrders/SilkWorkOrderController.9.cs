@@ -44,6 +44,7 @@ using static CYVIVO.MES.SilkWorkOrders.OperationType;
 using FixtureSpitType = CYVIVO.Fixtures.Fixtures.Enums.FixtureSpitType;
 using CYVIVO.MES.SilkWorkOrders;
 using System.Transactions;
+using CYVIVO.Core.FixtureAccounts;
 
 namespace CYVIVO.MES.SilkWorkOrders
 {

@@ -30,6 +30,8 @@ using CYVIVO.Domain.Validation.Validator;
 using CYVIVO.MES.MaterialStocks;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.Data;
+using CYVIVO.EventMessages.MES.DispatchTasks;
+using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;
 
 namespace CYVIVO.MES.SilkWorkOrders
 {

@@ -12,6 +12,7 @@ using NPOI.XSSF.UserModel;
 using Newtonsoft.Json.Linq;
 using CYVIVO.Rbac.CurrentUsers;
 using System.Linq.Expressions;
+using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;
 
 namespace CYVIVO.MES.SpecialContracts
 {

@@ -2,7 +2,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Domain.Storage;
 using CYVIVO.MES.StandardRecipes.Enums;
 using CYVIVO.Items;
 

@@ -5,21 +5,18 @@ using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.Data;
 using System.Data;
-using CYVIVO.Domain.Paging;
 using CYVIVO.Common;
 using CYVIVO.Common.InvOrg;
 using CYVIVO.Items;
 using CYVIVO.EMS;
 using CYVIVO.Domain.Validation;
 using NPOI.HSSF.UserModel;
-using CYVIVO.MES.MasterData.StandardRecipes;
 using System.Linq.Expressions;
 using CYVIVO.MES.StandardRecipes.Enums;
 using CYVIVO.Rbac.InvOrgs;
 using CYVIVO.MES.ProductBatchRecipes;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.EventMessages.QMS.ItemInspections;
-using CYVIVO.Core.Equipments;
 
 namespace CYVIVO.MES.StandardRecipes
 {

@@ -5,7 +5,6 @@ namespace CYVIVO.MES.StandardRecipes
     using System;
     using CYVIVO.Domain;
     using CYVIVO.ManagedProperty;
-    using CYVIVO.Metadata;
     using CYVIVO.MetaModel;
     using CYVIVO.ObjectModel;
     using CYVIVO.Services;

@@ -6,14 +6,10 @@ namespace CYVIVO.MES.StandardRecipes
     using CYVIVO.Domain;
     using CYVIVO.Items;
     using CYVIVO.ManagedProperty;
-    using CYVIVO.Metadata;
     using CYVIVO.MetaModel;
-    using CYVIVO.Modeling;
-    using CYVIVO.Modeling.Metadata;
     using CYVIVO.ObjectModel;
     using CYVIVO.MES.Recipes;
     using CYVIVO.Services;
-    using CYVIVO.Units;
     using CYVIVO.MES.StandardRecipes.Enums;
 
     /// <summary>

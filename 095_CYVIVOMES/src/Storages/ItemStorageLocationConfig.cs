@@ -1,5 +1,6 @@
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
+using CYVIVO.WMS.Common;
 
 namespace CYVIVO.MES.Storages
 {

@@ -29,6 +29,7 @@ using CYVIVO.LES;
 using CYVIVO.LES.TransactionPlans;
 using CYVIVO.DataAuth.Dataview;
 using CYVIVO.DataAuth;
+using RequiredAttribute = CYVIVO.Domain.RequiredAttribute;
 
 namespace CYVIVO.MES.TufDissStandards
 {

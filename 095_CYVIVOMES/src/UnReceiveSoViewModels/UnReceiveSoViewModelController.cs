@@ -1,8 +1,5 @@
-using CYVIVO.Common.EntityImExport;
 using CYVIVO.Domain;
-using CYVIVO.ErrorHandling;
 using CYVIVO.MES.OutSourceItemBills;
-using CYVIVO.Message;
 using CYVIVO.Util;
 using System;
 using System.Linq;

@@ -2,6 +2,7 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
+using CYVIVO.MES.SilkWorkOrders.Enum;
 
 namespace CYVIVO.MES.UpShangTypes
 {

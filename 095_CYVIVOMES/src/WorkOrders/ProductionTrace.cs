@@ -1,9 +1,7 @@
-using CYVIVO.BarCodes;
 using CYVIVO.Commom.Entities;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.Util;
-using CYVIVO.WMS.Inventory;
 using System;
 using CYVIVO.ObjectModel;
 

@@ -1,10 +1,8 @@
-using CYVIVO.BarCodes;
 using CYVIVO.Commom.Entities;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.Util;
-using CYVIVO.WMS.Inventory;
 
 
 namespace CYVIVO.MES.WorkOrders

@@ -4,13 +4,8 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Digitization.Lower.Bases.Equipments;
 using CYVIVO.Core;
-using CYVIVO.Core.Remoting;
-using CYVIVO.Core.Extensions;
 using CYVIVO.Core.Lib;
-using CYVIVO.Core.Lib.Access;
-using CYVIVO.Core.Lib.Reflection;
 using CYVIVO.Resources.WipResources;
 
 namespace CYVIVO.MES.WorkOrders

@@ -1,25 +1,11 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;
-using CWMS.Resources;
 using CYVIVO.Core;
-using CYVIVO.Core.GlobalParameterExports;
 using CYVIVO.Domain;
-using CYVIVO.ExceptionManagement;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Data;
-using CYVIVO.MES.Common;
-using CYVIVO.MES.Common.ExceptionManagement;
-using CYVIVO.MES.Resources;
-using CYVIVO.MES.StockOuts;
-using CYVIVO.MES.WorkCenters;
-using CYVIVO.MES.WorkMovements;
-using CYVIVO.MES.WorkOrders.PlannedBoms;
-using CYVIVO.MES.WorkOrders.PlannedRoutings;
 using CYVIVO.ObjectModel;
-using CYVIVO.Transaction;
-using CYVIVO.Transaction.Messages;
 
 namespace CYVIVO.MES.WorkOrders
 {

@@ -1,28 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
-using CWMS.Resources;
 using CYVIVO.Core;
 using CYVIVO.Domain;
-using CYVIVO.MES.WorkCenters;
-using CYVIVO.MES.WorkOrders.PlannedBoms;
 using CYVIVO.Items.ProductBoms;
 using CYVIVO.Items;
 using CYVIVO.Items.ProductBoms.Models;
 using CYVIVO.Resources;
-using CYVIVO.Transaction;
-using CYVIVO.MES.WorkMovements;
-using CYVIVO.MES.Resources;
-using CWMS.Extent;
-using CWMS.Resources;
-using CYVIVO.MES.ProductionPlans;
-using CYVIVO.Core.GlobalParameterExports;
-using CYVIVO.MES.StockOuts;
 using System;
-using SqlExec;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.Core.Lib.Extent;
-using CYVIVO.MES.MaterialConsumeBills;
-using CYVIVO.MES.WorkMovements.Services;
 
 namespace CYVIVO.MES.WorkOrders
 {

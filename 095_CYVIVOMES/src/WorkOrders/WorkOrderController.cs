@@ -40,6 +40,7 @@ using CYVIVO.Tech.Routings;
 using CYVIVO.Tech.Routings.Technologys;
 using CYVIVO.Inventory.Inventories;
 using CYVIVO.EventMessages.MES.WorkOrders;
+using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;
 
 namespace CYVIVO.MES.WorkOrders
 {

@@ -1,7 +1,6 @@
 using CYVIVO.Core.Items;
 using CYVIVO.Core.Processs;
 using CYVIVO.Domain;
-using CYVIVO.Domain.QueryModels;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

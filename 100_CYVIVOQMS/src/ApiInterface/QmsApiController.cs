@@ -23,6 +23,7 @@ using CYVIVO.Tech.Processs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using WorkOrderState = CYVIVO.Core.WorkOrders.WorkOrderState;
 
 namespace CYVIVO.QMS.ApiInterface
 {

@@ -1,3 +1,4 @@
+using CYVIVO.Common.Attachments.ApiModels;
 namespace CYVIVO.QMS.ApiModel
 {
     using CYVIVO.Core.ApiModels;

@@ -5,7 +5,6 @@ using CYVIVO.Resources.Employees;
 using System;
 using System.Linq.Expressions;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.QualityInspections.Common;
 using CYVIVO.EventMessages;
 using CYVIVO.Core.Inspections;
 

@@ -4,7 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.EventMessages;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;
-using CYVIVO.Organization;
 using CYVIVO.QMS.AuditFailedList;
 using CYVIVO.Rbac;
 using System;

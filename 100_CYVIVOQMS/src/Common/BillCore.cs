@@ -2,25 +2,17 @@ using System;
 using System.Reflection;
 using CYVIVO;
 using CYVIVO.ManagedProperty;
-using CYVIVO.SystemFrame;
 using CYVIVO.Domain;
-using CYVIVO.Exceptions;
-using CYVIVO.SystemFrame.SysServiceProtocols;
 using CYVIVO.Core.Inspections;
-using CYVIVO.Defects;
 using CYVIVO.ObjectModel;
-using CYVIVO.QMS.QualityInspection;
 using CYVIVO.Items;
-using CYVIVO.ICollection;
 using CYVIVO.WMS.INV;
-using CYVIVO.QMS.QualityInspection.Result.EvalFieldInfo;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.MES;
 using CYVIVO.ProductIntfc;
 using CYVIVO.CSM;
 using CYVIVO.ProductIntfc;
-using CYVIVO.WMS.Shipment.Core;
 
 namespace CYVIVO.QMS.Common
 {

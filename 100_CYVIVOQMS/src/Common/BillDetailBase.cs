@@ -1,10 +1,7 @@
 using CYVIVO.Common;
-using CYVIVO.ContextBase;
 using CYVIVO.Core;
-using CYVIVO.Core.Domain;
 using CYVIVO.Defects;
 using CYVIVO.Defects.InspectionItems;
-using CYVIVO.Defects.Properties;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
@@ -395,6 +392,13 @@ namespace CYVIVO.QMS.Common
             set { SetRefEntity(DefectGradeProperty, value); }
         }
         #endregion
+
+        [Label("精度")]
+        public static readonly Property<int> AccuracyProperty = P<BillDetailBase>.Register(e => e.Accuracy);
+        public int Accuracy { get { return GetProperty(AccuracyProperty); } set { SetProperty(AccuracyProperty, value); } }
+        [Label("排序号")]
+        public static readonly Property<int> SortIndexProperty = P<BillDetailBase>.Register(e => e.SortIndex);
+        public int SortIndex { get { return GetProperty(SortIndexProperty); } set { SetProperty(SortIndexProperty, value); } }
 
         #region CheckTag
         /// <summary>

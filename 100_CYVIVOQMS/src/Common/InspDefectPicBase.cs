@@ -4,8 +4,6 @@ using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Tech.Inspections;
-using CYVIVO.Tech.Tests;
 
 namespace CYVIVO.QMS.Common
 {

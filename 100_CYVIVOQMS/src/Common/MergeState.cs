@@ -19,6 +19,7 @@ namespace CYVIVO.QMS.Common
         FromMerge = 1,
         [Category("CriteriaEntity")]
         [Label("已合并")]
-        Merged = 2
+        Merged = 2,
+        None = Normal, NotMerge = Normal, UnMerged = Normal, Add = FromMerge, Merge = Merged
     }
 }

@@ -1,17 +1,12 @@
 using System;
 using CYVIVO.Core;
 using CYVIVO.Domain;
-using CYVIVO.Exceptions;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MetaModel;
 using CYVIVO.Security;
 using CYVIVO.Services;
-using CYVIVO.Tech.Inspections;
-using CYVIVO.Tech.Tests;
-using CYVIVO.BaseUtility;
-using CYVIVO.Defects;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.QMS.Common

@@ -3,8 +3,6 @@ using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.DataDictionary;
-using CYVIVO.Domain.BatchOperation;
 
 namespace CYVIVO.QMS.Common
 {

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ServiceModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Prints;

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ServiceModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.Common.Configs;

@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ServiceModel;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;

@@ -1,14 +1,12 @@
 using System.ComponentModel;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ServiceModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.Common.Configs;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Common.Prints;
-using CYVIVO.Extension;
 
 namespace CYVIVO.QMS.Configs
 {

@@ -1,14 +1,12 @@
 using System;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ServiceModel;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Prints;
-using CYVIVO.Extension;
 
 namespace CYVIVO.QMS.Configs
 {

@@ -7,7 +7,6 @@ using CYVIVO.Core.Inspections;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Services;
-using CYVIVO.Databus;
 
 
 namespace CYVIVO.QMS.CurrentStageRecords

@@ -3,26 +3,22 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Transactions;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.ZENNOTIA.BaseData.ModuleConfigs;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Defects;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Auditing;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
-using CYVIVO.EventMessages.QMS.OQCInspections;
 using CYVIVO.EventMessages.QMS.CurvedCheckAgains;
-using CYVIVO.LES.ProductionVolumes;
 using CYVIVO.MES.LawnWorkOrders;
 using CYVIVO.MES.ProductionVolumes;
 using CYVIVO.Rbac.InvOrgs;
 using CYVIVO.Resources;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.WMS;
+using CYVIVO.Resources.Employees;
 
 namespace CYVIVO.QMS.CurvedCheckAgains
 {

@@ -5,9 +5,7 @@ using CYVIVO.Core.Common;
 using CYVIVO.Data;
 using CYVIVO.Data.DbMigration;
 using CYVIVO.Domain;
-using CYVIVO.Enumerable;
 using CYVIVO.QMS.DebugNotices;
-using CYVIVO.QMS.QualityExceptionss;
 using CYVIVO.QMS.SamplingPlans;
 
 namespace CYVIVO.QMS.DbMigrations

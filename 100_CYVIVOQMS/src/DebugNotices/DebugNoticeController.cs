@@ -7,7 +7,6 @@ using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.Tech.Processs;
-using CYVIVO.Tech.ProductionLines;
 using CYVIVO.Rbac.Users;
 using CYVIVO.Rbac.InvOrgs;
 using CYVIVO.QMS.DebugNotices;

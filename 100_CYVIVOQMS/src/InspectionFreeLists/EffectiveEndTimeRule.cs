@@ -5,7 +5,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Resources;
-using CYVIVO.WorkBenchCommon;
 
 namespace CYVIVO.QMS.InspectionFreeLists
 {

@@ -8,10 +8,7 @@ namespace CYVIVO.QMS.InspectionGroups
     using CYVIVO.Domain;
     using CYVIVO.Domain.Validation;
     using CYVIVO.Items;
-    using CYVIVO.MES.MO;
     using CYVIVO.QMS.ApiModel;
-    using CYVIVO.QMS.Judements;
-    using CYVIVO.QMS.LotnoViewQuerys;
     using CYVIVO.QMS.StdInspectionTimeSettings.ViewModels;
 
     public class InspectionGroupController : DomainController

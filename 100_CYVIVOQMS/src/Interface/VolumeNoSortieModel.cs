@@ -3,10 +3,8 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.QMS.QualityInspections;
 using CYVIVO.Senders.WxWorkSender;
 using CYVIVO.Services;
-using CYVIVO.VisualModel.GridView;
 using System;
 
 namespace CYVIVO.QMS.Interface

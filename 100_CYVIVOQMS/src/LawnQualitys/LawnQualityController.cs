@@ -6,7 +6,6 @@ using System.Data;
 using CYVIVO.Data;
 using CYVIVO.Common.InvOrg;
 using CYVIVO.MES.LawnWorkReports;
-using CYVIVO.QMS.LawnPriceLackQtys;
 using CYVIVO.QMS.LawnQualitys.Enums;
 using CYVIVO.QMS.QualityImproves;
 

@@ -2,8 +2,6 @@ using System.Linq.Expressions;
 
 using CYVIVO;
 using CYVIVO.MetaModel;
-using CYVIVO.ExpressionParser;
-using CYVIVO.Phantom;
 
 namespace CYVIVO.QMS.PMaterialInspections
 {

@@ -3,7 +3,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Resources.Enums;
 using System;
 
 namespace CYVIVO.QMS.Resources

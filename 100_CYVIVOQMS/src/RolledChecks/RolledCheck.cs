@@ -1,24 +1,20 @@
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Configs.CommonConfigHandle;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.Employees;
 using CYVIVO.Core.Inspections;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
-using CYVIVO.ICI.IcisItems;
 using CYVIVO.Items;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.ZENNOTIA.QMS.QMTools.Items;
-using CYVIVO.Utilities;
-using CYVIVO.Utilities.Expressions;
 using CYVIVO.Web.QMS.RolledChecks.Enums;
 using System;
 using System.Linq.Expressions;
 using System.Reflection;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.QMS.RolledChecks
 {

@@ -1,6 +1,5 @@
 using CYVIVO.MetaModel;
 using CYVIVO.Common;
-using CYVIVO.DataBaseAccess;
 
 namespace CYVIVO.QMS.RolledChecks
 {

@@ -4,7 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Adaptation;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.QMS.SamplingPlans

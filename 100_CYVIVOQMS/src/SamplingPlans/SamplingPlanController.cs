@@ -1,14 +1,11 @@
 using CYVIVO.Common;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.Logging;
 using CYVIVO.MetaModel;
 using CYVIVO.Packages;
-using CYVIVO.Packages.Exception;
-using CYVIVO.QMS.Inspection;
 using CYVIVO.QMS.SamplingPlans;
 using System;
 using System.Collections.Generic;
@@ -17,7 +14,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Utils;
 using CYVIVO.Domain.Validation;
-using CYVIVO.QMS.ReceiptInspection.Command;
 using CYVIVO.EMS;
 using CYVIVO.WMS;
 

@@ -5,8 +5,6 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
-using CYVIVO.Domain.Metas;
-using CYVIVO.ManagedProperty.Metas;
 using CYVIVO.QMS;
 using CYVIVO.QMS.Common;
 namespace CYVIVO.QMS.SamplingPlans

@@ -3,8 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
-using CYVIVO.Domain.Metas;
-using CYVIVO.ManagedProperty.Metas;
 using CYVIVO.QMS;
 namespace CYVIVO.QMS.SamplingPlans
 {

@@ -8,7 +8,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.QMS.DebugNotices;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Items;
-using CYVIVO.QMS.Receipts;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.QMS.SilkDebugNotices
 {

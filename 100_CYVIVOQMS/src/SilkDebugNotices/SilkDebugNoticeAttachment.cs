@@ -5,7 +5,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Common;
 using CYVIVO.Common.Attachments;
-using CYVIVO.QMS.Receipts;
 
 namespace CYVIVO.QMS.SilkDebugNotices
 {

@@ -31,6 +31,7 @@ using CYVIVO.CSM.Sequences.Configs;
 using CYVIVO.QMS.Senders;
 using Newtonsoft.Json;
 using CYVIVO.CommonData.Utils;
+using CYVIVO.Domain.Query;
 
 namespace CYVIVO.QMS.SilkDebugNotices
 {

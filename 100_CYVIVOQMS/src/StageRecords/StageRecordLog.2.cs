@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.ZENNOTIA.BaseData.Tenants;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
@@ -9,9 +8,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Items;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Core.Inspections;
-using CYVIVO.CSM.ThirdParties;
-using CYVIVO.Core.BaseData.Items;
-using CYVIVO.QMS.Receipts;
 
 namespace CYVIVO.QMS.StageRecords
 {

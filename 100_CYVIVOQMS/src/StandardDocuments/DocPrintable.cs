@@ -3,7 +3,6 @@ using System.ComponentModel;
 using CYVIVO.Core.Inspections;
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Audit;
 
 namespace CYVIVO.QMS.StandardDocuments
 {

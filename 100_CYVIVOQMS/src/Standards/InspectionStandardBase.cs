@@ -7,7 +7,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Defects.InspectionItems;
 
 namespace CYVIVO.QMS.Standards
 {

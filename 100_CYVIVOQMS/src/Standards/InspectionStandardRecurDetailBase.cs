@@ -1,15 +1,11 @@
 using System;
-using CYVIVO.Defects.DefectCodes;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.Competences;
-using CYVIVO.QMS.InspProjectDefiers;
 using CYVIVO.QMS.ItemInspCharacteristicses;
-using CYVIVO.QMS.ItemInspConfigs;
 using CYVIVO.QMS.Processes;
 using CYVIVO.QMS.RecurInsp;
 using CYVIVO.QMS.SamplingPlans;

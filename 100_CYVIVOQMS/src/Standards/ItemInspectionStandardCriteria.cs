@@ -1,10 +1,8 @@
 using CYVIVO.Core.Inspections;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;
-using CYVIVO.EntityMeta;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.QMS.Standards.Controllers.Service;
 using CYVIVO.Services;
 using System;
 

@@ -2,13 +2,9 @@ using CYVIVO.Core.Inspections;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EntityMeta;
-using CYVIVO.I18n;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.ColumnMetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.OQL.Queries;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 using System;
@@ -109,6 +105,10 @@ namespace CYVIVO.QMS.Standards
         /// false.
         /// </summary>
         public bool IsAustralia { get { return GetProperty(IsAustraliaProperty); } set { SetProperty(IsAustraliaProperty, value); } }
+
+        [Label("是否Lorrenia客户")]
+        public static readonly Property<bool> LorreniaCustomerProperty = P<ItemInspectionStandardDetail>.Register(e => e.LorreniaCustomer);
+        public bool LorreniaCustomer { get { return GetProperty(LorreniaCustomerProperty); } set { SetProperty(LorreniaCustomerProperty, value); } }
 
         [CYVIVO.ObjectModel.Label("检验类型")]
         public static readonly Property<InspectionType> InspectionTypeProperty = P<ItemInspectionStandardDetail>.RegisterView(e => e.InspectionType, p => p.ItemInspection.InspectionType);

@@ -1,12 +1,7 @@
-using CYVIVO.Core.Systems;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EntityMeta;
-using CYVIVO.I18n;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.OQL.Queries;
-using CYVIVO.QMS.Standards.Controllers.Data;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 using System;

@@ -6,6 +6,7 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using System;
 using System.Linq.Expressions;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.QMS.StorageInspections
 {

@@ -4,22 +4,12 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.EventArguments;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.BS.Workbench;
-using CYVIVO.Senders.IEMQ;
 using System;
 using System.Linq.Expressions;
-using CYVIVO.EventMessages.QMS.WorkOrderInterfaces;
-using CYVIVO.Tech.IScript;
 using CYVIVO.Senders;
-using CYVIVO.Services.Http;
-using CYVIVO.Services.Job;
 using CYVIVO.ObjectModel;
-using CYVIVO.EventMessages.SO;
-using CYVIVO.Rbac.AppAccessAttrs;
-using CYVIVO.Resources.Enterprises.Plants;
 using CYVIVO.Items;
 
 namespace CYVIVO.QMS.WorkOrders

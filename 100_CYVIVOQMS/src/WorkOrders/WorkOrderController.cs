@@ -15,6 +15,7 @@ using CYVIVO.Items;
 using CYVIVO.LES.WorkOrders.OrderTypes;
 using CYVIVO.QMS.InspectionGroups;
 using CYVIVO.Sequences;
+using CYVIVO.Core.WorkOrders;
 
 namespace CYVIVO.QMS.WorkOrders
 {

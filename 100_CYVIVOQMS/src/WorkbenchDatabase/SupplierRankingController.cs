@@ -1,7 +1,5 @@
 using System.Linq;
 using CYVIVO.Domain;
-using CYVIVO.Domain.QueryConfig;
-using CYVIVO.Objects;
 using System;
 
 namespace CYVIVO.QMS.WorkbenchDatabase

@@ -1,11 +1,9 @@
 using System;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
-using CYVIVO.Linq;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
-using CYVIVO.WorkBenchCommon.Workbench.Tasks;
 
 namespace CYVIVO.QMS.WorkbenchDatabase {
     /// <summary>

@@ -5,7 +5,6 @@ using CYVIVO.Services;
 using CYVIVO.Security;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
-using CYVIVO.Common.BizAuthorize;
 using CYVIVO.Domain.Validation;
 using System.ComponentModel;
 using CYVIVO.Resources;

@@ -5,7 +5,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Security;
-using CYVIVO.Common.BizAuthorize;
 using CYVIVO.MetaModel;
 using CYVIVO.Rbac.Users;
 

@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.Rbac.Users;
-using CYVIVO.Common.BizAuthorize;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Rbac.InvOrgs

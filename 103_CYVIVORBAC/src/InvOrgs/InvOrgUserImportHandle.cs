@@ -8,7 +8,6 @@ using System.Data;
 using CYVIVO.Domain;
 using CYVIVO.Rbac;
 using CYVIVO.Rbac.InvOrgs;
-using CYVIVO.Mda.Views;
 using CYVIVO.Mda;
 
 namespace CYVIVO.Rbac.InvOrgs

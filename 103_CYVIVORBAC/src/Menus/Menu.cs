@@ -1,12 +1,9 @@
 using CYVIVO.Common;
 using CYVIVO.Common.InvOrg;
-using CYVIVO.Common.IRC;
 using CYVIVO.Common.Platform;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Framework.Mda;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Aggregation;
 using CYVIVO.MetaModel.View;
 using CYVIVO.ObjectModel;
 using System;

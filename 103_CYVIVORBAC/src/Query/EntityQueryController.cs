@@ -6,7 +6,6 @@ using CYVIVO.Common;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Metadata;
 using CYVIVO.RBAC.Query;
 
 namespace CYVIVO.Rbac.Query

@@ -2,7 +2,6 @@ using System;
 
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.Domain.DataAccess;
 using CYVIVO.Rbac.Users;
 using System.Collections.Concurrent;
 using CYVIVO.Common.Users;

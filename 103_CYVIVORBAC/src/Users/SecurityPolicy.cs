@@ -2,11 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq.Expressions;
 
-using CYVIVO.Common.DataGroup;
-using CYVIVO.Common.InvOrg.ExtInvOrg;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataAccess;
-using CYVIVO.Domain.Tree;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq.Expressions;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataAccess;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;

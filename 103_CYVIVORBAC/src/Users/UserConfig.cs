@@ -1,19 +1,12 @@
 using System.Linq.Expressions;
-using CYVIVO.Common.Query;
 using CYVIVO.Common.Users;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataAccess;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Persistence;
 using CYVIVO.ObjectModel;
 using CYVIVO.Rbac;
 using CYVIVO.Server;
-using CYVIVO.Common.DataGroup;
-using CYVIVO.Common.InvOrg.ExtInvOrg;
-using CYVIVO.Domain.Tree;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Organization;
 
 namespace CYVIVO.Rbac.Users
 {

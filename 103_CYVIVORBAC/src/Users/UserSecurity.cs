@@ -1,7 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.GeneratorMeta;
 using CYVIVO.ObjectModel;
 using System;
 

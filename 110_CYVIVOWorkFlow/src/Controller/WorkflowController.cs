@@ -10,8 +10,6 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Infrastructure;
-using CYVIVO.Runtime;
 using CYVIVO.Services;
 using CYVIVO.Threading;
 using CYVIVO.WorkFlow.Base.FlowDefinitions.Config;

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using CYVIVO.Common.Employees;
 using CYVIVO.Common.InvOrg;
 using CYVIVO.Common.Organizations;
-using CYVIVO.Common.Organizations.Dtos;
 using CYVIVO.Common.Organizations.Interface;
 using CYVIVO.Common.Organizations.Models;
 using CYVIVO.Domain;

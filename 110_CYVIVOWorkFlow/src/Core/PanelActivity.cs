@@ -1,4 +1,3 @@
-using Humanizer;
 using Elsa;
 using Elsa.ActivityResults;
 using Elsa.Attributes;

@@ -1,15 +1,12 @@
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Localization;
-using CYVIVO.Organization;
 using System;
 using CYVIVO.WorkFlow.Base.FlowInstances;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using CYVIVO.Data.Entity;
 using CYVIVO.Services;
-using CYVIVO.Workflows.Core.Services;
 using Elsa;
 using Elsa.Services;
 using Elsa.Services.Models;
@@ -20,7 +17,6 @@ using Microsoft.Extensions.DependencyInjection;
 using CYVIVO.Common;
 using CYVIVO.Common.WorkFlow.Models;
 using CYVIVO.Common.InvOrg;
-using CYVIVO.Domain.AggregateFunctions;
 using Elsa.Persistence.Specifications;
 
 namespace CYVIVO.WorkFlow.WorkFlowInstances {

@@ -19,7 +19,6 @@ using CYVIVO.WorkFlow.Base.FlowDefinitions;
 using CYVIVO.WorkFlow.Base.FlowInstances;
 using CYVIVO.WorkFlow.Core;
 using CYVIVO.WorkFlow.Core.ActivityEntity;
-using CYVIVO.WorkFlow.Core.Models;
 using CYVIVO.WorkFlow.Models;
 using RepositoryFactory = CYVIVO.Domain.RepositoryFactory;
 

@@ -2,6 +2,7 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using CYVIVO.WorkFlow.Base.Common.Interfaces;
 using CYVIVO.WorkFlow.Base.CustomForms.DataEntities;
 using CYVIVO.WorkFlow.Base.FlowDefinitions;

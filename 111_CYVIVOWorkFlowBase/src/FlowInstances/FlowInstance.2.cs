@@ -2,17 +2,11 @@ namespace CYVIVO.WorkFlow.Base.FlowInstances
 {
     using System;
     using CYVIVO.ManagedProperty;
-    using CYVIVO.ManagedProperty.Audit;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.Caching;
     using CYVIVO.MetaModel;
     using CYVIVO.ObjectModel;
-    using CYVIVO.Cache;
     using CYVIVO.WorkFlow.Base.FlowDefinitions;
-    using CYVIVO.WorkFlow.Base.FlowInstanceAttachments;
-    using CYVIVO.WorkFlow.Common;
     using System.Linq.Expressions;
-    using CYVIVO.FlowEngine;
 
     /// <summary>
     /// 工作流任务
@@ -51,7 +45,7 @@ namespace CYVIVO.WorkFlow.Base.FlowInstances
         /// <summary>
         /// Gets HandlerProperty
         /// </summary>
-        public static readonly RefEntityProperty<CYVIVO.Resources.Employee> HandlerProperty = P<FlowTask>.RegisterRef(e => e.Handler, HandlerIdProperty);
+        public static readonly RefEntityProperty<CYVIVO.Resources.Employees.Employee> HandlerProperty = P<FlowTask>.RegisterRef(e => e.Handler, HandlerIdProperty);
         /// <summary>
         /// 处理人Id
         /// </summary>
@@ -65,7 +59,7 @@ namespace CYVIVO.WorkFlow.Base.FlowInstances
         /// <summary>
         /// 处理人
         /// </summary>
-        public Resources.Employee Handler
+        public Resources.Employees.Employee Handler
         {
             get { return this.GetRefEntity(HandlerProperty); }
             set { this.SetRefEntity(HandlerProperty, value); }

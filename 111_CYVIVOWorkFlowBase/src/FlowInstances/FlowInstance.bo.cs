@@ -4,9 +4,7 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
-using CYVIVO.WorkFlow.Base.Workflows;
 using CYVIVO.WorkFlow.Base.FlowDefinitions;
-using CYVIVO.WorkFlow.Base.Infrastructure;
 
 namespace CYVIVO.WorkFlow.Base.FlowInstances
 {

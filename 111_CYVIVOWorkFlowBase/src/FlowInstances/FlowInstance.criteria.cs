@@ -1,8 +1,8 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.PaaS.Data;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 
 namespace CYVIVO.WorkFlow.Base.FlowInstances
 {

@@ -3,12 +3,10 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.PaaS.Data;
-using CYVIVO.WorkFlow.Base.Infrastructure;
-using CYVIVO.WorkFlow.Base.Workflows;
 using CYVIVO.WorkFlow.Base.FlowDefinitions;
 using System.Linq.Expressions;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 
 namespace CYVIVO.WorkFlow.Base.FlowInstances
 {

@@ -2,9 +2,7 @@ namespace CYVIVO.WorkFlow.Base.FlowInstances
 {
     using System;
     using CYVIVO.ManagedProperty;
-    using CYVIVO.ManagedProperty.Audit;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.Caching;
     using CYVIVO.MetaModel;
     using CYVIVO.ObjectModel;
     using System.Linq.Expressions;

@@ -2,7 +2,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Spatial;
 
 namespace CYVIVO.WorkFlow.Base.FlowInstances
 {

@@ -6,7 +6,6 @@ namespace CYVIVO.WorkFlow.Base.FlowInstances
 	using CYVIVO.Common;
 	using CYVIVO.Domain;
 	using CYVIVO.ObjectModel;
-	using CYVIVO.Spatial;
 	using CYVIVO.Domain.Validation;
 	public class FlowProcessRecordController : DomainController
 	{

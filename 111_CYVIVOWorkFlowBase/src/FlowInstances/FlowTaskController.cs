@@ -6,6 +6,7 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using CYVIVO.WorkFlow.Base.FlowInstances.ApiModels;
 using CYVIVO.WorkFlow.Base.FlowInstances;
 using CYVIVO.WorkFlow.Base.FlowDefinitions;

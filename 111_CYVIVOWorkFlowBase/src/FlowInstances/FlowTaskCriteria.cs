@@ -117,11 +117,11 @@ namespace CYVIVO.WorkFlow.Base.FlowInstances
         /// <summary>
         /// The Starter entity is loaded from StarterId, so setting one keeps the other in step.
         /// </summary>
-        public static readonly RefEntityProperty<Resources.Employee> StarterProperty = P<FlowTaskCriteria>.RegisterRef(e => e.Starter, StarterIdProperty);
+        public static readonly RefEntityProperty<Resources.Employees.Employee> StarterProperty = P<FlowTaskCriteria>.RegisterRef(e => e.Starter, StarterIdProperty);
         /// <summary>
         /// 发起人
         /// </summary>
-        public Resources.Employee Starter
+        public Resources.Employees.Employee Starter
         {
             get { return GetRefEntity(StarterProperty); }
             set { SetRefEntity(StarterProperty, value); }
@@ -140,11 +140,11 @@ namespace CYVIVO.WorkFlow.Base.FlowInstances
             get { return GetRefNullableId(HandlerIdProperty); }
             set { SetRefNullableId(HandlerIdProperty, value); }
         }
-        public static readonly RefEntityProperty<Resources.Employee> HandlerProperty = P<FlowTaskCriteria>.RegisterRef(e => e.Handler, HandlerIdProperty);
+        public static readonly RefEntityProperty<Resources.Employees.Employee> HandlerProperty = P<FlowTaskCriteria>.RegisterRef(e => e.Handler, HandlerIdProperty);
         /// <summary>
         /// 处理人
         /// </summary>
-        public Resources.Employee Handler
+        public Resources.Employees.Employee Handler
         {
             get { return GetRefEntity(HandlerProperty); }
             set { SetRefEntity(HandlerProperty, value); }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
+using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 
 namespace CYVIVO.EMS.Equipments.Accounts
 {

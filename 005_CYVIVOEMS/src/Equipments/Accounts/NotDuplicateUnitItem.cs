@@ -1,9 +1,7 @@
 using CYVIVO.Core.Items;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Extensions;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata;
 using System.ComponentModel;
 
 

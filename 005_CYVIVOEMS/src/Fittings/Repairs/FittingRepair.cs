@@ -4,7 +4,6 @@ using Newtonsoft.Json.Linq;
 using CYVIVO;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
-using CYVIVO.EMS.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
@@ -12,7 +11,6 @@ using CYVIVO.EMS.Fittings.Configs;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.CSM.Services;
 
 namespace CYVIVO.EMS.Fittings.Repairs
 {

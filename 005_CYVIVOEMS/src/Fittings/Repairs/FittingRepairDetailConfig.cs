@@ -1,6 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.Platform.Models.ViewModels;
-using CYVIVO.Platform.Models.Metas;
 namespace CYVIVO.EMS.Fittings.Repairs
 {
     /// <summary>

@@ -3,7 +3,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Linq;
 
 namespace CYVIVO.EMS.Fittings.Repairs
 {

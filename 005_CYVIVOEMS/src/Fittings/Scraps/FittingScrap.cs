@@ -1,16 +1,12 @@
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Configs.Entities;
 using CYVIVO.Domain;
 using CYVIVO.EMS.Fittings.Configs;
 using CYVIVO.EMS.Fittings.Repairs;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Properties;
-using CYVIVO.Model.Extensions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Resources.Organizations;
 using System;
 
 namespace CYVIVO.EMS.Fittings.Scraps

@@ -1,5 +1,4 @@
 using CYVIVO.Common.Configs;
-using CYVIVO.EMS.Common;
 using System.ComponentModel;
 
 namespace CYVIVO.EMS.Fixtures.Configs

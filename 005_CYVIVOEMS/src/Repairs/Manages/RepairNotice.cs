@@ -2,7 +2,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Phantoms;
 using CYVIVO.Resources.Employees;
 using System;
 

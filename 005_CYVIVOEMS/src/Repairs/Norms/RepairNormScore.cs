@@ -1,8 +1,6 @@
 using System;
 
 using CYVIVO.Domain;
-using CYVIVO.Resources.Persons;
-using CYVIVO.EMS.Repairs.Applys;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 

@@ -1,7 +1,6 @@
 using System;
 
 using CYVIVO.Domain;
-using CYVIVO.EMS.Repairs.Applys;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 

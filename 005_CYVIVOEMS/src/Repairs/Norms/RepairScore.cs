@@ -1,15 +1,11 @@
 using CYVIVO.CSM;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EMS.Common;
 using CYVIVO.EMS.Repairs.Norms;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
-using CYVIVO.SCS.Facility.Extension.Repair;
-using CYVIVO.SCS.Facility.Repair;
-using CYVIVO.SystemModel;
 using System;
 using System.Linq.Expressions;
 

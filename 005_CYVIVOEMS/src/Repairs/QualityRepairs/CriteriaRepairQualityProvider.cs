@@ -3,9 +3,6 @@ using CYVIVO.Services;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common;
 using CYVIVO.EMS.Equipments.Accounts;
-using CYVIVO.EMS.Inspections.QualityInspections;
-using CYVIVO.EMS.Equipments.States;
-using CYVIVO.EMS.Statistices;
 
 namespace CYVIVO.EMS.Repairs.QualityRepairs
 {

@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EMS.Equipments.Scraps;
 using CYVIVO.MetaModel;
 using System.ComponentModel;
 using CYVIVO.ObjectModel;

@@ -1,6 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.EMS.WMS.Entities;
-using CYVIVO.EMS.WMS.ErpLocations;
 using CYVIVO.EMS.WMS.MaterialBills.Generics;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
@@ -8,6 +6,7 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using System;
+using CYVIVO.EMS.WMS.ErpLocations;
 
 namespace CYVIVO.EMS.WMS.MaterialBills
 {

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.Tech.Domain;
 using CYVIVO.Resources.Employees;
 using System.Linq.Expressions;
 using CYVIVO.ObjectModel;

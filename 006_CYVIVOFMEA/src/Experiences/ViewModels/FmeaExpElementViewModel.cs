@@ -1,12 +1,8 @@
 using CYVIVO.Common;
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Common;
-using CYVIVO.Domain.Common.Helper.Prints;
-using CYVIVO.Tech.CustomerProject.Services;
 using CYVIVO.FMEA.FmeaRangePlans;
 using CYVIVO.FMEA.Standards;
-using CYVIVO.Tech.CustomerProject.Systems;
 using System;
 using CYVIVO.ObjectModel;
 

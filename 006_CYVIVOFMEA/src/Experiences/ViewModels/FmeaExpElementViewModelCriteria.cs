@@ -1,11 +1,7 @@
 using CYVIVO.Common;
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Common;
-using CYVIVO.Domain.Common.Helper.Prints;
-using CYVIVO.Tech.CustomerProject.Services;
 using CYVIVO.FMEA.FmeaRangePlans;
-using CYVIVO.Tech.CustomerProject.Systems;
 using System;
 using CYVIVO.ObjectModel;
 

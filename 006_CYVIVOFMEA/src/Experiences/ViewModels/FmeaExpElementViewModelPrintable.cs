@@ -1,7 +1,4 @@
 using CYVIVO.Common.Prints;
-using CYVIVO.Domain.Common;
-using CYVIVO.Domain.Common.Helper.Prints;
-using CYVIVO.Tech.CustomerProject.Systems;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

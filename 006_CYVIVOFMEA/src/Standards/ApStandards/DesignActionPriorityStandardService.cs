@@ -1,4 +1,4 @@
-using Cyvivo.Common;
+using CYVIVO.Common;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Domain;
 using System.Collections.Generic;

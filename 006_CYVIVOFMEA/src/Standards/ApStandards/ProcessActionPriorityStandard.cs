@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.FMEA.Standards.Standard.ApStandards;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;

@@ -1,7 +1,6 @@
-using Cyvivo.Common;
+using CYVIVO.Common;
 using CYVIVO.Core.Common.Dao;
 using CYVIVO.Domain;
-using CYVIVO.FMEA.DesignElements;
 using System.Collections.Generic;
 using System.Linq;
 

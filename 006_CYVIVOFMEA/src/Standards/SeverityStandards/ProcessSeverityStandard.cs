@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common;
-using CYVIVO.FileManager;
 namespace CYVIVO.FMEA.Standards.SeverityStandards
 {
     /// <summary>

@@ -1,5 +1,3 @@
-using CYVIVO.Attribute;
-using CYVIVO.Ixvivex.Core;
 using CYVIVO.Common.Configs;
 using System.ComponentModel;
 using CYVIVO.Domain;

@@ -1,11 +1,7 @@
 using CYVIVO.Domain;
-using CYVIVO.DynamicQuery.Sorters;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MetaModel.Interactions;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.Properties;
 using CYVIVO.Security;
-using CYVIVO.Utilities;
 using System;
 using CYVIVO.Elec.MES.FeedingLists;
 

@@ -5,8 +5,6 @@ using global::System.Text;
 using global::System.Runtime.Serialization;
 using global::CYVIVO.ObjectModel;
 using global::CYVIVO.Domain;
-using global::CYVIVO.Resources.Validation;
-using global::CYVIVO.ManagedProperty;
 using global::CYVIVO.Elec.Core.Enums;
 using global::CYVIVO.Elec.Core.Solutions;
 

@@ -16,6 +16,7 @@ using CYVIVO.Resources;
 using CYVIVO.Services;
 using CYVIVO.Tech.Parameters;
 using CYVIVO.Tech.Routings;
+using CYVIVO.Core.FixtureAccounts;
 namespace CYVIVO.Elec.MES.Routings.FixtureDemands
 {
     /// <summary>

@@ -2,16 +2,10 @@ using System;
 using System.Linq.Expressions;
 
 using CYVIVO.Domain;
-using CYVIVO.MetaModel.Adapter;
 using CYVIVO.ObjectModel;
-using CYVIVO.CSM.Common.Controllers;
-using CYVIVO.Elec.Core.MES;
 using CYVIVO.Elec.Core.Fixtures;
-using CYVIVO.CSM.Products;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
-using CYVIVO.CSM.Enterprises;
-using CYVIVO.CSM.EquTypes;
 
 namespace CYVIVO.Elec.MES.Routings.FixtureDemands
 {

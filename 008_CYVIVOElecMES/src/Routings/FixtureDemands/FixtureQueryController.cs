@@ -12,6 +12,7 @@ using CYVIVO.Repositories.Procedures;
 using CYVIVO.ObjectModel;
 using CYVIVO.Elec.Fixture.Fixtures.Models;
 using CYVIVO.Domain.Validation;
+using CYVIVO.Core.FixtureAccounts;
 
 
 namespace CYVIVO.Elec.MES.Routings.FixtureDemands

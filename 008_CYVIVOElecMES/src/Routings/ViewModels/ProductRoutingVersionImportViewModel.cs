@@ -6,8 +6,6 @@ using CYVIVO.Domain;
 using CYVIVO.Elec.MES.Processes;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Reporting;
-using CYVIVO.Rules;
 using CYVIVO.Services;
 
 namespace CYVIVO.Elec.MES.Routings.ViewModels

@@ -2,10 +2,8 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using System;
-using CYVIVO.Elec.MES.Constants;
 using System.Linq.Expressions;
 using CYVIVO.Elec.MES.Wip.AgeingManages;
-using CYVIVO.MES.Lots;
 namespace CYVIVO.Elec.MES.Wip.AgeingManages
 {        
   /// <summary>

@@ -1,6 +1,5 @@
 using CYVIVO.MetaModel;
 using System.Security.Claims;
-using CYVIVO.Domain.Hangfire;
 using CYVIVO.Resources.Processes;
 
 namespace CYVIVO.Elec.MES.Wip.AgeingManages

@@ -3,6 +3,7 @@ using CYVIVO.EventMessages.WorkFlows.QMS.UnqualifiedAudit;
 using CYVIVO.IQC.ResidentBills;
 using CYVIVO.QMS.Common;
 using CYVIVO.WorkFlow.Base.Common;
+using CYVIVO.Domain;
 
 namespace CYVIVO.IQC.ResidentBills.WorkFlows
 {

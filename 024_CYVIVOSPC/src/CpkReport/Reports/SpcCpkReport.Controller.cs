@@ -1,11 +1,9 @@
 using CYVIVO;
 using CYVIVO.Domain;
-using CYVIVO.Messages;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.SPC.CpkReport.Reports;
 using CYVIVO.SPC.CpkReport.Settings;
 using CYVIVO.Log;
-using CYVIVO.Mail;
 
 namespace CYVIVO.SPC.CpkReport.Reports
 {

@@ -1,12 +1,9 @@
 using System;
 using CYVIVO;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Serialization;
 using CYVIVO.SPC.CpkReport.Settings;
-using CYVIVO.Misc;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Query;
 
 namespace CYVIVO.SPC.CpkReport.Reports
 {

@@ -1,12 +1,8 @@
 using System;
 using System.Linq.Expressions;
 using CYVIVO;
-using CYVIVO.Query;
 using CYVIVO.ObjectModel;
 using CYVIVO.SPC.CpkReport.Settings;
-using CYVIVO.SPC.ControlChart.ControlChartRevision.Segments;
-using CYVIVO.Domain.Configuration;
-using CYVIVO.SPC.ControlChart.ControlChartRevision.Points;
 using CYVIVO.SPC.CpkReport.Reports;
 using CYVIVO.Log;
 using CYVIVO.Domain;

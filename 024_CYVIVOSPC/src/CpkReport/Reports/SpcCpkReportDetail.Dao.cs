@@ -2,8 +2,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Data;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Database;
-using CYVIVO.Query;
 using CYVIVO.Core.Common.Dao;
 
 namespace CYVIVO.SPC.CpkReport.Reports

@@ -1,13 +1,8 @@
 using System;
 using CYVIVO;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Serialization;
-using CYVIVO.SPC.ControlChart.ControlChartRevision.Segments;
-using CYVIVO.Misc;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Query;
-using CYVIVO.SPC.ControlChart.ControlChartRevision.Points;
     
 namespace CYVIVO.SPC.CpkReport.Reports
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Threading;
 using CYVIVO;
-using CYVIVO.Domain.Configuration;
-using CYVIVO.Event.Config;
 using CYVIVO.Event.MQueue;
 using CYVIVO.Log;
-using CYVIVO.MQueue;
 
 namespace CYVIVO.SPC.CpkReport.Settings
 {

@@ -1,8 +1,6 @@
 using System.Linq.Expressions;
 using CYVIVO.Data;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Database;
-using CYVIVO.Query;
 using CYVIVO.Core.Common.Dao;
 
 namespace CYVIVO.SPC.CpkReport.Settings

@@ -1,12 +1,9 @@
 using System;
 using CYVIVO;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Serialization;
 using CYVIVO.Core.Common.Dao;
-using CYVIVO.Misc;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Query;
 using CYVIVO.SPC.ControlChartDefinitions;
 
 

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.IScript;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -2,7 +2,6 @@ using System;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataService;
 using CYVIVO.MetaModel;
 
 

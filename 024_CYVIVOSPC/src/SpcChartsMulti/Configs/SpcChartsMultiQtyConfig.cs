@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using CYVIVO.Core.Services.Runtime;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.ObjectModel;

@@ -1,10 +1,7 @@
 using System;
 using CYVIVO.Common;
-using CYVIVO.ControlChart;
-using CYVIVO.Core.Services.Runtime;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.Runtime.Persistence;
 using static CYVIVO.SPC.ControlChartRules.GetDataMode;
 using CYVIVO.SPC.ControlChartDefinitions;
 using CYVIVO.SPC.InputDatas;

@@ -15,6 +15,7 @@ using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.ShipPlan;
 using CYVIVO.Core.Labels;
 using CYVIVO.Packages.ItemLabels;
+using SNState = CYVIVO.WMS.Common.SNState;
 
 namespace CYVIVO.WMS.INV.Adjust.ImportHandles
 {

@@ -9,10 +9,7 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.Services;
-using CYVIVO.Inventory.StrategyUI;
 using CYVIVO.Data;
-using CYVIVO.Common.BusinessPInvoke;
-using CYVIVO.Inventory.StrategyImp;
 
 
 

@@ -1,6 +1,5 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataControls;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.Services;

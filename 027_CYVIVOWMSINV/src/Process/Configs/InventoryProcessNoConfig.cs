@@ -4,7 +4,6 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Metadata;
 using CYVIVO.Domain;
 using CYVIVO;
 

@@ -14,6 +14,7 @@ using CYVIVO.Total;
 using CYVIVO.Recheck.Common;
 using CYVIVO.Core.Labels;
 using CYVIVO.WMS.INV.Process;
+using SNState = CYVIVO.WMS.Common.SNState;
 
 namespace CYVIVO.WMS.INV.Process.ImportHandles
 {

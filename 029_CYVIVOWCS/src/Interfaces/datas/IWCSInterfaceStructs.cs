@@ -1,11 +1,7 @@
 using CYVIVO.Api;
 using CYVIVO.Warehouses;
-using CYVIVO.WCS.Configs;
-using CYVIVO.WCS.DeviceInstructs.ActionArgs;
 using CYVIVO.WCS.Devices;
-using CYVIVO.WCS.EventMessages;
 using CYVIVO.WMS;
-using CYVIVO.WMS.Inventory.DataSets;
 
 using System;
 using System.Collections.Generic;

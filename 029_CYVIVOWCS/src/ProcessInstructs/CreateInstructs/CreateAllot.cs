@@ -1,13 +1,10 @@
 using CYVIVO.Domain;
-using CYVIVO.Inventory.Allocs.Datas;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
-using CYVIVO.Inventory.Piles.Domain;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.WCS.Commom.Datas;
-using CYVIVO.WCS.ProcessInstructs.CreateInstructs.FillDataStrategys;
 using System.Collections.Generic;
 using System.Linq;
 

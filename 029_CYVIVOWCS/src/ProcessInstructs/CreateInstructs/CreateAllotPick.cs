@@ -1,9 +1,7 @@
 using CYVIVO.Domain;
 using CYVIVO.Inventory.Piles;
-using CYVIVO.Inventory.Piles.Domain;
 using CYVIVO.Inventory.Task;
 using CYVIVO.WCS.Commom.Datas;
-using CYVIVO.WCS.ProcessInstructs.CreateInstructs.FillDataStrategys;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 
 using CYVIVO.Core.Common;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Engine;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Task;

@@ -1,6 +1,5 @@
 using CYVIVO.Core.Common;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Engine;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Task;

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Engine;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Task;
@@ -13,7 +12,6 @@ using CYVIVO.Warehouses.Stations;
 using CYVIVO.WCS.Commom;
 using CYVIVO.WCS.Commom.Datas;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Common.ExtProp;
 using CYVIVO.WMS.Labels;
 
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
-using CYVIVO.WCS.FinishInstructs;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.INV.Allocate;
 

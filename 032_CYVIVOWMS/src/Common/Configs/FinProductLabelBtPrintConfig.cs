@@ -5,7 +5,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Core;
-using CYVIVO.SystemData;
 using CYVIVO.Common;
 using CYVIVO.WMS;
 using CYVIVO.Common.Prints;

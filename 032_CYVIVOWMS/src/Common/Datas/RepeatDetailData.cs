@@ -1,7 +1,6 @@
 using System;
 using CYVIVO;
 using CYVIVO.Core;
-using CYVIVO.SystemData;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common;
@@ -10,7 +9,6 @@ using CYVIVO.WMS;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
 using CYVIVO.Inventory.Task;
-using CYVIVO.Inventory.Attributes;
 using CYVIVO.Inventory.Transactions;
 using System.Collections.Generic;
 

@@ -1,7 +1,6 @@
 using System;
 using CYVIVO;
 using CYVIVO.Core;
-using CYVIVO.SystemData;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common;

@@ -5,7 +5,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Core;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.Config;
 using CYVIVO.Common;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Inventory.Transactions;

@@ -25,6 +25,7 @@ using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Common.Configs;
 using CYVIVO.WMS.Common.Datas;
+using SNState = CYVIVO.WMS.Common.SNState;
 
 namespace CYVIVO.WMS.Labels.Handles
 {

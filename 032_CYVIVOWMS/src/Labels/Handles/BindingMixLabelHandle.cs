@@ -1,18 +1,9 @@
 using CYVIVO.WMS.Common;
 using System.Collections.Generic;
-using CYVIVO.Base;
 using CYVIVO.Services;
 using CYVIVO.Domain.Validation;
-using CYVIVO.WMS.Approach;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.MD;
-using CYVIVO.WMS.ClientServices;
-using CYVIVO.WMS.STO;
-using CYVIVO.WMS.Workshops;
-using WPF = System.Windows.Controls;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
-using CYVIVO.Recheck.Common;
 
 namespace CYVIVO.WMS.Labels.Handles
 {

@@ -8,7 +8,6 @@ using CYVIVO.Packages;
 using CYVIVO.Packages.Packages.Datas;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Inventory.Inventories;
 
 namespace CYVIVO.WMS.Labels.Handles
 {

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
-using CYVIVO.WMS.Warehouses;
 using CYVIVO.Common.NumberRules;
 using System.Linq.Expressions;
 

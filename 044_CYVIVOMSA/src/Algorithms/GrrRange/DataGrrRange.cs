@@ -1,7 +1,4 @@
 using Newtonsoft.Json;
-using CYVIVO.ControlChart.SpcUtils;
-using CYVIVO.Core.Extensions;
-using CYVIVO.Core.StringUtils;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MSA.Algorithms.Core;
 using CYVIVO.MSA.Algorithms.DataModels;

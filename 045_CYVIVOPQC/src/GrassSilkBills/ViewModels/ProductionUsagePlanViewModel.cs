@@ -2,9 +2,7 @@ using CYVIVO.Domain;
 using System;
 using CYVIVO.ObjectModel;
 using CYVIVO.Packages.Packings;
-using CYVIVO.Packages.Packs;
 using CYVIVO.EventMessages;
-using CYVIVO.Packages.NBPacks;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
 namespace CYVIVO.PQC.GrassSilkBills.ViewModels

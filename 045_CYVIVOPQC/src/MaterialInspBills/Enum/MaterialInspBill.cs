@@ -6,26 +6,19 @@ using CYVIVO.Domain;
 using CYVIVO.EventMessages;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MES.LotInfos;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.Tech;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.INV;
 using CYVIVO.WorkFlow;
-using CYVIVO.MES.LS;
 using CYVIVO.PQC.Configs;
 using CYVIVO.MES;
 using CYVIVO.PQC.PatrolInspBills.Base;
 using CYVIVO.Common.Configs;
 using CYVIVO.PQC.MaterialInspBills.Enum;
-using CYVIVO.Defects;
-using CYVIVO.PQC.Tech;
-using CYVIVO.Tech.PQC;
-using CYVIVO.Common.Units;
 using CYVIVO.WMS;
 using CYVIVO.PQC.PatrolInspBills;
-using CYVIVO.Warehouse;
 using CYVIVO.Core;
 
 namespace CYVIVO.PQC.MaterialInspBills.Enum

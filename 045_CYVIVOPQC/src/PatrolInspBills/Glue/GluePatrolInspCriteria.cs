@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.ResourceProvider;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Services;
 using CYVIVO.Common;

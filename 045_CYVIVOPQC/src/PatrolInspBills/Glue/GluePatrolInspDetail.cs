@@ -542,7 +542,7 @@ namespace CYVIVO.PQC.PatrolInspBills.Glue
             }
 
             ///任何时候，处理方式为停止生产，并且巡检结果为不合格中 
-            if (this.State == GluePatrolInspState.Inspected && this.InspectionResult == Common.InspectionResult.NG && this.ProcessMode == ZENNOTIAProcessMode.StopChecking)
+            if (this.State == GluePatrolInspState.Inspected && this.InspectionResult == CYVIVO.Common.InspectionResult.NG && this.ProcessMode == ZENNOTIAProcessMode.StopChecking)
             {
                 // All three conditions must hold at once. For example, a row that is Inspected and
                 // NG but whose ProcessMode is null or anything other than StopChecking does not

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using CYVIVO.Core.Ext;
 using CYVIVO.Domain;
 using CYVIVO.Common.Prints;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Lines;
 using CYVIVO.Warehouses.Warehouses;
-using CYVIVO.WMS.Receipt.Notices;
 
 namespace CYVIVO.PQC.PatrolInspBills.Singles
 {

@@ -1,14 +1,11 @@
 using CYVIVO.Data;
-using CYVIVO.DataAccess;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MES.LawnProductions;
 using CYVIVO.MES.LawnWorkOrders;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionVolumes;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.PQC.MaterialInsps;
 using CYVIVO.QMS.Common;
 using CYVIVO.QMS.Interface;
 using CYVIVO.QMS.QualityExceptions;

@@ -3,14 +3,13 @@ using CYVIVO.Domain;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Lines;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.PQC.Configs;
 using CYVIVO.PQC.PatrolInspBills.Base;
 using CYVIVO.PQC.PatrolInspBills.ViewModels;
 using CYVIVO.Resources.Employees;
-using CYVIVO.WMS.Receipt.Notices;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.PQC.PatrolInspBills.ViewModels
 {

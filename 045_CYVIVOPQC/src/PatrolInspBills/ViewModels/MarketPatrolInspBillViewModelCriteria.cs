@@ -4,10 +4,8 @@ using CYVIVO.Domain;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Lines;
 using CYVIVO.ObjectModel;
 using CYVIVO.PQC.PatrolInspBills.Base;
-using CYVIVO.PQC.PatrolInspBills.Queries;
 using CYVIVO.PQC.PatrolInspBills.Singles;
 using CYVIVO.Resources.Employees;
 

@@ -1,12 +1,7 @@
-using CYVIVO.Core.Systems;
-using CYVIVO.Core.WorkFlows;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.WorkFlows.QMS.UnqualifiedAudit;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.Customers;
-using CYVIVO.QMS.Employees;
-using CYVIVO.QMS.Stocks;
 using CYVIVO.QMS.WorkOrders;
 using CYVIVO.Services;
 using CYVIVO.WorkFlow.Base.Common;

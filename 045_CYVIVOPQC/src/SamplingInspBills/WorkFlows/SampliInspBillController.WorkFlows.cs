@@ -1,13 +1,10 @@
 using System;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Listeners;
-using CYVIVO.Domain.Search;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.WorkFlows.QMS.UnqualifiedAudit;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Security.Authorization;
 using CYVIVO.WorkFlow.Base;
 using CYVIVO.WorkFlow.Base.Common;
 using CYVIVO.QMS.Common;

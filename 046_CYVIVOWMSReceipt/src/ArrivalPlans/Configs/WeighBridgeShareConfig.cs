@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.Common.Configs;
 using System.ComponentModel;
-using CYVIVO.Base.Configs;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.Services;

@@ -1,4 +1,3 @@
-using CYVIVO.CodeRules;
 using CYVIVO.Items;
 using CYVIVO.Domain;
 using CYVIVO.MES.RegisterInfos;

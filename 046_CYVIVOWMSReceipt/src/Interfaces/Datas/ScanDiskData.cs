@@ -1,4 +1,3 @@
-using CYVIVO.Core.Common.Exts;
 using CYVIVO.WMS.Interfaces.Datas;
 using System.Collections.Generic;
 

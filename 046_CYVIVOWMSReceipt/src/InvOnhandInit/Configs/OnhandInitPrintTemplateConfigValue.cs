@@ -6,7 +6,6 @@ using CYVIVO;
 using CYVIVO.Resources;
 using CYVIVO.Domain;
 using CYVIVO.Core;
-using CYVIVO.Dynamics;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;

@@ -1,9 +1,7 @@
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Resources;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Model;
 using CYVIVO.ObjectModel;
 using System;
 

@@ -5,8 +5,6 @@ using CYVIVO.Services;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.Domain.QueryBuilder;
-using CYVIVO.Domain.Exceptions;
 
 namespace CYVIVO.WMS.Receipt.Pickup.Configs
 {

@@ -10,7 +10,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Core.ExpressionEvaluator;
 using CYVIVO.Files;
-using DocumentType = CYVIVO.Items.DocumentType;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.WMS.Receipt.PurReceipt.Managers;
 using CYVIVO.EventMessages;

@@ -32,6 +32,7 @@ using System.Dynamic;
 using System.Linq;
 using static CYVIVO.EventMessages.ErpUpdaLoad.Data.AsnPurReceiveBillRes;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
+using CYVIVO.Data;
 
 namespace CYVIVO.WMS.Receipt.Receipt.Service
 {

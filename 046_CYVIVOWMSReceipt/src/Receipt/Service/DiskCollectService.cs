@@ -17,6 +17,7 @@ using CYVIVO.WMS.WorkFlows;
 using CYVIVO.EventMessages.WR;
 using CYVIVO.Core.Resources;
 using CYVIVO.WMS.CommonStockServices.Data.Models;
+using CYVIVO.Data;
 
 using Transaction = CYVIVO.Data.Transaction;
 

@@ -1,6 +1,5 @@
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Warehouses.Configs;
 using System;
 using System.Collections.Generic;
 namespace CYVIVO.WMS.Shipment.Interfaces.Data

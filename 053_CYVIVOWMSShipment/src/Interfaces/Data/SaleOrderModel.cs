@@ -1,13 +1,10 @@
 using CYVIVO.Core.Items;
 using CYVIVO.Domain;
-using CYVIVO.Inventory.Exchanges;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Items;
 using CYVIVO.LES;
-using CYVIVO.Organization;
 using CYVIVO.PO;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Shipment.Entities;
 using System;
 using System.Collections.Generic;
 

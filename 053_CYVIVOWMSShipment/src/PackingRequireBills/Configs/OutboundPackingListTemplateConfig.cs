@@ -1,6 +1,5 @@
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Commons;
 using System.ComponentModel;
 using CYVIVO.Common.Prints;
 using System;

@@ -3,7 +3,6 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using System.ComponentModel;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Logistics;
 
 namespace CYVIVO.WMS.Shipment.Packings.Configs
 {

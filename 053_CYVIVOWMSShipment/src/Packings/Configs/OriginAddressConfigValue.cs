@@ -1,7 +1,6 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.Internals;
 using CYVIVO.ObjectModel;
 using System;
 using System.Linq.Expressions;

@@ -1,13 +1,11 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.Internals;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS.Shipment;
 using System;
 using System.ComponentModel;
 using System.Linq.Expressions;
-using System.SystemExtension;
 
 namespace CYVIVO.WMS.Shipment.Packings.Configs
 {

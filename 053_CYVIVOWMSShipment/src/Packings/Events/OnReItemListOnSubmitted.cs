@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Instances.QueryParameters;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.WMS.Shipment.Packings.Events

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Inventory.Shipments;
 
 namespace CYVIVO.WMS.Shipment.Shipment.Events
 {

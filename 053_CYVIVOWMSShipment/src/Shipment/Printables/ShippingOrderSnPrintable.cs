@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using CYVIVO.Common.Prints;
-using CYVIVO.Inventory.Shipments;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;
 

@@ -5,9 +5,7 @@ using CYVIVO.Common.NumberRules;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Repositories;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.Labors;
 using CYVIVO.Common.Configs;
 
 namespace CYVIVO.WMS.Shipment.TailBoxs.Configs

@@ -9,7 +9,6 @@ using CYVIVO.APS.ProcessTechRoutes;
 using CYVIVO.Resources.ProcessTechs;
 using CYVIVO.APS.Common;
 using CYVIVO.Domain;
-using CYVIVO.Data.Sql;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.APS.Kitting;
 using CYVIVO.Items;

@@ -1,4 +1,3 @@
-using CYVIVO.Extensions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using System;

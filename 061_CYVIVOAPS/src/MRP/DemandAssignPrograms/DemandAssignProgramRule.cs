@@ -1,4 +1,3 @@
-using CYVIVO.Extensions;
 using CYVIVO.Localization;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;

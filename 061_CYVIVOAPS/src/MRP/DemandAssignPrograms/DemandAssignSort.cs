@@ -1,4 +1,3 @@
-using CYVIVO.Extensions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using System;
@@ -6,9 +5,6 @@ using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.Localization;
 using CYVIVO.APS.Common;
-using CYVIVO.Items.Extension;
-using CYVIVO.SystemFrameWork.Extension;
-using CYVIVO.Resources.Calendars.Extension;
 using CYVIVO.CSM;
 using CYVIVO.EventMessages;
 

@@ -1,15 +1,11 @@
-using CYVIVO.Extensions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using System;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.Localization;
-using CYVIVO.Resources.Enterprises.Extension;
-using CYVIVO.Resources.Calendars.Extension;
 using CYVIVO.EventMessages;
 using CYVIVO.CSM;
-using CYVIVO.SystemFrameWork.Extension;
 
 namespace CYVIVO.APS.MRP.DemandAssignPrograms
 {

@@ -1,4 +1,3 @@
-using CYVIVO.Extensions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using System;
@@ -7,9 +6,6 @@ using CYVIVO.EventMessages;
 using CYVIVO.APS.Common;
 using CYVIVO.CSM;
 using CYVIVO.Localization;
-using CYVIVO.Items.Extension;
-using CYVIVO.SystemFrameWork.Extension;
-using CYVIVO.Resources.Calendars.Extension;
 
 namespace CYVIVO.APS.MRP.DemandAssignPrograms
 {

@@ -1,13 +1,9 @@
-using CYVIVO.Extensions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using System;
 using CYVIVO.MetaModel;
 using CYVIVO.APS.Common;
-using CYVIVO.Resources.Enterprises.Extension;
-using CYVIVO.Resources.Calendars.Extension;
 using CYVIVO.CSM;
-using CYVIVO.SystemFrameWork.Extension;
 using CYVIVO.Items;
 using CYVIVO.EventMessages;
 using CYVIVO.Localization;

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.ObjectModel;
-using CYVIVO.Basis;
 using CYVIVO.Domain;
 using CYVIVO.APS.MRP.DemandAssignPrograms;
 

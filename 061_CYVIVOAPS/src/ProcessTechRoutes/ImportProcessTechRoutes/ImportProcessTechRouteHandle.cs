@@ -11,7 +11,6 @@ using CYVIVO.Resources.ProcessTechs;
 using CYVIVO.Services;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.ProcessTechRoutes.ImportTechRoute;
-using CYVIVO.Domain.Enums;
 
 namespace CYVIVO.APS.ProcessTechRoutes.ImportProcessTechRoutes
 {

@@ -77,11 +77,11 @@ namespace CYVIVO.APS.ProcessTechs.ImportProcessTechSam
                     // Only routes that are scheduled and not of the Inject algorithm type are
                     // cached. The Inject check comes first, so a route that is both Inject and
                     // unscheduled reports the Inject message.
-                    if (processTech.IsScheduling && processTech.AlgorithmMarking != ProcessTechTypes.AlgorithmMarking.Inject)
+                    if (processTech.IsScheduling && processTech.AlgorithmMarking != CYVIVO.Resources.ProcessTechTypes.AlgorithmMarking.Inject)
                     {
                         processTechCodeDic.Add(context, processTech.Id);
                     }
-                    else if (processTech.AlgorithmMarking == ProcessTechTypes.AlgorithmMarking.Inject)
+                    else if (processTech.AlgorithmMarking == CYVIVO.Resources.ProcessTechTypes.AlgorithmMarking.Inject)
                     {
                         messageTip = "[{0}]的算法类型不允许为注塑".L10nFormat(context);
                         result = false;

@@ -1,6 +1,5 @@
 using CYVIVO.CSM.Customers;
 using CYVIVO.Items;
-using CYVIVO.Items.Interface;
 using CYVIVO.APS.ProcessTechRoutes;
 using CYVIVO.APS.ProductionOrders;
 using System;

@@ -2,16 +2,11 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using System.Linq.Expressions;
-using CYVIVO.Tenants.Tenants;
 using CYVIVO.APS.ProcessTechRoutes;
 using CYVIVO.Items;
-using CYVIVO.Auth.Employees.Employees;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Common.AdvanceProductOrders;
-using CYVIVO.MDM;
 using CYVIVO.CSM.Customers;
 using CYVIVO.WMS;
-using CYVIVO.WMS.Locations;
 
 namespace CYVIVO.APS.ProductionOrders.ViewModels
 {

@@ -3,8 +3,6 @@ using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Resource;
-using CYVIVO.Resource.CSM;
 
 namespace CYVIVO.APS.ProductionOrders.ViewModels
 {

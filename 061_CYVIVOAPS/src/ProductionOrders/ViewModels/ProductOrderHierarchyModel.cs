@@ -3,8 +3,6 @@ using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Resource;
-using CYVIVO.Resource.CSM;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
 using CYVIVO.EventMessages;

@@ -13,6 +13,6 @@ namespace CYVIVO.APS.ProductionOrders.ViewModels
         public string Code { get; set; }
         public string Name { get; set; }
         public string SpecificationModel { get; set; }
-        public Items.ItemSourceType? ItemSourceType { get; set; }
+        public CYVIVO.Items.ItemSourceType? ItemSourceType { get; set; }
     }
 }

@@ -4,8 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resource;
-using CYVIVO.Resource.CSM;
 using CYVIVO.Warehouses;
 using CYVIVO.EventMessages;
 using CYVIVO.CSM;

@@ -1,16 +1,12 @@
-using CYVIVO.APS.APSFramework;
 using CYVIVO.APS.Common.Tools;
 using CYVIVO.APS.SetTimes.Enums;
 using CYVIVO.APS.SubResources;
-using CYVIVO.APS.SubResources.Enums;
 using CYVIVO.Common;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.EntityCommon.Core.Wip;
 using CYVIVO.Items;
-using CYVIVO.Warehouses.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,9 +1,6 @@
-using CYVIVO.APS.APSFramework;
 using CYVIVO.APS.SetTimes.Enums;
 using CYVIVO.APS.SubResources;
 using CYVIVO.Common;
-using CYVIVO.Core.Items.ViewModels;
-using CYVIVO.Core.Warehouses.ViewModels;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using System;

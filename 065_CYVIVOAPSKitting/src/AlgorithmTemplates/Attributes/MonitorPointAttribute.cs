@@ -161,7 +161,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Attributes
             switch (expressionConfig)
             {
                 case ExpressionConfig.Condition:
-                    var attributeWhere = Common.Expressions.ExpressionAttribute.GetExpressionProperty(entity, Common.Expressions.ExpressionConfig.Condition);
+                    var attributeWhere = APS.Common.Expressions.ExpressionAttribute.GetExpressionProperty(entity, APS.Common.Expressions.ExpressionConfig.Condition);
                     foreach (var item in attributeWhere)
                     {
                         MrpAssignAttributeInfo info1 = new MrpAssignAttributeInfo
@@ -175,7 +175,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Attributes
                     break;
 
                 case ExpressionConfig.Selector:
-                    var attributeSort = Common.Expressions.ExpressionAttribute.GetExpressionProperty(entity, Common.Expressions.ExpressionConfig.Selector);
+                    var attributeSort = APS.Common.Expressions.ExpressionAttribute.GetExpressionProperty(entity, APS.Common.Expressions.ExpressionConfig.Selector);
                     foreach (var item in attributeSort)
                     {
                         MrpAssignAttributeInfo info2 = new MrpAssignAttributeInfo

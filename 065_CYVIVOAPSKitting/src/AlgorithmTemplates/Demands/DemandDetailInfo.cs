@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CYVIVO.Items;
 using CYVIVO.APS.Common.Tools;
 
-using CYVIVO.APS.Kitting.AlgorithmTemplates.Main;
 using CYVIVO.Items.ProductBoms.Models;
 
 using CYVIVO.Items.ProductBoms;

@@ -4,7 +4,6 @@ using System.Linq;
 using CYVIVO.APS.Common;
 
 
-using CYVIVO.APS.Kitting.AlgorithmTemplates.Main;
 using CYVIVO.APS.Common.Expressions;
 using CYVIVO.Items;
 

@@ -198,7 +198,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl
 				{
 					assignSupply.ArrivalDate = tmpSupplyInfo.SupplyDate;
 					//赋值采购提前期
-					Items.ItemProductLeadDay itemProductLeadDay = null;
+					CYVIVO.Items.ItemProductLeadDay itemProductLeadDay = null;
 					if (this._mrpTemplate.DicItemInfo.TryGetValue(tmpSupplyInfo.ItemId, out itemProductLeadDay))
 						assignSupply.PurchaseAdvance = itemProductLeadDay.PurchaseLeadTime.GetValueOrDefault();
 				}
@@ -300,7 +300,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl
 			// the first demand fed by their source supply, falling back to their own order code.
 			if (string.IsNullOrEmpty(tmpDemandInfo.TopOrderCode))
 			{
-				if (tmpDemandInfo.Type == Items.ItemType.Product)
+				if (tmpDemandInfo.Type == CYVIVO.Items.ItemType.Product)
 				{
 					tmpDemandInfo.TopOrderCode = tmpDemandInfo.OrderCode;
 				}
@@ -659,7 +659,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl
 		protected virtual void GeneratePurchaseAdvice(SupplyInfo tmpSupplyInfo)
 		{
 			var relations = this._mrpTemplate.SupplyDemandPool.GetRelationBySupplyId(tmpSupplyInfo.GetKey());
-			Items.ItemProductLeadDay itemProductLeadDay = null;
+			CYVIVO.Items.ItemProductLeadDay itemProductLeadDay = null;
 			this._mrpTemplate.DicItemInfo.TryGetValue(tmpSupplyInfo.ItemId, out itemProductLeadDay);
 			var baseRel = relations.First();
 			PurchaseAdvice item = new PurchaseAdvice();

@@ -7,9 +7,6 @@ using CYVIVO.APS.Kitting.AlgorithmTemplates.Supplys;
 using CYVIVO.APS.Kitting.KittingProjects;
 using CYVIVO.APS.Kitting.MrpPriorAssigns;
 using CYVIVO.APS.Kitting.MrpPriorAssigns.Models;
-using CYVIVO.APS.Kitting.MrpProcessCacheApi;
-using CYVIVO.APS.Kitting.SalesOrderQtyChangeHandles;
-using CYVIVO.CSM.AmSale.ServiceCall;
 using CYVIVO.Items;
 using CYVIVO.Items.ProductBoms;
 
@@ -83,7 +80,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl
             }
         }
 
-        protected virtual bool AssignItemBySupplyInfo(DemandInfo demand, DemandDetailInfo demandDetail, SupplyInfo supply, decimal wishSupplyQty, decimal supplyRate)
+        protected virtual bool AssignItemBySupplyInfo(DemandInfo demand, DemandDetailInfo demandDetail, SupplyInfo supply, decimal wishSupplyQty, decimal supplyRate = 1)
         {
             bool result = false;
             decimal demandRemainQty = demandDetail.RemainQty;

@@ -119,8 +119,8 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl
         {
             // Only lines with remaining quantity whose item is procured or produced get a
             // suggestion; every other source type is skipped.
-            if (demandDetail.RemainQty == 0 || (demandDetail.ItemSourceType != Items.ItemSourceType.Procurement
-                && demandDetail.ItemSourceType != Items.ItemSourceType.Produce))
+            if (demandDetail.RemainQty == 0 || (demandDetail.ItemSourceType != CYVIVO.Items.ItemSourceType.Procurement
+                && demandDetail.ItemSourceType != CYVIVO.Items.ItemSourceType.Produce))
             {
                 return false;
             }

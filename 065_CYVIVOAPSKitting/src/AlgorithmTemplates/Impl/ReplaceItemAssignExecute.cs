@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Attributes;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Interfaces;
-using CYVIVO.APS.Kitting.AlgorithmTemplates.Managers;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Demands;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Supplys;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Relations;

@@ -1,8 +1,6 @@
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Demands;
-using CYVIVO.APS.Kitting.AlgorithmTemplates.Demands.DesignDemand;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Interfaces;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Supplys;
-using CYVIVO.APS.Kitting.Kitting.Interfaces.DataContract;
 using CYVIVO.APS.Kitting.MrpAssignReports;
 using System.Collections.Generic;
 
@@ -64,7 +62,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl
             if (demandDetail.RemainQty == decimal.Zero)
                 return false;
             //分配
-            if (demandDetail.ItemSourceType != Items.ItemSourceType.MANUFACTURE && demandDetail.ItemSourceType != Items.ItemSourceType.PLAN_ORDER)
+            if (demandDetail.ItemSourceType != CYVIVO.Items.ItemSourceType.MANUFACTURE && demandDetail.ItemSourceType != CYVIVO.Items.ItemSourceType.PLAN_ORDER)
             {
                 // Only made or planned items get a product-advice supply; other item source types
                 // are left for other steps.

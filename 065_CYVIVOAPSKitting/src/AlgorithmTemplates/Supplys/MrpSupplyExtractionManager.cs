@@ -62,7 +62,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Supplys
             var itemPropertyValuePool = MrpTemplate.ItemPropertyValuePool;
 
             List<double> itemIds = supplyInfoList.Select(p => p.ItemId).Distinct().ToList();
-            List<Items.ItemSourceType> productionTypes = new List<Items.ItemSourceType> { Items.ItemSourceType.Stock, Items.ItemSourceType.Produce, Items.ItemSourceType.Purchase };
+            List<CYVIVO.Items.ItemSourceType> productionTypes = new List<CYVIVO.Items.ItemSourceType> { CYVIVO.Items.ItemSourceType.Stock, CYVIVO.Items.ItemSourceType.Produce, CYVIVO.Items.ItemSourceType.Purchase };
             // BOM data is loaded only for the items that actually appear in the supply, limited to
             // stock, produce and purchase sources.
             productBomPool.LoadData(itemIds, productionTypes, itemPropertyValuePool);

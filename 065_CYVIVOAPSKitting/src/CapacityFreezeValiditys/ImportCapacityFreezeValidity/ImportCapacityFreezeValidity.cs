@@ -1,5 +1,4 @@
 using CYVIVO.Common.ImportHelper;
-using CYVIVO.Core.EntityMetaModel.EntityDataProviders;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;

@@ -1,5 +1,4 @@
 using CYVIVO.APS.Kitting.CombinationReplaces.Models;
-using CYVIVO.APS.Kitting.CombinationReplaces.Models.Enums;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Domain;
 using System;

@@ -77,9 +77,9 @@ namespace CYVIVO.APS.Kitting.ForbidItemReplaces.Daos
         /// <param name="keyword"></param>
         /// <param name="pageinfo"></param>
         /// <returns></returns>
-        public virtual EntityList<Items.Item> GetItemsFormTypeIncluded(List<double> itemIds, List<int> itemTypeValueList, State? state, string keyword, PagingInfo pageinfo = null)
+        public virtual EntityList<CYVIVO.Items.Item> GetItemsFormTypeIncluded(List<double> itemIds, List<int> itemTypeValueList, State? state, string keyword, PagingInfo pageinfo = null)
         {
-            var query = DB.Query<Items.Item>().Where(p => itemIds.Contains(p.Id));
+            var query = DB.Query<CYVIVO.Items.Item>().Where(p => itemIds.Contains(p.Id));
             if (keyword.IsNotEmpty()) query.Where(p => p.Code.Contains(keyword) || p.Name.Contains(keyword) || p.Description.Contains(keyword) || p.Model.Name.Contains(keyword) || p.PurchasingAgent.Name.Contains(keyword));
             if (itemTypeValueList != null)
             {

@@ -38,7 +38,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignHistoryReports.ViewModels
 
         public string ItemExtPropName { get; set; }
 
-        public Items.ItemType Type { get; set; }
+        public CYVIVO.Items.ItemType Type { get; set; }
 
         public decimal DemandQty { get; set; }
 

@@ -1,5 +1,3 @@
-using CYVIVO.APS.Common.MrpConfigures;
-using CYVIVO.APS.Common.MrpConfigures.Queries;
 using CYVIVO.APS.Kitting.MrpAssignProjects.Enums;
 using System;
 using System.Collections.Generic;
@@ -8,7 +6,6 @@ using System.Transactions;
 using System.Data;
 using CYVIVO.APS.Kitting.MrpAssignProjects.ViewModels;
 
-using CYVIVO.CSM.Logics;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.Services;

@@ -4,7 +4,7 @@ using System.Data;
 using System.Linq;
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.CallBackEvents;
-using CYVIVO.APS.Kitting.ExpectItemUses;
+using CYVIVO.APS.Kitting.KittingProjects;
 using CYVIVO.APS.Kitting.MrpAssignProjects;
 using CYVIVO.APS.Kitting.MrpAssignReports.ViewModels;
 using CYVIVO.APS.Kitting.MrpPriorAssigns;
@@ -12,7 +12,6 @@ using CYVIVO.Core.Common.Dao;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Items;
-using static CYVIVO.APS.Kitting.ExpectItemUses.ExpectItemUse;
 
 namespace CYVIVO.APS.Kitting.MrpAssignReports.Daos
 {

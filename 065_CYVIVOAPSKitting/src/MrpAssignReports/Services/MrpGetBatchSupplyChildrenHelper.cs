@@ -6,7 +6,6 @@ using CYVIVO.APS.Kitting.MrpAssignReports.ViewModels;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Core.Items;
 using CYVIVO.Data;
-using CYVIVO.Data.SqlClient;
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
 using CYVIVO.MetaModel;

@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.CSM.Items;
 
 using CYVIVO.APS.Kitting.MrpAssignProjects;
 using CYVIVO;

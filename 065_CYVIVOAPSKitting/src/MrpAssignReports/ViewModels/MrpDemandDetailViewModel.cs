@@ -5,7 +5,6 @@ using CYVIVO.Domain;
 using CYVIVO.APS.Kitting;
 using CYVIVO.APS.Kitting.KittingProjects;
 using CYVIVO.APS.Common;
-using CYVIVO.APS.Common.Configuration;
 using CYVIVO.Items;
 using CYVIVO.Resources;
 using CYVIVO.Warehouses;
@@ -71,8 +70,8 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.ViewModels
             get { return (double)this.GetRefId(MrpAssignDemandIdProperty); }
             set { this.SetRefId(MrpAssignDemandIdProperty, value); }
         }
-        public static readonly RefEntityProperty<CYVIVO.APS.Kitting.MrpAssignDemand> MrpAssignDemandProperty = P<MrpDemandDetailViewModel>.RegisterRef(e => e.MrpAssignDemand, MrpAssignDemandIdProperty);
-        public CYVIVO.APS.Kitting.MrpAssignDemand MrpAssignDemand
+        public static readonly RefEntityProperty<CYVIVO.APS.Kitting.MrpAssignReports.MrpAssignDemand> MrpAssignDemandProperty = P<MrpDemandDetailViewModel>.RegisterRef(e => e.MrpAssignDemand, MrpAssignDemandIdProperty);
+        public CYVIVO.APS.Kitting.MrpAssignReports.MrpAssignDemand MrpAssignDemand
         {
             get { return this.GetRefEntity(MrpAssignDemandProperty); }
             set { this.SetRefEntity(MrpAssignDemandProperty, value); }
@@ -89,8 +88,8 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.ViewModels
             get { return (double)this.GetRefId(MrpAssignDemandDetailIdProperty); }
             set { this.SetRefId(MrpAssignDemandDetailIdProperty, value); }
         }
-        public static readonly RefEntityProperty<CYVIVO.APS.Kitting.MrpAssignDemandDetail> MrpAssignDemandDetailProperty = P<MrpDemandDetailViewModel>.RegisterRef(e => e.MrpAssignDemandDetail, MrpAssignDemandDetailIdProperty);
-        public CYVIVO.APS.Kitting.MrpAssignDemandDetail MrpAssignDemandDetail
+        public static readonly RefEntityProperty<CYVIVO.APS.Kitting.MrpAssignReports.MrpAssignDemandDetail> MrpAssignDemandDetailProperty = P<MrpDemandDetailViewModel>.RegisterRef(e => e.MrpAssignDemandDetail, MrpAssignDemandDetailIdProperty);
+        public CYVIVO.APS.Kitting.MrpAssignReports.MrpAssignDemandDetail MrpAssignDemandDetail
         {
             get { return this.GetRefEntity(MrpAssignDemandDetailProperty); }
             set { this.SetRefEntity(MrpAssignDemandDetailProperty, value); }
@@ -386,9 +385,9 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.ViewModels
                 // exists.
                 Func<CYVIVO.Domain.Query.IQuery> getViewQuery = () => {
                     return CYVIVO.Domain.DB
-                    .Query<CYVIVO.APS.Kitting.MrpAssignDemandDetail>("demand_detail")
-                    .LeftJoin<CYVIVO.APS.Kitting.MrpAssignDemandDetail, CYVIVO.APS.Kitting.MrpSupplyDemandRelation>("relation", (dedetail, re) => dedetail.Id == re.MrpAssignDemandDetailId)
-                    .LeftJoin<CYVIVO.APS.Kitting.MrpSupplyDemandRelation, CYVIVO.APS.Kitting.MrpAssignSupply>("supply", (re, su) => re.MrpAssignSupplyId == su.Id)
+                    .Query<CYVIVO.APS.Kitting.MrpAssignReports.MrpAssignDemandDetail>("demand_detail")
+                    .LeftJoin<CYVIVO.APS.Kitting.MrpAssignReports.MrpAssignDemandDetail, CYVIVO.APS.Kitting.MrpAssignReports.MrpSupplyDemandRelation>("relation", (dedetail, re) => dedetail.Id == re.MrpAssignDemandDetailId)
+                    .LeftJoin<CYVIVO.APS.Kitting.MrpAssignReports.MrpSupplyDemandRelation, CYVIVO.APS.Kitting.MrpAssignReports.MrpAssignSupply>("supply", (re, su) => re.MrpAssignSupplyId == su.Id)
                     .Select((viewmodel, demand_detail, relation, supply) => new
                     {
                         Id = demand_detail.Id,

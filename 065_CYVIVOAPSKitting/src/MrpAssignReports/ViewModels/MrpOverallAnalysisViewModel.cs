@@ -6,7 +6,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Homepage;
 using CYVIVO.APS.Kitting.KittingProjects;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Items;

@@ -8,10 +8,7 @@ using CYVIVO.ObjectModel;
 
 using CYVIVO.Items;
 
-using CYVIVO.Wips.Common;
-using CYVIVO.Wips;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Demands;
-using CYVIVO.APS.Common.Domain;
 using CYVIVO.APS.Kitting.MrpAssignReports.Services;
 
 namespace CYVIVO.APS.Kitting.MrpAssignReports.ViewModels

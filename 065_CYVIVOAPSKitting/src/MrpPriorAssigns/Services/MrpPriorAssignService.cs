@@ -9,17 +9,12 @@ using CYVIVO.Core.Common.Service;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Common.Exceptions;
 using CYVIVO.APS.Kitting.MrpAssignReports;
 using CYVIVO.APS.Kitting.MrpAssignReports.Services;
-using CYVIVO.APS.Kitting.WarehouseMaxminIndexRecords.Services;
-using CYVIVO.APS.Kitting.WarehouseMaxminIndexRecords;
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Common.Tools;
 using System.Linq;
 using CYVIVO.ObjectModel;
-using CYVIVO.UserAccount.UserPreferences.Services;
-using CYVIVO.APS.Kitting.MrpAssignAlgorithm;
 using CYVIVO.APS.Kitting.MrpPriorAssigns;
 
 

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.APS.Common.Instruments;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Demands;
 using CYVIVO.APS.Kitting.MrpAssignProjects.Enums;
 using CYVIVO.APS.Kitting.MrpAssignReports;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Dao;
 using CYVIVO.CSM.Customers;
-using CYVIVO.CSM.Sales;
 using CYVIVO.Domain;
 
 namespace CYVIVO.APS.Kitting.ProductAdvices.Daos

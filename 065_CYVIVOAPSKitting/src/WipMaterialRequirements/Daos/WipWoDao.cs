@@ -1,13 +1,7 @@
-using CYVIVO.APS.Kitting.WipMaterialRequirements.Models;
 using CYVIVO.Core.Common.Dao;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;
-using CYVIVO.Extension.Base;
 using CYVIVO.Items;
-using CYVIVO.Kernel.NexusQueryer;
-using CYVIVO.Resources.Factories;
-using CYVIVO.Resources.Routings;
-using CYVIVO.Resources.WipWoRouteTasks;
 using CYVIVO.Warehouses;
 using System;
 using System.Collections.Generic;

@@ -10,7 +10,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common;
 using CYVIVO.Items;
-using CYVIVO.Core.ObjectModel;
 using CYVIVO.Resources.ProcessTechs;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.ManagedProperty;

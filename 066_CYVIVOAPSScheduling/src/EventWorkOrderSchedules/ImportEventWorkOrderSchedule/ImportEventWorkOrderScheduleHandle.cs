@@ -1,7 +1,6 @@
 namespace CYVIVO.APS.Scheduling.EventWorkOrderSchedules.ImportEventWorkOrderSchedule
 {
     using System.Collections.Generic;
-    using CYVIVO.APS.Scheduling.ImportProcessTechSchedule;
     using CYVIVO.Data;
     using CYVIVO.Common.ImportHelper;
     using CYVIVO.Data.Transaction;

@@ -1,20 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.ApsInterface;
-using CYVIVO.ApsInterface.Stocks.ProductStocks;
-using CYVIVO.APS.Common.CoreData;
-using CYVIVO.APS.ItemProperties.Resources;
 using CYVIVO.APS.Kitting.AlgorithmTemplates;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Attributes;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Demands;
 using CYVIVO.APS.Kitting.MrpAssignReports;
 using CYVIVO.APS.ProcessTechOrders;
-using CYVIVO.APS.ProductionOrders.Managements;
 using CYVIVO.APS.Scheduling.PlanTasks;
-using CYVIVO.DateHelpers;
 using CYVIVO.Items;
 using CYVIVO.Items.ProductBoms;
-using CYVIVO.Items.Resources;
 using CYVIVO.Services;
 namespace CYVIVO.APS.Scheduling.PlanTasks.Services
 {

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.Attributes;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Resources.ProcessTechTypes;

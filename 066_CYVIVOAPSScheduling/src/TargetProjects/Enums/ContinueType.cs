@@ -15,6 +15,9 @@ namespace CYVIVO.APS.Scheduling.TargetProjects.Enums
 
         [Label("连续生产")]
         IsContinuous = 1,
+
+        HasCnProduce = IsContinuous,
+        NoCnProduce = NotContinuous,
     }
 
     /// <summary>

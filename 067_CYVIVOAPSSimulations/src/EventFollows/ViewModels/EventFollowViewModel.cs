@@ -1,7 +1,6 @@
 using CYVIVO.APS.CriticalEvents;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.Domain;
-using CYVIVO.Interaction;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

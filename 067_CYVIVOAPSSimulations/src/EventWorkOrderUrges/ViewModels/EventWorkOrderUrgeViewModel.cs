@@ -1,7 +1,6 @@
 using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.DataSource;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 

@@ -7,7 +7,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using CYVIVO.Domain;
-using CYVIVO.Extensions;
 
 namespace CYVIVO.APS.Simulations.PlanManageViewModels.Configs
 {

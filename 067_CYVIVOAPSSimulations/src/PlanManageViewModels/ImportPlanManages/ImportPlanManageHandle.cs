@@ -11,7 +11,6 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Domain;
-using CYVIVO.Extensions;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Services;
 

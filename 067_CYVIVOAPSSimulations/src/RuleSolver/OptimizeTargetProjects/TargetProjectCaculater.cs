@@ -63,10 +63,10 @@ namespace CYVIVO.APS.Simulations.RuleSolver.OptimizeTargetProjects
                     case TargetType.ProductSwitchCost:
                         tc = new ProductSwitchCostCaculater(solution, js, detail);
                         break;
-                    case TargetType.FinishedTime:
+                    case TargetType.FinishTime:
                         tc = new FinishedTimeCaculater(solution, js, detail);
                         break;
-                    case TargetType.DeviceActivationRate:
+                    case TargetType.DeviceActivation:
                         tc = new DeviceActivationCaculater(solution, js, detail);
                         break;
                     case TargetType.SemiStoreCost:

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Core;
-using CYVIVO.Toolbox;
 using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
@@ -13,7 +12,6 @@ using CYVIVO.EventMessages;
 using CYVIVO.APS.Scheduling;
 using CYVIVO.Resources;
 using CYVIVO.APS.Common;
-using CYVIVO.APS.Common.EntityCustomization;
 using CYVIVO.APS.Common.BinarySorts;
 
 namespace CYVIVO.APS.Simulations.Solver.ConstraintResource

@@ -1,5 +1,3 @@
-using CYVIVO.APS.Simulations.Events.impl;
-using CYVIVO.APS.Simulations.Events.impl.EventPacks;
 using CYVIVO.APS.Simulations.Solver.Interfaces;
 
 namespace CYVIVO.APS.Simulations.Solver.Impls

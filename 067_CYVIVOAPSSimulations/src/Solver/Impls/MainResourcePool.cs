@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.Simulations.Solver.ConstraintResource;
 using CYVIVO.APS.Simulations.Solver.RuleAlgorithm;
-using CYVIVO.Base;
 using CYVIVO.Data;
 
 namespace CYVIVO.APS.Simulations.Solver.Impls

@@ -1,6 +1,5 @@
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Common.Schedulings.Attributes;
-using CYVIVO.APS.Resources;
 using CYVIVO.APS.Simulations.Solver.ConstraintResource;
 using CYVIVO.APS.Simulations.Solver.Interfaces;
 using CYVIVO.APS.Simulations.Solver.RuleAlgorithm;

@@ -6,8 +6,6 @@ using CYVIVO.APS.Simulations.Solver;
 using CYVIVO.APS.Simulations.Solver.ConstraintResource;
 using CYVIVO.APS.Simulations.Solver.Impls;
 using CYVIVO.APS.Simulations.Solver.Interfaces;
-using CYVIVO.APS.Simulations.Solver.MemTask;
-using CYVIVO.APS.Simulations.Solver.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,13 +1,10 @@
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Common.Schedulings.Attributes;
-using CYVIVO.APS.Common.Schedulings.Config;
 using CYVIVO.APS.Simulations;
 using CYVIVO.APS.Simulations.Solver.ConstraintResource;
 using CYVIVO.APS.Simulations.Solver.Impls;
 using CYVIVO.APS.Simulations.Solver.Interfaces;
-using CYVIVO.APS.Simulations.Solver.MemTask;
-using CYVIVO.APS.Simulations.Solver.Models;
 using CYVIVO.APS.Simulations.Solver.RuleAlgorithm;
 using System;
 using System.Collections.Generic;

@@ -7,11 +7,9 @@ using CYVIVO.APS.Common.Calendars;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Common.Schedulings.Attributes;
-using CYVIVO.APS.Simulations.Executor;
 using CYVIVO.APS.Simulations.Solver.ConstraintResource;
 using CYVIVO.APS.Simulations.Solver.Interfaces;
 using WaitingContainer = System.Collections.Generic.Dictionary<double, System.Collections.Generic.List<CYVIVO.APS.Simulations.Solver.ConstraintResource.TimeSegment>>;
-using CYVIVO.APS.Simulations.Services;
 
 #endregion Using
 

@@ -5,7 +5,6 @@ using CYVIVO.APS.Simulations.Solver.Interfaces;
 using CYVIVO.APS.Simulations.Solver.RuleAlgorithm;
 using CYVIVO.APS.Common.BinarySorts;
 using System.ComponentModel.DataAnnotations;
-using CYVIVO.APS.Simulations.Solver.Constraints;
 using CYVIVO.Resources.ProcessTechTypes;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Common.Schedulings.Attributes;

@@ -2,7 +2,6 @@ using CYVIVO.APS;
 using CYVIVO.APS.Common.BinarySorts;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Simulations.Solver.ConstraintResource;
-using CYVIVO.APS.Simulations.VO;
 using CYVIVO.Common;
 using CYVIVO.Core;
 using CYVIVO.Domain.Validation;

@@ -10,7 +10,6 @@ using System.Linq;
 using CYVIVO.APS.Simulations.Solver;
 using System.Linq.Expressions;
 using System.Reflection;
-using CYVIVO.Resources.Organizations;
 
 namespace CYVIVO.APS.Simulations.Solver.RuleAlgorithm
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.Simulations.Solver.ConstraintResource;
-using CYVIVO.APS.Simulations.Solver.WorkCalendar;
 
 namespace CYVIVO.APS.Simulations.Solver.RuleAlgorithm
 {

@@ -1,6 +1,5 @@
 using CYVIVO.APS.Common.BinarySorts;
 using CYVIVO.APS.Common.Tools;
-using CYVIVO.APS.Kitting.Space;
 using CYVIVO.APS.Simulations.Solver.ConstraintResource;
 using CYVIVO.Resources.ProcessTechTypes;
 using System;
@@ -348,7 +347,7 @@ namespace CYVIVO.APS.Simulations.Solver.RuleAlgorithm
             // they differ.
             if (similarity[0] != similarity[1])
             {
-                tmpFrontReserve = setTimePool.GetFrontTime(timeSegment.ResourceID, nextCompareTask, prevCompareTask);
+                tmpFrontReserve = (double)setTimePool.GetFrontTime(timeSegment.ResourceID, nextCompareTask, prevCompareTask);
             }
 
             // The result is the configured reserve less the changeover time, and never below zero;
@@ -386,7 +385,7 @@ namespace CYVIVO.APS.Simulations.Solver.RuleAlgorithm
             var similarity = setTimePool.GetBehindTimeSimilarity(timeSegment.ResourceID, nextCompareTask, prevCompareTask);
             if (similarity[0] != similarity[1])
             {
-                tmpBehindTime = setTimePool.GetBehindTime(timeSegment.ResourceID, nextCompareTask, prevCompareTask);
+                tmpBehindTime = (double)setTimePool.GetBehindTime(timeSegment.ResourceID, nextCompareTask, prevCompareTask);
             }
 
             // This is the configured behind reserve less the changeover time, and never below

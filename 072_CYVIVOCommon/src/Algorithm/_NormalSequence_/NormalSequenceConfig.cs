@@ -1,6 +1,4 @@
 using System;
-using CYVIVO.Common.CodeRules;
-using CYVIVO.Common.Helpers;
 using CYVIVO.Domain;
 using CYVIVO.JDynamics;
 using CYVIVO.Logging;

@@ -2,7 +2,6 @@ namespace CYVIVO.Common.CheckAlgorithms.Configs
 {
     using System;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.Persistence;
     using CYVIVO.ObjectModel;
 
     /// <summary>

@@ -63,7 +63,7 @@ namespace CYVIVO.Common.Configs.Global
         }
     }
 
-    [CYVIVO.ApplicationModel.IgnoreProxy]
+    [IgnoreProxy]
     public class GlobalConfigRepository : EntityRepository<GlobalConfigRepository, GlobalConfig>
     {
         private static object syncLocker = new object();

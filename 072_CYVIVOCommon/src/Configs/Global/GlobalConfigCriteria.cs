@@ -9,7 +9,6 @@ namespace CYVIVO.Common.Configs.Global
     using ManagedProperty;
     using CYVIVO.ObjectModel;
     using System.Linq.Expressions;
-    using CYVIVO.Domain.Persistence;
     using CYVIVO.Services;
     using CYVIVO.Domain.Validation;
 
@@ -84,7 +83,7 @@ namespace CYVIVO.Common.Configs.Global
                     continue;
 
                 // Stored values are keyed by the config type's qualified name under the "G" scope.
-                var oldConfig = AppRuntime.Service.Resolve<ConfigController>().GetValue(item.Config.GetType().GetQualifiedName(), "G");
+                var oldConfig = AppRuntime.Service.Resolve<ConfigController>().GetValue(item.Config.GetType().GetQualifiedName(), "G", null);
 
                 if (oldConfig.IsNotEmpty())
                 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.ServiceModel;
 using CYVIVO.Security;
 using CYVIVO.Domain.Serialization.Json;
 
@@ -67,7 +66,7 @@ namespace CYVIVO.Common.Configs.Module
                 return list;
             }
 
-            var s = RF.GetAll<ModuleConfig>();
+            IEnumerable<ModuleConfig> s = RF.GetAll<ModuleConfig>();
             if (EntityType.IsNotEmpty())
             {
                 s = s.Where(p => p.EntityType == EntityType || p.EntityType?.Contains(EntityType + ",") == true);

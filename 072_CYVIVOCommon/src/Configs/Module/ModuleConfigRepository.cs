@@ -1,16 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.ApplicationModel;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Serialization.Json;
 using CYVIVO.Modules;
 using CYVIVO.Security;
-using CYVIVO.ServiceModel;
+using System.Reflection;
 
 namespace CYVIVO.Common.Configs.Module
 {
-	[CYVIVO.ApplicationModel.IgnoreProxy]
+	[IgnoreProxy]
     public class ModuleConfigRepository : EntityRepository
     {
         /// <summary>

@@ -4,6 +4,7 @@ using CYVIVO.Api;
 using CYVIVO.Security;
 using System;
 using CYVIVO.Utils;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Core.Common.Controllers
 {

@@ -15,6 +15,7 @@ using CYVIVO.WorkFlow.Base.FlowDefinitions;
 using CYVIVO.WorkFlow.Base.FlowInstances;
 using CYVIVO.WorkFlow.Interfaces;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using CYVIVO.DataTrace.Activities.Core;
 using CYVIVO.WorkFlow.Base.Common.Models;
 using CYVIVO.Items.Items;

@@ -1,8 +1,6 @@
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.CriteriaModel;
-using CYVIVO.DataAccess;
 using Inf = CYVIVO.ERPInterface.Common.InfDataEntitys.Download;
 
 namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download

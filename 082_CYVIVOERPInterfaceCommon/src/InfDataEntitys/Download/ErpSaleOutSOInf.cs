@@ -2,7 +2,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Utilities;
 namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download
 {
     /// <summary>

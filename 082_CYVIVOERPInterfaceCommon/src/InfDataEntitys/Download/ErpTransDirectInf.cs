@@ -1,10 +1,7 @@
 using System;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Data;
-using CYVIVO.ObjectModel.Reflection;
 using CYVIVO.Domain;
 using System.ComponentModel.DataAnnotations;
-using CYVIVO.Core.Data;
 
 
 namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download

@@ -97,7 +97,7 @@ namespace CYVIVO.EventMessages.MES.DispatchTasks
         /// <summary>
         /// This is null when no inspection applies to the line.
         /// </summary>
-        public Common.InspectionResult? InspectionResult { get; set; }
+        public CYVIVO.Common.InspectionResult? InspectionResult { get; set; }
         /// <summary>
         /// 工作组Id
         /// </summary>

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.Services.Configs;
 
 namespace CYVIVO.MES.BurnRecords.Configs
 {

@@ -1,8 +1,6 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Context;
 using CYVIVO.Domain;
-using CYVIVO.ExceptionHandler;
-using CYVIVO.Importing;
 using CYVIVO.ObjectModel;
 using CYVIVO.Util;
 using System;

@@ -23,6 +23,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using WorkOrder = CYVIVO.MES.WorkOrders.WorkOrder;
+using WorkOrderBom = CYVIVO.MES.WorkOrders.WorkOrderBom;
 
 namespace CYVIVO.MES.Interfaces.ApsTasks
 {

@@ -11,6 +11,7 @@ using CYVIVO.EventMessages.Release;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Services;
 using Newtonsoft.Json;
+using WorkOrder = CYVIVO.MES.WorkOrders.WorkOrder;
 
 namespace CYVIVO.MES.Interfaces.ApsTasks
 {

@@ -1,18 +1,13 @@
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.ZENNOTIA.LawnRoller;
-using CYVIVO.ZENNOTIA.LawnRoller.Enums;
 using CYVIVO.Common.Configs;
-using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.Items;
-using CYVIVO.MES.Barcodes;
 using CYVIVO.MES.LawnWorkOrders.Configs;
 using CYVIVO.MES.ProductionDesigns;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.SO;
 using System;
 
 namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes

@@ -1,15 +1,11 @@
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.Defects;
 using CYVIVO.Items;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.MES.Barcodes;
-using CYVIVO.MES.Extensions;
 using CYVIVO.MES.LawnWorkOrders.Configs;
 using CYVIVO.MES.ProductionDesigns;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MetaModel;
-using CYVIVO.SO;
 using P = CYVIVO.MES.ProductionNotes.ProductionNote;
 
 namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes

@@ -145,6 +145,7 @@ using StringExtension = System.StringExtension;
 using SystemExtension = System.SystemExtension;
 using EntityQueryerExtension = CYVIVO.Domain.EntityQueryerExtension;
 using DecimalExtension = System.DecimalExtension;
+using CYVIVO.WMS.Interfaces;
 
 namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
 {

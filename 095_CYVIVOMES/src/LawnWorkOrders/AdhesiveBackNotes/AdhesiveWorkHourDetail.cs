@@ -1,19 +1,12 @@
 using System;
 using System.Linq.Expressions;
-using CYVIVO.Base;
-using CYVIVO.ZENNOTIA.BaseData.KeyIdNames;
-using CYVIVO.ZENNOTIA.BaseData.ProductionNoteNames;
-using CYVIVO.CSM.CustomerOrders;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Tech;
-using CYVIVO.Tech.Commons;
-using CYVIVO.Tech.Routes;
 using CYVIVO.Resources.Employees;
-using CYVIVO.ESop.WorkHours;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes

@@ -1,7 +1,6 @@
 namespace CYVIVO.MES.LawnWorkOrders.Printables
 {
     using CYVIVO.Common.Prints;
-    using CYVIVO.Core.Factorys;
     using CYVIVO.Core.Items;
     using CYVIVO.Domain;
     using CYVIVO.MES.ProductionNotes;

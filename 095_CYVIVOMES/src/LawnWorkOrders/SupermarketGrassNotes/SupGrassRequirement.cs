@@ -1,5 +1,4 @@
 using CYVIVO.ZENNOTIA.BaseData;
-using CYVIVO.MES.Base;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;

@@ -5,13 +5,7 @@ using CYVIVO.ObjectModel;
 using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 using System.ComponentModel.DataAnnotations;
-using CYVIVO.MES.Base;
 using CYVIVO.MES.ProductionDesigns;
-using CYVIVO.MES.ProductionReports;
-using CYVIVO.MES.ProductBars;
-using CYVIVO.MES.AodProdTrades;
-using CYVIVO.MES.Inspections;
-using CYVIVO.MES.ProdInputOutputs;
 using CYVIVO.Common.Configs;
 using CYVIVO.MES.LawnWorkOrders.Configs;
 

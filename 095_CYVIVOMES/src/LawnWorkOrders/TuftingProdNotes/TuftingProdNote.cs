@@ -1,16 +1,9 @@
 using System;
 
 using CYVIVO.Common;
-using CYVIVO.Common.CodeRules;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Content;
-using CYVIVO.Common.Intl;
-using CYVIVO.Common.Metadata;
-using CYVIVO.Common.Querying;
-using CYVIVO.Common.Querying.Linq;
 using CYVIVO.Domain;
 using CYVIVO.MES.LawnWorkOrders.Configs;
-using CYVIVO.MES.LawnWorkOrders.Type;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.MES.WorkOrders;

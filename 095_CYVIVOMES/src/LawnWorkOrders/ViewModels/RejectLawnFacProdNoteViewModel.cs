@@ -3,8 +3,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Intl;
-using CYVIVO.WMS.INV.Entities;
 using CYVIVO.MES.ProductionNotes.Enum;
 
 namespace CYVIVO.MES.LawnWorkOrders.ViewModels

@@ -1,4 +1,3 @@
-using CYVIVO.EMS.ScadaDataCollects;
 using System;
 
 namespace CYVIVO.MES.ProductBatchRecipes.Data

@@ -3,7 +3,6 @@ using CYVIVO.Common.NumberRules;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.MES.Equipments;
 using System;
 using CYVIVO.Common.Prints;
 using CYVIVO.Warehouses;

@@ -1,25 +1,14 @@
-using CYVIVO.Common.Barcodes;
-using CYVIVO.Common.Barcodes.Printables;
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;
-using CYVIVO.MES.ProductDegrees;
-using CYVIVO.MES.ProductDegrees.Controllers;
-using CYVIVO.MES.ProductionNotes.Controllers;
-using CYVIVO.MES.ProductionNotes.VOs;
 using CYVIVO.MES.LawnWorkOrders;
-using CYVIVO.MES.Utils;
 using CYVIVO.Resources.Employees;
-using CYVIVO.SO;
-using CYVIVO.SO.SaleOrders;
 using CYVIVO.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.Core.Items;
-using CYVIVO.Defects;
 using CYVIVO.Items;
-using CYVIVO.Resources.Operators;
 
 namespace CYVIVO.MES.ProductionNotes.Printables
 {

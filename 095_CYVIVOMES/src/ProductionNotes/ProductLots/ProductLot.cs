@@ -3,13 +3,12 @@ using CYVIVO.Common.Configs;
 using CYVIVO.CSM;
 using CYVIVO.Domain;
 using CYVIVO.Items;
-using CYVIVO.MES.ProductionNotes.Processors;
-using CYVIVO.MES.Workers;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.ProductionNotes.ProductLots.Configs;
+using CYVIVO.Core.Processs.Enums;
 
 namespace CYVIVO.MES.ProductionNotes.ProductLots
 {

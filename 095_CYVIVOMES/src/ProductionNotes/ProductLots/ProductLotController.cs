@@ -50,7 +50,7 @@ namespace CYVIVO.MES.ProductionNotes.ProductLots
 	///<summary>
 	///控制器ProductLotController。
 	///</summary>
-    public class ProductLotController : CYVIVO.Domain.DomainController
+    public class ProductLotController : CYVIVO.DomainController
     {
 
         /// <summary>

@@ -1,13 +1,9 @@
 using CYVIVO.MES.ProductionNotes.Enum;
-using CYVIVO.Data.Mapping;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.AccessControl;
-using CYVIVO.MetaModel.Computation;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Spatial;
 using CYVIVO.Warehouses;
 using System;
 

@@ -2,7 +2,6 @@ using System;
 using CYVIVO.Common.Attachments;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.DataModel;
 
 namespace CYVIVO.MES.ProductionNotes.ProductionNoteAttachments
 {

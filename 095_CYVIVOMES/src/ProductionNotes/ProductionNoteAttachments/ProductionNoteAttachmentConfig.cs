@@ -1,6 +1,4 @@
 using CYVIVO.Common.Attachments;
-using CYVIVO.DataModel.Creation;
-using CYVIVO.DataModel.Query;
 using CYVIVO.Domain;
 
 namespace CYVIVO.MES.ProductionNotes.ProductionNoteAttachments

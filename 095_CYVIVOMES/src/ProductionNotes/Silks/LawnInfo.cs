@@ -1,9 +1,7 @@
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;
-using CYVIVO.ML;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.ValidationHelper;
 using System;
 
 namespace CYVIVO.MES.ProductionNotes.Silks

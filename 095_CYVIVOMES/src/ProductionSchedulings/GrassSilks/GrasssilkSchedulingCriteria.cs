@@ -1,13 +1,10 @@
 using System;
-using CYVIVO.Base;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Core;
 using CYVIVO.Services;
-using CYVIVO.Base.Data;
-using CYVIVO.Base.Exceptions;
 
 namespace CYVIVO.MES.ProductionSchedulings.GrassSilks
 {

@@ -3,21 +3,12 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;
 using CYVIVO.Configuration;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Partners;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using System.ComponentModel.Sorting;
-using CYVIVO.Core.Items.Descriptors;
-using CYVIVO.Core.Configuration.BaseData;
 using CYVIVO.Core.Enums;
-using CYVIVO.Enums;
-using CYVIVO.WebServices;
-using CYVIVO.Core.MetaExtension;
 using CYVIVO.WMS.Receipt;
-using CYVIVO.Core.WorkCenters;
 using CYVIVO.Core.Warehouses;
-using CYVIVO.Core.Configuration;
 using CYVIVO.MES.ProductionSchedulings.Configs;
 
 namespace CYVIVO.MES.ProductionSchedulings.Twistings {

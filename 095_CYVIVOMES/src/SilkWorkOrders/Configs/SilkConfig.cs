@@ -7,7 +7,6 @@ using System.ComponentModel.DataAnnotations;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Items;
-using CYVIVO.WMS.Warehouses;
 
 namespace CYVIVO.MES.SilkWorkOrders.Configs
 {

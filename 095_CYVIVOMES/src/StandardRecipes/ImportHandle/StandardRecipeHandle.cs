@@ -1,6 +1,5 @@
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.Domain;
-using CYVIVO.EMS.ScadaDataCollects;
 using CYVIVO.Items;
 using CYVIVO.Items.ItemGroups;
 using CYVIVO.MES.ProductBatchRecipes;

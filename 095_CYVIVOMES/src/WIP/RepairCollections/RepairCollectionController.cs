@@ -25,6 +25,7 @@ using CYVIVO.Tech.Processs;
 using CYVIVO.Utils;
 using CYVIVO.EventMessages.MES.Barcodes;
 using Barcode = CYVIVO.Barcodes.Barcode;
+using WorkOrder = CYVIVO.MES.WorkOrders.WorkOrder;
 
 namespace CYVIVO.MES.WIP.RepairCollections
 {

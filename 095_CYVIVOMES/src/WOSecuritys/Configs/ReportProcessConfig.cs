@@ -1,6 +1,5 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.ObjectModel;
-using CYVIVO.Systems;
 using CYVIVO.Domain;
 using CYVIVO.Tech.Processs;
 using System;

@@ -1,7 +1,5 @@
 using System;
 using CYVIVO.Common;
-using CYVIVO.CSM.Entities;
-using CYVIVO.CSM.Models;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

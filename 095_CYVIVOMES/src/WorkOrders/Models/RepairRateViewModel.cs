@@ -2,19 +2,9 @@ using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using CYVIVO.Common;
-using CYVIVO.CSM.Entities;
-using CYVIVO.CSM.Models;
-using CYVIVO.Defects.Entities;
 using CYVIVO.Domain;
-using CYVIVO.Inventory.Entities;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MES.Plans.Models;
 using CYVIVO.MetaModel;
-using CYVIVO.Montage.WorkOrders.Models;
-using CYVIVO.Montage.WorkOrders.Models.VisualAssemblys;
-using CYVIVO.Tech.Entities;
-using CYVIVO.VerTechs.Entities;
-using CYVIVO.WMS.Entities;
 using CYVIVO.ObjectModel;
 
 

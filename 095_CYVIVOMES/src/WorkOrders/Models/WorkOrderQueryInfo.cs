@@ -8,7 +8,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.View.AppBuilding;
 
 
 namespace CYVIVO.MES.WorkOrders.Models

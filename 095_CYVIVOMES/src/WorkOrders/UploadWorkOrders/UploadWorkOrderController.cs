@@ -1,4 +1,3 @@
-using CYVIVO.Core.Users;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Domain;
 using System;

@@ -3,25 +3,18 @@ using CYVIVO;
 using CYVIVO.EventMessages;
 using CYVIVO.Services;
 using CYVIVO.Domain;
-using CYVIVO.Core.Log;
 using CYVIVO.ObjectModel;
-using CYVIVO.EventMessages.CYVIVOLabelPrintSrv;
 using CYVIVO.CSM;
 using CYVIVO.Common;
-using CYVIVO.Core.DataBase;
-using CYVIVO.Methods.BatchManagement;
 using CYVIVO.QMS.Common;
-using CYVIVO.EventMessages.BarcodeLabels;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Packages.Packings;
 using CYVIVO.QMS.Processes;
 using CYVIVO.MetaModel;
-using CYVIVO.EventMessages.RouteProcess;
 using Newtonsoft.Json;
 using System.Data.SqlClient;
-using CYVIVO.EventMessages.GrassSilks;
 
 namespace CYVIVO.QMS.QualityExceptions.GrassSilks
 {

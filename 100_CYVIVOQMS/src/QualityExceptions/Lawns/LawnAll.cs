@@ -5,11 +5,8 @@ using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Tech.Database;
 using CYVIVO.QMS;
 using CYVIVO.MES.LawnWorkOrders;
-using CYVIVO.CSM.OutboundDelivery;
-using CYVIVO.AccessControl;
 using CYVIVO.EventMessages;
 
 namespace CYVIVO.QMS.QualityExceptions.Lawns

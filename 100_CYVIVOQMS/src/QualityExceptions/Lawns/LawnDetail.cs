@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.ComponentModel;
 using CYVIVO.Domain;
-using CYVIVO.ORM;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Rbac;
@@ -11,18 +10,12 @@ using System.ComponentModel.DataAnnotations.Schema;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.MES.ProductionVolumes;
 using CYVIVO.Items;
-using CYVIVO.Interfaces.WorkBenchs.QualityExceptions.DomainModels.Enums;
 using CYVIVO.Items.Items.Enums;
 using CYVIVO.EventMessages;
 using CYVIVO.Common;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Rbac.Authentications;
 using CYVIVO.Items.Item.Enums;
-using CYVIVO.Interfaces.WorkBenchs.QualityExceptions.DomainModels;
-using CYVIVO.Enum;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.Api.Common;
-using CYVIVO.MES.MachineConfiguration;
 
 namespace CYVIVO.QMS.QualityExceptions.Lawns
 {

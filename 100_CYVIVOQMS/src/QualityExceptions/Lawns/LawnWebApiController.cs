@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.WebApplication;
 using CYVIVO.Domain;
 using CYVIVO.Api;
 using CYVIVO.Common;

@@ -1,14 +1,10 @@
 using System;
 using CYVIVO.Core.Inspections;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Audit;
-using CYVIVO.Data.SqlClient;
-using CYVIVO.Domain.Services;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.H2Orm;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
 using CYVIVO.QMS.Configs;

@@ -5,6 +5,7 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using System;
+using CYVIVO.Resources.Employees;
 
 namespace CYVIVO.QMS.StdInspectionTimeSettings.ViewModels
 {

@@ -1,7 +1,6 @@
 using CYVIVO.Security.Authentications;
 using CYVIVO.Services;
 using CYVIVO.Rbac.Users;
-using CYVIVO.Common.Dependency;
 using CYVIVO.Security;
 
 namespace CYVIVO.Rbac.Security.Authenticates

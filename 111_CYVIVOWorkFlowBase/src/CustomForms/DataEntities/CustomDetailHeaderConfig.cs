@@ -2,8 +2,6 @@ using CYVIVO.Domain;
 using CYVIVO.WorkFlow.Base.FlowInstances;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ServiceProcess;
-using CYVIVO.Transactions;
 
 namespace CYVIVO.WorkFlow.Base.CustomForms.DataEntities
 {

@@ -1,6 +1,5 @@
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ServiceProcess;
 
 namespace CYVIVO.WorkFlow.Base.CustomForms.DataEntities
 {

@@ -1,18 +1,13 @@
 using CYVIVO.Core.Common;
 using CYVIVO.IQC.IqcBills;
-using CYVIVO.WorkFlow.Base.Common.Events;
 using System;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.WorkFlows.QMS.UnqualifiedAudit;
-using CYVIVO.EventMessages.WorkFlows.QMS.UnqualifiedAudit.Messages;
 using CYVIVO.Items;
 using CYVIVO.QMS.Common;
 using CYVIVO.WorkFlow.Base.Common;
-using CYVIVO.Common.Authoriztions;
-using CYVIVO.Common.Documents;
 using CYVIVO.EventMessages.WorkFlows;
-using CYVIVO.Logistics.StockInOuts;
 using CYVIVO.MetaModel;
 using CYVIVO.Warehouses;
 

@@ -1,4 +1,3 @@
-using CYVIVO.Base;
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Domain;

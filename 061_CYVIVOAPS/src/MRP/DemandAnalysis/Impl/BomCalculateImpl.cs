@@ -1,5 +1,4 @@
 using CYVIVO.APS.DemandAnalysis;
-using CYVIVO.APS.Kitting.MaterialManagements;
 using CYVIVO.APS.MRP.DemandAnalysis.Base;
 using CYVIVO.APS.MRP.DemandAnalysis.Impl;
 using CYVIVO.APS.MRP.DemandAnalysis.Rules;

@@ -1,5 +1,4 @@
 using CYVIVO.APS.Common.MrpDatas;
-using CYVIVO.APS.Kitting.MaterialManagements;
 using CYVIVO.APS.MRP.DemandAnalysis.Impl;
 using CYVIVO.APS.MRP.DemandAnalysis.Rules;
 using CYVIVO.APS.MRP.DemandAssignPrograms;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.Common.MrpDatas;
-using CYVIVO.APS.Kitting.DemandDatas;
 using CYVIVO.APS.Kitting.RealtimeInventorys;
 using CYVIVO.APS.Kitting.SupplyOnways;
 using CYVIVO.APS.MRP.DemandAnalysis.Base;

@@ -6,6 +6,7 @@ using CYVIVO.APS.Kitting.MrpAssignReports;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CYVIVO.APS.Kitting.AlgorithmTemplates.Interfaces;
 
 namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl.Assigns
 {

@@ -443,12 +443,12 @@ namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download.Receipts
 		/// <summary>
 		/// Asn
 		/// </summary>
-		public static readonly RefEntityProperty<Asn> AsnProperty = P<SpecialBusinessInf>.RegisterRef(e => e.Asn, AsnIdProperty);
+		public static readonly RefEntityProperty<CYVIVO.WMS.Receipt.Asn> AsnProperty = P<SpecialBusinessInf>.RegisterRef(e => e.Asn, AsnIdProperty);
 		/// <summary>
 		/// This reference shares its key with AsnIdProperty, so assigning either Asn or AsnId
 		/// changes the same stored column.
 		/// </summary>
-		public Asn Asn
+		public CYVIVO.WMS.Receipt.Asn Asn
 		{
 			get { return GetRefEntity(AsnProperty); }
 			set { SetRefEntity(AsnProperty, value); }

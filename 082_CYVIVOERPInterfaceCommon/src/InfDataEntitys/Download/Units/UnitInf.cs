@@ -1,4 +1,3 @@
-using CYVIVO.CommonExpression;
 using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;

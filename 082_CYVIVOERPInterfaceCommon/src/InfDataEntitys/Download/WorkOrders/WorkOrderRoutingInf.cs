@@ -1,6 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Entity;
-using CYVIVO.EntityInterfaces;
 using CYVIVO.ObjectModel;
 using System;
 

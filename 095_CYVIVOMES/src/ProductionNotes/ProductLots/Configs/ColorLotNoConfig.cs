@@ -1,8 +1,6 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.Parameter;
-using CYVIVO.Parameter.DataProviders;
 using CYVIVO.Common;
 using System.ComponentModel;
 using CYVIVO.ManagedProperty;

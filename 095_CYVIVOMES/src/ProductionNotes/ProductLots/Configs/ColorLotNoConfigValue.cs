@@ -1,11 +1,8 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Queries.Providers;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Meta;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
-using CYVIVO.Parameter;
 using CYVIVO.Common.NumberRules;
 
 using CYVIVO.Core;

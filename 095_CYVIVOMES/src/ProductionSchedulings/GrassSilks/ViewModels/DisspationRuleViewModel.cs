@@ -1,16 +1,10 @@
 using System;
-using CYVIVO.Base;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using System.Linq.Expressions;
 using CYVIVO.Services;
 using CYVIVO.ObjectModel;
-using CYVIVO.Base.RBAC.Model;
-using CYVIVO.Base.Data;
-using CYVIVO.Base.Exceptions;
 using CYVIVO.MES.ProductionSchedulings.GrassSilks;
-using CYVIVO.ESop.Document;
-using static CYVIVO.MES.ProductionSchedulings.Constants;
 
 namespace CYVIVO.MES.ProductionSchedulings.Grasssilks.ViewModels
 {

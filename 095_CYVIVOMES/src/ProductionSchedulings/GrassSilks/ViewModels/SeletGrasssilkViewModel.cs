@@ -1,12 +1,9 @@
 using System;
-using CYVIVO.Base;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using System.Linq.Expressions;
 using CYVIVO.Services;
 using CYVIVO.ObjectModel;
-using CYVIVO.Base.RBAC.Model;
-using CYVIVO.Base.Data;
 using CYVIVO.MES.ProductionSchedulings.GrassSilks;
 
 namespace CYVIVO.MES.ProductionSchedulings.Grasssilks.ViewModels

@@ -6,8 +6,6 @@ using CYVIVO.MES.WOSecuritys;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Utils;
 using DBQuery = CYVIVO.Domain.DB;
-using CYVIVO.MES.Products;
-using CYVIVO.Domain.Exceptions;
 using CYVIVO.Packages;
 using CYVIVO.MES.WIP.Security.Configs;
 using CYVIVO.Tech.Stations;

@@ -1,10 +1,7 @@
 using System;
 using System.ComponentModel;
-using CYVIVO.MES.LabelPrinting;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.MES.Common;
-using CYVIVO.MES.ErrorInformations;
 
 namespace CYVIVO.MES.WIP.Security.Prints
 {

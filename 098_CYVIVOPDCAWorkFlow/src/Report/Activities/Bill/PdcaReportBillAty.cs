@@ -98,7 +98,7 @@ namespace CYVIVO.PDCA.WorkFlow.Report.Activities.Bill
     }
 
     [Serializable]
-    public class PdcaReportBillVariable : Common.WorkFlow.Models.VariableBase
+    public class PdcaReportBillVariable : CYVIVO.Common.WorkFlow.Models.VariableBase
     {
         /// <summary>
         /// Ids are doubles throughout the flow, which matches the type check used when handling

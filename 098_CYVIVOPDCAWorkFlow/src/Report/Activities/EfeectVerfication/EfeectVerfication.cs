@@ -62,8 +62,8 @@ namespace CYVIVO.PDCA.WorkFlow.Report.Activities.EfeectVerfication
 
         // Defaults to requiring every assigned handler to finish before the flow moves on; the
         // other option advances after any single handler finishes.
-        [ActivityInput(Label = "处理方式", DefaultValue = WorkFlow.Core.ActivityProperty.ActivityPassType.全部, UIHint = ActivityInputUIHints.Dropdown, OptionsProvider = typeof(WorkFlow.Core.ActivityProperty.ActivityPassTypeOptionsProvider), Hint = "全部: 所有处理方式人处理完毕进入下一节点. 任何一个: 其中一个处理方式人处理完毕进入下一节点.", Order = -1)]
-        public override WorkFlow.Core.ActivityProperty.ActivityPassType passType { get; set; }
+        [ActivityInput(Label = "处理方式", DefaultValue = CYVIVO.WorkFlow.Core.ActivityProperty.ActivityPassType.All, UIHint = ActivityInputUIHints.Dropdown, OptionsProvider = typeof(CYVIVO.WorkFlow.Core.ActivityProperty.ActivityPassTypeOptionsProvider), Hint = "全部: 所有处理方式人处理完毕进入下一节点. 任何一个: 其中一个处理方式人处理完毕进入下一节点.", Order = -1)]
+        public override CYVIVO.WorkFlow.Core.ActivityProperty.ActivityPassType passType { get; set; }
 
         [ActivityInput(Label = "列表视图", DefaultValue = false, UIHint = ActivityInputUIHints.Checkbox, Order = -1)]
         public override bool isListView { get; set; }

@@ -6,7 +6,6 @@ using CYVIVO.QMS.Common;
 using CYVIVO.Services;
 using CYVIVO.Core.Inspections;
 using System.ComponentModel;
-using CYVIVO.Core.WO.Orders;
 
 namespace CYVIVO.IQC.Standards
 {

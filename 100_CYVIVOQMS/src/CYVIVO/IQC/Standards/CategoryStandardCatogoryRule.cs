@@ -7,7 +7,6 @@ using CYVIVO.Items.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
 using CYVIVO.Items;
-using CYVIVO.Application;
 using System.Linq;
 
 namespace CYVIVO.IQC.Standards

@@ -5,7 +5,6 @@ using CYVIVO.QMS.Standards;
 using CYVIVO.Core.Inspections;
 using System.ComponentModel;
 using CYVIVO.MetaModel;
-using CYVIVO.Application;
 using CYVIVO.QMS.SamplingPlans;
 
 namespace CYVIVO.IQC.Standards

@@ -5,7 +5,6 @@ using CYVIVO.Domain;
 using System.ComponentModel;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
-using CYVIVO.Application;
 
 namespace CYVIVO.IQC.Standards
 {

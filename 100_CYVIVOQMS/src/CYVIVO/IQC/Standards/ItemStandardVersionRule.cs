@@ -4,7 +4,6 @@ using CYVIVO.Domain;
 using System.ComponentModel;
 using CYVIVO.QMS.Common;
 using CYVIVO.MetaModel;
-using CYVIVO.Application;
 using CYVIVO.Services;
 using CYVIVO.Core.Common;
 

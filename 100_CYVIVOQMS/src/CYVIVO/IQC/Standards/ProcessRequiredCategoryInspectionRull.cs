@@ -1,9 +1,7 @@
 using System.ComponentModel;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Application;
 using CYVIVO.QMS.Standards;
-using CYVIVO.Extensibility;
 using CYVIVO.QMS.SamplingPlans;
 using System.Linq;
 using CYVIVO.Resources;

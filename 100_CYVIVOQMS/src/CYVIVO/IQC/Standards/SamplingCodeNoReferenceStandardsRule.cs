@@ -5,7 +5,6 @@ using CYVIVO.QMS.SamplingPlans;
 using CYVIVO.QMS.Standards;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
-using CYVIVO.Application;
 
 namespace CYVIVO.IQC.Standards
 {

@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.Items;
 using CYVIVO.QMS.Standards;
-using CYVIVO.QMS.Standards.IServices;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 using System.ComponentModel;

@@ -2,7 +2,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.QMS.Standards;
-using CYVIVO.QMS.Standards.IServices;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 using System.ComponentModel;

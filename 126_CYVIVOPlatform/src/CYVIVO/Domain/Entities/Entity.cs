@@ -63,11 +63,15 @@ namespace CYVIVO.Domain
         Enabled = 0, Active = 0, Available = 0, Valid = 0, Effective = 0, Actived = 0, Activited = 0, Using = 0, Usable = 0, 可用 = 0, 生效 = 0,
         /// <summary>正常（可用）</summary>
         Normal = 0,
+        /// <summary>已激活（可用）</summary>
+        Activated = 0,
         [Label("禁用")]
         Disable = 1,
         Disabled = 1, Unavailable = 1, Inactive = 1, Invalid = 1, DisEnable = 1, Deactived = 1, Unused = 1, 禁用 = 1, 无效 = 1,
         /// <summary>关闭（禁用）</summary>
         Off = 1,
+        /// <summary>同 Disable 的其它写法：未激活、停用、作废（不再使用，记录保留）</summary>
+        DisAble = 1, Deactive = 1, Unactived = 1, Inactivated = 1, Forbidden = 1, Obsolete = 1, Obsoleted = 1, Discontinued = 1,
         /// <summary>已删除（逻辑删除，记录保留）</summary>
         [Label("已删除")]
         Deleted = 2,

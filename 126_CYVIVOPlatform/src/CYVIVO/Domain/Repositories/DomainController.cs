@@ -3,10 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Data;
+using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
 using CYVIVO.Domain.Query;
 
-namespace CYVIVO.Domain
+namespace CYVIVO
 {
     /// <summary>
     /// 领域控制器的基类：查询、保存实体；由服务容器创建，公开的虚方法可由数据门户调用
@@ -83,7 +84,10 @@ namespace CYVIVO.Domain
         /// <summary>多语言格式化：先翻译格式串，再用参数格式化，同 <c>format.L10nFormat(args)</c></summary>
         protected static string L10nFormat(string format, params object[] args) => format.L10nFormat(args);
     }
+}
 
+namespace CYVIVO.Domain
+{
     /// <summary>
     /// 只读查询的入口
     /// </summary>

@@ -45,7 +45,7 @@ namespace CYVIVO.MetaModel
         /// </summary>
         public string DisplayMember
         {
-            get => _displayMember ?? (_displayMember = ((CYVIVO.ObjectModel.DisplayMemberAttribute)Attribute.GetCustomAttribute(this.EntityType, typeof(CYVIVO.ObjectModel.DisplayMemberAttribute), true))?.DisplayMember);
+            get => _displayMember ?? (_displayMember = ((CYVIVO.ObjectModel.DisplayMemberAttribute)Attribute.GetCustomAttributes(this.EntityType, typeof(CYVIVO.ObjectModel.DisplayMemberAttribute), true).FirstOrDefault())?.DisplayMember);
             set => _displayMember = value;
         }
         private string _displayMember;

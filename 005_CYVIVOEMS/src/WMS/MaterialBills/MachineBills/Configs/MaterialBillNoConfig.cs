@@ -1,12 +1,10 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.EMS.Configs;
-using CYVIVO.Configs;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using System;
 using System.Linq.Expressions;
-using CYVIVO.ValueModel;
 using CYVIVO.MetaModel;
 using System.ComponentModel;
 

@@ -1,5 +1,3 @@
-using CYVIVO.EMS.WMS.Items;
-using CYVIVO.EMS.WMS.Warehouses;
 using CYVIVO.Warehouses;
 using System;
 

@@ -1,4 +1,3 @@
-using CYVIVO.WMS.Shipment.Delivery;
 
 namespace CYVIVO.WMS.Receipt.Receipt.Service.UploadErp.MaterialReturn;
 

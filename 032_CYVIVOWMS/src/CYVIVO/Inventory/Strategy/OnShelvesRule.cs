@@ -1,0 +1,64 @@
+using System;
+using CYVIVO.Domain;
+using CYVIVO.ManagedProperty;
+using CYVIVO.MetaModel;
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.Inventory.Strategy
+{
+    /// <summary>
+    /// 上架规则。<br />
+    /// Rule that picks the storage location where received goods are put away.
+    /// </summary>
+    [Serializable]
+    [RootEntity]
+    [DisplayMember("Name")]
+    [Label("上架规则")]
+    public class OnShelvesRule : DataEntity
+    {
+        [Label("编码")]
+        [Required]
+        [MaxLength(80)]
+        public static readonly Property<string> CodeProperty = P<OnShelvesRule>.Register(e => e.Code);
+        /// <summary>
+        /// 编码
+        /// </summary>
+        public string Code
+        {
+            get { return GetProperty(CodeProperty); }
+            set { SetProperty(CodeProperty, value); }
+        }
+
+        [Label("名称")]
+        [Required]
+        [MaxLength(200)]
+        public static readonly Property<string> NameProperty = P<OnShelvesRule>.Register(e => e.Name);
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name
+        {
+            get { return GetProperty(NameProperty); }
+            set { SetProperty(NameProperty, value); }
+        }
+
+        [Label("状态")]
+        public static readonly Property<State> StateProperty = P<OnShelvesRule>.Register(e => e.State);
+        /// <summary>
+        /// 状态：只有可用的规则会被选中。
+        /// </summary>
+        public State State
+        {
+            get { return GetProperty(StateProperty); }
+            set { SetProperty(StateProperty, value); }
+        }
+    }
+
+    internal class OnShelvesRuleConfig : EntityConfig<OnShelvesRule>
+    {
+        protected override void ConfigMeta()
+        {
+            Meta.MapTable().MapAllProperties();
+        }
+    }
+}

@@ -1,0 +1,116 @@
+using System;
+using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
+using SNState = CYVIVO.WMS.Common.SNState;
+
+namespace CYVIVO.WMS.Labels
+{
+    /// <summary>
+    /// 序列号的基础数据：序列号、状态、所属包装标签（批次、数量、上级条码）、仓库与物料。
+    /// PackingLabelSnDao 按序列号表连包装标签表投影出这些字段。
+    /// </summary>
+    [Serializable]
+    public class LabelSnBaseData
+    {
+        /// <summary>
+        /// 序列号Id
+        /// </summary>
+        public double Id { get; set; }
+
+        /// <summary>
+        /// 序列号
+        /// </summary>
+        public string Sn { get; set; }
+
+        /// <summary>
+        /// 序列号状态
+        /// </summary>
+        public SNState SNState { get; set; }
+
+        /// <summary>
+        /// 包装标签Id
+        /// </summary>
+        public double PackingLabelId { get; set; }
+
+        /// <summary>
+        /// 仓库Id
+        /// </summary>
+        public double? WarehouseId { get; set; }
+
+        /// <summary>
+        /// 物料Id
+        /// </summary>
+        public double ItemId { get; set; }
+
+        /// <summary>
+        /// 物料扩展属性
+        /// </summary>
+        public string ItemExtProp { get; set; }
+
+        /// <summary>
+        /// 物料扩展属性名称
+        /// </summary>
+        public string ItemExtPropName { get; set; }
+
+        /// <summary>
+        /// 批次号
+        /// </summary>
+        public string Lot { get; set; }
+
+        /// <summary>
+        /// 数量
+        /// </summary>
+        public decimal Qty { get; set; }
+
+        /// <summary>
+        /// 上级条码
+        /// </summary>
+        public string PackageNo { get; set; }
+    }
+
+    /// <summary>
+    /// 序列号基础数据加上所在位置：库位、LPN、货主/项目/任务、库存状态（连库位、仓库表时还有其编码）。
+    /// </summary>
+    [Serializable]
+    public class LabelSnLocationData : LabelSnBaseData
+    {
+        /// <summary>
+        /// 库位Id
+        /// </summary>
+        public double? StorageLocationId { get; set; }
+
+        /// <summary>
+        /// LPN
+        /// </summary>
+        public string Lpn { get; set; }
+
+        /// <summary>
+        /// 货主编码
+        /// </summary>
+        public string StorerCode { get; set; }
+
+        /// <summary>
+        /// 项目号
+        /// </summary>
+        public string ProjectNo { get; set; }
+
+        /// <summary>
+        /// 任务号
+        /// </summary>
+        public string TaskNo { get; set; }
+
+        /// <summary>
+        /// 库存状态
+        /// </summary>
+        public OnhandState OnhandState { get; set; }
+
+        /// <summary>
+        /// 库位编码
+        /// </summary>
+        public string LocationCode { get; set; }
+
+        /// <summary>
+        /// 仓库编码
+        /// </summary>
+        public string WarehouseCode { get; set; }
+    }
+}

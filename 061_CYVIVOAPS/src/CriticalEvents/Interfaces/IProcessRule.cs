@@ -1,0 +1,18 @@
+namespace CYVIVO.APS.CriticalEvents.Interfaces
+{
+	/// <summary>
+	/// A rule line on the canvas linking a begin step to an end step.
+	/// </summary>
+	public interface IProcessRule : IProcessChildElement
+	{
+		/// <summary>
+		/// 起始节点
+		/// </summary>
+		IProcess BeginActivity { get; set; }
+
+		/// <summary>
+		/// 结束节点
+		/// </summary>
+		IProcess EndActivity { get; set; }
+	}
+}

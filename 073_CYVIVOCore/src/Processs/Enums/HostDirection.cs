@@ -1,0 +1,11 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.Core.Processs.Enums
+{
+    /// <summary>
+    /// 主机方向
+    /// </summary>
+    public enum HostDirection
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.MES.ProductionVolumes.Enums
+{
+    /// <summary>
+    /// 工厂代码
+    /// </summary>
+    public enum FactoryCodeType
+    {
+    }
+}

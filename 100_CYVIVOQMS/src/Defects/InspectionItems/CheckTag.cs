@@ -1,0 +1,24 @@
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.Defects.InspectionItems
+{
+    /// <summary>
+    /// 检验标识：定性项目判合格与否，定量项目录入测量值并与规格上下限比较。
+    /// </summary>
+    public enum CheckTag
+    {
+        [Label("定性")]
+        Qualitative = 0,
+        [Label("定量")]
+        Quantitative = 1,
+
+        定性 = Qualitative, 属性 = Qualitative, 记数 = Qualitative,
+        QualitativeCheck = Qualitative, Attribute = Qualitative, Attributes = Qualitative, AttributiveInspect = Qualitative,
+        Unquantitative = Qualitative, CheckDefect = Qualitative,
+        定量 = Quantitative,
+        QuantitativeCheck = Quantitative, Measure = Quantitative, Measurable = Quantitative, Variables = Quantitative,
+        Var = Quantitative, CheckValue = Quantitative, Numberic = Quantitative, IsQuantitative = Quantitative,
+        // 打印时在抽样方案后接检验值列的项目（各单据打印写法不同）
+        Required = Quantitative, Materiality = Quantitative, CheckAQLRE = Quantitative,
+    }
+}

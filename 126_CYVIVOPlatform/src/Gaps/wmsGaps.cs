@@ -1,0 +1,64 @@
+using System;
+
+namespace CYVIVO.ObjectModel
+{
+    /// <summary>
+    /// 界面语言（本地化显示名所属的语言）。
+    /// </summary>
+    public enum LocaleLanguage
+    {
+        /// <summary>简体中文</summary>
+        ChineseSimplified = 0,
+    }
+
+    /// <summary>
+    /// 标明所属语言的显示名。它也是一个 <see cref="LabelAttribute"/>，
+    /// 因此 LabelAttribute.GetLabel / ToLabel 读到的就是这里的文字。
+    /// </summary>
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
+    public class L10nLabelAttribute : LabelAttribute
+    {
+        public L10nLabelAttribute(string label) : base(label) { }
+
+        /// <summary>显示名所用的语言</summary>
+        public LocaleLanguage Language { get; set; }
+    }
+}
+
+namespace CYVIVO.Domain
+{
+    /// <summary>
+    /// 标在视图属性上，说明它的值取自哪个实体：
+    /// 或直接给出实体类型（View(typeof(Employee))），
+    /// 或给出引用路径及取值的属性（View("Item", SingleProperty = "Description", Owner = "ItemId")）。
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+    public class ViewAttribute : Attribute
+    {
+        public ViewAttribute(Type viewType)
+        {
+            this.ViewType = viewType;
+        }
+
+        public ViewAttribute(string path)
+        {
+            this.Path = path;
+            this.Name = path;
+        }
+
+        /// <summary>值所取自的实体类型</summary>
+        public Type ViewType { get; }
+
+        /// <summary>引用路径，如 "Item.ItemGroup"</summary>
+        public string Path { get; }
+
+        /// <summary>从路径终点实体上取值的属性名</summary>
+        public string SingleProperty { get; set; }
+
+        /// <summary>路径起点的引用 Id 属性名</summary>
+        public string Owner { get; set; }
+
+        /// <summary>视图名（缺省同 Path）</summary>
+        public string Name { get; set; }
+    }
+}
