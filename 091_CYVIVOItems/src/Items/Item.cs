@@ -106,6 +106,20 @@ namespace CYVIVO.Items
         }
 
         /// <summary>
+        ///  分类标识 Property
+        /// </summary>
+        [Label("分类标识")]
+        public static readonly Property<ClassifySign?> ClassifySignProperty = P<Item>.Register(e => e.ClassifySign);
+        /// <summary>
+        /// 分类标识（未分类时为空）
+        /// </summary>
+        public ClassifySign? ClassifySign
+        {
+            get { return GetProperty(ClassifySignProperty); }
+            set { SetProperty(ClassifySignProperty, value); }
+        }
+
+        /// <summary>
         ///  状态 Property
         /// </summary>
         [Label("状态")]
