@@ -9,13 +9,9 @@ namespace System
     public static class EnumerableTextExtension
     {
         /// <summary>
-        /// 把集合的元素用分隔符连接成字符串（默认逗号）；集合为 null 时返回空串
+        /// 把集合的元素用分隔符连接成字符串（默认逗号）；集合为 null 时返回空串，同 <see cref="System.Linq.StringEnumerableExtension.Join{T}"/>
         /// </summary>
-        public static string ItemsToString<T>(this IEnumerable<T> source, string separator = ",")
-        {
-            if (source == null) return string.Empty;
-            return string.Join(separator, source.Select(x => x?.ToString()));
-        }
+        public static string ItemsToString<T>(this IEnumerable<T> source, string separator = ",") => source.Join(separator);
     }
 
     /// <summary>

@@ -85,8 +85,7 @@ namespace CYVIVO.Domain
             {
                 var name = rt.Name.EndsWith("Repository") ? rt.Name.Substring(0, rt.Name.Length - "Repository".Length) : rt.Name;
                 Type[] types;
-                try { types = rt.Assembly.GetTypes(); }
-                catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
+                types = rt.Assembly.GetTypesSafely().ToArray();
                 var candidates = types.Where(t => t.Name == name && typeof(Entity).IsAssignableFrom(t)).ToList();
                 return candidates.FirstOrDefault(t => t.Namespace == rt.Namespace) ?? candidates.FirstOrDefault();
             });

@@ -201,8 +201,7 @@ namespace CYVIVO.MetaModel.View
                     if (assembly.IsDynamic) continue;
                     if (assembly != platform && !assembly.GetReferencedAssemblies().Any(a => a.Name == platformName)) continue;
                     Type[] all;
-                    try { all = assembly.GetTypes(); }
-                    catch (ReflectionTypeLoadException exc) { all = exc.Types.Where(t => t != null).ToArray(); }
+                    all = assembly.GetTypesSafely().ToArray();
                     list.AddRange(all.Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters &&
                                                  typeof(ViewConfig).IsAssignableFrom(t) &&
                                                  t.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null) != null));
