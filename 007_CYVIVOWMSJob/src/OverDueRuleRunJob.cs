@@ -1,7 +1,6 @@
 using CYVIVO.Common.Schdules;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.WMS.INV.Common;
 using CYVIVO.WMS.INV.OverDueRules;
 using System;
 

@@ -1,9 +1,7 @@
 using CYVIVO.Common.Schdules;
 using CYVIVO.Domain;
 using CYVIVO.WMS.INV;
-using CYVIVO.WMS.INV.Enums;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Shipment.Controllers;
 using System.Linq;
 using System;
 using System.Threading;

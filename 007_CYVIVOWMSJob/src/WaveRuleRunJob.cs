@@ -2,7 +2,6 @@ using CYVIVO.Common.Schdules;
 using CYVIVO.Domain;
 using CYVIVO.WMS.INV;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Shipment.Controllers;
 using System.Collections.Generic;
 using System.Linq;
 using System;

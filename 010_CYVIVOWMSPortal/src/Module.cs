@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.IServices;
 using CYVIVO.Modules;
 using CYVIVO.Services;
 

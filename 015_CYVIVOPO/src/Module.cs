@@ -6,23 +6,13 @@ using CYVIVO.EventMessages.SupplyOnway;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Modules;
 using System.ComponentModel;
-using System.ComponentModel.Composition;
 using System.Linq;
-using CYVIVO.Common.Envirment;
-using CYVIVO.Common.Environment;
-using CYVIVO.Configuration.MVC;
-using CYVIVO.Configuration.MVC.CustomizedUIs;
-using CYVIVO.Configuration.MVC.Maintenance;
 using CYVIVO.Data;
-using CYVIVO.Domain.DataProviderComposition;
 using CYVIVO.Domain.ORM;
-using CYVIVO.Messages;
 using CYVIVO.ObjectModel;
 using CYVIVO.PO.PurchaseOrders;
 using CYVIVO.Resources;
 using CYVIVO.Services;
-using CYVIVO.Validation;
-using CYVIVO.WebModules;
 
 
 namespace CYVIVO.PO

@@ -16,6 +16,12 @@ namespace CYVIVO.Tech.Processs
         /// 英文
         /// </summary>
         [Label("英文")]
-        ENG = 1
+        ENG = 1,
+        // 调用方使用的值
+        Abroad = ENG,
+        Domestic = CHS,
+        Export = ENG,
+        国内 = CHS,
+        国外 = ENG,
     }
 }

@@ -6,7 +6,6 @@ namespace CYVIVO.Elec.Core
     using CYVIVO.EventMessages.ProductPanelQtys;
     using CYVIVO.Items;
     using CYVIVO.Modules;
-    using CYVIVO.ORM;
     using CYVIVO.Security;
     using CYVIVO.Services;
 

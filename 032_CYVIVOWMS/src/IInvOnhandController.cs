@@ -19,6 +19,7 @@ using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Common;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.WMS.Inventory;
+using CYVIVO.Core.PublicLabels;
 
 namespace CYVIVO.WMS
 {

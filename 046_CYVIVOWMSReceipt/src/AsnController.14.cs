@@ -9,7 +9,6 @@ using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Common;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Packages.Packages;
-using CYVIVO.Papers;
 using CYVIVO.Core.Enums;
 
 

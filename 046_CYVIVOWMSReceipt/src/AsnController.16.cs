@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using CYVIVO.Core.Base;
 using CYVIVO.Core.Enums;
 
 using CYVIVO.Domain;
@@ -10,7 +9,6 @@ using CYVIVO.Domain.Validation;
 
 
 
-using CYVIVO.Domain.DbMapping;
 
 using CYVIVO.Interfaces;
 
@@ -20,15 +18,10 @@ using CYVIVO.Services;
 
 using CYVIVO.Util;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Patrol;
 
-using CYVIVO.Domain.Service;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.WMS.Receipt;
-using CYVIVO.Instances.Service;
 using CYVIVO.WMS.Inspections;
-using CYVIVO.WMS.StorageManagement.Put;
-using CYVIVO.Events.WMS;
 using CYVIVO.Warehouses;
 using CYVIVO.Items;
 using CYVIVO.Packages;

@@ -4,26 +4,21 @@ using CYVIVO.Core.Warehouses;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Attributes;
-using CYVIVO.Domain.Enterprise;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.Shipment;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Inventory.Reservations;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Lpns.NumberRules;
-using CYVIVO.Lpns.NumberRules.Core;
 using CYVIVO.PO.PurchaseOrders;
 using CYVIVO.Services;
-using CYVIVO.WMS.Receipt.Helpers;
 using CYVIVO.WMS.Receipt.Trans;
 using CYVIVO.WMS.Receipt.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
+using OrderType = CYVIVO.Core.Enums.OrderType;
 
 namespace CYVIVO.WMS.Receipt
 {

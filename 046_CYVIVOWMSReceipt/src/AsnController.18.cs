@@ -6,7 +6,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.WMS.Receipt;
 using CYVIVO.PO.PurchaseOrders;
-using CYVIVO.Resources.Core.Items;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Receipt.Configs;

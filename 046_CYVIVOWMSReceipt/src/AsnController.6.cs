@@ -42,6 +42,7 @@ using CYVIVO.ERPInterface.Request.QCInspection;
 using CYVIVO.LES;
 using CYVIVO.DataSync.Contracts.Entities;
 using CYVIVO.Inventory.BusinessServices;
+using OrderType = CYVIVO.Core.Enums.OrderType;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -12,26 +12,17 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Items;
-using CYVIVO.PO.FclCont;
 using CYVIVO.PO.PurchaseOrders;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Configs;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Shipment.Waves;
-using CYVIVO.WMS.TkInv.Lots;
 using CYVIVO.Warehouses;
 using System.Data;
-using CYVIVO.Rbac.Authorization.IDAuthorization;
 using CYVIVO.Rbac;
-using CYVIVO.Common.BF;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Data;
 using CYVIVO.EventMessages.ErpUpdaLoad;
-using CYVIVO.Inventory.TkInv;
-using CYVIVO.MES.Planning;
 using System.Data.SqlClient;
-using CYVIVO.WMS.TakingOrder;
 using CYVIVO.Core;
 
 namespace CYVIVO.WMS.Receipt

@@ -1,7 +1,6 @@
 namespace CYVIVO.WMS.Receipt
 {
 
-    using Equipments.Entities;
     using PO.PurchaseOrders;
     using CYVIVO;
     using CYVIVO.Commom.Entities;
@@ -15,7 +14,6 @@ namespace CYVIVO.WMS.Receipt
     using CYVIVO.MES.RegisterInfos;
     using CYVIVO.WMS.Common;
     using CYVIVO.WMS.Common.Configs;
-    using CYVIVO.WMS.Common.RF;
     using CYVIVO.WMS.Receipt.Configs;
     using CYVIVO.WMS.Receipt.FinReceipt.ViewModels;
     using System;
@@ -23,7 +21,6 @@ namespace CYVIVO.WMS.Receipt
     using System.Linq;
     using Warehouses;
     using System.Data.Common;
-    using Inventory.Entities;
     using System.Data;
     using CYVIVO.Services;
 using AppRuntime = CYVIVO.AppRuntime;

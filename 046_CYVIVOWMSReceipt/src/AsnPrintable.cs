@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Common.Prints;
-using CYVIVO.Common.TextFileParser;
 using CYVIVO.Domain;
-using CYVIVO.Resources.Transactions;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.MetaModel;
@@ -17,6 +15,7 @@ using CYVIVO.CSM.Customers;
 using CYVIVO.Services;
 using CYVIVO.Common;
 using CYVIVO.Packages.ItemLabels;
+using CYVIVO.WMS.Interfaces;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -9,29 +9,16 @@ using CYVIVO.Items;
 using CYVIVO.Packages;
 using CYVIVO.Packages.Packages;
 using CYVIVO.MES.TaskManagement;
-using CYVIVO.GlobalRules;
 using CYVIVO.Inventory;
 using CYVIVO.Core.Enums;
-using CYVIVO.MES.TaskInterface;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.LES.Supply;
-using CYVIVO.LES.Supply.Interface;
-using CYVIVO.EventMessages.Asn;
-using CYVIVO.WMS.InventoryCount;
-using CYVIVO.Common.Comman;
-using CYVIVO.MES.Routes.BusinessController;
-using CYVIVO.WMS.InventoryCount.Interface;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.CSM;
 using CYVIVO.Rbac;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Shipment.Interface;
 using CYVIVO.EventMessages.Shipment;
-using CYVIVO.LES.Purchase.Core;
-using CYVIVO.WMS.Dock;
-using CYVIVO.WMS.Dock.Interface;
 using CYVIVO.PO;
-using CYVIVO.LES.Purchase.Core.Interface;
+using CYVIVO.ERPInterface.Common.Datas.ErpInfoDatas;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -1,47 +1,29 @@
-using Autofac;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Inventory.Shorts;
 using CYVIVO.Inventory.Task;
 using CYVIVO.PO;
-using CYVIVO.PO.Asn;
-using CYVIVO.PO.Enums;
-using CYVIVO.QMS.Inspections;
 using CYVIVO.Rbac;
 using CYVIVO.WMS;
-using CYVIVO.WMS.Asn;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Putaway;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Transactions;
 using static CYVIVO.Warehouses.Defs.LocMoveDef;
 using static System.StringExtension;
-using CYVIVO.DataSync.EventData;
 using CYVIVO.EventMessages;
-using CYVIVO.FlowEngine;
-using CYVIVO.FlowEngine.Core;
-using CYVIVO.Inventory.Asn;
-using CYVIVO.LES.Procedure;
-using CYVIVO.Inventory.BaseData;
-using CYVIVO.MES.Procedure;
-using CYVIVO.Packages.Procedure;
-using CYVIVO.Packages.Procedure.QuickProcedureDef;
-using CYVIVO.Packages.Utilities;
-using CYVIVO.PO.Common;
 using CYVIVO.QMS;
 using CYVIVO.Resources;
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.Default;
 using static CYVIVO.PO.Enums.ASNEnum;
 using static CYVIVO.PO.Utiltiy.PoConstants;
 using static CYVIVO.Resource.PO.II18n;
 using DateTime = System.DateTime;
 using Enumerable = System.Linq.Enumerable;
+using CYVIVO.Core.Common.Service;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -52,7 +52,8 @@ namespace CYVIVO.WMS.Receipt
         /// 发运订单
         /// </summary>
         [Label("发运订单")]
-        Shipment
+        Shipment,
+        Pc = Internal, Mes = MesWay
     }
 
     /// <summary>
@@ -84,7 +85,10 @@ namespace CYVIVO.WMS.Receipt
         [Label("部分上架")]
         PartGrounding,
         [Label("ASN完成")]
-        Grounding
+        Grounding,
+        New = Save, Create = Save, Created = Save, Init = Save, INIT = Save, Edit = Save, NotCommit = Save, Open = Save, Opened = Save, Normal = Save,
+        Check = Audit, WaitingForReceive = Audit, ToBeCollect = Audit, PendingReceipt = Audit, Pending = Audit,
+        Collected = Collect, PartQi = PartQuaInspection, Finish = Grounding
     }
 
     /// <summary>

@@ -7,11 +7,9 @@ using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Core;
-using CYVIVO.WMS.Core.Objects;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.WMS.Receipt.Receipt.Data;
 using CYVIVO.Data;
+using ShippingOrderParams = CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 
 namespace CYVIVO.WMS.Receipt
 {

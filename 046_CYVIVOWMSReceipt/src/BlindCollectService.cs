@@ -27,6 +27,7 @@ using CYVIVO.WMS.Receipt.Interfaces;
 using CYVIVO.WMS.Receipt.Interfaces.Datas;
 using CYVIVO.WMS.Sys.Dual;
 using CYVIVO.WMS.Task;
+using CYVIVO.Common.Configs;
 
 namespace CYVIVO.WMS.Receipt
 {

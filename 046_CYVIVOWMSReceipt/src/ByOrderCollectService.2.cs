@@ -1,3 +1,4 @@
+using OrderType = CYVIVO.Core.Enums.OrderType;
 namespace CYVIVO.WMS.Receipt
 {
     using System;

@@ -1,3 +1,4 @@
+using CYVIVO.WMS.Labels;
 namespace CYVIVO.WMS.Receipt
 {
     using System;

@@ -35,6 +35,7 @@ using CYVIVO.DataSync.Objects;
 using System.Dynamic;
 using CYVIVO.Items;
 using CYVIVO.Inventory.Transactions;
+using CYVIVO.ERPInterface.Common.Datas.ErpInfoDatas;
 
 
 namespace CYVIVO.WMS.Receipt

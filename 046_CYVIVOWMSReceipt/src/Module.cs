@@ -27,6 +27,8 @@ using CYVIVO.Warehouses;
 using CYVIVO.EventMessages.WMS.IqcPick;
 using CYVIVO.EventMessages.WMS.Inventory;
 using CYVIVO.WMS.Receipt.Receipt;
+using CYVIVO.Domain.Query;
+using CYVIVO.EventMessages.WMS.Labels;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -1,20 +1,15 @@
 using System;
 using CYVIVO;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.Internals;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Rbac;
 using CYVIVO.ObjectModel.Validation;
 using CYVIVO.Domain;
 using CYVIVO.Log;
 using CYVIVO.MetaModel;
-using CYVIVO.Root;
 
 
 using CYVIVO.Core;
 using CYVIVO.Items;
-using CYVIVO.SingleGratis;
-using CYVIVO.DFConfig;
 using System.Linq.Expressions;
 using CYVIVO.Core.Enums;
 

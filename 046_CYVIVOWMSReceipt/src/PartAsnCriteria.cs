@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.LES.Common;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;

@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Dock;
 using CYVIVO.Domain;
 using CYVIVO.MES;
 using CYVIVO.ObjectModel;

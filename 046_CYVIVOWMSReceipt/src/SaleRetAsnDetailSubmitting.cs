@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using CYVIVO.Common;
-using CYVIVO.Common.DataDictionaries;
-using CYVIVO.Common.Sequences;
 using CYVIVO.Domain;
 using CYVIVO.Packages;
 using CYVIVO.Resources;

@@ -1,29 +1,17 @@
-using CYVIVO.ManagedModel.DataValidation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Common.ItemExtProp;
-using CYVIVO.WMS.Common.Location;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Rbac;
-using CYVIVO.Core.Resource;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.Resources;
-using CYVIVO.SystemParameter;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Common.ExtendProperty;
-using CYVIVO.WMS.Common.ItemExtProp;
-using CYVIVO.WMS.Common.Location;
 using System;
 using static CYVIVO.WMS.Replenish.ReplenishConstParam;
-using CYVIVO.Resources.Languages;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Common.ItemExtProp;
-using CYVIVO.WMS.Common.Location;
 
 namespace CYVIVO.WMS.Shipment
 {

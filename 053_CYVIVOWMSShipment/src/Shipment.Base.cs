@@ -1014,5 +1014,12 @@ namespace CYVIVO.WMS.Shipment
     /// </summary>
     public decimal OnhandQty { get { return GetProperty(OnhandQtyProperty); } set { SetProperty(OnhandQtyProperty, value); } }
 
+    /// <summary>
+    /// OA发货报备
+    /// </summary>
+    [Label("OA发货报备")]
+    public static readonly Property<OaShipmentControl?> OaShipmentControlProperty = P<ShippingOrderDetailBase>.Register(e => e.OaShipmentControl);
+    public OaShipmentControl? OaShipmentControl { get { return GetProperty(OaShipmentControlProperty); } set { SetProperty(OaShipmentControlProperty, value); } }
+
     }
 }

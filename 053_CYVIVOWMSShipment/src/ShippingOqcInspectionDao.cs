@@ -28,10 +28,10 @@ namespace CYVIVO.WMS.Shipment
             // The inner join keeps only inspections whose order ships from the given warehouse.
             // The filter keeps state 1 and records not yet sent to QMS, where null counts as not
             // sent.
-            var query = Query().Join<Shipment.ShippingOrder>((d, s) => d.ShippingOrderId == s.Id && s.ShippingWareHouseId == warehouseId)
-               .Where(d => (int)d.QuaInspectionState == 1 && (d.IsToQms == false || d.IsToQms == null)).LeftJoin<Shipment.ShippingOrder, CSM.Suppliers.Supplier>((s,t)=>s.SupplierId == t.Id)
-               .LeftJoin<Shipment.ShippingOrder, CSM.Customers.Customer>((s, c)=>s.CustomerId == c.Id)
-               .LeftJoin<Shipment.ShippingOrder, Resources.Enterprises.Enterprise>((s, e)=>s.EnterpriseId == e.Id)
+            var query = Query().Join<WMS.Shipment.ShippingOrder>((d, s) => d.ShippingOrderId == s.Id && s.ShippingWareHouseId == warehouseId)
+               .Where(d => (int)d.QuaInspectionState == 1 && (d.IsToQms == false || d.IsToQms == null)).LeftJoin<WMS.Shipment.ShippingOrder, CSM.Suppliers.Supplier>((s,t)=>s.SupplierId == t.Id)
+               .LeftJoin<WMS.Shipment.ShippingOrder, CSM.Customers.Customer>((s, c)=>s.CustomerId == c.Id)
+               .LeftJoin<WMS.Shipment.ShippingOrder, Resources.Enterprises.Enterprise>((s, e)=>s.EnterpriseId == e.Id)
                .LeftJoin<Items.Item>((d, i) => d.ItemId == i.Id);
             // The keyword matches the order number or the code or name of the supplier, customer,
             // enterprise or item. The left joins keep rows that have none of these.

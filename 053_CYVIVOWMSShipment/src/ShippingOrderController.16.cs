@@ -3,25 +3,15 @@ using System.Linq;
 using System.Collections.Generic;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.WMS.Core;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Common.Rules;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Shipment.ShippingOrders.Service;
 using CYVIVO.WMS.Shipment.Shipment.Configs;
-using CYVIVO.WMS.Warehouses.Pickings.Service;
 using CYVIVO.LES.StockOrders;
 using CYVIVO.LES.StockOrders.Service;
 using CYVIVO.Services;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Auth;
-using CYVIVO.Tasking;
 using CYVIVO.DataSync;
-using CYVIVO.WMS.DataUpdate.Services;
-using CYVIVO.SalesOrder;
-using CYVIVO.WMS.Common.ShipUrgently.Services;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.EventMessages.WMS.Shipment.Data;
 using CYVIVO.Core;
@@ -29,9 +19,7 @@ using CYVIVO.Core.Enums;
 using CYVIVO.MES.OutSourceStocks;
 using CYVIVO.MES.OutSourceReturnBills;
 using CYVIVO.LES.MaterialReceives;
-using CYVIVO.WMS.Labels.Service;
-using CYVIVO.WMS.Pickings.Service;
-using CYVIVO.WMS.Shipment.Shipment.Rules;
+using CYVIVO.WMS.Shipment.Shipment.WorkFeedSO;
 
 namespace CYVIVO.WMS.Shipment
 {

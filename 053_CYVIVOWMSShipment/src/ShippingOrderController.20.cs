@@ -3,8 +3,6 @@ using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Resources.LIF;
-using CYVIVO.Resources.Sfcs;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;

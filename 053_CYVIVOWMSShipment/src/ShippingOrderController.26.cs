@@ -4,14 +4,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using CYVIVO.Core.Common.Actions;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.Core.Enums;
-using CYVIVO.DataTypes;
-using CYVIVO.DataTypes.Common;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Exceptions;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Strategy;
@@ -21,18 +17,12 @@ using CYVIVO.LogEvent;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Common.Datas;
-using CYVIVO.WMS.Controllers;
-using CYVIVO.WMS.Datas;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Outbound;
-using CYVIVO.WMS.ReportFileManage;
 using CYVIVO.WMS.Shipment.Interfaces;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
 using CYVIVO.Rbac;
 using CYVIVO.Warehouses;
-using CYVIVO.Packages.Codes;
 using CYVIVO.WMS.Shipment.Models;
-using CYVIVO.WMS.Shipment.Enumerated;
 
 namespace CYVIVO.WMS.Shipment
 {

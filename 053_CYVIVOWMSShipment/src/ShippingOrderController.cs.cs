@@ -44,6 +44,7 @@ using CYVIVO.EventMessages;
 using CYVIVO.Inventory.OnhandOccupy;
 using CYVIVO.Services;
 using CYVIVO.WMS;
+using CYVIVO.WMS.Interfaces;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -1,7 +1,6 @@
 #region
 
 using CYVIVO.Core.Common.Dao;
-using CYVIVO.Core.Common.NationalResourceManager;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;

@@ -8,6 +8,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.WMS.Shipment.Shipment.Configs;
+using CYVIVO.WMS.Interfaces;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -61,6 +61,10 @@ namespace CYVIVO.WMS.Shipment
 		/// 部分波次中
 		/// </summary>
 		[Label("部分波次中")]
-        PartWaving = 100
+        PartWaving = 100,
+        // 同义的写法
+        Created = New, Create = New, 创建 = New,
+        PartialShipped = PartDelivery,
+        Shipped = Delivery, DeliveryFinish = Delivery, Completed = Delivery, 已出运 = Delivery
     }
 }

@@ -18,6 +18,7 @@ using static CYVIVO.WMS.Core.WMSHandler;
 using CYVIVO.Items;
 using CYVIVO.ShipPlan;
 using CYVIVO.DataSync.Sync;
+using CYVIVO.Domain;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -6,17 +6,9 @@ using System.ComponentModel;
 using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.ErrorModel;
-using CYVIVO.WMS.Basic.Ressetter;
 using CYVIVO.Core;
 using CYVIVO.ManagedProperty;
 using CYVIVO.WMS;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.WaveRelated.WaveManage;
-using CYVIVO.QueryModel;
-using CYVIVO.WMS.AppContracts;
-using CYVIVO.WMS.WaveRelated.WaveSow;
-using CYVIVO.WMS.AppServices;
 using CYVIVO.Inventory.Onhands;
 
 namespace CYVIVO.WMS.Shipment

@@ -8,10 +8,8 @@ using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
-using CYVIVO.Messaging;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Rbac.Organizations;
 using CYVIVO.Warehouses;
 using CYVIVO.Core.Enums;
 

@@ -1,26 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Common.DataAccess;
 using CYVIVO.Core.Common;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.PersistentModel;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Inventory.Inventories;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Items;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Common.Config;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Shipment.Services;
 using CYVIVO.Services;
-using CYVIVO.Core.Log;
-using CYVIVO.WMS.Shipment.ViewModel;
-using CYVIVO.WMS.Shipment.Algorithm;
 
 namespace CYVIVO.WMS.Shipment
 {

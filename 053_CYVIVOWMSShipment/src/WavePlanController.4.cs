@@ -2,27 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Process;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Inventory.CacheProcess;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.LES.Carriers;
-using CYVIVO.PO.ASN;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Rbac;
-using CYVIVO.Resources.WorkingAreas;
 using CYVIVO.Services;
 using CYVIVO.Threading;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Strategy;
-using CYVIVO.CSM.ResourceCommon;
 using CYVIVO.Common;
 
 

@@ -655,7 +655,7 @@ namespace CYVIVO.WMS.Shipment
                 });
                 RepositoryFactory.Save(sowPools);
                 var soIdList = sowDetails.Select(p => p.WaveShippingOrderDetailId).Distinct().ToList();
-                var waveShippingOrderDetails = AppRuntime.Service.Resolve<Shipment.WavePlanController>().GetWaveShippingOrderDetailsByIds(soIdList);
+                var waveShippingOrderDetails = AppRuntime.Service.Resolve<WMS.Shipment.WavePlanController>().GetWaveShippingOrderDetailsByIds(soIdList);
                 waveShippingOrderDetails.ForEach((p) =>
                 {
                     var tmpSowQty = sowDetails.Where(q => q.WaveShippingOrderDetailId == p.Id).Sum(q => q.SowQty);
@@ -664,22 +664,22 @@ namespace CYVIVO.WMS.Shipment
                 });
                 RepositoryFactory.Save(waveShippingOrderDetails);
                 var wavePlanDetailIdList = sowDetails.Select(p => p.WavePlanDetailId).Distinct().ToList();
-                var wavePlanDtlList = AppRuntime.Service.Resolve<Shipment.WavePlanController>().GetWavePlanDetailDatas(wavePlanDetailIdList);
+                var wavePlanDtlList = AppRuntime.Service.Resolve<WMS.Shipment.WavePlanController>().GetWavePlanDetailDatas(wavePlanDetailIdList);
                 wavePlanDtlList.ForEach(p =>
                 {
                     var tmpSowQty = sowDetails.Where(q => q.WavePlanDetailId == p.Id).Sum(q => q.SowQty);
                     // Only SowQty is reduced on the plan detail. Its state is then recomputed from
                     // the new value.
                     p.SowQty -= tmpSowQty;
-                    AppRuntime.Service.Resolve<Shipment.WavePlanController>().UpdateWavePlanDetailState(p);
+                    AppRuntime.Service.Resolve<WMS.Shipment.WavePlanController>().UpdateWavePlanDetailState(p);
                 });
                 RepositoryFactory.Save(wavePlanDtlList);
                 var wavePlanIdList = wavePlanDtlList.Select(p => p.WavePlanId).Distinct().ToList();
-                var wavePlanList = AppRuntime.Service.Resolve<Shipment.WavePlanController>().GetWavePlans(wavePlanIdList);
+                var wavePlanList = AppRuntime.Service.Resolve<WMS.Shipment.WavePlanController>().GetWavePlans(wavePlanIdList);
                 wavePlanList.ForEach(p =>
                 {
                     //更改波次计划状态
-                    AppRuntime.Service.Resolve<Shipment.WavePlanController>().UpdateWavePlanDataState(p, wavePlanDtlList.Where(q => q.WavePlanId == p.Id).ToList());
+                    AppRuntime.Service.Resolve<WMS.Shipment.WavePlanController>().UpdateWavePlanDataState(p, wavePlanDtlList.Where(q => q.WavePlanId == p.Id).ToList());
                 });
                 RepositoryFactory.Save(wavePlanList);
                 //修改播种明细行状态
@@ -742,7 +742,7 @@ namespace CYVIVO.WMS.Shipment
                 RepositoryFactory.Save(sowPoolList);
                 //修改波次计划明细行
                 var soIdList = sowDtlList.Select(p => p.WaveShippingOrderDetailId).Distinct().ToList();
-                var waveShippingOrderDetails = AppRuntime.Service.Resolve<Shipment.WavePlanController>().GetWaveShippingOrderDetailsByIds(soIdList);
+                var waveShippingOrderDetails = AppRuntime.Service.Resolve<WMS.Shipment.WavePlanController>().GetWaveShippingOrderDetailsByIds(soIdList);
                 waveShippingOrderDetails.ForEach((p) =>
                 {
                     var sowDtlByWaveSoDtlIds = sowDtlList.Where(q => q.WaveShippingOrderDetailId == p.Id).Select(q => q.Id).Distinct().ToList();
@@ -756,22 +756,22 @@ namespace CYVIVO.WMS.Shipment
                 RepositoryFactory.Save(waveShippingOrderDetails);
                 //修改波次计划单行
                 var wavePlanDetailIdList = sowDtlList.Select(p => p.WavePlanDetailId).Distinct().ToList();
-                var wavePlanDtlList = AppRuntime.Service.Resolve<Shipment.WavePlanController>().GetWavePlanDetailDatas(wavePlanDetailIdList);
+                var wavePlanDtlList = AppRuntime.Service.Resolve<WMS.Shipment.WavePlanController>().GetWavePlanDetailDatas(wavePlanDetailIdList);
                 wavePlanDtlList.ForEach(p =>
                 {
                     var sowDtlByWavePlanDtlIds = sowDtlList.Where(q => q.WavePlanDetailId == p.Id).Select(q => q.Id).Distinct().ToList();
                     var tmpSowQty = sowSns.Where(s => sowDtlByWavePlanDtlIds.Contains(s.SowDetailId)).Sum(s => s.Qty);
                     p.SowQty -= tmpSowQty;
-                    AppRuntime.Service.Resolve<Shipment.WavePlanController>().UpdateWavePlanDetailState(p);
+                    AppRuntime.Service.Resolve<WMS.Shipment.WavePlanController>().UpdateWavePlanDetailState(p);
                 });
                 RepositoryFactory.Save(wavePlanDtlList);
                 var wavePlanIdList = wavePlanDtlList.Select(p => p.WavePlanId).Distinct().ToList();
                 //修改波拔计划单状态
-                var wavePlanList = AppRuntime.Service.Resolve<Shipment.WavePlanController>().GetWavePlans(wavePlanIdList);
+                var wavePlanList = AppRuntime.Service.Resolve<WMS.Shipment.WavePlanController>().GetWavePlans(wavePlanIdList);
                 wavePlanList.ForEach(p =>
                 {
                     //更改波次计划状态
-                    AppRuntime.Service.Resolve<Shipment.WavePlanController>().UpdateWavePlanDataState(p, wavePlanDtlList.Where(q => q.WavePlanId == p.Id).ToList());
+                    AppRuntime.Service.Resolve<WMS.Shipment.WavePlanController>().UpdateWavePlanDataState(p, wavePlanDtlList.Where(q => q.WavePlanId == p.Id).ToList());
                 });
                 RepositoryFactory.Save(wavePlanList);
 

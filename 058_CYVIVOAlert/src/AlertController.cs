@@ -848,7 +848,7 @@ namespace CYVIVO.Alert
                    .Join<AlertManage>((rec, m) => rec.AlertManageId == m.Id)
                    .Join<SeveritySysPlug>((rec, sys) => rec.SeveritySysPlugId == sys.Id)
                    .Where((rec, m) => m.AlerterId == serverity.AlerterId && m.AlertState == AlertManageState.Alerting)
-                   .Select((rec, sys) => sys.PushPlugId).ToList();
+                   .Select<SeveritySysPlug, double>((rec, sys) => sys.PushPlugId).ToList();
                 foreach (var sysPlug in serverity.SystemPlugDetails)
                 {
                     if (!pushIds.IsNotEmpty() || !pushIds.Any(p => p == sysPlug.PushPlugId))

@@ -90,7 +90,7 @@ namespace CYVIVO.Alert
         /// </summary>
         [Label("运算符")]
         [Required]
-        public static readonly Domain.Property<Operator> OperatorProperty = P<Severity>.Register(e => e.Operator, (o, e) =>
+        public static readonly Domain.Property<Operator> OperatorProperty = P<Severity>.Register(e => e.Operator, new PropertyMetadata<Operator> { PropertyChangedCallBack = (o, e) =>
         {
             var sever = o as Severity;
             if (sever.Operator == Operator.Between)
@@ -102,7 +102,7 @@ namespace CYVIVO.Alert
 
             sever.EnabledMaxValue = false;
             sever.MaxVal = null;
-        });
+        } });
 
         /// <summary>
         /// 运算符

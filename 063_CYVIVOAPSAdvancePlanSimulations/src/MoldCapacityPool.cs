@@ -48,7 +48,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             LoadSubResRegulationInfo();
 
             // 副資源調度策略
-            EntityList<SubResStrategys.SubResStrategy> subResStrategys = AppRuntime.Service.Resolve<SubResourceController>().GetSubResStrategys(boIds: null);
+            EntityList<SubResStrategys.SubResStrategy> subResStrategys = AppRuntime.Service.Resolve<SubResourceController>().GetSubResStrategys(ids: null);
             // ToDictionary throws on duplicate Ids, so strategy and sub-resource Ids must be
             // unique.
             DicStrategy = subResStrategys.ToDictionary(x => x.Id);

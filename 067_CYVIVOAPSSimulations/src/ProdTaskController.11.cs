@@ -338,8 +338,8 @@ namespace CYVIVO.APS.Simulations
                 }
 
 
-                double ft= Sim.SetTimePool.GetFrontTime(fa.ID, sm, preTask);
-                double bt= Sim.SetTimePool.GetBehindTime(fa.ID, sm, nextTask);
+                double ft= (double)Sim.SetTimePool.GetFrontTime(fa.ID, sm, preTask);
+                double bt= (double)Sim.SetTimePool.GetBehindTime(fa.ID, sm, nextTask);
 
                 //新时间的计算以及更改机台的忙碌时间
                 var setUpStartTime =sm.ProductionStartTime;

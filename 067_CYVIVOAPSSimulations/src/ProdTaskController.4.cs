@@ -216,8 +216,8 @@ namespace CYVIVO.APS.Simulations
 
             // The front time depends on the previous task and the behind time on the next one.
             // Either neighbour may be null, and the pool handles that case.
-            vp.FrontSetTimeValue = Sim.SetTimePool.GetFrontTime(resId, vp, prevVp);
-            vp.BehindSetTimeValue = Sim.SetTimePool.GetBehindTime(resId, vp, nextVp);
+            vp.FrontSetTimeValue = (double)Sim.SetTimePool.GetFrontTime(resId, vp, prevVp);
+            vp.BehindSetTimeValue = (double)Sim.SetTimePool.GetBehindTime(resId, vp, nextVp);
         }
 
         public virtual double SetSimilarity(ProductionTask vp, ProductionTask prevVp)
@@ -244,7 +244,7 @@ namespace CYVIVO.APS.Simulations
             {
                 // The behind time is recomputed because it depends on which task follows preVp,
                 // and that follower may now be vp.
-                var behindSetTime = Sim.SetTimePool.GetBehindTime(resId, preVp, vp);    //计算前道的后置时间
+                var behindSetTime = (double)Sim.SetTimePool.GetBehindTime(resId, preVp, vp);    //计算前道的后置时间
 
                 //后置时间没有变化的话,就还用原始开始时间
                 if (behindSetTime == preVp.BehindSetTimeValue) return start;

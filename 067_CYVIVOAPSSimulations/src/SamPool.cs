@@ -86,7 +86,7 @@ namespace CYVIVO.APS.Simulations
             {
                 builder.Clear();
                 string key = builder.Append(item.Key.MouldId).Append(KeyDivision).Append(item.Key.ItemId).ToString();
-                DicSamFromMouldeItem[key] = item.First().Sam;
+                DicSamFromMouldeItem[key] = (double)item.First().Sam;
             }
             // Rule tables are built before the order overrides; both filter on active facilities
             // at load time.
@@ -890,7 +890,7 @@ namespace CYVIVO.APS.Simulations
                 Priority = obj.Priority,
                 FacilityID = resId,
                 TechOrderId = processTechId,
-                SamValue = obj.Sam,
+                SamValue = (double)obj.Sam,
                 IsFixDuration = obj.FixDuration,
                 TechParamCategory = obj.TechParamCategory,
                 Details = obj.Details

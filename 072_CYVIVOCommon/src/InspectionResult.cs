@@ -28,6 +28,14 @@ namespace CYVIVO.Common
     NonQualified = Fail, unqualified = Fail, UnPass = Fail, Reject = Fail, InspectionNg = Fail, OutLine = Fail,
     Rework = Fail, Inacceptable = Fail, InspectFailed = Fail, NotQualified = Fail,
     /// <summary>同 Conditional</summary>
-    Concession = Conditional, Waiver = Conditional
-  }
+    Concession = Conditional, Waiver = Conditional,
+        // 调用方使用的值
+        NeedInspection = 4,
+        No = 5,
+        NoInspection = 6,
+        NotInspection = 7,
+        NotNeedInspection = 8,
+        One = 9,
+        PilingSpareAnalysis = 10,
+    }
 }

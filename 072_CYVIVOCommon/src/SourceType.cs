@@ -16,6 +16,11 @@ namespace CYVIVO.Common
         /// 外部。
         /// </summary>
         [Label("外部")]
-        External = 1
+        External = 1,
+        /// <summary>
+        /// 录入。
+        /// </summary>
+        [Label("录入")]
+        Input = 2
     }
 }

@@ -1,6 +1,5 @@
 using CYVIVO.Context;
 using CYVIVO.Data;
-using CYVIVO.Database;
 using CYVIVO.Diagnostics;
 using CYVIVO.Domain;
 using CYVIVO.LogData;

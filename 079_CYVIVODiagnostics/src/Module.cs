@@ -1,5 +1,4 @@
 using CYVIVO.Data;
-using CYVIVO.Database;
 using CYVIVO.DataPortal;
 using CYVIVO.Diagnostics.StackTrace;
 using CYVIVO.Domain;

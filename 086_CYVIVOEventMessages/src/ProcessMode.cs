@@ -227,5 +227,12 @@ namespace CYVIVO.EventMessages
         /// </summary>
         [Label("收货质检生成入库质检")]
         ReceiptQuaInspectCreateAsnQuaInspect = 43,
+        // 调用方使用的值
+        Auto = 44,
+        Destroy = 45,
+        Pass = 46,
+        UseAsReplacement = 47,
+        [Label("按件")]
+        按件 = 48,
     }
 }

@@ -52,6 +52,27 @@ namespace CYVIVO.Items
 		/// 工单投料
 		/// </summary>
 		[Label("工单投料")]
-		WorkFeedSO
-	}
+		WorkFeedSO,
+		[Label("新增")]
+		新增,
+        // 调用方使用的值
+        Feed = 8,
+        Feedback = 9,
+        GrassSilkReturn = 10,
+        InputGrassSwitching = 11,
+        InputTask = 12,
+        InventoryProduce = 13,
+        MaterialReturns = 14,
+        Materials = 15,
+        Normal = 16,
+        ProdReport = 17,
+        Production = 18,
+        Repeat = 19,
+        [Label("成品")]
+        成品 = 20,
+        [Label("草丝产出汇总")]
+        草丝产出汇总 = 21,
+        [Label("草地")]
+        草地 = 22,
+    }
 }

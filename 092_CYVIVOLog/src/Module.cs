@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using System.Collections.Concurrent;
 using Newtonsoft.Json;
 using CYVIVO.LogData;
-using CYVIVO.Config;
 using CYVIVO.Caches;
 using CYVIVO.Logging;
 

@@ -4,22 +4,10 @@ using CYVIVO.MES.GrassSilkSummarys;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MES.Storages;
-using CYVIVO.MES.SaleContracts;
-using CYVIVO.MES.OutPutApplys;
-using CYVIVO.MES.Materials;
-using CYVIVO.MES.Codes;
 using System.Linq.Expressions;
-using CYVIVO.Domain.Linq;
-using CYVIVO.Common.Files;
 using CYVIVO.Common.Schdules;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MES.MOMAppServices;
-using CYVIVO.MES.SaleOrders;
-using CYVIVO.MES.SaleWorkOrders;
-using CYVIVO.Messages;
 using CYVIVO.MES.Messages;
-using CYVIVO.Utilities;
-using CYVIVO.MES.DtoClass;
 
 namespace CYVIVO.MES.Job
 {

@@ -3,13 +3,12 @@ using System;
 using Newtonsoft.Json;
 
 using CYVIVO;
-using CYVIVO.Library;
+using CYVIVO.Common.Employees;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Resources;
-using CYVIVO.EntityManagement;
 
 namespace CYVIVO.Print
 {

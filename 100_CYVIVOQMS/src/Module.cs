@@ -7,29 +7,19 @@ using CYVIVO.EventMessages.QMS.InspectionStandards;
 using CYVIVO.EventMessages.QMS.ItemInspections;
 using CYVIVO.EventMessages.QMS.RecordItemInspCharacteristics;
 using CYVIVO.EventMessages.QMS.StorageInspections;
-using CYVIVO.EventMessages.QMS.WorkOrderInterfaces;
 using CYVIVO.Modules;
 using CYVIVO.QMS.Common;
 using CYVIVO.QMS.Events;
-using CYVIVO.QMS.FinishedInspections;
 using CYVIVO.QMS.Interface;
 using CYVIVO.QMS.ItemInspCharacteristicses;
 using CYVIVO.QMS.PMaterialInspections;
-using CYVIVO.QMS.RecordItemInspCharacteristics;
 using CYVIVO.QMS.SamplingPlans;
 using CYVIVO.QMS.StorageInspections;
 using CYVIVO.QMS.Standards;
 using CYVIVO.QMS.WorkOrders;
 using CYVIVO.Services;
-using CYVIVO.Services.Job;
-using CYVIVO.Rbac.AppAccessAttrs;
 using CYVIVO.EventMessages.PQC;
 using CYVIVO.Defects.InspectionItems;
-using CYVIVO.QMS.StorageWarn;
-using CYVIVO.WMS.Shipment.ShipmentPrintConfig;
-using CYVIVO.WMS.Outbound;
-using CYVIVO.QMS.DockWarecheckInspections;
-using CYVIVO.DataPackages.Domain;
 
 namespace CYVIVO.QMS
 {

@@ -8,23 +8,9 @@ using CYVIVO.QMS.PMaterialInspections;
 using CYVIVO.QMS.SamplingPlans;
 using CYVIVO.QMS.StorageInspections;
 using CYVIVO.QMS.Standards;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.QMS.FinishedInspections;
-using CYVIVO.Core.Lib.Caches;
 using CYVIVO.Utils;
 using CYVIVO.EventMessages.QMS.RecordItemInspCharacteristics;
 using CYVIVO.DataAuth;
-using CYVIVO.StorageBoxes;
-using CYVIVO.Rbac.AppAccessAttrs;
-using CYVIVO.Services.Http;
-using CYVIVO.Services.Printing;
-using CYVIVO.WMS.Shipment.ShipmentPrintConfig;
-using CYVIVO.QMS.StorageWarn;
-using CYVIVO.ZENNOTIA.BaseData.Assembly.Kanbans;
-using CYVIVO.WMS.Outbound;
-using CYVIVO.QMS.DockWarecheckInspections;
-using CYVIVO.UserSettings.BodsTerminal;
-using CYVIVO.Services.Span.Trace;
 
 namespace CYVIVO.QMS
 {

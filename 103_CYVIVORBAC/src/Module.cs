@@ -1,7 +1,6 @@
 using AppRuntime = CYVIVO.AppRuntime;
 
 using CYVIVO.Modules;
-using CYVIVO.Organization;
 using CYVIVO.Rbac.InvOrgs;
 using CYVIVO.Rbac.Users;
 using CYVIVO.Security;
@@ -14,13 +13,11 @@ using CYVIVO.Logging;
 namespace CYVIVO.Rbac
 {
 	using CYVIVO.Rbac.UserDevices;
-	using CYVIVO.Security.Cryptography;
 
 	using CYVIVO.Services;
 	using CYVIVO.Common.InvOrg;
 	using CYVIVO.Common.Users;
 	using CYVIVO.Common.Signature;
-	using CYVIVO.Server;
 	using CYVIVO.Rbac.Interfaces;
 
 	internal class Module : DomainModule
@@ -43,6 +40,7 @@ namespace CYVIVO.Rbac
 			AppRuntime.Service.Register<IUserService, UserController>();
 			AppRuntime.Service.Register<IFindModule, RbacFindModuleImpl>();
 			AppRuntime.Service.Register<IInvOrgCodeService, InvOrgController>();
+			AppRuntime.Service.Register<IInvOrg, InvOrgController>();
 			AppRuntime.Service.Register<IUserLoginLogActor, UserLoginLogActor>();
 			AppRuntime.Service.Register<IUserDevice, UserDeviceController>();
 			AppRuntime.Service.Register<IRetrievePasswordProvider, RetrievePasswordProvider>();

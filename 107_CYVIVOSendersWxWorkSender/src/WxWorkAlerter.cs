@@ -8,11 +8,7 @@ using CYVIVO.Domain;
 using Newtonsoft.Json;
 using CYVIVO.Common.Sender;
 using CYVIVO.Common.Alert;
-using CYVIVO.Common.View;
-using CYVIVO.Common.QueryModel;
-using CYVIVO.Common.Model;
 using Senparc.Weixin.Work.AdvancedAPIs;
-using CYVIVO.MessageCenter.WorkerService;
 
 namespace CYVIVO.Senders.WxWorkSender
 {

@@ -3,6 +3,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using System;
 
 namespace CYVIVO.Elec.Items.CAD

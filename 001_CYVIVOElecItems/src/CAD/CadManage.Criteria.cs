@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Extensions;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;

@@ -4,11 +4,9 @@ using CYVIVO.Core.Items;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Exceptions;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Elec.Core.ProductBoms;
 using CYVIVO.Elec.Core.Items;
-using CYVIVO.Extensions;
 using CYVIVO.Items;
 using CYVIVO.Items.ProductBoms;
 using CYVIVO.Elec.Items;
@@ -528,6 +526,25 @@ namespace CYVIVO.Elec.Items.CAD
             // each followed by a comma.
             if (!gsspNo.IsNullOrWhiteSpace())
                 throw new ValidationException("点位:{0}在产品BOM的物料清单中存在，却不在CAD导入/合并的点位里".L10nFormat(gsspNo));
+        }
+
+        /// <summary>
+        /// 按查询条件（物料、物料名称、基本分类）分页查询CAD数据维护
+        /// </summary>
+        public virtual EntityList<CadManage> QueryCadManageList(CadManageCriteria criteria)
+        {
+            var q = Query<CadManage>();
+            if (criteria.ItemId.HasValue)
+                q.Where(p => p.ItemId == criteria.ItemId.Value);
+            var itemName = criteria.ItemName;
+            var type = criteria.Type;
+            if (!string.IsNullOrEmpty(itemName) && type.HasValue)
+                q.Join<CYVIVO.Items.Item>((x, y) => x.ItemId == y.Id && y.Name.Contains(itemName) && y.Type == type.Value);
+            else if (!string.IsNullOrEmpty(itemName))
+                q.Join<CYVIVO.Items.Item>((x, y) => x.ItemId == y.Id && y.Name.Contains(itemName));
+            else if (type.HasValue)
+                q.Join<CYVIVO.Items.Item>((x, y) => x.ItemId == y.Id && y.Type == type.Value);
+            return q.OrderBy(criteria.OrderInfoList).ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
     }
 }

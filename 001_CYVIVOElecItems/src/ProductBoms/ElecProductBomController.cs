@@ -1,4 +1,3 @@
-using CYVIVO.Base;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Elec.Core;
@@ -9,7 +8,6 @@ using CYVIVO.Elec.Core.ProductBoms;
 using CYVIVO.Elec.Items.CAD;
 using CYVIVO.Elec.Items.ProductBoms.ViewModels;
 using CYVIVO.Items;
-using CYVIVO.Managed;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Elec.Core.Coms;
 using CYVIVO.Elec.Core.ProductBoms;
 using CYVIVO.Items;
 using CYVIVO.Items.ProductBoms;

@@ -9,19 +9,13 @@ using CYVIVO.Core.PublicLabels;
 using CYVIVO.Core.StockOrders;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Diagnostics;
-using CYVIVO.DocumentModel;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Validation.ComponentModel;
-using CYVIVO.EventMessage;
 using CYVIVO.EventMessages.WMS.Inventory;
 using CYVIVO.Items;
 using CYVIVO.Packages.ItemLabels.Datas;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Resources.Formulas;
-using CYVIVO.Resources.WorkCenters;
-using CYVIVO.Resources.WorkProcedures;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
 
@@ -588,6 +582,90 @@ namespace CYVIVO.Packages.ItemLabels
 			});
 		}
 
+		/// <summary>
+		/// 卷号前缀：卷号开头的字母部分（纯数字卷号为空）
+		/// </summary>
+		/// <param name="volumeNoSortie">卷号</param>
+		public virtual string GetPrefix(string volumeNoSortie)
+		{
+			if (volumeNoSortie.IsNullOrEmpty()) return string.Empty;
+			return System.Text.RegularExpressions.Regex.Match(volumeNoSortie, @"^[a-zA-Z]+").Value;
+		}
 
+		/// <summary>
+		/// 卷序号：卷号中的第一段数字（没有数字时为空）
+		/// </summary>
+		/// <param name="volumeNoSortie">卷号</param>
+		public virtual string GetVolumeSeqNo(string volumeNoSortie)
+		{
+			if (volumeNoSortie.IsNullOrEmpty()) return string.Empty;
+			return System.Text.RegularExpressions.Regex.Match(volumeNoSortie, @"\d+").Value;
+		}
+
+		/// <summary>
+		/// 按卷号补全物料标签的卷号前缀与卷序号，并写回数据库
+		/// </summary>
+		/// <param name="itemLabel">物料标签</param>
+		public virtual void UpdateItemLabel(ItemLabel itemLabel)
+		{
+			itemLabel.Prefix = GetPrefix(itemLabel.VolumeNoSortie);
+			itemLabel.VolumeSeqNo = "{0}{1}".FormatArgs(itemLabel.Prefix, GetVolumeSeqNo(itemLabel.VolumeNoSortie));
+			DB.Update<ItemLabel>().Set(s => s.Prefix, itemLabel.Prefix).Set(s => s.VolumeSeqNo, itemLabel.VolumeSeqNo)
+				.Where(w => w.Id == itemLabel.Id).Execute();
+		}
+
+		/// <summary>
+		/// 按Id集合取物料标签（含视图属性）
+		/// </summary>
+		/// <param name="ids">标签Id集合</param>
+		public virtual EntityList<ItemLabel> GetItemLabelsByIds(List<double> ids)
+		{
+			var result = new EntityList<ItemLabel>();
+			if (ids == null || ids.Count == 0) return result;
+			var distinctIds = ids.Distinct().ToList();
+			for (int i = 0; i < Math.Ceiling(distinctIds.Count / 1000.00); i++)
+			{
+				var part = distinctIds.Skip(i * 1000).Take(1000).ToList();
+				result.AddRange(Query<ItemLabel>().Where(p => part.Contains(p.Id)).ToList(null, new EagerLoadOptions().LoadWithViewProperty()));
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// 按标签号集合取物料标签（不加载视图属性）
+		/// </summary>
+		/// <param name="labelNos">标签号集合</param>
+		public virtual EntityList<ItemLabel> GetItemLabelsNoView(List<string> labelNos)
+		{
+			var result = new EntityList<ItemLabel>();
+			if (labelNos == null || labelNos.Count == 0) return result;
+			var distinctNos = labelNos.Distinct().ToList();
+			for (int i = 0; i < Math.Ceiling(distinctNos.Count / 1000.00); i++)
+			{
+				var part = distinctNos.Skip(i * 1000).Take(1000).ToList();
+				result.AddRange(Query<ItemLabel>().Where(p => part.Contains(p.Label)).ToList());
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// 取某包装（装箱关系）及其各层内包装下装入的全部物料标签
+		/// </summary>
+		/// <param name="rootRelationId">最外层装箱关系Id</param>
+		public virtual EntityList<ItemLabel> GetRootPackingRelationItemLabels(double rootRelationId)
+		{
+			var relationIds = new List<double> { rootRelationId };
+			var parentIds = new List<double> { rootRelationId };
+			// 逐层向内找子包装（TreePId 指向外一层包装）
+			while (parentIds.Count > 0)
+			{
+				var current = parentIds;
+				var childIds = Query<PackingRelation>().Where(p => p.TreePId != null && current.Contains((double)p.TreePId))
+					.ToList().Select(p => p.Id).Where(id => !relationIds.Contains(id)).ToList();
+				relationIds.AddRange(childIds);
+				parentIds = childIds;
+			}
+			return GetItemLabelByRelationId(relationIds);
+		}
 	}
 }

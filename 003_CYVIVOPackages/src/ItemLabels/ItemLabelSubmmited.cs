@@ -2,9 +2,7 @@ using System;
 using System.ComponentModel;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Packages.WorkOrders;
 using CYVIVO.ObjectModel;
-using CYVIVO.ItemMasters;
 
 namespace CYVIVO.Packages.ItemLabels
 {

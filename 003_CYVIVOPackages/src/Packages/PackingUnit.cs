@@ -107,6 +107,9 @@ namespace CYVIVO.Packages.Packages
         箱 = 6,
         /// <summary>托（同 Pallet）</summary>
         托 = 9,
+        // 调用方使用的值
+        m = 11,
+        t = 12,
     }
 
     internal class PackingUnitConfig : EntityConfig<PackingUnit>

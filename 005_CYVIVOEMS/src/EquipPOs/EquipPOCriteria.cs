@@ -1,9 +1,5 @@
-using CYVIVO.Core.Base;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Equipments.EquipBills;
-using CYVIVO.Equipments.EquipLogs;
-using CYVIVO.Equipments.EquipModels;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Enterprises;

@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.Services.Queries;
 using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.Employees;

@@ -25,5 +25,8 @@ namespace CYVIVO.FMEA.FmeaRangePlans
         /// </summary>
         [LabelOfField("已取消")]
         Cancel = 3,
+        // 范围计划阶段（未启动）
+        RangePlan = ToDo,
+
     }
 }

@@ -104,7 +104,7 @@ namespace CYVIVO.FMEA.FmeaRangePlans
                 var fmeas = _fmeaElementService.GetList(fmeaids);
                 // A single focus element outside RangePlan blocks the whole removal, including
                 // nodes that would otherwise qualify.
-                var statusE = fmeas.FirstOrDefault(c => c.ElementStatus != CYVIVO.FMEA.Standards.FmeaStatus.RangePlan);
+                var statusE = fmeas.FirstOrDefault(c => c.ElementStatus != FmeaElementStatus.RangePlan);
                 if (statusE != null) throw new ValidationException("子集聚焦元素[{0}],Fmea状态为[{1}],不能删除!".L10nFormat(statusE.Name, statusE.ElementStatus.ToLabel()));
                 // The current node joins the deletion list only after the focus-element ids were
                 // gathered, so its own focus element is deleted in both modes.
@@ -154,7 +154,7 @@ namespace CYVIVO.FMEA.FmeaRangePlans
             var fmeaElements = _fmeaElementService.GetList(cancelIds);
             // GetList may return elements beyond the requested ids; only requested ones are
             // checked here.
-            FmeaElement fmeaElement = fmeaElements.FirstOrDefault(c => cancelIds.Contains(c.Id) && c.ElementStatus != FmeaStatus.RangePlan);
+            FmeaElement fmeaElement = fmeaElements.FirstOrDefault(c => cancelIds.Contains(c.Id) && c.ElementStatus != FmeaElementStatus.RangePlan);
             if (fmeaElement != null) throw new ValidationException("聚焦元素[{0}],状态为[{1}],不能取消!".L10nFormat(fmeaElement.Name, fmeaElement.ElementStatus.ToLabel()));
             using (var ts = DbAccesserFactory.TransactionScope(FmeaEntityDataProvider.ConnectionStringName, IsolationLevel.Unspecified))
             {

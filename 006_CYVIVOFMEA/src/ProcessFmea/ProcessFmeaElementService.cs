@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using CYVIVO.Common;
-using CYVIVO.User;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Domain;
@@ -12,7 +11,6 @@ using System.Transactions;
 using CYVIVO.FMEA.FmeaRangePlans;
 using CYVIVO.FMEA.Common;
 using CYVIVO.Core;
-using CYVIVO.FMEA.FMEAFailure;
 using CYVIVO.FMEA.FmeaElementCore;
 using CYVIVO.Tech.Routings;
 

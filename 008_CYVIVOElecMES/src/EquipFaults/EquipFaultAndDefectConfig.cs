@@ -1,4 +1,3 @@
-using CYVIVO.Core.Equipments;
 using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;

@@ -1,5 +1,5 @@
 using System;
-using CYVIVO.Core.Equipments;
+using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.Domain;
 using CYVIVO.Elec.Core.Enums;
 using CYVIVO.MetaModel;

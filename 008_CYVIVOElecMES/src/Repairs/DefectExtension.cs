@@ -1,10 +1,8 @@
 using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.CSM.Common.Controllers;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Repositories.Procedures;
 using CYVIVO.ObjectModel;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.Domain.Validation;

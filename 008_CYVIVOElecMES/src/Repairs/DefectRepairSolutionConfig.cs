@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Adapter;
 
 namespace CYVIVO.Elec.MES.Repairs
 {

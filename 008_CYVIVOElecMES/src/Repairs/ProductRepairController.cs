@@ -5,8 +5,6 @@ using System.Linq.Expressions;
 
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.Domain;
-using CYVIVO.CSM.Items;
-using CYVIVO.Elec.Core.Products;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;

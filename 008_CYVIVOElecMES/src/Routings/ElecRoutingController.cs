@@ -2,23 +2,13 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Data;
 using System;
-using CYVIVO.Resources.Workcenters;
 using System.Linq;
-using CYVIVO.Data.Hierarchied;
 using System.Collections.Generic;
-using CYVIVO.Defects.Callbacks;
-using CYVIVO.Equipments.DataAnalysis;
 using CYVIVO.Items;
 using CYVIVO.MES;
 using CYVIVO.MES.RoutingSettings;
-using CYVIVO.MES.RoutingSettings.Controllers;
-using CYVIVO.MES.RoutingSettings.Repositories;
 using CYVIVO.EventMessages;
-using CYVIVO.Items.UIModel.Items;
 using CYVIVO.Tech.Routings;
-using CYVIVO.Tech.Routings.Controllers;
-using CYVIVO.Utility;
-using CYVIVO.Core.DataSet;
 
 namespace CYVIVO.Elec.MES.Routings
 {

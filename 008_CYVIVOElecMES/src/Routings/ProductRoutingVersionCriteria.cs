@@ -5,7 +5,6 @@ using CYVIVO.Elec.Core.ProductBoms;
 using CYVIVO.Items;
 using CYVIVO.Resources.ProcessSegments;
 using CYVIVO.Elec.MES.Routings.ImportRoutings;
-using CYVIVO.Common.AttachMents;
 using CYVIVO.Tech.Routings;
 
 namespace CYVIVO.Elec.MES.Routings

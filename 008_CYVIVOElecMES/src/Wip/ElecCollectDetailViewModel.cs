@@ -7,7 +7,6 @@ using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Tech.Processs;
 using CYVIVO.Tech.Stations;
-using CYVIVO.Service.Operations.Collects;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Elec.MES.Wip

@@ -7,7 +7,6 @@ using System.Linq.Expressions;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Domain;
-using CYVIVO.Domain.EntityOperations;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
@@ -15,36 +14,23 @@ using CYVIVO.Services;
 using CYVIVO.Common;
 
 using CYVIVO.Core;
-using CYVIVO.Core.NumberRules;
 
 using CYVIVO.Defects.InspectionItems;
 
-using CYVIVO.Resources.Items;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Resources.SupplierShops;
 
 using CYVIVO.QMS;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.PackagingPlans;
 using CYVIVO.QMS.Configs;
-using CYVIVO.QMS.EventsArgs;
 using CYVIVO.QMS.ItemInspCharacteristicses;
 using CYVIVO.QMS.ApiInterface;
 
 
 using CYVIVO.EventMessages;
-using CYVIVO.EventMessages.Mappings;
 
-using CYVIVO.IQC.ItemInspHistories;
-using CYVIVO.IQC.IqcResults;
 using CYVIVO.IQC.IqcEvents;
-using CYVIVO.IQC.QIEs;
-using CYVIVO.IQC.ApiInterface;
 using CYVIVO.IQC.Configs;
-using CYVIVO.IQC.Maps;
-using CYVIVO.IQC.PackagingPlans;
 using CYVIVO.IQC.Common;
-using CYVIVO.IQC.OnRequests;
 
 
 

@@ -261,7 +261,7 @@ namespace CYVIVO.IQC.IqcBills
             RepositoryFactory.Save(recurInspDetailRecord);
         }
 
-        public virtual EntityList<IqcBillDetail> GetIqcInspDetails(IqcBillDetailCriteria criteria, PagingInfo pagingInfo)
+        public virtual EntityList<IqcBillDetail> GetIqcInspDetails(IqcBillDetailCriteria criteria, PagingInfo pagingInfo = null)
         {
             var query = this.Query<IqcBillDetail>();
             query.WhereIf(criteria.IqcBillId.HasValue, p => p.IqcBillId == criteria.IqcBillId);

@@ -7,7 +7,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.QMS.Common;
 using CYVIVO.QMS.ItemInspCharacteristicses;
 using CYVIVO.Services;
-using CYVIVO.Utilities.L10N;
 using System;
 using System.ComponentModel;
 using System.Linq;

@@ -7,7 +7,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
 using CYVIVO.Services;
 using CYVIVO.Domain;
-using CYVIVO.ObjectModel.I18n;
 using CYVIVO.Items;
 
 namespace CYVIVO.IQC.IqcSupplierShipBills

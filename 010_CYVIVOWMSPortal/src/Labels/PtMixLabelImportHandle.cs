@@ -6,16 +6,12 @@ using CYVIVO.Common.ImportHelper;
 using CYVIVO.Packages.Packages.Datas;
 using CYVIVO.Resources;
 using CYVIVO.Services;
-using CYVIVO.Warehouses.Locations;
 using CYVIVO.WMS.Interfaces;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Common;
 using System.Linq;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Inventorys;
-using CYVIVO.WMS.Common.Receipt.Datas;
-using CYVIVO.WMS.Warehouses;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Packages;
 

@@ -3,6 +3,7 @@ using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Common.Users;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.WMS.Portal.PO
 {

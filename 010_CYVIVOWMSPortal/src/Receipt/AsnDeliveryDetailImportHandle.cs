@@ -13,7 +13,6 @@ using CYVIVO.WMS.Receipt;
 using CYVIVO.Services;
 using CYVIVO.EventMessages;
 using CYVIVO.Items;
-using CYVIVO.Items.Models;
 using CYVIVO.PO.PurchaseOrders;
 
 namespace CYVIVO.WMS.Portal.Receipt

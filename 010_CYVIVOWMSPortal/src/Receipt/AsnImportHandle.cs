@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using CYVIVO;
-using CYVIVO.AppCommon;
-using CYVIVO.Base;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.CSM.Suppliers;

@@ -1,4 +1,3 @@
-using CYVIVO.Default.Resources;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;

@@ -1,5 +1,4 @@
 using CYVIVO.CSM.Suppliers;
-using CYVIVO.Default.Resources;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;

@@ -8,9 +8,6 @@ using CYVIVO.CSM.Customers;
 using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Permission;
-using CYVIVO.Enums;
-using CYVIVO.Service.Contracts;
 using CYVIVO.PO.PurchaseOrders;
 using BaseAsn = CYVIVO.WMS.Receipt.BaseAsn;
 

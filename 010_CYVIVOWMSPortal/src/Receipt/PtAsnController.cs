@@ -4,21 +4,10 @@ using System.Linq.Expressions;
 using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.Permission;
-using CYVIVO.Portal;
-using CYVIVO.Enums;
-using CYVIVO.Service.Remoting;
 using System.Linq;
-using CYVIVO.Service;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.WMS.Receipt;
-using CYVIVO.ItemInformation.Brands;
-using CYVIVO.ItemInformation.Items;
 using CYVIVO.PO.PurchaseOrders;
-using CYVIVO.ServiceInterface;
-using CYVIVO.WMS.BasicSettings;
 using CYVIVO.CSM.Customers;
-using CYVIVO.Warehouses.Basic;
 
 namespace CYVIVO.WMS.Portal.Receipt
 {
@@ -27,6 +16,41 @@ namespace CYVIVO.WMS.Portal.Receipt
     /// </summary>
     public class PtAsnController : DomainController
     {
+        /// <summary>
+        /// 按查询条件获取ASN
+        /// </summary>
+        public virtual EntityList<PtAsn> GetPtAsnDatas(PtAsnCriteria criteria)
+        {
+            var query = Query<PtAsn>();
+            if (!string.IsNullOrEmpty(criteria.No))
+                query.Where(p => p.No.Contains(criteria.No));
+            if (!string.IsNullOrEmpty(criteria.SupplierCode))
+                query.Where(p => p.SupplierCode.Contains(criteria.SupplierCode));
+            if (!string.IsNullOrEmpty(criteria.SupplierName))
+                query.Where(p => p.SupplierName.Contains(criteria.SupplierName));
+            if (criteria.AsnState != null)
+                query.Where(p => p.AsnState == criteria.AsnState);
+            if (criteria.PrepareState != null)
+                query.Where(p => p.PrepareState == criteria.PrepareState);
+            if (criteria.ShipmentDate != null && criteria.ShipmentDate.BeginValue != null)
+                query.Where(p => p.ShipmentDate >= criteria.ShipmentDate.BeginValue.Value);
+            if (criteria.ShipmentDate != null && criteria.ShipmentDate.EndValue != null)
+                query.Where(p => p.ShipmentDate <= criteria.ShipmentDate.EndValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue != null)
+                query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue != null)
+                query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            // 明细条件：采购订单号、物料
+            if (!string.IsNullOrEmpty(criteria.OrderNo))
+                query.Exists<PtAsnDetail>((a, d) => d.Where(p => p.AsnId == a.Id && p.OrderNo.Contains(criteria.OrderNo)));
+            if (!string.IsNullOrEmpty(criteria.ItemCode))
+                query.Exists<PtAsnDetail>((a, d) => d.Where(p => p.AsnId == a.Id && p.ItemCode.Contains(criteria.ItemCode)));
+            if (!string.IsNullOrEmpty(criteria.ItemName))
+                query.Exists<PtAsnDetail>((a, d) => d.Where(p => p.AsnId == a.Id && p.ItemName.Contains(criteria.ItemName)));
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
 
         /// <summary>
         /// 获取ASN清单

@@ -1,7 +1,6 @@
 using CYVIVO.Core.Enums;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Storage;
 using CYVIVO.WMS.Receipt;
 using System;
 using System.Collections.Generic;
@@ -10,12 +9,10 @@ using CYVIVO.Common;
 using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.ExpressionEssentials;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
-using CYVIVO.Services.BizOperations;
 using CYVIVO.WMS;
 
 namespace CYVIVO.WMS.Portal.Receipt

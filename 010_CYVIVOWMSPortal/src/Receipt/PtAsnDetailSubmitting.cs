@@ -17,6 +17,7 @@ using CYVIVO.Packages.Items;
 using CYVIVO.WMS.Labels;
 using System.Linq;
 using CYVIVO.Resources;
+using System.ComponentModel;
 
 namespace CYVIVO.WMS.Portal.Receipt
 {

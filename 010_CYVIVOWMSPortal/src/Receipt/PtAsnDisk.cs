@@ -1,8 +1,6 @@
 using CYVIVO.Common;
-using CYVIVO.CSM.Consts;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Domain;
-using CYVIVO.Messages;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS.Common;
@@ -12,11 +10,8 @@ using System.Linq.Expressions;
 using CYVIVO.Core.Enums;
 using CYVIVO.Packages;
 using CYVIVO.PO;
-using CYVIVO.Serial;
 using CYVIVO.Inventory;
-using CYVIVO.Shipment;
 using CYVIVO.Resources;
-using CYVIVO.WMS.Portal.Inventory;
 
 namespace CYVIVO.WMS.Portal.Receipt
 {

@@ -1,30 +1,19 @@
-using CYVIVO.CommandSurface;
-using CYVIVO.ConfigCenter.Definitions;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Dynamic;
 using CYVIVO.MetaModel;
 using CYVIVO.Serialization;
 using CYVIVO.Services;
-using CYVIVO.Shipment;
 using System.ComponentModel;
 using System.Linq;
-using CYVIVO.Messages;
-using CYVIVO.Serial;
-using CYVIVO.SOAIf;
-using CYVIVO.Caching;
 using System;
 using CYVIVO.Core.Enums;
 using CYVIVO.Logging;
 using CYVIVO.Resources;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Outbounds;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Shipment.Pick;
 
 namespace CYVIVO.WMS.Portal.Receipt
 {

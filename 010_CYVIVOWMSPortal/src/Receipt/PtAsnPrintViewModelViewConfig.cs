@@ -1,16 +1,10 @@
 using CYVIVO.Common.Prints;
-using CYVIVO.WMS.Warehouses;
 using CYVIVO.WMS.Common;
 using CYVIVO.Domain;
-using CYVIVO.Messages;
-using CYVIVO.Packages.Print;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.Services;
 using CYVIVO.WMS.Labels;
 using CYVIVO.Warehouses;
-using CYVIVO.Shipment;
-using CYVIVO.Serial;
-using CYVIVO.Common.Jobs;
 
 namespace CYVIVO.WMS.Portal.Receipt
 {

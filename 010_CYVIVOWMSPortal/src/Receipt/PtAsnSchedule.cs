@@ -1,20 +1,14 @@
-using CYVIVO.CommandSurface;
-using CYVIVO.ConfigCenter.Runtime;
 using CYVIVO.Domain;
-using CYVIVO.Messages;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Utils;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Receipt;
-using CYVIVO.WMS.Transfers;
 using System;
 using System.Linq.Expressions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain.Query;
-using CYVIVO.Common.Queries;
 using CYVIVO.Core.Enums;
 
 namespace CYVIVO.WMS.Portal.Receipt

@@ -1,11 +1,7 @@
-using CYVIVO.AppService;
-using CYVIVO.Assistants;
 using CYVIVO.Domain;
-using CYVIVO.i18N;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Plan;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Shipment;
 using System;

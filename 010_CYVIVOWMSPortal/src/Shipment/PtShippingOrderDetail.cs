@@ -4,7 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.Common;
-using CYVIVO.Core.Util;
 using CYVIVO.WMS.Shipment;
 
 namespace CYVIVO.WMS.Portal.Shipment

@@ -1,5 +1,4 @@
 using CYVIVO.CSM.Suppliers;
-using CYVIVO.Common.Master.Items;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -3,7 +3,6 @@ using CYVIVO.Data.DbMigration;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.MI.QMS.WorkBench;
-using CYVIVO.Runtime;
 using CYVIVO.WorkBenchCommon.Workbench.Base;
 using System;
 using System.Data;

@@ -252,6 +252,44 @@ namespace CYVIVO.PO.PurchaseOrders
 
         #endregion
 
+        /// <summary>
+        /// 按查询条件分页查询采购订单；物料相关条件按订单明细匹配
+        /// </summary>
+        /// <param name="criteria">查询条件</param>
+        public virtual EntityList<PurchaseOrder> GetPurchaseOrders(PurchaseOrderCriteria criteria)
+        {
+            var query = Query<PurchaseOrder>();
+            if (criteria.No.IsNotEmpty()) query.Where(p => p.No.Contains(criteria.No));
+            if (criteria.SupplierCode.IsNotEmpty()) query.Where(p => p.Supplier.Code.Contains(criteria.SupplierCode));
+            if (criteria.SupplierName.IsNotEmpty()) query.Where(p => p.Supplier.Name.Contains(criteria.SupplierName));
+            if (criteria.State.HasValue) query.Where(p => p.State == criteria.State.Value);
+            if (criteria.NoClose) query.Where(p => p.State != State.Close);
+            if (criteria.AduitTime != null)
+            {
+                if (criteria.AduitTime.BeginValue.HasValue) query.Where(p => p.AuditDate >= criteria.AduitTime.BeginValue);
+                if (criteria.AduitTime.EndValue.HasValue) query.Where(p => p.AuditDate <= criteria.AduitTime.EndValue);
+            }
+            if (criteria.CreateDate != null)
+            {
+                if (criteria.CreateDate.BeginValue.HasValue) query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue);
+                if (criteria.CreateDate.EndValue.HasValue) query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue);
+            }
+            if (criteria.ItemCode.IsNotEmpty() || criteria.ItemName.IsNotEmpty() || criteria.ItemSpecificationModel.IsNotEmpty()
+                || criteria.ItemManagerId.HasValue || criteria.HasUnDelivered)
+            {
+                var detailQuery = Query<PurchaseOrderDetail>();
+                if (criteria.ItemCode.IsNotEmpty()) detailQuery.Where(p => p.Item.Code.Contains(criteria.ItemCode));
+                if (criteria.ItemName.IsNotEmpty()) detailQuery.Where(p => p.Item.Name.Contains(criteria.ItemName));
+                if (criteria.ItemSpecificationModel.IsNotEmpty()) detailQuery.Where(p => p.Item.SpecificationModel.Contains(criteria.ItemSpecificationModel));
+                if (criteria.ItemManagerId.HasValue) detailQuery.Where(p => p.Item.ItemManagerId == criteria.ItemManagerId);
+                if (criteria.HasUnDelivered) detailQuery.Where(p => p.NotReceiveQty > 0);
+                var orderIds = detailQuery.ToList().Select(p => p.PurchaseOrderId).Distinct().ToList();
+                if (orderIds.Count == 0) return new EntityList<PurchaseOrder>();
+                query.Where(p => orderIds.Contains(p.Id));
+            }
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
     }
 
 }

@@ -1,7 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Mda.Metadatas.Utilities.QueryAttributes;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Documents;

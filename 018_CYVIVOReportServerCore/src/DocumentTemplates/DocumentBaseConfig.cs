@@ -2,7 +2,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Applications;
 using CYVIVO.ReportServerCore.Documents;
 
 

@@ -3,8 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.Applications;
-using CYVIVO.AppFramework;
 using CYVIVO.ReportServerCore.Documents;
 using CYVIVO.Documents;
 

@@ -1,7 +1,5 @@
-using CYVIVO.AppFramework;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.Applications;
 using System;
 
 namespace CYVIVO.ReportServerCore.Documents

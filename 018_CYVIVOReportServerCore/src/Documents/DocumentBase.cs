@@ -5,12 +5,8 @@ using System.Security.Cryptography;
 using CYVIVO.Documents;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Entity.Data;
-using CYVIVO.Identity;
-using CYVIVO.Mda.Entities.WorkFlow;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Metrics;
 using CYVIVO.ObjectModel;
 using CYVIVO.Security;
 

@@ -5,7 +5,6 @@ using CYVIVO.Documents;
 using CYVIVO.Documents.DTOs;
 using System;
 using System.ComponentModel;
-using CYVIVO.Services.Log;
 using System.Collections.Generic;
 using System.Linq;
 

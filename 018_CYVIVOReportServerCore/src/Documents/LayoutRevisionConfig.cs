@@ -1,4 +1,3 @@
-using CYVIVO.ORMapping;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.ReportServerCore.Documents

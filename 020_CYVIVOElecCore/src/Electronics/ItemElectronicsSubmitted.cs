@@ -12,14 +12,14 @@ namespace CYVIVO.Elec.Core.Electronics
     /// </summary>
     [DisplayName("物料保存后需要保存电子行业")]
     [Description("物料保存后需要保存电子行业")]
-    public class ItemElectronicsSubmitted : OnSubmitted<Items.Item>
+    public class ItemElectronicsSubmitted : OnSubmitted<CYVIVO.Items.Item>
     {
         /// <summary>
         /// 扩展方法
         /// </summary>
         /// <param name="entity">实体</param>
         /// <param name="e">提交实体时间</param>
-        protected override void Invoke(Items.Item entity, EntitySubmittedEventArgs e)
+        protected override void Invoke(CYVIVO.Items.Item entity, EntitySubmittedEventArgs e)
         {
             // Runs only on insert and update, so deletes never create or validate electronics
             // data.

@@ -10,9 +10,6 @@ namespace CYVIVO.Elec.Core.Equipments
     using System.Collections.Generic;
     using CYVIVO.Api;
     using CYVIVO.Services;
-    using CYVIVO.TimeMemos;
-    using CYVIVO.Calendars;
-    using CYVIVO.Agile;
 
     public class ElecWipResourceController : WipResourceController
     {
@@ -104,5 +101,14 @@ namespace CYVIVO.Elec.Core.Equipments
         }
         #endregion
 
+        /// <summary>
+        /// 判断是否双轨道产线（生产资源的轨道类型为双轨）
+        /// </summary>
+        /// <param name="resouceId">产线ID</param>
+        public virtual bool IsTwoOrbitResource(double resouceId)
+        {
+            var resource = Query<WipResource>().Where(p => p.Id == resouceId).FirstOrDefault();
+            return resource != null && resource.GetOrbitType() == Enums.OrbitType.DoubleRail;
+        }
     }
 }

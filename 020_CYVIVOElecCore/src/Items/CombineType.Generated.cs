@@ -7,6 +7,8 @@ namespace CYVIVO.Elec.Core.Items
     /// </summary>
     public enum CombineType
     {
+        None = 0,
+
         [CYVIVO.ObjectModel.Label("组合板")]
         Combine = 5,
 

@@ -5,7 +5,6 @@ using CYVIVO.Common;
 using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Elec.Core.Items.Controllers;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;

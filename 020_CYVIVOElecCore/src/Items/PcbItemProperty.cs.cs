@@ -1,6 +1,7 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.Elec.Core.Fixtures;
+using CYVIVO.Core.FixtureAccounts;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

@@ -6,7 +6,6 @@ using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.Properties;
 using CYVIVO.Services;
 
 namespace CYVIVO.Elec.Core.Items

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Elec.Core.Items.Controllers;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;

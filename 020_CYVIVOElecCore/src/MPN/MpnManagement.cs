@@ -8,8 +8,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Core;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Common.Retriever;
-using CYVIVO.Authorization;
 using CYVIVO.Services;
 using CYVIVO.Localization;
 using CYVIVO.Domain.Validation;

@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.Core.Common;
-using CYVIVO.Authorization;
 using CYVIVO.Services;
 using CYVIVO.Localization;
 using System.Transactions;

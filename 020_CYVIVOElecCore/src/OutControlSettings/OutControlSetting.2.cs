@@ -12,8 +12,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Core;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Common.Retriever;
-using CYVIVO.Authorization;
 using CYVIVO.Services;
 using CYVIVO.Localization;
 using CYVIVO.Items;
@@ -117,7 +115,7 @@ namespace CYVIVO.Elec.Core.OutControlSettings
 			var expression = ExpressionEx.CreateContainsExpression<OutControlSetting>(warehouseIds, "x", "WarehouseId");
 			if (expression == null)
 				return new EntityList<OutControlSetting>();
-			return Query<OutControlSetting>().Where(expression).Where(p => p.State == EntityStatus.Normal).ToList(options: new EagerLoadOptions().LoadWithViewProperty());
+			return Query<OutControlSetting>().Where(expression).Where(p => p.State == State.Normal).ToList(options: new EagerLoadOptions().LoadWithViewProperty());
 		}
 	
 		/// <summary>
@@ -126,7 +124,7 @@ namespace CYVIVO.Elec.Core.OutControlSettings
 		/// </summary>
 		public virtual OutControlSetting GetOutControlSettingData(double warehouseId)
 		{
-			var entityQueryer = Query<OutControlSetting>().Where(p => p.State == EntityStatus.Normal);
+			var entityQueryer = Query<OutControlSetting>().Where(p => p.State == State.Normal);
 			// The Where result is not reassigned, so this relies on the queryer adding the
 			// condition in place.
 			if (warehouseId > 0)

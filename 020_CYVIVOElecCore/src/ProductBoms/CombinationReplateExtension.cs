@@ -3,8 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Core.Companies;
-using CYVIVO.Core.Boms;
 using CYVIVO.Items;
 
 namespace CYVIVO.Elec.Core.ProductBoms

@@ -1,9 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.Elec.Core.Enums;
-using CYVIVO.Elec.Core.ProductFormulaDetails;
-using CYVIVO.Elec.Core.QBomGenerations;
 using CYVIVO.Items;
-using CYVIVO.ProductConversions;
 using CYVIVO.Resources;
 using System;
 using System.Collections.Generic;

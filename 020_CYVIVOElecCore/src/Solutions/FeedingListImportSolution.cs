@@ -2,7 +2,7 @@ using System;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.Core.Equipments;
+using CYVIVO.Equipments.EquipTypes;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Elec.Core.Solutions

@@ -2,19 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.Config;
-using CYVIVO.Core.Commons;
-using CYVIVO.Core.Suppliers;
 using CYVIVO.CSM;
 using CYVIVO.Core;
-using CYVIVO.Core.Inventories;
-using CYVIVO.Core.Companies;
-using CYVIVO.Core.Bosses;
-using CYVIVO.Core.Employees;
-using CYVIVO.Core.Uoms;
-using CYVIVO.Core.Boms;
-using CYVIVO.Core.TaskBuilder;
-using CYVIVO.Core.Equipments;
 using CYVIVO.Elec.Core.WipResources;
 
 namespace CYVIVO.Elec.Core.Solutions

@@ -1,12 +1,9 @@
 using System.ComponentModel;
 using CYVIVO.Core;
-using CYVIVO.Core.Bosses;
 using CYVIVO.CSM;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Core.Uoms;
 using CYVIVO.Elec.Core.WipResources;
-using CYVIVO.Elec.Core.WipResources.Enums;
 
 namespace CYVIVO.Elec.Core.Solutions
 {

@@ -4,9 +4,8 @@ namespace CYVIVO.Elec.Core.WipResources
     using CYVIVO.Domain;
     using CYVIVO.MetaModel;
     using CYVIVO.ObjectModel;
-    using CYVIVO.Units;
     using CYVIVO.Resources.WipResources;
-    using CYVIVO.Core.Equipments;
+    using CYVIVO.Equipments.EquipAccounts;
     using CYVIVO.Elec.Core.Solutions;
 
     /// <summary>

@@ -1,5 +1,4 @@
 using CYVIVO;
-using CYVIVO.Common.Items;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

@@ -1,18 +1,13 @@
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Resources.Organizations;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Tech.Processs;
 using CYVIVO.MES.WorkOrders;
 using System;
 using System.Linq.Expressions;
-using CYVIVO.MES.Items;
-using CYVIVO.MES.Workshops;
 using CYVIVO.MES;
-using CYVIVO.Tech.Circulations;
-using CYVIVO.Resources.Rbac;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.TaskManagement.Reports

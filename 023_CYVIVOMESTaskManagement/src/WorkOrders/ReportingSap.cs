@@ -1,15 +1,8 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
-using CYVIVO.IOC;
 using CYVIVO.Logging;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MES.Base;
-using CYVIVO.MES.Defects;
-using CYVIVO.MES.Equipments;
-using CYVIVO.MES.Products;
-using CYVIVO.MES.Routes;
 using CYVIVO.MES.TaskManagement.Dispatchs;
-using CYVIVO.MES.TaskManagement.Fixtures;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using System;

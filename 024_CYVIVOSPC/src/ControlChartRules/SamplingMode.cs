@@ -17,6 +17,8 @@ namespace CYVIVO.SPC.ControlChartRules
         [Category("ContinuousType")]
         [Label("在区间内随机抽样")]
         RandomSampling = 0,
+        Unknow = RandomSampling,
+
 
         /// <summary>
         /// 取区间内开始数据

@@ -15,6 +15,8 @@ using CYVIVO.Inventory.Transactions;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Common.Prints;
 using CYVIVO.WMS.INV.Adjust.Configs;
+using CYVIVO.Common.Configs;
+using CYVIVO.Common.Configs.CommonConfigs;
 
 
 namespace CYVIVO.WMS.INV.Adjust

@@ -41,6 +41,45 @@ namespace CYVIVO.WMS.INV.Adjust
     public class OnhandAdjustController : DomainController
     {
         /// <summary>
+        /// 按查询条件获取库存调整单
+        /// </summary>
+        public virtual EntityList<OnhandAdjust> GetOnhandAdjusts(OnhandAdjustCriteria criteria)
+        {
+            var query = Query<OnhandAdjust>();
+            if (!string.IsNullOrEmpty(criteria.No))
+                query.Where(p => p.No.Contains(criteria.No));
+            if (criteria.State != null)
+                query.Where(p => p.State == criteria.State.Value);
+            if (criteria.OrderType != null)
+                query.Where(p => p.OrderType == criteria.OrderType.Value);
+            if (criteria.ReasonId != null)
+                query.Where(p => p.ReasonId == criteria.ReasonId);
+            if (criteria.WarehouseId != null)
+                query.Where(p => p.WarehouseId == criteria.WarehouseId.Value);
+            if (!string.IsNullOrEmpty(criteria.SourceBillNo))
+                query.Where(p => p.SourceBillNo.Contains(criteria.SourceBillNo));
+            if (criteria.CreateById != null)
+                query.Where(p => p.CreateBy == criteria.CreateById.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue != null)
+                query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue != null)
+                query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            if (criteria.TransDate != null && criteria.TransDate.BeginValue != null)
+                query.Where(p => p.TransDate >= criteria.TransDate.BeginValue.Value);
+            if (criteria.TransDate != null && criteria.TransDate.EndValue != null)
+                query.Where(p => p.TransDate <= criteria.TransDate.EndValue.Value);
+            // 明细条件：物料、货主、库存状态
+            if (criteria.ItemId != null)
+                query.Exists<OnhandAdjustDetail>((a, d) => d.Where(p => p.OnhandAdjustId == a.Id && p.ItemId == criteria.ItemId.Value));
+            if (!string.IsNullOrEmpty(criteria.StorerCode))
+                query.Exists<OnhandAdjustDetail>((a, d) => d.Where(p => p.OnhandAdjustId == a.Id && p.StorerCode.Contains(criteria.StorerCode)));
+            if (criteria.OnhandState != null)
+                query.Exists<OnhandAdjustDetail>((a, d) => d.Where(p => p.OnhandAdjustId == a.Id && p.OnhandState == criteria.OnhandState.Value));
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 根据ids获取对象数据
         /// </summary>
         /// <param name="idLists"></param>

@@ -53,6 +53,7 @@ using CYVIVO.Inventory.Reservation;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions.Interface;
+using CYVIVO.WMS.Common.Datas;
 
 // 分配
 namespace CYVIVO.WMS.INV.Allocate

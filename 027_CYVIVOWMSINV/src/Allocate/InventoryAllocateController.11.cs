@@ -19,7 +19,6 @@ namespace CYVIVO.WMS.INV.Allocate
     using CYVIVO.WMS.Common;
     using CYVIVO.WMS.Labels;
     using CYVIVO.WMS.Receipt;
-    using CYVIVO.WMS.Shipment.QCQue;
     using System;
     using System.Collections.Generic;
     using System.Data;

@@ -12,8 +12,6 @@ using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Task;
 
 using CYVIVO.Inventory.TransactionProcessing;
-using CYVIVO.Recheck.Common;
-using CYVIVO.RegularExpressions;
 
 using CYVIVO.Resources.Employees;
 using CYVIVO.Services;

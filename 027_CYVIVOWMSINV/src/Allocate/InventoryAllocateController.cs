@@ -6,33 +6,27 @@ using System.Text;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Units;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.MetaModel;
-using CYVIVO.Sys.Config;
 using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.Stations;
 using CYVIVO.Items;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Resources.Vendors;
 using CYVIVO.Core;
 using CYVIVO.Rbac;
 using CYVIVO.WMS;
 using CYVIVO.Common;
 using CYVIVO.Resources;
-using CYVIVO.Distribution.OrderNos;
 using CYVIVO.EventMessages;
 using CYVIVO.Core.Labels;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Packages;
 using CYVIVO.Packages.ItemLabels;
-using CYVIVO.Organization.Stations;
-using CYVIVO.Organization;
-using CYVIVO.Warehouses.WhStorageAreas;
 using CYVIVO.WMS.Common;
 using System.Data;
+using CYVIVO.WMS.Interfaces;
 
 namespace CYVIVO.WMS.INV.Allocate
 {

@@ -5,23 +5,14 @@ using CYVIVO;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
-using CYVIVO.Core.Lots;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Items;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.Shifts;
-using CYVIVO.Resources.Warehouses;
 using CYVIVO.Resources.Employees;
 
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.INV.LotLpnOnhand;
-using CYVIVO.Resources.Plans;
-using CYVIVO.Core.CommonEntity;
 using CYVIVO.WMS.Common;
-using CYVIVO.Resources.Equipments;
-using CYVIVO.Resources.Teams;
-using CYVIVO.Resources.Workers;
 using System.ComponentModel;
 using CYVIVO.Common.Prints;
 

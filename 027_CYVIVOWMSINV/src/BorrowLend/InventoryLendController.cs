@@ -29,6 +29,52 @@ namespace CYVIVO.WMS.INV.BorrowLend
     public class InventoryLendController : DomainController
     {
         /// <summary>
+        /// 按查询条件获取仓库中未归还完的借货明细
+        /// </summary>
+        public virtual EntityList<InvLendDetailViewModel> GetInvLendDetailViewModels(InvLendDetailViewModelCriteria criteria)
+        {
+            var warehouseId = criteria.WarehouseId;
+            var query = Query<InventoryLendDetail>().Where(p => !p.IsFinish && p.ReturnQty < p.Qty)
+                .Exists<InventoryLend>((d, l) => l.Where(x => x.Id == d.InventoryLendId && x.WarehouseId == warehouseId));
+            if (!string.IsNullOrEmpty(criteria.InvLendNo))
+                query.Exists<InventoryLend>((d, l) => l.Where(x => x.Id == d.InventoryLendId && x.No.Contains(criteria.InvLendNo)));
+            if (!string.IsNullOrEmpty(criteria.ItemCode))
+                query.Exists<CYVIVO.Items.Item>((d, i) => i.Where(x => x.Id == d.ItemId && x.Code.Contains(criteria.ItemCode)));
+            var details = query.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+
+            // 库位、批次、LPN 取自库存视图，在内存中过滤
+            var result = new EntityList<InvLendDetailViewModel>();
+            foreach (var d in details)
+            {
+                if (criteria.StorageLocationId != null && d.StorageLocationId != criteria.StorageLocationId.Value) continue;
+                if (!string.IsNullOrEmpty(criteria.StorageLocationCode) && (d.StorageLocationCode == null || !d.StorageLocationCode.Contains(criteria.StorageLocationCode))) continue;
+                if (!string.IsNullOrEmpty(criteria.LotCode) && (d.LotCode == null || !d.LotCode.Contains(criteria.LotCode))) continue;
+                if (!string.IsNullOrEmpty(criteria.Lpn) && (d.Lpn == null || !d.Lpn.Contains(criteria.Lpn))) continue;
+                result.Add(new InvLendDetailViewModel
+                {
+                    LendDetailId = d.Id,
+                    LineNo = d.LineNo,
+                    ItemId = d.ItemId,
+                    ItemCode = d.ItemCode,
+                    ItemName = d.ItemName,
+                    ItemSpecificationModel = d.ItemSpecificationModel,
+                    ItemUnitName = d.ItemUnitName,
+                    ItemExtProp = d.ItemExtProp,
+                    ItemExtPropName = d.ItemExtPropName,
+                    LotId = d.LotId,
+                    LotCode = d.LotCode,
+                    StorageLocationId = d.StorageLocationId,
+                    StorageLocationCode = d.StorageLocationCode,
+                    Lpn = d.Lpn,
+                    Qty = d.Qty,
+                    ExpectReturnDate = d.ExpectReturnDate,
+                    ReturnQty = d.ReturnQty,
+                });
+            }
+            return result;
+        }
+
+        /// <summary>
         /// 查询借出管理
         /// </summary>
         public virtual EntityList<InventoryLend> GetInventoryLendQueryDatas(InventoryLendCriteria criteria)

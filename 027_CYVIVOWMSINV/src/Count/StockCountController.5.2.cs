@@ -39,6 +39,7 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Items;
 using CYVIVO.Items.Tacks;
 using CYVIVO.WMS.INV.Adjust.Services;
+using CYVIVO.Common.Domain;
 
 namespace CYVIVO.WMS.INV.Count
 {

@@ -1,12 +1,7 @@
 using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.ErrorCodes.Refers;
-using CYVIVO.Items.Refers;
-using CYVIVO.Packages.Refers;
-using CYVIVO.Resources.Refers;
 using CYVIVO.WCS.Commom.Datas;
-using CYVIVO.WMS.INV.CommonBill;
 using CYVIVO.WMS.Interfaces;
 using System;
 using System.Collections.Generic;
@@ -15,11 +10,7 @@ using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.Core.Common;
 using System.Data;
-using CYVIVO.ItemBatchs.Refers;
 using CYVIVO.Rbac;
-using CYVIVO.RecordSettings.Refers;
-using CYVIVO.Warehouses.Refers;
-using CYVIVO.Inventory.Refers;
 using CYVIVO.Data;
 
 namespace CYVIVO.WMS.INV.Count

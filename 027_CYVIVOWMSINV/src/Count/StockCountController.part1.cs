@@ -33,6 +33,7 @@ using CYVIVO.Recheck.Common;
 using CYVIVO.WMS.Cycle.Services.Interface;
 using CYVIVO.CommonUtilities;
 using CYVIVO.WMS.Common.Controllers.Interface;
+using OrderType = CYVIVO.Core.Enums.OrderType;
 
 
 namespace CYVIVO.WMS.INV.Count

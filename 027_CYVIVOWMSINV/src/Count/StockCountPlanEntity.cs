@@ -124,6 +124,31 @@ namespace CYVIVO.WMS.INV.Count
     /// </summary>
     public class StockCountPlanController : DomainController
     {
+        /// <summary>
+        /// 按查询条件获取盘点计划
+        /// </summary>
+        public virtual EntityList<StockCountPlan> GetStockCountPlans(StockCountPlanCriteria criteria)
+        {
+            var query = Query<StockCountPlan>();
+            if (!string.IsNullOrEmpty(criteria.Code))
+                query.Where(p => p.Code.Contains(criteria.Code));
+            if (!string.IsNullOrEmpty(criteria.CountRule))
+                query.Where(p => p.CountRuleCode.Contains(criteria.CountRule));
+            if (criteria.CountPlanState != null)
+                query.Where(p => p.CountPlanState == criteria.CountPlanState.Value);
+            if (criteria.CreateById != null)
+                query.Where(p => p.CreateBy == criteria.CreateById.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue != null)
+                query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue != null)
+                query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            // 明细的盘点单号
+            if (!string.IsNullOrEmpty(criteria.StockCountNo))
+                query.Exists<StockCountPlanDetail>((a, d) => d.Where(p => p.StockCountPlanId == a.Id && p.StockCountNo.Contains(criteria.StockCountNo)));
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
         public virtual EntityList<StockCountPlan> GetStockCountPlans(List<double> planIds)
         {
             // SplitContains runs the Contains query in batches so a long id list does not produce

@@ -12,6 +12,34 @@ namespace CYVIVO.WMS.INV.Count
 {
     public class StockDiffController : DomainController
     {
+        /// <summary>
+        /// 按查询条件获取盘点差异记录
+        /// </summary>
+        public virtual EntityList<StockDiff> GetStockDiffs(StockDiffCriteria criteria)
+        {
+            var query = Query<StockDiff>();
+            if (!string.IsNullOrEmpty(criteria.No))
+                query.Where(p => p.No.Contains(criteria.No));
+            if (criteria.StockDiffState != null)
+                query.Where(p => p.StockDiffState == criteria.StockDiffState.Value);
+            // 盘点月份：同一个月内
+            if (criteria.StockDate != null)
+            {
+                var begin = new DateTime(criteria.StockDate.Value.Year, criteria.StockDate.Value.Month, 1);
+                var end = begin.AddMonths(1);
+                query.Where(p => p.StockDate >= begin && p.StockDate < end);
+            }
+            // 明细条件：来源单号、物料、仓库
+            if (!string.IsNullOrEmpty(criteria.SourceNo))
+                query.Exists<StockDiffDetail>((a, d) => d.Where(p => p.StockDiffId == a.Id && p.SourceNo.Contains(criteria.SourceNo)));
+            if (criteria.ItemId != null)
+                query.Exists<StockDiffDetail>((a, d) => d.Where(p => p.StockDiffId == a.Id && p.ItemId == criteria.ItemId.Value));
+            if (criteria.WarehouseId != null)
+                query.Exists<StockDiffDetail>((a, d) => d.Where(p => p.StockDiffId == a.Id && p.WarehouseId == criteria.WarehouseId.Value));
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
         public virtual EntityList<StockDiffDetail> GetStockDiffDetails(double stockDiffId)
         {
             // View properties are eager-loaded so the details come back with their display values

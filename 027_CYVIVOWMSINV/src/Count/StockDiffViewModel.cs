@@ -3,16 +3,9 @@ using CYVIVO.Domain;
 using System.Linq.Expressions;
 using CYVIVO.ObjectModel;
 using Newtonsoft.Json;
-using CYVIVO.Base.Api;
-using CYVIVO.Inventory.Common.IB_Core;
 using CYVIVO.ManagedProperty;
 using CYVIVO.WMS.INV;
-using CYVIVO.WMS.INV.Common;
 using System.Transactions;
-using CYVIVO.CSM.Base;
-using CYVIVO.Domain.SqlClient;
-using CYVIVO.WMS.Recheck;
-using CYVIVO.WMS.Recheck.Common;
 namespace CYVIVO.WMS.INV.Count
 {
     /// <summary>

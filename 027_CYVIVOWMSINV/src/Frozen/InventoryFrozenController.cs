@@ -32,6 +32,42 @@ namespace CYVIVO.WMS.INV.Frozen
     public partial class InventoryFrozenController : DomainController
     {
         /// <summary>
+        /// 按查询条件获取库存冻结单
+        /// </summary>
+        public virtual EntityList<InventoryFrozen> GetInventoryFrozen(InventoryFrozenCriteria criteria)
+        {
+            var query = Query<InventoryFrozen>();
+            if (!string.IsNullOrEmpty(criteria.No))
+                query.Where(p => p.No.Contains(criteria.No));
+            if (criteria.OrderType != null)
+                query.Where(p => p.OrderType == criteria.OrderType);
+            if (criteria.State != null)
+                query.Where(p => p.State == criteria.State);
+            if (criteria.Warehouse != null)
+                query.Where(p => p.WarehouseId == criteria.Warehouse.Id);
+            if (criteria.CreateById != null)
+                query.Where(p => p.CreateBy == criteria.CreateById.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue != null)
+                query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue != null)
+                query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            if (criteria.TransDate != null && criteria.TransDate.BeginValue != null)
+                query.Where(p => p.TransDate >= criteria.TransDate.BeginValue.Value);
+            if (criteria.TransDate != null && criteria.TransDate.EndValue != null)
+                query.Where(p => p.TransDate <= criteria.TransDate.EndValue.Value);
+            // 明细条件：物料、批次、ERP仓库
+            if (criteria.Item != null)
+                query.Exists<InventoryFrozenDetail>((f, d) => d.Where(p => p.InventoryFrozenId == f.Id && p.ItemId == criteria.Item.Id));
+            if (!string.IsNullOrEmpty(criteria.LotCode))
+                query.Exists<InventoryFrozenDetail>((f, d) => d.Where(p => p.InventoryFrozenId == f.Id && p.LotCode.Contains(criteria.LotCode)));
+            if (criteria.ErpWarehouse != null)
+                query.Exists<InventoryFrozenDetail>((f, d) => d.Where(p => p.InventoryFrozenId == f.Id)
+                    .Exists<StorageLocation>((dd, l) => l.Where(x => x.Id == dd.StorageLocationId && x.ErpWarehouseId == criteria.ErpWarehouse.Id)));
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 创建库存冻结单(创建库存冻结报告不用)
         /// </summary>
         public virtual string CreateInvFrozen(List<double> onhandIds, double reasonId, decimal qty, OrderType orderType)

@@ -11,32 +11,20 @@ using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.Items;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Attachments;
 using CYVIVO.Rbac;
 using CYVIVO.WMS.INV.Inspection;
 using CYVIVO.ShipPlan;
 using Newtonsoft.Json.Linq;
-using CYVIVO.WMS.INV.Inspection.Input;
 using Newtonsoft.Json;
-using CYVIVO.Recheck.Common.Ctor;
-using CYVIVO.Inventory.RecheckReport;
 using CYVIVO.Inventory;
 using CYVIVO.Common;
 using System.Resources;
-using CYVIVO.WMS.DocWorkflows;
 using System.Data;
-using CYVIVO.Recheck.Common.DAO;
 using CYVIVO.WorkFlow.Base;
 using CYVIVO.EventMessages;
-using CYVIVO.Csm;
 using CYVIVO.LES;
-using CYVIVO.Common.Config;
 using CYVIVO.Recheck.Common.ItemRecheck;
-using CYVIVO.WMS.Receipt.Services;
-using CYVIVO.WMS.Shipment.Services;
 using CYVIVO.Packages;
-using CYVIVO.Recheck.Common.Dto;
-using CYVIVO.Recheck.Common.Domain;
 
 namespace CYVIVO.WMS.INV.Inspection
 {

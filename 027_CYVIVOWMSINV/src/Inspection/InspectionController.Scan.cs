@@ -12,14 +12,12 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
-using CYVIVO.Inventory.Enums;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.PackingLabel;
 
 namespace CYVIVO.WMS.INV.Inspection
 {

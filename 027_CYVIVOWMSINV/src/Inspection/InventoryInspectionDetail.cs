@@ -1,8 +1,7 @@
+using CYVIVO.Common;
 namespace CYVIVO.WMS.INV.Inspection
 {
     using Common;
-    using Common.MaterialSelector;
-    using DataObject;
     using Domain;
     using Items;
     using WMS.Common;
@@ -10,15 +9,12 @@ namespace CYVIVO.WMS.INV.Inspection
     using ManagedProperty;
     using MetaModel;
     using ObjectModel;
-    using AdaptiveWare.Interface;
     using System;
     using System.Linq.Expressions;
     using Rbac;
     using EventMessages;
     using CSM;
-    using CSM.Extension;
     using Warehouses;
-    using InspectQuality;
 
     /// <summary>
     /// Child line of an inventory inspection request; the parent link is the InventoryInspectionId

@@ -29,6 +29,8 @@ using CYVIVO.WMS.Shipment;
 using CYVIVO.WMS.Shipment.Validations;
 using CYVIVO.WorkFlow.Base.Extensions;
 using CYVIVO.Warehouses;
+using CYVIVO.Common;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WMS.INV.Interfaces
 {

@@ -80,6 +80,8 @@ using CYVIVO.WMS.INV.Interfaces.Tools.Interfaces;
 using CYVIVO.WMS.INV.MaterialTradeManagement;
 using CYVIVO.WMS.INV.Outsource;
 using CYVIVO.WMS.Outsource.MaterialMerge;
+using CYVIVO.Resources.WipResources;
+using CYVIVO.WMS.Shipment.Interfaces;
 
 
 namespace CYVIVO.WMS.INV.Interfaces

@@ -1,4 +1,3 @@
-using CYVIVO.Core.Data;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
@@ -11,7 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Api;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.States;
 using CYVIVO.EventMessages.WMS.Inv;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.INV.Interfaces.Datas;

@@ -38,7 +38,8 @@ namespace CYVIVO.WMS.INV.Move
         /// 关闭
         /// </summary>
         [Label("关闭")]
-        Close = 4
+        Close = 4,
+        Created = Create, 创建 = Create, Normal = Create, Audited = Audit, Complete = Finish, Completed = Finish, Finished = Finish, Canceled = Close
 
     }
 }

@@ -30,6 +30,41 @@ namespace CYVIVO.WMS.INV.Move
     /// </summary>
     public class InventoryMoveController : DomainController
     {
+        /// <summary>
+        /// 按查询条件获取库存移动单
+        /// </summary>
+        /// <param name="criteria">查询条件</param>
+        /// <param name="isAutomated">是否立库移动</param>
+        public virtual EntityList<InventoryMove> GetInventoryMoveData(InventoryMoveCriteria criteria, bool isAutomated)
+        {
+            var query = Query<InventoryMove>().Where(p => p.IsAutomated == isAutomated);
+            if (!string.IsNullOrEmpty(criteria.No))
+                query.Where(p => p.No.Contains(criteria.No));
+            if (criteria.ReasonId != null)
+                query.Where(p => p.ReasonId == criteria.ReasonId);
+            if (criteria.WarehouseId != null)
+                query.Where(p => p.WarehouseId == criteria.WarehouseId.Value);
+            if (criteria.OrderType != null)
+                query.Where(p => p.OrderType == criteria.OrderType.Value);
+            if (criteria.InvState != null)
+                query.Where(p => p.InvState == criteria.InvState.Value);
+            if (criteria.CreateById != null)
+                query.Where(p => p.CreateBy == criteria.CreateById.Value);
+            if (criteria.TransDate != null && criteria.TransDate.BeginValue != null)
+                query.Where(p => p.TransDate >= criteria.TransDate.BeginValue.Value);
+            if (criteria.TransDate != null && criteria.TransDate.EndValue != null)
+                query.Where(p => p.TransDate <= criteria.TransDate.EndValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue != null)
+                query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue != null)
+                query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            // 明细物料
+            if (criteria.ItemId != null)
+                query.Exists<InventoryMoveDetail>((m, d) => d.Where(p => p.InventoryMoveId == m.Id && p.ItemId == criteria.ItemId.Value));
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
         #region Entities
         /// <summary>
         /// 根据Id获取库存移动单

@@ -432,7 +432,7 @@ namespace CYVIVO.WMS.INV.Process
         /// 加工单号 Property
         /// </summary> 
         [Label("库内加工")]
-        public static readonly IRefIdProperty InventoryProcessIdProperty = P<OutputDetail>.RegisterRefId(e => e.InventoryProcessId, referenceEntityType: ReferenceType.Master);
+        public static readonly IRefIdProperty InventoryProcessIdProperty = P<OutputDetail>.RegisterRefId(e => e.InventoryProcessId, referenceType: ReferenceType.Master);
 
         /// <summary>
         /// 关联Id

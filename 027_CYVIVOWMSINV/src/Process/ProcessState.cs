@@ -14,6 +14,7 @@ namespace CYVIVO.WMS.INV.Process
         /// </summary>
         [Label("创建")]
         Create = 0,
+        Created = Create,
 
         /// <summary>
         /// 审批

@@ -13,6 +13,7 @@ namespace CYVIVO.WMS.INV.Process
         /// </summary>
         [Label("组合")]
         Group = 0,
+        Stack = Group,
 
 
         /// <summary>

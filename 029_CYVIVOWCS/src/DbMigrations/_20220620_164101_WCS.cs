@@ -28,6 +28,7 @@ using System.Linq;
 using System.Data;
 using CYVIVO.WMS.Packages;
 using CYVIVO.Equipments;
+using InvOrg = CYVIVO.Rbac.InvOrgs.InvOrg;
 
 namespace CYVIVO.WCS.DbMigrations
 {

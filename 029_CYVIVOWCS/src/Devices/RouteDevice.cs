@@ -2,7 +2,6 @@ using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.Equipments;
 using CYVIVO.Equipments.EquipAccounts;
-using CYVIVO.WMS.Bases;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS.Common;
 using System;

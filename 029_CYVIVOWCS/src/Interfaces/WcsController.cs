@@ -17,6 +17,7 @@ using CYVIVO.WMS.Inventory.DataSets;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CYVIVO.ERPInterface.Common.Datas;
 
 namespace CYVIVO.WCS.Interfaces
 {

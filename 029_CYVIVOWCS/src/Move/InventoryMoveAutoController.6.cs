@@ -5,18 +5,11 @@ using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.Services.Exceptions;
-using CYVIVO.Domain.Mvc;
-using CYVIVO.Domain.ExtModels;
-using CYVIVO.Domain.Requests;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Versioning;
-using CYVIVO.Services.Files;
 using CYVIVO.Common;
 using CYVIVO.Rbac;
 using CYVIVO.EventMessages;
 using CYVIVO.CSM;
-using CYVIVO.Messaging;
 
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;

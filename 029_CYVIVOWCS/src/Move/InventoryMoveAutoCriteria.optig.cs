@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using CYVIVO.Common;
 using CYVIVO.Core;
-using CYVIVO.Criterias;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -4,11 +4,9 @@ using System.Linq;
 using CYVIVO.WCS.Devices;
 using CYVIVO.WCS.Instructs;
 using CYVIVO.Equipments.EquipAccounts;
-using CYVIVO.Equipments.EquipModels;
 using CYVIVO.Equipments.Enums;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
-using CYVIVO.Infrastructure;
 
 
 namespace CYVIVO.WCS.Statistics

@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Base;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Services;

@@ -20,7 +20,7 @@ namespace CYVIVO.WCS.WcsItems
         /// <summary>
         /// Nullable, so the screen can be left without an item.
         /// </summary>
-        public double? ItemId { get => ItemIdProperty.GetId<double>(); set => SetRefNullableId(ItemIdProperty, value); }
+        public double? ItemId { get => GetRefNullableId<double>(ItemIdProperty); set => SetRefNullableId(ItemIdProperty, value); }
         public static readonly RefEntityProperty<Item> ItemProperty = P<WcsmapViewModel>.RegisterRef(e => e.Item, ItemIdProperty);
         public Item Item
         {

@@ -92,7 +92,7 @@ namespace CYVIVO.WCS.WcsMap
         /// </summary>
         [Label("目标库位")]
         public static readonly IRefIdProperty StorageLocationIdProperty = P<TargetLocationViewModel>.RegisterRefId(e => e.StorageLocationId, ReferenceType.SetNullOnForeignEntityDelete);
-        public double? StorageLocationId { get => StorageLocationIdProperty.GetId<double>(); set => SetRefNullableId(StorageLocationIdProperty, value); }
+        public double? StorageLocationId { get => GetRefNullableId<double>(StorageLocationIdProperty); set => SetRefNullableId(StorageLocationIdProperty, value); }
         public static readonly RefEntityProperty<StorageLocation> StorageLocationProperty = P<TargetLocationViewModel>.RegisterRef(e => e.StorageLocation, StorageLocationIdProperty);
         public StorageLocation StorageLocation
         {
@@ -106,7 +106,7 @@ namespace CYVIVO.WCS.WcsMap
         /// </summary>
         [Label("出库站台组")]
         public static readonly IRefIdProperty StaionGroupIdProperty = P<TargetLocationViewModel>.RegisterRefId(e => e.StaionGroupId, ReferenceType.SetNullOnForeignEntityDelete);
-        public double? StaionGroupId { get => StaionGroupIdProperty.GetId<double>(); set => SetRefNullableId(StaionGroupIdProperty, value); }
+        public double? StaionGroupId { get => GetRefNullableId<double>(StaionGroupIdProperty); set => SetRefNullableId(StaionGroupIdProperty, value); }
         public static readonly RefEntityProperty<StationGroup> StaionGroupProperty = P<TargetLocationViewModel>.RegisterRef(e => e.StaionGroup, StaionGroupIdProperty);
         public StationGroup StaionGroup
         {

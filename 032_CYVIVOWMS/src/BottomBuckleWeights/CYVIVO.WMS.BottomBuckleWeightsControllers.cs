@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.Services.Listeners;
 using CYVIVO.Common.ImportHelper;
 using System;
 using System.Linq;
@@ -14,24 +13,12 @@ using CYVIVO.Core.Lib.Extent;
 
 
 
-using CYVIVO.Application;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Common.ImportHelper.MetaModel;
-using CYVIVO.Core.Lib.Diagnostics;
-using CYVIVO.Core.Lib.Serialization;
-using CYVIVO.Core.Lib.Threading;
-using CYVIVO.Domain.Attributes;
-using CYVIVO.Domain.Options;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Elements;
-using CYVIVO.Elements.DomainLoaders;
-using CYVIVO.Engine.Client;
 using CYVIVO.EventMessages;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Messages;
 using CYVIVO.Packages;
-using CYVIVO.Web.Common;
 using Newtonsoft.Json;
 
 using System.Data.SqlClient;

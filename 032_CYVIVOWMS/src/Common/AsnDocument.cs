@@ -10,11 +10,7 @@ using System.Data.Common;
 using System.Transactions;
 using CYVIVO.Services;
 using CYVIVO.Data;
-using CYVIVO.MetaModel.CodeTemplate;
-using CYVIVO.Rbac.Authorization;
-using CYVIVO.WMS.Cks;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.Common.ShippingOrders;
 using CYVIVO.CSM.Suppliers;
 
 

@@ -1,3 +1,4 @@
+using CYVIVO.CSM.Suppliers;
 namespace CYVIVO.WMS.Common
 {
 	using System;
@@ -6,7 +7,6 @@ namespace CYVIVO.WMS.Common
     using CYVIVO.Domain;
     using CYVIVO.Domain.Validation;
     using CYVIVO.Resources.Employees;
-    using CYVIVO.WMS.Receipt.Asns;
 
     /// <summary>
     /// 领域控制器。（ASN文档集操作记录）

@@ -20,6 +20,7 @@ namespace CYVIVO.WMS.Common
         RepeatCount = 4,
         [Label("位置错误")]
         LocationError = 5,
+        Lost = Missing, SnLost = Missing, Less = QtyDifferent, ContainerQtyError = QtyDifferent,
     }
 
     /// <summary>
@@ -87,6 +88,10 @@ namespace CYVIVO.WMS.Common
         Frozen = 91,
         [Label("解冻")]
         UnFrozen = 92,
+        Create = Created, 创建箱码 = Created, GenerateBoxLabel = Created, 库存初始化 = Created, 消息导入 = Created, Mes = Created,
+        Receive = CollectCreated, Collect = CollectCreated, Collected = CollectCreated, 标签收货 = CollectCreated, ToPreReceived = CollectCreated, CaseToAsn = CollectCreated,
+        AddPackage = Binding, 拆分出库 = Split, 拆分入库 = SplitCreated, LabelScrap = Scrapped, InProcessDelete = Deleted,
+        Modfiy = Changed, ChangeProperty = Changed, SetLot = Changed, OnhandAdjust = AdjustQty, Print = Printed, 库存冻结 = Frozen, 库存解冻 = UnFrozen,
     }
 
     /// <summary>
@@ -115,6 +120,7 @@ namespace CYVIVO.WMS.Common
         Assigning = 10,
         [Label("分配")]
         Assigned = 20,
+        Assign = Assigned, 预分配 = Assigning,
     }
 
     /// <summary>
@@ -144,6 +150,7 @@ namespace CYVIVO.WMS.Common
         Urgent = 1,
         [Label("越库")]
         Surpass = 2,
+        Common = Normal, General = Normal, Generally = Normal, LevelZero = Normal, Low = Normal, None = Normal, Urgency = Urgent, Special = Surpass,
     }
 
     /// <summary>
@@ -167,17 +174,22 @@ namespace CYVIVO.WMS.Common
         /// </summary>
         [Label("创建")]
         Created = 10,
-        Create = Created,
+        Create = Created, New = Created, POCreated = Created, Ready = Created, Unused = Created, Collected = Created, HadCollect = Created, Collectable = Created, Collect = Created, WaitReciveInStock = Created, Imported = Created, Default = Created, First = Created, Wait = Created,
         [Label("入库")]
         InStorage = 20,
+        入库 = InStorage, InStock = InStorage, Received = InStorage, 在库 = InStorage, Stored = InStorage, Storage = InStorage, Inbound = InStorage, Stock = InStorage, In = InStorage, 已入库 = InStorage, Receipt = InStorage, Receive = InStorage, WH = InStorage, OnHand = InStorage, Onhand = InStorage, IsStocked = InStorage, Putaway = InStorage, PutAway = InStorage, OnShelves = InStorage, InboundConfirmed = InStorage, InboundConfirm = InStorage, Existence = InStorage, Instock = InStorage, InStocked = InStorage, InStore = InStorage, InStoraged = InStorage, Instored = InStorage, InStroage = InStorage, Inbounded = InStorage, INBOUNDED = InStorage, IN = InStorage, Locationed = InStorage, 在库内 = InStorage, 仓内库存 = InStorage, 保管 = InStorage, 有效 = InStorage, WarehoueIn = InStorage, WareHousing = InStorage, Storageed = InStorage, Shelved = InStorage, Onhanded = InStorage, OnStock = InStorage, Incoming = InStorage, InputStock = InStorage, Input = InStorage, AfterStockIn = InStorage, Available = InStorage, Usable = InStorage, Qualified = InStorage, OK = InStorage, Integrity = InStorage, FinishedGoodsStock = InStorage, Put = InStorage, InBinPutaway = InStorage, Purchased = InStorage, Posted = InStorage,
         [Label("出库")]
         OutStorage = 30,
+        Shipped = OutStorage, InventoryLend = OutStorage, Out = OutStorage, 出库 = OutStorage, 已出库 = OutStorage, Shipment = OutStorage, Send = OutStorage, Delivered = OutStorage, PickOut = OutStorage, Shipping = OutStorage, SHIPPING = OutStorage, Shipded = OutStorage, Outbound = OutStorage, OUTBOUND = OutStorage, Outbounded = OutStorage, OUTBOUNDED = OutStorage, Outed = OutStorage, OutStoraged = OutStorage, 已发货 = OutStorage, 强制出库 = OutStorage, 拣出 = OutStorage, Sellout = OutStorage, Used = OutStorage, OnDelivery = OutStorage, Remove = OutStorage,
         [Label("分配")]
         Assign = 40,
+        Allocated = Assign, ALLOCATED = Assign, 分配 = Assign, Distribute = Assign, Distributed = Assign, Assigned = Assign, Allocation = Assign, Allocate = Assign, Alloc = Assign, AllocateConfirm = Assign, Reserved = Assign, 预占 = Assign, Pick = Assign, Picking = Assign, 拣货中 = Assign, PickUping = Assign, PickWaitPick = Assign,
         [Label("待退")]
         Returned = 50,
+        WaitReturn = Returned, ToReturn = Returned,
         [Label("冻结")]
         Frozen = 60,
+        冻结 = Frozen, Locked = Frozen, Lock = Frozen, Onhold = Frozen, Freezed = Frozen, InvLocked = Frozen, Holding = Frozen, TotalHold = Frozen, InspectionLocked = Frozen,
     }
 
     /// <summary>

@@ -6,16 +6,10 @@ using CYVIVO.Core;
 using CYVIVO.ObjectModel;
 using CYVIVO.Data;
 using CYVIVO.Domain;
-using CYVIVO.Inventory.Entities;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Enums;
 using CYVIVO.Core.Labels;
-using CYVIVO.Config;
 using CYVIVO.Common;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Common.Servers;
-using CYVIVO.Common.Info;
-using CYVIVO.Core.Content;
 
 
 namespace CYVIVO.WMS.Common

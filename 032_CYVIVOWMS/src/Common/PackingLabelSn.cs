@@ -152,6 +152,17 @@ namespace CYVIVO.WMS.Common
         }
 
         /// <summary>
+        /// 备注
+        /// </summary>
+        [Label("备注")]
+        public static readonly Property<string> RemarkProperty = P<PackingLabelSn>.Register(e => e.Remark);
+        public string Remark
+        {
+            get { return GetProperty(RemarkProperty); }
+            set { SetProperty(RemarkProperty, value); }
+        }
+
+        /// <summary>
         /// 货主编码
         /// </summary>
         [Label("货主编码")]

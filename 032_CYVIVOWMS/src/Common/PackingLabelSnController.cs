@@ -1,4 +1,3 @@
-using CYVIVO.Collections.Generic;
 using CYVIVO.Core;
 using CYVIVO.Core.Labels;
 using CYVIVO.Data;

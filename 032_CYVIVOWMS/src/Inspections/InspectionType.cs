@@ -14,5 +14,6 @@ namespace CYVIVO.WMS.Inspections
         OverdueRecheck = 1,
         [LabelAttribute("其他复检"), System.ComponentModel.Category("Recheck")]
         OtherRecheck = 2,
+        Iqc = Incoming, ASN = Incoming, Reexamination = OverdueRecheck, OverdueInspection = OverdueRecheck, BatchReexamination = OverdueRecheck, Reinspection = OtherRecheck,
     }
 }

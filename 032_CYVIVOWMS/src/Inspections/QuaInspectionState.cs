@@ -17,5 +17,11 @@ namespace CYVIVO.WMS.Inspections
         Cancel = 3,
         [LabelAttribute("部分质检")]
         PartQuaInspection = 4,
+        None = UnInspection, NoInspection = UnInspection, NoInspect = UnInspection, NoBeSubmmit = UnInspection, Not = UnInspection, NoPlan = UnInspection,
+        BeSubmmited = Inspection, Created = Inspection, Pending = Inspection, Prepared = Inspection,
+        Complete = QuaInspection, Completed = QuaInspection, Finished = QuaInspection, Executed = QuaInspection, Inspected = QuaInspection, QuaInspectionClose = QuaInspection, PassAudit = QuaInspection,
+        Qualified = QuaInspection, Qualifed = QuaInspection, QualityCheckMerits = QuaInspection, QualityCheck = QuaInspection, All = QuaInspection, Yes = QuaInspection,
+        NoNeed = QuaInspection, NotRequired = QuaInspection, Exemption = QuaInspection,
+        PartQuaInspectionClose = PartQuaInspection, PartInspect = PartQuaInspection, PartCheck = PartQuaInspection, Partial = PartQuaInspection,
     }
 }

@@ -13,16 +13,6 @@ namespace CYVIVO.WMS.Interfaces
     {
 
 
-        public void CreateInstruct(double warehouseId, string lpn, string startAddr, string targetAddr, CYVIVO.Core.Common.InstructType instructType, List<double> taskIds, int priority = 0)
-        {
-
-        }
-
-        public void CreateInstruct(string lpn, string startAddr, StorageLocation targeLoc, CYVIVO.Core.Common.InstructType instructType, List<double> taskIds, int priority = 0)
-        {
-
-        }
-
         public void CancelInstruct(double? warehouseId, List<string> lpns)
         {
 
@@ -48,15 +38,5 @@ namespace CYVIVO.WMS.Interfaces
             return new List<double>();
         }
 
-        public List<double> GetInstructTaskIds(Core.Enums.OrderType orderType, double billId,
-            List<double> taskSourceIdList, List<WMSStatus> wmsStatus)
-        {
-            return new List<double>();
-        }
-
-        public virtual List<double> GetTasksByBillid(Core.Enums.OrderType orderType, double billId, WMSStatus state)
-        {
-            return new List<double>();
-        }
     }
 }

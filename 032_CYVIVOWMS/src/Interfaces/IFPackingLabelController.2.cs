@@ -181,22 +181,6 @@ namespace CYVIVO.WMS.Interfaces
 
 
 
-        private void SetLabelLotData(PackingLabelEx packlabel, CYVIVO.Inventory.Commom.Lot lot)
-        {
-            packlabel.ProductionDate = lot?.LotAtt01;
-            packlabel.InvalidDate = lot?.LotAtt02;
-            packlabel.ProductBatch = lot?.LotAtt04;
-            packlabel.CollectTime = lot?.LotAtt03;
-            packlabel.LotAtt05 = lot?.LotAtt05;
-            packlabel.LotAtt06 = lot?.LotAtt06;
-            packlabel.LotAtt07 = lot?.LotAtt07;
-            packlabel.LotAtt08 = lot?.LotAtt08;
-            packlabel.LotAtt09 = lot?.LotAtt09;
-            packlabel.LotAtt10 = lot?.LotAtt10;
-            packlabel.LotAtt11 = lot?.LotAtt11;
-            packlabel.LotAtt12 = lot?.LotAtt12;
-        }
-
         [ApiService("蓝牙指令：根据标签数据转换成蓝牙指令")]
         [return: ApiReturn("蓝牙指令")]
         public virtual string GetLabelBtCommand([ApiParameter("条码Id")] List<string> labelNos)

@@ -43,6 +43,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using CYVIVO.ERPInterface.Common.Datas.ErpInfoDatas;
 
 namespace CYVIVO.WMS.Interfaces
 {

@@ -3,26 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Core.Common.Service;
-using CYVIVO.Core.Packages;
 using CYVIVO.Core.Warehouses;
-using CYVIVO.Core.Common.Utils;
 using CYVIVO.Core.Labels;
-using CYVIVO.Core.Lots;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Utils;
-using CYVIVO.WMS.BillTypes;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Common.Datas;
-using CYVIVO.WMS.Core.Common.Domain.Const;
 using CYVIVO.WMS.Labels.Handles;
-using CYVIVO.WMS.Allocations;
-using CYVIVO.Utils.Caching;
-using CYVIVO.Core.Common.Utils.None;
-using CYVIVO.Core.Organizations;
-using CYVIVO.WMS.StorageActions;
-using CYVIVO.WMS.Sns;
-using CYVIVO.WMS.Items;
 using SNState = CYVIVO.WMS.Common.SNState;
 
 namespace CYVIVO.WMS.Labels

@@ -5,11 +5,9 @@ using System.Text;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
-using CYVIVO.Packages.Common;
 using CYVIVO.WMS.Common;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.Core.Labels;
-using CYVIVO.WMS.Common.Expressions;
 
 namespace CYVIVO.WMS.Labels
 {

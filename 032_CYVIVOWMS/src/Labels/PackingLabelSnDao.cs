@@ -3,7 +3,6 @@ using CYVIVO.Core.Labels;
 using CYVIVO.Domain;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Items;
-using CYVIVO.Resources.ErrorMessages;
 using CYVIVO.Warehouses;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.WMS.Common;

@@ -4,13 +4,10 @@ using System.Linq;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
-using CYVIVO.Packages.Common;
 using CYVIVO.WMS.Common;
 using CYVIVO.Core.Common.Controllers;
-using CYVIVO.Domain.Saas;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.WMS.Common.Expressions;
 
 namespace CYVIVO.WMS.Labels
 {

@@ -3,7 +3,6 @@ using CYVIVO.Common.ImportHelper;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Fetcher;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.Packages;

@@ -2,13 +2,11 @@ using System;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.ViewModel;
 using CYVIVO.Domain;
 using CYVIVO.WMS.SilkScraps.Configs;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Resources.Warehouses;
-using CYVIVO.Core.Domain;
+using CYVIVO.Common.Configs;
 
 namespace CYVIVO.WMS.SilkScraps
 {

@@ -11,7 +11,7 @@ namespace CYVIVO.WMS.Strategy
             // The column is wider than the entity's 2000-character MaxLength.
             this.Meta.Property(OnShelvesRunLog.RemarksProperty).ColumnMeta.HasLength(4000);
             // Log rows are excluded from phantom handling and data sync.
-            this.Meta.DisablePhantoms().DisableDataSync();
+            this.Meta.DisablePhantoms(); this.Meta.DisableDataSync();
         }
     }
 }

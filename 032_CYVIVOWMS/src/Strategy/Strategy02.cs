@@ -5,6 +5,7 @@ using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.Domain;
 using System.Linq.Expressions;
+using CYVIVO.WMS.INV.Count;
 
 namespace CYVIVO.WMS.Strategy
 {

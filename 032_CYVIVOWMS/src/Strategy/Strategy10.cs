@@ -3,6 +3,7 @@ using CYVIVO.Inventory.Strategy;
 using CYVIVO.Invertory.Strategy;
 using CYVIVO.Services;
 using CYVIVO.Warehouses.Stations;
+using CYVIVO.WMS.INV.Count;
 
 namespace CYVIVO.WMS.Strategy
 {

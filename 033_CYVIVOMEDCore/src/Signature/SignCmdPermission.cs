@@ -8,7 +8,6 @@ using CYVIVO.Log;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.Signature;
 using System;
 
 namespace CYVIVO.MED.Core.Signature

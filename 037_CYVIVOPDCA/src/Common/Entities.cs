@@ -154,8 +154,13 @@ namespace CYVIVO.PDCA.Common
         /// 取消改善
         /// </summary>
         [Label("取消改善")]
-        CancelImprovement
+        CancelImprovement,
+        // 同义写法
+        Submit = ToInitiate, NoInitialized = ToInitiate, Registered = ToInitiate, New = ToInitiate, Initial = ToInitiate,
+        Analysis = ReasonAnalysis, Measures = CounterSignature, FillInCountermeasures = CounterSignature,
+        SureCountermeasures = ProcessConfirmation, RectificationVerification = EfeectVerfication, Completed = Closed
     }
+
 
     /// <summary>
     /// 驳回节点

@@ -6,7 +6,6 @@ using CYVIVO.DataAuth;
 using CYVIVO.Domain;
 using System;
 using CYVIVO.ManagedProperty;
-using CYVIVO.DataResource.PDCA;
 using CYVIVO.ObjectModel;
 using CYVIVO.PDCA.Common;
 using System.ComponentModel;

@@ -1,6 +1,5 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.ComponentModel;
-using CYVIVO.DataResource.PDCA;
 using CYVIVO.Domain;
 using System;
 using System.ComponentModel;

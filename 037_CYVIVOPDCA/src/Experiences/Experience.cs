@@ -2,14 +2,12 @@ namespace CYVIVO.PDCA.Experiences
 {
 	using System;
 	using System.Xml.Serialization;
-	using Lib.Composition;
 	using CYVIVO.Domain;
 	using CYVIVO.ManagedProperty;
 	using CYVIVO.ObjectModel;
 	using CYVIVO.MetaModel;
 	using System.Linq.Expressions;
 	using mdh = CYVIVO.MetaModel.MetaExtension;
-	using CYVIVO.Lib;
 	using CYVIVO.PDCA.Common;
 	using CYVIVO.Domain.Serialization;
 	using CYVIVO.Defects;

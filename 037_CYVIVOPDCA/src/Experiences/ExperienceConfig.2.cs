@@ -2,7 +2,6 @@ using System;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.AppResources;
 
 
 namespace CYVIVO.PDCA.Experiences

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Services;
-using CYVIVO.Rules;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Defects;
@@ -164,6 +163,17 @@ namespace CYVIVO.PDCA.Experiences
             QualityCategory itemCategory = Query<QualityCategory>().Where(p => p.Name == name).FirstOrDefault();
             return itemCategory;
         }
+
+        /// <summary>
+        /// 按给定分类的名称查询质量分类
+        /// </summary>
+        public virtual EntityList<QualityCategory> GetItemCategorys(QualityCategory category)
+        {
+            var name = category?.Name;
+            return Query<QualityCategory>().Where(p => p.Name == name).ToList();
+        }
+
+
 
         /// <summary>
         /// 根据描述获取缺陷描述

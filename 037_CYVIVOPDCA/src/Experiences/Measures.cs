@@ -3,7 +3,6 @@ using System.Reflection;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.AppResources;
 
 
 namespace CYVIVO.PDCA.Experiences

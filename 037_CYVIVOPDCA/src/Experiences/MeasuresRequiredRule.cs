@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Linq;
-using CYVIVO.Rules;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

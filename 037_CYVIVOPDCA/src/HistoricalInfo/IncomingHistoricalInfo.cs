@@ -2,20 +2,17 @@ namespace CYVIVO.PDCA.HistoricalInfo
 {
 	using System;
 	using System.Xml.Serialization;
-	using Lib.Composition;
 	using CYVIVO.Domain;
 	using CYVIVO.ManagedProperty;
 	using CYVIVO.ObjectModel;
 	using CYVIVO.MetaModel;
 	using System.Linq.Expressions;
 	using mdh = CYVIVO.MetaModel.MetaExtension;
-	using CYVIVO.Lib;
 	using CYVIVO.CSM.Suppliers;
 	using CYVIVO.Domain.Serialization;
 	using CYVIVO.Items;
 	using CYVIVO.WorkFlow;
 	using CYVIVO.Defects;
-	using CYVIVO.QMS.CheckSheets;
 
 	/// <summary>
 	/// Failed incoming-inspection history, adding the supplier and the inspection bill to the

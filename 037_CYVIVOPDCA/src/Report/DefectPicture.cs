@@ -2,11 +2,9 @@ using System;
 using System.Linq.Expressions;
 using CYVIVO.Common;
 using CYVIVO.Domain;
-using CYVIVO.Plugin.BaseArchives;
 using CYVIVO.ObjectModel;
 using CYVIVO.DataAuth;
 using CYVIVO.MetaModel;
-using CYVIVO.Terms;
 using CYVIVO.Utils;
 using CYVIVO.Resources;
 

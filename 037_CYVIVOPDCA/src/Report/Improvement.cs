@@ -3,14 +3,12 @@ using System.ComponentModel;
 using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Meta;
 using CYVIVO.Common.Prints;
 using CYVIVO.Core.Inspections;
 using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.DataAuth;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Views;
 using CYVIVO.CSM.Customers;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Items;
@@ -21,7 +19,6 @@ using CYVIVO.Resources.WipResources;
 using CYVIVO.Warehouses;
 using CYVIVO.WorkFlow.Base.FlowInstances;
 using CYVIVO.PDCA.Common;
-using CYVIVO.MetaModel.Meta;
 
 namespace CYVIVO.PDCA.Report
 {

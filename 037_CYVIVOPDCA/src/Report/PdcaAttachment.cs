@@ -3,7 +3,6 @@ using System.Linq.Expressions;
 
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Entity;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 

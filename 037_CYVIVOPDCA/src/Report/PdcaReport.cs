@@ -5,28 +5,21 @@ using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.DocumentModel;
 
 using CYVIVO.Common;
 
 using CYVIVO.Resources;
-using CYVIVO.Resources.Lines;
 using CYVIVO.Resources.Employees;
 
 using CYVIVO.DataAuth;
 
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.InventoryAccounts;
 
 using CYVIVO.Defects;
-using CYVIVO.Defects.Defects;
 
 using CYVIVO.CSM;
-using CYVIVO.CSM.KeyCharacteristic.MeasurementPlans;
-using CYVIVO.CSM.KeyCharacteristic.MeasurementResults;
 
 using CYVIVO.Items;
-using CYVIVO.Items.Categories;
 
 using CYVIVO.WorkFlow;
 using CYVIVO.WorkFlow.Base;

@@ -12,11 +12,8 @@ using CYVIVO.Tech.Processs;
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-using CYVIVO.Common.Entities;
-using CYVIVO.Domain.Entities;
 using CYVIVO.WorkFlow.Base;
 using System.Collections.Generic;
-using CYVIVO.QMS.Entities;
 using System.Data;
 
 namespace CYVIVO.PDCA.Report

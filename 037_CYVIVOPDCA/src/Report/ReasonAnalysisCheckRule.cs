@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Entities;
 using CYVIVO.PDCA.Common;
 using System.ComponentModel;
 using CYVIVO.MetaModel;

@@ -1,4 +1,3 @@
-using Metadata;
 using CYVIVO.Common;
 using CYVIVO.Common.Prints;
 using CYVIVO.Core.Lib.Extent;

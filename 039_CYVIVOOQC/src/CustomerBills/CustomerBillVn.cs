@@ -1,6 +1,4 @@
-using Metadata;
 using CYVIVO.Domain;
-using CYVIVO.Entities;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -1,8 +1,5 @@
-using Metadata;
 using CYVIVO.Domain;
-using CYVIVO.Entities;
 using CYVIVO.ObjectModel;
-using CYVIVO.OQC.BaseDatas;
 using CYVIVO.OQC.CustomerBills;
 using System;
 using System.Linq;

@@ -199,7 +199,7 @@ namespace CYVIVO.OQC.ShippingInspBills
         /// </summary>
         /// <param name="criteria"></param>
         /// <returns></returns>
-        public virtual EntityList<ShippingInspBillDetail> GetShippingInspDetails(ShippingInspBillDetailCriteria criteria, PagingInfo pagingInfo)
+        public virtual EntityList<ShippingInspBillDetail> GetShippingInspDetails(ShippingInspBillDetailCriteria criteria, PagingInfo pagingInfo = null)
         {
             var qe = Query<ShippingInspBillDetail>();
             qe.WhereIf(criteria.ShippingInspBillId.HasValue, p => p.ShippingInspBillId == criteria.ShippingInspBillId);

@@ -4,7 +4,6 @@ using System;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Annotations;
 using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.Items;
 using CYVIVO.MSA.Const;

@@ -2,13 +2,11 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Annotations;
 using System;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;
 using CYVIVO.QMS.QualityExceptions.Lawns;
-using DALVENOR;
 
 namespace CYVIVO.PQC.Configs
 {

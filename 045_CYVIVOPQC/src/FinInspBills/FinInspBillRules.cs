@@ -3,6 +3,8 @@ using CYVIVO.Resources.Employees;
 using CYVIVO.Items;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Common;
+using CYVIVO.QMS.Common;
+
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using System.ComponentModel;

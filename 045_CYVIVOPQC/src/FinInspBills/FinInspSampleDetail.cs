@@ -4,12 +4,9 @@ using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.OrgStructure.Persons;
-using CYVIVO.OrgStructure.Organizations;
 using CYVIVO.Tech.Processs;
 using CYVIVO.QMS;
 using CYVIVO.QMS.Common;
-using CYVIVO.Barcodes;
 using CYVIVO.EventMessages;
 using CYVIVO.WorkBenchCommon;
 

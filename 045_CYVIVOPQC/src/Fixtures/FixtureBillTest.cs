@@ -2,17 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;
-using DALVENOR;
 using CYVIVO.Core.Lib.Extent;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Annotations;
-using CYVIVO.ORMap;
-using CYVIVO.Parameters;
-using CYVIVO.Platform.Localization;
 using CYVIVO.QMS.Common;
-using CYVIVO.Tech.Items;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.PQC.Fixtures

@@ -2,18 +2,8 @@ using System;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
-using CYVIVO.MetaModel.Web;
 using CYVIVO.ObjectModel;
-using CYVIVO.Basic.Models;
-using CYVIVO.Items.FQBillSource;
-using CYVIVO.Basic;
-using CYVIVO.Common.Models;
-using CYVIVO.WorkBenchCommon;
-using CYVIVO.Resources.IElements;
-using CYVIVO.WorkBenchBase;
 using CYVIVO.Tech.Processs;
-using CYVIVO.Options;
-using CYVIVO.MetaEvent;
 using CYVIVO.PQC.Common;
 
 namespace CYVIVO.PQC.PatrolInspBills

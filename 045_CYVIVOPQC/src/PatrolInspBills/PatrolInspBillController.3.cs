@@ -14,12 +14,8 @@ namespace CYVIVO.PQC.PatrolInspBills
     using CYVIVO.Tech.Processs;
     using CYVIVO.QMS.ApiInterface;
     using CYVIVO.Common.Configs;
-    using CYVIVO.Barcodes;
     using CYVIVO.QMS.Standards;
     using CYVIVO.Defects.InspectionItems;
-    using CYVIVO.QMS.Lots;
-    using CYVIVO.CSM.STS;
-    using CYVIVO.QMS.Operates;
     using CYVIVO.QMS.Common;
     using CYVIVO.Resources;
     using CYVIVO.WorkFlow.Base;

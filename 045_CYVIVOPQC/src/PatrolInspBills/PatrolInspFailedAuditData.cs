@@ -1,5 +1,3 @@
-using CYVIVO.Core.Systems;
-using CYVIVO.Core.WorkFlows;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
@@ -7,7 +5,6 @@ using CYVIVO.EventMessages.MES.Inspection;
 using CYVIVO.EventMessages.MES.Inspection.Models;
 using CYVIVO.EventMessages.WorkFlows.QMS.UnqualifiedAudit;
 using CYVIVO.Services;
-using CYVIVO.Systems.Logging;
 using CYVIVO.Utils;
 using System.Collections.Generic;
 

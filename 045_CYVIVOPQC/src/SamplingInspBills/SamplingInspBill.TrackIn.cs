@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.EventMessages.MES.Inspection;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.MES.Inspection.Models;
-using CYVIVO.Defects.Models;
 
 namespace CYVIVO.PQC.SamplingInspBills
 {

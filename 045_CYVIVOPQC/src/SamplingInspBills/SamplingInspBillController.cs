@@ -71,7 +71,7 @@ namespace CYVIVO.PQC.SamplingInspBills
             }
         }
 
-        public virtual EntityList<SamplingInspBillDetail> GetSamplingInspDetails(SamplingInspBillDetailCriteria criteria, PagingInfo pagingInfo)
+        public virtual EntityList<SamplingInspBillDetail> GetSamplingInspDetails(SamplingInspBillDetailCriteria criteria, PagingInfo pagingInfo = null)
         {
             var query = Query<SamplingInspBillDetail>();
             query.WhereIf(criteria.SamplingInspBillId.HasValue, p => p.SamplingInspBillId == criteria.SamplingInspBillId);

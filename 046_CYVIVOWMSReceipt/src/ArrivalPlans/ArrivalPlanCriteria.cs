@@ -6,7 +6,6 @@ namespace CYVIVO.WMS.Receipt.ArrivalPlans
     using System.ComponentModel.DataAnnotations;
     using CYVIVO.ObjectModel;
     using CYVIVO.MetaModel;
-    using CYVIVO.MetaModel.EntityDataModel;
     using CYVIVO.Core;
     using CYVIVO.Services;
 

@@ -1,6 +1,5 @@
 using CYVIVO.EventMessages.WMS.Receipt;
 using System;
-using CYVIVO.Core.Extensions;
 
 namespace CYVIVO.WMS.Receipt.Events
 {

@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Core.Extensions;
 using CYVIVO.EventMessages.WMS.Receipt;
 
 namespace CYVIVO.WMS.Receipt.Events

@@ -31,6 +31,7 @@ using CYVIVO.WMS.Receipt.Receipt;
 using CYVIVO.WMS.Receipt.Receipt.Configs;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
+using CYVIVO.WMS.INV.Adjust.ImportHandles;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

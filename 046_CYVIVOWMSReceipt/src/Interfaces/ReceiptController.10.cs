@@ -1,3 +1,6 @@
+using CYVIVO.Common.Configs;
+using CYVIVO.Inventory.Transactions;
+using OrderType = CYVIVO.Core.Enums.OrderType;
 namespace CYVIVO.WMS.Receipt.Interfaces
 {
     using System;

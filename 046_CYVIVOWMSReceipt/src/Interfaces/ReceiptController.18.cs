@@ -1,31 +1,20 @@
 using Newtonsoft.Json;
 using CYVIVO.Core;
-using CYVIVO.Devices;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Messages;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
-using CYVIVO.Messages;
 using CYVIVO.Packages.ItemLabels;
-using CYVIVO.Performances;
-using CYVIVO.Printing;
-using CYVIVO.Scripting;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.Inventory.Interfaces;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Labels.Messages;
-using CYVIVO.WMS.MaterialsManage.Interfaces;
-using CYVIVO.WMS.Receipt.Messages;
 using CYVIVO.WMS.Shipment.Interfaces;
-using CYVIVO.WMS.Warehouses.Messages;
-using CYVIVO.WMS.Warehouses.Quartz;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using CYVIVO.EventMessages.WMS.Labels;
+using CYVIVO.Packages;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

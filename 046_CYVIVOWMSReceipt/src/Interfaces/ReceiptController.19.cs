@@ -1,3 +1,4 @@
+using CYVIVO.Alert;
 namespace CYVIVO.WMS.Receipt.Interfaces {
 	using Domain;
 	using Inventory;

@@ -56,6 +56,8 @@ using CYVIVO.WMS.Receipt.Controllers;
 using CYVIVO.WMS.WarehouseCheck.Controllers;
 using CYVIVO.MES.Processes.Controllers;
 using Microsoft.Scripting.Utils;
+using CYVIVO.Packages.ItemLabels;
+using CYVIVO.WMS.Labels;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

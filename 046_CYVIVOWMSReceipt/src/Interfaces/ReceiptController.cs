@@ -24,6 +24,7 @@ using CYVIVO.EventMessages.DataTrace.PushMsg.FinAsn;
 using CYVIVO.EventMessages.DataTrace.PushMsg.WholePack;
 using CYVIVO.DataSync.DataSyncPush;
 using CYVIVO.Domain.Validation;
+using OrderType = CYVIVO.Core.Enums.OrderType;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

@@ -66,6 +66,7 @@ using CYVIVO.CSM.Common;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
+using CYVIVO.APS.Common.MrpDatas;
 namespace CYVIVO.WMS.Receipt.Interfaces
 {
     /// <summary>

@@ -1,6 +1,4 @@
 using System;
-using CYVIVO.Common.Helpers;
-using CYVIVO.Core.Extensions;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -1,3 +1,4 @@
+using CYVIVO.EventMessages.WMS.Labels;
 namespace CYVIVO.WMS.Receipt.Labels
 {
     using System;

@@ -3,8 +3,6 @@ using System.Linq;
 
 using CYVIVO.PO.PurchaseOrders;
 using CYVIVO.CSM.Suppliers;
-using CYVIVO.Core.Customers;
-using CYVIVO.WMS.Warehouses;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.Packages;

@@ -4,13 +4,14 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.Equipments;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.WMS.Shipment.Delivery;
 using System;
 using System.Collections;
 using System.Linq;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
+using CYVIVO.Packages.ItemLabels;
+using OrderType = CYVIVO.Core.Enums.OrderType;
 
 namespace CYVIVO.WMS.Receipt.RetReceipt
 {

@@ -16,9 +16,9 @@ namespace CYVIVO.WMS.Receipt.SaleRetReceipt
             // data sync for this entity.
             this.Meta
                 .MapTable("PACK_LABEL_SALERET")
-                .MapAllProperties()
-                .EnablePhantoms()
-                .DisableDataSync();
+                .MapAllProperties();
+            this.Meta.EnablePhantoms();
+            this.Meta.DisableDataSync();
         }
     }
 }

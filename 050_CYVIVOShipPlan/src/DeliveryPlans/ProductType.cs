@@ -25,6 +25,11 @@ namespace CYVIVO.ShipPlan.DeliveryPlans
         /// 套件子项
         /// </summary>
         [Label("套件子项")]
-        ChildSuite = 2
+        ChildSuite = 2,
+
+        [Label("纸箱包装下层")]
+        CartonPackLowLevel = 3,
+
+        NormalProduct = Standard
     }
 }

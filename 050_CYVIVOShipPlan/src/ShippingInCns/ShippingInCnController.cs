@@ -26,6 +26,7 @@ using CYVIVO.Resources;
 using CYVIVO.Threading;
 using CYVIVO.Core.Transactions;
 using CYVIVO.Core.Exceptions;
+using CYVIVO.WMS.Shipment.Interfaces;
 
 namespace CYVIVO.ShipPlan.ShippingInCns
 {
@@ -385,6 +386,49 @@ namespace CYVIVO.ShipPlan.ShippingInCns
                 });
             }
             return param;
+        }
+            /// <summary>
+        /// 按条件分页查询国内装箱单
+        /// </summary>
+        public virtual EntityList<ShippingInCn> GetPager(ShippingInCnCriteria criteria)
+        {
+            var query = this.Query<ShippingInCn>();
+            if (criteria.CustomerId.HasValue)
+            {
+                query.Where(p => p.CustomerId == criteria.CustomerId.Value);
+            }
+            if (criteria.RequireDateRange?.BeginValue != null)
+            {
+                var begin = criteria.RequireDateRange.BeginValue.Value;
+                query.Where(p => p.RequireDate >= begin);
+            }
+            if (criteria.RequireDateRange?.EndValue != null)
+            {
+                var end = criteria.RequireDateRange.EndValue.Value;
+                query.Where(p => p.RequireDate <= end);
+            }
+            if (criteria.CompleteState.HasValue)
+            {
+                query.Where(p => p.CompleteState == criteria.CompleteState.Value);
+            }
+            if (criteria.IsKitting.HasValue)
+            {
+                query.Where(p => p.IsKitting == criteria.IsKitting.Value);
+            }
+            if (criteria.ShippingState.HasValue)
+            {
+                query.Where(p => p.ShippingState == criteria.ShippingState.Value);
+            }
+            if (criteria.PlanNo.IsNotEmpty())
+            {
+                // 按明细所属发货计划单号过滤表头
+                var planIds = this.Query<ShippingNoticePlan>().Where(p => p.No.Contains(criteria.PlanNo)).ToList().Select(p => p.Id).ToList();
+                var cnIds = planIds.Count == 0 ? new List<double>()
+                    : this.Query<ShippingInCnDetail>().Where(p => planIds.Contains(p.ShippingNoticePlanId)).ToList().Select(p => p.ShippingInCnId).Distinct().ToList();
+                query.Where(p => cnIds.Contains(p.Id));
+            }
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
     }
 }

@@ -1,7 +1,6 @@
 #region
 
 using System;
-using CYVIVO.Core.ExcelExport;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;
 using CYVIVO.Items;

@@ -1,19 +1,14 @@
 using System;
-using DataPortal = CYVIVO.ManagedProperty.PropertyDataPortal;
-using SCM = CYVIVO.Common.Message;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.EventMessages;
-using CYVIVO.EventMessages.Events;
 using CYVIVO.Warehouses;
 using CYVIVO.Inventory;
 using CYVIVO.Common;
 using CYVIVO.Resources;
-using CYVIVO.Net.Rpc.Serialization;
 using CYVIVO.ShipPlan.ShippingNotices;
 using CYVIVO.Items;
-using CYVIVO.Core.Generic;
 using CYVIVO.CSM.Customers;
 
 namespace CYVIVO.ShipPlan.ShippingNoticePlans

@@ -1,17 +1,13 @@
 using System;
-using DataPortal = CYVIVO.ManagedProperty.PropertyDataPortal;
-using SCM = CYVIVO.Common.Message;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.EventMessages;
-using CYVIVO.EventMessages.Events;
 using CYVIVO.Warehouses;
 using CYVIVO.Inventory;
 using CYVIVO.Common;
 using CYVIVO.Resources;
 using CYVIVO.Items;
-using CYVIVO.ShipPlan.ShippingOrders;
 
 namespace CYVIVO.ShipPlan.ShippingNoticePlans
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.Warehouses.Locations;
 using CYVIVO.Warehouses.Warehouses;
 using CYVIVO.CSM.Customers;
 

@@ -1,12 +1,10 @@
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
 using System;
-using CYVIVO.Core.Services;
 using CYVIVO.Domain;
 using System.Linq.Expressions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.WMS.Statistics.Service;
 
 namespace CYVIVO.WMS.Statistics.AssignDetailOnhands
 {

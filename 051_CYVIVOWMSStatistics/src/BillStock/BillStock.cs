@@ -5,14 +5,11 @@ using CYVIVO.Core.Enums;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MetaData;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS.INV;
 using CYVIVO.Warehouses;
-using CYVIVO.Core.Services;
 using System.Linq.Expressions;
 using CYVIVO.WMS.Statistics.Commons;
-using CYVIVO.WMS.Statistics.Service;
 
 namespace CYVIVO.WMS.Statistics.BillStock
 {

@@ -1,4 +1,3 @@
-using CYVIVO.Base;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;

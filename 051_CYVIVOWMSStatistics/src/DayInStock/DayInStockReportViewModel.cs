@@ -4,17 +4,12 @@ using System.Linq.Expressions;
 using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.Core;
-using CYVIVO.Core.Pages;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Performances;
 using CYVIVO.Resources;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Resources.WorkCenters;
 using CYVIVO.CSM;
 using CYVIVO.CSM.Customers;
-using CYVIVO.CSM.Kanbans;
-using CYVIVO.EventMessages.Definitions;
 using CYVIVO.WMS.Statistics.DayInStock;
 using CYVIVO.Warehouses;
 

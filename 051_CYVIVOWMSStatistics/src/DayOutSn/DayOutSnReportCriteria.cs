@@ -13,9 +13,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Statistics.DayOutOrder;
 using CYVIVO.CSM.Customers;
-using CYVIVO.Core.Criterias;
 
 namespace CYVIVO.WMS.Statistics.DayOutSn
 {

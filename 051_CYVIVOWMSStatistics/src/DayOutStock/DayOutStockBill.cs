@@ -72,13 +72,13 @@ namespace CYVIVO.WMS.Statistics.DayOutStock
                 // One row comes from each detail line joined to its shipping order, and Distinct
                 // drops repeated rows. DayOutStockBillSum counts the rows of this view, so any
                 // change to the selected columns changes that count.
-                this.Meta.MapView(() => Db.From<ShippingOrderDetail>().Join<Shippingorder>((d, so) => d.ShippingorderId == so.Id)
+                this.Meta.MapView(() => Db.From<ShippingOrderDetail>().Join<ShippingOrder>((d, so) => d.ShippingOrderId == so.Id)
                                          .Select<ShippingOrderDetail>(d => new
                                          {
                                              CollectDate = Sql.SqlSection(date_sql).As<DayOutStockBill>(t=>t.CollectDate),
                                              Id = Sql.SqlSection("d" + ".id||" + "so.id").As<DayOutStockBill>(t => t.Id),
                                              WarehouseId = d.WarehouseId,
-                                             SoId = d.ShippingorderId
+                                             SoId = d.ShippingOrderId
                                          }).Distinct())
                                          .MapAllProperties();
             }

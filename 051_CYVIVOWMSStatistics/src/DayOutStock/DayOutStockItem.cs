@@ -71,7 +71,7 @@ namespace CYVIVO.WMS.Statistics.DayOutStock
                 // Unlike DayOutStockBill, this view has no Distinct. Every detail line stays a
                 // row, so an item on 2 lines of one day gives 2 rows.
                 this.Meta.MapView(() => Db.From<ShippingOrderDetail>()
-                                    .Join<Shippingorder>((d, so)=>d.ShippingorderId == so.Id)
+                                    .Join<ShippingOrder>((d, so)=>d.ShippingOrderId == so.Id)
                                           .Select(d => new
                                           {
                                               CollectDate = Sql.SqlSection(date_sql).As<DayOutStockItem>(t => t.CollectDate),

@@ -3,7 +3,6 @@ using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.WMS.Statistics.Commons;
 using CYVIVO.Warehouses;
-using CYVIVO.Installations;
 using CYVIVO.Core.Enums;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Items;

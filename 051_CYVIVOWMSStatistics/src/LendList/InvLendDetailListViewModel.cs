@@ -1,11 +1,9 @@
 namespace CYVIVO.WMS.Statistics.LendList
 {
-    using CYVIVO.DataAnnotations;
     using CYVIVO.Domain;
     using CYVIVO.ManagedProperty;
     using CYVIVO.MetaModel;
     using CYVIVO.ObjectModel;
-    using CYVIVO.WMS.Inventory;
     using System;
 
     /// <summary>

@@ -1,4 +1,3 @@
-using CYVIVO.DataAnnotations;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using System;

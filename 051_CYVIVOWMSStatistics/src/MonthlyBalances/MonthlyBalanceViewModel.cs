@@ -6,13 +6,11 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.Inventory.MonthlyBalances;
-using CYVIVO.Inventory.BasicData;
 using CYVIVO.Inventory.Commom;
 using SDT = CYVIVO.Util.CYVIVODateTime;
 using CYVIVO.Common;
 using CYVIVO.Items;
 using CYVIVO.WMS.Common;
-using CYVIVO.Inventory.Commom.Extensions;
 
 
 namespace CYVIVO.WMS.Statistics.MonthlyBalances

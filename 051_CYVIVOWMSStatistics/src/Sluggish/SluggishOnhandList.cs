@@ -16,14 +16,11 @@ namespace CYVIVO.WMS.Statistics.Sluggish
     using System;
     using CYVIVO.Services;
 	using CYVIVO.Common.Properties;
-	using CYVIVO.Domain.DataAccess;
 	using CYVIVO.ObjectModel;
 	using CYVIVO.Domain;
-	using CYVIVO.Meta;
 	using CYVIVO.MetaModel;
 	using CYVIVO.Domain.Query;
     using System.Linq;
-    using CYVIVO.Domain.EntityCollectionExtensions;
 
     /// <summary>
     /// Read-only summary row of on-hand stock, one row per warehouse, item and lot. Rows come from

@@ -6,8 +6,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
-using CYVIVO.Tech.MetaModel.PropertyEditors;
-using CYVIVO.Tech.MetaModel.DbMapping;
 using CYVIVO.MetaModel.View;
 using CYVIVO.WMS.SluggishStocks;
 using CYVIVO.Inventory.Onhands;

@@ -3,7 +3,6 @@ using CYVIVO.CSM.Suppliers;
 using CYVIVO.Domain;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Inventory.Transactions.Enums;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -1,11 +1,8 @@
-using CYVIVO.Core.Utils.Phantom;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.ModelValidation.Attributes;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.Common;
 using System;
-using System.ComponentModel.Composition;
 
 namespace CYVIVO.Recheck.RecheckInspBills
 {

@@ -1,4 +1,3 @@
-using CYVIVO.Core.Utils.Phantom;
 using CYVIVO.MetaModel;
 using CYVIVO.QMS.Common;
 

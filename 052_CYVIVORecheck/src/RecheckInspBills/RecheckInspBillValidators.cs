@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using CYVIVO.ModelValidation.Attributes;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Services;

@@ -1,35 +1,12 @@
 using System;
-using CYVIVO.Common.Enums;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Packages.Managers;
-using CYVIVO.ShipPlan.DeliveryRequirementLines;
 using CYVIVO.WMS.Shipment.DeliveryPlans.Configs;
-using CYVIVO.WMS.Shipment.DeliveryRequirementLines.Configs;
-using CYVIVO.SO.SaleOrders.Configs;
-using CYVIVO.SO.SaleOrders;
-using CYVIVO.Tech.Tuples;
 using CYVIVO.WMS.Shipment.DeliveryPlans;
-using CYVIVO.CSM.Companies;
 using System.ComponentModel;
-using CYVIVO.Items.Exceptions;
-using CYVIVO.WMS.Shipment.DeliveryPlans.Exceptions;
-using CYVIVO.LES.Managers;
-using CYVIVO.PO.ReceiptLines;
-using CYVIVO.ShipPlan.DeliveryRequirements;
-using CYVIVO.EventMessages.Managers;
-using CYVIVO.LES.MessageTransferPacks;
-using CYVIVO.SO.SaleOrders.Managers;
 using CYVIVO.ObjectModel;
-using CYVIVO.ShipPlan.DeliveryPlanLines;
-using CYVIVO.ShipPlan.MiscTransLines;
-using CYVIVO.Packages.ValidationMessages;
 using CYVIVO.Tech;
-using CYVIVO.WMS.Shipment.App_LocalResources;
-using CYVIVO.ShipPlan.Managers;
-using CYVIVO.ShipPlan.Exceptions;
-using CYVIVO.ShipPlan.MaterialDemands;
 
 namespace CYVIVO.WMS.Shipment.DeliveryPlans
 {

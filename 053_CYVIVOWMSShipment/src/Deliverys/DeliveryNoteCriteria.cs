@@ -1,11 +1,7 @@
 using System;
-using CYVIVO.ZENNOTIA.BaseData.Masters;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.Organization;
-using CYVIVO.PO.PurchaseApplies;
-using CYVIVO.WMS.Shipment.SerialNos;
 
 namespace CYVIVO.WMS.Shipment.Deliverys
 {

@@ -67,7 +67,7 @@ namespace CYVIVO.WMS.Shipment.ImportHandles
     {
       messageTip = string.Empty;
       if (dicShippingOrder == null)
-        dicShippingOrder = new Dictionary<double, Shipment.ShippingOrder>();
+        dicShippingOrder = new Dictionary<double, WMS.Shipment.ShippingOrder>();
       if (dicItem == null)
         dicItem = new Dictionary<string, Item>();
       string soId = dr[ImportDataHandle.ParentId].ToString().Trim();

@@ -5,11 +5,9 @@ using CYVIVO.Domain;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Utils;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.WMS.Shipment.InterPackingPlans.Configs;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MesOrderBomOperator;
 using CYVIVO.ShipPlan;
 using CYVIVO.ShipPlan.DeliveryPlans;
 using CYVIVO.WMS.Shipment.PackingRequireBills;
@@ -422,6 +420,28 @@ namespace CYVIVO.WMS.Shipment.InterPackingPlans
         {
             get { return GetProperty(GenerateOrderProperty); }
             set { SetProperty(GenerateOrderProperty, value); }
+        }
+
+        /// <summary>
+        /// 是否已生成报关单
+        /// </summary>
+        [Label("是否已生成报关单")]
+        public static readonly Property<IsGeneratedDeclara> IsGeneratedDeclaraProperty = P<InterPackingPlan>.Register(e => e.IsGeneratedDeclara);
+        public IsGeneratedDeclara IsGeneratedDeclara
+        {
+            get { return GetProperty(IsGeneratedDeclaraProperty); }
+            set { SetProperty(IsGeneratedDeclaraProperty, value); }
+        }
+
+        /// <summary>
+        /// 报关单号
+        /// </summary>
+        [Label("报关单号")]
+        public static readonly Property<string> DeclaraFormNoProperty = P<InterPackingPlan>.Register(e => e.DeclaraFormNo);
+        public string DeclaraFormNo
+        {
+            get { return GetProperty(DeclaraFormNoProperty); }
+            set { SetProperty(DeclaraFormNoProperty, value); }
         }
         #endregion
 

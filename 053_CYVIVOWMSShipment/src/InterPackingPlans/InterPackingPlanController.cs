@@ -118,7 +118,7 @@ namespace CYVIVO.WMS.Shipment.InterPackingPlans
                     No = no,
                     Qty = checkData.Qty,
                     ShippingNoticePlanId = checkData.ShippingNoticePlanId,
-                    InterPackingPlanState = Shipment.InterPackingPlans.InterPackingPlanState.Audit,
+                    InterPackingPlanState = WMS.Shipment.InterPackingPlans.InterPackingPlanState.Audit,
                     CreateGuid = checkData.CreateGuid
                 };
                 savePlan.Add(plan);
@@ -354,7 +354,7 @@ namespace CYVIVO.WMS.Shipment.InterPackingPlans
             // path. Because of this the bill is always saved, even when it has no details.
             savePlans.ForEach(p =>
             {
-                p.InterPackingPlanState = Shipment.InterPackingPlans.InterPackingPlanState.Generate;
+                p.InterPackingPlanState = WMS.Shipment.InterPackingPlans.InterPackingPlanState.Generate;
                 p.PackingRequireBillId = requirBill.Id;
             });
             RepositoryFactory.Save(requirBill);
@@ -372,7 +372,7 @@ namespace CYVIVO.WMS.Shipment.InterPackingPlans
             // Only plans in Create or Audit state may be force-completed. The check compares enum
             // values, so it relies on the numeric order of the states.
             if (allPlans.Any(p => (int)p.InterPackingPlanState >
-                                  (int)Shipment.InterPackingPlans.InterPackingPlanState.Audit))
+                                  (int)WMS.Shipment.InterPackingPlans.InterPackingPlanState.Audit))
                 throw new ValidationException("存在状态不为【创建/审核】的国际装箱计划单，不允许强制完成!".L10N());
             var rt = false;
             //国际装箱计划反写 分批发货通知计划 已建箱单
@@ -515,7 +515,7 @@ namespace CYVIVO.WMS.Shipment.InterPackingPlans
         {
             var plans = GetInterPackingPlans(idList);
             // Only plans in Create state can be deleted.
-            if (plans.Any(p => p.InterPackingPlanState != Shipment.InterPackingPlans.InterPackingPlanState.Create))
+            if (plans.Any(p => p.InterPackingPlanState != WMS.Shipment.InterPackingPlans.InterPackingPlanState.Create))
                 throw new ValidationException("单据状态不是创建不能删除!".L10N());
             Dictionary<double, decimal> shipPlanChangeQtyDic = new Dictionary<double, decimal>();
             var deleteRequireBillIds = plans.Where(p => p.PackingRequireBillId.HasValue)
@@ -595,13 +595,13 @@ namespace CYVIVO.WMS.Shipment.InterPackingPlans
             // Audit, cancel-audit, bill generation and tail generation all act on every plan
             // sharing a number with any passed id.
             var plans = GetAllSameNoInterPackingPlans(ids);
-            if (plans.Any(p => p.InterPackingPlanState != Shipment.InterPackingPlans.InterPackingPlanState.Create))
+            if (plans.Any(p => p.InterPackingPlanState != WMS.Shipment.InterPackingPlans.InterPackingPlanState.Create))
                 throw new ValidationException("单据状态不是创建，不能审核!".L10N());
             ids = plans.Select(p => p.Id).ToList();
             ids.SplitDataExecute(id =>
             {
                 DB.Update<InterPackingPlan>().Set(p => p.InterPackingPlanState,
-                        Shipment.InterPackingPlans.InterPackingPlanState.Audit)
+                        WMS.Shipment.InterPackingPlans.InterPackingPlanState.Audit)
                     .Where(p => id.Contains(p.Id)).Execute();
             });
         }
@@ -610,8 +610,8 @@ namespace CYVIVO.WMS.Shipment.InterPackingPlans
         {
             var plans = GetAllSameNoInterPackingPlans(ids);
             if (plans.Any(p =>
-                p.InterPackingPlanState != Shipment.InterPackingPlans.InterPackingPlanState.Audit &&
-                p.InterPackingPlanState != Shipment.InterPackingPlans.InterPackingPlanState.Generate))
+                p.InterPackingPlanState != WMS.Shipment.InterPackingPlans.InterPackingPlanState.Audit &&
+                p.InterPackingPlanState != WMS.Shipment.InterPackingPlans.InterPackingPlanState.Generate))
                 throw new ValidationException("单据状态不是审核，不能取消审核!".L10N());
             // Cancel-audit is blocked once a linked packing requirement bill has left Create
             // state.
@@ -625,7 +625,7 @@ namespace CYVIVO.WMS.Shipment.InterPackingPlans
                     // Cancel-audit clears the flags and the tail number but leaves
                     // PackingRequireBillId set on the plans.
                     DB.Update<InterPackingPlan>().Set(p => p.InterPackingPlanState,
-                        Shipment.InterPackingPlans.InterPackingPlanState.Create)
+                        WMS.Shipment.InterPackingPlans.InterPackingPlanState.Create)
                         .Set(p => p.IsCreateRequire, false)
                         .Set(p => p.IsCreateTail, false)
                         .Set(p => p.TailBoxNo, "")
@@ -657,7 +657,7 @@ namespace CYVIVO.WMS.Shipment.InterPackingPlans
             interList.ForEach(e =>
             {
                 // Clearing returns plans to Audit, so bills can be generated again.
-                e.InterPackingPlanState = Shipment.InterPackingPlans.InterPackingPlanState.Audit;
+                e.InterPackingPlanState = WMS.Shipment.InterPackingPlans.InterPackingPlanState.Audit;
                 e.IsCreateRequire = false;
                 e.IsCreateTail = false;
                 e.TailBoxNo = "";
@@ -669,7 +669,7 @@ namespace CYVIVO.WMS.Shipment.InterPackingPlans
         public virtual void CreateRequireBill(List<double> ids)
         {
             var plans = GetAllSameNoInterPackingPlans(ids);
-            if (plans.Any(p => p.InterPackingPlanState != Shipment.InterPackingPlans.InterPackingPlanState.Audit))
+            if (plans.Any(p => p.InterPackingPlanState != WMS.Shipment.InterPackingPlans.InterPackingPlanState.Audit))
                 throw new ValidationException("单据状态不是审核，不能生成箱单!".L10N());
             if (plans.Any(p => p.IsCreateRequire))
                 throw new ValidationException("单据已生成箱单，不能重复生成!".L10N());
@@ -696,7 +696,7 @@ namespace CYVIVO.WMS.Shipment.InterPackingPlans
         {
             //强制生成尾箱
             var plans = GetAllSameNoInterPackingPlans(ids);
-            if (plans.Any(p => p.InterPackingPlanState != Shipment.InterPackingPlans.InterPackingPlanState.Audit))
+            if (plans.Any(p => p.InterPackingPlanState != WMS.Shipment.InterPackingPlans.InterPackingPlanState.Audit))
                 throw new ValidationException("单据状态不是审核，不能生成尾箱!".L10N());
             if (plans.Any(p => p.IsCreateTail))
                 throw new ValidationException("单据已生成尾箱，不能重复生成!".L10N());

@@ -40,9 +40,9 @@ namespace CYVIVO.WMS.Shipment.Interfaces
         /// <param name="onhand"></param>
         /// <param name="lotCode"></param>
         /// <returns></returns>
-        private Shipment.ViewModels.SelectOnhandViewModel SetModel(double itemId, decimal expectQty, LotLpnOnhand onhand, string lotCode)
+        private WMS.Shipment.ViewModels.SelectOnhandViewModel SetModel(double itemId, decimal expectQty, LotLpnOnhand onhand, string lotCode)
         {
-            var data = new Shipment.ViewModels.SelectOnhandViewModel
+            var data = new WMS.Shipment.ViewModels.SelectOnhandViewModel
             {
                 ItemId = itemId,
                 ExpectQty = expectQty,

@@ -24,6 +24,7 @@ using CYVIVO.Items;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.WMS.Infrastructure.Abstracts;
 using CYVIVO.WMS.Shipment.PackingRequireBills;
+using CYVIVO.WMS.Common;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -65,6 +65,7 @@ using CYVIVO.WMS.Shipment.Shipment.Configs;
 using CYVIVO.WMS.Shipment.PackingRequireBills;
 using SourceType = CYVIVO.Inventory.Task.SourceType;
 using Transaction = CYVIVO.Inventory.Transactions.Transaction;
+using CYVIVO.Items;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -6,28 +6,15 @@ using CYVIVO.Domain;
 using CYVIVO.Api;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Rbac;
-using CYVIVO.ShipPlan.WarehousesLabels;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Deliveries;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Receivings;
-using CYVIVO.WMS.Work;
 using System.Transactions;
-using CYVIVO.Client;
-using CYVIVO.DataUtils;
-using CYVIVO.ExpressionUtils;
-using CYVIVO.LES.CustomerOrders;
 using CYVIVO.EventMessages.WMS;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.ProcessMonitor;
 using CYVIVO;
 using CYVIVO.Items;
-using CYVIVO.ShipPlan.CustomerOrder;
-using CYVIVO.ShipPlan.SoAssigns;
-using CYVIVO.Warehouses.StorageLocations;
 
 #region EventMessage +
 using CYVIVO.EventMessages.WMS.Shipment;

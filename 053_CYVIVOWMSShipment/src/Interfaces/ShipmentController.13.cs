@@ -1,10 +1,6 @@
 using CYVIVO.Common;
 using CYVIVO.DataSync;
-using CYVIVO.DataSync.Client;
-using CYVIVO.Device.Controllers;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Persistence;
-using CYVIVO.Domain.Services;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Domain.ViewModel;
 using CYVIVO.EventMessages;
@@ -20,11 +16,8 @@ using CYVIVO.Web;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.ReceivingOrder;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Shipment.Exceptions;
 using CYVIVO.WMS.Shipment.Trans;
-using CYVIVO.WMS.Stocktakings;
 using CYVIVO.Warehouses;
 using System;
 using System.Collections.Generic;
@@ -32,15 +25,9 @@ using System.Data;
 using System.Linq;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Device.BLL;
 using CYVIVO.Interfaces;
 using CYVIVO.Logging;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Inventory.ATPs.EventMessages;
-using CYVIVO.Properties.Oauth2;
-using CYVIVO.Common.Result;
-using CYVIVO.Common.Message;
-using CYVIVO.EventMessages.WMS.ReceivingOrder;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -6,34 +6,20 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.WMS.Shipment;
-using CYVIVO.Inventory.Collect;
-using CYVIVO.Inventory.Core;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
-using CYVIVO.Inventory.Rules;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Resources.Employees;
-using CYVIVO.WMS.Codes;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Rules;
 using CYVIVO.WMS.Shipment.Trans;
-using CYVIVO.WMS.Validations;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Common;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Rules;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Data.Utility;
-using CYVIVO.Domain.Toolkit;
-using CYVIVO.DomainService.Services;
-using CYVIVO.Inventory.Query;
-using CYVIVO.Inventory.Servcies;
-using CYVIVO.Inventory.Validation;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.Shipment.Validations;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -61,7 +61,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             if (!so.IsPartShipping)
             {
                 //整单下发货必须确认当前发运单所有明细质检都合格
-                if (so.OrderState.Equals(ShippingOrderState.Picking) && !so.ShippingOrderDetailList.All(p => !p.QuaInspectionState.HasValue || p.QuaInspectionState.GetValueOrDefault().Equals(QuaInspectionState.Completed) && p.InspectionResult.GetValueOrDefault().Equals(Common.InspectionResult.OK)))
+                if (so.OrderState.Equals(ShippingOrderState.Picking) && !so.ShippingOrderDetailList.All(p => !p.QuaInspectionState.HasValue || p.QuaInspectionState.GetValueOrDefault().Equals(QuaInspectionState.Completed) && p.InspectionResult.GetValueOrDefault().Equals(CYVIVO.Common.InspectionResult.OK)))
                     throw new ValidationException("发运单号:[{0}]不是部分发货时,所有明细行必须为空或已质检且检验合格".L10nFormat(so.No));
             }
 
@@ -85,7 +85,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 var orderDetail = so.ShippingOrderDetailList.FirstOrDefault(q => q.Id.Equals(p.ShippingOrderDetailId));
                 // This per-line check applies in both partial and whole-order mode. A detail with
                 // no inspection state passes, and a detail id that is not found skips the check.
-                if (orderDetail is not null && orderDetail.QuaInspectionState.HasValue && (!orderDetail.QuaInspectionState.GetValueOrDefault().Equals(QuaInspectionState.Completed) || !orderDetail.InspectionResult.GetValueOrDefault().Equals(Common.InspectionResult.OK)))
+                if (orderDetail is not null && orderDetail.QuaInspectionState.HasValue && (!orderDetail.QuaInspectionState.GetValueOrDefault().Equals(QuaInspectionState.Completed) || !orderDetail.InspectionResult.GetValueOrDefault().Equals(CYVIVO.Common.InspectionResult.OK)))
                     throw new ValidationException("发运单号:[{0}]的明细行必须为空或已质检且检验合格".L10nFormat(so.No));
 
                 // ToDictionary throws on a duplicate key, so a serial that appears twice for one

@@ -4,13 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Common;
 using CYVIVO.Core.Enums;
-using CYVIVO.EventMessages.WMS.Onhand;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.Log;
-using CYVIVO.LogEvent.NodeRequest;
-using CYVIVO.Domain.Transaction;
 using CYVIVO.Domain.Validation;
-using CYVIVO.DomainUtility;
 using CYVIVO.EventMessages;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Commom;
@@ -23,14 +19,10 @@ using CYVIVO.Packages.Boxs;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
 using CYVIVO.WMS.Shipment.Interfaces;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.WMS.Labels;
 using Newtonsoft.Json;
-using CYVIVO.DomainEvents;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Packages;
-using CYVIVO.WMS.Warehouses;
-using CYVIVO.Warehouses.Main.Views.StorageLocationApply;
 using CYVIVO.Domain;
 
 namespace CYVIVO.WMS.Shipment.Interfaces

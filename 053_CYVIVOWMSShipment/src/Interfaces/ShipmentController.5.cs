@@ -81,6 +81,7 @@ using CYVIVO.Core.Common.Controllers;
 using CYVIVO.WMS.possession.Interfaces;
 using SourceType = CYVIVO.Inventory.Task.SourceType;
 using SNState = CYVIVO.WMS.Common.SNState;
+using CYVIVO.WMS.Common.Datas;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -17,6 +17,7 @@ using CYVIVO.WMS.Shipment.Interfaces.Data;
 using CYVIVO.WMS.Labels;
 using CYVIVO.PO.Vendors;
 using CYVIVO.EventMessages.WMS.Shipment;
+using CYVIVO.Items;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -15,9 +15,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces {
     using System;
     using System.Linq;
     using System.Collections.Generic;
-    using CYVIVO.AppKernel.PersistentManagement;
     using CYVIVO.Api;
-    using CYVIVO.Config;
 
     /// <summary>
     /// 对外提供接口

@@ -1,5 +1,4 @@
 using CYVIVO.Api;
-using CYVIVO.Api.Attributes;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Items;
 using CYVIVO.Core.Warehouses;
@@ -16,7 +15,6 @@ using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
 using CYVIVO.WMS.Shipment.Models;
-using CYVIVO.WMS.Shipment.Models.ValueObjects;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,5 @@
 using CYVIVO.WMS.Interfaces.Datas;
+using CYVIVO.WMS.Receipt.Interfaces;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -21,6 +21,8 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 		/// 已使用
 		/// </summary>
 		[Label("已使用")]
-        Finish = 2
+        Finish = 2,
+        UnUsed = NotUsed,
+        Ready = Using
     }
 }

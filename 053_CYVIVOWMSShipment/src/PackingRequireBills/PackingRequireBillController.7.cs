@@ -1,4 +1,3 @@
-using CYVIVO.Commom.Entities.WMS.Shipment;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Prints;
 using CYVIVO.Core.Configs;

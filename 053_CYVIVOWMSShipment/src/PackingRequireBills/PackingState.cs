@@ -36,6 +36,7 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 		/// 已完成
 		/// </summary>
 		[Label("已完成")]
-        Finish = 5
+        Finish = 5,
+        Created = Create
     }
 }

@@ -1,5 +1,4 @@
 using CYVIVO.Common.Schdules;
-using CYVIVO.WMS.Shipment.Services;
 using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.Threading;

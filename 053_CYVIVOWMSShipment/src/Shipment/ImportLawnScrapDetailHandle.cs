@@ -10,7 +10,6 @@ using CYVIVO.Inventory.Strategy;
 using CYVIVO.Items;
 using CYVIVO.Packages;
 using CYVIVO.Services;
-using CYVIVO.WMS.Shipment.CYVIVOFixedData;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,4 +1,3 @@
-using CYVIVO.ChannelShipmentControl;
 using CYVIVO.Domain;
 using System;
 using CYVIVO.ObjectModel;
@@ -7,20 +6,9 @@ using CYVIVO.Packages;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS;
 using CYVIVO.Items;
-using CYVIVO.UnitOfMeasures;
-using CYVIVO.PricingLists;
-using CYVIVO.ShippingCompanies;
-using CYVIVO.WMS.Inventories;
 using CYVIVO.Inventory;
-using CYVIVO.HR.Employees;
-using CYVIVO.OrganizationDefinition;
-using CYVIVO.WMS.Shipment.Process;
 using Newtonsoft.Json;
 using CYVIVO.CSM;
-using CYVIVO.ConfigServices.Clients;
-using CYVIVO.Maintenances.Warranties;
-using CYVIVO.Common.Sharding;
-using CYVIVO.FileTemporaries;
 using CYVIVO.WMS.Shipment.Shipment;
 
 namespace CYVIVO.WMS.Shipment.Shipment

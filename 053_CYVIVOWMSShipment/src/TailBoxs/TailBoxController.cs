@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using CYVIVO;
-using CYVIVO.Base;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
@@ -18,7 +17,6 @@ using CYVIVO.WMS.Shipment.PackingRequireBills;
 using CYVIVO.WMS.Shipment.ShippingBoxs;
 using CYVIVO.WMS.Shipment.TailBoxs.Configs;
 using CYVIVO.WMS.Shipment.TailBoxs.ViewModels;
-using CYVIVO.WMS.Shipment.TailBoxs.Criterias;
 namespace CYVIVO.WMS.Shipment.TailBoxs
 { 
 

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using CYVIVO.Api;
 using CYVIVO.Common.Attachments;
-using CYVIVO.DataRevision;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -9,21 +9,14 @@ using Newtonsoft.Json.Linq;
 using System.Data;
 using System.Linq;
 using Newtonsoft.Json.Serialization;
-using CYVIVO.WMS.Domain.Common;
 using Newtonsoft.Json.Converters;
-using CYVIVO.FeiShu.Trancefer.Dto.BatchInsertResDto;
-using CYVIVO.FeiShu.Trancefer.Conversation;
+using static CYVIVO.FeiShu.Trancefer.Dto.BatchInsertResDto;
 using CYVIVO.FeiShu.Trancefer.Log;
 using CYVIVO.FeiShu.Trancefer.Trancefers;
-using CYVIVO.Base;
-using CYVIVO.FeiShu.Trancefer.Dto.BatchQueryDto;
-using CYVIVO.FeiShu.Trancefer.Common;
-using CYVIVO.FeiShu.Trancefer.View;
+using static CYVIVO.FeiShu.Trancefer.Dto.BatchQueryDto;
 using CYVIVO.Services;
 using System.Text.Json;
-using CYVIVO.WMS.Domain.CoreService;
 using CYVIVO.FeiShu.Trancefer.Category;
-using CYVIVO.FeiShu.Trancefer.Entity;
 using CYVIVO.Domain;
 
 namespace CYVIVO.FeiShu.Trancefer.FeiShu

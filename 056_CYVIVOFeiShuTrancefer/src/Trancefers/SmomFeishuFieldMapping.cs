@@ -2,10 +2,8 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Labels;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.Workflow.Runtime;
 using CYVIVO.FeiShu.Trancefer.Category;
 using System;
 

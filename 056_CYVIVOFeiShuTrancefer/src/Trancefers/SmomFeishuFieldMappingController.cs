@@ -1,5 +1,4 @@
 using CYVIVO.Common;
-using CYVIVO.Common.Extensions;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Security;

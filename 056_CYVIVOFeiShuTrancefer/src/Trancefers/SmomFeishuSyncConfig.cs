@@ -1,15 +1,10 @@
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Extensions;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.BusinessRules;
-using CYVIVO.MetaModel.Labels;
 using CYVIVO.ObjectModel;
 using CYVIVO.Security;
-using CYVIVO.Security.Authentication;
 using CYVIVO.Services;
-using CYVIVO.Workflow.Runtime;
 using System;
 using System.Linq.Expressions;
 

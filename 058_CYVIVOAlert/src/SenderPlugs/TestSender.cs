@@ -27,5 +27,21 @@ namespace CYVIVO.Alert.SenderPlugs
         public override void Send(ISendParam param)
         {
         }
+
+        /// <summary>
+        /// 测试插件不使用消息模板（同系统发送器）
+        /// </summary>
+        public override MessageTemplateBase CreateMessageTemplate()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// 测试插件不生成发送参数（同系统发送器）
+        /// </summary>
+        public override ISendParam CreateSendParam(AlertResultBase result, ReceiveParam param)
+        {
+            return null;
+        }
     }
 }

@@ -4,11 +4,9 @@ using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.Resources.ProcessTechs;
 using CYVIVO.Resources.ProcessTechTypes;
-using CYVIVO.Resources.Products;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static CYVIVO.APS.Enumerations.APSEnumeration;
 
 namespace CYVIVO.APS.CriticalEvents
 {
@@ -84,6 +82,19 @@ namespace CYVIVO.APS.CriticalEvents
                 // lookups per row.
                 return query.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
             }
+        }
+
+        /// <summary>
+        /// 按制程工艺筛选物料：默认制程路线中含该制程工艺的物料
+        /// </summary>
+        protected virtual EntityList<Item> GetItemListByProTechId(IEntityQueryer<Item> query, double processTechId, PagingInfo pagingInfo)
+        {
+            var routeIds = Query<CYVIVO.APS.ProcessTechRoutes.ProcessTechRouteNode>().Where(p => p.ProcessTechId == processTechId)
+                .ToList().Select(p => p.ProcessTechRouteId).Distinct().ToList();
+            var itemIds = routeIds.SplitContains(tmpIds => Query<CYVIVO.APS.Items.ItemPlanEx>().Where(p => p.IsDefault && tmpIds.Contains(p.ProcessTechRouteId)).ToList())
+                .Select(p => p.ItemId).Distinct().ToList();
+            query.Where(p => itemIds.Contains(p.Id));
+            return query.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
     }
 }

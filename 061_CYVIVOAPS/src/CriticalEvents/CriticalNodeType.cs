@@ -13,5 +13,11 @@ namespace CYVIVO.APS.CriticalEvents
 		Producting = 10,
 		[Label("生产后")]
 		AfterProducting = 20,
+		Crux = 21,
+		EventLinker = 22,
+		Multiple = 23,
+		Simple = 24,
+		AfterProduct = AfterProducting,
+		OnProduct = Producting,
 	}
 }

@@ -1,10 +1,7 @@
 using CYVIVO.APS.Common;
-using CYVIVO.APS.ItemInspect;
 using CYVIVO.APS.Items.Models;
-using CYVIVO.APS.Kitting.Models;
 using CYVIVO.APS.ProcessTechRoutes;
 using CYVIVO.APS.ProcessTechs;
-using CYVIVO.APS.REST;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Items;
 using CYVIVO.Data;
@@ -14,7 +11,6 @@ using CYVIVO.EventMessages;
 using CYVIVO.Items;
 using CYVIVO.Items.ProductBoms;
 using CYVIVO.Items.ProductBoms.Models;
-using CYVIVO.Items.Views;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
@@ -22,9 +18,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using static CYVIVO.APS.Items.Models.ItemPlanExViewHead;
-using static CYVIVO.Warehouses.Invt;
-using static CYVIVO.Warehouses.Invt.Query;
+using Item = CYVIVO.Items.Item;
 
 namespace CYVIVO.APS.Items
 {
@@ -60,6 +54,20 @@ namespace CYVIVO.APS.Items
                        criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty()
                        );
         }
+        /// <summary>
+        /// 物料在某扩展属性下绑定的制程路线（扩展属性为空表示不区分扩展属性的路线）
+        /// </summary>
+        public virtual EntityList<ProcessTechRoute> GetProcessTechRouteByItemAndExt(double itemId, string itemExtProp)
+        {
+            var query = this.Query<ItemPlanEx>().Where(p => p.ItemId == itemId);
+            if (string.IsNullOrEmpty(itemExtProp))
+                query.Where(p => p.ItemExtProp == null || p.ItemExtProp == "");
+            else
+                query.Where(p => p.ItemExtProp == itemExtProp);
+            var routeIds = query.ToList().Select(p => p.ProcessTechRouteId).Distinct().ToList();
+            return this.Query<ProcessTechRoute>().Where(p => routeIds.Contains(p.Id)).ToList();
+        }
+
         /// <summary>
         /// 获取制程路线数据
         /// </summary>

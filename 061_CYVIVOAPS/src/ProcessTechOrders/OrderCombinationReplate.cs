@@ -52,6 +52,16 @@ namespace CYVIVO.APS.ProcessTechOrders
 			get { return (double)GetRefId(ProcessTechOrderIdProperty); }
 			set { SetRefId(ProcessTechOrderIdProperty, value); }
 		}
+
+		/// <summary>
+		/// 生产订单Id（取自制程工艺单）
+		/// </summary>
+		[Label("生产订单")]
+		public static readonly Property<double> ProductOrderIdProperty = P<OrderCombinationReplate>.RegisterView(e => e.ProductOrderId, p => p.ProcessTechOrder.ProductOrderId);
+		public double ProductOrderId
+		{
+			get { return GetProperty(ProductOrderIdProperty); }
+		}
 		
 		/// <summary>
 		/// 组合替代

@@ -251,6 +251,17 @@ namespace CYVIVO.APS.ProcessTechOrders
         }
 
         /// <summary>
+        /// 顶层工艺单Id
+        /// </summary>
+        [Label("顶层工艺单")]
+        public static readonly Property<double?> TopProcessTechOrderIdProperty = P<ProcessTechOrder>.Register(e => e.TopProcessTechOrderId);
+        public double? TopProcessTechOrderId
+        {
+            get { return GetProperty(TopProcessTechOrderIdProperty); }
+            set { SetProperty(TopProcessTechOrderIdProperty, value); }
+        }
+
+        /// <summary>
         /// 下一个工艺单Id
         /// </summary>
         [Label("下一个工艺单")]

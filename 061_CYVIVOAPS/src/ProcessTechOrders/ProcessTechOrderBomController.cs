@@ -5,7 +5,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.APS.Common;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Domain;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items;

@@ -15,13 +15,10 @@ namespace CYVIVO.APS.ProcessTechOrders
     using CYVIVO.APS.ProcessTechRoutes;
     using CYVIVO.Resources.ProcessTechs;
     using CYVIVO.APS.Kitting.AlgorithmTemplates.CallBackEvents;
-    using CYVIVO.APS.Kitting.StockInfos;
     using System.Collections.Concurrent;
-    using CYVIVO.APS.Kitting.Workbins;
     using CYVIVO.APS.Kitting.MrpAssignReports;
     using CYVIVO.APS.Kitting.AlgorithmTemplates;
     using CYVIVO.APS.Kitting.KittingProjects;
-    using CYVIVO.APS.Kitting.ProcessOrders;
 
     /// <summary>
     /// Entity '工艺工单' - Controller
@@ -69,6 +66,36 @@ namespace CYVIVO.APS.ProcessTechOrders
             var ips = this.Query<ProcessTechOrder>()
                 .Where(p => p.ProductOrderId == productOrderId);
             return ips.ToList(elo: elo);
+        }
+
+        /// <summary>
+        /// 按生产订单编码、制程工艺单状态、制程编码/名称过滤制程工艺单，每个生产订单一行
+        /// </summary>
+        public virtual EntityList<ProcessTechOrderViewModel> GetTechOrderVMList(ProcessTechOrderViewModelCriteria criteria)
+        {
+            var query = this.Query<ProcessTechOrder>();
+            if (!string.IsNullOrEmpty(criteria.ProductionOrderCode))
+                query.Where(p => p.ProductOrder.Code.Contains(criteria.ProductionOrderCode));
+            if (criteria.OrderState.HasValue)
+                query.Where(p => p.OrderState == criteria.OrderState.Value);
+            if (!string.IsNullOrEmpty(criteria.TechCode))
+                query.Where(p => p.ProcessTech.Code.Contains(criteria.TechCode));
+            if (!string.IsNullOrEmpty(criteria.TechName))
+                query.Where(p => p.ProcessTech.Name.Contains(criteria.TechName));
+            var techOrders = query.ToList();
+            var result = new EntityList<ProcessTechOrderViewModel>();
+            foreach (var group in techOrders.GroupBy(p => p.ProductOrderId))
+            {
+                var productOrder = group.First().ProductOrder;
+                result.Add(new ProcessTechOrderViewModel
+                {
+                    Id = group.Key,
+                    ProductOrderId = group.Key,
+                    RawMaterialDate = productOrder?.RawMaterialDate,
+                    LastUpdateDate = productOrder != null ? productOrder.UpdateDate : DateTime.MinValue,
+                });
+            }
+            return result;
         }
 
         /// <summary>

@@ -1,16 +1,8 @@
 using System;
-using CYVIVO.APS.Resources.ProcessTechResGroups;
-using CYVIVO.BudgetManuals.BudgetManuals;
 using CYVIVO.Common.Catalogs;
-using CYVIVO.Common.Objects;
-using CYVIVO.Contacts;
 using CYVIVO.Domain;
 using CYVIVO.Resources.ProcessTechs;
-using CYVIVO.Resources.ProcessTechs.Specs;
-using CYVIVO.Resources.WipLines;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.Services.Caching;
-using CYVIVO.WipProcesses.WorkOrders;
 
 namespace CYVIVO.APS.ProcessTechRoutes
 {

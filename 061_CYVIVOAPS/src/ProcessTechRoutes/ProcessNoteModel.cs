@@ -1,4 +1,3 @@
-using CYVIVO.Contacts;
 using System;
 
 namespace CYVIVO.APS.ProcessTechRoutes

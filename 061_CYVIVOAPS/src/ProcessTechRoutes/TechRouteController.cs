@@ -22,8 +22,8 @@ using CYVIVO.Resources.ProcessSegments;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.Data.Transaction;
 using CYVIVO.APS.Items;
-using CYVIVO.Utils.Excels;
 using CYVIVO.APS.ProcessTechRoutes.Models;
+using OrderState = CYVIVO.APS.Common.Schedulings.ProductOrderState;
 
 namespace CYVIVO.APS.ProcessTechRoutes
 {
@@ -35,6 +35,15 @@ namespace CYVIVO.APS.ProcessTechRoutes
         private const string ACTIVITYS = "Activitys";
         private const string RULES = "Rules";
         private const string SYSTEMSTRING = "System.String";
+
+        /// <summary>
+        /// 全部制程路线的 Id、编码、名称
+        /// </summary>
+        public virtual List<SimpleProcessTechRouteViewModel> GetAllTechRoute()
+        {
+            return Query<ProcessTechRoute>().ToList()
+                .Select(p => new SimpleProcessTechRouteViewModel { Id = p.Id, Code = p.Code, Name = p.Name }).ToList();
+        }
 
         /// <summary>
         /// 根据条件查询制程路线列表

@@ -6,8 +6,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using CYVIVO.Core.Common;
-using CYVIVO.Messages;
-using CYVIVO.MetaModel.Criteria;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Services;
 
@@ -110,6 +108,19 @@ namespace CYVIVO.APS.ProcessTechs
         public virtual EntityList<ProductEfficient> GetProductEfficient()
         {
             return Query<ProductEfficient>().ToList();
+        }
+
+        /// <summary>
+        /// 获取物料默认制程路线上的制程列表；物料没有默认路线时返回 null
+        /// </summary>
+        public virtual EntityList<ProcessTech> GetProcessTechLists(double itemId)
+        {
+            var itemPlanEx = Query<CYVIVO.APS.Items.ItemPlanEx>().Where(p => p.ItemId == itemId && p.IsDefault).FirstOrDefault();
+            if (itemPlanEx == null) return null;
+            var routeId = itemPlanEx.ProcessTechRouteId;
+            var techIds = Query<CYVIVO.APS.ProcessTechRoutes.ProcessTechRouteNode>().Where(p => p.ProcessTechRouteId == routeId)
+                .ToList().Where(p => p.ProcessTechId.HasValue).Select(p => p.ProcessTechId.Value).Distinct().ToList();
+            return Query<ProcessTech>().Where(p => techIds.Contains(p.Id)).ToList(eager: new EagerLoadOptions().LoadWithViewProperty());
         }
 
         /// <summary>

@@ -103,6 +103,29 @@ namespace CYVIVO.APS.ProcessTechs
 
 
         /// <summary>
+        /// 制程路线上的某制程工艺是否已有工艺定额：按使用该路线的物料查找该制程工艺的定额
+        /// </summary>
+        public virtual bool IsExistTechSamOfProcessTech(double processTechRouteId, double processTechId)
+        {
+            var itemIds = Query<CYVIVO.APS.Items.ItemPlanEx>().Where(p => p.ProcessTechRouteId == processTechRouteId)
+                .ToList().Select(p => (double?)p.ItemId).Distinct().ToList();
+            if (itemIds.Count == 0) return false;
+            return itemIds.SplitContains(tmpIds => Query<ProcessTechSam>().Where(p => p.ProcessTechId == processTechId && tmpIds.Contains(p.ItemId)).ToList())
+                .Count > 0;
+        }
+
+        /// <summary>
+        /// 物料在某制程路线的制程工艺上是否已有工艺定额
+        /// </summary>
+        public virtual bool ProcessTechSamIsReferenceItem(double itemId, double processTechRouteId)
+        {
+            var techIds = Query<CYVIVO.APS.ProcessTechRoutes.ProcessTechRouteNode>().Where(p => p.ProcessTechRouteId == processTechRouteId)
+                .ToList().Where(p => p.ProcessTechId.HasValue).Select(p => p.ProcessTechId.Value).Distinct().ToList();
+            if (techIds.Count == 0) return false;
+            return Query<ProcessTechSam>().Where(p => p.ItemId == itemId && techIds.Contains(p.ProcessTechId)).Count() > 0;
+        }
+
+        /// <summary>
         /// This matches on item, process and resource only. Returns null when nothing matches, and
         /// the first row when several match because resource type or category differ.
         /// </summary>

@@ -17,5 +17,7 @@ namespace CYVIVO.APS.ProductionOrderBoms
         /// </summary>
         [Label("替代料")]
         AlternativeMaterial,
+        NotReplace = MainMaterial,
+        ReplateType2 = AlternativeMaterial,
     }
 }

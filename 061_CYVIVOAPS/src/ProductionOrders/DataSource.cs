@@ -39,6 +39,9 @@ namespace CYVIVO.APS.ProductionOrders
         [Label("补投单")]
         WipReplenish = 20,
         #endregion
+        [Label("计划")]
+        Plan = 30,
+        CreateByMySelf = SelfCreate,
     }
 		#endregion
 	}

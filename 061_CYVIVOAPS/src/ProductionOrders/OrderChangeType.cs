@@ -22,6 +22,8 @@ namespace CYVIVO.APS.ProductionOrders
         /// </summary>
         [Label("已合并")]
         Merge = 20,
+        None = Original,
+        Splited = Split,
 
     }
 }

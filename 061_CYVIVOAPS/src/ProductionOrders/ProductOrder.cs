@@ -33,6 +33,14 @@ namespace CYVIVO.APS.ProductionOrders
     public class ProductOrder : DataEntity
     {
         /// <summary>
+        /// 订单状态常量
+        /// </summary>
+        public static class OrderStates
+        {
+            public const ProductOrderState 已停工 = ProductOrderState.已停工;
+        }
+
+        /// <summary>
         /// Every new instance stamps both the creator and the last updater with the current
         /// identity and the same local clock reading (DateTime.Now, not UTC). Code that persists or
         /// copies an order must overwrite these fields itself if it needs other values.

@@ -5,45 +5,32 @@ using CYVIVO.Core.Common;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DynamicQuery;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.APS.Common.AdvancePlans;
-using CYVIVO.APS.Common.Workshops;
-using CYVIVO.APS.Common.Exceptions;
 using CYVIVO.APS.Common.MrpDatas;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.DispatchLists;
 using CYVIVO.APS.Items;
-using CYVIVO.APS.Kitting.KittingLicenses;
 using CYVIVO.APS.Kitting.KittingProjects;
-using CYVIVO.APS.Kitting.KittingResults;
-using CYVIVO.APS.Kitting.MrpParameter;
-using CYVIVO.APS.Kitting.ResourceTasks;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS.ProcessTechRoutes;
 using CYVIVO.APS.ProductionOrders.ViewModels;
-using CYVIVO.APS.RepairOrders;
 
 using CYVIVO.Items;
 using CYVIVO.Items.ProductBoms;
-using CYVIVO.Items.ProductBoms.SchemeConverters;
 using CYVIVO.Items.ProductBoms.Models;
 using System.Data;
 using System.Linq;
 using CYVIVO.APS.ProductionOrders.Configs;
-using CYVIVO.Common.Message;
 using CYVIVO.Common.Configs;
-using CYVIVO.APS.AdvancePlans;
-using CYVIVO.APS.MRP.DemandManagements.ViewModels;
 using CYVIVO.APS.MRP.DemandManagements;
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Demands;
 using CYVIVO.APS.Kitting.MrpAssignReports;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.CallBackEvents;
 using CYVIVO.Services;
-using CYVIVO.Common.Configs.SubTabOptions;
 using CYVIVO.EventMessages.Common.Items;
+using DemandSourceType = CYVIVO.APS.Kitting.MrpAssignReports.DemandSourceType;
 
 namespace CYVIVO.APS.ProductionOrders
 {
@@ -1933,6 +1920,78 @@ namespace CYVIVO.APS.ProductionOrders
             var count = Query<ProductOrder>()
                 .Where(p => p.SuggestStart != null && p.SuggestEnd != null && p.SuggestStart < endDate && p.SuggestEnd > startDate).Count();
             return count > 0;
+        }
+
+        /// <summary>
+        /// 全部客户（Id、编码、名称）
+        /// </summary>
+        public virtual List<CYVIVO.CSM.Customers.SimpleCustomerViewModel> GetAllCustomer()
+        {
+            return Query<CYVIVO.CSM.Customers.Customer>().ToList()
+                .Select(p => new CYVIVO.CSM.Customers.SimpleCustomerViewModel { Id = p.Id, Code = p.Code, Name = p.Name }).ToList();
+        }
+
+        /// <summary>
+        /// 生产订单所用物料的排程信息（每个物料一行）
+        /// </summary>
+        public virtual List<ScheduleItemInfo> GetScheduleItemInfos()
+        {
+            var itemIds = Query<ProductOrder>().ToList().Select(p => p.ItemId).Distinct().ToList();
+            return itemIds.SplitContains(tmpIds => Query<CYVIVO.Items.Item>().Where(p => tmpIds.Contains(p.Id)).ToList())
+                .Select(p => new ScheduleItemInfo { ItemId = p.Id, Code = p.Code, Name = p.Name, SpecificationModel = p.SpecificationModel, ItemSourceType = p.ItemSourceType })
+                .ToList();
+        }
+
+        /// <summary>
+        /// 某日期以后建立的生产订单所用物料的简要信息（每个物料一行）
+        /// </summary>
+        public virtual List<SimpleItemInfo> GetSimpleItemInfos(DateTime fromDate)
+        {
+            var itemIds = Query<ProductOrder>().Where(p => p.CreateDate >= fromDate).ToList().Select(p => p.ItemId).Distinct().ToList();
+            return itemIds.SplitContains(tmpIds => Query<CYVIVO.Items.Item>().Where(p => tmpIds.Contains(p.Id)).ToList())
+                .Select(p => new SimpleItemInfo { ItemId = p.Id, ItemCode = p.Code, ItemName = p.Name, ModelId = p.ModelId })
+                .ToList();
+        }
+
+        /// <summary>
+        /// 作为供应的生产订单：未生成、已生成（未排）且承诺交期不晚于截止日期
+        /// </summary>
+        public virtual List<SupplyProductOrderInfo> GetSupplyProductOrderInfos(DateTime deadline)
+        {
+            return Query<ProductOrder>()
+                .Where(p => (p.OrderState == ProductOrderState.UNGENERATE || p.OrderState == ProductOrderState.GENERATE) && p.PromiseDelivery <= deadline)
+                .ToList()
+                .Select(p => new SupplyProductOrderInfo
+                {
+                    SupplyId = p.Id,
+                    ItemId = p.ItemId,
+                    SuggestDate = p.SuggestStart,
+                    PromiseDelivery = p.PromiseDelivery,
+                    PlanDate = p.SuggestEnd,
+                    AvailableQty = p.Qty,
+                    Priority = p.Priority,
+                    ItemExtProp = p.ItemExtProp,
+                    ItemExtPropName = p.ItemExtPropName,
+                }).ToList();
+        }
+
+        /// <summary>
+        /// 在制供应：已下达、生产中的生产订单，按承诺交期供应其数量
+        /// </summary>
+        public virtual List<SupplyData> GetWipSupplyData()
+        {
+            var states = new List<ProductOrderState> { ProductOrderState.PARTIALRELEASE, ProductOrderState.RELEASE, ProductOrderState.PARTIALCOMPLETE };
+            return Query<ProductOrder>().Where(p => states.Contains(p.OrderState)).ToList()
+                .Select(p => new SupplyData
+                {
+                    OrderId = p.Id,
+                    OrderCode = p.Code,
+                    ItemId = p.ItemId,
+                    Qty = p.Qty,
+                    Priority = p.Priority,
+                    Delivery = p.PromiseDelivery,
+                    SupplyType = DemandSupplyType.Wip,
+                }).ToList();
         }
 
         /// <summary>

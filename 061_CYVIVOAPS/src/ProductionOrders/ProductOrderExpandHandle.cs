@@ -20,6 +20,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using Item = CYVIVO.Items.Item;
 
 namespace CYVIVO.APS.ProductionOrders
 {

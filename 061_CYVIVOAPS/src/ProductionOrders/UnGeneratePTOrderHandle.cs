@@ -8,10 +8,10 @@ using CYVIVO.APS.Common.AdvancePlans;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Utils;
-using CYVIVO.APS.ProductionOrders.UiModels;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.APS.MRP.DemandManagements.Events;
+using ProcessTechOrderStatus = CYVIVO.APS.Common.Schedulings.ProcessTechOrderState;
 
 namespace CYVIVO.APS.ProductionOrders
 {

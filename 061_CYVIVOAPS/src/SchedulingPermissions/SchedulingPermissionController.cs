@@ -20,6 +20,23 @@ namespace CYVIVO.APS.SchedulingPermissions
     public class SchedulingPermissionController : DomainController
     {
         /// <summary>
+        /// 按账号编码、员工名称、用户状态查询排产权限
+        /// </summary>
+        public virtual EntityList<SchedulingPermission> GetSchedulingPermissionList(SchedulingPermissionCriteria criteria)
+        {
+            var queryer = Query<SchedulingPermission>();
+            if (criteria.Code.IsNotEmpty())
+                queryer.Where(p => p.User.Code.Contains(criteria.Code));
+            if (criteria.Name.IsNotEmpty())
+                queryer.Where(p => p.User.Employee.Name.Contains(criteria.Name));
+            if (criteria.State.HasValue)
+                queryer.Where(p => p.User.State == criteria.State.Value);
+            if (criteria.OrderInfoList != null && criteria.OrderInfoList.Count > 0)
+                queryer.OrderBy(criteria.OrderInfoList);
+            return queryer.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 获取用户信息
         /// </summary>
         public virtual EntityList<User> GetUsers(PagingInfo pagingInfo, string keyword)

@@ -1,4 +1,3 @@
-using CYVIVO.APS.Common.Domain;
 using CYVIVO.APS.Common.Expressions;
 using CYVIVO.Domain;
 using System;

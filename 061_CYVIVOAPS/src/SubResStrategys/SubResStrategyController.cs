@@ -14,6 +14,28 @@ namespace CYVIVO.APS.SubResStrategys
     public class SubResStrategyController : DomainController
     {
         /// <summary>
+        /// 按查询条件获取副资源策略：编码、名称，及明细中包含的副资源
+        /// </summary>
+        public virtual EntityList<SubResStrategy> GetSubResStrategy(SubResStrategyCriteria criteria)
+        {
+            var query = this.Query<SubResStrategy>();
+            if (!string.IsNullOrEmpty(criteria.Code))
+                query.Where(p => p.Code.Contains(criteria.Code));
+            if (!string.IsNullOrEmpty(criteria.Name))
+                query.Where(p => p.Name.Contains(criteria.Name));
+            if (criteria.SubResourceId.HasValue)
+            {
+                var subResourceId = criteria.SubResourceId.Value;
+                var strategyIds = this.Query<SubResStrategyDtl>().Where(p => p.SubResourceId == subResourceId)
+                    .ToList().Select(p => p.SubResStrategyId).Distinct().ToList();
+                query.Where(p => strategyIds.Contains(p.Id));
+            }
+            if (criteria.OrderInfoList != null && criteria.OrderInfoList.Count > 0)
+                query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo);
+        }
+
+        /// <summary>
         /// 通过编码查询副资源策略
         /// </summary>
         /// <param name="code"></param>

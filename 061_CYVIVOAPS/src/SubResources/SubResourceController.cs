@@ -35,6 +35,35 @@ namespace CYVIVO.APS.SubResources
         }
 
         /// <summary>
+        /// 按查询条件获取工装资源：编码、名称、类型、状态，及主物料编码、名称
+        /// </summary>
+        public virtual EntityList<SubResource> GetSubResourceList(SubResourceCriteria criteria)
+        {
+            var query = this.Query<SubResource>();
+            if (criteria.Code.IsNotEmpty())
+                query.Where(p => p.Code.Contains(criteria.Code));
+            if (criteria.Name.IsNotEmpty())
+                query.Where(p => p.Name.Contains(criteria.Name));
+            if (criteria.SubResourceTypeId.HasValue)
+                query.Where(p => p.SubResourceTypeId == criteria.SubResourceTypeId.Value);
+            if (criteria.State.HasValue)
+                query.Where(p => p.State == criteria.State.Value);
+            if (criteria.ItemCode.IsNotEmpty() || criteria.ItemName.IsNotEmpty())
+            {
+                var itemQuery = this.Query<MouldMainItem>();
+                if (criteria.ItemCode.IsNotEmpty())
+                    itemQuery.Where(p => p.Item.Code.Contains(criteria.ItemCode));
+                if (criteria.ItemName.IsNotEmpty())
+                    itemQuery.Where(p => p.Item.Name.Contains(criteria.ItemName));
+                var mouldIds = itemQuery.ToList().Select(p => p.MouldId).Distinct().ToList();
+                query.Where(p => mouldIds.Contains(p.Id));
+            }
+            if (criteria.OrderInfoList != null && criteria.OrderInfoList.Count > 0)
+                query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 获取指定工装资源的列表
         /// </summary>
         /// <param name="mouldIdList">工装ID列表</param>

@@ -8,6 +8,8 @@ using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.Resources.ProcessTechs;
 using CYVIVO.APS.Common;
+using CYVIVO.APS.Common.AdvancePlans;
+using OrderState = CYVIVO.APS.Common.Schedulings.ProductOrderState;
 
 namespace CYVIVO.APS.AdvancePlan.ApDailySchedules
 {

@@ -17,5 +17,9 @@ namespace CYVIVO.APS.AdvancePlan.AssignProjects
         /// </summary>
         [Label("产能均衡")]
         PRODUCTEQUILIBRIUM = 2,
+        priorRGOrder_perOrder = 3,
+        [Label("冲产能")]
+        冲产能 = 4,
+        订单区间 = ORDERAREA,
     }
 }

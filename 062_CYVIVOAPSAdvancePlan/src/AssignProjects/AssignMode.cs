@@ -30,6 +30,15 @@ namespace CYVIVO.APS.AdvancePlan.AssignProjects
         /// </summary>
         [Label("不分派")]
         NoAssign = 31,
+        ATC = 41,
+        OnlyATC = 51,
+        ManualAfterATC = 61,
+        AutoAfterATC = 71,
+        START = 81,
+        END = 91,
+        FACTORY = 101,
+        FACTORY_OFFDAY = 111,
+        AssignModeByReverse = 121,
 
     }
 }

@@ -1,5 +1,4 @@
 using CYVIVO.APS.Common.Expressions;
-using CYVIVO.BenchmarkSolutions.ApsCore;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;

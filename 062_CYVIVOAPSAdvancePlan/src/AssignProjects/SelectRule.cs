@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.APS.Common.Expressions;
-using CYVIVO.APS.AdvancePlan.AssignProjects.Attributes;
 
 namespace CYVIVO.APS.AdvancePlan.AssignProjects
 {

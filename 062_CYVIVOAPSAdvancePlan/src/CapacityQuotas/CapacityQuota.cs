@@ -6,12 +6,8 @@ using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.Factories;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.ProcessTechs;
-using CYVIVO.Resources.Stations;
-using CYVIVO.MetaModel.BaseEntities;
-using CYVIVO.Utilities;
 using CYVIVO.Data;
 using CYVIVO.APS.Common.ResourceGroups;
 

@@ -3,7 +3,6 @@ using CYVIVO.APS.AdvancePlan.AssignProjects;
 using CYVIVO.Data;
 using CYVIVO.Data.DbMigration;
 using CYVIVO.Domain;
-using CYVIVO.JSON;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

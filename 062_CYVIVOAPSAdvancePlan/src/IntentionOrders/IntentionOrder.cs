@@ -8,7 +8,6 @@ using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Resources.WorkCenters;
 using CYVIVO.Services;
 using CYVIVO.Common.Users;
 

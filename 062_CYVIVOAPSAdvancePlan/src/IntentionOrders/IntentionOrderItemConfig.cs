@@ -1,6 +1,4 @@
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.Common.ConfigModel;
-using CYVIVO.EntityMetaPhantomHelper;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.APS.AdvancePlan.IntentionOrders

@@ -16,6 +16,7 @@ namespace CYVIVO.APS.AdvancePlan.OrderAreaAssignRules
         /// 优先
         /// </summary>
         [Label("优先")]
-        Senior = 10
+        Senior = 10,
+        Designated = Appoint,
     }
 }

@@ -2,8 +2,6 @@ using System;
 using System.Linq.Expressions;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
-using CYVIVO.APS.MRP.BaseData;
-using CYVIVO.BasicDict;
 using CYVIVO.Core;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Items;

@@ -5,7 +5,6 @@ using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.Common;
 using CYVIVO.ComponentModel;
-using CYVIVO.LOG;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.APS.AdvancePlan.OrderAreaAssignRules

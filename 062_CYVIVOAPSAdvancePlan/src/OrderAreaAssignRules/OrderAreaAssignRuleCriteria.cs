@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
-using CYVIVO.APS.MRP.BaseData;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources;
 using CYVIVO.Core;

@@ -1,9 +1,7 @@
 using System.ComponentModel;
 using CYVIVO.Core;
-using CYVIVO.APS.MRP.BaseData;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.LOG;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.APS.AdvancePlan.OrderAreaAssignRules

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.Services;
-using CYVIVO.LOG;
 using CYVIVO.Core;
 
 namespace CYVIVO.APS.AdvancePlan.OrderLoadings

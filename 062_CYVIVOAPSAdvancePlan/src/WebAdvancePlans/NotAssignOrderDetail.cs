@@ -5,7 +5,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ComponentModel;
-using CYVIVO.EntityActivation;
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Common.ResourceGroups;

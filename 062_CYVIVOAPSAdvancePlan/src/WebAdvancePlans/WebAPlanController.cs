@@ -7,25 +7,15 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.APS.ProductionOrders;
 using System.Data;
 using CYVIVO.APS.ProcessTechOrders;
-using CYVIVO.GeneralData;
 using CYVIVO.Data;
-using CYVIVO.APS.Operation;
-using CYVIVO.GeneralData.Exceptions;
 using CYVIVO.Resources;
 using CYVIVO.Resources.ProcessTechs;
 using CYVIVO.Items;
-using CYVIVO.Resources.Machines;
-using CYVIVO.Finance;
 using CYVIVO.Common;
-using CYVIVO.APS.AdvancePlan.AdvancePlans;
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Common.AdvancePlans;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.RawMaterialStocks;
 using CYVIVO.APS.Scheduling;
-using CYVIVO.CSM.Pickings;
-using CYVIVO.APS.Transactions;
-using CYVIVO.APS.Common.NonCapacityPlans;
 
 namespace CYVIVO.APS.AdvancePlan.WebAdvancePlans
 {

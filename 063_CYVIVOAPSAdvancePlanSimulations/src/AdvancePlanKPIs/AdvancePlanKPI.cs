@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using CYVIVO.ObjectModel;
 using CYVIVO.ObjectModel.Attrs;
-using CYVIVO.ObjectModel.Forms;
-using CYVIVO.ObjectModel.Spec;
 using CYVIVO.APS.AdvancePlan;
 using CYVIVO.APS.Common;
 using CYVIVO.APS.Common.AdvancePlans;

@@ -14,7 +14,6 @@ using System.ComponentModel;
 using System.Text;
 using System.Reflection;
 using System.Linq.Expressions;
-using CYVIVO.APS.Common.Models.Simulations;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
 {

@@ -2,7 +2,6 @@ using System;
 using CYVIVO.APS.AdvancePlan.AssignProjects;
 using CYVIVO.APS.Common.AdvancePlans;
 using CYVIVO.APS.Common.AdvancePlans.Enums;
-using CYVIVO.APS.Common.ApIdentities;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations.AssignHelpers
 {

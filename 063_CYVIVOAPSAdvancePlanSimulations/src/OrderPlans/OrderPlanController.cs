@@ -6,6 +6,7 @@ using CYVIVO.APS.Common.Calendars;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.AdvancePlan.Simulations.Pool;
 using CYVIVO.Domain.Validation;
+using CYVIVO.APS.Common.Schedulings;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations.OrderPlans
 {

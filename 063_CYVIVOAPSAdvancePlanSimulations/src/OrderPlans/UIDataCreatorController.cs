@@ -5,7 +5,6 @@ using System.Data;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.Domain;
 using CYVIVO.APS.AdvancePlan.OrderLoadings;
-using CYVIVO.APS.AdvancePlan.Simulations.OrderSplits;
 using CYVIVO.APS.Common.AdvancePlans;
 using CYVIVO.APS.Common.Tools;
 using CYVIVO.Data;
@@ -16,6 +15,7 @@ using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS.ProcessTechOrders.ViewModels;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Services;
+using OrderState = CYVIVO.APS.Common.Schedulings.ProcessTechOrderState;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations.OrderPlans
 {

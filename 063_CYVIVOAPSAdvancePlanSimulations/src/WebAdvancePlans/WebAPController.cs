@@ -1,6 +1,6 @@
 using CYVIVO.APS.AdvancePlan.Simulations.OrderPlans;
 using CYVIVO.APS.AdvancePlan.WebAdvancePlans.ViewModels;
-using CYVIVO.APS.AdvancePlan.WebAdvancePlans.WebAPDataClasses;
+using static CYVIVO.APS.AdvancePlan.WebAdvancePlans.WebAPDataClasses;
 using CYVIVO.APS.Common.AdvancePlans;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.ResourceGroups;
@@ -13,6 +13,7 @@ using CYVIVO.Resources.ProcessTechTypes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using OperateType = CYVIVO.APS.Common.Schedulings.DBOperateType;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations.WebAdvancePlans
 {

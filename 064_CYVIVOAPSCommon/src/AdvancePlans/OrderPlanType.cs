@@ -15,5 +15,9 @@ namespace CYVIVO.APS.Common.AdvancePlans
 
         PoTech = Process,
         PO = Product,
+        PlannedOrder = 11,
+        ProcessTech = Process,
+        ProcessTechOrder = Process,
+        ProductOrder = Product,
     }
 }

@@ -89,6 +89,17 @@ namespace CYVIVO.APS.Common.AdvancePlans
         已评审负载 = PoPlanAudingLoading,
         实单负载 = PoLoading,
         工单负载 = VirPoLoading,
-        外协负载 = OutLoading
+        外协负载 = OutLoading,
+        [Label("替代产能")]
+        ALTERNATIVE = 2048,
+        Normal = NormalCapacity,
+        NORMAL = NormalCapacity,
+        OT = OTCapacity,
+        PLAN_OUT = OutCapacity,
+        Plan = PoPlanLoading,
+        PORecord = PoAudingLoading,
+        PO = PoLoading,
+        Reserve = VirPoLoading,
+        OutMade = OutLoading
     }
 }

@@ -16,5 +16,7 @@ namespace CYVIVO.APS.Common.AdvancePlans
         /// 负载
         /// </summary>
         Loading = 2,
+        LoadingValue = Loading,
+        PlannedCapacity = Capacity,
     }
 }

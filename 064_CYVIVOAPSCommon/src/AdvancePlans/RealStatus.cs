@@ -17,6 +17,10 @@ namespace CYVIVO.APS.Common.AdvancePlans
         /// 实单
         /// </summary>
         [Label("实单")]
-        Real = 10
+        Real = 10,
+        D = 11,
+        None = 12,
+        Normal = 13,
+        Start = 14,
     }
 }

@@ -19,6 +19,25 @@ namespace CYVIVO.APS.Common.AdvancePlans
         [Label("已评审")]
         ReView = 1,
 
-        已评审 = ReView
+        已评审 = ReView,
+        [Label("已发送")]
+        Sent = 2,
+        [Label("已确认")]
+        Confirm = 3,
+        [Label("未确认")]
+        UnConfirm = 4,
+        [Label("业务")]
+        Business = 5,
+        None = UnReview,
+        UNREVIEW = UnReview,
+        未审核 = UnReview,
+        待审核 = UnReview,
+        Pending = UnReview,
+        REVIEWED = ReView,
+        Reviewed = ReView,
+        Audited = ReView,
+        Approved = ReView,
+        复核 = ReView,
+        已审核 = ReView
     }
 }

@@ -12,7 +12,10 @@ namespace CYVIVO.APS.Common.AdvancePlans
         // 标准件
         StandardPiece,
         // 件、个
-        Rice
+        Rice,
+        EQP,
+        KPC,
+        PCE,
     }
 
 }

@@ -23,6 +23,12 @@ namespace CYVIVO.APS.Common.Expressions
         Backward = CONVERSE,
         Reverse = CONVERSE,
         Front = FORWARD,
-        Back = CONVERSE
+        Back = CONVERSE,
+        WorkOrder = 3,
+        FromLeft = FORWARD,
+        LeftToRight = FORWARD,
+        SuggestStart = FORWARD,
+        FormRight = CONVERSE,
+        SuggestEnd = CONVERSE,
     }
 }

@@ -23,6 +23,8 @@ namespace CYVIVO.APS.Common.Expressions
         /// 无（不连接）
         /// </summary>
         None = 0,
-        Null = None
+        Null = None,
+        And = AND,
+        无 = None,
     }
 }

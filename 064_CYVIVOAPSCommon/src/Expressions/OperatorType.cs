@@ -56,5 +56,8 @@ namespace CYVIVO.APS.Common.Expressions
         /// </summary>
         [Label("不包含")]
         NOTINCLUDE = 8,
+
+        Equal = EQUAL,
+        E = EQUAL,
     }
 }

@@ -11,6 +11,8 @@ namespace CYVIVO.APS.Common.Expressions
         Asc = 1,
 
         [Label("降序")]
-        Desc = 2
+        Desc = 2,
+        ASC = Asc,
+        DESC = Desc
     }
 }

@@ -23,6 +23,13 @@ namespace CYVIVO.APS.Common.MrpDatas
         /// 补投单，半成品补投单
         /// </summary>
         [Label("补投单")]
-        WipReplenish = 20
+        WipReplenish = 20,
+        AssignQtyNotEnough = 21,
+        Default = 22,
+        JIT = 23,
+        MRP = 24,
+        NetCalculate = 25,
+        SysCreate = 26,
+        System = 27,
     }
 }

@@ -24,6 +24,15 @@ namespace CYVIVO.APS.Common.MrpDatas
         Planning = 30,
 
         [Label("完成")]
-        Complete = 40
+        Complete = 40,
+        Analyed = 41,
+        Default = 42,
+        Normal = 43,
+        PartialPlanning = 44,
+        ProductOrdered = 45,
+        Warehoused = 46,
+        [Label("物料分配完成")]
+        物料分配完成 = 47,
+        Finish = Complete,
     }
 }

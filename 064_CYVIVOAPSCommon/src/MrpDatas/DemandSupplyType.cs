@@ -29,6 +29,27 @@ namespace CYVIVO.APS.Common.MrpDatas
         /// 在途库存
         /// </summary>
         [Label("在途库存")]
-        OnwayInventory = 10
+        OnwayInventory = 10,
+        DEMAND = 41,
+        LineStockOtherOrder = 42,
+        LineStockSameOrder = 43,
+        Made = 44,
+        Need = 45,
+        Order = 46,
+        PDA = 47,
+        PO = 48,
+        Purchase = 49,
+        PurchaseDemand = 50,
+        Stockpile = 51,
+        Wip = 52,
+        WorkOrder = 53,
+        Intransit = OnwayInventory,
+        Inventory = ActualInventory,
+        ONHAND = ActualInventory,
+        OnWay = OnwayInventory,
+        OnWaySupply = OnwayInventory,
+        Online = OnLineInventory,
+        ProductOrder = ProductionOrder,
+        StockInventory = ActualInventory,
     }
 }

@@ -23,6 +23,7 @@ namespace CYVIVO.APS.Common.MrpDatas
         /// 库存计划
         /// </summary>
         [Label("库存计划")]
-        InventoryPlan = 30
+        InventoryPlan = 30,
+        AssemblyDemand = 31,
     }
 }

@@ -17,6 +17,9 @@ namespace CYVIVO.APS.Common.MrpDatas
         ProductSchedule = 2,
         
         [Label("安全库存")]
-        SafeInventory = 3
+        SafeInventory = 3,
+        MPS = 4,
+        Replenishment = 5,
+        SalesOrder = 6,
     }
 }

@@ -34,6 +34,24 @@ namespace CYVIVO.APS.Common.ResourceGroups
 
     public class WipResourceSelectController : DomainController
     {
+        /// <summary>
+        /// 按工厂、制程工艺类型、编码、名称查询可选的生产资源
+        /// </summary>
+        public virtual EntityList<WipResourceSelect> GetWipResources(WipResourceSelectCriteria criteria)
+        {
+            var query = Query<WipResourceSelect>();
+            if (criteria.FactoryId.HasValue)
+                query.Where(p => p.FactoryId == criteria.FactoryId);
+            if (criteria.ProcessTechTypeId.HasValue)
+                query.Where(p => p.ProcessTechTypeId == criteria.ProcessTechTypeId);
+            if (!string.IsNullOrEmpty(criteria.Code))
+                query.Where(p => p.Code.Contains(criteria.Code));
+            if (!string.IsNullOrEmpty(criteria.Name))
+                query.Where(p => p.Name.Contains(criteria.Name));
+            if (criteria.OrderInfoList != null && criteria.OrderInfoList.Count > 0)
+                query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo);
+        }
     }
 
     /// <summary>

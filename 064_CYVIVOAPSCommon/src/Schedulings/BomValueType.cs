@@ -17,6 +17,8 @@ namespace CYVIVO.APS.Common.Schedulings
         /// 制程工艺单BOM
         /// </summary>
         [Label("制程工艺单BOM")]
-        ProcessTechOrderBom = 10
+        ProcessTechOrderBom = 10,
+        PlanBom = PlanTaskDetailBom,
+        PtOrderBom = ProcessTechOrderBom,
     }
 }

@@ -11,9 +11,24 @@ namespace CYVIVO.APS.Common.Schedulings
         Delete = 3,
 
         None = UnChanged,
+        Unchanged = UnChanged,
         Added = Insert,
         DELETE = Delete,
         delete = Delete,
-        删除 = Delete
+        删除 = Delete,
+        RESET = 4,
+        View = 5,
+        Add = Insert,
+        CREATE = Insert,
+        Create = Insert,
+        D = Delete,
+        Modify = Modified,
+        New = Insert,
+        NoChange = UnChanged,
+        Remove = Delete,
+        UPDATE = Modified,
+        Update = Modified,
+        保留 = UnChanged,
+        增加 = Insert,
     }
 }

@@ -29,6 +29,9 @@ namespace CYVIVO.APS.Common.Schedulings
         Hide = 20,
 
         None = Hide,
-        Planning = Edit
+        Planning = Edit,
+        HIDE = Hide,
+        OPERATION = Edit,
+        SELECT = View,
     }
 }

@@ -35,6 +35,44 @@ namespace CYVIVO.APS.Common.Schedulings
         /// 已完成
         /// </summary>
         [Label("已完成")]
-        COMPLETE = 20
+        COMPLETE = 20,
+        ApprovedExecuted = 21,
+        Closed = 22,
+        Executed = 23,
+        Executing = 24,
+        GeneratedSheet = 25,
+        InProduction = 26,
+        Kitting = 27,
+        Normal = 28,
+        Stoped = 29,
+        Suspend = 30,
+        [Label("已关闭")]
+        已关闭 = 31,
+        [Label("已接收")]
+        已接收 = 32,
+        [Label("待派工")]
+        待派工 = 33,
+        [Label("手工完成")]
+        手工完成 = 34,
+        [Label("未下达")]
+        未下达 = 35,
+        [Label("生产中")]
+        生产中 = 36,
+        ArrangeSchedule = ARRANGE,
+        Completed = COMPLETE,
+        Finish = COMPLETE,
+        Issued = RELEASE,
+        NotScheduling = UNARRANGE,
+        PartRelease = PARTIALRELEASE,
+        Planned = ARRANGE,
+        Released = RELEASE,
+        Scheduled = ARRANGE,
+        UnScheduled = UNARRANGE,
+        待排 = UNARRANGE,
+        None = UNARRANGE,
+        Unscheduled = UNARRANGE,
+        已下达 = RELEASE,
+        已完工 = COMPLETE,
+        已完成 = COMPLETE,
     }
 }

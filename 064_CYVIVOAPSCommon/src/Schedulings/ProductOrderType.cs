@@ -25,6 +25,7 @@ namespace CYVIVO.APS.Common.Schedulings
         [Label("后工序工单")]
         POSTPROCESS = 20,
 
-        WorkOrder = BOTTLENECK
+        WorkOrder = BOTTLENECK,
+        FirstLevelOrder = 21,
     }
 }

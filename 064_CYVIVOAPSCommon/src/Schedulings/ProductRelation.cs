@@ -16,6 +16,21 @@ namespace CYVIVO.APS.Common.Schedulings
         [Label("SS")]
         SS = 1,
 
-        FS = ES
+        FS = ES,
+        Child = 2,
+        EndEndRel = 3,
+        FinishToFinish = EndEndRel,
+        Pass = 5,
+        PostProcess = 6,
+        SameProdTec = 7,
+        SameTech = 8,
+        Start = 9,
+        EndStartRel = ES,
+        FinishToStart = ES,
+        Parallel = SS,
+        Serial = ES,
+        StartToStart = SS,
+        可以快筹 = SS,
+        筹不足不转 = ES,
     }
 }

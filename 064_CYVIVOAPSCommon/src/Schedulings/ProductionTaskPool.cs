@@ -45,6 +45,17 @@ namespace CYVIVO.APS.Common.Schedulings
             DicResProdTask = new Dictionary<double, BaseTaskBinarySort<ProductionTaskDetail, ProductionTaskSubRes, ProductionTask>>();
         }
 
+        /// <summary>
+        /// 调试输出：任务总数与各资源上的任务数之和，二者应一致
+        /// </summary>
+        [System.Diagnostics.Conditional("DEBUG")]
+        private void DebugTaskCount()
+        {
+            var allCount = DicAllProdTask == null ? 0 : DicAllProdTask.Count;
+            var resCount = DicResProdTask == null ? 0 : DicResProdTask.Values.Sum(p => p.Count());
+            System.Diagnostics.Debug.WriteLine("ProductionTaskPool: 任务数 {0}，资源任务数 {1}", allCount, resCount);
+        }
+
         public void LoadProductionTask(List<ProductionTask> taskList, bool isRefreshResTask = true)
         {
             // ToDictionary throws on a duplicate task ID, and the previous task set is replaced

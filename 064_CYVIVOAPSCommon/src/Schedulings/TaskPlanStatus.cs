@@ -36,6 +36,59 @@ namespace CYVIVO.APS.Common.Schedulings
         Init = Undone,
         Completed = Finished,
         Released = Grant,
-        Release = Grant
+        Release = Grant,
+         Accept = 31,
+         AllPlanned = 32,
+         Cached = 33,
+         Closed = 34,
+         CompleteHandle = 35,
+         Draft = 36,
+         InProduction = 37,
+         Mps = 38,
+         New = 39,
+         NewPlanned = 40,
+         NotPlanned = 41,
+         Open = 42,
+         Placed = 43,
+         Plan = 44,
+         PlanFinished = 45,
+         Planned = 46,
+         Production = 47,
+         ProductionBlocking = 48,
+         Ready = 49,
+         Running = 50,
+         Scheduling = 51,
+         StartProducing = 52,
+         Started = 53,
+         StatusCode10 = 54,
+         Suggest = 55,
+         Task_Issue = 56,
+         Task_Start = 57,
+         UnArrange = 58,
+         UnableToMeetDue = 59,
+         Unplanned = 60,
+         WaitingExc = 61,
+         [Label("关闭")]
+         关闭 = 62,
+         [Label("已调整")]
+         已调整 = 63,
+         [Label("拆单")]
+         拆单 = 64,
+         [Label("正在生产")]
+         正在生产 = 65,
+         [Label("考勤记录")]
+         考勤记录 = 66,
+         [Label("计划暂停")]
+         计划暂停 = 67,
+         [Label("预排")]
+         预排 = 68,
+        [Label("已取消")]
+        Canceled = 69,
+         Unfinished = Undone,
+         下达 = Grant,
+         已下发 = Grant,
+         已下达 = Grant,
+         已完工 = Finished,
+         已结束 = Finished,
     }
 }

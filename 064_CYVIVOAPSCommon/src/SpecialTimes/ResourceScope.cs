@@ -29,6 +29,8 @@ namespace CYVIVO.APS.Common.SpecialTimes
         /// 主副资源（产线）
         /// </summary>
         [Label("主副资源（产线）")]
-        Aount = 3
+        Aount = 3,
+        Single = Resource,
+        Stage = Workshop,
     }
 }

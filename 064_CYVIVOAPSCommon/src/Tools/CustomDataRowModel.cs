@@ -75,6 +75,33 @@ namespace CYVIVO.APS.Common.Tools
         {
 
         }
+
+        /// <summary>
+        /// 各属性上次的值，用于在属性改变时给出旧值
+        /// </summary>
+        [NonSerialized]
+        private Dictionary<string, object> lastValues;
+
+        protected override void OnPropertyChanged(string propertyName)
+        {
+            base.OnPropertyChanged(propertyName);
+            if (string.IsNullOrEmpty(propertyName)) return;
+            var property = this.GetType().GetProperties().FirstOrDefault(p => p.Name == propertyName && p.GetIndexParameters().Length == 0 && p.CanRead);
+            if (property == null) return;
+            if (lastValues == null) lastValues = new Dictionary<string, object>();
+            object oldValue;
+            lastValues.TryGetValue(propertyName, out oldValue);
+            var newValue = property.GetValue(this);
+            lastValues[propertyName] = newValue;
+            OnValueChanged(propertyName, newValue, oldValue);
+        }
+
+        /// <summary>
+        /// 属性值改变后调用：属性名、新值、旧值
+        /// </summary>
+        protected virtual void OnValueChanged(string propertyName, object newValue, object oldValue)
+        {
+        }
         #endregion
 
        

@@ -81,6 +81,11 @@ namespace CYVIVO.APS.Common.UserParamSettings
         /// WEB高级计划上下两图高度宽度配置
         /// </summary>
         [Label("WEB高级计划图形宽高配置")]
-        AP_WEBWIDTHANDHEIGHT = 26
+        AP_WEBWIDTHANDHEIGHT = 26,
+        ResourceGroupConfig = 27,
+        WebUsing = 28,
+        MenuConfig = MENUCONFIG,
+        ShapeSetting = SHAPESETTING,
+        ShowRange = SHOWRANGE,
     }
 }

@@ -6,7 +6,6 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Core.Common.Dao;
 using CYVIVO.Core.Common.Controllers;
-using CYVIVO.Core.EntityMetaModel.EntityDataProviders;
 using CYVIVO.APS.Kitting.MrpAssignReports;
 using CYVIVO.APS.Kitting.ProductAdvices;
 using CYVIVO.APS.Kitting.PurchaseAdvices;

@@ -6,10 +6,8 @@ using System.Linq.Expressions;
 
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Dao;
-using CYVIVO.Core.Common.Database;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.Core.Justification;
 using CYVIVO.APS.Kitting.CombinationReplaces.Models;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Items;

@@ -17,6 +17,7 @@ namespace CYVIVO.APS.Kitting.ItemReplaces
         /// 比例替代
         /// </summary>
         [Label("比例替代")]
-        StockRatioReplace = 10
+        StockRatioReplace = 10,
+        OrgPriorReplace = 11,
     }
 }

@@ -24,5 +24,12 @@ namespace CYVIVO.APS.Kitting.KittingProjects
         /// </summary>
         [Label("齐套")]
         Prepareed = 10,
+        Default = 11,
+        NoBegin = 12,
+        None = 13,
+        [Label("在库")]
+        在库 = 14,
+        NotKitting = NotReady,
+        UnKitting = NotReady,
     }
 }

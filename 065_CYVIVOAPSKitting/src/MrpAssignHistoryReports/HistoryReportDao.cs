@@ -6,12 +6,12 @@ using CYVIVO.APS.Kitting.MrpAssignProjects;
 using System;
 using CYVIVO.Core.Common.Dao;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Common.Domain;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Data;
 using CYVIVO.APS.Kitting.MrpVersionCompares;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Demands;
 using CYVIVO.APS.Kitting.MrpAssignHistoryReports.ViewModels;
+using CYVIVO.APS.Kitting.KittingProjects;
 
 namespace CYVIVO.APS.Kitting.MrpAssignHistoryReports
 {
@@ -530,6 +530,19 @@ namespace CYVIVO.APS.Kitting.MrpAssignHistoryReports
                                                                                                                 ,SupplyOrderCode=su.SupplyOrderCode,SupplySourceType=su.SupplySourceType
 
                 }).ToList<MrpHisallAnalysisModel>().ToList();
+        }
+
+        /// <summary>
+        /// 历史报表涉及的物料（需求、需求明细、供应的物料），每个物料一行
+        /// </summary>
+        public virtual List<ItemInfo> GetItemInfoByReportId(List<double> reportIds)
+        {
+            var itemIds = new HashSet<double>();
+            itemIds.UnionWith(this.Query<MrpAssignHistoryDemand>().Where(p => reportIds.Contains(p.HistoryReportId)).ToList().Select(p => p.ItemId));
+            itemIds.UnionWith(this.Query<MrpAssignHistoryDemandDetail>().Where(p => reportIds.Contains(p.HistoryReportId)).ToList().Select(p => p.ItemId));
+            itemIds.UnionWith(this.Query<MrpAssignHistorySupply>().Where(p => reportIds.Contains(p.HistoryReportId)).ToList().Select(p => p.ItemId));
+            return itemIds.ToList().SplitContains(tmpIds => this.Query<Item>().Where(p => tmpIds.Contains(p.Id)).ToList())
+                .Select(p => new ItemInfo { ItemId = p.Id, ItemCode = p.Code, ItemName = p.Name }).ToList();
         }
 
          /// <summary>

@@ -7,7 +7,6 @@ using CYVIVO.APS.Kitting.PurchaseAdvices.Daos;
 using CYVIVO.Core;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.APS.Kitting.MrpAssignReports.Daos;
-using CYVIVO.MrpAssignManagement.ItemKittingAssignManagement.MrpAssignReportManagement.Daos;
 using CYVIVO.APS.Common.Tools;
 using CYVIVO.APS.Kitting.ProductAdvices;
 using CYVIVO.APS.Kitting.MrpAssignReports;
@@ -16,7 +15,6 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Resources;
-using CYVIVO.Services.Orm.Relational.Requests.Queryable.Expressions;
 
 namespace CYVIVO.APS.Kitting.MrpAssignHistoryReports
 {

@@ -54,5 +54,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignLogs
         /// </summary>
         [Label("转换DB对象")]
         ConvertDB = 70,
+        InputForMrpBefore = 71,
+        IntentionOrderResult = 72,
     }
 }

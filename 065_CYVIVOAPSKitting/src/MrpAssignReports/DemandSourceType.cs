@@ -66,5 +66,16 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports
         /// </summary>
         [Label("意向订单")]
         IntentionOrder = 80,
+        [Label("需求管理")]
+        DemandManagement = 90,
+        [Label("客户需求")]
+        CustomerDemand = 100,
+        [Label("普通需求")]
+        Normal = 110,
+        [Label("虚拟需求")]
+        virtualDemand = 120,
+        生产计划 = ProductPlan,
+        PlanExists = ProductPlan,
+        ProcessOrderItem = ProcessOrder,
     }
 }

@@ -17,6 +17,8 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports
         /// 已下达
         /// </summary>
         [Label("已下达")]
-        Release = 10
+        Release = 10,
+        No = UnRelease,
+        None = UnRelease,
     }
 }

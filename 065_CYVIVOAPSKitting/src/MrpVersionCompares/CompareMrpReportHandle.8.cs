@@ -123,7 +123,7 @@ public partial class CompareMrpReportHandle
         var advices2 = PurchaseAdviceList2.Where(p => p.DemandSourceType == DemandSourceType.SaleOrder).GroupBy(p => p.SaleOrder)
             .ToDictionary(p => p.Key, p => p.GroupBy(a => CreateItemKey(a.ItemId, a.ItemExtProp)).ToDictionary(o => o.Key, o => o.ToList()));
 
-        Dictionary<string, Dictionary<string, List<PurchaseHistoryAdviceModel>>> dic2; List<PurchaseHistoryAdviceModel> list2;
+        Dictionary<string, List<PurchaseHistoryAdviceModel>> dic2; List<PurchaseHistoryAdviceModel> list2;
         foreach (var item in advices1)
         {
             foreach (var item2 in item.Value)

@@ -33,5 +33,11 @@ namespace CYVIVO.APS.Kitting.MrpVersionCompares
 
         NoChange = UnChange,
         Close = Cancel,
+        Equal = UnChange,
+        Update = Change,
+        NewAdd = New,
+        NotExit = Cancel,
+        Valid = New,
+        Invalid = Cancel,
     }
 }

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Data;
 using CYVIVO.Core.Common.Dao;
 using CYVIVO.Domain;
-using CYVIVO.Data.Providers;
 using CYVIVO.Items;
-using CYVIVO.APS.Common.WorkHours;
 using CYVIVO.Data;
 using CYVIVO.APS.Kitting.MrpAssignHistoryReports;
 

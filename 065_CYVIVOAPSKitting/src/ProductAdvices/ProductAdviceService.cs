@@ -15,6 +15,7 @@ using CYVIVO.APS.Kitting.MrpAssignReports;
 using CYVIVO.APS.Kitting.MrpComponentQtys;
 using CYVIVO.APS.Common.Instruments;
 using CYVIVO.EventMessages.APS.ProductOrders;
+using CYVIVO.APS.Kitting.KittingProjects;
 
 namespace CYVIVO.APS.Kitting.ProductAdvices
 {

@@ -1,15 +1,8 @@
-using CYVIVO.APS.Common.Settings.MaterialSettings.Models;
-using CYVIVO.APS.Common.Settings.MaterialSettings.Service;
-using CYVIVO.APS.Common.Settings.ProductCraftRules.Models;
-using CYVIVO.APS.Common.Settings.ProductCraftRules.Service;
 using CYVIVO.APS.Common.MrpDatas;
 using CYVIVO.APS.Kitting.SupplyOnways.Daos;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Domain;
-using CYVIVO.Items.ItemProperties.Daos;
-using CYVIVO.Items.ItemProperties.Models;
 using CYVIVO.Items.ProductBoms;
-using CYVIVO.Resources.Factories;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -669,6 +669,33 @@ namespace CYVIVO.APS.Scheduling.DailySchedules
             }
             return result;
         }
+        /// <summary>
+        /// 生产日进度查询：按生产订单编码、生产日期（计划任务开始时间）、制程类型和资源过滤，
+        /// 已填写的条件同时生效。
+        /// </summary>
+        public virtual EntityList<DailyScheduleViewModel> GetDailyScheduleVMList(DailyScheduleViewModelCriteria criteria)
+        {
+            var query = this.Query<DailyScheduleViewModel>();
+            if (criteria.ProductOrderCode.IsNotEmpty())
+            {
+                query.Where(p => p.ProductOrder.Code.Contains(criteria.ProductOrderCode));
+            }
+            if (criteria.ProductionDate != null)
+            {
+                query.WhereIf(criteria.ProductionDate.BeginValue.HasValue, p => p.PlanTask.StartTime >= criteria.ProductionDate.BeginValue)
+                    .WhereIf(criteria.ProductionDate.EndValue.HasValue, p => p.PlanTask.StartTime <= criteria.ProductionDate.EndValue);
+            }
+            if (criteria.ProcessTechTypeId.HasValue)
+            {
+                query.Where(p => p.ProcessTech.ProcessTechTypeId == criteria.ProcessTechTypeId);
+            }
+            if (criteria.WipResourceId.HasValue)
+            {
+                query.Where(p => p.ResourceId == criteria.WipResourceId);
+            }
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
         /// <inheritdoc/>
         public virtual EntityList<Shift> GetShiftListByShiftTpyeId(double shiftTpyeId, PagingInfo pagingInfo, string keyword)
         {

@@ -9,20 +9,9 @@ namespace CYVIVO.APS.Scheduling.EventWorkOrderSchedules
     /// <summary>
     /// 任务明细（QueryCriteria）
     /// </summary>
-    [Serializable]
     [Criteria(typeof(PlanTaskScheduleViewModel))]
-    public class EventWorkOrderViewModelScheduleCriteria : CYVIVO.Domain.QueryCriteria
+    public partial class EventWorkOrderViewModelScheduleCriteria
     {
-        #region PlanCode
-        [Label("计划单号")]
-        public static readonly QueryPropertyDefinition<string> PlanCodeProperty = QP<EventWorkOrderViewModelScheduleCriteria>.Register(e => e.PlanCode);
-        public string PlanCode
-        {
-            get { return GetProperty(PlanCodeProperty); }
-            set { this.SetProperty(PlanCodeProperty, value); }
-        }
-        #endregion
-
         #region ProductOrderCode
         [Label("生产单号")]
         public static readonly QueryPropertyDefinition<string> ProductOrderCodeProperty = QP<EventWorkOrderViewModelScheduleCriteria>.Register(e => e.ProductOrderCode);

@@ -10,7 +10,7 @@ namespace CYVIVO.APS.Scheduling.EventWorkOrderSchedules
     [Serializable]
     [QueryEntity]
     [Label("工单关键事件进度查询")]
-    public class EventWorkOrderViewModelScheduleCriteria : Criteria
+    public partial class EventWorkOrderViewModelScheduleCriteria : Criteria
     {
         /// <summary>
         /// The plan start filter defaults to a month-wide range compared by date only, ignoring

@@ -24,5 +24,12 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
         /// </summary>
         [Label("生成失败")]
         ERROR = 2,
+        Fail = ERROR,
+        Failed = ERROR,
+        NotGenerated = NEW,
+        Success = SUCCESS,
+        Sucessed = SUCCESS,
+        Wait = NEW,
+        未生成 = NEW,
     }
 }

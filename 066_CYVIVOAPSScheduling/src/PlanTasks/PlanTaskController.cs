@@ -47,6 +47,8 @@ using CYVIVO.Resources.ProcessSegments;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.Employees;
 using CYVIVO.APS.Resources;
+using CYVIVO.Data;
+using CYVIVO.APS.Scheduling.ManualEfficients;
 
 namespace CYVIVO.APS.Scheduling.PlanTasks
 {
@@ -503,6 +505,27 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
         }
 
         /// <summary>
+        /// 获取工艺工单关联的计划任务列表（任一明细引用了这些工艺工单的计划任务）
+        /// </summary>
+        /// <param name="techOrderIds">工艺工单主键</param>
+        public virtual EntityList<PlanTask> GetPlanTaskListByTechOrderIds(List<double> techOrderIds)
+        {
+            if (techOrderIds == null || techOrderIds.Count == 0) return new EntityList<PlanTask>();
+            List<string> planTaskIds = new List<string>();
+            foreach (var tmpIds in techOrderIds.Distinct().Chunk(1000))
+            {
+                var ids = tmpIds.ToList();
+                planTaskIds.AddRange(Query<PlanTaskDetail>()
+                    .Where(p => ids.Contains(p.ProcessTechTaskId))
+                    .Select(p => p.PlanTaskId)
+                    .ToList<string>(null));
+            }
+            planTaskIds = planTaskIds.Distinct().ToList();
+            if (planTaskIds.Count == 0) return new EntityList<PlanTask>();
+            return GetPlanTaskList(planTaskIds);
+        }
+
+        /// <summary>
         /// 获取计划任务详细列表
         /// </summary>
         /// <param name="planTaskIds"></param>
@@ -708,6 +731,14 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
         }
 
         /// <summary>
+        /// 按计划单号类型获取计划单号（生产计划使用计划单号规则）
+        /// </summary>
+        public virtual List<string> GetPlanNo(PlanNoType planNoType, int qty = 1)
+        {
+            return GetPlanNo(qty);
+        }
+
+        /// <summary>
         /// 获取计划单号
         /// </summary>
         /// <param name="qty">数量</param>
@@ -870,6 +901,85 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
                 return query.ToList().ToList();
             });
 
+        }
+
+        /// <summary>
+        /// 时间范围内（计划任务与 [startDate, endDate] 有交集）已排计划的工艺工单的用料，
+        /// faIds 不为空时只取这些资源上的计划。
+        /// </summary>
+        public virtual List<OrderBomItemInfo> GetOrderBomItemInfosByPlan(DateTime startDate, DateTime endDate, List<double> faIds = null)
+        {
+            List<double> ptOrderIds = GetPlannedProcessTechOrderIds(startDate, endDate, faIds);
+            if (ptOrderIds.Count == 0) return new List<OrderBomItemInfo>();
+            List<OrderBomItemInfo> result = new List<OrderBomItemInfo>();
+            foreach (var tmp in ptOrderIds.Chunk(1000))
+            {
+                var tmpIds = tmp.ToList();
+                result.AddRange(Query<ProcessTechOrderBom>()
+                    .Where(p => tmpIds.Contains(p.ProcessTechOrderId))
+                    .Select(p => new
+                    {
+                        ProcessTechOrderId = p.ProcessTechOrderId,
+                        ItemId = p.ItemId
+                    }).ToList<OrderBomItemInfo>());
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 时间范围内（计划任务与 [from, to] 有交集）计划任务上的手工效率
+        /// </summary>
+        public virtual EntityList<ManualEfficient> GetManualEfficient(DateTime from, DateTime to)
+        {
+            List<string> planTaskIds = Query<PlanTask>()
+                .Where(p => p.EndTime >= from && p.StartTime <= to)
+                .Select(p => p.Id)
+                .ToList<string>(null).Distinct().ToList();
+            EntityList<ManualEfficient> result = new EntityList<ManualEfficient>();
+            foreach (var tmp in planTaskIds.Chunk(1000))
+            {
+                var tmpIds = tmp.ToList();
+                result.AddRange(Query<ManualEfficient>().Where(p => tmpIds.Contains(p.PlanTaskId)).ToList());
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 时间范围内（计划任务与 [from, to] 有交集）已排计划的工艺工单的指定工时
+        /// </summary>
+        public virtual EntityList<ProcessTechOrderSam> GetProcessTechOrderSam(DateTime from, DateTime to)
+        {
+            List<double> ptOrderIds = GetPlannedProcessTechOrderIds(from, to, null);
+            EntityList<ProcessTechOrderSam> result = new EntityList<ProcessTechOrderSam>();
+            foreach (var tmp in ptOrderIds.Chunk(1000))
+            {
+                var tmpIds = tmp.ToList();
+                result.AddRange(Query<ProcessTechOrderSam>().Where(p => tmpIds.Contains(p.ProcessTechOrderId)).ToList());
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 与时间范围有交集的计划任务所关联的工艺工单主键（去重）；faIds 不为空时只取这些资源上的计划。
+        /// </summary>
+        private List<double> GetPlannedProcessTechOrderIds(DateTime from, DateTime to, List<double> faIds)
+        {
+            var taskQuery = Query<PlanTask>().Where(p => p.EndTime >= from && p.StartTime <= to);
+            if (faIds != null && faIds.Count > 0)
+            {
+                taskQuery = taskQuery.Where(p => faIds.Contains(p.ResourceId));
+            }
+            List<string> planTaskIds = taskQuery.Select(p => p.Id).ToList<string>(null).Distinct().ToList();
+            List<double> ptOrderIds = new List<double>();
+            foreach (var tmp in planTaskIds.Chunk(1000))
+            {
+                var tmpIds = tmp.ToList();
+                ptOrderIds.AddRange(Query<PlanTaskDetail>()
+                    .Where(p => tmpIds.Contains(p.PlanTaskId))
+                    .Select(p => p.ProcessTechTaskId)
+                    .ToList<double>(null));
+            }
+            return ptOrderIds.Distinct().ToList();
         }
 
         /// <summary>

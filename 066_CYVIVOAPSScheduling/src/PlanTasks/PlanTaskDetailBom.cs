@@ -7,7 +7,6 @@ using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.APS;
 using CYVIVO.APS.ProcessTechOrders;
-using CYVIVO.APS.PlanTasks;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.APS.Scheduling.PlanTasks

@@ -13,6 +13,7 @@ using CYVIVO.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CYVIVO.Common;
 
 namespace CYVIVO.APS.Simulations.PlanManageViewModels
 {

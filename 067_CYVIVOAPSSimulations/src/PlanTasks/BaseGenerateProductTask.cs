@@ -27,6 +27,14 @@ namespace CYVIVO.APS.Simulations.PlanTasks
             ProductionTaskList = new List<ProductionTask>();
         }
         /// <summary>
+        /// 由未排制程工艺单生成生产任务；派生类按算法生成，基类返回已生成的任务列表
+        /// </summary>
+        public virtual List<ProductionTask> GenerateProductTask(List<UnProcessTechOrderViewModel> unPTOrderViewModelList)
+        {
+            return ProductionTaskList;
+        }
+
+        /// <summary>
         /// Every new task gets a fresh id and starts in status 10, marked as neither same-mode nor
         /// combined.
         /// </summary>

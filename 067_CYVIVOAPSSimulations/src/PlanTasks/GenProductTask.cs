@@ -3,17 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.Scheduling.PlanTasks;
 using System.ComponentModel.DataAnnotations;
-using CYVIVO.Core.CodeGeneration;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.Services;
 using CYVIVO.EventMessages.APS.CombinedItems;
 using CYVIVO.Caches;
-using CYVIVO.EventMessages.APS.Common.SequenceIds;
-using CYVIVO.EventMessages.APS.GetAnnotationEvents;
-using CYVIVO.EventMessages.APS.GetTaskStatusEvents;
 using CYVIVO.APS.Common;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Caches.BillNos;
+using ValidationException = CYVIVO.Domain.Validation.ValidationException;
 
 namespace CYVIVO.APS.Simulations.PlanTasks
 {
@@ -328,7 +324,7 @@ namespace CYVIVO.APS.Simulations.PlanTasks
                 taskDetail.IsMainItem = false;
 
                 //有可匹配资源之后才进行生产任务合批
-                valueAndPriorities = Sim.GetAvailableFaPriority(viewModelItem.Id, viewModelItem.CaculateItemID, viewModelItem.ItemExtPropName, viewModelItem.TechParamCategory, viewModelItem.ProcessTechId, viewModelItem.FactoryId ?? -1, valueAndPriorities: valueAndPriorities);
+                valueAndPriorities = Sim.GetAvailableFaPriority(viewModelItem.Id, viewModelItem.CaculateItemID, viewModelItem.ItemExtPropName, viewModelItem.TechParamCategory, viewModelItem.ProcessTechId, viewModelItem.FactoryId ?? -1, lstOld: valueAndPriorities);
                 // A new task is started for one of three reasons: this order's product order is
                 // already in the current batch, the order has no available resource priorities, or
                 // batching is on and the running total is already above the split size. The total

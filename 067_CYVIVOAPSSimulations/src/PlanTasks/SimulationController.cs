@@ -375,6 +375,19 @@ namespace CYVIVO.APS.Simulations.PlanTasks
         }
 
         /// <summary>
+        /// 取得与时间范围 [from, to] 有交集的任务视图；resIdList 不为空时只取这些资源上的任务。
+        /// </summary>
+        public virtual EntityList<TaskPlanViewModel> GetTaskPlanViewModel(DateTime from, DateTime to, List<double> resIdList)
+        {
+            if (resIdList == null || resIdList.Count == 0)
+            {
+                return this.Query<TaskPlanViewModel>().Where(p => p.EndTime >= from && p.StartTime <= to).ToList();
+            }
+            return resIdList.Distinct().ToList().SplitContains<TaskPlanViewModel, double>(tempList =>
+                this.Query<TaskPlanViewModel>().Where(p => p.EndTime >= from && p.StartTime <= to && tempList.Contains(p.ResourceId)).ToList());
+        }
+
+        /// <summary>
         /// 主要用于取得工单的方法:PlanTaskAutoModify.aspx
         /// </summary>
         /// <param name="detailId"></param>

@@ -23,6 +23,7 @@ namespace CYVIVO.APS.Simulations.PlanValidates
         /// 自动处理较早拆分的工艺单计划数
         /// </summary>
         [Label("自动处理较早拆分的工艺单计划数")]
-        EarliestTaskAutoProcess = 2
+        EarliestTaskAutoProcess = 2,
+        SingleOptimize = 3,
     }
 }

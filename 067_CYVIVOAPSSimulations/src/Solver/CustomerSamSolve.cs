@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using CYVIVO.APS.Common.Barcodes;
 using CYVIVO.APS.Common.Expressions;
 using CYVIVO.APS.Common.Facilitys;
-using CYVIVO.APS.Common.Messages;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Common.Tools;
 using CYVIVO.APS.Scheduling;
 using CYVIVO.APS.Simulations;
-using CYVIVO.Common.Caches;
-using CYVIVO.CSM.Domain;
 using CYVIVO.Domain;
 
 

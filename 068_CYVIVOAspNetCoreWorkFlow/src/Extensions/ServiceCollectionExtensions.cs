@@ -7,7 +7,6 @@ using Elsa.Services;
 using Elsa.Persistence.MongoDb;
 using Elsa.Persistence.MongoDb.Options;
 using Elsa.Persistence.EntityFramework.Core.Extensions;
-using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using CYVIVO.Domain.Validation;
 using Elsa.Persistence.EntityFramework.SqlServer;

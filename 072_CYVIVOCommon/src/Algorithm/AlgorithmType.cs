@@ -50,6 +50,15 @@ namespace CYVIVO.Common.Algorithm
     /// <summary>
     /// Declared after Other but given 128, so sorting by value puts it before Other.
     /// </summary>
-    [Label("实体编码")] Entity = 128
+    [Label("实体编码")] Entity = 128,
+    /// <summary>
+    /// 编码项、编码段、自定义算法、自定义编码、实体编码段、预置（按位取值，可组合）。
+    /// </summary>
+    [Label("编码项")] CodeItem = 256,
+    [Label("编码段")] CodeSegment = 512,
+    [Label("自定义算法")] CustomAlgorithm = 1024,
+    [Label("自定义编码")] CustomeCode = 2048,
+    [Label("实体编码段")] EntityCodeSegment = 4096,
+    [Label("预置")] Preset = 8192
   }
 }

@@ -28,6 +28,12 @@ namespace CYVIVO.Common.Algorithm
 
     [Label("MM")] MM = 8,
 
-    [Label("dd")] dd = 9
-  }
+    [Label("dd")] dd = 9,
+        // 调用方使用的值
+        Date = 10,
+        Dot = 11,
+        YYMM = yyMM,
+        YearMonthDay = yyyyMMdd,
+        d8 = yyyyMMdd,
+    }
 }

@@ -2,6 +2,7 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
+using CYVIVO.Common.Employees;
 using CYVIVO.Services;
 
 namespace CYVIVO.Common.Announcements

@@ -1,5 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.Resources;
+using CYVIVO.Common.Employees;
 using Newtonsoft.Json;
 using CYVIVO.ObjectModel;
 using System;

@@ -19,7 +19,7 @@ namespace CYVIVO.Common.ImportHelper
         /// <param name="enumObj">枚举实体</param>
         /// <param name="category">枚举分类C#C#限制，可为null</param>
         /// <returns>key 为枚举显示值，value为枚举实际值</returns>
-        public static Dictionary<string, Enum> GetEnumLabel(Type enumObj, string category)
+        public static Dictionary<string, Enum> GetEnumLabel(this Type enumObj, string category)
         {
             // Keys are the label texts. Members without a LabelAttribute are skipped. When a
             // category is given, members with no CategoryAttribute or a different category are
@@ -66,7 +66,7 @@ namespace CYVIVO.Common.ImportHelper
         /// </summary>
         /// <param name="rowList">数据记录</param>
         /// <param name="context">要追加的内容</param>
-        public static void BatchAppendText(List<DataRow> rowList, string columnName, string context)
+        public static void BatchAppendText(this List<DataRow> rowList, string columnName, string context)
         {
             foreach (DataRow dr in rowList)
             {

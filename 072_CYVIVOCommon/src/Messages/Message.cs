@@ -5,6 +5,7 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Alert;
 using CYVIVO.Resources;
+using CYVIVO.Common.Employees;
 
 namespace CYVIVO.Common.Messages
 {

@@ -12,6 +12,7 @@ using CYVIVO.Domain.Serialization;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
+using CYVIVO.Common.Employees;
 
 	/// <summary>
 	/// 首页布局

@@ -22,6 +22,8 @@ namespace CYVIVO.Common.Prints
         /// <summary>
         ///   标签打印。
         /// </summary>
-        [Label("标签")] Label = 3
+        [Label("标签")] Label = 3,
+        // 调用方使用的值
+        SingleTag = 4,
     }
 }

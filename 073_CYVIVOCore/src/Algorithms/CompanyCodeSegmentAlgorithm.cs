@@ -1,7 +1,4 @@
-using CYVIVO.Common._33_SysConfig;
 using CYVIVO.Common.Algorithm;
-using CYVIVO.Domain.Entities;
-using CYVIVO.Domain.Persistent;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ObjectModel;
 using System;

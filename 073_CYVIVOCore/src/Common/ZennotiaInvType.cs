@@ -25,5 +25,10 @@ namespace CYVIVO.Core.Common
         [Label("正常")]
         Normal = 2,
 
+        /// <summary>
+        /// 简写：N 同申购，M 同备库，G 同正常
+        /// </summary>
+        N = Subscribe, M = StandbyDatabase, G = Normal,
+
     }
 }

@@ -32,5 +32,7 @@ namespace CYVIVO.Core.Enums
         /// </summary>
         [Label("D")]
         D = 40,
+        // 调用方使用的值
+        Minor = 41,
     }
 }

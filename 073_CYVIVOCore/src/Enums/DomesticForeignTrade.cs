@@ -16,6 +16,8 @@ namespace CYVIVO.Core.Enums
         /// 外贸
         /// </summary>
         [Label("外贸")]
-        Foreign = 1
+        Foreign = 1,
+        // 调用方使用的值
+        InternalTrade = Domestic,
     }
 }

@@ -21,7 +21,9 @@ namespace CYVIVO.Core.Enums
         [Label("是")]
 
         Yes,
- 
+        // 调用方使用的值
+        IsSample = Yes,
+        True = Yes,
     }
     
 }

@@ -21,6 +21,10 @@ namespace CYVIVO.Core.Enums
         /// 客退检验
         /// </summary>
         [Label("客退检验")]
-        Customer = 2
+        Customer = 2,
+        // 调用方使用的值
+        InvInsp = 3,
+        OutInsp = 4,
+        SaleReturnAsn = 5,
     }
 }

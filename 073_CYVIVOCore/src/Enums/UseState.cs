@@ -22,5 +22,9 @@ namespace CYVIVO.Core.Enums
         /// </summary>
         [Label("已安装")]
         Installed = 2,
+        // 调用方使用的值
+        InUse = 3,
+        Repairing = 4,
+        Scrap = 5,
     }
 }

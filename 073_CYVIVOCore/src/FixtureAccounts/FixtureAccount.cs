@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
+using CYVIVO.Fixtures;
 using CYVIVO.Fixtures.Fixtures.Accounts;
 using CYVIVO.ObjectModel;
 using CYVIVO.Core.Enums;

@@ -4,8 +4,6 @@ using CYVIVO.Services;
 using CYVIVO.Web;
 using CYVIVO.Common.CYVIVOObject;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Excel;
-using CYVIVO.WebUI;
 using CYVIVO.Common.Utils;
 using Newtonsoft.Json;
 using CYVIVO.Core.Logs;

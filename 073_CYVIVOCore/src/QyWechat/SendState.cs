@@ -12,6 +12,9 @@ namespace CYVIVO.Core.QyWechat
         [Label("失败")]
         Fail = 1,
         [Label("成功")]
-        Success = 2
+        Success = 2,
+        // 调用方使用的值
+        FailToSend = Fail,
+        Sended = Success,
     }
 }

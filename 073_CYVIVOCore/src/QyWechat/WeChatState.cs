@@ -11,5 +11,8 @@ namespace CYVIVO.Core.QyWechat
         NotPushed = 0,
         [Label("已推送")]
         Pushed = 1,
+        // 调用方使用的值
+        CloseAccountsFailed = 2,
+        CloseAccountsSucceeded = 3,
     }
 }

@@ -131,5 +131,8 @@ namespace CYVIVO.Core.WorkOrders
         /// </summary>
         [Label("不匹配")]
         NOT_MATCH = 100,
+        // 调用方使用的值
+        Processed = Finish,
+        Started = Produce,
     }
 }

@@ -17,7 +17,7 @@ namespace CYVIVO.CSM.Suppliers
         /// </summary>
         [Label("全部倒冲")]
         All = 1,
-
-
+        // 调用方使用的值
+        Supplier = 2,
     }
 }

@@ -21,7 +21,8 @@ namespace CYVIVO.DataTrace.Business.DataTracePreMaterialOrders
             // Phantom support and inventory-organisation filtering apply to every query on this
             // table.
             Meta
-                .EnablePhantoms()
+                .EnablePhantoms();
+            Meta
                 .EnableInvOrg();
         }
     }

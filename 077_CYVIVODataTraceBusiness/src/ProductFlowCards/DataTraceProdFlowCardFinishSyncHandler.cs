@@ -3,7 +3,6 @@ using CYVIVO.EventMessages.DataTrace.PushMsg.ProdFlowCards;
 using CYVIVO.MES.TaskManagement.Dispatchs;
 using CYVIVO.MES.TaskManagement.Reports;
 using CYVIVO.MES.TaskManagement.WorkOrders;
-using CYVIVO.Messages;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 

@@ -1,6 +1,5 @@
 using CYVIVO;
 using CYVIVO.Api;
-using CYVIVO.Cache;
 using CYVIVO.Domain;
 using CYVIVO.LogData;
 using System;

@@ -1,11 +1,9 @@
 using CYVIVO.Context;
 using CYVIVO.DataPortal;
-using CYVIVO.Database;
 using CYVIVO.Diagnostics;
 using CYVIVO.LogData;
 using CYVIVO.Utils;
 using System;
-using CYVIVO.Database.Sql;
 
 namespace CYVIVO.Diagnostics.StackTrace
 {

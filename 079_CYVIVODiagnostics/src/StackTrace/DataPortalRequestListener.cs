@@ -1,10 +1,8 @@
 using CYVIVO.Context;
 using CYVIVO.DataPortal;
-using CYVIVO.Database;
 using CYVIVO.Diagnostics;
 using CYVIVO.LogData;
 using CYVIVO.Utils;
-using CYVIVO.Database.Sql;
 
 namespace CYVIVO.Diagnostics.StackTrace
 {

@@ -1,12 +1,11 @@
 using CYVIVO.Context;
+using CYVIVO.Data;
 using CYVIVO.DataPortal;
-using CYVIVO.Database;
 using CYVIVO.Diagnostics;
 using CYVIVO.LogData;
 using CYVIVO.Utils;
 using System;
 using System.Data;
-using CYVIVO.Database.Sql;
 
 namespace CYVIVO.Diagnostics.StackTrace
 {
@@ -42,7 +41,7 @@ namespace CYVIVO.Diagnostics.StackTrace
                     LogTime = DateTime.Now,
                     LogBy = AppRuntime.Identity.Name,
                     InvOrg = AppRuntime.InvOrg?.ToString(),
-                    Ip = "Logger:" + Util.GetIP() + ",Client:" + DistributionContext.ClientContext["ClientIPAddress"]
+                    Ip = "Logger:" + Utils.Util.GetIP() + ",Client:" + DistributionContext.ClientContext["ClientIPAddress"]
                 };
                 RunAsync(() =>
                 {

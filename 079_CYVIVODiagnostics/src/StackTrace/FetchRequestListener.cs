@@ -1,8 +1,6 @@
 using CYVIVO.Data;
 using CYVIVO.DataPortal;
 using CYVIVO.Diagnostics;
-using CYVIVO.SchemaElement;
-using CYVIVO.Database.Sql;
 using CYVIVO.Context;
 
 namespace CYVIVO.Diagnostics.StackTrace

@@ -1,7 +1,6 @@
 using CYVIVO.Context;
 using CYVIVO.Data;
 using CYVIVO.DataPortal;
-using CYVIVO.Database;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Serialization.Json;
 using CYVIVO.LogData;
@@ -77,7 +76,7 @@ namespace CYVIVO.Diagnostics.StackTrace
                 LogTime = DateTime.Now,
                 StackIndex = EventTrace.StackIndex,
                 StackLevel = EventTrace.StackLevel,
-                Ip = "Logger:" + Util.GetIP() + ",Client:" + DistributionContext.ClientContext["ClientIPAddress"],
+                Ip = "Logger:" + Utils.Util.GetIP() + ",Client:" + DistributionContext.ClientContext["ClientIPAddress"],
                 LogBy = AppRuntime.Identity.Name,
                 InvOrg = AppRuntime.InvOrg?.ToString()
             };

@@ -1,12 +1,9 @@
 using CYVIVO.Context;
 using CYVIVO.Data;
 using CYVIVO.DataPortal;
-using CYVIVO.Database;
 using CYVIVO.Domain;
 using CYVIVO.Diagnostics;
 using CYVIVO.LogData;
-using CYVIVO.SchemaElement;
-using CYVIVO.Database.Sql;
 
 namespace CYVIVO.Diagnostics.StackTrace
 {

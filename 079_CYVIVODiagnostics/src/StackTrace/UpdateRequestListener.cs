@@ -1,7 +1,5 @@
 using CYVIVO.DataPortal;
 using CYVIVO.Diagnostics;
-using CYVIVO.SchemaElement;
-using CYVIVO.Database.Sql;
 
 namespace CYVIVO.Diagnostics.StackTrace
 {

@@ -14,6 +14,7 @@ using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.ObjectModel.Validation;
+using CYVIVO.Resources.Employees;
 
 namespace CYVIVO.Equipments.EquipChanges
 {

@@ -23,6 +23,7 @@ using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.Items;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Warehouses;
+using CYVIVO.Resources.Employees;
 
 namespace CYVIVO.Equipments.EquipChanges
 {

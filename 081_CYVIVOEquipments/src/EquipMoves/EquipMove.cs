@@ -10,6 +10,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.Resources.Enterprises;
 using System;
+using CYVIVO.Resources.Employees;
 
 namespace CYVIVO.Equipments.EquipMoves
 {

@@ -10,6 +10,7 @@ using CYVIVO.Resources;
 using CYVIVO.Resources.Enterprises;
 using System;
 using System.Linq;
+using CYVIVO.Resources.Employees;
 
 namespace CYVIVO.Equipments.EquipMoves
 {

@@ -2,8 +2,6 @@
 using System;
 using System.ComponentModel.Design;
 using CYVIVO.MetaModel;
-using CYVIVO.Base;
-using CYVIVO.Change.Changes;
 using CYVIVO.Log;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
@@ -11,11 +9,9 @@ using CYVIVO.Equipments;
 using CYVIVO.Equipments.EquipUsageRecords.Configs;
 using CYVIVO.Equipments.Enums;
 using CYVIVO.Common.Configs;
-using CYVIVO.MetaModel.Aspect;
 using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.Common;
 using CYVIVO.Core.Enums;
-using CYVIVO.Tech.Techs;
 #endregion
 namespace CYVIVO.Equipments.EquipUsageRecords {
     /// <summary>

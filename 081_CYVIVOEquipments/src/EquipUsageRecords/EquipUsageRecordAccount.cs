@@ -1,20 +1,11 @@
 using System;
 using CYVIVO.Common;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Ids;
-using CYVIVO.Core.Users;
 using CYVIVO.Defects;
 using CYVIVO.Domain;
-using CYVIVO.Equipments.EquipStates;
-using CYVIVO.Equipments.PlanMaintainTasks;
-using CYVIVO.I18N;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Tech;
-using CYVIVO.Tech.Techs;
-using CYVIVO.Warehouses.SalesWarehouses;
-using CYVIVO.Hr;
-using CYVIVO.MetaModel.Aspect;
 using CYVIVO.Equipments.Enums;
 using CYVIVO.Equipments.EquipAccounts;
 

@@ -3,7 +3,6 @@ namespace CYVIVO.Equipments.EquipUsageRecords {
     using Domain;
     using MetaModel;
     using ObjectModel;
-    using CYVIVO.MetaModel.Aspect;
     using System;
 
     /// <summary>

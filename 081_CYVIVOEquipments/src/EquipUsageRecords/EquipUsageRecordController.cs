@@ -1,18 +1,12 @@
 using CYVIVO.Api;
 using CYVIVO.Common.Catalogs;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Extensions;
 using CYVIVO.Common.Prints;
-using CYVIVO.Core.Security;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Equipments.EquipmentAccounts;
 using CYVIVO.Equipments.EquipUsageRecords.Configs;
 using CYVIVO.Equipments.EquipUsageRecords.Datas;
-using CYVIVO.Equipments.EquipUsageRecords.Validataions;
 using CYVIVO.Equipments.Enums;
-using CYVIVO.Equipments.Equipments;
-using CYVIVO.Equipments.Interface;
 using CYVIVO.Services;
 using System;
 using System.Collections.Generic;
@@ -267,6 +261,48 @@ namespace CYVIVO.Equipments.EquipUsageRecords
         }
 
         /// <summary>
+        /// 按查询条件查找记录
+        /// </summary>
+        /// <param name="criteria">查询条件</param>
+        /// <returns>记录集合</returns>
+        public virtual EntityList<EquipUsageRecord> GetEquipUsageRecords(EquipUsageRecordCriteria criteria)
+        {
+            var query = Query<EquipUsageRecord>();
+            if (criteria.Year.IsNotEmpty())
+                query.Where(p => p.Year == criteria.Year);
+            if (criteria.CategoryNo.IsNotEmpty())
+                query.Where(p => p.CategoryNo.Contains(criteria.CategoryNo));
+            if (criteria.RecordStatus.HasValue)
+                query.Where(p => p.RecordStatus == criteria.RecordStatus.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue.HasValue)
+                query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue.HasValue)
+                query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            if (criteria.UpdateDate != null && criteria.UpdateDate.BeginValue.HasValue)
+                query.Where(p => p.UpdateDate >= criteria.UpdateDate.BeginValue.Value);
+            if (criteria.UpdateDate != null && criteria.UpdateDate.EndValue.HasValue)
+                query.Where(p => p.UpdateDate <= criteria.UpdateDate.EndValue.Value);
+            // 设备条件、记录分类号条件在明细上：先取满足条件的记录Id
+            if (criteria.EquipAccountId.HasValue || criteria.EquipAccountName.IsNotEmpty())
+            {
+                var accountQuery = Query<EquipUsageRecordAccount>();
+                if (criteria.EquipAccountId.HasValue)
+                    accountQuery.Where(p => p.EquipAccountId == criteria.EquipAccountId.Value);
+                if (criteria.EquipAccountName.IsNotEmpty())
+                    accountQuery.Where(p => p.EquipAccount.Name.Contains(criteria.EquipAccountName));
+                var recordIds = accountQuery.ToList().Select(p => p.EquipUsageRecordId).Distinct().ToList();
+                query.Where(p => recordIds.Contains(p.Id));
+            }
+            if (criteria.RecordCategoryNo.IsNotEmpty())
+            {
+                var recordIds = Query<EquipUsageRecordUse>().Where(p => p.RecordCategoryNo.Contains(criteria.RecordCategoryNo))
+                    .ToList().Select(p => p.EquipUsageRecordId).Distinct().ToList();
+                query.Where(p => recordIds.Contains(p.Id));
+            }
+            return query.OrderBy(criteria.OrderInfoList).ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 获取年份
         /// </summary>
         /// <returns>当前年份</returns>
@@ -275,6 +311,30 @@ namespace CYVIVO.Equipments.EquipUsageRecords
             string year = string.Empty;
             year = DateTime.Now.Year.ToString();
             return year;
+        }
+
+        /// <summary>
+        /// 自动存档：未归档的分类记录号中，未存档的使用记录达到"自动存档条数"的，存档其使用记录；
+        /// 自动存档条数不大于 0 时不存档
+        /// </summary>
+        public virtual void AutoArchive()
+        {
+            var config = ConfigService.GetConfig(new EquipUsageRecordQtyConfig(), typeof(EquipUsageRecord));
+            if (config == null || config.Qty <= 0) return;
+
+            var records = Query<EquipUsageRecord>().Where(p => p.RecordStatus == Equipments.Enums.RecordStatus.Normal).ToList();
+            var datas = new EntityList<EquipUsageRecord>();
+            foreach (var record in records)
+            {
+                if (record.EquipUsageRecordUseList.Count(o => o.EquipUsageRecordStatus == EquipUsageRecordStatus.Unfiled) >= config.Qty)
+                {
+                    datas.Add(record);
+                }
+            }
+            if (datas.Count > 0)
+            {
+                this.HandleArchiveEquipUsageRecord(datas, new EntityList<EquipUsageRecordAttachment>());
+            }
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Equipments.EquipTypes;
-using CYVIVO.Extensions;
 
 namespace CYVIVO.Equipments.EquipmentCards
 {

@@ -3,7 +3,6 @@ using CYVIVO.Common;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Extensions;
 
 namespace CYVIVO.Equipments.EquipmentCards
 {

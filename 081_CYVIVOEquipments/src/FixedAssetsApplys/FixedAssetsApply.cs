@@ -5,6 +5,7 @@ using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.Configs;
+using CYVIVO.Resources.Employees;
 
 namespace CYVIVO.Equipments.FixedAssetsApplys
 {

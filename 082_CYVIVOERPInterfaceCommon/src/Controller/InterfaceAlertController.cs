@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using CYVIVO.Domain;
-using CYVIVO.Base;
 using CYVIVO.ERPInterface.Common.Logs;
 using CYVIVO.ERPInterface.Common.Datas;
 using CYVIVO.ERPInterface.Common.Enums;

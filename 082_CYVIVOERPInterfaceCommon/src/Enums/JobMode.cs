@@ -14,6 +14,10 @@ namespace CYVIVO.ERPInterface.Common.Enums
         /// <summary>
         /// 推式
         /// </summary>
-        [Label("推式")]Push=1
+        [Label("推式")]Push=1,
+        [Label("拉式")]All=Pull,
+        [Label("拉式")]Main=Pull,
+        [Label("拉式")]NORMAL=Pull,
+        [Label("拉式")]Schedule=Pull
     }
 }

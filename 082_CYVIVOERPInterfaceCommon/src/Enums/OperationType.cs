@@ -19,5 +19,9 @@ namespace CYVIVO.ERPInterface.Common.Enums
         /// API
         /// </summary>
         [Label("API")] API=2,
+        [Label("调度")] OPT = Scheduling,
+        [Label("调度")] SAVE = Scheduling,
+        [Label("调度")] Create = Scheduling,
+        [Label("调度")] Add = Scheduling,
     }
 }

@@ -63,6 +63,7 @@ namespace CYVIVO.ERPInterface.Common.Enums
         /// 未处理
         /// </summary>
         [Label("未处理")] Nothing = Unprocessed,
+        [Label("未处理")] New = Unprocessed,
         /// <summary>
         /// 重试
         /// </summary>

@@ -26,6 +26,9 @@ namespace CYVIVO.ERPInterface.Common.Enums
         /// <summary>
         /// 放弃
         /// </summary>
-        [Label("放弃")] Abandon=4
+        [Label("放弃")] Abandon=4,
+        [Label("执行中")] Running=5,
+        [Label("失败")] Fail=Failed,
+        [Label("异常")] Error=Abnormal
     }
 }

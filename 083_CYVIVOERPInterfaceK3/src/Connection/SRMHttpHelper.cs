@@ -289,7 +289,7 @@ namespace CYVIVO.ERPInterface.K3.Connection
         {
             try
             {
-                using (HttpClient client = new HttpClient())
+                using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
                 {
                     using (var formData = new MultipartFormDataContent())
                     {

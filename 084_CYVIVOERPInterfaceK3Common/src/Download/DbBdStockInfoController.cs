@@ -4,8 +4,6 @@ using CYVIVO.ERPInterface.Common.Datas;
 using CYVIVO.ERPInterface.Common.Enums;
 using CYVIVO.ERPInterface.Common.InfDataEntitys.Download;
 using CYVIVO.ERPInterface.Common.Logs;
-using CYVIVO.ERPInterface.Common.Utils;
-using CYVIVO.ERPInterface.K3.Common.Controller;
 using CYVIVO.ERPInterface.K3.Common.Data.ErpInfoDatas.BdStockInfo;
 using CYVIVO.ERPInterface.K3.Controller;
 using CYVIVO.ERPInterface.K3.Data;

@@ -4,16 +4,10 @@ using CYVIVO.ERPInterface.Common.Datas;
 using CYVIVO.ERPInterface.Common.Enums;
 using CYVIVO.ERPInterface.Common.InfDataEntitys.Download;
 using CYVIVO.ERPInterface.Common.Logs;
-using CYVIVO.ERPInterface.Common.Monitor;
-using CYVIVO.ERPInterface.Common.Services;
 using CYVIVO.ERPInterface.K3.Common.Data;
-using CYVIVO.ERPInterface.K3.Common.Utils;
 using CYVIVO.ERPInterface.K3.Controller;
 using CYVIVO.ERPInterface.K3.Data;
-using CYVIVO.ERPInterface.K3.Handler;
-using CYVIVO.ERPInterface.K3.Log;
 using CYVIVO.Services;
-using CYVIVO.WMS.Receipt.Entities;
 using System;
 using System.Linq;
 
@@ -98,8 +92,8 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
                 FEvtatroCpjx=p.F_evtatro_cpjx,
                 FEvtatroSfhd=p.F_evtatro_sfhd,
                 LastUpdateDate = new DateTime[] {
-                   DateTime.TryParse(p.FModifyDate, out var _ModifyDate) ? _ModifyDate : new DateTime(2000, 1, 1),
-                   DateTime.TryParse(p.FApproveDate, out var _ApproveDate) ? _ApproveDate : new DateTime(2000, 1, 1)
+                   DateTime.TryParse(p.FModifyDate, out DateTime _ModifyDate) ? _ModifyDate : new DateTime(2000, 1, 1),
+                   DateTime.TryParse(p.FApproveDate, out DateTime _ApproveDate) ? _ApproveDate : new DateTime(2000, 1, 1)
                }.Max()
             }, JobType.DbItem, lastDownloadJobTime, downloadJobTimeDetail, isManual);
         }

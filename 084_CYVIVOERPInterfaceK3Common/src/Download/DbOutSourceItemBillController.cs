@@ -1,21 +1,14 @@
-using CYVIVO.Core.ErpSystems;
 using CYVIVO.Domain;
 using CYVIVO.ERPInterface.Common.Controller;
 using CYVIVO.ERPInterface.Common.Datas;
 using CYVIVO.ERPInterface.Common.Enums;
 using CYVIVO.ERPInterface.Common.InfDataEntitys.Download;
 using CYVIVO.ERPInterface.Common.Logs;
-using CYVIVO.ERPInterface.Common.Monitor;
-using CYVIVO.ERPInterface.Common.Services;
 using CYVIVO.ERPInterface.K3.Common.Data;
 using CYVIVO.ERPInterface.K3.Common.Data.ErpInfoDatas.OutSourceItemBills;
-using CYVIVO.ERPInterface.K3.Common.Utils;
 using CYVIVO.ERPInterface.K3.Controller;
 using CYVIVO.ERPInterface.K3.Data;
-using CYVIVO.ERPInterface.K3.Handler;
-using CYVIVO.ERPInterface.K3.Log;
 using CYVIVO.Services;
-using CYVIVO.WMS.Receipt.Entities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -84,10 +77,10 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
                 FNeedDate = Convert.ToDateTime(p.FNeedDate2),
                 FMaterialType = p.FMaterialType,
                 IsManual = isManual,
-                FApproveDate = DateTime.TryParse(p.FApproveDate, out var _ApproveDate4) ? _ApproveDate4 : new DateTime(2000, 1, 1),
+                FApproveDate = DateTime.TryParse(p.FApproveDate, out DateTime _ApproveDate4) ? _ApproveDate4 : new DateTime(2000, 1, 1),
                 LastUpdateDate = new DateTime[] {
-                   DateTime.TryParse(p.FModifyDate, out var _ModifyDate) ? _ModifyDate : new DateTime(2000, 1, 1),
-                   DateTime.TryParse(p.FApproveDate, out var _ApproveDate) ? _ApproveDate : new DateTime(2000, 1, 1)
+                   DateTime.TryParse(p.FModifyDate, out DateTime _ModifyDate) ? _ModifyDate : new DateTime(2000, 1, 1),
+                   DateTime.TryParse(p.FApproveDate, out DateTime _ApproveDate) ? _ApproveDate : new DateTime(2000, 1, 1)
                }.Max()
             }, JobType.DbOutSourceItemBill, lastDownloadJobTime, downloadJobTimeDetail, isManual);
         }

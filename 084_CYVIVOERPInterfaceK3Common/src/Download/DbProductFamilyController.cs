@@ -4,14 +4,9 @@ using CYVIVO.ERPInterface.Common.Datas;
 using CYVIVO.ERPInterface.Common.Enums;
 using CYVIVO.ERPInterface.Common.InfDataEntitys.Download;
 using CYVIVO.ERPInterface.Common.Logs;
-using CYVIVO.ERPInterface.Common.Monitor;
-using CYVIVO.ERPInterface.Common.Services;
 using CYVIVO.ERPInterface.K3.Common.Data;
-using CYVIVO.ERPInterface.K3.Common.Utils;
 using CYVIVO.ERPInterface.K3.Controller;
 using CYVIVO.ERPInterface.K3.Data;
-using CYVIVO.ERPInterface.K3.Handler;
-using CYVIVO.ERPInterface.K3.Log;
 using CYVIVO.Services;
 using System;
 

@@ -3,8 +3,6 @@ using CYVIVO.ERPInterface.Common.Datas;
 using CYVIVO.ERPInterface.Common.Enums;
 using CYVIVO.ERPInterface.Common.Logs;
 using CYVIVO.ERPInterface.K3.Common.Data.ErpInfoDatas.ShippingOrder;
-using CYVIVO.ERPInterface.K3.Common.EntityParts.ItemMasters;
-using CYVIVO.ERPInterface.K3.Common.InfDataEntitys.WebServices.R3;
 using CYVIVO.ERPInterface.K3.Controller;
 using CYVIVO.ERPInterface.K3.Data;
 using System;

@@ -4,12 +4,8 @@ using CYVIVO.ERPInterface.Common.Datas;
 using CYVIVO.ERPInterface.Common.Enums;
 using CYVIVO.ERPInterface.Common.Logs;
 using CYVIVO.ERPInterface.K3.Common.Data.ErpInfoDatas.WorkOrderInfos;
-using CYVIVO.ERPInterface.K3.Common.EntityParts.WorkOrders;
-using CYVIVO.ERPInterface.K3.Common.InfDataEntitys.WebServices.R3;
 using CYVIVO.ERPInterface.K3.Controller;
-using CYVIVO.ERPInterface.K3.Controller.ErpCloudResquestProxy;
 using CYVIVO.ERPInterface.K3.Data;
-using CYVIVO.EventMessages.Bus.AzureServiceBus;
 using System;
 using System.Linq;
 

@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
-using CYVIVO.Solution;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Metadata;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 

@@ -1,4 +1,3 @@
-using CYVIVO.Solution;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
 using CYVIVO.Common;

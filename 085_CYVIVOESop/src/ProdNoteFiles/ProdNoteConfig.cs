@@ -1,15 +1,9 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.ESop.Documents;
-using CYVIVO.ESop.EntityCollectors;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.ESop.Lookups;
-using CYVIVO.ESop.Numbers;
-using CYVIVO.ESop.TechFiles;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.ORM;
-using CYVIVO.ORM.Sql;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Domain.Validation;
 

@@ -2,9 +2,7 @@ using System;
 using System.Linq.Expressions;
 using CYVIVO;
 using CYVIVO.ESop.Documents;
-using CYVIVO.Entity.SharePool;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ModelAttribute;
 using CYVIVO.CSM.Customers;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
@@ -20,7 +18,7 @@ namespace CYVIVO.ESop.ProdNoteFiles
     /// which lookups in ProdNoteFileController return it.
     /// </summary>
     [Serializable]
-    [ORM.RootEntity]
+    [RootEntity]
     [Common.Configs.EntityWithConfig(typeof(Common.Configs.CommonConfigs.NoConfig))]
     [CriteriaQuery]
     [Label("通知文件")]

@@ -1,15 +1,12 @@
 using System;
 using CYVIVO.Common.Attachments;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.ImportExport;
 using CYVIVO.Core;
 using CYVIVO.Core.Processs.Enums;
-using CYVIVO.Common.Processes;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ESop.Documents;
-using CYVIVO.ESop.Numbers;
 using CYVIVO.CSM.Customers;
 using System.Collections.Generic;
 using System.Linq;

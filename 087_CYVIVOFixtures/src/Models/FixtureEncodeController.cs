@@ -1,8 +1,6 @@
 using CYVIVO.Core.Common;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EventMessages.Models;
-using CYVIVO.Extensions;
 using CYVIVO.Fixtures.Enums;
 using CYVIVO.Logging;
 using CYVIVO.ObjectModel;
@@ -11,9 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Text;
-using CYVIVO.Fixtures.ViewModels;
-using CYVIVO.Resources.Models;
-using CYVIVO.Threading.Tasks;
+using CYVIVO.Core.FixtureAccounts;
 namespace CYVIVO.Fixtures.Models
 {
     public class FixtureEncodeController : DomainController

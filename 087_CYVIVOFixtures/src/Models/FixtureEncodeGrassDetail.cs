@@ -1,15 +1,12 @@
-using CYVIVO.Core.Domain;
 using CYVIVO.Domain;
-using CYVIVO.Domain.MetaModel;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Fixtures.Enums;
 using System;
 using CYVIVO.ObjectModel;
-using CYVIVO.Domain.MetaModel.ClassConfigs;
-using CYVIVO.RuleEngine;
 using CYVIVO.Threading;
+using CYVIVO.Core.FixtureAccounts;
 
 namespace CYVIVO.Fixtures.Models
 {

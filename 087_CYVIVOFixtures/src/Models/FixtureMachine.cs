@@ -1,13 +1,11 @@
-using CYVIVO.Core.Domain;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Linq;
-using CYVIVO.Domain.MetaModel;
 using CYVIVO.MetaModel;
 using CYVIVO.Fixtures.Enums;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Threading;
 using System;
 using CYVIVO.ObjectModel;
+using CYVIVO.Core.FixtureAccounts;
 
 namespace CYVIVO.Fixtures.Models
 {

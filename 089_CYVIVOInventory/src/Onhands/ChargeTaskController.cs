@@ -22,6 +22,7 @@ using CYVIVO.Interfaces;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
+using CYVIVO.EventMessages.WMS.Labels;
 
 namespace CYVIVO.Inventory.Onhands
 {

@@ -22,5 +22,19 @@ namespace CYVIVO.Inventory.TransactionProcessing
 
         [Label("小箱收货")]
         SmallBoxReceipt = 4,
+        // 调用方使用的值
+        Confirmed = 5,
+        CsiBagNew = 6,
+        CsiBagUpdate = 7,
+        CsiTtpUpdate = 8,
+        Generic = 9,
+        MergeWo = 10,
+        MergeWoOverAssign = 11,
+        NoSpecialBusiness = 12,
+        Over = 13,
+        OverAssign = 14,
+        OverMergeWo = 15,
+        OverShipment = 16,
+        WorkOrder = 17,
     }
 }

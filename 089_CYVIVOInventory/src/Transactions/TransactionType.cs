@@ -385,6 +385,11 @@ namespace CYVIVO.Inventory.Transactions
 
         [Label("通用")]
         Generic = 126,
-
+        // 调用方使用的值
+        AsnReceive = 127,
+        /// <summary>同 Receive</summary>
+        RCV = Receive,
+        [Label("领料")]
+        领料 = 128,
     }
 }

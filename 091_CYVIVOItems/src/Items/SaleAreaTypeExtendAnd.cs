@@ -12,6 +12,11 @@ namespace CYVIVO.Items.Items
         [Label("国外")]
         Abroad = 1,
         [Label("空")]
-        None = 2
+        None = 2,
+        // 调用方使用的值
+        Empty = None,
+        Export = Abroad,
+        Internal = Domestic,
+        notAnd = 3,
     }
 }

@@ -48,9 +48,9 @@ namespace CYVIVO.Items.ProductModels
         {
             ColumnValidList = new Dictionary<string, ValidColumn>();
             // Each validator also caches the id it finds, which later steps depend on.
-            ColumnValidList.Add(ColumnNameList[0], new ValidColumn(ImportDataType.STRING, isNotNull: true, VaildProcessName));
-            ColumnValidList.Add(ColumnNameList[1], new ValidColumn(ImportDataType.STRING, isNotNull:true, VaildCatalogName));
-            ColumnValidList.Add(ColumnNameList[2], new ValidColumn(ImportDataType.BOOLEAN, isNotNull:true, VaildIsRequired));
+            ColumnValidList.Add(ColumnNameList[0], new ValidColumn(ImportDataType.STRING, isRequire: true, VaildProcessName));
+            ColumnValidList.Add(ColumnNameList[1], new ValidColumn(ImportDataType.STRING, isRequire: true, VaildCatalogName));
+            ColumnValidList.Add(ColumnNameList[2], new ValidColumn(ImportDataType.BOOLEAN, isRequire: true, VaildIsRequired));
 
             return this;
         }

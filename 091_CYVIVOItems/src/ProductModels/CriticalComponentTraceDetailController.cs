@@ -1,3 +1,4 @@
+using CYVIVO.Common;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

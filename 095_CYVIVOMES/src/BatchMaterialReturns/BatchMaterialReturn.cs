@@ -1,18 +1,13 @@
 using System;
 using System.Linq.Expressions;
-using CYVIVO.Barcodes;
 using CYVIVO.DataAuth;
-using CYVIVO.Data.Common;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Common.Configs;
 using CYVIVO.MES.BatchMaterialReturns.Configs;
-using CYVIVO.MES.SerialNumbers.Configs;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;
-using CYVIVO.Numbers;
 using CYVIVO.ObjectModel;
-using CYVIVO.Repositories;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
 

@@ -1,6 +1,5 @@
 using CYVIVO.MetaModel;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.MES.EnergyMigratorUtility;
 
 namespace CYVIVO.MES.EnergyRecords
 {

@@ -16,6 +16,7 @@ using CYVIVO.MES.WorkOrders;
 using CYVIVO.Services;
 using CYVIVO.EventMessages.ECEMS.Datas;
 using CYVIVO.MES.SilkWorkOrders;
+using WorkOrderState = CYVIVO.Core.WorkOrders.WorkOrderState;
 
 namespace CYVIVO.MES.EnergyRecords
 {

@@ -28,6 +28,7 @@ using CYVIVO.MES.WorkOrders;
 using CYVIVO.WMS.Shipment.Models.Referencer;
 using CYVIVO.MES.LawnWorkOrders;
 using CYVIVO.Domain.Validation;
+using WorkOrderState = CYVIVO.Core.WorkOrders.WorkOrderState;
 
 namespace CYVIVO.MES.EnergyRecords
 {

@@ -5,14 +5,12 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Linq;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MES.PrenatalPreparas;
 using CYVIVO.MES.ProductionNotes;
 using System.Data;
 using System.Linq;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Core.Extensions;
 
 
 namespace CYVIVO.MES.FirstArticleAssurances

@@ -7,7 +7,6 @@ using Newtonsoft.Json.Converters;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Utils;
-using CYVIVO.Repository;
 using CYVIVO.Configuration;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;

@@ -4,7 +4,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
-using CYVIVO.ObjectModel.Meta;
 using CYVIVO.Core;
 using CYVIVO.Common;
 using CYVIVO.Equipments.EquipAccounts;

@@ -7,6 +7,7 @@ using CYVIVO.Domain;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.MES.WorkOrders;
 using CYVIVO.Items;
+using CYVIVO.Items.Items;
 using CYVIVO.MES;
 using CYVIVO.MES.WorkOrders;
 using System;
@@ -129,6 +130,19 @@ namespace CYVIVO.MES.ItemCateFeedRules
             // SplitContains runs the Contains query per chunk of ids and joins the results,
             // keeping each IN list short; only SmallCategoryId is matched.
             return itemCategoryIds.SplitContains(splitItemCateIds => Query<ItemCateFeedRule>().Where(p => splitItemCateIds.Contains(p.SmallCategoryId)).ToList());
+        }
+
+        /// <summary>
+        /// 取物料在指定分类类型下所属小类的投料规则；物料没有该类型分类或小类没有规则时为 null
+        /// </summary>
+        /// <param name="itemId">物料Id</param>
+        /// <param name="categoryType">分类类型</param>
+        public virtual ItemCateFeedRule GetItemCateFeedRule(double itemId, CategoryType categoryType)
+        {
+            var relations = Resolve<ItemController>().GetQualityCategoryRelations(new List<double> { itemId }, categoryType);
+            var categoryIds = relations.Where(p => p.ItemCategoryId != null).Select(p => (double)p.ItemCategoryId).Distinct().ToList();
+            if (categoryIds.Count == 0) return null;
+            return Query<ItemCateFeedRule>().Where(p => categoryIds.Contains(p.SmallCategoryId)).FirstOrDefault();
         }
     }
 }

@@ -5,7 +5,7 @@ namespace CYVIVO.MES.LawnReportDatas
     using CYVIVO.Core;
     using CYVIVO.ManagedProperty;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.Implementation;
+    using RootEntityAttribute = CYVIVO.Domain.RootEntityAttribute;
     using System;
     using System.Linq.Expressions;
     using CYVIVO.ObjectModel;
@@ -154,7 +154,9 @@ namespace CYVIVO.MES.LabColors
     using CYVIVO.Core;
     using CYVIVO.ManagedProperty;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.Implementation;
+    using RootEntityAttribute = CYVIVO.Domain.RootEntityAttribute;
+    using ConditionQueryTypeAttribute = CYVIVO.MetaModel.ConditionQueryTypeAttribute;
+    using AppRuntime = CYVIVO.AppRuntime;
     using CYVIVO.Domain.Validation;
     using System;
     using System.Linq.Expressions;

@@ -1,16 +1,10 @@
-using CYVIVO.MES.Lib;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.ProductionNotes.Abstract;
 using CYVIVO.MES.ProductionNotes.Enum;
-using CYVIVO.MES.ProductionNotes.Info;
 using CYVIVO.Core.Lib;
 using CYVIVO.Domain;
 using CYVIVO.MES.ProductionDesigns;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.MesDomain.ManagedProperties.MES.ProductionNotes;
 using CYVIVO.MetaModel;
-using CYVIVO.Data.Metas;
-using CYVIVO.Data.Expressions;
 
 namespace CYVIVO.MES.LawnWorkOrders
 {

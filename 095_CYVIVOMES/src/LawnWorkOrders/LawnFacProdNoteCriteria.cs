@@ -2,7 +2,6 @@ using System;
 using CYVIVO.Core.Lib;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.MES.Lib;
 using CYVIVO.Core;
 using CYVIVO.ObjectModel;
 using CYVIVO.MES.ProductionNotes;

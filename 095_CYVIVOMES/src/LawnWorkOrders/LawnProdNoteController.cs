@@ -12,28 +12,12 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Diagnostics;
 using CYVIVO.EventMessages.MES.LawnProdNotes;
 using CYVIVO.Log;
-using CYVIVO.MES.Barcodes;
-using CYVIVO.MES.Barcodes.Controllers;
-using CYVIVO.MES.Barcodes.Enum;
-using CYVIVO.MES.BomImportExport.ViewModels;
 using CYVIVO.MES.Configs;
-using CYVIVO.MES.ESOP;
-using CYVIVO.MES.ESOP.vModels;
-using CYVIVO.MES.Gpm;
 using CYVIVO.MES.LawnWorkOrders.ViewModels;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.MES.ProductionSchedulings;
-using CYVIVO.MES.Repairs;
-using CYVIVO.MES.Returns.Enums;
-using CYVIVO.MES.Schedulings.IBarcodeStateChanges;
-using CYVIVO.MES.SerialNumbers;
-using CYVIVO.MES.Shipments;
-using CYVIVO.MES.SystemExtensions;
-using CYVIVO.MES.WmQc;
-using CYVIVO.MES.WoLoads;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.Objects;
 
 namespace CYVIVO.MES.LawnWorkOrders
 {

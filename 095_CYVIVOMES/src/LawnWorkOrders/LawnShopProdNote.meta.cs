@@ -2,6 +2,7 @@ using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.MES.ProductionDesigns;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
+using CYVIVO.MES.ProductionNotes;
 
 namespace CYVIVO.MES.LawnWorkOrders
 {

@@ -2,16 +2,12 @@ using CYVIVO;
 using CYVIVO.Common;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Domain;
-using CYVIVO.EMS.WorkCenters;
-using CYVIVO.LES.Users;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.ObjectModel;
 using CYVIVO.Rbac.Users;
 using CYVIVO.Services;
-using CYVIVO.Utility;
-using CYVIVO.ZENNOTIA.BaseData.Configs;
 using System;
 
 namespace CYVIVO.MES.LawnWorkOrders

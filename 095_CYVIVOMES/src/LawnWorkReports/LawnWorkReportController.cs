@@ -1,4 +1,3 @@
-using CYVIVO.Barcodes.BacodeRules;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
@@ -7,15 +6,10 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Diagnostics;
 using CYVIVO.Domain;
-using CYVIVO.Domain.EventMessages;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.MES.DispatchTasks;
 using CYVIVO.Items;
 using CYVIVO.Items.Items.Enums;
-using CYVIVO.MES.DispatchTasks;
-using CYVIVO.MES.InProcessPackages;
-using CYVIVO.MES.InProcessPackages.Domain;
-using CYVIVO.MES.IntegrationTasks.Domain;
 using CYVIVO.MES.ProductionDesigns;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Enum;
@@ -25,7 +19,6 @@ using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Packages.ItemLabels.Configs;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Services;
-using CYVIVO.Services.Services;
 using CYVIVO.Tech.Processs;
 using System;
 using System.Collections.Generic;
@@ -673,5 +666,44 @@ namespace CYVIVO.MES.LawnWorkReports
             return workGroup.ToArray();
         }
 
+        /// <summary>
+        /// 按查询条件分页查询草坪报工；班次、机台、班组、报工时间按明细匹配
+        /// </summary>
+        /// <param name="criteria">查询条件</param>
+        public virtual EntityList<LawnWorkReport> GetList(LawnWorkReportCriteria criteria)
+        {
+            var query = Query<LawnWorkReport>();
+            if (criteria.ProductionNoteNo.IsNotEmpty())
+            {
+                query.Where(p => p.ProductionNote.No.Contains(criteria.ProductionNoteNo));
+            }
+            if (criteria.ProcessId.HasValue)
+            {
+                query.Where(p => p.ProcessId == criteria.ProcessId.Value);
+            }
+            if (criteria.CreateDate != null)
+            {
+                if (criteria.CreateDate.BeginValue.HasValue) query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue);
+                if (criteria.CreateDate.EndValue.HasValue) query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue);
+            }
+            var hasLogTime = criteria.LogTime != null && (criteria.LogTime.BeginValue.HasValue || criteria.LogTime.EndValue.HasValue);
+            if (criteria.Shift.HasValue || criteria.WipResourceId.HasValue || criteria.WorkGroupId.HasValue || hasLogTime)
+            {
+                var detailQuery = Query<LawnWorkReportDetail>();
+                if (criteria.Shift.HasValue) detailQuery.Where(p => p.Shift == criteria.Shift.Value);
+                if (criteria.WipResourceId.HasValue) detailQuery.Where(p => p.WipResourceId == criteria.WipResourceId.Value);
+                if (criteria.WorkGroupId.HasValue) detailQuery.Where(p => p.WorkGroupId == criteria.WorkGroupId.Value);
+                if (hasLogTime)
+                {
+                    if (criteria.LogTime.BeginValue.HasValue) detailQuery.Where(p => p.LogTime >= criteria.LogTime.BeginValue);
+                    if (criteria.LogTime.EndValue.HasValue) detailQuery.Where(p => p.LogTime <= criteria.LogTime.EndValue);
+                }
+                var reportIds = detailQuery.ToList().Select(p => p.LawnWorkReportId).Distinct().ToList();
+                if (reportIds.Count == 0) return new EntityList<LawnWorkReport>();
+                query.Where(p => reportIds.Contains(p.Id));
+            }
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
     }
 }

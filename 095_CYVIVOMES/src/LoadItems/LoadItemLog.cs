@@ -10,6 +10,7 @@ using CYVIVO.Tech.Processs;
 using CYVIVO.Resources.ShiftTypes;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Tech.Stations;
+using CYVIVO.Warehouses;
 
 namespace CYVIVO.MES.LoadItems
 {

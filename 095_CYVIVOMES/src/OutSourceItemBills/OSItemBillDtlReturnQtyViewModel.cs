@@ -6,9 +6,9 @@ namespace CYVIVO.MES.OutSourceItemBills
     using System.ComponentModel.DataAnnotations;
     using CYVIVO;
     using CYVIVO.Domain;
+    using RootEntityAttribute = CYVIVO.Domain.RootEntityAttribute;
     using CYVIVO.ObjectModel;
     using CYVIVO.ManagedProperty;
-    using CYVIVO.Metadata;
 
     /// <summary>
     /// 委外用料清单明细可退数量视图

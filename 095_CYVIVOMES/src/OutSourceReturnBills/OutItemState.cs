@@ -21,6 +21,9 @@ namespace CYVIVO.MES.OutSourceReturnBills
         /// 已退料
         /// </summary>
         [Label("已退料")]
-        Return = 3
+        Return = 3,
+        // 调用方使用的值
+        Closed = 4,
+        Save = 5,
     }
 }

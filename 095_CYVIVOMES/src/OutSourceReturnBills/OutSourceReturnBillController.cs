@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MES.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;

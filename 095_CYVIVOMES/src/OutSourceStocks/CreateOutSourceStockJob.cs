@@ -1,8 +1,6 @@
 using CYVIVO.Common.Schdules;
-using CYVIVO.RuleBase.Rule;
 using CYVIVO.Services;
 using CYVIVO.Threading;
-using CYVIVO.Tools;
 using System;
 
 namespace CYVIVO.MES.OutSourceStocks

@@ -3,7 +3,6 @@ using System;
 using CYVIVO;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.Messages;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Common.Configs;
 using CYVIVO.Inventory.Transactions;

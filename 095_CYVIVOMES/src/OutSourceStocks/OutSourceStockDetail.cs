@@ -9,7 +9,6 @@ using CYVIVO.Items;
 using CYVIVO.LES.StockOrders;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Warehouses;
-using CYVIVO.MES.Materials;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MES.OutSourceItemBills;
 using CYVIVO.ObjectModel;

@@ -2,7 +2,6 @@ using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.CSM.Exceptions;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.MES.PrenatalPreparas.Controllers;
 using CYVIVO.MES.PrenatalPreparas.Enums;
@@ -11,6 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using CYVIVO.Data;
 
 namespace CYVIVO.MES.PrenatalPreparas
 {

@@ -1,4 +1,3 @@
-using CYVIVO.Core.Equipments.EquipAccounts;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;

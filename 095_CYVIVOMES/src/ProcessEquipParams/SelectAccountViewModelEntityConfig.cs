@@ -4,7 +4,6 @@ using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.MetaModel;
 using System;
 using System.Linq.Expressions;
-using CYVIVO.Equipments.EquipModels;
 using CYVIVO.EMS.Equipments.Models;
 
 

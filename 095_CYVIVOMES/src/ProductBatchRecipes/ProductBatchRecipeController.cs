@@ -35,6 +35,7 @@ using CYVIVO.Core.Logs;
 using CYVIVO.Core.Interfases.Datas;
 using Newtonsoft.Json;
 using CYVIVO.MES.ProductBatchRecipes.Data;
+using CYVIVO.Data;
 using ValidationException = CYVIVO.Domain.Validation.ValidationException;
 
 namespace CYVIVO.MES.ProductBatchRecipes

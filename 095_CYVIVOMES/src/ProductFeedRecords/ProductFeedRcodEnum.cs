@@ -25,6 +25,14 @@ namespace CYVIVO.MES.ProductFeedRecords
 
         [Label("退料")]
         Return = 1,
+        // 调用方使用的值
+        GummedReturn = 2,
+        Normal = 3,
+        OrderType = 4,
+        ProductType = 5,
+        Returning = 6,
+        // 调用方使用的值
+        ProcessType = 7,
     }
 
     /// <summary>

@@ -6,7 +6,6 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Messages;
 using CYVIVO.Services;
 using System;
 using System.Collections.Generic;

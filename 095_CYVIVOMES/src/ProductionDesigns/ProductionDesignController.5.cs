@@ -4,15 +4,7 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Data;
-using CYVIVO.Data.Operations;
-using CYVIVO.Utils.Excel;
-using CYVIVO.MES.BaseData.Specification;
-using CYVIVO.MES.BaseData.DetailMaterialRules;
 using CYVIVO.MES.ProductionVolumes;
-using CYVIVO.MES.ProductionWorkOrders;
-using CYVIVO.MES.Contracts;
-using CYVIVO.MES.ScrapRecords.Extensions;
-using CYVIVO.Items.VolumeRunners;
 using CYVIVO.Items.Items.Enums;
 using CYVIVO.MES.ProductionVolumes.Enums;
 

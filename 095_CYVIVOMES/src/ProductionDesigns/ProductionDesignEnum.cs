@@ -58,5 +58,15 @@ namespace CYVIVO.MES.ProductionDesigns
 
         [Label("样机")]
         SampleOrder = 3,
+        // 调用方使用的值
+        General = 4,
+        Order = 5,
+        PMC = 6,
+        [Label("样订单")]
+        样订单 = 7,
+        [Label("纳入成品")]
+        纳入成品 = 8,
+        [Label("量产订单")]
+        量产订单 = 9,
     }
 }

@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
-using CYVIVO.Base.Model;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Attributes;
 using CYVIVO.MES.StandardCraftCards;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.WipResources;

@@ -10,6 +10,7 @@ using CYVIVO.ObjectModel;
 using System;
 using System.Linq.Expressions;
 using CYVIVO.Core.FixtureAccounts;
+using CYVIVO.Defects.InspectionItems;
 
 namespace CYVIVO.MES.ProductionNotes
 {

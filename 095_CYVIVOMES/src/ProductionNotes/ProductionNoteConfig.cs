@@ -1,15 +1,11 @@
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Access;
-using CYVIVO.Domain.Criterion;
 using CYVIVO.Domain.Query;
 using CYVIVO.Domain.Validation;
-using CYVIVO.ExecutionContext;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.ProductionDesigns;
 using CYVIVO.MetaModel;
 using CYVIVO.Resources;
-using CYVIVO.Rules;
 
 namespace CYVIVO.MES.ProductionNotes
 {

@@ -49,6 +49,7 @@ using CYVIVO.MES.ProdOrders.WorkOrders;
 using CYVIVO.MES.Wips;
 using CYVIVO.MES.Wips.Diffs;
 using CYVIVO.MES.SpecialContracts;
+using CYVIVO.Core.Processs.Enums;
 
 namespace CYVIVO.MES.ProductionNotes
 {

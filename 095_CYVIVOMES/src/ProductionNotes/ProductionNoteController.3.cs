@@ -6,7 +6,6 @@ namespace CYVIVO.MES.ProductionNotes {
     using CYVIVO.Domain;
     using CYVIVO.MES.ProductionVolumes;
     using System.Collections.Generic;
-    using CYVIVO.MES.Core.Metadata;
     using CYVIVO.MES.ProductionNotes.Enum;
     using CYVIVO.MES.ProductionNotes.ProductNodeVolumns;
     using CYVIVO.MES.ProductionNotes.Configs;

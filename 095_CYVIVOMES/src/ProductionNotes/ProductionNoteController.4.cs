@@ -11,7 +11,6 @@ using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.MES.ProductionSchedulings;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.MES.LawnWorkOrders;
-using CYVIVO.Resources.Items;
 using CYVIVO.MES.ProductionNotes.Silks.ViewModels;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.EventMessages.QMS.ItemInspections;

@@ -2,10 +2,8 @@ using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.DataAuth;
 using CYVIVO.Domain.Validation;
-using CYVIVO.LES.Rules.Utilities;
 using CYVIVO.LogData;
 using CYVIVO.MetaModel;
-using CYVIVO.VersionControl;
 
 namespace CYVIVO.MES.ProductionVolumes
 {

@@ -1,12 +1,11 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Linq;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Security;
 using System.Linq.Expressions;
 using CYVIVO.Items;
-using CYVIVO.UrlMap;
+using CYVIVO.MES.ProductFeedRecords;
 
 namespace CYVIVO.MES.RatedEnergyMaints
 {

@@ -3,25 +3,17 @@ using CYVIVO.Domain;
 using CYVIVO.Interfaces;
 using CYVIVO.Items;
 using CYVIVO.MES.Programfiles;
-using CYVIVO.MES.Pumices;
 using CYVIVO.MES.Securitys;
-using CYVIVO.MES.Traceability;
-using CYVIVO.SN;
 using System;
 using System.Linq.Expressions;
 using System.Transactions;
 
 using CYVIVO.Common;
 using CYVIVO.Equipments;
-using CYVIVO.MES.Techs;
 using CYVIVO.Resources;
-using CYVIVO.SN.Configs;
 using CYVIVO.Commom;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Util;
-using CYVIVO.Barcodes;
-using CYVIVO.MES.Controllers;
-using CYVIVO.MES.Masters;
 namespace CYVIVO.MES.RegisterInfos
 {
     [Serializable]

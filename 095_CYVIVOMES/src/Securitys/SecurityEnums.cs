@@ -10,7 +10,9 @@ namespace CYVIVO.MES.Securitys
         [Label("成功")]
         Success = 0,
         [Label("失败")]
-        Fail = 1
+        Fail = 1,
+        // 调用方使用的值
+        Error = 2,
     }
 
     public enum MachineConfig

@@ -31,6 +31,7 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Core.Enums;
 using CYVIVO.MES.Equipments;
 using CYVIVO.MES.DefectiveReportProductRecords;
+using CYVIVO.Data;
 
 namespace CYVIVO.MES.SilkWorkOrders
 {

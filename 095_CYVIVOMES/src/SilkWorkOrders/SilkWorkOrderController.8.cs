@@ -36,6 +36,7 @@ using CYVIVO.MES.ProductionNotes;
 using System.Security.Principal;
 using CYVIVO.EventMessages.EMS.Repairs;
 using CYVIVO.Core.FixtureAccounts;
+using CYVIVO.Data;
 
 namespace CYVIVO.MES.SilkWorkOrders
 {

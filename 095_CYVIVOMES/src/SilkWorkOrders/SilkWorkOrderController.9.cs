@@ -45,6 +45,7 @@ using FixtureSpitType = CYVIVO.Fixtures.Fixtures.Enums.FixtureSpitType;
 using CYVIVO.MES.SilkWorkOrders;
 using System.Transactions;
 using CYVIVO.Core.FixtureAccounts;
+using CYVIVO.Fixtures;
 
 namespace CYVIVO.MES.SilkWorkOrders
 {

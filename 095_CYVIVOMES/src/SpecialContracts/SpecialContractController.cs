@@ -4,13 +4,9 @@ using CYVIVO.ObjectModel;
 using System;
 using CYVIVO.Domain.Validation;
 using System.Linq;
-using CYVIVO.SO.SaleOrders;
-using CYVIVO.Base.SAPs;
-using CYVIVO.Equipments.ExcelUploads;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
 using Newtonsoft.Json.Linq;
-using CYVIVO.Rbac.CurrentUsers;
 using System.Linq.Expressions;
 using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;
 

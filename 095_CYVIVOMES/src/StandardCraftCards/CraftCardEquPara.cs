@@ -4,6 +4,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Items;
 using CYVIVO.MES.StandardCraftCards.Enum;
 using CYVIVO.Domain;
+using CYVIVO.Defects.InspectionItems;
 
 namespace CYVIVO.MES.StandardCraftCards
 {

@@ -8,15 +8,10 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain.Validation;
 
-using CYVIVO.Barcodes;
 using CYVIVO.Equipments.EquipAccounts;
-using CYVIVO.Equipments.EquipModels;
 using CYVIVO.Items.ItemGroups;
 using CYVIVO.MES.StandardRecipes;
 using CYVIVO.MES.StandardRecipes.Enums;
-using CYVIVO.MES.StandardRecipes.Messages;
-using CYVIVO.Organization.BaseData.Operations;
-using CYVIVO.Plants.Base;
 using CYVIVO.Resources.WipResources;
 namespace CYVIVO.MES.StandardRecipes
 {

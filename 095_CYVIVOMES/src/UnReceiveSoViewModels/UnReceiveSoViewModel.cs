@@ -3,9 +3,7 @@ using CYVIVO.Domain;
 using CYVIVO.LES.StockOrders;
 using CYVIVO.MES.OutSourceItemBills;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Meta;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.Providers;
 using System;
 using System.Linq;
 

@@ -9,6 +9,7 @@ using CYVIVO.WMS.Productions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CYVIVO.Inventory.Transactions;
 
 namespace CYVIVO.MES.WorkOrders
 {

@@ -13,6 +13,9 @@ namespace CYVIVO.MES.WorkOrders
         [Label("完工报修")]
         FinishRepair,
         [Label("条码置换")]
-        BarcodeChange
+        BarcodeChange,
+        // 调用方使用的值
+        ProductInspection = 3,
+        Task = 4,
     }
 }

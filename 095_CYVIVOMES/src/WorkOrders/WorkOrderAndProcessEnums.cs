@@ -40,7 +40,12 @@ namespace CYVIVO.MES.WorkOrders
         /// range check.
         /// </summary>
         [Label("不发料")]
-        No = 7
+        No = 7,
+        // 调用方使用的值
+        BackFlushing = 8,
+        BackFlushingPiece = 9,
+        NoLimit = 10,
+        PickingItem = 11,
     }
 
     /// <summary>
@@ -53,6 +58,12 @@ namespace CYVIVO.MES.WorkOrders
         [Label("返还件")]
         Return = 2,
         [Label("替代件")]
-        Replace = 3
+        Replace = 3,
+        // 调用方使用的值
+        AttachedMat = 4,
+        Consumpting = 5,
+        OutSourceMaterial = 6,
+        [Label("组件")]
+        组件 = 7,
     }
 }

@@ -1,7 +1,5 @@
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Business;
-using CYVIVO.MetaModel.Validate;
 using MetaDataType = CYVIVO.MetaModel.MetaDataType;
 
 namespace CYVIVO.MES.WorkOrders

@@ -41,6 +41,7 @@ using CYVIVO.Tech.Routings.Technologys;
 using CYVIVO.Inventory.Inventories;
 using CYVIVO.EventMessages.MES.WorkOrders;
 using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;
+using CYVIVO.Data;
 
 namespace CYVIVO.MES.WorkOrders
 {

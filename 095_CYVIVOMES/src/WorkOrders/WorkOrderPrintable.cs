@@ -1,4 +1,3 @@
-using CYVIVO.Common.Documents;
 using CYVIVO.Common.Prints;
 using CYVIVO.Core.Items;
 using CYVIVO.ObjectModel;

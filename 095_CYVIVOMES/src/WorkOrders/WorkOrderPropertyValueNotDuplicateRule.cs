@@ -1,14 +1,12 @@
 using System.Linq.Expressions;
 using System.ComponentModel;
 using System.Data.Common;
-using CYVIVO.Descriptors;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.Packages;
 using CYVIVO.Services;
-using CYVIVO.MES.BaseData;
 using CYVIVO.WMS.INV;
 using CYVIVO.ManagedProperty;
 

@@ -7,9 +7,7 @@ using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.Diagnostics;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Command;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Descriptors;
 using CYVIVO.Tech.Processs;
 
 namespace CYVIVO.MES.WorkOrders

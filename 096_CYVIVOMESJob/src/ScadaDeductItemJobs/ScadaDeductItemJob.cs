@@ -3,16 +3,10 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using CYVIVO.MES.GrassSilkSummarys;
 using CYVIVO.MES.Storages;
-using CYVIVO.MES.SaleContracts;
-using CYVIVO.MES.OutPutApplys;
-using CYVIVO.MES.Materials;
-using CYVIVO.MES.Codes;
 using CYVIVO.ManagedProperty;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Linq;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Common.Files;
 using CYVIVO.Common.Schdules;
 using CYVIVO.MES.ProductionNotes;
 

@@ -6,7 +6,6 @@ using CYVIVO.Core.Common.IService;
 using CYVIVO.Core.Inspections;
 using CYVIVO.EventMessages;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.QualityInspections.Common;
 using CYVIVO.EventMessages.MES.Inspection;
 
 namespace CYVIVO.QMS.AuditFailedList

@@ -15,5 +15,8 @@ namespace CYVIVO.QMS.Common
         ToAudit = 0,
         [Label("已审")]
         Auditted = 1,
+        Pending = ToAudit, DecisionMaking = ToAudit,
+        Audited = Auditted, AuditPass = Auditted, Completed = Auditted, Confirm = Auditted, End = Auditted, Finished = Auditted,
+
     }
 }

@@ -1,11 +1,9 @@
-using log4net;
 using Newtonsoft.Json;
+
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Common;
-using CYVIVO.Common.ApiModels;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core;
-using CYVIVO.Core.ExternalWorks;
 using CYVIVO.Core.Inspections;
 using CYVIVO.Core.Items;
 using CYVIVO.Data;
@@ -14,69 +12,35 @@ using CYVIVO.Defects;
 using CYVIVO.Defects.Defects;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Queryers;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.PDCA;
-using CYVIVO.EventMessages.WorkFlows.AQL;
+using DefectInfo = CYVIVO.EventMessages.PDCA.DefectInfo;
+
 using CYVIVO.EventMessages.WorkFlows.QMS.UnqualifiedAudit;
-using CYVIVO.EventMessages.WorkFlows.QMS.UnqualifiedMaterials;
 using CYVIVO.EventMessages.WorkFlows.WMS;
 using CYVIVO.Items;
 using CYVIVO.Items.Items;
 using CYVIVO.MES;
 using CYVIVO.MES.Interfaces;
-using CYVIVO.MES.Models;
 using CYVIVO.QMS.ApiModel;
-using CYVIVO.QMS.ApiModel.AQL;
-using CYVIVO.QMS.ApiModel.Auditing;
 using CYVIVO.QMS.ApiModel.Enum;
-using CYVIVO.QMS.ApiModel.ExternalWork;
-using CYVIVO.QMS.ApiModel.ReInspection;
-using CYVIVO.QMS.ApiModel.SampleProcesses;
-using CYVIVO.QMS.Auditing;
-using CYVIVO.QMS.AuditReportModels;
-using CYVIVO.QMS.AuditingPlans;
-using CYVIVO.QMS.AuditingPlans.AuditingTasks;
 using CYVIVO.QMS.AuditFailedList;
-using CYVIVO.QMS.CheckReport.ReportModels;
 using CYVIVO.QMS.Configs;
 using CYVIVO.QMS.CurrentStageRecords;
-using CYVIVO.QMS.CustomerComplaints;
-using CYVIVO.QMS.DataDicts;
-using CYVIVO.QMS.DispositionRecords;
-using CYVIVO.QMS.HODefectDispositions;
-using CYVIVO.QMS.NonConformingGoods;
 using CYVIVO.QMS.Processes;
-using CYVIVO.QMS.SampleProcesses;
 using CYVIVO.QMS.SamplingPlans;
-using CYVIVO.QMS.SPCMaintains;
-using CYVIVO.QMS.StageActions;
 using CYVIVO.QMS.StageRecords;
 using CYVIVO.QMS.Standards;
-using CYVIVO.QMS.Suppliers;
-using CYVIVO.QMS.SurfacePlates;
-using CYVIVO.QMS.SurfacePlates.DefectHandlingAction;
-using CYVIVO.QMS.Utils;
-using CYVIVO.QMS.WorkBox;
-using CYVIVO.QMS.WorkflowFormData;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Rbac.InvOrgs;
 using CYVIVO.Senders;
-using CYVIVO.Senders.MailSender;
 using CYVIVO.Senders.WxWorkSender;
-using CYVIVO.Senders.WxWorkSender.Api;
-using CYVIVO.Senders.WxWorkSender.ApiModel;
-using CYVIVO.Senders.WxWorkSender.Models;
-using CYVIVO.SO;
-using CYVIVO.Tech.MoldManagement;
 using CYVIVO.Utils;
 using CYVIVO.WorkBenchCommon.Workbench.KPI;
 using CYVIVO.WMS;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Shipment.PickOrders;
-using CYVIVO.WMS.Shipment.SalesIssues;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -86,14 +50,9 @@ using System.Linq.Expressions;
 using System.Text;
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.QMS.ApiModel.DataAnalysis;
-using CYVIVO.Core.Barcodes;
 using CYVIVO.WMS.INV;
 using CYVIVO.MES.TaskManagement;
 using CYVIVO.ProductIntfc;
-using CYVIVO.QMS.SampleProcesses.TestValues;
-using CYVIVO.QMS.ApiModel.IQC;
-using CYVIVO.QMS.ExternalWork;
-using CYVIVO.QMS.HODefectDispositions.Validations;
 
 namespace CYVIVO.QMS.Common
 {
@@ -983,7 +942,7 @@ namespace CYVIVO.QMS.Common
                 DefectLevel = hightDefect.DefectLevel,
                 DefectDescription = bill.InspectionType.ToLabel(),
                 InspectionType = bill.InspectionType,
-                DefectInfoList = infoModel.DistinctBy(item => item.DefectId).ToList()
+                DefectInfoList = Enumerable.DistinctBy(infoModel, item => item.DefectId).ToList()
             };
         }
 

@@ -125,6 +125,15 @@ namespace CYVIVO.QMS.Common
         }
 
         /// <summary>
+        /// 检验结果显示文本（打印用）
+        /// </summary>
+        public string InspectionResultDisplay
+        {
+            get { return InspectionResult == null ? null : InspectionResult == CYVIVO.Common.InspectionResult.Qualified ? "合格" : "不合格"; }
+        }
+
+
+        /// <summary>
         /// 检验状态
         /// </summary>
         [Label("检验状态")]

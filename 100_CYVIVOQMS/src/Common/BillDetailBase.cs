@@ -331,6 +331,15 @@ namespace CYVIVO.QMS.Common
             get { return GetProperty(InspectionResultProperty); }
             set { SetProperty(InspectionResultProperty, value); }
         }
+
+        /// <summary>
+        /// 检验结果显示文本（打印用）
+        /// </summary>
+        public string InspectionResultDisplay
+        {
+            get { return InspectionResult == null ? null : InspectionResult == CYVIVO.Common.InspectionResult.Qualified ? "合格" : "不合格"; }
+        }
+
         #endregion
 
         #region Unit

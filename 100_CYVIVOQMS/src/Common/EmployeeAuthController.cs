@@ -21,7 +21,8 @@ namespace CYVIVO.QMS.Common
         /// <param name="empId"></param>
         /// <param name="warehouseId"></param>
         /// <param name="factoryId"></param>
-        public virtual void CheckEmployeeAuth(double empId, double? warehouseId, double? factoryId)
+        public virtual void CheckEmployeeAuth(double empId, double? warehouseId = null, double? factoryId = null)
+
         {
             // With neither warehouse nor factory on the document there is nothing to check, so any
             // employee passes.

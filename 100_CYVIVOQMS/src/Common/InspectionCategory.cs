@@ -19,6 +19,8 @@ namespace CYVIVO.QMS.Common
         /// Stored values 0 and 1; keep them fixed.
         /// </summary>
         [Label("周期检")]
-        RecurInsp = 1
+        RecurInsp = 1,
+        Cycle = RecurInsp, CyclicInspection = RecurInsp, Recur = RecurInsp, RecurInspDetail = RecurInsp
+
     }
 }

@@ -20,6 +20,10 @@ namespace CYVIVO.QMS.Common
         [Category("CriteriaEntity")]
         [Label("已合并")]
         Merged = 2,
-        None = Normal, NotMerge = Normal, UnMerged = Normal, Add = FromMerge, Merge = Merged
+        None = Normal, NotMerge = Normal, UnMerged = Normal, Add = FromMerge, Merge = Merged,
+        none = Normal, NotMerged = Normal, Default = Normal,
+        MainBill = FromMerge, MergeBill = FromMerge, RemergeBill = FromMerge, Parent = FromMerge,
+        merged = Merged, SlaveBill = Merged, HasMerged = Merged, HaveMerged = Merged, Children = Merged, DisAgglomeration = Merged, InMerging = Merged
+
     }
 }

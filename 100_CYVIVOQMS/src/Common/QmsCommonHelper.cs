@@ -13,7 +13,8 @@ namespace CYVIVO.QMS.Common
         /// Any text that does not parse, including null, gives version 0.0, so comparisons still
         /// work.
         /// </summary>
-        public static Version getVersion(string ver)
+        public static Version getVersion(this string ver)
+
         {
             if (!Version.TryParse(ver, out var version))
                 version = new Version();

@@ -16,6 +16,8 @@ namespace CYVIVO.QMS.Common
         [Label("合格B")]
         PassB = 0,
         [Label("不合格")]
-        Fail = 2
+        Fail = 2,
+        Qualified = PassA, Eligible = PassA, Unqualified = Fail, UnEligible = Fail
+
     }
 }

@@ -107,7 +107,7 @@ namespace CYVIVO.QMS.CurrentStageRecords
 
         private void ChooseStringencyTransfer()
         {
-            if (billDtl.InspectionResult == Common.InspectionResult.Fail)
+            if (billDtl.InspectionResult == CYVIVO.Common.InspectionResult.Fail)
             {
                 currentRecord.StringencyTransfer = StringencyTransfer.NormalToStringency.ToLabel();
                 // If no detail is found, the bill keeps its old detail and only the transfer label
@@ -133,7 +133,7 @@ namespace CYVIVO.QMS.CurrentStageRecords
 
         private void ProcessRelaxationMethod()
         {
-            if (billDtl.InspectionResult == Common.InspectionResult.Fail)
+            if (billDtl.InspectionResult == CYVIVO.Common.InspectionResult.Fail)
             {
                 // Fails and passes are counted as runs: one result resets the other count to zero.
                 currentRecord.HisFailQty = currentRecord.HisFailQty + 1;
@@ -158,7 +158,7 @@ namespace CYVIVO.QMS.CurrentStageRecords
 
         private void ProcessStringencyMethod()
         {
-            if (billDtl.InspectionResult == Common.InspectionResult.Fail)
+            if (billDtl.InspectionResult == CYVIVO.Common.InspectionResult.Fail)
             {
                 currentRecord.HisFailQty = currentRecord.HisFailQty + 1;
                 currentRecord.HisPassQty = 0;
@@ -185,7 +185,7 @@ namespace CYVIVO.QMS.CurrentStageRecords
             currentRecord.AC1 = billDtl.AC1;
             // A missing AC1 counts as zero, so only batches with no defects can score.
             decimal ac1 = currentRecord.AC1 == null ? decimal.Zero : currentRecord.AC1.Value;
-            if (billDtl.InspectionResult == Common.InspectionResult.Fail)
+            if (billDtl.InspectionResult == CYVIVO.Common.InspectionResult.Fail)
             {
                 RecordStageInfo();
                 currentRecord.HisFailQty = currentRecord.HisFailQty + 1 ?? 1;

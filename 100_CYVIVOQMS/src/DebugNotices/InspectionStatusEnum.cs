@@ -29,5 +29,7 @@ namespace CYVIVO.QMS.DebugNotices
         ImprovementEffect,
         [Label("已完成")]
         Completed,
+        Closed = Completed,
+
     }
 }

@@ -93,6 +93,24 @@ namespace CYVIVO.Defects
         {
             get { return GetProperty(CategoryDescriptionProperty); }
         }
+
+        [Label("质量类型")]
+        public static readonly Property<QualityType> QualityTypeProperty = P<Defect>.Register(e => e.QualityType);
+        public QualityType QualityType
+        {
+            get { return GetProperty(QualityTypeProperty); }
+            set { SetProperty(QualityTypeProperty, value); }
+        }
+
+        /// <summary>
+        /// 严重度（取自缺陷等级）
+        /// </summary>
+        [Label("严重度")]
+        public static readonly Property<Defects.DefectSeverity> DefectSeverityProperty = P<Defect>.RegisterView(e => e.DefectSeverity, p => p.DefectGrade.DefectSeverity);
+        public Defects.DefectSeverity DefectSeverity
+        {
+            get { return GetProperty(DefectSeverityProperty); }
+        }
     }
 
     internal class DefectConfig : EntityConfig<Defect>

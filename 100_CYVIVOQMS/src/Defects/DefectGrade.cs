@@ -34,6 +34,14 @@ namespace CYVIVO.Defects
             set { SetProperty(NameProperty, value); }
         }
 
+        [Label("严重度")]
+        public static readonly Property<Defects.DefectSeverity> DefectSeverityProperty = P<DefectGrade>.Register(e => e.DefectSeverity);
+        public Defects.DefectSeverity DefectSeverity
+        {
+            get { return GetProperty(DefectSeverityProperty); }
+            set { SetProperty(DefectSeverityProperty, value); }
+        }
+
     }
 
     internal class DefectGradeConfig : EntityConfig<DefectGrade>

@@ -14,6 +14,9 @@ namespace CYVIVO.QMS.ItemInspCharacteristicses
         [Label("天")]
         Day=0,
         [Label("批")]
-        Batch=1
+        Batch=1,
+        // 检验时间周期 / 检验次数周期
+        InspTime = Day, InspTimes = Batch
+
     }
 }

@@ -1,10 +1,7 @@
 using System;
-using CYVIVO.Base;
-using CYVIVO.Base.Services;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.Validation;
 using System.Linq.Expressions;
 using CYVIVO.Core;
 using CYVIVO.MES;

@@ -14,6 +14,10 @@ namespace CYVIVO.QMS.RecurInsp
         [Label("周期检验")]
         PeriodLoad,
         [Label("不合格连续加载检验")]
-        FailLoad
+        FailLoad,
+        Successed = PeriodLoad, Failed = FailLoad,
+        CycleItemInspection = PeriodLoad, InspFailedItemInspection = FailLoad
+
+
     }
 }

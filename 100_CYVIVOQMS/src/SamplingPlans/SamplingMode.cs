@@ -11,6 +11,8 @@ namespace CYVIVO.QMS.SamplingPlans
         /// 一次抽样
         /// </summary>
         [Label("一次抽样")]
-        SingleSample = 0
+        SingleSample = 0,
+        Single = SingleSample
+
     }
 }

@@ -6,13 +6,12 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using System.Linq;
+using System.ComponentModel;
+
 using CYVIVO.WorkBenchCommon;
 using System;
-using CYVIVO.Domain.Services;
-using CYVIVO.Utility;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Core;
-using CYVIVO.Tech.Organization;
 using CYVIVO.Equipments;
 using System.Text.RegularExpressions;
 using CYVIVO.QMS.Standards;

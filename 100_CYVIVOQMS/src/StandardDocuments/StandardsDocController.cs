@@ -4,10 +4,8 @@ using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Handling;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Core.Services;
 using CYVIVO.Core.Inspections;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;
@@ -203,7 +201,7 @@ namespace CYVIVO.QMS.StandardDocuments
         /// <param name="Type"></param>
         public virtual EntityList<StandardDocument> GetCategoryStandardDoc(double qualityCategoryId, InspectionType Type)
         {
-            return Query<StandardDocument>().Where(p => p.QualityCategoryId == qualityCategoryId && p.InspectionType == Type && p.State == Standards.StandardDocState.Using).ToList();
+            return Query<StandardDocument>().Where(p => p.QualityCategoryId == qualityCategoryId && p.InspectionType == Type && p.State == State.Using).ToList();
         }
 
         /// <summary>
@@ -211,7 +209,7 @@ namespace CYVIVO.QMS.StandardDocuments
         /// </summary>
         public virtual EntityList<StandardDocument> GetItemStandardDoc(double itemId, InspectionType Type)
         {
-            return Query<StandardDocument>().Where(p => p.ItemId == itemId && p.InspectionType == Type && p.State == Standards.StandardDocState.Using).ToList();
+            return Query<StandardDocument>().Where(p => p.ItemId == itemId && p.InspectionType == Type && p.State == State.Using).ToList();
         }
 
         /// <summary>

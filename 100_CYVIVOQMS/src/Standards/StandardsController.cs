@@ -10,11 +10,12 @@ using CYVIVO.Tech.Processs;
 using CYVIVO.Services;
 using CYVIVO.Items;
 using CYVIVO.Items.Items;
-using CYVIVO.Domain.Linq;
 using CYVIVO.Core.Processs;
 using CYVIVO.QMS.Common;
 using CYVIVO.QMS.Standards.Imports;
 using Process = CYVIVO.Tech.Processs.Process;
+using TechDataStatus = CYVIVO.Domain.State;
+
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Core.Inspections;

@@ -4,17 +4,12 @@ using System.Linq;
 using CYVIVO.ZENNOTIA.BaseData.Common;
 using CYVIVO.Core.ApiModels;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.CoreServices;
 using CYVIVO.Core.Inspections;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Operations;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EquipmentOps.Common;
 using CYVIVO.Items;
-using CYVIVO.LES.WorkOrders.OrderTypes;
 using CYVIVO.QMS.InspectionGroups;
-using CYVIVO.Sequences;
 using CYVIVO.Core.WorkOrders;
 
 namespace CYVIVO.QMS.WorkOrders

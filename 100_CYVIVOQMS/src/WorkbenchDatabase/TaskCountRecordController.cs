@@ -2,13 +2,11 @@ using System;
 using System.Linq;
 using System.Globalization;
 using CYVIVO.Domain;
-using CYVIVO.EventMessage;
-using CYVIVO.Linq;
-using CYVIVO.DataAuth.DataPermissions;
-using CYVIVO.Organization;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
 using CYVIVO.WorkBenchCommon.Workbench.Tasks;
+using TaskStatus = CYVIVO.WorkBenchCommon.Workbench.Tasks.TaskStatus;
+
 
 namespace CYVIVO.QMS.WorkbenchDatabase {
 	public class TaskCountRecordController : DomainController {

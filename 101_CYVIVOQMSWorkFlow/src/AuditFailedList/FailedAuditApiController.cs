@@ -10,7 +10,6 @@ using CYVIVO.EventMessages.MES.Inspection.Models;
 using CYVIVO.EventMessages.WorkFlows.QMS.UnqualifiedAudit;
 using CYVIVO.QMS.AuditFailedList;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.WorkFlow.AuditFailedList.Providers;
 using CYVIVO.Resources.Employees;
 using CYVIVO.WorkFlow.Base.FlowInstances;
 using CYVIVO.WorkFlow.WorkFlowInstances;

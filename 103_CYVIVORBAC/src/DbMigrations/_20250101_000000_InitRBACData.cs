@@ -9,7 +9,7 @@ namespace CYVIVO.Rbac.DbMigrations {
     using CYVIVO.Rbac.Users;
     using CYVIVO.Resources;
     using CYVIVO.Security;
-    using CYVIVO.Security.PathPermission;
+    using InvOrg = CYVIVO.Rbac.InvOrgs.InvOrg;
     using System.Linq;
 
     public class _20250101_000000_InitRBACData : ManualDbMigration {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.Settings;
 using CYVIVO.Rbac.Menus;
 using System.ComponentModel;
 using CYVIVO.Common.NumberRules;

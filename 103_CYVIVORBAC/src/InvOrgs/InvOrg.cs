@@ -108,11 +108,11 @@ namespace CYVIVO.Rbac.InvOrgs
         /// </summary>
         protected override void AddValidations(IValidationDeclarer rules)
         {
-            rules.Add(InvOrg.CodeProperty,new Domain.Validation.RequiredRule())
-            .Add(InvOrg.NameProperty,new Domain.Validation.RequiredRule())
+            rules.Add(InvOrg.CodeProperty,new Domain.Validation.RequiredRule());
+            rules.Add(InvOrg.NameProperty,new Domain.Validation.RequiredRule());
             
-            .Add(InvOrg.CodeProperty, new Domain.Validation.NotDuplicateRule())
-            .Add(InvOrg.NameProperty, new Domain.Validation.NotDuplicateRule());
+            rules.Add(InvOrg.CodeProperty, new Domain.Validation.NotDuplicateRule());
+            rules.Add(InvOrg.NameProperty, new Domain.Validation.NotDuplicateRule());
             rules.Add((o, e) =>
             {
                 var entity = o as InvOrg;

@@ -7,7 +7,6 @@ using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.Security;
 using CYVIVO.ObjectModel;
-using CYVIVO.Common.BizAuthorize;
 using CYVIVO.Rbac.Users;
 using CYVIVO.Common.InvOrg;
 using CYVIVO.Rbac.Roles;
@@ -18,8 +17,34 @@ namespace CYVIVO.Rbac.InvOrgs
     /// <summary>
     /// 库存组织服务
     /// </summary>
-    public partial class InvOrgController : DomainController, IInvOrgCodeService
+    public partial class InvOrgController : DomainController, IInvOrgCodeService, IInvOrg
     {
+        /// <summary>
+        /// 初始化时内置的库存组织（编码最小者）
+        /// </summary>
+        public static InvOrg InitInvOrg => DB.Query<InvOrg>().OrderBy(p => p.Code).FirstOrDefault();
+
+        /// <summary>
+        /// 按条件查询库存组织
+        /// </summary>
+        public virtual EntityList GetList(InvOrgCriteria criteria)
+        {
+            var query = Query<InvOrg>();
+            query.WhereIf(criteria.Code != null, p => p.Code == criteria.Code.Value);
+            query.WhereIf(!string.IsNullOrWhiteSpace(criteria.Name), p => p.Name.Contains(criteria.Name));
+            query.WhereIf(!string.IsNullOrWhiteSpace(criteria.ExternalId), p => p.ExternalId.Contains(criteria.ExternalId));
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList<InvOrg>(criteria.PagingInfo, null);
+        }
+
+        /// <summary>
+        /// 按库存组织编码取库存组织
+        /// </summary>
+        public virtual InvOrg GetById(int invOrgCode)
+        {
+            return GetByCode(invOrgCode);
+        }
+
         /// <summary>
         /// 查询用户所属库存组织
         /// </summary>

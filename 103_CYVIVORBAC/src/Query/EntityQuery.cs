@@ -1,22 +1,14 @@
 using System;
 using System.Linq.Expressions;
 
-using CYVIVO.Common.Cache;
-using CYVIVO.Common.DataGroup;
-using CYVIVO.Common.InvOrg.ExtInvOrg;
-using CYVIVO.Common.NamingPortal;
 using CYVIVO.Common.Signature;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataAccess;
-using CYVIVO.Domain.Tree;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Modules;
 using CYVIVO.ObjectModel;
-using CYVIVO.Organization;
 using CYVIVO.Rbac;
 using CYVIVO.Rbac.Query;
-using CYVIVO.Server;
 
 namespace CYVIVO.RBAC.Query
 {

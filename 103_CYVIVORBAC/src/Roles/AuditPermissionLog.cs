@@ -3,6 +3,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using System;
+using System.Linq;
 using System.Linq.Expressions;
 
 namespace CYVIVO.Rbac.Roles
@@ -148,5 +149,37 @@ namespace CYVIVO.Rbac.Roles
     /// </summary>
     public class AuditPermissionLogController : DomainController
     {
+        /// <summary>
+        /// 按条件查询角色权限日志；明细条件（操作类型、平台、模块、块、命令）匹配任一明细即可
+        /// </summary>
+        /// <param name="criteria">查询条件</param>
+        /// <param name="loadDetails">是否同时加载权限明细</param>
+        public virtual EntityList GetAuditPermissionLogs(AuditPermissionLogCriteria criteria, bool loadDetails)
+        {
+            var query = Query<AuditPermissionLog>();
+            query.WhereIf(!string.IsNullOrWhiteSpace(criteria.OperationBy), p => p.OperationBy.Contains(criteria.OperationBy));
+            query.WhereIf(!string.IsNullOrWhiteSpace(criteria.RoleCode), p => p.RoleCode.Contains(criteria.RoleCode));
+            query.WhereIf(!string.IsNullOrWhiteSpace(criteria.RoleName), p => p.RoleName.Contains(criteria.RoleName));
+            var begin = criteria.OperationTime?.BeginValue;
+            var end = criteria.OperationTime?.EndValue;
+            query.WhereIf(begin != null, p => p.OperationTime >= begin.Value);
+            query.WhereIf(end != null, p => p.OperationTime <= end.Value);
+            if (criteria.AuditType != null || criteria.Platform != null || !string.IsNullOrWhiteSpace(criteria.ModuleLabel)
+                || !string.IsNullOrWhiteSpace(criteria.ScopeLabel) || !string.IsNullOrWhiteSpace(criteria.OperationKey))
+            {
+                var details = Query<AuditPermissionDetailLog>();
+                details.WhereIf(criteria.AuditType != null, p => p.AuditType == criteria.AuditType.Value);
+                details.WhereIf(criteria.Platform != null, p => p.Platform == criteria.Platform.Value);
+                details.WhereIf(!string.IsNullOrWhiteSpace(criteria.ModuleLabel), p => p.ModuleLabel.Contains(criteria.ModuleLabel));
+                details.WhereIf(!string.IsNullOrWhiteSpace(criteria.ScopeLabel), p => p.ScopeLabel.Contains(criteria.ScopeLabel));
+                details.WhereIf(!string.IsNullOrWhiteSpace(criteria.OperationKey), p => p.OperationKey == criteria.OperationKey);
+                var logIds = details.ToList().Select(p => p.AuditPermissionLogId).Distinct().ToList();
+                if (logIds.Count == 0) return new EntityList<AuditPermissionLog>();
+                query.Where(p => logIds.Contains(p.Id));
+            }
+            query.OrderBy(criteria.OrderInfoList);
+            var eager = loadDetails ? new EagerLoadOptions().LoadWith(AuditPermissionLog.DetailsProperty) : null;
+            return query.ToList<AuditPermissionLog>(criteria.PagingInfo, eager);
+        }
     }
 }

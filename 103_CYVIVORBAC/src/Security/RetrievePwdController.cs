@@ -37,7 +37,7 @@ namespace CYVIVO.Rbac.Security
 			};
 
 			message.From.Add(new MailboxAddress(userName, sendFrom));
-			message.To.Add(new MailboxAddress(sendTo) { Encoding = Encoding.UTF8 });
+			message.To.Add(new MailboxAddress("", sendTo) { Encoding = Encoding.UTF8 });
 			message.Subject = "[{0}]SMOM密码找回".L10nFormat(account);
 			message.Body = new BodyBuilder
 			{

@@ -1,7 +1,5 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataAccess;
 using CYVIVO.Rbac.Users.Configs;
-using CYVIVO.Application;
 
 namespace CYVIVO.Rbac.Users
 {

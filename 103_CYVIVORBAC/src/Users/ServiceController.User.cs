@@ -5,9 +5,7 @@ using CYVIVO.Common.Employees;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Expressions;
 using CYVIVO.Domain.Query;
-using CYVIVO.Domain.Query.Expressions;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Rbac.Roles;
 using CYVIVO.Rbac.Security;
@@ -17,7 +15,6 @@ using CYVIVO.Rbac.Users.ViewModels;
 using CYVIVO.Logging;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Security;
-using CYVIVO.Security.AuthToken;
 using CYVIVO.Threading;
 using Microsoft.Extensions.Configuration;
 using System;
@@ -34,6 +31,11 @@ namespace CYVIVO.Rbac.Users
     public class UserController : DomainController, IUserService
     {
         private static readonly object orgLock = new object();
+
+        /// <summary>
+        /// 日志
+        /// </summary>
+        protected CYVIVO.Logging.ILogger Logger => AppRuntime.Logger;
 
         public virtual bool IsAdmin(double userId)
         {

@@ -6,7 +6,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Server;
 using CYVIVO.Common.Users;
 using CYVIVO.Rbac.Users.Configs;
 

@@ -5,7 +5,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Rbac;
-using CYVIVO.Server;
 using CYVIVO.ManagedProperty;
 
 namespace CYVIVO.Rbac.Users

@@ -36,6 +36,9 @@ namespace CYVIVO.Warehouses.BtCmdPrints
         /// 实验记录分类号
         /// </summary>
         [Label("实验记录分类号")]
-        EquipmentLabel = 4
+        EquipmentLabel = 4,
+        // 调用方使用的值
+        /// <summary>同 FinLabel</summary>
+        成品装箱标签 = FinLabel,
     }
 }

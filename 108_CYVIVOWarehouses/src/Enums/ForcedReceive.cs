@@ -17,5 +17,8 @@ namespace CYVIVO.Warehouses.Enums
         /// </summary>
         [Label("生效")]
         Effective = 1,
+        // 调用方使用的值
+        Open = Effective,
+        Yes = Effective,
     }
 }

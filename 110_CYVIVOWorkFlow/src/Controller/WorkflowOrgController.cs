@@ -208,7 +208,7 @@ namespace CYVIVO.WorkFlow.Controller
         private void GetOrgTreeChildEmployeeIds(double orgId, EntityList<Organization> allOrganizations,List<double> employeeIds)
         {
             var childOrgs = allOrganizations.Where(c => c.TreePId == orgId && c.TreePId.HasValue).ToList();
-            var currentOrgEmployees = _organizationController.GetOrg2EmployeeList(new Org2Employee() {  OrganizationId=orgId});
+            var currentOrgEmployees = _organizationController.GetOrg2EmployeeList(new Org2Employee() {  OrganizationId=orgId}, null, null);
             if (currentOrgEmployees.IsNotEmpty())
             {
                 currentOrgEmployees.ForEach(item =>

@@ -27,8 +27,10 @@ namespace CYVIVO.WorkFlow.Core
 		/// 保存 流程操作记录
 		/// </summary>
 		/// <param name="context"></param>
-		protected void SaveFlowProcessRecordWithMessage(ActivityExecutionContext context, string message, string processors, double? flowTaskId)
+		/// <param name="actionResult">处理结果，有时附在处理描述后</param>
+		protected void SaveFlowProcessRecordWithMessage(ActivityExecutionContext context, string message, string processors = "", double? flowTaskId = null, string actionResult = null)
         {
+            if (!string.IsNullOrEmpty(actionResult)) message = message + "：" + actionResult;
             this._workflowController.GenerateAndSaveFlowProcessRecord(context, message, processors, flowTaskId, true);
         }
 

@@ -157,7 +157,7 @@ namespace CYVIVO.WorkFlow.Core
         /// 保存 流程操作记录
         /// </summary>
         /// <param name="context"></param>
-        protected void SaveFlowProcessRecordWithMessage(ActivityExecutionContext context, string message, string processors, double? flowTaskId)
+        protected void SaveFlowProcessRecordWithMessage(ActivityExecutionContext context, string message, string processors = "", double? flowTaskId = null)
         {
             this._workflowController.GenerateAndSaveFlowProcessRecord(context, message, processors, flowTaskId, false);
         }

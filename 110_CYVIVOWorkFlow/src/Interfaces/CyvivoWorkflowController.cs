@@ -6,6 +6,7 @@ using Elsa.Services;
 using Elsa.Services.Models;
 using Microsoft.Extensions.DependencyInjection;
 using CYVIVO.Common.Configs;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;

@@ -50,6 +50,12 @@ namespace CYVIVO.WorkFlow.Base.FlowInstances
         WillCancled = 6,
 
         /// <summary>
+        /// 开始（发起人）
+        /// </summary>
+        [Label("开始")]
+        开始 = 7,
+
+        /// <summary>
         /// 已处理
         /// </summary>
         [Label("已处理")]

@@ -7,7 +7,6 @@ using CYVIVO.Common.Schdules;
 using CYVIVO.ZalreFen.InfDataEntitys;
 using CYVIVO.ZalreFen.InfDataEntitys.Download;
 using CYVIVO.ZalreFen.Potral.Download.Items;
-using CYVIVO.Forms;
 
 namespace CYVIVO.ZalreFen.Job.Portal.Common
 {

@@ -1,6 +1,5 @@
 using CYVIVO.Common.Schdules;
 using CYVIVO.Domain;
-using CYVIVO.Forms;
 using System;
 using CYVIVO.ObjectModel;
 

@@ -270,6 +270,12 @@ namespace CYVIVO.Tests
                 .ToList();
             Assert.Equal(new[] { tag + "2" }, joined.Select(o => o.No).ToArray());
 
+            var byJoinedTable = RF.Query<DtOrder>().Where(o => o.No.StartsWith(tag))
+                .Join<DtCustomer>((o, c) => o.CustomerId == c.Id)
+                .Where<DtCustomer>(c => c.Name == tag + "A")
+                .ToList();
+            Assert.Equal(new[] { tag + "1" }, byJoinedTable.Select(o => o.No).ToArray());
+
             var rows = RF.Query<DtOrder>().Where(o => o.No.StartsWith(tag))
                 .LeftJoin<DtCustomer>((o, c) => o.CustomerId == c.Id)
                 .OrderBy(o => o.No)

@@ -1,6 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.EMS.Fittings.Commands;
-using CYVIVO.EMS.Fittings.Controllers;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using System;

@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.Reflection;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.Resources.Enterprises;

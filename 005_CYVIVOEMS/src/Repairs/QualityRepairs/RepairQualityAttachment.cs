@@ -1,7 +1,5 @@
 using CYVIVO.Common.Attachments;
 using CYVIVO.Domain;
-using CYVIVO.EMS.Repairs.Materials;
-using CYVIVO.Packages.Labels;
 using System;
 using CYVIVO.ObjectModel;
 

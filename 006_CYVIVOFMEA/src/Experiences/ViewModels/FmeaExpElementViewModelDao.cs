@@ -5,15 +5,8 @@ using System.Linq;
 using System.Reflection;
 using CYVIVO.Common;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Common;
 using CYVIVO.Core.Common.Dao;
-using CYVIVO.Services.CustomerProject;
-using CYVIVO.Domain.Common.Helper.Prints;
-using CYVIVO.Tech.CustomerProject.Services;
 using CYVIVO.Common.Prints;
-using CYVIVO.Tech.CustomerProject.Systems;
-using CYVIVO.Domain.Common.Helper.Dao;
-using CYVIVO.Tech.CustomerProject.Systems.ConstData;
 
 namespace CYVIVO.FMEA.Experiences.ViewModels
 {

@@ -1,8 +1,6 @@
 using CYVIVO.Domain;
 using System.Linq.Expressions;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Adapters;
-using CYVIVO.MetaModel.Extensions;
 
 namespace CYVIVO.FMEA.Standards.DetectionStandards
 {
@@ -31,7 +29,7 @@ namespace CYVIVO.FMEA.Standards.DetectionStandards
 
 			// Phantoms are switched on for this entity in the same way as for the other two
 			// detection scales.
-			CYVIVO.MetaModel.Extensions.EntityMetaPhantomExtension.EnablePhantoms(Meta);
+			CYVIVO.EntityMetaPhantomExtension.EnablePhantoms(Meta);
 		}
 	}
 }

@@ -1,8 +1,6 @@
 using CYVIVO.Domain;
 using System.Linq.Expressions;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Adapters;
-using CYVIVO.MetaModel.Extensions;
 
 namespace CYVIVO.FMEA.Standards.DetectionStandards
 {
@@ -28,7 +26,7 @@ namespace CYVIVO.FMEA.Standards.DetectionStandards
 				.ColumnMeta.HasLength(3000);
 
 			// Phantoms are switched on here as for the design and process scales.
-			CYVIVO.MetaModel.Extensions.EntityMetaPhantomExtension.EnablePhantoms(Meta);
+			CYVIVO.EntityMetaPhantomExtension.EnablePhantoms(Meta);
 		}
 	}
 }

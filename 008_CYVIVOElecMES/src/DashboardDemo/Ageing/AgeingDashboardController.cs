@@ -5,13 +5,9 @@ using System.Data;
 using System.Text;
 
 using CYVIVO.Domain;
-using CYVIVO.Data.SQLServer.Compatibility;
 using CYVIVO.Core;
-using CYVIVO.CSM.Products;
 using CYVIVO.CSM.Customers;
-using CYVIVO.CSM.Supplies;
 using CYVIVO.Elec.Core.Common;
-using CYVIVO.Elec.Fixture.Equipments.Accounts;
 using CYVIVO.Elec.MES.Wip.AgeingManages;
 
 namespace CYVIVO.Elec.MES.DashboardDemo.Ageing

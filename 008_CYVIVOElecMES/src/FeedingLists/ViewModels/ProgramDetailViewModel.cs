@@ -1,6 +1,5 @@
-using CYVIVO.Attribute;
 using CYVIVO.Elec.Core.Solutions;
-using CYVIVO.Core.Equipments;
+using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
@@ -8,7 +7,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using System;
-using CYVIVO.Tech.Processes;
 
 namespace CYVIVO.Elec.MES.FeedingLists.ViewModels
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Linq.Expressions;
-using CYVIVO.Assemblies;
 using CYVIVO.Common.Attachments;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
@@ -14,8 +13,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.Services;
-using CYVIVO.Tech.Parameters;
-using CYVIVO.Tech.Routings;
 using CYVIVO.Core.FixtureAccounts;
 namespace CYVIVO.Elec.MES.Routings.FixtureDemands
 {

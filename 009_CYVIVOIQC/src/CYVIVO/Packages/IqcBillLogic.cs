@@ -1,10 +1,7 @@
 using System;
 using System.ComponentModel;
 using CYVIVO.Domain;
-using CYVIVO.IQC.IqcConfigures;
-using CYVIVO.Unities.Logs;
 using CYVIVO.Warehouses;
-using CYVIVO.Resources.Employees.Adapters;
 using CYVIVO.IQC.IqcBills;
 using CYVIVO.Resources.Employees;
 

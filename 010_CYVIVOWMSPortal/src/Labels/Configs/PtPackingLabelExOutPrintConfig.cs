@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using CYVIVO.Common.Configs;
 using System.ComponentModel.DataAnnotations;
-using CYVIVO.Common.Components.Interfaces;
 using CYVIVO.Domain;
 using CYVIVO.Common.Prints;
 using CYVIVO.ObjectModel;

@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Configs;
-using CYVIVO.Domain.PersistentFramework.SqlQuery;
 
 namespace CYVIVO.WMS.Portal.PO.Configs
 {

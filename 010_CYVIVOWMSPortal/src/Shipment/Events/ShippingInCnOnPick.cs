@@ -1,7 +1,5 @@
-using CYVIVO.CSM.Manufactures;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages.Shipment;
-using CYVIVO.ShipPlan.DeliveryPlans.Events;
 using CYVIVO.ShipPlan.DeliveryPlans;
 using CYVIVO.ShipPlan.ShippingInCns;
 using CYVIVO.ShipPlan.ShippingNoticePlans;

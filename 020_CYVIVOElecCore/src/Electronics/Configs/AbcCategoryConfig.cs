@@ -11,7 +11,7 @@ namespace CYVIVO.Elec.Core.Electronics.Configs
     /// </summary>
     [DisplayName("ABC分类配置是否允许超发")]
     [Description("ABC分类配置是否允许超发")]
-    [ConfigForEntity(typeof(Items.Item))]
+    [ConfigForEntity(typeof(CYVIVO.Items.Item))]
     public class AbcCategoryConfig : ModuleConfig<AbcCategoryConfigValue>
     {
         /// <summary>

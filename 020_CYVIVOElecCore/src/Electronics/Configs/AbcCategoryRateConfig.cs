@@ -11,7 +11,7 @@ namespace CYVIVO.Elec.Core.Electronics.Configs
     /// </summary>
     [DisplayName("ABC分类配置抛料率控制线")]
     [Description("ABC分类配置抛料率控制线")]
-    [ConfigForEntity(typeof(Items.Item))]
+    [ConfigForEntity(typeof(CYVIVO.Items.Item))]
     public class AbcCategoryRateConfig : ModuleConfig<AbcCategoryRateConfigValue>
     {
         /// <summary>

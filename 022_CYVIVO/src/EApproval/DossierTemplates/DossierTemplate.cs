@@ -8,11 +8,11 @@ using CYVIVO.Resources.Enterprises;
 using CYVIVO.Services;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Extensions;
 using CYVIVO.EApproval.Common;
 using CYVIVO.Data;
 using CYVIVO.Common.Catalogs;
 using CYVIVO.Common.Configs;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.Organizations;
 using CYVIVO.Resources;
 

@@ -6,6 +6,7 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Organizations;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using CYVIVO.Common.Catalogs;
 
 namespace CYVIVO.EApproval.DossierTemplates

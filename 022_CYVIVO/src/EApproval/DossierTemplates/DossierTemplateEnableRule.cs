@@ -2,7 +2,6 @@ using System.ComponentModel;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
-using CYVIVO.Extensions;
 using CYVIVO.EApproval.Common;
 
 namespace CYVIVO.EApproval.DossierTemplates

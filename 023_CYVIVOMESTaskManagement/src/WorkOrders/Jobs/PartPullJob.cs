@@ -1,10 +1,7 @@
 using CYVIVO.Common.Schdules;
-using CYVIVO.MES.Items;
 using CYVIVO.MES.TaskManagement.Reports;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.MES.WorkOrders.Commons;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.Organizations;
 using CYVIVO.Services;
 using CYVIVO.Threading;
 

@@ -2,7 +2,6 @@ using System;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataService;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Senders;
 using CYVIVO.ManagedProperty;

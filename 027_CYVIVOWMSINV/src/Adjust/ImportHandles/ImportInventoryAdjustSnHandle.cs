@@ -10,7 +10,6 @@ using CYVIVO.Services;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Receipt;
-using CYVIVO.WMS.Settings;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -2,15 +2,10 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.WMS.INV.BorrowLend;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.MetaModel;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.WMS.Inhouse;
-using CYVIVO.WMS.WorkFlow.Core;
-using CYVIVO.WMS.Process.ShipPlan;
 using CYVIVO.Warehouses;
 using CYVIVO.Services;
-using CYVIVO.WMS.Basic;
 
 namespace CYVIVO.WMS.INV.BorrowLend.ViewModels
 {

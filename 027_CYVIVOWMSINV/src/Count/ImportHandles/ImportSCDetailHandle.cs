@@ -8,7 +8,6 @@ using System.Data;
 using System.Linq;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
-using CYVIVO.Core.Resources;
 using CYVIVO.Resources;
 using CYVIVO.Inventory;
 

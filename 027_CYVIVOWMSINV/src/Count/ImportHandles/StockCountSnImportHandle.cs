@@ -1,6 +1,5 @@
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.Domain;
-using CYVIVO.Inventory.MasterData;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Services;
 using System;
@@ -9,7 +8,6 @@ using System.Data;
 using System.Linq;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
-using CYVIVO.Core.Resources;
 using CYVIVO.Resources;
 using CYVIVO.Inventory;
 

@@ -10,6 +10,7 @@ using CYVIVO.Services;
 using CYVIVO.Domain.Query;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.WMS.INV.Frozen.Controllers;
+using CYVIVO.WMS.Labels;
 
 namespace CYVIVO.WMS.INV.Frozen.ImportHandles
 {

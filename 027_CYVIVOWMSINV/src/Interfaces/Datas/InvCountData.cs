@@ -30,7 +30,7 @@ namespace CYVIVO.WMS.INV.Interfaces.Datas
         /// <summary>
         /// 盘点维度
         /// </summary>
-        public CYVIVO.Inventory.Commom.CountDimension CountDimensionValue { get; set; }
+        public CYVIVO.WMS.INV.Count.CountDimension CountDimensionValue { get; set; }
         /// <summary>
         /// 盘点维度
         /// </summary>

@@ -1,4 +1,5 @@
 using CYVIVO.Inventory.Task;
+using CYVIVO.EventMessages.MES.Release;
 
 namespace CYVIVO.WMS.INV.Interfaces.Datas
 {

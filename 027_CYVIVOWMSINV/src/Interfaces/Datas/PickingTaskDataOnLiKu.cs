@@ -1,6 +1,6 @@
 using CYVIVO.Inventory.Task;
-using CYVIVO.ItemEntities;
 using System;
+using CYVIVO.EventMessages.MES.Release;
 
 namespace CYVIVO.WMS.INV.Interfaces.Datas
 {

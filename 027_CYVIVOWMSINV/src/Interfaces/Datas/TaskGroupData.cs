@@ -1,6 +1,7 @@
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
 using CYVIVO.Inventory.Commom;
+using CYVIVO.WMS.INV.Count;
 
 namespace CYVIVO.WMS.INV.Interfaces.Datas
 {

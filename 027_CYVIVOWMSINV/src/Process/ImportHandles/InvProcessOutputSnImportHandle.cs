@@ -5,15 +5,12 @@ using CYVIVO;
 using CYVIVO.Common.ImportHelper;
 using System.Data;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Common.LesBasic;
 using CYVIVO.Packages;
 using CYVIVO.WMS.Labels;
 using CYVIVO.Items;
-using CYVIVO.Common.BasicSettings;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Listing;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.WMS.Common;
 

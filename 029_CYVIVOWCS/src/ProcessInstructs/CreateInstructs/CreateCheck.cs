@@ -3,9 +3,7 @@ using Newtonsoft.Json;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Engine;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Inventory.Onhands.Serial;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Transactions;
@@ -16,7 +14,6 @@ using CYVIVO.Warehouses.Stations;
 using CYVIVO.WCS.Commom;
 using CYVIVO.WCS.Commom.Datas;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Common.ExtProp;
 using CYVIVO.WMS.INV.Count;
 using CYVIVO.WMS.Labels;
 

@@ -7,7 +7,6 @@ using CYVIVO.Inventory.Task;
 using CYVIVO.WMS.INV.Allocate;
 using CYVIVO.WMS.INV.Count;
 using CYVIVO.WMS.Receipt;
-using CYVIVO.WMS.INV.Waste;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Warehouses;

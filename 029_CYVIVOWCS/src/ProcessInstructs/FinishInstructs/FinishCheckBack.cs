@@ -1,6 +1,5 @@
 using CYVIVO.Inventory.Task;
 using CYVIVO.WMS.INV.Count;
-using CYVIVO.WMS.INV.Count.Request;
 using CYVIVO.Warehouses;
 using CYVIVO.Domain.Validation;
 using System;

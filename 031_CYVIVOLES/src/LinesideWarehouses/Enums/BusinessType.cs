@@ -24,6 +24,30 @@ namespace CYVIVO.LES.LinesideWarehouses.Enums
         [Label("工单投料")]
         OutWorkFeedSO = 7,
         [Label("样品草丝入库")]
-        SampleGrassIn = 8
+        SampleGrassIn = 8,
+        [Label("不良品入库")]
+        NgProductIn = 9,
+        [Label("检验")]
+        Inspection = 10,
+        [Label("背胶")]
+        Glue = 11,
+        [Label("采购入库")]
+        PurchaseIn = 12,
+        [Label("领用")]
+        Utilize = 13,
+        [Label("领料")]
+        Picking = 14,
+        [Label("备料")]
+        Material = 15,
+        [Label("VS线边仓")]
+        VsSideWarehouse = 16,
+        [Label("拉丝入库")]
+        WIRE_DRAWING_IN = 17,
+        [Label("水洗废料入库")]
+        水洗废料入库 = 18,
+        [Label("漏料")]
+        Leak = 19,
+        [Label("首检")]
+        FirstDetection = 20
     }
 }

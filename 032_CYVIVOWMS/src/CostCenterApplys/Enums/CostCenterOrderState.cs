@@ -74,6 +74,7 @@ namespace CYVIVO.WMS.CostCenterApplys.Enums
         /// 取消
         /// </summary>
         [Label("取消")]
-        Cancel = 90
+        Cancel = 90,
+        Status1 = Created
     }
 }

@@ -32,6 +32,7 @@ namespace CYVIVO.WMS.CostCenterApplys.Enums
         /// 成本中心退料
         /// </summary>
         [Label("成本中心退料")]
-        CostCenterReturn = 1
+        CostCenterReturn = 1,
+        ReturnOrder = CostCenterReturn
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CYVIVO.WMS.Receipt.Interfaces;
 
 namespace CYVIVO.WMS.Interfaces.Datas
 {

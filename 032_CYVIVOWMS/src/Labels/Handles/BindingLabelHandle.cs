@@ -19,7 +19,6 @@ using CYVIVO.CSM;
 using CYVIVO.Items;
 using CYVIVO.Packages;
 using CYVIVO.Packages.Packages.Datas;
-using CYVIVO.Recheck.Common;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;

@@ -1,4 +1,3 @@
-using CYVIVO.Rules;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Services;

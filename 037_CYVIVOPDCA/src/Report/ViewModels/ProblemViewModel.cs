@@ -1,4 +1,3 @@
-using CYVIVO.CSM.HarmResists;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Defects;
 using CYVIVO.Domain;
@@ -6,13 +5,8 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.PDCA.Common;
-using CYVIVO.PDCA.Common.Service;
-using CYVIVO.QMS.QualityCaseNodes;
-using CYVIVO.QMS.QualityPlanNodes;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Tech.TechProducts;
-using CYVIVO.Warehouses.Stocks;
 using System;
 
 namespace CYVIVO.PDCA.Report.ViewModels

@@ -1,19 +1,13 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Fluent;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 using System.ComponentModel;
 using System;
-using static CYVIVO.PQC.MaterialInspBills.MaterialInspBillRuleConfig;
-using CYVIVO.Transaction;
 using CYVIVO.EventMessages.PQC;
-using CYVIVO.MES.PO;
-using CYVIVO.EventMessages.ES;
 using CYVIVO.EventMessages;
 using CYVIVO.MES.TaskManagement;
-using CYVIVO.PQC.MaterialInspBills.Controllers;
 
 namespace CYVIVO.PQC.MaterialInspBills.Configs
 {

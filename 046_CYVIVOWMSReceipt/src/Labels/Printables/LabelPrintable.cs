@@ -7,9 +7,9 @@ using CYVIVO.Core.Labels;
 using CYVIVO.CSM.Customers;
 using CYVIVO.EventMessages.WMS.Data;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.Packages.ErpAdapter.Inventory;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.WMS.Common;
+using CYVIVO.Core.Common.Controllers;
 
 namespace CYVIVO.WMS.Receipt.Labels.Printables
 {

@@ -1,10 +1,8 @@
 using CYVIVO;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Resources;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Sys.Enums;
 using System;
 
 namespace CYVIVO.WMS.Receipt.Labels.ViewModels

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
+using ShippingOrderParams = CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 namespace CYVIVO.WMS.Receipt.Receipt.Data
 {
     /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using CYVIVO.WMS.Receipt.Labels;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
+using ShippingOrderParams = CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 
 namespace CYVIVO.WMS.Receipt.Receipt.Data
 {

@@ -14,7 +14,6 @@ namespace CYVIVO.WMS.Receipt.Receipt.Handles
     using CYVIVO.Inventory.Transactions;
     using CYVIVO.Items;
     using CYVIVO.PO.PurchaseOrders;
-    using CYVIVO.Resources.Datas;
     using CYVIVO.Services;
     using CYVIVO.Threading;
     using CYVIVO.Warehouses;

@@ -16,6 +16,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Transactions;
 using CYVIVO.Data.Transaction;
+using ShippingOrderParams = CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 
 namespace CYVIVO.WMS.Receipt.Receipt.Service
 {

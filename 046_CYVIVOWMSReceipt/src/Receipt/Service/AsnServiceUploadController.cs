@@ -3,7 +3,6 @@ using CYVIVO;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.SynchronousUploadConfigs;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.ErpUpdaLoad;
@@ -17,6 +16,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ShippingOrderParams = CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 
 namespace CYVIVO.WMS.Receipt.Receipt.Service
 {

@@ -21,7 +21,7 @@ public class AsnUploadOrder : BaseOrder<Asn>
     /// Writes one log row per ERP call record inside its own autonomous transaction, so the log
     /// rows are committed even if the surrounding transaction rolls back.
     /// </summary>
-    protected override void WriteLog()
+    protected internal override void WriteLog()
     {
         using (var scope = DbAccesserFactory.AutonomousTransactionScope("WMS", IsolationLevel.Unspecified))
         {

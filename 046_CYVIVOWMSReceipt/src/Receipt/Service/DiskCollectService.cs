@@ -7,19 +7,12 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Inventory.Data.Models;
 using CYVIVO.WMS.Inspections;
-using CYVIVO.WMS.Stock.Service;
-using CYVIVO.WMS.Stock;
 using CYVIVO.Domain.Validation;
-using CYVIVO.WMS.CommonStockServices.Entity;
-using CYVIVO.WMS.WorkFlows;
-using CYVIVO.EventMessages.WR;
-using CYVIVO.Core.Resources;
-using CYVIVO.WMS.CommonStockServices.Data.Models;
 using CYVIVO.Data;
 
 using Transaction = CYVIVO.Data.Transaction;
+using CYVIVO.Common;
 
 
 namespace CYVIVO.WMS.Receipt.Receipt.Service

@@ -1,8 +1,6 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.SqlNodes;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
-using CYVIVO.Plan;
 using System;
 using System.Collections.Generic;
 using System.Linq;

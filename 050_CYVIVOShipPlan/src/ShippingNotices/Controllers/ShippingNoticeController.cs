@@ -8,6 +8,7 @@ using CYVIVO.EventMessages.Shipment;
 using CYVIVO.Common;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.Data.Transaction;
+using CYVIVO.Data;
 
 namespace CYVIVO.ShipPlan.ShippingNotices.Controllers
 {

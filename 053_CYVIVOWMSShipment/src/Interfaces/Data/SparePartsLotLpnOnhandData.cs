@@ -1,4 +1,5 @@
 using CYVIVO.Inventory.Onhands;
+using CYVIVO.Core.PublicLabels;
 
 namespace CYVIVO.WMS.Shipment.Interfaces.Data
 {

@@ -57,8 +57,8 @@ namespace CYVIVO.WMS.Shipment.Packings.Configs
             set { this.SetRefNullableId(NumberRuleIdProperty, value); }
         }
 
-        public static readonly RefEntityProperty<Common.NumberRules.NumberRule> NumberRuleProperty = P<BoxNoConfigValue>.RegisterRef(e => e.NumberRule, NumberRuleIdProperty);
-        public Common.NumberRules.NumberRule NumberRule
+        public static readonly RefEntityProperty<CYVIVO.Common.NumberRules.NumberRule> NumberRuleProperty = P<BoxNoConfigValue>.RegisterRef(e => e.NumberRule, NumberRuleIdProperty);
+        public CYVIVO.Common.NumberRules.NumberRule NumberRule
         {
             get { return this.GetRefEntity(NumberRuleProperty); }
             set { this.SetRefEntity(NumberRuleProperty, value); }

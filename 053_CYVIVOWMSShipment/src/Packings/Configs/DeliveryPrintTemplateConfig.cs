@@ -42,8 +42,8 @@ namespace CYVIVO.WMS.Shipment.Packings.Configs
             get { return this.GetRefNullableId(PrintTemplateIdProperty); }
             set { this.SetRefNullableId(PrintTemplateIdProperty, value); }
         }
-        public static readonly RefEntityProperty<Common.Prints.PrintTemplate> PrintTemplateProperty = P<DeliveryPrintTemplateConfigValue>.RegisterRef(e => e.PrintTemplate, PrintTemplateIdProperty);
-        public Common.Prints.PrintTemplate PrintTemplate
+        public static readonly RefEntityProperty<CYVIVO.Common.Prints.PrintTemplate> PrintTemplateProperty = P<DeliveryPrintTemplateConfigValue>.RegisterRef(e => e.PrintTemplate, PrintTemplateIdProperty);
+        public CYVIVO.Common.Prints.PrintTemplate PrintTemplate
         {
             get { return this.GetRefEntity(PrintTemplateProperty); }
             set { this.SetRefEntity(PrintTemplateProperty, value); }

@@ -1,11 +1,8 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.Conditions;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ShipPlan.ShippingInCns;
 using CYVIVO.ShipPlan.ShippingNoticePlans;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.Shipment.DeliveryRePackings.ViewModels;
-using CYVIVO.WMS.Shipment.ReItemLists;
 using System;
 using System.Linq;
 

@@ -10,17 +10,12 @@ using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Location;
 using CYVIVO.WMS.Shipment.Shipment.WorkFeedSO;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.Packages;
 using CYVIVO.WMS.Shipment.ViewModels;
-using CYVIVO.Homepage;
-using CYVIVO.Homepage.Services;
-using CYVIVO.CSM.Tables;
 using CYVIVO.Common;
-using CYVIVO.PDA.Base.Common;
 
 namespace CYVIVO.WMS.Shipment.Shipment.ImportHandles
 {

@@ -10,6 +10,7 @@ namespace CYVIVO.APS.CriticalEvents.Enums
 		[Label("计划流程")]
 		Plan = 0,
 		[Label("工单流程")]
-		WorkOrder = 10
+		WorkOrder = 10,
+		Capacity = 11,
 	}
 }

@@ -11,5 +11,7 @@ namespace CYVIVO.APS.CriticalEvents.Enums
 		Line,
 		[Label("曲线")]
 		Curve,
+		[Label("自身")]
+		Self,
 	}
 }

@@ -14,5 +14,12 @@ namespace CYVIVO.APS.CriticalEvents.Interfaces
 		/// 结束节点
 		/// </summary>
 		IProcess EndActivity { get; set; }
+
+		/// <summary>
+		/// 箭头位置（横坐标、纵坐标）
+		/// </summary>
+		double EndLeft { get; set; }
+
+		double EndTop { get; set; }
 	}
 }

@@ -237,6 +237,22 @@ namespace CYVIVO.APS.CriticalEvents.Models
         }
 
         /// <summary>
+        /// 删除当前选中的元素
+        /// </summary>
+        public void DeleteSelectedElement()
+        {
+            foreach (var element in SelectElements.OfType<IProcessChildElement>().ToList())
+            {
+                RemoveChild(element);
+                if (element is IProcessRule)
+                {
+                    Rules.Remove(element as IProcessRule);
+                }
+            }
+            SelectedElement(null);
+        }
+
+        /// <summary>
         /// 选择流程图中的一个元素
         /// </summary>
         /// <param name="element">要选中的元素如果为NULL时直接清除所有当前选中的元素</param>

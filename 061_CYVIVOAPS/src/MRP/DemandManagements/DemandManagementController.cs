@@ -365,7 +365,7 @@ namespace CYVIVO.APS.MRP.DemandManagements
             var ids = sourceIds.Select(p => new double?(p)).ToList();
             return ids.SplitContains(tmpIds =>
             {
-                return this.Query<DemandComposition>().Where(p => tmpIds.Contains(p.SourceOrderId)).Select(p => new { DemandId = p.DemandManagementId, SourceOrderId = p.SourceOrderId, Qty = p.DemandQty }).ToList();
+                return this.Query<DemandComposition>().Where(p => tmpIds.Contains(p.SourceOrderId)).Select(p => new { DemandId = p.DemandManagementId, SourceOrderId = p.SourceOrderId, Qty = p.DemandQty }).ToList<TwoIdValueObject>();
             });
         }
 

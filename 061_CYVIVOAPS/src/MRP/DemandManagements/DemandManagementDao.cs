@@ -2,18 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.ObjectModel;
-using CYVIVO.Basis;
 using CYVIVO.Domain;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Dao;
 using CYVIVO.CSM.Customers;
-using CYVIVO.CSM.Products;
 using CYVIVO.APS.Common;
-using CYVIVO.APS.BaseData.Products;
-using CYVIVO.APS.Plan.DemandCreations;
-using CYVIVO.APS.Kitting.Demands;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Demands;
 using CYVIVO.APS.Kitting.ForecastAlgorithmTemplates.Demands;
+using CYVIVO.APS.Common.MrpDatas;
 
 namespace CYVIVO.APS.MRP.DemandManagements
 {

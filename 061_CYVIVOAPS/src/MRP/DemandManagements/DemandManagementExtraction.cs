@@ -41,7 +41,7 @@ namespace CYVIVO.APS.MRP.DemandManagements
             DemandInfos = _demandManagementDao.GetAssignDemandManagements(mrpTemplate.DeadLine);
             foreach (var demandInfo in DemandInfos)
             {
-                demandInfo.DemandType = DemandSourceType.DemandManagement;
+                demandInfo.DemandType = CYVIVO.APS.Kitting.MrpAssignReports.DemandSourceType.DemandManagement;
                 // The product and item extended properties are parsed separately because the
                 // details built later need only the item list.
                 demandInfo.ProductPropertyInfoList = demandInfo.ProductExtProp.ItemExtPropToList(demandInfo.ProductId);
@@ -94,7 +94,7 @@ namespace CYVIVO.APS.MRP.DemandManagements
             {
                 // A coefficient of 1 counts demand quantity in full, unscaled.
                 demandInfo.SaleOrderCoe = 1;
-                demandInfo.DemandType = DemandSourceType.DemandManagement;
+                demandInfo.DemandType = CYVIVO.APS.Kitting.MrpAssignReports.DemandSourceType.DemandManagement;
                 // A missing factory id becomes the type's default value, and an empty property
                 // list is passed, so the lead day depends only on factory, model, item, quantity
                 // and route.

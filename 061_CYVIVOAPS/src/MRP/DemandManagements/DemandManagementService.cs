@@ -23,7 +23,7 @@ namespace CYVIVO.APS.MRP.DemandManagements
         public virtual void UpdateRawMaterialDate(List<DemandCallBackInfo> demandInfoList)
         {
             //1.根据需求类型找到订单类型的需求信息
-            var demandInfos = demandInfoList.Where(p => p.DemandSourceType == DemandSourceType.DemandManagement).ToList();
+            var demandInfos = demandInfoList.Where(p => p.DemandSourceType == CYVIVO.APS.Kitting.MrpAssignReports.DemandSourceType.DemandManagement).ToList();
 
             //根据销售订单号，获取需求管理Id
             List<string> soCodes = demandInfos.Select(p => p.SaleOrderCode).Distinct().ToList();

@@ -8,15 +8,7 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain.Query;
 using CYVIVO.Items;
-using CYVIVO.Consts;
-using CYVIVO.Core.Domain;
-using CYVIVO.Core.Domain.ViewModel;
-using CYVIVO.Core.MetaModel;
-using CYVIVO.Core.Consts;
-using CYVIVO.Core.Utils;
 using CYVIVO.APS.ProcessTechOrders;
-using CYVIVO.CSM.Common.Domain;
-using CYVIVO.CSM.Factories;
 using CYVIVO.CSM.Customers;
 
 namespace CYVIVO.APS.MRP.ItemReplaces

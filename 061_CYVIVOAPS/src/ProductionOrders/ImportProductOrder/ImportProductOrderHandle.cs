@@ -16,6 +16,7 @@ using CYVIVO;
 using CYVIVO.Services;
 using CYVIVO.APS.ProductionOrders.ImportProductOrder;
 using CYVIVO.Items.Interface;
+using CYVIVO.Data;
 
 namespace CYVIVO.APS.ProductionOrders.ImportProductOrder
 {

@@ -1,14 +1,10 @@
 using CYVIVO.APS.Common;
-using CYVIVO.APS.Common.NameEnumDesc;
-using CYVIVO.APS.Common.NameEnumDesc.ProductionOrders;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Common.Tools;
 using CYVIVO.APS.Kitting.MrpAssignReports.Services;
 using CYVIVO.APS.Kitting.MrpPriorAssigns.Services;
 using CYVIVO.APS.Kitting.ProductAdvices;
 using CYVIVO.APS.ProcessTechRoutes;
-using CYVIVO.APS.ProductionOrders.BusinessEntities;
-using CYVIVO.APS.ProductionOrders.ServiceInterfaces;
 using CYVIVO.Common;
 using CYVIVO.Data;
 using CYVIVO.Domain;

@@ -5,6 +5,7 @@ using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;
+using CYVIVO.ManagedProperty;
 
 namespace CYVIVO.APS.ProductionOrders.ViewModels
 {

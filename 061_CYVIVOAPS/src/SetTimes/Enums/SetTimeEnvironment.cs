@@ -16,7 +16,9 @@ namespace CYVIVO.APS.SetTimes.Enums
 		/// 后设置
 		/// </summary>
 		[Label("后设置")]
-		BehindSet
+		BehindSet,
+		After = BehindSet,
+		Front = FrontSet,
 	}
 
 }

@@ -21,6 +21,9 @@ namespace CYVIVO.APS.SetTimes.Enums
 		/// 累加
 		/// </summary>
 		[Label("累加")]
-		Sum
+		Sum,
+		MAX = Max,
+		MIN = Min,
+		SUM = Sum,
 	}
 }

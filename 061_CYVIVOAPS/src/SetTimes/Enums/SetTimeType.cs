@@ -36,5 +36,10 @@ namespace CYVIVO.APS.SetTimes.Enums
         /// </summary>
         [Label("扩展属性")]
         ItemExtProp = 40,
+        ChangeItem = 41,
+        ChangeOccupation = 42,
+        CompletedMachine = 43,
+        MatFamily = 44,
+        MultipleNo = 45,
     }
 }

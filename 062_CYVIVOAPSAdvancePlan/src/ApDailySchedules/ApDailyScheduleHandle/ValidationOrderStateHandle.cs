@@ -10,6 +10,7 @@ using CYVIVO.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using NeedCreateType = CYVIVO.APS.Common.MrpDatas.CreateType;
 
 namespace CYVIVO.APS.AdvancePlan.ApDailySchedules.ApDailyScheduleHandle
 {

@@ -5,14 +5,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Core.Services;
 
 using CYVIVO.APS;
 using CYVIVO.Domain;
-using CYVIVO.Common.Service;
 using CYVIVO.AppRuntime.Helper;
 using CYVIVO.Resources;
-using CYVIVO.APS.Common.Service;
 using CYVIVO.Common;
 using CYVIVO.Common.ImportHelper;
 

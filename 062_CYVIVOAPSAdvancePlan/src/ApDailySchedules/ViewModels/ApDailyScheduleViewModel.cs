@@ -3,12 +3,9 @@ namespace CYVIVO.APS.AdvancePlan.ApDailySchedules.ViewModels
     using System;
 	using System.Linq.Expressions;
     using CYVIVO;
-    using CYVIVO.Entities;
     using CYVIVO.Domain;
     using CYVIVO.ManagedProperty;
     using CYVIVO.ObjectModel;
-    using CYVIVO.Data.ORMapping;
-    using CYVIVO.Utility.Extensions;
 	
 	    using CYVIVO.APS.ProductionOrders;
 	    using CYVIVO.APS.ProcessTechRoutes;

@@ -8,6 +8,7 @@ namespace CYVIVO.APS.AdvancePlan.ApDailySchedules.ViewModels
     using CYVIVO.MetaModel;
     using CYVIVO.Resources.ProcessTechs;
     using System;
+    using CYVIVO.APS.Common.AdvancePlans;
 
     internal class ApDailyScheduleViewModelEntityConfig : EntityConfig<ApDailyScheduleViewModel>
     {

@@ -2,20 +2,14 @@ using System;
 using System.Collections.Generic;
 
 using CYVIVO.Common;
-using CYVIVO.Item.Repository;
-using CYVIVO.Resources.Repository;
 using CYVIVO.APS.AdvancePlan.CapacityQuotas;
 using CYVIVO.Common.ImportHelper;
 using System.Data;
-using CYVIVO.Framework.Sys.ImportCacheTask;
 using CYVIVO.Services;
-using CYVIVO.CSM.Repository;
 using CYVIVO.Domain;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using System.Data.Common;
-using CYVIVOApp.Customer;
-using CYVIVO.APS.Common.Repository;
 using CYVIVO.APS.Common.ResourceGroups;
 using CYVIVO.Domain.Validation;
 

@@ -1,5 +1,4 @@
 using CYVIVO.APS.Common.ResourceGroups;
-using CYVIVO.APS.Kitting.CsmItems;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Items;
 using CYVIVO.Resources.Enterprises;

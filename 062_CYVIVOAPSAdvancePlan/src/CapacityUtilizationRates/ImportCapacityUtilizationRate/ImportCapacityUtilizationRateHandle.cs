@@ -14,6 +14,7 @@ using CYVIVO.Resources;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.ProcessTechTypes;
 using CYVIVO.Services;
+using CYVIVO.Data;
 
 namespace CYVIVO.APS.AdvancePlan.CapacityUtilizationRates.ImportCapacityUtilizationRate
 {

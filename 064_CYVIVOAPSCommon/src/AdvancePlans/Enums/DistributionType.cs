@@ -18,5 +18,8 @@ namespace CYVIVO.APS.Common.AdvancePlans.Enums
         /// </summary>
         [Label("前提")]
         Premise = 1,
+        Equally = 2,
+        PushForward = 3,
+        STD_LOADING = 4,
     }
 }

@@ -66,12 +66,12 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Attributes
             return resultList;
         }
 
-        public ExtractionPointAttribute(string caption, string description, bool isDemand, int sortIndex)
+        public ExtractionPointAttribute(string DataSourceName, string DataDescription, bool MustTrigger, int ExecuteLevel)
         {
-            this.Caption = caption;
-            this.Description = description;
-            this.IsDemand = isDemand;
-            this.SortIndex = sortIndex;
+            this.Caption = DataSourceName;
+            this.Description = DataDescription;
+            this.IsDemand = MustTrigger;
+            this.SortIndex = ExecuteLevel;
         }
 
         public string Caption { get; set; }

@@ -7,10 +7,10 @@ using CYVIVO.APS.Common.Tools;
 using CYVIVO.Items.ProductBoms;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Supplys;
 
-using CYVIVO.APS.Kitting.AlgorithmTemplates.DynamicCharts;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Attributes;
 using CYVIVO.APS.Kitting.ItemKittingConfigs;
 using CYVIVO.APS.Kitting.MrpAssignReports;
+using CYVIVO.Items;
 
 
 

@@ -1,7 +1,6 @@
 using CYVIVO.APS.Common.Expressions;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Attributes;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Demands;
-using CYVIVO.APS.Kitting.AlgorithmTemplates.Demands.DesignDemand;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Extensions;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Interfaces;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Supplys;

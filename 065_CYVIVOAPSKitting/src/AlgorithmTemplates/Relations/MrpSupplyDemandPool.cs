@@ -54,7 +54,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Relations
         /// <summary>
         /// 加载供需关系
         /// </summary>
-        public virtual void AddSupplyDemandRelation(DemandInfo di, DemandDetailInfo ddi, SupplyInfo si, decimal supplyQty, decimal demandQty, AssignMode assignMode, bool isLocked = false)
+        public virtual void AddSupplyDemandRelation(DemandInfo di, DemandDetailInfo ddi, SupplyInfo si, decimal supplyQty, decimal demandQty, AssignMode assignMode, bool isLocked = false, bool isCalculate = true)
         {
             ddi.IsFilterRange = true;
             si.IsFilterRange = true;
@@ -72,6 +72,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Relations
             relation.DemandQty = demandQty;
             relation.AssignMode = assignMode;
             relation.IsLocked = isLocked;
+            relation.IsCalculate = isCalculate;
 
             this.RelationList.Add(relation);
 

@@ -32,6 +32,11 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Relations
         public bool IsLocked { get; set; }
 
         /// <summary>
+        /// 是否参与计算(为 false 时该关系仅作记录，默认 true)
+        /// </summary>
+        public bool IsCalculate { get; set; } = true;
+
+        /// <summary>
         /// 供应
         /// </summary>
         public SupplyInfo Supply { get; set; }

@@ -166,9 +166,9 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Supplys
         /// </summary>
         public double? ProductBomId { get; set; }
 
-        public SupplyInfo(bool isReplenish = false)
+        public SupplyInfo(bool isPreAssign = false)
         {
-            IsReplenish = isReplenish;
+            IsReplenish = isPreAssign;
             // Starts empty so property matching and style strings never see a null list.
             PropertyInfoList = new List<ItemPropertyInfo>();
         }

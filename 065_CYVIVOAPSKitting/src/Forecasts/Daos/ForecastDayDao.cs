@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using System.Data;
 
 using CYVIVO.Core;
-using CYVIVO.Core.Common.QueryParams;
 using CYVIVO.Domain;
 using CYVIVO.Core.Common.Dao;
 
@@ -145,6 +144,15 @@ namespace CYVIVO.APS.Kitting.Forecasts.Daos
 			return entities;
 
 		}
+		/// <summary>
+		/// 批量插入新的日预测
+		/// </summary>
+		public virtual void BatchInsert(EntityList<ForecastDay> list)
+		{
+			if (list == null || list.Count == 0) return;
+			RepositoryFactory.BatchInsert(list);
+		}
+
 		public virtual void SaveList(EntityList<ForecastDay> list)
 		{
 			RepositoryFactory.Save(list);

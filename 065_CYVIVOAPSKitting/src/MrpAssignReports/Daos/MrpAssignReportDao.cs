@@ -221,6 +221,19 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.Daos
         }
 
         /// <summary>
+        /// 尚未备份到历史的分析报告（历史报告的原报告Id中没有的）
+        /// </summary>
+        public virtual EntityList<MrpAssignReport> GetExcludeBackUpMrpAssignReports()
+        {
+            var backUpIds = this.Query<CYVIVO.APS.Kitting.MrpAssignHistoryReports.MrpAssignHistoryReport>().ToList()
+                .Select(p => p.OriginalReportId).Distinct().ToList();
+            var query = this.Query<MrpAssignReport>();
+            if (backUpIds.Count > 0)
+                query.Where(p => !backUpIds.Contains(p.Id));
+            return query.ToList();
+        }
+
+        /// <summary>
         /// Relations are fetched by their ids in a single Contains query. An empty id list yields
         /// an empty result.
         /// </summary>

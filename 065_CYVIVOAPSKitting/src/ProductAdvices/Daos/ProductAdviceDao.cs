@@ -104,7 +104,7 @@ namespace CYVIVO.APS.Kitting.ProductAdvices.Daos
                     OrderID = p.Id,
                     OrderCode = p.Code,
                     PlanAmount = p.DemandQty,
-                    ProductAdvance = p.ProduceLeadTime,
+                    ProductAdvance = p.ProduceLeadTime ?? 0,
                     RequireStartDate = p.RequireDelivery,
                     RequireEndDate = p.RequireDelivery,
                     Delivery = p.RequireDelivery,

@@ -62,7 +62,7 @@ namespace CYVIVO.APS.Kitting.SupplyOnways.Daos
             }
             if (criteria.ItemType.HasValue)
             {
-                q.Where(p => (int?) p.Item.Type == criteria.ItemType);
+                q.Where(p => p.Item.Type == criteria.ItemType.Value);
             }
             if (!criteria.DocNumber.IsNullOrEmpty())
             {
@@ -199,7 +199,7 @@ namespace CYVIVO.APS.Kitting.SupplyOnways.Daos
                     a.DocLine,
                     a.SupplyType
                 })
-                .ToList().ToList(
+                .ToList().Select(
                     p =>
                         new SupplyOnwayInfo(p.Id, p.ItemId, p.ItemExtProp, p.ItemExtPropName, p.ExpectedDeliveryDate,
                             p.Quantity, p.WarehouseId, p.WarehouseCode, p.SupplierId, p.SupplierCode, p.SpecialNo,

@@ -54,5 +54,13 @@ namespace CYVIVO.APS.Scheduling.TargetProjects.Enums
         /// </summary>
         [Label("物料扩展属性")]
         ItemExtProp = 40,
+        [Label("产品族")]
+        产品族 = 41,
+        [Label("机台")]
+        机台 = 42,
+        [Label("模式")]
+        模式 = 43,
+        客户 = Customer,
+        料号 = Item,
     }
 }

@@ -24,5 +24,8 @@ namespace CYVIVO.APS.Scheduling.TargetProjects.Enums
         /// </summary>
         [Label("严重延期【(工厂交期-计划完工日期)＞3】")]
         SeriousDelay = 20,
+        LightTimeOut = SlightDelay,
+        MiddleTimeOut = SeriousDelay,
+        NoTimeOut = NotDelay,
     }
 }

@@ -36,5 +36,10 @@ namespace CYVIVO.APS.Scheduling.TargetProjects.Enums
         /// </summary>
         [Label("设备稼动率最低【X=效率最低】")]
         RateLowest = 40,
+        Bad = RateLowest,
+        Fair = RateLower,
+        Good = RateAverage,
+        Normal = RateHigher,
+        Ugly = RateHighest,
     }
 }

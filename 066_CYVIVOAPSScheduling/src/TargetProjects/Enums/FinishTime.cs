@@ -36,5 +36,10 @@ namespace CYVIVO.APS.Scheduling.TargetProjects.Enums
         /// </summary>
         [Label("完工时间最晚【MAX(完工时间)】")]
         FinishLatest = 40,
+        Bad = FinishLatest,
+        Fair = FinishEarlier,
+        Good = FinishAverage,
+        Normal = FinishLater,
+        Ugly = FinishEarliest,
     }
 }

@@ -36,5 +36,10 @@ namespace CYVIVO.APS.Scheduling.TargetProjects.Enums
         /// </summary>
         [Label("效率最低【X=效率最低】")]
         EffLowest = 40,
+        Bad = EffHighest,
+        Fair = EffLower,
+        Good = EffAverage,
+        Normal = EffHigher,
+        Ugly = EffLowest,
     }
 }

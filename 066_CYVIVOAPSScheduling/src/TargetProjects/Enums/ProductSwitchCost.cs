@@ -36,5 +36,10 @@ namespace CYVIVO.APS.Scheduling.TargetProjects.Enums
         /// </summary>
         [Label("设置时间最长【MAX(设置时间)】")]
         TimeLongest = 40,
+        Bad = TimeLongest,
+        Fair = TimeShorter,
+        Good = TimeAverage,
+        Normal = TimeLonger,
+        Ugly = TimeShortest,
     }
 }

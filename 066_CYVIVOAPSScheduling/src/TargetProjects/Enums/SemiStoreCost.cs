@@ -24,5 +24,8 @@ namespace CYVIVO.APS.Scheduling.TargetProjects.Enums
         /// </summary>
         [Label("半成品库存成本最高【X＞3】")]
         CostHighest = 20,
+        Bad = CostHighest,
+        Fair = CostHigher,
+        Good = CostNormal,
     }
 }

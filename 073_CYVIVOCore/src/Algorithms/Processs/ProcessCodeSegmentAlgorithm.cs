@@ -1,7 +1,5 @@
 using CYVIVO.Common.Algorithm;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Entities;
-using CYVIVO.Domain.Persistent;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ObjectModel;
 using System;

@@ -1,13 +1,9 @@
-using CYVIVO.EventMessages.Elec.MES.WorkOrders;
-using CYVIVO.ESop.Business.ESopServices.ESopExecutes;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Threading;
 using System;
 using System.Threading;
-using CYVIVO.DispatcherProxies.Core;
 using System.Reflection;
 using System.Diagnostics;
-using CYVIVO.CSM.CompletedProducts;
 
 namespace CYVIVO.DataTrace.Business.DataTraceWorkFlows.WorkOrder
 {

@@ -1,5 +1,4 @@
 using CYVIVO.Common.Configs;
-using CYVIVO.Application;
 using System.ComponentModel;
 
 namespace CYVIVO.Equipments.DeviceControls.Configs

@@ -1,11 +1,6 @@
 using CYVIVO.Common.Schdules;
-using CYVIVO.Extensions;
-using CYVIVO.MetaExtensions;
 using Newtonsoft.Json;
 using CYVIVO.ObjectModel;
-using CYVIVO.Authorization.PermissionChecker;
-using CYVIVO.MessageServer.UnUseds;
-using CYVIVO.Authorization.Users;
 using CYVIVO.Threading;
 
 namespace CYVIVO.Equipments.EquipUsageRecords.Job

@@ -71,5 +71,20 @@ namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download
             get { return GetProperty(StateProperty); }
             set { SetProperty(StateProperty, value); }
         }
+
+        /// <summary>
+        /// 是否手动下载
+        /// </summary>
+        [Label("是否手动下载")]
+        public static readonly Property<bool> IsManualProperty = P<DownloadBaseEntity>.Register(e => e.IsManual);
+
+        /// <summary>
+        /// 是否手动下载（手动按单号下载时为 true）
+        /// </summary>
+        public bool IsManual
+        {
+            get { return GetProperty(IsManualProperty); }
+            set { SetProperty(IsManualProperty, value); }
+        }
     }
 }

@@ -3,23 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using System.Data.SqlClient;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.MemberMetas;
-using CYVIVO.MetaModel.OperationMetas;
-using CYVIVO.OrmLite;
-using CYVIVO.ObjectModel.Validations;
-using CYVIVO.Domain.Resources;
-using CYVIVO.ObjectModel.Resources;
-using CYVIVO.MetaModel.EntityFeatureMetas;
-using CYVIVO.MetaModel.OperationFeatureMetas;
-using CYVIVO.Messages;
-using CYVIVO.Host;
-using CYVIVO.Host.Server;
-using CYVIVO.QueryHandler.Security;
-using CYVIVO.Domain.Events;
-using CYVIVO.ObjectModel.PageTemplates;
-using CYVIVO.ERPInterface.Common.Resources;
-using CYVIVO.MetaModel.EntityFacadeMetas;
-using CYVIVO.EntityContracts;
 using ErpShippngOrdrDtlinf = CYVIVO.ERPInterface.Common.InfDataEntitys.Download.ShippingOrderDetailInf;
 
 namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download

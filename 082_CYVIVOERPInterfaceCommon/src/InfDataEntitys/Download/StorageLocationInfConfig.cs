@@ -8,8 +8,6 @@ using CYVIVO.Utils;
 using CYVIVO.Inventory;
 using CYVIVO.PO;
 using CYVIVO.Warehouses;
-using CYVIVO.ERPInterface.Common.CriteriaEntitys;
-using SQuery = CYVIVO.Services.Query;
 
 namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download
 {

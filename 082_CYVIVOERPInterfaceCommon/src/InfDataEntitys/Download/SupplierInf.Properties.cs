@@ -6,6 +6,51 @@ namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download
     public partial class SupplierInf
     {
         /// <summary>
+        /// 编码（同 Number）
+        /// </summary>
+        public string Code
+        {
+            get { return Number; }
+            set { Number = value; }
+        }
+
+        /// <summary>
+        /// ShortName
+        /// </summary>
+        public string ShortName
+        {
+            get { return GetProperty(ShortNameProperty); }
+            set { SetProperty(ShortNameProperty, value); }
+        }
+
+        /// <summary>
+        /// Type
+        /// </summary>
+        public string Type
+        {
+            get { return GetProperty(TypeProperty); }
+            set { SetProperty(TypeProperty, value); }
+        }
+
+        /// <summary>
+        /// FForbidStatus
+        /// </summary>
+        public string FForbidStatus
+        {
+            get { return GetProperty(FForbidStatusProperty); }
+            set { SetProperty(FForbidStatusProperty, value); }
+        }
+
+        /// <summary>
+        /// FEvtatroCgxd
+        /// </summary>
+        public string FEvtatroCgxd
+        {
+            get { return GetProperty(FEvtatroCgxdProperty); }
+            set { SetProperty(FEvtatroCgxdProperty, value); }
+        }
+
+        /// <summary>
         /// Number
         /// </summary>
         public string Number

@@ -18,6 +18,18 @@ namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download
         [CYVIVO.ObjectModel.Label("名称")]
         public static readonly CYVIVO.Domain.Property<string> NameProperty = P<SupplierInf>.Register(e => e.Name);
 
+        [CYVIVO.ObjectModel.Label("简称")]
+        public static readonly CYVIVO.Domain.Property<string> ShortNameProperty = P<SupplierInf>.Register(e => e.ShortName);
+
+        [CYVIVO.ObjectModel.Label("供应商分类")]
+        public static readonly CYVIVO.Domain.Property<string> TypeProperty = P<SupplierInf>.Register(e => e.Type);
+
+        [CYVIVO.ObjectModel.Label("禁用状态")]
+        public static readonly CYVIVO.Domain.Property<string> FForbidStatusProperty = P<SupplierInf>.Register(e => e.FForbidStatus);
+
+        [CYVIVO.ObjectModel.Label("采购员")]
+        public static readonly CYVIVO.Domain.Property<string> FEvtatroCgxdProperty = P<SupplierInf>.Register(e => e.FEvtatroCgxd);
+
         [CYVIVO.ObjectModel.Label("状态")]
         public static readonly CYVIVO.Domain.Property<string> StatusProperty = P<SupplierInf>.Register(e => e.Status);
 

@@ -9,7 +9,6 @@ using CYVIVO.Utils;
 using CYVIVO.Inventory;
 using CYVIVO.PO;
 using CYVIVO.Warehouses;
-using SQuery = CYVIVO.Services.Query;
 
 namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download
 { 

@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.Metadata;
 
 namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download
 {

@@ -17,6 +17,8 @@ namespace CYVIVO.EventMessages.ErpUpdaLoad.Data
         /// 异步上传
         /// </summary>
         [Label("异步上传")]
-        Asynchronous = 1
+        Asynchronous = 1,
+        // 调用方使用的值
+        DisabledAll = 2,
     }
 }

@@ -18,5 +18,11 @@ namespace CYVIVO.EventMessages.PQC.Models
         /// </summary>
         [Label("返工")]
         Rework = 1,
+        // 调用方使用的值
+        LoadProductInsp = 2,
+        PDA = 3,
+        Quality = 4,
+        [Label("成品")]
+        成品 = 5,
     }
 }

@@ -4,6 +4,7 @@ using CYVIVO.Warehouses;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CYVIVO.Core.FixtureAccounts;
 
 namespace CYVIVO.Fixtures.Fixtures.Accounts
 {

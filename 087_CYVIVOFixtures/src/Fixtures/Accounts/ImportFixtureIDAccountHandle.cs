@@ -1,5 +1,3 @@
-using CYVIVO.Base;
-using CYVIVO.Base.Common;
 using CYVIVO.Common;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.Data;
@@ -12,6 +10,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Data;
 using System.Linq;
+using CYVIVO.Core.FixtureAccounts;
 
 namespace CYVIVO.Fixtures.Fixtures.Accounts
 {

@@ -42,6 +42,45 @@ namespace CYVIVO.Items.Items.Enums
 		/// 玩偶草
 		/// </summary>
 		[Category("Normal"), Label("玩偶草")]
-		DollGrass
-	}
+		DollGrass,
+		/// <summary>同 BigGood</summary>
+		大货 = BigGood,
+		/// <summary>同 SupermarketGrass</summary>
+		SuperGrass = SupermarketGrass,
+        // 调用方使用的值
+        Abnormal = 6,
+        Bulk = 7,
+        BulkRoll = 8,
+        Durable = 9,
+        Edge = 10,
+        Express = 11,
+        General = 12,
+        GroupCase = 13,
+        LeftWound = 14,
+        Market = 15,
+        Mosaic = 16,
+        NORMAL = 17,
+        New = 18,
+        Normal = 19,
+        NotRoll = 20,
+        Pattern = 21,
+        QB = 22,
+        QuikePrototype = 23,
+        ReWorkSt = 24,
+        ReWorkTeeth = 25,
+        Recycle = 26,
+        Repair = 27,
+        Return = 28,
+        RightWound = 29,
+        Roll = 30,
+        SPR = 31,
+        SampleOrder = 32,
+        SingleVolume = 33,
+        Standard = 34,
+        SuperMarket = 35,
+        [Label("建筑垃圾再生使用")]
+        建筑垃圾再生使用 = 36,
+        [Label("抹灰_草地")]
+        抹灰_草地 = 37,
+    }
 }

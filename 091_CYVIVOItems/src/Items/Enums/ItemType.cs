@@ -60,5 +60,7 @@ namespace CYVIVO.Items
         /// </summary>
         [Label("商品")]
         商品 = 9,
+        // 调用方使用的值
+        Code = 10,
     }
 }

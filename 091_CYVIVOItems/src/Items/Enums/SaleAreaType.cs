@@ -19,5 +19,10 @@ namespace CYVIVO.Items.Items
         [Label("国外")]
         Export = 1,
         Abroad = 1, ENGLISH = 1,
+        // 调用方使用的值
+        /// <summary>同 Domestic</summary>
+        国内 = Domestic,
+        /// <summary>同 Export</summary>
+        国外 = Export,
     }
 }

@@ -19,7 +19,9 @@ namespace CYVIVO.MES.Instruments.Enum
         Plan = 2,
 
         [Label("拆除")]
-        Dismantle = 3
+        Dismantle = 3,
+        // 调用方使用的值
+        Enable = 4,
     }
 
 

@@ -32,6 +32,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using CYVIVO.MES.Processes;
 using CYVIVO.MES.Tools;
+using CYVIVO.Common;
 
 namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
 {

@@ -2,20 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.CommonEventArgs;
 using CYVIVO.Core.Lib;
 using CYVIVO.Core.Lib.Extent;
 using CYVIVO.Diagnostics;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Extensions;
-using CYVIVO.Domain.Service;
 using CYVIVO.Domain.Validation;
 using CYVIVO.LogData;
 using CYVIVO.MES.AbnormalRecords;
 using CYVIVO.MES.AdhesiveReportSeqs;
-using CYVIVO.MES.LawnWork;
 using CYVIVO.MES.LawnWorkReports;
-using CYVIVO.MES.LawnWorkStation;
 using CYVIVO.MES.ProductionNotes;
 
 namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes

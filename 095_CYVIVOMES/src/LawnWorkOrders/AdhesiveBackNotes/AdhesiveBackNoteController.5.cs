@@ -10,7 +10,6 @@ using CYVIVO.EventMessages.MES.DispatchTasks;
 using CYVIVO.MES.AbnormalRecords;
 using CYVIVO.MES.AdhesiveReportSeqs;
 using CYVIVO.MES.AdhesiveReportSeqs.Enum;
-using CYVIVO.MES.GluePatrolInspLoadItemInfo;
 using CYVIVO.MES.LawnWorkReports;
 using CYVIVO.MES.LawnWorkReports.ViewModels;
 using CYVIVO.MES.LoadingCollections;

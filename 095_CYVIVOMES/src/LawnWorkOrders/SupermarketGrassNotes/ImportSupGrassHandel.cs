@@ -16,6 +16,7 @@ using CYVIVO.MES.ProductionDesigns;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Services;
 using CYVIVO.Tech.Processs;
+using CYVIVO.Core.WorkOrders;
 
 namespace CYVIVO.MES.LawnWorkOrders.SupermarketGrassNotes
 {

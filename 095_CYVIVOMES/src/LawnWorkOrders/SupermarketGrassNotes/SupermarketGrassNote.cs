@@ -7,15 +7,9 @@ using CYVIVO.MetaModel;
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using System.ComponentModel.DataAnnotations;
-using CYVIVO.MES.Base;
-using CYVIVO.MES.Barcodes;
 using CYVIVO.MES.ProductionDesigns;
-using CYVIVO.MES.ProductionReports;
-using CYVIVO.MES.Uphs;
-using CYVIVO.MES.ProductBars;
 using CYVIVO.MES.LawnWorkOrders.Configs;
 using CYVIVO.Common.Configs;
-using CYVIVO.MES.GrassDesign;
 
 
 namespace CYVIVO.MES.LawnWorkOrders.SupermarketGrassNotes

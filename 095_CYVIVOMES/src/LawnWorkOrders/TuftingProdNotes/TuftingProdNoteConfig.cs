@@ -1,21 +1,8 @@
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Equipments;
-using CYVIVO.Equipments.Equipments;
 using CYVIVO.MES.ProductionDesigns;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.ProductionPlans;
-using CYVIVO.MES.ProductionRecords;
-using CYVIVO.MES.ProductionTracking.ProductionTrackings;
-using CYVIVO.MES.Productions.HistoryMachineModels;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.BackAdheWay;
-using CYVIVO.MetaModel.CTPType;
-using CYVIVO.MetaModel.DoubleSilk;
-using CYVIVO.WorkGroups;
-using CYVIVO.MES.LawnProds;
-using CYVIVO.MES.LawnSilkReceipts;
-using CYVIVO.MES.ProductionTrackings;
-using CYVIVO.MetaModel.Carriers;
 using CYVIVO.Tech;
 using CYVIVO.WMS;
 

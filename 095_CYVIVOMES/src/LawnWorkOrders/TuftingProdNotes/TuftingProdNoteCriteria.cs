@@ -1,15 +1,6 @@
-using CYVIVO.ESop.ESops;
-using CYVIVO.Items.Products;
-using CYVIVO.MES.ProductionBoms;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.WoProdNoteProductGroups;
-using CYVIVO.MES.WoTps;
-using CYVIVO.Resources.WorkShops;
-using CYVIVO.SO.SalesOrders;
 using CYVIVO.Tech;
-using CYVIVO.Tech.Processes;
 using System;
-using static CYVIVO.Domain.FilterCollection;
 
 namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
 {

@@ -27,7 +27,12 @@ namespace CYVIVO.MES.PrenatalPreparas.Enums
         YesNo = 5,
 
         [Label("选择")]
-        Choice = 6
+        Choice = 6,
+        // 调用方使用的值
+        DataTime = 7,
+        TemplatureChoice = 8,
+        TextType = 9,
+        ValueType = 10,
     }
     
     /// <summary>

@@ -66,7 +66,9 @@ namespace CYVIVO.MES.ProductionNotes.Enum
         /// 待主管审核
         /// </summary>
         [Label("待主管审核")]
-        ToBeAudit = 9
+        ToBeAudit = 9,
+        // 调用方使用的值
+        Open = 10,
     }
 
     /// <summary>
@@ -127,7 +129,10 @@ namespace CYVIVO.MES.ProductionNotes.Enum
         /// 已超期
         /// </summary>
         [Label("已超期")]
-        Overdued = 1
+        Overdued = 1,
+        // 调用方使用的值
+        No = 2,
+        Yes = 3,
     }
 
 
@@ -315,6 +320,11 @@ namespace CYVIVO.MES.ProductionNotes.Enum
         
         [Label("曲丝")]
         Curved = 1,
+        // 调用方使用的值
+        Circular = 2,
+        CurledSilk = 3,
+        Straight = 4,
+        straightFiber = 5,
     }
     /// <summary>
     /// 造粒备注：模头过滤网

@@ -4,6 +4,9 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Collections.Generic;
 using CYVIVO.Common;
+using CYVIVO.Core.Processs.Enums;
+using CYVIVO.Resources.WipResources;
+using CYVIVO.Tech.Processs;
 
 namespace CYVIVO.MES.ProductionNotes.ProductNoteShareMachines
 {
@@ -34,6 +37,25 @@ namespace CYVIVO.MES.ProductionNotes.ProductNoteShareMachines
                 .Select(p => p.MachineId)
                 .ToList(null, new EagerLoadOptions().LoadWith(ProductNoteShareMachine.MachineProperty))
                 .Select(p => p.Machine).AsEntityList();
+        }
+
+        /// <summary>
+        /// 背胶工序的产线（机台）选择：按编码、名称模糊匹配，分页
+        /// </summary>
+        /// <param name="criteria">查询条件</param>
+        public virtual EntityList<WipResource> GetBackGlueWipResourceList(BackGlueProcWipRescSelCriteria criteria)
+        {
+            var process = Query<Process>().Where(p => p.PrimaryName == ProcessNameEnum.BackGlue).FirstOrDefault();
+            if (process == null) return new EntityList<WipResource>();
+            var processId = process.Id;
+            var lineIds = Query<ProcessLine>().Where(p => p.ProcessId == processId).ToList().Select(p => p.LineId).Distinct().ToList();
+            if (lineIds.Count == 0) return new EntityList<WipResource>();
+            var query = Query<WipResource>().Where(p => lineIds.Contains(p.Id));
+            if (criteria.Code.IsNotEmpty()) query.Where(p => p.Code.Contains(criteria.Code));
+            if (criteria.Name.IsNotEmpty()) query.Where(p => p.Name.Contains(criteria.Name));
+            if (criteria.OrderInfoList != null && criteria.OrderInfoList.Count > 0) query.OrderBy(criteria.OrderInfoList);
+            else query.OrderBy(p => p.Code);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
     }
 }

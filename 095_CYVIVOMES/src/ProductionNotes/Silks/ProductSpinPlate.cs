@@ -4,7 +4,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.MES.ProductionNotes.Enum;
-using CYVIVO.MES.ProductionNotes.Silks.Controllers;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.ProductionNotes.Silks

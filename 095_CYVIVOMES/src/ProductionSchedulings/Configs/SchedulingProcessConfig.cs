@@ -1,14 +1,8 @@
 using CYVIVO.ZENNOTIA.BaseData.Andons;
-using CYVIVO.ZENNOTIA.BaseData.BasOrganizations;
-using CYVIVO.ZENNOTIA.BaseData.PcmsCommunicates;
-using CYVIVO.ZENNOTIA.ProductionOrders;
-using CYVIVO.ClientData;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.CSM.PO;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Negotiation.NegotiationMessages;
 using CYVIVO.ObjectModel;
 using System;
 using System.ComponentModel;

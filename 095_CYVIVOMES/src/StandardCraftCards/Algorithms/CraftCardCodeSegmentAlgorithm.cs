@@ -6,9 +6,7 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Core.Algorithms.Processs;
 using CYVIVO.Core.Configs;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Bindings;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MES.StandardCraftCards.Entities;
 using CYVIVO.Services;
 
 namespace CYVIVO.MES.StandardCraftCards.Algorithms

@@ -16,6 +16,9 @@ namespace CYVIVO.QMS.ApiModel.DataAnalysis
         [Label("年")]
         Year,
         [Label("日")]
-        Day
+        Day,
+        [Label("月内按日")]
+        DayInMonth
+
     }
 }

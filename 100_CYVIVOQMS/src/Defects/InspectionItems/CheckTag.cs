@@ -19,6 +19,21 @@ namespace CYVIVO.Defects.InspectionItems
         QuantitativeCheck = Quantitative, Measure = Quantitative, Measurable = Quantitative, Variables = Quantitative,
         Var = Quantitative, CheckValue = Quantitative, Numberic = Quantitative, IsQuantitative = Quantitative,
         // 打印时在抽样方案后接检验值列的项目（各单据打印写法不同）
-        Required = Quantitative, Materiality = Quantitative, CheckAQLRE = Quantitative,
+        Required = Quantitative, Materiality = Quantitative, CheckAQLRE = Quantitative, InspectionItem = Quantitative,
+        // 录入测试值的项目
+        UsualItem = Quantitative, Key = Quantitative, NeedChecked = Quantitative, CheckSchedule = Quantitative, Range = Quantitative,
+        Out = Quantitative, IndividualCheck = Quantitative, Quantity = Quantitative,
+        // 不录入测试值的项目
+        Text = Qualitative, Whether = Qualitative, GeneralParam = Qualitative, DefectItem = Qualitative, Macro = Qualitative,
+        Apearance = Qualitative, NeedNotChecked = Qualitative, Count = Qualitative, In = Qualitative, DetectBox = Qualitative,
+        NotInspect = Qualitative, Optional = Qualitative,
+
+        [Label("多点记录")]
+        MultiplePoints = 2,
+        [Label("重工项")]
+        CheckReMedial = 3,
+        [Label("变更日期")]
+        ChangeDate = 4,
+
     }
 }

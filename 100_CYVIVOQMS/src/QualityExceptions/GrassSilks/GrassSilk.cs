@@ -16,6 +16,8 @@ using CYVIVO.QMS.Processes;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.WipResources;
 using System;
+using Process = CYVIVO.QMS.Processes.Process;
+
 
 namespace CYVIVO.QMS.QualityExceptions.GrassSilks
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Base.Activities;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Modules;
 using CYVIVO.Reflection;

@@ -1,13 +1,9 @@
 using CYVIVO;
 using CYVIVO.Core;
 using CYVIVO.Domain;
-using CYVIVO.Extensions;
-using CYVIVO.Factory;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.SqlComponents;
-using CYVIVO.SqlDom;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Enums;
 using System;
@@ -16,7 +12,6 @@ using System.Web;
 using CYVIVO.Items;
 using CYVIVO.WMS;
 using CYVIVO.Recheck.Common.ItemRecheck;
-using ItemPropertySelector = CYVIVO.Items.ItemPropertySelector;
 
 namespace CYVIVO.ZalreFen.InfDataEntitys.Download
 {

@@ -1,6 +1,5 @@
 using
 System.Collections.Generic;
-using CYVIVO.Base;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 

@@ -437,7 +437,7 @@ namespace CYVIVO.ZalreFen.InfDataEntitys.Download{
 		{
 			// The id is read as a nullable ref id and cast to String, so a notice with no linked
 			// schedule gives null.
-			get { return (String)GetRefNullableId(PortalAsnScheduleInfIdProperty); }
+			get { return (String)GetRefNullableIdObject(PortalAsnScheduleInfIdProperty); }
 			set { SetRefNullableId(PortalAsnScheduleInfIdProperty, value); }
 		}
 		

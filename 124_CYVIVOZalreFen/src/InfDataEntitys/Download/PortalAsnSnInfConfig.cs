@@ -12,7 +12,7 @@ namespace CYVIVO.ZalreFen.InfDataEntitys.Download
         {
             this.Meta.MapTable("PORTAL_INF_ASN_SN").MapAllProperties();
             // Must run after MapTable so the phantom extension applies to the mapped meta.
-            CYVIVO.Core.GlobalSetting.Phantoms.EntityMetaPhantomExtension.EnablePhantoms(Meta);
+            EntityMetaPhantomExtension.EnablePhantoms(Meta);
         }
     }
 

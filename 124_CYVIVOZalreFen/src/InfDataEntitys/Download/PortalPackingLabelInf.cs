@@ -1,7 +1,6 @@
 using System;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Schema;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.ERPInterface.Common.InfDataEntitys.Download;

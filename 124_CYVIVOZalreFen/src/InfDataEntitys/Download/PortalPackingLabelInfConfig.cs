@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.Log;
 using CYVIVO.ERPInterface.Common.InfDataEntitys.Download;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
@@ -9,7 +8,6 @@ using CYVIVO.WMS.Receipt;
 using CYVIVO.EventMessages;
 using CYVIVO.WMS;
 using CYVIVO.Recheck.Common;
-using CYVIVO.Core.Utility;
 using System.Linq.Expressions;
 using CYVIVO.Resources;
 using CYVIVO.Items;

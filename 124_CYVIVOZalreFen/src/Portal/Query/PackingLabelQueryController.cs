@@ -5,6 +5,7 @@ using CYVIVO.Api;
 using CYVIVO.Core.Labels;
 using CYVIVO.Domain;
 using CYVIVO.WMS.Common;
+using CYVIVO.WMS.Labels;
 using CYVIVO.ZalreFen.Datas.PackingLabels;
 
 namespace CYVIVO.ZalreFen.Portal.Query

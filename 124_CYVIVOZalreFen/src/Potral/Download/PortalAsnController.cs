@@ -424,7 +424,7 @@ namespace CYVIVO.ZalreFen.Potral.Download
             loadPotions.LoadWith(PortalAsnInf.PortalAsnSnInfListProperty);
             loadPotions.LoadWith(PortalAsnInf.PortalAsnScheduleInfProperty);
             var param = Query<PortalAsnInf>()
-                .Where(x => x.State == EntityState.New || x.State == EntityState.Failed)
+                .Where(x => x.State == ProcessState.New || x.State == ProcessState.Failed)
                 .OrderBy(x => x.LastUpdateDate).ToList(new PagingInfo(1, 1000), loadPotions);
 
             return SaveAsnAndUpdateStates(param.ToList(), IsPotal);

@@ -1,6 +1,5 @@
 using CYVIVO.Common.Schdules;
 using CYVIVO.ERPInterface.Common.Datas;
-using CYVIVO.Forms;
 using CYVIVO.Services;
 using CYVIVO.Threading;
 using CYVIVO.ZalreFen.InfDataEntitys;
@@ -38,7 +37,7 @@ namespace CYVIVO.ZalreFen.Job.Portal.Download.Items
 
                 // A null IsPotal is passed when there is no parameter, and the controller decides
                 // what null means.
-                var result = AppRuntime.Service.Resolve<PortalPOController>().DownloadPortalPOInfToBusiness(isPotal: p?.IsPotal);
+                var result = AppRuntime.Service.Resolve<PortalPOController>().DownloadPortalPOInfToBusiness(IsPortal: p?.IsPotal);
                 this.AddLog(result);
             }
         }

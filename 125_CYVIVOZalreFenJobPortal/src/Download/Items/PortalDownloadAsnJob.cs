@@ -1,6 +1,5 @@
 using CYVIVO.Common.Schdules;
 using CYVIVO.ERPInterface.Common.Datas;
-using CYVIVO.Forms;
 using CYVIVO.Services;
 using CYVIVO.Threading;
 using CYVIVO.ZalreFen.InfDataEntitys;
@@ -39,7 +38,7 @@ namespace CYVIVO.ZalreFen.Job.Portal.Download.Items
 
                 // IsPotal is passed as nullable, so with no parameter the controller gets null,
                 // not false.
-                var result = AppRuntime.Service.Resolve<PortalAsnController>().DownloadPortalAsnInfToBusiness(isPotal: p?.IsPotal);
+                var result = AppRuntime.Service.Resolve<PortalAsnController>().DownloadPortalAsnInfToBusiness(IsPotal: p?.IsPotal);
                 this.AddLog(result);
             }
         }

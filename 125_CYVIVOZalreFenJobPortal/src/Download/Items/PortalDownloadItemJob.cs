@@ -2,7 +2,6 @@ using CYVIVO.Common.Schdules;
 using CYVIVO.ZalreFen.InfDataEntitys;
 using CYVIVO.ZalreFen.InfDataEntitys.Download;
 using CYVIVO.ZalreFen.Potral.Download.Items;
-using CYVIVO.Forms;
 using CYVIVO.ZalreFen.Job.Portal.Common;
 using CYVIVO.Threading;
 using CYVIVO.Services;

@@ -14,5 +14,10 @@ namespace CYVIVO
         /// 从应用的服务容器解析服务或控制器（同 Service&lt;T&gt;()）
         /// </summary>
         public static T GetService<T>(this object me) => AppRuntime.Service.Resolve<T>();
+
+        /// <summary>
+        /// 从应用的服务容器解析服务或控制器（同 Service&lt;T&gt;()）
+        /// </summary>
+        public static T Resolve<T>(this object me) => AppRuntime.Service.Resolve<T>();
     }
 }

@@ -17,5 +17,8 @@ namespace System.Linq
         /// </summary>
         public static string Join<T>(this IEnumerable<T> values, string separator = ",")
             => values == null ? string.Empty : string.Join(separator, values);
+
+        /// <summary>同 Join</summary>
+        public static string JoinToString<T>(this IEnumerable<T> values, string separator = ",") => values.Join(separator);
     }
 }

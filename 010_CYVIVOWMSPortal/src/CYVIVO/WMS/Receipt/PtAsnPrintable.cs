@@ -1,5 +1,4 @@
 using CYVIVO.Common;
-using CYVIVO.Common.Assistants;
 using CYVIVO.Common.Prints;
 using CYVIVO.Common.Users;
 using CYVIVO.Core.Items;
@@ -15,6 +14,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using CYVIVO.Services;
+using CYVIVO.WMS.Interfaces;
 
 namespace CYVIVO.WMS.Receipt
 {

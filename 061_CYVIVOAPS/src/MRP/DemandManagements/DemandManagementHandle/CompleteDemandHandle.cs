@@ -71,7 +71,7 @@ namespace CYVIVO.APS.MRP.DemandManagements.DemandManagementHandle
 
                 if (count > 0)
                 {
-                    throw new Validation.ValidationException("需求管理[{0}]组成数据包含非录入状态。".L10nFormat(this.DemandManagementDic[key].Code));
+                    throw new Domain.Validation.ValidationException("需求管理[{0}]组成数据包含非录入状态。".L10nFormat(this.DemandManagementDic[key].Code));
                 }
             }
         }

@@ -6,6 +6,7 @@ using CYVIVO.ZalreFen.Datas;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using StorageLocationData = CYVIVO.ZalreFen.Datas.StorageLocationData;
 
 namespace CYVIVO.ZalreFen.Portal.Download.WareHouses
 {

@@ -23,6 +23,7 @@ using CYVIVO.Packages.Packages;
 using CYVIVO.WMS;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Receipt.Labels;
+using CYVIVO.WMS.Labels;
 using CYVIVO.ZalreFen.Datas.PackingLabels;
 using CYVIVO.ZalreFen.InfDataEntitys.Download;
 using CYVIVO.Core.Common;

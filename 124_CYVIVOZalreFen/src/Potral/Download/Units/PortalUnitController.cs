@@ -7,6 +7,7 @@ using CYVIVO.ERPInterface.Common.Datas;
 using CYVIVO.ERPInterface.Common.Helper;
 using CYVIVO.Items;
 using CYVIVO.ZalreFen.Datas;
+using UnitData = CYVIVO.ZalreFen.Datas.UnitData;
 
 namespace CYVIVO.ZalreFen.Potral.Download.Units
 {
@@ -56,7 +57,7 @@ namespace CYVIVO.ZalreFen.Potral.Download.Units
 					item.Code = data.Code;
 					item.Name = data.Name;
 					item.Type = data.Type;
-					item.Precision = data.Precision;
+					item.Precision = data.Precision ?? item.Precision;
 					RepositoryFactory.Save(item);
 					result.SuccessCount++;
 				}

@@ -594,9 +594,17 @@ namespace CYVIVO.Domain
         /// <summary>
         /// 视图属性：沿引用路径读取值。
         /// </summary>
-        public static Property<TProperty> RegisterView<TProperty>(Expression<Func<TEntity, TProperty>> propertyExp, Expression<Func<TEntity, object>> viewPath)
+        public static Property<TProperty> RegisterView<TProperty>(Expression<Func<TEntity, TProperty>> propertyExp, Expression<Func<TEntity, object>> inputStream)
         {
-            return Add(new ViewProperty<TProperty>(typeof(TEntity), NameOf(propertyExp), viewPath));
+            return Add(new ViewProperty<TProperty>(typeof(TEntity), NameOf(propertyExp), inputStream));
+        }
+
+        /// <summary>
+        /// 视图属性，并写明路径所指的实体类型（路径本身已定出该类型，读取只按路径）。
+        /// </summary>
+        public static Property<TProperty> RegisterView<TProperty>(Expression<Func<TEntity, TProperty>> propertyExp, Expression<Func<TEntity, object>> inputStream, Type viewEntityType)
+        {
+            return RegisterView(propertyExp, inputStream);
         }
 
         #endregion
@@ -609,20 +617,20 @@ namespace CYVIVO.Domain
             return Add(new RefIdProperty(typeof(TEntity), typeof(TEntity), NameOf(propertyExp), type, keyType ?? (Nullable.GetUnderlyingType(type) ?? type), referenceType, false));
         }
 
-        public static IRefIdProperty RegisterRefId<TKey>(Expression<Func<TEntity, TKey?>> propertyExp, ReferenceType referenceType = ReferenceType.Normal)
+        public static IRefIdProperty RegisterRefId<TKey>(Expression<Func<TEntity, TKey?>> getExpression, ReferenceType referenceType = ReferenceType.Normal)
             where TKey : struct
         {
-            return RefId(propertyExp, typeof(TKey), referenceType);
+            return RefId(getExpression, typeof(TKey), referenceType);
         }
 
-        public static IRefIdProperty RegisterRefId<TKey>(Expression<Func<TEntity, TKey>> propertyExp, ReferenceType referenceType = ReferenceType.Normal)
+        public static IRefIdProperty RegisterRefId<TKey>(Expression<Func<TEntity, TKey>> getExpression, ReferenceType referenceType = ReferenceType.Normal)
         {
-            return RefId(propertyExp, null, referenceType);
+            return RefId(getExpression, null, referenceType);
         }
 
-        public static IRefIdProperty RegisterRefId(Expression<Func<TEntity, object>> propertyExp, ReferenceType referenceType = ReferenceType.Normal)
+        public static IRefIdProperty RegisterRefId(Expression<Func<TEntity, object>> getExpression, ReferenceType referenceType = ReferenceType.Normal)
         {
-            return RefId(propertyExp, null, referenceType);
+            return RefId(getExpression, null, referenceType);
         }
 
         public static RefEntityProperty<TRefEntity> RegisterRef<TRefEntity>(Expression<Func<TEntity, TRefEntity>> propertyExp, IRefIdProperty refIdProperty)

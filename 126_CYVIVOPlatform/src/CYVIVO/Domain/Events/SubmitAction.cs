@@ -20,12 +20,18 @@ namespace CYVIVO.Domain
         /// </summary>
         Delete = 3,
 
-        // 调用方使用的同义名：与上面三个值相同（只收含义唯一的名字）
+        // 调用方使用的同义名：与上面三个值相同
         /// <summary>同 Insert</summary>
         Create = Insert, Add = Insert, Inserted = Insert, Insertion = Insert, InsertSaved = Insert,
         /// <summary>同 Update</summary>
         Modify = Update, Modified = Update, Edit = Update, Change = Update, UpdateSaved = Update,
         /// <summary>同 Delete</summary>
         Deleted = Delete, Deletion = Delete, PersistentRemove = Delete,
+
+        // 调用方的"持久化"（首次保存，与 PersistentRemove 相对）同 Insert；"保存"（已有实体再次保存）同 Update
+        /// <summary>同 Insert</summary>
+        Persist = Insert, Persistent = Insert, Persisted = Insert,
+        /// <summary>同 Update</summary>
+        Save = Update, Saved = Update, Saving = Update, Submit = Update, PreCheck = Update,
     }
 }

@@ -34,6 +34,8 @@ namespace CYVIVO.Domain
     {
         IEntityQueryer<T> Where(Expression<Func<T, bool>> predicate);
         IEntityQueryer<T> Where<TJoin>(Expression<Func<T, TJoin, bool>> predicate) where TJoin : Entity;
+        /// <summary>按类型指定的表（主表或已连接的表）的条件</summary>
+        IEntityQueryer<T> Where<TTable>(Expression<Func<TTable, bool>> predicate) where TTable : Entity;
         IEntityQueryer<T> WhereIf(bool condition, Expression<Func<T, bool>> predicate);
         IEntityQueryer<T> WhereIf<TJoin>(bool condition, Expression<Func<T, TJoin, bool>> predicate) where TJoin : Entity;
         IEntityQueryer<T> OrderBy<TKey>(Expression<Func<T, TKey>> key);
@@ -120,6 +122,11 @@ namespace CYVIVO.Domain
 
         public IEntityQueryer<T> Where(Expression<Func<T, bool>> predicate) { if (predicate != null) Query.AddWhere(predicate); return this; }
         public IEntityQueryer<T> Where<TJoin>(Expression<Func<T, TJoin, bool>> predicate) where TJoin : Entity { Query.AddWhere(predicate, typeof(TJoin)); return this; }
+        public IEntityQueryer<T> Where<TTable>(Expression<Func<TTable, bool>> predicate) where TTable : Entity
+        {
+            Query.AddWhere(predicate, new[] { typeof(TTable) == typeof(T) ? Query.Main : Query.TablesByTypes(typeof(TTable))[1] });
+            return this;
+        }
         public IEntityQueryer<T> WhereIf(bool condition, Expression<Func<T, bool>> predicate) => condition ? this.Where(predicate) : this;
         public IEntityQueryer<T> WhereIf<TJoin>(bool condition, Expression<Func<T, TJoin, bool>> predicate) where TJoin : Entity => condition ? this.Where(predicate) : this;
         public IEntityQueryer<T> OrderBy<TKey>(Expression<Func<T, TKey>> key) { Query.AddOrderBy(key, ListSortDirection.Ascending); return this; }

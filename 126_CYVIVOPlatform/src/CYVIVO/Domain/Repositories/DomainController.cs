@@ -43,6 +43,9 @@ namespace CYVIVO
         /// <summary>实体查询；viewDb 为真时表示可以读只读库（本平台只有一个库，同 Query）</summary>
         protected virtual IEntityQueryer<T> Query<T>(bool viewDb) where T : Entity => RepositoryFactory.Query<T>();
 
+        /// <summary>查询的条数</summary>
+        protected int Count<T>(IEntityQueryer<T> query) where T : Entity => query.Count();
+
         /// <summary>从服务容器解析服务或控制器</summary>
         protected virtual T Resolve<T>() => AppRuntime.Service.Resolve<T>();
 

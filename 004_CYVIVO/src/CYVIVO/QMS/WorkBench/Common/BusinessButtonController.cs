@@ -3,16 +3,14 @@ using System.Linq;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
-using CYVIVO.Core.Internationalization;
-using CYVIVO.EventMessages.Exceptions;
 using System.Data;
 using CYVIVO.Common;
 using CYVIVO.Data.Transaction;
 using CYVIVO.WorkBenchCommon.Workbench.Tasks;
+using TaskStatus = CYVIVO.WorkBenchCommon.Workbench.Tasks.TaskStatus;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.WorkBench;
-using CYVIVO.IQC.IqcSamples;
 using CYVIVO.QMS.Common;
 using CYVIVO.IQC.IqcBills;
 

@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Serialization;
 using CYVIVO.EventMessages;
 using CYVIVO.IQC.Reports;
 

@@ -5,7 +5,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Serialization;
 
 namespace CYVIVO.QMS.WorkBench.Common
 {

@@ -2,7 +2,6 @@ using CYVIVO.Common;
 using CYVIVO.Core;
 using CYVIVO.ERPInterface.K3.Common.KindeeTrancefer;
 using CYVIVO.ERPInterface.K3.Enums;
-using CYVIVO.ERPInterface.K3.Interface;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.Inventory.Transactions;
@@ -14,9 +13,10 @@ using CYVIVO.WMS.Shipment;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.WMS.Warehouses.Receipt;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
+using ShippingOrderParams = CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
+using CYVIVO.Warehouses;
 
 namespace CYVIVO.WMS.Receipt.Receipt.Service.UploadErp.MaterialReturn
 {

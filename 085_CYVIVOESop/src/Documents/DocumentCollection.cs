@@ -1,0 +1,55 @@
+using System;
+using CYVIVO.Core.Common;
+using CYVIVO.Domain;
+using CYVIVO.ManagedProperty;
+using CYVIVO.MetaModel;
+using CYVIVO.ObjectModel;
+
+namespace CYVIVO.ESop.Documents
+{
+    /// <summary>
+    /// 文档集合：ESop 文档按集合归类，集合下挂适用客户
+    /// </summary>
+    [Serializable]
+    [RootEntity]
+    [DisplayMember("Name")]
+    [Label("文档集合")]
+    public class DocumentCollection : DataEntity
+    {
+        /// <summary>
+        /// 名称
+        /// </summary>
+        [Label("名称")]
+        public static readonly Property<string> NameProperty = P<DocumentCollection>.Register(e => e.Name);
+        public string Name { get => GetProperty(NameProperty); set => SetProperty(NameProperty, value); }
+
+        /// <summary>
+        /// 适用客户
+        /// </summary>
+        public static readonly ListProperty<EntityList<DocCustomer>> DocCustomerListProperty = P<DocumentCollection>.RegisterList(e => e.DocCustomerList);
+        public EntityList<DocCustomer> DocCustomerList => GetLazyList(DocCustomerListProperty);
+    }
+
+    internal class DocumentCollectionConfig : EntityConfig<DocumentCollection>
+    {
+        protected override void ConfigMeta()
+        {
+            Meta.MapTable("DOC_COLLECTION").MapAllProperties();
+            Meta.EnablePhantoms();
+        }
+    }
+
+    /// <summary>
+    /// 文档集合控制器
+    /// </summary>
+    public class DocumentCollectionController : DomainController
+    {
+        /// <summary>
+        /// ESop 文件存放的根目录（相对附件存储），取设置 "ESop.Dir"，默认 "ESop"
+        /// </summary>
+        public virtual string GetESopDir()
+        {
+            return AppConfiguration.GetConfig<string>("ESop.Dir", "ESop");
+        }
+    }
+}

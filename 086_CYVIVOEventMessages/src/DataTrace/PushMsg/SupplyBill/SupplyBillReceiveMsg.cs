@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+using CYVIVO.DataSync;
+
+namespace CYVIVO.EventMessages.DataTrace.PushMsg.SupplyBill
+{
+    /// <summary>
+    /// 补料单签收的推送消息
+    /// </summary>
+    [Serializable]
+    public class SupplyBillReceiveMsg : DataSyncMsgBase
+    {
+        /// <summary>
+        /// 工单Id
+        /// </summary>
+        public double WorkOrderId { get; set; }
+
+        /// <summary>
+        /// 补料单Id
+        /// </summary>
+        public double SupplyBillId { get; set; }
+
+        /// <summary>
+        /// 签收人Id
+        /// </summary>
+        public double ReceiveBy { get; set; }
+    }
+}
