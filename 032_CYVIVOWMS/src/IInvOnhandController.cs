@@ -19,7 +19,6 @@ using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Common;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.WMS.Inventory;
-using CYVIVO.Core.PublicLabels;
 
 namespace CYVIVO.WMS
 {

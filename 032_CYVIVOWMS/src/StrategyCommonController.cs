@@ -22,7 +22,7 @@ namespace CYVIVO.WMS
         /// <param name="ordertype"></param>
         /// <param name="customerId"></param>
         /// <returns></returns>
-        public virtual AssignRule GetEnabelAssignRuleData(double itemId, double? warehouseId, OrderType? ordertype, double? customerId)
+        public virtual AssignRule GetEnabelAssignRuleData(double itemId, double? warehouseId, OrderType? ordertype, double? customerId = null)
         {
             // The rule is chosen in this order: the rule on the item's in/out limit if it is
             // enabled, then the first filtered rule, then the rule GetAssignRuleData returns for
@@ -61,7 +61,7 @@ namespace CYVIVO.WMS
         /// <param name="ordertype"></param>
         /// <param name="customerId"></param>
         /// <returns></returns>
-        public virtual TurnOverRule GetEnabelTurnOverRuleData(double itemId, double? warehouseId, OrderType? ordertype, double? customerId)
+        public virtual TurnOverRule GetEnabelTurnOverRuleData(double itemId, double? warehouseId, OrderType? ordertype, double? customerId = null)
         {
             // The order is the same as for the putaway rule: the enabled limit rule, then the
             // first filtered rule, then the rule looked up with an empty code.

@@ -1,20 +1,10 @@
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Configs.SystemConfigs;
-using CYVIVO.Common.DockingPanel;
 using CYVIVO.Domain;
-using CYVIVO.Locator;
 using CYVIVO.Modules;
 using CYVIVO.MSA.Common;
-using CYVIVO.MSA.ExtendAnalysis;
 using CYVIVO.MSA.GrrAnalysis;
 using CYVIVO.MSA.Plans;
 using CYVIVO.MSA.StabilityAnalysis;
-using CYVIVO.Presentation;
-using CYVIVO.Presentation.NavigationBar;
-using CYVIVO.Presentation.Resources;
-using CYVIVO.ReportPolicy;
-using CYVIVO.UI.Common.NavigationBar;
-using CYVIVO.UI.Common.Resources;
 using CustomPermission = CYVIVO.Common.CustomPermission;
 
 namespace CYVIVO.MSA

@@ -56,7 +56,6 @@ using CYVIVO.Util;
 using CYVIVO.ERPInterface.Functions.Commom;
 using CYVIVO.ERPInterface.Functions.StorageIcqc;
 using CYVIVO.FeiShuTransder;
-using CYVIVO.RBAC.Query;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -12,6 +12,17 @@ namespace CYVIVO.WMS.Receipt
     [Label("ASN送货明细")]
     public class AsnDeliveryDetailViewModel : AsnDeliveryDetailViewModelBase
     {
+        [Label("ASN单Id")]
+        public static readonly Property<double> AsnIdProperty = P<AsnDeliveryDetailViewModel>.Register(e => e.AsnId);
+        /// <summary>
+        /// ASN单Id
+        /// </summary>
+        public double AsnId
+        {
+            get { return this.GetProperty(AsnIdProperty); }
+            set { this.SetProperty(AsnIdProperty, value); }
+        }
+
         [Label("ASN状态")]
         public static readonly Property<AsnState> AsnStateProperty = P<AsnDeliveryDetailViewModel>.Register(e => e.AsnState);
         /// <summary>

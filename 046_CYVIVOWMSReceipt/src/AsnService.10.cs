@@ -46,7 +46,6 @@ using System.ComponentModel.DataAnnotations;
 using CYVIVO.EventMessages.Dock;
 using ValidationException = CYVIVO.Domain.Validation.ValidationException;
 using CYVIVO.QMS.Standards;
-using CYVIVO.ERPInterface.Common.Datas.ErpInfoDatas;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -35,7 +35,6 @@ using CYVIVO.DataSync.Objects;
 using System.Dynamic;
 using CYVIVO.Items;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.ERPInterface.Common.Datas.ErpInfoDatas;
 
 
 namespace CYVIVO.WMS.Receipt

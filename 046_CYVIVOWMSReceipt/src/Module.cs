@@ -28,7 +28,6 @@ using CYVIVO.EventMessages.WMS.IqcPick;
 using CYVIVO.EventMessages.WMS.Inventory;
 using CYVIVO.WMS.Receipt.Receipt;
 using CYVIVO.Domain.Query;
-using CYVIVO.EventMessages.WMS.Labels;
 
 namespace CYVIVO.WMS.Receipt
 {

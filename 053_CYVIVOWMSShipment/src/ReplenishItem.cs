@@ -9,7 +9,6 @@ using CYVIVO.Resources;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
 using System;
-using static CYVIVO.WMS.Replenish.ReplenishConstParam;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
 

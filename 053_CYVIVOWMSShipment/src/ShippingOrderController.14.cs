@@ -21,7 +21,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using static CYVIVO.EventMessages.EventMessage.ShippingOrderExecuteResult;
 using Query = CYVIVO.Domain.Query;
 using Queryable = System.Linq.Queryable;
 

@@ -19,7 +19,7 @@ using CYVIVO.Core.Enums;
 using CYVIVO.MES.OutSourceStocks;
 using CYVIVO.MES.OutSourceReturnBills;
 using CYVIVO.LES.MaterialReceives;
-using CYVIVO.WMS.Shipment.Shipment.WorkFeedSO;
+using ReceiveState = CYVIVO.LES.StockOrders.ReceiveState;
 
 namespace CYVIVO.WMS.Shipment
 {

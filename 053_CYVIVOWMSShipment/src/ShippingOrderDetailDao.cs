@@ -23,6 +23,7 @@ using CYVIVO.WMS.Shipment.Shipment.WorkFeedSO;
 using CYVIVO.CSM.Customers;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Common.Configs;
+using ReceiveState = CYVIVO.WMS.Shipment.Shipment.WorkFeedSO.ReceiveState;
 
 #endregion
 

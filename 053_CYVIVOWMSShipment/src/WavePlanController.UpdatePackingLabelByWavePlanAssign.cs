@@ -23,7 +23,7 @@ namespace CYVIVO.WMS.Shipment
 		/// <param name="assignList"></param>
 		/// <param name="type">类型0目标库位和容器,1原库位容器</param>
 		public virtual void UpdatePackingLabelByWavePlanAssign(List<WavePlanAssign> assignList,
-			int type)
+			int type = 0)
 		{
 			var labelSnService = AppRuntime.Service.Resolve<PackingLabelSnService>();
 			double? storageLocationId = null;

@@ -118,6 +118,11 @@ namespace CYVIVO.WMS.Shipment
             return Query<WavePlanAssign>().Where(p => detailIds.Contains(p.WavePlanDetailId)).OrderBy(orderInfos).ToList(pageinfo, new EagerLoadOptions().LoadWithViewProperty());
         }
 
+        public virtual EntityList<WavePlanAssign> GetWavePlanAssigns(List<double> detailIds)
+        {
+            return Query<WavePlanAssign>().Where(p => detailIds.Contains(p.WavePlanDetailId)).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
         public virtual EntityList<WavePlanAssign> GetWavePlanAssigns(double detailId, EagerLoadOptions elo = null)
         {
             return Query<WavePlanAssign>().Where(p => p.WavePlanDetailId == detailId).ToList(null, elo);

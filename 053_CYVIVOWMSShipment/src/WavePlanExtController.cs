@@ -10,6 +10,7 @@ namespace CYVIVO.WMS.Shipment
     using CYVIVO.Services;
     using System.Collections.Generic;
     using CYVIVO.Domain;
+    using OrderType = CYVIVO.Core.Enums.OrderType;
     using CYVIVO.Data;
     using CYVIVO.Data.Transaction;
     using System.Data;

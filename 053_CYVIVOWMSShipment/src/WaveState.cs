@@ -56,6 +56,16 @@ namespace CYVIVO.WMS.Shipment
 		/// 部分分配
 		/// </summary>
 		[Label("部分分配")]
-        PartAllot = 9
+        PartAllot = 9,
+        /// <summary>
+		/// 外部计划
+		/// </summary>
+		[Label("外部计划")]
+        OutPlaned = 10,
+        /// <summary>
+		/// 取消
+		/// </summary>
+		[Label("取消")]
+        Cancel = 11
     }
 }

@@ -265,6 +265,13 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs {
 		[Category("CriteriaEntity")]
 		[Label("已完成")]
 		Finished = 60,
+		// 调用方的别名
+		Initial = ToDispatch, UnAssign = ToDispatch, Created = ToDispatch, Waitting = ToDispatch,
+		Open = Dispatching, Prepared = Dispatching,
+		WorkPrepare = Dispatched,
+		Hold = Pause, Closing = Pause,
+		Close = Closed,
+		Completed = Finished, Transfered = Finished,
 	}
 
 	/// <summary>
@@ -290,5 +297,7 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs {
 		/// </summary>
 		[Label("合并行")]
 		MergeRows = 2,
+		// 调用方的别名
+		None = Normal, UnMerged = Normal,
 	}
 }

@@ -104,7 +104,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
         /// Same data as GetArrangeLoading, returned as a gzip-compressed string to shrink the
         /// transfer.
         /// </summary>
-        public virtual string GetZipArrangeLoading(List<double> resIds, DateTime startTime, DateTime endTime, PagingInfo pagInfo)
+        public virtual string GetZipArrangeLoading(List<double> resIds, DateTime startTime, DateTime endTime, PagingInfo pagInfo = null)
         {
             var aplDatas = GetArrangeLoading(resIds, startTime, endTime, pagInfo);
             var desData = aplDatas.GZipCompressString();
@@ -143,7 +143,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             return aplDatas;
         }
 
-        public virtual string GetZipArrangePoLoading(List<double> resIds, DateTime startTime, DateTime endTime, PagingInfo pagInfo)
+        public virtual string GetZipArrangePoLoading(List<double> resIds, DateTime startTime, DateTime endTime, PagingInfo pagInfo = null)
         {
             var aplDatas = this.GetArrangePoLoading(resIds, startTime, endTime, pagInfo);
             var desData = aplDatas.GZipCompressString();
@@ -209,7 +209,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             return aplDatas;
         }
 
-        public virtual string GetZipUnArrangeLoading(List<double> facotryIds, DateTime startTime, DateTime endTime, PagingInfo pageInfo)
+        public virtual string GetZipUnArrangeLoading(List<double> facotryIds, DateTime startTime, DateTime endTime, PagingInfo pageInfo = null)
         {
             var aplDatas = this.GetUnArrangeLoading(facotryIds, startTime, endTime, pageInfo);
             var desData = aplDatas.GZipCompressString();
@@ -247,7 +247,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             return aplDatas;
         }
 
-        public virtual string GetZipUnArrangePoLoading(List<double> facotryIds, DateTime startTime, DateTime endTime, PagingInfo pageInfo)
+        public virtual string GetZipUnArrangePoLoading(List<double> facotryIds, DateTime startTime, DateTime endTime, PagingInfo pageInfo = null)
         {
             var aplDatas = this.GetUnArrangePoLoading(facotryIds, startTime, endTime, pageInfo);
             var desData = aplDatas.GZipCompressString();

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using CYVIVO.DDD.Repository;
-using CYVIVO.CSM.ProductOrders;
 using CYVIVO.Items.Items;
 using CYVIVO.APS.AdvancePlan;
 using CYVIVO.APS.Scheduling;
@@ -47,7 +45,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             // SplitContains runs the query once per batch of ids so a large id list never goes
             // into a single Contains filter; the results of the batches are combined into one
             // list.
-            return Core.Common.DataProcessEx.SplitContains(ids, (tmpIds) =>
+            return CYVIVO.DataProcessEx.SplitContains(ids, (tmpIds) =>
             {
                 // Projects to an anonymous shape and maps it by matching property names onto
                 // LoadingDetailInfo, so a renamed property here silently stays at its default.

@@ -8,6 +8,7 @@ using CYVIVO.Resources.ProcessTechTypes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using OperateType = CYVIVO.APS.Common.Schedulings.DBOperateType;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations
 {

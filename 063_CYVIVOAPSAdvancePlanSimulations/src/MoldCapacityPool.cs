@@ -54,7 +54,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             DicStrategy = subResStrategys.ToDictionary(x => x.Id);
 
             //關聯模具
-            DicSubRes = AppRuntime.Service.Resolve<SubResourceController>().GetSubResources().ToDictionary(p => p.Id);
+            DicSubRes = AppRuntime.Service.Resolve<SubResourceController>().GetSubResources(ids: null).ToDictionary(p => p.Id);
 
             // Both loads below use data filled in above; LoadDicItemSubResource reads DicSubRes,
             // so it must run after the sub-resources are loaded.

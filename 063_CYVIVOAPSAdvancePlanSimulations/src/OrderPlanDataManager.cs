@@ -2,7 +2,6 @@ using CYVIVO.APS.AdvancePlan.Simulations.OrderPlans;
 using CYVIVO.APS.AdvancePlan.Simulations.Pool;
 using CYVIVO.APS.Common.AdvancePlans;
 using CYVIVO.APS.Common.Facilitys;
-using CYVIVO.APS.Common.ProcessOrders;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;
@@ -12,6 +11,7 @@ using CYVIVO.Resources.ProcessTechs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ScheduleOperateTypes = CYVIVO.APS.Common.Schedulings.DBOperateType;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations
 {

@@ -17,8 +17,8 @@ using CYVIVO.APS.Kitting.KittingProjects; namespace CYVIVO.APS.Kitting.MrpAssign
                 .HasIndex();
 
             // Details are excluded from data sync and phantom (soft-delete) handling.
-            this.Meta.DisableDataSync()
-                .DisablePhantoms();
+            this.Meta.DisableDataSync();
+            this.Meta.DisablePhantoms();
         }
     }
 }

@@ -1,7 +1,4 @@
-using Reusable.Extensions;
 using CYVIVO.APS.Common.Calendars;
-using CYVIVO.APS.Common.Core;
-using CYVIVO.APS.Common.CriteriaProcessing;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.SpecialTimes;
 using CYVIVO.Services;

@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Reusable.Extensions;
-using CYVIVO.APS.Common.Core;
 using CYVIVO.EventMessages.APS.PlanTasks;
-using CYVIVO.APS.Common.SamManagement;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.Items;
-using CYVIVO.DependencyInjection;
-using CYVIVO.APS.Common.CriteriaProcessing;
 using CYVIVO.APS.Common.Schedulings;
 
 namespace CYVIVO.APS.Simulations

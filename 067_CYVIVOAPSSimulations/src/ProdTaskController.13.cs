@@ -1,30 +1,18 @@
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Common.Types;
-using CYVIVO.APS.DbHelpers;
-using CYVIVO.APS.Facilitys;
-using CYVIVO.APS.MaterialRequests;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.ProcessTechOrders;
-using CYVIVO.APS.Public;
-using CYVIVO.APS.QualitzSimulations;
 using CYVIVO.APS.Scheduling;
 using CYVIVO.APS.Scheduling.PlanTasks;
-using CYVIVO.APS.Scheduling.PlanTasks.Evaluations;
-using CYVIVO.APS.Schedulings;
-using CYVIVO.Core.DbTasks;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages.Release;
 using CYVIVO.Items;
-using CYVIVO.Resources.Facilitys;
 using CYVIVO.Services;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Transactions;
-using static CYVIVO.APS.AppConfigurations.AppConfigurationManager.TaskChangeConfig;
-using static CYVIVO.APS.Simulations.Sim;
 
 namespace CYVIVO.APS.Simulations
 {
@@ -215,7 +203,7 @@ namespace CYVIVO.APS.Simulations
             PlanReleaseData planData = new PlanReleaseData();
             // Customer is left unset when there is no customer dictionary or the customer id is
             // unknown.
-            if (DicCustomer != null && DicCustomer.TryGetValue(detail.CustomerId, out var customer))
+            if (Sim.DicCustomer != null && Sim.DicCustomer.TryGetValue(detail.CustomerId, out var customer))
                 planData.Customer = customer.Code;
 
             // Item text is "Name[Code]" and is only set when both name and code are non-empty,

@@ -1,16 +1,11 @@
 using CYVIVO;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Schedulings.ProdTasks;
 using CYVIVO.APS.Scheduling.PlanTasks;
-using CYVIVO.APS.SubResources.Daos;
 using CYVIVO.APS.SubResources.ViewModel;
 using CYVIVO.Core.Logs;
 using CYVIVO.Data;
-using CYVIVO.Data.Criterias;
-using CYVIVO.Data.Criterias.Expressions;
 using CYVIVO.EventMessages.APS;
 using CYVIVO.EventMessages.APS.PlanTasks;
-using CYVIVO.EventMessages.APS.Stocks;
 using System;
 
 namespace CYVIVO.APS.Simulations

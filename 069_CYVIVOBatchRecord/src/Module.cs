@@ -7,7 +7,7 @@ namespace CYVIVO.BatchRecord
     /// </summary>
     public class Module : DomainModule
     {
-        public override void Initialize(Domain.IApp app)
+        public override void Initialize(IApp app)
         {
            
         }

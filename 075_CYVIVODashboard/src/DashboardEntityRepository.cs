@@ -10,5 +10,9 @@ namespace CYVIVO.Dashboard
 	[DataProvider(typeof(DashboardEntityDataProvider))]
 	public class DashboardEntityRepository<T>: EntityRepository<T> where T: Entity
 	{
+		/// <summary>
+		/// 把新实体的行写入数据库
+		/// </summary>
+		public virtual void InsertToPersistence(Entity data) => this.Insert(data);
 	}
 }

@@ -62,7 +62,7 @@ namespace CYVIVO.Items
         InputGrassSwitching = 11,
         InputTask = 12,
         InventoryProduce = 13,
-        MaterialReturns = 14,
+        MaterialReturns = MaterialReturn,
         Materials = 15,
         Normal = 16,
         ProdReport = 17,

@@ -32,7 +32,9 @@ namespace CYVIVO.LogData
         Logout = 4,
 
         [Label("刷新")]
-        Refresh = 5
+        Refresh = 5,
+        // 调用方的别名
+        Operation = Command, LOGSAVE = Command,
     }
 
     /// <summary>
@@ -111,7 +113,7 @@ namespace Nest
             {
                 // The error is logged before throwing so the debug text survives even if the
                 // caller swallows the exception.
-                Logger.ErrorFormat("查询Elasticsearch返回结果报错：{0}", response.DebugInformation);
+                AppRuntime.Logger.ErrorFormat("查询Elasticsearch返回结果报错：{0}", response.DebugInformation);
                 // The same debug information goes into the exception message, so callers see the
                 // cause without reading the log.
                 throw new PlatformException("查询Elasticsearch返回结果报错：{0}".FormatArgs(response.DebugInformation));

@@ -5,6 +5,7 @@ using CYVIVO.Modules;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using CYVIVO.Configuration;
 
 namespace CYVIVO.Schedule

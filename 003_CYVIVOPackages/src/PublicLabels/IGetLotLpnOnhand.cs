@@ -1,8 +1,11 @@
+using CYVIVO.Services;
+
 namespace CYVIVO.Core.PublicLabels
 {
     /// <summary>
     /// 按物料查批次/容器库存的服务（由库存模块实现并登记）
     /// </summary>
+    [Service(FallbackType = typeof(CYVIVO.Inventory.Onhands.LotLpnOnhandQueryController))]
     public interface IGetLotLpnOnhand
     {
         /// <summary>

@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.EMS.Equipments.Accounts;
 using CYVIVO.EMS.Repairs;
 using CYVIVO.EMS.Repairs.Manages;
-using CYVIVO.EMS.Senders;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
 using System;

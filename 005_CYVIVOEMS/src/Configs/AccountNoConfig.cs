@@ -1,6 +1,5 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Metadata.Configs;
 using System.ComponentModel;
 
 namespace CYVIVO.EMS.Configs

@@ -7,6 +7,9 @@ using CYVIVO.EMS.Equipments.Models;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
+using CYVIVO.Core.Enums;
+using CYVIVO.Equipments.EquipTypes;
+using EquipModel = CYVIVO.EMS.Equipments.Models.EquipModel;
 
 namespace CYVIVO.EMS.Fixtures
 {
@@ -99,7 +102,7 @@ namespace CYVIVO.EMS.Fixtures
                 .Join<EquipModel>((ea, em) => ea.EquipModelId == em.Id)
                 .Join<EquipModel, EquipType>((em, et) => em.EquipTypeId == et.Id)
 
-                .Where((ea, en) => ea.UseState == UseState.Unused)
+                .Where((ea, en) => ea.UseState == AccountUseState.Unused)
 
                 .Select((ea, em, et) =>
                          new

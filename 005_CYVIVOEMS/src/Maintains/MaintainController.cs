@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using Newtonsoft.Json;
 
 using CYVIVO.Api;
-using CYVIVO.Common.Auth.Users;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Core;

@@ -10,14 +10,9 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Utils;
 using CYVIVO.Services;
-using CYVIVO.Exceptions;
-using CYVIVO.Services.Application;
-using CYVIVO.Services.Ef;
-using CYVIVO.Utils.Data;
 using Newtonsoft.Json;
 using CYVIVO.Common;
 using CYVIVO.ObjectModel;
-using NotNullAttribute = CYVIVO.MetaModel.NotNullAttribute;
 
 namespace CYVIVO.EMS.Projects
 {
@@ -321,7 +316,7 @@ namespace CYVIVO.EMS.Projects
             ProjectDetail projectDetail = entity as ProjectDetail;
             // These two checks test different ProjectType values, so at most one message is ever
             // set. A type other than Project or Maintain passes with any cycle type.
-            if (projectDetail.ProjectType == ProjectType.Project && projectDetail.CycleType == CycleType.Month )
+            if (projectDetail.ProjectType == ProjectType.Check && projectDetail.CycleType == CycleType.Month )
             {
                 e.BrokenDescription = "项目类型为点检，周期类型不能为月".L10N();
             }

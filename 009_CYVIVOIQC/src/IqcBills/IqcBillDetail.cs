@@ -2,13 +2,8 @@ using System;
 using System.Linq.Expressions;
 
 using CYVIVO.CSM.Common;
-using CYVIVO.DataAuthorization;
 using CYVIVO.Defects;
-using CYVIVO.Defects.BillDefectCodes;
-using CYVIVO.Defects.Inspections;
-using CYVIVO.Defects.Items;
 using CYVIVO.Domain;
-using CYVIVO.Factories;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
@@ -18,8 +13,10 @@ using CYVIVO.QMS.Common;
 using CYVIVO.QMS.ItemInspCharacteristicses;
 using CYVIVO.QMS.RecurInsp;
 using CYVIVO.Services;
-using CYVIVO.Tracking.Materials;
 using CYVIVO.WorkFlow.Base;
+using static CYVIVO.QMS.Common.BillDetailBase;
+using static CYVIVO.IQC.IqcBills.IqcBillDetail;
+
 
 namespace CYVIVO.IQC.IqcBills
 {

@@ -21,6 +21,14 @@ namespace CYVIVO.Resources.WipResources
         }
 
         /// <summary>
+        /// 按Id和来源类型取资源
+        /// </summary>
+        public virtual WipResource GetWipResource(double id, SyncSourceType sourceType)
+        {
+            return Query<WipResource>().Where(p => p.Id == id && p.SourceType == sourceType).FirstOrDefault();
+        }
+
+        /// <summary>
         /// 按编码取资源
         /// </summary>
         public virtual WipResource GetWipResourceByCode(string code)

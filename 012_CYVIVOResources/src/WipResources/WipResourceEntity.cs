@@ -36,14 +36,19 @@ namespace CYVIVO.Resources.WipResources
         }
 
         /// <summary>
-        /// 资源来源类型
+        /// 资源来源类型的常用取值
         /// </summary>
-        public enum SourceTypeEnum
+        public static class SourceTypeEnum
         {
-            [Label("设备")]
-            Device = 0,
-            [Label("开始工作中心")]
-            BeginWorkCenter = 1,
+            /// <summary>
+            /// 设备
+            /// </summary>
+            public const SyncSourceType Device = SyncSourceType.Device;
+
+            /// <summary>
+            /// 开始工作中心
+            /// </summary>
+            public const SyncSourceType BeginWorkCenter = SyncSourceType.BeginWorkCenter;
         }
 
         #region 编码、名称
@@ -101,8 +106,8 @@ namespace CYVIVO.Resources.WipResources
         }
 
         [Label("来源类型")]
-        public static readonly Property<SourceTypeEnum> SourceTypeProperty = P<WipResource>.Register(e => e.SourceType);
-        public SourceTypeEnum SourceType
+        public static readonly Property<SyncSourceType> SourceTypeProperty = P<WipResource>.Register(e => e.SourceType);
+        public SyncSourceType SourceType
         {
             get { return GetProperty(SourceTypeProperty); }
             set { SetProperty(SourceTypeProperty, value); }
@@ -306,6 +311,25 @@ namespace CYVIVO.Resources.WipResources
             Meta.MapTable("RES_WIP_SCHE").MapAllProperties();
             Meta.EnablePhantoms();
         }
+    }
+
+    /// <summary>
+    /// 生产资源的来源类型。值按整数保存
+    /// </summary>
+    public enum SyncSourceType
+    {
+        [Label("设备")]
+        Device = 0,
+        [Label("开始工作中心")]
+        BeginWorkCenter = 1,
+        [Label("人工录入")]
+        Manual = 2,
+        [Label("MES企服器新增")]
+        Imported = 3,
+
+        // 调用方使用的中文名
+        人工录入 = Manual,
+        MES企服器新增 = Imported,
     }
 
     /// <summary>

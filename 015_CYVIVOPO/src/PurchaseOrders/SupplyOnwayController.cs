@@ -6,6 +6,8 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.SupplyOnway;
 
+using PurchaseOrderState = CYVIVO.PO.PurchaseOrders.State;
+
 namespace CYVIVO.PO.PurchaseOrders
 {
 	/// <summary>

@@ -66,10 +66,10 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
 
         [Label("工序")]
         public static readonly IRefIdProperty ProcessIdProperty = P<DispatchTask>.RegisterRefId(e => e.ProcessId, ReferenceType.Normal);
-        public double ProcessId
+        public double? ProcessId
         {
-            get { return (double)GetRefId(ProcessIdProperty); }
-            set { SetRefId(ProcessIdProperty, value); }
+            get { return (double?)GetRefNullableId(ProcessIdProperty); }
+            set { SetRefNullableId(ProcessIdProperty, value); }
         }
         public static readonly RefEntityProperty<Process> ProcessProperty = P<DispatchTask>.RegisterRef(e => e.Process, ProcessIdProperty);
         public Process Process
@@ -168,6 +168,14 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
         {
             get { return GetProperty(OldTaskStatusProperty); }
             set { SetProperty(OldTaskStatusProperty, value); }
+        }
+
+        [Label("报工方式")]
+        public static readonly Property<ReportMode> ReportModeProperty = P<DispatchTask>.Register(e => e.ReportMode);
+        public ReportMode ReportMode
+        {
+            get { return GetProperty(ReportModeProperty); }
+            set { SetProperty(ReportModeProperty, value); }
         }
 
         [Label("优先级")]
@@ -394,6 +402,13 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
             set { SetProperty(SpecificationIdProperty, value); }
         }
 
+        [Label("工序BOM")]
+        public static readonly ListProperty<EntityList<TaskProcessBom>> BomsProperty = P<DispatchTask>.RegisterList(e => e.Boms);
+        public EntityList<TaskProcessBom> Boms
+        {
+            get { return GetLazyList(BomsProperty); }
+        }
+
         [Label("指派明细")]
         public static readonly ListProperty<EntityList<DispatchTaskDetail>> DetailsProperty = P<DispatchTask>.RegisterList(e => e.Details);
         public EntityList<DispatchTaskDetail> Details
@@ -428,7 +443,7 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
         Urgency = 1,
     }
 
-    internal class DispatchTaskConfig : EntityConfig<DispatchTask>
+    internal class DispatchTaskEntityConfig : EntityConfig<DispatchTask>
     {
         protected override void ConfigMeta()
         {

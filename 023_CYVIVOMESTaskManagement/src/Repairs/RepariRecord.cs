@@ -7,7 +7,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.ProductIntfc;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Tech.Processs;
-using CYVIVO.Tech.Routes;
 using System;
 
 namespace CYVIVO.MES.TaskManagement.Repairs

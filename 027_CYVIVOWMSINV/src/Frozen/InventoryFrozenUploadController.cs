@@ -26,7 +26,7 @@ namespace CYVIVO.WMS.INV.Frozen
         {
             // Value is read without a check, so a null batch id from the ERP save throws here
             // before any upload is attempted.
-            double? erpBatchId = this.AppRuntime.Service.Resolve<IErpUpload>().SaveUploadInvTransactionsToInf(inv.No);
+            double? erpBatchId = AppRuntime.Service.Resolve<IErpUpload>().SaveUploadInvTransactionsToInf(inv.No);
             this.InventoryFrozenUploadErp(inv, cloudType, erpBatchId.Value);
         }
 

@@ -48,7 +48,6 @@ using CYVIVO.Packages.Jobs.Outter;
 using CYVIVO.WMS.Shipment.Onhands;
 using CYVIVO.Common;
 using CYVIVO.WMS.GBCommon;
-using CYVIVO.EventMessages.WMS.Labels;
 
 
 namespace CYVIVO.WMS.INV.Interfaces

@@ -39,7 +39,6 @@ using CYVIVO.WMS.Shipment.WorkFlow;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.WMS.Sn;
 using CYVIVO.EventMessages;
-using CYVIVO.EventMessages.WMS.Labels;
 
 namespace CYVIVO.WMS.INV.Interfaces
 {

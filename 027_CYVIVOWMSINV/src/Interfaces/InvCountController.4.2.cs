@@ -29,8 +29,6 @@ using CYVIVO.Transactions;
 using CYVIVO.Inventory.Taskstockcountsn;
 using CYVIVO.Items;
 using CYVIVO.WMS.INV.Piles;
-using CYVIVO.EventMessages.MES.Release;
-using CYVIVO.Rbac.Users;
 
 namespace CYVIVO.WMS.INV.Interfaces
 {

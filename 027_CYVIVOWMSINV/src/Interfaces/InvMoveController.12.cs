@@ -80,7 +80,6 @@ using CYVIVO.WMS.INV.Interfaces.Tools.Interfaces;
 using CYVIVO.WMS.INV.MaterialTradeManagement;
 using CYVIVO.WMS.INV.Outsource;
 using CYVIVO.WMS.Outsource.MaterialMerge;
-using CYVIVO.Resources.WipResources;
 using CYVIVO.WMS.Shipment.Interfaces;
 
 

@@ -40,8 +40,6 @@ using CYVIVO.CSM;
 using CYVIVO.WMS.INV.Model;
 using CYVIVO.Inventory.Commom;
 using static System.StringExtension;
-using CYVIVO.PQC.MaterialInspBills.Enum;
-using CYVIVO.Rbac.Users;
 
 namespace CYVIVO.WMS.INV.Interfaces
 {

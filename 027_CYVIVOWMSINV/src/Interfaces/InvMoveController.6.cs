@@ -56,7 +56,6 @@ using CYVIVO.EventMessages.Datas.WMS.Onhands;
 using CYVIVO.EventMessages.WMS.Data;
 using SNState = CYVIVO.WMS.Common.SNState;
 using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
-using CYVIVO.EventMessages.WMS.Labels;
 namespace CYVIVO.WMS.INV.Interfaces
 {
     public partial class InvMoveController : DomainController, IInvMove

@@ -7,6 +7,30 @@ using CYVIVO.Inventory.Task;
 
 namespace CYVIVO.WCS.Instructs {
     public class InstructController : DomainController {
+        /// <summary>
+        /// 获取单据下指令状态为指定状态的任务Id
+        /// </summary>
+        public virtual List<double> GetTasksByBillid(CYVIVO.Core.Enums.OrderType orderType, double billId, WMSStatus state) {
+            var q = Query<TaskManagement>().Where(p => p.OrderType == orderType && p.BillId == billId);
+            q.Exists<TaskInstruct>((t, i) => i.Where(x => x.TaskManagementId == t.Id)
+                .Exists<InstructOperate>((ti, o) => o.Where(y => y.Id == ti.InstructOperateId && y.WmsStatus == state)));
+            return q.ToList().Select(p => p.Id).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// 获取单据下（可按任务来源过滤）指令状态在指定状态内的任务Id
+        /// </summary>
+        public virtual List<double> GetInstructTaskIds(CYVIVO.Core.Enums.OrderType orderType, double billId, List<double> taskSourceIdList, List<WMSStatus> wmsStatus) {
+            var q = Query<TaskManagement>().Where(p => p.OrderType == orderType && p.BillId == billId);
+            if (taskSourceIdList != null && taskSourceIdList.Count > 0) {
+                var sourceIds = taskSourceIdList.Select(x => (double?)x).ToList();
+                q.Where(p => sourceIds.Contains(p.TaskSourceId));
+            }
+            q.Exists<TaskInstruct>((t, i) => i.Where(x => x.TaskManagementId == t.Id)
+                .Exists<InstructOperate>((ti, o) => o.Where(y => y.Id == ti.InstructOperateId && wmsStatus.Contains(y.WmsStatus))));
+            return q.ToList().Select(p => p.Id).Distinct().ToList();
+        }
+
         #region 获取任务下所有指令
         /// <summary>
         /// 根据任务获取所有指令，分页返回

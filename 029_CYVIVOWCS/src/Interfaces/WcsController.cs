@@ -17,7 +17,6 @@ using CYVIVO.WMS.Inventory.DataSets;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.ERPInterface.Common.Datas;
 
 namespace CYVIVO.WCS.Interfaces
 {

@@ -66,7 +66,8 @@ namespace CYVIVO.LES.StockOrders
         [Label("已退料")]
         Returned = 50,
         // 同义的写法
-        Completed = Returned, Receiving = PartReturn
+        Completed = Returned, Receiving = PartReturn,
+        Create = Open, Receive = Received
     }
 
     /// <summary>

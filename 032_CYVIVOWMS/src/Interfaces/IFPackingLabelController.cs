@@ -43,7 +43,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using CYVIVO.ERPInterface.Common.Datas.ErpInfoDatas;
 
 namespace CYVIVO.WMS.Interfaces
 {

@@ -15,8 +15,6 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Warehouses;
 using System.Threading;
-using CYVIVO.SPC.ControlChartDefinitions;
-using CYVIVO.RBAC.Query;
 
 namespace CYVIVO.WMS.Strategy
 {

@@ -2,7 +2,6 @@ using CYVIVO.Inventory.Strategy;
 using CYVIVO.Invertory.Strategy;
 using CYVIVO.Warehouses;
 using CYVIVO.Domain;
-using CYVIVO.WMS.INV.Count;
 
 namespace CYVIVO.WMS.Strategy
 {

@@ -5,7 +5,6 @@ using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.Domain;
 using System.Linq.Expressions;
-using CYVIVO.WMS.INV.Count;
 
 namespace CYVIVO.WMS.Strategy
 {

@@ -3,7 +3,6 @@ using CYVIVO.Inventory.Strategy;
 using CYVIVO.Invertory.Strategy;
 using CYVIVO.WMS.Common;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.INV.Count;
 
 namespace CYVIVO.WMS.Strategy
 {

@@ -4,7 +4,6 @@ using CYVIVO.Invertory.Strategy;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.INV.Count;
 
 namespace CYVIVO.WMS.Strategy
 {

@@ -2,7 +2,6 @@ using CYVIVO.Domain;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.Invertory.Strategy;
 using CYVIVO.Warehouses.Stations;
-using CYVIVO.WMS.INV.Count;
 
 namespace CYVIVO.WMS.Strategy
 {

@@ -10,7 +10,8 @@ namespace CYVIVO.PDCA.Experiences
     /// <summary>
     /// 改善对策
     /// </summary>
-    [DisplayMember(MemberNames = "Measure")]
+    [DisplayMember(MemberNames = new[] { "Measure" })]
+
     [CYVIVO.ObjectModel.Label("改善对策")]
     [Serializable]
     [ChildEntity]

@@ -3,20 +3,17 @@ namespace CYVIVO.PDCA.HistoricalInfo
 	using System;
 	using System.Linq;
 	using System.Xml.Serialization;
-	using Lib.Composition;
 	using CYVIVO.Domain;
 	using CYVIVO.ManagedProperty;
 	using CYVIVO.ObjectModel;
 	using CYVIVO.MetaModel;
 	using System.Linq.Expressions;
 	using mdh = CYVIVO.MetaModel.MetaExtension;
-	using CYVIVO.Lib;
 	using CYVIVO.CSM.Suppliers;
 	using CYVIVO.Domain.Serialization;
 	using CYVIVO.Items;
 	using CYVIVO.WorkFlow;
 	using CYVIVO.Defects;
-	using CYVIVO.QMS.CheckSheets;
 
 	/// <summary>
 	/// Root entity shared by the incoming and abnormal-item inspection histories; one row per
@@ -145,12 +142,12 @@ namespace CYVIVO.PDCA.HistoricalInfo
 			}
 		}
 		[CYVIVO.ObjectModel.Label("PDCA整改状态")]
-		public static readonly CYVIVO.Domain.Property<CYVIVO.PDCA.PdcaRectifyState> StateProperty = CYVIVO.Domain.P<HistoricalInfo>.Register<CYVIVO.PDCA.PdcaRectifyState>(e=>e.State);
-		public CYVIVO.PDCA.PdcaRectifyState State
+		public static readonly CYVIVO.Domain.Property<CYVIVO.PDCA.HistoricalInfo.PdcaRectifyState> StateProperty = CYVIVO.Domain.P<HistoricalInfo>.Register<CYVIVO.PDCA.HistoricalInfo.PdcaRectifyState>(e=>e.State);
+		public CYVIVO.PDCA.HistoricalInfo.PdcaRectifyState State
 		{
 			get
 			{
-				return GetProperty<CYVIVO.PDCA.PdcaRectifyState>(StateProperty);
+				return GetProperty<CYVIVO.PDCA.HistoricalInfo.PdcaRectifyState>(StateProperty);
 			}
 			set
 			{

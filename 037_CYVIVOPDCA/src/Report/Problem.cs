@@ -3,39 +3,34 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using System.Linq.Expressions;
+using System.ComponentModel;
+
 
 using CYVIVO;
 using CYVIVO.QMS;
 using CYVIVO.PDCA.Report;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Entity;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.DocumentModel;
 using CYVIVO.WorkFlow;
 using CYVIVO.WorkFlow.Base;
 
 using CYVIVO.Common;
 
 using CYVIVO.Resources;
-using CYVIVO.Resources.Lines;
 using CYVIVO.Resources.Employees;
 
 using CYVIVO.DataAuth;
 
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.InventoryAccounts;
 
 using CYVIVO.Defects;
 using CYVIVO.Defects.Defects;
 
 using CYVIVO.CSM;
-using CYVIVO.CSM.KeyCharacteristic.MeasurementPlans;
-using CYVIVO.CSM.KeyCharacteristic.MeasurementResults;
 
 using CYVIVO.Items;
-using CYVIVO.Items.Categories;
 
 using CYVIVO.PDCA.Common;
 using CYVIVO.Domain.Validation;

@@ -9,8 +9,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using CYVIVO.OQC;
-using CYVIVO.MessageHandling;
-using CYVIVO.BaseService.Services;
 using CYVIVO.Resources;
 
 namespace CYVIVO.OQC.OobInspBills

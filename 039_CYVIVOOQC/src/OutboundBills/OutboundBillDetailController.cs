@@ -2,10 +2,7 @@ using System;
 using CYVIVO.Domain;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.EventMessages.WMS.ReceiptBill;
 
-using CYVIVO.Core.Constants;
-using CYVIVO.Core.Extent;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Common;
 using CYVIVO.QMS.Common;

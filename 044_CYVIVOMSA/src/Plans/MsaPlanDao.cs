@@ -4,7 +4,6 @@ using System.Linq;
 using CYVIVO.Common.Catalogs;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Dao;
-using CYVIVO.Core.Persistence.NodaExpression.Descriptions;
 using CYVIVO.Domain;
 using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.MSA.DeviationAnalysis;

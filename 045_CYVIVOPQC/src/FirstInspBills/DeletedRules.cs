@@ -3,12 +3,9 @@ using CYVIVO.Common;
 using CYVIVO.DataAuth;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Modeling.CodeModel;
 using CYVIVO.QMS.WorkOrders;
 using CYVIVO.Items;
 using CYVIVO.Services;
-using CYVIVO.Suppliers;
-using CYVIVO.Workflow;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.MetaModel;
 

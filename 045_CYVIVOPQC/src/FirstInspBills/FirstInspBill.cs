@@ -14,7 +14,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.PQC.Configs;
 using CYVIVO.PQC.Common;
-using CYVIVO.Database;
 using CYVIVO.Common.Configs.CommonConfigs;
 
 namespace CYVIVO.PQC.FirstInspBills

@@ -7,7 +7,6 @@ using CYVIVO.Data;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain.Validation;
-using CYVIVO.PQC.AcceptInspBills;
 using CYVIVO.PQC.Common;
 using CYVIVO.QMS.Standards;
 using CYVIVO.Services;

@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Fluent;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 

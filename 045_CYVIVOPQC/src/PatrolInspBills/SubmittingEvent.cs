@@ -3,14 +3,11 @@ using System.Linq;
 using PQC = CYVIVO.PQC.PatrolInspBills.PatrolInspBillConfig;
 using Rt = CYVIVO.PQC.PatrolInspBills.PatrolInspBillRsx;
 using CYVIVO.Defects.InspectionItems;
-using CYVIVO.Defects.InspectionItems.Models;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.ExtensionService;
 using CYVIVO.Domain;
 using System.ComponentModel;
-using CYVIVO.System;
 
 namespace CYVIVO.PQC.PatrolInspBills
 {

@@ -558,5 +558,31 @@ namespace CYVIVO.PQC.TuftReturnBills
                 return count;
             }
         }
+
+        /// <summary>
+        /// 按查询条件查询簇绒退回检验单
+        /// </summary>
+        public virtual EntityList<TuftReturnBill> QueryData(TuftReturnBillCriteria criteria)
+        {
+            var q = Query<TuftReturnBill>();
+            if (criteria.Label.IsNotEmpty()) q.Where(p => p.Label.Contains(criteria.Label));
+            if (criteria.ContractNo.IsNotEmpty()) q.Where(p => p.ProductionNote.ContractNo.Contains(criteria.ContractNo));
+            if (criteria.ProductionNoteNo.IsNotEmpty()) q.Where(p => p.ProductionNote.No.Contains(criteria.ProductionNoteNo));
+            if (criteria.WipResourceId.HasValue) q.Where(p => p.WipResourceId == criteria.WipResourceId);
+            if (criteria.ItemId.HasValue) q.Where(p => p.ItemId == criteria.ItemId);
+            if (criteria.InspectionResult.HasValue) q.Where(p => p.InspectionResult == criteria.InspectionResult);
+            if (criteria.InspectionId.HasValue) q.Where(p => p.InspectionId == criteria.InspectionId);
+            if (criteria.InspectionStatus.HasValue) q.Where(p => p.InspectionStatus == criteria.InspectionStatus);
+            if (criteria.SilkColor.IsNotEmpty()) q.Where(p => p.Item.Color.Contains(criteria.SilkColor));
+            if (criteria.ItemName.IsNotEmpty()) q.Where(p => p.Item.Name.Contains(criteria.ItemName));
+            if (criteria.CreateDate != null)
+            {
+                if (criteria.CreateDate.BeginValue.HasValue) q.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue);
+                if (criteria.CreateDate.EndValue.HasValue) q.Where(p => p.CreateDate <= criteria.CreateDate.EndValue);
+            }
+            if (criteria.OrderInfoList != null && criteria.OrderInfoList.Count > 0) q.OrderBy(criteria.OrderInfoList);
+            else q.OrderByDescending(p => p.CreateDate);
+            return q.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
     }
 }

@@ -7,7 +7,6 @@ using CYVIVO.Core.Enums;
 using CYVIVO.WMS.Interfaces.Datas;
 using CYVIVO.WMS.Datas;
 using CYVIVO.WMS.Interfaces;
-using CYVIVO.EventMessages.MES.Release;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

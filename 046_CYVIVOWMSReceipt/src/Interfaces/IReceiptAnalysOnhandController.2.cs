@@ -19,7 +19,6 @@ using CYVIVO.Warehouses;
 using CYVIVO.Resources.ItemsMasters;
 using CYVIVO.CSM.Customers;
 using CYVIVO.CSM.Suppliers;
-using CYVIVO.WMS.INV.Adjust.ImportHandles;
 using CYVIVO.WMS.Labels;
 
 namespace CYVIVO.WMS.Receipt.Interfaces

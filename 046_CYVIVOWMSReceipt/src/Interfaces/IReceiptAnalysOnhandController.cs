@@ -31,7 +31,6 @@ using CYVIVO.WMS.Receipt.Receipt;
 using CYVIVO.WMS.Receipt.Receipt.Configs;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.INV.Adjust.ImportHandles;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

@@ -16,7 +16,6 @@ using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Model.Entities.Others;
-using CYVIVO.EventMessages.WMS.Labels;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

@@ -1,4 +1,3 @@
-using CYVIVO.Alert;
 namespace CYVIVO.WMS.Receipt.Interfaces {
 	using Domain;
 	using Inventory;

@@ -15,7 +15,6 @@ using CYVIVO.Resources.Interfaces.Models;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Interfaces.Datas;
 using CYVIVO.WMS.Labels;
-using CYVIVO.APS.Common.MrpDatas;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

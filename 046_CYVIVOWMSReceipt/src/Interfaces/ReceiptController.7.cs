@@ -23,7 +23,6 @@ using CYVIVO.WMS.DashboardDemo;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Interfaces;
 using CYVIVO.WMS.Strategy;
-using CYVIVO.APS.Common.MrpDatas;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

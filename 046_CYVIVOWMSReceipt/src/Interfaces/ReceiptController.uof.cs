@@ -66,7 +66,6 @@ using CYVIVO.CSM.Common;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.APS.Common.MrpDatas;
 namespace CYVIVO.WMS.Receipt.Interfaces
 {
     /// <summary>

@@ -1,4 +1,3 @@
-using CYVIVO.EventMessages.WMS.Labels;
 namespace CYVIVO.WMS.Receipt.Labels
 {
     using System;

@@ -30,6 +30,8 @@ namespace CYVIVO.ShipPlan.DeliveryPlans
         [Label("纸箱包装下层")]
         CartonPackLowLevel = 3,
 
-        NormalProduct = Standard
+        NormalProduct = Standard,
+
+        Suite = ParentSuite
     }
 }

@@ -7,7 +7,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.Inventory.MonthlyBalances;
 using CYVIVO.Inventory.Commom;
-using SDT = CYVIVO.Util.CYVIVODateTime;
 using CYVIVO.Common;
 using CYVIVO.Items;
 using CYVIVO.WMS.Common;

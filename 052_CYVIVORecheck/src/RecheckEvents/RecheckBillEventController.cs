@@ -46,7 +46,7 @@ namespace CYVIVO.Recheck.RecheckEvents
         {
             // Unqualified results are not reported here; they go through the review workflow and
             // are sent by SubmitAuditMethod.
-            if (bill.InspectionResult == Common.InspectionResult.Unqualified) return;
+            if (bill.InspectionResult == CYVIVO.Common.InspectionResult.Unqualified) return;
             var data = new List<IqcRecheckData>();
             var newModel = new IqcRecheckData
             {
@@ -55,8 +55,8 @@ namespace CYVIVO.Recheck.RecheckEvents
                 InspectionResult = bill.InspectionResult ?? throw new ValidationException("检验结果不能为空。".L10N()),
                 AuditById = bill.InspectorId ?? throw new ValidationException("检验人不能为空".L10N()),
                 AuditDate = bill.InspectDateEnd,
-                QualifiedQty = bill.InspectionResult == Common.InspectionResult.Qualified ? bill.Qty.GetValueOrDefault() : decimal.Zero,
-                UnQualifiedQty = bill.InspectionResult == Common.InspectionResult.Unqualified ? bill.Qty.GetValueOrDefault() : decimal.Zero,
+                QualifiedQty = bill.InspectionResult == CYVIVO.Common.InspectionResult.Qualified ? bill.Qty.GetValueOrDefault() : decimal.Zero,
+                UnQualifiedQty = bill.InspectionResult == CYVIVO.Common.InspectionResult.Unqualified ? bill.Qty.GetValueOrDefault() : decimal.Zero,
                 QuaInspectionProcess =null
             };
             data.Add(newModel);
@@ -75,8 +75,8 @@ namespace CYVIVO.Recheck.RecheckEvents
                 IqcRecheckNo = bill.ReceiveRecordNo,
                 IqcRecheckId = bill.InspLogId ?? throw new ValidationException("报检ID不能为空".L10N()),
                 InspectionResult = bill.InspectionResult ?? throw new ValidationException("检验结果不能为空。".L10N()),
-                QualifiedQty = bill.InspectionResult == Common.InspectionResult.Qualified ? bill.Qty.GetValueOrDefault() : decimal.Zero,
-                UnQualifiedQty = bill.InspectionResult == Common.InspectionResult.Unqualified ? bill.Qty.GetValueOrDefault() : decimal.Zero,
+                QualifiedQty = bill.InspectionResult == CYVIVO.Common.InspectionResult.Qualified ? bill.Qty.GetValueOrDefault() : decimal.Zero,
+                UnQualifiedQty = bill.InspectionResult == CYVIVO.Common.InspectionResult.Unqualified ? bill.Qty.GetValueOrDefault() : decimal.Zero,
                 
                 QuaInspectionProcess = bill.FailedListAudit.ProcessMode ?? throw new ValidationException("处理方式不能为空。".L10N()),
                 AuditById = bill.FailedListAudit.DecisionPensonId ?? throw new ValidationException("审核人不能为空。".L10N()),

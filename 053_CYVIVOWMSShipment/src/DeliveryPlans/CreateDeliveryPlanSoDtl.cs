@@ -7,7 +7,6 @@ using CYVIVO.Items.Items;
 using CYVIVO.Common.Units;
 using CYVIVO.SO.Customers;
 using CYVIVO.Services;
-using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;
 
 namespace CYVIVO.WMS.Shipment.DeliveryPlans
 {

@@ -16,7 +16,6 @@ using CYVIVO.Resources.WipResources;
 using CYVIVO.ShipPlan.Allocates;
 using System.IO.Compression;
 using CYVIVO.Items.Warehouses;
-using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;
 
 namespace CYVIVO.WMS.Shipment.DeliveryPlans
 {

@@ -66,6 +66,7 @@ using CYVIVO.WMS.Shipment.PackingRequireBills;
 using SourceType = CYVIVO.Inventory.Task.SourceType;
 using Transaction = CYVIVO.Inventory.Transactions.Transaction;
 using CYVIVO.Items;
+using Item = CYVIVO.Items.Item;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

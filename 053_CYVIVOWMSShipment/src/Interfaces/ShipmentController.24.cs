@@ -12,7 +12,6 @@ using CYVIVO.Inventory.Transactions;
 using CYVIVO.Logging;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
-using CYVIVO.Core.PublicLabels;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -13,7 +13,6 @@ using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Interfaces.Datas;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Receipt.Interfaces;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

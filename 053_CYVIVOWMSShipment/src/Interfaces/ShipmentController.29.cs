@@ -35,7 +35,6 @@ using CYVIVO.WMS.Shares.Controllers;
 using CYVIVO.WMS.Shareds.Utils;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.MES.WmsSvc.Controllers;
-using CYVIVO.Core.PublicLabels;
 namespace CYVIVO.WMS.Shipment.Interfaces
 {
     public partial class ShipmentController : DomainController,IShipmentService

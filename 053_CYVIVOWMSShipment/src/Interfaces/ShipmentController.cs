@@ -31,7 +31,6 @@ using CYVIVO.Warehouses;
 using CYVIVO.WMS.Zebra;
 using System.Data;
 using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
-using CYVIVO.Core.PublicLabels;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

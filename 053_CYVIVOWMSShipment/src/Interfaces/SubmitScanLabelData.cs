@@ -1,5 +1,4 @@
 using CYVIVO.WMS.Interfaces.Datas;
-using CYVIVO.WMS.Receipt.Interfaces;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

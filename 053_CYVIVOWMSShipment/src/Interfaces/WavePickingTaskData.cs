@@ -3,7 +3,6 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Items;
-using CYVIVO.Packages.ItemPackageRules;
 using CYVIVO.Resources;
 using CYVIVO.WMS.Common;
 

@@ -102,7 +102,7 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
         /// this box finishes and no other box in boxDetailList is still unfinished; otherwise it
         /// returns Binding.
         /// </summary>
-        public virtual PackingState UpdateRequireItemsBoxState(EntityList<RequireDetailItem> requireDetailItems, double boxId, EntityList<PackingRequireBoxDetail> boxDetailList)
+        public virtual PackingState UpdateRequireItemsBoxState(EntityList<RequireDetailItem> requireDetailItems, double boxId, EntityList<PackingRequireBoxDetail> boxDetailList = null)
         {
             PackingState resultState = PackingState.Binding;
             string msg = string.Empty;

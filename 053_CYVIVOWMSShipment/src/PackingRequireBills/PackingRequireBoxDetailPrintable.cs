@@ -1,6 +1,5 @@
 namespace CYVIVO.WMS.Shipment.PackingRequireBills
 {
-    using global::CYVIVO.MES.MPS;
     using global::CYVIVO.PO;
     using global::CYVIVO.WMS.Shipment.ShippingBoxs;
     using CYVIVO.Common.Prints;

@@ -50,6 +50,9 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 		[Label("是否生成箱码")]
 		public static readonly Property<bool> IsCreateBoxProperty = P<PackingRequireDetail>.Register(e => e.IsCreateBox);
 
+		[Label("是否样机")]
+		public static readonly Property<CYVIVO.Core.Enums.IsSample?> IsMachineProperty = P<PackingRequireDetail>.Register(e => e.IsMachine);
+
 		/// <summary>
 		/// Parent reference: this links the line to its owning bill, and the id is non-nullable, so
 		/// every line must belong to a bill.
@@ -107,6 +110,12 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 		{
 			get { return GetProperty(BoxDefinitionProperty); }
 			set { SetProperty(BoxDefinitionProperty, value); }
+		}
+
+		public CYVIVO.Core.Enums.IsSample? IsMachine
+		{
+			get { return GetProperty(IsMachineProperty); }
+			set { SetProperty(IsMachineProperty, value); }
 		}
 
 		public int BoxQty

@@ -56,6 +56,9 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 		[Label("BOM版本")]
 		public static readonly Property<string> BomNumberProperty = P<RequireDetailItem>.Register(e => e.BomNumber);
 
+		[Label("电池数量")]
+		public static readonly Property<int> BatteryQtyProperty = P<RequireDetailItem>.Register(e => e.BatteryQty);
+
 		/// <summary>
 		/// Nullable, so null marks an unset value and is distinct from zero; arithmetic on it must
 		/// handle null.
@@ -179,6 +182,12 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 		{
 			get { return GetProperty(BomNumberProperty); }
 			set { SetProperty(BomNumberProperty, value); }
+		}
+
+		public int BatteryQty
+		{
+			get { return GetProperty(BatteryQtyProperty); }
+			set { SetProperty(BatteryQtyProperty, value); }
 		}
 
 		public decimal? PackingQty

@@ -80,7 +80,8 @@ namespace CYVIVO.WMS.Shipment.ShipmentPackingBills
 
 			// The string Id is compared with the detail id as it stands. Sorting and paging are
 			// applied in the query, and view properties are loaded for display.
-			return this.Query<ShipmentPackingBillDtlItem>().Where(r => r.ShipmentPackingBillDtlId == Id)
+			var dtlId = double.Parse(Id);
+			return this.Query<ShipmentPackingBillDtlItem>().Where(r => r.ShipmentPackingBillDtlId == dtlId)
 				.OrderBy(sortInfo)
 				.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
 		}

@@ -69,6 +69,16 @@ namespace CYVIVO.APS.Items
         }
 
         /// <summary>
+        /// 物料绑定的全部制程路线（不区分扩展属性）
+        /// </summary>
+        public virtual EntityList<ProcessTechRoute> GetProcessTechRoute(double itemId)
+        {
+            var routeIds = this.Query<ItemPlanEx>().Where(p => p.ItemId == itemId).ToList()
+                .Select(p => p.ProcessTechRouteId).Distinct().ToList();
+            return this.Query<ProcessTechRoute>().Where(p => routeIds.Contains(p.Id)).ToList();
+        }
+
+        /// <summary>
         /// 获取制程路线数据
         /// </summary>
         /// <returns>ItemProcessObject</returns>

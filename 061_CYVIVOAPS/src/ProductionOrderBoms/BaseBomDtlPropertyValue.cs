@@ -28,7 +28,7 @@ namespace CYVIVO.APS.ProductionOrderBoms
 
         //属性定义
         [Label("属性定义")]
-        public static readonly IRefIdProperty DefinitionIdProperty = P<BaseBomDtlPropertyValue>.RegisterRefId(getExpression: e => e.DefinitionId, refType: ReferenceType.Reference);
+        public static readonly IRefIdProperty DefinitionIdProperty = P<BaseBomDtlPropertyValue>.RegisterRefId(getExpression: e => e.DefinitionId, referenceType: ReferenceType.Reference);
         /// <summary>
         /// The type is not nullable, so every property value must point at a definition.
         /// </summary>

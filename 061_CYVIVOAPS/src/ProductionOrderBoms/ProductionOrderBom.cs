@@ -19,7 +19,7 @@ namespace CYVIVO.APS.ProductionOrderBoms
         /// ProductionOrderId
         /// </summary>
         [Label("生产订单编号")]
-        public static readonly IRefIdProperty ProductionOrderIdProperty = P<ProductionOrderBom>.RegisterRefId(getExpression: e => e.ProductionOrderId, refType: ReferenceType.Reference);
+        public static readonly IRefIdProperty ProductionOrderIdProperty = P<ProductionOrderBom>.RegisterRefId(getExpression: e => e.ProductionOrderId, referenceType: ReferenceType.Reference);
         public double ProductionOrderId
         {
             get { return GetRefId<double>(ProductionOrderIdProperty); }

@@ -1110,7 +1110,7 @@ namespace CYVIVO.APS.ProductionOrders
                     else //如果是第一份的话,就是原先的生产订单,直接赋Id值
                         splitOrderDetail.OrderId = order.Id;
 
-                    splitOrderDetail.BatchSplitOrderId = batchSplitOrderViewModel.Id;
+                    splitOrderDetail.BatchSplitOrderId = Convert.ToString(batchSplitOrderViewModel.Id);
                     splitOrderDetail.Code = poCode;
                     splitOrderDetail.RequireDelivery = order.RequireDelivery;
                     splitOrderDetail.PromiseDelivery = order.PromiseDelivery;

@@ -9,6 +9,26 @@ namespace CYVIVO.APS.Common.MrpDatas
     /// </summary>
     public class SupplyData : BaseData
     {
+        public SupplyData()
+        {
+        }
+
+        /// <summary>
+        /// 以单据、物料、数量、交期等基本信息创建供给数据
+        /// </summary>
+        public SupplyData(double orderId, string orderCode, string lineNo, double itemId, string itemCode, decimal qty, System.DateTime? delivery, string projectNo, double? warehouseId)
+        {
+            OrderId = orderId;
+            OrderCode = orderCode;
+            LineNo = lineNo;
+            ItemId = itemId;
+            ItemCode = itemCode;
+            Qty = qty;
+            Delivery = delivery.GetValueOrDefault();
+            ProjectNo = projectNo;
+            WarehouseId = warehouseId;
+        }
+
         /// <summary>
         /// 实例属性：供给类型
         /// </summary>

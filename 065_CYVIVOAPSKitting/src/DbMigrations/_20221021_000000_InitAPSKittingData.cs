@@ -5,7 +5,6 @@ using CYVIVO.Core.Common.Ent;
 using CYVIVO.Data;
 using CYVIVO.Data.DbMigration;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Entity;
 using CYVIVO.Domain.Query;
 using CYVIVO.Services;
 using System;

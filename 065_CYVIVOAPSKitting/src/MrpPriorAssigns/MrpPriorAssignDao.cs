@@ -2,7 +2,6 @@ using CYVIVO.APS.Kitting.MrpAssignReports;
 using CYVIVO.APS.Kitting.MrpPriorAssigns.Models;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages.APS.ProductOrders;
-using CYVIVO.EventMessages.Sys.FlowCards;
 using System;
 using System.Collections.Generic;
 using System.Linq;

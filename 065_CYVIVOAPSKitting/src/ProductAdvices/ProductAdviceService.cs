@@ -8,12 +8,9 @@ using CYVIVO.Common.NumberRules;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Common.Configs;
 using CYVIVO.APS.Kitting.ProductAdvices.Configs;
-using CYVIVO.APS.Kitting.Mrp.Chips.Entities;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.CallBackEvents;
 using CYVIVO.APS.Kitting.MrpAssignProjects.Enums;
 using CYVIVO.APS.Kitting.MrpAssignReports;
-using CYVIVO.APS.Kitting.MrpComponentQtys;
-using CYVIVO.APS.Common.Instruments;
 using CYVIVO.EventMessages.APS.ProductOrders;
 using CYVIVO.APS.Kitting.KittingProjects;
 

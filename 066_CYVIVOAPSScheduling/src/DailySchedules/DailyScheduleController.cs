@@ -2,7 +2,6 @@ using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS.Scheduling.DailySchedules.ViewModels;
 using CYVIVO.APS.Scheduling.PlanTasks;
-using CYVIVO.Common.DataProviding.Requests;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
@@ -32,7 +31,7 @@ namespace CYVIVO.APS.Scheduling.DailySchedules
                 if (dailySchedulePlanDatas != null && dailySchedulePlanDatas.Count > 0)
                 {
                     //--------------处理参数--------------
-                    List<DailySchedulePlanData> apsOrderDailySchedulePlanDatas = DeepCopy.Clone(dailySchedulePlanDatas);
+                    List<DailySchedulePlanData> apsOrderDailySchedulePlanDatas = DeepCopy.Clone<DailySchedulePlanData>(dailySchedulePlanDatas);
 
                     //获取工艺订单
                     var tempTechOrderCodes = apsOrderDailySchedulePlanDatas.Select(p => p.ProcessTechOrderCode).Distinct().ToList();

@@ -11,8 +11,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Senders;
 using CYVIVO.Services;
-using CYVIVO.Services.Controllers;
-using CYVIVO.Services.Servers;
 using CYVIVO.Utils;
 using System;
 using System.Collections.Generic;
@@ -140,7 +138,7 @@ namespace CYVIVO.APS.Scheduling.EventFollows
         {
             EmailSendParam sendParam = new EmailSendParam();
             // Exactly one recipient per email, keeping each owner from seeing other owners' lists.
-            sendParam.SendTos.Add(new MailboxAddress(toEmail));
+            sendParam.SendTos.Add(new MailboxAddress("", toEmail));
             sendParam.Attachments = attachments;
             sendParam.Subject = subject;
             return sendParam;

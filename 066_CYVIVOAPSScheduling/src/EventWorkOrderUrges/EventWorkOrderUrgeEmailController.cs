@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using MimeKit;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Common.Scheds.Entity;
 using CYVIVO.APS.Scheduling.EventFollows.Configs;
 using CYVIVO.APS.Scheduling.EventWorkOrderSchedules;
 using CYVIVO.Common.Configs;
@@ -150,7 +149,7 @@ namespace CYVIVO.APS.Scheduling.EventWorkOrderUrges
         private EmailSendParam CreateSendParam(string toEmail, AttachmentCollection attachments, string subject = "关键事件邮件提醒")
         {
             EmailSendParam emailSendParam = new EmailSendParam();
-            emailSendParam.SendTos.Add(new MimeKit.MailboxAddress(toEmail));
+            emailSendParam.SendTos.Add(new MimeKit.MailboxAddress("", toEmail));
             emailSendParam.Attachments = attachments;
             emailSendParam.Subject = subject;
             return emailSendParam;

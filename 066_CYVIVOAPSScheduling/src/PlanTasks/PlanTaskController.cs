@@ -914,7 +914,7 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
             List<OrderBomItemInfo> result = new List<OrderBomItemInfo>();
             foreach (var tmp in ptOrderIds.Chunk(1000))
             {
-                var tmpIds = tmp.ToList();
+                var tmpIds = tmp.Select(x => (double?)x).ToList();
                 result.AddRange(Query<ProcessTechOrderBom>()
                     .Where(p => tmpIds.Contains(p.ProcessTechOrderId))
                     .Select(p => new

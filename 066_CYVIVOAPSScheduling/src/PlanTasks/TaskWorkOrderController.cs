@@ -14,6 +14,7 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
     using Items;
     using CSM.Customers;
     using Scheduling.PlanTasks;
+    using Item = CYVIVO.Items.Item;
 
     /// <summary>
     /// 工单系统控制器

@@ -3,7 +3,6 @@ using CYVIVO.APS.CriticalEvents;
 using CYVIVO.APS.Scheduling;
 using CYVIVO.APS.Scheduling.EventWorkOrderSchedules;
 using CYVIVO.APS.Simulations.EventSchedules;
-using CYVIVO.CSM.Systems.Employees;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.APS;

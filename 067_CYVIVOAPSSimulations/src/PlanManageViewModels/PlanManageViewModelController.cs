@@ -9,22 +9,19 @@ using System.Text;
 using CYVIVO.APS.ProcessTechOrders;
 using System.ComponentModel;
 using CYVIVO.APS.ProductionOrders;
-using CYVIVO.APS.Resources;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Resources.ProcessTechTypes;
 using CYVIVO.Resources.ProcessTechs;
-using CYVIVO.Resources.Resources;
-using CYVIVO.Domain.ComponentModel.DataAnnotations;
 using CYVIVO.APS.WipResources;
 using CYVIVO.Items;
 using CYVIVO.APS.Simulations.PlanValidates;
-using CYVIVO.Common.ManagedProperties;
 using CYVIVO.APS.Simulations.PlanManageViewModels.Enums;
 using CYVIVO.CSM.Customers;
 using CYVIVO.APS.Simulations.PlanManageViewModels;
 using System.Data;
 using CYVIVO.CSM.Suppliers;
+using ProcessTechTypeAlgorithmMarking = CYVIVO.Resources.ProcessTechTypes.AlgorithmMarking;
 
 namespace CYVIVO.APS.Simulations.PlanManageViewModels
 {

@@ -351,7 +351,7 @@ namespace CYVIVO.APS.Simulations.PlanTasks
                     this.ProductionTaskList.Add(productTask);
 
                     //重新计算可用定额设计器
-                    valueAndPriorities = Sim.GetAvailableFaPriority(viewModelItem.Id, viewModelItem.CaculateItemID, viewModelItem.ItemExtPropName, viewModelItem.TechParamCategory, viewModelItem.ProcessTechId, viewModelItem.FactoryId ?? -1);
+                    valueAndPriorities = Sim.GetAvailableFaPriority(viewModelItem.Id, viewModelItem.CaculateItemID, viewModelItem.ItemExtPropName, viewModelItem.TechParamCategory, viewModelItem.ProcessTechId, viewModelItem.FactoryId ?? -1, lstOld: null);
                 }
                 allOrderQty += viewModelItem.UnArrageQty;
                 productionTaskDetailList.Add(taskDetail);

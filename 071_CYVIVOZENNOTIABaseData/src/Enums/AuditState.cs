@@ -15,5 +15,7 @@ namespace CYVIVO.ZENNOTIA.BaseData.Enums
 
         [Label("已审核")]
         Audited,
+        // 调用方的别名
+        AtWork = Auditing, Unaudited = Auditing,
     }
 }

@@ -37,5 +37,8 @@ namespace CYVIVO.ZENNOTIA.BaseData.Enums
 
         [Label("WMSOFT->WMS")]
         WmSoftToWMS,
+        // 调用方的别名
+        IN = ScadaToMES,
+        MES向外调用 = MesToScada, Out = MesToScada, PullCallDirection = MesToScada, Request = MesToScada,
     }
 }

@@ -24,5 +24,9 @@ namespace CYVIVO.ZENNOTIA.BaseData.Enums
         /// </summary>
         [Label("失败")]
         Fail,
+        // 调用方的别名
+        Executing = UnSave, 执行中 = UnSave, 未执行 = UnSave,
+        成功 = Success,
+        Failing = Fail, 失败 = Fail,
     }
 }

@@ -15,5 +15,8 @@ namespace CYVIVO.ZENNOTIA.BaseData.Enums
 
         [Label("已确认")]
         Confirmed,
+        // 调用方的别名
+        No = ToBeConfirmed, UnConfirm = ToBeConfirmed, NotConfirmed = ToBeConfirmed, Waiting = ToBeConfirmed, Need = ToBeConfirmed, 初始状态 = ToBeConfirmed,
+        Yes = Confirmed,
     }
 }

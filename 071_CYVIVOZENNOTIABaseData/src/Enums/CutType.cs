@@ -16,6 +16,10 @@ namespace CYVIVO.ZENNOTIA.BaseData.Enums
 
         [Label("一步成型(包装)")]
         OneStepPacking,
+        // 调用方的别名
+        None = Normal, UnCut = Normal, Manual = Normal, Straight = Normal, SelectiveCut = Normal, Feedstock = Normal, Neat = Normal,
+        PartReconditioning = OneStepCutting, LimmingBack = OneStepCutting, GluePatrolOneStepCut = OneStepCutting, NetCut = OneStepCutting,
+        NegligibleWidthReconditioning = OneStepPacking, CutbackBack = OneStepPacking, GluePatrolThreeStepCut = OneStepPacking, SChang = OneStepPacking,
     }
 
 
@@ -29,5 +33,7 @@ namespace CYVIVO.ZENNOTIA.BaseData.Enums
 
         [Label("一步成型")]
         OneStep,
+        // 调用方的别名
+        SupMarket = OneStep,
     }
 }

@@ -294,7 +294,8 @@ namespace CYVIVO.ZENNOTIA.BaseData.Enums
         /// 外贸软件其他出库
         /// </summary>
         [Label("外贸软件其他出库")]
-        OtherOutSO =106
-
+        OtherOutSO =106,
+        // 调用方的别名
+        EAltimeCounter = MeterCounter, Formation = Weighbridge, 天平称重 = Weighbridge, _103_扣料 = ScadaDeductItem, 配方下发 = RecipeDistribute,
     }
 }

@@ -19,7 +19,8 @@ namespace CYVIVO.ZENNOTIA.BaseData.Enums
         /// 不合格
         /// </summary>
         [Label("不合格")]
-        NG = 1
-        
+        NG = 1,
+        // 调用方的别名
+        FF = NG,
     }
 }

@@ -27,6 +27,18 @@ namespace CYVIVO.ZENNOTIA.BaseData.Enums
         /// 报废
         /// </summary>
         [Label("报废")]
-        Scrap
+        Scrap,
+        /// <summary>
+        /// 返回业管中心
+        /// </summary>
+        [Label("返回业管中心")]
+        ReturnBP,
+        /// <summary>
+        /// 降级使用
+        /// </summary>
+        [Label("降级使用")]
+        Demotion,
+        // 调用方的别名
+        Rework = ReworkRepair, Scrapped = Scrap,
     }
 }

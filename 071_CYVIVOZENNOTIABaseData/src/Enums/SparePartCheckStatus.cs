@@ -21,6 +21,8 @@ namespace CYVIVO.ZENNOTIA.BaseData.Enums
         /// 已验收
         /// </summary>
         [Label("已验收")]
-        Inspectioned
+        Inspectioned,
+        // 调用方的别名
+        AddedVerification = Inspecting, Closed = Inspectioned,
     }
 }

@@ -24,6 +24,9 @@ namespace CYVIVO.ZENNOTIA.BaseData.Enums
         /// middle shift
         /// </summary>
         [Label("中班")]
-        Middle = 2
+        Middle = 2,
+        // 调用方的别名
+        Day1 = Day, Daytime = Day, MornOrEvenShift = Day, 白 = Day, SundayOne = Day,
+        Night1 = Night, NightShift = Night, 夜 = Night,
     }
 }

@@ -1,10 +1,8 @@
 using CYVIVO.Domain;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.MetaModel;
-using CYVIVO.Extension.Options;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
-using Microsoft.EntityFrameworkCore;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
 

@@ -117,6 +117,14 @@ namespace CYVIVO.Common.NumberRules
         }
 
         /// <summary>
+        /// 根据编码规则实体编号生成一个编码
+        /// </summary>
+        public virtual IEnumerable<string> GenerateSegment(double ruleId)
+        {
+            return GenerateSegment(ruleId, 1);
+        }
+
+        /// <summary>
         /// 根据编码规则实体生成编码
         /// </summary>
         /// <param name="numberRule">编码规则</param>

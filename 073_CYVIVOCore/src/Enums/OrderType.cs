@@ -1813,5 +1813,23 @@ namespace CYVIVO.Core.Enums
         /// </summary>
         [Label("预约出库")]
         预约出库 = 1289,
+
+        [Label("盘点差异复核")]
+        STDiffInventoryReview = 1290,
+
+        [Label("入库任务")]
+        InStoreTask = 1291,
+
+        [Label("越库收货")]
+        DNDC = 1292,
+
+        [Label("调拨收货(WMS)")]
+        WmsTrsm = 1293,
+
+        [Label("成品入库(WMS)")]
+        WmsCpck = 1294,
+
+        [Label("生产退料")]
+        MRET = 1295,
     }
 }

@@ -6,13 +6,9 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.EMS.Equipments.Accounts;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.PQC.FinInspBills;
-using CYVIVO.PQC.FinInspBills.OqcGenerateRules;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Services;
-using CYVIVO.Transaction;
 using CYVIVO.WorkFlow.Base.FlowInstances;
-using CYVIVO.WorkFlow.Base.FlowTasks;
-using CYVIVO.WorkFlow.Base.Transitions.Implements;
 using System;
 using System.Linq;
 

@@ -3,8 +3,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Prints;
-using CYVIVO.DataTrace.TraceLibraryCriticalProcesses;
-using CYVIVO.MES.ProductIntfc;
 
 namespace CYVIVO.DataTrace.Business.DataTraceAgeingRecords
 {

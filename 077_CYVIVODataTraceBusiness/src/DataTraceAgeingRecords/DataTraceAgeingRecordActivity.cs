@@ -1,15 +1,9 @@
-using CYVIVO.DataSync.Push.Entities;
 using CYVIVO.DataTrace.Activities.Core;
-using CYVIVO.DataTrace.Base.Activities;
 using CYVIVO.DataTrace.DataSyncPush.Core;
-using CYVIVO.DataTrace.Push.Activities.Base;
 using CYVIVO.Domain;
-using CYVIVO.Tech.Preparing;
 using CYVIVO.WorkFlow.Core;
 using CYVIVO.WorkFlow.Core.Attributes;
 using CYVIVO.WorkFlow.Core.Enums;
-using CYVIVO.WorkFlow.Core.Infrastructure;
-using CYVIVO.WorkFlow.Core.Panels;
 using Elsa.Attributes;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain;
 using CYVIVO.WorkFlow.Core;
-using CYVIVO.WorkFlow.Core.Infrastructure;
 
 namespace CYVIVO.DataTrace.Business.DataTraceAgeingRecords
 {

@@ -20,7 +20,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.DataTrace.DataSyncPush.Core;
 using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.DataTrace.Activities.Core;
-using CYVIVO.DataTrace.Business.DataTraceAsnAppears;
 using CYVIVO.Common.Prints;
 
 namespace CYVIVO.DataTrace.Business.DataTraceFinAsns

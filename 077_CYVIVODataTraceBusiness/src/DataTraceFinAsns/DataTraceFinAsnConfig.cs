@@ -10,17 +10,12 @@ using CYVIVO.DataTrace.Activities.Core;
 using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.Domain.Validation;
 using CYVIVO.DataTrace.Business.DataTracePreMaterialOrders;
-using CYVIVO.Common.Dictionaries;
-using CYVIVO.MQ;
 using CYVIVO.WorkFlow.Core;
 using CYVIVO.WorkFlow.Core.Attributes;
 using CYVIVO.WorkFlow.Core.Enums;
-using CYVIVO.Common.Bills;
 using Elsa.Attributes;
 using Elsa.Services.Models;
 using CYVIVO.Core.Common;
-using CYVIVO.DataTrace.Base.Services;
-using CYVIVO.DataTrace.Business.DataTraceAsnAppears;
 
 namespace CYVIVO.DataTrace.Business.DataTraceFinAsns
 {

@@ -1,5 +1,3 @@
-using CYVIVO.Base.CSM;
-using CYVIVO.Base.Tech.Identities;
 using CYVIVO.Common.Catalogs;
 using CYVIVO.Core.Enums;
 using CYVIVO.CSM;
@@ -11,16 +9,13 @@ using CYVIVO.DataTrace.Base.Common;
 using CYVIVO.DataTrace.Business.Common;
 using CYVIVO.DataTrace.Business.DataTraceWorkFlows.WorkOrder;
 using CYVIVO.DataTrace.Business.ProductAllowPass;
-using CYVIVO.DataTrace.Common;
 using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.DataTrace.TraceMainDtls;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Common;
 using CYVIVO.EventMessages.DataTrace.PushMsg.FinAsn;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.PQC.FinInspBills;
 using CYVIVO.ProductIntfc.ProductStorages;
-using CYVIVO.QMS.WorkInspBills;
 using CYVIVO.WMS.Receipt;
 using System.Linq;
 

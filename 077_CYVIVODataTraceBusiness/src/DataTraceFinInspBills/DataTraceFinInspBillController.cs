@@ -1,3 +1,4 @@
+using CYVIVO.QMS.Common;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Common;
@@ -21,7 +22,6 @@ using System;
 using CYVIVO.Core.Items;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Resources;
-using CYVIVO.WorkFlow.Processors;
 
 namespace CYVIVO.DataTrace.Business.DataTraceFinInspBills
 {

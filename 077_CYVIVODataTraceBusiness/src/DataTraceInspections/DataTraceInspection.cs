@@ -1,22 +1,17 @@
 using System;
-using CYVIVO.Base.Services;
 using CYVIVO.Core;
 using CYVIVO.Core.Common;
 
-using CYVIVO.DataTrace.Activities.ApproveWebApi.Core;
 
 using CYVIVO.DataTrace.Base.Common;
-using CYVIVO.DataTrace.Base.Constant;
 
 using CYVIVO.DataTrace.DataSyncPush.Core;
 using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Data;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Domain.Relationship;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Prints;
 using CYVIVO.Resources;

@@ -5,7 +5,6 @@ using CYVIVO.DataTrace.Activities.Core;
 using CYVIVO.DataTrace.DataSyncPush.Core;
 using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Activities;
 using CYVIVO.Domain.Validation;
 using CYVIVO.WorkFlow.Core;
 using CYVIVO.WorkFlow.Core.Attributes;

@@ -1,3 +1,4 @@
+using MESWorkOrderState = CYVIVO.Core.WorkOrders.WorkOrderState;
 using System;
 using System.Data;
 using System.Linq;
@@ -9,7 +10,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.DataTrace.PushMsg.Inspection;
 using CYVIVO.MES.TaskManagement;
 using CYVIVO.Services;
-using CYVIVO.Messages;
 using CYVIVO.DataTrace.TraceMainDtls;
 using CYVIVO.DataTrace.Base.Common;
 using CYVIVO.DataTrace.Activities.MessageQueue;

@@ -1,9 +1,7 @@
 using Elsa.Attributes;
 using Elsa.Services.Models;
-using CYVIVO.Core.ObjectModel;
 using CYVIVO.DataTrace.Activities.Core;
 using CYVIVO.DataTrace.DataSyncPush.Core;
-using CYVIVO.DataTrace.Domain;
 using CYVIVO.Services;
 using CYVIVO.WorkFlow.Core;
 using CYVIVO.WorkFlow.Core.Attributes;

@@ -13,7 +13,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.DataTrace.PushMsg.LabelRetention;
 using CYVIVO.Resources;
 using CYVIVO.Services;
-using static CYVIVO.Data.SelectUpdateStatement;
 
 namespace CYVIVO.DataTrace.Business.DataTraceLabelRetentions
 {

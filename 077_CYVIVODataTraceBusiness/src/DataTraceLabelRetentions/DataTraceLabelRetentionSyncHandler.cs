@@ -6,7 +6,6 @@ using CYVIVO.DataSync.DataSyncPush;
 using CYVIVO.DataTrace.Activities.MessageQueue;
 using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Data;
 using CYVIVO.Domain.Validation;
 
 using CYVIVO.EventMessages.DataTrace.PushMsg.LabelRetention;

@@ -10,7 +10,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
-using CYVIVO.RichDomain.Common;
 
 namespace CYVIVO.DataTrace.Business.DataTracePackageRetentions
 {

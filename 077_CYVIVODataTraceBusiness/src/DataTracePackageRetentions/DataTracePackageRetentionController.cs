@@ -11,7 +11,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.DataTrace.PushMsg.PackageRetention;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.RichDomain.Common;
 using CYVIVO.Services;
 
 namespace CYVIVO.DataTrace.Business.DataTracePackageRetentions

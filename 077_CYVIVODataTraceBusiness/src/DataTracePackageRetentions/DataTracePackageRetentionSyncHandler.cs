@@ -1,4 +1,3 @@
-using CYVIVO.Core.Users;
 using CYVIVO.DataSync.DataSyncPush;
 using CYVIVO.DataTrace.Activities.MessageQueue;
 using CYVIVO.DataTrace.Business.Common;
@@ -8,8 +7,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.DataTrace.PushMsg.PackageRetention;
 using CYVIVO.Resources;
 using CYVIVO.Services;
-using CYVIVO.WorkFlow.Client.Core;
-using static CYVIVO.Data.SelectUpdateStatement;
 
 namespace CYVIVO.DataTrace.Business.DataTracePackageRetentions
 {

@@ -12,7 +12,6 @@ namespace CYVIVO.DataTrace.Business.DataTraceRetAsns
     using CYVIVO.ManagedProperty;
     using CYVIVO.MetaModel;
     using CYVIVO.ObjectModel;
-    using CYVIVO.QMS.Defects;
     using CYVIVO.Resources.Employees;
     using CYVIVO.Services;
     using CYVIVO.WorkFlow.Core;

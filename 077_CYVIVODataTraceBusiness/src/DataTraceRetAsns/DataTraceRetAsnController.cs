@@ -7,15 +7,11 @@ using CYVIVO.Common.Catalogs;
 using CYVIVO.Data;
 using System.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Data.Trace;
-using CYVIVO.Domain.MQ;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WorkFlow;
-using CYVIVO.Data.BatchSql;
 using Newtonsoft.Json;
 using CYVIVO.DataSync;
 using CYVIVO.DataTrace.Business.DataTraceWorkFlows.WorkOrder;
-using CYVIVO.EventMessages.DataTrace.PushMsg.MachineProcess;
 using CYVIVO.ProductIntfc;
 
 

@@ -1,10 +1,8 @@
 using CYVIVO;
 using CYVIVO.DataTrace.Base.Common;
-using CYVIVO.DataTrace.Base.DataTraces;
 using CYVIVO.DataTrace.DataSyncPush.Core;
 using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.Domain;
-using CYVIVO.DynamicTypes;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
@@ -23,11 +21,9 @@ using System.Linq.Expressions;
 using Elsa.Attributes;
 using CYVIVO.Common.Prints;
 using CYVIVO.DataTrace;
-using CYVIVO.WebApi;
 using Elsa.Services.Models;
 using CYVIVO.DataTrace.Business.DataTracePreMaterialOrders;
 using CYVIVO.DataTrace.Activities.Core;
-using System.SystemExtension;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain.Validation;
 

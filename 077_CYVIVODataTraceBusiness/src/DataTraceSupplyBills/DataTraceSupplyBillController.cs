@@ -1,12 +1,9 @@
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.DataSync.AppServices;
 using CYVIVO.Domain;
 using CYVIVO.DataTrace.Activities.MessageQueue;
-using CYVIVO.DataTrace.Base.Enums;
 using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.DataTrace.TraceMainDtls;
-using CYVIVO.Email;
 using CYVIVO.EventMessages.DataTrace.PushMsg.SupplyBill;
 using CYVIVO.Services;
 using CYVIVO.WMS.Shipment;

@@ -5,7 +5,6 @@ using CYVIVO.EventMessages.DataTrace.PushMsg.SupplyBill;
 using CYVIVO.DataSync.DataSyncPush;
 using CYVIVO.Services;
 using CYVIVO.DataTrace.Activities.MessageQueue;
-using CYVIVO.DataTrace.Base.PushedCustomers;
 using CYVIVO.DataTrace.Business.DataTraceWorkFlows.WorkOrder;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.WMS.Shipment;

@@ -5,8 +5,6 @@ using CYVIVO.DataTrace.Business.Common;
 using CYVIVO.DataTrace.DataSyncPush.Core;
 using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.Domain;
-using CYVIVO.Domain.EntityFramework;
-using CYVIVO.Domain.MetaModel;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;

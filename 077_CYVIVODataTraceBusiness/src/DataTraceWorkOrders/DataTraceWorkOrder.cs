@@ -1,20 +1,14 @@
+using CYVIVO.MES.WorkOrders;
 using System;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Core.Authentication;
-using CYVIVO.Domain.Metas;
-using CYVIVO.MetaModel.Users;
 using CYVIVO.Resources;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Core.WorkOrders.Models;
 using CYVIVO.DataTrace.Base.Common;
 using CYVIVO.DataTrace.TraceMainDatas;
-using CYVIVO.DataTrace.Business.Mandatories;
-using CYVIVO.Domain.Offline;
-using CYVIVO.MetaModel.Users.InvOrgUsers;
 using CYVIVO.Common.Prints;
 
 namespace CYVIVO.DataTrace.Business.DataTraceWorkOrders

@@ -2,7 +2,6 @@ using Elsa.Attributes;
 using Elsa.Services.Models;
 using CYVIVO.Core.Enums;
 using CYVIVO.DataTrace.Activities;
-using CYVIVO.DataTrace.Activities.Common;
 using CYVIVO.DataTrace.Activities.Core;
 using CYVIVO.DataTrace.DataSyncPush;
 using CYVIVO.DataTrace.DataSyncPush.Core;

@@ -4,8 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Core.Authentication;
-using CYVIVO.Domain.Metas;
 using CYVIVO.DataTrace.TraceMainDtls;
 
 namespace CYVIVO.DataTrace.Business.ProductAllowPass

@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.CompositeAPI.ModelBasedAPI;
 using CYVIVO.DataTrace.Base.Common;
 using CYVIVO.DataTrace.Business.ProductAllowPass.Models;
 using CYVIVO.DataTrace.Business.DataTraceFinAsns;
@@ -7,7 +6,6 @@ using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.ModelConfig;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Prints;
@@ -17,7 +15,6 @@ using CYVIVO.WorkFlow.Core.Attributes;
 using CYVIVO.WorkFlow.Core.Enums;
 using Entity = CYVIVO.Domain.Entity;
 using CYVIVO.DataTrace.Business.ProductAllowPass;
-using CYVIVO.ORM;
 
 namespace CYVIVO.DataTrace.Business.ProductAllowPass
 {

@@ -1,3 +1,5 @@
+using CYVIVO.DataTrace.Configs;
+using FlowTaskConfig = CYVIVO.DataTrace.Configs.FlowTaskConfig;
 using CYVIVO.DataSync;
 using CYVIVO.DataTrace.Base.Common;
 using CYVIVO.DataTrace.Business.Common;
@@ -6,31 +8,16 @@ using CYVIVO.DataTrace.Business.DataTraceFinAsns;
 using CYVIVO.DataTrace.Business.DataTraceLabelRetentions;
 using CYVIVO.DataTrace.Business.DataTracePackageRetentions;
 using CYVIVO.DataTrace.Business.DataTraceRetAsns;
-using CYVIVO.DataTrace.Business.FlowInstances.Queries;
-using CYVIVO.DataTrace.Business.ProductAllowPass.Model;
 using CYVIVO.DataTrace.Business.ProductAllowPass.Models;
 using CYVIVO.DataTrace.Business.ProductFlowCards;
 using CYVIVO.DataTrace.Business.ProductFlowCards.Enums;
-using CYVIVO.DataTrace.Configs;
-using CYVIVO.DataTrace.Dtos;
-using CYVIVO.DataTrace.TraceMainDataErrs;
 using CYVIVO.DataTrace.TraceMainDatas;
-using CYVIVO.DataTrace.TraceMainDtlErrs;
 using CYVIVO.DataTrace.TraceMainDtls;
-using CYVIVO.DataTrace.TraceMainDtls.Models;
-using CYVIVO.DataTrace.TraceMainDtls.Queries;
 using CYVIVO.ERPInterface.Common;
-using CYVIVO.ERPInterface.Enums;
 using CYVIVO.EventMessages.WorkFlows;
-using CYVIVO.Modules.WorkFlow.Commands;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.MES.WorkOrders.Queries;
-using CYVIVO.MES.WorkOrders.ViewModels;
-using CYVIVO.MES.WorkOrders.ViewModels.Queries;
 using CYVIVO.WMS.Receipt;
-using CYVIVO.WMS.Receipt.WMS.Receipt;
 using CYVIVO.WorkFlow.Base.FlowInstances;
-using CYVIVO.WorkFlow.Queries;
 using CYVIVO.WorkFlow.WorkFlowInstances;
 using Microsoft.Extensions.DependencyInjection;
 using System;
@@ -598,6 +585,26 @@ namespace CYVIVO.DataTrace.Business.ProductAllowPass
         }
         RF.Save(writer);
       }
+    }
+
+    /// <summary>
+    /// 自动放行：未放行的放行单中，工单留样单、流程卡、老化记录都已审核的，批量放行
+    /// </summary>
+    /// <returns>执行结果</returns>
+    public virtual string AutoPassAllowPassBill()
+    {
+      var bills = Query<ProductAllowPassBill>()
+        .Where(p => p.PolicyAuditTime == null && p.AuditState != DataTraceAuditState.AllowPass)
+        .ToList();
+      var ids = bills.Where(p => p.WorkOrderId.HasValue)
+        .Where(p => !WoHasNotAuditRetention(p.WorkOrderId.Value) && WoProdFlowCardHasAudit(p.WorkOrderId.Value) && !WoHasNotAuditAgeingRecord(p.WorkOrderId.Value))
+        .Select(p => p.Id)
+        .ToList();
+      if (ids.Count > 0)
+      {
+        BatchAllowPassBill(ids);
+      }
+      return "待放行{0}单，自动放行{1}单".L10nFormat(bills.Count, ids.Count);
     }
 
     public virtual bool WoHasNotAuditRetention(double woId)

@@ -2,10 +2,8 @@ namespace CYVIVO.DataTrace.Business.ProductFlowCards
 {
     using CYVIVO.Common.Prints;
     using CYVIVO.DataTrace.Business.ProductFlowCards.Enums;
-    using CYVIVO.DataTrace.Definitions.ProductFlowCards;
     using CYVIVO.DataTrace.TraceMainDatas;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.Properties;
     using CYVIVO.ManagedProperty;
     using CYVIVO.MES.WorkOrders;
     using CYVIVO.MetaModel;

@@ -9,9 +9,6 @@ using CYVIVO.WorkFlow;
 using CYVIVO.WorkFlow.Core;
 using CYVIVO.WorkFlow.Core.Attributes;
 using CYVIVO.WorkFlow.Core.Enums;
-using CYVIVO.WorkFlow.Core.Services;
-using CYVIVO.WorkFlow.Misc;
-using CYVIVO.WorkFlow.Services;
 using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.DataTrace.Business.ProductFlowCards

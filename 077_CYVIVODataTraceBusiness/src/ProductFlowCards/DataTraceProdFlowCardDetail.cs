@@ -1,4 +1,3 @@
-using CYVIVO.Core.Resources;
 using CYVIVO.DataTrace.Business.ProductFlowCards.Enums;
 using CYVIVO.Domain;
 using CYVIVO.MES.TaskManagement.Dispatchs;

@@ -3,7 +3,6 @@ using CYVIVO.DataTrace.Activities.MessageQueue;
 using CYVIVO.DataTrace.Business.DataTraceWorkFlows.WorkOrder;
 using CYVIVO.DataTrace.TraceMainDatas;
 using CYVIVO.EventMessages.DataTrace.PushMsg.ProdFlowCards;
-using CYVIVO.Messages;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.Services;

@@ -2,7 +2,6 @@ using Elsa.Attributes;
 using CYVIVO.WorkFlow.Core;
 using CYVIVO.WorkFlow.Core.Attributes;
 using CYVIVO.WorkFlow.Core.Enums;
-using CYVIVO.Tech.SerialNumberAllocators.Rules;
 using CYVIVO.WorkFlow.Base.FlowInstances;
 using CYVIVO.EventMessages.WorkFlows;
 using Elsa.Services.Models;

@@ -7,7 +7,6 @@ using System.Linq.Expressions;
 using CYVIVO.WorkFlow.Core.Attributes;
 using Elsa.Services;
 using CYVIVO.DataTrace.Business.ProductStorageIn;
-using CYVIVO.DataBase.DataProviders;
 using CYVIVO.DataTrace.Activities.Core;
 
 namespace CYVIVO.DataTrace.Business.ProductStorageIn

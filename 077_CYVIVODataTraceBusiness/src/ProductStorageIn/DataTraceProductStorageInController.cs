@@ -2,7 +2,6 @@ namespace CYVIVO.DataTrace.Business.ProductStorageIn
 {
     using CYVIVO.DataTrace.TraceMainDatas;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.Extensions;
     using CYVIVO.Domain.Validation;
     using CYVIVO.EventMessages.DataTrace.PushMsg.ProductInWarehouse;
     using CYVIVO.ProductIntfc.ProductStorages;

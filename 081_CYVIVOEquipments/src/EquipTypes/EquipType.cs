@@ -3,6 +3,7 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
+using CYVIVO.EMS.Equipments.Models;
 
 namespace CYVIVO.Equipments.EquipTypes
 {
@@ -35,6 +36,20 @@ namespace CYVIVO.Equipments.EquipTypes
         [Label("类型分类")]
         public static readonly Property<string> TypeCategoryProperty = P<EquipType>.Register(e => e.TypeCategory);
         public string TypeCategory { get => GetProperty(TypeCategoryProperty); set => SetProperty(TypeCategoryProperty, value); }
+
+        /// <summary>
+        /// 是否需校验
+        /// </summary>
+        [Label("是否需校验")]
+        public static readonly Property<bool> IsCheckProperty = P<EquipType>.Register(e => e.IsCheck);
+        public bool IsCheck { get => GetProperty(IsCheckProperty); set => SetProperty(IsCheckProperty, value); }
+
+        /// <summary>
+        /// 校验类别
+        /// </summary>
+        [Label("校验类别")]
+        public static readonly Property<CheckCategory?> CheckCategoryProperty = P<EquipType>.Register(e => e.CheckCategory);
+        public CheckCategory? CheckCategory { get => GetProperty(CheckCategoryProperty); set => SetProperty(CheckCategoryProperty, value); }
     }
 
     /// <summary>

@@ -6,6 +6,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.ERPInterface.Common.Controller;
 using CYVIVO.ERPInterface.Common.Enums;
 using CYVIVO.ERPInterface.Common.K3Logs;
+using CYVIVO.ERPInterface.Common.Logs;
 using CYVIVO.ERPInterface.K3.Data;
 using CYVIVO.Services;
 using System;

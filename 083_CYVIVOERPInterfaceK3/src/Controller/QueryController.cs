@@ -22,6 +22,14 @@ namespace CYVIVO.ERPInterface.K3.Controller
 
         }
         /// <summary>
+        /// 数据查询（行的类型取查询参数的类型）
+        /// </summary>
+        /// <returns></returns>
+        public SapResult ErpDownloadItems<T>(CYVIVO.ERPInterface.K3.Data.PostQueryParam<T> postQueryParam) where T : new()
+        {
+            return ErpDownloadItems(postQueryParam, new T());
+        }
+        /// <summary>
         /// 数据查询
         /// </summary>
         /// <returns></returns>

@@ -27,7 +27,7 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
         {
             // Each download resolves its own base controller, which reads the job's last run time
             // and saves the mapped records with timing logs.
-            DownloadInfBaseController controller = base.AppRuntime.Service.Resolve<DownloadInfBaseController>();
+            DownloadInfBaseController controller = AppRuntime.Service.Resolve<DownloadInfBaseController>();
 
             DownloadJobTime downloadJobTime = controller.GetDownloadJobTime(JobType.DownloadOtherAsnInfJob);
             DownloadJobTimeDetail downloadJobTimeDetail = new DownloadJobTimeDetail();
@@ -91,7 +91,7 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
         public virtual ProcessResult DownloadAsnInf<T>(string FormId, JobType jobType, bool isManual = false, string keyWord = null)
             where T : ErpAsnInf
         {
-            DownloadInfBaseController controller = base.AppRuntime.Service.Resolve<DownloadInfBaseController>();
+            DownloadInfBaseController controller = AppRuntime.Service.Resolve<DownloadInfBaseController>();
 
             DownloadJobTime downloadJobTime = controller.GetDownloadJobTime(jobType);
             DownloadJobTimeDetail downloadJobTimeDetail = new DownloadJobTimeDetail();
@@ -168,7 +168,7 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
         /// </summary>
         public virtual ProcessResult DownloadSaleRetAsnInf<T>(string FormId, JobType jobType, bool isManual = false, string keyWord = null)
         {
-            DownloadInfBaseController controller = base.AppRuntime.Service.Resolve<DownloadInfBaseController>();
+            DownloadInfBaseController controller = AppRuntime.Service.Resolve<DownloadInfBaseController>();
             DownloadJobTime downloadJobTime = controller.GetDownloadJobTime(jobType);
 
             // The query is built in SapResult, which reads the job time itself; the job time read
@@ -212,7 +212,7 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
         /// </summary>
         public virtual SapResult SapResult(JobType jobType, string FormId, bool isManual = false, string keyWord = null)
         {
-            DownloadInfBaseController controller = base.AppRuntime.Service.Resolve<DownloadInfBaseController>();
+            DownloadInfBaseController controller = AppRuntime.Service.Resolve<DownloadInfBaseController>();
             DownloadJobTime downloadJobTime = controller.GetDownloadJobTime(jobType);
 
             DownloadJobTimeDetail downloadJobTimeDetail = new DownloadJobTimeDetail();

@@ -23,7 +23,7 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
         /// </summary>
         public virtual ProcessResult DownloadToInf(bool isManual = false, string keyWord = null)
         {
-            DownloadInfBaseController controller = base.AppRuntime.Service.Resolve<DownloadInfBaseController>();
+            DownloadInfBaseController controller = AppRuntime.Service.Resolve<DownloadInfBaseController>();
             DownloadJobTime downloadJobTime = controller.GetDownloadJobTime(JobType.DownloadWarehouseInfo);
             DownloadJobTimeDetail downloadJobTimeDetail = new DownloadJobTimeDetail();
             downloadJobTimeDetail.GenerateId();

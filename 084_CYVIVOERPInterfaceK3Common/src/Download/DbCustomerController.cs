@@ -4,7 +4,6 @@ using CYVIVO.ERPInterface.Common.Datas;
 using CYVIVO.ERPInterface.Common.Enums;
 using CYVIVO.ERPInterface.Common.InfDataEntitys.Download;
 using CYVIVO.ERPInterface.Common.Logs;
-using CYVIVO.ERPInterface.Common.Utils;
 using CYVIVO.ERPInterface.K3.Common.Data.ErpInfoDatas.CustomerInfo;
 using CYVIVO.ERPInterface.K3.Controller;
 using CYVIVO.ERPInterface.K3.Data;
@@ -24,7 +23,7 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
         /// </summary>
         public virtual ProcessResult DownloadToInf(bool isManual = false, string keyWord = null)
         {
-            DownloadInfBaseController controller = base.AppRuntime.Service.Resolve<DownloadInfBaseController>();
+            DownloadInfBaseController controller = AppRuntime.Service.Resolve<DownloadInfBaseController>();
             DownloadJobTime downloadJobTime = controller.GetDownloadJobTime(JobType.DownloadCustomerInfo);
             DownloadJobTimeDetail downloadJobTimeDetail = new DownloadJobTimeDetail();
             downloadJobTimeDetail.GenerateId();

@@ -23,7 +23,7 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
     {
         public virtual ProcessResult DownloadToInf(bool isManual = false, string keyWord = null)
         {
-            var downloadJobTimeController = this.Services.Resolve<DownloadInfBaseController>();
+            var downloadJobTimeController = AppRuntime.Service.Resolve<DownloadInfBaseController>();
             var lastDownloadJobTime = downloadJobTimeController.GetDownloadJobTime(JobType.DbOutSourceItemBill);
             var downloadJobTimeDetail = new DownloadJobTimeDetail();
             downloadJobTimeDetail.GenerateId();

@@ -5,14 +5,9 @@ using CYVIVO.ERPInterface.Common.Datas;
 using CYVIVO.ERPInterface.Common.Enums;
 using CYVIVO.ERPInterface.Common.InfDataEntitys.Download.TechProcees;
 using CYVIVO.ERPInterface.Common.Logs;
-using CYVIVO.ERPInterface.Common.Monitor;
-using CYVIVO.ERPInterface.Common.Services;
 using CYVIVO.ERPInterface.K3.Common.Data.ErpInfoDatas.ProcessInfos;
-using CYVIVO.ERPInterface.K3.Common.Utils;
 using CYVIVO.ERPInterface.K3.Controller;
 using CYVIVO.ERPInterface.K3.Data;
-using CYVIVO.ERPInterface.K3.Handler;
-using CYVIVO.ERPInterface.K3.Log;
 using CYVIVO.Services;
 using System;
 
@@ -26,7 +21,7 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
     {
         public virtual ProcessResult DownloadToInf(bool isManual = false, string keyWord = null)
         {
-            var downloadJobTimeController = this.Services.Resolve<DownloadInfBaseController>();
+            var downloadJobTimeController = AppRuntime.Service.Resolve<DownloadInfBaseController>();
 
             string strFilter1 = Services.Resolve<InvOrgExtController>().GetExternalId();
 

@@ -25,10 +25,10 @@ namespace CYVIVO.Inventory.Task
 
         [Label("物料")]
         public static readonly IRefIdProperty ItemIdProperty = P<TaskManagement>.RegisterRefId(e => e.ItemId, ReferenceType.Normal);
-        public double ItemId
+        public double? ItemId
         {
-            get { return (double)GetRefId(ItemIdProperty); }
-            set { SetRefId(ItemIdProperty, value); }
+            get { return GetRefNullableId(ItemIdProperty); }
+            set { SetRefNullableId(ItemIdProperty, value); }
         }
         public static readonly RefEntityProperty<Item> ItemProperty = P<TaskManagement>.RegisterRef(e => e.Item, ItemIdProperty);
         public Item Item

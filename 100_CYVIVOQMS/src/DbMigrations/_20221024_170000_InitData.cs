@@ -3,7 +3,6 @@ using CYVIVO.Core.Common;
 using CYVIVO.Data;
 using CYVIVO.Data.DbMigration;
 using CYVIVO.Domain;
-using CYVIVO.Enumerable;
 using CYVIVO.QMS.Configs;
 
 namespace CYVIVO.QMS.DbMigrations

@@ -1,6 +1,5 @@
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MetaModel;
-using CYVIVO.Presentation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using System.Linq.Expressions;

@@ -29,6 +29,13 @@ namespace CYVIVO.QMS.SamplingPlans
         /// 全检
         /// </summary>
         [Label("全检")]
-        Full = 3
+        Full = 3,
+        /// <summary>
+        /// 按拒收判定比例（合格/拒收判定数由检验数量算出）
+        /// </summary>
+        [Label("允收拒收")]
+        AcceptRefuse = 4,
+        Normal = AcceptRefuse,
+        Report = AcceptRefuse
     }
 }

@@ -270,6 +270,27 @@ namespace CYVIVO.QMS.StorageInspections
                    .ToList(null, new EagerLoadOptions().LoadWithViewProperty());
             return data;
         }
+
+        /// <summary>
+        /// 按查询条件查询入库检验单
+        /// </summary>
+        public virtual EntityList<StorageInspection> GetItems(StorageInspectionCriteria criteria)
+        {
+            var q = Query<StorageInspection>();
+            if (criteria.CheckNo.IsNotEmpty()) q.Where(p => p.CheckNo.Contains(criteria.CheckNo));
+            if (criteria.ContractNo.IsNotEmpty()) q.Where(p => p.ContractNo.Contains(criteria.ContractNo));
+            if (criteria.CustomerName.IsNotEmpty()) q.Where(p => p.CustomerName.Contains(criteria.CustomerName));
+            if (criteria.DealScenarios.HasValue) q.Where(p => p.DealScenarios == criteria.DealScenarios);
+            if (criteria.InspectionStatus.HasValue) q.Where(p => p.InspectionStatus == criteria.InspectionStatus);
+            if (criteria.CreateDate != null)
+            {
+                if (criteria.CreateDate.BeginValue.HasValue) q.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue);
+                if (criteria.CreateDate.EndValue.HasValue) q.Where(p => p.CreateDate <= criteria.CreateDate.EndValue);
+            }
+            if (criteria.OrderInfoList != null && criteria.OrderInfoList.Count > 0) q.OrderBy(criteria.OrderInfoList);
+            else q.OrderByDescending(p => p.CreateDate);
+            return q.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
         #endregion
 
         /// <summary>

@@ -64,8 +64,8 @@ namespace CYVIVO.WorkFlow.Interfaces
             double flowDefId, 
             string remark,
             string source, 
-            string sourceType, 
-            string sourceId, 
+            string sourceType = null, 
+            string sourceId = null, 
             bool canCancel = true,
             List<AttachmentInfoModel> attachments = null)
         {

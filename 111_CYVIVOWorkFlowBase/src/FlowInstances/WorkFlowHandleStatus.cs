@@ -18,6 +18,7 @@ namespace CYVIVO.WorkFlow.Base.FlowInstances
         /// </summary>
         [Label("处理中")]
         Doing = 1,
+        Handling = Doing,
 
         /// <summary>
         /// 已终止

@@ -276,6 +276,19 @@ namespace CYVIVO.Tests
                 .ToList();
             Assert.Equal(new[] { tag + "1" }, byJoinedTable.Select(o => o.No).ToArray());
 
+            // 由查询工厂写出的相关子查询：子查询连接客户表，EXISTS 只留下客户为 A 的订单
+            var f = CYVIVO.Domain.Query.QueryFactory.Instance;
+            var outer = RF.Query<DtOrder>().Where(o => o.No.StartsWith(tag));
+            var main = outer.ToQuery();
+            var sub = f.Query(RepositoryFactory.Find<DtOrder>());
+            sub.Selection = f.Literal("1");
+            var customer = f.Table(RepositoryFactory.Find<DtCustomer>());
+            sub.From = f.Join(sub.From, customer, f.Constraint(sub.MainTable.FindColumn(DtOrder.CustomerIdProperty), customer.FindColumn(Entity.IdProperty)), CYVIVO.Domain.Query.JoinType.InnerJoin);
+            sub.Where = f.And(f.Constraint(main.MainTable.FindColumn(Entity.IdProperty), sub.MainTable.FindColumn(Entity.IdProperty)),
+                f.Constraint(customer.FindColumn(DtCustomer.NameProperty), (object)(tag + "A")));
+            main.Where = f.And(main.Where, f.Exists(sub));
+            Assert.Equal(new[] { tag + "1" }, outer.ToList().Select(o => o.No).ToArray());
+
             var rows = RF.Query<DtOrder>().Where(o => o.No.StartsWith(tag))
                 .LeftJoin<DtCustomer>((o, c) => o.CustomerId == c.Id)
                 .OrderBy(o => o.No)

@@ -148,6 +148,18 @@ namespace CYVIVO.Tests
 
         public int LastOldRating = -1;
 
+        public static readonly IRefIdProperty OwnerIdProperty = P<EntTestRated>.RegisterRefId(e => e.OwnerId, new RegisterRefIdArgs<double>
+        {
+            PropertyChangedCallBack = (o, e) => (o as EntTestRated).LastOldOwner = e.OldValue,
+        });
+        public double OwnerId
+        {
+            get { return GetRefId<double>(OwnerIdProperty); }
+            set { SetRefId(OwnerIdProperty, value); }
+        }
+
+        public object LastOldOwner = "none";
+
         private void OnRatingChanged(ManagedPropertyChangedEventArgs e)
         {
             LastOldRating = (int)e.OldValue;
@@ -419,6 +431,10 @@ namespace CYVIVO.Tests
             Assert.Equal(0, rated.LastOldRating);
             rated.Rating = 4;
             Assert.Equal(2, rated.LastOldRating);
+            rated.OwnerId = 7;
+            Assert.Null(rated.LastOldOwner);
+            rated.OwnerId = 8;
+            Assert.Equal(7d, rated.LastOldOwner);
 
             var broken = rated.Validate();
             Assert.Contains(broken, b => b.Description == "评分不能为4" && b.Property == EntTestRated.RatingProperty);

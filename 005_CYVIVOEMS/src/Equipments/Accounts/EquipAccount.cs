@@ -1,5 +1,4 @@
 using CYVIVO.Core.Enums;
-using CYVIVO.SystemData.Units;
 using System;
 using CYVIVO.Domain;
 using CYVIVO.EMS.Projects;
@@ -7,7 +6,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Packages;
-using CYVIVO.Projects;
 using CYVIVO.Resources;
 using CYVIVO.Tech;
 

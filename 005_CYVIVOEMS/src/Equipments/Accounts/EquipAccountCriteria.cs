@@ -13,8 +13,6 @@ using CYVIVO.Tech;
 using CYVIVO.Tech.Processs;
 
 using CYVIVO.Services;
-using CYVIVO.EMS.Strategies;
-using CYVIVO.Data.Client;
 using CYVIVO.EMS.Projects;
 
 namespace CYVIVO.EMS.Equipments.Accounts

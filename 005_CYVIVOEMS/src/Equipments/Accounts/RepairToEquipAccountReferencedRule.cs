@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.Extensions;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EMS.Repairs;
 using CYVIVO.EMS.Repairs.Manages;

@@ -1,6 +1,5 @@
 using CYVIVO;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Linq;
 using CYVIVO.EMS.Equipments.Accounts;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;

@@ -1,7 +1,6 @@
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
-using CYVIVO.EMS.Csms;
 using CYVIVO.EMS.Equipments.Accounts;
 using CYVIVO.EMS.Fittings.Configs;
 using CYVIVO.ManagedProperty;

@@ -1,6 +1,4 @@
 using System;
-using CYVIVO.EMS.Common;
-using CYVIVO.Common.Exceptions;
 using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;

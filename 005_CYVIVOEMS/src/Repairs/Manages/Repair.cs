@@ -4,7 +4,6 @@ namespace CYVIVO.EMS.Repairs.Manages
 	using CYVIVO.Common.Configs;
 	using CYVIVO.Domain;
 	using CYVIVO.CSM;
-	using CYVIVO.CSM.Criterias;
 	using CYVIVO.EMS.Equipments.Accounts;
 	using CYVIVO.EMS.Faults;
 	using CYVIVO.EMS.Fittings.Changes;

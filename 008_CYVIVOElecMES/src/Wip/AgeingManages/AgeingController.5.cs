@@ -78,9 +78,9 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
         public virtual void SnPassDown(List<WipQueryInfo> wipQueryInfos)
         {
             // One paused item rejects the whole scan, even when the other items are running.
-            if (wipQueryInfos.Any(p => p.ExecutionStatus == ExecutionStatus.Pending)) throw new ValidationException("当前扫描产品条码已暂停，重启后再执行下架".L10N());
+            if (wipQueryInfos.Any(p => p.ExecutionStatus == (int)ExecutionStatus.Pending)) throw new ValidationException("当前扫描产品条码已暂停，重启后再执行下架".L10N());
             //所有执行中的条码
-            var wipSns = wipQueryInfos.Where(p => p.ExecutionStatus == ExecutionStatus.Execute).Select(p => p.Sn).ToList();
+            var wipSns = wipQueryInfos.Where(p => p.ExecutionStatus == (int)ExecutionStatus.Execute).Select(p => p.Sn).ToList();
             // Items in any other status are skipped in the loop, so the batch fails here only when
             // none is running.
             if (wipSns.Count() <= 0) throw new ValidationException("当前扫描产品条码不存在进行中的老化记录，禁止下架".L10N());
@@ -102,7 +102,7 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
                 // twice.
                 foreach (var wipQueryInfo in wipQueryInfos)
                 {
-                    if (wipQueryInfo.ExecutionStatus != ExecutionStatus.Execute) continue;//进行中的，才可以进行过站
+                    if (wipQueryInfo.ExecutionStatus != (int)ExecutionStatus.Execute) continue;//进行中的，才可以进行过站
                     // A running serial with no open per-serial record fails the whole batch.
                     if (!DrDic.TryGetValue(wipQueryInfo.Sn, out var dr)) throw new ValidationException($"不存在产品条码为【{wipQueryInfo.Sn}】的老化记录，禁止下架".L10nFormat());
 
@@ -172,9 +172,9 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
         public virtual void NoSnPassDown(List<WipQueryInfo> wipQueryInfos)
         {
             // One paused work order rejects the whole scan, even when the other items are running.
-            if (wipQueryInfos.Any(p => p.ExecutionStatus == ExecutionStatus.Pending)) throw new ValidationException("当前扫描工单已暂停，重启后再执行下架".L10N());
+            if (wipQueryInfos.Any(p => p.ExecutionStatus == (int)ExecutionStatus.Pending)) throw new ValidationException("当前扫描工单已暂停，重启后再执行下架".L10N());
             //所有执行中的Id
-            var recordIds = wipQueryInfos.Where(p => p.ExecutionStatus == ExecutionStatus.Execute).Select(p => p.RecordId).ToList();
+            var recordIds = wipQueryInfos.Where(p => p.ExecutionStatus == (int)ExecutionStatus.Execute).Select(p => p.RecordId).ToList();
             if (recordIds.Count() <= 0) throw new ValidationException("当前扫描工单不存在进行中的老化记录，禁止下架".L10N());
             //当前的老化记录
             var drList = this.Query<AgeingRecord>()
@@ -192,7 +192,7 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
             {
                 foreach (var wipQueryInfo in wipQueryInfos)
                 {
-                    if (wipQueryInfo.ExecutionStatus != ExecutionStatus.Execute) continue;//进行中的，才可以进行过站
+                    if (wipQueryInfo.ExecutionStatus != (int)ExecutionStatus.Execute) continue;//进行中的，才可以进行过站
                     // A running item whose Id has no open work-order record fails the whole batch.
                     if (!DrDic.TryGetValue(wipQueryInfo.RecordId, out var dr)) throw new ValidationException($"不存在Id为【{wipQueryInfo.RecordId}】的老化记录，禁止下架".L10nFormat());
 

@@ -145,14 +145,14 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
         /// <summary>
         /// OperateBy 属性的静态只读实例。
         /// </summary>
-        public static readonly RefEntityProperty<CYVIVO.Resources.Employee> OperateByProperty = P<AgeingRecord>.RegisterRef(e => e.OperateBy, OperateByIdProperty);
+        public static readonly RefEntityProperty<CYVIVO.Resources.Employees.Employee> OperateByProperty = P<AgeingRecord>.RegisterRef(e => e.OperateBy, OperateByIdProperty);
 
         /// <summary>
         /// 获取或设置 OperateBy 值。
         /// </summary>
-        public CYVIVO.Resources.Employee OperateBy
+        public CYVIVO.Resources.Employees.Employee OperateBy
         {
-            get { return this.GetRefEntity<CYVIVO.Resources.Employee>(OperateByProperty); }
+            get { return this.GetRefEntity<CYVIVO.Resources.Employees.Employee>(OperateByProperty); }
             set { this.SetRefEntity(OperateByProperty, value); }
         }
 

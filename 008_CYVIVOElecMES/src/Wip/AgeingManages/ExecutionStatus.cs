@@ -24,6 +24,7 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
         /// </summary>
         [Label("完成")]
         Finish = 2,
+        Pending = Stop,
        
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System;
 using CYVIVO.MES.WIP.ApiModels;
+using CYVIVO.MES.WIP;
 
 namespace CYVIVO.Elec.MES.Wip.AgeingManages
 {

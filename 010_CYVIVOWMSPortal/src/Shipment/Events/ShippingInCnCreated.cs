@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using CYVIVO.Common;
-using CYVIVO.ERPInterface.Common.Datas.ErpInfoDatas;
 
 namespace CYVIVO.WMS.Portal.Shipment.Events
 {

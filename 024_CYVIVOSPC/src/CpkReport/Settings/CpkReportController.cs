@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using CYVIVO.ControlChart.Extension;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Data;

@@ -1,5 +1,4 @@
 using CYVIVO.Inventory.Task;
-using CYVIVO.EventMessages.MES.Release;
 
 namespace CYVIVO.WMS.INV.Interfaces.Datas
 {

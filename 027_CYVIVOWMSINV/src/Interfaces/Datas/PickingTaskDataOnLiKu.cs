@@ -1,6 +1,6 @@
 using CYVIVO.Inventory.Task;
 using System;
-using CYVIVO.EventMessages.MES.Release;
+using CYVIVO.ItemEntities;
 
 namespace CYVIVO.WMS.INV.Interfaces.Datas
 {

@@ -1,8 +1,6 @@
 using CYVIVO.WorkFlow.Base.Common;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.QMS.Suppliers;
-using CYVIVO.WorkFlow.Base.RuleActivities;
 using CYVIVO.Core.Common;
 using CYVIVO.EventMessages.WorkFlows.QMS.UnqualifiedAudit;
 using CYVIVO.Domain.Validation;

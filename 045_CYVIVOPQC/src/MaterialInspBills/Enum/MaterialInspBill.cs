@@ -72,6 +72,8 @@ namespace CYVIVO.PQC.MaterialInspBills.Enum
     /// <summary>
     /// 作废
     /// </summary>
-    [Label("作废")] Scrap
+    [Label("作废")] Scrap,
+
+    Open = WaitInspection
   }
 }

@@ -13,22 +13,14 @@ using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 
 using CYVIVO.Common;
 using CYVIVO.Core;
-using CYVIVO.ZENNOTIA.DataAuth;
 using CYVIVO.Tech;
 using CYVIVO.Resources;
 using CYVIVO.PQC.Configs;
-using CYVIVO.Core.Context;
 using CYVIVO.QMS;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.Defects;
 using CYVIVO.QMS.Resources;
-using CYVIVO.Common.ObjectModel;
-using CYVIVO.Common.Enums;
 using CYVIVO.PQC.PatrolInspBills.Base;
 using CYVIVO.PQC.Common;
-using CYVIVO.QMS.InspectionBills;
-using CYVIVO.QMS.InspectionLots;
-using CYVIVO.QMS.InspBillers.InspBillerViewModels;
 
 ///<summary>
 ///  巡检查询实体

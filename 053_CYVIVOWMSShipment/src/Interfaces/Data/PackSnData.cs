@@ -59,5 +59,40 @@ namespace CYVIVO.WMS.Shipment.Interfaces.Data
         /// 数量
         /// </summary>
         public decimal Qty { get; set; }
+
+        /// <summary>
+        /// LPN
+        /// </summary>
+        public string Lpn { get; set; }
+
+        /// <summary>
+        /// 库位
+        /// </summary>
+        public string LocationCode { get; set; }
+
+        /// <summary>
+        /// 库存状态
+        /// </summary>
+        public string OnhandState { get; set; }
+
+        /// <summary>
+        /// 货主
+        /// </summary>
+        public string StorerCode { get; set; }
+
+        /// <summary>
+        /// 项目号
+        /// </summary>
+        public string ProjectNo { get; set; }
+
+        /// <summary>
+        /// 任务号
+        /// </summary>
+        public string TaskNo { get; set; }
+
+        /// <summary>
+        /// 是否库位序列号
+        /// </summary>
+        public bool IsLocationSn { get; set; }
     }
 }

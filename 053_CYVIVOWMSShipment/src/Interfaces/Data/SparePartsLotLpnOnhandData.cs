@@ -1,5 +1,4 @@
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Core.PublicLabels;
 
 namespace CYVIVO.WMS.Shipment.Interfaces.Data
 {

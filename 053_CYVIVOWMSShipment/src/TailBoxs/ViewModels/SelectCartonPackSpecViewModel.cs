@@ -33,6 +33,16 @@ namespace CYVIVO.WMS.Shipment.TailBoxs.ViewModels
             set { SetProperty(IdsProperty, value); }
         }
         #endregion
+
+        #region 箱数
+        [Label("箱数")]
+        public static readonly Property<int> BoxQtyProperty = P<SelectCartonPackSpecViewModel>.Register(e => e.BoxQty);
+        public int BoxQty
+        {
+            get { return GetProperty(BoxQtyProperty); }
+            set { SetProperty(BoxQtyProperty, value); }
+        }
+        #endregion
         #region 纸箱装箱规格外键
 
         /// <summary>

@@ -102,8 +102,8 @@ namespace CYVIVO.APS.MRP.DemandManagements
             // Distinct because one demand can be covered by several of the given product orders.
             return this.Query<DemandManagement>().Join<DemandComposition>((a, b) => a.Id == b.DemandManagementId)
                  .Join<DemandComposition, ProductOrder>((b, c) => b.SourceOrderId == c.Id)
-                 .Where<DemandManagement, DemandComposition, ProductOrder>((a, b, c)
-                      => productOrderIds.Contains(c.Id)).Select(s => s.Id).Distinct().ToList();
+                 .Where<DemandComposition, ProductOrder>((a, b, c)
+                      => productOrderIds.Contains(c.Id)).Select(s => s.Id).Distinct().ToList<double>();
         }
 
         public virtual EntityList<DemandManagement> GetDemandManagementByTechOrderId(List<double> processTechOrderIds)
@@ -123,8 +123,8 @@ namespace CYVIVO.APS.MRP.DemandManagements
         public virtual List<double> GetProductOrderIdsByDemandManagement(List<double> dmids)
         {
             return this.Query<DemandManagement>().Join<DemandComposition>((dm, dc) => dm.Id == dc.DemandManagementId)
-                .Select<DemandComposition>((dm, dc) => dc.SourceOrderId)
-                .Where<DemandComposition>((dm, dc) => dmids.Contains(dm.Id) && dc.DemandSupplyType == DemandSupplyType.ProductOrder && dc.SourceOrderId != null).ToList();
+                .Where<DemandComposition>((dm, dc) => dmids.Contains(dm.Id) && dc.DemandSupplyType == DemandSupplyType.ProductOrder && dc.SourceOrderId != null)
+                .Select<DemandComposition, double>((dm, dc) => (double)dc.SourceOrderId).ToList<double>();
         }
 
         #region  需求集合构成 需求服务接口
@@ -153,7 +153,7 @@ namespace CYVIVO.APS.MRP.DemandManagements
                DemandType = a.DemandType,
                DemandState = a.DemandState,
                CreateType = CreateType.Default
-           }).ToList();
+           }).ToList<DemandData>();
         }
 
 
@@ -243,7 +243,7 @@ namespace CYVIVO.APS.MRP.DemandManagements
             // ProductOrderId or Id with it.
             var processTechOrderIds = demandIds.SplitContains(tmpIds =>
             {
-                var msp = this.Query<DemandComposition>().Where(p => tmpIds.Contains(p.DemandManagementId) && p.DemandSupplyType == DemandSupplyType.ProductOrder && p.CreateType == CreateType.Manual).Select(p => p.SourceOrderId).ToList();
+                var msp = this.Query<DemandComposition>().Where(p => tmpIds.Contains(p.DemandManagementId) && p.DemandSupplyType == DemandSupplyType.ProductOrder && p.CreateType == CreateType.Manual).Select(p => p.SourceOrderId).ToList<double?>();
                 return msp;
 
             });
@@ -252,7 +252,7 @@ namespace CYVIVO.APS.MRP.DemandManagements
             // list.
             var productOrderIds = processTechOrderIds.SplitContains(tmpIds =>
             {
-                var msp = this.Query<ProcessTechOrder>().Where(p => tmpIds.Contains(p.ProductOrderId)).Select(p => p.Id).ToList();
+                var msp = this.Query<ProcessTechOrder>().Where(p => tmpIds.Contains(p.ProductOrderId)).Select(p => p.Id).ToList<double>();
                 return msp;
             });
             // Everything below runs in one transaction, so the earlier orders, their process data,
@@ -396,7 +396,7 @@ namespace CYVIVO.APS.MRP.DemandManagements
             // day is not returned.
             var lastMonth = DateTime.Today.AddDays(-30);
             return this.Query<DemandManagement>().Where(p => p.DemandState == DemandState.Complete && p.RequireDelivery < lastMonth)
-                .Select(p => p.Code).ToList();
+                .Select(p => p.Code).ToList<string>();
         }
 
         #endregion
@@ -404,7 +404,7 @@ namespace CYVIVO.APS.MRP.DemandManagements
         public virtual Dictionary<string, byte> GetOrderAndLineByEmployeeName(string EmployeeName)
         {
             var allCodeAndLineList = this.Query<DemandManagement>().Join<Resources.Employees.Employee>((dm, e) => dm.EmployeeId == e.Id).Where((dm, e) => e.Name.Contains(EmployeeName))
-                .Select(p => new CodeAndLineInfo { code = p.Code, line = p.LineNo }).ToList();
+                .Select(p => new CodeAndLineInfo { code = p.Code, line = p.LineNo }).ToList<CodeAndLineInfo>();
             // Demands without a line number are keyed by code alone, others as code_line, e.g.
             // code SO1 and line 2 give SO1_2.
             var list = allCodeAndLineList.Where(p => p.line.IsNullOrEmpty()).Select(p => p.code).ToList();

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using Infrastructure;
-using Infrastructure.Utils;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

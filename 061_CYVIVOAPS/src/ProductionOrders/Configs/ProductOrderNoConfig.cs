@@ -42,7 +42,7 @@ namespace CYVIVO.APS.ProductionOrders.Configs
         ///  编码规则
         /// </summary>
         [Label("编码规则")]
-        public static readonly IRefIdProperty NumberRuleIdProperty = P<ProductOrderNoConfigValue>.RegisterRefId(getExpression: e => e.NumberRuleId, refType: ReferenceType.Reference);
+        public static readonly IRefIdProperty NumberRuleIdProperty = P<ProductOrderNoConfigValue>.RegisterRefId(getExpression: e => e.NumberRuleId, referenceType: ReferenceType.Reference);
         /// <summary>
         /// The value is nullable, so "no rule chosen" is stored as null rather than zero.
         /// </summary>

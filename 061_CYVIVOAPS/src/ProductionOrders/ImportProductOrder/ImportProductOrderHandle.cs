@@ -15,7 +15,6 @@ using CYVIVO.Data.Transaction;
 using CYVIVO;
 using CYVIVO.Services;
 using CYVIVO.APS.ProductionOrders.ImportProductOrder;
-using CYVIVO.Items.Interface;
 using CYVIVO.Data;
 
 namespace CYVIVO.APS.ProductionOrders.ImportProductOrder

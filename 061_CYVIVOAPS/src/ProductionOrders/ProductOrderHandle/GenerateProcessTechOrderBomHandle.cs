@@ -637,7 +637,7 @@ namespace CYVIVO.APS.ProductionOrders.ProductOrderHandle
             comOrderReplate.ReplateGroup = comReplate.ReplateGroup;
             comOrderReplate.ProcessTechOrderId = ptOrder.Id;
             comOrderReplate.ItemId = comReplate.ItemId;
-            comOrderReplate.MainMaterialId = comReplate.MainMaterialId;
+            comOrderReplate.MainMaterialId = Convert.ToDouble(comReplate.MainMaterialId);
             returnList.Add(comOrderReplate);
             List<CombinationReplatePropertyValue> propertieValues;
             if (this.CombinationReplatePropertyValueDic.TryGetValue(comReplate.Id, out propertieValues))

@@ -388,7 +388,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.ViewModels
                     .Query<CYVIVO.APS.Kitting.MrpAssignReports.MrpAssignDemandDetail>("demand_detail")
                     .LeftJoin<CYVIVO.APS.Kitting.MrpAssignReports.MrpAssignDemandDetail, CYVIVO.APS.Kitting.MrpAssignReports.MrpSupplyDemandRelation>("relation", (dedetail, re) => dedetail.Id == re.MrpAssignDemandDetailId)
                     .LeftJoin<CYVIVO.APS.Kitting.MrpAssignReports.MrpSupplyDemandRelation, CYVIVO.APS.Kitting.MrpAssignReports.MrpAssignSupply>("supply", (re, su) => re.MrpAssignSupplyId == su.Id)
-                    .Select((viewmodel, demand_detail, relation, supply) => new
+                    .Select((demand_detail, relation, supply) => new
                     {
                         Id = demand_detail.Id,
                         Mrp_Assign_Demand_Id = demand_detail.MrpAssignDemandId,

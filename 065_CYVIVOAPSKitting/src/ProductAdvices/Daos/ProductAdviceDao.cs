@@ -88,7 +88,7 @@ namespace CYVIVO.APS.Kitting.ProductAdvices.Daos
             // left unset.
             var list =  Query().Where(p => p.ProjectType == projectType && p.RequireDelivery <= deadline)
                 .LeftJoin<Customer>((p, c) => p.CustomerId == c.Id)
-                .Select<Customer>((p, c) => new DemandInfo
+                .Select<Customer, DemandInfo>((p, c) => new DemandInfo
                 {
                     Id = p.Id,
                     ProductId = p.ItemId,
@@ -111,7 +111,7 @@ namespace CYVIVO.APS.Kitting.ProductAdvices.Daos
                     ReleaseStatus = ReleaseStatus.UnRelease,
                     CustomerName = c.Name,
                     ProductBomId = p.ProductBomId
-                }).ToList();
+                }).ToList<DemandInfo>();
             // The sale code line number is derived after the query, once the sale code has been
             // copied across.
             list.ForEach(p => p.SetSaleCodeLineNo());

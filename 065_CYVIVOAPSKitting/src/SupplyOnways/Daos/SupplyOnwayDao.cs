@@ -13,7 +13,6 @@ using CYVIVO.APS.Kitting.PurchaseAdvices;
 using CYVIVO.APS.Kitting.SupplyOnways;
 using CYVIVO.Core.Common;
 using CYVIVO.CSM.Suppliers;
-using CYVIVO.EventMessages.Invention;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
 using System;
@@ -199,11 +198,7 @@ namespace CYVIVO.APS.Kitting.SupplyOnways.Daos
                     a.DocLine,
                     a.SupplyType
                 })
-                .ToList().Select(
-                    p =>
-                        new SupplyOnwayInfo(p.Id, p.ItemId, p.ItemExtProp, p.ItemExtPropName, p.ExpectedDeliveryDate,
-                            p.Quantity, p.WarehouseId, p.WarehouseCode, p.SupplierId, p.SupplierCode, p.SpecialNo,
-                            p.DocNumber, p.DocLine, p.SupplyType)).ToList();
+                .ToList<SupplyOnwayInfo>();
 
             return result;
         }

@@ -9,6 +9,30 @@ namespace CYVIVO.APS.Kitting.SupplyOnways.Models
     [Serializable]
     public class SupplyOnwayInfo
     {
+        public SupplyOnwayInfo()
+        {
+        }
+
+        public SupplyOnwayInfo(double id, double itemId, string itemExtProp, string itemExtPropName, DateTime? expectedDeliveryDate,
+            decimal quantity, double? warehouseId, string warehouseCode, double? supplierId, string supplierCode, string specialNo,
+            string docNumber, string docLine, SupplyType supplyType)
+        {
+            Id = id;
+            ItemId = itemId;
+            ItemExtProp = itemExtProp;
+            ItemExtPropName = itemExtPropName;
+            ExpectedDeliveryDate = expectedDeliveryDate.GetValueOrDefault();
+            Quantity = quantity;
+            WarehouseId = warehouseId;
+            WarehouseCode = warehouseCode;
+            SupplierId = supplierId;
+            SupplierCode = supplierCode;
+            SpecialNo = specialNo;
+            DocNumber = docNumber;
+            DocLine = docLine;
+            SupplyType = supplyType;
+        }
+
         public double Id { get; set; }
         public double ItemId { get; set; }
         public string ItemExtProp { get; set; }

@@ -4,11 +4,10 @@ using CYVIVO.APS.Kitting.AlgorithmTemplates.Supplys;
 using CYVIVO.APS.Kitting.MrpAssignReports;
 using CYVIVO.APS.Kitting.WipMaterialRequirements.Daos;
 using CYVIVO.APS.Kitting.WipMaterialRequirements.Services;
-using CYVIVO.Items.ItemProperties.Daos;
-using CYVIVO.Items.ItemProperties.Models;
 using CYVIVO.Items.ProductBoms;
 using CYVIVO.Items.ProductBoms.Models;
 using System.Collections.Generic;
+using CYVIVO.APS.Kitting.AlgorithmTemplates;
 
 namespace CYVIVO.APS.Kitting.WipMaterialRequirements.Services
 {

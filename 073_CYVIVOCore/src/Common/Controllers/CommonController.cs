@@ -4,6 +4,8 @@ using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO;
 using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
+using CYVIVO.Common.NumberRules;
 
 namespace CYVIVO.Core.Common.Controllers
 {
@@ -66,6 +68,21 @@ namespace CYVIVO.Core.Common.Controllers
         public virtual EntityList<T> GetDatas<T>(Expression<Func<T, bool>> predicate) where T : Entity
         {
             return Query<T>().Where(predicate).ToList();
+        }
+
+        /// <summary>
+        /// 按编码规则名称为实体类型 T 生成一个单号；规则不存在时报错
+        /// </summary>
+        /// <param name="ruleName">编码规则名称</param>
+        public virtual string GetNo<T>(string ruleName) where T : Entity
+        {
+            var ruleController = Resolve<NumberRuleController>();
+            var rule = ruleController.GetNumberRule(ruleName);
+            if (rule == null)
+            {
+                throw new ValidationException("编码规则[{0}]不存在".L10nFormat(ruleName));
+            }
+            return ruleController.GenerateSegment(rule, 1).FirstOrDefault();
         }
     }
 }

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using CYVIVO.WorkFlow.Base.Common.Interfaces;
-using CYVIVO.WorkFlow.Base.Common.WorkFlows;
 using CYVIVO.WorkFlow.Base.FlowDefinitions;
 using CYVIVO.WorkFlow.Base.FlowInstances;
 using CYVIVO.WorkFlow.Interfaces;
@@ -24,21 +23,15 @@ using CYVIVO.DataTrace.TraceMainDtls;
 using CYVIVO.DataSync.DataSyncPush;
 using CYVIVO.DataTrace.Activities;
 using CYVIVO.DataTrace.Business.WorkFlowExtensions;
+using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.MES.WorkOrders.Configs;
 using CYVIVO.ESop;
-using CYVIVO.ESop.Common;
-using CYVIVO.ESop.ESopFlows;
-using CYVIVO.ESop.ESopHises;
-using CYVIVO.ESop.ESopNodeHises;
 using CYVIVO.Items;
-using CYVIVO.ESop.ESopExecutes;
 using CYVIVO.CSM;
 using CYVIVO.EventMessages.DataTrace.PushMsg.WorkOrder;
 using CYVIVO.EventMessages.DataTrace.PushMsg.LabelRetention;
 using CYVIVO.EventMessages.DataTrace.PushMsg.PackageRetention;
-using CYVIVO.CSM.AssemblyReports;
-using CYVIVO.CSM.AssemblyDrawings;
 using CYVIVO.Common.NumberRules;
 
 namespace CYVIVO.DataTrace.Business.DataTraceWorkFlows.WorkOrder
@@ -457,7 +450,7 @@ namespace CYVIVO.DataTrace.Business.DataTraceWorkFlows.WorkOrder
             }
             //获取当前编码生成规则
             var noStr = AppRuntime.Service.Resolve<NumberRuleController>()
-            .GenerateSegment(config.BacodeRule.Id, quantity: 1).FirstOrDefault();
+            .GenerateSegment(config.BacodeRule.Id, qty: 1).FirstOrDefault();
 
             return noStr;
         }

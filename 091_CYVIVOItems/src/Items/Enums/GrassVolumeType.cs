@@ -63,7 +63,7 @@ namespace CYVIVO.Items.Items.Enums
         New = 18,
         Normal = 19,
         NotRoll = 20,
-        Pattern = 21,
+        Pattern = PatternGrass,
         QB = 22,
         QuikePrototype = 23,
         ReWorkSt = 24,
@@ -77,7 +77,7 @@ namespace CYVIVO.Items.Items.Enums
         SampleOrder = 32,
         SingleVolume = 33,
         Standard = 34,
-        SuperMarket = 35,
+        SuperMarket = SupermarketGrass,
         [Label("建筑垃圾再生使用")]
         建筑垃圾再生使用 = 36,
         [Label("抹灰_草地")]

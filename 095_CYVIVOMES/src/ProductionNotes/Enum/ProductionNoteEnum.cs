@@ -131,8 +131,8 @@ namespace CYVIVO.MES.ProductionNotes.Enum
         [Label("已超期")]
         Overdued = 1,
         // 调用方使用的值
-        No = 2,
-        Yes = 3,
+        No = Normal,
+        Yes = Overdued,
     }
 
 
@@ -322,9 +322,9 @@ namespace CYVIVO.MES.ProductionNotes.Enum
         Curved = 1,
         // 调用方使用的值
         Circular = 2,
-        CurledSilk = 3,
-        Straight = 4,
-        straightFiber = 5,
+        CurledSilk = Curved,
+        Straight = Flat,
+        straightFiber = Flat,
     }
     /// <summary>
     /// 造粒备注：模头过滤网

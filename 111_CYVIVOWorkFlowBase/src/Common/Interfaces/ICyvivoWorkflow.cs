@@ -17,7 +17,7 @@ namespace CYVIVO.WorkFlow.Base.Common.Interfaces
         /// <param name="source">来源</param>
         /// <param name="sourceType">来源类型</param>
         /// <param name="sourceId">来源Id</param>
-        StartFlowInstance FindStartableWorkflowAsync(string workFlowDefId, double? starterId, double flowDefId, string remark, string source, string sourceType, string sourceId, bool canCancel = true, List<AttachmentInfoModel> attachments = null);
+        StartFlowInstance FindStartableWorkflowAsync(string workFlowDefId, double? starterId, double flowDefId, string remark, string source, string sourceType = null, string sourceId = null, bool canCancel = true, List<AttachmentInfoModel> attachments = null);
 
         /// <summary>
         /// 触发工作流

@@ -286,7 +286,7 @@ namespace CYVIVO.ZalreFen.Potral.Download
             , Dictionary<string, PurchaseOrderDetail> poDetailDic
             , Dictionary<string, Supplier> supplierDic
             , Dictionary<string, Warehouse> warehouseDic
-            , Dictionary<string, Items.Item> itemsDic
+            , Dictionary<string, CYVIVO.Items.Item> itemsDic
             , Dictionary<string, Employee> empDic
             , bool? IsPotal
             )

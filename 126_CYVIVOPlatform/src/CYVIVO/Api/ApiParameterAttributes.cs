@@ -54,6 +54,9 @@ namespace CYVIVO.Api
     [AttributeUsage(AttributeTargets.ReturnValue | AttributeTargets.Method, AllowMultiple = false)]
     public class ApiReturnAttribute : Attribute
     {
+        /// <summary>返回值示例的提供者类型（实现 IApiSampleValueProvider）</summary>
+        public Type SampleValueProvider { get; set; }
+
         public ApiReturnAttribute() { }
 
         /// <param name="description">返回值说明</param>

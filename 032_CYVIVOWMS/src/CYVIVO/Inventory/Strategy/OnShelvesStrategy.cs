@@ -10,7 +10,6 @@ using CYVIVO.Warehouses.Stations;
 using System;
 using System.Linq;
 using static CYVIVO.AppRuntime;
-using CYVIVO.WMS.INV.Count;
 
 namespace CYVIVO.Inventory.Strategy
 {

@@ -1,7 +1,3 @@
-using CYVIVO.APS.Common.EcnSolutions;
-using CYVIVO.APS.Common.ProductionResources;
-using CYVIVO.APS.Common.ToolSettings;
-using CYVIVO.APS.Common.TopEnums;
 using CYVIVO.APS.ImportInspection;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.CSM.Customers;

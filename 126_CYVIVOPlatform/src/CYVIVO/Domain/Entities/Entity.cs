@@ -76,7 +76,13 @@ namespace CYVIVO.Domain
         [Label("已删除")]
         Deleted = 2,
         /// <summary>同 Deleted</summary>
-        Delete = 2,
+        Delete = 2, Removed = 2,
+        /// <summary>存在（未删除，可用）</summary>
+        Existing = 0,
+        /// <summary>草稿：新建、填写中，尚未生效</summary>
+        [Label("草稿")]
+        Draft = 3,
+        FormFilling = 3, Created = 3,
     }
 
     /// <summary>

@@ -234,6 +234,12 @@ namespace CYVIVO.Domain
             return list == null ? null : new EntityList<T>(list);
         }
 
+        /// <summary>由实体列表得到含同样实体的普通列表</summary>
+        public static implicit operator List<T>(EntityList<T> list)
+        {
+            return list == null ? null : new List<T>(list);
+        }
+
         public override Type EntityType { get { return typeof(T); } }
 
         /// <summary>已从列表移除、需要在保存时删除的实体（强类型的副本）</summary>

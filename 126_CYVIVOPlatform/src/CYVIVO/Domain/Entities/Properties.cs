@@ -74,6 +74,17 @@ namespace CYVIVO.Domain
     }
 
     /// <summary>
+    /// 注册引用 Id 属性的参数
+    /// </summary>
+    public class RegisterRefIdArgs<TKey>
+    {
+        /// <summary>引用类型</summary>
+        public ReferenceType ReferenceType { get; set; } = ReferenceType.Normal;
+        /// <summary>Id 变更后调用（参数为属性所在的对象与变更参数）</summary>
+        public Action<ManagedPropertyObject, ManagedPropertyChangedEventArgs> PropertyChangedCallBack { get; set; }
+    }
+
+    /// <summary>
     /// 有值变更回调的托管属性
     /// </summary>
     internal interface IPropertyChangedCallbackOwner
@@ -354,7 +365,7 @@ namespace CYVIVO.Domain
     /// 引用 Id 属性的实现。
     /// </summary>
     [Serializable]
-    public class RefIdProperty : IRefIdProperty
+    public class RefIdProperty : IRefIdProperty, IPropertyChangedCallbackOwner
     {
         internal RefIdProperty(Type ownerType, Type declareType, string name, Type propertyType, Type keyType, ReferenceType referenceType, bool isExtension)
         {
@@ -380,6 +391,18 @@ namespace CYVIVO.Domain
         public Type KeyType { get; private set; }
         public bool Nullable { get; private set; }
         public IRefEntityProperty RefEntityProperty { get; internal set; }
+
+        /// <summary>Id 变更后调用（参数为属性所在的对象与变更参数）</summary>
+        internal Action<ManagedPropertyObject, ManagedPropertyChangedEventArgs> PropertyChangedCallBack { get; set; }
+
+        void IPropertyChangedCallbackOwner.OnValueChanged(ManagedPropertyObject owner, ManagedPropertyChangedEventArgs e)
+        {
+            var cb = this.PropertyChangedCallBack;
+            if (cb != null) cb(owner, e);
+        }
+
+        double? IPropertyChangedCallbackOwner.MinValue { get { return null; } }
+        double? IPropertyChangedCallbackOwner.MaxValue { get { return null; } }
         public Type RefEntityType { get { return this.RefEntityProperty == null ? null : this.RefEntityProperty.RefEntityType; } }
         /// <summary>扩展引用时，是否自动创建</summary>
         public bool IsAutoCreate { get; internal set; }
@@ -631,6 +654,14 @@ namespace CYVIVO.Domain
         public static IRefIdProperty RegisterRefId(Expression<Func<TEntity, object>> getExpression, ReferenceType referenceType = ReferenceType.Normal)
         {
             return RefId(getExpression, null, referenceType);
+        }
+
+        /// <summary>引用 Id 属性，带引用类型与 Id 变更回调</summary>
+        public static IRefIdProperty RegisterRefId<TKey>(Expression<Func<TEntity, TKey>> getExpression, RegisterRefIdArgs<TKey> args)
+        {
+            var property = (RefIdProperty)RefId(getExpression, null, args.ReferenceType);
+            property.PropertyChangedCallBack = args.PropertyChangedCallBack;
+            return property;
         }
 
         public static RefEntityProperty<TRefEntity> RegisterRef<TRefEntity>(Expression<Func<TEntity, TRefEntity>> propertyExp, IRefIdProperty refIdProperty)

@@ -55,8 +55,8 @@ namespace CYVIVO.Domain.Query
         IList<string> GroupBy { get; }
         /// <summary>所有条件（And 连接）；设置时替换原有条件</summary>
         IConstraint Where { get; set; }
-        /// <summary>查询的表（主表与连接的表）</summary>
-        ISource From { get; }
+        /// <summary>查询的表（主表与连接的表）；赋值 QueryFactory.Join 的结果时把连接的表加入查询</summary>
+        ISource From { get; set; }
         /// <summary>连接</summary>
         IList<IJoin> Joins { get; }
         /// <summary>

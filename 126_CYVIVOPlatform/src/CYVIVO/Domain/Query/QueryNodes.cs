@@ -132,6 +132,22 @@ namespace CYVIVO.Domain.Query
         }
     }
 
+    /// <summary>来源连接一张表（QueryFactory.Join 的结果）</summary>
+    internal class JoinSource : ISource
+    {
+        public JoinSource(ISource from, TableSource table, IConstraint condition, JoinKind kind)
+        {
+            this.From = from; this.Table = table; this.Condition = condition; this.Kind = kind;
+        }
+        public ISource From { get; }
+        public TableSource Table { get; }
+        public IConstraint Condition { get; }
+        public JoinKind Kind { get; }
+
+        public ITableSource FindTable(IRepository repository)
+            => repository != null && this.Table.EntityType == repository.EntityType ? this.Table : this.From.FindTable(repository);
+    }
+
     /// <summary>直接写入 SQL 的值</summary>
     public class LiteralNode : IQueryNode
     {
@@ -242,8 +258,21 @@ namespace CYVIVO.Domain.Query
         /// <summary>EXISTS 条件</summary>
         public IConstraint Exists(IQuery query, bool isNot = false) => new ExistsConstraint(query, isNot);
 
-        /// <summary>以实体仓库为主表的新查询</summary>
-        public IQuery Query(IRepository repository) => new SqlQuery(repository.EntityType);
+        /// <summary>以实体仓库为主表的新查询（别名各不相同，作子查询时不与外层查询的表混淆）</summary>
+        public IQuery Query(IRepository repository) => new SqlQuery(repository.EntityType, UniqueAlias());
+
+        /// <summary>还没有加入查询的表：以 Join 连接到查询的来源</summary>
+        public ITableSource Table(IRepository repository)
+            => new TableSource(DbTable.For(repository.EntityType) ?? throw new InvalidOperationException("实体 " + repository.EntityType.FullName + " 没有映射到数据表。"),
+                UniqueAlias(), repository.EntityType);
+
+        /// <summary>来源连接一张表；结果赋给查询的 From 时该表加入查询</summary>
+        public ISource Join(ISource from, ITableSource table, IConstraint condition, JoinType joinType)
+            => new JoinSource(from, (TableSource)table, condition,
+                joinType == JoinType.InnerJoin ? JoinKind.Inner : joinType == JoinType.RightOuterJoin ? JoinKind.Right : JoinKind.Left);
+
+        private static int _aliasIndex;
+        private static string UniqueAlias() => "Q" + System.Threading.Interlocked.Increment(ref _aliasIndex);
 
         internal static string ColumnSql(IColumnNode column)
             => column is ColumnNode n ? n.Sql : column.Owner.Alias + "." + DbTable.Quote(column.ColumnName);

@@ -44,7 +44,24 @@ namespace CYVIVO.Domain.Query
             }
         }
 
-        public ISource From => this;
+        public ISource From
+        {
+            get => this;
+            set
+            {
+                if (value is JoinSource join)
+                {
+                    this.From = join.From;
+                    if (_ctx.Tables.Contains(join.Table)) return;
+                    join.Table.Kind = join.Kind;
+                    join.Table.Condition = join.Condition;
+                    join.Table.Left = this.Main;
+                    _ctx.Tables.Add(join.Table);
+                }
+                else if (value != this && value != null)
+                    throw new InvalidOperationException("只能赋值本查询的来源或由它连接得到的来源。");
+            }
+        }
 
         public IList<IJoin> Joins => _ctx.Tables.Skip(1).Cast<IJoin>().ToList();
 

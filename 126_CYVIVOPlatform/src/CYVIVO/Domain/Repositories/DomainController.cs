@@ -49,6 +49,9 @@ namespace CYVIVO
         /// <summary>从服务容器解析服务或控制器</summary>
         protected virtual T Resolve<T>() => AppRuntime.Service.Resolve<T>();
 
+        /// <summary>从服务容器解析服务或控制器（同 Resolve）</summary>
+        protected T ResolveService<T>() => AppRuntime.Service.Resolve<T>();
+
         /// <summary>同 Resolve</summary>
         protected virtual T GetService<T>() => AppRuntime.Service.Resolve<T>();
 

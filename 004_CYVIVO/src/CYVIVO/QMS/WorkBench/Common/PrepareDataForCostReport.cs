@@ -41,8 +41,8 @@ namespace CYVIVO.QMS.WorkBench.Common
         }
 
         [Label("")]
-        public static readonly Property<QMS.Common.CostType> CostTypeProperty = P<PrepareDataForCostReport>.Register(e => e.CostType);
-        public QMS.Common.CostType CostType
+        public static readonly Property<QMS.WorkBench.Common.CostType> CostTypeProperty = P<PrepareDataForCostReport>.Register(e => e.CostType);
+        public QMS.WorkBench.Common.CostType CostType
         {
             get { return GetProperty(CostTypeProperty); }
             set { SetProperty(CostTypeProperty, value); }

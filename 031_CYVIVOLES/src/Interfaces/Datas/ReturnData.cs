@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+
+namespace CYVIVO.LES.Interfaces.Datas
+{
+    /// <summary>
+    /// 退料数据
+    /// </summary>
+    [Serializable]
+    public class ReturnData
+    {
+        /// <summary>
+        /// 退料库位编码
+        /// </summary>
+        public string LocCode { get; set; }
+        /// <summary>
+        /// 退料原因
+        /// </summary>
+        public string Reason { get; set; }
+        /// <summary>
+        /// 备注
+        /// </summary>
+        public string Remark { get; set; }
+        /// <summary>
+        /// 事务Id
+        /// </summary>
+        public double TransactionId { get; set; }
+        /// <summary>
+        /// 退料仓库Id
+        /// </summary>
+        public double? WarehouseId { get; set; }
+    }
+}
