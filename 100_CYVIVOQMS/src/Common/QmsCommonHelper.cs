@@ -96,7 +96,7 @@ namespace CYVIVO.QMS.Common
         /// </summary>
         /// <param name="num">数字</param>
         /// <returns></returns>
-        public static bool IsInteger(decimal num)
+        public static bool IsInteger(this decimal num)
         {
             // A decimal keeps its scale in text, so 5.0 prints "5.0" and counts as not an integer
             // here.

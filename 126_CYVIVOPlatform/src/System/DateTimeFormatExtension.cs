@@ -26,5 +26,10 @@ namespace System
         /// 短格式文本：yyyy-MM-dd；没有值时为空串
         /// </summary>
         public static string ToShortFormat1(this DateTime? date) => DateTimeFormat.ToShortFormat1(date);
+
+        /// <summary>
+        /// 紧凑文本：yyyyMMddHHmmss（如 20240105083000），用于版本号等
+        /// </summary>
+        public static string ToLongFormat4(this DateTime date) => date.ToString("yyyyMMddHHmmss");
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Data;
 using CYVIVO.Data.DbMigration;
+using CYVIVO.Diagnostics;
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
 using CYVIVO.ManagedProperty;
@@ -387,16 +388,32 @@ namespace CYVIVO.Tests
             Assert.Equal(new[] { tag + "log" }, left.Select(o => o.No).ToArray());
         }
 
+        private class SubmitListener : EventTraceListener
+        {
+            public Entity Target;
+            public readonly List<SubmitAction> Actions = new List<SubmitAction>();
+            public override bool CanWrite(string target, object context) => context is SubmitArgs a && a.Entity == this.Target;
+            public override void Write(string target, object context, long elapsed) { lock (this.Actions) this.Actions.Add(((SubmitArgs)context).Action); }
+        }
+
         [Fact]
         public void Saved_entities_are_updated_read_by_id_and_deleted_as_phantoms()
         {
             var tag = Unique("S");
             var order = new DtOrder { No = tag, Qty = 1 };
-            RF.Save(order);
-            Assert.True(order.Id > 0);
+            // 每次提交是一段以 SubmitArgs 为对象的事件追踪
+            var submits = new SubmitListener { Target = order };
+            EventTrace.AddListener(submits);
+            try
+            {
+                RF.Save(order);
+                Assert.True(order.Id > 0);
 
-            order.Qty = 7;
-            RF.Save(order);
+                order.Qty = 7;
+                RF.Save(order);
+            }
+            finally { EventTrace.RemoveListener(submits); }
+            Assert.Equal(new[] { SubmitAction.Insert, SubmitAction.Update }, submits.Actions);
             Assert.Equal(7m, RF.GetById<DtOrder>(order.Id).Qty);
 
             DB.Update<DtOrder>().Set(o => o.Qty, o => o.Qty + 1).Where(o => o.Id == order.Id).Execute();

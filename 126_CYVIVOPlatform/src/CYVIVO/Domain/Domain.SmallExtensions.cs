@@ -15,20 +15,6 @@ namespace CYVIVO.Domain
     }
 
     /// <summary>
-    /// 数值判断
-    /// </summary>
-    public static class DecimalIntegerExtension
-    {
-        /// <summary>
-        /// 是否为整数（无小数部分）
-        /// </summary>
-        public static bool IsInteger(this decimal value)
-        {
-            return decimal.Truncate(value) == value;
-        }
-    }
-
-    /// <summary>
     /// 对象转换
     /// </summary>
     public static class ObjectAsExtension

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Data;
+using CYVIVO.Diagnostics;
 using CYVIVO.Domain.ORM;
 using CYVIVO.Domain.Query;
 using CYVIVO.ManagedProperty;
@@ -41,32 +42,40 @@ namespace CYVIVO.Domain
         private static void SaveCore(Entity entity)
         {
             var repo = RepositoryFactory.Find(entity.GetType());
+            // 每次提交是一段事件追踪，对象为 SubmitArgs（诊断模块的监听者按它记录调用栈）
             switch (entity.PersistenceStatus)
             {
                 case PersistenceStatus.Deleted:
-                    Delete(entity, repo);
+                    using (EventTrace.Start("Submit", new SubmitArgs(entity, SubmitAction.Delete)))
+                        Delete(entity, repo);
                     return;
                 case PersistenceStatus.New:
-                    Submitting(entity, SubmitAction.Insert);
-                    PrepareInsert(entity);
-                    repo.DataProvider.OnInserting(entity);
-                    repo.DoInsert(entity);
-                    SaveChildren(entity);
-                    Submitted(entity, SubmitAction.Insert);
+                    using (EventTrace.Start("Submit", new SubmitArgs(entity, SubmitAction.Insert)))
+                    {
+                        Submitting(entity, SubmitAction.Insert);
+                        PrepareInsert(entity);
+                        repo.DataProvider.OnInserting(entity);
+                        repo.DoInsert(entity);
+                        SaveChildren(entity);
+                        Submitted(entity, SubmitAction.Insert);
+                    }
                     break;
                 case PersistenceStatus.Modified:
-                    Submitting(entity, SubmitAction.Update);
-                    if (entity is DataEntity ude)
+                    using (EventTrace.Start("Submit", new SubmitArgs(entity, SubmitAction.Update)))
                     {
-                        ude.UpdateBy = AppRuntime.IdentityId;
-                        ude.UpdateDate = DateTime.Now;
-                        var updaterName = IdentityName();
-                        if (updaterName != null) ude.UpdateByName = updaterName;
+                        Submitting(entity, SubmitAction.Update);
+                        if (entity is DataEntity ude)
+                        {
+                            ude.UpdateBy = AppRuntime.IdentityId;
+                            ude.UpdateDate = DateTime.Now;
+                            var updaterName = IdentityName();
+                            if (updaterName != null) ude.UpdateByName = updaterName;
+                        }
+                        repo.DataProvider.OnUpdating(entity);
+                        repo.DoUpdate(entity);
+                        SaveChildren(entity);
+                        Submitted(entity, SubmitAction.Update);
                     }
-                    repo.DataProvider.OnUpdating(entity);
-                    repo.DoUpdate(entity);
-                    SaveChildren(entity);
-                    Submitted(entity, SubmitAction.Update);
                     break;
                 default:
                     SaveChildren(entity);
