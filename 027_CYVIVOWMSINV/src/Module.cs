@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.EventMessages;
-using CYVIVO.Inventory.BasicData.LotFeatures;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Modules;
 using CYVIVO.WMS.INV.Allocate;

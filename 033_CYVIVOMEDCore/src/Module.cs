@@ -1,7 +1,7 @@
 using CYVIVO.MED.Core.Signature;
+using CYVIVO.Signature;
 using CYVIVO.Modules;
 using CYVIVO.Services;
-using CYVIVO.Signature;
 
 namespace CYVIVO.MED.Core
 {

@@ -5,7 +5,6 @@ using CYVIVO.MSA.Common;
 using CYVIVO.MSA.GrrAnalysis;
 using CYVIVO.MSA.Plans;
 using CYVIVO.MSA.StabilityAnalysis;
-using CustomPermission = CYVIVO.Common.CustomPermission;
 
 namespace CYVIVO.MSA
 {

@@ -3,6 +3,7 @@ using System;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
+using static CYVIVO.Domain.P<CYVIVO.WMS.Receipt.VmiAsnDetail>;
 
 namespace CYVIVO.WMS.Receipt
 {

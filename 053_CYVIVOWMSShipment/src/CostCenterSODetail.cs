@@ -3,22 +3,16 @@ using System.Linq;
 using CYVIVO.Common;
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Menu;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MongoDB;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using CYVIVO.Util;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.Items;
-using CYVIVO.WMS.Tech;
 using CYVIVO.WMS.Warehouses;
 using System.ComponentModel;
-using CYVIVO.WMS.PO.Other;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -1,5 +1,6 @@
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
+using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
@@ -28,6 +29,34 @@ namespace CYVIVO.WMS.Shipment
         public virtual EntityList<ReplenishRule> GetReplenishRules(List<double> ids)
         {
             return this.Query<ReplenishRule>().Where(p => ids.Contains(p.Id)).ToList();
+        }
+
+        /// <summary>
+        /// 按查询条件获取补货规则
+        /// </summary>
+        public virtual EntityList<ReplenishRule> GetReplenishRules(ReplenishRuleCriteria criteria)
+        {
+            var query = this.Query<ReplenishRule>();
+            if (!string.IsNullOrEmpty(criteria.Code)) query.Where(p => p.Code.Contains(criteria.Code));
+            if (!string.IsNullOrEmpty(criteria.Name)) query.Where(p => p.Name.Contains(criteria.Name));
+            if (criteria.WarehouseId > 0) query.Where(p => p.WarehouseId == criteria.WarehouseId);
+            if (criteria.State.HasValue)
+            {
+                var state = criteria.State.Value == CriteriaState.Enable ? State.Enable : State.Disable;
+                query.Where(p => p.State == state);
+            }
+            if (criteria.CreateById.HasValue) query.Where(p => p.CreateBy == criteria.CreateById.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue.HasValue) query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue.HasValue) query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            // 物料在补货物料行上
+            if (!string.IsNullOrEmpty(criteria.ItemCode))
+            {
+                var ruleIds = this.Query<ReplenishItem>().Where(p => p.Item.Code.Contains(criteria.ItemCode)).ToList()
+                    .Select(p => p.ReplenishRuleId).Distinct().ToList();
+                query.Where(p => ruleIds.Contains(p.Id));
+            }
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
 
         /// <summary>

@@ -1,26 +1,19 @@
 using CYVIVO;
 using CYVIVO.ObjectModel;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Runtime;
 using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Core.Enums;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Warehouses;
-using CYVIVO.Resources.Organizations;
 using System;
 using System.Linq;
-using CYVIVO.Core.App;
-using CYVIVO.WMS.Inbound;
 using CYVIVO.Items;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Outbound;
-using CYVIVO.Warehouses.Common;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Strategy;
-using CYVIVO.OperationalData;
 
 
 namespace CYVIVO.WMS.Shipment

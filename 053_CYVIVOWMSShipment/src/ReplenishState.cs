@@ -41,6 +41,7 @@ namespace CYVIVO.WMS.Shipment
 		/// 关闭
 		/// </summary>
 		[Label("关闭")]
-        Closed = 6
+        Closed = 6,
+        未下发 = Created, 执行中 = Executing
     }
 }

@@ -1,10 +1,5 @@
-using CYVIVO.Core.Configurations;
-using CYVIVO.Core.Dynamic.Domain.Repositories.EntityFramework.Extensions;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Labels;
-using CYVIVO.Core.MultiValue;
-using CYVIVO.Core.Users.Domain;
-using CYVIVO.Custom.Configurations.Tool;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Repositories;
 using CYVIVO.Domain.Validation;
@@ -13,32 +8,17 @@ using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Inventory.TransactionProcessing;
-using CYVIVO.ShipPlan.Common;
-using CYVIVO.ShipPlan.Common.Services;
 using CYVIVO.ShipPlan.ShippingNoticePlans;
-using CYVIVO.ShipPlan.ShippingNoticePlans.Services;
-using CYVIVO.ShipPlan.ShippingPlans;
-using CYVIVO.ShipPlan.ShippingPlans.Services;
-using CYVIVO.Warehouses.Location.Services;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels.Services;
-using CYVIVO.WMS.Shipment.Controllers;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Transactions;
-using CYVIVO.AppDiv;
-using CYVIVO.Core.Extension;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.DynAttribute.Services;
-using CYVIVO.Inventory.Errors;
-using CYVIVO.Inventory.Onhands.Services;
 using CYVIVO.Inventory.Transactions.Services;
-using CYVIVO.ShipPlan.Exceptions;
-using CYVIVO.WMS.Labels.BusComponents.Services;
-using CYVIVO.WMS.Shipment.Volume;
 
 namespace CYVIVO.WMS.Shipment
 {

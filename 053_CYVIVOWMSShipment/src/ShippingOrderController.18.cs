@@ -6,15 +6,11 @@ using System.Linq;
 using System.Linq.Expressions;
 
 using CYVIVO.WMS.Interfaces;
-using CYVIVO.WMS.Interfaces.Enums;
-using CYVIVO.WMS.Interfaces.Extensions;
 
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Message;
 using CYVIVO.LogEvent;
-using CYVIVO.LogEvent.EF;
-using CYVIVO.LogEvent.EF.Migrations;
 using CYVIVO.Services;
 using CYVIVO.Threading;
 using CYVIVO.Domain.Locking;
@@ -23,10 +19,7 @@ using CYVIVO.DataSync;
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
 using CYVIVO.Packages;
-using CYVIVO.ShipPlan.ShippingSchedulePlans;
 using CYVIVO.Rbac;
-using CYVIVO.Rbac.Enums;
-using CYVIVO.LES.OutBounds;
 
 using CYVIVO.Items;
 using CYVIVO.Items.Enums;
@@ -35,27 +28,22 @@ using CYVIVO.Resources.Equipments;
 
 using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.Enums;
-using CYVIVO.Warehouses.Storages;
 
 using CYVIVO.Inventory.Enums;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Strategy;
-using CYVIVO.Inventory.TaskTemplates;
 using CYVIVO.Inventory.Task;
 
 using CYVIVO.CSM.Customers;
 using CYVIVO.PO.Suppliers;
 using CYVIVO.Common;
-using CYVIVO.MES.ProdSchedulePlans;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MES.OutSourceItemBills;
 
 using CYVIVO.WMS.Shipment.Datas;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.VehicleManager;
 using CYVIVO.EventMessages.Shipment;
-using CYVIVO.Oauth2Request.Enums;
 using CYVIVO.PO.PurchaseOrders;
 using SourceType = CYVIVO.Inventory.Task.SourceType;
 namespace CYVIVO.WMS.Shipment

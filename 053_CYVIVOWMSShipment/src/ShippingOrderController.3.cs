@@ -10,16 +10,11 @@ using CYVIVO.Inventory.Task;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Reception.ASN;
 using CYVIVO.WMS.Strategy;
 using CYVIVO.WMS.Tasks;
-using CYVIVO.WMS.Moves.MoveTask;
-using CYVIVO.WMS.Reception.ASN.Controllers;
-using CYVIVO.WMS.Storages;
 using CYVIVO.Items;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.Core.Common.Services;
-using CYVIVO.Core.Common.TaskServices;
 using CYVIVO.Services;
 using CYVIVO.Data;
 

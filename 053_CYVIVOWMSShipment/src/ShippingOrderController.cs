@@ -18,10 +18,8 @@ namespace CYVIVO.WMS.Shipment
     using CYVIVO.Api;
     using CYVIVO.Core;
     using CYVIVO.Domain.Validation;
-    using CYVIVO.SerialLabel;
     using CYVIVO.WMS.Common;
     using CYVIVO.WMS.Common.Datas;
-    using CYVIVO.Warehouses.Views;
     using CYVIVO.Packages;
     using CYVIVO.LES;
     using CYVIVO.CSM.Suppliers;

@@ -7,13 +7,9 @@ using CYVIVO.Core.Items;
 using CYVIVO.Domain;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.Shipment.ShippingOrders.Commands;
-using CYVIVO.Core.Items.Interfaces.Query.QueryCriteria;
 using CYVIVO.ShipPlan.DeliveryPlans;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.Core.Tasks;
-using CYVIVO.WMS.ShippingOrders.Criteria;
 namespace CYVIVO.WMS.Shipment
 {
     public partial class ShippingOrderDao : CYVIVO.Core.Common.Dao.BaseDao<ShippingOrder>

@@ -60,6 +60,27 @@ namespace CYVIVO.WMS.Shipment
         }
 
         /// <summary>
+        /// 根据发运单及分配Id获取出货单行（分配Id即分配记录的Id）
+        /// </summary>
+        public virtual ShippingOrderDetail GetShippingOrderDetailByAssignId(double shippingOrderId, string assignId, EagerLoadOptions elo = null)
+        {
+            double id;
+            if (!double.TryParse(assignId, out id)) return null;
+            var assign = Query<ShippingOrderAssign>().Where(p => p.Id == id && p.ShippingOrderId == shippingOrderId).FirstOrDefault();
+            if (assign == null) return null;
+            return Query().Where(p => p.Id == assign.ShippingOrderDetailId).FirstOrDefault(elo);
+        }
+
+        /// <summary>
+        /// 组波次：取发运单下未取消的出货单行
+        /// </summary>
+        public virtual EntityList<ShippingOrderDetail> WaveGetShippingOrderDetails(List<double> parentIds)
+        {
+            return parentIds.SplitContains<ShippingOrderDetail, double>(ids => Query().Where(p => ids.Contains(p.ShippingOrderId) && p.OrderState != ShippingOrderState.Cancel)
+                .ToList(null, new EagerLoadOptions().LoadWithViewProperty()));
+        }
+
+        /// <summary>
         /// 根据出货单号获取所有的出货单行
         /// </summary>
         /// <param name="SoNos">出货单号的集合</param>

@@ -53,6 +53,38 @@ namespace CYVIVO.WMS.Shipment
             set { SetProperty(ErpWarehouseIdProperty, value); }
         }
 
+        [Label("增补原因")]
+        public static readonly Property<string> AddItemResonProperty = P<ShippingOrderRequireDetail>.Register(e => e.AddItemReson);
+        public string AddItemReson
+        {
+            get { return GetProperty(AddItemResonProperty); }
+            set { SetProperty(AddItemResonProperty, value); }
+        }
+
+        [Label("发货计划Id")]
+        public static readonly Property<double?> DeliveryPlanIdProperty = P<ShippingOrderRequireDetail>.Register(e => e.DeliveryPlanId);
+        public double? DeliveryPlanId
+        {
+            get { return GetProperty(DeliveryPlanIdProperty); }
+            set { SetProperty(DeliveryPlanIdProperty, value); }
+        }
+
+        [Label("委外流转卡明细Id")]
+        public static readonly Property<double?> TicketCardDtlIdProperty = P<ShippingOrderRequireDetail>.Register(e => e.TicketCardDtlId);
+        public double? TicketCardDtlId
+        {
+            get { return GetProperty(TicketCardDtlIdProperty); }
+            set { SetProperty(TicketCardDtlIdProperty, value); }
+        }
+
+        [Label("发运单明细Id")]
+        public static readonly Property<double?> ShipmentDetailIdProperty = P<ShippingOrderRequireDetail>.Register(e => e.ShipmentDetailId);
+        public double? ShipmentDetailId
+        {
+            get { return GetProperty(ShipmentDetailIdProperty); }
+            set { SetProperty(ShipmentDetailIdProperty, value); }
+        }
+
         /// <summary>
         /// View property read through the ShippingOrder reference, so it has no setter and to
         /// change it you must change the order itself.

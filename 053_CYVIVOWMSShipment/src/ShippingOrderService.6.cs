@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Services;
-using CYVIVO.WMS.Shipment.Controllers;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Warehouses;
 using CYVIVO.EventMessages;

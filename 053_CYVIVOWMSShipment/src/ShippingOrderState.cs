@@ -62,9 +62,24 @@ namespace CYVIVO.WMS.Shipment
 		/// </summary>
 		[Label("部分波次中")]
         PartWaving = 100,
+        [Label("已关闭")]
+        Closed = 110,
+        [Label("提货中")]
+        TakingDelivery = 120,
+        [Label("部分关闭")]
+        HalfClosed = 130,
+        [Label("已备货")]
+        Already = 140,
+        [Label("库存拣货中")]
+        InvePicking = 150,
+        [Label("已出库")]
+        OutStock = 160,
+        [Label("待发货")]
+        PreDelivered = 170,
+        Open = New, Released = Audited,
         // 同义的写法
         Created = New, Create = New, 创建 = New,
         PartialShipped = PartDelivery,
-        Shipped = Delivery, DeliveryFinish = Delivery, Completed = Delivery, 已出运 = Delivery
+        Shipped = Delivery, DeliveryFinish = Delivery, Finished = Delivery, Completed = Delivery, 已出运 = Delivery
     }
 }

@@ -10,7 +10,6 @@ using CYVIVO.Domain;
 using CYVIVO.WMS.Common;
 using Newtonsoft.Json;
 using CYVIVO.EventMessages.ErpUpdaLoad;
-using CYVIVO.EventMessages.ErpUpdaLoad.Extend;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 namespace CYVIVO.WMS.Shipment

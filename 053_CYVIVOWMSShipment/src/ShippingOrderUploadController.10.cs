@@ -13,18 +13,9 @@ namespace CYVIVO.WMS.Shipment
     using CYVIVO.EventMessages.ErpUpdaLoad.Data;
     using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
     using CYVIVO.Inventory.Task;
-    using CYVIVO.LES.Waves;
-    using CYVIVO.MES.Packaging.PackPlan;
-    using CYVIVO.MES.Packaging.PackWorkOrder;
-    using CYVIVO.PO.ReceiveOrder;
     using CYVIVO.ShipPlan.DeliveryPlans;
-    using CYVIVO.ShipPlan.FactContainers;
     using CYVIVO.Threading;
     using CYVIVO.WMS.Common;
-    using CYVIVO.WMS.Core;
-    using CYVIVO.WMS.FlowNo;
-    using CYVIVO.WMS.Packing;
-    using CYVIVO.WMS.Shipment.TLProcess;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -12,26 +12,17 @@ using CYVIVO.Threading;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Domain;
 using CYVIVO.Core.Exceptions;
-using CYVIVO.Core.ImportExport;
 using CYVIVO.Core.Models;
-using CYVIVO.Core.Query;
-using CYVIVO.Core.DI;
 using CYVIVO.Packages.Labels;
 using CYVIVO.Inventory.Task;
 using CYVIVO.WMS;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.InventoryTransaction;
-using CYVIVO.WMS.BillEvent;
-using CYVIVO.WMS.Inbound;
 using CYVIVO.WMS.Control;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using System.Linq.Expressions;
 using System.Collections;
-using CYVIVO.WMS.AutoCall;
-using CYVIVO.MES.WorkOrder;
-using CYVIVO.MES.WorkTask;
 
 namespace CYVIVO.WMS.Shipment
 {

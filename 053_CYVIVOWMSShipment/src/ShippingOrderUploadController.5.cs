@@ -9,7 +9,6 @@ using CYVIVO.Inventory;
 using CYVIVO.Inventory.Task;
 using CYVIVO.WMS.Common;
 using System.Linq.Expressions;
-using CYVIVO.WMS.Root.Tables;
 
 namespace CYVIVO.WMS.Shipment
 {

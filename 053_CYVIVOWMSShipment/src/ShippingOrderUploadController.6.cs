@@ -10,14 +10,10 @@ using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Resources;
-using CYVIVO.Resources.Base.Enums;
-using CYVIVO.WMS.Core;
 using static CYVIVO.Resources.Base.EnumConvert;
-using CYVIVO.WMS.Shipment.BillServiceReference;
 using static CYVIVO.WMS.Core.WMSHandler;
 using CYVIVO.Items;
 using CYVIVO.ShipPlan;
-using CYVIVO.DataSync.Sync;
 using CYVIVO.Domain;
 
 namespace CYVIVO.WMS.Shipment

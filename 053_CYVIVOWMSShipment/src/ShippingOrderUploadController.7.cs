@@ -1,14 +1,9 @@
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.ForOtspc;
 using CYVIVO.Core.Interfaces;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
-using CYVIVO.EventMessages.ErpUpdaLoad.Data.NewTestParams;
-using CYVIVO.EventMessages.ErpUpdaLoad.Data.OutTaskListParams;
-using CYVIVO.EventMessages.ErpUpdaLoad.Data.ParamBase;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using CYVIVO.Inventory.Task;
-using CYVIVO.Share.Base.ImportExportExtensions;
 using CYVIVO.WMS.Common;
 using Newtonsoft.Json;
 using System.Collections.Generic;

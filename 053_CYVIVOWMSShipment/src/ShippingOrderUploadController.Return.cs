@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection.Emit;
-using CYVIVO.Basic.DES;
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;

@@ -7,19 +7,8 @@ using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Data.Transaction;
-using CYVIVO.WMS.Warehouse;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.WMS.Inventory;
 using System.Data.Common;
-using CYVIVO.WMS.Outbound;
-using CYVIVO.WMS.Shipment.Operations;
-using CYVIVO.WMS.Shipment.Allots;
-using CYVIVO.Core.Applications.Services;
-using CYVIVO.WMS.Item;
-using CYVIVO.Warehouses.Areas;
-using CYVIVO.Consignment.Transaction;
-using CYVIVO.WMS.Allot;
-using CYVIVO.WMS.TransportPlanning;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -7,13 +7,9 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Services;
 using CYVIVO.Packages;
-using CYVIVO.WMS.Inventory;
 
 using CYVIVO.Common.Resources;
-using CYVIVO.Core.Rbac;
-using CYVIVO.Warehouses.WorkTask;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Operation;
 namespace CYVIVO.WMS.Shipment
 {
     public partial class WavePlanController : DomainController

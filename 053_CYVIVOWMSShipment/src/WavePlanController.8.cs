@@ -3,21 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Services;
 using CYVIVO.Domain;
-using CYVIVO.TenancyModel;
 using CYVIVO.Warehouses;
 using CYVIVO.Items;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Core.Enums;
 using System.Transactions;
 using CYVIVO;
-using CYVIVO.Core.QueryDbTrans;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Common;
 using CYVIVO.ObjectModel;
-using CYVIVO.DefineItemInOuts;
 using CYVIVO.ObjectModel.WfProcesses;
 using CYVIVO.Inventory.TransactionProcessing;
-using CYVIVO.Inventory.Inventories;
 
 namespace CYVIVO.WMS.Shipment
 {

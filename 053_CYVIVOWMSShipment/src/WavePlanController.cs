@@ -16,12 +16,10 @@ using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Rbac;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Resources.Stations;
 using CYVIVO.Services;
 using CYVIVO.Threading;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.ShippingOrders;
 using Transaction = CYVIVO.Inventory.Transactions.Transaction;
 using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 

@@ -1,3 +1,4 @@
+using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;

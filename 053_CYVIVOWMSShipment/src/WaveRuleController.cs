@@ -13,11 +13,11 @@ using CYVIVO.Data;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.WMS.Shipment.WaveOperation.Services;
 using CYVIVO.Resources;
 using CYVIVO.Common.Configs;
 
 
+using WaveRuleState = CYVIVO.Domain.State;
 namespace CYVIVO.WMS.Shipment
 {
     /// <summary>
@@ -25,6 +25,37 @@ namespace CYVIVO.WMS.Shipment
     /// </summary>
     public class WaveRuleController: DomainController
     {
+        /// <summary>
+        /// 按查询条件获取波次规则
+        /// </summary>
+        public virtual EntityList<WaveRule> GetWaveRuleDatas(WaveRuleCriteria criteria)
+        {
+            var query = Query<WaveRule>();
+            if (!string.IsNullOrEmpty(criteria.Code)) query.Where(p => p.Code.Contains(criteria.Code));
+            if (!string.IsNullOrEmpty(criteria.Name)) query.Where(p => p.Name.Contains(criteria.Name));
+            if (criteria.OrderType.HasValue) query.Where(p => p.OrderType == criteria.OrderType.Value);
+            if (criteria.CreateById.HasValue) query.Where(p => p.CreateBy == criteria.CreateById.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue.HasValue) query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue.HasValue) query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            // 仓库在规则明细上
+            if (criteria.WarehouseId.HasValue)
+            {
+                var ruleIds = Query<WaveRuleDetail>().Where(p => p.WarehouseId == criteria.WarehouseId.Value).ToList().Select(p => p.WaveRuleId).Distinct().ToList();
+                query.Where(p => ruleIds.Contains(p.Id));
+            }
+            // 单据类型、客户在选单条件上
+            if (criteria.ShippingOrderType.HasValue || criteria.CustomerId.HasValue)
+            {
+                var selQuery = Query<WaveRuleSelOrder>();
+                if (criteria.ShippingOrderType.HasValue) selQuery.Where(p => p.OrderType == criteria.ShippingOrderType.Value);
+                if (criteria.CustomerId.HasValue) selQuery.Where(p => p.CustomerId == criteria.CustomerId.Value);
+                var ruleIds = selQuery.ToList().Where(p => p.WaveRuleId.HasValue).Select(p => p.WaveRuleId.Value).Distinct().ToList();
+                query.Where(p => ruleIds.Contains(p.Id));
+            }
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
         /// <summary>
         /// 获取波次规则编码
         /// </summary>

@@ -58,6 +58,20 @@ namespace CYVIVO.WMS.Shipment
         }
 
         /// <summary>
+        /// 按播种池Id集合（逗号分隔）获取播种池
+        /// </summary>
+        public virtual EntityList<SowPool> GetSowPool(SowPoolCriteria criteria)
+        {
+            var ids = new List<double>();
+            (criteria.SowPoolIds ?? string.Empty)
+               .Split(',').Where(p => p.IsNotEmpty()).ForEach(p => ids.Add(double.Parse(p)));
+            if (ids.Count == 0)
+                return new EntityList<SowPool>();
+            return ids.SplitContains<SowPool, double>(temps => Query<SowPool>().Where(p => temps.Contains(p.Id))
+                .ToList(null, new EagerLoadOptions().LoadWithViewProperty()));
+        }
+
+        /// <summary>
         /// 获取播种池数据
         /// </summary>
         /// <param name="criteria"></param>

@@ -1,21 +1,19 @@
 using CYVIVO;
 using CYVIVO.APS.Common.AdvancePlans;
-using CYVIVO.APS.Common.Basic;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.Common.Tools;
 using CYVIVO.APS.Scheduling.PlanTasks;
 using CYVIVO.Common;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain;
-using CYVIVO.Items.ProductNorms;
-using CYVIVO.Items.ProductNorms.Dto;
 using CYVIVO.Resources;
-using CYVIVO.Resources.Dto;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
+using OrderState = CYVIVO.APS.Common.Schedulings.ProcessTechOrderState;
+using SchedulingState = CYVIVO.APS.Common.Schedulings.ProcessTechOrderState;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations
 {
@@ -193,8 +191,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
 
             var loadings = this.Query<APUnArrangeLoadingViewModel>()
                                   .Where(p => poIds.Contains(p.ProductOrderId)
-                                           && p.ProcessOrderState != (int)OrderState.BeFinished 
-                                           && p.ProcessOrderState != (int)SchedulingState.UnSchedule
+                                           && p.ProcessOrderState != OrderState.BeFinished 
+                                           && p.ProcessOrderState != SchedulingState.UnSchedule
                                            && (p.Amount > 0))
                                   .ToList();
 

@@ -1,8 +1,6 @@
-using CYVIVO.APS.AdvancePlan.Program.Entities;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.MetaModel;
-using EntityList = CYVIVO.ObjectQuery.EntityList;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations
 {

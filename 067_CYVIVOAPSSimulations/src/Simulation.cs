@@ -442,7 +442,7 @@ namespace CYVIVO.APS.Simulations
             }
         }
 
-        public void SimpleLoadSimulation(DateTime startTime, DateTime endTime, List<double> workShopIdList, bool isSamPool = false, bool isEffPool=false)
+        public void SimpleLoadSimulation(DateTime startTime, DateTime endTime, List<double> workShopIdList = null, bool isSamPool = false, bool isEffPool=false)
         {
             SetTimeRange(startTime, endTime);
 

@@ -9,6 +9,8 @@ using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.APS;
 using CYVIVO.APS.ProductionOrders;
+using OrderState = CYVIVO.APS.Common.Schedulings.ProductOrderState;
+using ChangeType = CYVIVO.APS.ProductionOrders.OrderChangeType;
 using CYVIVO.APS.Simulations;
 
 namespace CYVIVO.APS.Simulations

@@ -1,5 +1,6 @@
 using log4net;
 using log4net.Config;
+using LogManager = log4net.LogManager;
 using CYVIVO;
 using CYVIVO.Data;
 using CYVIVO.Logging;

@@ -374,6 +374,32 @@ namespace CYVIVO.Log
         }
 
         /// <summary>
+        /// 数据日志（data_logger 写入的记录），按级别、日志器名称与时间段筛选，最新的在前
+        /// </summary>
+        public DataList<LoggingData> GetLoggingDataList(LoggingDataCriteria criteria)
+        {
+            var result = EsClient.Search<LoggingData>(s => s
+                .Index(Indices.Parse("logstash-data*"))
+                .Query(q => q
+                    .DateRange(d => d.Field(f => f.TimeStamp).GreaterThanOrEquals(criteria.LogBeginTime).LessThanOrEquals(criteria.LogEndTime)) &
+                    q.Bool(b =>
+                                b.Must(
+                                        mu => mu.MatchPhrase(m => m.Field(f => f.Level).Query(criteria.Level)),
+                                        mu => mu.MatchPhrase(m => m.Field(f => f.LoggerName).Query(criteria.LoggerName)),
+                                        mu => mu.MatchPhrase(m => m.Field(f => f.UserName).Query(criteria.LogBy))
+                                    )
+                            )
+                    )
+                .From((criteria.PageNumber - 1) * criteria.PageSize).Size(criteria.PageSize)
+                .Sort(l => l.Descending(d => d.TimeStamp))
+            );
+
+            result.Check();
+
+            return new DataList<LoggingData>(result.Documents) { Total = result.Total };
+        }
+
+        /// <summary>
         /// Newest first is the only order here. OrderInfos is not read.
         /// </summary>
         public DataList<LogSql> GetLogSqlList(LogSqlCriteria criteria)

@@ -1,6 +1,5 @@
 using NodaTime;
 using System;
-using System.Runtime.Caching;
 
 namespace CYVIVO.Schedule
 {

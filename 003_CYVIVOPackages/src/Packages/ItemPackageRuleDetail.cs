@@ -3,6 +3,8 @@ using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Packages.Packages;
+using CYVIVO.Common.Prints;
+using CYVIVO.Common.NumberRules;
 
 namespace CYVIVO.Packages
 {
@@ -70,6 +72,16 @@ namespace CYVIVO.Packages
         public string PackageUnitName
         {
             get { return GetProperty(PackageUnitNameProperty); }
+        }
+
+        [Label("单位")]
+        public static readonly Property<string> UnitNameProperty = P<ItemPackageRuleDetail>.RegisterView<string>(e => e.UnitName, p => p.PackageUnit.Name);
+        /// <summary>
+        /// 单位（本级包装的单位名称）
+        /// </summary>
+        public string UnitName
+        {
+            get { return GetProperty(UnitNameProperty); }
         }
 
         [Label("包装单位类型")]
@@ -255,12 +267,52 @@ namespace CYVIVO.Packages
             set { SetRefNullableId(NumberRuleIdProperty, value); }
         }
 
+        public static readonly RefEntityProperty<NumberRule> NumberRuleProperty = P<ItemPackageRuleDetail>.RegisterRef(e => e.NumberRule, NumberRuleIdProperty);
+        /// <summary>
+        /// 编码规则
+        /// </summary>
+        public NumberRule NumberRule
+        {
+            get { return GetRefEntity(NumberRuleProperty); }
+            set { SetRefEntity(NumberRuleProperty, value); }
+        }
+
+        [Label("编码规则编码")]
+        public static readonly Property<string> NumberRuleCodeProperty = P<ItemPackageRuleDetail>.RegisterView<string>(e => e.NumberRuleCode, p => p.NumberRule.Code);
+        /// <summary>
+        /// 编码规则编码
+        /// </summary>
+        public string NumberRuleCode
+        {
+            get { return GetProperty(NumberRuleCodeProperty); }
+        }
+
         [Label("打印模板")]
         public static readonly IRefIdProperty PrintTemplateIdProperty = P<ItemPackageRuleDetail>.RegisterRefId(e => e.PrintTemplateId, ReferenceType.Normal);
         public double? PrintTemplateId
         {
             get { return GetRefNullableId(PrintTemplateIdProperty); }
             set { SetRefNullableId(PrintTemplateIdProperty, value); }
+        }
+
+        public static readonly RefEntityProperty<PrintTemplate> PrintTemplateProperty = P<ItemPackageRuleDetail>.RegisterRef(e => e.PrintTemplate, PrintTemplateIdProperty);
+        /// <summary>
+        /// 打印模板
+        /// </summary>
+        public PrintTemplate PrintTemplate
+        {
+            get { return GetRefEntity(PrintTemplateProperty); }
+            set { SetRefEntity(PrintTemplateProperty, value); }
+        }
+
+        [Label("打印模板名称")]
+        public static readonly Property<string> PrintTemplateNameProperty = P<ItemPackageRuleDetail>.RegisterView<string>(e => e.PrintTemplateName, p => p.PrintTemplate.FileName);
+        /// <summary>
+        /// 打印模板名称（模板文件名）
+        /// </summary>
+        public string PrintTemplateName
+        {
+            get { return GetProperty(PrintTemplateNameProperty); }
         }
 
         [Label("序号")]

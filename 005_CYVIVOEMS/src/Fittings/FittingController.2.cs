@@ -8,31 +8,19 @@ using CYVIVO.Core;
 using CYVIVO.Api;
 using CYVIVO.Common;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Filter;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Data;
-using CYVIVO.Domain.Reflection;
 using CYVIVO.Data;
-using CYVIVO.Data.Query;
-using CYVIVO.Data.Schema;
-using CYVIVO.Data.Expressions;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Metadata;
 using CYVIVO.Resources;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.Inventories;
 using CYVIVO.EMS.Equipments;
 using CYVIVO.EMS.Fittings;
 using CYVIVO.EMS.Fittings.Manages;
-using CYVIVO.EMS.Fittings.Records;
 using CYVIVO.EMS.Fittings.Changes;
-using CYVIVO.EMS.Equipments.Movements;
-using CYVIVO.EMS.Regulations;
 using CYVIVO.EMS.Repairs.Manages;
 using CYVIVO.EMS.Maintains.Plans;
 using CYVIVO.EMS.Equipments.Accounts;
-using CYVIVO.EMS.Fittings.Changes.MakeSures;
 
 namespace CYVIVO.EMS.Fittings
 {

@@ -3,7 +3,6 @@ using CYVIVO.Common.NumberRules;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Util;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EMS.Fittings.Changes;
 using CYVIVO.EMS.Fittings.Configs;

@@ -8,35 +8,21 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EMS.Equipments;
 using CYVIVO.EMS.Equipments.Accounts;
-using CYVIVO.EMS.Equipments.Stations;
-using CYVIVO.EMS.ECommon;
-using CYVIVO.EMS.ECommon.BillNos;
-using CYVIVO.EMS.ECommon.Cycles;
+using CYVIVO.EMS.Equipments.ApiModels;
 using CYVIVO.EMS.Fittings.ApiModels;
 using CYVIVO.EMS.Fittings.Changes;
 using CYVIVO.EMS.Fittings.Manages;
-using CYVIVO.EMS.Fittings.Pulls;
-using CYVIVO.EMS.Fittings.Pulls.ApiModels;
-using CYVIVO.EMS.Fittings.Pulls.Plans;
 using CYVIVO.EMS.Maintains.Plans;
 using CYVIVO.EMS.Repairs.Manages;
-using CYVIVO.EMS.Rounds;
 using CYVIVO.EventMessages;
-using CYVIVO.EventMessages.Packages;
 using CYVIVO.Items;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.Allots;
-using CYVIVO.Warehouses.Allots.ApiModels;
-using CYVIVO.Warehouses.Inventories;
-using CYVIVO.Warehouses.Others;
-using CYVIVO.Warehouses.Others.ApiModels;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using CYVIVO.Warehouses.Positions;
 
 namespace CYVIVO.EMS.Fittings
 {

@@ -24,10 +24,11 @@ namespace CYVIVO.EMS.Repairs
     using CYVIVO.EMS.Equipments;
     using CYVIVO.EMS.Equipments.Models;
     using CYVIVO.EMS.Repairs.Norms;
-    using CYVIVO.EMS.Common.Utils;
     using CYVIVO.Common.NumberRules;
     using CYVIVO.Core.Common;
     using Newtonsoft.Json;
+    using CYVIVO.ObjectModel;
+    using FileUrlHelper = CYVIVO.Elec.MES.FeedingLists.Common.FileUrlHelper;
 
     public partial class RepairController
     {

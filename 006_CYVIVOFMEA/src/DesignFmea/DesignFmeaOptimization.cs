@@ -233,8 +233,8 @@ namespace CYVIVO.FMEA.DesignFmea
             // Evidence and Remark are widened to 3000 characters; other properties keep their
             // default mapping.
             Meta.MapTable("FMEA_DSN_OPT").MapAllProperties()
-                .Property(p => p.Evidence).HasLength(3000)
-                .Property(p => p.Remark).HasLength(3000)
+                .Property(p => p.Evidence).HasLength(3000);
+            Meta.Property(p => p.Remark).HasLength(3000)
                 ;
             // Phantom support is turned on, matching the other design FMEA records in this module.
             Meta.EnablePhantoms();
@@ -289,8 +289,8 @@ namespace CYVIVO.FMEA.DesignFmea
         protected override void ConfigMeta()
         {
             Meta.MapTable("FMEA_DSN_OPT_MSR").MapAllProperties()
-                .Property(p => p.PreventMeasure).HasLength(3000)
-                .Property(p => p.DetectMeasure).HasLength(3000)
+                .Property(p => p.PreventMeasure).HasLength(3000);
+            Meta.Property(p => p.DetectMeasure).HasLength(3000)
                 ;
             Meta.EnablePhantoms();
         }

@@ -8,7 +8,6 @@ using CYVIVO.FMEA.DesignFmea;
 using CYVIVO.FMEA.MsrFmea;
 using CYVIVO.FMEA.ProcessFmea;
 using CYVIVO.FMEA.Standards;
-using Settings = CYVIVO.FMEA.Common.Settings;
 using CYVIVO.FMEA.FmeaRangePlans;
 
 namespace CYVIVO.FMEA.FailureAnalysis

@@ -68,7 +68,7 @@ namespace CYVIVO.FMEA.FunctionAnalysis
                 // deleted function rows themselves are saved by the line above.
                 DeleteFuncByFuncIds(deleteIds);
             };
-            _fmeaBaseElementService.Save(mainDesignFmeaElement, isMainElementFmeaUpdate, otherDesignFmeaElements.AsEntityList(), FMEAStage.FunctionAnalysis,postAction);
+            _fmeaBaseElementService.Save(mainDesignFmeaElement, isMainElementFmeaUpdate, otherDesignFmeaElements.AsEntityList<FmeaElementAnalyseBase>(), FMEAStage.FunctionAnalysis,postAction);
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace CYVIVO.FMEA.FunctionAnalysis
             // Elements are prepared against the structure-analysis stage before the
             // function-analysis stage is submitted.
             elementList = BeforeSubmit(elementList, mainDesignFmeaElement, FMEAStage.StructureAnalysis);
-            _fmeaBaseElementService.Submit(mainDesignFmeaElement, isMainElementFmeaUpdate, elementList.AsEntityList(), FMEAStage.FunctionAnalysis);
+            _fmeaBaseElementService.Submit(mainDesignFmeaElement, isMainElementFmeaUpdate, elementList.AsEntityList<FmeaElementAnalyseBase>(), FMEAStage.FunctionAnalysis);
         }
 
         /// <summary>

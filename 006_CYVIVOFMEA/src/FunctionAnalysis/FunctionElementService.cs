@@ -1,7 +1,6 @@
 using CYVIVO.Core.Common.Service;
 using CYVIVO.FMEA.Common;
 using CYVIVO.FMEA.DesignFmea;
-using CYVIVO.FMEA.DesignFmea.DesignFmeaFunction.Validators;
 using CYVIVO.FMEA.FmeaRangePlans;
 using CYVIVO.FMEA.FunctionAnalysis.ViewModel;
 using CYVIVO.FMEA.MsrFmea;

@@ -71,7 +71,7 @@ namespace CYVIVO.FMEA.FunctionAnalysis
                 DeleteFuncByFuncIds(deleteIds);
             };
 
-            _fmeaBaseElementService.Save(mainMsrFmeaElement, isMainElementFmeaUpdate, otherMsrFmeaElements.AsEntityList(), FMEAStage.FunctionAnalysis,postAction);
+            _fmeaBaseElementService.Save(mainMsrFmeaElement, isMainElementFmeaUpdate, otherMsrFmeaElements.AsEntityList<FmeaElementAnalyseBase>(), FMEAStage.FunctionAnalysis,postAction);
 
         }
 
@@ -87,7 +87,7 @@ namespace CYVIVO.FMEA.FunctionAnalysis
             // GetList without it.
             var elementList = _msrFmeaElementDao.GetList(mainMsrFmeaElement.TreePId, mainMsrFmeaElement.Id,true);
             elementList = BeforeSubmit(elementList, mainMsrFmeaElement,FMEAStage.StructureAnalysis);
-            _fmeaBaseElementService.Submit(mainMsrFmeaElement, isMainElementFmeaUpdate, elementList.AsEntityList(), FMEAStage.FunctionAnalysis);
+            _fmeaBaseElementService.Submit(mainMsrFmeaElement, isMainElementFmeaUpdate, elementList.AsEntityList<FmeaElementAnalyseBase>(), FMEAStage.FunctionAnalysis);
         }
 
         /// <summary>

@@ -90,7 +90,7 @@ namespace CYVIVO.FMEA.MsrFmea
         /// <returns></returns>
         public virtual EntityList<MsrFmeaElement> GetRelationElements(double TreePId, double fmeaElementId)
         {
-            return _msrFmeaElementDao.GetList(TreePId, fmeaElementId, isOnlyLowerLevel: true);
+            return _msrFmeaElementDao.GetList(TreePId, fmeaElementId, inSelf: false);
         }
 
         /// <summary>

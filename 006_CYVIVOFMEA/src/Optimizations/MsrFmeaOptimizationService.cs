@@ -137,7 +137,7 @@ namespace CYVIVO.FMEA.Optimizations
                 //优化
                 OptimizationList.ForEach(srcOptimization =>
                 {
-                    if (!element.OptimizationList.Any(x => x.Id == srcOptimization.Id) && !element.OptimizationList.DeletedList.Any(x => x.GetId() == srcOptimization.Id))
+                    if (!element.OptimizationList.Any(x => x.Id == srcOptimization.Id) && !element.OptimizationList.DeletedList.Any(x => (double)x.GetId() == srcOptimization.Id))
                     {
                         element.OptimizationList.Add(srcOptimization);
                         // Marked as saved so the later element save does not insert these
@@ -155,7 +155,7 @@ namespace CYVIVO.FMEA.Optimizations
                 if (childrenMeasure.IsNotEmpty())
                     childrenMeasure.ForEach(srcMeasure =>
                     {
-                        if (!optimization.MeasureList.Any(x => x.Id == srcMeasure.Id) && !optimization.MeasureList.DeletedList.Any(x => x.GetId() == srcMeasure.Id))
+                        if (!optimization.MeasureList.Any(x => x.Id == srcMeasure.Id) && !optimization.MeasureList.DeletedList.Any(x => (double)x.GetId() == srcMeasure.Id))
                         {
                             optimization.MeasureList.Add(srcMeasure);
                             srcMeasure.MarkSaved();

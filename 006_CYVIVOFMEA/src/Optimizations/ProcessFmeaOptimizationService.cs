@@ -102,7 +102,7 @@ namespace CYVIVO.FMEA.Optimizations
             // element id is null, and those failures' ids then narrow the actions within the FMEA.
             var failureList =
                 _processFmeaFailureDao.FindMany(c => c.ProcessFmeaElementId == selecNode,
-                    eagerLoadOption: new EagerLoadOptions().LoadWithViewProperty());
+                    eagerLoad: new EagerLoadOptions().LoadWithViewProperty());
             var failureIds = failureList.Select(c => c.Id).ToList();
             return _processFmeaOptimizationDao.GetListByFauilIds(fmeaId, failureIds);
         }

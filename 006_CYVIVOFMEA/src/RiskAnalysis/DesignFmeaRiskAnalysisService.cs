@@ -356,7 +356,7 @@ namespace CYVIVO.FMEA.RiskAnalysis
 				{
 					srcActionList.ForEach(action =>
 					{
-						if (severity.ActionList.All(x => x.GetId() != action.Id) && severity.ActionList.DeletedList.All(x => x.GetId() != action.Id))
+						if (severity.ActionList.All(x => (double)x.GetId() != action.Id) && severity.ActionList.DeletedList.All(x => (double)x.GetId() != action.Id))
 						{
 							severity.ActionList.Add(action);
 							action.PersistenceStatus = PersistenceStatus.Modified;
@@ -369,7 +369,7 @@ namespace CYVIVO.FMEA.RiskAnalysis
 			// modified, unless the client deleted them.
 			fmeaSeverityList.ForEach(srcSeverity =>
 			{
-				if (element.SeverityList.All(x => x.GetId() != srcSeverity.Id) && element.SeverityList.DeletedList.All(x => x.GetId() != srcSeverity.Id))
+				if (element.SeverityList.All(x => (double)x.GetId() != srcSeverity.Id) && element.SeverityList.DeletedList.All(x => (double)x.GetId() != srcSeverity.Id))
 				{
 					element.SeverityList.Add(srcSeverity);
 					srcSeverity.PersistenceStatus = PersistenceStatus.Modified;
@@ -451,7 +451,7 @@ namespace CYVIVO.FMEA.RiskAnalysis
 			for (int i = element.OptimizationList.Count - 1; i >= 0; i--)
 			{
 				DesignFmeaOptimization optimization = element.OptimizationList[i];
-				if (optimizationList.All(x => x.GetId() != optimization.Id))
+				if (optimizationList.All(x => (double)x.GetId() != optimization.Id))
 				{
 					optimization.PersistenceStatus = PersistenceStatus.Deleted;
 					element.OptimizationList.Remove(optimization);
@@ -460,7 +460,7 @@ namespace CYVIVO.FMEA.RiskAnalysis
 
 			optimizationList.ForEach(optimization =>
 			{
-				if (element.OptimizationList.All(x => x.GetId() != optimization.Id) && element.SeverityList.DeletedList.All(x => x.GetId() != optimization.Id))
+				if (element.OptimizationList.All(x => (double)x.GetId() != optimization.Id) && element.SeverityList.DeletedList.All(x => (double)x.GetId() != optimization.Id))
 				{
 					element.OptimizationList.Add(optimization);
 				}

@@ -27,7 +27,7 @@ namespace CYVIVO.FMEA.Standards
             // An empty id list gives an empty result. View properties are loaded eagerly.
             return Query().Where(c => ids.Contains(c.Id))
                           .ToList(eagerLoadOptions: new EagerLoadOptions()
-                                  .LoadWithViewProperty()).AsEntityList();
+                                  .LoadWithViewProperty()).AsEntityList<Entity>();
         }
 
         /// <summary>

@@ -44,7 +44,7 @@ namespace CYVIVO.FMEA.StructAnalysis
             var originFmeaElements = _designFmeaElementDao.GetById(mainFmeaElementId);
             var flatFmeaElements = _designFmeaElementDao.GetList(originFmeaElements.TreePId, originFmeaElements.Id);//获取全树数据，layer的左右
 
-            EntityList<FmeaElementAnalyseBase> fmeaElementsInDataBase = flatFmeaElements.AsEntityList();
+            EntityList<FmeaElementAnalyseBase> fmeaElementsInDataBase = flatFmeaElements.AsEntityList<FmeaElementAnalyseBase>();
 
             FmeaElementAnalyseBase mainFmeaElement;
             bool isDataChanged;
@@ -56,7 +56,7 @@ namespace CYVIVO.FMEA.StructAnalysis
 
             // indexList holds the element ids that own the submitted features. The false here
             // marks a plain save; Submit passes true.
-            var dataToBeSaved = HandleData(mainFmeaElementId, webInputElements.AsEntityList(), fmeaElementsInDataBase, indexList, false, out mainFmeaElement, out isDataChanged);//修改
+            var dataToBeSaved = HandleData(mainFmeaElementId, webInputElements.AsEntityList<FmeaElementAnalyseBase>(), fmeaElementsInDataBase, indexList, false, out mainFmeaElement, out isDataChanged);//修改
 
             List<double> deleteFeatureIds = null;//已删除特性
             // When featureList is null, both the deleted ids and the affected element ids stay
@@ -101,7 +101,7 @@ namespace CYVIVO.FMEA.StructAnalysis
             var originFmeaElements = _designFmeaElementDao.GetById(mainFmeaElementId);
             var flatFmeaElements = _designFmeaElementDao.GetList(originFmeaElements.TreePId, originFmeaElements.Id);//获取全树数据，layer的左右
             FmeaElementAnalyseBase mainFmeaElement;
-            EntityList<FmeaElementAnalyseBase> fmeaElementsInDataBase = flatFmeaElements.AsEntityList();
+            EntityList<FmeaElementAnalyseBase> fmeaElementsInDataBase = flatFmeaElements.AsEntityList<FmeaElementAnalyseBase>();
             bool isDataChanged;
             var indexList = new List<double>();
 
@@ -109,7 +109,7 @@ namespace CYVIVO.FMEA.StructAnalysis
             if (fl.IsNotEmpty())
                 indexList = fl.Select(c => c.DesignFmeaElementId).ToList();
 
-            var dataToBeSaved = HandleData(mainFmeaElementId, webInputElements.AsEntityList(), fmeaElementsInDataBase, indexList, true, out mainFmeaElement, out isDataChanged);
+            var dataToBeSaved = HandleData(mainFmeaElementId, webInputElements.AsEntityList<FmeaElementAnalyseBase>(), fmeaElementsInDataBase, indexList, true, out mainFmeaElement, out isDataChanged);
 
             string errorMsg = string.Empty;
             var parentChild = webInputElements.Where(c => c.Id == mainFmeaElement.TreePId).FirstOrDefault();

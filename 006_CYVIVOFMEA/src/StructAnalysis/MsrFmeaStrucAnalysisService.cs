@@ -40,7 +40,7 @@ namespace CYVIVO.FMEA.StructAnalysis
         public virtual List<string> Save(List<MsrFmeaElement> webInputElements, EntityList featureList, double mainFmeaElementId)
         {
             MsrFmeaElement oldMainFmeaElement = this._msrFmeaElementDao.GetById(mainFmeaElementId, null);
-            EntityList<FmeaElementAnalyseBase> fmeaElementsInDataBase = this._msrFmeaElementDao.GetList(oldMainFmeaElement.TreePId, mainFmeaElementId, true).AsEntityList();
+            EntityList<FmeaElementAnalyseBase> fmeaElementsInDataBase = this._msrFmeaElementDao.GetList(oldMainFmeaElement.TreePId, mainFmeaElementId, true).AsEntityList<FmeaElementAnalyseBase>();
 
             FmeaElementAnalyseBase mainFmeaElement;
             EntityList<FmeaElementAnalyseBase> fmeaElementsWaittingForSave = new EntityList<FmeaElementAnalyseBase>();
@@ -52,7 +52,7 @@ namespace CYVIVO.FMEA.StructAnalysis
             if (fl.IsNotEmpty()) fids = fl.Select(c => c.MsrFmeaElementId).ToList();
 
 
-            var webInputEls = webInputElements.AsEntityList();
+            var webInputEls = webInputElements.AsEntityList<FmeaElementAnalyseBase>();
             this.HandleUpdateNodes(mainFmeaElementId, webInputEls, fmeaElementsInDataBase, fids, fmeaElementsWaittingForSave, out mainFmeaElement, out needReCalcFmeaElementPath);
             List<FmeaElementAnalyseBase> deleteNodes = this.HandleDeleteNodes(mainFmeaElementId, webInputEls, fmeaElementsInDataBase, fmeaElementsWaittingForSave);
 
@@ -61,7 +61,7 @@ namespace CYVIVO.FMEA.StructAnalysis
             this.SaveProcessDetails(webInputElements, oldMainFmeaElement);
             //update feature
 
-            List<double> deleteFeatureIds = featureList?.DeletedList.Select(c => c.GetId()).ToList();
+            List<double> deleteFeatureIds = featureList?.DeletedList.Select(c => (double)c.GetId()).ToList();
             List<double> fmeaIds = featureList?.DeletedList.Select(c => (double)c.GetProperty(MsrFmeaFeature.MsrFmeaElementIdProperty)).ToList();
             if (fmeaIds != null)
             {
@@ -126,7 +126,7 @@ namespace CYVIVO.FMEA.StructAnalysis
         public virtual List<string> Submit(List<MsrFmeaElement> webInputElements, EntityList featureList, double mainFmeaElementId)
         {
             MsrFmeaElement oldMainFmeaElement = this._msrFmeaElementDao.GetById(mainFmeaElementId, null);
-            EntityList<FmeaElementAnalyseBase> fmeaElementsInDataBase = this._msrFmeaElementDao.GetList(oldMainFmeaElement.TreePId, oldMainFmeaElement.Id, true).AsEntityList();
+            EntityList<FmeaElementAnalyseBase> fmeaElementsInDataBase = this._msrFmeaElementDao.GetList(oldMainFmeaElement.TreePId, oldMainFmeaElement.Id, true).AsEntityList<FmeaElementAnalyseBase>();
 
             FmeaElementAnalyseBase mainFmeaElement;
             EntityList<FmeaElementAnalyseBase> fmeaElementsWaittingForSave = new EntityList<FmeaElementAnalyseBase>();
@@ -139,7 +139,7 @@ namespace CYVIVO.FMEA.StructAnalysis
             if (fl.IsNotEmpty()) fids = fl.Select(c => c.MsrFmeaElementId).ToList();
 
 
-            var webInputEls = webInputElements.AsEntityList();
+            var webInputEls = webInputElements.AsEntityList<FmeaElementAnalyseBase>();
 
             this.HandleUpdateNodes(mainFmeaElementId, webInputEls, fmeaElementsInDataBase, fids, fmeaElementsWaittingForSave, out mainFmeaElement, out needReCalcFmeaElementPath);
             List<FmeaElementAnalyseBase> deleteNodes = this.HandleDeleteNodes(mainFmeaElementId, webInputEls, fmeaElementsInDataBase, fmeaElementsWaittingForSave);

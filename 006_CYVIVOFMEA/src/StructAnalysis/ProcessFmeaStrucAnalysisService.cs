@@ -51,7 +51,7 @@ namespace CYVIVO.FMEA.StructAnalysis
 
             //更新数据库数据对象
             EntityList<FmeaElementAnalyseBase> fmeaElementsInDataBase =
-                _processFmeaElementDao.GetList(mainFmeaElement.TreePId, mainFmeaElement.Id).AsEntityList();
+                _processFmeaElementDao.GetList(mainFmeaElement.TreePId, mainFmeaElement.Id).AsEntityList<FmeaElementAnalyseBase>();
 
             bool specifiedTopLevelTreeNode;
             FmeaElementAnalyseBase updateTreeNode;
@@ -64,11 +64,11 @@ namespace CYVIVO.FMEA.StructAnalysis
             if (fl.IsNotEmpty()) newFeatureIds = fl.Select(c => c.ProcessFmeaElementId).ToList();
 
             //处理通过页面更新节点
-            HandleUpdateNodes(mainFmeaElementId, webInputElements.AsEntityList(), fmeaElementsInDataBase, newFeatureIds, updatedNodes, out updateTreeNode,
+            HandleUpdateNodes(mainFmeaElementId, webInputElements.AsEntityList<FmeaElementAnalyseBase>(), fmeaElementsInDataBase, newFeatureIds, updatedNodes, out updateTreeNode,
                 out specifiedTopLevelTreeNode);
 
             //处理通过页面删除节点
-            List<FmeaElementAnalyseBase> deletedNodes = HandleDeleteNodes(mainFmeaElementId, webInputElements.AsEntityList(), fmeaElementsInDataBase, updatedNodes);
+            List<FmeaElementAnalyseBase> deletedNodes = HandleDeleteNodes(mainFmeaElementId, webInputElements.AsEntityList<FmeaElementAnalyseBase>(), fmeaElementsInDataBase, updatedNodes);
             
             // 处理dcs删除的节点
             DeleteFmeaDetail(deletedNodes, mainFmeaElementId, updateTreeNode.FmeaType);
@@ -118,7 +118,7 @@ namespace CYVIVO.FMEA.StructAnalysis
 
             //更新数据库数据对象
             EntityList<FmeaElementAnalyseBase> fmeaElementsInDataBase =
-                _processFmeaElementDao.GetList(mainFmeaElementTemp.TreePId, mainFmeaElementTemp.Id).AsEntityList();
+                _processFmeaElementDao.GetList(mainFmeaElementTemp.TreePId, mainFmeaElementTemp.Id).AsEntityList<FmeaElementAnalyseBase>();
 
             bool specifiedTopLevelTreeNode;
             EntityList<FmeaElementAnalyseBase> updatedNodes = new EntityList<FmeaElementAnalyseBase>();
@@ -127,11 +127,11 @@ namespace CYVIVO.FMEA.StructAnalysis
             if (fl.IsNotEmpty()) newFeatureIds = fl.Select(c => c.ProcessFmeaElementId).ToList();
 
             //处理通过页面更新节点
-            HandleUpdateNodes(mainFmeaElementId, webInputElements.AsEntityList(), fmeaElementsInDataBase, newFeatureIds, updatedNodes, out mainFmeaElement,
+            HandleUpdateNodes(mainFmeaElementId, webInputElements.AsEntityList<FmeaElementAnalyseBase>(), fmeaElementsInDataBase, newFeatureIds, updatedNodes, out mainFmeaElement,
                 out specifiedTopLevelTreeNode);
 
             //处理通过页面删除节点
-            List<FmeaElementAnalyseBase> deletedNodes = HandleDeleteNodes(mainFmeaElementId, webInputElements.AsEntityList(), fmeaElementsInDataBase, updatedNodes);
+            List<FmeaElementAnalyseBase> deletedNodes = HandleDeleteNodes(mainFmeaElementId, webInputElements.AsEntityList<FmeaElementAnalyseBase>(), fmeaElementsInDataBase, updatedNodes);
             
             // 处理dcs删除的节点
             DeleteFmeaDetail(deletedNodes, mainFmeaElementId, mainFmeaElement.FmeaType);

@@ -1,6 +1,5 @@
 using CYVIVO.Common.Schdules;
 using CYVIVO.Services;
-using CYVIVO.WMS.INV.AllocateFinIn;
 using System;
 
 namespace CYVIVO.WMS.Job.FinInAllocateWarning

@@ -11,14 +11,8 @@ using CYVIVO.Items;
 using CYVIVO.Items.Items;
 using CYVIVO.QMS.Common;
 using CYVIVO.IQC.Common;
-using CYVIVO.Warehouses.Models.Inventory;
-using CYVIVO.WorkFlow.Base.Interfaces.Services;
 using CYVIVO.IQC.IqcEvents;
-using CYVIVO.Core.Items.ItemTypes.Services;
-using CYVIVO.Items.Categories;
 using CYVIVO.EventMessages.Common.Items;
-using CYVIVO.Resources.Basic;
-using CYVIVO.QMS.QualityRuleMachineInterface.IqcRuleMachine;
 using CYVIVO.Defects;
 using CYVIVO.QMS.ItemInspCharacteristicses;
 using CYVIVO.Packages.ItemLabels;
@@ -28,7 +22,6 @@ using CYVIVO.Common;
 using CYVIVO.DataAuth;
 using CYVIVO.Common.Configs;
 using CYVIVO.QMS.Configs;
-using CYVIVO.IQC.IqcCategories.Editting;
 
 namespace CYVIVO.IQC.IqcBills
 {

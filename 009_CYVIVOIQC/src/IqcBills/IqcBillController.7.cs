@@ -69,7 +69,7 @@ namespace CYVIVO.IQC.IqcBills
             var config = ConfigService.GetConfig<ValueConfigValue>(new ValueConfig(), typeof(IqcBill));
             // IsEnable mirrors IsSuitable for every line, including In lines, which are skipped
             // right after this and get no value slots.
-            foreach (var billDetail in iqcBill.BillDetails) {
+            foreach (IqcBillDetail billDetail in iqcBill.BillDetails) {
                 // Numbering restarts at 1 for each line.
                 var index = 1;
                 if (billDetail.IsSuitable)

@@ -1,21 +1,17 @@
 using System;
 using System.Collections.Generic;
 using CYVIVO.Common;
-using CYVIVO.DataAuth.Services;
-using CYVIVO.Defects.DefectCodes;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.IQC.IqcBills;
-using CYVIVO.IQC.IqcBuilders.Request;
-using CYVIVO.IQC.IqcBuilders.Response;
 using CYVIVO.Items;
+using CYVIVO.QMS.Common;
 using CYVIVO.Logging;
 using CYVIVO.WorkFlow.Base;
 using CYVIVO.Threading;
 using CYVIVO.Warehouses;
-using CYVIVO.QMS.Services;
 
 namespace CYVIVO.IQC.IqcEvents
 {

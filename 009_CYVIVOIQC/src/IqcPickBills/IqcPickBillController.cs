@@ -352,7 +352,7 @@ namespace CYVIVO.IQC.IqcPickBills
 
         void CalBillSumInfo(IqcPickBill bill)
         {
-            DateTime dbTime = ((EntityRepository)bill.FindRepository()).GetDbTime();
+            DateTime dbTime = ((EntityRepository)bill.GetRepository()).GetDbTime();
             // Numbering continues from the highest stored PickIndex, so new rounds follow earlier
             // ones; e.g. stored rounds 1 and 2 plus one new round give the new round index 3. Max
             // throws on an empty list, so at least one detail must exist before this is called.

@@ -1,13 +1,10 @@
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Common;
-using CYVIVO.Common.Authoriztions;
 using CYVIVO.Common.Prints;
-using CYVIVO.Core.Common.EntityNote;
 using CYVIVO.DataAuth;
 using System;
 using CYVIVO.Domain;
 using CYVIVO.IQC.Common;
-using CYVIVO.Warehouses.ViewPropertyAuth;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 
@@ -121,7 +118,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
             base.ConfigMeta();
             // The discriminator tells these attachments apart from other bill types stored in the
             // same attachment table.
-            Meta.EnableDiscriminator(nameof(CYVIVO.Core.ReferenceBillTypes.SupplierShipBill));
+            Meta.EnableDiscriminator(nameof(SupplierShipBill));
         }
     }
 

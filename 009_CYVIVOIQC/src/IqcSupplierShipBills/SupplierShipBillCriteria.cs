@@ -38,7 +38,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// 单号
         /// </summary>
         [Label("检验单号")]
-        public static readonly Property<string> NoProperty = RegisterProperty<string>(e => e.No);
+        public static readonly Property<string> NoProperty = RegisterProperty<SupplierShipBillCriteria, string>(e => e.No);
 
         /// <summary>
         /// 检验单号
@@ -54,7 +54,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// </summary>
         [Label("采购单号")]
         public static readonly Property<string> PoNoProperty =
-            RegisterProperty<string>(e => e.PoNo);
+            RegisterProperty<SupplierShipBillCriteria, string>(e => e.PoNo);
 
         /// <summary>
         /// 采购单号.
@@ -67,7 +67,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 
         [Label("送货单号")]
         public static readonly Property<string> AsnNoProperty =
-        RegisterProperty<string>(e => e.AsnNo);
+        RegisterProperty<SupplierShipBillCriteria, string>(e => e.AsnNo);
 
         /// <summary>
         /// 送货单号
@@ -82,7 +82,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// 供应商编码
         /// </summary>
         [Label("供应商编码")]
-        public static readonly Property<string> SupplierCodeProperty = RegisterProperty<string>(e => e.SupplierCode);
+        public static readonly Property<string> SupplierCodeProperty = RegisterProperty<SupplierShipBillCriteria, string>(e => e.SupplierCode);
 
         /// <summary>
         /// 供应商编码
@@ -98,7 +98,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// </summary>
         [Label("制单时间")]
         public static readonly Property<DateRange> CreateDateProperty =
-            RegisterProperty<DateRange>(e => e.CreateDate);
+            RegisterProperty<SupplierShipBillCriteria, DateRange>(e => e.CreateDate);
 
         /// <summary>
         /// 制单时间
@@ -114,7 +114,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// </summary>
         [Label("是否合单")]
         public static readonly Property<bool?> IsMergeProperty =
-            RegisterProperty<bool?>(e => e.IsMerge);
+            RegisterProperty<SupplierShipBillCriteria, bool?>(e => e.IsMerge);
 
         /// <summary>
         /// 合单
@@ -130,7 +130,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// Identifies the CYVIVO.IQC.IqcSupplierShipBills.SupplierShipBillCriteria.ItemId property.
         /// </summary>
         [Label("物料")]
-        public static readonly IRefIdProperty ItemIdProperty = RegisterRefId<double>(e => e.ItemId);
+        public static readonly IRefIdProperty ItemIdProperty = RegisterRefId<SupplierShipBillCriteria, double>(e => e.ItemId);
 
         /// <summary>
         /// Gets or sets the inspect item associated with this criteria.
@@ -145,7 +145,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// <summary>
         /// Identifies the CYVIVO.IQC.IqcSupplierShipBills.SupplierShipBillCriteria.Item property.
         /// </summary>
-        public static readonly RefEntityProperty<Item> ItemProperty = RegisterRef<Item>(e => e.Item, ItemIdProperty);
+        public static readonly RefEntityProperty<Item> ItemProperty = RegisterRef<SupplierShipBillCriteria, Item>(e => e.Item, ItemIdProperty);
 
         /// <summary>
         /// Gets or sets the inspect item associated with this criteria.
@@ -161,7 +161,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// </summary>
         [Label("检验状态")]
         public static readonly Property<InspectionStatus?> InspectionStatusProperty =
-            RegisterProperty<InspectionStatus?>(e => e.InspectionStatus);
+            RegisterProperty<SupplierShipBillCriteria, InspectionStatus?>(e => e.InspectionStatus);
 
         /// <summary>
         /// 检验状态
@@ -176,7 +176,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// 通过id去取供应商
         /// </summary>
         [Label("供应商编码")]
-        public static readonly IRefIdProperty SupplierIdProperty = RegisterRefId<double>(e => e.SupplierId);
+        public static readonly IRefIdProperty SupplierIdProperty = RegisterRefId<SupplierShipBillCriteria, double>(e => e.SupplierId);
 
         /// <summary>
         /// Gets or sets the supplier id associated with this criteria.
@@ -192,7 +192,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// <summary>
         /// 指定供应商
         /// </summary>
-        public static readonly RefEntityProperty<Supplier> SupplierProperty = RegisterRef<Supplier>(e => e.Supplier, SupplierIdProperty);
+        public static readonly RefEntityProperty<Supplier> SupplierProperty = RegisterRef<SupplierShipBillCriteria, Supplier>(e => e.Supplier, SupplierIdProperty);
 
         /// <summary>
         /// Gets or sets the supplier associated with this criteria.
@@ -209,7 +209,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// </summary>
         [Label("检验结果")]
         public static readonly Property<InspectionResult?> InspectionResultProperty =
-            RegisterProperty<InspectionResult?>(e => e.InspectionResult);
+            RegisterProperty<SupplierShipBillCriteria, InspectionResult?>(e => e.InspectionResult);
 
         /// <summary>
         /// 检验结果
@@ -226,7 +226,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// </summary>
         [Label("合并状态")]
         public static readonly Property<MergeState?> MergeStateProperty =
-            RegisterProperty<MergeState?>(e => e.MergeState);
+            RegisterProperty<SupplierShipBillCriteria, MergeState?>(e => e.MergeState);
 
         /// <summary>
         /// 合单状态

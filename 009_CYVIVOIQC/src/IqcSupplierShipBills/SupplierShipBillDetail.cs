@@ -4,10 +4,8 @@ using CYVIVO.Domain;
 using CYVIVO.QMS.Common;
 using CYVIVO.Common;
 using CYVIVO.Items;
-using CYVIVO.ObjectModel.I18n;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.ObjectModel;
-using CYVIVO.QMS.CheckValues;
 
 
 namespace CYVIVO.IQC.IqcSupplierShipBills
@@ -25,7 +23,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// 子体测试值
         /// </summary>
         [Label("测试值")]
-        public static readonly ListProperty<EntityList<SupplierShipValue>> ValueListProperty = RegisterList<EntityList<SupplierShipValue>>(e => e.ValueList);
+        public static readonly ListProperty<EntityList<SupplierShipValue>> ValueListProperty = P<SupplierShipBillDetail>.RegisterList<EntityList<SupplierShipValue>>(e => e.ValueList);
 
         /// <summary>
         /// 子体测试值
@@ -51,7 +49,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// 供应部品质出货检查单主单Id
         /// </summary>
         [Label("供应商出货检验单")]
-        public static readonly IRefIdProperty SupplierShipBillIdProperty = RegisterRefId<double>(e => e.SupplierShipBillId, ReferenceType.Required);
+        public static readonly IRefIdProperty SupplierShipBillIdProperty = RegisterRefId<SupplierShipBillDetail, double>(e => e.SupplierShipBillId, ReferenceType.Required);
 
         /// <summary>
         /// 供应部品质出货检查单主单Id
@@ -66,7 +64,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
         /// <summary>
         /// Identifies the SupplierShipBill property.
         /// </summary>
-        public static readonly RefEntityProperty<SupplierShipBill> SupplierShipBillProperty = RegisterRef<SupplierShipBill>(e => e.SupplierShipBill, SupplierShipBillIdProperty);
+        public static readonly RefEntityProperty<SupplierShipBill> SupplierShipBillProperty = RegisterRef<SupplierShipBillDetail, SupplierShipBill>(e => e.SupplierShipBill, SupplierShipBillIdProperty);
 
         /// <summary>
         /// 供应部品质出货检查单主单

@@ -1,26 +1,20 @@
 using Newtonsoft.Json;
 using CYVIVO.CSM.Suppliers;
-using CYVIVO.Common.Authoriztions;
-using CYVIVO.Common.Documents;
 using CYVIVO.EventMessages.WorkFlows;
 using CYVIVO.IQC.IqcBills;
 using CYVIVO.IQC.IqcSupplierShipBills;
 using CYVIVO.IQC.ResidentBills.WorkFlows;
 using CYVIVO.Items;
-using CYVIVO.Logistics.StockInOuts;
 using CYVIVO.MetaModel;
 using CYVIVO.Packages;
 using CYVIVO.QMS.Common;
-using CYVIVO.Warehouses.ViewPropertyAuth;
 using CYVIVO.WorkFlow.Base.Common;
 using System;
 using System.Diagnostics;
 using CYVIVO.Core.Common;
-using CYVIVO.DataAuth.ViewPropertyDataAuths;
 using CYVIVO.Common;
 using CYVIVO.Common.Prints;
 using CYVIVO.Core;
-using CYVIVO.Core.Common.EntityNote;
 using CYVIVO.DataAuth;
 using CYVIVO.Data;
 using CYVIVO.Defects;
@@ -30,10 +24,7 @@ using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.Common;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
-using CYVIVO.Packages.Engines;
-using CYVIVO.QMS.Common.ProductDefects;
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.Common;
 
 namespace CYVIVO.IQC.ResidentBills
 {

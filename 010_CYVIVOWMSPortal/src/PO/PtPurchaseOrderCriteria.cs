@@ -3,6 +3,7 @@ using CYVIVO.Domain;
 using CYVIVO.PO.PurchaseOrders;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
+using State = CYVIVO.PO.PurchaseOrders.State;
 
 namespace CYVIVO.WMS.Portal.PO
 {

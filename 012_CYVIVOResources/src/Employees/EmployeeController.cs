@@ -21,6 +21,15 @@ namespace CYVIVO.Resources.Employees
         }
 
         /// <summary>
+        /// 取同一员工（同一条员工记录）的公共员工实体，员工为空或找不到时为 null
+        /// </summary>
+        public virtual CYVIVO.Common.Employees.Employee ChangeToCommonEmployee(Employee employee)
+        {
+            if (employee == null) return null;
+            return Query<CYVIVO.Common.Employees.Employee>().Where(p => p.Id == employee.Id).FirstOrDefault();
+        }
+
+        /// <summary>
         /// 按Id取员工工号，员工不存在时为 null
         /// </summary>
         public virtual string GetEmployeeCodeById(double id)

@@ -38,6 +38,17 @@ namespace CYVIVO.PO.PurchaseOrders
             return queryer.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
         }
 
+        /// <summary>
+        /// 根据采购订单明细id集合获取明细所属的订单
+        /// </summary>
+        public virtual EntityList<PurchaseOrder> GetPurchaseOrderByDetailId(List<double> poDtlIdList, EagerLoadOptions eagerLoadOptions = null)
+        {
+            var poIds = poDtlIdList.Distinct().SplitContains(ids => this.Query<PurchaseOrderDetail>().Where(p => ids.Contains(p.Id)).ToList())
+                .Select(p => p.PurchaseOrderId).Distinct().ToList();
+            return poIds.SplitContains(ids => this.Query<PurchaseOrder>().Where(p => ids.Contains(p.Id))
+                .ToList(null, eagerLoadOptions ?? new EagerLoadOptions().LoadWithViewProperty()));
+        }
+
 
         /// <summary>
         /// 删除采购订单

@@ -102,7 +102,7 @@ namespace CYVIVO.ReportServerCore.Documents
             Expression<Func<DocumentBase, bool>> expr = PredicateBuilder.True<DocumentBase>();
             if (documentBase.Name.IsNotEmpty())
             {
-                expr = expr.And(m => m.Name.Contains(documentBase.Name));
+                expr = PredicateBuilder.And(expr, m => m.Name.Contains(documentBase.Name));
             }
 
             return GetDocumentsCore(expr, sortInfo, pagingInfo) as EntityList<DocumentBase>;

@@ -1,4 +1,3 @@
-using CYVIVO.Barcodes;
 using CYVIVO.Domain;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;

@@ -83,7 +83,7 @@ using CYVIVO.Core.Common;
             // Analysis mode lists only definitions that are not drawn in real time; the keyword
             // filter narrows this further and never widens it.
             IEntityQueryer<ControlChartDefinition> queryer = this.Query<ControlChartDefinition>()
-                .Where(p => p.RealTimeAnalyzer == RealTimeAnalysis.Not);
+                .Where(p => p.RealTimeAnalyzer == YesNo.No);
             if (keyword.IsNotEmpty())
             {
                 queryer.Where(p => p.Code.Contains(keyword) || p.Name.Contains(keyword));
@@ -119,7 +119,7 @@ using CYVIVO.Core.Common;
             // also be one of the user's stations through the join above.
             queryer.Where<ControlChartInInspStation>((def, rel) => rel.StationId == rec.InspectionStationId);
             // Only definitions marked for real-time analysis are offered for live monitoring.
-            queryer.Where(p => p.RealTimeAnalyzer == RealTimeAnalysis.YES);
+            queryer.Where(p => p.RealTimeAnalyzer == YesNo.Yes);
 
             return queryer.Distinct().ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }

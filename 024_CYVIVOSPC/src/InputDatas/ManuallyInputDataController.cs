@@ -7,14 +7,11 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.SPC.Configs;
-using CYVIVO.SPC.Entity;
 using CYVIVO.SPC.InspectionStations;
-using CYVIVO.Common.Enum;
 using CYVIVO.SPC.Common;
 using CYVIVO.SPC.MonitorItems;
 
 using CYVIVO.SPC.ControlChartRules;
-using CYVIVO.Utility;
 using CYVIVO.Services;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
@@ -84,7 +81,7 @@ namespace CYVIVO.SPC.InputDatas
             // memory.
             var stationIds = Query<InspStationInUser>().Where(d => d.UserId == user_id).ToList().Select(d => d.InspectionStationId).ToList();
             // Only enabled data sources are listed.
-            var query = Query<ManuallyInputData>().Where(d => d.State == ManuallyInputDataState.Enabled);
+            var query = Query<ManuallyInputData>().Where(d => d.State == State.Enabled);
             // A station filter is only built when the user is linked to at least one station.
             if (stationIds.Count > 0)
                 query.Where(ExpressionEx.CreateContainsExpression<ManuallyInputData>(stationIds, "x", "InspectionStationId"));

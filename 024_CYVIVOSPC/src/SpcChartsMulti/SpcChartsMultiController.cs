@@ -35,7 +35,7 @@ namespace CYVIVO.SPC.SpcChartsMulti {
 
             //添加控制图定义表条件
             q.LeftJoin<ControlChartDefinition>((re, cd) => re.ControlChartDefinitionId == cd.Id)
-                .Where<ControlChartDefinition>((re, cd) => re.GetDataMode == GetDataMode.Manual || cd.RealTimeAnalyzer == 1);
+                .Where<ControlChartDefinition>((re, cd) => re.GetDataMode == GetDataMode.Manual || cd.RealTimeAnalyzer == (YesNo)1);
 
             // Paging is ordered by RunningState alone, so rows with the same state have no fixed
             // order between pages.

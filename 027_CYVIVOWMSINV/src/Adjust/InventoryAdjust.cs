@@ -5,7 +5,6 @@ using CYVIVO.Domain;
 using CYVIVO.WMS.Common;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
-using CYVIVO.SystemFrame.BaseData;
 using CYVIVO.Common.Utils;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory;

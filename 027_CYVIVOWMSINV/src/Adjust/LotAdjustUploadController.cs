@@ -22,7 +22,7 @@ namespace CYVIVO.WMS.INV.Adjust
         /// cloudType chooses the step: 0 creates and saves, 3 submits, 2 approves, and 1 does
         /// nothing. Any other value also falls through and does nothing.
         /// </summary>
-        public virtual void LotAdjustUploadErp(LotAdjust lotAdjust,int cloudType)
+        public virtual void LotAdjustUploadErp(LotAdjust lotAdjust,int cloudType = 0)
         {
 
             switch (cloudType)

@@ -3,16 +3,11 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.EventMessages;
 using CYVIVO.Data;
-using CYVIVO.DataDictionary;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory;
-using CYVIVO.Inventory.Adjusts;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.Inventory.ItemLots;
-using CYVIVO.Inventory.Labels;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Task;
@@ -20,12 +15,8 @@ using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Items;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Resources.Storers;
-using CYVIVO.Resources.Warehouses;
-using CYVIVO.Rights;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Exceptions;
 using CYVIVO.WMS.Labels;
 using System;
 using System.Collections.Generic;
@@ -405,7 +396,7 @@ namespace CYVIVO.WMS.INV.Adjust
         /// <param name="billId"></param>
         /// <param name="pagingInfo"></param>
         /// <returns></returns>
-        public virtual EntityList<OnhandAdjustSn> GetOnhandAdjustSns(double billId, PagingInfo pagingInfo)
+        public virtual EntityList<OnhandAdjustSn> GetOnhandAdjustSns(double billId, PagingInfo pagingInfo = null)
         {
             return Query<OnhandAdjustSn>().Where(p => p.OnhandAdjustId == billId).ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }

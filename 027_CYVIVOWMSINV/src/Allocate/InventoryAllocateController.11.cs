@@ -258,7 +258,7 @@ namespace CYVIVO.WMS.INV.Allocate
         /// </summary>
         /// <param name="billId"></param>
         /// <returns></returns>
-        public virtual EntityList<InventoryAllocateSn> GetInventoryAllocateSns(double billId, PagingInfo pagingInfo)
+        public virtual EntityList<InventoryAllocateSn> GetInventoryAllocateSns(double billId, PagingInfo pagingInfo = null)
         {
             var eagerLoading = new EagerLoadOptions();
             eagerLoading.LoadWithViewProperty();
@@ -280,7 +280,7 @@ namespace CYVIVO.WMS.INV.Allocate
             return this.Query<InventoryAllocateSn>().Where(p => p.InventoryAllocateId == billId && p.SN == sn).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
         }
 
-        public virtual EntityList<InventoryAllocateSn> GetInventoryAllocateDtlSns(double dtlId,PagingInfo pagingInfo)
+        public virtual EntityList<InventoryAllocateSn> GetInventoryAllocateDtlSns(double dtlId,PagingInfo pagingInfo = null)
         {
             var eagerLoading = new EagerLoadOptions();
             eagerLoading.LoadWithViewProperty();
@@ -289,7 +289,7 @@ namespace CYVIVO.WMS.INV.Allocate
 
 
 
-        public virtual EntityList<InventoryAllocateSn> GetInventoryAllocateDtlSns(List<double> dtlIds, PagingInfo pagingInfo)
+        public virtual EntityList<InventoryAllocateSn> GetInventoryAllocateDtlSns(List<double> dtlIds, PagingInfo pagingInfo = null)
         {
             var elo = new EagerLoadOptions();
             elo.LoadWithViewProperty();

@@ -15,13 +15,11 @@ using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Items;
-using CYVIVO.Items.ExtendProperties;
 using CYVIVO.Resources.Employees;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Receipt.Models;
-using CYVIVO.WMS.Warehouses;
 using CYVIVO.Warehouses;
 
 namespace CYVIVO.WMS.INV.BorrowLend

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.WMS.Inspections;
-using CYVIVO.WMS.Inspections.MaterialInQuality;
-using CYVIVO.WMS.Inspections.MaterialInQuality.Devices;
 
 namespace CYVIVO.WMS.INV.Inspection
 {

@@ -1,11 +1,7 @@
 using CYVIVO.Inventory.Task;
 using CYVIVO.WMS.INV.Interfaces.Datas;
-using CYVIVO.Packages.CodingRuleService;
-using CYVIVO.PublicService.Mappers;
-using CYVIVO.Services.FileMaintain;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.INV.Count;
-using CYVIVO.WMS.INV.RF.Datas;
 using CYVIVO.WMS.Labels;
 using System;
 using System.Collections.Generic;
@@ -13,26 +9,15 @@ using System.Data;
 using System.Linq;
 using CYVIVO;
 using CYVIVO.Api;
-using CYVIVO.Core.ExceptionHandle;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Packages.ItemLabels;
-using CYVIVO.WMS.INV.Commom;
-using CYVIVO.WMS.Outbound.Service;
-using CYVIVO.WMS.ThirdInterface;
 using CYVIVO.Recheck;
-using CYVIVO.Recheck.Count;
-using CYVIVO.WMS.ExtDatas;
-using CYVIVO.WMS.INV.RF.Interfaces;
 using CYVIVO.Common;
 using CYVIVO.Core;
 using CYVIVO.Warehouses;
 using CYVIVO.Items;
-using CYVIVO.WMS.Mapper.Interface;
-using CYVIVO.Recheck.RF;
-using CYVIVO.Packages.Inventorys;
-using CYVIVO.WMS.INV.Count.Interface;
 
 namespace CYVIVO.WMS.INV.Interfaces
 {

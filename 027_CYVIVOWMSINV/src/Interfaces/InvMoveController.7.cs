@@ -2,27 +2,20 @@ using CYVIVO.Api;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Task;
-using CYVIVO.LES.RuleEngine;
-using CYVIVO.Rbac.Identity;
 using CYVIVO.Resources;
-using CYVIVO.Rule;
 using CYVIVO.Services;
-using CYVIVO.Services.Cache;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.INV.Interfaces.Datas;
 using CYVIVO.WMS.INV.Move;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Rule;
 using CYVIVO.WMS.WorkFlow;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using CYVIVO.Domain.Entities;
 using Newtonsoft.Json;
 using CYVIVO.Core.Labels;
 using CYVIVO.EventMessages.WMS.Inv;
-using CYVIVO.EventMessages.WMS.WorkFlow.Task;
 
 namespace CYVIVO.WMS.INV.Interfaces
 {

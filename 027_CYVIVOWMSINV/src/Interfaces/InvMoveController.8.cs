@@ -9,7 +9,6 @@ using CYVIVO.Items;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.INV.Move;
-using CYVIVO.WMS.Labels.Exceptions;
 using CYVIVO.Warehouses;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
@@ -23,7 +22,6 @@ using CYVIVO.Core.Common;
 using Newtonsoft.Json.Linq;
 using CYVIVO;
 using System.Linq;
-using CYVIVO.Warehouses.Models;
 using CYVIVO.Packages;
 using CYVIVO.Domain.Validation;
 namespace CYVIVO.WMS.INV.Interfaces

@@ -2,7 +2,6 @@ using System;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
-using CYVIVO.Metadata;
 using CYVIVO.Items;
 using CYVIVO.MetaModel;
 using CYVIVO.Common.Configs;

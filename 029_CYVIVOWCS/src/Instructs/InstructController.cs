@@ -87,6 +87,15 @@ namespace CYVIVO.WCS.Instructs {
             }
             return q.ToList(null, elo);
         }
+        /// <summary>
+        /// 获取托盘指定指令状态、指定任务状态的任务
+        /// </summary>
+        public virtual EntityList<TaskManagement> GetLpnInstructTasks(string lpn, WMSStatus wmsStatus, TaskState taskState, EagerLoadOptions elo) {
+            var q = Query<TaskManagement>().Where(p => p.State == taskState);
+            q.Exists<TaskInstruct>((t, i) => i.Where(x => x.TaskManagementId == t.Id)
+                .Exists<InstructOperate>((ti, o) => o.Where(y => y.Id == ti.InstructOperateId && y.PalletBarcode == lpn && y.WmsStatus == wmsStatus)));
+            return q.ToList(null, elo);
+        }
         public virtual bool CheckHasTaskInstruct(List<double> taskId) {
             var hasTaskInstruct = false;
             // Batches of 1000 ids; once one batch finds a match, later batches return without
@@ -104,7 +113,7 @@ namespace CYVIVO.WCS.Instructs {
         #endregion
 
         #region 指令操作记录
-        public virtual EntityList<InstructOperate> GetInstructOperates(string lpn, EagerLoadOptions elo) {
+        public virtual EntityList<InstructOperate> GetInstructOperates(string lpn, EagerLoadOptions elo = null) {
             var q = Query<InstructOperate>();
             q.Where(p => p.PalletBarcode == lpn);
             return q.ToList(null, elo);
@@ -114,7 +123,7 @@ namespace CYVIVO.WCS.Instructs {
             var q = Query<InstructOperate>().Where(p => lpns.Contains(p.PalletBarcode));
             return q.ToList();
         }
-        public virtual InstructOperate GetInstructOperate(string lpn, WMSStatus? wmsStatus, EagerLoadOptions elo) {
+        public virtual InstructOperate GetInstructOperate(string lpn, WMSStatus? wmsStatus, EagerLoadOptions elo = null) {
             var q = Query<InstructOperate>();
             q.Where(p => p.PalletBarcode == lpn);
             if (wmsStatus.HasValue) {
@@ -186,6 +195,18 @@ namespace CYVIVO.WCS.Instructs {
             
         }
 
+
+        /// <summary>
+        /// 获取未取消指令的任务来源Id（分配Id）列表
+        /// </summary>
+        public virtual List<double> GetNotCancelAssignIdList(List<double> dBillIdList, List<double> dBillDtlIdList) {
+            var billIds = dBillIdList.Select(x => (double?)x).ToList();
+            var dtlIds = dBillDtlIdList.Select(x => (double?)x).ToList();
+            var q = Query<TaskManagement>().Where(p => billIds.Contains(p.BillId) && dtlIds.Contains(p.BillDtlId));
+            q.Exists<TaskInstruct>((t, i) => i.Where(x => x.TaskManagementId == t.Id)
+                .Exists<InstructOperate>((ti, o) => o.Where(y => y.Id == ti.InstructOperateId && y.WmsStatus != WMSStatus.Cancel)));
+            return q.ToList().Select(p => (double)p.TaskSourceId).Distinct().ToList();
+        }
 
         public virtual int UpdateLpnInstructDesAddr(string lpn, string destinationAddr) {
             var q = DB.Update<InstructOperate>();

@@ -6,8 +6,6 @@ using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.Stations;
-using CYVIVO.WCS.RepositoryPlugins;
-using CYVIVO.WCS.WmsModuleHelper;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.INV.Move;
 using CYVIVO.WMS.Interfaces;

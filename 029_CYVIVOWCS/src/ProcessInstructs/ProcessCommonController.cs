@@ -1,5 +1,4 @@
 using CYVIVO.CSM.Customers;
-using CYVIVO.Common.WH;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Enums;
 using CYVIVO.Data;
@@ -7,7 +6,6 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.Inventory.Movements.OnShelves;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.TransactionProcessing;

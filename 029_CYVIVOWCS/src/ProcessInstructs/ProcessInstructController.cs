@@ -24,8 +24,6 @@ using CYVIVO.Core.Common;
 using CYVIVO.Core.Enums;
 using CYVIVO.WMS.Labels;
 using CYVIVO.Domain.Validation;
-using CYVIVO.WCS.Instructs.Resources;
-using static CYVIVO.Domain.DomainEntity;
 
 namespace CYVIVO.WCS.ProcessInstructs
 {

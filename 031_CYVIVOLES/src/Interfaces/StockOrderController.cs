@@ -7,15 +7,12 @@ using CYVIVO.Base;
 using CYVIVO.LES.StockOrders;
 using CYVIVO.LES.StockOrders.Service;
 using CYVIVO.LES.Interfaces.Datas;
-using CYVIVO.LES.AllocatePlans;
 using CYVIVO.EventMessages.WMS.Inventory;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Resources.Employees;
-using CYVIVO.EventMessages.Models;
-using CYVIVO.EventMessages.MES.BasicDatas;
 using CYVIVO.Common.Configs;
 using CYVIVO.LES.StockOrders.Configs;
 using CYVIVO.Resources.WipResources;
@@ -29,8 +26,6 @@ using CYVIVO.ShipPlan;
 using CYVIVO.Items;
 using CYVIVO.Data;
 using CYVIVO.Warehouses;
-using CYVIVO.Resources.WorkShops;
-using CYVIVO.Core.Plan.MonthDemands;
 namespace CYVIVO.LES.Interfaces
 {
 

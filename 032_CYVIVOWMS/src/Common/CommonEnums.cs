@@ -20,6 +20,10 @@ namespace CYVIVO.WMS.Common
         RepeatCount = 4,
         [Label("位置错误")]
         LocationError = 5,
+        [Label("临时标签")]
+        Provisional = 6,
+        [Label("过期锁定")]
+        DeadLineLocked = 7,
         Lost = Missing, SnLost = Missing, Less = QtyDifferent, ContainerQtyError = QtyDifferent,
     }
 
@@ -91,7 +95,7 @@ namespace CYVIVO.WMS.Common
         Create = Created, 创建箱码 = Created, GenerateBoxLabel = Created, 库存初始化 = Created, 消息导入 = Created, Mes = Created,
         Receive = CollectCreated, Collect = CollectCreated, Collected = CollectCreated, 标签收货 = CollectCreated, ToPreReceived = CollectCreated, CaseToAsn = CollectCreated,
         AddPackage = Binding, 拆分出库 = Split, 拆分入库 = SplitCreated, LabelScrap = Scrapped, InProcessDelete = Deleted,
-        Modfiy = Changed, ChangeProperty = Changed, SetLot = Changed, OnhandAdjust = AdjustQty, Print = Printed, 库存冻结 = Frozen, 库存解冻 = UnFrozen,
+        Modfiy = Changed, ChangeProperty = Changed, SetLot = Changed, OnhandAdjust = AdjustQty, Inventory = AdjustQty, InventoryReturn = Changed, InventoryProcess = Changed, Print = Printed, 库存冻结 = Frozen, 库存解冻 = UnFrozen,
     }
 
     /// <summary>
@@ -120,7 +124,7 @@ namespace CYVIVO.WMS.Common
         Assigning = 10,
         [Label("分配")]
         Assigned = 20,
-        Assign = Assigned, 预分配 = Assigning,
+        Assign = Assigned, 预分配 = Assigning, Effected = Assigned,
     }
 
     /// <summary>
@@ -190,6 +194,16 @@ namespace CYVIVO.WMS.Common
         [Label("冻结")]
         Frozen = 60,
         冻结 = Frozen, Locked = Frozen, Lock = Frozen, Onhold = Frozen, Freezed = Frozen, InvLocked = Frozen, Holding = Frozen, TotalHold = Frozen, InspectionLocked = Frozen,
+        [Label("在途")]
+        Queue = 70,
+        [Label("临时")]
+        Temporary = 80,
+        [Label("收货中")]
+        OnReceiving = 90,
+        None = Created,
+        [Label("调整")]
+        Adjust = 100,
+        OutAdjust = Returned, InTransit = Queue, InspectNow = Frozen, Inspection = Frozen, InvProcessed = OutStorage, InOrder = Assign, 移动 = InStorage,
     }
 
     /// <summary>

@@ -10,11 +10,8 @@ using CYVIVO.Domain;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using CYVIVO.Common.Prints;
-using CYVIVO.Core.Projects;
-using CYVIVO.Core.Roots;
 using CYVIVO.WMS.Labels;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Config;
 using CYVIVO.Packages;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Packages.Packages;
@@ -23,9 +20,9 @@ using CYVIVO.WMS.Common.Datas;
 using CYVIVO.Items;
 using CYVIVO.Core;
 using CYVIVO.Common.Configs;
-using CYVIVO.Inventory.Common;
 using CYVIVO.Core.Common;
 using CYVIVO.Inventory.Piles;
+using NormalState = CYVIVO.Domain.State;
 
 namespace CYVIVO.WMS.Common
 {

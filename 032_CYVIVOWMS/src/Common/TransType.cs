@@ -113,7 +113,7 @@ namespace CYVIVO.WMS.Common
         MoveExeDelete = 180,
         [LabelAttribute("库存报检删除")]
         InvInspDelete = 190,
-        PackingLabelReceipt = CollectCreated, Inspection = QuaInspUpdated, Reexamination = QuaInspUpdated, InventoryMove = MoveUpdated, OnhandAdjust = AdjustUpdated, 库存调整分配明细 = AdjustCreated,
+        PackingLabelReceipt = CollectCreated, Inspection = QuaInspUpdated, Reexamination = QuaInspUpdated, InventoryMove = MoveUpdated, OnhandAdjust = AdjustUpdated, Onhand = AttAdjustUpdated, 库存调整分配明细 = AdjustCreated,
         AddPackageAssign = Assign, PackAssign = Assign, PackingAssign = Assign, UpdateAssigns = Assign, EditPackageAssign = Assign, SoPickingOccupyInv = Assign, 发货预分配 = Assign, 配货 = Assign,
         PackUnassign = CancelAssign, DelAssigns = CancelAssign, PackingLabelAllocateDelete = CancelAssign, ReceiptAllot_ReceiptRequire_CancelAssign = CancelAssign, 发货拣货取消 = UnPickUpdated,
     }

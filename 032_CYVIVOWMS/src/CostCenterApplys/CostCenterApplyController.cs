@@ -18,6 +18,7 @@ using CYVIVO.Inventory.Transactions;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.SO;
 using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
+using EnabledStateValue = CYVIVO.Domain.State;
 
 namespace CYVIVO.WMS.CostCenterApplys
 {

@@ -8,6 +8,7 @@ using CYVIVO.Packages;
 using CYVIVO.Items;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Warehouses;
+using CYVIVO.Resources.Employees;
 
 namespace CYVIVO.WMS.CostCenterApplys
 {

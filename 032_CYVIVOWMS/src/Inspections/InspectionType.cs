@@ -14,6 +14,10 @@ namespace CYVIVO.WMS.Inspections
         OverdueRecheck = 1,
         [LabelAttribute("其他复检"), System.ComponentModel.Category("Recheck")]
         OtherRecheck = 2,
+        [LabelAttribute("返工")]
+        Rework = 3,
+        [LabelAttribute("挑选")]
+        Sorting = 4,
         Iqc = Incoming, ASN = Incoming, Reexamination = OverdueRecheck, OverdueInspection = OverdueRecheck, BatchReexamination = OverdueRecheck, Reinspection = OtherRecheck,
     }
 }

@@ -8,7 +8,6 @@ using System.Linq.Expressions;
 using CYVIVO.MetaModel;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
-using CYVIVO.WMS.Inventory.ObjectModel;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.InvReservations.Configs;
 using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;

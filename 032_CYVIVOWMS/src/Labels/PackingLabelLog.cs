@@ -5,6 +5,8 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.WMS.Common;
+using CYVIVO.Items;
+using CYVIVO.Packages.Packages;
 
 namespace CYVIVO.WMS.Labels
 {
@@ -213,6 +215,66 @@ namespace CYVIVO.WMS.Labels
         {
             get { return GetRefNullableId(PackingTypeIdProperty); }
             set { SetRefNullableId(PackingTypeIdProperty, value); }
+        }
+
+        public static readonly RefEntityProperty<Item> ItemProperty = P<PackingLabelLog>.RegisterRef(e => e.Item, ItemIdProperty);
+        /// <summary>
+        /// 物料
+        /// </summary>
+        public Item Item
+        {
+            get { return GetRefEntity(ItemProperty); }
+            set { SetRefEntity(ItemProperty, value); }
+        }
+
+        [Label("物料编码")]
+        public static readonly Property<string> ItemCodeProperty = P<PackingLabelLog>.RegisterView(e => e.ItemCode, p => p.Item.Code);
+        /// <summary>
+        /// 物料编码
+        /// </summary>
+        public string ItemCode
+        {
+            get { return GetProperty(ItemCodeProperty); }
+        }
+
+        [Label("物料名称")]
+        public static readonly Property<string> ItemNameProperty = P<PackingLabelLog>.RegisterView(e => e.ItemName, p => p.Item.Name);
+        /// <summary>
+        /// 物料名称
+        /// </summary>
+        public string ItemName
+        {
+            get { return GetProperty(ItemNameProperty); }
+        }
+
+        [Label("单位")]
+        public static readonly Property<string> ItemUnitNameProperty = P<PackingLabelLog>.RegisterView(e => e.ItemUnitName, p => p.Item.Unit.Name);
+        /// <summary>
+        /// 单位
+        /// </summary>
+        public string ItemUnitName
+        {
+            get { return GetProperty(ItemUnitNameProperty); }
+        }
+
+        public static readonly RefEntityProperty<PackingUnit> PackingTypeProperty = P<PackingLabelLog>.RegisterRef(e => e.PackingType, PackingTypeIdProperty);
+        /// <summary>
+        /// 包装类型
+        /// </summary>
+        public PackingUnit PackingType
+        {
+            get { return GetRefEntity(PackingTypeProperty); }
+            set { SetRefEntity(PackingTypeProperty, value); }
+        }
+
+        [Label("包装类型名称")]
+        public static readonly Property<string> PackingTypeNameProperty = P<PackingLabelLog>.RegisterView(e => e.PackingTypeName, p => p.PackingType.Name);
+        /// <summary>
+        /// 包装类型名称
+        /// </summary>
+        public string PackingTypeName
+        {
+            get { return GetProperty(PackingTypeNameProperty); }
         }
 
         [Label("数量")]

@@ -258,9 +258,9 @@ namespace CYVIVO.WMS.Labels
 			_packingLabelSnDao.UpdatePackingLabelSns(labelIdList,state, warehouseId,storageLocationId,lpn,isUpdateLpn);
 		}
 
-		public virtual void UpdatePackingLabelSns(List<string> noList, string storerCode, string projectNo, string taskNo, OnhandState? onhandState, SNState? state = null)
+		public virtual void UpdatePackingLabelSns(List<string> noList, string storerCode, string projectNo, string taskNo, OnhandState? onhandState, SNState? snState = null)
 		{
-			_packingLabelSnDao.UpdatePackingLabelSns(noList, storerCode, projectNo, taskNo, onhandState, state);
+			_packingLabelSnDao.UpdatePackingLabelSns(noList, storerCode, projectNo, taskNo, onhandState, snState);
 		}
 
 		public virtual void DeletePackingLabelSns(List<double> ids){

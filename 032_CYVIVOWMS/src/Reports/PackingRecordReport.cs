@@ -19,7 +19,7 @@ namespace CYVIVO.WMS.Reports
     /// </summary>
     [Serializable]
     [RootEntity]
-	[ConditionQueryType(typeof(CYVIVO.WMS.PackingRecordCriteria))]
+	[ConditionQueryType(typeof(CYVIVO.WMS.Reports.PackingRecordCriteria))]
 	[Label("成品装箱记录")]
 	public class PackingRecordReport: ViewModel
 	{

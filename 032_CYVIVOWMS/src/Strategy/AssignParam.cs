@@ -30,7 +30,7 @@ namespace CYVIVO.WMS
         /// <summary>
         /// 需分配数量
         /// </summary>
-        public decimal Qty { get; set; }
+        public decimal? Qty { get; set; }
 
         /// <summary>
         /// 仓库Id
@@ -60,12 +60,12 @@ namespace CYVIVO.WMS
         /// <summary>
         /// 分配规则Id
         /// </summary>
-        public double AssignRuleId { get; set; }
+        public double? AssignRuleId { get; set; }
 
         /// <summary>
         /// 周转规则Id
         /// </summary>
-        public double TurnOverRuleId { get; set; }
+        public double? TurnOverRuleId { get; set; }
 
         /// <summary>
         /// 货主编码

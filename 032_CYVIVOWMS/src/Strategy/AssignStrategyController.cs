@@ -1,4 +1,3 @@
-using CYVIVO.Core.Utilities.OM;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Onhands;

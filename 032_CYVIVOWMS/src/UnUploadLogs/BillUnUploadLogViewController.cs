@@ -11,7 +11,6 @@ using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using System;
 using System.Data;
-using static CYVIVO.WMS.Exports.ExportController;
 
 namespace CYVIVO.WMS.UnUploadLogs
 {

@@ -10,7 +10,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.LogData;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Data.Mapping;
 using CYVIVO.Utils;
 using CYVIVO.Log;
 using CYVIVO.Diagnostics;

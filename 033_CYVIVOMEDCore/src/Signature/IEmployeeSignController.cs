@@ -2,7 +2,6 @@ using CYVIVO;
 using CYVIVO.Services;
 using CYVIVO.EventMessages;
 using CYVIVO.Rbac.Roles;
-using CYVIVO.Security.Auth;
 
 namespace CYVIVO.MED.Core.Signature
 {

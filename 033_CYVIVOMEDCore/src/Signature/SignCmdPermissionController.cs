@@ -1,6 +1,5 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.InvOrg;
-using CYVIVO.Common.Orgs;
 using CYVIVO.Common.Platform;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.Data;
@@ -8,22 +7,19 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Document.Config;
 using CYVIVO.Rbac;
 using CYVIVO.Rbac.Roles;
-using CYVIVO.Security.Auth;
 using CYVIVO.Security;
 using CYVIVO.Services;
-using CYVIVO.Signature;
-using CYVIVO.Systematic;
 using CYVIVO.Web;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using CYVIVO.Log;
-using CYVIVO.Log.Detail;
 using CYVIVO.Core.Configs;
+using CYVIVO.Signature;
+using CYVIVO.Common.Signature;
 
 namespace CYVIVO.MED.Core.Signature
 {

@@ -6,8 +6,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Warehouses.Stocks;
-using CYVIVO.WorkFlow.Execution;
 using System;
 
 namespace CYVIVO.PDCA.HistoricalInfo

@@ -263,9 +263,9 @@ namespace CYVIVO.OQC.CustomerBills
                         // 1.2500 prints as "1.25".
                         str = str + "Roll diameter（" + diameter.MinLimit.ToString("0.###") + " — " + diameter.MaxLimit.ToString("0.###") + "）" + Separator;
 
-                        str = str + "Roll Width（" + maxQtyRollNo?.DesignWidth.ToString("0.###") + "）m" + Separator;
+                        str = str + "Roll Width（" + maxQtyRollNo?.DesignWidth?.ToString("0.###") + "）m" + Separator;
 
-                        str = str + "Roll length（" + maxQtyRollNo?.VolumeLongDesign.ToString("0.###") + "）ｍ" + Separator;
+                        str = str + "Roll length（" + maxQtyRollNo?.VolumeLongDesign?.ToString("0.###") + "）ｍ" + Separator;
 
                         // The sixth spec field is printed as is, with no label text.
                         str = str + maxQtyRollNo?.Item?.BackAdheWay + Separator;
@@ -402,7 +402,7 @@ namespace CYVIVO.OQC.CustomerBills
             {
                 // Null measurements are skipped, and the rest are joined with "/", e.g. 12.5, null
                 // and 12.345 give "12.5/12.345". With no values the field is empty.
-                str = str + string.Join("/", item?.CustomerCheckValList.Where(p => p.TestVal != null).Select(p => p.TestVal.ToString("0.###")).ToList()) + Separator;
+                str = str + string.Join("/", item?.CustomerCheckValList.Where(p => p.TestVal != null).Select(p => p.TestVal?.ToString("0.###")).ToList()) + Separator;
 
                 // A null result becomes the enum default through GetValueOrDefault.
                 if (item.InspectionResult.GetValueOrDefault() == InspectionResult.Qualified)

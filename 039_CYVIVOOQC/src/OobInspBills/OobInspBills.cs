@@ -59,7 +59,7 @@ namespace CYVIVO.OQC.OobInspBills
 
             // The config is looked up per detail on each validation; its Qty is the threshold that
             // switches the count check on.
-            var valueconfig = Common.Configs.ConfigService.GetConfig(new QMS.Configs.ValueConfig(), typeof(OobInspBill));
+            var valueconfig = CYVIVO.Common.Configs.ConfigService.GetConfig(new QMS.Configs.ValueConfig(), typeof(OobInspBill));
 
             if (detail.CheckTag == CheckTag.Range
                 && detail.SamplingQty < valueconfig.Qty

@@ -235,7 +235,7 @@ namespace CYVIVO.OQC.OobInspBills
             if (detail.OobInspBill.InspectionStatus != InspectionStatus.Finished || detail.CheckTag != CheckTag.Quantitative) return;
 
             // The sample count comes from the ValueConfig setting for OobInspBill.
-            var configValue = Common.Configs.ConfigService.GetConfig<ValueConfigValue>(new ValueConfig(), typeof(OobInspBill));
+            var configValue = CYVIVO.Common.Configs.ConfigService.GetConfig<ValueConfigValue>(new ValueConfig(), typeof(OobInspBill));
 
             // The rule breaks only when the sample quantity exceeds the configured count and fewer
             // values than that count were entered. Example: config 5, SamplingQty 10, 3 values

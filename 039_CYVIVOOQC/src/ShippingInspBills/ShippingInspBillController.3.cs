@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 using CYVIVO.Api;
 using CYVIVO.Domain;
+using CYVIVO.Core.Inspections;
+using CYVIVO.QMS.Common;
 
 namespace CYVIVO.OQC.ShippingInspBills
 {
@@ -128,7 +130,7 @@ namespace CYVIVO.OQC.ShippingInspBills
 			// Only OQC records that have reached the Decision state count, and the year, month and
 			// day filters are applied to them in memory. Each filter reads DecisionDate.Value, so
 			// these records are expected to carry a decision date.
-			var allList = this.Query<CYVIVO.QMS.AuditFailedList.FailedListAudit>().Where(p => p.InspectionType == QMS.ApiModel.General.InspectionTypeEnum.OQC && p.AudittingState == CYVIVO.QMS.ApiModel.General.AudittingStateEnum.Decision).ToList();
+			var allList = this.Query<CYVIVO.QMS.AuditFailedList.FailedListAudit>().Where(p => p.InspectionType == InspectionType.OQC && p.AudittingState == AudittingState.Auditted).ToList();
 			int year = date.Year.HasValue ? date.Year.Value : DateTime.Now.Year;
 			IEnumerable<CYVIVO.QMS.AuditFailedList.FailedListAudit> list = null;
 			if (date.Type == QMS.ApiModel.DataAnalysis.AnalysisTimeType.Year)

@@ -6,6 +6,7 @@ using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
+using CYVIVO.Items.Items;
 using CYVIVO.OQC.Reports;
 using CYVIVO.QMS.ApiInterface;
 using CYVIVO.QMS.ApiModel;
@@ -95,7 +96,7 @@ namespace CYVIVO.OQC.ShippingInspBills
             qualityList = queryer.ToList();
             total = qualityList.Count();
             var qualityCategoryList = this.Query<ItemCategoryRelation>()
-                .Where(p => p.Type == ItemCategoryType.质量类)
+                .Where(p => p.Type == CategoryType.质量类)
                 .ToList();
             // Looked up once per call, not once per bill, so the standard-time settings are read a
             // single time for the whole loop.

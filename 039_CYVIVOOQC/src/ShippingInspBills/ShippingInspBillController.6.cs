@@ -144,7 +144,7 @@ namespace CYVIVO.OQC.ShippingInspBills
                         // Creates one empty value slot per sample, capped by the configured Qty;
                         // with SamplingQty 20 and Qty 5, five slots are made. Value must be set in
                         // the configuration.
-                        item.ValueList.AddRange(BuildShipInspVals(Math.Min(item.SamplingQty, valueConfig.Qty.Value)));
+                        item.ValueList.AddRange(BuildShipInspVals(Math.Min((int)item.SamplingQty, valueConfig.Qty.Value)));
                     }
                 }
 

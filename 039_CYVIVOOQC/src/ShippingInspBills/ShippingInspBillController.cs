@@ -310,6 +310,19 @@ namespace CYVIVO.OQC.ShippingInspBills
                 return true;
             }
         }
+
+        /// <summary>
+        /// 删除一张出货检验图片附件，以及指向它的缺陷图片关系
+        /// </summary>
+        private void DeleteDefectPic(double attachId)
+        {
+            var attachment = RF.GetById<ShippingInspBillAttachment>(attachId);
+            if (attachment == null) throw new ValidationException("该图片并不存在。请刷新后再操作。".L10N());
+            RF.Delete(attachment);
+
+            var defectPicList = Query<ShipInspDefectPic>().Where(p => p.PictureId == attachId).ToList();
+            defectPicList.ForEach(defectPic => RF.Delete(defectPic));
+        }
         #endregion
 
         #region ① 数据分析-成品-主要不良产线

@@ -6,9 +6,7 @@ using CYVIVO.QMS.Common;
 using CYVIVO.QMS.ApiInterface;
 using CYVIVO.Domain;
 using CYVIVO.Common;
-using CYVIVO.QMS.Attachments;
 using CYVIVO.QMS.Configs;
-using CYVIVO.Common.Querys;
 using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Core.Inspections;
@@ -16,16 +14,10 @@ using CYVIVO.QMS.WorkOrders;
 using CYVIVO.QMS.InspectionGroups;
 using CYVIVO.Core.Common;
 using CYVIVO.Items;
-using CYVIVO.QMSDefect;
+using CYVIVO.Items.Items;
 using CYVIVO.QMS.ApiModel.Enum;
 using CYVIVO.Core;
-using CYVIVO.WorkFlow.Defects;
-using CYVIVO.QMS.ReadPointOption;
-using CYVIVO.Authorization;
-using CYVIVO.QMSSamplingPlan;
-using CYVIVO.Warehouses.ProductInWarehouses.ApiModel;
 using CYVIVO.Warehouses;
-using CYVIVO.WorkFlow.Defects.Models;
 using CYVIVO.QMS.StdInspectionTimeSettings;
 using System.Diagnostics;
 using CYVIVO.Common.Configs;
@@ -60,7 +52,7 @@ namespace CYVIVO.OQC.ShippingInspBills
                 var nowTime = repostory.GetDbTime();
                 //通过帐单Itemid在物料种类关系表中获取品种种类id
                 var relation = this.Query<ItemCategoryRelation>().Where(p =>
-                        p.ItemId == bill.ItemId && p.Type == 1
+                        p.ItemId == bill.ItemId && p.Type == (CategoryType)1
                         && p.ItemCategoryId != null).FirstOrDefault();
                 if (relation?.ItemCategoryId != null)
                 {
@@ -189,7 +181,7 @@ namespace CYVIVO.OQC.ShippingInspBills
             query.Where(p => p.InspectionStatus == InspectionStatus.InspectionWait
                     || p.InspectionStatus == InspectionStatus.InspectionIng);
             //先过滤待并合单，已并合单的做一个过滤
-            query.Where(p => p.MergeState != ShippingInspBillMergeState.Round);
+            query.Where(p => p.MergeState != MergeState.Merged);
             if (queryInfo.InspStatus.HasValue)
             {
                 // Because the status list above has already been applied, an InspStatus outside

@@ -320,7 +320,7 @@ namespace CYVIVO.OQC.ShippingInspBills
 			// Attribute rows are skipped; only the other, quantitative rows need test values.
 			if (rule.ShippingInspBill.InspectionStatus != InspectionStatus.Completed || rule.CheckTag == CheckTag.Attribute)
 				return;
-			var config = Common.Configs.ConfigService.GetConfig(new ValueConfig(),typeof(ShippingInspBill));
+			var config = CYVIVO.Common.Configs.ConfigService.GetConfig(new ValueConfig(),typeof(ShippingInspBill));
 			// Applies only when the sample count reaches the configured count; with a count of 5
 			// and sample size 8, fewer than 5 test values fails, while sample size 3 is never
 			// checked.

@@ -29,7 +29,7 @@ namespace CYVIVO.MSA.GrrAnalysis
         /// </summary>
         public virtual EntityList<MsaAnalysisBillBase> GetBaseList(double msaPlanId)
         {
-            return _grrAnalysisBillDao.GetBaseList(msaPlanId);
+            return _grrAnalysisBillDao.GetBaseList(msaPlanId, null);
         }
 
         /// <summary>

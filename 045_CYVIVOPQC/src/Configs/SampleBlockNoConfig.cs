@@ -48,8 +48,8 @@ namespace CYVIVO.PQC.Configs
     /// <summary>
     /// 编码规则
     /// </summary>
-    public static readonly RefEntityProperty<Common.NumberRules.NumberRule> NumberRuleProperty = P<SampleBlockNoConfigValue>.RegisterRef(e => e.NumberRule, NumberRuleIdProperty);
-    public Common.NumberRules.NumberRule NumberRule
+    public static readonly RefEntityProperty<CYVIVO.Common.NumberRules.NumberRule> NumberRuleProperty = P<SampleBlockNoConfigValue>.RegisterRef(e => e.NumberRule, NumberRuleIdProperty);
+    public CYVIVO.Common.NumberRules.NumberRule NumberRule
     {
       get { return GetRefEntity(NumberRuleProperty); }
       set { SetRefEntity(NumberRuleProperty, value); }

@@ -79,7 +79,7 @@ namespace CYVIVO.PQC.FirstInspBills
         public static readonly RefEntityProperty<FirstInspBill> FirstInspBillProperty = P<FirstInspBillDetail>.RegisterRef(e => e.FirstInspBill, FirstInspBillIdProperty);
         public Double FirstInspBillId
         {
-            get { return GetRefId<Double>(FirstInspBillIdProperty).Value; }
+            get { return GetRefId<Double>(FirstInspBillIdProperty); }
             set { SetRefId(FirstInspBillIdProperty, value); }
         }
         public FirstInspBill FirstInspBill
@@ -280,9 +280,9 @@ namespace CYVIVO.PQC.FirstInspBills
                 var entity = e as FirstInspBillDetail;
                 // The bill is loaded again by id to work out the row number of this line among the
                 // bill's details with the same check tag, for the error message.
-                var bill = Context.GetById<FirstInspBill>(entity.FirstInspBillId);
+                var bill = RF.GetById<FirstInspBill>(entity.FirstInspBillId);
                 int index = AppRuntime.Service.Resolve<BillBaseController>().IndexOfDetails(entity, bill.FirstInspBillDetailList, entity.CheckTag);
-                return LL.F("{0} 行号:{1},项目:{2} 缺少缺陷数", entity.CheckTag.ToLabel(), index, entity.InspectItemName);
+                return "{0} 行号:{1},项目:{2} 缺少缺陷数".L10nFormat(entity.CheckTag.ToLabel(), index, entity.InspectItemName);
             };
         }
 
@@ -319,9 +319,9 @@ namespace CYVIVO.PQC.FirstInspBills
             this.MessageBuilder = e =>
             {
                 var entity = e as FirstInspBillDetail;
-                var bill = Context.GetById<FirstInspBill>(entity.FirstInspBillId);
+                var bill = RF.GetById<FirstInspBill>(entity.FirstInspBillId);
                 int index = AppRuntime.Service.Resolve<BillBaseController>().IndexOfDetails(entity, bill.FirstInspBillDetailList, entity.CheckTag);
-                return LL.F("{0} 行号:{1},项目:{2} 无检验结果", entity.CheckTag.ToLabel(), index, entity.InspectItemName);
+                return "{0} 行号:{1},项目:{2} 无检验结果".L10nFormat(entity.CheckTag.ToLabel(), index, entity.InspectItemName);
             };
         }
 
@@ -357,9 +357,9 @@ namespace CYVIVO.PQC.FirstInspBills
             this.MessageBuilder = e =>
             {
                 var entity = e as FirstInspBillDetail;
-                var bill = Context.GetById<FirstInspBill>(entity.FirstInspBillId);
+                var bill = RF.GetById<FirstInspBill>(entity.FirstInspBillId);
                 int index = AppRuntime.Service.Resolve<BillBaseController>().IndexOfDetails(entity, bill.FirstInspBillDetailList, entity.CheckTag);
-                return LL.F("{0} 行号:{1}，项目:{2} 缺少缺陷代码", entity.CheckTag.ToLabel(), index, entity.InspectItemName);
+                return "{0} 行号:{1}，项目:{2} 缺少缺陷代码".L10nFormat(entity.CheckTag.ToLabel(), index, entity.InspectItemName);
             };
         }
 

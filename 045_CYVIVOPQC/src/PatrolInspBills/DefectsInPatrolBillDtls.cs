@@ -13,7 +13,7 @@ namespace CYVIVO.PQC.PatrolInspBills
     /// </summary>
     [Serializable]
     [RootEntity, LabelAttribute("检验项目明细与缺陷代码关系")]
-    public class DefectsInPatrolBillDtls : DefectsInPqcDetails<DefectsInPatrolBillDtls>
+    public class DefectsInPatrolBillDtls : DefectsInPqcDetails
     {
     }
 

@@ -1,7 +1,6 @@
 using CYVIVO.Domain;
 using System.ComponentModel;
 using PQC = CYVIVO.PQC.PatrolInspBills.PatrolInspBillConfig;
-using Rt = CYVIVO.PQC.PatrolInspBills.PatrolInspBillRsx;
 using CYVIVO.DataAuth;
 using CYVIVO.ManagedProperty;
 using CYVIVO.QMS.Common;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using PQC = CYVIVO.PQC.PatrolInspBills.PatrolInspBillConfig;
-using Rt = CYVIVO.PQC.PatrolInspBills.PatrolInspBillRsx;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

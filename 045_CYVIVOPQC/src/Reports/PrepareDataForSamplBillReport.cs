@@ -7,7 +7,6 @@ using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Tech.Processs;
-using CYVIVO.MetaModel.Web;
 
 namespace CYVIVO.PQC.Reports
 {
@@ -16,18 +15,18 @@ namespace CYVIVO.PQC.Reports
     /// </summary>
     [Serializable]
     [RootEntity, LabelAttribute("抽检检验报表数据来源表")]
-    public class PrepareDataForSamplBillReport : PrepareDataForReport<PrepareDataForSamplBillReport>
+    public class PrepareDataForSamplBillReport : PrepareDataForReport
     {
         /// <summary>
         /// 车间
         /// </summary>
         [Label("车间")]
         public static readonly IRefIdProperty WorkShopIdProperty =
-            RegisterRefId<double>(e => e.WorkShopId, ReferenceType.Normal);
+            RegisterRefId<PrepareDataForSamplBillReport, double>(e => e.WorkShopId, ReferenceType.Normal);
         /// <summary>
         /// 车间
         /// </summary>
-        public static readonly RefEntityProperty<Enterprise> WorkShopProperty = RegisterRef<Enterprise>(e => e.WorkShop, WorkShopIdProperty);
+        public static readonly RefEntityProperty<Enterprise> WorkShopProperty = RegisterRef<PrepareDataForSamplBillReport, Enterprise>(e => e.WorkShop, WorkShopIdProperty);
         /// <summary>
         /// Workshop, line and group ids are non-nullable doubles, so every stored report row must
         /// carry all three; only the process may be left empty.
@@ -64,11 +63,11 @@ namespace CYVIVO.PQC.Reports
         /// </summary>
         [Label("产线")]
         public static readonly IRefIdProperty LineIdProperty =
-            RegisterRefId<double>(e => e.LineId, ReferenceType.Normal);
+            RegisterRefId<PrepareDataForSamplBillReport, double>(e => e.LineId, ReferenceType.Normal);
         /// <summary>
         /// 产线
         /// </summary>
-        public static readonly RefEntityProperty<WipResource> LineProperty = RegisterRef<WipResource>(e => e.Line, LineIdProperty);
+        public static readonly RefEntityProperty<WipResource> LineProperty = RegisterRef<PrepareDataForSamplBillReport, WipResource>(e => e.Line, LineIdProperty);
         /// <summary>
         /// The production line reference; like the workshop, a row without a line cannot be
         /// represented.
@@ -103,11 +102,11 @@ namespace CYVIVO.PQC.Reports
         /// </summary>
         [Label("班组")]
         public static readonly IRefIdProperty WorkGroupIdProperty =
-            RegisterRefId<double>(e => e.WorkGroupId, ReferenceType.Normal);
+            RegisterRefId<PrepareDataForSamplBillReport, double>(e => e.WorkGroupId, ReferenceType.Normal);
         /// <summary>
         /// 班组
         /// </summary>
-        public static readonly RefEntityProperty<WorkGroup> WorkGroupProperty = RegisterRef<WorkGroup>(e => e.WorkGroup, WorkGroupIdProperty);
+        public static readonly RefEntityProperty<WorkGroup> WorkGroupProperty = RegisterRef<PrepareDataForSamplBillReport, WorkGroup>(e => e.WorkGroup, WorkGroupIdProperty);
         /// <summary>
         /// The work group reference, required on every row in the same way as the workshop and
         /// line.
@@ -141,11 +140,11 @@ namespace CYVIVO.PQC.Reports
         /// </summary>
         [Label("工序")]
         public static readonly IRefIdProperty ProcessIdProperty =
-            RegisterRefId<double>(e => e.ProcessId, ReferenceType.Normal);
+            RegisterRefId<PrepareDataForSamplBillReport, double>(e => e.ProcessId, ReferenceType.Normal);
         /// <summary>
         /// 工序
         /// </summary>
-        public static readonly RefEntityProperty<Process> ProcessProperty = RegisterRef<Process>(e => e.Process, ProcessIdProperty);
+        public static readonly RefEntityProperty<Process> ProcessProperty = RegisterRef<PrepareDataForSamplBillReport, Process>(e => e.Process, ProcessIdProperty);
         /// <summary>
         /// The process is the one optional reference on the row: it uses the nullable id accessors
         /// while its property is registered with RegisterRefId&lt;double&gt;, so null means no

@@ -1,17 +1,12 @@
 using System;
 using CYVIVO.MetaModel;
 using CYVIVO.Domain;
-using CYVIVO.Common.Models;
 using CYVIVO.Resources.Enterprises;
 
-using CYVIVO.Tech.LogisticsComponents;
 using CYVIVO.Tech.Processs;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.ObjectModel;
-using CYVIVO.DataSources;
-using CYVIVO.Basic.Models;
-using CYVIVO.MetaModel.Web;
 
 namespace CYVIVO.PQC.Reports
 {
@@ -29,12 +24,12 @@ namespace CYVIVO.PQC.Reports
         /// </summary>
         [Label("物料")]
         public static readonly IRefIdProperty ItemIdProperty =
-            RegisterRefId<double>(e => e.ItemId, ReferenceType.Normal);
+            RegisterRefId<PrepareDataForSamplBillReportCriteria, double>(e => e.ItemId, ReferenceType.Normal);
 
         /// <summary>
         /// 物料
         /// </summary>
-        public static readonly RefEntityProperty<CYVIVO.Items.Item> ItemProperty = RegisterRef<CYVIVO.Items.Item>(e => e.Item, ItemIdProperty);
+        public static readonly RefEntityProperty<CYVIVO.Items.Item> ItemProperty = RegisterRef<PrepareDataForSamplBillReportCriteria, CYVIVO.Items.Item>(e => e.Item, ItemIdProperty);
         /// <summary>
         /// All filter ids on the criteria are nullable: a null id means that filter is not applied,
         /// while the report rows themselves require workshop, line and group.
@@ -69,12 +64,12 @@ namespace CYVIVO.PQC.Reports
         /// </summary>
         [Label("质量分类")]
         public static readonly IRefIdProperty ItemCategoryIdProperty =
-            RegisterRefId<double>(e => e.ItemCategoryId, ReferenceType.Normal);
+            RegisterRefId<PrepareDataForSamplBillReportCriteria, double>(e => e.ItemCategoryId, ReferenceType.Normal);
 
         /// <summary>
         /// 分类
         /// </summary>
-        public static readonly RefEntityProperty<CYVIVO.Items.ItemCategory> ItemCategoryProperty = RegisterRef<CYVIVO.Items.ItemCategory>(e => e.ItemCategory, ItemCategoryIdProperty);
+        public static readonly RefEntityProperty<CYVIVO.Items.ItemCategory> ItemCategoryProperty = RegisterRef<PrepareDataForSamplBillReportCriteria, CYVIVO.Items.ItemCategory>(e => e.ItemCategory, ItemCategoryIdProperty);
         /// <summary>
         /// The quality category filter, labelled "质量分类" on screen though the field is named
         /// ItemCategory.
@@ -107,11 +102,11 @@ namespace CYVIVO.PQC.Reports
         /// </summary>
         [Label("车间")]
         public static readonly IRefIdProperty WorkShopIdProperty =
-            RegisterRefId<double>(e => e.WorkShopId, ReferenceType.Normal);
+            RegisterRefId<PrepareDataForSamplBillReportCriteria, double>(e => e.WorkShopId, ReferenceType.Normal);
         /// <summary>
         /// 车间
         /// </summary>
-        public static readonly RefEntityProperty<Enterprise> WorkShopProperty = RegisterRef<Enterprise>(e => e.WorkShop, WorkShopIdProperty);
+        public static readonly RefEntityProperty<Enterprise> WorkShopProperty = RegisterRef<PrepareDataForSamplBillReportCriteria, Enterprise>(e => e.WorkShop, WorkShopIdProperty);
         public double? WorkShopId
         {
             get
@@ -140,11 +135,11 @@ namespace CYVIVO.PQC.Reports
         /// </summary>
         [Label("产线")]
         public static readonly IRefIdProperty LineIdProperty =
-            RegisterRefId<double>(e => e.LineId, ReferenceType.Normal);
+            RegisterRefId<PrepareDataForSamplBillReportCriteria, double>(e => e.LineId, ReferenceType.Normal);
         /// <summary>
         /// 产线
         /// </summary>
-        public static readonly RefEntityProperty<WipResource> LineProperty = RegisterRef<WipResource>(e => e.Line, LineIdProperty);
+        public static readonly RefEntityProperty<WipResource> LineProperty = RegisterRef<PrepareDataForSamplBillReportCriteria, WipResource>(e => e.Line, LineIdProperty);
         public double? LineId
         {
             get
@@ -175,11 +170,11 @@ namespace CYVIVO.PQC.Reports
         /// </summary>
         [Label("班组")]
         public static readonly IRefIdProperty WorkGroupIdProperty =
-            RegisterRefId<double>(e => e.WorkGroupId, ReferenceType.Normal);
+            RegisterRefId<PrepareDataForSamplBillReportCriteria, double>(e => e.WorkGroupId, ReferenceType.Normal);
         /// <summary>
         /// 班组
         /// </summary>
-        public static readonly RefEntityProperty<WorkGroup> WorkGroupProperty = RegisterRef<WorkGroup>(e => e.WorkGroup, WorkGroupIdProperty);
+        public static readonly RefEntityProperty<WorkGroup> WorkGroupProperty = RegisterRef<PrepareDataForSamplBillReportCriteria, WorkGroup>(e => e.WorkGroup, WorkGroupIdProperty);
         public double? WorkGroupId
         {
             get
@@ -209,11 +204,11 @@ namespace CYVIVO.PQC.Reports
         /// </summary>
         [Label("工序")]
         public static readonly IRefIdProperty ProcessIdProperty =
-            RegisterRefId<double>(e => e.ProcessId, ReferenceType.Normal);
+            RegisterRefId<PrepareDataForSamplBillReportCriteria, double>(e => e.ProcessId, ReferenceType.Normal);
         /// <summary>
         /// 工序
         /// </summary>
-        public static readonly RefEntityProperty<Process> ProcessProperty = RegisterRef<Process>(e => e.Process, ProcessIdProperty);
+        public static readonly RefEntityProperty<Process> ProcessProperty = RegisterRef<PrepareDataForSamplBillReportCriteria, Process>(e => e.Process, ProcessIdProperty);
         public double? ProcessId
         {
             get
@@ -242,7 +237,7 @@ namespace CYVIVO.PQC.Reports
         #endregion
 
         [Label("检验时间")]
-        public static readonly Property<DateRange> InspectionDateProperty = Register<DateRange>(e => e.InspectionDate);
+        public static readonly Property<DateRange> InspectionDateProperty = P<PrepareDataForSamplBillReportCriteria>.Register<DateRange>(e => e.InspectionDate);
         public DateRange InspectionDate
         {
             get

@@ -79,7 +79,7 @@ namespace CYVIVO.WMS.Receipt.InvOnhandInit
         /// </summary>
         public virtual EntityList<PrintTemplate> GetPrintTemplatesByType(string entityType, PagingInfo info = null, string keyword = "")
         {
-            var query = Query<PrintTemplate>().Where(p => p.State == PrintTemplateState.Enable)
+            var query = Query<PrintTemplate>().Where(p => p.State == CYVIVO.Domain.State.Enable)
                 .Where(p => p.EntityType.Contains(entityType));
             if (keyword.IsNotEmpty()) query.Where(p => p.FileName.Contains(keyword));
             return query.ToList(info);
@@ -89,6 +89,29 @@ namespace CYVIVO.WMS.Receipt.InvOnhandInit
         /// 根据ids创建接收单
         /// </summary>
         /// <param name="ids"></param>
+        /// <summary>
+        /// 按查询条件查询库存初始化数据
+        /// </summary>
+        public virtual EntityList<InventoryInit> GetInventoryInits(InventoryInitCriteria criteria)
+        {
+            var q = Query<InventoryInit>();
+            if (criteria.Item.IsNotEmpty()) q.Where(p => p.Item.Code.Contains(criteria.Item) || p.Item.Name.Contains(criteria.Item));
+            if (criteria.AsnNo.IsNotEmpty()) q.Where(p => p.AsnNo.Contains(criteria.AsnNo));
+            if (criteria.WarehouseCode.IsNotEmpty()) q.Where(p => p.Warehouse.Code.Contains(criteria.WarehouseCode));
+            if (criteria.LocationCode.IsNotEmpty()) q.Where(p => p.StorageLocation.Code.Contains(criteria.LocationCode));
+            if (criteria.LotCode.IsNotEmpty()) q.Where(p => p.LotCode.Contains(criteria.LotCode));
+            if (criteria.SnNo.IsNotEmpty()) q.Where(p => p.Sn.Contains(criteria.SnNo));
+            if (criteria.IsInit.HasValue) q.Where(p => p.IsInit == criteria.IsInit.Value);
+            if (criteria.ItemManagerId.HasValue) q.Where(p => p.Item.ItemManagerId == criteria.ItemManagerId);
+            if (criteria.CreateDate != null)
+            {
+                if (criteria.CreateDate.BeginValue.HasValue) q.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue);
+                if (criteria.CreateDate.EndValue.HasValue) q.Where(p => p.CreateDate <= criteria.CreateDate.EndValue);
+            }
+            q.OrderBy(criteria.OrderInfoList);
+            return q.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
         public virtual void CreateAsnData(List<double> ids)
         {
             EntityList<InventoryInit> onhandInitList = GetInventoryInitList(ids);

@@ -30,6 +30,30 @@ namespace CYVIVO.ShipPlan.DeliveryPlans
         [Label("纸箱包装下层")]
         CartonPackLowLevel = 3,
 
+        [Label("销售品")]
+        Sale = 4,
+
+        [Label("产品")]
+        Product = 5,
+
+        [Label("预售品")]
+        presale = 6,
+
+        [Label("联产品")]
+        Co_production = 7,
+
+        [Label("样品")]
+        样品 = 8,
+
+        [Label("成品")]
+        Finished = 9,
+
+        [Label("散货")]
+        BulkyCargo = 10,
+
+        [Label("其他")]
+        Other = 11,
+
         NormalProduct = Standard,
 
         Suite = ParentSuite

@@ -21,6 +21,7 @@ namespace CYVIVO.ShipPlan.ShippingNoticePlans
         /// 是
         /// </summary>
         [Label("是")]
-        Yes = 1
+        Yes = 1,
+        NoComplete = No
     }
 }

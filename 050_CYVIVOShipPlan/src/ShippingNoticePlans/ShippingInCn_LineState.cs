@@ -54,7 +54,11 @@ namespace CYVIVO.ShipPlan.ShippingNoticePlans
         /// 拣货
         /// </summary>
         [Label("拣货")]
-        Picked = 7
+        Picked = 7,
+        [Label("已装箱")]
+        已装箱 = 8,
+        已发运 = Shiped, 取消 = Cancel, Canceled = Cancel,
+        Complete = Shiped, PartShipment = PartShip, WaitForShipment = Shipping
     }
 
 
@@ -94,7 +98,12 @@ namespace CYVIVO.ShipPlan.ShippingNoticePlans
         /// 取消
         /// </summary>
         [Label("取消")]
-        Cancel = 4
+        Cancel = 4,
+
+        [Label("发货关闭")]
+        DeliveryClose = 5,
+
+        NotDelivery = OutVming
     }
 
 }

@@ -6,7 +6,6 @@ using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.TimeZones;
 using CYVIVO.Warehouses;
 using System.Linq;
 using CYVIVO.Core.Enums;

@@ -7,17 +7,13 @@ using CYVIVO.CSM.Suppliers;
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
 using CYVIVO.Domain.Query;
-using CYVIVO.Inventory.Documents;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Items;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Inventory.Warehouses ;
 using CYVIVO.Resources;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Resources.Tools;
-using CYVIVO.WMS.Receipt.AsnDetailEventMessage;
 using CYVIVO.Data;
 
 namespace CYVIVO.WMS.Statistics.DayInStock

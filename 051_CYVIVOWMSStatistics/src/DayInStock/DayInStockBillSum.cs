@@ -6,13 +6,11 @@ using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
 using CYVIVO.Domain.Query;
-using CYVIVO.Inventory.Documents;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Resources.Tools;
 
 namespace CYVIVO.WMS.Statistics.DayInStock
 {

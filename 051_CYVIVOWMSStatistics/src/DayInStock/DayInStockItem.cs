@@ -8,17 +8,13 @@ using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM;
 using CYVIVO.Domain.Query;
-using CYVIVO.Inventory.Documents;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Items;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Inventory.Warehouses ;
 using CYVIVO.Resources;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Resources.Tools;
-using CYVIVO.WMS.Receipt.AsnDetailEventMessage;
 
 namespace CYVIVO.WMS.Statistics.DayInStock
 {

@@ -42,7 +42,7 @@ namespace CYVIVO.WMS.Statistics.DayOutSn
             	// line columns (ItemExtPropName comes back null).
             	Func<IQuery> dayOutSnReportFunc = ()=>DB.Query<ShippingOrderSn>()
                     .LeftJoin<ShippingOrder>((p,s)=>p.ShippingOrderId==s.Id)
-        			.LeftJoin<ShippingOrderDetail>((p, d) => p.ShippingOrderDetailId == d.Id&& d.OrderState==OrderState.Finished)
+        			.LeftJoin<ShippingOrderDetail>((p, d) => p.ShippingOrderDetailId == d.Id&& d.OrderState==ShippingOrderState.Finished)
                     .Select((p,s, d) => new
         			{
                         id = p.Id,

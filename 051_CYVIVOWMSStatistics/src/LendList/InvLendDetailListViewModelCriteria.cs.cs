@@ -11,7 +11,7 @@ namespace CYVIVO.WMS.Statistics.LendList
     ///借货清单查询实体
     ///</summary>
     [Serializable]
-	[CYVIVO.Domain.QueryEntity]
+	[QueryEntity]
     [Label("借货清单查询实体")]
     public class InvLendDetailListViewModelCriteria : Criteria
     {

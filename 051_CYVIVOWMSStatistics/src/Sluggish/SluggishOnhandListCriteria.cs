@@ -15,13 +15,10 @@ namespace CYVIVO.WMS.Statistics.Sluggish
 	using System;
     using CYVIVO.Services;
 	using CYVIVO.Common.Properties;
-	using CYVIVO.Domain.DataAccess;
 	using CYVIVO.ObjectModel;
 	using CYVIVO.Domain;
-	using CYVIVO.Meta;
 	using CYVIVO.MetaModel;
 	using CYVIVO.Domain.Query;
-    using CYVIVO.Domain.EntityCollectionExtensions;
 
 
     /// <summary>

@@ -4,8 +4,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.SO.SaleOrders;
 using CYVIVO.Items.Items;
-using CYVIVO.Common.Units;
-using CYVIVO.SO.Customers;
 using CYVIVO.Services;
 
 namespace CYVIVO.WMS.Shipment.DeliveryPlans

@@ -5,7 +5,6 @@ using System.Linq;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.PO.Purchases;
 using System.Data;
 using CYVIVO.Common.ImportHelper;
 using static CYVIVO.Common.ImportHelper.ImportDataHandle;
@@ -13,9 +12,7 @@ using CYVIVO.Common.NumberRules;
 using CYVIVO.SO.SaleOrders;
 using CYVIVO.Services;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.ShipPlan.Allocates;
 using System.IO.Compression;
-using CYVIVO.Items.Warehouses;
 
 namespace CYVIVO.WMS.Shipment.DeliveryPlans
 {

@@ -54,6 +54,51 @@ namespace CYVIVO.WMS.Shipment.Deliverys
         }
 
         /// <summary>
+        /// 按查询条件获取交货单列表
+        /// </summary>
+        public virtual EntityList<DeliveryNote> GetLists(DeliveryNoteCriteria criteria)
+        {
+            var query = this.Query<DeliveryNote>();
+            //单号
+            if (!string.IsNullOrEmpty(criteria.No))
+                query.Where(p => p.No.Contains(criteria.No));
+            //状态
+            if (criteria.OrderState.HasValue)
+                query.Where(p => p.OrderState == criteria.OrderState.Value);
+            //是否发货
+            if (criteria.IsShipping.HasValue)
+                query.Where(p => p.IsShipping == criteria.IsShipping.Value);
+            //送达方
+            if (!string.IsNullOrEmpty(criteria.FinalCustomer))
+                query.Where(p => p.FinalCustomer.Code.Contains(criteria.FinalCustomer) || p.FinalCustomer.Name.Contains(criteria.FinalCustomer));
+            //销售订单、物料编码：按明细过滤
+            if (!string.IsNullOrEmpty(criteria.OrderNo) || !string.IsNullOrEmpty(criteria.ItemCode))
+            {
+                var dtlQuery = this.Query<DeliveryNoteDetail>();
+                if (!string.IsNullOrEmpty(criteria.OrderNo))
+                    dtlQuery.Where(p => p.OrderNo.Contains(criteria.OrderNo));
+                if (!string.IsNullOrEmpty(criteria.ItemCode))
+                    dtlQuery.Where(p => p.Item.Code.Contains(criteria.ItemCode));
+                var noteIds = dtlQuery.ToList().Select(p => p.DeliveryNoteId).Distinct().ToList();
+                query.Where(p => noteIds.Contains(p.Id));
+            }
+            //日期
+            if (criteria.DeliveryDate != null && criteria.DeliveryDate.BeginValue.HasValue) query.Where(p => p.DeliveryDate >= criteria.DeliveryDate.BeginValue.Value);
+            if (criteria.DeliveryDate != null && criteria.DeliveryDate.EndValue.HasValue) query.Where(p => p.DeliveryDate <= criteria.DeliveryDate.EndValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue.HasValue) query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue.HasValue) query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            if (criteria.PostingDate != null && criteria.PostingDate.BeginValue.HasValue) query.Where(p => p.PostingDate >= criteria.PostingDate.BeginValue.Value);
+            if (criteria.PostingDate != null && criteria.PostingDate.EndValue.HasValue) query.Where(p => p.PostingDate <= criteria.PostingDate.EndValue.Value);
+            if (criteria.ForeignContainerDate != null && criteria.ForeignContainerDate.BeginValue.HasValue) query.Where(p => p.ForeignContainerDate >= criteria.ForeignContainerDate.BeginValue.Value);
+            if (criteria.ForeignContainerDate != null && criteria.ForeignContainerDate.EndValue.HasValue) query.Where(p => p.ForeignContainerDate <= criteria.ForeignContainerDate.EndValue.Value);
+            if (criteria.DomesticVehicleDate != null && criteria.DomesticVehicleDate.BeginValue.HasValue) query.Where(p => p.DomesticVehicleDate >= criteria.DomesticVehicleDate.BeginValue.Value);
+            if (criteria.DomesticVehicleDate != null && criteria.DomesticVehicleDate.EndValue.HasValue) query.Where(p => p.DomesticVehicleDate <= criteria.DomesticVehicleDate.EndValue.Value);
+
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// Doubles single quotes so a value stays one quoted SQL literal, e.g. O'Neil becomes
         /// O''Neil. Every value put between quotes in the SQL strings below must go through this.
         /// </summary>

@@ -4,11 +4,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Items.Items;
-using CYVIVO.LES.Locations;
 using CYVIVO.Warehouses.Warehouses;
-using CYVIVO.Warehouses.WarehouseAreas;
-using CYVIVO.Warehouses.Shelves;
-using CYVIVO.Common.Units;
 using CYVIVO.Inventory.Onhands;
 
 namespace CYVIVO.WMS.Shipment.Deliverys

@@ -11,12 +11,9 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EventMessages.Packages;
-using CYVIVO.EventMessages.ShipPlan;
 using CYVIVO.EventMessages.Shipment;
 using CYVIVO.EventMessages.WMS.Shipment.Data;
 using CYVIVO.ShipPlan.DeliveryPlans;
-using CYVIVO.ShipPlan.DeliveryPlans.ViewData;
 using CYVIVO.ShipPlan.ShippingNoticePlans;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS;
@@ -82,6 +79,14 @@ namespace CYVIVO.WMS.Shipment.InterPackingPlans
                 return this.Query<InterPackingPlan>().Where(p => noList.Contains(p.No)).ToList(null,
                     new EagerLoadOptions().LoadWithViewProperty());
             });
+        }
+
+        /// <summary>
+        /// 按装箱计划单号获取同单号的全部计划行
+        /// </summary>
+        public virtual List<InterPackingPlan> GetListByNo(string no, EagerLoadOptions elo = null)
+        {
+            return this.Query<InterPackingPlan>().Where(p => p.No == no).ToList(null, elo).ToList();
         }
 
         public virtual EntityList<InterPackingPlan> GetSameNoFirstInterPackingPlans(PagingInfo pagingInfo,

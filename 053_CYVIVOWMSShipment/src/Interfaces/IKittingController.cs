@@ -4,7 +4,6 @@ using CYVIVO;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Services;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.WMS.Receipt;
 using CYVIVO.Inventory;

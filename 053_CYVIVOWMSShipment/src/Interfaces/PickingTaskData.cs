@@ -30,5 +30,10 @@ namespace CYVIVO.WMS.Shipment.Interfaces
         public decimal? SoDtlSetQty { get; set; }
         public string CreateName { get;  set; }
         public DateTime CreateTime { get;  set; }
+        public bool IsPicking { get; set; }
+        public bool IsPackage { get; set; }
+        public double? PackingTypeId { get; set; }
+        public string PackLabel { get; set; }
+        public bool IsLPN { get; set; }
     }
 }

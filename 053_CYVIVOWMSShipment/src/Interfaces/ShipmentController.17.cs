@@ -14,18 +14,11 @@ using CYVIVO.Printing;
 using CYVIVO.Resources;
 using CYVIVO.CSM;
 using CYVIVO.MES;
-using CYVIVO.OpenXmlFormats.Dml;
 using CYVIVO.ShipPlan;
-using CYVIVO.WMS.Allocating;
-using CYVIVO.WMS.Attachments;
 using CYVIVO.WMS.Events;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Prints;
-using CYVIVO.WMS.PurchaseReceiptOrders;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
-using CYVIVO.WMS.SnCodes;
-using CYVIVO.WMS.Waves;
 using CYVIVO.Packages;
 using Item = CYVIVO.Items.Item;
 

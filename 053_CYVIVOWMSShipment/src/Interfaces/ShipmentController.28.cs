@@ -1,8 +1,6 @@
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Services;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Di;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
@@ -15,9 +13,7 @@ using CYVIVO.Services;
 using CYVIVO.Threading;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Shipment.Abstract;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
-using CYVIVO.WMS.Shipment.Interfaces.Extension;
 using CYVIVO.WMS.Shipment.Models;
 using CYVIVO.WMS.Shipment.Shipment;
 using System;
@@ -26,12 +22,9 @@ using System.Linq;
 using CYVIVO.Core;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.EventMessages.WMS.Task;
 using CYVIVO.WMS.Shipment.Trans;
-using CYVIVO.WMS.Common.Extension;
 using Shipment;
 using CYVIVO.Inventory.TransactionProcessing;
-using CYVIVO.WMS.Common.Publish;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

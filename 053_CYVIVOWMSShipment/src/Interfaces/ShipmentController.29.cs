@@ -6,35 +6,18 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Core.Common;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.Inventory.Controllers;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Packages.Items;
-using CYVIVO.ShipPlan.Orders;
 using CYVIVO.Utils;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Controllers;
-using CYVIVO.WMS.Datas;
 using CYVIVO.WMS.Interfaces.Datas;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Plans.Shipments.Services;
-using CYVIVO.WMS.ShipPlan.Services;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
-using CYVIVO.WMS.StockTakings.Controllers;
-using CYVIVO.WMS.TransRecord.Controllers;
-using CYVIVO.Items.Controllers;
-using CYVIVO.Warehouses.Controllers;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common.Datas;
-using CYVIVO.CSM.Controllers;
 using CYVIVO.CSM;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.ShipPlan;
-using CYVIVO.ShipPlan.Enums;
-using CYVIVO.WMS.Rsrc.Controllers;
-using CYVIVO.WMS.Shares.Controllers;
-using CYVIVO.WMS.Shareds.Utils;
 using CYVIVO.EventMessages.WMS.Shipment;
-using CYVIVO.MES.WmsSvc.Controllers;
 namespace CYVIVO.WMS.Shipment.Interfaces
 {
     public partial class ShipmentController : DomainController,IShipmentService

@@ -15,10 +15,8 @@ using CYVIVO.WMS.Shipment.Trans;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.CSM.CustomerOrder;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Warehouses;
-using CYVIVO.BarcodeRules.Interface;
 
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Inventory.Commom;
@@ -29,8 +27,6 @@ using CYVIVO.Inventory.Task;
 using CYVIVO.ShipPlan;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.PO;
-using CYVIVO.Inventory.Decisions;
-using CYVIVO.Inventory.Allocations;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -8,10 +8,8 @@ using CYVIVO.Resources.Employees;
 using CYVIVO.Api;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.CSM.Customers;
-using CYVIVO.CSM.Enterprises;
 using CYVIVO.Common;
 using CYVIVO.Core;
-using CYVIVO.Core.Documents;
 using CYVIVO.Core.Items;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
@@ -19,24 +17,13 @@ using CYVIVO.Inventory;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Inventory.TransactionProcessing;
-using CYVIVO.Inventory.LotLpnTransaction;
 using CYVIVO.EventMessages;
-using CYVIVO.ShipPlan.Packages;
-using CYVIVO.ShipPlan.Packages.Interfaces;
 using CYVIVO.ShipPlan.DeliveryPlans;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Shipment.Common;
-using CYVIVO.WMS.Shipment.Entities;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Locations;
 using CYVIVO.WMS.Receipt;
-using CYVIVO.WMS.Receipt.Domain;
-using CYVIVO.WMS.LpnLocation.Interfaces.Data;
-using CYVIVO.WMS.Transactions;
-using CYVIVO.WMS.Shipment.Exceptions;
-using CYVIVO.Scheduler;
 namespace CYVIVO.WMS.Shipment.Interfaces
 {
     /// <summary>

@@ -15,8 +15,6 @@ using CYVIVO.Warehouses;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Core.Items;
-using CYVIVO.WMS.Services;
-using CYVIVO.Core.WorkFeedSOs;
 using CYVIVO.WMS.Shipment.Shipment.Configs;
 using CYVIVO.Common.Configs;
 using CYVIVO.EventMessages.WMS.Data;

@@ -15,7 +15,6 @@ using CYVIVO.Core.Items;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
 using CYVIVO.WMS.Labels;
-using CYVIVO.PO.Vendors;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.Items;
 

@@ -7,7 +7,6 @@ using CYVIVO.Services;
 
 using CYVIVO.Rbac;
 using CYVIVO.Domain;
-using CYVIVO.Domain.QuerySpec;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
@@ -20,8 +19,6 @@ using CYVIVO.Inventory.Task;
 
 
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Shipment.Common;
-using CYVIVO.WMS.Shipment.Common.QuerySpec;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 

@@ -6,7 +6,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.Packages.ItemLabels;
-using CYVIVO.Piles;
 using CYVIVO.Warehouses;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Core;
@@ -15,10 +14,6 @@ using CYVIVO.WMS.Labels;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Items;
-using CYVIVO.Inventory.Receiving;
-using CYVIVO.WMS.Inbound;
-using CYVIVO.Inventory.Interfaces.Dtos;
-using CYVIVO.Units;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

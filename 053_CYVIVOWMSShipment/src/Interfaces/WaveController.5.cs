@@ -3,8 +3,6 @@ using CYVIVO.Api;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Domain.Presentation;
-using CYVIVO.Inventory.BillProcessors;
-using CYVIVO.Inventory.Inventory.FinancialStatements;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Task;
@@ -15,62 +13,28 @@ using CYVIVO.Warehouses;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Api.Dtos;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Organizations.Interface;
-using CYVIVO.Docking;
 using CYVIVO.Domain.Models.Run.Interface;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
-using CYVIVO.EventMessages.Interfaces.DataStructs.In;
-using CYVIVO.Inventory.Functions.Commom;
-using CYVIVO.Inventory.Inventory.FinancialStatements;
-using CYVIVO.Inventory.SOP.Detail.Interfaces.Datas;
-using CYVIVO.Inventory.Transactions.Extension.Enums;
-using CYVIVO.LES.Global.Reports;
 using CYVIVO.MES;
 using CYVIVO.ShipPlan;
-using CYVIVO.ShipPlan.Interfaces;
-using CYVIVO.ShipPlan.Interfaces.Data.ShippingMode;
-using CYVIVO.ShipPlan.Bratavan;
-using CYVIVO.ShipPlan.Bratavan.Interfaces;
-using CYVIVO.ShipPlan.Bratavan.Interfaces.Data;
-using CYVIVO.ShipPlan.Bratavan.Interfaces.Data.Order;
-using CYVIVO.Warehouses.Commom;
-using CYVIVO.WMS.Allot;
 
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Commom;
 using CYVIVO.WMS.Interfaces.Datas;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
-using CYVIVO.WMS.Shipment.Bratavan;
 using System.Transactions;
 using CYVIVO.Domain.ViewInternal;
-using CYVIVO.Inventory.SOP.Detail;
-using CYVIVO.Labels.Interface;
-using CYVIVO.Resources.Common;
-using CYVIVO.Warehouses.Commom;
 
 using CYVIVO.Domain.ViewInternal;
-using CYVIVO.Inventory.SOP.Detail;
-using CYVIVO.Labels.Interface;
-using CYVIVO.Resources.Common;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
-using CYVIVO.Warehouses.Commom;
 
 
-using CYVIVO.Api.Dtos;
-using CYVIVO.WMS.Allot;
 using CYVIVO.Api;
 using CYVIVO.Threading;
 using CYVIVO.Domain.NetPath;
-using CYVIVO.SDK.ExtensionApis.ScheduleWork;
-using CYVIVO.SDK.LogEvent;
-using CYVIVO.WMS.Shipment.Bratavan;
-using CYVIVO.Inventory.BillProcessors;
-using CYVIVO.WMS.Shipment.Bratavan.Interfaces;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -8,7 +8,6 @@ using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Message;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Rq;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Shipment.Interfaces.Data;

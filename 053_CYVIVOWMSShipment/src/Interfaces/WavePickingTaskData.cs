@@ -51,5 +51,34 @@ namespace CYVIVO.WMS.Shipment.Interfaces
         /// </summary>
         public bool IsLocation { get; set; }
 
+        public string No { get; set; }
+        public int Type { get; set; }
+        public string BillDtlNo { get; set; }
+        public string WaveNo { get; set; }
+        public string FromLotCode { get; set; }
+        public decimal AvailableQty { get; set; }
+        public string FromWarehouseExactCode { get; set; }
+        public string FromAreaBinCode { get; set; }
+        public string FromStorageLocationCode { get; set; }
+        public string ToWarehouseExactCode { get; set; }
+        public string ToAreaBinCode { get; set; }
+        public string ToStorageLocationCode { get; set; }
+        public double? FromWarehouseExactId { get; set; }
+        public double? FromStorageLocationId { get; set; }
+        public OperationType OperationType { get; set; }
+        public decimal? CommandQty { get; set; }
+        public decimal? OperationQty { get; set; }
+        public string StateLabel { get; set; }
+        public string QueueState { get; set; }
+        public System.Collections.Generic.List<string> AssignedByList { get; set; }
+        public string ReceiveByName { get; set; }
+        public System.Collections.Generic.List<string> ReceiveBys { get; set; }
+        public double? ReceiveBy { get; set; }
+        public System.DateTime? ExpectCompleteTime { get; set; }
+        public bool IsPutLoc { get; set; }
+        public bool RequireSn { get; set; }
+        public bool HasExcelImportLog { get; set; }
+        public bool RequireTagFlag { get; set; }
+
     }
 }

@@ -3,17 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.WMS.Inventory;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Data;
 using System.Data;
-using CYVIVO.WMS.Items;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Resources.L10n;
 using CYVIVO.WMS.Shipment.PackingRequireBills.ViewModels;
 using CYVIVO.WMS.Shipment.TailBoxs;
 using CYVIVO.WMS.Shipment.InterPackingPlans;
-using CYVIVO.WMS.Shipment.ShippingOrders;
 
 
 namespace CYVIVO.WMS.Shipment.PackingRequireBills

@@ -5,26 +5,16 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Automation;
 using CYVIVO.Common;
-using CYVIVO.Core.Instances.Messages;
 using CYVIVO.ShipPlan;
 using CYVIVO.ShipPlan.ShippingInCns;
 using CYVIVO.ShipPlan.ShippingInCns.ViewModels;
-using CYVIVO.WMS.Shipment.DAL;
-using CYVIVO.WMS.Shipment.DbQueryerHandlers;
-using CYVIVO.WMS.Shipment.Exps;
 using CYVIVO.WMS.Shipment.Packings.Datas;
 using CYVIVO.WMS.Shipment.Interfaces;
 using CYVIVO.WMS.Shipment.ShippingBoxs;
-using CYVIVO.WMS.Shipment.ShippingOrders.Exps;
-using CYVIVO.WMS.Shipment.ShippingOrders.ViewModels;
-using CYVIVO.Core.Labels.InstanceMessages;
 using CYVIVO.EventMessages.Inventory;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.EventMessages.Shipment;
-using CYVIVO.Inventory.LotInfos.Exps;
-using CYVIVO.WMS.Shipment.ShippingOrders;
 
 namespace CYVIVO.WMS.Shipment.Packings
 {

@@ -1,7 +1,6 @@
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.EventQueue;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Core;
 using CYVIVO.Core.Labels;
@@ -12,31 +11,19 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Items;
 using CYVIVO.Items.Items;
-using CYVIVO.MES.Wips;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Packages.Rules;
 using CYVIVO.Resources;
-using CYVIVO.Rope.ShippingOrders;
-using CYVIVO.Rope.ShippingOrders.Builders;
-using CYVIVO.Rope.ShippingPlans;
-using CYVIVO.ShippingPlanV2;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Receipt.Configs;
-using CYVIVO.WMS.Shipment.Deliveries;
-using CYVIVO.WMS.Shipment.Packings.Bizs;
 using CYVIVO.WMS.Shipment.Packings.Datas;
-using CYVIVO.WMS.Shipment.Packings.Heads;
-using CYVIVO.WMS.Shipment.Packings.Impls;
-using CYVIVO.WMS.Shipment.Packings.Models;
 using CYVIVO.WMS.Shipment.Packings.ViewModels;
-using CYVIVO.WMS.Test;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Oauth2Request;
-using CYVIVO.WMS.Shipment.SoStatusSynchro;
 
 
 

@@ -11,7 +11,6 @@ using CYVIVO.Data.Constants;
 using System.Linq.Expressions;
 using CYVIVO.Common;
 using CYVIVO.WMS.Shipment.Packings.ViewModels;
-using CYVIVO.WMS.Shipment.OutBoundAccounts;
 using CYVIVO.WMS.Shipment.Packings.Configs;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;

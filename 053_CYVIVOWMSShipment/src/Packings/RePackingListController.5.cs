@@ -10,7 +10,6 @@ using CYVIVO.ShipPlan;
 using CYVIVO.Utils;
 using CYVIVO.WMS.Shipment.Packings.Configs;
 using CYVIVO.WMS.Shipment.Packings.ViewModels;
-using CYVIVO.WMS.Shipment.Packlists;
 using CYVIVO.PO;
 using CYVIVO.Oauth2Request;
 using IdentityModel.Client;

@@ -1,7 +1,6 @@
 namespace CYVIVO.WMS.Shipment.Packings
 {
     #region 引入命名空间引用
-    using CYVIVO.WMS.Shipment.ShippingBoxs.Scopes;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -10,20 +9,13 @@ namespace CYVIVO.WMS.Shipment.Packings
     using CYVIVO.WMS.Shipment.Packings.ViewModels;
     using CYVIVO.WMS.Shipment.Packings.Datas;
     using CYVIVO.WMS.Shipment.ShippingBoxs;
-    using CYVIVO.DataSync.Rest.Data.ShipmentFile;
-    using CYVIVO.WMS.Shipment.Packings.Scopes;
-    using CYVIVO.WMS.Iqc.IqcCheckHeaders.Iqc;
     using CYVIVO.EventMessages.WMS.Shipment;
     using CYVIVO.WMS.Common;
     using CYVIVO.Core.Labels;
     using CYVIVO.Core.Items;
     using CYVIVO.Packages.ItemLabels;
     using Newtonsoft.Json;
-    using CYVIVO.EventMessages.CSM.Project;
     using CYVIVO.Oauth2Request;
-    using CYVIVO.Core.Codes;
-    using CYVIVO.EventMessages.WMS.Shipment.Datas;
-    using CYVIVO.DataSync.Rest.Data.ShipmentTicket;
     #endregion
 
     /// <summary>

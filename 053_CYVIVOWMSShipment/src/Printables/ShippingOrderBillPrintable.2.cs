@@ -1,17 +1,13 @@
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Common.NumberRules.Services;
 using CYVIVO.Common.Prints;
-using CYVIVO.Common.Users.Services;
 using CYVIVO.Core.Items;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Rbac.Services;
 using CYVIVO.ShipPlan.DeliveryPlans;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Shipment.EventReceives.EventMessages;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

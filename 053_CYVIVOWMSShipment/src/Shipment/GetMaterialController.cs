@@ -2,9 +2,7 @@ using CYVIVO.Domain;
 using System.Collections.Generic;
 using CYVIVO.WMS.Labels;
 using System.Linq;
-using CYVIVO.WMS.Shipment.Services;
 using System.Collections;
-using CYVIVO.EventMessages.CallMaterials;
 
 namespace CYVIVO.WMS.Shipment.Shipment
 {

@@ -16,6 +16,7 @@ namespace CYVIVO.WMS.Shipment.Shipment
 		/// 套件
 		/// </summary>
 		[Label("套件")]
-        Suite = 1
+        Suite = 1,
+        Full = Standard, Part = Suite
     }
 }

@@ -7,9 +7,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Warehouses;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.MetaModel;
-using CYVIVO.ObjectModel.Types;
-using CYVIVO.ObjectModel.Metadata;
-using CYVIVO.Persistence;
 
 namespace CYVIVO.WMS.Shipment.ViewModels
 {

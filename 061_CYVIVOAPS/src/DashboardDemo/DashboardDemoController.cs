@@ -1,19 +1,10 @@
-using CYVIVO.APS.Basic;
 using CYVIVO.APS.Common;
 using CYVIVO.Core;
 using CYVIVO.Domain;
 using System.Linq;
 using CYVIVO.Items;
-using CYVIVO.Services.EntityPermissions;
-using CYVIVO.Inv;
-using CYVIVO.Procurement;
-using CYVIVO.Admin;
 using CYVIVO.Common;
-using CYVIVO.Core.Partners;
-using CYVIVO.Domain.Dynamic;
-using CYVIVO.Data.Path;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.DashboardDemo;
 
 namespace CYVIVO.APS.DashboardDemo
 {

@@ -1,4 +1,3 @@
-using CYVIVO.APS.Common.ApsDbMigration;
 using CYVIVO.APS.ProcessTechRoutes;
 using CYVIVO.APS.ProcessTechRoutes.Configs;
 using CYVIVO.APS.ProductionOrders;

@@ -98,7 +98,7 @@ namespace CYVIVO.APS.ProcessTechs
         {
             // The join keeps only standard-time rules whose WIP resource exists and is in the
             // Normal state. Rules pointing at other resources are left out.
-            return Query<ProcessTechSam>().Join<CYVIVO.Resources.WipResources.WipResource>((controller, WipResource) => controller.WipResourceId == WipResource.Id).Where<CYVIVO.Resources.WipResources.WipResource>((controller, WipResource) => WipResource.ResourceState == CYVIVO.Resources.WipResources.Enums.ResourceState.Normal).ToList();
+            return Query<ProcessTechSam>().Join<CYVIVO.Resources.WipResources.WipResource>((controller, WipResource) => controller.WipResourceId == WipResource.Id).Where<CYVIVO.Resources.WipResources.WipResource>((controller, WipResource) => WipResource.ResourceState == CYVIVO.Resources.WipResources.ResourceState.Enabled).ToList();
         }
 
         /// <summary>

@@ -24,6 +24,8 @@ namespace CYVIVO.APS.ProductionOrders
         Merge = 20,
         None = Original,
         Splited = Split,
+        [Label("总齐套")]
+        总齐套 = 30,
 
     }
 }

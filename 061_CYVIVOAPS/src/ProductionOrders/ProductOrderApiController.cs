@@ -7,7 +7,7 @@ namespace CYVIVO.APS.ProductionOrders
     using CYVIVO.APS.Common;
     using System.Collections.Generic;
 
-    public class ProductOrderApiController : CYVIVO.APS.Common.DomainController, CYVIVO.EventMessages.APS.ProductOrders.IProductOrder
+    public class ProductOrderApiController : CYVIVO.DomainController, CYVIVO.EventMessages.APS.ProductOrders.IProductOrder
     {
         /// <summary>
         /// Hands off to ProductOrderController; qty sets how many order numbers are asked for.

@@ -1764,6 +1764,20 @@ namespace CYVIVO.APS.ProductionOrders
         }
 
         /// <summary>
+        /// 获取指定天数内交期的未完成需求Id
+        /// </summary>
+        /// <param name="day">天数</param>
+        /// <returns>返回需求Id集合</returns>
+        public virtual List<double> GetCompleteDemandIdsList(int day)
+        {
+            var dateS = DateTime.Today;
+            var dateE = DateTime.Today.AddDays(day);
+            return Query<DemandManagement>().Where(p => p.DemandState != DemandState.Complete
+                    && p.RequireDelivery >= dateS && p.RequireDelivery <= dateE)
+                .ToList().Select(p => p.Id).ToList();
+        }
+
+        /// <summary>
         /// 获取指定天数内可排产的顶层订单Id
         /// </summary>
         /// <param name="day">天数</param>

@@ -1,20 +1,14 @@
 using System;
-using CYVIVO.Designer.EntityBuilder;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
-using CYVIVO.Composition;
 using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
 using CYVIVO.Items;
-using CYVIVO.MetaModel.SetValue;
 using CYVIVO.ObjectModel;
-using CYVIVO.Reports;
-using CYVIVO.ViewModel;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Extension;
 
 namespace CYVIVO.APS.SubResources
 {

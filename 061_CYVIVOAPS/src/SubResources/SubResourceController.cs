@@ -187,6 +187,103 @@ namespace CYVIVO.APS.SubResources
         }
         #endregion MouldMainItem
 
+        #region ActiveMould
+        /// <summary>
+        /// 物料（主料或附料）所在、可用且有可用条码的模具Id
+        /// </summary>
+        private List<double> GetActiveMouldIds(List<double> itemIdList)
+        {
+            if (itemIdList == null || itemIdList.Count == 0) return new List<double>();
+            var mouldIds = this.Query<MouldMainItem>().Where(p => itemIdList.Contains(p.ItemId)).ToList().Select(p => p.MouldId).ToList();
+            mouldIds.AddRange(this.Query<MouldAttachItem>().Where(p => itemIdList.Contains(p.ItemId)).ToList().Select(p => p.MouldId));
+            mouldIds = mouldIds.Distinct().ToList();
+            if (mouldIds.Count == 0) return mouldIds;
+            var activeMouldIds = this.Query<SubResource>().Where(p => mouldIds.Contains(p.Id) && p.State == State.Enable).ToList().Select(p => p.Id).ToList();
+            if (activeMouldIds.Count == 0) return activeMouldIds;
+            return this.Query<SubResourceBar>().Where(p => activeMouldIds.Contains(p.SubResourceId) && p.State == State.Enable)
+                .ToList().Select(p => p.SubResourceId).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// 获取物料可用的模具：每个模具成品（主料）一行，其附料各一行
+        /// </summary>
+        /// <param name="itemIdList">物料Id</param>
+        public virtual EntityList<MouldViewModel> GetActiveMould(List<double> itemIdList)
+        {
+            var result = new EntityList<MouldViewModel>();
+            var mouldIds = GetActiveMouldIds(itemIdList);
+            if (mouldIds.Count == 0) return result;
+            var moulds = this.Query<SubResource>().Where(p => mouldIds.Contains(p.Id)).ToList().ToDictionary(p => p.Id);
+            var mainItems = this.Query<MouldMainItem>().Where(p => mouldIds.Contains(p.MouldId)).ToList().ToList();
+            var attachItems = this.Query<MouldAttachItem>().Where(p => mouldIds.Contains(p.MouldId)).ToList().ToList();
+            var itemIds = mainItems.Select(p => p.ItemId).Concat(attachItems.Select(p => p.ItemId)).Distinct().ToList();
+            var items = this.Query<CYVIVO.Items.Item>().Where(p => itemIds.Contains(p.Id)).ToList().ToDictionary(p => p.Id);
+            var attachDic = attachItems.GroupBy(p => p.MouldMainItemId).ToDictionary(p => p.Key, p => p.ToList());
+            foreach (var mainItem in mainItems)
+            {
+                var mould = moulds[mainItem.MouldId];
+                result.Add(ToMouldViewModel(mould, mainItem.Id, mainItem.Id, mainItem.ItemId, mainItem.Qty, mainItem.Sam, mainItem.IsSameMode, true, mainItem.InsertProperties, items));
+                List<MouldAttachItem> attaches;
+                if (!attachDic.TryGetValue(mainItem.Id, out attaches)) continue;
+                foreach (var attach in attaches)
+                {
+                    result.Add(ToMouldViewModel(mould, attach.Id, mainItem.Id, attach.ItemId, attach.Qty, attach.Sam, mainItem.IsSameMode, false, attach.InsertProperties, items));
+                }
+            }
+            result.MarkSaved();
+            return result;
+        }
+
+        private static MouldViewModel ToMouldViewModel(SubResource mould, double mouldItemId, double mouldMainItemId, double itemId, decimal qty, decimal sam,
+            bool isSameMode, bool isMainItem, string insertProperties, Dictionary<double, CYVIVO.Items.Item> items)
+        {
+            CYVIVO.Items.Item item;
+            items.TryGetValue(itemId, out item);
+            return new MouldViewModel
+            {
+                Id = mouldItemId,
+                MouldId = mould.Id,
+                MouldCode = mould.Code,
+                MouldName = mould.Name,
+                Remark = mould.Remark,
+                State = mould.State,
+                MouldMainItemId = mouldMainItemId,
+                MouldItemId = mouldItemId,
+                Qty = qty,
+                Sam = sam,
+                IsSameMode = isSameMode,
+                IsMainItem = isMainItem,
+                InsertProperties = insertProperties,
+                ItemId = itemId,
+                ItemCode = item?.Code,
+                ItemName = item?.Name
+            };
+        }
+
+        /// <summary>
+        /// 获取物料可用模具的可用条码（子资源）
+        /// </summary>
+        /// <param name="itemIdList">物料Id</param>
+        public virtual EntityList<SubResourceBar> GetActiveSubResourceBar(List<double> itemIdList)
+        {
+            var mouldIds = GetActiveMouldIds(itemIdList);
+            if (mouldIds.Count == 0) return new EntityList<SubResourceBar>();
+            return this.Query<SubResourceBar>().Where(p => mouldIds.Contains(p.SubResourceId) && p.State == State.Enable).ToList();
+        }
+
+        /// <summary>
+        /// 获取物料可用模具对应的成型产线
+        /// </summary>
+        /// <param name="itemIdList">物料Id</param>
+        public virtual EntityList<MouldResource> GetActiveMouldResource(List<double> itemIdList)
+        {
+            var mouldIds = GetActiveMouldIds(itemIdList);
+            if (mouldIds.Count == 0) return new EntityList<MouldResource>();
+            return this.Query<MouldResource>().Where(p => mouldIds.Contains(p.MouldId)).OrderBy(p => p.Priority).ToList();
+        }
+        #endregion ActiveMould
+
+
         #region MouldResource
         /// <summary>
         /// 通过工装获取可以使用该工装的资源

@@ -1,4 +1,3 @@
-using CYVIVO.APS.WorkOrders;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using System;

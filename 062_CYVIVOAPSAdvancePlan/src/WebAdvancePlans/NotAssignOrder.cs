@@ -5,14 +5,9 @@ using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
 
 using CYVIVO.APS.ProductionOrders;
-using CYVIVO.APS.ResMachines.Plannings;
-using CYVIVO.Domain.Query.Expressions;
 using CYVIVO.Domain.Query;
-using CYVIVO.Expressions;
-using POL = CYVIVO.APS.ProductionOrders.ProductOrderLines;
 using ITM = CYVIVO.Items;
 using CSM = CYVIVO.CSM;
-using PCS = CYVIVO.APS.ProcessCrafts;
 using RES = CYVIVO.Resources;
 using CYVIVO.APS.Kitting;
 

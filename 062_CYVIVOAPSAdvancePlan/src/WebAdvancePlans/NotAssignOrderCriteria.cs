@@ -1,7 +1,6 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.Expressions;
 using CYVIVO.Items;
 
 namespace CYVIVO.APS.AdvancePlan.WebAdvancePlans

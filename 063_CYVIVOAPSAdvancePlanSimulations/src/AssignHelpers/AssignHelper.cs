@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Linq;
 using CYVIVO.APS.AdvancePlan.Simulations.AssignHelpers.infos;
-using CYVIVO.APS.AdvancePlan.Simulations.Debuggers;
 using System.Collections.Generic;
 
 using enums = CYVIVO.APS.AdvancePlan.Simulations.AssignHelpers.enums;
@@ -14,17 +13,11 @@ using CYVIVO.APS.AdvancePlan.AssignProjects;
 using CYVIVO.APS.Common.AdvancePlans;
 using CYVIVO.APS.Common.Calendars;
 using CYVIVO.APS.AdvancePlan.Simulations.Pool;
-using CYVIVO.APS.AdvancePlan.Simulations.DataConvert;
 using CYVIVO.APS.Common.AdvancePlans.Enums;
-using CYVIVO.APS.AdvancePlan.Models;
-using CYVIVO.APS.AdvancePlan.Simulations.Scores;
-using CYVIVO.APS.AdvancePlan.Simulations.Worders;
-using CYVIVO.APS.AdvancePlan.ApIdentities;
 using CYVIVO.APS.Kitting.LoadingAssignRules;
 using infos = CYVIVO.APS.AdvancePlan.Simulations.AssignHelpers.infos;
 using CYVIVO.APS.Common.ResourceGroups;
-using CYVIVO.APS.Common.ManualAssign;
-using CYVIVO.APS.AdvancePlan.Models.ScoreModels;
+using CYVIVO.APS.AdvancePlan.Models;
 
 namespace CYVIVO.APS.AdvancePlan.Simulations.AssignHelpers
 {

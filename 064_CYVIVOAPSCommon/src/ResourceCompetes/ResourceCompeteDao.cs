@@ -106,7 +106,7 @@ namespace CYVIVO.APS.Common.ResourceCompetes
             && p.IsRunning == true && p.LastSynchro > DateTime.Now.AddMinutes(-3) && p.Remark != "")
                 .LeftJoin<User>((com, user) => com.UserId == user.Id)
                 .LeftJoin<User, Employee>((u, e) => u.EmployeeId == e.Id)
-                .Select((p, e) => e.Name + "," + p.CompeteType + "," + p.Remark)
+                .Select<Employee>((p, e) => e.Name + "," + p.CompeteType + "," + p.Remark)
                 .ToList<string>()
             .ToList();
             foreach (string userId in userIds)

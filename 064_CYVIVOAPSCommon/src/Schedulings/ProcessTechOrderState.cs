@@ -58,6 +58,8 @@ namespace CYVIVO.APS.Common.Schedulings
         未下达 = 35,
         [Label("生产中")]
         生产中 = 36,
+        [Label("不排程")]
+        UnSchedule = 37,
         ArrangeSchedule = ARRANGE,
         Completed = COMPLETE,
         Finish = COMPLETE,
@@ -74,5 +76,7 @@ namespace CYVIVO.APS.Common.Schedulings
         已下达 = RELEASE,
         已完工 = COMPLETE,
         已完成 = COMPLETE,
+        UnStart = UNARRANGE,
+        BeFinished = COMPLETE,
     }
 }

@@ -133,5 +133,6 @@ namespace CYVIVO.APS.Common.Schedulings
         生产中 = InExecution,
         订单关闭 = ProductOrderClosed,
         同意 = Approved,
+        未确认未下达 = 未下达,
     }
 }

@@ -58,7 +58,7 @@ namespace CYVIVO.APS.Common.Tools
         {
             if (Properties.Count == 0)
             {
-                var p = e.Property as IProperty;
+                var p = e.Property as IManagedProperty;
 
                 if (p == null)
                 {

@@ -1,7 +1,6 @@
 using CYVIVO.Common.Algorithm;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Common.Ent;
 using CYVIVO.Data;
 using CYVIVO.Data.DbMigration;
 using CYVIVO.Domain;
@@ -10,7 +9,6 @@ using CYVIVO.Services;
 using System;
 using CYVIVO.APS.Kitting.PurchaseAdvices;
 using CYVIVO.APS.Kitting.PurchaseAdvices.Configs;
-using CYVIVO.APS.Kitting.PurchaseAdvices.Services;
 using CYVIVO.APS.Kitting.PurhcaseAdvices.Configs;
 
 namespace CYVIVO.APS.Kitting.DbMigrations

@@ -1,8 +1,6 @@
 using CYVIVO.APS.Common.MrpDatas;
-using CYVIVO.APS.Kitting.RealtimeInventorys.Models;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Dao;
-using CYVIVO.Core.Common.Services;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.Resources.Enterprises;

@@ -695,6 +695,25 @@ namespace CYVIVO.APS.Scheduling.DailySchedules
             return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
 
+        /// <summary>
+        /// 获取生产资源日历方案（没有时取默认方案）中各班制的班次
+        /// </summary>
+        public virtual List<Shift> GetShiftList(double resourceId)
+        {
+            var calendarCtrl = AppRuntime.Service.Resolve<CYVIVO.Resources.CalendarSchemes.CalendarSchemeController>();
+            var schemeIds = AppRuntime.Service.Resolve<WipResourceController>().GetResourceSchemeInfos(new List<double> { resourceId })
+                .Select(p => p.SchemeId).Distinct().ToList();
+            var schemes = calendarCtrl.GetCurrCalendarScheme(schemeIds).ToList();
+            if (schemes.Count == 0)
+            {
+                var defaultScheme = calendarCtrl.GetDefaultCalendarScheme();
+                if (defaultScheme != null) schemes.Add(defaultScheme);
+            }
+            var shiftTypeIds = schemes.SelectMany(p => p.SchemeWeeks).Select(p => p.ShiftTypeId).Distinct().ToList();
+            if (shiftTypeIds.Count == 0) return new List<Shift>();
+            return Query<Shift>().Where(p => shiftTypeIds.Contains(p.ShiftTypeId)).OrderBy(p => p.BeginTime).ToList().ToList();
+        }
+
         /// <inheritdoc/>
         public virtual EntityList<Shift> GetShiftListByShiftTpyeId(double shiftTpyeId, PagingInfo pagingInfo, string keyword)
         {

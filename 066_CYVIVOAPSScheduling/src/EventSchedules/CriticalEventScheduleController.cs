@@ -108,6 +108,87 @@ namespace CYVIVO.APS.Scheduling.EventSchedules
         }
 
         /// <summary>
+        /// 关键事件进度工作台：按条件查有事件进度的制程工艺单，带出当前（第一个未完成的）关键事件
+        /// </summary>
+        /// <param name="criteria"></param>
+        /// <returns></returns>
+        public virtual EntityList<EventProcessTechOrderViewModel> GetProcessTechOrderList(EventProcessTechOrderViewModelCriteria criteria)
+        {
+            IEntityQueryer<ProcessTechOrder> query = this.Query<ProcessTechOrder>()
+                .Join<CYVIVO.APS.ProductionOrders.ProductOrder>((t, o) => t.ProductOrderId == o.Id)
+                .Join<CYVIVO.Resources.ProcessTechs.ProcessTech>((t, p) => t.ProcessTechId == p.Id);
+            if (!string.IsNullOrEmpty(criteria.ProductionOrderCode))
+                query = query.Where<CYVIVO.APS.ProductionOrders.ProductOrder>((t, o) => o.Code.Contains(criteria.ProductionOrderCode));
+            if (!string.IsNullOrEmpty(criteria.TechCode))
+                query = query.Where<CYVIVO.Resources.ProcessTechs.ProcessTech>((t, p) => p.Code.Contains(criteria.TechCode));
+            if (!string.IsNullOrEmpty(criteria.TechName))
+                query = query.Where<CYVIVO.Resources.ProcessTechs.ProcessTech>((t, p) => p.Name.Contains(criteria.TechName));
+            var range = criteria.PlanBeginTime;
+            if (range != null && range.BeginValue.HasValue)
+                query = query.Where(t => t.SuggestStart >= range.BeginValue.Value);
+            if (range != null && range.EndValue.HasValue)
+                query = query.Where(t => t.SuggestStart <= range.EndValue.Value);
+            query = query.Exists<EventSchedule>((t, s) => s.Where(x => x.ProcessTechOrderId == t.Id));
+            var techOrders = query.OrderBy(t => t.SuggestStart).ToList(criteria.PagingInfo);
+
+            var result = new EntityList<EventProcessTechOrderViewModel>();
+            if (techOrders.Count == 0) return result;
+            var orderIds = techOrders.Select(p => p.ProductOrderId).Distinct().ToList();
+            var productOrders = this.Query<CYVIVO.APS.ProductionOrders.ProductOrder>().Where(p => orderIds.Contains(p.Id)).ToList().ToDictionary(p => p.Id);
+            var techIds = techOrders.Select(p => p.ProcessTechId).Distinct().ToList();
+            var techs = this.Query<CYVIVO.Resources.ProcessTechs.ProcessTech>().Where(p => techIds.Contains(p.Id)).ToList().ToDictionary(p => p.Id);
+            var itemIds = techOrders.Where(p => p.ProcessTechItemId.HasValue).Select(p => p.ProcessTechItemId.Value)
+                .Concat(productOrders.Values.Select(p => p.ItemId)).Distinct().ToList();
+            var items = this.Query<CYVIVO.Items.Item>().Where(p => itemIds.Contains(p.Id)).ToList().ToDictionary(p => p.Id);
+            var schedules = GetEventSchedules(techOrders.Select(p => p.Id).ToList())
+                .GroupBy(p => p.ProcessTechOrderId)
+                .ToDictionary(g => g.Key, g => g.OrderBy(e => e.CriticalNodeType).ThenBy(e => e.SerialNumber).ToList());
+            var eventIds = schedules.Values.SelectMany(p => p).Select(p => p.CriticalEventId).Distinct().ToList();
+            var events = this.Query<CriticalEvent>().Where(p => eventIds.Contains(p.Id)).ToList().ToDictionary(p => p.Id);
+
+            foreach (var techOrder in techOrders)
+            {
+                CYVIVO.APS.ProductionOrders.ProductOrder productOrder;
+                productOrders.TryGetValue(techOrder.ProductOrderId, out productOrder);
+                CYVIVO.Resources.ProcessTechs.ProcessTech tech;
+                techs.TryGetValue(techOrder.ProcessTechId, out tech);
+                CYVIVO.Items.Item item = null;
+                var itemId = techOrder.ProcessTechItemId ?? productOrder?.ItemId;
+                if (itemId.HasValue) items.TryGetValue(itemId.Value, out item);
+                List<EventSchedule> orderSchedules;
+                schedules.TryGetValue(techOrder.Id, out orderSchedules);
+                //当前事件：第一个未实际完成的事件，全部完成时取最后一个
+                var current = orderSchedules?.FirstOrDefault(p => !p.ActualFinishDate.HasValue) ?? orderSchedules?.LastOrDefault();
+                CriticalEvent criticalEvent = null;
+                if (current != null) events.TryGetValue(current.CriticalEventId, out criticalEvent);
+
+                var viewModel = new EventProcessTechOrderViewModel
+                {
+                    Code = techOrder.Code,
+                    ProductOrderCode = productOrder?.Code,
+                    ProductOrderQty = techOrder.Qty.ToString(),
+                    ProcessTechCode = tech?.Code,
+                    ProcessTechName = tech?.Name,
+                    ItemCode = item?.Code,
+                    ItemName = item?.Name,
+                    PlanState = techOrder.OrderState.ToLabel(),
+                    PlanFinishDate = current?.PlanFinishDate,
+                    ActualFinishDate = current?.ActualFinishDate,
+                    CriticalEventName = criticalEvent?.Name,
+                    CriticalEventCode = criticalEvent?.Code
+                };
+                if (productOrder != null)
+                {
+                    viewModel.PromiseDelivery = productOrder.PromiseDelivery;
+                    viewModel.RequireDelivery = productOrder.RequireDelivery;
+                }
+                result.Add(viewModel);
+            }
+            result.MarkSaved();
+            return result;
+        }
+
+        /// <summary>
         /// 获得事件进度
         /// </summary>
         /// <param name="ptOrderIds"></param>

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.Base;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.APS.Common.Schedulings;

@@ -38,7 +38,7 @@ namespace CYVIVO.APS.Scheduling.OrderFollowUpReports
                    .LeftJoin<ProcessTechOrders.ProcessTechOrder, ProcessTechRoutes.ProcessTechRoute>("ptroute", (pto, route) => pto.ProcessTechRouteId == route.Id)
                    .LeftJoin<ProcessTechOrders.ProcessTechOrder, ProcessTechRoutes.ProcessTechRouteNode>("node", (pto, node) => pto.ProcessTechId == node.ProcessTechId && pto.ProcessTechRouteId == node.ProcessTechRouteId)
                    .LeftJoin<Resources.Enterprises.Enterprise>("ent", (po, ent) => po.FactoryId == ent.Id)
-                   .Select((po, item, cus, pto, tech, route, ent, node) => new
+                   .Select((po, item, cus, pto, tech, route, node, ent) => new
                    {
                        Id = po.Code + "_" + pto.Code,
                        Product_Order = po.Code,

@@ -165,7 +165,7 @@ namespace CYVIVO.APS.Scheduling.OrderFollowUpReports
         /// </summary>
         public string ProcessTechId
         {
-            get { return (string)GetRefNullableId(ProcessTechIdProperty); }
+            get { return (string)GetRefNullableIdObject(ProcessTechIdProperty); }
             set { SetRefNullableId(ProcessTechIdProperty, value); }
         }
 

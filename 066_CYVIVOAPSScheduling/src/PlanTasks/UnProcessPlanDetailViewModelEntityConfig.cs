@@ -35,9 +35,9 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
                         ProcessTechOrderId = t1.Id,
                         OrderState = t1.OrderState,
                         RequireDelivery = t2.RequireDelivery,
-                        PromiseDelivery = t1.PromiseDelivery,
+                        PromiseDelivery = t2.PromiseDelivery,
                         Qty = t1.Qty,
-                        ArrangeQty = t1.ArrangeQty
+                        ArrangeQty = t1.Qty - t1.UnArrageQty
                     })
                     .OrderBy(p => p.PromiseDelivery)
                     .ToQuery();

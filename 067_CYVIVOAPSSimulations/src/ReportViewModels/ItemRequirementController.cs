@@ -83,7 +83,7 @@ namespace CYVIVO.APS.Simulations.ReportViewModels
 				if (typeList != null && typeList.Count > 0)
 				{
 					var types = typeList.Select(p => (int)p).ToList();
-					pboms = pboms.Where((x, y) => types.Contains((int)y.ItemSourceType));
+					pboms = pboms.Where((x, b, y) => types.Contains((int)y.ItemSourceType));
 				}
 				return pboms.Select((p1, p2, p3, p4) => new
 				{

@@ -28,7 +28,7 @@ namespace CYVIVO.Common.Utils
         /// <summary>
         /// 两个条件都满足
         /// </summary>
-        public static Expression<Func<T, bool>> And<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
+        public static Expression<Func<T, bool>> And<T>(Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
         {
             if (IsConstant(left, true)) return right;
             if (IsConstant(right, true)) return left;
@@ -38,7 +38,7 @@ namespace CYVIVO.Common.Utils
         /// <summary>
         /// 满足任一条件
         /// </summary>
-        public static Expression<Func<T, bool>> Or<T>(this Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
+        public static Expression<Func<T, bool>> Or<T>(Expression<Func<T, bool>> left, Expression<Func<T, bool>> right)
         {
             if (IsConstant(left, false)) return right;
             if (IsConstant(right, false)) return left;

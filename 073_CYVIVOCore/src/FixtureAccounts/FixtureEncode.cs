@@ -4,6 +4,7 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
+using CYVIVO.Elec.Fixture.Fixtures.Models;
 
 namespace CYVIVO.Core.FixtureAccounts
 {
@@ -40,6 +41,57 @@ namespace CYVIVO.Core.FixtureAccounts
         {
             get { return this.GetProperty(NameProperty); }
             set { this.SetProperty(NameProperty, value); }
+        }
+
+        /// <summary>
+        /// 治具型号
+        /// </summary>
+        [Label("治具型号")]
+        public static readonly IRefIdProperty FixtureModelIdProperty = P<FixtureEncode>.RegisterRefId(e => e.FixtureModelId, ReferenceType.Normal);
+        public double? FixtureModelId
+        {
+            get { return (double?)this.GetRefNullableId(FixtureModelIdProperty); }
+            set { this.SetRefNullableId(FixtureModelIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<FixtureModel> FixtureModelProperty = P<FixtureEncode>.RegisterRef(e => e.FixtureModel, FixtureModelIdProperty);
+        public FixtureModel FixtureModel
+        {
+            get { return this.GetRefEntity(FixtureModelProperty); }
+            set { this.SetRefEntity(FixtureModelProperty, value); }
+        }
+
+        /// <summary>
+        /// 孔径编码
+        /// </summary>
+        [MaxLength(80)]
+        [Label("孔径编码")]
+        public static readonly Property<string> ApertureCodeProperty = P<FixtureEncode>.Register(e => e.ApertureCode);
+        public string ApertureCode
+        {
+            get { return this.GetProperty(ApertureCodeProperty); }
+            set { this.SetProperty(ApertureCodeProperty, value); }
+        }
+
+        /// <summary>
+        /// 直径
+        /// </summary>
+        [Label("直径")]
+        public static readonly Property<decimal> DiameterProperty = P<FixtureEncode>.Register(e => e.Diameter);
+        public decimal Diameter
+        {
+            get { return this.GetProperty(DiameterProperty); }
+            set { this.SetProperty(DiameterProperty, value); }
+        }
+
+        /// <summary>
+        /// 孔数
+        /// </summary>
+        [Label("孔数")]
+        public static readonly Property<decimal> ApertureQtyProperty = P<FixtureEncode>.Register(e => e.ApertureQty);
+        public decimal ApertureQty
+        {
+            get { return this.GetProperty(ApertureQtyProperty); }
+            set { this.SetProperty(ApertureQtyProperty, value); }
         }
 
         #region 数量统计（按台账汇总，不存库）

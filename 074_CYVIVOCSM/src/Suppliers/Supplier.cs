@@ -292,6 +292,17 @@ namespace CYVIVO.CSM.Suppliers
             get { return GetProperty(UserIdProperty); }
             set { SetProperty(UserIdProperty, value); }
         }
+
+        [Label("用户编码")]
+        public static readonly Property<string> UserCodeProperty = P<SupplierUser>.Register(e => e.UserCode);
+        /// <summary>
+        /// 用户编码
+        /// </summary>
+        public string UserCode
+        {
+            get { return GetProperty(UserCodeProperty); }
+            set { SetProperty(UserCodeProperty, value); }
+        }
     }
 
     /// <summary>

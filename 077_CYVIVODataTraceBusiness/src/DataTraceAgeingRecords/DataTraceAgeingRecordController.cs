@@ -1,4 +1,3 @@
-using CYVIVO.Core.FeiShu;
 using Elsa.Activities.ControlFlow;
 using Newtonsoft.Json;
 using CYVIVO.Api;

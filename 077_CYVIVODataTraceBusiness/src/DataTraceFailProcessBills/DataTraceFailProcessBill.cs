@@ -1,4 +1,3 @@
-using CYVIVO.Core.FeiShu;
 using System;
 using System.Linq;
 using CYVIVO.ObjectModel;

@@ -3,7 +3,7 @@ using CYVIVO.Domain;
 using CYVIVO.Fixtures.Fixtures.Accounts;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.FixtureAccounts;
-using CYVIVO.Core.FixtureEncodes;
+using CYVIVO.Fixtures;
 using CYVIVO.ManagedProperty;
 
 namespace CYVIVO.Equipments.EquipAccounts

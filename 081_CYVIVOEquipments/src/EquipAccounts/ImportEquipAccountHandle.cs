@@ -10,9 +10,7 @@ using CYVIVO.Core.Common;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Repositories;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Equipments.EquipModels;
 using CYVIVO.Equipments.Enums;
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.ZENNOTIA.BaseData.CostCenters;
@@ -20,7 +18,6 @@ using CYVIVO.CSM.Suppliers;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Tech.Processs;
-using CYVIVO.Equipments.EquipAccountParameters;
 using System.Globalization;
 
 namespace CYVIVO.Equipments.EquipAccounts

@@ -14,7 +14,6 @@ using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Defects;
 using CYVIVO.EventMessages;
-using CYVIVO.Barcodes;
 using CYVIVO.Equipments;
 using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.Tech;

@@ -1,6 +1,3 @@
-using CYVIVO.Core.Daos;
-using CYVIVO.ObjectModel.AttributeFramework;
-using CYVIVO.Warehouses.AddressBooks;
 
 
 namespace CYVIVO.ERPInterface.Common.Datas

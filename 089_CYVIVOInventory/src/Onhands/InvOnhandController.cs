@@ -43,6 +43,22 @@ namespace CYVIVO.Inventory.Onhands
         }
 
         /// <summary>
+        /// 某仓库内有数量的批次LPN库存；关键字（为空时不限）匹配物料编码、名称、批次号或LPN
+        /// </summary>
+        public virtual EntityList<LotLpnOnhand> GetLotLpnOnhandDatas(double warehouseId, string keyword)
+        {
+            return GetLotLpnOnhands(warehouseId, q =>
+            {
+                q.Where(p => p.Qty > 0);
+                if (!string.IsNullOrWhiteSpace(keyword))
+                {
+                    var key = keyword.Trim();
+                    q.Where(p => p.Item.Code.Contains(key) || p.Item.Name.Contains(key) || p.LotCode.Contains(key) || p.Lpn.Contains(key));
+                }
+            }, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 扫描自动识别用：某仓库内满足条件的库存
         /// </summary>
         public virtual EntityList<LotLpnOnhand> GetLotOnhandForAutoScan(double warehouseId, Action<IEntityQueryer<LotLpnOnhand>> filter, EagerLoadOptions eagerLoadOptions = null)

@@ -25,6 +25,8 @@ namespace CYVIVO.Inventory.Task
         Wait = Released,
         Waitting = Released,
         Pending = Released,
+        Waiting = Released,
+        Unallocated = Released,
         Executable = Released,
         Submitted = Released,
         RELEASED = Released,
@@ -43,6 +45,8 @@ namespace CYVIVO.Inventory.Task
         Entrusted = Assigned,
         Accept = Assigned,
 
+        [Label("待呼叫")]
+        CallPending = 25,
         [Label("执行中")]
         Executing = 30,
         执行中 = Executing,
@@ -73,12 +77,16 @@ namespace CYVIVO.Inventory.Task
         Finsh = Finished,
         FINISH = Finished,
         完成 = Finished,
+        ShelfOver = Finished,
+        Shipped = Finished,
         已完成 = Finished,
 
         [Label("已关闭")]
         Closed = 50,
         Close = Closed,
         关闭 = Closed,
+        ShortClosed = Closed,
+        ShelfClosed = Closed,
         ClosedTask = Closed,
 
         [Label("已取消")]
@@ -87,6 +95,7 @@ namespace CYVIVO.Inventory.Task
         Cancelled = Canceled,
         Abstention = Canceled,
         已取消 = Canceled,
+        OperateCanceled = Canceled,
 
         [Label("冻结")]
         Frozen = 70,
@@ -96,6 +105,8 @@ namespace CYVIVO.Inventory.Task
 
         [Label("待复核")]
         WaitReview = 80,
+        WaitConfirm = WaitReview,
+        Review = WaitReview,
 
         [Label("审核完成")]
         AuditCompleted = 85,

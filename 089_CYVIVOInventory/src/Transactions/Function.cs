@@ -96,6 +96,14 @@ namespace CYVIVO.Inventory.Transactions
             set { SetProperty(NumberRuleIdProperty, value); }
         }
 
+        /// <summary>
+        /// 单据类型：编码即单据类型的名称，编码不是单据类型时为空
+        /// </summary>
+        public CYVIVO.Core.Enums.OrderType? OrderType
+        {
+            get { return Enum.TryParse(this.Code, out CYVIVO.Core.Enums.OrderType type) ? type : (CYVIVO.Core.Enums.OrderType?)null; }
+        }
+
         #endregion
     }
 

@@ -87,6 +87,14 @@ namespace CYVIVO.Inventory.Transactions
             set { SetProperty(ErpProcessNameProperty, value); }
         }
 
+        [Label("RFC处理名称")]
+        public static readonly Property<string> RfcProcessNameProperty = P<Transaction>.Register(e => e.RfcProcessName);
+        public string RfcProcessName
+        {
+            get { return GetProperty(RfcProcessNameProperty); }
+            set { SetProperty(RfcProcessNameProperty, value); }
+        }
+
         [Label("使用拆分模板")]
         public static readonly Property<bool> UseSplitTemplateProperty = P<Transaction>.Register(e => e.UseSplitTemplate);
         public bool UseSplitTemplate

@@ -86,6 +86,14 @@ namespace CYVIVO.Items
         }
 
         /// <summary>
+        /// 分类类型的取值（与 CategoryType 相同）
+        /// </summary>
+        public static class TypeEnum
+        {
+            public const CategoryType ReadingPriority = CategoryType.ReadingPriority;
+        }
+
+        /// <summary>
         /// 物料编码
         /// </summary>
         [Label("物料编码")]

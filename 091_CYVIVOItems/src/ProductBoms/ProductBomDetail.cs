@@ -70,6 +70,32 @@ namespace CYVIVO.Items
         }
 
         /// <summary>
+        ///  单位 Property
+        /// </summary>
+        [Label("单位")]
+        public static readonly IRefIdProperty UnitIdProperty = P<ProductBomDetail>.RegisterRefId(e => e.UnitId, ReferenceType.Normal);
+        /// <summary>
+        /// 单位
+        /// </summary>
+        public static readonly RefEntityProperty<Unit> UnitProperty = P<ProductBomDetail>.RegisterRef(e => e.Unit, UnitIdProperty);
+        /// <summary>
+        /// 单位（用量的单位）
+        /// </summary>
+        public Double? UnitId
+        {
+            get { return GetRefNullableId(UnitIdProperty); }
+            set { SetRefNullableId(UnitIdProperty, value); }
+        }
+        /// <summary>
+        /// 单位
+        /// </summary>
+        public Unit Unit
+        {
+            get { return GetRefEntity(UnitProperty); }
+            set { SetRefEntity(UnitProperty, value); }
+        }
+
+        /// <summary>
         /// 物料编码
         /// </summary>
         [Label("物料编码")]

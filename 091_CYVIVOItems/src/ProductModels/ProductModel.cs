@@ -1,5 +1,6 @@
 using System;
 using CYVIVO.Domain;
+using CYVIVO.Commom.Entities;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 
@@ -83,6 +84,43 @@ namespace CYVIVO.Items
         {
             get { return GetRefEntity(ProductFamilyProperty); }
             set { SetRefEntity(ProductFamilyProperty, value); }
+        }
+
+        /// <summary>
+        ///  流程节点模式 Property
+        /// </summary>
+        [Label("流程节点模式")]
+        public static readonly Property<String> FlowNodeModeProperty = P<ProductModel>.Register(e => e.FlowNodeMode);
+        /// <summary>
+        /// 流程节点模式（数据追溯按它匹配工单流程定义）
+        /// </summary>
+        public String FlowNodeMode
+        {
+            get { return GetProperty(FlowNodeModeProperty); }
+            set { SetProperty(FlowNodeModeProperty, value); }
+        }
+
+        /// <summary>
+        ///  注册证 Property
+        /// </summary>
+        [Label("注册证")]
+        public static readonly IRefIdProperty RegisterInfoIdProperty = P<ProductModel>.RegisterRefId(e => e.RegisterInfoId, ReferenceType.Normal);
+        public static readonly RefEntityProperty<RegisterInfoBase> RegisterInfoProperty = P<ProductModel>.RegisterRef(e => e.RegisterInfo, RegisterInfoIdProperty);
+        /// <summary>
+        /// 注册证
+        /// </summary>
+        public Double? RegisterInfoId
+        {
+            get { return GetRefNullableId(RegisterInfoIdProperty); }
+            set { SetRefNullableId(RegisterInfoIdProperty, value); }
+        }
+        /// <summary>
+        /// 注册证（注册证号、有效期）
+        /// </summary>
+        public RegisterInfoBase RegisterInfo
+        {
+            get { return GetRefEntity(RegisterInfoProperty); }
+            set { SetRefEntity(RegisterInfoProperty, value); }
         }
 
         /// <summary>

@@ -4,8 +4,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.MES.Shifts;
-using CYVIVO.MES.ProdNoteAbnRecs;
 using CYVIVO.ZENNOTIA.BaseData.Andons;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Resources.Employees;

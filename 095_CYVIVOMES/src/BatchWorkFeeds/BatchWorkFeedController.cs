@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using CYVIVO.ZENNOTIA.BaseData.Warehouses;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Extensions;
 using CYVIVO.Core.Items;
@@ -16,7 +15,6 @@ using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.MES.BatchWorkFeeds;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.INV.BaseData.BillParts;
 using CYVIVO.WMS.INV.BaseData.ViewModels;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Receipt.ViewModels;
@@ -26,10 +24,6 @@ using CYVIVO.WMS.Shipment.ViewModels;
 using CYVIVO.Warehouses;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Domain.Repositories;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.Inventory.Strategy.CountBalanceOrderStrategy;
-using CYVIVO.WMS.Inventory.Strategy.CountOrderDetailStrategy;
 
 namespace CYVIVO.MES.BatchWorkFeeds
 {

@@ -1,8 +1,8 @@
+using CYVIVO.Basis;
 using CYVIVO.Services;
 using System;
 using System.ComponentModel;
 using System.Linq;
-using CYVIVO.Basis;
 using CYVIVO.Common.Configs;
 using CYVIVO.Diagnostics;
 using CYVIVO.Domain;

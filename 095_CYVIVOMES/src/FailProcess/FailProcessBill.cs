@@ -1,12 +1,9 @@
 using System;
 using CYVIVO.Common;
-using CYVIVO.Common.Business;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.Prints;
 using CYVIVO.Core;
-using CYVIVO.Core.Database;
-using CYVIVO.Core.Context;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
@@ -15,11 +12,7 @@ using CYVIVO.Items;
 using CYVIVO.Resources;
 using CYVIVO.Tech;
 using CYVIVO.Warehouses;
-using CYVIVO.Barcodes;
-using CYVIVO.MES.Base;
-using CYVIVO.MES.LineManagement;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.MES.QualityManagement;
 using CYVIVO.MES.FailProcess.Configs;
 
 namespace CYVIVO.MES.FailProcess

@@ -7,10 +7,9 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 using CYVIVO.Tech.Processs;
 using System;
-using CYVIVO.MES.Processs.WorkOrders;
-using CYVIVO.Warehouses.WarehouseLocations;
 
 namespace CYVIVO.MES.FailProcess
 {

@@ -68,7 +68,7 @@ namespace CYVIVO.MES.FirstArticleAssurances
                 firstArticleCheck.ProductionNoteId = prodNoteId;
                 firstArticleCheck.PrenatalPreparaId = prenatalPrepara.Id;
                 //定性项目为定性，其余为定量
-                firstArticleCheck.ConfirmType = prenatalPrepara.ConfirmType == CheckTag.Qualitative
+                firstArticleCheck.ConfirmType = prenatalPrepara.ConfirmType == ConnfirmTypeEnum.Qualitative
                     ? CheckTag.Qualitative : CheckTag.Quantitative;
                
                 resultFirstArticleAssurance.Add(firstArticleCheck);

@@ -306,11 +306,11 @@ namespace CYVIVO.MES.GrassSilkSummarys
         /// <summary>
         /// 审核人
         /// </summary>
-        public static readonly RefEntityProperty<Resources.Employee> AuditPeopleProperty = P<GrassSilkSummary>.RegisterRef(e => e.AuditPeople, AuditPeopleIdProperty);
+        public static readonly RefEntityProperty<Resources.Employees.Employee> AuditPeopleProperty = P<GrassSilkSummary>.RegisterRef(e => e.AuditPeople, AuditPeopleIdProperty);
         /// <summary>
         /// 审核人
         /// </summary>
-        public Resources.Employee AuditPeople
+        public Resources.Employees.Employee AuditPeople
         {
             get { return GetRefEntity(AuditPeopleProperty); }
             set { SetRefEntity(AuditPeopleProperty, value); }

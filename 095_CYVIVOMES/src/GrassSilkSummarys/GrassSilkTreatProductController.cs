@@ -14,13 +14,9 @@ using CYVIVO.Diagnostics;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
-using CYVIVO.Common.Models;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Common.Extensions;
 using CYVIVO.Core;
-using CYVIVO.Core.Services;
 
-using CYVIVO.MES.Common;
 using CYVIVO.Services; 
 using CYVIVO.CSM; 
 using CYVIVO.Tech; 
@@ -30,7 +26,6 @@ using CYVIVO.Defects;
 using CYVIVO.DataAuth; 
 using CYVIVO.SO; 
 using CYVIVO.EventMessages; 
-using CYVIVO.Barcodes; 
 using IronPython; 
 using CYVIVO.Rbac; 
 using CYVIVO.Equipments; 
@@ -59,29 +54,13 @@ using IronPython.Runtime;
 using IronPython.Runtime.Types; 
 using CYVIVO.MES.WorkOrders; 
 using CYVIVO.MES.ProductionNotes; 
-using CYVIVO.MES.SemiProductInSts; 
 using CYVIVO.Inventory.Onhands; 
-using CYVIVO.Inventory.BinLevels; 
-using CYVIVO.MES.MachineProductSingles; 
 using CYVIVO.MES.ProductFeedRecords; 
-using CYVIVO.MES.Inventories; 
-using CYVIVO.Inventory.Lots; 
 using CYVIVO.Inventory.Transactions; 
-using CYVIVO.Tech.Categories; 
 using CYVIVO.MES.SilkWorkOrders; 
-using CYVIVO.MES.OutMerges; 
-using CYVIVO.MES.SemiProductInsRecs; 
-using CYVIVO.MES.Inventory; 
-using CYVIVO.MES.Semifinished; 
-using CYVIVO.MES.ModTypes; 
-using CYVIVO.MES.Outbound.Services; 
-using CYVIVO.MES.Outbound; 
-using CYVIVO.MES.Barcodes; 
 using CYVIVO.MES.GrassSilkSummarys.Datas; 
 
-using CYVIVO.MES.Exports;
 
-using CYVIVO.MES.SilkOnhandScraps; 
 using ValidationException = CYVIVO.Domain.Validation.ValidationException;
 namespace CYVIVO.MES.GrassSilkSummarys
 { 

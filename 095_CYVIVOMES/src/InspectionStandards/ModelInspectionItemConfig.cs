@@ -1,7 +1,7 @@
-using CYVIVO.MetaModel;
-using CYVIVO.ObjectModel;
 using CYVIVO.MES.InspectionStandards.Properties;
 using CYVIVO.MES.Resources;
+using CYVIVO.MetaModel;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.InspectionStandards
 {

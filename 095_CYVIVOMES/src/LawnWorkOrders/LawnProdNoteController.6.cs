@@ -1,8 +1,8 @@
+using CYVIVO.Common.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO;
-using CYVIVO.Common.Enums;
 using CYVIVO.Core.Inspections;
 using CYVIVO.Core.Lib.Extent;
 using CYVIVO.Domain;

@@ -1,11 +1,11 @@
+using CYVIVO.Data.Expression;
+using CYVIVO.Data.SqlAccess;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Data;
-using CYVIVO.Data.Expression;
-using CYVIVO.Data.SqlAccess;
 using CYVIVO.Data.Transaction;
 using System.Data;
 using CYVIVO.Services;

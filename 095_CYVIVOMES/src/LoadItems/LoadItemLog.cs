@@ -1,6 +1,6 @@
+using CYVIVO.MES.SingleLabels;
 using CYVIVO.Domain;
 using CYVIVO.Items;
-using CYVIVO.MES.SingleLabels;
 using CYVIVO.MES.Storages;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;

@@ -1,6 +1,6 @@
+using CYVIVO.MES.SingleLabels;
 using System;
 using System.Runtime.Serialization;
-using CYVIVO.MES.SingleLabels;
 
 namespace CYVIVO.MES.LoadItems
 {

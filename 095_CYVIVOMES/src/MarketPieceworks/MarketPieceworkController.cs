@@ -1,3 +1,5 @@
+using CYVIVO.LES.QualityCheckTypes;
+using CYVIVO.Tech.Processes;
 using System;
 using System.Linq;
 
@@ -6,9 +8,7 @@ using CYVIVO.Domain;
 using CYVIVO.Diagnostics;
 using CYVIVO.LogData;
 using CYVIVO.MES.LawnWorkOrders;
-using CYVIVO.LES.QualityCheckTypes;
 using CYVIVO.MES.LawnWorkOrders.SupermarketGrassNotes;
-using CYVIVO.Tech.Processes;
 using CYVIVO.SO.SaleOrders;
 using NPOI;
 

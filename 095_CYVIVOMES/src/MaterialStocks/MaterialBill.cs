@@ -2,11 +2,9 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Implementation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.MetaModel.Queryables;
 
 using CYVIVO.Resources.WipResources;
 using CYVIVO.WMS.INV.Allocate;

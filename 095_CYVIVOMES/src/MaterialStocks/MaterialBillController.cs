@@ -11,7 +11,6 @@ namespace CYVIVO.MES.MaterialStocks
     using CYVIVO.LES.LinesideWarehouses;
     using CYVIVO.LES.LinesideWarehouses.Enums;
     using CYVIVO.Packages.ItemLabels;
-    using CYVIVO.EMS.MachineLabels;
     using CYVIVO.Domain;
     using CYVIVO.MES.ItemCateFeedRules;
     using CYVIVO.MES.LawnWorkOrders.SupermarketGrassNotes;
@@ -21,11 +20,9 @@ namespace CYVIVO.MES.MaterialStocks
     using CYVIVO.MES.ProductionNotes;
     using CYVIVO.MES.ProductionNotes.ProductNoteBatchs;
     using CYVIVO.MES.ProductionVolumes;
-    using CYVIVO.MES.Views;
     using CYVIVO.MES.WorkOrders;
     using CYVIVO.WMS.INV.Allocate.Configs;
     using CYVIVO.WMS.InvReservations;
-    using CYVIVO.WMS.PO.ASNs;
     using CYVIVO.Equipments;
     using CYVIVO.WMS.INV.Allocate;
     using CYVIVO.Items;
@@ -34,13 +31,10 @@ namespace CYVIVO.MES.MaterialStocks
     using CYVIVO.Warehouses;
     using CYVIVO.Items.Items;
     using CYVIVO.Core.Processs.Enums;
-    using CYVIVO.Tech.Machines;
     using CYVIVO.Inventory.Onhands;
     using CYVIVO.Inventory.Commom;
-    using CYVIVO.MES.LawnWorkOrders.LawnWorkOrderDetails;
     using CYVIVO.WMS;
     using CYVIVO.Resources.WipResources;
-    using CYVIVO.MES.WorkInProcesss.ItemShops;
     using CYVIVO.ZENNOTIA.BaseData.Enums;
     using CYVIVO.WMS.INV.Allocate.Enums;
     using CYVIVO.WMS.Common;

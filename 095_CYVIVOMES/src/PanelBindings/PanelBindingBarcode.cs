@@ -1,6 +1,6 @@
+using CYVIVO.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
-using CYVIVO.Linq;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using System;

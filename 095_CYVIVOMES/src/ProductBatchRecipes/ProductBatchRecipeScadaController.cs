@@ -3,7 +3,6 @@ using Newtonsoft.Json.Linq;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Interfases;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Exceptions;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EMS.ScadaDataCollects;
 using CYVIVO.Equipments.DeviceControls.Configs;

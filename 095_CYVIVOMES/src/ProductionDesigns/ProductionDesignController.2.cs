@@ -7,18 +7,9 @@ using CYVIVO.MES.ProductionVolumes;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MES.LawnWorkOrders;
 using CYVIVO.Core.Items;
-using CYVIVO.MES.LawnItems;
-using CYVIVO.MES.LawnMoldBaseInfo;
-using CYVIVO.MES.Pickings;
-using CYVIVO.MES.Specifications;
-using CYVIVO.MES.Warehouses;
-using CYVIVO.MES.WorkTeams;
-using CYVIVO.MES.WorkStations;
 using CYVIVO.LogData;
 using CYVIVO.Core.Lib;
-using Common.Utils;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MES.ProductionVolumes.Scripts;
 using Newtonsoft.Json;
 
 namespace CYVIVO.MES.ProductionDesigns

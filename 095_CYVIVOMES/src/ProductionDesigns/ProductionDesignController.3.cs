@@ -4,37 +4,18 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Entities;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Data;
-using CYVIVO.Data.Rule;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Services;
-using CYVIVO.Services.Parameters.Entities;
 using CYVIVO.Utils;
-using CYVIVO.Exceptions;
-using CYVIVO.Entities.EntityExtension;
 
 using CYVIVO.MES.ProductionVolumes;
-using CYVIVO.CSM.ConstructionTasks;
 using CYVIVO.Items.Items;
 using CYVIVO.Items.Items.Enums;
-using CYVIVO.EMS.EquipmentMaterials;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MES.LawnWorkOrders;
-using CYVIVO.MES.DynamicPackages;
-using CYVIVO.Materials.Materials;
-using CYVIVO.MES.DimensionTestResults;
-using CYVIVO.MES.GrassDepartments;
-using CYVIVO.MES.WorkOrderEmps;
-using CYVIVO.Equipments.Equipments;
 using CYVIVO.Warehouses.Warehouses;
-using CYVIVO.MES.CallOns;
-using CYVIVO.MES.CallOnDetails;
-using CYVIVO.Staffs.Staffs;
-using CYVIVO.MES.StaffResults;
-using CYVIVO.CSM.ProjectCategories;
-using CYVIVO.MES.GrowerProductions;
 using CYVIVO.SO.SaleOrders;
 
 

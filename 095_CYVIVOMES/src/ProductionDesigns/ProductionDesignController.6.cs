@@ -6,10 +6,8 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Diagnostics;
 using CYVIVO.Domain;
-using CYVIVO.Domain.QueryConditions;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MES.ENC.ProdNoteEnc;
-using CYVIVO.MES.ENC.ProNoteEnc;
 using CYVIVO.MES.LawnWorkOrders;
 using CYVIVO.MES.ProductionDesigns.Configs;
 using CYVIVO.MES.ProductionNotes;
@@ -26,14 +24,10 @@ using CYVIVO.MES.WorkOrders;
 using CYVIVO.MES.WorkOrders.Res;
 using CYVIVO.Services;
 using CYVIVO.SO.SaleOrders;
-using CYVIVO.Tech.ProcessBoms;
 using CYVIVO.WMS.Shipment.DeliveryPlans;
 using CYVIVO.Resources;
-using CYVIVO.Resources.Devices;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.WMS.Plans;
 using CYVIVO.Items;
-using CYVIVO.MES.MouldGeneration;
 using CYVIVO.Items.ProductBoms.Models;
 using CYVIVO.Items.ProductBoms.DB;
 using CYVIVO.Items.ProductBoms;
@@ -44,12 +38,10 @@ using CYVIVO.MES.ProductionNotes.Models;
 using CYVIVO.MES.ProductionVolumes.Models;
 using CYVIVO.Quality.ProductCheckStandards;
 using CYVIVO.MES.ProductionWorkOrders;
-using CYVIVO.Quality.Edas;
 using CYVIVO.Items.Items.Enums;
 using CYVIVO.MES.LawnWorkOrders.Models;
 using CYVIVO.Items.ProductTests;
 using CYVIVO.MES.ProductionDesigns;
-using CYVIVO.Fixtures.ScrapePartReasons.Enum;
 using CYVIVO.MES.ProductionNotes.Service;
 using CYVIVO.MES.ProductionWorkOrders.Res;
 
@@ -304,7 +296,7 @@ namespace CYVIVO.MES.ProductionDesigns
             var workids = workOrders.Select(p => p.Id).Distinct().ToList();
             var boms = AppRuntime.Service.Resolve<WorkOrderBomController>().GetWorkOrderBomDetailInfos(workids);
 
-            var boms1 = boms.DistinctBy(p => new { p.SpecificationModel, p.LossRate });
+            var boms1 = IEnumerableExtension.DistinctBy(boms, p => new { p.SpecificationModel, p.LossRate });
             // The loss rate is shown minus 2 as a percentage. For example, a LossRate of 5 gives
             // "model 3%". The text is de-duplicated by model and loss rate together.
             prodNode.SilkCost =  string.Join("/",boms1.Select(p=> (p.SpecificationModel + (" " + Convert.ToString(Math.Round(Convert.ToDouble((p.LossRate-2)),2))+"%"))));

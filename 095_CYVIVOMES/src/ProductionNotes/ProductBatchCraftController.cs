@@ -5,33 +5,18 @@ using System.Data;
 using Newtonsoft.Json;
 using CYVIVO;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Configuration;
 using CYVIVO.Data;
-using CYVIVO.Data.Filters;
-using CYVIVO.Data.Sql;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Extension;
 using CYVIVO.Data.Transaction;
-using CYVIVO.WebApi.Contract.Security;
-using CYVIVO.Framework;
 using CYVIVO.MES;
-using CYVIVO.MES.Construction;
-using CYVIVO.MES.WorkStation;
-using CYVIVO.CSM.Accounts;
-using CYVIVO.Data.MacroQuery;
 using CYVIVO.MES.WorkOrders.Enum;
-using CYVIVO.MES.ProductBatches;
-using CYVIVO.CSM.Security.Validation;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Enums;
 using CYVIVO.MES.StandardCraftCards.Enum;
 using CYVIVO.MES.StandardCraftCards;
 using CYVIVO.EventMessages.Enums;
 using CYVIVO.Fixtures;
-using CYVIVO.Fixtures.FixtureEncodes;
-using CYVIVO.Fixtures.FixtureModels;
 using CYVIVO.MES.ProductionNotes.Silks;
-using CYVIVO.MES.Schedule;
 
 namespace CYVIVO.MES.ProductionNotes
 {

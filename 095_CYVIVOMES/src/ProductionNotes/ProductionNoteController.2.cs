@@ -1,3 +1,4 @@
+using CYVIVO.SO.CriteriaEntities;
 using Newtonsoft.Json;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
@@ -14,8 +15,8 @@ using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.MES.SilkWorkOrders.Configs;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.SO.CriteriaEntities;
 using CYVIVO.SO.SaleOrders;
+using SaleOrder = CYVIVO.SO.SaleOrders.SaleOrder;
 using CYVIVO.WMS.Receipt;
 using System;
 using System.Collections.Generic;

@@ -19,6 +19,7 @@ using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Services;
 using CYVIVO.SO.SaleOrders;
+using SaleOrder = CYVIVO.SO.SaleOrders.SaleOrder;
 using CYVIVO.Items;
 using CYVIVO.MES.SpecialContracts;
 using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;

@@ -14,50 +14,32 @@ using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Data;
-using CYVIVO.Data.Extensions;
 
 using CYVIVO.Core.Processs;
 using CYVIVO.Common;
 using CYVIVO.Common.Prints;
-using CYVIVO.Core.Measures;
-using CYVIVO.Common.TimeoutTasks;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Shifts;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.DataAuth;
 using CYVIVO.EventMessages;
-using CYVIVO.EventMessages.Enums;
 using CYVIVO.Equipments;
-using CYVIVO.EquipmentAgentPackages;
 using CYVIVO.Fixtures;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Items;
 using CYVIVO.Tech;
 using CYVIVO.Packages;
-using CYVIVO.PO.Purchases;
 using CYVIVO.Rbac;
 using CYVIVO.Resources;
-using CYVIVO.Resources.EquipmentTypes;
-using CYVIVO.Resources.Factories;
 using CYVIVO.WMS;
 using CYVIVO.WMS.Receipt;
-using CYVIVO.WMS.Inv.Invoice;
 using CYVIVO.MES;
-using CYVIVO.MES.Reports;
 using CYVIVO.EMS;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.LES;
-using CYVIVO.LES.Leases;
 using CYVIVO.WMS.Common;
-using CYVIVO.Core.Order;
-using CYVIVO.MESConcentrate;
-using CYVIVO.ESop.EsopPack1;
 
-using CYVIVO.Barcodes;
 using CYVIVO.ZENNOTIA.BaseData;
-using CYVIVO.ZENNOTIA.BaseData.Utils;
-using CYVIVO.ZENNOTIA.BaseData.BaseMaterials;
 
 namespace CYVIVO.MES.ProductionSchedulings
 {

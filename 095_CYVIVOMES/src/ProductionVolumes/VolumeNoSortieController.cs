@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.CSM.Common;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Extensions;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.ProductNodeVolumns;

@@ -1,22 +1,11 @@
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.PhantomOptions;
-using CYVIVO.MES.Controllers;
-using CYVIVO.MES.Entities;
-using CYVIVO.MES.Resources;
-using CYVIVO.MES.Items;
-using CYVIVO.MES.Lots;
-using CYVIVO.MES.SN;
-using CYVIVO.MES.SN.Configs;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.Util;
 using System;
 using System.Transactions;
 using CYVIVO.Defects;
-using CYVIVO.MES.SN.ParamProvider;
-using CYVIVO.MES.Core.Outputs;
-using CYVIVO.MES.Techs;
 using CYVIVO.Commom;
 using CYVIVO.Domain;
 

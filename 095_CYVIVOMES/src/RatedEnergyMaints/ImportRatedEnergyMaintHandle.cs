@@ -10,7 +10,6 @@ using CYVIVO.Data;
 using System.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Business;
 using CYVIVO.MES.ProductFeedRecords;
 
 namespace CYVIVO.MES.RatedEnergyMaints

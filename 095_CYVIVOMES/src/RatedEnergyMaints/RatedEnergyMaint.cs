@@ -1,14 +1,11 @@
 using System;
-using CYVIVO.Extensions;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
 using CYVIVO.Items;
-using CYVIVO.Tech.Items;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Resources;
 using CYVIVO.Tech.Processs;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Attribute;
 using CYVIVO.MES.ProductFeedRecords;
 
 namespace CYVIVO.MES.RatedEnergyMaints

@@ -1,9 +1,7 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.Entity.Resources;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Items;
-using CYVIVO.Metadata;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Services;

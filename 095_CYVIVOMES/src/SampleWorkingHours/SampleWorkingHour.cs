@@ -3,20 +3,14 @@ using System.Linq.Expressions;
 
 using CYVIVO;
 using CYVIVO.Domain;
-using CYVIVO.Lib;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Tech.Processs;
-using CYVIVO.Lib.Data.QueryModel;
 using CYVIVO.MES.OnWorkRecords;
-using CYVIVO.Lib.Utilities;
 using System.Linq;
-using CYVIVO.KeyIndexes;
-using CYVIVO.MES.CollectionTrace;
 using CYVIVO.Tech.Routings;
 using CYVIVO.Resources;
-using CYVIVO.Lib.Service;
 
 namespace CYVIVO.MES.SampleWorkingHours
 {

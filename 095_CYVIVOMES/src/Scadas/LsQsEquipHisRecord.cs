@@ -1,10 +1,10 @@
+using CYVIVO.Lib;
+using CYVIVO.Lib.Utilities;
 using System;
 using System.Linq.Expressions;
 
 using CYVIVO;
 using CYVIVO.Domain;
-using CYVIVO.Lib;
-using CYVIVO.Lib.Utilities;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -8,7 +8,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Common;
 using CYVIVO.Data.Utility;
 using CYVIVO.Data;
-using CYVIVO.Sequence;
 using System.Net.Http;
 using System.Security.Cryptography;
 using CYVIVO.MES.WOSecuritys;

@@ -5,22 +5,14 @@ using Newtonsoft.Json.Linq;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Common.Editors.ViewModels;
 using CYVIVO.Core.Interfases;
-using CYVIVO.Core.Plans;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.DynamicConfigurations.Context;
-using CYVIVO.DynamicConfigurations.Entities;
 using CYVIVO.EMS.ScadaDataCollects;
 using CYVIVO.Equipments.DeviceControls.Configs;
 using CYVIVO.Equipments.EquipAccounts;
-using CYVIVO.Equipments.EquipmentGroups;
-using CYVIVO.Equipments.EquipmentGroups.Aggregates;
-using CYVIVO.Equipments.Equipments;
-using CYVIVO.LES.ManufactureOrders;
 using CYVIVO.MES.SpecialContracts;
 using CYVIVO.MetaModel;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.Rbac.CurrentUsers;
 
 namespace CYVIVO.MES.SkilFeedDetails
 {

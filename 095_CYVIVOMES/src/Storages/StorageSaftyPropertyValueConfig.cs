@@ -1,8 +1,5 @@
 using CYVIVO.Defects;
 using CYVIVO.EventMessages;
-using CYVIVO.EventMessages.Comparers;
-using CYVIVO.EventMessages.MessageStrategies;
-using CYVIVO.Tech.Tables;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 

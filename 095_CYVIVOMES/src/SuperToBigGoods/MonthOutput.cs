@@ -1,6 +1,5 @@
 using System;
 using System.Linq.Expressions;
-using CYVIVO.ZENNOTIA.BaseData.Resources.BaseDatas;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;

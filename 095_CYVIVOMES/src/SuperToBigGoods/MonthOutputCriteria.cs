@@ -1,12 +1,10 @@
 using System;
 using System.Linq.Expressions;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.ZENNOTIA.BaseData.Resources.BaseDatas;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Core.Resources;
 using CYVIVO.Tech.Processs;
 
 namespace CYVIVO.MES.SuperToBigGoods

@@ -6,6 +6,7 @@ using CYVIVO.CSM.Customers;
 using CYVIVO.Common;
 using CYVIVO.Common.Import;
 using CYVIVO.Common.Configs;
+using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
@@ -32,9 +33,9 @@ namespace CYVIVO.MES.TufDissStandards
 		{
 			// Items with an empty ShortBackAdheWay are skipped; the first item seen for each value
 			// supplies the row.
-			var shortBackAdheWay = this.Query<Item>()
+			var shortBackAdheWay = IEnumerableExtension.DistinctBy(this.Query<Item>()
 				.Where(p => p.ShortBackAdheWay != "")
-				.ToList().DistinctBy(p => p.ShortBackAdheWay);
+				.ToList(), p => p.ShortBackAdheWay);
 			EntityList<ShortBackAdheWayViewModel> source = new EntityList<ShortBackAdheWayViewModel>();
 			// Ids are a running sequence starting at 1, so three distinct values give "1", "2" and
 			// "3"; they follow query order and are not stable keys.

@@ -8,7 +8,6 @@ using CYVIVO.Common;
 using System.ComponentModel;
 using CYVIVO.Common.Configs;
 using CYVIVO.MES.WOSecuritys.Configs;
-using CYVIVO.Systems;
 using CYVIVO.Items;
 using CYVIVO.Domain;
 using CYVIVO.MES.WOSecuritys.Algorithms;

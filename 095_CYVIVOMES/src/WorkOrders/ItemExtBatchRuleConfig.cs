@@ -1,8 +1,8 @@
+using CYVIVO.Core.Lib.Threading;
+using CYVIVO.Domain.Command;
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Command;
 using CYVIVO.MetaModel;
-using CYVIVO.Core.Lib.Threading;
 using CYVIVO.Services;
 using CYVIVO.Items;
 using CYVIVO.Tech.Processs;

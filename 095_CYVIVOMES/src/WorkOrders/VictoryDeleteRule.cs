@@ -4,7 +4,6 @@ using System.Linq.Expressions;
 using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MES.RoutingProcesses;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Tech.VictoryStandards;
 

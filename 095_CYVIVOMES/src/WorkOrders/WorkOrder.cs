@@ -48,6 +48,30 @@ namespace CYVIVO.MES.WorkOrders
         {
             get { return GetLazyList(PackageRuleDetailListProperty); }
         }
+
+        /// <summary>
+        /// 工艺路线工序清单
+        /// </summary>
+        [NonSerialized]
+        public static readonly ListProperty<EntityList<WorkOrderRoutingProcess>> RoutingProcessListProperty = P<WorkOrder>.RegisterList(e => e.RoutingProcessList);
+        public EntityList<WorkOrderRoutingProcess> RoutingProcessList
+        {
+            get { return GetLazyList(RoutingProcessListProperty); }
+        }
+        #endregion
+
+        #region 工艺路线
+
+        /// <summary>
+        /// 工艺路线版本（VersionId 见工单数据）
+        /// </summary>
+        public static readonly RefEntityProperty<CYVIVO.Tech.Routings.RoutingVersion> VersionProperty = P<WorkOrder>.RegisterRef(e => e.Version, VersionIdProperty);
+        public CYVIVO.Tech.Routings.RoutingVersion Version
+        {
+            get { return GetRefEntity(VersionProperty); }
+            set { SetRefEntity(VersionProperty, value); }
+        }
+
         #endregion
 
         #region 类型

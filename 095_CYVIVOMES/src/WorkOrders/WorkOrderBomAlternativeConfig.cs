@@ -1,6 +1,5 @@
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using MetaDataType = CYVIVO.MetaModel.MetaDataType;
 
 namespace CYVIVO.MES.WorkOrders
 {

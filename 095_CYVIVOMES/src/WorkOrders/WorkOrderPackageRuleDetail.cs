@@ -147,6 +147,12 @@ namespace CYVIVO.MES.WorkOrders
             get { return (double?)GetRefNullableId(NumberRuleIdProperty); }
             set { SetRefNullableId(NumberRuleIdProperty, value); }
         }
+        public static readonly RefEntityProperty<CYVIVO.Common.NumberRules.NumberRule> NumberRuleProperty = P<WorkOrderPackageRuleDetail>.RegisterRef(e => e.NumberRule, NumberRuleIdProperty);
+        public CYVIVO.Common.NumberRules.NumberRule NumberRule
+        {
+            get { return GetRefEntity(NumberRuleProperty); }
+            set { SetRefEntity(NumberRuleProperty, value); }
+        }
 
         /// <summary>
         /// 打印模板
@@ -157,6 +163,12 @@ namespace CYVIVO.MES.WorkOrders
         {
             get { return (double?)GetRefNullableId(PrintTemplateIdProperty); }
             set { SetRefNullableId(PrintTemplateIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Common.Prints.PrintTemplate> PrintTemplateProperty = P<WorkOrderPackageRuleDetail>.RegisterRef(e => e.PrintTemplate, PrintTemplateIdProperty);
+        public CYVIVO.Common.Prints.PrintTemplate PrintTemplate
+        {
+            get { return GetRefEntity(PrintTemplateProperty); }
+            set { SetRefEntity(PrintTemplateProperty, value); }
         }
 
         #endregion

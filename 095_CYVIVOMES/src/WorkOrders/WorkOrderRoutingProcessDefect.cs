@@ -4,7 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.ObjectModel;
-using CYVIVO.Tech.VictoryStandards;
 
 namespace CYVIVO.MES.WorkOrders
 {

@@ -2,12 +2,6 @@ using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MES.Materials;
-using CYVIVO.MES.Resources;
-using CYVIVO.MES.RoutingActivities;
-using CYVIVO.MES.RoutingProcesses;
-using CYVIVO.MES.WorkOrders;
-using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.WorkOrders
 {

@@ -1,10 +1,10 @@
 using CYVIVO.Core.Services;
+using CYVIVO.Core.Users;
 using CYVIVO.Domain;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Services;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
-using CYVIVO.Core.Users;
 using CYVIVO.Core.WorkOrders;
 
 namespace CYVIVO.MES.WorkOrders

@@ -722,7 +722,7 @@ namespace CYVIVO.PDCA.WorkFlow.Report
                     var isdel = personImproveMeasures.Find(item.Id) as ImproveMeasures;
                     if (isdel != null)
                     {
-                        if (!personImproveMeasures.DeletedList.Any(p => p.GetId() == item.Id))
+                        if (!personImproveMeasures.DeletedList.Any(p => (double)p.GetId() == item.Id))
                         {
                             isdel.PersistenceStatus = PersistenceStatus.Delete;
                             personImproveMeasures.Remove(isdel);
@@ -948,7 +948,7 @@ namespace CYVIVO.PDCA.WorkFlow.Report
                 var isdel = improveMeasures.Find(item.Id) as ImproveMeasures;
                 if (isdel != null)
                 {
-                    if (!improveMeasures.DeletedList.Any(p => p.GetId() == item.Id))
+                    if (!improveMeasures.DeletedList.Any(p => (double)p.GetId() == item.Id))
                     {
                         isdel.PersistenceStatus = PersistenceStatus.Delete;
                         improveMeasures.Remove(isdel);

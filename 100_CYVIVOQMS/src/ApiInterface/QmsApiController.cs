@@ -1,12 +1,11 @@
 using CYVIVO.Api;
-using CYVIVO.ZENNOTIA.BaseData.Events;
+using CYVIVO.Core.Inspections;
 using CYVIVO.CSM.Customers;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Defects;
 using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
 using CYVIVO.Items;
-using CYVIVO.MES.TaskManagement.Tasks;
 using CYVIVO.QMS.ApiModel;
 using CYVIVO.QMS.ApiModel.InspectionMode;
 using CYVIVO.QMS.ApiModel.Process;
@@ -18,7 +17,6 @@ using CYVIVO.QMS.WorkOrders;
 using CYVIVO.Rbac;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.SO.SalesOrders;
 using CYVIVO.Tech.Processs;
 using System;
 using System.Collections.Generic;
@@ -53,7 +51,7 @@ namespace CYVIVO.QMS.ApiInterface
             }
 
             var query = this.Query<Supplier>();
-            query.Where(p => p.State == CYVIVO.Core.Parties.PartyState.Enable);
+            query.Where(p => p.State == State.Enable);
             if (queryInfo.Keyword.IsNotEmpty())
             {
                 // The keyword is wrapped in % on both sides, so it matches anywhere inside the
@@ -232,7 +230,7 @@ namespace CYVIVO.QMS.ApiInterface
 
             apiResult.CustomerList = customerInfoList;
             // This counts all enabled customers and applies no keyword filter.
-            apiResult.TotalCount = this.Query<Customer>().Where(p => p.State == CYVIVO.Core.Parties.PartyState.Enable).Count();
+            apiResult.TotalCount = this.Query<Customer>().Where(p => p.State == State.Enable).Count();
 
             return apiResult;
         }
@@ -453,7 +451,7 @@ namespace CYVIVO.QMS.ApiInterface
 
             // Only enabled customers are returned, and the keyword is matched against code or
             // name.
-            query.Where(p => p.State == CYVIVO.Core.Parties.PartyState.Enable)
+            query.Where(p => p.State == State.Enable)
                 .Where(p => p.Code.Contains("%" + keyword + "%") || p.Name.Contains("%" + keyword + "%"));
 
             return query.ToList(pagingInfo);
@@ -545,5 +543,37 @@ namespace CYVIVO.QMS.ApiInterface
             return query.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
         #endregion
+
+        /// <summary>
+        /// 上传附件：把前端传来的 base64 内容存为指定类型的附件实体（所有者为 OwnerId），按传入顺序返回保存后的附件
+        /// </summary>
+        /// <typeparam name="T">附件实体类型</typeparam>
+        /// <param name="attachmentList">附件信息</param>
+        /// <param name="type">附件的业务类型（实例按此类型创建）</param>
+        public virtual EntityList<T> UploadAttachment<T>(AttachmentInfoList attachmentList, Type type) where T : CYVIVO.Common.Attachments.Attachment
+        {
+            var fileEntityList = new EntityList<T>();
+            if (attachmentList?.AttachmentList == null) return fileEntityList;
+            foreach (var attach in attachmentList.AttachmentList)
+            {
+                var file = (T)Activator.CreateInstance(type ?? typeof(T));
+                file.FileExtesion = attach.FileExtension;
+                file.FileName = attach.FileName;
+                file.FileSize = attach.FileSize;
+                var content = attach.Content ?? string.Empty;
+                // 去掉 data URL 头（"data:image/png;base64,"）
+                var headerIndex = content.IndexOf("base64,");
+                if (headerIndex >= 0) content = content.Substring(headerIndex + "base64,".Length);
+                file.Content = Convert.FromBase64String(content);
+                file.OwnerId = attach.OwnerId;
+                file.PersistenceStatus = PersistenceStatus.New;
+                fileEntityList.Add(file);
+            }
+            if (fileEntityList.Count > 0)
+            {
+                RepositoryFactory.Save(fileEntityList);
+            }
+            return fileEntityList;
+        }
     }
 }

@@ -166,6 +166,14 @@ namespace CYVIVO.QMS.Common
             return model;
         }
 
+        /// <summary>
+        /// 单据的标准明细（各检验单控制器可重写）
+        /// </summary>
+        protected virtual IList<InspectionStandardDetailBase> GetStandardDetails(BillBase bill)
+        {
+            return GetStandardDetails(bill, false, false);
+        }
+
         protected virtual IList<InspectionStandardDetailBase> GetStandardDetails(BillBase bill,bool isAustralia = false,bool isMega=false)
         {
             List<InspectionStandardDetailBase> standardDetailList = new List<InspectionStandardDetailBase>();
@@ -903,7 +911,7 @@ namespace CYVIVO.QMS.Common
             return first;
         }
 
-        protected virtual void SetInitStandardVer(BillBase bill, double? customerId = null)
+        protected virtual void SetInitStandardVer(BillBase bill, double? customerId = null, bool isAustralia = false)
         {
             var itemCategory = this.Resolve<ItemController>().GetQualityCategory(bill.ItemId, CategoryType.QualityGroup);
 
@@ -912,9 +920,9 @@ namespace CYVIVO.QMS.Common
             var controller = this.Resolve<StandardsController>();
             // All three standards are looked up independently; the bill needs at least one of
             // them.
-            var itemStandard = controller.GetHighestVersionDoc(bill.ItemId, bill.InspectionType, customerId, null, false, false);
+            var itemStandard = controller.GetHighestVersionDoc(bill.ItemId, bill.InspectionType, customerId, null, false, isAustralia);
             var categoryStandard = controller.GetHighestCategoryVersionDoc(itemCategory.ItemCategoryId.Value, bill.InspectionType, customerId);
-            var modelStandard = controller.GetModelVersionDoc(bill.InspectionType, customerId, bill.SilkModel, bill.UacCustomer,false); //获取型号类型的ver
+            var modelStandard = controller.GetModelVersionDoc(bill.InspectionType, customerId, bill.SilkModel, bill.UacCustomer,isAustralia); //获取型号类型的ver
             bill.ItemStandardId = itemStandard?.Id;
             bill.ProductStandardVer = itemStandard?.Version;
             bill.CategoryStandardId = categoryStandard?.Id;

@@ -106,6 +106,22 @@ namespace CYVIVO.QMS.InspectionGroups
         }
 
         /// <summary>
+        /// 检验组（按组员关系）关联的质量分类下的物料Id
+        /// </summary>
+        /// <param name="groupUsers">检验组组员关系</param>
+        /// <returns>物料Id集合（不重复）</returns>
+        public virtual List<double> GetGroupLinkItemIds(IEnumerable<InspectGroupUser> groupUsers)
+        {
+            var groupIds = groupUsers.Select(p => p.InspectionGroupId).Distinct().ToList();
+            if (groupIds.Count == 0) return new List<double>();
+            var categoryIds = this.Query<InspectGroupItemCategory>().Where(p => groupIds.Contains(p.InspectionGroupId)).ToList()
+                .Select(p => (double?)p.ItemCategoryId).Distinct().ToList();
+            if (categoryIds.Count == 0) return new List<double>();
+            return this.Query<ItemCategoryRelation>().Where(p => categoryIds.Contains(p.ItemCategoryId)).ToList()
+                .Select(p => p.ItemId).Distinct().ToList();
+        }
+
+        /// <summary>
         /// 判断同一检验组中是否已经关联相同用户。允许不同检验组中含有相同的用户
         /// </summary>
         /// <param name="inspectGroupId">检验组Id</param>

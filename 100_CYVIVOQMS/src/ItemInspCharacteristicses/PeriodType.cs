@@ -16,7 +16,7 @@ namespace CYVIVO.QMS.ItemInspCharacteristicses
         [Label("批")]
         Batch=1,
         // 检验时间周期 / 检验次数周期
-        InspTime = Day, InspTimes = Batch
+        InspTime = Day, InspTimes = Batch, Times = Batch
 
     }
 }

@@ -9,7 +9,7 @@ namespace CYVIVO.QMS.SamplingPlans
     /// <summary>
     /// 标准类型META
     /// </summary>
-    [ObjectModel.Description("BD.StandardType")]
+    [System.ComponentModel.Description("BD.StandardType")]
     public partial class StandardType : DataEntity
     {
         #region RegisterProperty

@@ -3,6 +3,7 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
+using CYVIVO.Packages.Boxs;
 
 namespace CYVIVO.Warehouses.Stations
 {
@@ -87,11 +88,27 @@ namespace CYVIVO.Warehouses.Stations
         /// 周转箱型号
         /// </summary>
         [Label("周转箱型号")]
-        public static readonly Property<string> TurnoverBoxModelCodeProperty = P<StationGroup>.Register(e => e.TurnoverBoxModelCode);
+        public static readonly IRefIdProperty TurnoverBoxModelIdProperty = P<StationGroup>.RegisterRefId(e => e.TurnoverBoxModelId, ReferenceType.Normal);
+        public double? TurnoverBoxModelId
+        {
+            get { return GetRefNullableId(TurnoverBoxModelIdProperty); }
+            set { SetRefNullableId(TurnoverBoxModelIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<TurnoverBoxModel> TurnoverBoxModelProperty = P<StationGroup>.RegisterRef(e => e.TurnoverBoxModel, TurnoverBoxModelIdProperty);
+        public TurnoverBoxModel TurnoverBoxModel
+        {
+            get { return GetRefEntity(TurnoverBoxModelProperty); }
+            set { SetRefEntity(TurnoverBoxModelProperty, value); }
+        }
+
+        /// <summary>
+        /// 周转箱型号编码
+        /// </summary>
+        [Label("周转箱型号编码")]
+        public static readonly Property<string> TurnoverBoxModelCodeProperty = P<StationGroup>.RegisterView<string>(e => e.TurnoverBoxModelCode, p => p.TurnoverBoxModel.Code);
         public string TurnoverBoxModelCode
         {
             get { return GetProperty(TurnoverBoxModelCodeProperty); }
-            set { SetProperty(TurnoverBoxModelCodeProperty, value); }
         }
 
         /// <summary>

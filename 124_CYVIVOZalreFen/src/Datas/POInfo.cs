@@ -3,6 +3,7 @@ using CYVIVO.PO.PurchaseOrders;
 using System;
 using System.Collections.Generic;
 using CYVIVO.Domain;
+using State = CYVIVO.PO.PurchaseOrders.State;
 
 namespace CYVIVO.ZalreFen.Datas
 {

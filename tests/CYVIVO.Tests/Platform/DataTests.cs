@@ -440,7 +440,7 @@ namespace CYVIVO.Tests
                 .Join<DtOrder, DtCustomer>("c", (o, c) => o.CustomerId == c.Id)
                 .Where((l, o) => o.No == tag)
                 .Select((l, o, c) => new { l.Item, o.No, c.Name })
-                .ToList();
+                .ToList().ToList(); // ToList() 读出主实体；再 ToList() 得到选择的行
             Assert.Equal(new[] { tag + "X|" + tag + "|" + tag + "Cust" }, all.Select(r => r.Item + "|" + r.No + "|" + r.Name).ToArray());
 
             // 参数名与 Join 时给出的别名相同时对应该表：c 为客户表
@@ -449,7 +449,7 @@ namespace CYVIVO.Tests
                 .Join<DtOrder, DtCustomer>("c", (o, c) => o.CustomerId == c.Id)
                 .Where(l => l.Item == tag + "X")
                 .Select((l, c) => new { CustomerId = c.Id })
-                .ToList();
+                .ToList().ToList();
             Assert.Equal(customer.Id, byAlias.Single().CustomerId);
 
             // 显式给出类型：按类型对应连接的表
@@ -488,7 +488,7 @@ namespace CYVIVO.Tests
             var rows = Db.From<DtOrder>().Where(o => o.No.StartsWith(tag))
                 .GroupBy(o => o.Qty)
                 .Select(o => new { o.Qty, N = Sql.Count(o.Id), Label = Sql.SqlSection("'fixed'").As<DtOrder>(x => x.No) })
-                .ToList();
+                .ToList().ToList();
 
             var row = Assert.Single(rows);
             Assert.Equal(6m, row.Qty);

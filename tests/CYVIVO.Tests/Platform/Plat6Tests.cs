@@ -174,7 +174,7 @@ namespace CYVIVO.Tests.Plat6
         }
 
         [Fact]
-        public void Select_ToListWithOptionsReadsOnlyTheSelectedColumnsIntoEntitiesAndLoadsReferences()
+        public void Select_ToListReadsOnlyTheSelectedColumnsIntoEntitiesAndLoadsReferences()
         {
             PrepareBills();
             SaveBill("B-1", 7, "x");
@@ -188,6 +188,14 @@ namespace CYVIVO.Tests.Plat6
 
             var bills = RF.Query<P6Bill>().Select(b => new { NO = b.No, KIND = b.Kind }).ToList<P6Bill>(null, null);
             Assert.Equal(7, Assert.Single(bills).Kind);
+
+            // 不给类型时读出主实体，别名按列名对应属性，未选择的列为默认值；当作值的列表用时读出选择的值
+            var plain = RF.Query<P6Bill>().Select(b => new { NO = b.No }).ToList();
+            Assert.Equal("B-1", Assert.Single(plain).No);
+            Assert.Equal(0, plain[0].Kind);
+            List<string> nos = RF.Query<P6Bill>().Select(b => b.No).ToList();
+            Assert.Equal(new[] { "B-1" }, nos);
+            Assert.Equal(7, RF.Query<P6Bill>().Select(b => b.Kind).FirstOrDefault().Kind);
 
             // 选择器、转换函数在内存中执行（可含 ?.）
             Assert.Equal(new[] { "B-1" }, RF.Query<P6Bill>().ToList(b => b?.No));

@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
-using CYVIVO.EMS.Checks.Plans;
 using CYVIVO.EMS.Fittings;
 using CYVIVO.MetaModel;
 using System;

@@ -1,5 +1,4 @@
 using CYVIVO.Common.Prints;
-using CYVIVO.Common.Results;
 using System;
 using System.Collections.Generic;
 using System.Linq;

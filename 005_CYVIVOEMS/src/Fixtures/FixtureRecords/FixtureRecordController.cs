@@ -30,5 +30,28 @@ namespace CYVIVO.EMS.Fixtures.FixtureRecords
             return query.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
 
         }
+
+        /// <summary>
+        /// 按查询条件取工装领用记录
+        /// </summary>
+        public virtual EntityList<FixtureRecord> QueryFixtureRecordList(FixtureRecordCriteria criteria)
+        {
+            var query = this.Query<FixtureRecord>();
+            if (criteria.FixtureId.HasValue)
+                query.Where(w => w.FixtureId == criteria.FixtureId);
+            if (!string.IsNullOrEmpty(criteria.FixtureName))
+                query.Where(w => w.Fixture.Name.Contains(criteria.FixtureName));
+            if (criteria.FixtureModelId.HasValue)
+                query.Where(w => w.FixtureModelId == criteria.FixtureModelId);
+            if (criteria.ReceiveDate != null && criteria.ReceiveDate.BeginValue.HasValue)
+                query.Where(w => w.ReceiveDate >= criteria.ReceiveDate.BeginValue);
+            if (criteria.ReceiveDate != null && criteria.ReceiveDate.EndValue.HasValue)
+                query.Where(w => w.ReceiveDate <= criteria.ReceiveDate.EndValue);
+            if (criteria.RestoreDate != null && criteria.RestoreDate.BeginValue.HasValue)
+                query.Where(w => w.RestoreDate >= criteria.RestoreDate.BeginValue);
+            if (criteria.RestoreDate != null && criteria.RestoreDate.EndValue.HasValue)
+                query.Where(w => w.RestoreDate <= criteria.RestoreDate.EndValue);
+            return query.OrderBy(criteria.OrderInfoList).ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
     }
 }

@@ -95,7 +95,7 @@ namespace CYVIVO.FMEA.Experiences.ViewModels
                 // Details for all matched elements are fetched in one query rather than one per
                 // element.
                 EntityList<FmeaExpElementDetail> fmeaExpElementDetails = DB.Query<FmeaExpElementDetail>().Where(p => elementIds.Contains(p.FmeaExpElementId)).ToList();//根据聚焦元素查询详细FMEA数据
-                EntityList<FmeaExpElementDetailViewModel> fmeaExpElementDetailViewModels = GenerateDetailList(expEleList, fmeaExpElementDetails, fmeaExpElementDetailViewModel.Id);//组装
+                EntityList<FmeaExpElementDetailViewModel> fmeaExpElementDetailViewModels = GenerateDetailList(expEleList, fmeaExpElementDetails, (string)fmeaExpElementDetailViewModel.Id);//组装
                 fmeaExpElementDetailViewModel.LoadProperty(FmeaExpElementViewModel.FmeaDetailsProperty, fmeaExpElementDetailViewModels);
             }
             return fmeaExpElementDetailViewModel;

@@ -8,6 +8,8 @@ using CYVIVO.Common;
 using CYVIVO.WMS;
 using CYVIVO.WMS.Common;
 using CYVIVO.Interfaces.Pickup.Models;
+using TimeScaleType = CYVIVO.WMS.Enums.ShelfLifeUnitEnum;
+using ClassifyType = CYVIVO.Items.ClassifySign;
 #endregion
 
 namespace CYVIVO.PO.PurchaseOrders.Models

@@ -5,6 +5,7 @@ using CYVIVO.Core.Common.Service;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
+using CYVIVO.ControlChart.Extension;
 using CYVIVO.FMEA.FailureAnalysis;
 using CYVIVO.Services;
 using CYVIVO.SPC.Common;

@@ -28,7 +28,7 @@ namespace CYVIVO.SPC.SpcCharts.Pushers
             {
                 // Employees with a blank e-mail are skipped rather than added as empty addresses.
                 if (!string.IsNullOrWhiteSpace(param.Employees[i].Email))
-                    emailSendParam.SendTos.Add(new MailboxAddress(param.Employees[i].Email));
+                    emailSendParam.SendTos.Add(new MailboxAddress("", param.Employees[i].Email));
             }
 
             emailSendParam.Attachments = param.EmailAttachmentCollection;

@@ -392,7 +392,7 @@ namespace CYVIVO.WMS.INV.Adjust.ImportHandles
                     // empty and nothing is claimed here.
                     var snNoLabels = labelRoots.Where(p => snNos.Contains(p.LowestNo)).ToList();
                     var uppderNos = snNoLabels.Select(p => p.No).Distinct().ToList();
-                    labelAssignService.UpdateHigestLabelAssignsByRoots(uppderNos, onhandAdjust.No, typeof(CYVIVO.WMS.INV.OnhandAdjust).FullName);
+                    labelAssignService.UpdateHigestLabelAssignsByRoots(uppderNos, onhandAdjust.No, typeof(CYVIVO.WMS.INV.Adjust.OnhandAdjust).FullName);
 
                 }
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using CYVIVO.Core.Common;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Inventory.Common;
 
 
 namespace CYVIVO.WMS.INV.Interfaces.Datas

@@ -1,6 +1,5 @@
 using CYVIVO.Inventory.Task;
 using System;
-using CYVIVO.ItemEntities;
 
 namespace CYVIVO.WMS.INV.Interfaces.Datas
 {

@@ -11,7 +11,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Warehouses;
 namespace CYVIVO.WCS.ProcessInstructs.FinishInstructs
 {
-    using CYVIVO.WCS.FinishInstructs;
     /// <summary>
     /// 调拨完成
     /// </summary>
@@ -263,7 +262,7 @@ namespace CYVIVO.WCS.ProcessInstructs.FinishInstructs
         {
             // Inbound completion checks the tasks' target warehouse. The base check is called
             // explicitly because the override below does nothing.
-            ValidateTaskWarehouseType = Strategys.ValidateWarehouseType.To;
+            ValidateTaskWarehouseType = ValidateWarehouseType.To;
             base.ValidateTaskWarehouse(tasks);
             FinishAllotInTasks(lpn, tasks, actualLoc);
         }
@@ -280,7 +279,7 @@ namespace CYVIVO.WCS.ProcessInstructs.FinishInstructs
         protected override void FinishToOtherInstruct(string lpn, List<TaskManagement> tasks, string actualDestAddr)
         {
             // Outbound completion checks the tasks' source warehouse instead.
-            ValidateTaskWarehouseType = Strategys.ValidateWarehouseType.From;
+            ValidateTaskWarehouseType = ValidateWarehouseType.From;
             base.ValidateTaskWarehouse(tasks);
             FinishAllotTasks(lpn, tasks);
         }

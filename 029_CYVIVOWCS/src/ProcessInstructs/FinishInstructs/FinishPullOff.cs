@@ -9,18 +9,12 @@ using CYVIVO.Equipments;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Warehouses;
-using CYVIVO.Resources.Storers;
-using CYVIVO.Inventory.Receipt;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Stocks.Shelfs;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WCS.Device;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Common.Datas;
-using CYVIVO.WMS.Packages;
-using CYVIVO.WMS.Rfs;
 using CYVIVO.Items;
 
 namespace CYVIVO.WCS.ProcessInstructs.FinishInstructs

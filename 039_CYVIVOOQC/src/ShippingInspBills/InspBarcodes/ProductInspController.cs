@@ -12,7 +12,6 @@ namespace CYVIVO.OQC.ShippingInspBills.InspBarcodes
 {
     using CYVIVO.Common.Catalogs;
     using CYVIVO.Core.WorkOrders;
-    using CYVIVO.Data.Entity;
     using CYVIVO.QMS.Common;
 
     public class ProductInspController : DomainController, ICreateShippingBill

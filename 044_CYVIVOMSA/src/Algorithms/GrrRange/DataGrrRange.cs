@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using CYVIVO.Domain.Validation;
+using CYVIVO.ControlChart.Extension;
 using CYVIVO.MSA.Algorithms.Core;
 using CYVIVO.MSA.Algorithms.DataModels;
 using CYVIVO.MSA.Algorithms.Utils;

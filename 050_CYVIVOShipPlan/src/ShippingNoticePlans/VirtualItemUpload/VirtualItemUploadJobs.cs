@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using CYVIVO.EventMessages.ErpUpdaLoad;
-using CYVIVO.Plan;
 using CYVIVO.Services;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace CYVIVO.WMS.Shipment.Interfaces.Data
@@ -65,5 +66,22 @@ namespace CYVIVO.WMS.Shipment.Interfaces.Data
         /// 用做存储物料属性  
         /// </summary>  
         public string ItemExtProp { get; set; }
+
+        public double LotId { get; set; }
+        public double LocationId { get; set; }
+        public string LocationCode { get; set; }
+        public string SupplierOnhandCode { get; set; }
+        public string LotMaker { get; set; }
+        public DateTime? LotDate { get; set; }
+        public string Lpn { get; set; }
+        public string QCNo { get; set; }
+        public decimal LpnQty { get; set; }
+        public decimal LpnAllocateQty { get; set; }
+        public double ItemId { get; set; }
+        public string ItemCode { get; set; }
+        public string ItemName { get; set; }
+        public string ItemModel { get; set; }
+        public string ItemUnitCode { get; set; }
+        public CYVIVO.Inventory.Onhands.OnhandState State { get; set; }
     }
 }

@@ -91,6 +91,8 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills.Datas
         /// 子借出发运单SODV000001-F002-001-0921
         /// </summary>
         public List<double> ChildSoSnIdList { get; set; } = new List<double>();
+
+        public List<PackingRequireBoxDetail> BoxDtls { get; set; }
     }
 
     [Serializable]
@@ -107,6 +109,7 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills.Datas
         public decimal? RequireQty { get; set; }
         public decimal? CollectedQty { get; set; }
         public string SpecificationModel { get; set; }
+        public string BomNumber { get; set; }
     }
 
     [Serializable]
@@ -154,6 +157,10 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills.Datas
         /// 外箱名称
         /// </summary>
         public string CartonName { get; set; }
+
+        public string CartonSpecificationModel { get; set; }
+
+        public decimal PackingQty { get; set; }
     }
 
     /// <summary>

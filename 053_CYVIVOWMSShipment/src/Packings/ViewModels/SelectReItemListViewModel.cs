@@ -23,7 +23,6 @@ using CYVIVO.Inventory;
 using CYVIVO.Common;
 using CYVIVO.Resources;
 using CYVIVO.ShipPlan;
-using CYVIVO.Rbac.DataPermissions;
 
 namespace CYVIVO.WMS.Shipment.Packings.ViewModels
 {

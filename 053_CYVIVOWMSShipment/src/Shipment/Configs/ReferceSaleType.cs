@@ -21,6 +21,7 @@ namespace CYVIVO.WMS.Shipment.Shipment.Configs
 		/// 两者
 		/// </summary>
 		[Label("两者")]
-        Between = 2
+        Between = 2,
+        Domestic = InCn
     }
 }

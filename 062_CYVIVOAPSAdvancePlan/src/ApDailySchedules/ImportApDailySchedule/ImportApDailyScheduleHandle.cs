@@ -8,7 +8,6 @@ using CYVIVO.Data.Transaction;
 
 using CYVIVO.APS;
 using CYVIVO.Domain;
-using CYVIVO.AppRuntime.Helper;
 using CYVIVO.Resources;
 using CYVIVO.Common;
 using CYVIVO.Common.ImportHelper;

@@ -41,7 +41,7 @@ namespace CYVIVO.Core.Common.Controllers
             enentQueue.Subscribe<TestClass>(this, (msg) =>
             {
                 Console.WriteLine(group + ":" + JsonSerializer.Serialize(msg));
-            }, group + Utils.Util.GetIP());
+            }, group + CYVIVO.Utils.Util.GetIP());
             Console.WriteLine("订阅组：{0}".FormatArgs(group));
         }
 

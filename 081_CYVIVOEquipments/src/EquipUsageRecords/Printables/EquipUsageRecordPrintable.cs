@@ -5,9 +5,8 @@ using CYVIVO.DataAuth;
 using CYVIVO.Domain;
 using CYVIVO.Common.Prints;
 using CYVIVO.Core.Equipments;
-using CYVIVO.SettingServices.ExtensionProperties;
+using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.ObjectModel;
-using CYVIVO.Extensions;
 using System.ComponentModel;
 
 namespace CYVIVO.Equipments.EquipUsageRecords.Printables

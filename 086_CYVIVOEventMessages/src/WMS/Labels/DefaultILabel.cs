@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace CYVIVO.EventMessages.WMS.Labels
 {
@@ -34,6 +35,15 @@ namespace CYVIVO.EventMessages.WMS.Labels
         {
             // An empty string means no colour masterbatch is linked to any lot.
             return "";
+        }
+
+        /// <summary>
+        /// 解除标签绑定
+        /// </summary>
+        public void LabelUnBinding(List<double> idList, bool isPt = false)
+        {
+            // Without the label module there are no label bindings to remove.
+            return;
         }
     }
 }

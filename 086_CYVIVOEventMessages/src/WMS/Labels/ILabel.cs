@@ -1,5 +1,6 @@
 using CYVIVO.Services;
 using System;
+using System.Collections.Generic;
 
 namespace CYVIVO.EventMessages.WMS.Labels
 {
@@ -16,5 +17,10 @@ namespace CYVIVO.EventMessages.WMS.Labels
         /// </summary>
         void CreateSplitLabel(string labelNo,decimal qty);
         string GetColorMasterBatchByLot(string lotCode);
+
+        /// <summary>
+        /// 解除标签与上级（外箱、栈板）的绑定
+        /// </summary>
+        void LabelUnBinding(List<double> idList, bool isPt = false);
     }
 }

@@ -44,5 +44,10 @@ namespace CYVIVO.Items.Items
         /// </summary>
         [Label("智能工位属性")]
         ItemSmartStationAttribute = 6,
+        /// <summary>
+        /// 阅读优先级（来料检验单按它排序）
+        /// </summary>
+        [Label("阅读优先级")]
+        ReadingPriority = 7,
     }
 }

@@ -1,3 +1,4 @@
+using CYVIVO.MES.WIP.Runtime;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +10,6 @@ using CYVIVO.MES.LoadItems;
 using CYVIVO.MES.WIP;
 using CYVIVO.MES.WIP.Assemblys;
 using CYVIVO.MES.WIP.Products;
-using CYVIVO.MES.WIP.Runtime;
 using CYVIVO.Services;
 using CYVIVO.Tech;
 using CYVIVO.Tech.Processs;

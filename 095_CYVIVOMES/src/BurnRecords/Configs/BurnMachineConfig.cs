@@ -1,8 +1,8 @@
+using CYVIVO.MES.WIP.Configs;
 using System;
 using System.ComponentModel;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
-using CYVIVO.MES.WIP.Configs;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.MES.BurnRecords.Configs

@@ -1,5 +1,5 @@
-using CYVIVO.Common.Configs;
 using CYVIVO.MES.WIP.Configs;
+using CYVIVO.Common.Configs;
 
 namespace CYVIVO.MES.BurnRecords.Configs
 {

@@ -4,10 +4,8 @@ using CYVIVO.Core.Processs.Enums;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Aop;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.MES.DispatchTasks;
-using CYVIVO.EventMessages.MES.SO.Token;
 using CYVIVO.EventMessages.PQC;
 using CYVIVO.EventMessages.PQC.Models;
 using CYVIVO.MES.AdhesiveReportSeqs;
@@ -24,14 +22,11 @@ using CYVIVO.MES.ProductionVolumes;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Resources.Employees;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.MES.WorkReports;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text.RegularExpressions;
-using CYVIVO.MES.Processes;
-using CYVIVO.MES.Tools;
 using CYVIVO.Common;
 
 namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes

@@ -15,33 +15,22 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
     using CYVIVO.EventMessages.MES.DispatchTasks;
     using CYVIVO.EventMessages.PQC;
     using CYVIVO.Items;
-    using CYVIVO.MES.Followings.WorkOrders;
     using CYVIVO.MES.ProductionDesigns;
-    using CYVIVO.MES.ProductionDesigns.Files;
     using CYVIVO.MES.ProductionNotes;
     using CYVIVO.MES.ProductionNotes.Datas;
     using CYVIVO.MES.ProductionNotes.Enum;
-    using CYVIVO.MES.SalaryStatistics;
     using CYVIVO.MES.SilkWorkOrders;
     using CYVIVO.MES.SilkWorkOrders.Datas;
-    using CYVIVO.MES.WasteReceiveQty;
     using CYVIVO.MES.WorkOrders;
-    using CYVIVO.MES.WorkOrders.Enum;
     using CYVIVO.Packages;
     using CYVIVO.Packages.ItemLabels;
     using CYVIVO.Packages.ItemLabels.Configs;
     using CYVIVO.Rbac;
     using CYVIVO.Resources.Employees;
-    using CYVIVO.Resources.Formulas;
-    using CYVIVO.Resources.Machines;
-    using CYVIVO.Resources.Operators;
     using CYVIVO.Tech.Processs;
     using CYVIVO.Diagnostics;
     using CYVIVO.Data;
-    using CYVIVO.MES.WorkOrders.WorkDailyReports;
     using CYVIVO.MES.LawnWorkReports;
-    using CYVIVO.MES.LawnWorkReports.Datas;
-    using CYVIVO.Resources.WorkGroups;
     using CYVIVO.ZENNOTIA.BaseData.Enums;
 
     #region Controller

@@ -10,7 +10,6 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Extensions;
 using CYVIVO.MES.PrenatalPreparas;
 using CYVIVO.MES.ProductionDesigns;
 using CYVIVO.MES.WorkOrders;

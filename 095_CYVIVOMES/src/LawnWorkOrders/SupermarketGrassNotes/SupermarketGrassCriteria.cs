@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 using System.ComponentModel.DataAnnotations;
 using CYVIVO.ZENNOTIA.BaseData;
-using CYVIVO.MES.Base;
 
 namespace CYVIVO.MES.LawnWorkOrders.SupermarketGrassNotes
 {

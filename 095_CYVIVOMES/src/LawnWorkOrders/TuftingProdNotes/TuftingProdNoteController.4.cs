@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 
 using CYVIVO.Domain;
-using CYVIVO.Domain.Services;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Services;
 using CYVIVO.Data;
@@ -13,7 +12,6 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Common;
 using CYVIVO.EventMessages.Inspection;
 using CYVIVO.EventMessages.MES.DispatchTasks;
-using CYVIVO.EventMessages.PrintingSapIntegration;
 using CYVIVO.LES.LinesideWarehouses;
 using CYVIVO.LES.LinesideWarehouses.Enums;
 using CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes;
@@ -25,15 +23,12 @@ using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.MES.ProductionNotes.ProductNodeVolumns;
 using CYVIVO.MES.ProductionVolumes;
 using CYVIVO.Packages.ItemLabels;
-using CYVIVO.Packages.ItemLabels.Elements;
-using CYVIVO.Packages.ItemLabels.Sources;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Tech.Processs;
 using CYVIVO.WMS.INV.Allocate;
 using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Resources.WorkGroups;
 
 namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
 {

@@ -1,5 +1,5 @@
-using CYVIVO.Domain;
 using CYVIVO.MES.SingleLabels;
+using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using System;
 

@@ -1,4 +1,3 @@
-using CYVIVO.Common.LoadItems;
 using CYVIVO.Core.Labels;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;

@@ -8,8 +8,6 @@ namespace CYVIVO.MES.Marks.Controllers
     using CYVIVO.Domain;
     using CYVIVO.Data;
     using CYVIVO.Data.Transaction;
-    using CYVIVO.Packages.Hosting.MVC;
-    using CYVIVO.Core.Domains.Dto;
     using CYVIVO.Common;
     using CYVIVO.Common.Domains;
     using CYVIVO.Common.Configs;
@@ -17,7 +15,6 @@ namespace CYVIVO.MES.Marks.Controllers
     using Newtonsoft.Json;
     using MES.WorkOrders;
     using MES.Marks.Configs;
-    using CYVIVO.MES.MobileServices.PointUploadingConfigs;
     using System.Data;
     using CYVIVO.Core.Items;
     using MES.LoadItems;

@@ -9,7 +9,6 @@ namespace CYVIVO.MES.ProductionDesigns.ImportProductionDesign
     using CYVIVO.MES.ProductionVolumes;
     using CYVIVO.Services;
     using CYVIVO.SO.SaleOrders;
-    using CYVIVO.Utility;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel.DataAnnotations;

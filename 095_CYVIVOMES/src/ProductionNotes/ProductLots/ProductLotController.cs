@@ -10,30 +10,17 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Common.Configs;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Service.Utils;
-using CYVIVO.Services.PluginMessage;
 using CYVIVO.Core.Processs.Enums;
-using CYVIVO.Core.Enums.Procedures;
-using CYVIVO.Service.Context;
-using CYVIVO.Core.Events;
-using CYVIVO.Domain.Event;
-using CYVIVO.Core.Branches;
-using CYVIVO.Core.BaseData;
 using CYVIVO.Common;
 using CYVIVO.Core.Processs;
-using CYVIVO.Core.Items.Parts;
-using CYVIVO.Core.Remarks;
 using CYVIVO.EventMessages;
-using CYVIVO.Core.OperationLogs;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.ProductionNotes.HdColorchanges;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Core.Enums.Common;
 using CYVIVO.Items;
 using CYVIVO.Core.Enums;
-using CYVIVO.Packages.Messages;
-using CYVIVO.Core.Shop;
 using CYVIVO.MES.ProductionNotes.ProductLots.Configs;
 using CYVIVO.MES.ProductionNotes.ProductLots.ViewModels;
 using CYVIVO.WMS.INV.MixedBatch;
@@ -44,7 +31,6 @@ using CYVIVO.MES.ProductFeedRecords;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.MES.SilkWorkOrders.Datas;
 using CYVIVO.LogData.Controls;
-using CYVIVO.LogData.Labels;
 namespace CYVIVO.MES.ProductionNotes.ProductLots
 {   
 	///<summary>

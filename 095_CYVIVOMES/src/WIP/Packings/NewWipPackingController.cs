@@ -23,7 +23,6 @@ using CYVIVO.Common.NumberRules;
 using CYVIVO.Common.Sort;
 using CYVIVO.Core.Processs;
 using CYVIVO.MES.WIP.Packings.Configs;
-using CYVIVO.MES.WIP.Runtime;
 using CYVIVO.Tech.Processs;
 
 namespace CYVIVO.MES.WIP.Packings

@@ -1,7 +1,7 @@
+using CYVIVO.MES.Optionals;
+using CYVIVO.MES.SingleLabels;
 using System;
 using CYVIVO.MES.LoadItems;
-using CYVIVO.MES.SingleLabels;
-using CYVIVO.MES.Optionals;
 using System.Collections.Generic;
 
 namespace CYVIVO.MES.WIP.Repairs

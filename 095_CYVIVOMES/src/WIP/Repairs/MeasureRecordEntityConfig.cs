@@ -1,7 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Conditions;
-using CYVIVO.Singulation;
-using CYVIVO.MES.Optionals;
 
 namespace CYVIVO.MES.WIP.Repairs
 {

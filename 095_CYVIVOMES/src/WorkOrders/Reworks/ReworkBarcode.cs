@@ -4,9 +4,7 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.WIP.Reworks;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Utilities;
 using CYVIVO.ObjectModel;
-using CYVIVO.Resources.Markets;
 using CYVIVO.Services;
 
 namespace CYVIVO.MES.WorkOrders.Reworks

@@ -24,5 +24,6 @@ namespace CYVIVO.QMS.ApiModel.Enum
         /// </summary>
         [Label("PDCA任务")]
         PDCATask,
+        Normal = InspectionTask, InspectionBill = InspectionTask,
     }
 }

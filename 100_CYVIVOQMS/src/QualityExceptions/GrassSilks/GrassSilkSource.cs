@@ -21,6 +21,10 @@ namespace CYVIVO.QMS.QualityExceptions.GrassSilks
         WarehouseInsp,//提仓返检
         [Label("簇绒退纱")]
         TuftReturn,//簇绒退纱
+        [Label("原丝单")]
+        FibrilBillOrder,
+        [Label("草丝单")]
+        GrassSilkBillOrder,
     }
 
 }

@@ -34,5 +34,33 @@ namespace CYVIVO.QMS.QualityExceptions.Lawns
         /// </summary>
         [Label("工装拔脱力测试")]
         Fixture = 11, //工装测试
+        [Label("出库检不合格")]
+        OutqualityUnqualified = 12,
+        [Label("不良销退任务")]
+        NGSaleRetTask = 13,
+        [Label("OOB任务")]
+        TaskOOB = 14,
+        [Label("工装单")]
+        FixtureBillOrder = 15,
+        [Label("胶测试")]
+        GlueTest = 16,
+        [Label("工单完工")]
+        MO_Completed = 17,
+        [Label("ZENNOTIA")]
+        ZENNOTIA = 18,
+        [Label("胶宽检验")]
+        GlueWidthInsp = 19,
+        [Label("交货检验")]
+        DeliverySurvey = 20,
+        [Label("过程检验")]
+        ProcessInspection = 21,
+        [Label("加工检验")]
+        MachiningInspection = 22,
+        [Label("装配检验")]
+        AssemblyInspection = 23,
+        [Label("最终检验")]
+        FinalInspection = 24,
+        [Label("来料检验")]
+        IncomingInspection = 25,
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.DirectoryServices;
 using System.Text;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;

@@ -1,5 +1,4 @@
 using CYVIVO.Domain;
-using CYVIVO.Domain.Log;
 using CYVIVO.ERPInterface.Common.InfDataEntitys.Download;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
@@ -9,7 +8,6 @@ using CYVIVO.WMS.Receipt;
 using CYVIVO.EventMessages;
 using CYVIVO.WMS;
 using CYVIVO.Recheck.Common;
-using CYVIVO.Core.Utility;
 using System;
 using System.Linq.Expressions;
 using CYVIVO.Resources;
@@ -29,6 +27,11 @@ namespace CYVIVO.ZalreFen.InfDataEntitys.Download
 	[Serializable]
 	public class PortalPackingLabelLogInf : DownloadBaseEntity
 	{
+		// 本实体的属性注册
+		static Property<T> Register<T>(Expression<Func<PortalPackingLabelLogInf, T>> e) => P<PortalPackingLabelLogInf>.Register(e);
+		static IRefIdProperty RegisterRefId<T>(Expression<Func<PortalPackingLabelLogInf, T>> e, ReferenceType referenceType = ReferenceType.Normal) => P<PortalPackingLabelLogInf>.RegisterRefId(e, referenceType);
+		static RefEntityProperty<T> RegisterRef<T>(Expression<Func<PortalPackingLabelLogInf, T>> e, IRefIdProperty refIdProperty) where T : Entity => P<PortalPackingLabelLogInf>.RegisterRef(e, refIdProperty);
+
 		/// <summary>
 		/// Id外键
 		/// </summary>

@@ -5,7 +5,6 @@ using CYVIVO.Api;
 using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Interface;
 using CYVIVO.WMS.Portal;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.ZalreFen.Datas;
@@ -73,9 +72,9 @@ namespace CYVIVO.ZalreFen.Portal.Query
                 .GroupBy(p => p.AsnId)
                 .ToDictionary(p => p.Key, p => p.ToList());
             //查询ASNSchedule
-            var asnScheduleDic = idList
-                .SplitContains(pIds => this.Query<AsnSchedule>().Where(p => pIds.Contains(p.AsnId.Value)).ToList(null, new EagerLoadOptions { }.LoadWithViewProperty()))
-                .DistinctBy(p => p.AsnId)
+            var asnScheduleDic = IEnumerableExtension.DistinctBy(idList
+                .SplitContains(pIds => this.Query<AsnSchedule>().Where(p => pIds.Contains(p.AsnId.Value)).ToList(null, new EagerLoadOptions { }.LoadWithViewProperty())),
+                p => p.AsnId)
                 .ToDictionary(p => p.AsnId.Value);
             // Every dictionary is keyed by the notice Id. A notice that has no rows of a given
             // kind is simply missing from that dictionary.

@@ -1,5 +1,4 @@
 using CYVIVO.EventMessages.WMS.Receipt;
-using CYVIVO.Service;
 using CYVIVO.Services;
 using CYVIVO.ZalreFen.Potral.Download;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.Packages;
-using CYVIVO.Service;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
@@ -46,11 +45,11 @@ namespace CYVIVO.ZalreFen.Portal.Query
             var ids = items.Select(p => p.Id).ToList();
             // SplitContains runs the lambda on batches of ids so each IN list stays bounded.
             // Results are merged before DistinctBy.
-            var itemStockDataDic = EntityQueryerExtension.SplitContains<ItemStockData, double>(ids, (pIds) =>
+            var itemStockDataDic = IEnumerableExtension.DistinctBy(EntityQueryerExtension.SplitContains<ItemStockData, double>(ids, (pIds) =>
             {
                 var query = this.Query<ItemStockData>().Where(p => pIds.Contains(p.ItemId)).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
                 return query;
-            }).DistinctBy(p => p.ItemId).ToDictionary(p => p.ItemId);
+            }), p => p.ItemId).ToDictionary(p => p.ItemId);
 
             var itemIOLimitDic = EntityQueryerExtension.SplitContains<ItemIOLimit, double>(ids, (pIds) =>
             {

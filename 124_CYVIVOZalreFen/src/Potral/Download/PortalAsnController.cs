@@ -530,7 +530,7 @@ namespace CYVIVO.ZalreFen.Potral.Download
             var packLabelDic = packLabels.ToDictionary(p => p.No);
 
             //asn排程数据
-            var asnSchedules = asnApi.GetAsnSchedulesByAsnNo(asnNoList).DistinctBy(p => p.AsnNo);
+            var asnSchedules = IEnumerableExtension.DistinctBy(asnApi.GetAsnSchedulesByAsnNo(asnNoList), p => p.AsnNo);
             var asnScheduleDic = asnSchedules.ToDictionary(p => p.AsnNo, p => p);
 
             foreach (var data in datas)

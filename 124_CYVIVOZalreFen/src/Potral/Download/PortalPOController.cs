@@ -2,6 +2,7 @@ using CYVIVO.CSM.Suppliers;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
+using State = CYVIVO.PO.PurchaseOrders.State;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ERPInterface.Common.Controller;
 using CYVIVO.ERPInterface.Common.Datas;

@@ -93,7 +93,7 @@ namespace CYVIVO.EMS.Fittings.Changes.ViewModels
             // the detail rows.
             List<string> fittingNos = changeDetailVMs.Where(p => p.OldFittingNo.IsNotEmpty()).Select(p => p.OldFittingNo).Distinct().ToList();
             // isOld: true looks up the parts being removed, kept apart from the new-part lookup.
-            var oldFittingManages = fittingController.GetFittingManages(fittingNos, itemIds, isOld: true);
+            var oldFittingManages = fittingController.GetFittingManages(fittingNos, itemIds, old: true);
             foreach (var item in oldFittingManages)
             {
                 // The key pairs serial and item, so the same serial under a different item is a

@@ -96,6 +96,27 @@ namespace CYVIVO.Inventory.Strategy
             get { return GetProperty(OrderTypeProperty); }
             set { SetProperty(OrderTypeProperty, value); }
         }
+
+        [Label("明细关系")]
+        public static readonly Property<RelationType> RelationTypeProperty = P<AssignRule>.Register(e => e.RelationType);
+        /// <summary>
+        /// 明细之间相互独立或相互配合
+        /// </summary>
+        public RelationType RelationType
+        {
+            get { return GetProperty(RelationTypeProperty); }
+            set { SetProperty(RelationTypeProperty, value); }
+        }
+
+        [Label("分配规则明细")]
+        public static readonly ListProperty<EntityList<AssignRuleDetail>> AssignRuleDetailListProperty = P<AssignRule>.RegisterList(e => e.AssignRuleDetailList);
+        /// <summary>
+        /// 分配规则明细：按顺序执行。
+        /// </summary>
+        public EntityList<AssignRuleDetail> AssignRuleDetailList
+        {
+            get { return GetLazyList(AssignRuleDetailListProperty); }
+        }
     }
 
     internal class AssignRuleConfig : EntityConfig<AssignRule>

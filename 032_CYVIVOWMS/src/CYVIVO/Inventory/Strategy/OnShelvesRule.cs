@@ -52,6 +52,27 @@ namespace CYVIVO.Inventory.Strategy
             get { return GetProperty(StateProperty); }
             set { SetProperty(StateProperty, value); }
         }
+
+        [Label("仓库")]
+        public static readonly Property<double?> WarehouseIdProperty = P<OnShelvesRule>.Register(e => e.WarehouseId);
+        /// <summary>
+        /// 仓库：为空时适用于任意仓库。
+        /// </summary>
+        public double? WarehouseId
+        {
+            get { return GetProperty(WarehouseIdProperty); }
+            set { SetProperty(WarehouseIdProperty, value); }
+        }
+
+        [Label("上架规则明细")]
+        public static readonly ListProperty<EntityList<OnShelvesRuleDetail>> DetailListProperty = P<OnShelvesRule>.RegisterList(e => e.DetailList);
+        /// <summary>
+        /// 上架规则明细：按顺序执行。
+        /// </summary>
+        public EntityList<OnShelvesRuleDetail> DetailList
+        {
+            get { return GetLazyList(DetailListProperty); }
+        }
     }
 
     internal class OnShelvesRuleConfig : EntityConfig<OnShelvesRule>

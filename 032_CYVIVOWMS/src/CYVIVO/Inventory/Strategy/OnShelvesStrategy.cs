@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using CYVIVO.Domain;
 using CYVIVO.Invertory.Strategy;
-using CYVIVO.Statuses;
 using CYVIVO.WMS.Strategy;
 using CYVIVO.Common;
 using CYVIVO.Services;
@@ -21,7 +20,7 @@ namespace CYVIVO.Inventory.Strategy
         /// <summary>
         /// 获取指定的上架策略服务
         /// </summary>
-        public ValidateStrategyService service { get; set; } = Service.Resolve<ValidateStrategyService>();
+        public ValidateStrategyService service { get; set; } = AppRuntime.Service.Resolve<ValidateStrategyService>();
 
         /// <summary>
         /// 根据库位过滤策略和上架过滤参数，验证上架策略是否满足

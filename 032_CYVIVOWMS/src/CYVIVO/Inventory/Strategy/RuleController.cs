@@ -48,6 +48,17 @@ namespace CYVIVO.Inventory.Strategy
         }
 
         /// <summary>
+        /// 取该仓库可用（生效）的上架规则；仓库没有自己的规则且 useCommon 为真时，取不限仓库的可用规则。没有时为 null。
+        /// </summary>
+        public virtual OnShelvesRule GetEnableOnShelvesRuleData(double warehouseId, bool useCommon, EagerLoadOptions elo = null)
+        {
+            var rule = this.Query<OnShelvesRule>().Where(p => p.State == State.生效 && p.WarehouseId == warehouseId).FirstOrDefault(elo);
+            if (rule == null && useCommon)
+                rule = this.Query<OnShelvesRule>().Where(p => p.State == State.生效 && p.WarehouseId == null).FirstOrDefault(elo);
+            return rule;
+        }
+
+        /// <summary>
         /// 按名称（或编码）取周转规则；没有时为 null。
         /// </summary>
         public virtual TurnOverRule GetTurnOverRule(string name)

@@ -96,6 +96,16 @@ namespace CYVIVO.Inventory.Strategy
             get { return GetProperty(OrderTypeProperty); }
             set { SetProperty(OrderTypeProperty, value); }
         }
+
+        [Label("周转规则明细")]
+        public static readonly ListProperty<EntityList<TurnOverRuleDetail>> DetailListProperty = P<TurnOverRule>.RegisterList(e => e.DetailList);
+        /// <summary>
+        /// 周转规则明细：按顺序执行。
+        /// </summary>
+        public EntityList<TurnOverRuleDetail> DetailList
+        {
+            get { return GetLazyList(DetailListProperty); }
+        }
     }
 
     internal class TurnOverRuleConfig : EntityConfig<TurnOverRule>

@@ -1,5 +1,4 @@
 using CYVIVO.ZENNOTIA.BaseData.Andons;
-using CYVIVO.ZENNOTIA.BaseData.BasManufacturingSegments;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Domain;
@@ -7,9 +6,6 @@ using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.Routings;
-using CYVIVO.WMS.INV.PO.ProductionNotes;
-using CYVIVO.WMS.INV.PO.ShiftProductionNotes;
 using System;
 
 namespace CYVIVO.MES.ProductionSchedulings.GrassSilks.ViewModels

@@ -254,7 +254,7 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
 
             var itemIds = items.Select(p=>p.Id).ToList();
             
-            var itemStockDataMaps = itemIds.SplitContains(pIds => Query<ItemStockData>().Where(p => pIds.Contains(p.ItemId)).ToList(null, loadOption)).DistinctBy(p => p.ItemCode).ToDictionary(p => p.ItemCode);
+            var itemStockDataMaps = IEnumerableExtension.DistinctBy(itemIds.SplitContains(pIds => Query<ItemStockData>().Where(p => pIds.Contains(p.ItemId)).ToList(null, loadOption)), p => p.ItemCode).ToDictionary(p => p.ItemCode);
             var itemIOLimitMaps = itemIds.SplitContains(pIds => Query<ItemIOLimit>().Where(p => pIds.Contains(p.ItemId)).ToList(null, loadOption)).GroupBy(p => p.ItemCode + "_" + p.WarehouseCode).ToDictionary(p=>p.Key,s=>s.FirstOrDefault());
 
             var potralItemStockDataInfIds = datas.Select(p => p.PotralItemStockDataInfId).ToList();

@@ -14,7 +14,6 @@ using CYVIVO.ERPInterface.Common.Enums;
 using CYVIVO.ERPInterface.Common.Controller;
 using CYVIVO.Packages;
 using CYVIVO.Packages.Packages;
-using CYVIVO.Common.Logging;
 using CYVIVO.Common.Prints;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Common.Sort;
