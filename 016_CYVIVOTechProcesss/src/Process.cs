@@ -32,6 +32,39 @@ namespace CYVIVO.Tech.Processs
         }
 
         /// <summary>
+        /// SAP工作中心编码
+        /// </summary>
+        [Label("SAP工作中心编码")]
+        public static readonly Property<string> SapProcessCenterCodeProperty = P<Process>.Register(e => e.SapProcessCenterCode);
+        public string SapProcessCenterCode
+        {
+            get { return this.GetProperty(SapProcessCenterCodeProperty); }
+            set { this.SetProperty(SapProcessCenterCodeProperty, value); }
+        }
+
+        /// <summary>
+        /// SAP工作中心名称
+        /// </summary>
+        [Label("SAP工作中心名称")]
+        public static readonly Property<string> SapProcessCenterNameProperty = P<Process>.Register(e => e.SapProcessCenterName);
+        public string SapProcessCenterName
+        {
+            get { return this.GetProperty(SapProcessCenterNameProperty); }
+            set { this.SetProperty(SapProcessCenterNameProperty, value); }
+        }
+
+        /// <summary>
+        /// SAP工序序号
+        /// </summary>
+        [Label("SAP工序序号")]
+        public static readonly Property<string> SapProcessNumProperty = P<Process>.Register(e => e.SapProcessNum);
+        public string SapProcessNum
+        {
+            get { return this.GetProperty(SapProcessNumProperty); }
+            set { this.SetProperty(SapProcessNumProperty, value); }
+        }
+
+        /// <summary>
         /// 工序类型
         /// </summary>
         [Label("工序类型")]

@@ -68,7 +68,7 @@ namespace CYVIVO.WMS.Receipt
             CollectDate.DateTimePart = DateTimePart.Today;
             CollectDate.DateRangeType = DateRangeType.Open;
             // By default the search includes every order type.
-            OrderType = OrderType.All;
+            OrderType = CYVIVO.Core.Enums.OrderType.All;
         }
 
         /// <summary>

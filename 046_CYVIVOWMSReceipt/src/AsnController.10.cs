@@ -4,8 +4,6 @@ using System.Linq.Expressions;
 using CYVIVO.Rbac;
 using CYVIVO.Services;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Services;
-using CYVIVO.Domain.Entities;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Instances;
 using System.Linq;
@@ -19,35 +17,18 @@ using CYVIVO.Items;
 using CYVIVO.MES;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS;
-using CYVIVO.WMS.Req;
 
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Inbound;
 
 using CYVIVO.WMS.Labels;
 
 
-using CYVIVO.Inventory.LocationCategory;
-using CYVIVO.Inventory.LocationExs;
-using CYVIVO.Inventory.Locations;
-using CYVIVO.Items.ItemCategories;
 using CYVIVO.Items.Items;
-using CYVIVO.MES.Products;
 using CYVIVO.Packages;
 using CYVIVO.Packages.ItemLabels;
-using CYVIVO.Packages.PackContents;
-using CYVIVO.Packages.Packing;
-using CYVIVO.Packages.PackingRelations;
 using CYVIVO.Rbac.Users;
 using CYVIVO.ShipPlan;
-using CYVIVO.ShipPlan.AssignWarehouseRules;
 using CYVIVO.Util;
-using CYVIVO.Util.Constant;
-using CYVIVO.Util.Label;
-using CYVIVO.WMS.Invs;
-using CYVIVO.WMS.Tasks;
-using CYVIVO.Util.Tools;
-using CYVIVO.Util.Transaction;
 using CYVIVO.WMS.Receipt;
 
 namespace CYVIVO.WMS.Receipt

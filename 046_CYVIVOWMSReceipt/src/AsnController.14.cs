@@ -74,7 +74,7 @@ namespace CYVIVO.WMS.Receipt
         public virtual void CreateItemLabelByAsnDtl(AsnDetail dtl, double? storageLocationId)
         {
             var asn = dtl.Asn;
-            var warehouseController = AppRuntime.Service.Resolve<Warehouses.WarehouseController>();
+            var warehouseController = AppRuntime.Service.Resolve<CYVIVO.Warehouses.WarehouseController>();
             var warehouseList = warehouseController.GetWarehouseByCategoryName(null, null, "线边仓");
             var warehouseIds = warehouseList.Select(p => p.Id).ToList();
             // Item labels are made only for notices whose warehouse is in the line-side category;
@@ -118,7 +118,7 @@ namespace CYVIVO.WMS.Receipt
 
 
                 //截取1000条进行查询处理
-                Core.Common.DataProcessEx.SplitDataExecute(labelNoList, noList =>
+                DataProcessEx.SplitDataExecute(labelNoList, noList =>
                 {
                     //系统标签信息
                     labelInfos.AddRange(Query<PackingLabelEx>(t => noList.Contains(t.No)).Select(t => new { t.Id, t.No, t.Lot, t.ProductBatch, t.CollectTime }).ToList());

@@ -176,7 +176,7 @@ namespace CYVIVO.WMS.Receipt
         public virtual EntityList<VirtualWhAsnDetail> GetVirtualWhAsnDetail(double supplierId, decimal actualQty, PagingInfo info)
         {
             //虚拟仓ASN状态为验收、上架、质检 且 虚拟仓ASN的供应商=该供应商Id，ASN明细PODetail可收货数超过该明细实收数
-            return Query<VirtualWhAsnDetail>().Join<VirtualWhAsn>((x, y) => x.AsnId == y.Id && y.SupplierId == supplierId && y.OrderType == PO.PurchaseOrders.OrderType.Normal && (x.AsnState == AsnState.Collect || x.AsnState == AsnState.Grounding || x.AsnState == AsnState.QuaInspection) && !y.IsDelivery)
+            return Query<VirtualWhAsnDetail>().Join<VirtualWhAsn>((x, y) => x.AsnId == y.Id && y.SupplierId == supplierId && y.OrderType == CYVIVO.Core.Enums.OrderType.Normal && (x.AsnState == AsnState.Collect || x.AsnState == AsnState.Grounding || x.AsnState == AsnState.QuaInspection) && !y.IsDelivery)
                 .Join<PO.PurchaseOrders.PurchaseOrderDetail>((a, b) => a.PurchaseOrderId == b.PurchaseOrderId && b.UnCreateReturnQty > actualQty)
                 .ToList(info, new EagerLoadOptions().LoadWithViewProperty());
         }

@@ -298,6 +298,148 @@ namespace CYVIVO.WMS.Receipt
         }
 
         /// <summary>
+        /// 按送货单查询条件（表头与明细条件）构造查询
+        /// </summary>
+        private IEntityQueryer<T> QueryAsnByCriteria<T>(AsnCriteria criteria) where T : BaseAsn
+        {
+            var q = Query<T>();
+            if (criteria.No.IsNotEmpty()) q.Where(p => p.No.Contains(criteria.No));
+            if (criteria.ErpNo.IsNotEmpty()) q.Where(p => p.ErpNo.Contains(criteria.ErpNo));
+            if (criteria.SourceNo.IsNotEmpty()) q.Where(p => p.SourceNo.Contains(criteria.SourceNo));
+            if (criteria.SupplierCode.IsNotEmpty()) q.Where(p => p.Supplier.Code.Contains(criteria.SupplierCode));
+            if (criteria.SupplierName.IsNotEmpty()) q.Where(p => p.Supplier.Name.Contains(criteria.SupplierName));
+            if (criteria.CustomerName.IsNotEmpty()) q.Where(p => p.Customer.Name.Contains(criteria.CustomerName));
+            if (criteria.WorkOrderNo.IsNotEmpty()) q.Where(p => p.WorkOrder.No.Contains(criteria.WorkOrderNo));
+            if (criteria.OrderType.HasValue) q.Where(p => p.OrderType == criteria.OrderType.Value);
+            if (criteria.AsnState.HasValue) q.Where(p => p.AsnState == criteria.AsnState.Value);
+            if (criteria.States != null && criteria.States.Count > 0)
+            {
+                var states = criteria.States.Cast<object>().Select(x => (AsnState)Convert.ToInt32(x)).ToList();
+                q.Where(p => states.Contains(p.AsnState));
+            }
+            if (criteria.PrepareState.HasValue) q.Where(p => p.PrepareState == criteria.PrepareState);
+            if (criteria.WarehouseId.HasValue) q.Where(p => p.WarehouseId == criteria.WarehouseId.Value);
+            if (criteria.WorkShopId.HasValue) q.Where(p => p.EnterpriseId == criteria.WorkShopId);
+            if (criteria.TransactionId.HasValue) q.Where(p => p.TransactionId == criteria.TransactionId.Value);
+            if (criteria.CreateById.HasValue) q.Where(p => p.CreateBy == criteria.CreateById.Value);
+            if (criteria.ReleaseDate != null)
+            {
+                if (criteria.ReleaseDate.BeginValue.HasValue) q.Where(p => p.ReleaseDate >= criteria.ReleaseDate.BeginValue);
+                if (criteria.ReleaseDate.EndValue.HasValue) q.Where(p => p.ReleaseDate <= criteria.ReleaseDate.EndValue);
+            }
+            if (criteria.CreateDate != null)
+            {
+                if (criteria.CreateDate.BeginValue.HasValue) q.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue);
+                if (criteria.CreateDate.EndValue.HasValue) q.Where(p => p.CreateDate <= criteria.CreateDate.EndValue);
+            }
+            // 明细条件：存在满足条件的收货明细
+            var collectBegin = criteria.CollectDate?.BeginValue;
+            var collectEnd = criteria.CollectDate?.EndValue;
+            if (criteria.ItemCode.IsNotEmpty() || criteria.ItemName.IsNotEmpty() || criteria.ItemSpecificationModel.IsNotEmpty()
+                || criteria.OrderNo.IsNotEmpty() || criteria.PoNo.IsNotEmpty() || criteria.LotCode.IsNotEmpty() || criteria.LineNo.IsNotEmpty()
+                || criteria.InspectionResult.HasValue || criteria.ToErpWarehouseId.HasValue
+                || criteria.SourceErpWarehouseId.HasValue || collectBegin.HasValue || collectEnd.HasValue)
+            {
+                var dq = Query<AsnDetail>();
+                if (criteria.ItemCode.IsNotEmpty()) dq.Where(d => d.Item.Code.Contains(criteria.ItemCode));
+                if (criteria.ItemName.IsNotEmpty()) dq.Where(d => d.Item.Name.Contains(criteria.ItemName));
+                if (criteria.ItemSpecificationModel.IsNotEmpty()) dq.Where(d => d.Item.SpecificationModel.Contains(criteria.ItemSpecificationModel));
+                if (criteria.OrderNo.IsNotEmpty()) dq.Where(d => d.OrderNo.Contains(criteria.OrderNo));
+                if (criteria.PoNo.IsNotEmpty()) dq.Where(d => d.PurchaseOrder.No.Contains(criteria.PoNo));
+                if (criteria.LotCode.IsNotEmpty()) dq.Where(d => d.Lot.Contains(criteria.LotCode));
+                if (criteria.LineNo.IsNotEmpty()) dq.Where(d => d.LineNo == criteria.LineNo);
+                if (criteria.InspectionResult.HasValue) dq.Where(d => d.InspectionResult == criteria.InspectionResult);
+                if (criteria.ToErpWarehouseId.HasValue) dq.Where(d => d.ToErpWarehouseId == criteria.ToErpWarehouseId);
+                if (criteria.SourceErpWarehouseId.HasValue) dq.Where(d => d.SourceErpWarehouseId == criteria.SourceErpWarehouseId);
+                if (collectBegin.HasValue) dq.Where(d => d.CollectDate >= collectBegin);
+                if (collectEnd.HasValue) dq.Where(d => d.CollectDate <= collectEnd);
+                var asnIds = dq.ToList().Select(d => d.AsnId).Distinct().ToList();
+                q.Where(p => asnIds.Contains(p.Id));
+            }
+            q.OrderBy(criteria.OrderInfoList);
+            return q;
+        }
+
+        /// <summary>
+        /// 按查询条件查询送货单，分页并加载视图属性
+        /// </summary>
+        private EntityList<T> GetAsnsByCriteria<T>(AsnCriteria criteria) where T : BaseAsn
+        {
+            return QueryAsnByCriteria<T>(criteria).ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 送货单（ASN）查询
+        /// </summary>
+        public virtual EntityList<Asn> GetAsnsByCriteria(AsnCriteria criteria) => GetAsnsByCriteria<Asn>(criteria);
+
+        /// <summary>
+        /// 成本中心入库查询
+        /// </summary>
+        public virtual EntityList<CostCenterAsn> GetCostCenterAsn(CostCenterAsnCriteria criteria) => GetAsnsByCriteria<CostCenterAsn>(criteria);
+
+        /// <summary>
+        /// 客供入库查询
+        /// </summary>
+        public virtual EntityList<CustAsn> GetCustAsn(CustAsnCriteria criteria) => GetAsnsByCriteria<CustAsn>(criteria);
+
+        /// <summary>
+        /// VMI入库查询
+        /// </summary>
+        public virtual EntityList<VmiAsn> GetVmiAsn(VmiAsnCriteria criteria) => GetAsnsByCriteria<VmiAsn>(criteria);
+
+        /// <summary>
+        /// 成品入库查询
+        /// </summary>
+        public virtual EntityList<FinAsn> GetFinAsn(FinAsnCriteria criteria) => GetAsnsByCriteria<FinAsn>(criteria);
+
+        /// <summary>
+        /// 半成品入库查询
+        /// </summary>
+        public virtual EntityList<PartAsn> GetPartAsn(PartAsnCriteria criteria) => GetAsnsByCriteria<PartAsn>(criteria);
+
+        /// <summary>
+        /// 采购入库查询
+        /// </summary>
+        public virtual EntityList<PurAsn> GetPurAsn(PurAsnCriteria criteria) => GetAsnsByCriteria<PurAsn>(criteria);
+
+        /// <summary>
+        /// 退料入库查询
+        /// </summary>
+        public virtual EntityList<RetAsn> GetRetAsn(RetAsnCriteria criteria) => GetAsnsByCriteria<RetAsn>(criteria);
+
+        /// <summary>
+        /// 调拨入库查询
+        /// </summary>
+        public virtual EntityList<AllocateAsn> GetAllocateAsn(AllocateAsnCriteria criteria) => GetAsnsByCriteria<AllocateAsn>(criteria);
+
+        /// <summary>
+        /// 其它入库查询
+        /// </summary>
+        public virtual EntityList<OtherAsn> GetOtherAsn(OtherAsnCriteria criteria) => GetAsnsByCriteria<OtherAsn>(criteria);
+
+        /// <summary>
+        /// 委外退料入库查询
+        /// </summary>
+        public virtual EntityList<OutRetAsn> GetOutRetAsn(OutRetAsnCriteria criteria) => GetAsnsByCriteria<OutRetAsn>(criteria);
+
+        /// <summary>
+        /// 销售退货入库查询
+        /// </summary>
+        public virtual EntityList<SaleRetAsn> GetSaleRetAsn(SaleRetAsnCriteria criteria) => GetAsnsByCriteria<SaleRetAsn>(criteria);
+
+        /// <summary>
+        /// 虚拟仓送货单查询
+        /// </summary>
+        public virtual EntityList<VirtualWhAsn> GetVirtualWhAsns(VirtualWhAsnCriteria criteria)
+        {
+            var query = Query<VirtualWhAsn>();
+            GetVirtualWhAsnPre(query, criteria);
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 虚拟仓送货单查询（w）
         /// </summary>
         /// <param name="query"></param>

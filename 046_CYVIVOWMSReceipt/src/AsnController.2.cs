@@ -7,20 +7,13 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using System.Data;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EventMessages.WMS.MasterDatas;
-using CYVIVO.EventMessages.QualityControl;
 using CYVIVO.Common;
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
-using CYVIVO.EventMessages.WMS.Trace;
 using CYVIVO.Packages;
-using CYVIVO.EventMessages.Instance;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.WMS.Receipt;
 using CYVIVO.EventMessages.MES;
-using CYVIVO.EventMessages.MasterDatas;
-using CYVIVO.EventMessages.WarehouseManage;
-using CYVIVO.EventMessages.ERPInterface;
 using CYVIVO.EventMessages.Shipment;
 
 namespace CYVIVO.WMS.Receipt

@@ -9,13 +9,11 @@ namespace CYVIVO.WMS.Receipt
     using CYVIVO.Domain;
     using CYVIVO.Domain.Validation;
     using CYVIVO.Items;
-    using CYVIVO.Resources.Culture;
     using CYVIVO.Services;
     using CYVIVO.Utils;
     using CYVIVO.WMS.Common;
     using CYVIVO.EventMessages.Receipt;
     using System.Collections.Generic;
-    using CYVIVO.EventMessages.MES.ProductStorage;
     using CYVIVO.WMS.Labels;
     using CYVIVO.Inventory.Transactions;
     using CYVIVO.Inventory.Commom;
@@ -23,7 +21,6 @@ namespace CYVIVO.WMS.Receipt
     using System.Transactions;
     using System.Data;
     using CYVIVO.WMS.Receipt.Receipt.Service;
-    using CYVIVO.WMS.Receipt.Assist;
     using CYVIVO.Core.Enums;
 
     public partial class AsnController : DomainController

@@ -25,6 +25,36 @@ namespace CYVIVO.WMS.Receipt
         #region ASN
 
         /// <summary>
+        /// 按查询条件查询ASN
+        /// </summary>
+        public virtual EntityList<Asn> GetAsns(AsnCriteria criteria)
+        {
+            return AppRuntime.Service.Resolve<AsnController>().GetAsnsByCriteria(criteria);
+        }
+
+        /// <summary>
+        /// 根据送货单行id查询送货单
+        /// </summary>
+        public virtual EntityList<Asn> GetAsnListByDetailId(List<double> asnDetailIdList, EagerLoadOptions elo = null)
+        {
+            if (asnDetailIdList == null || asnDetailIdList.Count == 0) return new EntityList<Asn>();
+            var asnIds = asnDetailIdList.SplitContains(ids => Query<AsnDetail>().Where(p => ids.Contains(p.Id)).ToList())
+                .Select(p => p.AsnId).Distinct().ToList();
+            return asnIds.SplitContains(ids => Query().Where(p => ids.Contains(p.Id)).ToList(null, elo));
+        }
+
+        /// <summary>
+        /// 分页查询送货单，关键字匹配送货单号
+        /// </summary>
+        public virtual EntityList<Asn> GetAsnListData(PagingInfo pagingInfo, string keyword)
+        {
+            var query = Query();
+            if (keyword.IsNotEmpty()) query.Where(p => p.No.Contains(keyword));
+            query.OrderByDescending(p => p.CreateDate);
+            return query.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 根据Id查询ASN
         /// </summary>
         /// <param name="id"></param>
@@ -157,7 +187,7 @@ namespace CYVIVO.WMS.Receipt
             // setting count as the same notice, so the new lines can be merged into one of them.
             query.Where(p => p.WarehouseId == poCreateAsnData.WarehouseId)
                     .Where(p => p.IsEnableDelivery == poCreateAsnData.IsEnableDelivery)
-                    .Where(p => p.AsnState == CYVIVO.Core.Enums.AsnState.Save)
+                    .Where(p => p.AsnState == AsnState.Save)
                     .Where(p => p.SupplierId == poCreateAsnData.SupplierId)
                     .Where(p => p.OrderType == CYVIVO.Core.Enums.OrderType.PurchaseArrival);
             if (keyWord.IsNotEmpty())

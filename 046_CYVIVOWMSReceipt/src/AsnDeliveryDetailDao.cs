@@ -158,6 +158,58 @@ namespace CYVIVO.WMS.Receipt
         }
 
         /// <summary>
+        /// 通过逗号分隔的Id串获取送货单明细
+        /// </summary>
+        public virtual EntityList<AsnDeliveryDetail> GetAsnDeliveryDetails(string deliveryIds)
+        {
+            return GetAsnDeliveryDetails(ParseIds(deliveryIds), null);
+        }
+
+        /// <summary>
+        /// 通过逗号分隔的Id串获取送货单明细的物料Id
+        /// </summary>
+        public virtual List<double> GetAsnDeliveryItemIds(string deliveryIds)
+        {
+            return GetAsnDeliveryDetails(ParseIds(deliveryIds), null).Select(p => p.ItemId).Distinct().ToList();
+        }
+
+        private static List<double> ParseIds(string ids)
+        {
+            if (string.IsNullOrWhiteSpace(ids)) return new List<double>();
+            return ids.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(x => double.Parse(x.Trim(), System.Globalization.CultureInfo.InvariantCulture)).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// 获取仓库下指定送货单号的送货单明细
+        /// </summary>
+        public virtual EntityList<AsnDeliveryDetail> GetAsnDeliveryDetailList(double warehouseId, string asnNo)
+        {
+            var query = Query();
+            query.Join<Asn>((a, b) => a.AsnId == b.Id && b.No == asnNo && b.WarehouseId == warehouseId);
+            return query.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 获取与收货明细同一送货单、同一物料及扩展属性的送货单明细
+        /// </summary>
+        public virtual EntityList<AsnDeliveryDetail> GetAsnDeliveryDetailListByAsnDtlId(double asnDtlId, string itemExtPropName)
+        {
+            var query = Query();
+            query.Join<AsnDetail>((a, b) => b.Id == asnDtlId && a.AsnId == b.AsnId && a.ItemId == b.ItemId);
+            if (itemExtPropName.IsNotEmpty()) query.Where(p => p.ItemExtPropName == itemExtPropName);
+            return query.ToList();
+        }
+
+        /// <summary>
+        /// 通过送货单明细号获取送货单明细（加载视图属性）
+        /// </summary>
+        public virtual AsnDeliveryDetail GetAsnDeliveryDetailByLineNo(double asnId, string lineNo)
+        {
+            return Query().Where(p => p.AsnId == asnId && p.LineNo == lineNo).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 通过送货单明细号获取送货单明细
         /// </summary>
         public virtual AsnDeliveryDetail GetDeliveryDetailByLineNo(double asnId, string LineNo)
@@ -172,7 +224,7 @@ namespace CYVIVO.WMS.Receipt
         /// </summary>
         /// <param name="asnIds"></param>
         /// <returns></returns>
-        public virtual EntityList<AsnDeliveryDetail> GetAsnDeliveryDetailByAsnIds(List<double> asnIds, EagerLoadOptions elo)
+        public virtual EntityList<AsnDeliveryDetail> GetAsnDeliveryDetailByAsnIds(List<double> asnIds, EagerLoadOptions elo = null)
         {
             // The whole asnIds list goes into one Contains with no batching, unlike the id lookups
             // above.

@@ -31,7 +31,7 @@ namespace CYVIVO.WMS.Receipt
                     };
                 }
 
-                AppRuntime.Service.Resolve<AsnService>().UpdatePurchaseOrderState(new System.Collections.Generic.List<double> { entity.PurchaseOrderDetailId.Value }, cancelDetailIds, excludeAsnDetailId: entity.Id);
+                AppRuntime.Service.Resolve<AsnService>().UpdatePurchaseOrderState(new System.Collections.Generic.List<double> { entity.PurchaseOrderDetailId.Value }, cancelDetailIds, asnDtlId: entity.Id);
             }
 
             // Runs for every action, including delete, and assumes the line always has a parent

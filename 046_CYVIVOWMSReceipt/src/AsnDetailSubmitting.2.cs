@@ -85,7 +85,7 @@ namespace CYVIVO.WMS.Receipt
                     //更新采购订单状态
                     AppRuntime.Service.Resolve<AsnService>().UpdatePurchaseOrderState(new System.Collections.Generic.List<double> { entity.PurchaseOrderDetailId.Value },
                                                                       new System.Collections.Generic.List<double> { entity.Id },
-                                                                      receiveQtyOperate: 1);
+                                                                      type: 1);
                 }
             }
 

@@ -11,7 +11,6 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Core.Common;
 using CYVIVO.Common;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.CSM.Asns;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.WMS.Interfaces;

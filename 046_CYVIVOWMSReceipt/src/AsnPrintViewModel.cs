@@ -2,6 +2,7 @@ using System;
 using System.Linq.Expressions;
 
 using CYVIVO.Domain;
+using CYVIVO.WMS.Common.ViewModels;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -4,23 +4,17 @@ using System.Linq;
 using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EventMessages.Rbac;
 using CYVIVO.EventMessages.Shipment;
 using CYVIVO.Packages;
 using CYVIVO.PO.PurchaseOrders;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.MES.Items;
 using CYVIVO.WMS.Receipt.ViewModels;
-using CYVIVO.WMS.Receipt.ViewModels.Converter;
-using CYVIVO.WMS.Receipt.ViewModels.RowFilter;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.MES;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS;
-using CYVIVO.PrintingPublishing;
-using CYVIVO.EventMessages.PrintingPublishing;
 using CYVIVO.Core.Common.Service;
 
 namespace CYVIVO.WMS.Receipt

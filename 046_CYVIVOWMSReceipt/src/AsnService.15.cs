@@ -18,20 +18,6 @@ using CYVIVO.Rbac;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.EventMessages.Shipment;
 using CYVIVO.PO;
-using CYVIVO.GlobalRules;
-using CYVIVO.MES.TaskInterface;
-using CYVIVO.LES.Supply;
-using CYVIVO.LES.Supply.Interface;
-using CYVIVO.EventMessages.Asn;
-using CYVIVO.WMS.InventoryCount;
-using CYVIVO.Common.Comman;
-using CYVIVO.MES.Routes.BusinessController;
-using CYVIVO.WMS.InventoryCount.Interface;
-using CYVIVO.WMS.Shipment.Interface;
-using CYVIVO.LES.Purchase.Core;
-using CYVIVO.WMS.Dock;
-using CYVIVO.WMS.Dock.Interface;
-using CYVIVO.LES.Purchase.Core.Interface;
 
 namespace CYVIVO.WMS.Receipt
 {

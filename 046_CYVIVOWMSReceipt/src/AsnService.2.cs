@@ -6,6 +6,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.TaskManagement;
 using CYVIVO.PO.PurchaseOrders;
+using State = CYVIVO.PO.PurchaseOrders.State;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Receipt.Configs;
 using CYVIVO.WMS.Inspections;

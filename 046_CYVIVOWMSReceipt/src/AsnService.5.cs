@@ -13,6 +13,7 @@ using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.PO.PurchaseOrders;
+using State = CYVIVO.PO.PurchaseOrders.State;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;

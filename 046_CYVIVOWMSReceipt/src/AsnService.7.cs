@@ -8,7 +8,6 @@ using CYVIVO.Domain.Query;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Data.Model;
 using CYVIVO.Services;
 using CYVIVO.Inventory.Task;
 using CYVIVO.MES.OutSourceItemBills;

@@ -56,7 +56,7 @@ namespace CYVIVO.WMS.Receipt
         /// <param name="id">主键</param>
         /// <param name="elo">热切加载指定项</param>
         /// <returns>送货单入库通知</returns>
-        public virtual Asn GetAsn(double id, EagerLoadOptions elo)
+        public virtual Asn GetAsn(double id, EagerLoadOptions elo = null)
         {
             return _asnDao.GetAsn(id, elo);
         }
@@ -65,7 +65,7 @@ namespace CYVIVO.WMS.Receipt
         /// <param name="no">单据号</param>
         /// <param name="elo">热切加载指定项</param>
         /// <returns>送货单入库通知</returns>
-        public virtual Asn GetAsn(string no, EagerLoadOptions elo)
+        public virtual Asn GetAsn(string no, EagerLoadOptions elo = null)
         {
             return _asnDao.GetAsn(no,elo);
         }
@@ -88,6 +88,12 @@ namespace CYVIVO.WMS.Receipt
         public virtual Asn GetWhAsn(double warehouseId, string no, EagerLoadOptions elo)
         {
             return _asnDao.GetWhAsn(warehouseId, no, elo);
+        }
+
+        /// <summary> 通过单据号查询送货单入库通知，不加载关联项。</summary>
+        public virtual Asn GetWhAsn(double warehouseId, string no)
+        {
+            return _asnDao.GetWhAsn(warehouseId, no, null);
         }
 
         public virtual Asn GetReturnMaterialAsnData(double warehouseId, string asnNo, EagerLoadOptions elo)

@@ -7,23 +7,10 @@ using CYVIVO.Core.Common.Service;
 using CYVIVO.Domain;
 using CYVIVO.Packages.Packages;
 using CYVIVO.WMS.Common;
-using CYVIVO.MES.Message;
 using CYVIVO.Resources;
-using CYVIVO.Inventory.Inventorys;
 using CYVIVO.Common;
-using CYVIVO.SystemTask.SystemService;
-using CYVIVO.Resources.Codes;
-using CYVIVO.Quarantine.Qms;
 using CYVIVO.PO.PurchaseOrders;
-using CYVIVO.EventMessage.Message;
-using CYVIVO.ShipPlan.ShipPlans;
-using CYVIVO.Common.Tasks;
-using CYVIVO.WMS.Location.Locations;
-using CYVIVO.Shipment.Shipments;
-using CYVIVO.Shipment.ShipmentWaves;
 using CYVIVO.CSM;
-using CYVIVO.Quarantine;
-using CYVIVO.Packages.ItemPackageRules;
 using System.Data;
 
 namespace CYVIVO.WMS.Receipt
@@ -356,6 +343,49 @@ namespace CYVIVO.WMS.Receipt
         }
 
 
+
+        /// <summary>
+        /// 按送货明细选择条件查询可建送货单的采购订单明细（指定明细Id时只取这些明细）
+        /// </summary>
+        public virtual EntityList<PurchaseOrderDetail> GetPurchaseOrderDetails(AsnDeliverySelectViewModelCriteria criteria)
+        {
+            var q = DB.Query<PurchaseOrderDetail>();
+            var dtlIds = SplitValues(criteria.PoDetailIds).Select(x => double.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToList();
+            if (dtlIds.Count > 0)
+            {
+                q.Where(p => dtlIds.Contains(p.Id));
+            }
+            else
+            {
+                // 未建单数>0，且订单未保存、未关闭、未取消
+                q.Where(p => p.UnDeliveredQty > 0);
+                q.Where(p => p.PurchaseOrder.State != CYVIVO.PO.PurchaseOrders.State.Saved
+                    && p.PurchaseOrder.State != CYVIVO.PO.PurchaseOrders.State.Close
+                    && p.PurchaseOrder.State != CYVIVO.PO.PurchaseOrders.State.Cancel);
+            }
+            if (criteria.ItemId > 0) q.Where(p => p.ItemId == criteria.ItemId);
+            if (criteria.ItemCode.IsNotEmpty()) q.Where(p => p.Item.Code.Contains(criteria.ItemCode));
+            if (criteria.ItemName.IsNotEmpty()) q.Where(p => p.Item.Name.Contains(criteria.ItemName));
+            if (criteria.ItemExtPropName.IsNotEmpty()) q.Where(p => p.ItemExtPropName == criteria.ItemExtPropName);
+            if (criteria.PoNo.IsNotEmpty()) q.Where(p => p.PurchaseOrder.No.Contains(criteria.PoNo));
+            var poNos = SplitValues(criteria.PoNos);
+            if (poNos.Count > 0) q.Where(p => poNos.Contains(p.PurchaseOrder.No));
+            if (criteria.SupplierId > 0) q.Where(p => p.PurchaseOrder.SupplierId == criteria.SupplierId);
+            if (criteria.WarehouseId > 0) q.Where(p => p.PurchaseOrder.ReceivingWarehouseId == criteria.WarehouseId);
+            if (criteria.DeliveryDateCriteria != null)
+            {
+                if (criteria.DeliveryDateCriteria.BeginValue.HasValue) q.Where(p => p.DeliveryDate >= criteria.DeliveryDateCriteria.BeginValue.Value);
+                if (criteria.DeliveryDateCriteria.EndValue.HasValue) q.Where(p => p.DeliveryDate <= criteria.DeliveryDateCriteria.EndValue.Value);
+            }
+            q.OrderBy(criteria.OrderInfoList);
+            return q.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        private static List<string> SplitValues(string values)
+        {
+            if (string.IsNullOrWhiteSpace(values)) return new List<string>();
+            return values.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).Where(x => x.Length > 0).Distinct().ToList();
+        }
 
         /// <summary>
         /// 查询采购订单详情

@@ -142,7 +142,7 @@ namespace CYVIVO.WMS.Receipt
                 EntityList<ShippingOrderSn> shippingOrderSns = new EntityList<ShippingOrderSn>();
 
                 EntityList<Lot> lots = new EntityList<Lot>();
-                IList<double> itemIds = deliveryDetals.Select(p => p.ItemId).Distinct().ToList();
+                List<double> itemIds = deliveryDetals.Select(p => p.ItemId).Distinct().ToList();
                 //物料对应的默认包装规则
                 var itemPackageRules = AppRuntime.Service.Resolve<PackageController>().GetDefaultItemPackageRuleByItemId(itemIds);
 

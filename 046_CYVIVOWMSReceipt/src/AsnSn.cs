@@ -455,6 +455,22 @@ namespace CYVIVO.WMS.Receipt
             get { return this.GetProperty(GroudingStorageLocationCodeProperty); }
         }
         #endregion
+
+        [CYVIVO.ObjectModel.LabelAttribute("是否已上架")]
+        public static readonly CYVIVO.Domain.Property<bool> IsGroundingSnProperty = P<AsnSn>.Register<bool>(e => e.IsGroundingSn);
+        public bool IsGroundingSn
+        {
+            get { return this.GetProperty(IsGroundingSnProperty); }
+            set { this.SetProperty(IsGroundingSnProperty, value); }
+        }
+
+        [CYVIVO.ObjectModel.LabelAttribute("是否出库确认")]
+        public static readonly CYVIVO.Domain.Property<bool?> IsOutboundComfirmProperty = P<AsnSn>.Register<bool?>(e => e.IsOutboundComfirm);
+        public bool? IsOutboundComfirm
+        {
+            get { return this.GetProperty(IsOutboundComfirmProperty); }
+            set { this.SetProperty(IsOutboundComfirmProperty, value); }
+        }
     }
 
 

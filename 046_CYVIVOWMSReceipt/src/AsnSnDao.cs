@@ -105,7 +105,7 @@ namespace CYVIVO.WMS.Receipt
             // Only serial numbers whose delivery note is neither cancelled nor in the Grounding
             // state are returned, so finished receipts cannot be reprinted and quantities stay
             // consistent.
-            return Query()
+            return (List<string>)Query()
                 .Join<Asn>((a, b) => a.AsnId == b.Id)
                 .Where<Asn>((a, b) => b.AsnState != AsnState.Cancel && b.AsnState != AsnState.Grounding)
                 .Select(p => p.SN)

@@ -23,5 +23,6 @@ namespace CYVIVO.WMS.Receipt
         /// </summary>
         [Label("不合格")]
         Fail,
+        Nonconforming = Fail,
     }
 }

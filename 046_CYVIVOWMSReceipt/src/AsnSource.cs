@@ -53,6 +53,12 @@ namespace CYVIVO.WMS.Receipt
         /// </summary>
         [Label("发运订单")]
         Shipment,
+        [Label("导入创建")]
+        导入创建,
+        [Label("Web端自建")]
+        ManualWeb,
+        [Label("无")]
+        None,
         Pc = Internal, Mes = MesWay
     }
 
@@ -86,9 +92,9 @@ namespace CYVIVO.WMS.Receipt
         PartGrounding,
         [Label("ASN完成")]
         Grounding,
-        New = Save, Create = Save, Created = Save, Init = Save, INIT = Save, Edit = Save, NotCommit = Save, Open = Save, Opened = Save, Normal = Save,
-        Check = Audit, WaitingForReceive = Audit, ToBeCollect = Audit, PendingReceipt = Audit, Pending = Audit,
-        Collected = Collect, PartQi = PartQuaInspection, Finish = Grounding
+        New = Save, Create = Save, Created = Save, Init = Save, INIT = Save, Edit = Save, NotCommit = Save, Open = Save, Opened = Save, Normal = Save, Temp = Save,
+        Check = Audit, WaitingForReceive = Audit, ToBeCollect = Audit, PendingReceipt = Audit, Pending = Audit, Auditing = Audit,
+        Collected = Collect, PartQi = PartQuaInspection, Finish = Grounding, 收货中 = Collect, 质检中 = Inspection, 补货中 = QuaInspection, Checked = Collect, QcCheckOK = QuaInspection, Putway = Grounding, AllocateOK = PartGrounding, Closed = Grounding
     }
 
     /// <summary>

@@ -11,7 +11,6 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.Inventory.Lots;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Transactions;
@@ -25,8 +24,6 @@ using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Receipt.Configs;
 using CYVIVO.WMS.Receipt.Interfaces;
 using CYVIVO.WMS.Receipt.Interfaces.Datas;
-using CYVIVO.WMS.Sys.Dual;
-using CYVIVO.WMS.Task;
 using CYVIVO.Common.Configs;
 
 namespace CYVIVO.WMS.Receipt

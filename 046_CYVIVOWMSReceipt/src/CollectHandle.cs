@@ -4,7 +4,6 @@ namespace CYVIVO.WMS.Receipt
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using CYVIVO.Collections.Generic;
     using CYVIVO.Common;
     using CYVIVO.PO.PurchaseOrders;
     using CYVIVO.Core;

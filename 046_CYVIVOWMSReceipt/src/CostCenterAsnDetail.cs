@@ -68,6 +68,23 @@ namespace CYVIVO.WMS.Receipt
             set { this.SetRefEntity(AsnProperty, value); }
         }
 
+        /// <summary>
+        /// 成本中心
+        /// </summary>
+        [Label("成本中心")]
+        public static readonly IRefIdProperty CostCenterIdProperty = P<CostCenterAsnDetail>.RegisterRefId<double>(e => e.CostCenterId, ReferenceType.Normal);
+        public double? CostCenterId
+        {
+            get { return (double?)GetRefNullableId(CostCenterIdProperty); }
+            set { SetRefNullableId(CostCenterIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.ZENNOTIA.BaseData.CostCenters.CostCenter> CostCenterProperty = P<CostCenterAsnDetail>.RegisterRef(e => e.CostCenter, CostCenterIdProperty);
+        public CYVIVO.ZENNOTIA.BaseData.CostCenters.CostCenter CostCenter
+        {
+            get { return GetRefEntity(CostCenterProperty); }
+            set { SetRefEntity(CostCenterProperty, value); }
+        }
+
         #region 基础属性
 
         /// <summary>收货库位名称

@@ -32,7 +32,7 @@ namespace CYVIVO.WMS.Receipt
             this.CollectDate = new DateRange { DateTimePart = DateTimePart.Date, DateRangeType = DateRangeType.CurrentWeek };
             // Fixes the order type so a default search returns only customer-supplied receipts
             // from the shared table.
-            this.OrderType = OrderType.CustomerLoanAsn;
+            this.OrderType = CYVIVO.Core.Enums.OrderType.CustomerLoanAsn;
         }
         #endregion
         #region 方法

@@ -40,5 +40,11 @@ namespace CYVIVO.WMS.Receipt
         /// </summary>
         [Label("已送达")]
         Delivered = 60,
+
+        [Label("理货完成")]
+        理货完成 = 70,
+
+        [Label("备货完成")]
+        ReadyGoods = 80,
     }
 }

@@ -33,7 +33,7 @@ namespace CYVIVO.WMS.Receipt
             CollectDate = new DateRange { DateTimePart = DateTimePart.Day, DateRangeType = DateRangeType.Month };
             // Order type defaults to Production; callers searching other order types must reset
             // it.
-            OrderType = OrderType.Production;
+            OrderType = CYVIVO.Core.Enums.OrderType.Production;
         }
 
         #region 属性

@@ -47,7 +47,7 @@ namespace CYVIVO.WMS.Receipt
             this.CollectDate.DateRangeType = DateRangeType.Today;
             // Fixing OrderType to OutRet keeps results to this receipt type even though the base
             // criteria are shared.
-            this.OrderType = OrderType.OutRet;
+            this.OrderType = CYVIVO.Core.Enums.OrderType.OutRet;
         }
 
         public string EnterpriseCode

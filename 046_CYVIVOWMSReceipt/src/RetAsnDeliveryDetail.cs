@@ -52,12 +52,12 @@ namespace CYVIVO.WMS.Receipt
         /// 送货通知单状态
         /// </summary>
         [ObjectModel.Label("状态")]
-        public static readonly Property<Enums.AsnState> AsnStateProperty =
+        public static readonly Property<AsnState> AsnStateProperty =
             P<RetAsnDeliveryDetail>.RegisterView(e => e.AsnState, p => p.Asn.AsnState);
         /// <summary>
         /// 送货通知单状态
         /// </summary>
-        public Enums.AsnState AsnState
+        public AsnState AsnState
         {
             // This read-only value is taken from the parent order's AsnState. Change the state on
             // the order, not here.
@@ -68,12 +68,12 @@ namespace CYVIVO.WMS.Receipt
         /// 送货通知单备货状态
         /// </summary>
         [ObjectModel.Label("备货进度")]
-        public static readonly Property<Enums.GoodsPrepareState?> AsnPrepareStateProperty =
+        public static readonly Property<GoodsPrepareState?> AsnPrepareStateProperty =
             P<RetAsnDeliveryDetail>.RegisterView(e => e.AsnPrepareState, p => p.Asn.PrepareState);
         /// <summary>
         /// 送货通知单备货状态
         /// </summary>
-        public Enums.GoodsPrepareState? AsnPrepareState
+        public GoodsPrepareState? AsnPrepareState
         {
             get { return this.GetProperty(AsnPrepareStateProperty); }
         }

@@ -26,7 +26,7 @@ namespace CYVIVO.WMS.Receipt
         {
             this.ReleaseDate = new DateRange() { DateTimePart = DateTimePart.Time, DateRangeType = DateRangeType.Custom };
             this.CollectDate = new DateRange() { DateTimePart = DateTimePart.Time, DateRangeType = DateRangeType.Custom };
-            this.OrderType = OrderType.ReturnAsn;
+            this.OrderType = CYVIVO.Core.Enums.OrderType.ReturnAsn;
         }
 
         /// <summary>

@@ -1,8 +1,5 @@
-using CYVIVO.Common.DataDictionaries;
-using CYVIVO.Common.Partners;
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;
-using CYVIVO.MES.MO;
 using CYVIVO.Packages;
 using CYVIVO.Resources;
 using CYVIVO.CSM;

@@ -45,6 +45,21 @@ namespace CYVIVO.WMS.Shipment
             set { this.SetRefEntity(ShippingOrderProperty, value); }
         }
 
+        [Label("成本中心")]
+        public static readonly IRefIdProperty CostCenterIdProperty = P<CostCenterSODetail>.RegisterRefId(e => e.CostCenterId, ReferenceType.Normal);
+        public double? CostCenterId
+        {
+            get { return (double?)this.GetRefNullableId(CostCenterIdProperty); }
+            set { this.SetRefNullableId(CostCenterIdProperty, value); }
+        }
+
+        public static readonly RefEntityProperty<CYVIVO.Resources.CostCenters.CostCenter> CostCenterProperty = P<CostCenterSODetail>.RegisterRef(e => e.CostCenter, CostCenterIdProperty);
+        public CYVIVO.Resources.CostCenters.CostCenter CostCenter
+        {
+            get { return this.GetRefEntity(CostCenterProperty); }
+            set { this.SetRefEntity(CostCenterProperty, value); }
+        }
+
         /// <summary>
         /// Read-only view of the header flag; it cannot be set per line.
         /// </summary>

@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
 using CYVIVO;
-using CYVIVO.Common.Module;
 using CYVIVO.Logging;
 using CYVIVO.ObjectModel;
 using CYVIVO.Domain;
+using CYVIVO.EventMessages.CallMaterials;
 using CYVIVO.Domain.Query;
 using CYVIVO.Modules;
 using CYVIVO.EventMessages.Shipment;

@@ -240,6 +240,15 @@ namespace CYVIVO.WMS.Shipment
             set { SetProperty(HasDetailProperty, value); }
         }
         #endregion
+
+        #region 打印字段
+        // 单据打印的字段，取值与打印转换一致
+        public string SourceWarehouseName => this.SourceWarehouse?.Name;
+        public string StayWarehouseName => this.StayWarehouse?.Name;
+        public string R_TableName => RepositoryFactory.Find<ReplenishPlan>().EntityMeta.TableMeta.TableName;
+        public string R_CreateBy => this.CreateBy.ToString();
+        public string R_UpdateBy => this.UpdateBy.ToString();
+        #endregion
     }
 
     /// <summary>

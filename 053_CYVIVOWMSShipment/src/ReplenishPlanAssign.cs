@@ -645,5 +645,22 @@ namespace CYVIVO.WMS.Shipment {
 			set { SetProperty(AssignQtyExtProperty, value); }
 		}
 		#endregion
+
+		#region 打印字段
+		// 单据打印的字段，取值与打印转换一致
+		public string ItemSpec => this.Item?.SpecificationModel;
+		public string UnitName => this.Item?.Unit?.Name;
+		public string SourceLocationName => this.SourceStorageLocation?.Name;
+		public string SourceLotCode => this.Lot?.Code;
+		public string SourceOnhandState => this.LotLpnOnhand?.State.ToString();
+		public string ActualLocationName => this.ActualStorageLocation?.Name;
+		public string ActualLotCode => this.ActualLot?.Code;
+		public string ActualOnhandState => this.ActualLotLpnOnhand?.State.ToString();
+		public string TargetToLocationName => this.TargetLocation?.Name;
+		public string TargetContainerCode => this.Container?.Code;
+		public string RunerCode => this.Operator?.Code;
+		public string ExecutorCode => this.Executor?.Code;
+		public string CloseorCode => this.Closeor?.Code;
+		#endregion
 	}
 }

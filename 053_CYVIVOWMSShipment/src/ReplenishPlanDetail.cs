@@ -503,5 +503,15 @@ namespace CYVIVO.WMS.Shipment
             get { return GetProperty(ItemExtPropNameProperty); }
             set { SetProperty(ItemExtPropNameProperty, value); }
         }
+
+        #region 打印字段
+        // 单据打印的字段，取值与打印转换一致
+        public string LocationName => this.StorageLocation?.Name;
+        public string AssignRuleName => this.AssignRule?.Name;
+        public string TurnOverRuleName => this.TurnOverRule?.Name;
+        public string AppointAreaName => this.AppointStorageArea?.Name;
+        public string AppointLocationName => this.AppointLocation?.Name;
+        public string AppointLotCode => this.AppointLot?.Code;
+        #endregion
     }
 }

@@ -18,6 +18,30 @@ namespace CYVIVO.WMS.Shipment
             return soDtlIds.SplitContains<ShippingOqcInspection, double>(tmpIds => Query().Where(p => tmpIds.Contains(p.ShippingOrderDetailId)).ToList(null, elo));
         }
 
+        /// <summary>
+        /// 按查询条件获取出货检验单
+        /// </summary>
+        public virtual EntityList<ShippingOqcInspection> GetShippingOqcInspection(ShippingOqcInspectionCriteria criteria)
+        {
+            var query = Query();
+            if (!string.IsNullOrEmpty(criteria.ShippingOrderNo)) query.Where(p => p.ShippingOrder.No.Contains(criteria.ShippingOrderNo));
+            if (!string.IsNullOrEmpty(criteria.OrderNo)) query.Where(p => p.ShippingOrderDetail.OrderNo.Contains(criteria.OrderNo));
+            if (criteria.CustomerId.HasValue) query.Where(p => p.ShippingOrder.CustomerId == criteria.CustomerId.Value);
+            if (!string.IsNullOrEmpty(criteria.ItemCode)) query.Where(p => p.Item.Code.Contains(criteria.ItemCode));
+            if (!string.IsNullOrEmpty(criteria.InspectionNo)) query.Where(p => p.No.Contains(criteria.InspectionNo));
+            if (criteria.QuaInspectionState.HasValue) query.Where(p => p.QuaInspectionState == criteria.QuaInspectionState.Value);
+            if (criteria.InspectDateTime != null && criteria.InspectDateTime.BeginValue.HasValue) query.Where(p => p.InspectDateTime >= criteria.InspectDateTime.BeginValue.Value);
+            if (criteria.InspectDateTime != null && criteria.InspectDateTime.EndValue.HasValue) query.Where(p => p.InspectDateTime <= criteria.InspectDateTime.EndValue.Value);
+            // 质检时间在出货明细上
+            if (criteria.QuaInspectDateTime != null && criteria.QuaInspectDateTime.BeginValue.HasValue) query.Where(p => p.ShippingOrderDetail.QuaInspectDateTime >= criteria.QuaInspectDateTime.BeginValue.Value);
+            if (criteria.QuaInspectDateTime != null && criteria.QuaInspectDateTime.EndValue.HasValue) query.Where(p => p.ShippingOrderDetail.QuaInspectDateTime <= criteria.QuaInspectDateTime.EndValue.Value);
+            if (criteria.CreateById.HasValue) query.Where(p => p.CreateBy == criteria.CreateById.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue.HasValue) query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue.HasValue) query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
         public virtual EntityList<ShippingOqcInspection> GetShippingOqcInspections(List<double> oqcIds)
         {
             return oqcIds.SplitContains<ShippingOqcInspection, double>(ids => Query().Where(p => ids.Contains(p.Id)).ToList(null, new EagerLoadOptions().LoadWithViewProperty()));

@@ -177,7 +177,67 @@ namespace CYVIVO.WMS.Shipment
         {
             get { return GetProperty(OrderStateProperty); }
         }
+
+        [Label("明细拣货状态")]
+        public static readonly Property<ShippingOrderState> ShippingOrderDetailPickStateProperty = P<ShippingOrderAssign>.RegisterView(e => e.ShippingOrderDetailPickState, p => p.ShippingOrderDetail.OrderState);
+        public ShippingOrderState ShippingOrderDetailPickState
+        {
+            get { return GetProperty(ShippingOrderDetailPickStateProperty); }
+        }
         #endregion
 
+        #region 批次属性、来源库位
+        /// <summary>批次生产日期（取分配批次）</summary>
+        public DateTime? LotAtt01 => this.Lot?.LotAtt01;
+        /// <summary>批次失效日期（取分配批次）</summary>
+        public DateTime? LotAtt02 => this.Lot?.LotAtt02;
+        /// <summary>批次属性04（取分配批次）</summary>
+        public string LotAtt04 => this.Lot?.LotAtt04;
+        /// <summary>来源库位名称</summary>
+        public string SourceStorageLocationName => this.SourceStorageLocation?.Name;
+        #endregion
+
+        #region 打印字段
+        // 单据、标签打印的字段（R_ 前缀），取值与打印转换一致
+        private CYVIVO.WMS.Common.ItemCusotmerAlias GetCustomerAlias() => this.ShippingOrder != null && this.ShippingOrder.CustomerId.HasValue
+            ? AppRuntime.Service.Resolve<CYVIVO.WMS.Common.ItemExtController>().GetItemCusotmerAlias(this.ItemId, this.ShippingOrder.CustomerId.Value) : null;
+        public string R_ItemCode => this.Item?.Code;
+        public string R_ItemName => this.Item?.Name;
+        public string R_ItemSpecificationModel => this.Item?.SpecificationModel;
+        public string R_UnitCode => this.Item?.Unit?.Code;
+        public string R_UnitName => this.Item?.Unit?.Name;
+        public string R_SourceLocationName => this.SourceStorageLocation?.Name;
+        public string R_SourceLotCode => this.Lot?.Code;
+        public string R_PickingLocationName => this.PickingStorageLocation?.Name;
+        public string R_TargetLocationName => this.TargetStorageLocation?.Name;
+        public string R_AssignerCode => this.Assigner?.Code;
+        public string R_PickerCode => this.Picker?.Code;
+        public string R_ProductBatch => this.Lot?.LotAtt04;
+        public string R_PickingProductBatch => this.PickingLot?.LotAtt04;
+        public string R_LotAtt09 => this.Lot?.LotAtt09;
+        public string R_PickingLotAtt09 => this.PickingLot?.LotAtt09;
+        public string R_LineNo => this.ShippingOrderDetail?.LineNo;
+        public string R_ShippingDate => this.ShippingDate?.ToString("yyyy/MM/dd HH:mm:ss");
+        public string R_SourceWOs => this.Item == null ? string.Empty
+            : AppRuntime.Service.Resolve<CYVIVO.EventMessages.IReceipt>().GetResourceWorkOrderByItemId(this.Item.Id, this.Lot?.Code);
+        public string R_AliasCode => GetCustomerAlias()?.CodeAlias;
+        public string R_AliasName => GetCustomerAlias()?.NameAlias;
+        public string R_AliasSpecification => GetCustomerAlias()?.SpecificationAlias;
+        public string R_AliasUnit => GetCustomerAlias()?.UnitName;
+        public string R_CustomerCode => this.ShippingOrder?.Customer?.Code;
+        public string R_CustomerName => this.ShippingOrder?.Customer?.Name;
+        public string R_SupplierCode => this.ShippingOrder?.Supplier?.Code;
+        public string R_SupplierName => this.ShippingOrder?.Supplier?.Name;
+        public string R_EnterpriseCode => this.ShippingOrder?.Enterprise?.Code;
+        public string R_EnterpriseName => this.ShippingOrder?.Enterprise?.Name;
+        public string R_Contacts => this.ShippingOrder?.Contacts;
+        public string R_ContactsNumber => this.ShippingOrder?.ContactsNumber;
+        public string R_Connecter => this.ShippingOrder?.Connecter;
+        public string R_Address => this.ShippingOrder?.Address;
+        public string R_CollectCompany => this.ShippingOrder?.CollectCompany;
+        public string R_BillNo => this.ShippingOrder?.No;
+        public string R_ProductType => this.ShippingOrderDetail?.ProductType.ToLabel();
+        public string R_ShipperName => this.Shipper?.Name;
+        #endregion
     }
 }

@@ -1,6 +1,8 @@
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
+using CYVIVO.Resources.Employees;
+using CYVIVO.EventMessages.CallMaterials;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,16 +1,12 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Gold;
 using CYVIVO.Common;
 using CYVIVO.Data;
-using CYVIVO.Data.Db.SqlServer;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Logging;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.TransactionProcessing;
-using CYVIVO.Inventory.Adjustment;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Inspections;
@@ -28,11 +24,8 @@ using CYVIVO.Core;
 using CYVIVO.Resources;
 using System;
 using System.Collections.Concurrent;
-using CYVIVO.Warehouses.WarehouseLocations;
 using CYVIVO.WMS.Shipment.Trans;
 using CYVIVO.WMS.Shipment.Shipment;
-using CYVIVO.Common.Exceptions;
-using CYVIVO.Inventory.Serials;
 
 namespace CYVIVO.WMS.Shipment
 {

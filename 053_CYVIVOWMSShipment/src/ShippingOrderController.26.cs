@@ -255,7 +255,7 @@ namespace CYVIVO.WMS.Shipment
         /// </summary>
         /// <param name="data"></param>
         /// <returns></returns>
-        public virtual string CreateShippingOrderData(SOParameData data, Dictionary<string, Supplier> supplierDict, Dictionary<string, Customer> customerDict, Dictionary<string, Enterprise> enterpriseDict, double? toErpLocId)
+        public virtual string CreateShippingOrderData(SOParameData data, Dictionary<string, Supplier> supplierDict, Dictionary<string, Customer> customerDict, Dictionary<string, Enterprise> enterpriseDict, double? toErpLocId = null)
         {
             var so = new ShippingOrder();
             so.GenerateId();

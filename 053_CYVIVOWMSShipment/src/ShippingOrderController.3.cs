@@ -11,10 +11,8 @@ using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Strategy;
-using CYVIVO.WMS.Tasks;
 using CYVIVO.Items;
 using CYVIVO.Core.Common.Controllers;
-using CYVIVO.Core.Common.Services;
 using CYVIVO.Services;
 using CYVIVO.Data;
 

@@ -1,14 +1,12 @@
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.GenericHelper;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Warehouses;
-using CYVIVO.Data.GenericHelper;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.WMS.Common;
 using System;

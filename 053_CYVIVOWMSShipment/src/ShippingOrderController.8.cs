@@ -1,6 +1,7 @@
 using ICSharpCode.SharpZipLib.Zip;
 using CYVIVO.Rbac;
 using CYVIVO.Rbac.Query;
+using CYVIVO.RBAC.Query;
 using CYVIVO.DataSync;
 using CYVIVO.Inventory.Task;
 using CYVIVO.ShipPlan;

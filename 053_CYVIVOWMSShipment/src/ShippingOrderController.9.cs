@@ -11,8 +11,6 @@ using CYVIVO.Threading;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Log;
-using CYVIVO.Domain.Linq;
-using CYVIVO.Collections.Generic;
 using CYVIVO.Events;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory;

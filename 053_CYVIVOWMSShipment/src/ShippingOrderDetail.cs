@@ -287,5 +287,58 @@ namespace CYVIVO.WMS.Shipment
         /// 委外用料清单Id
         /// </summary>
         public double? OutSourceItemBillId => GetProperty(OutSourceItemBillIdProperty);
+
+        [Label("提单备注")]
+        public static readonly Property<string> BlRemarkProperty = P<ShippingOrderDetail>.Register(e => e.BlRemark);
+        /// <summary>
+        /// 提单备注
+        /// </summary>
+        public string BlRemark { get => GetProperty(BlRemarkProperty); set => SetProperty(BlRemarkProperty, value); }
+
+        /// <summary>
+        /// 本行的分配记录（取发运单分配中属于本行的记录）
+        /// </summary>
+        public System.Collections.Generic.List<ShippingOrderAssign> ShippingOrderAssignList =>
+            this.ShippingOrder == null ? new System.Collections.Generic.List<ShippingOrderAssign>()
+            : System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(this.ShippingOrder.ShippingOrderAssignList, a => a.ShippingOrderDetailId == this.Id));
+
+        #region 打印字段
+        // 单据打印的字段（R_ 前缀），取值与打印转换一致
+        private CYVIVO.Resources.Employees.Employee GetEmployee(double id) => RF.GetById<CYVIVO.Resources.Employees.Employee>(id);
+        private CYVIVO.WMS.Common.ItemCusotmerAlias GetCustomerAlias() => this.ShippingOrder != null && this.ShippingOrder.CustomerId.HasValue
+            ? AppRuntime.Service.Resolve<CYVIVO.WMS.Common.ItemExtController>().GetItemCusotmerAlias(this.ItemId, this.ShippingOrder.CustomerId.Value) : null;
+        public string R_ItemCode => this.Item?.Code;
+        public string R_ItemName => this.Item?.Name;
+        public string R_ItemShortDescription => this.Item?.ShortDescription;
+        public string R_ItemSpecificationModel => this.Item?.SpecificationModel;
+        public string R_ItemUnitCode => this.Item?.Unit?.Code;
+        public string R_ItemUnitName => this.Item?.Unit?.Name;
+        public string R_TurnOverRuleCode => this.TurnOverRule?.Code;
+        public string R_AssignRuleCode => this.AssignRule?.Code;
+        public string R_AppointAreaName => this.AppointStorageArea?.Name;
+        public string R_AppointLocationName => this.AppointStorageLocation?.Name;
+        public string R_AppointLotCode => this.AppointLot?.Code;
+        public string R_AliasCode => GetCustomerAlias()?.CodeAlias;
+        public string R_AliasName => GetCustomerAlias()?.NameAlias;
+        public string R_AliasSpecification => GetCustomerAlias()?.SpecificationAlias;
+        public string R_AliasUnit => GetCustomerAlias()?.UnitName;
+        public string R_TableName => RepositoryFactory.Find<ShippingOrderDetail>().EntityMeta.TableMeta.TableName;
+        public string R_CreateBy => this.CreateBy.ToString();
+        public string R_UpdateBy => this.UpdateBy.ToString();
+        public string R_CreateByCode => GetEmployee(this.CreateBy)?.Code;
+        public string R_CreateByName => GetEmployee(this.CreateBy)?.Name;
+        public string R_UpdateByCode => GetEmployee(this.UpdateBy)?.Code;
+        public string R_UpdateByName => GetEmployee(this.UpdateBy)?.Name;
+        public string R_CreateDate => this.CreateDate.ToString("yyyy/MM/dd HH:mm:ss");
+        public string R_UpdateDate => this.UpdateDate.ToString("yyyy/MM/dd HH:mm:ss");
+        public string R_ItemManagerName => this.Item?.ItemManager?.Name;
+        public string R_ProductBatch => this.AppointLot?.LotAtt04;
+        public string R_SourceErpWarehouse => this.SourceErpWarehouse?.Name;
+        public string R_ToErpWarehouse => this.ToErpWarehouse?.Name;
+        public string R_FEvtatroZczh1 => this.Item?.FEvtatroZczh1;
+        public string R_FEvtatroYxqx => this.Item?.FEvtatroYxqx;
+        public string R_ProductType => this.ProductType?.ToLabel();
+        public string R_IsCheckSN => this.IsCheckSn?.ToString();
+        #endregion
     }
 }

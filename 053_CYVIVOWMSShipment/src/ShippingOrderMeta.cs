@@ -65,6 +65,32 @@ namespace CYVIVO.WMS.Shipment
         }
         #endregion
 
+        #region 打印字段
+        // 单据打印的字段（R_ 前缀），取值与打印转换一致
+        private CYVIVO.Resources.Employees.Employee GetEmployee(double id) => RF.GetById<CYVIVO.Resources.Employees.Employee>(id);
+        public string R_TransactionName => this.Transaction?.Name;
+        public string R_ShippingWareHouseName => this.ShippingWareHouse?.Name;
+        public string R_CustomerName => this.Customer?.Name;
+        public string R_SupplierName => this.Supplier?.Name;
+        public string R_EnterpriseName => this.Enterprise?.Name;
+        public string R_TableName => RepositoryFactory.Find<ShippingOrder>().EntityMeta.TableMeta.TableName;
+        public string R_CreateBy => this.CreateBy.ToString();
+        public string R_UpdateBy => this.UpdateBy.ToString();
+        public string R_CreateByCode => GetEmployee(this.CreateBy)?.Code;
+        public string R_CreateByName => GetEmployee(this.CreateBy)?.Name;
+        public string R_UpdateByCode => GetEmployee(this.UpdateBy)?.Code;
+        public string R_UpdateByName => GetEmployee(this.UpdateBy)?.Name;
+        public string R_CreateDate => this.CreateDate.ToString("yyyy/MM/dd HH:mm:ss");
+        public string R_UpdateDate => this.UpdateDate.ToString("yyyy/MM/dd HH:mm:ss");
+        public string R_PickerCode => this.Picker?.Code;
+        public string R_PickerName => this.Picker?.Name;
+        public string R_ProSpecificationModel => this.ItemSpecificationModel;
+        public string R_WorkOrderNo => this.WorkOrderNo;
+        public string R_WorkOrderLineNo => this.ErpLineNo;
+        public string R_PlanBeginDate => this.WorkOrderId.HasValue ? this.PlanBeginDate.ToString("yyyy/MM/dd HH:mm:ss") : null;
+        public string R_SaleOrderNo => this.SaleOrderNo;
+        #endregion
+
 
     }
 

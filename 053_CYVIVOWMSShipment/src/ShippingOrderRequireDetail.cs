@@ -77,6 +77,30 @@ namespace CYVIVO.WMS.Shipment
             set { SetProperty(TicketCardDtlIdProperty, value); }
         }
 
+        [Label("拣货数量")]
+        public static readonly Property<decimal> PickingQtyProperty = P<ShippingOrderRequireDetail>.Register(e => e.PickingQty);
+        public decimal PickingQty
+        {
+            get { return GetProperty(PickingQtyProperty); }
+            set { SetProperty(PickingQtyProperty, value); }
+        }
+
+        [Label("未拣数量")]
+        public static readonly Property<decimal> UnPickQtyProperty = P<ShippingOrderRequireDetail>.Register(e => e.UnPickQty);
+        public decimal UnPickQty
+        {
+            get { return GetProperty(UnPickQtyProperty); }
+            set { SetProperty(UnPickQtyProperty, value); }
+        }
+
+        [Label("需求计划日期")]
+        public static readonly Property<DateTime?> RequirePlanDateProperty = P<ShippingOrderRequireDetail>.Register(e => e.RequirePlanDate);
+        public DateTime? RequirePlanDate
+        {
+            get { return GetProperty(RequirePlanDateProperty); }
+            set { SetProperty(RequirePlanDateProperty, value); }
+        }
+
         [Label("发运单明细Id")]
         public static readonly Property<double?> ShipmentDetailIdProperty = P<ShippingOrderRequireDetail>.Register(e => e.ShipmentDetailId);
         public double? ShipmentDetailId

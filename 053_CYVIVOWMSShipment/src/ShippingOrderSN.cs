@@ -217,5 +217,16 @@ namespace CYVIVO.WMS.Shipment
             get { return GetProperty(UdiModelNameProperty); }
         }
         #endregion
+
+        #region 打印字段
+        // 单据打印的字段（R_ 前缀），取值与打印转换一致
+        public string R_ItemCode => this.Item?.Code;
+        public string R_ItemName => this.Item?.Name;
+        public string R_ShippingOrderDetailLineNo => this.ShippingOrderDetail?.LineNo;
+        public string R_ShippingOrderDetailItemCode => this.ShippingOrderDetail?.Item?.Code;
+        public string R_ShippingOrderNo => this.ShippingOrder?.No;
+        public string R_ShipperCode => this.Shipper?.Code;
+        public string R_ShipperName => this.Shipper?.Name;
+        #endregion
     }  
 }

@@ -2,6 +2,7 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Core.Enums;
 using CYVIVO.Data.Transaction;
+using CYVIVO.Core.Common.Service;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Transactions;
@@ -502,6 +503,19 @@ namespace CYVIVO.WMS.Shipment
                 // set. .Value throws if it does not.
                 return ServiceResolver.Resolve<NumberRuleController>().GenerateSegment(shippingOrderNoRuleConfigValue.ShippingOrderNoRuleId.Value, 1).FirstOrDefault();
             }
+        }
+
+        /// <summary>
+        /// 根据订单类型一次生成 qty 个发运单号（规则同 GetShippingOrderNoByOrderType）
+        /// </summary>
+        public virtual List<string> GetShippingOrderNosByOrderType(OrderType type, int qty)
+        {
+            var shippingOrderNoRuleConfigValue = GetShippingOrderNumberRule();
+            var function = ServiceResolver.Resolve<TransactionController>().GetFunctionByType(type);
+            var ruleId = function != null && function.NumberRuleId.HasValue
+                ? function.NumberRuleId.Value
+                : shippingOrderNoRuleConfigValue.ShippingOrderNoRuleId.Value;
+            return ServiceResolver.Resolve<NumberRuleController>().GenerateSegment(ruleId, qty).ToList();
         }
 
         public virtual void UpdateSoFinishedPrintStatus(List<double> soIds)

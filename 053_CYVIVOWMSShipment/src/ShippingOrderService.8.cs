@@ -22,9 +22,7 @@ using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.EventMessages.WMS;
 using CYVIVO.EventMessages.WMS.Data;
-using CYVIVO.Warehouses.Locations;
 using CYVIVO.Common.Configs.CommonConfigs;
-using CYVIVO.Inventory.Locations;
 using CYVIVO.EventMessages.OQC;
 using CYVIVO.EventMessages.OQC.Data;
 

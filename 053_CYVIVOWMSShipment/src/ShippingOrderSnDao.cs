@@ -214,7 +214,7 @@ namespace CYVIVO.WMS.Shipment
         public virtual void DeleteShippingOrderSns(List<double> snIds)
         {
             // The config is read once, so every batch uses the same sales-type rule.
-            var config = Common.Configs.ConfigService.GetConfig(new UnPickConfig());
+            var config = CYVIVO.Common.Configs.ConfigService.GetConfig(new UnPickConfig());
             snIds.SplitDataExecute(sons =>
             {
                 EntityList<ShippingOrderSn> tobeDeletes;

@@ -5,6 +5,7 @@ using System.Transactions;
 using System.ComponentModel;
 using CYVIVO.Common;
 using CYVIVO.Domain;
+using CYVIVO.Warehouses;
 using CYVIVO.MetaModel;
 using CYVIVO.Core;
 using CYVIVO.ManagedProperty;

@@ -137,6 +137,12 @@ namespace CYVIVO.WMS.Shipment
         /// </summary>
         public String SowStationWaveCode { get { return GetProperty(SowStationWaveCodeProperty); } }
 
+
+        #region 打印字段
+        // 标签打印的字段（R_ 前缀），取值与打印转换一致
+        public string R_ShippingOrderNo => this.ShippingOrder?.No;
+        public string R_StateLabel => this.State.ToLabel();
+        #endregion
     }
     /// <summary>
     /// 播种墙资源配置

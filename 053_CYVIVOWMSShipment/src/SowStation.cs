@@ -238,5 +238,13 @@ namespace CYVIVO.WMS.Shipment
         }
 
         #endregion
+
+        #region 打印字段
+        // 标签打印的字段（R_ 前缀），取值与打印转换一致
+        public string R_WarehouseCode => this.Warehouse?.Code;
+        public string R_WarehouseName => this.Warehouse?.Name;
+        public string R_SowStationType => this.SowStationType.ToLabel();
+        public string R_SowStationCategory => this.SowStationCategory.ToLabel();
+        #endregion
     }
 }

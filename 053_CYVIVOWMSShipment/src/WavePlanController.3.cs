@@ -12,6 +12,7 @@ using CYVIVO.WMS.Shipment;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CYVIVO.Core.Enums;
 
 namespace CYVIVO.WMS.Shipment
 {

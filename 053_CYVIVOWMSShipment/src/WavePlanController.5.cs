@@ -9,6 +9,8 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Inventory.Transactions;
 using System.Data.Common;
+using CYVIVO.Core.Enums;
+using CYVIVO.Inventory.Commom;
 
 namespace CYVIVO.WMS.Shipment
 {

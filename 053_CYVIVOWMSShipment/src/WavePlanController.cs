@@ -22,6 +22,7 @@ using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using Transaction = CYVIVO.Inventory.Transactions.Transaction;
 using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
+using CYVIVO.Core.Enums;
 
 namespace CYVIVO.WMS.Shipment
 {

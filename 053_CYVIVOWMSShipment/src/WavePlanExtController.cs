@@ -99,7 +99,7 @@ namespace CYVIVO.WMS.Shipment
         /// <returns></returns>
         public virtual SowPool GetSowPoolDatasByLoction(string location)
         {
-            return Query<SowPool>().Join<Warehouses.StorageLocation>((s, l) => s.StorageLocationId == l.Id && l.Code == location).Where(p => p.SowQty == 0 || (p.SowQty > 0 && p.SowQty < p.AvailableSowQty)).FirstOrDefault();
+            return Query<SowPool>().Join<CYVIVO.Warehouses.StorageLocation>((s, l) => s.StorageLocationId == l.Id && l.Code == location).Where(p => p.SowQty == 0 || (p.SowQty > 0 && p.SowQty < p.AvailableSowQty)).FirstOrDefault();
         }
         /// <summary>
         /// 根据LPN获取播种池数据
@@ -153,7 +153,7 @@ namespace CYVIVO.WMS.Shipment
             }
             if (!String.IsNullOrEmpty(location))
             {
-                query.Join<Warehouses.StorageLocation>((p, l) => p.StorageLocationId == l.Id && l.Code == location);
+                query.Join<CYVIVO.Warehouses.StorageLocation>((p, l) => p.StorageLocationId == l.Id && l.Code == location);
             }
 
             if (!String.IsNullOrEmpty(itemExtProp))

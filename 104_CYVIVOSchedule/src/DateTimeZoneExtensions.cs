@@ -1,5 +1,6 @@
 using NodaTime;
 using System;
+using System.Runtime.Caching;
 
 namespace CYVIVO.Schedule
 {

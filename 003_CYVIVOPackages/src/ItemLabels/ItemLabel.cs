@@ -1273,11 +1273,11 @@ namespace CYVIVO.Packages.ItemLabels
         }
 
         [Label("是否开包")]
-        public static readonly Property<YesNo> IsOpeningProperty = P<ItemLabel>.Register(e => e.IsOpening);
+        public static readonly Property<YesNo?> IsOpeningProperty = P<ItemLabel>.Register(e => e.IsOpening);
         /// <summary>
         /// 是否开包
         /// </summary>
-        public YesNo IsOpening
+        public YesNo? IsOpening
         {
             get { return GetProperty(IsOpeningProperty); }
             set { SetProperty(IsOpeningProperty, value); }
@@ -1743,6 +1743,7 @@ namespace CYVIVO.Packages.ItemLabels
         ReceiveIn = 3,
         [Label("已入库")]
         InventoryIn = 4,
+        OnStock = 4,
         [Label("已装箱")]
         Packed = 5,
         [Label("已分配")]

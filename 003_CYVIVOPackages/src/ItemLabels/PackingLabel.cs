@@ -92,6 +92,7 @@ namespace CYVIVO.Packages.ItemLabels
         public string ItemName
         {
             get { return GetProperty(ItemNameProperty); }
+            set { SetProperty(ItemNameProperty, value); }
         }
 
         [Label("规格型号")]
@@ -102,6 +103,7 @@ namespace CYVIVO.Packages.ItemLabels
         public string ItemSpecificationModel
         {
             get { return GetProperty(ItemSpecificationModelProperty); }
+            set { SetProperty(ItemSpecificationModelProperty, value); }
         }
 
         [Label("单位")]
@@ -280,6 +282,7 @@ namespace CYVIVO.Packages.ItemLabels
         public string PackingTypeName
         {
             get { return GetProperty(PackingTypeNameProperty); }
+            set { SetProperty(PackingTypeNameProperty, value); }
         }
 
         [Label("包装单位类型")]
@@ -862,6 +865,27 @@ namespace CYVIVO.Packages.ItemLabels
         {
             get { return GetProperty(RemarkContractNoProperty); }
             set { SetProperty(RemarkContractNoProperty, value); }
+        }
+
+        [Label("启用扩展属性")]
+        public static readonly Property<bool> EnableExtProProperty = P<PackingLabel>.RegisterView(e => e.EnableExtPro, p => p.Item.EnableExtendProperty);
+        /// <summary>
+        /// 物料是否启用扩展属性
+        /// </summary>
+        public bool EnableExtPro
+        {
+            get { return GetProperty(EnableExtProProperty); }
+        }
+
+        [Label("备注")]
+        public static readonly Property<string> RemarkProperty = P<PackingLabel>.Register(e => e.Remark);
+        /// <summary>
+        /// 备注
+        /// </summary>
+        public string Remark
+        {
+            get { return GetProperty(RemarkProperty); }
+            set { SetProperty(RemarkProperty, value); }
         }
 
         [Label("销售订单行号")]

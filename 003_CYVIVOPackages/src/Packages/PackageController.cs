@@ -106,6 +106,15 @@ namespace CYVIVO.Packages
             return codes.Distinct().ToList().SplitContains(temp => Query<ItemPackageRule>().Where(p => temp.Contains(p.Code)).ToList(null, eagerLoad));
         }
 
+        /// <summary>
+        /// 按编码获取包装规则
+        /// </summary>
+        public virtual EntityList<PackageRule> GetPackageRules(List<string> codes, EagerLoadOptions eagerLoad = null)
+        {
+            if (codes == null || codes.Count == 0) return new EntityList<PackageRule>();
+            return codes.Distinct().ToList().SplitContains(temp => Query<PackageRule>().Where(p => temp.Contains(p.Code)).ToList(null, eagerLoad));
+        }
+
         #endregion
 
         #region 包装规则明细

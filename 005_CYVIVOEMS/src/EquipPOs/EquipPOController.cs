@@ -11,6 +11,8 @@ using CYVIVO.Resources.Enterprises;
 using CYVIVO.Rbac.Users;
 using CYVIVO.Services;
 using CYVIVO.Warehouses.Warehouses;
+using CYVIVO.Equipments.EquipModels;
+using EquipModel = CYVIVO.Equipments.EquipModels.EquipModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.EMS.Equipments.Models;
 namespace CYVIVO.EMS.EquipPOs

@@ -11,6 +11,8 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Equipments.Common;
 using CYVIVO.Equipments.EquipAccounts;
+using CYVIVO.Equipments.EquipAdjusts;
+using CYVIVO.Equipments.EquipFixtures;
 using CYVIVO.Equipments.EquipmentCards;
 using CYVIVO.Equipments.Enums;
 using CYVIVO.EventMessages;

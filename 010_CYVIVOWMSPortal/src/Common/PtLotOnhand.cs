@@ -238,9 +238,9 @@ namespace CYVIVO.WMS.Portal.Common {
             set { this.SetRefNullableId(WarehouseIdProperty, value); }
         }
 
-        public static readonly RefEntityProperty<Warehouses.Warehouse> WarehouseProperty = P<PtLotOnhandCriteria>.RegisterRef<Warehouses.Warehouse>(e => e.Warehouse, WarehouseIdProperty);
-        public Warehouses.Warehouse Warehouse {
-            get { return this.GetRefEntity<Warehouses.Warehouse>(WarehouseProperty); }
+        public static readonly RefEntityProperty<CYVIVO.Warehouses.Warehouse> WarehouseProperty = P<PtLotOnhandCriteria>.RegisterRef<CYVIVO.Warehouses.Warehouse>(e => e.Warehouse, WarehouseIdProperty);
+        public CYVIVO.Warehouses.Warehouse Warehouse {
+            get { return this.GetRefEntity<CYVIVO.Warehouses.Warehouse>(WarehouseProperty); }
             set { this.SetRefEntity(WarehouseProperty, value); }
         }
 

@@ -14,6 +14,7 @@ using CYVIVO.Services;
 using CYVIVO.EventMessages;
 using CYVIVO.Items;
 using CYVIVO.PO.PurchaseOrders;
+using State = CYVIVO.PO.PurchaseOrders.State;
 
 namespace CYVIVO.WMS.Portal.Receipt
 {

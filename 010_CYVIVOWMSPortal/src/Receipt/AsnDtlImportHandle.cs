@@ -13,14 +13,11 @@ using CYVIVO.WMS.Receipt;
 using CYVIVO.Warehouses;
 using CYVIVO.Items;
 using CYVIVO.PO.PurchaseOrders;
-using CYVIVO.Core.PO.Enums;
 using CYVIVO.Packages;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.WMS.Common;
-using CYVIVO.Core.Items.Enums;
 using CYVIVO.Core.Enums;
 using CYVIVO.WMS.Receipt.Configs;
-using CYVIVO.Common.Enums.Members;
 using CYVIVO.Core;
 
 namespace CYVIVO.WMS.Portal.Receipt

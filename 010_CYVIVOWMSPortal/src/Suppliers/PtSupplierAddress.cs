@@ -1,7 +1,6 @@
 using CYVIVO.CSM;
 using CYVIVO.CSM.Addresses;
 using CYVIVO.CSM.Suppliers;
-using CYVIVO.Common.Master;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -65,6 +65,17 @@ namespace CYVIVO.Resources.Employees
         }
 
         /// <summary>
+        /// 按一组工号取员工（不存在的工号忽略）
+        /// </summary>
+        public virtual EntityList<Employee> GetEmployeeList(List<string> codes)
+        {
+            if (codes == null || codes.Count == 0) return new EntityList<Employee>();
+            var distinctCodes = codes.Where(p => !string.IsNullOrEmpty(p)).Distinct().ToList();
+            return EntityQueryerExtension.SplitContains<Employee, string>(distinctCodes,
+                keys => { var list = keys.ToList(); return Query<Employee>().Where(p => list.Contains(p.Code)).ToList(); });
+        }
+
+        /// <summary>
         /// 按条件、关键字（工号或姓名包含）分页查询员工
         /// </summary>
         public virtual EntityList<Employee> GetEmployees(Expression<Func<Employee, bool>> predicate, PagingInfo pagingInfo, string keyword)

@@ -8,16 +8,16 @@ namespace CYVIVO.PO.PurchaseOrders
     public enum State
     {
         [Label("保存")]
-        Saved = 0,
+        Saved = 0, Created = Saved,
         [Label("已审核")]
         Audited = 1,
         Effective = Audited,
         [Label("收货中")]
         Receiving = 2,
-        收货中 = Receiving,
+        收货中 = Receiving, ConfirmedReceiving = Receiving,
         [Label("部分收货")]
         PartialReceived = 3,
-        PartialReceive = PartialReceived, PARTIALRECEIVED = PartialReceived, PartArrivalGoods = PartialReceived,
+        PartialReceive = PartialReceived, PARTIALRECEIVED = PartialReceived, PartArrivalGoods = PartialReceived, PartReceipted = PartialReceived,
         [Label("已收货")]
         Received = 4,
         Receive = Received, COMPLETED = Received,
@@ -40,5 +40,9 @@ namespace CYVIVO.PO.PurchaseOrders
         回告中 = 11,
         [Label("已回告")]
         已回告 = 12,
+        [Label("部分移入")]
+        PartMoveIn = 13,
+        [Label("移入完成")]
+        MoveInComplete = 14,
     }
 }

@@ -1,3 +1,4 @@
+using CYVIVO.Barcodes;
 using CYVIVO.Domain;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MetaModel;

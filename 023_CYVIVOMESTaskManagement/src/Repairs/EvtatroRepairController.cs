@@ -1,3 +1,4 @@
+using CYVIVO.Barcodes;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
@@ -5,6 +6,7 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.DataTrace.PushMsg.WorkOrder;
 using CYVIVO.EventMessages.ErpUpdaLoad;
+using CYVIVO.Event.Bus;
 using CYVIVO.MES.Securitys;
 using CYVIVO.MES.TaskManagement.Configs;
 using CYVIVO.MES.TaskManagement.Dispatchs;

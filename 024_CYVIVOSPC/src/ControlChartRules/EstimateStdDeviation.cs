@@ -23,6 +23,12 @@ namespace CYVIVO.SPC.ControlChartRules
         /// 移动极差的均值估算标准差
         /// </summary>
         [Label("移动极差的均值估算标准差")]
-        IMREstimateStdDeviation = 2
+        IMREstimateStdDeviation = 2,
+
+        /// <summary>
+        /// 手工设定标准差
+        /// </summary>
+        [Label("手工设定标准差")]
+        Manual = 3
     }
 }

@@ -399,12 +399,12 @@ namespace CYVIVO.WMS.INV.Adjust
             get { return GetProperty(IsAutomatedStorageProperty); }
         }
         [Label("库位类型")]
-        public static readonly CYVIVO.Domain.Property<Warehouses.LibraryType> LibraryTypeProperty =
+        public static readonly CYVIVO.Domain.Property<CYVIVO.Warehouses.LibraryType> LibraryTypeProperty =
            P<InventoryAdjustDetail>.RegisterView(e => e.LibraryType, p => p.StorageLocation.LibraryType);
         /// <summary>
         /// 库位类型
         /// </summary>
-        public Warehouses.LibraryType LibraryType
+        public CYVIVO.Warehouses.LibraryType LibraryType
         {
             get { return GetProperty(LibraryTypeProperty); }
         }

@@ -333,7 +333,7 @@ namespace CYVIVO.WMS.INV.Adjust
                 // Serials that moved lose their higher-level label assignments, such as box or
                 // pallet groupings. Otherwise those groupings would still point at stock under its
                 // old attributes.
-                AppRuntime.Service.Resolve<PackingLabelAssignController>().DeleteHigestLabelAssigns(sns, transType: TransType.OnhandAdjust, transType1: TransType.Onhand);  //库存属性变更删掉所有高层次条码分配明细
+                AppRuntime.Service.Resolve<PackingLabelAssignController>().DeleteHigestLabelAssigns(sns, TransType.OnhandAdjust, TransType.Onhand);  //库存属性变更删掉所有高层次条码分配明细
             }
 
             // All moves for every order in the batch are posted in one call, after every order has
@@ -463,7 +463,7 @@ namespace CYVIVO.WMS.INV.Adjust
 
 
 
-                    if (snStr.Any()) AppRuntime.Service.Resolve<PackingLabelAssignController>().DeleteHigestLabelAssigns(snStr, transType: TransType.Onhand, transType1: TransType.Onhand);  //库存属性变更删掉所有高层次条码分配明细
+                    if (snStr.Any()) AppRuntime.Service.Resolve<PackingLabelAssignController>().DeleteHigestLabelAssigns(snStr, TransType.Onhand, TransType.Onhand);  //库存属性变更删掉所有高层次条码分配明细
 
                     scope.Complete();
                 }

@@ -169,7 +169,7 @@ namespace CYVIVO.WMS.INV.Allocate
             if (locationId>0)
             {
                 newDtl.TargetLocationId = locationId;
-                var location = RF.GetById<Warehouses.StorageLocation>(locationId,new EagerLoadOptions().LoadWithViewProperty());
+                var location = RF.GetById<CYVIVO.Warehouses.StorageLocation>(locationId,new EagerLoadOptions().LoadWithViewProperty());
                 // The target location must exist, must not be frozen, and must have a state other
                 // than NoState.
                 var flag = (location != null && location.IsFrozen == false) && location.State != Domain.State.NoState;
@@ -326,7 +326,7 @@ namespace CYVIVO.WMS.INV.Allocate
                 //更新LPN分配
                 if (labelSnList.Any())
                     AppRuntime.Service.Resolve<PackingLabelAssignController>()
-                    .DeleteHigestLabelAssigns(labelSnList, transType: TransType.发货拣货取消,substituteTransType:TransType.发货拣货取消);
+                    .DeleteHigestLabelAssigns(labelSnList, TransType.发货拣货取消, TransType.发货拣货取消);
                 t.Complete();
             }
         }

@@ -354,7 +354,7 @@ namespace CYVIVO.WMS.INV.Allocate
                     }
                     // Serial numbers are copied to the inbound bill only for 储位库 warehouses, keyed
                     // by the new detail's line number and id.
-                    if (targetWarehouse.LibraryType == Warehouses.LibraryType.储位库)   //无序库
+                    if (targetWarehouse.LibraryType == CYVIVO.Warehouses.LibraryType.储位库)   //无序库
                     {
                         var sns = invAllocateSnList.Where(sn => sn.InventoryAllocateId == invallocate.Id && sn.InventoryAllocateDetailId == p.Id).ToList();
                         var snList = sns.Select(sn => new InventoryAllocateSn(){LineNo = invallocateInDtl.LineNo,
@@ -377,7 +377,7 @@ namespace CYVIVO.WMS.INV.Allocate
                 // For 储位库 the existing packing-label assignments are moved to the inbound bill
                 // number and logged. Otherwise the serial numbers are reset to 有效 and their
                 // assignments are removed.
-                if (targetWarehouse.LibraryType == Warehouses.LibraryType.储位库)   //无序库
+                if (targetWarehouse.LibraryType == CYVIVO.Warehouses.LibraryType.储位库)   //无序库
                 {
                     var assigns = Service.Resolve<PackingLabelAssignController>().GetPackingLabelAssignByBillNo(invallocate.No, typeof(InventoryAllocate).FullName);
                     if (assigns.Any())

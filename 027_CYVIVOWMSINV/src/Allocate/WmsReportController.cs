@@ -4,9 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Domain;
 using CYVIVO.WMS.INV;
-using CYVIVO.WMS.INV.Common;
-using CYVIVO.Inventory.Common.IB_Core;
-using CYVIVO.WMS.Quality;
 using CYVIVO.WMS.INV.WmsReports;
 using System.Transactions;
 namespace CYVIVO.WMS.INV.Allocate
@@ -117,6 +114,46 @@ namespace CYVIVO.WMS.INV.Allocate
                        .OrderByDescending(r => r.UpdateDate)
                        .OrderBy(sortInfo);
             return query.ToList(pagingInfo,new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 批次履历报表查询
+        /// </summary>
+        public virtual EntityList<LotInHistoryViewModel> GetLotInHistoryViewModel(LotInHistoryViewModelCriteria criteria)
+        {
+            var query = Query<LotInHistoryViewModel>();
+            if (!String.IsNullOrEmpty(criteria.AsnNo))
+                query.Where(p => p.AsnNo.Contains(criteria.AsnNo));
+            if (!String.IsNullOrEmpty(criteria.PoNo))
+                query.Where(p => p.PoNo.Contains(criteria.PoNo));
+            if (!String.IsNullOrEmpty(criteria.PoLineNo))
+                query.Where(p => p.PoLineNo == criteria.PoLineNo);
+            if (!String.IsNullOrEmpty(criteria.ItemCode))
+                query.Where(p => p.ItemCode.Contains(criteria.ItemCode) || p.ItemName.Contains(criteria.ItemCode));
+            if (!String.IsNullOrEmpty(criteria.LotCode))
+                query.Where(p => p.LotCode.Contains(criteria.LotCode));
+            if (!String.IsNullOrEmpty(criteria.ProductBatch))
+                query.Where(p => p.ProductBatch.Contains(criteria.ProductBatch));
+            if (criteria.SupplierId != null)
+                query.Where(p => p.SupplierId == criteria.SupplierId);
+            if (criteria.WarehouseId != null)
+                query.Where(p => p.WarehouseId == criteria.WarehouseId);
+            if (criteria.ErpWarehouseId != null)
+                query.Where(p => p.ErpWarehouseId == criteria.ErpWarehouseId);
+            if (criteria.TransactionDateRange != null && criteria.TransactionDateRange.BeginValue != null)
+                query.Where(p => p.TransactionDate >= criteria.TransactionDateRange.BeginValue.Value);
+            if (criteria.TransactionDateRange != null && criteria.TransactionDateRange.EndValue != null)
+                query.Where(p => p.TransactionDate <= criteria.TransactionDateRange.EndValue.Value);
+            if (!String.IsNullOrEmpty(criteria.SoNo))
+                query.Where(p => p.SoNo.Contains(criteria.SoNo));
+            if (!String.IsNullOrEmpty(criteria.WorkOrderNo))
+                query.Where(p => p.WorkOrderNo.Contains(criteria.WorkOrderNo));
+            if (!String.IsNullOrEmpty(criteria.EnterpriseName))
+                query.Where(p => p.EnterpriseName.Contains(criteria.EnterpriseName));
+            if (!String.IsNullOrEmpty(criteria.SpecificationModel))
+                query.Where(p => p.SpecificationModel.Contains(criteria.SpecificationModel));
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
     }
 }

@@ -16,5 +16,11 @@ namespace CYVIVO.WMS.INV.Count
 
         [Label("按原库位回库 ")]
         OriginalLoc = 2,
+
+        [Label("自动推荐")]
+        AutoRecommend = 3,
+
+        [Label("移出")]
+        Remove = 4,
     }
 }

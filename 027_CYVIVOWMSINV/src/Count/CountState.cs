@@ -38,6 +38,7 @@ namespace CYVIVO.WMS.INV.Count
         /// </summary>
         [Label("完工")]
         Finished = 50,
+        Finish = Finished,
 
         /// <summary>
         /// 关闭

@@ -169,14 +169,14 @@ namespace CYVIVO.WMS.INV.Count
             get => GetRefNullableId(ReasonIdProperty);
             set => SetRefNullableId(ReasonIdProperty, value);
         }
-        public static readonly RefEntityProperty<Warehouses.Reason> ReasonProperty = P<StockCount>.RegisterRef(e => e.Reason, ReasonIdProperty);
-        public Warehouses.Reason Reason
+        public static readonly RefEntityProperty<CYVIVO.Warehouses.Reason> ReasonProperty = P<StockCount>.RegisterRef(e => e.Reason, ReasonIdProperty);
+        public CYVIVO.Warehouses.Reason Reason
         {
             get => GetRefEntity(ReasonProperty);
             set => SetRefEntity(ReasonProperty, value);
         }
 
-        [Label("操作原因"), View(typeof(Warehouses.Reason))]
+        [Label("操作原因"), View(typeof(CYVIVO.Warehouses.Reason))]
         public static readonly Property<string> ReasonNameProperty = P<StockCount>.RegisterView(e => e.ReasonName, p => p.Reason.Name);
         public string ReasonName
         {

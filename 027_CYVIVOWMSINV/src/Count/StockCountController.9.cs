@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using CYVIVO;
-using CYVIVO.Accounting;
-using CYVIVO.Inventory.Location;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.NumberRules;
@@ -18,10 +16,8 @@ using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Items;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Services.SnapshotStorages;
 using CYVIVO.Warehouses.Stations;
 using CYVIVO.Inventory.Strategy;
-using CYVIVO.Inventory.StrategyExecutor;
 using Newtonsoft.Json;
 
 namespace CYVIVO.WMS.INV.Count

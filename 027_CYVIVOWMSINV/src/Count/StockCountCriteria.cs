@@ -79,8 +79,8 @@ namespace CYVIVO.WMS.INV.Count
         /// Registered against ReasonIdProperty. Registering it against any other id property would
         /// split the entity from its id.
         /// </summary>
-        public static readonly RefEntityProperty<Warehouses.Reason> ReasonProperty = P<StockCountCriteria>.RegisterRef(e => e.Reason, ReasonIdProperty);
-        public Warehouses.Reason Reason
+        public static readonly RefEntityProperty<CYVIVO.Warehouses.Reason> ReasonProperty = P<StockCountCriteria>.RegisterRef(e => e.Reason, ReasonIdProperty);
+        public CYVIVO.Warehouses.Reason Reason
         {
             get { return this.GetRefEntity(ReasonProperty); }
             set { this.SetRefEntity(ReasonProperty, value); }

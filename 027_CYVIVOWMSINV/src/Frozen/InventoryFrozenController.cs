@@ -23,9 +23,7 @@ using System.Text;
 using CYVIVO.EventMessages.Common.Items;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.Threading;
-using CYVIVO.WMS.Common.API;
 using CYVIVO.EventMessages;
-using CYVIVO.Inventory.Messages;
 
 namespace CYVIVO.WMS.INV.Frozen
 {
@@ -316,7 +314,7 @@ namespace CYVIVO.WMS.INV.Frozen
             string hlIdColumnName = storageLocationTable.Property(Domain.Entity.IdProperty).ColumnMeta.ColumnName;
             string hlSlIdColumnName = storageLocationTable.Property(StorageLocation.ErpWarehouseIdProperty).ColumnMeta.ColumnName;
             string erpidColumnName = erpWarehouseTable.Property(Domain.Entity.IdProperty).ColumnMeta.ColumnName;
-            string erpNameColumnName = erpWarehouseTable.Property(Warehouses.ErpWarehouse.NameProperty).ColumnMeta.ColumnName;
+            string erpNameColumnName = erpWarehouseTable.Property(CYVIVO.Warehouses.ErpWarehouse.NameProperty).ColumnMeta.ColumnName;
             string detailIsPhantomCloumnName = detailInvFrozenTable.Property(PhantomEntityExtension.IS_PHANTOMProperty).ColumnMeta.ColumnName;
             //关联仓库表查询
             if (criteria.ErpWarehouseId > 0)

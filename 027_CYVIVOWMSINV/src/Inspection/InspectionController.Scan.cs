@@ -197,7 +197,7 @@ namespace CYVIVO.WMS.INV.Inspection
                 //更新Sn的状态
                 if (invSns.Count > 0)
                     AppRuntime.Service.Resolve<PackingLabelSnService>().UpdatePackingLabelSnState(invSns.Select(p => p.SN).ToList(),
-                         newSNState: SNState.Inspection, newOnhandState: null);
+                         SNState.Inspection, null);
                 ts.Complete();
             }
         }

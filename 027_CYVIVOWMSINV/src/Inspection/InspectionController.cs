@@ -28,6 +28,7 @@ using CYVIVO.WMS.Common.Models;
 using CYVIVO.WMS.Inspections.InspectionLabel;
 using CYVIVO.Recheck.Common;
 using CYVIVO.WMS.Inspections.Services;
+using LocationState = CYVIVO.Domain.State;
 
 namespace CYVIVO.WMS.INV.Inspection
 {

@@ -150,6 +150,16 @@ namespace CYVIVO.WMS.INV.Inspection
     public class ScanInspLabelData : InventoryData
     {
         /// <summary>
+        /// 数量
+        /// </summary>
+        public decimal Qty { get; set; }
+
+        /// <summary>
+        /// 库存状态
+        /// </summary>
+        public string OnhandState { get; set; }
+
+        /// <summary>
         /// Sn
         /// </summary>
         public string ScanNo { get; set; }

@@ -7,7 +7,6 @@ using CYVIVO.Inventory.Transactions;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.WMS.Inventory.Allocation;
 using CYVIVO.Items;
 using CYVIVO.WMS.INV.Adjust;
 using CYVIVO.WMS.INV.Interfaces.Datas;

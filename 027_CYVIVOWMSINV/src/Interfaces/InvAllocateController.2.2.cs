@@ -48,6 +48,7 @@ using Newtonsoft.Json;
 using CYVIVO.Interface.EntWechat.Notification;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.ErpUpdaLoad;
+using CYVIVO.EventMessages.WMS.Labels;
 using OrderType = CYVIVO.Core.Enums.OrderType;
 
 namespace CYVIVO.WMS.INV.Interfaces

@@ -10,44 +10,21 @@ using CYVIVO.Inventory.Onhands;
 
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Collections.Generic;
 using CYVIVO.WMS.INV.Interfaces.Datas;
-using CYVIVO.Warehouses.Jobs;
-using CYVIVO.WMS.Receipt.Onhands;
-using CYVIVO.WMS.Common.Resources;
-using CYVIVO.Packages.Jobs;
 using CYVIVO.WMS.INV.Allocate;
-using CYVIVO.Orders.Jobs;
-using CYVIVO.Inventory.Jobs;
-using CYVIVO.WMS.Receipt.Jobs;
 using CYVIVO.WMS.Common;
-using CYVIVO.Receipt.Jobs;
-using CYVIVO.Inventory.Resources;
 using CYVIVO.WMS.Receipt.Labels;
-using CYVIVO.Inventory.Piles.Jobs;
 using CYVIVO.Core.Enums;
 using CYVIVO.Inventory;
-using CYVIVO.ItemMasters;
 using Newtonsoft.Json;
-using CYVIVO.Domain.Query.ExpressionParser;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Packages;
-using CYVIVO.Inventory.Handling;
-using CYVIVO.Packages.Labels.Jobs;
-using CYVIVO.Inventory.Resources.Jobs;
-using CYVIVO.Core.Constraints;
 using CYVIVO.Rbac;
-using CYVIVO.ShipPlan.Repackage.Jobs;
 using CYVIVO.EventMessages;
 using System.Transactions;
 using CYVIVO.WMS.Receipt;
-using CYVIVO.Packages.Labels;
-using CYVIVO.Warehouses.Django;
-using CYVIVO.WMS.INV.CheckCount;
-using CYVIVO.Packages.Jobs.Outter;
-using CYVIVO.WMS.Shipment.Onhands;
 using CYVIVO.Common;
-using CYVIVO.WMS.GBCommon;
+using CYVIVO.EventMessages.WMS.Labels;
 
 
 namespace CYVIVO.WMS.INV.Interfaces

@@ -28,6 +28,7 @@ using CYVIVO.WMS.INV.Interfaces.Core;
 using CYVIVO.WMS.INV.Allocate.Interface;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Enums;
+using CYVIVO.EventMessages.WMS.Labels;
 
 
 namespace CYVIVO.WMS.INV.Interfaces

@@ -39,6 +39,7 @@ using CYVIVO.WMS.Shipment.WorkFlow;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.WMS.Sn;
 using CYVIVO.EventMessages;
+using CYVIVO.EventMessages.WMS.Labels;
 
 namespace CYVIVO.WMS.INV.Interfaces
 {

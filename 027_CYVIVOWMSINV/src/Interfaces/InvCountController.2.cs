@@ -13,7 +13,6 @@ using CYVIVO.Items;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Resources;
-using CYVIVO.Inventory.Items;
 using Newtonsoft.Json;
 using CYVIVO.WMS.Interfaces;
 using CYVIVO.WMS.INV.Interfaces.Datas;

@@ -1,10 +1,7 @@
 namespace CYVIVO.WMS.INV.Interfaces
 {
-    using CYVIVO.Common.Gen;
     using CYVIVO.Domain;
     using CYVIVO.Domain.Validation;
-    using CYVIVO.Infrastructure;
-    using CYVIVO.Infrastructure.AOP.Interception;
     using CYVIVO.Inventory.Commom;
     using CYVIVO.Inventory.Onhands;
     using CYVIVO.Inventory.Task;
@@ -13,11 +10,8 @@ namespace CYVIVO.WMS.INV.Interfaces
     using CYVIVO.LES;
     using CYVIVO.WMS.Labels;
     using CYVIVO.WMS.INV.Count;
-    using CYVIVO.Resources.Warehouses;
     using CYVIVO.Services;
     using CYVIVO.WMS.INV.Interfaces.Datas;
-    using CYVIVO.WMS.Receipt.Receive;
-    using CYVIVO.WMS.Shipment.Allocation;
     using System;
     using System.Collections.Generic;
     using System.Linq;

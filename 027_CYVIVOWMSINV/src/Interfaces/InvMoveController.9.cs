@@ -31,12 +31,12 @@ namespace CYVIVO.WMS.INV.Interfaces
         {
             if (data == null) throw new ValidationException("提交信息为空".L10N());
             //目标库位基础校验
-            var warerHouseController = AppRuntime.Service.Resolve<Warehouses.WarehouseController>();
+            var warerHouseController = AppRuntime.Service.Resolve<CYVIVO.Warehouses.WarehouseController>();
             warerHouseController.ValidateTargetLocationNotNull(data.TargetLocCode);
             var pileController = AppRuntime.Service.Resolve<PileController>();
             pileController.ValidatePileData(data.TargetLpn);
             #region 临时变量
-            Dictionary<string, CYVIVO.Warehouses.StorageLocation> locDic = new Dictionary<string, Warehouses.StorageLocation>();
+            Dictionary<string, CYVIVO.Warehouses.StorageLocation> locDic = new Dictionary<string, CYVIVO.Warehouses.StorageLocation>();
             #endregion
             #region 目标库位校验
             // The dictionary is new and empty at this point, so this branch always runs and the

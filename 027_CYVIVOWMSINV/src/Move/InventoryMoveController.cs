@@ -834,11 +834,11 @@ namespace CYVIVO.WMS.INV.Move
             var locCtl = CYVIVO.AppRuntime.Service.Resolve<WarehouseController>();
             var sourceLocations = allLocations
                 .Where(p => p.IsAutomatedStorage
-                    && p.LibraryType == Warehouses.LibraryType.Cargo
+                    && p.LibraryType == CYVIVO.Warehouses.LibraryType.Cargo
                     && inventoryMoveDtlList.Select(f => f.SourceLocationId).ToList().Contains(p.Id));
             var targetLocations = allLocations.Where(
                 p => p.IsAutomatedStorage
-                    && p.LibraryType == Warehouses.LibraryType.Cargo
+                    && p.LibraryType == CYVIVO.Warehouses.LibraryType.Cargo
                     && inventoryMoveDtlList.Select(f => f.TargetLocationId).ToList().Contains(p.Id));
             var sourceTrueLocs = new List<double>();
             sourceTrueLocs.AddRange(sourceLocations.Select(f => f.Id).ToList());
@@ -1134,7 +1134,7 @@ namespace CYVIVO.WMS.INV.Move
         /// <param name="billId"></param>
         /// <param name="pagingInfo"></param>
         /// <returns></returns>
-        public virtual EntityList<InventoryMoveSn> GetInventoryMoveSns(double billId, PagingInfo pagingInfo)
+        public virtual EntityList<InventoryMoveSn> GetInventoryMoveSns(double billId, PagingInfo pagingInfo = null)
         {
             return Query<InventoryMoveSn>().Where(p => p.InventoryMoveId == billId).ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }

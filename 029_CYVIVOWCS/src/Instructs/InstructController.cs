@@ -205,7 +205,7 @@ namespace CYVIVO.WCS.Instructs {
             var q = Query<TaskManagement>().Where(p => billIds.Contains(p.BillId) && dtlIds.Contains(p.BillDtlId));
             q.Exists<TaskInstruct>((t, i) => i.Where(x => x.TaskManagementId == t.Id)
                 .Exists<InstructOperate>((ti, o) => o.Where(y => y.Id == ti.InstructOperateId && y.WmsStatus != WMSStatus.Cancel)));
-            return q.ToList().Select(p => (double)p.TaskSourceId).Distinct().ToList();
+            return q.ToList().Where(p => p.TaskSourceId != null).Select(p => (double)p.TaskSourceId).Distinct().ToList();
         }
 
         public virtual int UpdateLpnInstructDesAddr(string lpn, string destinationAddr) {

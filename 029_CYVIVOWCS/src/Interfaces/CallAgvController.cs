@@ -13,7 +13,6 @@ using CYVIVO.Rbac;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.Inventory.Locations;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Transactions;
@@ -21,11 +20,7 @@ using CYVIVO.Packages.Boxs;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.Stations;
-using CYVIVO.Equipments.Accounts;
 using CYVIVO.Inventory.Piles;
-using CYVIVO.Packages.Pallets;
-using CYVIVO.Warehouses.ReturnCouples;
-using CYVIVO.WCS.Constants;
 using CYVIVO.WCS.Devices;
 using CYVIVO.WCS.Instructs;
 using CYVIVO.WCS.Interfaces.datas;
@@ -36,16 +31,10 @@ using CYVIVO.WMS.INV.Interfaces.Datas;
 using CYVIVO.WMS.INV.Move;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Receipt.Interfaces;
-using CYVIVO.WMS.Receipt.Interfaces.datas;
-using CYVIVO.WMS.Shipment.Interfaces.Issue;
 using CYVIVO.Data;
-using CYVIVO.Equipments.EquipApplication;
-using CYVIVO.Equipments.Services;
 using CYVIVO.Items;
 using CYVIVO.Resources;
-using CYVIVO.Warehouses.Routes;
 using CYVIVO.WCS.Interfaces;
-using CYVIVO.WMS.PND;
 
 namespace CYVIVO.WCS.Interfaces
 {

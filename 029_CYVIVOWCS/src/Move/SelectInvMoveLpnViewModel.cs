@@ -154,5 +154,71 @@ namespace CYVIVO.WCS.Move
         /// A value type, so an unset row holds the enum's default member rather than null.
         /// </summary>
         public LibraryType TargetLocationType { get { return GetProperty(TargetLocationTypeProperty); } set { SetProperty(TargetLocationTypeProperty, value); } }
+        /// <summary>
+        /// LPN库存Id
+        /// </summary>
+        [Label("LPN库存Id")]
+        public static readonly Property<double> LpnIdProperty = P<SelectInvMoveLpnViewModel>.Register(e => e.LpnId);
+        public double LpnId { get { return GetProperty(LpnIdProperty); } set { SetProperty(LpnIdProperty, value); } }
+        /// <summary>
+        /// 单位
+        /// </summary>
+        [Label("单位")]
+        public static readonly Property<string> UnitCodeProperty = P<SelectInvMoveLpnViewModel>.Register(e => e.UnitCode);
+        public string UnitCode { get { return GetProperty(UnitCodeProperty); } set { SetProperty(UnitCodeProperty, value); } }
+        /// <summary>
+        /// 库存状态
+        /// </summary>
+        [Label("库存状态")]
+        public static readonly Property<CYVIVO.Inventory.Onhands.OnhandState> InvStateProperty = P<SelectInvMoveLpnViewModel>.Register(e => e.InvState);
+        public CYVIVO.Inventory.Onhands.OnhandState InvState { get { return GetProperty(InvStateProperty); } set { SetProperty(InvStateProperty, value); } }
+        /// <summary>
+        /// LPN数量
+        /// </summary>
+        [Label("LPN数量")]
+        public static readonly Property<decimal> LpnQtyProperty = P<SelectInvMoveLpnViewModel>.Register(e => e.LpnQty);
+        public decimal LpnQty { get { return GetProperty(LpnQtyProperty); } set { SetProperty(LpnQtyProperty, value); } }
+        /// <summary>
+        /// 来源库位类型
+        /// </summary>
+        [Label("来源库位类型")]
+        public static readonly Property<LibraryType> SourceLocationTypeProperty = P<SelectInvMoveLpnViewModel>.Register(e => e.SourceLocationType);
+        public LibraryType SourceLocationType { get { return GetProperty(SourceLocationTypeProperty); } set { SetProperty(SourceLocationTypeProperty, value); } }
+        /// <summary>
+        /// 来源库位存货类型
+        /// </summary>
+        [Label("来源库位存货类型")]
+        public static readonly Property<string> SourLocationInvTypeCodeProperty = P<SelectInvMoveLpnViewModel>.Register(e => e.SourLocationInvTypeCode);
+        public string SourLocationInvTypeCode { get { return GetProperty(SourLocationInvTypeCodeProperty); } set { SetProperty(SourLocationInvTypeCodeProperty, value); } }
+        /// <summary>
+        /// 库区
+        /// </summary>
+        [Label("库区")]
+        public static readonly Property<string> AreaCodeProperty = P<SelectInvMoveLpnViewModel>.Register(e => e.AreaCode);
+        public string AreaCode { get { return GetProperty(AreaCodeProperty); } set { SetProperty(AreaCodeProperty, value); } }
+        /// <summary>
+        /// 库区作业Id
+        /// </summary>
+        [Label("库区作业Id")]
+        public static readonly Property<double?> OperationIdProperty = P<SelectInvMoveLpnViewModel>.Register(e => e.OperationId);
+        public double? OperationId { get { return GetProperty(OperationIdProperty); } set { SetProperty(OperationIdProperty, value); } }
+        /// <summary>
+        /// 排
+        /// </summary>
+        [Label("排")]
+        public static readonly Property<int> RowNoProperty = P<SelectInvMoveLpnViewModel>.Register(e => e.RowNo);
+        public int RowNo { get { return GetProperty(RowNoProperty); } set { SetProperty(RowNoProperty, value); } }
+        /// <summary>
+        /// 列
+        /// </summary>
+        [Label("列")]
+        public static readonly Property<int> ColumnNoProperty = P<SelectInvMoveLpnViewModel>.Register(e => e.ColumnNo);
+        public int ColumnNo { get { return GetProperty(ColumnNoProperty); } set { SetProperty(ColumnNoProperty, value); } }
+        /// <summary>
+        /// 层
+        /// </summary>
+        [Label("层")]
+        public static readonly Property<int> LayerNoProperty = P<SelectInvMoveLpnViewModel>.Register(e => e.LayerNo);
+        public int LayerNo { get { return GetProperty(LayerNoProperty); } set { SetProperty(LayerNoProperty, value); } }
     }
 }

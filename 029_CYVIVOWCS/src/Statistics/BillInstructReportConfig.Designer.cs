@@ -4,14 +4,11 @@ using System.Linq.Expressions;
 
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Runtime;
 using CYVIVO.DataAuth;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.MetaModel;
 using CYVIVO.ManagedProperty;
-using CYVIVO.ManagedProperty.Supports;
-using CYVIVO.Reference;
 using CYVIVO.Services;
 using CYVIVO.ObjectModel;
 

@@ -92,6 +92,10 @@ namespace CYVIVO.WMS.Common
         Frozen = 91,
         [Label("解冻")]
         UnFrozen = 92,
+        [Label("条码校验创建")]
+        CheckBarcode = 12,
+        [Label("冲销")]
+        Reversal = 93,
         Create = Created, 创建箱码 = Created, GenerateBoxLabel = Created, 库存初始化 = Created, 消息导入 = Created, Mes = Created,
         Receive = CollectCreated, Collect = CollectCreated, Collected = CollectCreated, 标签收货 = CollectCreated, ToPreReceived = CollectCreated, CaseToAsn = CollectCreated,
         AddPackage = Binding, 拆分出库 = Split, 拆分入库 = SplitCreated, LabelScrap = Scrapped, InProcessDelete = Deleted,
@@ -110,6 +114,7 @@ namespace CYVIVO.WMS.Common
         Created = 0,
         [Label("完工")]
         Finished = 10,
+        Unauditted = Created,
     }
 
     /// <summary>
@@ -124,7 +129,7 @@ namespace CYVIVO.WMS.Common
         Assigning = 10,
         [Label("分配")]
         Assigned = 20,
-        Assign = Assigned, 预分配 = Assigning, Effected = Assigned,
+        Assign = Assigned, 预分配 = Assigning, Effected = Assigned, PreAssign = Assigning, AfterShipped = Assigned, Create = Assigning, Confirmed = Assigned, Outbound = Assigned, Pick = Assigned, AssignIdle = Assigning, Generated = Assigning, InAppointment = Assigning, Registring = Assigning, Packed = Assigned, Shiped = Assigned,
     }
 
     /// <summary>
@@ -136,6 +141,7 @@ namespace CYVIVO.WMS.Common
         Fixed = 0,
         [Label("动态")]
         Dynamic = 1,
+        FixLocation = Fixed, DynamicLocation = Dynamic,
     }
 
     /// <summary>
@@ -154,7 +160,10 @@ namespace CYVIVO.WMS.Common
         Urgent = 1,
         [Label("越库")]
         Surpass = 2,
+        [Label("一键收货")]
+        OneClickCollection = 3,
         Common = Normal, General = Normal, Generally = Normal, LevelZero = Normal, Low = Normal, None = Normal, Urgency = Urgent, Special = Surpass,
+        Rush = Urgent,
     }
 
     /// <summary>
@@ -166,6 +175,7 @@ namespace CYVIVO.WMS.Common
         Capacity = 0,
         [Label("基于订单")]
         Order = 1,
+        BaseCapacity = Capacity, BaseOrder = Order, Output = Capacity,
     }
 
     /// <summary>
@@ -203,7 +213,15 @@ namespace CYVIVO.WMS.Common
         None = Created,
         [Label("调整")]
         Adjust = 100,
-        OutAdjust = Returned, InTransit = Queue, InspectNow = Frozen, Inspection = Frozen, InvProcessed = OutStorage, InOrder = Assign, 移动 = InStorage,
+        [Label("待移动")]
+        WaitMove = 110,
+        [Label("移动中")]
+        InMove = 120,
+        [Label("待审核")]
+        Audit = 130,
+        [Label("货主已转移")]
+        OwnerTransfered = 140,
+        OutAdjust = Returned, InTransit = Queue, InspectNow = Frozen, Inspection = Frozen, InvProcessed = OutStorage, InOrder = Assign, 移动 = InStorage, Unavailable = Assign, Assembled = InStorage, Empty = Created, Confirmed = Assign, HasFinish = OutStorage,
     }
 
     /// <summary>

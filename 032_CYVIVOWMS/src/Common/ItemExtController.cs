@@ -400,6 +400,31 @@ namespace CYVIVO.WMS.Common
             return queryer.ToList(elo: new EagerLoadOptions().LoadWithViewProperty());
         }
 
+        /// <summary>
+        /// 保存物料附件记录（文件已存放在 filePath）
+        /// </summary>
+        public virtual ItemAttachment SaveItemAttachment(string fileName, string filePath, string fileExtesion, string fileSize, double itemId)
+        {
+            var attachment = new ItemAttachment
+            {
+                FileName = fileName,
+                FilePath = filePath,
+                FileExtesion = fileExtesion,
+                FileSize = fileSize,
+                OwnerId = itemId
+            };
+            RF.Save(attachment);
+            return attachment;
+        }
+
+        /// <summary>
+        /// 删除物料的附件记录
+        /// </summary>
+        public virtual void DeleteItemImages(double attachmentId, double itemId)
+        {
+            DB.Delete<ItemAttachment>().Where(p => p.Id == attachmentId && p.OwnerId == itemId).Execute();
+        }
+
         public virtual ItemStorage GetItemStorage(double itemId)
         {
             var itemStorage = Query<ItemStorage>().Where(p => p.ItemId == itemId).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());

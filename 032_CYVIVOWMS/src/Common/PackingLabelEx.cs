@@ -305,6 +305,16 @@ namespace CYVIVO.WMS.Common
             get { return GetProperty(FKHProperty); }
             set { SetProperty(FKHProperty, value); }
         }
+
+        /// <summary>
+        /// 物料适用机型
+        /// </summary>
+        [Label("适用机型")]
+        public static readonly Property<string> ItemSuitModelProperty = P<PackingLabelEx>.RegisterView(e => e.ItemSuitModel, p => p.Item.SuitModel);
+        public string ItemSuitModel
+        {
+            get { return GetProperty(ItemSuitModelProperty); }
+        }
         #endregion
     }
 

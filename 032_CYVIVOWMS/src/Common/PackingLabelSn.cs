@@ -384,6 +384,36 @@ namespace CYVIVO.WMS.Common
             get { return GetProperty(IsScrappedProperty); }
         }
 
+        [Label("色母批次")]
+        public static readonly Property<string> ColorMasterBatchProperty = P<PackingLabelSn>.RegisterView(e => e.ColorMasterBatch, p => p.PackingLabel.ColorMasterBatch);
+        /// <summary>
+        /// 色母批次
+        /// </summary>
+        public string ColorMasterBatch
+        {
+            get { return GetProperty(ColorMasterBatchProperty); }
+        }
+
+        [Label("色母添加值")]
+        public static readonly Property<string> ColorAddedValueProperty = P<PackingLabelSn>.RegisterView(e => e.ColorAddedValue, p => p.PackingLabel.ColorAddedValue);
+        /// <summary>
+        /// 色母添加值
+        /// </summary>
+        public string ColorAddedValue
+        {
+            get { return GetProperty(ColorAddedValueProperty); }
+        }
+
+        [Label("出库卷号")]
+        public static readonly Property<string> VolumeNoSortieProperty = P<PackingLabelSn>.RegisterView(e => e.VolumeNoSortie, p => p.PackingLabel.VolumeNoSortie);
+        /// <summary>
+        /// 出库卷号
+        /// </summary>
+        public string VolumeNoSortie
+        {
+            get { return GetProperty(VolumeNoSortieProperty); }
+        }
+
         /// <summary>
         /// 物料批次号
         /// </summary>

@@ -15,7 +15,7 @@ namespace CYVIVO.WMS.Common
         Serial = 0,
         None = Serial, NonSerial = Serial, NoSerial = Serial, OutLocation = Serial, OuterD = Serial,
         OutSerial = Serial, NoInspection = Serial, Defalut = Serial, PackingLabel = Serial, Item = Serial,
-        ByPacking = Serial, Original = Serial, NoMgr = Serial, Mode0 = Serial, 正常 = Serial, 非关联序列号 = Serial,
+        ByPacking = Serial, Original = Serial, NoMgr = Serial, Mode0 = Serial, 正常 = Serial, 非关联序列号 = Serial, WithoutSerial = Serial, 无序列号管理 = Serial, Global = Serial,
 
         /// <summary>
         /// 序列号跟踪到库位（ItemStockData.CheckIsLocation 为真）。
@@ -32,6 +32,6 @@ namespace CYVIVO.WMS.Common
         PositionTracking = Location, Receive = Location, SNNoCarrier = Location, SerialExactSearch = Location,
         SerialNumberBySn = Location, SerialNumberMode = Location, Shipment = Location, Single = Location,
         SnManage = Location, SpecificSn = Location, TwoLayers = Location, UniqueIdentity = Location,
-        Warehouse = Location, WarehouseMessage = Location, Location1 = Location, MgrBySNWhLoc = Location, 有序列号 = Location, 条码管理 = Location, 逐件 = Location, 件 = Location,
+        Warehouse = Location, WarehouseMessage = Location, Location1 = Location, MgrBySNWhLoc = Location, 有序列号 = Location, 条码管理 = Location, 到头码管理 = Location, 逐件 = Location, 件 = Location, 位置跟踪 = Location, 序列号跟着仓位走 = Location, 自定义序列号 = Location, Transaction = Location,
     }
 }

@@ -18,6 +18,7 @@ namespace CYVIVO.WMS.Containers
         [LabelAttribute("报废")]
         Scraped = 40,
         [LabelAttribute("播种中")]
-        Sowing = 50
+        Sowing = 50,
+        闲置 = UnUsed, 使用中 = BeUsed,
     }
 }

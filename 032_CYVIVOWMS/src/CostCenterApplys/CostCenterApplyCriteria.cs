@@ -86,8 +86,8 @@ namespace CYVIVO.WMS.CostCenterApplys
         /// Paired with WarehouseIdProperty in the same way, and for the same ordering reason the id
         /// field must come first.
         /// </summary>
-        public static readonly RefEntityProperty<Warehouses.Warehouse> WarehouseProperty = P<CostCenterApplyCriteria>.RegisterRef(e => e.Warehouse, WarehouseIdProperty);
-        public Warehouses.Warehouse Warehouse
+        public static readonly RefEntityProperty<CYVIVO.Warehouses.Warehouse> WarehouseProperty = P<CostCenterApplyCriteria>.RegisterRef(e => e.Warehouse, WarehouseIdProperty);
+        public CYVIVO.Warehouses.Warehouse Warehouse
         {
             get { return GetRefEntity(WarehouseProperty); }
             set { SetRefEntity(WarehouseProperty, value); }
@@ -109,8 +109,8 @@ namespace CYVIVO.WMS.CostCenterApplys
         /// <summary>
         /// Paired with StorageAreaIdProperty; the id field must stay declared above this one.
         /// </summary>
-        public static readonly RefEntityProperty<Warehouses.StorageArea> StorageAreaProperty = P<CostCenterApplyCriteria>.RegisterRef(e => e.StorageArea, StorageAreaIdProperty);
-        public Warehouses.StorageArea StorageArea
+        public static readonly RefEntityProperty<CYVIVO.Warehouses.StorageArea> StorageAreaProperty = P<CostCenterApplyCriteria>.RegisterRef(e => e.StorageArea, StorageAreaIdProperty);
+        public CYVIVO.Warehouses.StorageArea StorageArea
         {
             get { return GetRefEntity(StorageAreaProperty); }
             set { SetRefEntity(StorageAreaProperty, value); }

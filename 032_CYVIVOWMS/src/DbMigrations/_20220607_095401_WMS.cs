@@ -8,7 +8,6 @@ using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Common.Configs;
-using CYVIVO.WMS.Common.Models;
 using CYVIVO.WMS.ItemBatch;
 using CYVIVO.WMS.ItemBatch.Configs;
 using CYVIVO.Warehouses;

@@ -18,6 +18,8 @@ namespace CYVIVO.WMS.Inspections
         Rework = 3,
         [LabelAttribute("挑选")]
         Sorting = 4,
-        Iqc = Incoming, ASN = Incoming, Reexamination = OverdueRecheck, OverdueInspection = OverdueRecheck, BatchReexamination = OverdueRecheck, Reinspection = OtherRecheck,
+        [LabelAttribute("预警复检"), System.ComponentModel.Category("Recheck")]
+        EarlyWarning = 5,
+        Iqc = Incoming, ASN = Incoming, Reexamination = OverdueRecheck, OverdueInspection = OverdueRecheck, BatchReexamination = OverdueRecheck, Reinspection = OtherRecheck, Qc = OtherRecheck,
     }
 }

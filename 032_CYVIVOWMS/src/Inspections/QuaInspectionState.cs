@@ -17,11 +17,16 @@ namespace CYVIVO.WMS.Inspections
         Cancel = 3,
         [LabelAttribute("部分质检")]
         PartQuaInspection = 4,
+        [LabelAttribute("需检验")]
+        Duty = 5,
+        MateriaRlNeedsInspection = Duty,
         None = UnInspection, NoInspection = UnInspection, NoInspect = UnInspection, NoBeSubmmit = UnInspection, Not = UnInspection, NoPlan = UnInspection,
         BeSubmmited = Inspection, Created = Inspection, Pending = Inspection, Prepared = Inspection,
         Complete = QuaInspection, Completed = QuaInspection, Finished = QuaInspection, Executed = QuaInspection, Inspected = QuaInspection, QuaInspectionClose = QuaInspection, PassAudit = QuaInspection,
         Qualified = QuaInspection, Qualifed = QuaInspection, QualityCheckMerits = QuaInspection, QualityCheck = QuaInspection, All = QuaInspection, Yes = QuaInspection,
         NoNeed = QuaInspection, NotRequired = QuaInspection, Exemption = QuaInspection,
+        NoReport = UnInspection, Reported = Inspection, AlreadyReported = Inspection, WaitInspection = Inspection, Waiting = Inspection, Inspectiong = Inspection, BeInspection = Inspection, Have = QuaInspection,
+        Audited = QuaInspection, Delaring = Inspection, Fail = QuaInspection, Inspeced = QuaInspection, NonInspection = UnInspection, NotAccepted = UnInspection, NotChecking = UnInspection, NotInspecte = UnInspection, Passed = QuaInspection, Report = Inspection, Submit = Inspection, UnReported = UnInspection, Unqualified = QuaInspection, Wait = Inspection, die = Inspection,
         PartQuaInspectionClose = PartQuaInspection, PartInspect = PartQuaInspection, PartCheck = PartQuaInspection, Partial = PartQuaInspection,
     }
 }

@@ -162,5 +162,39 @@ namespace CYVIVO.WMS.Interfaces
             // throws.
             return GetLabelListByNo(no, username, password).FirstOrDefault()??throw new ValidationException("标签条码不存在");
         }
+
+        /// <summary>
+        /// 按标签号取标签
+        /// </summary>
+        /// <param name="nos">标签号</param>
+        public virtual EntityList<PackingLabelEx> GetLabels(List<string> nos)
+        {
+            if (nos == null || !nos.Any()) return new EntityList<PackingLabelEx>();
+            return EntityQueryerExtension.SplitContains<PackingLabelEx, string>(nos.Distinct().ToList(), part =>
+            {
+                var list = part.ToList();
+                return Query<PackingLabelEx>().Where(p => list.Contains(p.No)).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+            });
+        }
+
+        /// <summary>
+        /// 取某ASN单某物料的标签
+        /// </summary>
+        /// <param name="asnNo">ASN单号</param>
+        /// <param name="itemId">物料</param>
+        public virtual EntityList<PackingLabelEx> GetLabels(string asnNo, double itemId)
+        {
+            return Query<PackingLabelEx>().Where(p => p.AsnNo == asnNo && p.ItemId == itemId).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 取某ASN单某物料的一个标签，没有时为 null
+        /// </summary>
+        /// <param name="asnNo">ASN单号</param>
+        /// <param name="itemId">物料</param>
+        public virtual PackingLabelEx GetLabel(string asnNo, double itemId)
+        {
+            return Query<PackingLabelEx>().Where(p => p.AsnNo == asnNo && p.ItemId == itemId).FirstOrDefault();
+        }
     }
 }

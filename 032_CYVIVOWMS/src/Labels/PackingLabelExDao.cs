@@ -679,6 +679,26 @@ namespace CYVIVO.WMS.Labels
         }
 
         /// <summary>
+        /// 获取标签的最底层标签数据（含扩展属性）
+        /// </summary>
+        /// <param name="no">标签编码</param>
+        public virtual IList<LabelEagerData> GetLowestLabelEagerDatas(string no)
+        {
+            if (string.IsNullOrEmpty(no))
+            {
+                return new List<LabelEagerData>();
+            }
+            var labelRootIds = this.GetLabelRootIds(new List<string> { no });
+            return DataProcessEx.SplitContains(labelRootIds, rootIds =>
+            {
+                var query = Query();
+                query.Where(p => p.RootId <= 0 && rootIds.Contains(p.Id));
+                SetLabelEagerData(query);
+                return query.Distinct().ToList<LabelEagerData>().ToList();
+            });
+        }
+
+        /// <summary>
         /// 获取最底层标签数据集合
         /// </summary>
         /// <param name="topNo">入口标签编码</param>

@@ -719,6 +719,32 @@ namespace CYVIVO.WMS.Labels
             _packingLabelLogService.InsertPackingLabelLogs(labels, operateType, changeDesc);
         }
 
+        /// <summary>
+        /// 新增包装标签，不写标签日志
+        /// </summary>
+        public virtual void InsertPackingLabels(EntityList<PackingLabelEx> labels)
+        {
+            if (labels == null)
+                return;
+            _packingLabelDao.InsertPackingLabels(labels);
+        }
+
+        /// <summary>
+        /// 按条码更新包装标签，不写标签日志
+        /// </summary>
+        public virtual void UpdatePackingLabels(List<string> labelNos, Action<CYVIVO.Domain.IEntityUpdate<PackingLabelEx>> updateAction)
+        {
+            _packingLabelDao.UpdatePackingLabels(labelNos, updateAction);
+        }
+
+        /// <summary>
+        /// 按 Id 更新包装标签，不写标签日志
+        /// </summary>
+        public virtual void UpdatePackingLabels(List<double> labelIds, Action<CYVIVO.Domain.IEntityUpdate<PackingLabelEx>> updateAction)
+        {
+            _packingLabelDao.UpdatePackingLabels(labelIds, updateAction);
+        }
+
         public virtual void UpdatePackingLabels(List<double> labelIds, Action<CYVIVO.Domain.IEntityUpdate<PackingLabelEx>> updateAction, OperateType operateType, string changeDesc = null)
         {
             var rs = _packingLabelDao.UpdatePackingLabels(labelIds, updateAction);
@@ -797,7 +823,7 @@ namespace CYVIVO.WMS.Labels
         /// <summary>
         /// 绑定集合
         /// </summary>
-        public virtual LabelCollectData BindingPackingLabels(List<string> bingdingLabelNos, string bindingPackageNo, bool isAutoUnPack)
+        public virtual LabelCollectData BindingPackingLabels(List<string> bingdingLabelNos, string bindingPackageNo, bool isAutoUnPack = false)
         {
             // A new handle is made per call, so the IsAutoUnPack setting does not carry over
             // between calls.

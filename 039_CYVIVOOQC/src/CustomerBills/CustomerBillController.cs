@@ -13,23 +13,16 @@ using CYVIVO.Items;
 using CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes;
 using CYVIVO.MES.ProductionVolumes;
 using CYVIVO.OQC.CustomerBills;
-using CYVIVO.OQC.ProductSignatures;
-using CYVIVO.OQC.SampleConfigurations;
 using CYVIVO.Packages;
 using CYVIVO.Packages.ItemLabels;
-using CYVIVO.Plans;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.Defects;
 using CYVIVO.QMS.WorkOrders;
 using CYVIVO.Services;
 using CYVIVO.Tech.Processs;
-using CYVIVO.WMS.Barcode.Rules;
+using CYVIVO.Core.Processs.Enums;
+using Process = CYVIVO.Tech.Processs.Process;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.INV.Allocate;
-using CYVIVO.WMS.INV.Inventories;
-using CYVIVO.WMS.INV.Inventories.Logs;
-using CYVIVO.WMS.INV.Reservations;
-using CYVIVO.WMS.INV.Tasks;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -379,7 +372,7 @@ namespace CYVIVO.OQC.CustomerBills
                     var itemCode = maxVn.MaxItemCode;
 
 
-                    var processes = Query<Process>().Where(p => p.PrimaryName == ProcessName.AdhesiveBack).ToList();
+                    var processes = Query<Process>().Where(p => p.PrimaryName == ProcessNameEnum.BackGlue).ToList();
                     if (processes.Count == 0)
                     {
                         throw new ValidationException("在工序菜单中没有找到[工序名字标识]是[背胶]的工序".L10N());

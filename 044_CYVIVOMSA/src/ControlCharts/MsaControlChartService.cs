@@ -3,7 +3,6 @@ using System.Linq;
 
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Core.Common.Security;
 using CYVIVO.ControlChart.SpcUtils;
 using CYVIVO.ControlChart.ChartDatas;
 using CYVIVO.ControlChart.ChartDatas.SpcXBarRCharts;

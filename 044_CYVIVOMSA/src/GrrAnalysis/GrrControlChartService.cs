@@ -7,7 +7,6 @@ using Newtonsoft.Json.Linq;
 using CYVIVO.ControlChart;
 using CYVIVO.ControlChart.ChartDatas;
 using CYVIVO.ControlChart.ChartDatas.SpcLineCharts;
-using CYVIVO.ControlChart.ChartDatas.SpcLineCharts.BaseChart;
 using CYVIVO.ControlChart.ChartDatas.SpcXBarRCharts;
 using CYVIVO.ControlChart.SpcUtils;
 using CYVIVO.Core.Common;

@@ -30,7 +30,7 @@ namespace CYVIVO.MSA.Plans
                 .Join<Equipments.EquipModels.EquipModel>((x, y) => x.EquipModelId == y.Id)
                 .Join<Equipments.EquipModels.EquipModel, Equipments.EquipTypes.EquipType>((y, z) => y.EquipTypeId == z.Id && z.TypeCategory == catalogType.Code)
                 .WhereIf(keyword.IsNotEmpty(), p => p.Code.Contains(keyword) || p.Name.Contains(keyword))
-                .Where(p => p.UseState != UseState.Scrap && p.UseState != UseState.Repairing)
+                .Where(p => p.UseState != AccountUseState.Scrapped && p.UseState != AccountUseState.维修)
                 .ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
 
             return accounts;

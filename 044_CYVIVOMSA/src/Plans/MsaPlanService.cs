@@ -11,6 +11,7 @@ using CYVIVO.Domain;
 using CYVIVO.MSA.DeviationAnalysis;
 using CYVIVO.Common.Catalogs;
 using CYVIVO.Equipments.EquipModels;
+using EquipModel = CYVIVO.Equipments.EquipModels.EquipModel;
 using CYVIVO.Data.Transaction;
 using System.Collections.Generic;
 using System.Data;

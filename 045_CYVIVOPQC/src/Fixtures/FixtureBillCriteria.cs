@@ -2,7 +2,6 @@ using System;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.PQC.PatrolInspBills.Base;
-using CYVIVO.PQC.VirtualFunctionGroup;
 using CYVIVO.QMS.Common;
 using CYVIVO.Services;
 

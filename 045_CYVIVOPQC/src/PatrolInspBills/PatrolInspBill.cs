@@ -234,6 +234,338 @@ namespace CYVIVO.PQC.PatrolInspBills
     /// 检验方式名称
     /// </summary>
     public string InspectionModeName { get { return GetProperty(InspectionModeNameProperty); } }
+
+    #region 卷份巡检信息（背胶、拔脱力巡检写入）
+
+    /// <summary>
+    /// 生产通知单
+    /// </summary>
+    [Label("生产通知单")]
+    public static readonly IRefIdProperty ProductionNoteIdProperty = P<PatrolInspBill>.RegisterRefId(e => e.ProductionNoteId, ReferenceType.Normal);
+    public double? ProductionNoteId
+    {
+      get { return (double?)GetRefNullableId(ProductionNoteIdProperty); }
+      set { SetRefNullableId(ProductionNoteIdProperty, value); }
+    }
+    public static readonly RefEntityProperty<CYVIVO.MES.ProductionNotes.ProductionNote> ProductionNoteProperty = P<PatrolInspBill>.RegisterRef(e => e.ProductionNote, ProductionNoteIdProperty);
+    /// <summary>
+    /// 生产通知单
+    /// </summary>
+    public CYVIVO.MES.ProductionNotes.ProductionNote ProductionNote
+    {
+      get { return GetRefEntity(ProductionNoteProperty); }
+      set { SetRefEntity(ProductionNoteProperty, value); }
+    }
+
+    /// <summary>
+    /// 是否已报工
+    /// </summary>
+    [Label("是否已报工")]
+    public static readonly Property<bool> IsReportProperty = P<PatrolInspBill>.Register(e => e.IsReport);
+    public bool IsReport
+    {
+      get { return GetProperty(IsReportProperty); }
+      set { SetProperty(IsReportProperty, value); }
+    }
+
+    /// <summary>
+    /// 草丝克重
+    /// </summary>
+    [Label("草丝克重")]
+    public static readonly Property<decimal> SilkWeightProperty = P<PatrolInspBill>.Register(e => e.SilkWeight);
+    public decimal SilkWeight
+    {
+      get { return GetProperty(SilkWeightProperty); }
+      set { SetProperty(SilkWeightProperty, value); }
+    }
+
+    /// <summary>
+    /// 草丝放耗
+    /// </summary>
+    [Label("草丝放耗")]
+    public static readonly Property<string> SilkCostProperty = P<PatrolInspBill>.Register(e => e.SilkCost);
+    public string SilkCost
+    {
+      get { return GetProperty(SilkCostProperty); }
+      set { SetProperty(SilkCostProperty, value); }
+    }
+
+    /// <summary>
+    /// 工单状态
+    /// </summary>
+    [Label("工单状态")]
+    public static readonly Property<CYVIVO.PQC.PatrolInspBills.Base.OrderStateEnum?> OrderStateProperty = P<PatrolInspBill>.Register(e => e.OrderState);
+    public CYVIVO.PQC.PatrolInspBills.Base.OrderStateEnum? OrderState
+    {
+      get { return GetProperty(OrderStateProperty); }
+      set { SetProperty(OrderStateProperty, value); }
+    }
+
+    /// <summary>
+    /// 工单完成数量
+    /// </summary>
+    [Label("工单完成数量")]
+    public static readonly Property<decimal?> OrderFinishQtyProperty = P<PatrolInspBill>.Register(e => e.OrderFinishQty);
+    public decimal? OrderFinishQty
+    {
+      get { return GetProperty(OrderFinishQtyProperty); }
+      set { SetProperty(OrderFinishQtyProperty, value); }
+    }
+
+    /// <summary>
+    /// 工单完成面积
+    /// </summary>
+    [Label("工单完成面积")]
+    public static readonly Property<decimal?> OrderFinishAreaProperty = P<PatrolInspBill>.Register(e => e.OrderFinishArea);
+    public decimal? OrderFinishArea
+    {
+      get { return GetProperty(OrderFinishAreaProperty); }
+      set { SetProperty(OrderFinishAreaProperty, value); }
+    }
+
+    /// <summary>
+    /// 工序Id
+    /// </summary>
+    [Label("工序Id")]
+    public static readonly Property<double?> NewProcessIdProperty = P<PatrolInspBill>.Register(e => e.NewProcessId);
+    public double? NewProcessId
+    {
+      get { return GetProperty(NewProcessIdProperty); }
+      set { SetProperty(NewProcessIdProperty, value); }
+    }
+
+    /// <summary>
+    /// 条码数量
+    /// </summary>
+    [Label("条码数量")]
+    public static readonly Property<decimal?> LabelQtyProperty = P<PatrolInspBill>.Register(e => e.LabelQty);
+    public decimal? LabelQty
+    {
+      get { return GetProperty(LabelQtyProperty); }
+      set { SetProperty(LabelQtyProperty, value); }
+    }
+
+    /// <summary>
+    /// 是否抽送客户
+    /// </summary>
+    [Label("是否抽送客户")]
+    public static readonly Property<bool?> IsCustomerBillProperty = P<PatrolInspBill>.Register(e => e.IsCustomerBill);
+    public bool? IsCustomerBill
+    {
+      get { return GetProperty(IsCustomerBillProperty); }
+      set { SetProperty(IsCustomerBillProperty, value); }
+    }
+
+    /// <summary>
+    /// 分卷号
+    /// </summary>
+    [Label("分卷号")]
+    public static readonly Property<string> VolumeNoSortieProperty = P<PatrolInspBill>.Register(e => e.VolumeNoSortie);
+    public string VolumeNoSortie
+    {
+      get { return GetProperty(VolumeNoSortieProperty); }
+      set { SetProperty(VolumeNoSortieProperty, value); }
+    }
+
+    /// <summary>
+    /// 班次
+    /// </summary>
+    [Label("班次")]
+    public static readonly Property<CYVIVO.ZENNOTIA.BaseData.Enums.WorkShift?> ShiftProperty = P<PatrolInspBill>.Register(e => e.Shift);
+    public CYVIVO.ZENNOTIA.BaseData.Enums.WorkShift? Shift
+    {
+      get { return GetProperty(ShiftProperty); }
+      set { SetProperty(ShiftProperty, value); }
+    }
+
+    /// <summary>
+    /// 背胶巡检明细Id
+    /// </summary>
+    [Label("背胶巡检明细Id")]
+    public static readonly Property<double?> GlueDetailIdProperty = P<PatrolInspBill>.Register(e => e.GlueDetailId);
+    public double? GlueDetailId
+    {
+      get { return GetProperty(GlueDetailIdProperty); }
+      set { SetProperty(GlueDetailIdProperty, value); }
+    }
+
+    /// <summary>
+    /// 底背组合系数
+    /// </summary>
+    [Label("底背组合系数")]
+    public static readonly Property<decimal?> CoefProperty = P<PatrolInspBill>.Register(e => e.Coef);
+    public decimal? Coef
+    {
+      get { return GetProperty(CoefProperty); }
+      set { SetProperty(CoefProperty, value); }
+    }
+
+    /// <summary>
+    /// 幅宽
+    /// </summary>
+    [Label("幅宽")]
+    public static readonly Property<decimal?> WidthProperty = P<PatrolInspBill>.Register(e => e.Width);
+    public decimal? Width
+    {
+      get { return GetProperty(WidthProperty); }
+      set { SetProperty(WidthProperty, value); }
+    }
+
+    /// <summary>
+    /// 卷长
+    /// </summary>
+    [Label("卷长")]
+    public static readonly Property<decimal?> VolumeLongProperty = P<PatrolInspBill>.Register(e => e.VolumeLong);
+    public decimal? VolumeLong
+    {
+      get { return GetProperty(VolumeLongProperty); }
+      set { SetProperty(VolumeLongProperty, value); }
+    }
+
+    /// <summary>
+    /// 卷Id
+    /// </summary>
+    [Label("卷Id")]
+    public static readonly Property<double?> VolumeIdProperty = P<PatrolInspBill>.Register(e => e.VolumeId);
+    public double? VolumeId
+    {
+      get { return GetProperty(VolumeIdProperty); }
+      set { SetProperty(VolumeIdProperty, value); }
+    }
+
+    /// <summary>
+    /// 理论纱耗
+    /// </summary>
+    [Label("理论纱耗")]
+    public static readonly Property<string> TheoryYarnCostProperty = P<PatrolInspBill>.Register(e => e.TheoryYarnCost);
+    public string TheoryYarnCost
+    {
+      get { return GetProperty(TheoryYarnCostProperty); }
+      set { SetProperty(TheoryYarnCostProperty, value); }
+    }
+
+    /// <summary>
+    /// 取样位置
+    /// </summary>
+    [Label("取样位置")]
+    public static readonly Property<string> SampleLocationProperty = P<PatrolInspBill>.Register(e => e.SampleLocation);
+    public string SampleLocation
+    {
+      get { return GetProperty(SampleLocationProperty); }
+      set { SetProperty(SampleLocationProperty, value); }
+    }
+
+    /// <summary>
+    /// 干胶量
+    /// </summary>
+    [Label("干胶量")]
+    public static readonly Property<decimal?> DryGlueQtyProperty = P<PatrolInspBill>.Register(e => e.DryGlueQty);
+    public decimal? DryGlueQty
+    {
+      get { return GetProperty(DryGlueQtyProperty); }
+      set { SetProperty(DryGlueQtyProperty, value); }
+    }
+
+    /// <summary>
+    /// 平均值
+    /// </summary>
+    [Label("平均值")]
+    public static readonly Property<decimal?> AvgValueProperty = P<PatrolInspBill>.Register(e => e.AvgValue);
+    public decimal? AvgValue
+    {
+      get { return GetProperty(AvgValueProperty); }
+      set { SetProperty(AvgValueProperty, value); }
+    }
+
+    /// <summary>
+    /// 取样结果
+    /// </summary>
+    [Label("取样结果")]
+    public static readonly Property<string> SampleResultProperty = P<PatrolInspBill>.Register(e => e.SampleResult);
+    public string SampleResult
+    {
+      get { return GetProperty(SampleResultProperty); }
+      set { SetProperty(SampleResultProperty, value); }
+    }
+
+    /// <summary>
+    /// 取样人
+    /// </summary>
+    [Label("取样人")]
+    public static readonly Property<string> SampleInspectorProperty = P<PatrolInspBill>.Register(e => e.SampleInspector);
+    public string SampleInspector
+    {
+      get { return GetProperty(SampleInspectorProperty); }
+      set { SetProperty(SampleInspectorProperty, value); }
+    }
+
+    /// <summary>
+    /// 责任人
+    /// </summary>
+    [Label("责任人")]
+    public static readonly Property<string> ResponsibleProperty = P<PatrolInspBill>.Register(e => e.Responsible);
+    public string Responsible
+    {
+      get { return GetProperty(ResponsibleProperty); }
+      set { SetProperty(ResponsibleProperty, value); }
+    }
+
+    /// <summary>
+    /// 责任人名称
+    /// </summary>
+    [Label("责任人名称")]
+    public static readonly Property<string> JoinResponsibleProperty = P<PatrolInspBill>.Register(e => e.JoinResponsible);
+    public string JoinResponsible
+    {
+      get { return GetProperty(JoinResponsibleProperty); }
+      set { SetProperty(JoinResponsibleProperty, value); }
+    }
+
+    /// <summary>
+    /// 处理方式
+    /// </summary>
+    [Label("处理方式")]
+    public static readonly Property<CYVIVO.EventMessages.ZENNOTIAProcessMode?> ProcessModeProperty = P<PatrolInspBill>.Register(e => e.ProcessMode);
+    public CYVIVO.EventMessages.ZENNOTIAProcessMode? ProcessMode
+    {
+      get { return GetProperty(ProcessModeProperty); }
+      set { SetProperty(ProcessModeProperty, value); }
+    }
+
+    /// <summary>
+    /// 型号
+    /// </summary>
+    [Label("型号")]
+    public static readonly Property<string> ModelProperty = P<PatrolInspBill>.Register(e => e.Model);
+    public string Model
+    {
+      get { return GetProperty(ModelProperty); }
+      set { SetProperty(ModelProperty, value); }
+    }
+
+    /// <summary>
+    /// 胶水名称
+    /// </summary>
+    [Label("胶水名称")]
+    public static readonly Property<string> GlueNameProperty = P<PatrolInspBill>.Register(e => e.GlueName);
+    public string GlueName
+    {
+      get { return GetProperty(GlueNameProperty); }
+      set { SetProperty(GlueNameProperty, value); }
+    }
+
+    /// <summary>
+    /// 巡检单类型
+    /// </summary>
+    [Label("巡检单类型")]
+    public static readonly Property<CYVIVO.PQC.PatrolInspBills.Base.PatrolBillType> BillTypeProperty = P<PatrolInspBill>.Register(e => e.BillType);
+    public CYVIVO.PQC.PatrolInspBills.Base.PatrolBillType BillType
+    {
+      get { return GetProperty(BillTypeProperty); }
+      set { SetProperty(BillTypeProperty, value); }
+    }
+
+    #endregion
   }
 
   /// <summary>

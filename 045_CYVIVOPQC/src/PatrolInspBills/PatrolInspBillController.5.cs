@@ -446,7 +446,7 @@ namespace CYVIVO.PQC.PatrolInspBills
         public virtual void SumbitPatrolInspFailedAudit(FailedListAudit audit, PatrolInspBill bill)
         {
             // Only the audit is saved here; the bill is not changed.
-            this.RepositoryFactory.Save(audit);
+            RepositoryFactory.Save(audit);
         }
         #endregion
 

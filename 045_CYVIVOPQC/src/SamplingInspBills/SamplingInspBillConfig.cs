@@ -34,7 +34,7 @@ namespace CYVIVO.PQC.SamplingInspBills
     [Serializable]
     [RootEntity]
     [Label("过程抽检")]
-    [DisplayMember(BillBase.NoProperty)]
+    [DisplayMember(nameof(BillBase.No))]
     [ConditionQueryType(typeof(SamplingInspBillCriteria))]
     [EntityWithConfig(typeof(CommonConfigs.NoConfig))]
     [EntityWithConfig(typeof(SamplingInspNeedSignConfig))]
@@ -42,7 +42,7 @@ namespace CYVIVO.PQC.SamplingInspBills
     [EntityWithConfig(typeof(SamplingInspValueConfig))]
     [EntityWithConfig(typeof(DataTraceSampEquipConfig))]
     [BillPrintable(typeof(SamplingInspBillPrintable))]
-    [EntityDataAuthAttribute(typeof(EmployeeEnterprise), BillBase.FactoryIdProperty, true)]
+    [EntityDataAuthAttribute(typeof(EmployeeEnterprise), "FactoryId", true)]
     public class SamplingInspBill : BillBase
     {
         /// <summary>
@@ -318,7 +318,7 @@ namespace CYVIVO.PQC.SamplingInspBills
             Meta.EnablePhantoms();
 
             // CreateDate is indexed to support queries by creation date.
-            Meta.Property(Entity.CreateDateProperty).ColumnMeta.HasIndex();
+            Meta.Property(DataEntity.CreateDateProperty).ColumnMeta.HasIndex();
         }
     }
 
@@ -328,7 +328,7 @@ namespace CYVIVO.PQC.SamplingInspBills
     /// </summary>
     [Serializable]
     [ChildEntity]
-    [DisplayMember(Attachment.FileNameProperty)]
+    [DisplayMember(nameof(Attachment.FileName))]
     [Label("PQC抽检附件")]
     public class SamplingInspBillAttachment : Attachment<SamplingInspBill> { }
 

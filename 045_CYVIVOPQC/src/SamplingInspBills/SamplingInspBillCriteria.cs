@@ -2,7 +2,6 @@ using CYVIVO.Common;
 using CYVIVO.Defects.Defects;
 using CYVIVO.Domain;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.ManufactureSurveillance;
 using CYVIVO.QMS.WorkOrders;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.WipResources;

@@ -4,7 +4,6 @@ using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.QMS.Common;
-using CYVIVO.QMS.Defects.InspectionItems;
 using CYVIVO.Tech.Processs;
 using System;
 using System.ComponentModel.DataAnnotations;

@@ -62,6 +62,32 @@ namespace CYVIVO.WMS.Receipt.ArrivalPlans
             return q.ToList(imports: imports);
         }
 
+        /// <summary>
+        /// 按查询条件查询到货计划
+        /// </summary>
+        public virtual EntityList<ArrivalPlan> GetArrivalPlan(ArrivalPlanCriteria criteria)
+        {
+            var q = Query<ArrivalPlan>().Where(p => p.IsPlan == true);
+            if (criteria.ArrivalPlanNo.IsNotEmpty()) q.Where(p => p.No.Contains(criteria.ArrivalPlanNo));
+            if (criteria.CarNumber.IsNotEmpty()) q.Where(p => p.CarNumber.Contains(criteria.CarNumber));
+            if (criteria.CreateDate != null)
+            {
+                if (criteria.CreateDate.BeginValue.HasValue) q.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue);
+                if (criteria.CreateDate.EndValue.HasValue) q.Where(p => p.CreateDate <= criteria.CreateDate.EndValue);
+            }
+            if (criteria.PurchaseOrderNo.IsNotEmpty() || criteria.SupplierCode.IsNotEmpty() || criteria.ItemCode.IsNotEmpty())
+            {
+                var dq = Query<ArrivalPlanDetail>();
+                if (criteria.PurchaseOrderNo.IsNotEmpty()) dq.Where(d => d.PurchaseOrder.No.Contains(criteria.PurchaseOrderNo));
+                if (criteria.SupplierCode.IsNotEmpty()) dq.Where(d => d.PurchaseOrder.Supplier.Code.Contains(criteria.SupplierCode));
+                if (criteria.ItemCode.IsNotEmpty()) dq.Where(d => d.PurchaseOrderDetail.Item.Code.Contains(criteria.ItemCode));
+                var planIds = dq.ToList().Select(d => d.ArrivalPlanId).Distinct().ToList();
+                q.Where(p => planIds.Contains(p.Id));
+            }
+            q.OrderBy(criteria.OrderInfoList);
+            return q.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
         public virtual EntityList<ArrivalPlan> GetArrivalPlans(List<double> planIds)
         {
             // Null or empty input returns an empty list without touching the database.

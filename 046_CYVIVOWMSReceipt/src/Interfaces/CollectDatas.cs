@@ -5,7 +5,6 @@ using CYVIVO.Inventory.Onhands;
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
 using CYVIVO.WMS.Interfaces.Datas;
-using CYVIVO.WMS.Datas;
 using CYVIVO.WMS.Interfaces;
 
 namespace CYVIVO.WMS.Receipt.Interfaces

@@ -26,6 +26,7 @@ using CYVIVO.MES.Configs.TaskManagement;
 using CYVIVO.MES.TaskManagement;
 using CYVIVO.Packages;
 using CYVIVO.PO.PurchaseOrders;
+using State = CYVIVO.Domain.State;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Receipt.Receipt;
 using CYVIVO.WMS.Receipt.Receipt.Configs;

@@ -12,15 +12,14 @@ namespace CYVIVO.WMS.Receipt.Interfaces
     using Domain.Validation;
     using Inventory;
     using Inventory.Piles;
+    using Inventory.Piles.Configs;
     using Inventory.Task;
     using Inventory.TransactionProcessing;
     using Services;
     using Api;
-    using Domain.Models.Utilities;
     using CYVIVO.WMS.Labels;
     using CYVIVO.Core.Labels;
     using CYVIVO.Packages.ItemLabels;
-    using Inventory.Piles.Exceptions;
     using Warehouses;
 
     /// <summary>

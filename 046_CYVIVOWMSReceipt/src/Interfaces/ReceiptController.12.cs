@@ -5,11 +5,8 @@ using CYVIVO.WMS.Common;
 using CYVIVO.Api;
 using CYVIVO.Core;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Data;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Validation.Rules;
 using CYVIVO.Inventory;
-using CYVIVO.Inventory.Query;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Items;
 using CYVIVO.MES;
@@ -19,22 +16,12 @@ using CYVIVO.Packages.Packages;
 using CYVIVO.PO;
 using CYVIVO.Rbac;
 using CYVIVO.Services;
-using CYVIVO.WMS.Handlers;
 using CYVIVO.WMS.Interfaces.Datas;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.QuerierClient;
-using CYVIVO.WMS.ReceiptManagent.Datas.Responses;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Warehousing.WarehouseZone;
 using System.Data;
 using Newtonsoft.Json;
 using CYVIVO.Core.Labels;
-using CYVIVO.Core.Packages;
-using CYVIVO.Core.Zones;
-using CYVIVO.Shipment;
-using CYVIVO.WMS.Common.Transfer;
-using CYVIVO.WMS.Labels.SpecialFunction;
-using CYVIVO.WMS.WaveExecute;
 using SNState = CYVIVO.WMS.Common.SNState;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
@@ -74,7 +61,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             var lableSnList = new List<PackingLabelSnData>();
 
             //获取新条码
-            var label = AppRuntime.Service.Resolve<PackingLabelExService>().GetPackingLabel(no, includeProperties: new EagerLoadOptions().LoadWithViewProperty());
+            var label = AppRuntime.Service.Resolve<PackingLabelExService>().GetPackingLabel(no, elo: new EagerLoadOptions().LoadWithViewProperty());
             if (label == null)
             {
                 throw new ValidationException("条码:{0}不存在".L10nFormat(no));

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Api;
-using CYVIVO.Hosting;
 using CYVIVO.WMS.Common;
 using CYVIVO.PO;
 using CYVIVO.WMS.Labels;
@@ -13,13 +12,9 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.Warehouses;
 using CYVIVO.Core;
-using CYVIVO.Messages;
 using CYVIVO.Common;
 using CYVIVO.Core.Labels;
 using CYVIVO.Inventory;
-using CYVIVO.Messages.Templates;
-using CYVIVO.Rbac.Models;
-using CYVIVO.Inventory.Onhands.Model.Request;
 using CYVIVO.Inventory.Task;
 using CYVIVO.WMS.Receipt.ImportHandles;
 using CYVIVO.WMS.Shipment.ViewModels;
@@ -28,9 +23,7 @@ using System.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.ShipPlan;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.PO.Models;
 using CYVIVO.Packages;
-using CYVIVO.WMS.Common.Events;
 using SNState = CYVIVO.WMS.Common.SNState;
 using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
 
@@ -45,7 +38,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             List<GroundingSnData> snDatas = new List<GroundingSnData>();
 
             //验证混包标签是否存在上级
-            LabelBaseData labelData = this.Resolve<PackingLabelExService>().GetLabelBaseData(no, includeScrap: false);
+            LabelBaseData labelData = this.Resolve<PackingLabelExService>().GetLabelBaseData(no, containScarped: false);
             if (labelData == null) throw new ValidationException("标签:[{0}]不存在或已作废".L10nFormat(no));
             // A label whose PackageNo is anything but empty already sits inside another package,
             // so only top-level packages can be put away as a mix pack; a null PackageNo is not

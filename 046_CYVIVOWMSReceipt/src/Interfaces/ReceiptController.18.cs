@@ -14,19 +14,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using CYVIVO.Packages;
-using CYVIVO.Devices;
-using CYVIVO.Domain.Messages;
-using CYVIVO.Messages;
-using CYVIVO.Performances;
-using CYVIVO.Printing;
-using CYVIVO.Scripting;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.Inventory.Interfaces;
-using CYVIVO.WMS.Labels.Messages;
-using CYVIVO.WMS.MaterialsManage.Interfaces;
-using CYVIVO.WMS.Receipt.Messages;
-using CYVIVO.WMS.Warehouses.Messages;
-using CYVIVO.WMS.Warehouses.Quartz;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

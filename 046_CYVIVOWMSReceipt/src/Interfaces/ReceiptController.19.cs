@@ -370,7 +370,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
         /// It is created only when a location is given. Otherwise it is Extract when fromType is 0,
         /// and it goes to the data's target location.
         /// </summary>
-        public virtual void CreateAgvInstruct(CallAgvData callAgvData, StorageLocation location, bool isToLoc, List<double> taskIds, int fromType) {
+        public virtual void CreateAgvInstruct(CallAgvData callAgvData, StorageLocation location, bool isToLoc, List<double> taskIds, int fromType = 0) {
             var instructController = AppRuntime.Service.Resolve<CYVIVO.WMS.Interfaces.IInstruct>();
             callAgvData.InstructType = InstructType.PutawayAgv;
             if (isToLoc) {

@@ -11,6 +11,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Interfaces;
 using CYVIVO.Items;
 using CYVIVO.PO.PurchaseOrders;
+using State = CYVIVO.Domain.State;
 using CYVIVO.Resources.Interfaces.Models;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Interfaces.Datas;

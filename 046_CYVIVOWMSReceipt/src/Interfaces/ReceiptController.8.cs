@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Transactions;
 using CYVIVO.Packages.Packages;
-using CYVIVO.Asns;
-using CYVIVO.Warehouses.Drippies;
 using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.Stations;
 
@@ -15,22 +13,17 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.WMS.Labels;
-using CYVIVO.Recepts;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
-using CYVIVO.Inventory.Task.Commom;
 using CYVIVO.Invertory.Strategy;
 using CYVIVO.WMS.Strategy;
 using CYVIVO.Packages;
 using CYVIVO.WMS.Common;
-using CYVIVO.Core.Authority.Users;
 using CYVIVO.Items;
-using CYVIVO.Wip;
 using CYVIVO.QMS.Common;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Packages.Boxs;
-using CYVIVO.Warehouses.Mdatas;
 using CYVIVO.Data;
 
 

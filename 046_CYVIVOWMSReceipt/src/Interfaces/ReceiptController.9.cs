@@ -19,6 +19,7 @@ using CYVIVO.Packages.Items;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Packages.QrCodeParseRules;
 using CYVIVO.PO.PurchaseOrders;
+using State = CYVIVO.PO.PurchaseOrders.State;
 using CYVIVO.WMS.Asn;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Containers;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CYVIVO.Common.Prints;
 using System.Linq;
 using CYVIVO.Core.Items;
-using CYVIVO.Warehouses.Locations;
 using CYVIVO.Warehouses.Warehouses;
 using CYVIVO.Domain;
 

@@ -29,6 +29,27 @@ namespace CYVIVO.WMS.Receipt.LabelSplits
     public class LabelSplitController : CYVIVO.DomainController
     {
         /// <summary>
+        /// 按查询条件查询标签拆分记录
+        /// </summary>
+        public virtual EntityList<LabelSplit> GetLabelSplit(LabelSplitCriteria criteria)
+        {
+            var q = Query<LabelSplit>();
+            if (criteria.No.IsNotEmpty()) q.Where(p => p.PackingLabelEx.No.Contains(criteria.No));
+            if (criteria.NoteNo.IsNotEmpty()) q.Where(p => p.PackingLabelEx.AsnNo.Contains(criteria.NoteNo));
+            if (criteria.ItemId.HasValue && criteria.ItemId > 0) q.Where(p => p.PackingLabelEx.ItemId == criteria.ItemId);
+            if (criteria.VolumeNoSortie.IsNotEmpty()) q.Where(p => p.PackingLabelEx.VolumeNoSortie.Contains(criteria.VolumeNoSortie));
+            if (criteria.ProjectNo.IsNotEmpty()) q.Where(p => p.ProjectNo.Contains(criteria.ProjectNo));
+            if (criteria.Description.IsNotEmpty()) q.Where(p => p.PackingLabelEx.Item.Description.Contains(criteria.Description));
+            if (criteria.CreateDate != null)
+            {
+                if (criteria.CreateDate.BeginValue.HasValue) q.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue);
+                if (criteria.CreateDate.EndValue.HasValue) q.Where(p => p.CreateDate <= criteria.CreateDate.EndValue);
+            }
+            q.OrderBy(criteria.OrderInfoList);
+            return q.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// Creates one saved split per packing label and one detail per child label, all in a
         /// single transaction. Split and remaining quantity both start at the label quantity.
         /// </summary>

@@ -19,6 +19,32 @@ namespace CYVIVO.WMS.Receipt.SaleRetDeliveryReceipt
 
     public class SaleRetDeliveryController:DomainController
     {
+        /// <summary>
+        /// 按查询条件查询销售退货交货单；订单号、物料按明细匹配
+        /// </summary>
+        public virtual EntityList<SaleRetDelivery> GetSaleRetDelivery(SaleRetDeliveryCriteria criteria)
+        {
+            var q = Query<SaleRetDelivery>();
+            if (criteria.No.IsNotEmpty()) q.Where(p => p.No.Contains(criteria.No));
+            if (criteria.AsnState.HasValue) q.Where(p => p.AsnState == criteria.AsnState.Value);
+            if (criteria.FinalCustomerCode.IsNotEmpty()) q.Where(p => p.FinalCustomer.Code.Contains(criteria.FinalCustomerCode));
+            if (criteria.CreateDate != null)
+            {
+                if (criteria.CreateDate.BeginValue.HasValue) q.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue);
+                if (criteria.CreateDate.EndValue.HasValue) q.Where(p => p.CreateDate <= criteria.CreateDate.EndValue);
+            }
+            if (criteria.OrderNo.IsNotEmpty() || criteria.ItemCode.IsNotEmpty())
+            {
+                var dq = Query<SaleRetDeliveryDetail>();
+                if (criteria.OrderNo.IsNotEmpty()) dq.Where(d => d.OrderNo.Contains(criteria.OrderNo));
+                if (criteria.ItemCode.IsNotEmpty()) dq.Where(d => d.Item.Code.Contains(criteria.ItemCode));
+                var ids = dq.ToList().Select(d => d.SaleRetDeliveryId).Distinct().ToList();
+                q.Where(p => ids.Contains(p.Id));
+            }
+            q.OrderBy(criteria.OrderInfoList);
+            return q.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
         public virtual EntityList<SaleRetDelivery> GetSaleRetDeliveryDatas(List<string> noList)
         {
             // Loads view properties for every matching number. Numbers that do not exist are

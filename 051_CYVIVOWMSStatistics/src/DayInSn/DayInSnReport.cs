@@ -9,6 +9,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Warehouses;
 using System.Linq;
 using CYVIVO.Core.Enums;
+using AsnDetailState = CYVIVO.WMS.Receipt.AsnState;
 
 namespace CYVIVO.WMS.Statistics.DayInSn
 {

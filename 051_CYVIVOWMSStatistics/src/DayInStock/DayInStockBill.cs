@@ -121,6 +121,22 @@ namespace CYVIVO.WMS.Statistics.DayInStock
                 // property maps to a column of that view.
                 Meta.MapView(() => GetViewQuery(dateSql)).MapAllProperties();
             }
+
+            /// <summary>
+            /// 收货明细按收货日、仓库、ASN 去重（同发货日报的写法）
+            /// </summary>
+            private static object GetViewQuery(string dateSql)
+            {
+                return Db.From<AsnDetail>().Join<Asn>((d, a) => d.AsnId == a.Id)
+                    .Where(d => d.CollectDate != null)
+                    .Select(d => new
+                    {
+                        CollectDate = Sql.SqlSection(dateSql).As<DayInStockBill>(t => t.CollectDate),
+                        Id = Sql.SqlSection("d" + ".id||" + "a.id").As<DayInStockBill>(t => t.Id),
+                        WarehouseId = d.AsnWarehouseId,
+                        AsnId = d.AsnId
+                    }).Distinct();
+            }
         }
 	}
 }

@@ -98,6 +98,21 @@ namespace CYVIVO.WMS.Statistics.DayInStock
                 // view query must produce the day by itself.
                 Meta.MapView(() => GetViewQuery()).MapAllProperties();
             }
+
+            /// <summary>
+            /// 按收货日、仓库统计单数
+            /// </summary>
+            private static object GetViewQuery()
+            {
+                return Db.From<DayInStockBill>()
+                    .GroupBy(d => new { d.CollectDate, d.WarehouseId })
+                    .Select(d => new
+                    {
+                        d.CollectDate,
+                        d.WarehouseId,
+                        BillQty = Sql.Count(d.Id),
+                    });
+            }
         }
 	}
 }

@@ -117,6 +117,22 @@ namespace CYVIVO.WMS.Statistics.DayInStock
                 // view column.
                 Meta.MapView(() => GetViewQuery(dateSql)).MapAllProperties();
             }
+
+            /// <summary>
+            /// 每条收货明细一行（收货日、仓库、物料）
+            /// </summary>
+            private static object GetViewQuery(string dateSql)
+            {
+                return Db.From<AsnDetail>().Join<Asn>((d, a) => d.AsnId == a.Id)
+                    .Where(d => d.CollectDate != null)
+                    .Select(d => new
+                    {
+                        CollectDate = Sql.SqlSection(dateSql).As<DayInStockItem>(t => t.CollectDate),
+                        Id = Sql.SqlSection("d" + ".id||" + "a.id").As<DayInStockItem>(t => t.Id),
+                        WarehouseId = d.AsnWarehouseId,
+                        ItemId = d.ItemId
+                    });
+            }
         }
 	}
 }

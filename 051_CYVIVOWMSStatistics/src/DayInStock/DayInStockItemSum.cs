@@ -115,6 +115,22 @@ namespace CYVIVO.WMS.Statistics.DayInStock
                 // by itself on every database.
                 Meta.MapView(() => GetViewQuery()).MapAllProperties();
             }
+
+            /// <summary>
+            /// 按收货日、仓库、物料统计明细行数
+            /// </summary>
+            private static object GetViewQuery()
+            {
+                return Db.From<DayInStockItem>()
+                    .GroupBy(d => new { d.CollectDate, d.WarehouseId, d.ItemId })
+                    .Select(d => new
+                    {
+                        d.CollectDate,
+                        d.WarehouseId,
+                        d.ItemId,
+                        ItemQty = Sql.Count(d.Id),
+                    });
+            }
         }
 	}
 }

@@ -77,7 +77,7 @@ namespace CYVIVO.WMS.Statistics.DayOutStock
                                          {
                                              CollectDate = Sql.SqlSection(date_sql).As<DayOutStockBill>(t=>t.CollectDate),
                                              Id = Sql.SqlSection("d" + ".id||" + "so.id").As<DayOutStockBill>(t => t.Id),
-                                             WarehouseId = d.WarehouseId,
+                                             WarehouseId = d.ShippingWarehouseId,
                                              SoId = d.ShippingOrderId
                                          }).Distinct())
                                          .MapAllProperties();

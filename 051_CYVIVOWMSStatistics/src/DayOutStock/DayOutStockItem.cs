@@ -76,7 +76,7 @@ namespace CYVIVO.WMS.Statistics.DayOutStock
                                           {
                                               CollectDate = Sql.SqlSection(date_sql).As<DayOutStockItem>(t => t.CollectDate),
                                               Id = Sql.SqlSection("d" + ".id||" + "so.id").As<DayOutStockItem>(t => t.Id),
-                                              WarehouseId = d.WarehouseId,
+                                              WarehouseId = d.ShippingWarehouseId,
                                               ItemId = d.ItemId
                                           }))
 

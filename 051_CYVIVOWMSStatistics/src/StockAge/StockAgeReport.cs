@@ -6,7 +6,6 @@ namespace CYVIVO.WMS.Statistics.StockAge
 	using CYVIVO.Domain;
 	using CYVIVO.Services;
 	using CYVIVO.ManagedProperty;
-	using CYVIVO.ManagedProperty.Domain;
 	using CYVIVO.MetaModel;
 	using CYVIVO.ObjectModel;
 	using CYVIVO.Resources;

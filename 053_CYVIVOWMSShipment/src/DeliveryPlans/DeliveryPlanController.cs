@@ -1,5 +1,4 @@
 using CYVIVO.WMS.Shipment.DeliveryPlans.Configs;
-using CYVIVO.AppRuntime.RuntimeEventBus.Event;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;

@@ -1,6 +1,5 @@
 using CYVIVO.Common;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Events;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Items;

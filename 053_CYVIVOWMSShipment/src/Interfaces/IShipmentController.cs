@@ -4,7 +4,6 @@ using System.Linq;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Services;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.Shipment;
 

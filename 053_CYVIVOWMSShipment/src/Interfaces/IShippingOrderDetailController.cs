@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ExpFunc;
 using CYVIVO.Warehouses;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Core.Warehouses;
@@ -991,7 +990,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             // Rows are sorted newest first and DistinctBy keeps the first row per SN, so each SN
             // maps to its most recent order number. SNs with no record are missing from the
             // result.
-            return j.DistinctBy(t => t.SN).ToDictionary(t => t.SN, t => t.ShippingOrder.No);
+            return IEnumerableExtension.DistinctBy(j, t => t.SN).ToDictionary(t => t.SN, t => t.ShippingOrder.No);
         }
     }
 }

@@ -2,7 +2,6 @@ using CYVIVO.Common;
 using CYVIVO.DataSync;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.ViewModel;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.Inventory.Onhands;

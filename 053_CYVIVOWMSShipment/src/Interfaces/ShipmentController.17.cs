@@ -7,10 +7,8 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.IO;
 using CYVIVO.Items;
 using CYVIVO.LES;
-using CYVIVO.Printing;
 using CYVIVO.Resources;
 using CYVIVO.CSM;
 using CYVIVO.MES;
@@ -21,6 +19,7 @@ using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
 using CYVIVO.Packages;
 using Item = CYVIVO.Items.Item;
+using LotLpnOnhandState = CYVIVO.Inventory.Onhands.OnhandState;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -9,13 +9,10 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Log;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.LabelPrint;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Shipment.Trans;
 using CYVIVO.WMS.Enums;
-using CYVIVO.Utilities;
 using CYVIVO.Resources.Employees;
-using CYVIVO.DomainController.Logging;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Piles.Configs;
@@ -23,15 +20,11 @@ using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Packages;
 using CYVIVO.Packages.Boxs;
 using CYVIVO.WMS.Shipment;
-using SignalR;
 using CYVIVO.Common.Configs;
 using CYVIVO.Resources;
 using CYVIVO.WMS.Common.Configs;
 using CYVIVO.WMS.Common.Enums;
-using SignalR.Flow;
 using CYVIVO.WMS.Shipment.Models;
-using SignalR.BaseData;
-using CYVIVO.Exceptions;
 namespace CYVIVO.WMS.Shipment.Interfaces
 {
     public partial class ShipmentController : DomainController, global::CYVIVO.EventMessages.WMS.Shipment.IShipmentService

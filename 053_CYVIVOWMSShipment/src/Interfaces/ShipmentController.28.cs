@@ -23,7 +23,6 @@ using CYVIVO.Core;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.WMS.Shipment.Trans;
-using Shipment;
 using CYVIVO.Inventory.TransactionProcessing;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
@@ -184,7 +183,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                         .ForEach(
                             q =>
                             {
-                                invCollectDataList.Add(soCtl.PickingInvTransaction(so, d, q, picker, blind: false,0,false));
+                                invCollectDataList.Add(soCtl.PickingInvTransaction(so, d, q, picker, isFromAllottedQty: false,0,false));
                             });
 
                     // Lines that reach Picking in a quarantine warehouse with an inspection state

@@ -1,5 +1,4 @@
 using CYVIVO.Api;
-using CYVIVO.AppRuntime.Configuration;
 using CYVIVO.CSM.Customers;
 using CYVIVO.Core.Enums;
 using CYVIVO.Data;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Core;
 using CYVIVO.Domain;
+using CYVIVO.EventMessages.WMS.Labels;
 using CYVIVO.Api;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;

@@ -19,6 +19,7 @@ using CYVIVO.WMS.Shipment.Shipment.Configs;
 using CYVIVO.Common.Configs;
 using CYVIVO.EventMessages.WMS.Data;
 using CYVIVO.EventMessages.WMS.Inv;
+using CYVIVO.Core.Enums;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -206,7 +206,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             var storageLocationList = ValidatePickStorageLocation(submitDataList);
 
             //验证并获取拣货数据中的箱码
-            var labels = ValidatePickingLpn(submitDataList);
+            ValidatePickingLpn(submitDataList);
 
             //验证并获取拣货数据中的批次
             EntityList<Lot> lotList = ValidatePickingLot(submitDataList);

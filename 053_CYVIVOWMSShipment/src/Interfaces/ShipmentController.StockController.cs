@@ -136,7 +136,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             var snList = datas.SelectMany(p => p.SubmitLabels).Select(w => w.LabelNo).Distinct().ToList();
             // Any submitted label with a serial record not in the Shipped state blocks the submit.
             // All such label numbers are reported together.
-            var exlabels = this.Query<PackingLabelSn>().Join<PackingLabelEx>((x, y) => x.PackingLabelId == y.Id && snList.Contains(y.No) && x.SNState != SNStates.Shipped).ToList(eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty());
+            var exlabels = this.Query<PackingLabelSn>().Join<PackingLabelEx>((x, y) => x.PackingLabelId == y.Id && snList.Contains(y.No) && x.SNState != SNState.Shipped).ToList(eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty());
             //标签没有进行入库或是已经发运了
             if (exlabels.Count > 0)
             {

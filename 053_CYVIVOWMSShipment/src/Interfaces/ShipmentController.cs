@@ -19,6 +19,7 @@ using CYVIVO.WMS.Labels;
 using CYVIVO.Warehouses;
 using System.Data;
 using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
+using CYVIVO.Core.Enums;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

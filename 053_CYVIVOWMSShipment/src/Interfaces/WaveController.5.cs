@@ -2,7 +2,6 @@ using CYVIVO.Api;
 
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Presentation;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Task;
@@ -14,7 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Core.Items;
-using CYVIVO.Domain.Models.Run.Interface;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.MES;
@@ -25,16 +23,15 @@ using CYVIVO.WMS.Interfaces.Datas;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
 using System.Transactions;
-using CYVIVO.Domain.ViewInternal;
 
-using CYVIVO.Domain.ViewInternal;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
 
 
 using CYVIVO.Api;
 using CYVIVO.Threading;
-using CYVIVO.Domain.NetPath;
+using CYVIVO.Core.Enums;
+using AutoScanData = CYVIVO.WMS.Shipment.Interfaces.Data.AutoScanData;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

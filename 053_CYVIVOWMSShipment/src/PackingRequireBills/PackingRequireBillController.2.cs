@@ -8,6 +8,7 @@ using CYVIVO.WMS.Shipment.PackingRequireBills.Datas;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CYVIVO.Core.Enums;
 
 namespace CYVIVO.WMS.Shipment.PackingRequireBills
 {

@@ -9,7 +9,6 @@ using CYVIVO.Common.Configs;
 using CYVIVO.WMS.Shipment.PackingRequireBills.Configs;
 using CYVIVO.WMS.Shipment.ShipmentPackingBills;
 using CYVIVO.WMS.Shipment.Packings;
-using OutboundPackingList = CYVIVO.WMS.Outbounds.OutboundPackingLists.OutboundPackingList;
 using CYVIVO.Common.Prints;
 using CYVIVO.Common;
 using SourceType = CYVIVO.WMS.Shipment.Packings.SourceType;

@@ -118,6 +118,15 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 			set { SetProperty(SpecialSignProperty, value); }
 		}
 
+		[Label("客户")]
+		public static readonly Property<double> CustomerIdProperty = P<PackingRequireBoxDetailItem>.RegisterView(e => e.CustomerId, p => p.PackingRequireBoxDetail.PackingRequireBill.CustomerId);
+		public double CustomerId
+		{
+			get { return GetProperty(CustomerIdProperty); }
+			// 视图属性：内存中构造的行（如混包汇总行）直接载入值
+			set { LoadProperty(CustomerIdProperty, value); }
+		}
+
 		[Label("物料编码")]
 		public static readonly Property<string> ItemCodeProperty = P<PackingRequireBoxDetailItem>.Register(e => e.ItemCode);
 		public string ItemCode

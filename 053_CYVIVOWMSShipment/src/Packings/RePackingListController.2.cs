@@ -23,7 +23,6 @@ using CYVIVO.WMS.Shipment.Packings.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Oauth2Request;
 
 
 

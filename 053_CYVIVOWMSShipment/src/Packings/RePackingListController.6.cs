@@ -17,6 +17,7 @@ using CYVIVO.WMS.Shipment.ShippingBoxs;
 using CYVIVO.Services;
 using CYVIVO.Core.Labels;
 using CartonPackSpecification = CYVIVO.WMS.Shipment.ShippingBoxs.CartonPackSpecification;
+using DataState = CYVIVO.Domain.State;
 
 namespace CYVIVO.WMS.Shipment.Packings
 {

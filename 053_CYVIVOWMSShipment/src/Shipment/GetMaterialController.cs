@@ -1,4 +1,5 @@
 using CYVIVO.Domain;
+using CYVIVO.EventMessages.CallMaterials;
 using System.Collections.Generic;
 using CYVIVO.WMS.Labels;
 using System.Linq;
@@ -35,7 +36,7 @@ namespace CYVIVO.WMS.Shipment.Shipment
             queryOptionsSn.LoadWith(ShippingOrderSn.ShippingOrderProperty);
             // Only the first serial is looked up; the source number of its order is taken as the
             // bill for the whole label.
-            ShippingOrderSn shippingOrderSn = shippingOrderService.GetShippingOrderSn(results.FirstOrDefault().Sn, queryOptions: queryOptionsSn);
+            ShippingOrderSn shippingOrderSn = shippingOrderService.GetShippingOrderSn(results.FirstOrDefault().Sn, elo: queryOptionsSn);
             if (shippingOrderSn == null) return null;
 
             result.BillNo = shippingOrderSn.ShippingOrder.SourceNo;

@@ -1,6 +1,5 @@
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Attributes;
 using CYVIVO.WMS.ViewModels;
 using System;
 using System.Linq.Expressions;

@@ -1,7 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Attributes;
 using CYVIVO.WMS.ViewModels;
 using System;
 using System.Linq.Expressions;

@@ -1,3 +1,4 @@
+using CYVIVO.APS.WorkOrders;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using System;

@@ -13,6 +13,7 @@ using System.Data;
 using CYVIVO.Common.Users;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS.Scheduling.PlanTasks;
+using CYVIVO.APS.Common.Schedulings;
 
 namespace CYVIVO.APS.Scheduling.EventWorkOrderSchedules
 {
@@ -23,6 +24,43 @@ namespace CYVIVO.APS.Scheduling.EventWorkOrderSchedules
     public class EventWorkOrderScheduleController : DomainController
     {
         #region 查询
+
+        /// <summary>
+        /// 按查询条件获取工单关键事件进度
+        /// </summary>
+        /// <param name="criteria"></param>
+        /// <returns></returns>
+        public virtual EntityList<EventWorkOrderScheduleViewModel> GetEventWorkOrderScheduleList(EventWorkOrderViewModelScheduleCriteria criteria)
+        {
+            var query = Query<EventWorkOrderScheduleViewModel>();
+            if (!string.IsNullOrEmpty(criteria.ProductionOrderCode))
+                query = query.Where(p => p.ProductOrderCode.Contains(criteria.ProductionOrderCode));
+            if (!string.IsNullOrEmpty(criteria.ProductOrderCode))
+                query = query.Where(p => p.ProductOrderCode.Contains(criteria.ProductOrderCode));
+            if (!string.IsNullOrEmpty(criteria.TechCode))
+                query = query.Where(p => p.ProcessTechCode.Contains(criteria.TechCode));
+            if (!string.IsNullOrEmpty(criteria.ProcessTechCode))
+                query = query.Where(p => p.ProcessTechCode.Contains(criteria.ProcessTechCode));
+            if (!string.IsNullOrEmpty(criteria.TechName))
+                query = query.Where(p => p.ProcessTechName.Contains(criteria.TechName));
+            if (!string.IsNullOrEmpty(criteria.PlanCode))
+                query = query.Where(p => p.PlanCode.Contains(criteria.PlanCode));
+            if (!string.IsNullOrEmpty(criteria.WorkOrderCode))
+                query = query.Where(p => p.WorkOrderCode.Contains(criteria.WorkOrderCode));
+            if (!string.IsNullOrEmpty(criteria.PlanTaskDetailId))
+                query = query.Where(p => p.PlanTaskDetailId == criteria.PlanTaskDetailId);
+            if (!string.IsNullOrEmpty(criteria.ResourceName))
+                query = query.Where(p => p.ResourceName.Contains(criteria.ResourceName));
+            // 状态不可为空：取默认值时不按状态筛选
+            if (criteria.Status != default(TaskPlanStatus))
+                query = query.Where(p => p.Status == criteria.Status);
+            var range = criteria.PlanBeginTime;
+            if (range != null && range.BeginValue.HasValue)
+                query = query.Where(p => p.StartTime >= range.BeginValue.Value);
+            if (range != null && range.EndValue.HasValue)
+                query = query.Where(p => p.StartTime <= range.EndValue.Value);
+            return query.OrderBy(p => p.StartTime).ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
 
 
         /// <summary>

@@ -456,6 +456,44 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
         }
 
         /// <summary>
+        /// 已无计划任务的待派工、已下达工艺工单退回未下达，返回这些工艺工单
+        /// </summary>
+        private List<double> UpdatePTOrderUnArrange()
+        {
+            var ptOrderIds = DB.Query<ProcessTechOrder>()
+                               .Where(p => p.OrderState == ProcessTechOrderState.待派工 || p.OrderState == ProcessTechOrderState.已下达)
+                               .NotExists<PlanTaskDetail>((o, d) => d.Where(x => x.ProcessTechTaskId == o.Id))
+                               .ToList().Select(p => p.Id).ToList();
+            if (ptOrderIds.Count > 0)
+            {
+                ptOrderIds.SplitDataExecute(tempDataList =>
+                {
+                    UpdatePTOrderState(tempDataList, ProcessTechOrderState.未下达);
+                    //是否有工序为排程工序，如果不是排程工序跟随上道工序状态
+                    UpdateUnSchedulingPTOrderState(tempDataList, ProcessTechOrderState.未下达);
+                });
+            }
+            return ptOrderIds;
+        }
+
+        /// <summary>
+        /// 已排产但工艺工单都没有计划任务的订单退回未下达
+        /// </summary>
+        private void UpdateOrderUnGenerate()
+        {
+            var orderIds = DB.Query<ProductOrder>()
+                             .Where(p => p.OrderState == ProductOrderState.已排产)
+                             .ToList().Select(p => p.Id).ToList();
+            if (orderIds.Count == 0) return;
+            var planedOrderIds = orderIds.SplitContains(tmpIds => DB.Query<ProcessTechOrder>()
+                                                                   .Where(p => tmpIds.Contains(p.ProductOrderId))
+                                                                   .Exists<PlanTaskDetail>((o, d) => d.Where(x => x.ProcessTechTaskId == o.Id))
+                                                                   .ToList());
+            var unGenerateIds = orderIds.Except(planedOrderIds.Select(p => p.ProductOrderId)).ToList();
+            unGenerateIds.SplitDataExecute(tmpDataList => UpdateProductOrderState(tmpDataList, ProductOrderState.未下达));
+        }
+
+        /// <summary>
         /// 获取计划任务列表
         /// </summary>
         /// <param name="planTaskIds"></param>

@@ -1,6 +1,8 @@
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
+using CYVIVO.MetaModel.Data;
+using CYVIVO.MetaModel.UI;
 using CYVIVO.Resources;
 using CYVIVO.Domain.Query;
 

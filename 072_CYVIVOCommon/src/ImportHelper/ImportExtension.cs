@@ -19,7 +19,7 @@ namespace CYVIVO.Common.ImportHelper
         /// <param name="enumObj">枚举实体</param>
         /// <param name="category">枚举分类C#C#限制，可为null</param>
         /// <returns>key 为枚举显示值，value为枚举实际值</returns>
-        public static Dictionary<string, Enum> GetEnumLabel(this Type enumObj, string category)
+        public static Dictionary<string, Enum> GetEnumLabel(this Type enumObj, string category = null)
         {
             // Keys are the label texts. Members without a LabelAttribute are skipped. When a
             // category is given, members with no CategoryAttribute or a different category are

@@ -15,6 +15,8 @@ namespace CYVIVO.Common.Schdules
             this.ParameterType = ParameterType;
         }
 
+        public JobAttribute(string Description) : this(Description, null) { }
+
         public string Description { get; private set; }
         public Type ParameterType { get; private set; }
     }

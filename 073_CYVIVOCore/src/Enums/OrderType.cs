@@ -1213,6 +1213,7 @@ namespace CYVIVO.Core.Enums
         /// </summary>
         [Label("发货单")]
         ShippingOrder = 1198,
+        Shipping = ShippingOrder,
 
         /// <summary>
         /// 发货单5
@@ -1831,5 +1832,39 @@ namespace CYVIVO.Core.Enums
 
         [Label("生产退料")]
         MRET = 1295,
+
+        [Label("出库报关国际需求")]
+        StockOutCustomsIntlRequire = 1296,
+
+        [Label("不定时到货Asn")]
+        不定时到货Asn = 1297,
+
+        [Label("全部")]
+        All = 1298,
+
+        [Label("客户借货ASN")]
+        CustomerLoanAsn = 1299,
+
+        [Label("外协退料")]
+        OutRet = 1300,
+
+        [Label("销售退货ASN")]
+        ReturnAsn = 1301,
+
+        [Label("波次拣货")]
+        WavePick = 1302,
+
+        [Label("波次分配")]
+        WaveAssign = 1303,
+
+        [Label("发运波次")]
+        ShippingWave = 1304,
+
+        [Label("播种库存")]
+        SowingInventory = 1305,
+
+        [Label("调拨出库转投料")]
+        TransferOut2WorkFeed = 1306,
+        SaleOrder = Sale,
     }
 }

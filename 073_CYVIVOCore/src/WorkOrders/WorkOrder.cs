@@ -617,22 +617,22 @@ namespace CYVIVO.Core.WorkOrders
         /// ERP工单Id
         /// </summary>
         [Label("ERP工单Id")]
-        public static readonly Property<double?> ErpWorkOrderIdProperty = P<WorkOrder>.Register(e => e.ErpWorkOrderId);
+        public static readonly IRefIdProperty ErpWorkOrderIdProperty = P<WorkOrder>.RegisterRefId(e => e.ErpWorkOrderId, ReferenceType.Normal);
         public double? ErpWorkOrderId
         {
-            get { return this.GetProperty(ErpWorkOrderIdProperty); }
-            set { this.SetProperty(ErpWorkOrderIdProperty, value); }
+            get { return this.GetRefNullableId(ErpWorkOrderIdProperty); }
+            set { this.SetRefNullableId(ErpWorkOrderIdProperty, value); }
         }
 
         /// <summary>
         /// ERP销售订单Id
         /// </summary>
         [Label("ERP销售订单Id")]
-        public static readonly Property<double?> ErpSaleOrderIdProperty = P<WorkOrder>.Register(e => e.ErpSaleOrderId);
+        public static readonly IRefIdProperty ErpSaleOrderIdProperty = P<WorkOrder>.RegisterRefId(e => e.ErpSaleOrderId, ReferenceType.Normal);
         public double? ErpSaleOrderId
         {
-            get { return this.GetProperty(ErpSaleOrderIdProperty); }
-            set { this.SetProperty(ErpSaleOrderIdProperty, value); }
+            get { return this.GetRefNullableId(ErpSaleOrderIdProperty); }
+            set { this.SetRefNullableId(ErpSaleOrderIdProperty, value); }
         }
 
         /// <summary>
@@ -821,8 +821,8 @@ namespace CYVIVO.Core.WorkOrders
         /// 理论纱线用量
         /// </summary>
         [Label("理论纱线用量")]
-        public static readonly Property<string> TheoryYarnCostProperty = P<WorkOrder>.Register(e => e.TheoryYarnCost);
-        public string TheoryYarnCost
+        public static readonly Property<decimal?> TheoryYarnCostProperty = P<WorkOrder>.Register(e => e.TheoryYarnCost);
+        public decimal? TheoryYarnCost
         {
             get { return this.GetProperty(TheoryYarnCostProperty); }
             set { this.SetProperty(TheoryYarnCostProperty, value); }

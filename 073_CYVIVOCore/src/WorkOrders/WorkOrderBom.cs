@@ -256,8 +256,8 @@ namespace CYVIVO.Core.WorkOrders
         /// 是否删除
         /// </summary>
         [Label("是否删除")]
-        public static readonly Property<bool?> IsDeleteProperty = P<WorkOrderBom>.Register(e => e.IsDelete);
-        public bool? IsDelete
+        public static readonly Property<bool> IsDeleteProperty = P<WorkOrderBom>.Register(e => e.IsDelete);
+        public bool IsDelete
         {
             get { return this.GetProperty(IsDeleteProperty); }
             set { this.SetProperty(IsDeleteProperty, value); }

@@ -1,3 +1,4 @@
+using CYVIVO.Core.FeiShu;
 using Elsa.Activities.ControlFlow;
 using Newtonsoft.Json;
 using CYVIVO.Api;

@@ -1,3 +1,4 @@
+using CYVIVO.Core.FeiShu;
 using System;
 using System.Linq;
 using CYVIVO.ObjectModel;

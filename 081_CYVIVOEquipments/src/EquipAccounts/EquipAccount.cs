@@ -3,6 +3,7 @@ using CYVIVO.Core.Enums;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Domain;
 using CYVIVO.Equipments.Enums;
+using CYVIVO.Equipments.EquipModels;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
@@ -39,6 +40,38 @@ namespace CYVIVO.Equipments.EquipAccounts
         /// </summary>
         public static readonly IRefIdProperty EquipModelIdProperty = P<EquipAccount>.RegisterRefId(e => e.EquipModelId, ReferenceType.Normal);
         public double? EquipModelId { get => GetRefNullableId(EquipModelIdProperty); set => SetRefNullableId(EquipModelIdProperty, value); }
+
+        [Label("设备型号")]
+        public static readonly RefEntityProperty<EquipModel> EquipModelProperty = P<EquipAccount>.RegisterRef(e => e.EquipModel, EquipModelIdProperty);
+        public EquipModel EquipModel { get => GetRefEntity(EquipModelProperty); set => SetRefEntity(EquipModelProperty, value); }
+
+        /// <summary>
+        /// 型号编码
+        /// </summary>
+        [Label("型号编码")]
+        public static readonly Property<string> ModelCodeProperty = P<EquipAccount>.RegisterView(e => e.ModelCode, p => p.EquipModel.Code);
+        public string ModelCode { get => GetProperty(ModelCodeProperty); }
+
+        /// <summary>
+        /// 型号名称
+        /// </summary>
+        [Label("型号名称")]
+        public static readonly Property<string> ModelNameProperty = P<EquipAccount>.RegisterView(e => e.ModelName, p => p.EquipModel.Name);
+        public string ModelName { get => GetProperty(ModelNameProperty); }
+
+        /// <summary>
+        /// 设备类型编码
+        /// </summary>
+        [Label("设备类型编码")]
+        public static readonly Property<string> EquipTypeCodeProperty = P<EquipAccount>.RegisterView(e => e.EquipTypeCode, p => p.EquipModel.EquipType.TypeCode);
+        public string EquipTypeCode { get => GetProperty(EquipTypeCodeProperty); }
+
+        /// <summary>
+        /// 设备类型名称
+        /// </summary>
+        [Label("设备类型名称")]
+        public static readonly Property<string> EquipTypeNameProperty = P<EquipAccount>.RegisterView(e => e.EquipTypeName, p => p.EquipModel.EquipType.TypeName);
+        public string EquipTypeName { get => GetProperty(EquipTypeNameProperty); }
 
         /// <summary>
         /// 设备状态
@@ -257,6 +290,9 @@ namespace CYVIVO.Equipments.EquipAccounts
         public static readonly IRefIdProperty ProcessIdProperty = P<EquipAccount>.RegisterRefId(e => e.ProcessId, ReferenceType.Normal);
         public double? ProcessId { get => GetRefNullableId(ProcessIdProperty); set => SetRefNullableId(ProcessIdProperty, value); }
 
+        public static readonly RefEntityProperty<CYVIVO.Tech.Processs.Process> ProcessProperty = P<EquipAccount>.RegisterRef(e => e.Process, ProcessIdProperty);
+        public CYVIVO.Tech.Processs.Process Process { get => GetRefEntity(ProcessProperty); set => SetRefEntity(ProcessProperty, value); }
+
         /// <summary>
         /// 成本中心
         /// </summary>
@@ -274,6 +310,64 @@ namespace CYVIVO.Equipments.EquipAccounts
 
 
 
+
+        #region 视图属性与模具信息
+
+        [Label("管理部门名称")]
+        public static readonly Property<string> ManageDepartmentNameProperty = P<EquipAccount>.RegisterView(e => e.ManageDepartmentName, p => p.ManageDepartment.Name);
+        public string ManageDepartmentName { get => GetProperty(ManageDepartmentNameProperty); }
+
+        [Label("使用部门名称")]
+        public static readonly Property<string> UseDepartmentNameProperty = P<EquipAccount>.RegisterView(e => e.UseDepartmentName, p => p.UseDepartment.Name);
+        public string UseDepartmentName { get => GetProperty(UseDepartmentNameProperty); }
+
+        [Label("设备负责人姓名")]
+        public static readonly Property<string> UserNameProperty = P<EquipAccount>.RegisterView(e => e.UserName, p => p.User.Name);
+        public string UserName { get => GetProperty(UserNameProperty); }
+
+        [Label("穴数")]
+        public static readonly Property<string> MoldCavityProperty = P<EquipAccount>.Register(e => e.MoldCavity);
+        public string MoldCavity { get => GetProperty(MoldCavityProperty); set => SetProperty(MoldCavityProperty, value); }
+
+        [Label("成型周期(秒)")]
+        public static readonly Property<string> ProductMoldingCycleProperty = P<EquipAccount>.Register(e => e.ProductMoldingCycle);
+        public string ProductMoldingCycle { get => GetProperty(ProductMoldingCycleProperty); set => SetProperty(ProductMoldingCycleProperty, value); }
+
+        [Label("成品克重")]
+        public static readonly Property<string> ProductWeightProperty = P<EquipAccount>.Register(e => e.ProductWeight);
+        public string ProductWeight { get => GetProperty(ProductWeightProperty); set => SetProperty(ProductWeightProperty, value); }
+
+        [Label("水口重量")]
+        public static readonly Property<string> WaterGapProperty = P<EquipAccount>.Register(e => e.WaterGap);
+        public string WaterGap { get => GetProperty(WaterGapProperty); set => SetProperty(WaterGapProperty, value); }
+
+        [Label("研发项目组")]
+        public static readonly Property<string> RdprojectTeamProperty = P<EquipAccount>.Register(e => e.RdprojectTeam);
+        public string RdprojectTeam { get => GetProperty(RdprojectTeamProperty); set => SetProperty(RdprojectTeamProperty, value); }
+
+        /// <summary>
+        /// 模具供应商
+        /// </summary>
+        public static readonly IRefIdProperty MoldSupplierIdProperty = P<EquipAccount>.RegisterRefId(e => e.MoldSupplierId, ReferenceType.Normal);
+        public double? MoldSupplierId { get => GetRefNullableId(MoldSupplierIdProperty); set => SetRefNullableId(MoldSupplierIdProperty, value); }
+
+        [Label("模具供应商")]
+        public static readonly RefEntityProperty<Supplier> MoldSupplierProperty = P<EquipAccount>.RegisterRef(e => e.MoldSupplier, MoldSupplierIdProperty);
+        public Supplier MoldSupplier { get => GetRefEntity(MoldSupplierProperty); set => SetRefEntity(MoldSupplierProperty, value); }
+
+        [Label("模具供应商名称")]
+        public static readonly Property<string> MoldSupplierNameProperty = P<EquipAccount>.RegisterView(e => e.MoldSupplierName, p => p.MoldSupplier.Name);
+        public string MoldSupplierName { get => GetProperty(MoldSupplierNameProperty); }
+
+        [Label("模具供应商采购员")]
+        public static readonly Property<string> MoldSupplierFEvtatroCgxdNameProperty = P<EquipAccount>.RegisterView(e => e.MoldSupplierFEvtatroCgxdName, p => p.MoldSupplier.FEvtatroCgxd.Name);
+        public string MoldSupplierFEvtatroCgxdName { get => GetProperty(MoldSupplierFEvtatroCgxdNameProperty); }
+
+        [Label("模具供应商采购员电话")]
+        public static readonly Property<string> MoldSupplierFEvtatroCgxdPhoneProperty = P<EquipAccount>.RegisterView(e => e.MoldSupplierFEvtatroCgxdPhone, p => p.MoldSupplier.FEvtatroCgxd.Phone);
+        public string MoldSupplierFEvtatroCgxdPhone { get => GetProperty(MoldSupplierFEvtatroCgxdPhoneProperty); }
+
+        #endregion
     }
 
     /// <summary>

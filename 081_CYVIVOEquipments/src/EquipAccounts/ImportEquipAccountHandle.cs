@@ -11,6 +11,7 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
+using CYVIVO.Equipments.EquipModels;
 using CYVIVO.Equipments.Enums;
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.ZENNOTIA.BaseData.CostCenters;
@@ -18,6 +19,7 @@ using CYVIVO.CSM.Suppliers;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Tech.Processs;
+using CYVIVO.Equipments.EquipAccountParameters;
 using System.Globalization;
 
 namespace CYVIVO.Equipments.EquipAccounts

@@ -1,5 +1,6 @@
 
 
+using CYVIVO.Warehouses.AddressBooks;
 namespace CYVIVO.ERPInterface.Common.Datas
 {
     /// <summary>

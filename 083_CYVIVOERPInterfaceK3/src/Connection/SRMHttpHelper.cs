@@ -30,6 +30,11 @@ namespace CYVIVO.ERPInterface.K3.Connection
     {
         #region Http交互请求
         /// <summary>
+        /// 不带认证头的请求
+        /// </summary>
+        public static string RequestData(string url, object requestData) => RequestData(url, requestData, EnableEkpType.SRM, false);
+
+        /// <summary>
         /// POSTs the object as JSON and returns the body with newlines, tabs and '|' removed; HTTP
         /// errors throw out of this method.
         /// </summary>

@@ -23,7 +23,7 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
         {
             var downloadJobTimeController = AppRuntime.Service.Resolve<DownloadInfBaseController>();
 
-            string strFilter1 = Services.Resolve<InvOrgExtController>().GetExternalId();
+            string strFilter1 = Service.Resolve<InvOrgExtController>().GetExternalId();
 
             var lastDownloadJobTime = downloadJobTimeController.GetDownloadJobTime(JobType.ProcessInfo);
             var downloadJobTimeDetail = new DownloadJobTimeDetail();

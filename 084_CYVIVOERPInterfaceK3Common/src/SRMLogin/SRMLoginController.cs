@@ -7,6 +7,7 @@ using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.ERPInterface.Common.Datas;
 using CYVIVO.ERPInterface.K3.Connection;
 using CYVIVO.Resources;
+using CYVIVO.Resources.Employees;
 
 namespace CYVIVO.ERPInterface.K3.Common.SRMLogin
 {

@@ -24,6 +24,20 @@ namespace CYVIVO.ESop.Documents
         public string Name { get => GetProperty(NameProperty); set => SetProperty(NameProperty, value); }
 
         /// <summary>
+        /// 编码（文档编号）
+        /// </summary>
+        [Label("编码")]
+        public static readonly Property<string> CodeProperty = P<DocumentCollection>.Register(e => e.Code);
+        public string Code { get => GetProperty(CodeProperty); set => SetProperty(CodeProperty, value); }
+
+        /// <summary>
+        /// 文件路径（相对附件下载目录）
+        /// </summary>
+        [Label("文件路径")]
+        public static readonly Property<string> FilePathProperty = P<DocumentCollection>.Register(e => e.FilePath);
+        public string FilePath { get => GetProperty(FilePathProperty); set => SetProperty(FilePathProperty, value); }
+
+        /// <summary>
         /// 适用客户
         /// </summary>
         public static readonly ListProperty<EntityList<DocCustomer>> DocCustomerListProperty = P<DocumentCollection>.RegisterList(e => e.DocCustomerList);

@@ -169,6 +169,11 @@ namespace CYVIVO.EventMessages.Receipt
         public string ProjectNo { get; set; }
 
         /// <summary>
+        /// 行号
+        /// </summary>
+        public string LineNo { get; set; }
+
+        /// <summary>
         /// 预期数量
         /// </summary>
         public decimal ExpectQty { get; set; }

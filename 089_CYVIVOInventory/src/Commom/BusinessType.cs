@@ -139,5 +139,8 @@ namespace CYVIVO.Inventory.Commom
 
         [Label("出库作业")]
         出库 = 49,
+
+        [Label("当前业务")]
+        This = 50,
     }
 }

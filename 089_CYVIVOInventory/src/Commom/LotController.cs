@@ -62,6 +62,18 @@ namespace CYVIVO.Inventory.Commom
         /// <summary>
         /// 按条件查询批次
         /// </summary>
+        /// <summary>
+        /// 仓库内某物料在库的批次（可按库位编码、LPN 过滤，为空不过滤）
+        /// </summary>
+        public virtual EntityList<Lot> GetLots(double warehouseId, double itemId, string locationCode, string lpn)
+        {
+            var query = Query<CYVIVO.Inventory.Onhands.LotLpnOnhand>().Where(p => p.WarehouseId == warehouseId && p.ItemId == itemId);
+            if (!string.IsNullOrEmpty(locationCode)) query.Where(p => p.StorageLocation.Code == locationCode);
+            if (!string.IsNullOrEmpty(lpn)) query.Where(p => p.Lpn == lpn);
+            var lotIds = query.ToList().Select(p => p.LotId).Distinct().ToList();
+            return GetLots(lotIds);
+        }
+
         public virtual EntityList<Lot> GetLots(LotCriteria criteria)
         {
             var query = Query<Lot>();

@@ -276,6 +276,22 @@ namespace CYVIVO.Inventory.Onhands
             set { SetProperty(WarehouseIdProperty, value); }
         }
 
+        [Label("仓库编码")]
+        public static readonly Property<string> WarehouseCodeProperty = P<BaseSelectViewModel>.Register(e => e.WarehouseCode);
+        public string WarehouseCode
+        {
+            get { return GetProperty(WarehouseCodeProperty); }
+            set { SetProperty(WarehouseCodeProperty, value); }
+        }
+
+        [Label("ERP仓库Id")]
+        public static readonly Property<double?> ErpWarehouseIdProperty = P<BaseSelectViewModel>.Register(e => e.ErpWarehouseId);
+        public double? ErpWarehouseId
+        {
+            get { return GetProperty(ErpWarehouseIdProperty); }
+            set { SetProperty(ErpWarehouseIdProperty, value); }
+        }
+
         [Label("储区Id")]
         public static readonly Property<double> StorageAreaIdProperty = P<BaseSelectViewModel>.Register(e => e.StorageAreaId);
         public double StorageAreaId

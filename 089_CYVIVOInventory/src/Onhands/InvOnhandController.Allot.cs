@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Commom;
@@ -12,6 +13,15 @@ namespace CYVIVO.Inventory.Onhands
     /// </summary>
     public partial class InvOnhandController
     {
+        /// <summary>
+        /// 传入库位中没有库存的库位（库位实体）
+        /// </summary>
+        public virtual EntityList<StorageLocation> CheckAndReturnEmptyLocs(List<double> locationIds)
+        {
+            var emptyIds = GetLocNotOnhands(locationIds);
+            return emptyIds.SplitContains(ids => Query<StorageLocation>().Where(p => ids.Contains(p.Id)).ToList());
+        }
+
         /// <summary>
         /// 分配（qty 为负时释放）库位上某物料某批次的库存：批次LPN、批次、库位三级库存的分配量同步增减，并重算可用量
         /// </summary>

@@ -81,8 +81,11 @@ namespace CYVIVO.Inventory.Onhands
         /// </summary>
         public virtual EntityList<LotLpnOnhand> GetLotLpnOnhands(double? warehouseId, double? storageAreaId = null, double? storageLocationId = null,
             double? itemId = null, double? lotId = null, string storerCode = null, string lpn = null, string projectNo = null, string taskNo = null,
-            bool waveFilterOccupied = false, OnhandState? onhandState = null, string itemExtProp = null, string lotCode = null, string itemExtPropName = null)
+            bool waveFilterOccupied = false, OnhandState? onhandState = null, string itemExtProp = null, string lotCode = null, string itemExtPropName = null,
+            double? locationId = null)
         {
+            // locationId 是 storageLocationId 的另一种写法
+            storageLocationId ??= locationId;
             var query = Query<LotLpnOnhand>();
             if (warehouseId.HasValue) query.Where(p => p.WarehouseId == warehouseId.Value);
             if (storageAreaId.HasValue) query.Where(p => p.StorageAreaId == storageAreaId.Value);
@@ -529,6 +532,39 @@ namespace CYVIVO.Inventory.Onhands
             var key = keyword?.Trim();
             if (!string.IsNullOrEmpty(key))
                 query.Where(p => p.Lpn == key || p.LotCode == key || p.StorageLocation.Code == key || p.Item.Code == key);
+            return query.OrderBy(p => p.Id).ToList(new PagingInfo(pageNumber, pageSize), new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 移库用：某仓库的库存，按各项关键字（为空不过滤）查询，分页；
+        /// QtyType 为 1（现有量）时取现有量大于0的，否则取可用量大于0的
+        /// </summary>
+        public virtual EntityList<LotLpnOnhand> GetLotLpnOnhandForMove(double warehouseId, KeywordDatas keywords, int pageNumber, int pageSize)
+        {
+            var query = Query<LotLpnOnhand>().Where(p => p.WarehouseId == warehouseId);
+            if (keywords != null && keywords.QtyType == 1)
+                query.Where(p => p.Qty > 0);
+            else
+                query.Where(p => p.AvailableQty > 0);
+            if (keywords != null)
+            {
+                if (!string.IsNullOrEmpty(keywords.LocationCode))
+                    query.Where(p => p.StorageLocation.Code.Contains(keywords.LocationCode) || p.StorageLocation.Name.Contains(keywords.LocationCode));
+                if (!string.IsNullOrEmpty(keywords.LpnCode))
+                    query.Where(p => p.Lpn.Contains(keywords.LpnCode));
+                if (!string.IsNullOrEmpty(keywords.StorerCode))
+                    query.Where(p => p.StorerCode.Contains(keywords.StorerCode));
+                if (!string.IsNullOrEmpty(keywords.ProjectNo))
+                    query.Where(p => p.ProjectNo.Contains(keywords.ProjectNo));
+                if (!string.IsNullOrEmpty(keywords.ItemCode))
+                    query.Where(p => p.Item.Code.Contains(keywords.ItemCode) || p.Item.Name.Contains(keywords.ItemCode));
+                if (!string.IsNullOrEmpty(keywords.LotCode))
+                    query.Where(p => p.LotCode.Contains(keywords.LotCode));
+                if (keywords.OnhandState.HasValue)
+                    query.Where(p => (int)p.State == keywords.OnhandState.Value);
+                if (!string.IsNullOrEmpty(keywords.ItemExtProp))
+                    query.Where(p => p.ItemExtProp == keywords.ItemExtProp);
+            }
             return query.OrderBy(p => p.Id).ToList(new PagingInfo(pageNumber, pageSize), new EagerLoadOptions().LoadWithViewProperty());
         }
 

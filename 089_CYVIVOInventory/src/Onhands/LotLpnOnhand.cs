@@ -249,6 +249,13 @@ namespace CYVIVO.Inventory.Onhands
             get { return GetProperty(UnitNameProperty); }
         }
 
+        [Label("物料单位")]
+        public static readonly Property<string> ItemUnitProperty = P<LotLpnOnhand>.RegisterView(e => e.ItemUnit, p => p.Item.Unit.Name);
+        public string ItemUnit
+        {
+            get { return GetProperty(ItemUnitProperty); }
+        }
+
         #endregion
 
         #region 批次属性（视图）

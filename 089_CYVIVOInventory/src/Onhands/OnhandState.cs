@@ -24,6 +24,9 @@ namespace CYVIVO.Inventory.Onhands
         WaitQcDeliver = QualityInspection,
         Uncommitted = QualityInspection,
         New = QualityInspection,
+        UNQC = QualityInspection,
+        FQC = QualityInspection,
+        ItemReturnInspection = QualityInspection,
 
         /// <summary>
         /// 合格（正常可用）
@@ -36,6 +39,7 @@ namespace CYVIVO.Inventory.Onhands
         Qualified = Normal,
         Qualification = Normal,
         OK = Normal,
+        Ok = Normal,
         Well = Normal,
         OnhandNormal = Normal,
         Nomarl = Normal,
@@ -47,6 +51,7 @@ namespace CYVIVO.Inventory.Onhands
         Inspected = Normal,
         InStock = Normal,
         在库 = Normal,
+        待用 = Normal,
         Free = Normal,
         POSTED = Normal,
         S1 = Normal,
@@ -62,6 +67,7 @@ namespace CYVIVO.Inventory.Onhands
         UnQuality = Disqualification,
         IsIncomingIQCReject = Disqualification,
         NotAvailable = Disqualification,
+        BadGoods = Disqualification,
 
         /// <summary>
         /// 冻结

@@ -97,6 +97,7 @@ namespace CYVIVO.Inventory.Task
 
         [Label("发货拣货")]
         ShipPick = 25,
+        Transaction = ShipPick,
 
         [Label("补货上架")]
         ReplenishOnShel = 26,
@@ -146,5 +147,14 @@ namespace CYVIVO.Inventory.Task
 
         [Label("配货")]
         配货 = 41,
+
+        [Label("领取")]
+        领取 = 42,
+
+        [Label("执行")]
+        执行 = 43,
+
+        [Label("普通")]
+        Normal = 44,
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.Inventory.Task
 {
@@ -11,6 +12,135 @@ namespace CYVIVO.Inventory.Task
     /// </summary>
     public partial class TaskController
     {
+        /// <summary>
+        /// 生成任务时按采集数据补充任务的字段（保存前调用）：默认记下单据的播种方式，专门的任务控制器可改写
+        /// </summary>
+        public virtual void SaveTask(TaskManagement task, TaskCollectData taskCollectData)
+        {
+            task.SowType = taskCollectData.BaseTransactionData?.SowType;
+        }
+
+        /// <summary>
+        /// 校验任务能否作业：任务须存在，且未结束（完成、关闭、取消）、未冻结
+        /// </summary>
+        public virtual void ValidateTask(TaskManagement task)
+        {
+            if (task == null)
+                throw new ValidationException("任务不存在".L10N());
+            if (EndStates.Contains(task.State))
+                throw new ValidationException("任务[{0}]已结束，不能作业".L10nFormat(task.No));
+            if (task.State == TaskState.Frozen)
+                throw new ValidationException("任务[{0}]已冻结，不能作业".L10nFormat(task.No));
+        }
+
+        /// <summary>
+        /// 扫描作业用：任务组内某作业类型未结束的任务，按物料、扩展属性名、建议批次、建议来源库位与LPN匹配（给出时）
+        /// </summary>
+        public virtual EntityList<TaskManagement> GetTaskManagementsForScan(double? taskGroupId, double? itemId, string itemExtPropName, double? lotId,
+            double? storageLocationId, string lpn, OperationType operationType)
+        {
+            var ends = EndStates.ToList();
+            var query = Query<TaskManagement>().Where(p => p.OperationType == operationType && !ends.Contains(p.State));
+            if (taskGroupId.HasValue) query.Where(p => p.TaskGroupId == taskGroupId.Value);
+            if (itemId.HasValue) query.Where(p => p.ItemId == itemId.Value);
+            if (!string.IsNullOrEmpty(itemExtPropName)) query.Where(p => p.ItemExtPropName == itemExtPropName);
+            if (lotId.HasValue) query.Where(p => p.SuggestLotId == lotId.Value);
+            if (storageLocationId.HasValue) query.Where(p => p.SuggestFromLocId == storageLocationId.Value);
+            if (!string.IsNullOrEmpty(lpn)) query.Where(p => p.SuggestFromLpn == lpn);
+            return query.ToList(new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 开始执行任务：未结束、未冻结的任务改为执行中，记下开始时间（已有的不改）
+        /// </summary>
+        public virtual void ExecutingTasks(List<double> taskIds)
+        {
+            var ids = (taskIds ?? new List<double>()).Distinct().ToList();
+            if (ids.Count == 0) return;
+            var skip = EndStates.Concat(new[] { TaskState.Frozen }).ToList();
+            var now = DateTime.Now;
+            var tasks = ids.SplitContains(part => Query<TaskManagement>().Where(p => part.Contains(p.Id) && !skip.Contains(p.State)).ToList());
+            foreach (var task in tasks)
+            {
+                task.State = TaskState.Executing;
+                task.BeginDate = task.BeginDate ?? now;
+            }
+            RF.Save(tasks);
+        }
+
+        /// <summary>
+        /// 单据明细下某作业类型、仍为已下达状态的任务；没有时为空
+        /// </summary>
+        public virtual TaskManagement GetReleaseTaskManagementsFromDtlId(double billDtlId, OperationType operationType)
+        {
+            return Query<TaskManagement>()
+                .Where(p => p.BillDtlId == billDtlId && p.OperationType == operationType && p.State == TaskState.Released)
+                .FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 单据明细下某作业类型的任务
+        /// </summary>
+        public virtual EntityList<TaskManagement> GetTaskManagementsFromDtlIds(List<double> billDtlIds, OperationType operationType)
+        {
+            var ids = (billDtlIds ?? new List<double>()).Distinct().Cast<double?>().ToList();
+            return ids.SplitContains(part => Query<TaskManagement>()
+                .Where(p => part.Contains(p.BillDtlId) && p.OperationType == operationType)
+                .ToList());
+        }
+
+        /// <summary>
+        /// 单据明细下的任务（filter 可再限定）
+        /// </summary>
+        public virtual EntityList<TaskManagement> GetTaskManagements(OrderType orderType, List<double> billDtlIds, Action<IEntityQueryer<TaskManagement>> filter = null)
+        {
+            return GetBillDtlTaskManagements(orderType, billDtlIds, filter);
+        }
+
+        /// <summary>
+        /// 整张单据下的任务（filter 可再限定）
+        /// </summary>
+        public virtual EntityList<TaskManagement> GetBillTaskManagements(OrderType orderType, double billId, Action<IEntityQueryer<TaskManagement>> filter = null)
+        {
+            var query = Query<TaskManagement>().Where(p => p.OrderType == orderType && p.BillId == billId);
+            filter?.Invoke(query);
+            return query.ToList(new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 关闭单据明细下未结束的任务
+        /// </summary>
+        public virtual void CloseBillDtlTasks(OrderType orderType, List<double> billDtlIds)
+        {
+            CloseTask(orderType, billDtlIds);
+        }
+
+        /// <summary>
+        /// 把单据明细下的任务（filter 可再限定）改为指定状态，action 可再改其它字段
+        /// </summary>
+        public virtual void UpdateTaskState(OrderType orderType, List<double> billDtlIds, TaskState state, Action<TaskManagement> action = null,
+            Action<IEntityQueryer<TaskManagement>> filter = null)
+        {
+            UpdateBillDtlTaskState(orderType, billDtlIds, state, action, filter);
+        }
+
+        /// <summary>
+        /// 把任务的作业人员改为指定人员（原有作业人员移除）
+        /// </summary>
+        public virtual void UpdateTaskOp(List<double> taskIds, double employeeId)
+        {
+            var ids = (taskIds ?? new List<double>()).Distinct().ToList();
+            if (ids.Count == 0) return;
+            var options = new EagerLoadOptions().LoadWith(TaskManagement.OperatorListProperty);
+            var tasks = ids.SplitContains(part => Query<TaskManagement>().Where(p => part.Contains(p.Id)).ToList(options));
+            foreach (var task in tasks)
+            {
+                task.OperatorList.Clear();
+                task.OperatorList.Add(new TaskOperator { EmployeeId = employeeId });
+            }
+            RF.Save(tasks);
+        }
+
         /// <summary>
         /// 调度要下达的任务：新建且定了下达时间的任务（含作业人员）
         /// </summary>

@@ -133,6 +133,7 @@ namespace CYVIVO.Inventory.Task
                     };
                     foreach (var employeeId in data.EmployeeIdList.Distinct())
                         task.OperatorList.Add(new TaskOperator { EmployeeId = employeeId });
+                    SaveTask(task, data);
                     tasks.Add(task);
                 }
             }
@@ -156,7 +157,7 @@ namespace CYVIVO.Inventory.Task
         /// <summary>
         /// 某作业类型（仓库为空时不限仓库）的任务
         /// </summary>
-        public virtual EntityList<TaskManagement> GetTaskManagements(OperationType operationType, double? warehouseId, Action<IEntityQueryer<TaskManagement>> query = null)
+        public virtual EntityList<TaskManagement> GetTaskManagements(OperationType operationType, double? warehouseId = null, Action<IEntityQueryer<TaskManagement>> query = null)
         {
             return GetTaskManagements(new List<OperationType> { operationType }, warehouseId, query);
         }
@@ -171,6 +172,15 @@ namespace CYVIVO.Inventory.Task
             if (warehouseId.HasValue) q.Where(p => p.FromWarehouseId == warehouseId.Value || p.ToWarehouseId == warehouseId.Value);
             query?.Invoke(q);
             return q.ToList();
+        }
+
+        /// <summary>
+        /// 按一组任务Id取任务
+        /// </summary>
+        public virtual EntityList<TaskManagement> GetTaskManagements(List<double> taskIds)
+        {
+            if (taskIds == null || taskIds.Count == 0) return new EntityList<TaskManagement>();
+            return taskIds.SplitContains<TaskManagement, double>(ids => Query<TaskManagement>().Where(p => ids.Contains(p.Id)).ToList());
         }
 
         /// <summary>

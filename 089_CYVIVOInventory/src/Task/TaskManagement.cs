@@ -143,8 +143,8 @@ namespace CYVIVO.Inventory.Task
         }
 
         [Label("单据ID")]
-        public static readonly Property<double?> BillIdProperty = P<TaskManagement>.Register(e => e.BillId);
-        public double? BillId
+        public static readonly Property<double> BillIdProperty = P<TaskManagement>.Register(e => e.BillId);
+        public double BillId
         {
             get { return GetProperty(BillIdProperty); }
             set { SetProperty(BillIdProperty, value); }
@@ -159,8 +159,8 @@ namespace CYVIVO.Inventory.Task
         }
 
         [Label("单据明细ID")]
-        public static readonly Property<double?> BillDtlIdProperty = P<TaskManagement>.Register(e => e.BillDtlId);
-        public double? BillDtlId
+        public static readonly Property<double> BillDtlIdProperty = P<TaskManagement>.Register(e => e.BillDtlId);
+        public double BillDtlId
         {
             get { return GetProperty(BillDtlIdProperty); }
             set { SetProperty(BillDtlIdProperty, value); }
@@ -183,8 +183,8 @@ namespace CYVIVO.Inventory.Task
         }
 
         [Label("任务来源ID")]
-        public static readonly Property<double?> TaskSourceIdProperty = P<TaskManagement>.Register(e => e.TaskSourceId);
-        public double? TaskSourceId
+        public static readonly Property<double> TaskSourceIdProperty = P<TaskManagement>.Register(e => e.TaskSourceId);
+        public double TaskSourceId
         {
             get { return GetProperty(TaskSourceIdProperty); }
             set { SetProperty(TaskSourceIdProperty, value); }
@@ -295,27 +295,45 @@ namespace CYVIVO.Inventory.Task
         }
 
         [Label("来源仓库")]
-        public static readonly Property<double?> FromWarehouseIdProperty = P<TaskManagement>.Register(e => e.FromWarehouseId);
+        public static readonly IRefIdProperty FromWarehouseIdProperty = P<TaskManagement>.RegisterRefId(e => e.FromWarehouseId, ReferenceType.Normal);
         public double? FromWarehouseId
         {
-            get { return GetProperty(FromWarehouseIdProperty); }
-            set { SetProperty(FromWarehouseIdProperty, value); }
+            get { return GetRefNullableId(FromWarehouseIdProperty); }
+            set { SetRefNullableId(FromWarehouseIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<Warehouse> FromWarehouseProperty = P<TaskManagement>.RegisterRef(e => e.FromWarehouse, FromWarehouseIdProperty);
+        public Warehouse FromWarehouse
+        {
+            get { return GetRefEntity(FromWarehouseProperty); }
+            set { SetRefEntity(FromWarehouseProperty, value); }
         }
 
         [Label("目标仓库")]
-        public static readonly Property<double?> ToWarehouseIdProperty = P<TaskManagement>.Register(e => e.ToWarehouseId);
+        public static readonly IRefIdProperty ToWarehouseIdProperty = P<TaskManagement>.RegisterRefId(e => e.ToWarehouseId, ReferenceType.Normal);
         public double? ToWarehouseId
         {
-            get { return GetProperty(ToWarehouseIdProperty); }
-            set { SetProperty(ToWarehouseIdProperty, value); }
+            get { return GetRefNullableId(ToWarehouseIdProperty); }
+            set { SetRefNullableId(ToWarehouseIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<Warehouse> ToWarehouseProperty = P<TaskManagement>.RegisterRef(e => e.ToWarehouse, ToWarehouseIdProperty);
+        public Warehouse ToWarehouse
+        {
+            get { return GetRefEntity(ToWarehouseProperty); }
+            set { SetRefEntity(ToWarehouseProperty, value); }
         }
 
         [Label("来源库区")]
-        public static readonly Property<double?> FromAreaIdProperty = P<TaskManagement>.Register(e => e.FromAreaId);
+        public static readonly IRefIdProperty FromAreaIdProperty = P<TaskManagement>.RegisterRefId(e => e.FromAreaId, ReferenceType.Normal);
         public double? FromAreaId
         {
-            get { return GetProperty(FromAreaIdProperty); }
-            set { SetProperty(FromAreaIdProperty, value); }
+            get { return GetRefNullableId(FromAreaIdProperty); }
+            set { SetRefNullableId(FromAreaIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<StorageArea> FromAreaProperty = P<TaskManagement>.RegisterRef(e => e.FromArea, FromAreaIdProperty);
+        public StorageArea FromArea
+        {
+            get { return GetRefEntity(FromAreaProperty); }
+            set { SetRefEntity(FromAreaProperty, value); }
         }
 
         [Label("目标库区")]
@@ -348,6 +366,14 @@ namespace CYVIVO.Inventory.Task
         {
             get { return GetProperty(TaskGroupIdProperty); }
             set { SetProperty(TaskGroupIdProperty, value); }
+        }
+
+        [Label("播种方式")]
+        public static readonly Property<SowType?> SowTypeProperty = P<TaskManagement>.Register(e => e.SowType);
+        public SowType? SowType
+        {
+            get { return GetProperty(SowTypeProperty); }
+            set { SetProperty(SowTypeProperty, value); }
         }
 
         [Label("建议目标工位")]
@@ -460,6 +486,13 @@ namespace CYVIVO.Inventory.Task
             get { return GetLazyList(OperatorListProperty); }
         }
 
+        [Label("实际作业人员")]
+        public static readonly ListProperty<EntityList<ActualOperator>> ActualOperatorListProperty = P<TaskManagement>.RegisterList(e => e.ActualOperatorList);
+        public EntityList<ActualOperator> ActualOperatorList
+        {
+            get { return GetLazyList(ActualOperatorListProperty); }
+        }
+
         #endregion
 
         #region 视图属性
@@ -511,6 +544,13 @@ namespace CYVIVO.Inventory.Task
         public string SuggestFromLocName
         {
             get { return GetProperty(SuggestFromLocNameProperty); }
+        }
+
+        [Label("来源库区编码")]
+        public static readonly Property<string> FromAreaCodeProperty = P<TaskManagement>.RegisterView(e => e.FromAreaCode, p => p.FromArea.Code);
+        public string FromAreaCode
+        {
+            get { return GetProperty(FromAreaCodeProperty); }
         }
 
         [Label("建议目标库位编码")]

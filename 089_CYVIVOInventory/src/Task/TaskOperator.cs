@@ -3,6 +3,7 @@ using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
+using CYVIVO.Resources.Employees;
 
 namespace CYVIVO.Inventory.Task
 {
@@ -29,11 +30,25 @@ namespace CYVIVO.Inventory.Task
         }
 
         [Label("作业人员")]
-        public static readonly Property<double> EmployeeIdProperty = P<TaskOperator>.Register(e => e.EmployeeId);
+        public static readonly IRefIdProperty EmployeeIdProperty = P<TaskOperator>.RegisterRefId(e => e.EmployeeId, ReferenceType.Normal);
         public double EmployeeId
         {
-            get { return GetProperty(EmployeeIdProperty); }
-            set { SetProperty(EmployeeIdProperty, value); }
+            get { return (double)GetRefId(EmployeeIdProperty); }
+            set { SetRefId(EmployeeIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<Employee> EmployeeProperty = P<TaskOperator>.RegisterRef(e => e.Employee, EmployeeIdProperty);
+        public Employee Employee
+        {
+            get { return GetRefEntity(EmployeeProperty); }
+            set { SetRefEntity(EmployeeProperty, value); }
+        }
+
+        [Label("是否主作业人")]
+        public static readonly Property<bool> IsMasterProperty = P<TaskOperator>.Register(e => e.IsMaster);
+        public bool IsMaster
+        {
+            get { return GetProperty(IsMasterProperty); }
+            set { SetProperty(IsMasterProperty, value); }
         }
 
         [Label("是否实际作业人")]

@@ -26,13 +26,13 @@ namespace CYVIVO.Inventory.TransactionProcessing
         public string BillNo { get; set; }
 
         /// <summary>单据ID</summary>
-        public double? BillId { get; set; }
+        public double BillId { get; set; }
 
         /// <summary>单据行号</summary>
         public string BillDetailNo { get; set; }
 
         /// <summary>单据明细ID</summary>
-        public double? BillDetailId { get; set; }
+        public double BillDetailId { get; set; }
 
         /// <summary>来源单据ID（外部系统）</summary>
         public string SourceBillId { get; set; }
@@ -84,5 +84,8 @@ namespace CYVIVO.Inventory.TransactionProcessing
 
         /// <summary>备注</summary>
         public string Remark { get; set; }
+
+        /// <summary>关联单号</summary>
+        public string RelationOrderNo { get; set; }
     }
 }

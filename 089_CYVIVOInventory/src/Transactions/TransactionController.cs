@@ -55,9 +55,15 @@ namespace CYVIVO.Inventory.Transactions
         /// <summary>
         /// 获取需要（或不需要）出货检验的单据大类的编码
         /// </summary>
-        public virtual List<string> GetFunctionsByIsOqc(bool isOqc)
+        public virtual List<OrderType> GetFunctionsByIsOqc(bool isOqc)
         {
-            return Query<Function>().Where(p => p.IsOqc == isOqc).ToList().Select(p => p.Code).ToList();
+            // 大类编码即单据类型的名称（见 GetFunctionByType）
+            var result = new List<OrderType>();
+            foreach (var code in Query<Function>().Where(p => p.IsOqc == isOqc).ToList().Select(p => p.Code))
+            {
+                if (Enum.TryParse(code, out OrderType orderType)) result.Add(orderType);
+            }
+            return result;
         }
 
         /// <summary>

@@ -786,6 +786,58 @@ namespace CYVIVO.Items
         }
 
         /// <summary>
+        ///  检验负责人 Property
+        /// </summary>
+        [Label("检验负责人")]
+        public static readonly IRefIdProperty FEvtatroBasejyIdProperty = P<Item>.RegisterRefId(e => e.FEvtatroBasejyId);
+        /// <summary>
+        /// 检验负责人
+        /// </summary>
+        public static readonly RefEntityProperty<Employee> FEvtatroBasejyProperty = P<Item>.RegisterRef(e => e.FEvtatroBasejy, FEvtatroBasejyIdProperty);
+        /// <summary>
+        /// 检验负责人
+        /// </summary>
+        public Double? FEvtatroBasejyId
+        {
+            get { return GetRefNullableId(FEvtatroBasejyIdProperty); }
+            set { SetRefNullableId(FEvtatroBasejyIdProperty, value); }
+        }
+        /// <summary>
+        /// 检验负责人
+        /// </summary>
+        public Employee FEvtatroBasejy
+        {
+            get { return GetRefEntity(FEvtatroBasejyProperty); }
+            set { SetRefEntity(FEvtatroBasejyProperty, value); }
+        }
+
+        /// <summary>
+        ///  采购执行人 Property
+        /// </summary>
+        [Label("采购执行人")]
+        public static readonly IRefIdProperty FEvtatroBasecgzxIdProperty = P<Item>.RegisterRefId(e => e.FEvtatroBasecgzxId);
+        /// <summary>
+        /// 采购执行人
+        /// </summary>
+        public static readonly RefEntityProperty<Employee> FEvtatroBasecgzxProperty = P<Item>.RegisterRef(e => e.FEvtatroBasecgzx, FEvtatroBasecgzxIdProperty);
+        /// <summary>
+        /// 采购执行人
+        /// </summary>
+        public Double? FEvtatroBasecgzxId
+        {
+            get { return GetRefNullableId(FEvtatroBasecgzxIdProperty); }
+            set { SetRefNullableId(FEvtatroBasecgzxIdProperty, value); }
+        }
+        /// <summary>
+        /// 采购执行人
+        /// </summary>
+        public Employee FEvtatroBasecgzx
+        {
+            get { return GetRefEntity(FEvtatroBasecgzxProperty); }
+            set { SetRefEntity(FEvtatroBasecgzxProperty, value); }
+        }
+
+        /// <summary>
         /// 物料管理员
         /// </summary>
         [Label("物料管理员")]

@@ -444,6 +444,27 @@ namespace CYVIVO.Items
         /// <summary>
         /// 一组物料的扩展属性值
         /// </summary>
+        /// <summary>
+        /// 物料的扩展属性值，按关键字（属性值包含，为空不过滤）过滤并分页
+        /// </summary>
+        public virtual List<ItemPropertyInfo> GetItemPropertys(double itemId, string keyword, PagingInfo pagingInfo)
+        {
+            var query = Query<ItemPropertyValue>().Where(p => p.ItemId == itemId);
+            if (!string.IsNullOrEmpty(keyword)) query.Where(p => p.Value.Contains(keyword));
+            return query.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty())
+                .Select(p => new ItemPropertyInfo
+                {
+                    ItemId = p.ItemId,
+                    RelationId = p.Id,
+                    DetailId = string.Empty,
+                    DefinitionId = p.DefinitionId,
+                    DefinitionCode = p.Definition?.Code,
+                    DefinitionName = p.DefinitionName,
+                    Value = p.Value,
+                    PropertyGroup = p.Definition?.PropertyGroup,
+                }).ToList();
+        }
+
         public virtual List<ItemPropertyInfo> GetPropertyValueListByItemId(IEnumerable<double> itemIds)
         {
             var idList = itemIds?.Distinct().ToList() ?? new List<double>();

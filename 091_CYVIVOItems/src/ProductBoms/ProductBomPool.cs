@@ -25,9 +25,9 @@ namespace CYVIVO.Items.ProductBoms
             = new Dictionary<double, Tuple<double, List<ProductBomRelationViewModel>>>();
 
         /// <summary>
-        /// 物料Id → [(物料Id, 低层码)]：顶层物料为 0，子件比它的任一父件至少低一层
+        /// 物料Id → [(物料及属性组, 低层码)]：顶层物料为 0，子件比它的任一父件至少低一层；物料在BOM中的每个属性组各一项
         /// </summary>
-        public Dictionary<double, List<Tuple<double, int>>> DicLLC { get; private set; } = new Dictionary<double, List<Tuple<double, int>>>();
+        public Dictionary<double, List<Tuple<ItemUniqueInfo, int>>> DicLLC { get; private set; } = new Dictionary<double, List<Tuple<ItemUniqueInfo, int>>>();
 
         /// <summary>
         /// 属性池（补属性名称与属性组用）
@@ -239,7 +239,22 @@ namespace CYVIVO.Items.ProductBoms
                 }
                 current = next.Distinct().ToList();
             }
-            DicLLC = llc.ToDictionary(p => p.Key, p => new List<Tuple<double, int>> { new Tuple<double, int>(p.Key, p.Value) });
+            DicLLC = llc.ToDictionary(p => p.Key, p => this.GetItemUniqueInfos(p.Key).Select(u => new Tuple<ItemUniqueInfo, int>(u, p.Value)).ToList());
+        }
+
+        /// <summary>
+        /// 物料在已载入BOM中出现的属性组（作为父件的产品属性、作为子件的子件属性），按属性文本去重；都没有时为一项空属性
+        /// </summary>
+        private List<ItemUniqueInfo> GetItemUniqueInfos(double itemId)
+        {
+            var groups = new List<List<ItemPropertyInfo>>();
+            List<Tuple<List<ItemPropertyInfo>, List<ProductBomRelationViewModel>>> boms;
+            if (DicProductBomRel.TryGetValue(itemId, out boms)) groups.AddRange(boms.Select(g => g.Item1));
+            groups.AddRange(DicBomIdDetailList.Values.SelectMany(v => v.Item2).Where(r => r.ChildItemId == itemId).Select(r => r.ChildItemPropertyInfoList));
+            var result = groups.Where(g => g != null && g.Count > 0).GroupBy(g => g.ToItemExtProp())
+                .Select(g => new ItemUniqueInfo { ItemId = itemId, ItemPropertyInfoList = g.First() }).ToList();
+            if (result.Count == 0) result.Add(new ItemUniqueInfo { ItemId = itemId });
+            return result;
         }
 
         private static bool HasCycle(double node, Dictionary<double, List<double>> children, Dictionary<double, int> state, List<double> path)

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using CYVIVO.Core.DispatchTasks;
 using CYVIVO.EventMessages.MES.Barcodes;
 using CYVIVO.EventMessages.MES.WorkOrders.Models;
 using CYVIVO.MES.Edge;

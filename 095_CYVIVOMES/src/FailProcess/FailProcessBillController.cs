@@ -13,7 +13,6 @@ using CYVIVO.ESop.Documents;
 using CYVIVO.MES.ProcessEquipParams;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Packages.ItemLabels;
-using CYVIVO.MES.Processes;
 using CYVIVO.EventMessages;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.CommonConfigs;
@@ -266,7 +265,7 @@ namespace CYVIVO.MES.FailProcess
                 EntityType = typeof(FailProcessRecord).FullName,
                 ParentType = typeof(FailProcessBill).FullName,
                 CommandName = commandName,
-                Platform = Platform.Web
+                Platform = (int)CYVIVO.Common.Platform.Platform.Web
             };
             // Signature records are written only when the command is configured to need signing;
             // otherwise this method saves nothing.

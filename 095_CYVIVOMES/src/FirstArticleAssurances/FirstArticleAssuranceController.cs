@@ -7,6 +7,7 @@ using CYVIVO.Defects.InspectionItems;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MES.PrenatalPreparas;
+using CYVIVO.MES.PrenatalPreparas.Enums;
 using CYVIVO.MES.ProductionNotes;
 using System.Data;
 using System.Linq;

@@ -70,6 +70,29 @@ namespace CYVIVO.MES.GrassSilkSummarys
 	public class GrassSilkTreatProductController : DomainController
 	{
 		/// <summary>
+		/// 按查询条件分页查询草丝处理产量；是否完工按工单状态
+		/// </summary>
+		/// <param name="criteria">查询条件</param>
+		public virtual EntityList<GrassSilkTreatProduct> GetGrassSilkTreatProducts(GrassSilkTreatProductCriteria criteria)
+		{
+			var query = Query<GrassSilkTreatProduct>();
+			if (criteria.No.IsNotEmpty()) query.Where(p => p.No.Contains(criteria.No));
+			if (criteria.WorkOrderNo.IsNotEmpty()) query.Where(p => p.WorkOrder.No.Contains(criteria.WorkOrderNo));
+			if (criteria.ProductId.HasValue) query.Where(p => p.ProductId == criteria.ProductId.Value);
+			if (criteria.MachineId.HasValue) query.Where(p => p.MachineId == criteria.MachineId.Value);
+			if (criteria.ResourceId.HasValue) query.Where(p => p.WorkOrder.ResourceId == criteria.ResourceId.Value);
+			if (criteria.IsFinish == true) query.Where(p => p.WorkOrder.State == CYVIVO.Core.WorkOrders.WorkOrderState.Finish);
+			if (criteria.IsFinish == false) query.Where(p => p.WorkOrder.State != CYVIVO.Core.WorkOrders.WorkOrderState.Finish);
+			if (criteria.CreateDate != null)
+			{
+				if (criteria.CreateDate.BeginValue.HasValue) query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+				if (criteria.CreateDate.EndValue.HasValue) query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+			}
+			query.OrderBy(criteria.OrderInfoList);
+			return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+		}
+
+		/// <summary>
 		/// 循环工单获取数量
 		/// </summary>
 		/// <returns></returns>

@@ -1,5 +1,3 @@
-using CYVIVO.MES.InspectionStandards.Properties;
-using CYVIVO.MES.Resources;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 

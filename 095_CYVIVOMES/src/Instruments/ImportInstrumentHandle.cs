@@ -17,7 +17,6 @@ using CYVIVO.Core.Items;
 using CYVIVO.Core.Lib;
 using CYVIVO.Core.Lib.Extent;
 using CYVIVO.Items.Units;
-using CYVIVO.Items.Units.Queries;
 using CYVIVO.SO;
 using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.MES.Instruments.Enum;

@@ -131,7 +131,7 @@ namespace CYVIVO.MES.Instruments
             P<InstrumentCriteria>.RegisterRefId<string>(e => e.ResourceId, ReferenceType.Normal);
         public string ResourceId
         {
-            get { return this.GetRefNullableId(ResourceIdProperty); }
+            get { return (string)this.GetRefNullableIdObject(ResourceIdProperty); }
             set { this.SetRefNullableId(ResourceIdProperty, value); }
         }
         [Label("资源")]

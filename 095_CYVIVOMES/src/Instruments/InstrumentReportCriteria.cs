@@ -83,7 +83,7 @@ public class InstrumentReportCriteria : Criteria
 	{
 		// Ids are strings in the criteria but double in InstrumentReport, so any comparison needs
 		// a conversion. Null means no workshop was chosen.
-		get { return (string)this.GetRefNullableId(WorkShopIdProperty); }
+		get { return (string)this.GetRefNullableIdObject(WorkShopIdProperty); }
 		set { this.SetRefNullableId(WorkShopIdProperty, value); }
 	}
 	///<summary>
@@ -110,7 +110,7 @@ public class InstrumentReportCriteria : Criteria
 	public string ProcessId
 	{
 		// Same string-id pattern as WorkShopId. Null means no process was chosen.
-		get { return (string)this.GetRefNullableId(ProcessIdProperty); }
+		get { return (string)this.GetRefNullableIdObject(ProcessIdProperty); }
 		set { this.SetRefNullableId(ProcessIdProperty, value); }
 	}
 	///<summary>
@@ -138,7 +138,7 @@ public class InstrumentReportCriteria : Criteria
 	public string ResourceId
 	{
 		// String id, while the report row holds a double ResourceId.
-		get { return (string)this.GetRefNullableId(ResourceIdProperty); }
+		get { return (string)this.GetRefNullableIdObject(ResourceIdProperty); }
 		set { this.SetRefNullableId(ResourceIdProperty, value); }
 	}
 	///<summary>

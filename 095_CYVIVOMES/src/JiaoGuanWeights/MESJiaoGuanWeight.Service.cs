@@ -3,6 +3,7 @@ using CYVIVO.Domain;
 using CYVIVO.Security;
 using CYVIVO.Services;
 using CYVIVO.EMS.ScadaDataCollects;
+using ScadarAppMethod = CYVIVO.EMS.ScadaDataCollects.AppMethod;
 using CYVIVO.Packages;
 
 namespace CYVIVO.MES.JiaoGuanWeights

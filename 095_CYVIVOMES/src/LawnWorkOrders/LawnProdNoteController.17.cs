@@ -33,7 +33,7 @@ namespace CYVIVO.MES.LawnWorkOrders
         {
             // Every roll row on the note takes the note's machine as its release machine,
             // overwriting whatever value it had before.
-            shopProdNote.VolumeViews.ForEach(delegate (ProductNoteVolume p)
+            shopProdNote.VolumeList.ForEach(delegate (ProductNoteVolume p)
             {
                 p.ReleaseMachineId = shopProdNote.MachineId;
             });

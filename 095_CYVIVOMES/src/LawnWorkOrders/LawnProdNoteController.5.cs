@@ -23,7 +23,6 @@ using CYVIVO.MES.ProductionVolumes.Data;
 using CYVIVO.MES.ProductionVolumes.Enums;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Tech.Processs;
-using ChildListAggregateAncestorStrategy = CYVIVO.MES.AggregateHistories.ChildListAggregateAncestorStrategy;
 #endregion
 
 

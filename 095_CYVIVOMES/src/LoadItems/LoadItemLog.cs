@@ -310,7 +310,7 @@ namespace CYVIVO.MES.LoadItems
         /// 货区
         /// </summary>
 		
-		public CYVIVO.MES.Storages.StorageArea StorageArea
+		public StorageArea StorageArea
         {
             get { return GetRefEntity(StorageAreaProperty); }
             set { SetRefEntity(StorageAreaProperty, value); }
@@ -337,7 +337,7 @@ namespace CYVIVO.MES.LoadItems
 		/// <summary>
         /// 货位
         /// </summary>
-        public CYVIVO.MES.Storages.StorageLocation StorageLocation
+        public StorageLocation StorageLocation
         {
             get { return GetRefEntity(StorageLocationProperty); }
             set { SetRefEntity(StorageLocationProperty, value); }

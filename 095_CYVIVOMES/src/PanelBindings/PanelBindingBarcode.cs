@@ -1,4 +1,3 @@
-using CYVIVO.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.MetaModel;

@@ -2,6 +2,7 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.Equipments.EquipModels;
+using EquipModel = CYVIVO.Equipments.EquipModels.EquipModel;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;

@@ -177,7 +177,7 @@ namespace CYVIVO.MES.ProduceConfirms
         /// </summary>
         public string TemplatureChoiceInfoId
         {
-            get { return (string)GetRefNullableId(TemplatureChoiceInfoIdProperty); }
+            get { return (string)GetRefNullableIdObject(TemplatureChoiceInfoIdProperty); }
             set { SetRefNullableId(TemplatureChoiceInfoIdProperty, value); }
         }
 

@@ -28,9 +28,7 @@ using NPOI.SS.UserModel;
 using NPOI.HSSF.UserModel;
 using CYVIVO.Core;
 using IronPython.Hosting;
-using CYVIVO.Common.Measurements;
 using CYVIVO.MES.SilkWorkOrders;
-using CYVIVO.Common.Enums;
 using CYVIVO.MES.ProduceConfirms;
 using CYVIVO.MES.ProduceConfirms.Enum;
 

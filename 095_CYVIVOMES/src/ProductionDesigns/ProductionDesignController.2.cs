@@ -1,3 +1,4 @@
+using LawnWorkOrderState = CYVIVO.Core.WorkOrders.WorkOrderState;
 using System;
 using System.Linq;
 using CYVIVO.Domain;

@@ -7,13 +7,11 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Diagnostics;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MES.ENC.ProdNoteEnc;
 using CYVIVO.MES.LawnWorkOrders;
 using CYVIVO.MES.ProductionDesigns.Configs;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.MES.ProductionNotes.ProductNodeVolumns;
-using CYVIVO.MES.ProductionNotes.State;
 using CYVIVO.MES.ProductionSchedulings;
 using CYVIVO.MES.ProductionVolumes;
 using CYVIVO.MES.ProductionVolumes.Enums;
@@ -21,7 +19,6 @@ using CYVIVO.MES.SilkWorkOrders.Enum;
 using CYVIVO.MES.SpecialContracts;
 using CYVIVO.MES.UpShangTypes;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.MES.WorkOrders.Res;
 using CYVIVO.Services;
 using CYVIVO.SO.SaleOrders;
 using CYVIVO.WMS.Shipment.DeliveryPlans;
@@ -29,21 +26,12 @@ using CYVIVO.Resources;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Items;
 using CYVIVO.Items.ProductBoms.Models;
-using CYVIVO.Items.ProductBoms.DB;
 using CYVIVO.Items.ProductBoms;
 using CYVIVO.MES.WorkOrders.Models;
 using CYVIVO.Common;
 using CYVIVO.Common.Employees;
-using CYVIVO.MES.ProductionNotes.Models;
-using CYVIVO.MES.ProductionVolumes.Models;
-using CYVIVO.Quality.ProductCheckStandards;
-using CYVIVO.MES.ProductionWorkOrders;
 using CYVIVO.Items.Items.Enums;
-using CYVIVO.MES.LawnWorkOrders.Models;
-using CYVIVO.Items.ProductTests;
 using CYVIVO.MES.ProductionDesigns;
-using CYVIVO.MES.ProductionNotes.Service;
-using CYVIVO.MES.ProductionWorkOrders.Res;
 
 namespace CYVIVO.MES.ProductionDesigns
 {
@@ -284,7 +272,7 @@ namespace CYVIVO.MES.ProductionDesigns
             // work orders carries the flag.
             var list =
                 Query<SchedulingBase>().Where(
-                        p => p.Process == 1 && workOrderNos.Contains(p.OrderNo) && p.HasSpclContract == SpclContractEnum.Has).ToList();
+                        p => p.Process == (SchedulingProcess)1 && workOrderNos.Contains(p.OrderNo) && p.HasSpclContract == SpclContractEnum.Has).ToList();
             if (list != null && list.Count > 0)
             {
                 prodNode.HasSpclContract = SpclContractEnum.Has;
@@ -358,7 +346,7 @@ namespace CYVIVO.MES.ProductionDesigns
 
             // The order numbers are split into chunks so that Contains does not exceed query
             // parameter limits. Only first-process special-contract rows are returned.
-            var datalist = awqrkOrderNos.SplitContains(p=> Query<SchedulingBase>().Where(xp => xp.Process == 1 && p.Contains(xp.OrderNo) && xp.HasSpclContract == SpclContractEnum.Has).ToList());
+            var datalist = awqrkOrderNos.SplitContains(p=> Query<SchedulingBase>().Where(xp => xp.Process == (SchedulingProcess)1 && p.Contains(xp.OrderNo) && xp.HasSpclContract == SpclContractEnum.Has).ToList());
 
             if (datalist != null)
             {

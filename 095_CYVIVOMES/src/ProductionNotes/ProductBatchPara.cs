@@ -2,6 +2,7 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.Fixtures.Models;
+using FixtureEncode = CYVIVO.Fixtures.Models.FixtureEncode;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.StandardCraftCards.Enum;

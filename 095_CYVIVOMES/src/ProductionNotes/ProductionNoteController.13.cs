@@ -14,15 +14,15 @@ using CYVIVO.MES.StandardRecipes;
 using CYVIVO.MES.ProductBatchRecipes;
 using CYVIVO.Rbac;
 using Exception = System.Exception;
-using CYVIVO.Extensions;
 using CYVIVO.MES.Recipes;
-using Const = CYVIVO.Core.Const;
+using LotLpnState = CYVIVO.Inventory.Onhands.OnhandState;
 using System.Diagnostics;
 using System.Data;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.MES.SilkWorkOrders.Enum;
 using CYVIVO.Fixtures.Models;
+using FixtureEncode = CYVIVO.Fixtures.Models.FixtureEncode;
 using CYVIVO.Core.FixtureAccounts;
 using Process = CYVIVO.Tech.Processs.Process;
 

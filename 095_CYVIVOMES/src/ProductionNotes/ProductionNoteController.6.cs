@@ -1,3 +1,4 @@
+using ProcessName = CYVIVO.Core.Processs.Enums.ProcessNameEnum;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;

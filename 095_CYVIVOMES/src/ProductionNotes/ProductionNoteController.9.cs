@@ -1,3 +1,4 @@
+using ProcessPrimaryNameEnum = CYVIVO.Core.Processs.Enums.ProcessNameEnum;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -260,6 +260,46 @@ namespace CYVIVO.MES.ProductionSchedulings
             set { SetProperty(MachineProperty, value); }
         }
         /// <summary>
+        /// 起始机台
+        /// </summary>
+        [Label("起始机台")]
+        public static readonly Property<string> StartMachineProperty = P<SchedulingBase>.Register(e => e.StartMachine);
+        public string StartMachine
+        {
+            get { return GetProperty(StartMachineProperty); }
+            set { SetProperty(StartMachineProperty, value); }
+        }
+        /// <summary>
+        /// 结束机台
+        /// </summary>
+        [Label("结束机台")]
+        public static readonly Property<string> EndMachineProperty = P<SchedulingBase>.Register(e => e.EndMachine);
+        public string EndMachine
+        {
+            get { return GetProperty(EndMachineProperty); }
+            set { SetProperty(EndMachineProperty, value); }
+        }
+        /// <summary>
+        /// 合并增量任务（合并排产时持有它的排产单为主单）
+        /// </summary>
+        [Label("合并增量任务")]
+        public static readonly Property<double?> MergeIncreaseTaskIdProperty = P<SchedulingBase>.Register(e => e.MergeIncreaseTaskId);
+        public double? MergeIncreaseTaskId
+        {
+            get { return GetProperty(MergeIncreaseTaskIdProperty); }
+            set { SetProperty(MergeIncreaseTaskIdProperty, value); }
+        }
+        /// <summary>
+        /// 办理按钮是否可用（查询时按机台设置，不存表）
+        /// </summary>
+        [Label("办理按钮是否可用")]
+        public static readonly Property<bool> TransactBtnIsEnableProperty = P<SchedulingBase>.Register(e => e.TransactBtnIsEnable, true);
+        public bool TransactBtnIsEnable
+        {
+            get { return GetProperty(TransactBtnIsEnableProperty); }
+            set { SetProperty(TransactBtnIsEnableProperty, value); }
+        }
+        /// <summary>
         /// 状态
         /// </summary>
         [Label("状态")]

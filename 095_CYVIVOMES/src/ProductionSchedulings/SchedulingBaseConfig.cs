@@ -32,6 +32,7 @@ namespace CYVIVO.MES.ProductionSchedulings
             // table.
             Meta.Property(SchedulingBase.IsReadonlyProperty).DontMapColumn();
             Meta.Property(SchedulingBase.UnproducedQtyProperty).DontMapColumn();
+            Meta.Property(SchedulingBase.TransactBtnIsEnableProperty).DontMapColumn();
             // Deleted scheduling rows are kept and marked instead of being removed.
             Meta.EnablePhantoms();
         }

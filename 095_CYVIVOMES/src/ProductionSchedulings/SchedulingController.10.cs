@@ -1,3 +1,4 @@
+using Item = CYVIVO.Items.Item;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -10,8 +10,6 @@ using CYVIVO.Core.Processs;
 using CYVIVO.Core.Processs.Enums;
 using System.ComponentModel.Design;
 using CYVIVO.MES.ProductionSchedulings.Grasssilks.ViewModels;
-using CYVIVO.ESops.MPm.Bom;
-using ESop.Equipment.Infrastructure.WebApi.V_10.Controllers;
 using CYVIVO.Core.Lib.DataEntitys;
 using CYVIVO.MES.ProductionSchedulings.ViewModels;
 
@@ -166,7 +164,7 @@ namespace CYVIVO.MES.ProductionSchedulings
             {
                 //消耗规则
                 SeletGrasssilkViewModel seletViewModel = new SeletGrasssilkViewModel();
-                seletViewModel.DisspationRuleViewModelId = viewModel.Id;
+                seletViewModel.DisspationRuleViewModelId = viewModel.Id?.ToString();
                 seletViewModel.CliqueQty = item.CliqueQty;
                 seletViewModel.DefaultQty = decimal.Zero;
                 seletViewModel.DissipationQty = item.DissipationQty;

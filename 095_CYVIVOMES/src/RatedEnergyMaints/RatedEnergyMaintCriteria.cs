@@ -1,3 +1,4 @@
+using EnergyTypeEnum = CYVIVO.MES.Instruments.Enum.EnergyType;
 using System;
 using CYVIVO.Domain;
 using CYVIVO.Resources.Enterprises;

@@ -61,5 +61,38 @@ namespace CYVIVO.MES.RegisterInfos
 
 			return true;
 		}
+
+		/// <summary>
+		/// 按物料取当前有效的注册（与 GetRegisterInfos 同一规则），以物料Id为键；没有型号的物料不在结果中
+		/// </summary>
+		/// <param name="itemIds">物料ID</param>
+		public virtual System.Collections.Generic.Dictionary<double, EntityList<RegisterInfo>> GetItemRegisterInfos(double[] itemIds)
+		{
+			var result = new System.Collections.Generic.Dictionary<double, EntityList<RegisterInfo>>();
+			if (itemIds == null || itemIds.Length == 0) return result;
+			var ids = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Distinct(itemIds));
+			var items = this.Query<Item>().Where(p => ids.Contains(p.Id)).ToList();
+			var modelIds = new System.Collections.Generic.List<double>();
+			foreach (var item in items)
+			{
+				if (item.ModelId.HasValue && !modelIds.Contains(item.ModelId.Value)) modelIds.Add(item.ModelId.Value);
+			}
+			if (modelIds.Count == 0) return result;
+			DateTime dateTime = RepositoryFactory.Find<Item>().GetDbTime();
+			var infos = this.Query<RegisterInfo>()
+				.Where(p => modelIds.Contains(p.ProductModelId) && p.State == State.Active && p.EffectiveDate <= dateTime && p.ExpiringDate >= dateTime)
+				.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+			foreach (var item in items)
+			{
+				if (!item.ModelId.HasValue) continue;
+				var list = new EntityList<RegisterInfo>();
+				foreach (var info in infos)
+				{
+					if (info.ProductModelId == item.ModelId.Value) list.Add(info);
+				}
+				result[item.Id] = list;
+			}
+			return result;
+		}
 	}
 }

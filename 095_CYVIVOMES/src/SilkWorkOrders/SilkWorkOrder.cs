@@ -35,6 +35,17 @@ namespace CYVIVO.MES.SilkWorkOrders
         }
 
         /// <summary>
+        /// 强制关闭前的工单状态（工单恢复时按它还原）
+        /// </summary>
+        [Label("关闭前状态")]
+        public static readonly Property<CYVIVO.Core.WorkOrders.WorkOrderState?> HelpStateProperty = P<SilkWorkOrder>.Register(e => e.HelpState);
+        public CYVIVO.Core.WorkOrders.WorkOrderState? HelpState
+        {
+            get { return GetProperty(HelpStateProperty); }
+            set { SetProperty(HelpStateProperty, value); }
+        }
+
+        /// <summary>
         /// 分配重量
         /// </summary>
         [Label("分配重量")]

@@ -1,3 +1,4 @@
+using BarcodeLabelStatus = CYVIVO.Packages.ItemLabels.LabelStatus;
 namespace CYVIVO.MES.SilkWorkOrders
 {
     using CYVIVO;

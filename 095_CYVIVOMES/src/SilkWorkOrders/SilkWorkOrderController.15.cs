@@ -1,3 +1,4 @@
+using CreateAsnData = CYVIVO.MES.SilkWorkOrders.Datas.CreateAsnData;
 using System;
 using System.Collections.Generic;
 using System.Linq;

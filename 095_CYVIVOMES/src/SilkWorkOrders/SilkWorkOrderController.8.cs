@@ -16,6 +16,7 @@ using CYVIVO.Fixtures;
 using CYVIVO.Fixtures.Consts;
 using CYVIVO.Fixtures.FixtureDemands;
 using CYVIVO.Fixtures.Models;
+using FixtureEncode = CYVIVO.Fixtures.Models.FixtureEncode;
 using CYVIVO.MES.LawnWorkOrders;
 using CYVIVO.MES.MaterialStocks;
 using CYVIVO.MES.ProductionNotes.Enum;

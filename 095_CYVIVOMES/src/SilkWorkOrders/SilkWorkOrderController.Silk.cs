@@ -1,3 +1,4 @@
+using SaleOrder = CYVIVO.SO.SaleOrders.SaleOrder;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,3 +1,5 @@
+using TransactionState = CYVIVO.Domain.State;
+using PrintTemplateState = CYVIVO.Domain.State;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.NumberRules;

@@ -9,6 +9,7 @@ using NPOI.XSSF.UserModel;
 using Newtonsoft.Json.Linq;
 using System.Linq.Expressions;
 using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;
+using SaleOrder = CYVIVO.SO.SaleOrders.SaleOrder;
 
 namespace CYVIVO.MES.SpecialContracts
 {

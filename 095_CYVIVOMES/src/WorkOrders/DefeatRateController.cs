@@ -1,3 +1,4 @@
+using BillType = CYVIVO.Core.Enums.OrderType;
 using Newtonsoft.Json;
 using CYVIVO.Common;
 using CYVIVO.Domain;

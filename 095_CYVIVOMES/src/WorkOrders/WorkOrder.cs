@@ -58,6 +58,16 @@ namespace CYVIVO.MES.WorkOrders
         {
             get { return GetLazyList(RoutingProcessListProperty); }
         }
+
+        /// <summary>
+        /// SAP工单工艺路线
+        /// </summary>
+        [NonSerialized]
+        public static readonly ListProperty<EntityList<_Routing_.SapWorkOrdersRouting>> SapRoutingListProperty = P<WorkOrder>.RegisterList(e => e.SapRoutingList);
+        public EntityList<_Routing_.SapWorkOrdersRouting> SapRoutingList
+        {
+            get { return GetLazyList(SapRoutingListProperty); }
+        }
         #endregion
 
         #region 工艺路线

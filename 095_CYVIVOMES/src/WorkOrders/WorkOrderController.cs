@@ -1,3 +1,4 @@
+using SaleOrder = CYVIVO.SO.SaleOrders.SaleOrder;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,6 +10,7 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Core.ApiModels;
 using CYVIVO.Core.Items;
 using CYVIVO.Core.Processs;
+using CYVIVO.Core.DispatchTasks;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;

@@ -1,5 +1,6 @@
 namespace CYVIVO.MES.WorkOrders
 {
+    using CYVIVO.Core.DispatchTasks;
     using CYVIVO.Core.WorkOrders;
     using CYVIVO.DataAuth;
     using CYVIVO.Domain;

@@ -138,6 +138,23 @@ namespace CYVIVO.MES.WorkOrders
         }
 
         /// <summary>
+        /// 物料包装规则明细（工单包装规则从它复制）
+        /// </summary>
+        [Label("物料包装规则明细")]
+        public static readonly IRefIdProperty DetailIdProperty = P<WorkOrderPackageRuleDetail>.RegisterRefId(e => e.DetailId, ReferenceType.Normal);
+        public double? DetailId
+        {
+            get { return (double?)GetRefNullableId(DetailIdProperty); }
+            set { SetRefNullableId(DetailIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Packages.ItemPackageRuleDetail> DetailProperty = P<WorkOrderPackageRuleDetail>.RegisterRef(e => e.Detail, DetailIdProperty);
+        public CYVIVO.Packages.ItemPackageRuleDetail Detail
+        {
+            get { return GetRefEntity(DetailProperty); }
+            set { SetRefEntity(DetailProperty, value); }
+        }
+
+        /// <summary>
         /// 条码规则
         /// </summary>
         [Label("条码规则")]

@@ -10,6 +10,7 @@ namespace CYVIVO.MES.WorkOrders
     using CYVIVO.Resources.WipResources;
     using CYVIVO.Core.Equipments;
     using CYVIVO.Equipments.EquipModels;
+    using CYVIVO.Equipments.EquipAccounts;
 
     /// <summary>
     /// Root entity linking one work order to one process step under a process; segment, line,

@@ -1,5 +1,5 @@
 using CYVIVO.Domain;
-using CYVIVO.EMS.Senders;
+using CYVIVO.ERPInterface.Common.Datas;
 using CYVIVO.Common.Alert;
 using CYVIVO.Common.Sender;
 using CYVIVO.Core.QyWechat;

@@ -1,15 +1,13 @@
 using CYVIVO.Common.Alert;
-using CYVIVO.EMS.Senders;
 using CYVIVO.Domain;
+using CYVIVO.ERPInterface.Common.Datas;
 using CYVIVO.ObjectModel;
 using CYVIVO.QMS.QualityExceptions.Lawns;
-using CYVIVO.QMS.Replys.Lawn;
 using CYVIVO.QMS.Senders;
 using CYVIVO.Services;
 using System;
 using System.Linq;
 using System.Text;
-using CYVIVO.QMS.FileUploadDatas;
 using Newtonsoft.Json;
 
 namespace CYVIVO.QMS.AlertPlugs

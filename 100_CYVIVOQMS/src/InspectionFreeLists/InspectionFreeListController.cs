@@ -30,6 +30,19 @@ namespace CYVIVO.QMS.InspectionFreeLists
         /// <param name="supplierId">供应商id</param>
         /// <param name="itemId">物料id</param>
         /// <returns>有效的免检清单数量</returns>
+        public virtual int CountInspectionFreeItems(double? supplierId, double itemId)
+        {
+            // 免检清单按供应商登记，没有供应商时没有有效清单
+            if (!supplierId.HasValue) return 0;
+            return CountInspectionFreeItems(supplierId.Value, itemId);
+        }
+
+        /// <summary>
+        /// 统计当前有效的免检清单数量
+        /// </summary>
+        /// <param name="supplierId">供应商id</param>
+        /// <param name="itemId">物料id</param>
+        /// <returns>有效的免检清单数量</returns>
         public virtual int CountInspectionFreeItems(double supplierId, double itemId)
         {
             IEntityQueryer<InspectionFreeList> queryer = Query<InspectionFreeList>();

@@ -106,6 +106,15 @@ namespace CYVIVO.QMS.InspectionGroups
         }
 
         /// <summary>
+        /// 按Id取检验组（Id 为空或不存在时为 null）
+        /// </summary>
+        public virtual InspectionGroup GetInspectionGroupById(double? id)
+        {
+            if (!id.HasValue) return null;
+            return this.Query<InspectionGroup>().Where(p => p.Id == id.Value).FirstOrDefault();
+        }
+
+        /// <summary>
         /// 检验组（按组员关系）关联的质量分类下的物料Id
         /// </summary>
         /// <param name="groupUsers">检验组组员关系</param>

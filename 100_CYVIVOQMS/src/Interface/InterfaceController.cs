@@ -27,6 +27,7 @@ using Newtonsoft.Json;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.Common;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.QMS.QualityExceptions;
 

@@ -9,14 +9,11 @@ using CYVIVO.Core.Processs.Enums;
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.Defects;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataService;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.MES.Andons;
 using CYVIVO.Items;
-using CYVIVO.MES.AndonNotices.Models;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Meta;
 using CYVIVO.Api;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Services;
@@ -25,14 +22,6 @@ using System;
 using System.Linq.Expressions;
 using CYVIVO.QMS.DebugNotices;
 using CYVIVO.QMS.DebugNotices.Datas;
-using CYVIVO.ProductUnits;
-using CYVIVO.ZENNOTIA.BaseData.Configs;
-using CYVIVO.QMS.LawnQualitys.ExecutionOperations;
-using CYVIVO.Common.Configs.CommonConfigs.Configs.Lawns;
-using CYVIVO.Core.Lots.Enums;
-using CYVIVO.QMS.ProductionLostTimes.Enums;
-using CYVIVO.MES.AndonNotices;
-using CYVIVO.QMS.ProductionLostTimes;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 
@@ -186,10 +175,10 @@ namespace CYVIVO.QMS.LawnDebugNotices
             base.AddValidations(rules);
             // Every notice needs a debug number, and the number must be unique; CreateDebugNotice
             // fills it from the number rule.
-            rules.Add(DebugNoProperty, new RequiredRule());
+            rules.Add(LawnDebugNotice.DebugNoProperty, new RequiredRule());
             rules.AddRule(new NotDuplicateRule
             {
-                Properties = { DebugNoProperty },
+                Properties = { LawnDebugNotice.DebugNoProperty },
                 MessageBuilder = e => "调试单号不能重复".L10N(),
             });
 

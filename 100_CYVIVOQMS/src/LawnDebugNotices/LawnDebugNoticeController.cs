@@ -27,6 +27,50 @@ namespace CYVIVO.QMS.LawnDebugNotices
     public partial class LawnDebugNoticeController: DebugNoticeController
     {
 
+        #region 查询
+
+        /// <summary>
+        /// 分页查询草坪异常通知单：关键字匹配调试单号、合同号、卷号或草坪型号，按创建时间倒序
+        /// </summary>
+        public virtual EntityList<LawnDebugNotice> GetLawnDebugNoticesBy(PagingInfo pagingInfo, string keyword)
+        {
+            var q = Query<LawnDebugNotice>();
+            if (keyword.IsNotEmpty())
+                q.Where(p => p.DebugNo.Contains(keyword) || p.ContractNo.Contains(keyword) || p.VolumeNo.Contains(keyword) || p.LawnModel.Contains(keyword));
+            return q.OrderByDescending(p => p.CreateDate).ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 按查询条件查询草坪异常通知单，按创建时间倒序
+        /// </summary>
+        public virtual EntityList<LawnDebugNotice> GetItems(LawnDebugNoticeCriteria criteria)
+        {
+            var q = Query<LawnDebugNotice>();
+            if (criteria.ProductionNoteId.HasValue)
+                q.Where(p => p.ProductionNoteId == criteria.ProductionNoteId.Value);
+            if (criteria.ContractNo.IsNotEmpty())
+                q.Where(p => p.ContractNo.Contains(criteria.ContractNo));
+            if (criteria.CustomerName.IsNotEmpty())
+                q.Where(p => p.CustShortName.Contains(criteria.CustomerName));
+            if (criteria.ProcessId.HasValue)
+                q.Where(p => p.ProcessId == criteria.ProcessId);
+            if (criteria.InspectionStatus.HasValue)
+                q.Where(p => p.InspectionStatus == criteria.InspectionStatus.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue.HasValue)
+                q.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue.HasValue)
+                q.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            if (criteria.WipResourceId.HasValue)
+                q.Where(p => p.WipResourceId == criteria.WipResourceId.Value);
+            if (criteria.ItemName.IsNotEmpty())
+                q.Where(p => p.Item.Name.Contains(criteria.ItemName));
+            if (criteria.SilkName.IsNotEmpty())
+                q.Where(p => p.SilkName.Contains(criteria.SilkName));
+            return q.OrderByDescending(p => p.CreateDate).ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        #endregion
+
         #region API
 
         /// <summary>

@@ -20,6 +20,7 @@ using CYVIVO.QMS.Standards;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.INV.Allocate;
 using CYVIVO.WMS.Receipt;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 namespace CYVIVO.QMS.PMaterialInspections
 {
     /// <summary>

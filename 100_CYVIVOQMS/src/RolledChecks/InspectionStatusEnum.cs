@@ -20,6 +20,7 @@ namespace CYVIVO.QMS.RolledChecks
         [Label("待复判")]
         WaitReInspect=3,
         [Label("复判中")]
-        ReInspecting=4
+        ReInspecting=4,
+        ToBeInspected = WaitInspection
     }
 }

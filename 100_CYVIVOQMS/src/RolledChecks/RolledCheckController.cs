@@ -172,6 +172,31 @@ namespace CYVIVO.QMS.RolledChecks
         }
 
         /// <summary>
+        /// 按查询条件查询打卷检验单，按创建时间倒序
+        /// </summary>
+        public virtual EntityList<RolledCheck> GetItems(CYVIVO.QMS.RolledCheckCriterias.RolledCheckCriteria criteria)
+        {
+            var q = Query<RolledCheck>();
+            if (criteria.CheckNo.IsNotEmpty()) q.Where(p => p.CheckNo.Contains(criteria.CheckNo));
+            if (criteria.ContractNo.IsNotEmpty()) q.Where(p => p.ContractNo.Contains(criteria.ContractNo));
+            if (criteria.ProductionNoteNo.IsNotEmpty()) q.Where(p => p.ProductionNoteNo.Contains(criteria.ProductionNoteNo));
+            if (criteria.CustomerName.IsNotEmpty()) q.Where(p => p.CustomerName.Contains(criteria.CustomerName));
+            if (criteria.ProductModel.IsNotEmpty()) q.Where(p => p.ProductModel.Contains(criteria.ProductModel));
+            if (criteria.ProductName.IsNotEmpty()) q.Where(p => p.ProductName.Contains(criteria.ProductName));
+            if (criteria.JudgeResultEnum.HasValue) q.Where(p => p.JudgeResultEnum == criteria.JudgeResultEnum);
+            if (criteria.Judge.HasValue) q.Where(p => p.Judge == criteria.Judge);
+            if (criteria.InspectorId.HasValue) q.Where(p => p.InspectorId == criteria.InspectorId);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue.HasValue) q.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue.HasValue) q.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            if (criteria.WipResource.IsNotEmpty()) q.Where(p => p.WipResource.Code.Contains(criteria.WipResource));
+            if (criteria.BackGlueWipResource.IsNotEmpty()) q.Where(p => p.BackGlueWipResource.Code.Contains(criteria.BackGlueWipResource));
+            if (criteria.InspectionStatus.HasValue) q.Where(p => p.InspectionStatus == criteria.InspectionStatus.Value);
+            if (criteria.ItemLabelCode.IsNotEmpty()) q.Where(p => p.ItemLabelCode.Contains(criteria.ItemLabelCode));
+            if (criteria.JoinItemLabelNo.IsNotEmpty()) q.Where(p => p.JoinItemLabelNo.Contains(criteria.JoinItemLabelNo));
+            return q.OrderByDescending(p => p.CreateDate).ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 打卷检验单据提交
         /// </summary>
         /// <returns></returns>

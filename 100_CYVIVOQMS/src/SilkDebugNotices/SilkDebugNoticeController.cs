@@ -38,6 +38,44 @@ namespace CYVIVO.QMS.SilkDebugNotices
     public class SilkDebugNoticeController: DebugNoticeController
     {
         /// <summary>
+        /// 分页查询草丝异常通知单：关键字匹配调试单号、合同号、草丝型号或产品批次，按创建时间倒序
+        /// </summary>
+        public virtual EntityList<SilkDebugNotice> GetSilkDebugNoticesBy(PagingInfo pagingInfo, string keyword)
+        {
+            var q = Query<SilkDebugNotice>();
+            if (keyword.IsNotEmpty())
+                q.Where(p => p.DebugNo.Contains(keyword) || p.ContractNo.Contains(keyword) || p.SilkModel.Contains(keyword) || p.ProductBatch.Contains(keyword));
+            return q.OrderByDescending(p => p.CreateDate).ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 按查询条件查询草丝异常通知单，按创建时间倒序
+        /// </summary>
+        public virtual EntityList<SilkDebugNotice> GetItems(SilkDebugNoticeCriteria criteria)
+        {
+            var q = Query<SilkDebugNotice>();
+            if (criteria.ProductionNoteId.HasValue)
+                q.Where(p => p.ProductionNoteId == criteria.ProductionNoteId.Value);
+            if (criteria.SilkModel.IsNotEmpty())
+                q.Where(p => p.SilkModel.Contains(criteria.SilkModel));
+            if (criteria.ProductBatch.IsNotEmpty())
+                q.Where(p => p.ProductBatch.Contains(criteria.ProductBatch));
+            if (criteria.InspectionStatus.HasValue)
+                q.Where(p => p.InspectionStatus == criteria.InspectionStatus.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue.HasValue)
+                q.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue.HasValue)
+                q.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            if (criteria.ProcessId.HasValue)
+                q.Where(p => p.ProcessId == criteria.ProcessId);
+            if (criteria.WipResourceId.HasValue)
+                q.Where(p => p.WipResourceId == criteria.WipResourceId.Value);
+            if (criteria.ItemName.IsNotEmpty())
+                q.Where(p => p.Item.Name.Contains(criteria.ItemName));
+            return q.OrderByDescending(p => p.CreateDate).ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 获取异常通知单列表
         /// </summary>
         /// <param name="queryInfo">草丝异常通知查询信息</param>

@@ -111,7 +111,7 @@ namespace CYVIVO.QMS.WorkOrders
         {
             // Ids with no matching order are left out of the result, so callers must check for the
             // key.
-            var list = Query<WorkOrder>().Where(ids.CreateContainsExpression("x","Id")).Select(p => new { Id=p.Id, Value=p.No}).ToList<BaseDataStringInfo>();
+            var list = Query<WorkOrder>().Where(ids.CreateContainsExpression<WorkOrder>("x","Id")).Select(p => new { Id=p.Id, Value=p.No}).ToList<BaseDataStringInfo>();
             return list.ToDictionary(p => p.Id, p => p.Value);
         }
 
@@ -121,7 +121,7 @@ namespace CYVIVO.QMS.WorkOrders
         public virtual Dictionary<double, BaseDataStringInfo> GetWorkOrdersByIds(List<double> ids)
         {
             // Value holds the order number and Value2 holds SilkName.
-            var list = Query<WorkOrder>().Where(ids.CreateContainsExpression("x","Id")).Select(p => new { Id=p.Id, Value=p.No, Value2 = p.SilkName }).ToList<BaseDataStringInfo>();
+            var list = Query<WorkOrder>().Where(ids.CreateContainsExpression<WorkOrder>("x","Id")).Select(p => new { Id=p.Id, Value=p.No, Value2 = p.SilkName }).ToList<BaseDataStringInfo>();
             return list.ToDictionary(p => p.Id, p => p);
         }
 

@@ -48,6 +48,16 @@ namespace CYVIVO.Warehouses.Stations
         }
 
         /// <summary>
+        /// 仓库内可放这种周转箱型号（型号为空时不过滤）的可用站点组，按 elo 加载
+        /// </summary>
+        public virtual EntityList<StationGroup> GetStationGroups(double warehouseId, string turnoverBoxModelCode, EagerLoadOptions elo)
+        {
+            var query = Query<StationGroup>().Where(p => p.WarehouseId == warehouseId && p.State == State.Enable);
+            if (!string.IsNullOrEmpty(turnoverBoxModelCode)) query.Where(p => p.TurnoverBoxModelCode == turnoverBoxModelCode);
+            return query.OrderBy(p => p.Code).ToList(elo);
+        }
+
+        /// <summary>
         /// 仓库内给定编码中的可用站点组，按周转箱型号与关键字（编码或名称包含）过滤，为空的不过滤
         /// </summary>
         public virtual EntityList<StationGroup> GetStationGroups(double warehouseId, List<string> codes, string turnoverBoxModelCode, string keyword)

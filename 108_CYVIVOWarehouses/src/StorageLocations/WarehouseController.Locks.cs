@@ -28,8 +28,10 @@ namespace CYVIVO.Warehouses
         /// </summary>
         public virtual void UpdateLocationLock(double? routewayId, int rowNo, int layerNo, int columnNo, int depth,
             bool? isInLock = null, bool? isOutLock = null, bool? isCountLock = null,
-            bool? isSharedLock = null, bool? isLockPick = null, bool? isLockPut = null)
+            bool? isSharedLock = null, bool? isLockPick = null, bool? isLockPut = null, bool? isLock = null)
         {
+            // isLock 同 isSharedLock：入库与出库锁一起改
+            isSharedLock ??= isLock;
             if (!routewayId.HasValue || depth < 0) return;
             var rid = routewayId.Value;
             var locs = Query<StorageLocation>().Where(p => p.RoutewayId == rid && p.RowNo == rowNo && p.LayerNo == layerNo && p.ColumnNo == columnNo && p.Depth == depth).ToList();

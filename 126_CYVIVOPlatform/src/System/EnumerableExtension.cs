@@ -27,5 +27,14 @@ namespace System
             if (action == null) throw new ArgumentNullException(nameof(action));
             foreach (var item in source) action(item);
         }
+
+        /// <summary>
+        /// 把各元素加入列表（如 EntityList.DeletedList）
+        /// </summary>
+        public static void AddRange<T>(this IList<T> list, IEnumerable<T> items)
+        {
+            if (items == null) return;
+            foreach (var item in items.ToList()) list.Add(item);
+        }
     }
 }

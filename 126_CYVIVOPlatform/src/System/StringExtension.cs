@@ -19,6 +19,11 @@ namespace System
         public static string FormatArgs(this string format, params object[] args) => string.Format(format, args);
 
         /// <summary>
+        /// 用分隔符连接各字符串
+        /// </summary>
+        public static string Concat(IEnumerable<string> values, string separator) => string.Join(separator, values);
+
+        /// <summary>
         /// 字符串不为 null 也不为空
         /// </summary>
         public static bool IsNotNullOrEmpty(this string value) => !string.IsNullOrEmpty(value);

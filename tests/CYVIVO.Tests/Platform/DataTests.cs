@@ -416,8 +416,15 @@ namespace CYVIVO.Tests
             Assert.Equal(new[] { SubmitAction.Insert, SubmitAction.Update }, submits.Actions);
             Assert.Equal(7m, RF.GetById<DtOrder>(order.Id).Qty);
 
-            DB.Update<DtOrder>().Set(o => o.Qty, o => o.Qty + 1).Where(o => o.Id == order.Id).Execute();
+            // 按条件更新后通知执行的 SQL：参数按位置写成 {0}…，可由 FormatArgs 填入（诊断模块如此记录）
+            FormattedSql executed = null;
+            EventHandler<ExecutedEventArgs> onExecuted = (s, e) => executed = e.Args.Sql;
+            RepositoryDataProvider.Executed += onExecuted;
+            try { DB.Update<DtOrder>().Set(o => o.Qty, o => o.Qty + 1).Where(o => o.Id == order.Id).Execute(); }
+            finally { RepositoryDataProvider.Executed -= onExecuted; }
             Assert.Equal(8m, RF.GetById<DtOrder>(order.Id).Qty);
+            Assert.DoesNotContain("@p", executed.Sql);
+            Assert.Contains(order.Id.ToString(), executed.Sql.FormatArgs(executed.Parameters.ToArray()));
 
             RF.Delete(order);
             Assert.Null(RF.GetById<DtOrder>(order.Id));
@@ -484,10 +491,12 @@ namespace CYVIVO.Tests
             var tag = Unique("Q");
             RF.Save(new DtOrder { No = tag + "1", Qty = 6 });
             RF.Save(new DtOrder { No = tag + "2", Qty = 6 });
+            RF.Save(new DtOrder { No = tag + "3", Qty = 3 });
 
             var rows = Db.From<DtOrder>().Where(o => o.No.StartsWith(tag))
                 .GroupBy(o => o.Qty)
                 .Select(o => new { o.Qty, N = Sql.Count(o.Id), Label = Sql.SqlSection("'fixed'").As<DtOrder>(x => x.No) })
+                .Having(o => Sql.Count(o.Id) > 1)
                 .ToList().ToList();
 
             var row = Assert.Single(rows);

@@ -1,5 +1,6 @@
 using System;
 using CYVIVO.Domain;
+using CYVIVO.EMS.Checks.Plans;
 using CYVIVO.EMS.Equipments.Accounts;
 using CYVIVO.EMS.Fittings;
 using CYVIVO.MetaModel;

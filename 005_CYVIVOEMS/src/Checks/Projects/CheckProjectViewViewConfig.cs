@@ -1,5 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
+using CYVIVO.EMS.Checks.Plans;
 using CYVIVO.EMS.Fittings;
 using CYVIVO.MetaModel;
 using System;

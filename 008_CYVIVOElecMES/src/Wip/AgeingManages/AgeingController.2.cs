@@ -8,6 +8,8 @@ using Equipments;
 using EventMessages.Release;
 using Items;
 using CYVIVO.Api;
+using CYVIVO.Barcodes;
+using CYVIVO.Core.Barcodes;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.Elec.Core.Wip.Events;

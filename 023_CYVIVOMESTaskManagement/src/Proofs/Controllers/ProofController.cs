@@ -1,8 +1,10 @@
 using CYVIVO.Api;
+using CYVIVO.Api.Metadata.KeyValueMetadatas;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Employees;
 using CYVIVO.Common.NumberRules;
+using CYVIVO.Common.Util;
 using CYVIVO.Core.Items;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
@@ -14,6 +16,7 @@ using CYVIVO.EventMessages.ErpUpdaLoad.Data.UploadLog;
 using CYVIVO.MES.TaskManagement.Models;
 using CYVIVO.MES.TaskManagement.Proofs.Configs;
 using CYVIVO.MES.TaskManagement.Proofs.Models;
+using CYVIVO.MES.TaskManagement.Rules;
 using CYVIVO.Rbac.Roles;
 using CYVIVO.Threading;
 using System;

@@ -8,11 +8,10 @@ using CYVIVO.ControlChart.Common;
 using CYVIVO.SPC.ControlChartDefinitions;
 using CYVIVO.SPC.DataBases;
 using CYVIVO.SPC.InputDatas;
-using CYVIVO.SPC.Products;
 using CYVIVO.Domain.Validation;
-using CYVIVO.IScript;
 using CYVIVO.ControlChart.ChartDatas.SpcLineCharts;
 using CYVIVO.ControlChart.ChartDatas;
+using CYVIVO.ControlChart.SpcUtils;
 
 namespace CYVIVO.SPC.Common.SpcChartHelper
 {
@@ -157,9 +156,9 @@ namespace CYVIVO.SPC.Common.SpcChartHelper
                 // I-MR charts always use the pooled estimate, even when the rule asks for the
                 // formula.
                 if (Rule.EstimateStdDeviation == EstimateStdDeviation.Manual||Rule.Type=="I-MR") {
-                    chart.StdEstimateMode =SpcUtils.EstimateMode.UsingPoolValue;
+                    chart.StdEstimateMode =EstimateMode.UsingPoolValue;
                 }else{
-                    chart.StdEstimateMode =SpcUtils.EstimateMode.UsingFormula;
+                    chart.StdEstimateMode =EstimateMode.UsingFormula;
                 }
                 chart.ChartMaximum = (decimal)chart.SampleGroupDatas.Count;
 
@@ -179,7 +178,7 @@ namespace CYVIVO.SPC.Common.SpcChartHelper
                     chart.SubGroupCount = groups.Count;
 
                 chart.Rulls = GetChartRull();
-                chart.SampleDatas = groups.Select(d => new SpcUtils.NgSample { NgQty = Convert.ToInt32(d.Datas[0]), SampleQty = Convert.ToInt32(d.Datas[1])
+                chart.SampleDatas = groups.Select(d => new NgSample { NgQty = Convert.ToInt32(d.Datas[0]), SampleQty = Convert.ToInt32(d.Datas[1])
                     , GroupName = GetGroupNameByChartDefine(d), Source = d.Source, SamplingTime = d.SamplingTime, Number = d.Number }).ToList();
                 chart.AutoGroupName = true;
                 chart.ShowSampleTimeInDataInfo = false;

@@ -1,11 +1,8 @@
 using CYVIVO.ControlChart.ChartDatas;
 using CYVIVO.ControlChart.SpcUtils;
-using CYVIVO.RpcSupport;
 using CYVIVO.SPC.ControlChartDefinitions;
 using CYVIVO.SPC.ControlChartRules;
-using CYVIVO.SPC.Entities;
 using CYVIVO.SPC.SpcCharts.ViewModels;
-using CYVIVO.SPC.WaferTemplets;
 using System;
 using System.Collections.Generic;
 
@@ -32,7 +29,7 @@ namespace CYVIVO.SPC.Common.SpcChartHelper
         public int? SubGroupSize { get; set; } = null;
         public string Type { get; set; } = null;
         public int? HistogramGroups { get; set; } = null;
-        public EstimateStdDeviation EstimateStdDeviation { get; set; } = null;
+        public EstimateStdDeviation? EstimateStdDeviation { get; set; } = null;
     }
 
     [Serializable]

@@ -6,6 +6,7 @@ using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ControlChart.Extension;
+using CYVIVO.ReportServerCore.Extensions;
 using CYVIVO.FMEA.FailureAnalysis;
 using CYVIVO.Services;
 using CYVIVO.SPC.Common;

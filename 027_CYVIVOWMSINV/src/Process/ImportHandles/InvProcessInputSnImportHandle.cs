@@ -42,8 +42,8 @@ namespace CYVIVO.WMS.INV.Process.ImportHandles
         public IBusinessImport CreaetColumnValid()
         {
             ColumnValidList = new Dictionary<string, ValidColumn>();
-            ColumnValidList.Add(ColumnNameList[0], new ValidColumn(ImportDataType.Double, true, new Validation(VaildLineNo), predicate: true));
-            ColumnValidList.Add(ColumnNameList[1], new ValidColumn(ImportDataType.String, true, new Validation(VaildSn), predicate: true));
+            ColumnValidList.Add(ColumnNameList[0], new ValidColumn(ImportDataType.Double, true, new Validation(VaildLineNo), true));
+            ColumnValidList.Add(ColumnNameList[1], new ValidColumn(ImportDataType.String, true, new Validation(VaildSn), true));
             return this;
         }
 

@@ -53,6 +53,19 @@ namespace CYVIVO.LES.StockOrders.Service
         }
 
         /// <summary>
+        /// 提交备料单：isSubmit 为真时，把已创建的备料单置为已提交并保存；否则不做处理
+        /// </summary>
+        public virtual void SubmitStockOrders(List<double> ids, bool isSubmit)
+        {
+            if (!isSubmit || ids == null || ids.Count == 0) return;
+            var stockOrders = GetStockOrderByIds(ids);
+            var submitOrders = stockOrders.Where(p => p.StockState == StockState.Created).ToList();
+            if (submitOrders.Count == 0) return;
+            submitOrders.ForEach(p => p.StockState = StockState.Commited);
+            RF.Save(stockOrders);
+        }
+
+        /// <summary>
         /// 备料单配置
         /// </summary>
         public virtual StockOrderAuditConfigValue GetStockOrderConfig()

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System;
 using CYVIVO;
 using CYVIVO.Core;
-using CYVIVO.SystemData;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common;
@@ -13,7 +12,6 @@ using CYVIVO.Warehouses;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Inventory.Attributes;
 using CYVIVO.Packages;
 
 namespace CYVIVO.WMS.Common.Datas

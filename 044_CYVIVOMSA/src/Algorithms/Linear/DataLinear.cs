@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using CYVIVO.ControlChart.Extension;
 using CYVIVO.ControlChart.SpcUtils;
-using CYVIVO.Core.Extensions;
-using CYVIVO.Core.StringUtils;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MSA.Algorithms.Core;
 using CYVIVO.MSA.Algorithms.DataModels;

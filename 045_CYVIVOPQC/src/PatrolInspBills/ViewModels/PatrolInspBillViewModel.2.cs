@@ -120,12 +120,12 @@ namespace CYVIVO.PQC.PatrolInspBills.ViewModels
             get { return GetRefNullableId(InspectorIdProperty); }
             set { SetRefNullableId(InspectorIdProperty, value); }
         }
-        public static readonly RefEntityProperty<CoreRes::Employee> InspectorProperty = P<PatrolInspBillViewModelCriteria>.RegisterRef(e => e.Inspector, PatrolInspBillViewModelCriteria.InspectorIdProperty);
+        public static readonly RefEntityProperty<CoreRes::Employees.Employee> InspectorProperty = P<PatrolInspBillViewModelCriteria>.RegisterRef(e => e.Inspector, PatrolInspBillViewModelCriteria.InspectorIdProperty);
         /// <summary>
         /// The inspector entity is keyed by InspectorIdProperty, so the inspector entity and
         /// InspectorId are one filter.
         /// </summary>
-        public CoreRes::Employee Inspector
+        public CoreRes::Employees.Employee Inspector
         {
             get { return GetRefEntity(InspectorProperty); }
             set { SetRefEntity(InspectorProperty, value); }

@@ -17,7 +17,6 @@ using CYVIVO.Common.ImportHelper;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.Domain;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Inventory.Commom.Controllers;
 using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.WMS.Receipt.InvOnhandInit.ImportHandles

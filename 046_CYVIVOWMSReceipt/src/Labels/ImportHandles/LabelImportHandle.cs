@@ -8,13 +8,11 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Inventory;
-using CYVIVO.Inventory.Locations;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Packages;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Common.Datas;
-using CYVIVO.WMS.Common.ExtProp;
 using CYVIVO.WMS.Labels;
 
 namespace CYVIVO.WMS.Receipt.Labels.ImportHandles
@@ -254,9 +252,9 @@ namespace CYVIVO.WMS.Receipt.Labels.ImportHandles
                 {
                     return true;
                 }
-                var packageNoRuleDtl = AppRuntime.Service.Resolve<PackageController>()
+                var packageRuleDtl = AppRuntime.Service.Resolve<PackageController>()
                                              .GetItemPackageRuleDetail(packageNoLabel.ItemPackageRuleId.Value, packageNoLabel.PackingTypeId.Value);
-                if (packageNoRuleDtl == null)
+                if (packageRuleDtl == null)
                 {
                     //上级条码包装单位不存在
                     AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, "上级条码包装单位不存在;".L10N());
@@ -264,7 +262,7 @@ namespace CYVIVO.WMS.Receipt.Labels.ImportHandles
                 }
                 //添加到单据的上级条码中
                 dicPackageNoLabel.Add(packageNo, packageNoLabel);
-                dicPackageNoRuleDtl.Add(packageNo, packageNoRuleDtl);
+                dicPackageNoRuleDtl.Add(packageNo, packageRuleDtl);
             }
             else
             {

@@ -134,6 +134,11 @@ namespace CYVIVO.WMS.Receipt.Receipt.Data
         public string FExpiryDate { get; set; }
 
         /// <summary>
+        /// 生产日期
+        /// </summary>
+        public string FProduceDate { get; set; }
+
+        /// <summary>
         /// //备注
         /// </summary>
         public string FDescription { get; set; }

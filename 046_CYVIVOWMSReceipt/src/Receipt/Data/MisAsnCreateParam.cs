@@ -20,6 +20,11 @@ namespace CYVIVO.WMS.Receipt.Receipt.Data
         public string FBillNo { get; set; }
 
         /// <summary>
+        /// 备注
+        /// </summary>
+        public string FNOTE { get; set; }
+
+        /// <summary>
         /// 创建收料单的组织ID
         /// </summary>
         public ShippingOrderParams.Number FStockOrgId { get; set; }
@@ -110,6 +115,11 @@ namespace CYVIVO.WMS.Receipt.Receipt.Data
         /// 有效期
         /// </summary>
         public string FExpiryDate { get; set; }
+
+        /// <summary>
+        /// 生产日期
+        /// </summary>
+        public string FProduceDate { get; set; }
 
         /// <summary>
         /// 序列号

@@ -57,6 +57,16 @@ namespace CYVIVO.WMS.Receipt.Receipt.Data
         /// </summary>
         public List<ShippingOrderParams.BaseSerialSubEntity> FSerialSubEntity { get; set; }
 
+        /// <summary>
+        /// 生产日期
+        /// </summary>
+        public string FProduceDate { get; set; }
+
+        /// <summary>
+        /// 有效期至
+        /// </summary>
+        public string FExpiryDate { get; set; }
+
 
     }
 }

@@ -14,6 +14,7 @@ namespace CYVIVO.WMS.Receipt.Receipt.Handles
     using CYVIVO.Inventory.Transactions;
     using CYVIVO.Items;
     using CYVIVO.PO.PurchaseOrders;
+    using State = CYVIVO.Domain.State;
     using CYVIVO.Services;
     using CYVIVO.Threading;
     using CYVIVO.Warehouses;

@@ -14,12 +14,9 @@ using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Data;
 using CYVIVO.Util;
-using CYVIVO.Inventory.InventoryManagement;
 using CYVIVO.WMS.Receipt.Receipt.Data;
 using Newtonsoft.Json;
 using System.Timers;
-using CYVIVO.WMS.DataSynchronize;
-using CYVIVO.WMS.Receipt.Services.Pur;
 
 namespace CYVIVO.WMS.Receipt.Receipt.Service
 {

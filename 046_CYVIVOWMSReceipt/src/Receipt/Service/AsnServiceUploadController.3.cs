@@ -5,7 +5,6 @@ using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using CYVIVO.WMS.Receipt.Receipt.Data;
-using CYVIVO.WMS.Receipt.Receipt.Entity;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -13,6 +13,19 @@ namespace CYVIVO.ShipPlan.ShippingNoticePlans.VirtualItemUpload
     public class Result
     {
         public Responsestatus ResponseStatus { get; set; }
+        /// <summary>
+        /// 上传时要求回传的字段（NeedReturnFields），每个单据一行
+        /// </summary>
+        public System.Collections.Generic.List<NeedReturnRow> NeedReturnData { get; set; }
+    }
+
+    /// <summary>
+    /// 回传的一行：MOM 单据 Id 与 ERP 单据 FID
+    /// </summary>
+    public class NeedReturnRow
+    {
+        public double F_evtatro_MOMSJID { get; set; }
+        public string FID { get; set; }
     }
 
     public class Responsestatus

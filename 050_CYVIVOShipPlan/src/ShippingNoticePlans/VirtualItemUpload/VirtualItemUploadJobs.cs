@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using static CYVIVO.EventMessages.ErpUpdaLoad.Data.UploadLog;
 using JsonSerializerSettings = Newtonsoft.Json.JsonSerializerSettings;
-using RSqlNodes = CYVIVO.Domain.SqlNodes.Queryable;
 
 namespace CYVIVO.ShipPlan.ShippingNoticePlans.VirtualItemUpload
 {

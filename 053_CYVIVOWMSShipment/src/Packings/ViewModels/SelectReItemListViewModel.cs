@@ -23,6 +23,7 @@ using CYVIVO.Inventory;
 using CYVIVO.Common;
 using CYVIVO.Resources;
 using CYVIVO.ShipPlan;
+using CYVIVO.Core.Enums;
 
 namespace CYVIVO.WMS.Shipment.Packings.ViewModels
 {

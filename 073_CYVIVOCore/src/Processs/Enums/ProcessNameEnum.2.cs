@@ -14,6 +14,8 @@ namespace CYVIVO.Core.Processs.Enums
     /// </summary>
     public enum ProcessNameEnum
     {
+        [Label("无")]
+        Non = -1,
         #region 草皮
         /// <summary>
         ///其它

@@ -8,6 +8,7 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
+using CYVIVO.EventMessages.ErpUpdaLoad.Data.PurReceiveBillRes;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.TransactionProcessing;

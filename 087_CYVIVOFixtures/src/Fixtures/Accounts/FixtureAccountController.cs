@@ -1,5 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.Fixtures.Models;
+using FixtureEncode = CYVIVO.Fixtures.Models.FixtureEncode;
 using CYVIVO.Warehouses;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using CYVIVO.Core.DispatchTasks;
+using MergedStatus = CYVIVO.MES.TaskManagement.Dispatchs.MergedStatus;
 using CYVIVO.Core.Logs;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Data;

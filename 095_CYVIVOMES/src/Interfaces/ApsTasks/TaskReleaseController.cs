@@ -1,7 +1,10 @@
+using SourceType = CYVIVO.MES.WorkOrders.SourceType;
+using Item = CYVIVO.Items.Item;
 using Newtonsoft.Json;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Items;
+using CYVIVO.Core.DispatchTasks;
 using CYVIVO.Core.Logs;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Data;

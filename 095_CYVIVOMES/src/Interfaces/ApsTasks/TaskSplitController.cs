@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
+using CYVIVO.Core.DispatchTasks;
 using CYVIVO.Core.Logs;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Data;

@@ -89,7 +89,7 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
         /// <param name="currMachineId"></param>
         /// <param name="IsAll"></param>
         /// <returns></returns>
-        public virtual EntityList<LawnWorkReportDetail> GetLawnWorkReportDetails(double noteId, PagingInfo pagingInfo, List<OrderInfo> sortInfo, double? currMachineId, string IsAll = "")
+        public virtual EntityList<LawnWorkReportDetail> GetLawnWorkReportDetails(double noteId, PagingInfo pagingInfo, List<OrderInfo> sortInfo, double? currMachineId = null, string IsAll = "")
         {
             int TestSequnceId = 1;
             var lawnWorkReportDetails = new EntityList<LawnWorkReportDetail>();

@@ -4,7 +4,7 @@ using CYVIVO.Common.ImportHelper;
 using CYVIVO.Core.Inspections;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.Core.WorkOrders;
-using CYVIVO.Core.WorkOrders.Enums;
+using WorkOrderController = CYVIVO.MES.WorkOrders.WorkOrderController;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items;

@@ -551,6 +551,26 @@ namespace CYVIVO.MES.ProductionNotes.ProductLots
         }
 
         /// <summary>
+        /// 按查询条件分页查询生产批次
+        /// </summary>
+        /// <param name="criteria">查询条件</param>
+        public virtual EntityList<ProductLot> GetProductLots(ProductLotCriteria criteria)
+        {
+            var query = Query<ProductLot>();
+            if (criteria.WorkOrderId.HasValue) query.Where(p => p.WorkOrderId == criteria.WorkOrderId.Value);
+            if (criteria.ProductId.HasValue) query.Where(p => p.ProductId == criteria.ProductId.Value);
+            if (criteria.ProductionNoteNo.IsNotEmpty()) query.Where(p => p.ProductionNote.No.Contains(criteria.ProductionNoteNo));
+            if (criteria.ProcessId.HasValue) query.Where(p => p.ProductionNote.ProcessId == criteria.ProcessId.Value);
+            if (criteria.MachineId.HasValue) query.Where(p => p.ProductionNote.MachineId == criteria.MachineId.Value);
+            if (criteria.ColorMother.IsNotEmpty()) query.Where(p => p.ColorMother.Contains(criteria.ColorMother));
+            if (criteria.Lot.IsNotEmpty()) query.Where(p => p.Lot.Contains(criteria.Lot));
+            if (criteria.OnhandLot.IsNotEmpty()) query.Where(p => p.OnhandLot.Contains(criteria.OnhandLot));
+            if (criteria.Year.HasValue) query.Where(p => p.Year == criteria.Year.Value);
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 获取生产批次列表
         /// </summary>
         /// <param name="productionNoteId"></param>

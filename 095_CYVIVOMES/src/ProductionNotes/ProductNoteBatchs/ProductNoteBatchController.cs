@@ -1,3 +1,4 @@
+using StorageLocationState = CYVIVO.Domain.State;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.InvOrg;

@@ -1,3 +1,4 @@
+using PrintTemplateState = CYVIVO.Domain.State;
 using System.Linq;
 using CYVIVO.MES.WOSecuritys;
 using CYVIVO.Domain;
@@ -48,6 +49,18 @@ namespace CYVIVO.MES.WIP.Security
             // Matched against the DisplayName of WarrantyCardPrintable; returns null when there is
             // no active template.
             return this.Query<PrintTemplate>().Where(p => p.EntityName == "保修卡" && p.State == PrintTemplateState.Active).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 按编码、名称分页查询工单安全处理规则
+        /// </summary>
+        public virtual EntityList<CYVIVO.MES.Securitys.WOSecurityHandleRule> GetHandleRulePager(CYVIVO.MES.Securitys.WOSecurityHandleRuleCriteria criteria)
+        {
+            var query = this.Query<CYVIVO.MES.Securitys.WOSecurityHandleRule>();
+            if (!string.IsNullOrEmpty(criteria.Code)) query.Where(p => p.Code.Contains(criteria.Code));
+            if (!string.IsNullOrEmpty(criteria.Name)) query.Where(p => p.Name.Contains(criteria.Name));
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo);
         }
     }
 }

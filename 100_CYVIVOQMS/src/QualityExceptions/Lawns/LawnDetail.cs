@@ -14,7 +14,6 @@ using CYVIVO.Items.Items.Enums;
 using CYVIVO.EventMessages;
 using CYVIVO.Common;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Items.Item.Enums;
 using CYVIVO.Resources.WipResources;
 
 namespace CYVIVO.QMS.QualityExceptions.Lawns

@@ -1,4 +1,5 @@
 using System;
+using System.DirectoryServices;
 using System.Text;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Api;
 using CYVIVO.Common;
+using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Portal;

@@ -3,6 +3,7 @@ using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.Packages;
+using CYVIVO.Service;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;

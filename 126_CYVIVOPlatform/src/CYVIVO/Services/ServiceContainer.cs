@@ -23,9 +23,17 @@ namespace CYVIVO.Services
     }
 
     /// <summary>
+    /// 可注册服务实现的容器（模块初始化时由 AppRuntime.Service 得到）
+    /// </summary>
+    public interface IServiceRegistrar
+    {
+        void Register(Type from, Type to, ServiceLifeStyle lifeStyle = ServiceLifeStyle.Transient);
+    }
+
+    /// <summary>
     /// 服务容器：注册接口或类型的实现，按类型解析
     /// </summary>
-    public class ServiceContainer : IServiceResolver
+    public class ServiceContainer : IServiceResolver, IServiceRegistrar
     {
         private readonly ConcurrentDictionary<Type, Registration> _registrations = new ConcurrentDictionary<Type, Registration>();
 

@@ -6,5 +6,8 @@ namespace CYVIVO
     public static class ServiceResolver
     {
         public static T Resolve<T>() => AppRuntime.Service.Resolve<T>();
+
+        /// <summary>当前的服务容器</summary>
+        public static CYVIVO.Services.ServiceContainer Current => AppRuntime.Service;
     }
 }

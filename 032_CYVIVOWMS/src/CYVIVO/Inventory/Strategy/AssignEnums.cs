@@ -46,6 +46,11 @@ namespace CYVIVO.Inventory.Strategy
         LotAtt11 = 11,
         [Label("批属性12")]
         LotAtt12 = 12,
+        [Label("批次数")]
+        LotCount0 = 13,
+        [Label("最大批次数")]
+        MaxLotCount = 14,
+        LotCode = Code,
     }
 
     /// <summary>

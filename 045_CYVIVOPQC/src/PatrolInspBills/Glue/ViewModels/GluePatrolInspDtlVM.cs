@@ -274,7 +274,7 @@ namespace CYVIVO.PQC.PatrolInspBills.Glue.ViewModels
                 .LeftJoin<Item>((p, item) => p.ItemId == item.Id)
                 .LeftJoin<ProductionVolume>((p, v) => p.VolumeId == v.Id)
                 .LeftJoin<WipResource>((i, w) => i.LineId == w.Id)
-                .Select((p, w, g, n, v, item) => new
+                .Select((p, g, n, item, v, w) => new
                 {
                     Id = p.Id,
                     Volume_No_Sortie = p.VolumeNoSortie,

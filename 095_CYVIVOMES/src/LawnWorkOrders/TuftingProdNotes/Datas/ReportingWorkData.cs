@@ -42,5 +42,10 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes.Datas
         /// </summary>
         public decimal ScadarMeters { get; set; }
         public decimal EaltimeMeters { get; set; }
+
+        /// <summary>
+        /// 复制一份报工数据（浅复制）
+        /// </summary>
+        public ReportingWorkData Copy() => (ReportingWorkData)this.MemberwiseClone();
     }
 }

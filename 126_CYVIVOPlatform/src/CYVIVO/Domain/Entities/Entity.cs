@@ -83,6 +83,21 @@ namespace CYVIVO.Domain
         [Label("草稿")]
         Draft = 3,
         FormFilling = 3, Created = 3,
+        /// <summary>待处理</summary>
+        [Label("待处理")]
+        Pending = 4,
+        /// <summary>已发布（如流程定义）</summary>
+        [Label("已发布")]
+        Released = 5,
+        /// <summary>临时</summary>
+        [Label("临时")]
+        Temporality = 6,
+        /// <summary>不受管理</summary>
+        [Label("不受管理")]
+        Unmanage = 7,
+        /// <summary>无状态</summary>
+        [Label("无状态")]
+        NoState = 8,
     }
 
     /// <summary>

@@ -209,6 +209,13 @@ namespace CYVIVO.Domain
     }
 
     /// <summary>
+    /// 由计算函数得出值的只读属性（RegisterReadOnly）
+    /// </summary>
+    internal interface IReadonlyProperty : IManagedProperty
+    {
+    }
+
+    /// <summary>
     /// 视图属性
     /// </summary>
     internal interface IViewProperty : IManagedProperty
@@ -300,7 +307,7 @@ namespace CYVIVO.Domain
     /// 只读属性：值由委托算出，依赖的属性改变时一起通知改变。
     /// </summary>
     [Serializable]
-    public class ReadOnlyProperty<T> : Property<T>, IComputedProperty, IDependentProperty
+    public class ReadOnlyProperty<T> : Property<T>, IComputedProperty, IDependentProperty, IReadonlyProperty
     {
         private readonly Func<object, T> _getter;
 
@@ -389,7 +396,7 @@ namespace CYVIVO.Domain
         public bool IsReadOnly { get { return false; } }
         public ReferenceType ReferenceType { get; private set; }
         public Type KeyType { get; private set; }
-        public bool Nullable { get; private set; }
+        public bool Nullable { get; internal set; }
         public IRefEntityProperty RefEntityProperty { get; internal set; }
 
         /// <summary>Id 变更后调用（参数为属性所在的对象与变更参数）</summary>
@@ -654,6 +661,14 @@ namespace CYVIVO.Domain
         public static IRefIdProperty RegisterRefId(Expression<Func<TEntity, object>> getExpression, ReferenceType referenceType = ReferenceType.Normal)
         {
             return RefId(getExpression, null, referenceType);
+        }
+
+        /// <summary>引用 Id 属性，notNull 指明引用是否必填（不按 Id 的类型推断）</summary>
+        public static IRefIdProperty RegisterRefId<TKey>(Expression<Func<TEntity, TKey>> getExpression, ReferenceType referenceType, bool notNull)
+        {
+            var property = (RefIdProperty)RefId(getExpression, null, referenceType);
+            property.Nullable = !notNull;
+            return property;
         }
 
         /// <summary>引用 Id 属性，带引用类型与 Id 变更回调</summary>

@@ -57,6 +57,11 @@ namespace CYVIVO.Domain
         }
 
         /// <summary>
+        /// 一并加载实体 <typeparamref name="TEntity"/> 的引用实体或子列表属性
+        /// </summary>
+        public EagerLoadOptions LoadWith<TEntity>(IManagedProperty property) => this.LoadWith(property);
+
+        /// <summary>
         /// 一并加载实体 <typeparamref name="TEntity"/> 上表达式 p =&gt; p.Xxx 所指的引用实体或子列表
         /// </summary>
         public EagerLoadOptions LoadWith<TEntity>(params Expression<Func<TEntity, object>>[] properties)

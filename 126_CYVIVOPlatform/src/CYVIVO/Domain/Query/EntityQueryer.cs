@@ -57,9 +57,10 @@ namespace CYVIVO.Domain
         IEntityQueryer<T> NotExists<TOther>(Expression<Func<T, IEntityQueryer<TOther>, IEntityQueryer<TOther>>> subQuery) where TOther : Entity;
 
         ISelectQueryer<T, TResult> Select<TResult>(Expression<Func<T, TResult>> selector);
-        ISelectQueryer<T, TResult> Select<T2, TResult>(Expression<Func<T, T2, TResult>> selector) where T2 : Entity;
-        ISelectQueryer<T, TResult> Select<T2, T3, TResult>(Expression<Func<T, T2, T3, TResult>> selector) where T2 : Entity where T3 : Entity;
-        ISelectQueryer<T, TResult> Select<T2, T3, T4, TResult>(Expression<Func<T, T2, T3, T4, TResult>> selector) where T2 : Entity where T3 : Entity where T4 : Entity;
+        /// <summary>按类型给出连接的表、选择单个值或给定类型的行：ToList() 读出选择的值</summary>
+        ISelectQueryer<TResult> Select<T2, TResult>(Expression<Func<T, T2, TResult>> selector) where T2 : Entity;
+        ISelectQueryer<TResult> Select<T2, T3, TResult>(Expression<Func<T, T2, T3, TResult>> selector) where T2 : Entity where T3 : Entity;
+        ISelectQueryer<TResult> Select<T2, T3, T4, TResult>(Expression<Func<T, T2, T3, T4, TResult>> selector) where T2 : Entity where T3 : Entity where T4 : Entity;
 
         EntityList<T> ToList();
         EntityList<T> ToList(PagingInfo pagingInfo, EagerLoadOptions eagerLoadOptions = null);
@@ -222,9 +223,9 @@ namespace CYVIVO.Domain
         }
 
         public ISelectQueryer<T, TResult> Select<TResult>(Expression<Func<T, TResult>> selector) { Query.SetProjection(selector); return new SelectQueryer<T, TResult>(this); }
-        public ISelectQueryer<T, TResult> Select<T2, TResult>(Expression<Func<T, T2, TResult>> selector) where T2 : Entity { Query.SetProjection(selector, typeof(T2)); return new SelectQueryer<T, TResult>(this); }
-        public ISelectQueryer<T, TResult> Select<T2, T3, TResult>(Expression<Func<T, T2, T3, TResult>> selector) where T2 : Entity where T3 : Entity { Query.SetProjection(selector, typeof(T2), typeof(T3)); return new SelectQueryer<T, TResult>(this); }
-        public ISelectQueryer<T, TResult> Select<T2, T3, T4, TResult>(Expression<Func<T, T2, T3, T4, TResult>> selector) where T2 : Entity where T3 : Entity where T4 : Entity { Query.SetProjection(selector, typeof(T2), typeof(T3), typeof(T4)); return new SelectQueryer<T, TResult>(this); }
+        public ISelectQueryer<TResult> Select<T2, TResult>(Expression<Func<T, T2, TResult>> selector) where T2 : Entity { Query.SetProjection(selector, typeof(T2)); return new SelectQueryer<T, TResult>(this); }
+        public ISelectQueryer<TResult> Select<T2, T3, TResult>(Expression<Func<T, T2, T3, TResult>> selector) where T2 : Entity where T3 : Entity { Query.SetProjection(selector, typeof(T2), typeof(T3)); return new SelectQueryer<T, TResult>(this); }
+        public ISelectQueryer<TResult> Select<T2, T3, T4, TResult>(Expression<Func<T, T2, T3, T4, TResult>> selector) where T2 : Entity where T3 : Entity where T4 : Entity { Query.SetProjection(selector, typeof(T2), typeof(T3), typeof(T4)); return new SelectQueryer<T, TResult>(this); }
 
         public EntityList<T> ToList() => this.ToList(null, null);
         public EntityList<T> ToList(EagerLoadOptions eagerLoadOptions) => this.ToList(null, eagerLoadOptions);

@@ -29,6 +29,9 @@ namespace CYVIVO.Domain
         new SelectedEntityList<T, TResult> ToList();
         new SelectedEntityList<T, TResult> ToList(PagingInfo pagingInfo);
         new T FirstOrDefault();
+
+        /// <summary>分组后的条件（HAVING），可用聚合函数</summary>
+        ISelectQueryer<T, TResult> Having(Expression<Func<T, bool>> predicate);
     }
 
     internal partial class SelectQueryer<TResult>
@@ -62,6 +65,7 @@ namespace CYVIVO.Domain
         public new SelectedEntityList<T, TResult> ToList() => this.ToList((PagingInfo)null);
         public new SelectedEntityList<T, TResult> ToList(PagingInfo pagingInfo)
             => new SelectedEntityList<T, TResult>(this.ToList<T>(pagingInfo, null), () => EntityLoader.LoadProjected<TResult>(_repository, _query, pagingInfo, null));
+        public ISelectQueryer<T, TResult> Having(Expression<Func<T, bool>> predicate) { Queryer.Query.AddHaving(predicate, Queryer.Query.TablesByTypes()); return this; }
         public new T FirstOrDefault() { NameSingleMemberColumn(); return EntityLoader.LoadProjected<T>(_repository, _query, null, 1).FirstOrDefault(); }
     }
 

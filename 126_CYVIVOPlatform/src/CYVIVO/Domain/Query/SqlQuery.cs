@@ -32,6 +32,9 @@ namespace CYVIVO.Domain.Query
         public ITableSource MainTable => this.Main;
         public IList<IOrderBy> OrderBy { get; } = new List<IOrderBy>();
         public IList<string> GroupBy { get; } = new List<string>();
+
+        /// <summary>分组后的条件（HAVING）</summary>
+        public IList<string> Having { get; } = new List<string>();
         public IList<IConstraint> Wheres => _wheres;
 
         public IConstraint Where
@@ -170,6 +173,18 @@ namespace CYVIVO.Domain.Query
             else
                 this.GroupBy.Add(_translator.Value(body));
         }
+
+        /// <summary>
+        /// 分组后的条件：表达式中可用聚合函数（如 COUNT(p.No) &gt; 0）
+        /// </summary>
+        public void AddHaving(LambdaExpression predicate, TableSource[] tables)
+        {
+            this.Bind(predicate, tables);
+            this.Having.Add(_translator.Predicate(predicate.Body));
+        }
+
+        private string BuildGroupBy() => (this.GroupBy.Count > 0 ? " GROUP BY " + string.Join(", ", this.GroupBy) : "")
+            + (this.Having.Count > 0 ? " HAVING " + string.Join(" AND ", this.Having) : "");
 
         public void AddWhereSql(string sql) => _wheres.Add(new SqlConstraint(sql));
 
@@ -319,7 +334,7 @@ namespace CYVIVO.Domain.Query
             var from = this.BuildFrom();
             var where = this.BuildWhere();
             sb.Append(from).Append(where);
-            if (this.GroupBy.Count > 0) sb.Append(" GROUP BY ").Append(string.Join(", ", this.GroupBy));
+            sb.Append(this.BuildGroupBy());
             var paged = !PagingInfo.IsNullOrEmpty(paging);
             sb.Append(this.BuildOrderBy(paged && !this.Distinct && this.GroupBy.Count == 0));
             if (paged)
@@ -338,7 +353,7 @@ namespace CYVIVO.Domain.Query
             {
                 var select = this.Projection ?? this.MainColumns();
                 var inner = "SELECT " + (this.Distinct ? "DISTINCT " : "") + string.Join(", ", select.Select(s => s.Key + " AS " + DbTable.Quote(s.Value)))
-                    + this.BuildFrom() + this.BuildWhere() + (this.GroupBy.Count > 0 ? " GROUP BY " + string.Join(", ", this.GroupBy) : "");
+                    + this.BuildFrom() + this.BuildWhere() + this.BuildGroupBy();
                 return "SELECT COUNT(*) FROM (" + inner + ") C";
             }
             var hasJoins = _ctx.Tables.Skip(1).Any(t => t.NavigationKey == null);

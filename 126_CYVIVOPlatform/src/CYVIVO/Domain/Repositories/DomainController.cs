@@ -60,7 +60,7 @@ namespace CYVIVO
 
         /// <summary>按主键取实体</summary>
         [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
-        protected virtual T GetById<T>(object id, EagerLoadOptions eagerLoad = null) where T : Entity => RepositoryFactory.GetById<T>(id, eagerLoad);
+        protected virtual T GetById<T>(object id, EagerLoadOptions options = null) where T : Entity => RepositoryFactory.GetById<T>(id, options);
 
         /// <summary>按主键取实体，预加载选项由委托在一个新的选项上设置（如 e =&gt; e.LoadWithViewProperty()）</summary>
         protected T GetById<T>(object id, Func<EagerLoadOptions, EagerLoadOptions> eagerLoad) where T : Entity
@@ -71,6 +71,12 @@ namespace CYVIVO
 
         /// <summary>实体的仓库</summary>
         protected virtual EntityRepository GetRepository<T>() where T : Entity => RepositoryFactory.Find(typeof(T));
+
+        /// <summary>实体的仓库（GetById 返回该类型的实体）</summary>
+        protected TypedRepository<T> Find<T>() where T : Entity => new TypedRepository<T>(RepositoryFactory.Find(typeof(T)));
+
+        /// <summary>同 Find&lt;T&gt;()</summary>
+        protected TypedRepository<T> Repository<T>() where T : Entity => this.Find<T>();
 
         /// <summary>保存实体或列表</summary>
         protected virtual void Save(object entityOrList) => RepositoryFactory.Save(entityOrList);
@@ -208,7 +214,7 @@ namespace CYVIVO.Domain
             var sql = "UPDATE " + from + " SET " + string.Join(", ", sets) + where;
             using (var db = DbAccesserFactory.Create(repo.DbSetting))
                 args.RowsAffected = db.ExecuteNonQuery(sql, _query.Context.Parameters.Select((v, i) => db.ParameterFactory.CreateParameter("p" + i, v)).ToArray());
-            args.Sql = sql;
+            args.Sql = FormattedSql.FromCommand(sql, _query.Context.Parameters);
             repo.DataProvider.OnExecuted(new ExecutedEventArgs(args));
             return args.RowsAffected;
         }
@@ -250,7 +256,7 @@ namespace CYVIVO.Domain
                 sql = "DELETE " + _query.Main.Alias + " FROM " + from + where;
             using (var db = DbAccesserFactory.Create(repo.DbSetting))
                 args.RowsAffected = db.ExecuteNonQuery(sql, _query.Context.Parameters.Select((v, i) => db.ParameterFactory.CreateParameter("p" + i, v)).ToArray());
-            args.Sql = sql;
+            args.Sql = FormattedSql.FromCommand(sql, _query.Context.Parameters);
             repo.DataProvider.OnExecuted(new ExecutedEventArgs(args));
             return args.RowsAffected;
         }

@@ -328,6 +328,21 @@ namespace CYVIVO.Domain
     }
 
     /// <summary>
+    /// 按实体类型使用的仓库：读取的实体为 <typeparamref name="T"/>
+    /// </summary>
+    public sealed class TypedRepository<T> where T : Entity
+    {
+        internal TypedRepository(EntityRepository repository) { this.Repository = repository; }
+
+        /// <summary>实体的仓库</summary>
+        public EntityRepository Repository { get; }
+
+        public T GetById(object id, EagerLoadOptions eagerLoad = null) => (T)this.Repository.GetById(id, eagerLoad);
+        public DateTime GetDbTime() => this.Repository.GetDbTime();
+        public void Save(object entityOrList) => this.Repository.Save(entityOrList);
+    }
+
+    /// <summary>
     /// 指定仓库使用的数据提供程序
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
@@ -420,8 +435,8 @@ namespace CYVIVO.Domain
         public IConstraint Where { get; set; }
         /// <summary>更新的列（可追加）</summary>
         public IList<ColumnValue> Columns { get; } = new List<ColumnValue>();
-        /// <summary>执行的 SQL（执行后）</summary>
-        public string Sql { get; internal set; }
+        /// <summary>执行的 SQL 与参数值（执行后）</summary>
+        public CYVIVO.Data.FormattedSql Sql { get; internal set; }
         /// <summary>影响的行数（执行后）</summary>
         public int RowsAffected { get; internal set; }
     }

@@ -126,11 +126,19 @@ namespace CYVIVO.Domain
             return repository;
         }
 
-        /// <summary>保存实体或列表（先验证）</summary>
-        public static void Save(Entity entity) => EntitySaver.Save(entity, true);
+        /// <summary>保存实体（先验证），返回该实体</summary>
+        public static Entity Save(Entity entity)
+        {
+            EntitySaver.Save(entity, true);
+            return entity;
+        }
 
-        /// <summary>保存实体、列表或实体集合（先验证）</summary>
-        public static void Save(object entityOrList) => EntitySaver.Save(entityOrList, true);
+        /// <summary>保存实体、列表或实体集合（先验证），返回所保存的对象</summary>
+        public static object Save(object entityOrList)
+        {
+            EntitySaver.Save(entityOrList, true);
+            return entityOrList;
+        }
 
         /// <summary>保存实体（先验证）</summary>
         public static void Save<T>(T entity) where T : Entity => EntitySaver.Save(entity, true);
@@ -296,7 +304,7 @@ namespace CYVIVO.Domain
     {
         public static EntityRepository Find<TEntity>() where TEntity : Entity => RepositoryFactory.Find(typeof(TEntity));
         public static EntityRepository Find(Type entityType) => RepositoryFactory.Find(entityType);
-        public static T GetById<T>(object id, EagerLoadOptions eagerLoad = null) where T : Entity => RepositoryFactory.GetById<T>(id, eagerLoad);
+        public static T GetById<T>(object id, EagerLoadOptions loadOption = null) where T : Entity => RepositoryFactory.GetById<T>(id, loadOption);
         public static EntityList<T> GetAll<T>(PagingInfo paging = null, EagerLoadOptions eagerLoad = null) where T : Entity => RepositoryFactory.GetAll<T>(paging, eagerLoad);
         public static IEntityQueryer<T> Query<T>() where T : Entity => RepositoryFactory.Query<T>();
         public static void Save(Entity entity) => RepositoryFactory.Save(entity);

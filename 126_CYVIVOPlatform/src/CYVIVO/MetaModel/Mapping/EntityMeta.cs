@@ -499,14 +499,19 @@ namespace CYVIVO.MetaModel
     {
         internal ColumnMeta(EntityPropertyMeta property, string columnName)
         {
-            this.Property = property;
+            this.PropertyMeta = property;
             this.ColumnName = columnName;
         }
 
         /// <summary>
         /// 所属属性
         /// </summary>
-        public EntityPropertyMeta Property { get; }
+        public EntityPropertyMeta PropertyMeta { get; }
+
+        /// <summary>
+        /// 同一实体的另一属性（链式配置：.Property(A).HasLength(n).Property(B)...）
+        /// </summary>
+        public EntityPropertyMeta Property(IManagedProperty property) => this.PropertyMeta.Owner.Property(property);
 
         /// <summary>
         /// 列名
@@ -565,7 +570,7 @@ namespace CYVIVO.MetaModel
         /// <summary>
         /// 是否为主键
         /// </summary>
-        public bool IsPrimaryKey => this.Property.Name == "Id";
+        public bool IsPrimaryKey => this.PropertyMeta.Name == "Id";
 
         public ColumnMeta HasLength(int length) { this.DataTypeLength = length; return this; }
 
@@ -592,7 +597,7 @@ namespace CYVIVO.MetaModel
 
         public ColumnMeta MapColumn() => this;
 
-        public ColumnMeta DontMapColumn() { this.Property.DontMapColumn(); return this; }
+        public ColumnMeta DontMapColumn() { this.PropertyMeta.DontMapColumn(); return this; }
 
         public override string ToString() => this.ColumnName;
     }

@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using System.Linq;
+using CYVIVO.Domain;
+
+namespace CYVIVO.Barcodes
+{
+    /// <summary>
+    /// 产品条码控制器
+    /// </summary>
+    public class BarcodeController : DomainController
+    {
+        /// <summary>
+        /// 按条码（SN）取条码，没有时返回 null
+        /// </summary>
+        public virtual Barcode GetBarcode(string sn)
+        {
+            if (string.IsNullOrWhiteSpace(sn)) return null;
+            return Query<Barcode>().Where(p => p.Sn == sn).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 按条码（SN）列表批量取条码
+        /// </summary>
+        public virtual EntityList<Barcode> GetBarcodesBySns(List<string> sns)
+        {
+            if (sns == null || sns.Count == 0) return new EntityList<Barcode>();
+            return sns.SplitContains((List<string> batch) => Query<Barcode>().Where(p => batch.Contains(p.Sn)).ToList());
+        }
+    }
+}

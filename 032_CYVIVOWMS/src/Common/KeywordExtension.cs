@@ -1,0 +1,16 @@
+namespace CYVIVO.WMS.Common
+{
+    /// <summary>
+    /// 查询关键字的扩展写法
+    /// </summary>
+    public static class KeywordExtension
+    {
+        /// <summary>
+        /// 同 ToolController.ConvertKeyword：末尾补 % 作前缀匹配
+        /// </summary>
+        public static string ConvertKeyword(this string keyword)
+        {
+            return ToolController.ConvertKeyword(keyword);
+        }
+    }
+}

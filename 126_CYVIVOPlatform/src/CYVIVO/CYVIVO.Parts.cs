@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using CYVIVO.Domain;
+using CYVIVO.ManagedProperty;
+using Microsoft.Extensions.Configuration;
+
+namespace CYVIVO
+{
+    /// <summary>
+    /// 配置节的扩展
+    /// </summary>
+    public static class ConfigurationSectionExtension
+    {
+        /// <summary>
+        /// 配置节下是否有指定的键
+        /// </summary>
+        public static bool Contains(this IConfigurationSection section, string key)
+            => section != null && section.GetSection(key).Exists();
+    }
+
+    /// <summary>
+    /// 应用服务入口的简写（同 AppRuntime.Service）
+    /// </summary>
+    public static class App
+    {
+        /// <summary>服务容器</summary>
+        public static CYVIVO.Services.ServiceContainer Service => AppRuntime.Service;
+
+        /// <summary>从服务容器解析服务或控制器</summary>
+        public static T Resolve<T>() => AppRuntime.Service.Resolve<T>();
+    }
+
+    /// <summary>
+    /// 列表的辅助扩展
+    /// </summary>
+    public static class ListAddExtension
+    {
+        /// <summary>
+        /// 列表中没有该项时才加入
+        /// </summary>
+        public static void AddIfNotExists<T>(this System.Collections.Generic.IList<T> list, T item)
+        {
+            if (!list.Contains(item)) list.Add(item);
+        }
+    }
+
+    /// <summary>
+    /// 应用的数据库连接名
+    /// </summary>
+    public static class CYVIVOApp
+    {
+        /// <summary>WMS 数据库连接名</summary>
+        public const string WMS = "WMS";
+    }
+
+    /// <summary>
+    /// 配置的扩展：按键读取设置值
+    /// </summary>
+    public static class ConfigurationKeyExtension
+    {
+        /// <summary>
+        /// 读取键（以“:”分节）对应的设置值并转为 T；没有该设置时为 T 的默认值
+        /// </summary>
+        public static T Get<T>(this Microsoft.Extensions.Configuration.IConfiguration configuration, string key)
+        {
+            var section = configuration.GetSection(key);
+            if (!Microsoft.Extensions.Configuration.ConfigurationExtensions.Exists(section)) return default;
+            return Microsoft.Extensions.Configuration.ConfigurationBinder.Get<T>(section);
+        }
+    }
+
+    /// <summary>
+    /// 伪删除标记（IS_PHANTOM）的扩展方法写法
+    /// </summary>
+    public static class PhantomEntityExtensionMethods
+    {
+        /// <summary>
+        /// 设置实体的伪删除标记
+        /// </summary>
+        public static void SetIsPhantom(this CYVIVO.Domain.Entity me, bool value) => PhantomEntityExtension.SetIsPhantom(me, value);
+    }
+
+    /// <summary>
+    /// 数值转换的扩展写法
+    /// </summary>
+    public static class DecimalConvertExtension
+    {
+        /// <summary>
+        /// 转为 int（四舍五入到最近的整数，与 Convert.ToInt32 相同）
+        /// </summary>
+        public static int ToInt(this decimal value)
+        {
+            return Convert.ToInt32(value);
+        }
+    }
+
+    /// <summary>
+    /// 按字符串键（单号、编码）分批查询实体：只写实体类型的写法
+    /// </summary>
+    public static class DataProcessStringKeyExtension
+    {
+        /// <summary>
+        /// 把键分成每批不超过 <paramref name="size"/> 个（去掉重复项），逐批查询实体并合并为一个实体列表
+        /// </summary>
+        public static EntityList<TEntity> SplitContains<TEntity>(this IEnumerable<string> keys, Func<List<string>, EntityList<TEntity>> query, int size = DataProcessEx.DefaultBatchSize)
+            where TEntity : Entity
+        {
+            return keys.SplitContains<TEntity, string>(query, size);
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+
+namespace CYVIVO.Data
+{
+    /// <summary>
+    /// 数据库连接名
+    /// </summary>
+    public static class DBName
+    {
+        /// <summary>
+        /// MES 模块的连接名
+        /// </summary>
+        public const string MES = DbAccesserFactory.MES_DB_KEY;
+    }
+
+    /// <summary>
+    /// 数据读取器的扩展：把结果行读成对象
+    /// </summary>
+    public static class DataReaderExtension
+    {
+        /// <summary>
+        /// 逐行读出对象：列按名称（不分大小写、不计下划线）填入可写的同名属性，空值不填；
+        /// 值按属性类型转换（可空类型取其基础类型，枚举可由数值或名称转换）
+        /// </summary>
+        public static List<T> ToList<T>(this System.Data.IDataReader reader) where T : new()
+        {
+            var result = new List<T>();
+            if (reader == null) return result;
+            static string Key(string name) => name.Replace("_", string.Empty).ToUpperInvariant();
+            var properties = new Dictionary<string, System.Reflection.PropertyInfo>();
+            foreach (var p in typeof(T).GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+            {
+                if (p.CanWrite && p.GetIndexParameters().Length == 0 && p.SetMethod != null && p.SetMethod.IsPublic)
+                    properties[Key(p.Name)] = p;
+            }
+            var columns = new System.Reflection.PropertyInfo[reader.FieldCount];
+            for (int i = 0; i < reader.FieldCount; i++)
+                properties.TryGetValue(Key(reader.GetName(i)), out columns[i]);
+
+            while (reader.Read())
+            {
+                var item = new T();
+                for (int i = 0; i < columns.Length; i++)
+                {
+                    var property = columns[i];
+                    if (property == null || reader.IsDBNull(i)) continue;
+                    property.SetValue(item, ConvertValue(reader.GetValue(i), property.PropertyType));
+                }
+                result.Add(item);
+            }
+            return result;
+        }
+
+        private static object ConvertValue(object value, Type type)
+        {
+            var target = Nullable.GetUnderlyingType(type) ?? type;
+            if (target.IsInstanceOfType(value)) return value;
+            if (target.IsEnum)
+            {
+                if (value is string text) return Enum.Parse(target, text, true);
+                return Enum.ToObject(target, Convert.ChangeType(value, Enum.GetUnderlyingType(target), System.Globalization.CultureInfo.InvariantCulture));
+            }
+            if (target == typeof(Guid)) return value is Guid g ? g : Guid.Parse(value.ToString());
+            return Convert.ChangeType(value, target, System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+
+    /// <summary>
+    /// 各系统的数据库连接名
+    /// </summary>
+    public static class SystemCategory
+    {
+        /// <summary>WMS 库</summary>
+        public const string WMS = "WMS";
+    }
+}

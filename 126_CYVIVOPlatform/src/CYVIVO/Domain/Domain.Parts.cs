@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq.Expressions;
+using CYVIVO.ManagedProperty;
+using Microsoft.Extensions.Configuration;
+
+namespace CYVIVO.Domain
+{
+    /// <summary>
+    /// 核心对象：实体与查询结果对象的公共标识
+    /// </summary>
+    public interface ICoreObject
+    {
+    }
+
+    public abstract partial class Entity : ICoreObject
+    {
+    }
+
+    public partial interface ISelectQueryer<TResult>
+    {
+        /// <summary>
+        /// 把投影的行读成 <typeparamref name="TOut"/>（按列名对应属性）；TBase 为结果对象的基类型
+        /// </summary>
+        System.Collections.Generic.List<TOut> ToList<TBase, TOut>();
+    }
+
+    internal partial class SelectQueryer<TResult>
+    {
+        public System.Collections.Generic.List<TOut> ToList<TBase, TOut>() => this.ToList<TOut>();
+    }
+
+    /// <summary>
+    /// 查询条件上的托管属性（与一般属性相同地读写）
+    /// </summary>
+    public class QueryPropertyDefinition<T> : Property<T>
+    {
+        internal QueryPropertyDefinition(Type ownerType, string name) : base(ownerType, ownerType, name, null, false) { }
+    }
+
+    /// <summary>
+    /// 注册查询条件属性：public static readonly QueryPropertyDefinition&lt;T&gt; XProperty = QP&lt;C&gt;.Register(e => e.X);
+    /// </summary>
+    public static class QP<TEntity>
+    {
+        public static QueryPropertyDefinition<TProperty> Register<TProperty>(Expression<Func<TEntity, TProperty>> propertyExp)
+        {
+            var body = propertyExp.Body;
+            while (body is UnaryExpression) body = ((UnaryExpression)body).Operand;
+            var member = body as MemberExpression;
+            if (member == null) throw new ArgumentException("属性表达式必须是成员访问，如 e => e.Name。");
+            var property = new QueryPropertyDefinition<TProperty>(typeof(TEntity), member.Member.Name);
+            ManagedPropertyRepository.Register(property);
+            return property;
+        }
+    }
+
+    /// <summary>
+    /// 标明查询条件所查询的实体类型
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
+    public sealed class CriteriaAttribute : Attribute
+    {
+        public CriteriaAttribute(Type entityType)
+        {
+            this.EntityType = entityType;
+        }
+
+        /// <summary>查询的实体类型</summary>
+        public Type EntityType { get; }
+    }
+
+    /// <summary>
+    /// 直接设置实体持久化状态的扩展
+    /// </summary>
+    public static class EntityPersistenceStatusExtension
+    {
+        /// <summary>
+        /// 设为新建（保存时插入）
+        /// </summary>
+        public static void SetAdded(this Entity entity) => entity.PersistenceStatus = PersistenceStatus.New;
+
+        /// <summary>
+        /// 设为已修改（保存时更新）
+        /// </summary>
+        public static void SetModified(this Entity entity) => entity.PersistenceStatus = PersistenceStatus.Modified;
+
+        /// <summary>
+        /// 设为删除（保存时删除）
+        /// </summary>
+        public static void SetDeleted(this Entity entity) => entity.MarkDeleted();
+    }
+
+    /// <summary>
+    /// 查询时按属性贪婪加载的扩展
+    /// </summary>
+    public static class EntityQueryerEagerLoadExtension
+    {
+        /// <summary>
+        /// 查询并一并加载指定的引用/子列表属性（eos 为空时不贪婪加载）
+        /// </summary>
+        public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, CYVIVO.ManagedProperty.IManagedProperty[] eos)
+            where T : Entity
+            => queryer.ToList(null, eos == null || eos.Length == 0 ? null : new EagerLoadOptions().LoadWith(eos));
+    }
+
+    /// <summary>
+    /// 属性值直接设置，不经属性变更流程；Phantom 表示由引用实体带出、只读的视图属性
+    /// </summary>
+    [System.AttributeUsage(System.AttributeTargets.Property | System.AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
+    public class DirectlySetAttribute : System.Attribute
+    {
+        /// <summary>
+        /// 是否为视图（幻影）属性
+        /// </summary>
+        public bool Phantom { get; set; }
+    }
+
+    /// <summary>
+    /// 控制器方法可由客户端直接调用；IsSafe 表示只读、无副作用，可重复调用
+    /// </summary>
+    [System.AttributeUsage(System.AttributeTargets.Method, AllowMultiple = false, Inherited = true)]
+    public class InvokeAttribute : System.Attribute
+    {
+        /// <summary>
+        /// 是否安全（只读）调用
+        /// </summary>
+        public bool IsSafe { get; set; }
+    }
+
+    /// <summary>
+    /// 查询的扩展
+    /// </summary>
+    public static class EntityQueryerWhereIfExtension
+    {
+        /// <summary>
+        /// 条件成立时才加上主表的条件（显式给出主表类型的写法）
+        /// </summary>
+        public static IEntityQueryer<T> WhereIf<T>(this IEntityQueryer<T> queryer, bool condition, Expression<Func<T, bool>> predicate)
+            where T : Entity
+            => queryer.WhereIf(condition, predicate);
+    }
+
+    /// <summary>
+    /// Dao 的扩展
+    /// </summary>
+    public static class BaseDaoDeleteExtension
+    {
+        /// <summary>
+        /// 按条件删除表中的行，返回删除的行数
+        /// </summary>
+        public static int DeleteBy<T>(this CYVIVO.Core.Common.Dao.BaseDao<T> dao, Expression<Func<T, bool>> predicate)
+            where T : Entity
+            => DB.Delete<T>().Where(predicate).Execute();
+    }
+
+    /// <summary>
+    /// 实体的通知扩展
+    /// </summary>
+    public static class EntityNotifyExtension
+    {
+        /// <summary>
+        /// 对实体的每个托管属性发出变更通知（值不变），界面据此整体刷新
+        /// </summary>
+        public static void NotifyAllPropertiesChanged(this Entity entity)
+        {
+            foreach (var property in entity.GetProperties())
+            {
+                entity.NotifyPropertyChanged(property);
+            }
+        }
+    }
+
+    /// <summary>
+    /// 标记子实体上指向父实体的外键属性
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false)]
+    public sealed class ChildKeyAttribute : Attribute
+    {
+    }
+
+    /// <summary>
+    /// 贪婪加载选项的快捷入口：EagerLoad.LoadWithViewProperty() 等同于 new EagerLoadOptions().LoadWithViewProperty()
+    /// </summary>
+    public static class EagerLoad
+    {
+        /// <summary>
+        /// 加载所有视图属性的贪婪加载选项
+        /// </summary>
+        public static EagerLoadOptions LoadWithViewProperty()
+        {
+            return new EagerLoadOptions().LoadWithViewProperty();
+        }
+    }
+
+    /// <summary>
+    /// 领域模型：不入库的普通数据模型（视图、传输用）的基类
+    /// </summary>
+    [Serializable]
+    public abstract class DomainModel
+    {
+    }
+
+    /// <summary>
+    /// 标记模型的字段由实体 <typeparamref name="T"/> 映射而来
+    /// </summary>
+    public interface IMapFrom<T>
+    {
+    }
+
+    /// <summary>
+    /// 字符串须匹配的正则表达式
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+    public class RegularAttribute : Attribute
+    {
+        public RegularAttribute(string pattern) { this.Pattern = pattern; }
+
+        /// <summary>正则表达式</summary>
+        public string Pattern { get; private set; }
+    }
+
+    /// <summary>
+    /// 实体取其仓库（元数据、表名）的扩展
+    /// </summary>
+    public static class EntityRepositoryExtension
+    {
+        /// <summary>实体类型的仓库</summary>
+        public static EntityRepository Repository(this Entity entity) => RepositoryFactory.Find(entity.GetType());
+    }
+
+    /// <summary>
+    /// 不指定实体类型的查询：按已设置的投影（Select）把结果读成给定类型的行
+    /// </summary>
+    public static class EntityQueryerProjectionExtension
+    {
+        /// <summary>执行查询，按列名把投影结果填入 <typeparamref name="TOut"/></summary>
+        public static List<TOut> ToList<TOut>(this IEntityQueryer queryer, PagingInfo pagingInfo)
+        {
+            var query = (CYVIVO.Domain.Query.SqlQuery)queryer.ToQuery();
+            return CYVIVO.Domain.Query.EntityLoader.LoadProjected<TOut>(RepositoryFactory.Find(query.EntityType), query, pagingInfo, null);
+        }
+    }
+
+    /// <summary>
+    /// 标记复制实体时应清空的属性（如所属单据的 Id），复制出的新实体不沿用原值
+    /// </summary>
+    [System.AttributeUsage(System.AttributeTargets.Property | System.AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
+    public sealed class ClearOnCopyAttribute : System.Attribute
+    {
+    }
+}
