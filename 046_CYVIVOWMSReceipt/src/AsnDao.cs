@@ -76,6 +76,11 @@ namespace CYVIVO.WMS.Receipt
             return Query().Where(p => p.No == no).FirstOrDefault(elo);
         }
 
+        public virtual Asn GetAsnByProject(string projectNo, EagerLoadOptions elo)
+        {
+            return Query().Where(p => p.ProjectNo == projectNo).FirstOrDefault(elo);
+        }
+
         public virtual Asn GetAsnData(double warehouseId, string asnNo, EagerLoadOptions elo)
         {
             Asn asn = new Asn();

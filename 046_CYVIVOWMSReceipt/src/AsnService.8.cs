@@ -70,6 +70,12 @@ namespace CYVIVO.WMS.Receipt
             return _asnDao.GetAsn(no,elo);
         }
 
+        /// <summary> 通过项目号（合同号）查询送货单入库通知。</summary>
+        public virtual Asn GetAsnByProject(string projectNo, EagerLoadOptions elo = null)
+        {
+            return _asnDao.GetAsnByProject(projectNo, elo);
+        }
+
         /// <summary> 通过单据号查询送货单入库通知。</summary>
         /// <param name="warehouseId">仓库Id</param>
         /// <param name="asnNo">到货单号</param>

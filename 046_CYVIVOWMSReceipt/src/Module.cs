@@ -9,6 +9,7 @@ using System.Linq;
 using CYVIVO.Services;
 using System.Transactions;
 using CYVIVO.EventMessages;
+using CYVIVO.EventMessages.WMS.Labels;
 using CYVIVO.Common;
 using CYVIVO.WMS.Receipt.Events;
 using CYVIVO.Inventory;

@@ -15,7 +15,6 @@ using CYVIVO.Services;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.WMS.Shipment.Configs;
-using CYVIVO.Organizations;
 using CYVIVO.WMS.Shipment.Shipment;
 using CYVIVO.WMS.Shipment.Interfaces;
 using CYVIVO.WMS.Shipment.OqcInspection;

@@ -738,7 +738,7 @@ namespace CYVIVO.WMS.Shipment
         /// <param name="itemExtProp"></param>
         /// <param name="itemIoId"></param>
         /// <param name="isUpdate"></param>
-        public virtual void UpdateReplenishItem(double wareHouseId, double itemId, string itemExtProp, double itemIoId, bool isUpdate = false)
+        public virtual void UpdateReplenishItem(double? wareHouseId, double itemId, string itemExtProp, double itemIoId, bool isUpdate = false)
         {
             // Every matching item across the rules of this warehouse is linked to the new control
             // record, matching on item and exact extra property.

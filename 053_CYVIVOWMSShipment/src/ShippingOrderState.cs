@@ -77,7 +77,7 @@ namespace CYVIVO.WMS.Shipment
         [Label("待发货")]
         PreDelivered = 170,
         Open = New, Released = Audited,
-        Close = Closed, PickingOrderFinish = Picking, WaitingDelivery = PreDelivered,
+        Close = Closed, PickingOrderFinish = Picking, pickOver = Picking, WaitingDelivery = PreDelivered,
         // 同义的写法
         Created = New, Create = New, 创建 = New,
         PartialShipped = PartDelivery,

@@ -74,7 +74,7 @@ namespace CYVIVO.WMS.Shipment
         /// <param name="detailIds"></param>
         /// <param name="pageinfo"></param>
         /// <returns></returns>
-        public virtual EntityList<WavePlanSn> GetWavePlanSns(List<double> detailIds, PagingInfo pageinfo, IList<OrderInfo> orderInfos)
+        public virtual EntityList<WavePlanSn> GetWavePlanSns(List<double> detailIds, PagingInfo pageinfo = null, IList<OrderInfo> orderInfos = null)
         {
             return
                 this.Query<WavePlanSn>()

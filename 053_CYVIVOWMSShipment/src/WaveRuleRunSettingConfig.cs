@@ -1,4 +1,5 @@
 using CYVIVO.MetaModel;
+using EntityMetaData = CYVIVO.MetaModel.EntityMeta;
 
 namespace CYVIVO.WMS.Shipment
 {

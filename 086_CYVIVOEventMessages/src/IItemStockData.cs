@@ -12,5 +12,10 @@ namespace CYVIVO.EventMessages
         /// </summary>
         /// <param name="itemIds">物料Id集合</param>
         bool CheckItemsIsLocation(List<double> itemIds);
+
+        /// <summary>
+        /// 设置物料的呆滞时间
+        /// </summary>
+        void SetDullTimeInfo(List<CYVIVO.EventMessages.WMS.Inventory.SetDullTimeInfoData> datas);
     }
 }

@@ -238,7 +238,7 @@ namespace CYVIVO.IQC.IqcBills
                 throw new ValidationException("未检验到物料库存资料数据！".L10N());
             // The ASN check applies only to serial-number-managed items; a missing stock master
             // record is an error rather than a skip.
-            if (!itemStockBaseData.IsSerialNumber)
+            if (itemStockBaseData.IsSerialNumber != true)
                 return;
             var list = bill.BarcodeList;
             if (list != null && list.Count() > 0)

@@ -14,7 +14,7 @@ namespace CYVIVO.WMS.INV.Count
 
         [Label("仓库+物料")]
         Warehouse = 1,
-        Item = Warehouse, Dimension_Warehouse = Warehouse,
+        Item = Warehouse, Dimension_Warehouse = Warehouse, Shelves = Warehouse,
 
         [Label("库区+物料")]
         Area = 2,

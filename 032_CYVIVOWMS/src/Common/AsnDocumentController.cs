@@ -54,7 +54,7 @@ namespace CYVIVO.WMS.Common
             if (asnDocument!=null)
             {
                 //获取人员
-                var supplierRequire = this.Query<Supplier.SupplierRequire>().Where(p => p.SupplierId == asnDocument.SupplierId).FirstOrDefault();
+                var supplierRequire = this.Query<SupplierRequire>().Where(p => p.SupplierId == asnDocument.SupplierId).FirstOrDefault();
                 // When the supplier has no requirement row or the list is empty, every user may
                 // download and only the record is written.
                 if (supplierRequire!=null && !string.IsNullOrEmpty(supplierRequire.DownloadPersonnelIds))
@@ -107,7 +107,7 @@ namespace CYVIVO.WMS.Common
             if (asnDocument!=null)
             {
                 //获取人员
-                var supplierRequire = this.Query<Supplier.SupplierRequire>().Where(p => p.SupplierId == asnDocument.SupplierId).FirstOrDefault();
+                var supplierRequire = this.Query<SupplierRequire>().Where(p => p.SupplierId == asnDocument.SupplierId).FirstOrDefault();
                 // An absent or empty view list lets any user preview, and the preview is still
                 // recorded.
                 if (supplierRequire!=null && !string.IsNullOrEmpty(supplierRequire.ViewPersonnelIds))

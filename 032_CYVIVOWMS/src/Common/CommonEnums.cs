@@ -129,6 +129,8 @@ namespace CYVIVO.WMS.Common
         Assigning = 10,
         [Label("分配")]
         Assigned = 20,
+        [Label("取消分配")]
+        UnAssigned = 30,
         Assign = Assigned, 预分配 = Assigning, Effected = Assigned, PreAssign = Assigning, AfterShipped = Assigned, Create = Assigning, Confirmed = Assigned, Outbound = Assigned, Pick = Assigned, AssignIdle = Assigning, Generated = Assigning, InAppointment = Assigning, Registring = Assigning, Packed = Assigned, Shiped = Assigned,
     }
 
@@ -162,6 +164,8 @@ namespace CYVIVO.WMS.Common
         Surpass = 2,
         [Label("一键收货")]
         OneClickCollection = 3,
+        [Label("按提货日期")]
+        RetrievalDate = 4,
         Common = Normal, General = Normal, Generally = Normal, LevelZero = Normal, Low = Normal, None = Normal, Urgency = Urgent, Special = Surpass,
         Rush = Urgent,
     }
@@ -221,7 +225,7 @@ namespace CYVIVO.WMS.Common
         Audit = 130,
         [Label("货主已转移")]
         OwnerTransfered = 140,
-        OutAdjust = Returned, InTransit = Queue, InspectNow = Frozen, Inspection = Frozen, InvProcessed = OutStorage, InOrder = Assign, 移动 = InStorage, Unavailable = Assign, Assembled = InStorage, Empty = Created, Confirmed = Assign, HasFinish = OutStorage,
+        OutAdjust = Returned, InTransit = Queue, InAsn = OnReceiving, InspectNow = Frozen, Inspection = Frozen, InvProcessed = OutStorage, InOrder = Assign, 移动 = InStorage, Unavailable = Assign, Assembled = InStorage, Empty = Created, Confirmed = Assign, HasFinish = OutStorage,
     }
 
     /// <summary>

@@ -68,6 +68,30 @@ namespace CYVIVO.WMS.Common
         }
 
         /// <summary>
+        /// 设置物料的呆滞时间：极限、中度、轻度分别写入最大库龄、呆滞分级库龄2、呆滞分级库龄1
+        /// </summary>
+        public virtual void SetDullTimeInfo(List<CYVIVO.EventMessages.WMS.Inventory.SetDullTimeInfoData> datas)
+        {
+            if (datas == null || datas.Count == 0) return;
+            var itemIds = datas.Select(p => p.ItemId).Distinct().ToList();
+            var stockDatas = new EntityList<ItemStockData>();
+            itemIds.SplitDataExecute((pItemIds) =>
+            {
+                stockDatas.AddRange(Query<ItemStockData>().Where(f => pItemIds.Contains(f.ItemId)).ToList());
+            });
+            foreach (var data in datas)
+            {
+                foreach (var stockData in stockDatas.Where(p => p.ItemId == data.ItemId))
+                {
+                    stockData.MaxStockAge = data.MaxDullTime;
+                    stockData.SluggishStockAge2 = data.MediumDullTime;
+                    stockData.SluggishStockAge1 = data.LightDullTime;
+                }
+            }
+            RF.Save(stockDatas);
+        }
+
+        /// <summary>
         /// 查找物料为货位物料的物料
         /// </summary>
         /// <returns></returns>

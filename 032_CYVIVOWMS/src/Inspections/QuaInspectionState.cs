@@ -24,7 +24,7 @@ namespace CYVIVO.WMS.Inspections
         BeSubmmited = Inspection, Created = Inspection, Pending = Inspection, Prepared = Inspection,
         Complete = QuaInspection, Completed = QuaInspection, Finished = QuaInspection, Executed = QuaInspection, Inspected = QuaInspection, QuaInspectionClose = QuaInspection, PassAudit = QuaInspection,
         Qualified = QuaInspection, Qualifed = QuaInspection, QualityCheckMerits = QuaInspection, QualityCheck = QuaInspection, All = QuaInspection, Yes = QuaInspection,
-        NoNeed = QuaInspection, NotRequired = QuaInspection, Exemption = QuaInspection,
+        NoNeed = QuaInspection, NotRequired = QuaInspection, Exemption = QuaInspection, WaitGrounding = QuaInspection,
         NoReport = UnInspection, Reported = Inspection, AlreadyReported = Inspection, WaitInspection = Inspection, Waiting = Inspection, Inspectiong = Inspection, BeInspection = Inspection, Have = QuaInspection,
         Audited = QuaInspection, Delaring = Inspection, Fail = QuaInspection, Inspeced = QuaInspection, NonInspection = UnInspection, NotAccepted = UnInspection, NotChecking = UnInspection, NotInspecte = UnInspection, Passed = QuaInspection, Report = Inspection, Submit = Inspection, UnReported = UnInspection, Unqualified = QuaInspection, Wait = Inspection, die = Inspection,
         PartQuaInspectionClose = PartQuaInspection, PartInspect = PartQuaInspection, PartCheck = PartQuaInspection, Partial = PartQuaInspection,

@@ -6,6 +6,7 @@ using CYVIVO.DataSync;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
+using CYVIVO.EventMessages.WMS.Labels;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;

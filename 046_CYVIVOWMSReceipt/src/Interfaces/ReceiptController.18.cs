@@ -3,6 +3,7 @@ using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
+using CYVIVO.EventMessages.WMS.Labels;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;

@@ -11,6 +11,7 @@ namespace CYVIVO.WMS.Receipt.Labels
     using CYVIVO.Domain;
     using CYVIVO.Domain.Validation;
     using CYVIVO.EventMessages;
+    using CYVIVO.EventMessages.WMS.Labels;
     using CYVIVO.Items;
     using CYVIVO.Packages;
     using CYVIVO.Packages.ItemLabels;

@@ -6,7 +6,7 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Message;
+using CYVIVO.WMS.Interfaces.Datas;
 using CYVIVO.Resources.Employees;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;

@@ -200,6 +200,14 @@ namespace CYVIVO.WMS.Shipment.ViewModels
         [Label("是否勾选")]
         public static readonly Property<bool> IsSelectProperty = P<BatchAddSoAssignViewModel>.Register(e => e.IsSelect);
 
+        [Label("入库单号")]
+        public static readonly Property<string> OrderNoProperty = P<BatchAddSoAssignViewModel>.Register(e => e.OrderNo);
+        public string OrderNo
+        {
+            get { return GetProperty(OrderNoProperty); }
+            set { SetProperty(OrderNoProperty, value); }
+        }
+
     }
 
     #endregion

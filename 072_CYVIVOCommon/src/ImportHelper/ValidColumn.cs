@@ -102,6 +102,14 @@ namespace CYVIVO.Common.ImportHelper
             this.validating = validating;
         }
 
+        /// <summary>
+        /// Only a validator: not required, so empty content also goes to it.
+        /// </summary>
+        public ValidColumn(Validation valFunc, bool isTrim = true)
+            : this(ImportDataType.Object, null, valFunc, isTrim)
+        {
+        }
+
         public ValidColumn(ImportDataType dataType, bool? isRequire, int length, bool isTrim = true)
             : this(dataType, isRequire, isTrim)
         {

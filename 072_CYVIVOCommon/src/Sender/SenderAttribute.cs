@@ -15,7 +15,7 @@ namespace CYVIVO.Common.Sender
         public string Name { get; private set; }
         public Type ConfigType { get; private set; }
         public SenderType SenderType { get; private set; }
-        public SenderAttribute(string name, Type configType, SenderType senderType)
+        public SenderAttribute(string name, Type configType, SenderType senderType = SenderType.MailPlug)
         {
             Name = name;
             ConfigType = configType;

@@ -493,5 +493,17 @@ namespace CYVIVO.Core.Inspections
         /// </summary>
         [Label("首件检验")]
         首件检验 = 80,
+
+        /// <summary>
+        /// 首件检验(FAI)
+        /// </summary>
+        [Label("首件检验(FAI)")]
+        FAI = 81,
+
+        /// <summary>
+        /// 生产风险检验
+        /// </summary>
+        [Label("生产风险检验")]
+        ProductionRiskInspection = 82,
     }
 }

@@ -57,6 +57,20 @@ namespace CYVIVO.CSM.Suppliers
         }
 
         /// <summary>
+        /// 获取身份（员工）的用户所关联的供应商
+        /// </summary>
+        /// <param name="identityId">身份Id（员工Id）</param>
+        /// <param name="pagingInfo">分页信息，为 null 时取全部</param>
+        public virtual EntityList<Supplier> GetSuppliers(double identityId, PagingInfo pagingInfo = null)
+        {
+            var userIds = Query<CYVIVO.Rbac.Users.User>().Where(p => p.EmployeeId == identityId).ToList().Select(p => p.Id).ToList();
+            if (userIds.Count == 0) return new EntityList<Supplier>();
+            var supplierIds = Query<SupplierUser>().Where(p => userIds.Contains(p.UserId)).ToList().Select(p => p.SupplierId).Distinct().ToList();
+            if (supplierIds.Count == 0) return new EntityList<Supplier>();
+            return Query<Supplier>().Where(p => supplierIds.Contains(p.Id)).OrderBy(p => p.Code).ToList(pagingInfo);
+        }
+
+        /// <summary>
         /// 根据名称集合获取供应商
         /// </summary>
         /// <param name="names">供应商名称</param>

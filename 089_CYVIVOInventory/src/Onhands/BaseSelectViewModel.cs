@@ -180,6 +180,30 @@ namespace CYVIVO.Inventory.Onhands
             set { SetProperty(LotAtt05Property, value); }
         }
 
+        [Label("批次属性08")]
+        public static readonly Property<string> LotAtt08Property = P<BaseSelectViewModel>.Register(e => e.LotAtt08);
+        public string LotAtt08
+        {
+            get { return GetProperty(LotAtt08Property); }
+            set { SetProperty(LotAtt08Property, value); }
+        }
+
+        [Label("批次属性09")]
+        public static readonly Property<string> LotAtt09Property = P<BaseSelectViewModel>.Register(e => e.LotAtt09);
+        public string LotAtt09
+        {
+            get { return GetProperty(LotAtt09Property); }
+            set { SetProperty(LotAtt09Property, value); }
+        }
+
+        [Label("规格型号")]
+        public static readonly Property<string> ItemSpecificationModelProperty = P<BaseSelectViewModel>.Register(e => e.ItemSpecificationModel);
+        public string ItemSpecificationModel
+        {
+            get { return GetProperty(ItemSpecificationModelProperty); }
+            set { SetProperty(ItemSpecificationModelProperty, value); }
+        }
+
         [Label("库存数量")]
         public static readonly Property<decimal> QtyProperty = P<BaseSelectViewModel>.Register(e => e.Qty);
         public decimal Qty

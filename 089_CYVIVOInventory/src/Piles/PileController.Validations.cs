@@ -13,13 +13,34 @@ namespace CYVIVO.Inventory.Piles
     public partial class PileController
     {
         /// <summary>
-        /// 校验托盘的合法性：给出了托盘号（空与“*”表示不用托盘）时，托盘必须已登记
+        /// 校验托盘的合法性：给出了托盘号（空与“*”表示不用托盘）时，托盘必须已登记；返回该托盘（不用托盘时为 null）
         /// </summary>
-        public virtual void ValidatePileData(string lpn)
+        public virtual Pile ValidatePileData(string lpn)
+        {
+            if (string.IsNullOrWhiteSpace(lpn) || lpn == "*") return null;
+            var pile = GetPile(lpn);
+            if (pile == null)
+                throw new ValidationException("托盘[{0}]不存在".L10nFormat(lpn));
+            return pile;
+        }
+
+        /// <summary>
+        /// 校验托盘所属单据：托盘已被其它单据占用时不可用
+        /// </summary>
+        public virtual void ValidatePileBillNo(Pile pile, string billNo)
+        {
+            if (pile == null) return;
+            if (!string.IsNullOrEmpty(pile.BillNo) && pile.BillNo != billNo)
+                throw new ValidationException("托盘[{0}]已被单据[{1}]占用".L10nFormat(pile.Code, pile.BillNo));
+        }
+
+        /// <summary>
+        /// 按托盘号校验托盘所属单据
+        /// </summary>
+        public virtual void ValidatePileBillNo(string lpn, string billNo)
         {
             if (string.IsNullOrWhiteSpace(lpn) || lpn == "*") return;
-            if (GetPile(lpn) == null)
-                throw new ValidationException("托盘[{0}]不存在".L10nFormat(lpn));
+            ValidatePileBillNo(GetPile(lpn), billNo);
         }
 
         /// <summary>

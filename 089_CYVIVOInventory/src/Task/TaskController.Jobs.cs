@@ -21,6 +21,14 @@ namespace CYVIVO.Inventory.Task
         }
 
         /// <summary>
+        /// 按下达时间定任务状态：下达时间未到为新建（由调度到时下达），否则为已下达
+        /// </summary>
+        protected virtual TaskState GetTaskState(TaskManagement task)
+        {
+            return task.ReleaseDate.HasValue && task.ReleaseDate.Value > DateTime.Now ? TaskState.New : TaskState.Released;
+        }
+
+        /// <summary>
         /// 校验任务能否作业：任务须存在，且未结束（完成、关闭、取消）、未冻结
         /// </summary>
         public virtual void ValidateTask(TaskManagement task)

@@ -206,6 +206,18 @@ namespace CYVIVO.Inventory.Task
             return GetOperators(tasks.Select(p => p.Id).ToList(), employeeId);
         }
 
+        /// <summary>
+        /// 某任务组中指定作业类型、状态且由指定人员作业的任务
+        /// </summary>
+        public virtual EntityList<TaskManagement> GetTaskManagements(double taskGroupId, OperationType operationType, TaskState state, double employeeId)
+        {
+            var tasks = Query<TaskManagement>().Where(p => p.TaskGroupId == taskGroupId && p.OperationType == operationType && p.State == state).ToList();
+            var mine = GetOperators(tasks, employeeId).Select(p => p.TaskManagementId).ToList();
+            var list = new EntityList<TaskManagement>();
+            list.AddRange(tasks.Where(p => mine.Contains(p.Id)));
+            return list;
+        }
+
         private EntityList<TaskManagement> GetBillDtlTasks(OrderType orderType, List<double> billDtlIds, Action<IEntityQueryer<TaskManagement>> filter)
         {
             var list = new EntityList<TaskManagement>();

@@ -353,8 +353,8 @@ namespace CYVIVO.Inventory.Task
         }
 
         [Label("实际数量")]
-        public static readonly Property<decimal> ActualQtyProperty = P<TaskManagement>.Register(e => e.ActualQty);
-        public decimal ActualQty
+        public static readonly Property<decimal?> ActualQtyProperty = P<TaskManagement>.Register(e => e.ActualQty);
+        public decimal? ActualQty
         {
             get { return GetProperty(ActualQtyProperty); }
             set { SetProperty(ActualQtyProperty, value); }

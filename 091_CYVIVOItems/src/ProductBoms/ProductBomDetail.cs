@@ -231,11 +231,11 @@ namespace CYVIVO.Items
         ///  是否拆分 Property
         /// </summary>
         [Label("是否拆分")]
-        public static readonly Property<bool> IsSplitProperty = P<ProductBomDetail>.Register(e => e.IsSplit);
+        public static readonly Property<bool?> IsSplitProperty = P<ProductBomDetail>.Register(e => e.IsSplit);
         /// <summary>
         /// 是否拆分
         /// </summary>
-        public bool IsSplit
+        public bool? IsSplit
         {
             get { return GetProperty(IsSplitProperty); }
             set { SetProperty(IsSplitProperty, value); }

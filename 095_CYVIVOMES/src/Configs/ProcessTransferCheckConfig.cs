@@ -1,4 +1,3 @@
-using CYVIVO.Basis;
 using CYVIVO.Services;
 using System;
 using System.ComponentModel;

@@ -102,7 +102,7 @@ namespace CYVIVO.MES.LawnWorkOrders
 	{
 		if (Query<MES.ProductionVolumes.VolumeNoSortie>().Where(p=>p.ProductionNoteId == noteId).Count()>0)
 			return;
-		var volumeDatas = ((IEntityQueryer)Query<MES.ProductionVolumes.ProductionVolume>()
+		var volumeDatas = (Query<MES.ProductionVolumes.ProductionVolume>()
             .Join<MES.ProductionNotes.ProductNodeVolumns.ProductNoteVolume>((v, n) => v.Id == n.ProductionVolumeId)
             .Where<MES.ProductionNotes.ProductNodeVolumns.ProductNoteVolume>((v, n) => n.ProdNoteId == noteId)
             .Select(p => new

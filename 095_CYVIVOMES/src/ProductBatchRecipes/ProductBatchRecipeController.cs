@@ -423,6 +423,26 @@ namespace CYVIVO.MES.ProductBatchRecipes
         }
 
         /// <summary>
+        /// 按查询条件分页查询生产配方；未选择包含历史版本时只查当前版本
+        /// </summary>
+        /// <param name="criteria">查询条件</param>
+        public virtual EntityList<ProductBatchRecipe> GetList(ProductBatchRecipeCriteria criteria)
+        {
+            var query = this.Query<ProductBatchRecipe>();
+            if (criteria.ProductionNoteNo.IsNotEmpty()) query.Where(p => p.ProductionNote.No.Contains(criteria.ProductionNoteNo));
+            if (criteria.MachineNo.IsNotEmpty()) query.Where(p => p.Machine.Code.Contains(criteria.MachineNo));
+            if (criteria.EquipCode.IsNotEmpty()) query.Where(p => p.EquipAccount.Code.Contains(criteria.EquipCode));
+            if (criteria.StandardRecipeCode.IsNotEmpty()) query.Where(p => p.StandardRecipe.Code.Contains(criteria.StandardRecipeCode));
+            if (criteria.IsHistory != YesNo.Yes) query.Where(p => p.IsHistory == false);
+            if (criteria.WorkOrderNo.IsNotEmpty()) query.Where(p => p.WorkOrder.No.Contains(criteria.WorkOrderNo));
+            if (criteria.Lot.IsNotEmpty()) query.Where(p => p.WorkOrder.LotCode.Contains(criteria.Lot));
+            if (criteria.ProductSeries.IsNotEmpty()) query.Where(p => p.StandardRecipe.ProductSeries.Contains(criteria.ProductSeries));
+            if (criteria.Color.IsNotEmpty()) query.Where(p => p.StandardRecipe.Color.Contains(criteria.Color));
+            query.OrderByDescending(p => p.CreateDate);
+            return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 获取生产配方下的详情
         /// </summary>
         /// <param name="parentId"></param>

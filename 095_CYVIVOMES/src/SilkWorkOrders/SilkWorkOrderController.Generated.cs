@@ -103,7 +103,7 @@ using CYVIVO.Core.Lib.Extent;
 			, double machineId, CYVIVO.Core.Processs.Enums.ProcessNameEnum processNameEnum)
 		{
 			var workOrderIds = submitDatas.Select(p => p.WorkOrderId).ToList();
-			var silkWOProdNotes = workOrderIds.SplitContains(ids => RF.Match<SilkWOProdNote>().Where(p => ids.Contains(p.WorkOrderId)).ToList());
+			var silkWOProdNotes = workOrderIds.SplitContains(ids => Query<SilkWOProdNote>().Where(p => ids.Contains(p.WorkOrderId)).ToList());
 			var prodNotes = silkWOProdNotes.Select(p => p.ProductionNote);
 			// Every work order passed in must have a note whose process code is "J20"; the whole
 			// request is refused and lists the Ids that do not.
@@ -206,7 +206,7 @@ using CYVIVO.Core.Lib.Extent;
 			decimal buckleWaterQty = decimal.Zero;
 			// Moisture is deducted only when the process is marked for it and the label is a
 			// normal, repeat or inventory-produce label; any other case returns zero.
-			if (process.IsBuckleWater && itemLabelBusinessTypes.Contains(itemLabel.BusinessType))
+			if (process.IsBuckleWater && itemLabel.BusinessType.HasValue && itemLabelBusinessTypes.Contains(itemLabel.BusinessType.Value))
 			{
 				MES.ProductSilkWaters.WaterTypeEnum waterTypeEnum;
 				// The item's MRP person code picks the moisture standard type; an unlisted code
@@ -282,7 +282,7 @@ using CYVIVO.Core.Lib.Extent;
 				 CYVIVO.Items.ItemLabelBusinessType.InventoryProduce
 			};
 			decimal strengthBuckleWaterQty = decimal.Zero;
-			if (process.IsBuckleWater && itemLabelBusinessTypes.Contains(itemLabel.BusinessType))
+			if (process.IsBuckleWater && itemLabel.BusinessType.HasValue && itemLabelBusinessTypes.Contains(itemLabel.BusinessType.Value))
 			{
 				MES.ProductSilkWaters.WaterTypeEnum waterTypeEnum;
 				//产品扣水类型

@@ -119,6 +119,16 @@ namespace CYVIVO.MES.WorkOrders
             set { this.SetProperty(SourceProperty, value); }
         }
 
+        /// <summary>
+        /// 合同号（即销售订单号）
+        /// </summary>
+        [Label("合同号")]
+        public static readonly Property<string> ContractNoProperty = P<WorkOrder>.RegisterReadOnly(e => e.ContractNo, p => p.SaleOrderNo, SaleOrderNoProperty);
+        public string ContractNo
+        {
+            get { return this.GetProperty(ContractNoProperty); }
+        }
+
         #endregion
     }
 

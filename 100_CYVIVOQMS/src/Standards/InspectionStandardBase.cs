@@ -52,6 +52,15 @@ namespace CYVIVO.QMS.Standards
             set { this.SetProperty(VersionProperty, value); }
         }
 
+        [Label("工程版本")]
+        public static readonly Property<String> EngVersionProperty = P<InspectionStandardBase>.Register(e => e.EngVersion);
+
+        public String EngVersion
+        {
+            get { return this.GetProperty(EngVersionProperty); }
+            set { this.SetProperty(EngVersionProperty, value); }
+        }
+
         [Label("备注")]
         public static readonly Property<String> RemarkProperty = P<InspectionStandardBase>.Register(e => e.Remark);
 

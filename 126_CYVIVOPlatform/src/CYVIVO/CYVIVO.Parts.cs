@@ -108,4 +108,34 @@ namespace CYVIVO
             return keys.SplitContains<TEntity, string>(query, size);
         }
     }
+
+    /// <summary>
+    /// 数据库中以 0/1 存储的是/否值（整型常量：0 可直接与任意枚举比较）
+    /// </summary>
+    public static class IBoolean
+    {
+        /// <summary>否</summary>
+        public const int False = 0;
+
+        /// <summary>是</summary>
+        public const int True = 1;
+    }
+
+    public static partial class AppRuntime
+    {
+        /// <summary>
+        /// 执行一段后台操作（如 Task.Run 中不等待的调用）：异常记入日志，不抛给调用方
+        /// </summary>
+        public static void Exec(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error(ex);
+            }
+        }
+    }
 }

@@ -19,5 +19,15 @@ namespace CYVIVO.WMS.Interfaces.Datas
         /// 物料名称
         /// </summary>
         public string ItemName { get; set; }
+
+        /// <summary>
+        /// 规格型号
+        /// </summary>
+        public string SpecificationModel { get; set; }
+
+        /// <summary>
+        /// 单位
+        /// </summary>
+        public string Unit { get; set; }
     }
 }

@@ -49,5 +49,10 @@ namespace CYVIVO.Items.Items
         /// </summary>
         [Label("阅读优先级")]
         ReadingPriority = 7,
+        /// <summary>
+        /// 自建分类
+        /// </summary>
+        [Label("自建分类")]
+        SelfCreated = 8,
     }
 }

@@ -114,7 +114,7 @@ namespace CYVIVO.MES.Interfaces.ApsTasks
                     InputValue = inputValue,
                 };
 
-                _ = RepositoryFactory.Save(log);
+                RepositoryFactory.Save(log);
                 scope.Complete();
             }
         }

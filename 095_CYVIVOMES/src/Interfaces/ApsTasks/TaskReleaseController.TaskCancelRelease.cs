@@ -78,7 +78,7 @@ namespace CYVIVO.MES.Interfaces.ApsTasks
                     InputValue = inputValue,
                 };
 
-                _ = RepositoryFactory.Save(log);
+                RepositoryFactory.Save(log);
                 scope.Complete();
             }
         }
@@ -102,7 +102,7 @@ namespace CYVIVO.MES.Interfaces.ApsTasks
                     InputValue = inputValue,
                 };
 
-                _ = RepositoryFactory.Save(log);
+                RepositoryFactory.Save(log);
                 scope.Complete();
             }
         }

@@ -114,7 +114,7 @@ namespace CYVIVO.MES.Interfaces.ApsTasks
                     InputValue = inputValue,
                 };
 
-                _ = RepositoryFactory.Save(log);
+                RepositoryFactory.Save(log);
                 scope.Complete();
             }
         }
@@ -138,7 +138,7 @@ namespace CYVIVO.MES.Interfaces.ApsTasks
                     InputValue = inputValue,
                 };
 
-                _ = RepositoryFactory.Save(log);
+                RepositoryFactory.Save(log);
                 scope.Complete();
             }
         }

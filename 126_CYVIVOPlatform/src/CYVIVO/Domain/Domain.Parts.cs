@@ -250,4 +250,29 @@ namespace CYVIVO.Domain
     public sealed class ClearOnCopyAttribute : System.Attribute
     {
     }
+
+    /// <summary>
+    /// 实体序列的复制（筛选后的实体序列复制为新实体列表）
+    /// </summary>
+    public static class EntityEnumerableCloneExtension
+    {
+        /// <summary>复制序列中的实体为新实体列表（默认复制值、引用与子列表，不复制主键）</summary>
+        public static EntityList<T> Clone<T>(this System.Collections.Generic.IEnumerable<T> source, CloneActions actions = CloneActions.RefEntities | CloneActions.ChildrenRecur) where T : Entity
+        {
+            var result = new EntityList<T>();
+            if (source == null) return result;
+            var options = new CloneOptions(actions);
+            foreach (var e in source)
+            {
+                result.Add((T)e.CloneNew(options));
+            }
+            return result;
+        }
+
+        /// <summary>把一组实体加入列表（同 AddRange）</summary>
+        public static void Add<T>(this EntityList<T> list, System.Collections.Generic.IEnumerable<T> items) where T : Entity
+        {
+            if (items != null) list.AddRange(items);
+        }
+    }
 }
