@@ -85,6 +85,12 @@ namespace CYVIVO.Tech.Processs
             get { return (double?)GetRefNullableId(SegmentIdProperty); }
             set { SetRefNullableId(SegmentIdProperty, value); }
         }
+        public static readonly RefEntityProperty<CYVIVO.Resources.ProcessSegments.ProcessSegment> SegmentProperty = P<Process>.RegisterRef(e => e.Segment, SegmentIdProperty);
+        public CYVIVO.Resources.ProcessSegments.ProcessSegment Segment
+        {
+            get { return GetRefEntity(SegmentProperty); }
+            set { SetRefEntity(SegmentProperty, value); }
+        }
 
         /// <summary>
         /// 产品族

@@ -89,5 +89,16 @@ namespace CYVIVO.Tech.Processs
             if (other != null)
                 throw new ValidationException("工序名字标识[{0}]已被工序[{1}]使用".L10nFormat(primaryName.ToLabel(), other.Name));
         }
+
+        /// <summary>
+        /// 取工序下的工步，可再按工步编码、名称过滤
+        /// </summary>
+        public virtual EntityList<WorkStep> GetWorkSteps(double processId, string code = null, string name = null)
+        {
+            return Query<WorkStep>().Where(p => p.ProcessId == processId)
+                .WhereIf(!string.IsNullOrWhiteSpace(code), p => p.Code == code)
+                .WhereIf(!string.IsNullOrWhiteSpace(name), p => p.Name == name)
+                .OrderBy(p => p.Code).ToList();
+        }
     }
 }

@@ -266,6 +266,7 @@ namespace CYVIVO.WMS
         public string LotCode
         {
             get { return GetProperty(LotCodeProperty); }
+            set { SetProperty(LotCodeProperty, value); }
         }
 
         [Label("库存状态")]

@@ -7,22 +7,17 @@ using CYVIVO.Data;
 using System.Linq.Expressions;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
-using CYVIVO.Common.Controllers;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Core.Algorithms;
-using CYVIVO.Common.Units;
+using CYVIVO.Common.Algorithm;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.ItemBatch;
 using CYVIVO.WMS.ItemBatch.Configs;
-using CYVIVO.Warehouse;
-using CYVIVO.WMS.Exceptions;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ObjectModel;
 using CYVIVO.Core;
-using CYVIVO.Common.Basic;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Core.Extensions;
 using CYVIVO.ObjectModel.Validation;
 
 
@@ -189,7 +184,7 @@ namespace CYVIVO.WMS
                     // A rule without a supplier segment gets a null parameter.
                     DataEntity param = null;
                     //如批次编码码规则中有供应商厂商货主策略，则需要传入供应商厂商货主
-                    if (program.LotNumberRule.DetailList.Any(p => p.Segment.Type == NumberSegmentType.ErpSupplierCode))
+                    if (program.LotNumberRule.DetailList.Any(p => p.Segment.Type == AlgorithmType.ErpSupplierCode))
                     {
                         // The rule has a supplier segment, so it needs the supplier code and the
                         // item code to fill it.

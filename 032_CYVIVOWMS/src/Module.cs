@@ -1,11 +1,9 @@
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
-using CYVIVO.EntityViewBuilder;
 using CYVIVO.EventMessages.Common.Items;
 using CYVIVO.EventMessages.EMS;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Services;
-using CYVIVO.SystemFunctions;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Interfaces;
 

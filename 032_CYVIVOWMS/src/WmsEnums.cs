@@ -38,6 +38,12 @@ namespace CYVIVO.WMS
         [Label("禁用")]
         Disable = 3,
         Disabled = Disable, NotEnabled = Disable, Close = Disable, Hide = Disable, Hidden = Disable, NotShow = Disable, Disallow = Disable, None = Disable,
+        [Label("IQC录入")]
+        IQC = 4,
+        [Label("自动")]
+        Auto = 5,
+        [Label("系统")]
+        System = 6,
     }
 
     /// <summary>
@@ -64,10 +70,10 @@ namespace CYVIVO.WMS
         /// </summary>
         [Label("创建")]
         Created = 0,
-        Create = Created, 未下发指令 = Created,
+        Create = Created, 未下发指令 = Created, Instructions_Undispatched = Created,
         [Label("下发")]
         Sended = 1,
-        Send = Sended, Sends = Sended, Distribute = Sended, Issue = Sended,
+        Send = Sended, Sends = Sended, Instructions_Dispatch = Sended, Distribute = Sended, Issue = Sended,
         [Label("完成")]
         Finished = 2,
         Finish = Finished, Done = Finished,

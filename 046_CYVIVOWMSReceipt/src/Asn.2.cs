@@ -73,6 +73,72 @@ namespace CYVIVO.WMS.Receipt
             get { return (bool)GetProperty(HasDeliveryProperty); }
             set { SetProperty(HasDeliveryProperty, value); }
         }
+
+        /// <summary>
+        /// 设备台账
+        /// </summary>
+        [Label("设备台账")]
+        public static readonly Property<double?> EquipAccountIdProperty = P<Asn>.Register(e => e.EquipAccountId);
+        public double? EquipAccountId
+        {
+            get { return GetProperty(EquipAccountIdProperty); }
+            set { SetProperty(EquipAccountIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 错误信息
+        /// </summary>
+        [Label("错误信息")]
+        public static readonly Property<string> ErrMessageProperty = P<Asn>.Register(e => e.ErrMessage);
+        public string ErrMessage
+        {
+            get { return GetProperty(ErrMessageProperty); }
+            set { SetProperty(ErrMessageProperty, value); }
+        }
+
+        /// <summary>
+        /// 是否作废
+        /// </summary>
+        [Label("是否作废")]
+        public static readonly Property<bool> IsObsoleteProperty = P<Asn>.Register(e => e.IsObsolete);
+        public bool IsObsolete
+        {
+            get { return GetProperty(IsObsoleteProperty); }
+            set { SetProperty(IsObsoleteProperty, value); }
+        }
+
+        /// <summary>
+        /// 销售退货类型
+        /// </summary>
+        [Label("销售退货类型")]
+        public static readonly Property<string> SaleRetTypeProperty = P<Asn>.Register(e => e.SaleRetType);
+        public string SaleRetType
+        {
+            get { return GetProperty(SaleRetTypeProperty); }
+            set { SetProperty(SaleRetTypeProperty, value); }
+        }
+
+        /// <summary>
+        /// 最终客户
+        /// </summary>
+        [Label("最终客户")]
+        public static readonly Property<double?> FinalCustomerIdProperty = P<Asn>.Register(e => e.FinalCustomerId);
+        public double? FinalCustomerId
+        {
+            get { return GetProperty(FinalCustomerIdProperty); }
+            set { SetProperty(FinalCustomerIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 是否免检
+        /// </summary>
+        [Label("是否免检")]
+        public static readonly Property<bool?> IsNotInspectionProperty = P<Asn>.Register(e => e.IsNotInspection);
+        public bool? IsNotInspection
+        {
+            get { return GetProperty(IsNotInspectionProperty); }
+            set { SetProperty(IsNotInspectionProperty, value); }
+        }
     }
     internal class AsnConfig : EntityConfig<Asn>
     {
@@ -90,19 +156,19 @@ namespace CYVIVO.WMS.Receipt
     }
 
     [CompiledPropertyDeclarer]
-    public class AsnExtentionDetailProperty
+    public static class AsnExtentionDetailProperty
     {
         /// <summary>
         /// Serial-number list attached to Asn as an extension property instead of a declared
         /// member.
         /// </summary>
         public static readonly ListProperty<EntityList<AsnSn>> AsnSnProperty = P<Asn>.RegisterExtensionList<EntityList<AsnSn>>(nameof(AsnSn), typeof(AsnExtentionDetailProperty));
-        public static EntityList<AsnSn> GetAsnSn(Asn me)
+        public static EntityList<AsnSn> GetAsnSn(this Asn me)
         {
             return me.GetProperty(AsnSnProperty);
         }
 
-        public static void SetAsnSn(Asn me, EntityList<AsnSn> value)
+        public static void SetAsnSn(this Asn me, EntityList<AsnSn> value)
         {
             // LoadProperty stores the list.
             me.LoadProperty(AsnSnProperty, value);

@@ -22,7 +22,6 @@ using CYVIVO.WMS.Labels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static CYVIVO.WMS.Common.CollectAssertions;
 
 namespace CYVIVO.WMS.Receipt
 {
@@ -316,7 +315,7 @@ namespace CYVIVO.WMS.Receipt
                 asnSn.SN = packingLabel.No;
                 asnSn.Qty = packingLabel.Qty;
                 asnSn.Item = packingLabel.Item;
-                asnSn.SourceType = Inventory.Task.SourceType.MESASN;
+                asnSn.SourceType = CYVIVO.Inventory.Task.SourceType.MESASN;
                 asnSn.AsnId = asn.Id;
                 asnSn.AsnDetailId = asnDetail.Id;
                 asnSn.FSerialNote = asnDetail.SnRemark;

@@ -1,63 +1,29 @@
 using CYVIVO.Core;
 using CYVIVO.Domain;
-using CYVIVO.Domain.QueryOption;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Core.Asns;
 using CYVIVO.Packages;
 using CYVIVO.Util;
-using CYVIVO.Inventory.OnHands;
 using CYVIVO.Warehouses;
 using CYVIVO.Inventory.Commom;
 using System.Transactions;
 using CYVIVO.Rbac;
-using CYVIVO.EventMessages.ERPInterface.Request;
-using CYVIVO.WMS.ShipCheck;
-using CYVIVO.QMS.SampleOrders;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.Receipt;
 using CYVIVO.Items;
-using CYVIVO.Suppliers;
-using CYVIVO.Customers;
 using CYVIVO.Resources;
 using CYVIVO.Event;
-using CYVIVO.ERPInterface.Data.Transaction;
 using CYVIVO.Packages.Packings;
-using CYVIVO.Inventory.CheckOrders;
 using CYVIVO.WMS.Common;
-using CYVIVO.Enterprises.Organizations;
-using CYVIVO.WMS.Receipt.StorageLocations;
-using CYVIVO.Items.ItemSecondUnits;
-using CYVIVO.Util.Numerables;
-using CYVIVO.Packages.Barcodes;
-using CYVIVO.Event.Serialize;
-using CYVIVO.ERPInterface.Data.SaveOrder;
-using CYVIVO.Interfaces.Settings.DataSource;
-using CYVIVO.Interfaces.Data.ResponseType;
-using CYVIVO.Domain.Entities;
-using CYVIVO.EventMessages.MES.TaskManagement.Requests;
 using CYVIVO.Services;
-using CYVIVO.EventMessages.MES.TaskManagement;
-using CYVIVO.Enterprises;
-using CYVIVO.Enterprises.Plants;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Equipments;
 using CYVIVO.Packages.ItemLabels.Datas;
 using CYVIVO.Packages.ItemLabels;
-using CYVIVO.WMS.Receipt.Services;
-using CYVIVO.Domain.Utils;
-using CYVIVO.LES.Carriers;
-using CYVIVO.Warehouses.HpOrders;
-using CYVIVO.QMS.TestResults;
 using CYVIVO.EventMessages.WMS.Receipt;
 using CYVIVO.DataSync;
-using CYVIVO.Settings.GlobalSettings;
-using CYVIVO.Interfaces.Settings;
 using CYVIVO.Commom.Entities;
-using CYVIVO.QMS.TestResult;
-using CYVIVO.EventMessages.MES.Barcodes;
-using static CYVIVO.Util.I18n;
 
 namespace CYVIVO.WMS.Receipt
 {
@@ -176,7 +142,7 @@ namespace CYVIVO.WMS.Receipt
         /// <param name="stageLocation"></param>
         /// <param name="itemStockDataDic"></param>
         /// <returns></returns>
-        int HasLotHandle(Asn asn, List<RemoteAsnDTLEvent> remoteAsnDtls, EntityList<Item> itemList, EntityList<ItemPackageRule> itemPackageRules, EntityList<ItemPackageRuleDetail> itemPackageRuleDetails, Warehouses.StorageLocation stageLocation, Dictionary<double, ItemStockData> itemStockDataDic)
+        int HasLotHandle(Asn asn, List<RemoteAsnDTLEvent> remoteAsnDtls, EntityList<Item> itemList, EntityList<ItemPackageRule> itemPackageRules, EntityList<ItemPackageRuleDetail> itemPackageRuleDetails, CYVIVO.Warehouses.StorageLocation stageLocation, Dictionary<double, ItemStockData> itemStockDataDic)
         {
             int lineNo = 1;
             // Only lines with a non-empty SourceLot are handled here; NoLotHandle takes the rest,
@@ -220,7 +186,7 @@ namespace CYVIVO.WMS.Receipt
         /// <param name="item"></param>
         /// <param name="lotCode"></param>
         /// <param name="lotDics"></param>
-        void CreateAsnDetailSetDetailData(Asn asn, AsnDetail asnDetail, Warehouses.StorageLocation stageLocation, Packages.ItemPackageRule itemPackageRule, Packages.ItemPackageRuleDetail itemPackageRuleDetail, string lineNo, Item item,string lotCode,Dictionary<string,Lot> lotDics)
+        void CreateAsnDetailSetDetailData(Asn asn, AsnDetail asnDetail, CYVIVO.Warehouses.StorageLocation stageLocation, Packages.ItemPackageRule itemPackageRule, Packages.ItemPackageRuleDetail itemPackageRuleDetail, string lineNo, Item item,string lotCode,Dictionary<string,Lot> lotDics)
         {
             // Every other field is set before the lot lookup, so a missing lot throws with the
             // detail already partly filled.

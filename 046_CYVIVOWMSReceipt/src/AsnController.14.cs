@@ -26,9 +26,9 @@ namespace CYVIVO.WMS.Receipt
         /// <param name="asn"></param>
         /// <param name="asnDetail"></param>
         /// <returns></returns>
-        private Inventory.Commom.Lot InsertLotByOnhandInit(WMS.Receipt.Asn asn, AsnDetail asnDetail)
+        private CYVIVO.Inventory.Commom.Lot InsertLotByOnhandInit(WMS.Receipt.Asn asn, AsnDetail asnDetail)
         {
-            Inventory.Commom.Lot onhandLot = new Inventory.Commom.Lot();
+            CYVIVO.Inventory.Commom.Lot onhandLot = new CYVIVO.Inventory.Commom.Lot();
             onhandLot.Code = asnDetail.Lot;
             onhandLot.Qty = asnDetail.ExpectQty;
             onhandLot.ItemId = asnDetail.ItemId;

@@ -152,7 +152,7 @@ namespace CYVIVO.WMS.Receipt
                             {
                                 var list = new List<Asn>() { asn };
                                 AppRuntime.Service.Resolve<AsnServiceUploadController>().UploadTransactionsToInf(list, asn.OrderType,
-                                assetType: 1);
+                                cloudType: 1);
                             }
                         }
                         else

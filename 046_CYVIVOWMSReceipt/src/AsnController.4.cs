@@ -5,100 +5,46 @@ using CYVIVO.Api;
 using CYVIVO.Common.Configs;
 using CYVIVO.EventMessages.WMS.Data;
 using CYVIVO.EventMessages.WMS.Receipt;
-using CYVIVO.ERPInterface.Request.Interface;
 using CYVIVO.Interfaces;
-using CYVIVO.Inventory.Supervision;
 using CYVIVO.PO.PurchaseOrders;
-using CYVIVO.PO.PurchaseOrders.Dtos;
-using CYVIVO.PO.PurchaseOrders.Mapper;
-using CYVIVO.QMS.InspectionOrders;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Threading;
 using CYVIVO.WMS.Configs;
 using CYVIVO.WMS.Receipt.Interfaces.Datas;
 using CYVIVO.WMS.Receipt.Receipt.Service;
-using CYVIVO.WMS.Supervision.Supervision;
-using CYVIVO.WMS.Transactions;
 
 namespace CYVIVO.WMS.Receipt
 {
-    using CoreFtp.Infrastructure.Stream;
 
-    using Enterprises;
 
     using Equipments;
 
-    using global::CYVIVO.Core.Common.NotSetUpMessage;
 
-    using Instances.ReferencedSubjects;
-    using Instances.UniqueIdentities;
 
     using Interfaces;
 
     using Inventory;
-    using Inventory.Configs;
-    using Inventory.Task;
-    using Inventory.Transactions;
+    using CYVIVO.Inventory.Task;
+    using CYVIVO.Inventory.Transactions;
 
-    using IPQC.Checks;
 
-    using IPQC.ProductMonitorings;
 
     using Items;
-    using Items.Commands;
-    using Items.Formulas;
 
-    using LES.Warehouses.AsnOrders;
-    using LES.Warehouses.DeliveryOrders;
-    using LES.Warehouses.Inventory.Commands;
-    using LES.Warehouses.InventoryTransactions;
     using QMS;
 
-    using Sap.API.Interfaces;
 
-    using CYVIVO.Application.MES;
     using CYVIVO.Core.Common;
     using CYVIVO.Core.Enums;
     using CYVIVO.Data.Transaction;
-    using CYVIVO.DataSync.Change;
     using CYVIVO.Domain;
-    using CYVIVO.Domain.ComponentModel;
     using CYVIVO.Domain.Validation;
-    using CYVIVO.Equipments.Calibrations;
-    using CYVIVO.ERPInterface.Request.Request;
-    using CYVIVO.EventBus;
     using CYVIVO.EventMessages.ErpUpdaLoad;
-    using CYVIVO.EventMessages.WMS.Receipt.Data;
-    using CYVIVO.EventMessages.WMS.Receipt.Model;
-    using CYVIVO.ERPInterface.Request.ERP.Service;
-    using CYVIVO.ERPInterface.Request.Models;
-    using CYVIVO.ERPInterface.Response.PO;
     using CYVIVO.FeiShu.Trancefer;
-    using CYVIVO.Instances.Base;
-    using CYVIVO.Inventory.Tasks.Dtos.Mappers;
-    using CYVIVO.Inventory.Tasks.Interfaces;
-    using CYVIVO.Inventory.Transactions.Mappers;
-    using CYVIVO.Items.Commands.Handlers;
-    using CYVIVO.Items.Formulas.Mappers;
-    using CYVIVO.LES.Warehouses.AsnOrders.Mappers;
-    using CYVIVO.LES.Warehouses.AsnOrders.Models;
-    using CYVIVO.LES.Warehouses.AsnOrders.Views;
-    using CYVIVO.LES.Warehouses.Inventory.Commands.Handlers;
-    using CYVIVO.LES.Warehouses.Inventory.Mappers;
-    using CYVIVO.LES.Warehouses.Inventory.Queries.Handlers;
-    using CYVIVO.LES.Warehouses.Inventory.Views;
     using CYVIVO.Packages;
-    using CYVIVO.Packages.Dtos.Mappers;
-    using CYVIVO.Packages.Suffixs;
-    using CYVIVO.Resources.Enterprises.Dtos.Mappers;
-    using CYVIVO.Resources.Enterprises.Queries;
-    using CYVIVO.ShipPlan.ShipHead.Dtos;
     using CYVIVO.Util;
     using CYVIVO.Warehouses;
-    using CYVIVO.Warehouses.ComponentModel;
-    using CYVIVO.Warehouses.Container;
     using CYVIVO.Warehouses.Enums;
-    using CYVIVO.WMS.Receipt.Receipt.ExceptionHandle;
     using CYVIVO.Data;
 
 
@@ -163,7 +109,7 @@ namespace CYVIVO.WMS.Receipt
                         // Production ASNs are sent one at a time, each in its own single-item
                         // list.
                         List<Asn> list = new List<Asn> { asn };
-                        AppRuntime.Service.Resolve<AsnServiceUploadController>().UploadTransactionsToInf(list, asn.OrderType);
+                        AppRuntime.Service.Resolve<AsnServiceUploadController>().UploadTransactionsToInf(list, asn.OrderType, 1);
                     }
                 }
                 else
@@ -371,7 +317,7 @@ namespace CYVIVO.WMS.Receipt
                 // disabled location is reported as not existing.
                 var location =
                     this.Query<StorageLocation>().Where(
-                            p => p.WarehouseId == warehouseId && p.Code == locationStr && p.State == EnabledState.Enable)
+                            p => p.WarehouseId == warehouseId && p.Code == locationStr && p.State == CYVIVO.Domain.State.Enable)
                         .FirstOrDefault();
                 if (location == null)
                     throw new ValidationException("库位[{0}]不存在或者未启用".L10nFormat(locationStr));

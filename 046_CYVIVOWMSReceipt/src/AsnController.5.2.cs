@@ -12,8 +12,8 @@ namespace CYVIVO.WMS.Receipt
     using Domain.Validation;
     using EventMessages;
     using Inventory;
-    using Inventory.Onhands;
-    using Inventory.Transactions;
+    using CYVIVO.Inventory.Onhands;
+    using CYVIVO.Inventory.Transactions;
     using Items;
     using Rbac.Query;
     using Resources;

@@ -8,24 +8,10 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 
-using CYVIVO.Inventory.Balances;
 using CYVIVO.Services;
 
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Materials.Materals;
-using CYVIVO.Equipments.Devices;
-using CYVIVO.Equipments.DeviceCategorys;
-using CYVIVO.Common.Units;
-using CYVIVO.Instances.Attachments;
-using CYVIVO.Instances.WHAPs;
-using CYVIVO.Tracking.OptLogs;
-using CYVIVO.Tracking.TrackingLogs;
 using CYVIVO.Rbac.Users;
-using CYVIVO.WMS.Inbounds.Orders;
-using CYVIVO.WMS.Inbounds.ASNDischarge;
-using CYVIVO.WMS.Receipt.UnqualifyAsn;
-using CYVIVO.WMS.Inbounds.WMSReception;
-using CYVIVO.Inventory.Lots;
 using CYVIVO.Warehouses;
 using CYVIVO.ShipPlan;
 using CYVIVO.WMS.Common;
@@ -35,43 +21,21 @@ using CYVIVO.Log;
 using CYVIVO.Domain.Validation;
 
 using CYVIVO.ERPInterface.Request;
-using CYVIVO.Inventory.WeightRequestBills;
-using CYVIVO.Core.LotCodes;
 using CYVIVO.PO.PurchaseOrders;
-using CYVIVO.WMS.Outbounds.Picking;
 using CYVIVO.EventMessages.WMS;
 using CYVIVO.EventMessages.WMS.Receipt;
 using CYVIVO.PO;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Common.Configs;
 using CYVIVO.Inventory;
-using CYVIVO.Configs;
-using CYVIVO.WMS.Printing;
-using CYVIVO.CSM.Distributors;
 using CYVIVO.CSM;
-using CYVIVO.MES.Proxys.WmeCore;
 using CYVIVO.MES.OutSourceItemBills;
-using CYVIVO.Inventory.StockRecords;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.MES.Proxys;
-using CYVIVO.Organization.WhUsers;
-using CYVIVO.EventMessages.MES.TerminalReceive;
-using CYVIVO.Tracking.OperHistorys;
 using CYVIVO.Core;
-using CYVIVO.MES.ExtEntities;
 using CYVIVO.MES;
-using CYVIVO.Warehouses.WarehouseApplys;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
-using CYVIVO.MES_WR.WorkOrders;
-using CYVIVO.JPush;
-using CYVIVO.Kingdee.Request;
-using CYVIVO.MES.ProductIntfc;
-using CYVIVO.FeiShu.Workoflow;
-using CYVIVO.EventMessages.WMS.Receipt.Data.WMReceive;
-using CYVIVO.Warehouses.KCMains;
-using CYVIVO.WMS.Receipt.PrereceivingAsn;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -32,6 +32,7 @@ using CYVIVO.Util;
 using CYVIVO.Resources;
 using CYVIVO.ProductIntfc;
 using CYVIVO.LES;
+using CYVIVO.Core.Lib.Extent;
 using OrderType = CYVIVO.Core.Enums.OrderType;
 
 namespace CYVIVO.WMS.Receipt

@@ -1,18 +1,13 @@
-using CYVIVO.Core.DispatchRule;
 using CYVIVO.Core.Enums;
 using CYVIVO.CSM.Customers;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Draft;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Drafts;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.Receipt;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Items;
-using CYVIVO.Labels.Core;
 using CYVIVO.MES.TaskManagement;
-using CYVIVO.Packages.Labels;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.ShipPlan;
 using CYVIVO.Warehouses;
@@ -21,14 +16,10 @@ using CYVIVO.WMS.Labels;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using evsanex.Infrastructure;
-using CYVIVO.Domain.IdGenerators;
 using System.Data;
 using CYVIVO.Core.Labels;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.Exceptions;
 using CYVIVO.Services;
-using CYVIVO.Operations.RegionManagement;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -1,30 +1,20 @@
 using CYVIVO.Core;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Labels;
-using CYVIVO.Core.Material;
-using CYVIVO.Core.Units;
 using CYVIVO.Core.Warehouses;
 using CYVIVO.DataSync;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Cache;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.Receipt;
 using CYVIVO.Inventory;
-using CYVIVO.Inventory.Inbound.Task;
 using CYVIVO.Inventory.Task;
-using CYVIVO.Inventory.TaskHandling;
 using CYVIVO.Items;
-using CYVIVO.MD;
-using CYVIVO.MD.Emails;
 using CYVIVO.MES;
 using CYVIVO.Packages;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Packages.ItemLabels.Datas;
-using CYVIVO.PropertyMore;
-using CYVIVO.Queries;
 using CYVIVO.Rbac;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Dock;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.Warehouses;
@@ -35,12 +25,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.CSM;
-using CYVIVO.CSM.Orders;
 using CYVIVO.ShipPlan;
-using CYVIVO.WMS.Docks;
 using CYVIVO.PO;
 using CYVIVO.WMS;
-using CYVIVO.EventMessages.PO;
 
 namespace CYVIVO.WMS.Receipt
 {

@@ -47,6 +47,61 @@ namespace CYVIVO.WMS.Receipt
             get { return GetProperty(AsnNoProperty); }
         }
 
+        /// <summary>
+        /// 文件版本
+        /// </summary>
+        [Label("文件版本")]
+        public static readonly Property<string> FileVersionProperty = P<AsnDeliveryDetail>.Register(e => e.FileVersion);
+        public string FileVersion
+        {
+            get { return GetProperty(FileVersionProperty); }
+            set { SetProperty(FileVersionProperty, value); }
+        }
+
+        /// <summary>
+        /// 是否注册证物料
+        /// </summary>
+        [Label("是否注册证物料")]
+        public static readonly Property<bool> IsRegisterProperty = P<AsnDeliveryDetail>.Register(e => e.IsRegister);
+        public bool IsRegister
+        {
+            get { return GetProperty(IsRegisterProperty); }
+            set { SetProperty(IsRegisterProperty, value); }
+        }
+
+        /// <summary>
+        /// 注册证号
+        /// </summary>
+        [Label("注册证号")]
+        public static readonly Property<string> FEvtatroZczh1Property = P<AsnDeliveryDetail>.Register(e => e.FEvtatroZczh1);
+        public string FEvtatroZczh1
+        {
+            get { return GetProperty(FEvtatroZczh1Property); }
+            set { SetProperty(FEvtatroZczh1Property, value); }
+        }
+
+        /// <summary>
+        /// 有效期限
+        /// </summary>
+        [Label("有效期限")]
+        public static readonly Property<string> FEvtatroYxqxProperty = P<AsnDeliveryDetail>.Register(e => e.FEvtatroYxqx);
+        public string FEvtatroYxqx
+        {
+            get { return GetProperty(FEvtatroYxqxProperty); }
+            set { SetProperty(FEvtatroYxqxProperty, value); }
+        }
+
+        /// <summary>
+        /// 注册证有效期
+        /// </summary>
+        [Label("注册证有效期")]
+        public static readonly Property<string> FEvtatroZczyxqxProperty = P<AsnDeliveryDetail>.Register(e => e.FEvtatroZczyxqx);
+        public string FEvtatroZczyxqx
+        {
+            get { return GetProperty(FEvtatroZczyxqxProperty); }
+            set { SetProperty(FEvtatroZczyxqxProperty, value); }
+        }
+
     }
 
     internal class AsnDeliveryDetailConfig : EntityConfig<AsnDeliveryDetail>

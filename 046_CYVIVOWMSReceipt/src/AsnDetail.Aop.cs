@@ -642,6 +642,100 @@ namespace CYVIVO.WMS.Receipt
             get { return GetProperty(IsCreateSnProperty); }
             set { SetProperty(IsCreateSnProperty, value); }
         }
+        /// <summary>
+        /// 是否样品
+        /// </summary>
+        [CYVIVO.ObjectModel.Label("是否样品")]
+        public static readonly Property<IsSample?> IsSampleProperty = P<AsnDetail>.Register(e => e.IsSample);
+        public IsSample? IsSample
+        {
+            get { return GetProperty(IsSampleProperty); }
+            set { SetProperty(IsSampleProperty, value); }
+        }
+
+        /// <summary>
+        /// UDI
+        /// </summary>
+        [CYVIVO.ObjectModel.Label("UDI")]
+        public static readonly Property<string> UdiProperty = P<AsnDetail>.Register(e => e.Udi);
+        public string Udi
+        {
+            get { return GetProperty(UdiProperty); }
+            set { SetProperty(UdiProperty, value); }
+        }
+
+        /// <summary>
+        /// 供应商生产批次
+        /// </summary>
+        [CYVIVO.ObjectModel.Label("供应商生产批次")]
+        public static readonly Property<string> SupplierProdBatchProperty = P<AsnDetail>.Register(e => e.SupplierProdBatch);
+        public string SupplierProdBatch
+        {
+            get { return GetProperty(SupplierProdBatchProperty); }
+            set { SetProperty(SupplierProdBatchProperty, value); }
+        }
+
+        /// <summary>
+        /// 供应商生产日期
+        /// </summary>
+        [CYVIVO.ObjectModel.Label("供应商生产日期")]
+        public static readonly Property<DateTime?> SupplierProdTimeProperty = P<AsnDetail>.Register(e => e.SupplierProdTime);
+        public DateTime? SupplierProdTime
+        {
+            get { return GetProperty(SupplierProdTimeProperty); }
+            set { SetProperty(SupplierProdTimeProperty, value); }
+        }
+
+        /// <summary>
+        /// 工单
+        /// </summary>
+        [CYVIVO.ObjectModel.Label("工单")]
+        public static readonly Property<double?> WoIdProperty = P<AsnDetail>.Register(e => e.WoId);
+        public double? WoId
+        {
+            get { return GetProperty(WoIdProperty); }
+            set { SetProperty(WoIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 工单（同 WoId）
+        /// </summary>
+        public double? WorkOrderId
+        {
+            get { return WoId; }
+            set { WoId = value; }
+        }
+
+        /// <summary>
+        /// 工单工位
+        /// </summary>
+        [CYVIVO.ObjectModel.Label("工单工位")]
+        public static readonly Property<double?> WorkOrderStationIdProperty = P<AsnDetail>.Register(e => e.WorkOrderStationId);
+        public double? WorkOrderStationId
+        {
+            get { return GetProperty(WorkOrderStationIdProperty); }
+            set { SetProperty(WorkOrderStationIdProperty, value); }
+        }
+        /// <summary>
+        /// 文件版本
+        /// </summary>
+        [CYVIVO.ObjectModel.Label("文件版本")]
+        public static readonly Property<string> FileVersionProperty = P<AsnDetail>.Register(e => e.FileVersion);
+        public string FileVersion
+        {
+            get { return GetProperty(FileVersionProperty); }
+            set { SetProperty(FileVersionProperty, value); }
+        }
+        /// <summary>
+        /// 是否特殊
+        /// </summary>
+        [CYVIVO.ObjectModel.Label("是否特殊")]
+        public static readonly Property<string> IsSpecialProperty = P<AsnDetail>.Register(e => e.IsSpecial);
+        public string IsSpecial
+        {
+            get { return GetProperty(IsSpecialProperty); }
+            set { SetProperty(IsSpecialProperty, value); }
+        }
         #endregion PropertyDefine
     }
 

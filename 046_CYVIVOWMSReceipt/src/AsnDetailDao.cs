@@ -5,54 +5,21 @@ using System.Linq.Expressions;
 using CYVIVO;
 using CYVIVO.Common;
 using CYVIVO.Core;
-using CYVIVO.Products;
-using CYVIVO.CSM.Asns;
 using CYVIVO.Common.Utils;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Common.Services;
-using CYVIVO.Core.Common.Query;
 using CYVIVO.Core.Common.Dao;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Config.Metadata;
-using CYVIVO.Domain.Audits;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Rbac;
 using CYVIVO.Resources;
-using CYVIVO.Resources.Operations;
-using CYVIVO.Service;
-using CYVIVO.EventDriven.Runtime;
 using CYVIVO.Warehouses;
-using CYVIVO.Receipts;
-using CYVIVO.Core.Resources;
-using CYVIVO.Core.Queries;
-using CYVIVO.Domain.Extensions;
-using CYVIVO.Contract.Runtime;
-using CYVIVO.Core.Common.Query.Filter;
 using CYVIVO.Services;
 using CYVIVO.CSM;
-using CYVIVO.Warehouses.Queries;
-using CYVIVO.QuAndIns;
 using CYVIVO.CSM.Customers;
 using CYVIVO.CSM.Suppliers;
-using CYVIVO.QuAndIns.Queries;
 using CYVIVO.WMS.Labels;
-using CYVIVO.Core.Common.Config;
-using CYVIVO.Core.Common.DataObjects;
-using CYVIVO.Core.Common.Model;
 using CYVIVO.Core.Common.Models;
-using CYVIVO.Domain.Utilities;
-using CYVIVO.Inventory.Queries;
 using CYVIVO.Inventory;
-using CYVIVO.Packages.Settings;
-using CYVIVO.Inventory.Utilities.ProductDates;
-using CYVIVO.LCS;
-using CYVIVO.OPJobs.OrderManager;
-using CYVIVO.OPSmartTasks;
-using static CYVIVO.OPJobs.OrderManager.Asn.AsnRollbackJobManager;
-using CYVIVO.OPJobs.BarcodeRelation;
-using CYVIVO.OPJobs.IQC;
-using CYVIVO.OPJobs.OrderManager.Asn;
-using CYVIVO.OPJobs.RawMaterial;
 using CYVIVO.Items;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Common.Users;
@@ -77,6 +44,16 @@ namespace CYVIVO.WMS.Receipt
         {
             // True when at least one of the given lines is in the given state, not all of them.
             return Query().Where(p => dtlIds.Contains(p.Id) && p.AsnState == state).Count() > 0;
+        }
+
+        /// <summary>
+        /// 按ASN明细Id（","分隔）取明细的物料Id（去重）
+        /// </summary>
+        public virtual List<double> GetAsnDetailItemIds(string dtlIds)
+        {
+            var ids = (dtlIds ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(p => double.Parse(p.Trim())).ToList();
+            if (ids.Count == 0) return new List<double>();
+            return Query().Where(p => ids.Contains(p.Id)).ToList().Select(p => p.ItemId).Distinct().ToList();
         }
 
         /// <summary>
@@ -465,7 +442,7 @@ namespace CYVIVO.WMS.Receipt
             // the current identity's user through SupplierUser. A supplier with several users can
             // repeat rows.
             db.Join<Asn>((a, b) => a.AsnId == b.Id)
-                .Join<Asn,Supplier>((b, s) => b.SupplierId == s.Id&&s.State==RecordState.Valid && s.IsPortal)
+                .Join<Asn,Supplier>((b, s) => b.SupplierId == s.Id&&s.State==State.Valid && s.IsPortal)
                 .Join<Asn,SupplierUser>((b, y) => b.SupplierId == y.SupplierId)
                 .Join<SupplierUser,User>((y, z) => y.UserId == z.Id && z.EmployeeId == AppRuntime.IdentityId);
             db.Where(p => p.CreateDate >= DateTime.Now.AddMonths(-3));
@@ -504,7 +481,7 @@ namespace CYVIVO.WMS.Receipt
             var db = Query();
             // The keyword is always applied. A null keyword goes into Contains unguarded, while an
             // empty one matches everything.
-            db.Where(p => p.AsnId == asnId && (p.AsnState == AsnState.Collect || p.AsnState == AsnState.Grounding) && p.QuaInspectionState == FQCInspectionState.NotInspection && !p.IsFrozen
+            db.Where(p => p.AsnId == asnId && (p.AsnState == AsnState.Collect || p.AsnState == AsnState.Grounding) && p.QuaInspectionState == CYVIVO.WMS.Inspections.QuaInspectionState.NoInspection && !p.IsFrozen
             &&(p.Asn.No.Contains(keyword) || p.Item.Code.Contains(keyword)));
 
             return db.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());

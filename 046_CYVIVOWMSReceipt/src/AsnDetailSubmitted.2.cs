@@ -6,7 +6,7 @@ namespace CYVIVO.WMS.Receipt
     // ASN明细保存后回写采购订单
     [DisplayName("ASN明细保存后事件")]
     [Description("ASN明细保存后回写采购订单")]
-    public class AsnDetailSubmitted : OnSubmitted<BaseAsnDetail>
+    public partial class AsnDetailSubmitted : OnSubmitted<BaseAsnDetail>
     {
         /// <summary>
         /// Runs after a line is saved; it refreshes the linked purchase order and then the notice's
@@ -14,6 +14,10 @@ namespace CYVIVO.WMS.Receipt
         /// </summary>
         protected override void Invoke(BaseAsnDetail entity, EntitySubmittedEventArgs e)
         {
+            // ASN明细新增后绑定注册证（AsnDetailSubmitted.cs）
+            if (entity is AsnDetail asnDetail)
+                InvokeAsnDetail(asnDetail, e);
+
             // Lines without a purchase order link, or with an id of zero or less, skip the
             // purchase order update.
             if ((e.Action == SubmitAction.Insert || e.Action == SubmitAction.Update) && entity.PurchaseOrderDetailId != null && entity.PurchaseOrderDetailId > 0)

@@ -25,10 +25,10 @@ namespace CYVIVO.WMS.Receipt
     /// After a line is inserted, binds a registration record of its item to it. Other actions do
     /// nothing.
     /// </summary>
-    public class AsnDetailSubmitted : OnSubmitted<AsnDetail>
+    public partial class AsnDetailSubmitted
     {
 
-        protected override void Invoke(AsnDetail entity, EntitySubmittedEventArgs e)
+        private void InvokeAsnDetail(AsnDetail entity, EntitySubmittedEventArgs e)
         {
             if (e.Action == SubmitAction.Insert)
             {

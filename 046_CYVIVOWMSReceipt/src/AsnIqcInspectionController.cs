@@ -365,7 +365,7 @@ namespace CYVIVO.WMS.Receipt
             {
                 case InspectionResult.Pass:
                     onhandState = OnhandState.AvailableForUse;
-                    transDatas.TransactionType = Inventory.Transactions.TransactionType.IQCPass;
+                    transDatas.TransactionType = CYVIVO.Inventory.Transactions.TransactionType.IQCPass;
                     break;
                 case InspectionResult.UnPass:
                     if (asnIqc.QuaInspectionProcess != null)
@@ -374,16 +374,16 @@ namespace CYVIVO.WMS.Receipt
                         {
                             case ProcessMode.CompletePass:
                                 onhandState = OnhandState.AvailableForUse;
-                                transDatas.TransactionType = Inventory.Transactions.TransactionType.IQCPass;
+                                transDatas.TransactionType = CYVIVO.Inventory.Transactions.TransactionType.IQCPass;
                                 break;
                             case ProcessMode.Pick:
                                 onhandState = OnhandState.AvailableForUse;
-                                transDatas.TransactionType = Inventory.Transactions.TransactionType.IQCPass;
+                                transDatas.TransactionType = CYVIVO.Inventory.Transactions.TransactionType.IQCPass;
                                 isPick = true;
                                 break;
                             default:
                                 onhandState = OnhandState.IsIncomingIQCReject;
-                                transDatas.TransactionType = Inventory.Transactions.TransactionType.IQCReject;
+                                transDatas.TransactionType = CYVIVO.Inventory.Transactions.TransactionType.IQCReject;
                                 // Any other process mode on a failed result moves the unqualified
                                 // quantity into reject state instead of the passed delta. This
                                 // requires UnQualifiedQty to be non-null.
@@ -395,7 +395,7 @@ namespace CYVIVO.WMS.Receipt
                     {
                         // A failed result with no process mode rejects the passed-delta quantity.
                         onhandState = OnhandState.IsIncomingIQCReject;
-                        transDatas.TransactionType = Inventory.Transactions.TransactionType.IQCReject;
+                        transDatas.TransactionType = CYVIVO.Inventory.Transactions.TransactionType.IQCReject;
                     }
                     
                     break;
@@ -498,7 +498,7 @@ namespace CYVIVO.WMS.Receipt
                 failRids = asnIqc.ReelIdList.Select(f => f.Sn).ToList();
                 var receiptTransactionController = ResolverService.Resolve<ReceiptTransactionController>();
                 var transDatas = receiptTransactionController.CreateTransactionData(asnDtl.Asn, asnDtl, null,null);
-                transDatas.TransactionType = Inventory.Transactions.TransactionType.IQCReject;
+                transDatas.TransactionType = CYVIVO.Inventory.Transactions.TransactionType.IQCReject;
                 var failS = new StockTrans
                 {
                     FromLocationId = asnDtl.ReceiveStorageLocationId,
@@ -1185,7 +1185,7 @@ namespace CYVIVO.WMS.Receipt
                     throw new ValidationException("标签[{0}]没有下级条码而且在序列号状态表不存在!".L10nFormat(no));
                 }
                 // Reels are accepted only while in stock and not yet inspected.
-                if (lbds.SNState != Common.SNState.IsStocked || lbds.OnhandState != Inventory.Onhands.OnhandState.IsToBeProcessed)
+                if (lbds.SNState != Common.SNState.IsStocked || lbds.OnhandState != CYVIVO.Inventory.Onhands.OnhandState.IsToBeProcessed)
                     throw new ValidationException("标签[{0}]状态不是入库或不是未质检".L10nFormat(no));
                 sns.Add(lbds);
             }
@@ -1195,7 +1195,7 @@ namespace CYVIVO.WMS.Receipt
                 var packingLabelSns = ResolverService.Resolve<PackingLabelSnService>().GetLabelSnLocationDatas(snNos, null);
                 if (packingLabelSns == null || packingLabelSns.Count == 0)
                     throw new ValidationException("ReelID:[{0}]在序列号状态表不存在".L10nFormat(no));
-                if (packingLabelSns.Any(p => p.SNState != Common.SNState.IsStocked || p.OnhandState != Inventory.Onhands.OnhandState.IsToBeProcessed))
+                if (packingLabelSns.Any(p => p.SNState != Common.SNState.IsStocked || p.OnhandState != CYVIVO.Inventory.Onhands.OnhandState.IsToBeProcessed))
                 {
                     throw new ValidationException("标签[{0}]最下级条码状态不是入库或不是未质检".L10nFormat(no));
                 }

@@ -13,7 +13,6 @@ using System.Linq.Expressions;
 using Newtonsoft.Json;
 using System.Data;
 using CYVIVO.EventMessages.Shipment;
-using CYVIVO.Warehouses.Warehouse;
 using CYVIVO.Items;
 using CYVIVO.Rbac;
 using CYVIVO.Packages;

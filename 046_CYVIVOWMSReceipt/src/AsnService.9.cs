@@ -118,7 +118,7 @@ namespace CYVIVO.WMS.Receipt
         /// <param name="itemId"></param>
         /// <param name="itemExtPropName"></param>
         /// <returns></returns>
-        public virtual EntityList<AsnDeliveryDetailViewModel> GetAsnDeliveryDetailViewModels(double asnId, PagingInfo pagingInfo, double? itemId = null, string itemExtPropName = "")
+        public virtual EntityList<AsnDeliveryDetailViewModel> GetAsnDeliveryDetailViewModels(double asnId, PagingInfo pagingInfo = null, double? itemId = null, string itemExtPropName = "")
         {
             EntityList<AsnDeliveryDetailViewModel> rst = new EntityList<AsnDeliveryDetailViewModel>();
             // The paging argument is not passed on. All matching lines load, and the total count

@@ -347,6 +347,10 @@ namespace CYVIVO.WMS.Receipt
         /// the two can disagree.
         /// </summary>
         public CYVIVO.PO.PurchaseOrders.PsType PsType { get; set; }
+        /// <summary>
+        /// 设备台账Id
+        /// </summary>
+        public double? EquipAccountId { get; set; }
     }
 
     /// <summary>
@@ -395,5 +399,24 @@ namespace CYVIVO.WMS.Receipt
         /// Whole packs only, unlike the decimal ItemPackQty on AsnViewModelBase.
         /// </summary>
         public int ItemPackQty { get; set; }
+        /// <summary>
+        /// 采购明细行号
+        /// </summary>
+        public string LineNo { get; set; }
+        /// <summary>
+        /// 未建单未收数
+        /// </summary>
+        public decimal UnDeliveredQty { get; set; }
+        public string Udi { get; set; }
+        /// <summary>
+        /// 供应商生产批次/生产日期
+        /// </summary>
+        public string SupplierProdBatch { get; set; }
+        public DateTime? SupplierProdTime { get; set; }
+        public string Remark { get; set; }
+        /// <summary>
+        /// 提货计划
+        /// </summary>
+        public double? PickupPlanId { get; set; }
     }
 }

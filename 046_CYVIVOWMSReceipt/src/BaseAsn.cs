@@ -1229,6 +1229,17 @@ namespace CYVIVO.WMS.Receipt
             get => GetProperty(IsCreateByOsiBillProperty);
             set => SetProperty(IsCreateByOsiBillProperty, value);
         }
+
+        /// <summary>
+        /// 过账库存组织
+        /// </summary>
+        [Label("过账库存组织")]
+        public static readonly Property<string> PostingInvOrgProperty = P<BaseAsn>.Register(e => e.PostingInvOrg);
+        public string PostingInvOrg
+        {
+            get => GetProperty(PostingInvOrgProperty);
+            set => SetProperty(PostingInvOrgProperty, value);
+        }
         #endregion
     }
 }

@@ -18,7 +18,6 @@ namespace CYVIVO.WMS.Receipt
     using CYVIVO.Data;
     using CYVIVO.Data.Transaction;
     using System.Data;
-    using CYVIVO.WMS.Common.Interfaces;
 
     /// <summary>
     /// 采集
@@ -206,7 +205,7 @@ namespace CYVIVO.WMS.Receipt
 
             //校验红牌码
             var skus = labels.Select(p => p.No).ToList();
-            AppRuntime.Service.Resolve<AsnKitExtService>().GetIsRedCard(new EntityList<Asn>() { asn }, PermFilterUsage.None, skus);
+            AppRuntime.Service.Resolve<AsnKitExtService>().GetIsRedCard(new EntityList<Asn>() { asn }, 0, skus);
 
             if (asn.IsDelivery)
             {

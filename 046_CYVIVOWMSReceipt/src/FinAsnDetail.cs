@@ -523,6 +523,17 @@ namespace CYVIVO.WMS.Receipt
         }
         [Label("预期数量")]
         public static readonly Property<decimal> PtExpectQtyProperty = P<FinAsnDetail>.RegisterView(e => e.PtExpectQty, p => p.ExpectQty);
+
+        /// <summary>
+        /// 是否非线上过账
+        /// </summary>
+        [Label("是否非线上过账")]
+        public static readonly Property<bool?> IsUnPostingProperty = P<FinAsnDetail>.Register(e => e.IsUnPosting);
+        public bool? IsUnPosting
+        {
+            get { return GetProperty(IsUnPostingProperty); }
+            set { SetProperty(IsUnPostingProperty, value); }
+        }
     
 
         #endregion

@@ -104,5 +104,16 @@ namespace CYVIVO.WMS.Receipt
 			set { SetProperty(HasDeliveryProperty, value); }
 		}
 
+		/// <summary>
+		/// 采购订单号
+		/// </summary>
+		[Label("采购订单号")]
+		public static readonly Property<string> PoNoProperty = P<PurAsn>.Register(e => e.PoNo);
+		public string PoNo
+		{
+			get { return GetProperty(PoNoProperty); }
+			set { SetProperty(PoNoProperty, value); }
+		}
+
 	}
 }

@@ -885,6 +885,31 @@ namespace CYVIVO.WMS.Receipt
         public static readonly Property<decimal> PtExpectQtyProperty =
             P<PurAsnDetail>.RegisterView(e => e.PtExpectQty, p => p.ExpectQty);
 
+        /// <summary>
+        /// 委外扣料明细（按收货明细Id加载）
+        /// </summary>
+        [Label("委外扣料明细")]
+        public static readonly ListProperty<EntityList<CYVIVO.WMS.Receipt.PurReceipt.PurAsnFastenersDetail>> PurAsnFastenersDetailListProperty =
+            P<PurAsnDetail>.RegisterList(e => e.PurAsnFastenersDetailList, new ListPropertyMeta
+            {
+                HasManyType = HasManyType.Aggregation,
+                DataProvider = new ListLoaderProvider(e => ((PurAsnDetail)e).LoadPurAsnFastenersDetails())
+            });
+
+        /// <summary>
+        /// 委外扣料明细
+        /// </summary>
+        public EntityList<CYVIVO.WMS.Receipt.PurReceipt.PurAsnFastenersDetail> PurAsnFastenersDetailList
+        {
+            get { return GetLazyList(PurAsnFastenersDetailListProperty); }
+        }
+
+        private EntityList<CYVIVO.WMS.Receipt.PurReceipt.PurAsnFastenersDetail> LoadPurAsnFastenersDetails()
+        {
+            var id = this.Id;
+            return RepositoryFactory.Query<CYVIVO.WMS.Receipt.PurReceipt.PurAsnFastenersDetail>().Where(p => p.PurAsnDetailId == id).ToList();
+        }
+
         #endregion
     }
 }

@@ -453,6 +453,50 @@ namespace CYVIVO.WMS.Receipt
         /// </summary>
         public decimal PtExpectQty => GetProperty(PtExpectQtyProperty);
 
+        /// <summary>
+        /// 预留单号
+        /// </summary>
+        [Label("预留单号")]
+        public static readonly Property<string> ReserveNoProperty = P<RetAsnDetail>.Register(e => e.ReserveNo);
+        public string ReserveNo
+        {
+            get { return GetProperty(ReserveNoProperty); }
+            set { SetProperty(ReserveNoProperty, value); }
+        }
+
+        /// <summary>
+        /// 预留行号
+        /// </summary>
+        [Label("预留行号")]
+        public static readonly Property<string> ReserveLineNoProperty = P<RetAsnDetail>.Register(e => e.ReserveLineNo);
+        public string ReserveLineNo
+        {
+            get { return GetProperty(ReserveLineNoProperty); }
+            set { SetProperty(ReserveLineNoProperty, value); }
+        }
+
+        /// <summary>
+        /// 分配Id
+        /// </summary>
+        [Label("分配Id")]
+        public static readonly Property<string> AssignIdProperty = P<RetAsnDetail>.Register(e => e.AssignId);
+        public string AssignId
+        {
+            get { return GetProperty(AssignIdProperty); }
+            set { SetProperty(AssignIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 是否非线上过账
+        /// </summary>
+        [Label("是否非线上过账")]
+        public static readonly Property<bool?> IsUnPostingProperty = P<RetAsnDetail>.Register(e => e.IsUnPosting);
+        public bool? IsUnPosting
+        {
+            get { return GetProperty(IsUnPostingProperty); }
+            set { SetProperty(IsUnPostingProperty, value); }
+        }
+
         #endregion
     }
 }

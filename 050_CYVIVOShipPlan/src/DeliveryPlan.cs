@@ -38,7 +38,15 @@ namespace CYVIVO.ShipPlan
         /// 取消
         /// </summary>
         [Label("取消")]
-        Cancel = 50
+        Cancel = 50,
+
+        /// <summary>
+        /// 关闭
+        /// </summary>
+        [Label("关闭")]
+        ClosePlan = 60,
+
+        create = Created, review = Aduited, running = Executing, CompleteDelivery = Finished, CancelComplete = Cancel
     }
     /// <summary>
     /// The source of a delivery plan: either built in this system or coming from outside.
@@ -55,6 +63,11 @@ namespace CYVIVO.ShipPlan
         /// 外部
         /// </summary>
         [Label("外部")]
-        External = 1
+        External = 1,
+        /// <summary>
+        /// 批量创建（委外备料等单据生成）
+        /// </summary>
+        [Label("批量创建")]
+        BashedCreate = 2
     }
 }

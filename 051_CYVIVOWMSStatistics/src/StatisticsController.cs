@@ -31,7 +31,6 @@ using CYVIVO.Inventory.Commom;
 using CYVIVO.WMS.Statistics.Performance;
 using CYVIVO.Resources;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.WMS.Packages;
 using CYVIVO.WMS.Statistics.BillStock;
 using CYVIVO.Inventory.MonthlyBalances;
 using CYVIVO.WMS.Warehouses;
@@ -45,6 +44,7 @@ using CYVIVO.WMS.Statistics.ItemOnhandList;
 using CYVIVO.CSM;
 using System.ComponentModel;
 using CYVIVO.Packages;
+using GenerationDateModel = CYVIVO.Inventory.Onhands.ViewModels.StockGenerationDateModel;
 
 namespace CYVIVO.WMS.Statistics
 {

@@ -4,13 +4,10 @@ using System.Linq;
 using System.Data;
 
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Packages;
 using System.Data.Common;
 using CYVIVO.WMS.Shipment.ViewModels;
-using CYVIVO.WMS.ShipPlan;
 using System.Net.Http.Headers;
 using CYVIVO.Common;
-using CYVIVO.WMS.Warehouses.Services;
 using CYVIVO.Domain;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Commom;

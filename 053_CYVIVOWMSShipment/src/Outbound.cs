@@ -254,6 +254,39 @@ namespace CYVIVO.WMS.Shipment {
 		[Label("是否允许超发")]
 		public static readonly Property<bool> IsWoShipProperty = P<WorkFeedSODetail>.RegisterView(e => e.IsWoShip,
 			P => P.ShippingOrder.IsWoShip);
+
+		/// <summary>
+		/// 预留单号
+		/// </summary>
+		[Label("预留单号")]
+		public static readonly Property<string> ReservationNoProperty = P<WorkFeedSODetail>.Register(e => e.ReservationNo);
+		public string ReservationNo
+		{
+			get { return GetProperty(ReservationNoProperty); }
+			set { SetProperty(ReservationNoProperty, value); }
+		}
+
+		/// <summary>
+		/// 预留行号
+		/// </summary>
+		[Label("预留行号")]
+		public static readonly Property<string> ReservationLineNoProperty = P<WorkFeedSODetail>.Register(e => e.ReservationLineNo);
+		public string ReservationLineNo
+		{
+			get { return GetProperty(ReservationLineNoProperty); }
+			set { SetProperty(ReservationLineNoProperty, value); }
+		}
+
+		/// <summary>
+		/// 是否非线上过账
+		/// </summary>
+		[Label("是否非线上过账")]
+		public static readonly Property<bool?> IsUnPostingProperty = P<WorkFeedSODetail>.Register(e => e.IsUnPosting);
+		public bool? IsUnPosting
+		{
+		    get { return GetProperty(IsUnPostingProperty); }
+		    set { SetProperty(IsUnPostingProperty, value); }
+		}
 	}
 	/// <summary>
 	/// Maps the line entity to the table and drops the base-class columns this table does not hold.

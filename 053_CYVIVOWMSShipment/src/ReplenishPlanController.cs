@@ -114,7 +114,7 @@ namespace CYVIVO.WMS.Shipment
                 plans.ForEach(p =>
                 {
                     //获取拣货位
-                    Warehouses.StorageLocation pickToLocation = whCtl.GetPickToStorageLocation(p.SourceWarehouseId);
+                    CYVIVO.Warehouses.StorageLocation pickToLocation = whCtl.GetPickToStorageLocation(p.SourceWarehouseId);
 
                     //手工分配总数量
                     decimal sumDtlQty;

@@ -6,6 +6,7 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Onhands;
+using LotLpnOnhandState = CYVIVO.Inventory.Onhands.OnhandState;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;
@@ -335,7 +336,7 @@ namespace CYVIVO.WMS.Shipment
             if (itemIOLimits.Count == 0) return new EntityList<ReplenishPlanDetailViewModel>();
             // All rows are assumed to belong to the first row's warehouse for plan details and
             // location lookup. Quantity demand, though, uses each row's own WarehouseId.
-            var warehouseId = itemIOLimits.FirstOrDefault().WarehouseId;
+            var warehouseId = itemIOLimits.FirstOrDefault().WarehouseId.Value;
             var dic = new Dictionary<PickProcessType, EntityList<StorageLocation>>();
             //获取补货的明细数据
             var planDetail = AppRuntime.Service.Resolve<ReplenishPlanController>().GetReplenishPlanDetailsForRuleRun(warehouseId);
@@ -367,7 +368,7 @@ namespace CYVIVO.WMS.Shipment
                 var prestoreQty = GetPreStoreQty(p.ItemId, limit.IsAlotInvInOperation, planDetail, warehouseId,
                     p.ItemExtProp, p.OrderType, out sumAvailableQty, out sumAllottedQty);
                 decimal requireQty = 0;
-                var mustReplenQty = GetFinalReplenishQty(p.WarehouseId, limit.ReplenishBasis,
+                var mustReplenQty = GetFinalReplenishQty(p.WarehouseId.Value, limit.ReplenishBasis,
                     p.ItemId, pickLocQtyLowLimit, pickLocQtyUpLimit, prestoreQty
                     , minReplenishQty, p.ItemExtProp, out requireQty, out errMsg);
 

@@ -128,6 +128,13 @@ namespace CYVIVO.WMS.Shipment
             get { return GetProperty(AppointStorageLocationIdProperty); }
         }
 
+        [Label("库区")]
+        public static readonly Property<double> StorageAreaIdProperty = P<ShippingOrderAssign>.RegisterView(e => e.StorageAreaId, p => p.SourceStorageLocation.AreaId);
+        public double StorageAreaId
+        {
+            get { return GetProperty(StorageAreaIdProperty); }
+        }
+
         [Label("指定批次")]
         public static readonly Property<double?> AppointLotIdProperty = P<ShippingOrderAssign>.RegisterView(e => e.AppointLotId, p => p.ShippingOrderDetail.AppointLotId);
         public double? AppointLotId

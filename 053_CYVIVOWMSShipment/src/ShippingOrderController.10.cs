@@ -1,16 +1,13 @@
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Labels;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Repositories;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Enums;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.ShipPlan.ShippingNoticePlans;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Labels.Services;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -18,7 +15,6 @@ using System.Linq;
 using System.Transactions;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Inventory.Transactions.Services;
 
 namespace CYVIVO.WMS.Shipment
 {

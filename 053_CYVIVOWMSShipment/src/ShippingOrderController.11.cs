@@ -17,7 +17,7 @@ using System.Transactions;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
 using Newtonsoft.Json;
-using Op = CYVIVO.WMS.Common.OperationTypeEnum;
+using Op = CYVIVO.Inventory.Transactions.TransactionType;
 
 
 
@@ -52,14 +52,14 @@ namespace CYVIVO.WMS.Shipment
                     {
                         // Several require lines can point at one plan. Each of them lowers that
                         // plan's ShippedQty by its own share.
-                        planList.Where(p => p.ID == item.ShipPlanId).ForEach(p => p.ShippedQty -= qty);
+                        planList.Where(p => p.Id == item.ShipPlanId).ForEach(p => p.ShippedQty -= qty);
                     }
                 }
                 else
                 {
                     if (item.ShipPlanId != null)
                     {
-                        planList.Where(p => p.ID == item.ShipPlanId).ForEach(p => p.ShippedQty -= item.ShippingQty);
+                        planList.Where(p => p.Id == item.ShipPlanId).ForEach(p => p.ShippedQty -= item.ShippingQty);
                     }
                     qty = qty - item.ShippingQty;
                     item.ShippingQty = 0;
@@ -74,14 +74,14 @@ namespace CYVIVO.WMS.Shipment
                     item.CancelQty -= cancelQty;
                     if (item.ShipPlanId != null)
                     {
-                        planList.Where(p => p.ID == item.ShipPlanId).ForEach(p => p.ChipBackQty -= cancelQty);
+                        planList.Where(p => p.Id == item.ShipPlanId).ForEach(p => p.ChipBackQty -= cancelQty);
                     }
                 }
                 else
                 {
                     if (item.ShipPlanId != null)
                     {
-                        planList.Where(p => p.ID == item.ShipPlanId).ForEach(p => p.ChipBackQty -= item.CancelQty);
+                        planList.Where(p => p.Id == item.ShipPlanId).ForEach(p => p.ChipBackQty -= item.CancelQty);
                     }
                     cancelQty = cancelQty - item.CancelQty;
                     item.CancelQty = 0;

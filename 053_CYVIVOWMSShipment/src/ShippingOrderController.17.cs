@@ -13,7 +13,6 @@ using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
-using CYVIVO.Packages.Common;
 using CYVIVO.EventMessages.Shipment;
 using CYVIVO.ShipPlan;
 using CYVIVO.Utils;

@@ -9,11 +9,9 @@ using CYVIVO.WMS.Interfaces;
 
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Message;
 using CYVIVO.LogEvent;
 using CYVIVO.Services;
 using CYVIVO.Threading;
-using CYVIVO.Domain.Locking;
 using CYVIVO.DataSync;
 
 using CYVIVO.Core;
@@ -22,26 +20,21 @@ using CYVIVO.Packages;
 using CYVIVO.Rbac;
 
 using CYVIVO.Items;
-using CYVIVO.Items.Enums;
 using CYVIVO.Resources;
-using CYVIVO.Resources.Equipments;
 
 using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.Enums;
 
-using CYVIVO.Inventory.Enums;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.Inventory.Task;
 
 using CYVIVO.CSM.Customers;
-using CYVIVO.PO.Suppliers;
 using CYVIVO.Common;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MES.OutSourceItemBills;
 
-using CYVIVO.WMS.Shipment.Datas;
 using CYVIVO.WMS.Common;
 using CYVIVO.EventMessages.Shipment;
 using CYVIVO.PO.PurchaseOrders;

@@ -38,12 +38,12 @@ namespace CYVIVO.WMS.Shipment
         private void UnPickingShippingOrder(EntityList<ShippingOrder> shippingOrderList, List<double> shippingOrderDetailIdList, List<double> shippingOrderAssignIdList)
         {
             ValidUnPickingData(shippingOrderList, shippingOrderDetailIdList, shippingOrderAssignIdList);
-            var transactionController = R.Resolve<ShippmentTransactionController>();
+            var transactionController = R<ShippmentTransactionController>();
             var soAssignLocalList = new List<ShippingOrderAssign>();
             var newAssignList = new List<ShippingOrderAssign>();
             var invCollectDataList = new List<InvCollectData>();
             var labelNos = new List<string>();
-            var invOnhandController = R.Resolve<InvOnhandController>();
+            var invOnhandController = R<InvOnhandController>();
             // soAssignLocalList is still empty here, so lotLpnLPns is always empty and the LPN
             // onhand lookup runs with no keys.
             var lotLpnLPns = soAssignLocalList.Where(p => p.PickingLpn != "*").Select(p => p.PickingLpn).ToList();
@@ -54,7 +54,7 @@ namespace CYVIVO.WMS.Shipment
             {
                 invCollectDataList.AddRange(HandleUnPickingSoData(shippingOrderList, shippingOrderDetailIdList, shippingOrderAssignIdList, lotLpnOnhandList, labelNos, newAssignList));
                 var soList = shippingOrderList.ToList();
-                R.Resolve<ShippingOrderService>().UpdateShippingOrderState(soList);
+                R<ShippingOrderService>().UpdateShippingOrderState(soList);
                 UnFinishPickingTask(shippingOrderList, shippingOrderAssignIdList);
                 // Inventory is posted only after the order states and picking tasks are updated
                 // inside the same scope, so a failed posting discards those updates too.
@@ -124,8 +124,8 @@ namespace CYVIVO.WMS.Shipment
         private List<InvCollectData> HandleUnPickingSoData(EntityList<ShippingOrder> shippingOrderList, List<double> shippingOrderDetailIdList,
             List<double> shippingOrderAssignIdList, EntityList<LotLpnOnhand> lotLpnOnhandList, List<string> pkgAssignSnList, List<ShippingOrderAssign> newAssignList)
         {
-            var labelSnService = R.Resolve<PackingLabelSnService>();
-            var itemExtCtl = R.Resolve<ItemExtController>();
+            var labelSnService = R<PackingLabelSnService>();
+            var itemExtCtl = R<ItemExtController>();
             var invCollectDataList = new List<InvCollectData>();
             var picker = this.R<EmployeeController>().GetEmployeeCodeById(AppRuntime.IdentityId);
             var soids = shippingOrderList.Select(p => p.Id).ToList();

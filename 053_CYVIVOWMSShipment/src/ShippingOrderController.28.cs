@@ -8,15 +8,12 @@ using System.Linq;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Task;
-using CYVIVO.Inventory.Lots;
 
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.WMS;
-using CYVIVO.Resources.Warehouses;
 using CYVIVO.Warehouses;
 using CYVIVO.Inventory;
-using CYVIVO.Resources.Items;
 using CYVIVO.PO;
 using CYVIVO.EventMessages;
 using CYVIVO.Inventory.Strategy;
@@ -28,7 +25,6 @@ using CYVIVO.ShipPlan;
 using CYVIVO.Threading;
 using CYVIVO.LogEvent;
 using CYVIVO.MES;
-using CYVIVO.MES.ProductionOrders;
 using CYVIVO.MES.OutSourceStockPlans;
 
 namespace CYVIVO.WMS.Shipment

@@ -1,4 +1,3 @@
-using Google.OrTools.LinearSolver;
 using System;
 using System.Collections.Generic;
 using System.Linq;

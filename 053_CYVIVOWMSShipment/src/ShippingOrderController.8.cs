@@ -19,8 +19,6 @@ using CYVIVO.WMS.Shipment.Configs;
 using CYVIVO.Core;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Models;
-using CYVIVO.Domain.Infrastructure;
-using CYVIVO.Domain.QueryableExtensions;
 using CYVIVO.EventMessages;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Commom;
@@ -32,15 +30,13 @@ using CYVIVO.CSM;
 using CYVIVO.Domain;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Items;
-using CYVIVO.LCS;
 using CYVIVO.LogEvent;
 using CYVIVO.Packages;
 using CYVIVO.Resources;
 using CYVIVO.ShipPlan.DeliveryPlans;
-using CYVIVO.WMS.ASN;
-using CYVIVO.WMS.Common.Services;
 using CYVIVO.WMS.Shipment.Configs;
 using CYVIVO.WMS.Shipment.Shipment.Configs;
+using MoveTaskState = CYVIVO.Inventory.Task.TaskState;
 
 namespace CYVIVO.WMS.Shipment
 {
@@ -318,7 +314,7 @@ namespace CYVIVO.WMS.Shipment
             // view properties so the related names and codes below can be read.
             EntityList<ShippingOrder> shippingOrders = AppRuntime.Service.Resolve<ShippingOrderService>().GetShippingOrderForCriter(criteria);
             List<double> shippingOrderIds = shippingOrders.Select(p => p.Id).ToList();
-            EntityList<ShippingOrderDetail> details = AppRuntime.Service.Resolve<ShippingOrderService>().GetShippingOrderDetailListBySoIds(shippingOrderIds, eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty());
+            EntityList<ShippingOrderDetail> details = AppRuntime.Service.Resolve<ShippingOrderService>().GetShippingOrderDetailListBySoIds(shippingOrderIds, elo: new EagerLoadOptions().LoadWithViewProperty());
             var cols = new string[] {
                 "发运订单号",
                 "行号",
@@ -478,7 +474,7 @@ namespace CYVIVO.WMS.Shipment
         {
             EntityList<ShippingOrder> shippingOrders = AppRuntime.Service.Resolve<ShippingOrderService>().GetShippingOrderForCriter(criteria);
             List<double> shippingOrderIds = shippingOrders.Select(p => p.Id).ToList();
-            EntityList<ShippingOrderAssign> details = AppRuntime.Service.Resolve<ShippingOrderService>().GetShippingOrderAssignList(shippingOrderIds, eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty());
+            EntityList<ShippingOrderAssign> details = AppRuntime.Service.Resolve<ShippingOrderService>().GetShippingOrderAssignList(shippingOrderIds, elo: new EagerLoadOptions().LoadWithViewProperty());
             var cols = new string[] {
                 "发运订单号",
                 "行号",

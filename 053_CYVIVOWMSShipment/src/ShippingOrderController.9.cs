@@ -46,7 +46,7 @@ namespace CYVIVO.WMS.Shipment
         /// </summary>
         /// <param name="shippingOrderIdList">发运单Id</param>
         /// <param name="type">任务类型</param>
-        public virtual void DeliverShippingOrder(List<double> shippingOrderIdList, int? type = null)
+        public virtual void DeliverShippingOrder(List<double> shippingOrderIdList, int? type = null, bool fromUI = false)
         {
             // Details, assignments, items and lots are loaded in one go because the shipping step
             // reads all of them for every order.

@@ -10,6 +10,8 @@ using CYVIVO.Warehouses;
 using CYVIVO.ShipPlan.DeliveryPlans;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
+using ShippingOrderType = CYVIVO.Core.Enums.OrderType;
+using ShippingOrderDetailState = CYVIVO.WMS.Shipment.ShippingOrderState;
 namespace CYVIVO.WMS.Shipment
 {
     public partial class ShippingOrderDao : CYVIVO.Core.Common.Dao.BaseDao<ShippingOrder>

@@ -6,7 +6,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Domain.DataSchema;
 using CYVIVO.Domain.Query;
 using CYVIVO.Services;
 using CYVIVO.Core.Common.Service;
@@ -16,18 +15,13 @@ using CYVIVO.CSM.Customers;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.EventMessages.Shipment;
-using CYVIVO.WMS.Packages;
 using CYVIVO.Warehouses;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Items.Products;
-using CYVIVO.Inventory.Stocks;
 using CYVIVO.WMS.Configs;
 using CYVIVO.Common.Configs;
 using CYVIVO.Logging;
 using CYVIVO.PO.PurchaseOrders;
-using CYVIVO.PO.Enums;
 using CYVIVO.LES;
-using CYVIVO.WMS.CSM;
 
 
 namespace CYVIVO.WMS.Shipment

@@ -71,6 +71,20 @@ namespace CYVIVO.WMS.Shipment
             return data;
         }
 
+        /// <summary>
+        /// 按序列号取发运序列号，给了状态时只取发运单为该状态的
+        /// </summary>
+        public virtual ShippingOrderSn GetShippingOrderSn(string sn, ShippingOrderState? orderState = null, EagerLoadOptions elo = null)
+        {
+            var query = Query().Where(p => p.SN == sn);
+            if (orderState.HasValue)
+            {
+                var state = orderState.Value;
+                query.Where(p => p.ShippingOrder.OrderState == state);
+            }
+            return query.FirstOrDefault(elo);
+        }
+
         public virtual ShippingOrderSn GetShippingOrderSnData(double shippingOrderId, string sn, EagerLoadOptions elo = null)
         {
             return Query().Where(p => p.ShippingOrderId == shippingOrderId && p.SN == sn).FirstOrDefault(elo);

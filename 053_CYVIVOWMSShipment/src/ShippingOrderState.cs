@@ -77,9 +77,11 @@ namespace CYVIVO.WMS.Shipment
         [Label("待发货")]
         PreDelivered = 170,
         Open = New, Released = Audited,
+        // 明细分配状态的别名
+        AppointPart = PartAssign, AppointExistPart = PartAssign, ReqAnoPart = PartAssign,
         Close = Closed, PickingOrderFinish = Picking, pickOver = Picking, WaitingDelivery = PreDelivered,
         // 同义的写法
-        Created = New, Create = New, 创建 = New,
+        Created = New, Create = New, 创建 = New, Draft = New, Save = New,
         PartialShipped = PartDelivery,
         Shipped = Delivery, DeliveryFinish = Delivery, Finished = Delivery, Completed = Delivery, 已出运 = Delivery
     }

@@ -1,6 +1,5 @@
 namespace CYVIVO.WMS.Shipment
 {
-    using Google.OrTools.Sat;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
     using CYVIVO.Core;
@@ -19,6 +18,7 @@ namespace CYVIVO.WMS.Shipment
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using UploadMethod = CYVIVO.ERPInterface.K3.Enums.CloudType;
     public partial class ShippingOrderUploadController : DomainController
     {
         private void UploadInterfaceSaleOut(int cloudType, List<ShippingOrder> sos, double? ErpBatchId)

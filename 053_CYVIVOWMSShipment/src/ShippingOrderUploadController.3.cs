@@ -5,7 +5,6 @@ using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using CYVIVO.Items;
-using CYVIVO.LOG;
 using CYVIVO.WMS.Common;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Interfaces;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;

@@ -18,6 +18,7 @@ using CYVIVO.Services;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ICSharpCode.SharpZipLib.Zip;
+using KSInterface = CYVIVO.ERPInterface.K3.Enums.CloudType;
 
 namespace CYVIVO.WMS.Shipment
 {

@@ -42,6 +42,15 @@ namespace CYVIVO.WMS.Shipment
         }
         #endregion
         #region 出货单上传
+        /// <summary>
+        /// 发运单上传ERP（反馈单据确认）：按发运单整单上传，同发运单上传ERP接口
+        /// </summary>
+        public virtual void ShippingOrderUploadErp(List<ShippingOrder> shippingOrders)
+        {
+            if (shippingOrders == null || shippingOrders.Count == 0) return;
+            AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Interfaces.ShipmentController>().ShippingOrderUploadErp(shippingOrders.Select(p => p.Id).Distinct().ToList(), new List<double>());
+        }
+
         public virtual void ShippingOrderUploadErp<T>(List<T> values, OrderType orderType, int cloudType, SourceType? sourceType = null, double? ErpBatchId = null)
         {
             switch (orderType)
@@ -115,7 +124,7 @@ namespace CYVIVO.WMS.Shipment
                         var applyAlls = sawerpallocations.Where(s => s.Transaction.Name == "调拨申请单").ToList();
                         foreach (var shippingOrder in applyAlls)
                         {
-                            SOTransferApplyUploadErp(shippingOrder, UploadType.BillAudit, ErpBatchId);
+                            SOTransferApplyUploadErp(shippingOrder, (int)UploadType.BillAudit, ErpBatchId);
                         }
                     }
                     break;

@@ -60,7 +60,7 @@ namespace CYVIVO.WMS.Shipment
             if (selOrder.IsNotSN)
             {
                 var tmpShippingOrderList = new List<ShippingOrder>();
-                var itemExtCtl = Ctl<ItemExtController>();
+                var itemExtCtl = R<ItemExtController>();
                 shippingOrders.ForEach(o =>
                 {
                     var soItemIds =
@@ -217,9 +217,9 @@ namespace CYVIVO.WMS.Shipment
             var itemIds =
                 shippingOrders.SelectMany(
                     p => p.ShippingOrderDetailList.Select(q => q.ItemId).Distinct().ToList()).Distinct().ToList();
-            var itemPkgRules = Ctl<PackageController>().GetDefaultItemPackageRuleByItemIds(itemIds);
+            var itemPkgRules = R<PackageController>().GetDefaultItemPackageRuleByItemIds(itemIds);
             var itemIdList = itemPkgRules.Select(p => p.Id).ToList();
-            var itemPkgRuleDtls = Ctl<PackageController>().GetMasterUnitItemPackageRuleDetails(itemIdList);
+            var itemPkgRuleDtls = R<PackageController>().GetMasterUnitItemPackageRuleDetails(itemIdList);
 
             if (selOrder.WeightLowLimit.HasValue)
             {
@@ -448,7 +448,7 @@ namespace CYVIVO.WMS.Shipment
                         // group stops.
                         if (list.Count > handWavePlan.WaveStandardOrderNum)
                         {
-                            soIdList = Ctl<WavePlanSolverController>().WavePlanSolvers(handWavePlan, list);
+                            soIdList = R<WavePlanSolverController>().WavePlanSolvers<HandWavePlan>(handWavePlan, list);
 
                             if (soIdList.Count > 0)
                             {

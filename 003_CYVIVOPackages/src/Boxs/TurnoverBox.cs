@@ -176,6 +176,10 @@ namespace CYVIVO.Packages.Boxs
         /// </summary>
         [Label("不可移动")]
         NotMove = 8,
+        /// <summary>闲置（同 Idle）</summary>
+        I = Idle,
+        /// <summary>使用中（同 Using）</summary>
+        S = Using,
     }
 
     internal class TurnoverBoxConfig : EntityConfig<TurnoverBox>

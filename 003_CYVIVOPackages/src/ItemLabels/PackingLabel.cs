@@ -82,6 +82,7 @@ namespace CYVIVO.Packages.ItemLabels
         public string ItemCode
         {
             get { return GetProperty(ItemCodeProperty); }
+            set { SetProperty(ItemCodeProperty, value); }
         }
 
         [Label("物料名称")]

@@ -77,5 +77,53 @@ namespace CYVIVO.EMS.EquipPOs
                 query.Where(p => p.Code.Contains(key) || p.Name.Contains(key));
             return query.ToList(page, new EagerLoadOptions().LoadWithViewProperty());
         }
+
+        /// <summary>
+        /// 按查询条件查询设备采购订单（管理部门、使用部门按企业编码匹配 OA 部门）
+        /// </summary>
+        public virtual EntityList CriteriaEquipPO(EquipPOCriteria criteria)
+        {
+            var query = this.Query<EquipPO>();
+            if (criteria.No.IsNotEmpty()) query.Where(p => p.No.Contains(criteria.No));
+            if (criteria.SupplierCode.IsNotEmpty()) query.Where(p => p.Supplier.Code.Contains(criteria.SupplierCode));
+            if (criteria.SupplierName.IsNotEmpty()) query.Where(p => p.Supplier.Name.Contains(criteria.SupplierName));
+            if (criteria.State.HasValue) query.Where(p => p.State == criteria.State.Value);
+            if (criteria.NoClose) query.Where(p => p.State != CYVIVO.PO.PurchaseOrders.State.Close);
+            if (criteria.AduitTime != null)
+            {
+                if (criteria.AduitTime.BeginValue.HasValue) query.Where(p => p.AuditDate >= criteria.AduitTime.BeginValue);
+                if (criteria.AduitTime.EndValue.HasValue) query.Where(p => p.AuditDate <= criteria.AduitTime.EndValue);
+            }
+            if (criteria.CreateDate != null)
+            {
+                if (criteria.CreateDate.BeginValue.HasValue) query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue);
+                if (criteria.CreateDate.EndValue.HasValue) query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue);
+            }
+            if (criteria.ManageDepartmentId.HasValue)
+            {
+                var code = criteria.ManageDepartmentId.Value.GetById<Enterprise>()?.Code;
+                query.Where(p => p.OaManageDepartment == code);
+            }
+            if (criteria.UseDepartmentId.HasValue)
+            {
+                var code = criteria.UseDepartmentId.Value.GetById<Enterprise>()?.Code;
+                query.Where(p => p.OaUseDepartment == code);
+            }
+            query.OrderBy(criteria.OrderInfoList);
+            var list = query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+            // 部门名称无列，按编码回填
+            var codes = list.SelectMany(p => new[] { p.OaManageDepartment, p.OaUseDepartment }).Where(p => !p.IsNullOrWhiteSpace()).Distinct().ToList();
+            if (codes.Count > 0)
+            {
+                var names = this.Query<Enterprise>().Where(p => codes.Contains(p.Code) && p.InvOrgId == AppRuntime.InvOrg).ToList()
+                    .GroupBy(p => p.Code).ToDictionary(p => p.Key, p => p.First().Name);
+                foreach (var po in list)
+                {
+                    if (po.OaManageDepartment != null && names.TryGetValue(po.OaManageDepartment, out var manageName)) po.OaManageDepartmentName = manageName;
+                    if (po.OaUseDepartment != null && names.TryGetValue(po.OaUseDepartment, out var useName)) po.OaUseDepartmentName = useName;
+                }
+            }
+            return list;
+        }
     }
 }

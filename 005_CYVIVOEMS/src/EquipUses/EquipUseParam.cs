@@ -1,4 +1,5 @@
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
+using ShippingOrderParams = CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using System;
 using System.Collections.Generic;
 namespace CYVIVO.EMS.EquipUses

@@ -24,7 +24,6 @@ namespace CYVIVO.EMS.Repairs
     using CYVIVO.EMS.Equipments;
     using CYVIVO.EMS.Equipments.Models;
     using CYVIVO.EMS.Repairs.Norms;
-    using CYVIVO.EMS.Common.Utils;
     using CYVIVO.Common.NumberRules;
     using CYVIVO.Core.Common;
     using Newtonsoft.Json;

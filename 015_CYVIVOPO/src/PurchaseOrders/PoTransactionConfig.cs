@@ -60,6 +60,13 @@ namespace CYVIVO.PO.PurchaseOrders
             get { return GetRefEntity(WwTransactionProperty); }
             set { SetRefEntity(WwTransactionProperty, value); }
         }
+        /// <summary>
+        /// 标准委外交易事务名称
+        /// </summary>
+        public string WwTransactionName
+        {
+            get { return WwTransaction?.Name; }
+        }
 
         /// <summary>
         /// 标准采购交易事务 标识

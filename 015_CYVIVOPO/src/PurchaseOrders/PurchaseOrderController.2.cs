@@ -280,6 +280,16 @@ namespace CYVIVO.PO.PurchaseOrders
         }
 
         /// <summary>
+        /// 采购订单下行号为 lineNo 的订单行
+        /// </summary>
+        public virtual EntityList<PurchaseOrderDetail> GetPurchaseOrderDetail(double purchaseOrderId, string lineNo)
+        {
+            EagerLoadOptions elo = new EagerLoadOptions();
+            elo.LoadWith(PurchaseOrderDetail.ItemProperty);
+            return this.Query<PurchaseOrderDetail>().Where(p => p.PurchaseOrderId == purchaseOrderId && p.LineNo == lineNo).ToList(elo.LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 根据订单号及订单行号或物料号获取订单行
         /// </summary>
         /// <param name="purchaseNo">必填 订单号</param>

@@ -753,5 +753,39 @@ namespace CYVIVO.PO.PurchaseOrders {
 			get { return GetProperty(SrcBillIdProperty); }
 			set { SetProperty(SrcBillIdProperty, value); }
 		}
+
+		/// <summary>
+		/// 文件版本
+		/// </summary>
+		[Label("文件版本")]
+		public static readonly Property<string> FileVersionProperty = P<PurchaseOrderDetail>.Register(e => e.FileVersion);
+		/// <summary>
+		/// 文件版本
+		/// </summary>
+		public string FileVersion {
+			get { return GetProperty(FileVersionProperty); }
+			set { SetProperty(FileVersionProperty, value); }
+		}
+
+		/// <summary>
+		/// 委外明细（按采购订单明细Id加载）
+		/// </summary>
+		[Label("委外明细")]
+		public static readonly ListProperty<EntityList<PurchaseOutsourcingDetail>> PurchaseOutsourcingDetailListProperty =
+			P<PurchaseOrderDetail>.RegisterList(e => e.PurchaseOutsourcingDetailList, new ListPropertyMeta {
+				HasManyType = HasManyType.Aggregation,
+				DataProvider = new ListLoaderProvider(e => ((PurchaseOrderDetail)e).LoadPurchaseOutsourcingDetails())
+			});
+		/// <summary>
+		/// 委外明细
+		/// </summary>
+		public EntityList<PurchaseOutsourcingDetail> PurchaseOutsourcingDetailList {
+			get { return GetLazyList(PurchaseOutsourcingDetailListProperty); }
+		}
+
+		private EntityList<PurchaseOutsourcingDetail> LoadPurchaseOutsourcingDetails() {
+			var id = this.Id;
+			return RepositoryFactory.Query<PurchaseOutsourcingDetail>().Where(p => p.PurchaseOrderDetailId == id).ToList();
+		}
 	}
 }

@@ -57,6 +57,7 @@ namespace CYVIVO.Tech.Processs
         Age = AgingProcess,
         [Label("老化工序")]
         ElecAgeing = AgingProcess,
+        Ageing = AgingProcess,
 
         /// <summary>
         /// 发货工序

@@ -13,6 +13,16 @@ namespace CYVIVO.Tech.ProcessSteps
     [Label("工步")]
     public class ProcessStep : DataEntity
     {
+        /// <summary>
+        /// 名称
+        /// </summary>
+        [Label("名称")]
+        public static readonly Property<string> NameProperty = P<ProcessStep>.Register(e => e.Name);
+        public string Name
+        {
+            get { return GetProperty(NameProperty); }
+            set { SetProperty(NameProperty, value); }
+        }
     }
 
     /// <summary>

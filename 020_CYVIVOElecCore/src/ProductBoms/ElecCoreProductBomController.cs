@@ -66,7 +66,7 @@ namespace CYVIVO.Elec.Core.ProductBoms
 		///<param name="isAlt">是否需要代用料，預設true</param>
 		public virtual EntityList<Item> GetProductBomItemByProductId(PagingInfo pageInfo, double productId, string keyword, Deck? deck = null, double? processSegmentId = null, bool isAlt = true)
 		{
-			var productBomIds = Query<ProductBom>().Where(p => p.ProductId == productId).Select(p => p.Id).ToList();
+			List<double> productBomIds = Query<ProductBom>().Where(p => p.ProductId == productId).Select(p => p.Id).ToList();
 			if (productBomIds.Count == 0) return new EntityList<Item>();
 			var itemIds = new List<double>();
 			foreach (var item in productBomIds)

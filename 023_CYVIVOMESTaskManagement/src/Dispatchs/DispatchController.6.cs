@@ -9,14 +9,10 @@ using CYVIVO.Resources.Employees;
 using CYVIVO.MES.TaskManagement.Dispatchs.ViewModels;
 using CYVIVO.Common;
 using CYVIVO.EventMessages.Release;
-using CYVIVO.MES.TaskManagement.Dispatchs.ConstantParams;
-using CYVIVO.MES.TaskManagement.Events;
 using CYVIVO.MES.TaskManagement.Reports;
 using CYVIVO.MES.TaskManagement.Repairs;
 using CYVIVO.Tech.Processs;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.Resources.Workers;
-using CYVIVO.WMS.Warehouses.MaterialWarehouses;
 using Process = CYVIVO.Tech.Processs.Process;
 
 namespace CYVIVO.MES.TaskManagement.Dispatchs

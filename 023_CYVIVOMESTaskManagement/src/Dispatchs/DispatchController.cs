@@ -1,7 +1,6 @@
 using CYVIVO.EventMessages.Release;
 using CYVIVO.MES.TaskManagement.Reports;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.Tech.Equipments;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +13,6 @@ using CYVIVO.Tech.Processs;
 using CYVIVO.MES.TaskManagement.Dispatchs.ViewModels;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.MES.TaskManagement.Specifications;
 using CYVIVO.MES.TaskManagement.Repairs;
 using CYVIVO.MES.TaskManagement.ShowBoards.ViewModels;
 using CYVIVO.Domain.Validation;

@@ -6,7 +6,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.DataTrace.PushMsg.WorkOrder;
 using CYVIVO.EventMessages.ErpUpdaLoad;
-using CYVIVO.Event.Bus;
 using CYVIVO.MES.Securitys;
 using CYVIVO.MES.TaskManagement.Configs;
 using CYVIVO.MES.TaskManagement.Dispatchs;
@@ -19,6 +18,7 @@ using CYVIVO.Tech.Processs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using WorkOrder = CYVIVO.MES.WorkOrders.WorkOrder;
 
 namespace CYVIVO.MES.TaskManagement.Repairs
 {
@@ -353,7 +353,7 @@ namespace CYVIVO.MES.TaskManagement.Repairs
             var task = this.Query<DispatchTask>().Where(p => p.WorkOrderId == woId && p.ProcessId == processId).FirstOrDefault();
             if (task == null) return workOrderProcess;
             // The Seq <= filter keeps the given process's own task in the result.
-            return this.Query<Process>().Join<DispatchTask>((a, b) => a.Id == b.ProcessId).Where<DispatchTask>((a, b) => b.WorkOrderId == woId && b.Seq <= task.Seq).OrderBy<DispatchTask>((a, b) => b.Seq).ToList();
+            return this.Query<Process>().Join<DispatchTask>((a, b) => a.Id == b.ProcessId).Where<DispatchTask>((a, b) => b.WorkOrderId == woId && b.Seq <= task.Seq).OrderBy<DispatchTask, int>((a, b) => b.Seq).ToList();
         }
 
         /// <summary>
@@ -361,7 +361,7 @@ namespace CYVIVO.MES.TaskManagement.Repairs
         /// </summary>
         public virtual EntityList<Process> GetResponProcessList(double woId)
         {
-            return this.Query<Process>().Join<DispatchTask>((a, b) => a.Id == b.ProcessId).Where<DispatchTask>((a, b) => b.WorkOrderId == woId).OrderBy<DispatchTask>((a, b) => b.Seq).ToList();
+            return this.Query<Process>().Join<DispatchTask>((a, b) => a.Id == b.ProcessId).Where<DispatchTask>((a, b) => b.WorkOrderId == woId).OrderBy<DispatchTask, int>((a, b) => b.Seq).ToList();
         }
 
         /// <summary>

@@ -36,6 +36,7 @@ using CYVIVO.Resources.WipResources;
 using CYVIVO.MES.LawnWorkOrders;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes;
+using NoteType = CYVIVO.MES.ProductionNotes.Enum.ProdNoteType;
 
 namespace CYVIVO.MES.TaskManagement.Reports
 {

@@ -193,7 +193,7 @@ namespace CYVIVO.WMS.INV.Adjust
                     // The on-hand record is looked up by location, item, lot code and the optional
                     // fields above. When it is null, both the availability check and the
                     // LPN-location check are skipped.
-                    var lotLpnOnHand = AppRuntime.Service.Resolve<Inventory.Onhands.InvOnhandController>().
+                    var lotLpnOnHand = AppRuntime.Service.Resolve<CYVIVO.Inventory.Onhands.InvOnhandController>().
                            GetLotLpnOnhand(p.StorageLocationId, p.ItemId, p.Lot.Code, optionalParm);
                    
                     if (lotLpnOnHand != null)
@@ -216,7 +216,7 @@ namespace CYVIVO.WMS.INV.Adjust
                         }
                     }
                     //验证
-                    var lots = AppRuntime.Service.Resolve<Inventory.Commom.LotController>().GetItemLots(p.ItemId, p.Lot.Code, null, null, true);
+                    var lots = AppRuntime.Service.Resolve<CYVIVO.Inventory.Commom.LotController>().GetItemLots(p.ItemId, p.Lot.Code, null, null, true);
                     // The lot must belong to the item, but this is enforced only while the
                     // adjustment is in the Create state.
                     if (lots.Count == 0 && invAdjust.AdjustState == AdjustState.Create)

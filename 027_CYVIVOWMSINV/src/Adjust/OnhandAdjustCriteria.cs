@@ -166,12 +166,12 @@ namespace CYVIVO.WMS.INV.Adjust
         /// 库存状态
         /// </summary>
         [Label("库存状态")]
-        public static readonly Property<Inventory.Onhands.OnhandState?> OnhandStateProperty = P<OnhandAdjustCriteria>.Register<Inventory.Onhands.OnhandState?>(e => e.OnhandState);
+        public static readonly Property<CYVIVO.Inventory.Onhands.OnhandState?> OnhandStateProperty = P<OnhandAdjustCriteria>.Register<CYVIVO.Inventory.Onhands.OnhandState?>(e => e.OnhandState);
         /// <summary>
         /// OnhandState is nullable for the same reason as State, so null can stand for no stock
         /// status filter.
         /// </summary>
-        public Inventory.Onhands.OnhandState? OnhandState
+        public CYVIVO.Inventory.Onhands.OnhandState? OnhandState
         {
             get { return GetProperty(OnhandStateProperty); }
             set { SetProperty(OnhandStateProperty, value); }

@@ -73,5 +73,11 @@ namespace CYVIVO.WMS.INV.Allocate
         Assign = Confirm, ArchAssign = Confirm, IArchAssign = Confirm, 已配货 = Confirm, PartAssign = PartAllot, ArchPartAssign = PartAllot, IArchPartAssign = PartAllot, 配货中 = PartAllot,
         UnAssign = Create, Canceled = Close, 已关闭 = Close, Released = RequireAudit,
 
+        /// <summary>
+        /// 已质检
+        /// </summary>
+        [Label("已质检")]
+        已质检 = 10,
+
     }
 }

@@ -112,7 +112,7 @@ namespace CYVIVO.WMS.INV.Allocate
                         decimal qty = details.Sum(c => c.AssignQty);
 
                         require.AllottedQty = qty;
-                        base.UpdateRequirementState(require);
+                        UpdateRequirementState(require);
                     });
                 }
 
@@ -186,7 +186,7 @@ namespace CYVIVO.WMS.INV.Allocate
             if (lpn.IsNotEmpty()&&lpn!="*")
             {
                 newDtl.TargetLpn = lpn;
-                var pile = AppRuntime.Service.Resolve<Inventory.Piles.PileController>().GetPile(lpn);
+                var pile = AppRuntime.Service.Resolve<CYVIVO.Inventory.Piles.PileController>().GetPile(lpn);
                 if (pile == null)
                 {
                     throw new ValidationException("LPN在垛表不存在".L10N());
@@ -388,7 +388,7 @@ namespace CYVIVO.WMS.INV.Allocate
                 TaskNo = invdtl.TaskNo,
                 OrderType = invAllocate.OrderType,
                 TransactionId = invAllocate.TransactionId,
-            TransactionType = Inventory.Transactions.TransactionType.分配,
+            TransactionType = CYVIVO.Inventory.Transactions.TransactionType.分配,
                 EmployeeNo = empCode,
                 TaskLevel = invAllocate.TaskLevel,
 
@@ -449,7 +449,7 @@ namespace CYVIVO.WMS.INV.Allocate
         /// <param name="require"></param>
         /// <param name="lotLpnOnhandList"></param>
         /// <returns></returns>
-        public virtual List<LotLpnOnhand> GetDeineLotLpnOnhand(Requirement require, List<Inventory.Onhands.LotLpnOnhand> lotLpnOnhandList)
+        public virtual List<LotLpnOnhand> GetDeineLotLpnOnhand(Requirement require, List<CYVIVO.Inventory.Onhands.LotLpnOnhand> lotLpnOnhandList)
         {
             // Every optional condition on the requirement narrows the same query; a requirement
             // with none of them matches all onhand rows for its item and source warehouse.

@@ -32,8 +32,8 @@ namespace CYVIVO.WMS.INV.Allocate
     public partial class InventoryAllocateController : DomainController
     {
         #region 自定义属性
-        readonly WMS.INV.Trans.AllocateTransactionController InvallocateCtl = Resolve<WMS.INV.Trans.AllocateTransactionController>();
-        readonly CYVIVO.Inventory.Task.TaskController TaskCtl = Resolve<CYVIVO.Inventory.Task.TaskController>();
+        WMS.INV.Trans.AllocateTransactionController InvallocateCtl => Resolve<WMS.INV.Trans.AllocateTransactionController>();
+        CYVIVO.Inventory.Task.TaskController TaskCtl => Resolve<CYVIVO.Inventory.Task.TaskController>();
         #endregion
 
         #region 自定义方法       

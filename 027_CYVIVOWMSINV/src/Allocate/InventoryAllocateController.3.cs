@@ -5,37 +5,23 @@ using CYVIVO.Data.Transaction;
 using System.Data;
 using CYVIVO.Services;
 using CYVIVO.Rbac;
-using CYVIVO.Common.Package;
-using CYVIVO.Core.Data;
 using CYVIVO.Domain;
 using System.Linq;
-using CYVIVO.Inventory.ItemLots;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Inventory.Onhands;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using CYVIVO.WMS.Common;
 using CYVIVO.Common;
-using CYVIVO.EventMessages.Common.Event;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.TransactionProcessing;
-using CYVIVO.Inventory.Eccn;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.WMS.Common.IDataProvider.Model;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Common.Event;
-using CYVIVO.WorkFlow.Base.Engine;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Interfaces;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Warehouses.Locations;
-using CYVIVO.WMS.Labels.Enums;
-using CYVIVO.WMS.PDAAPi.Instructs.Receipt;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.Recheck.Labels.Enums;
-using CYVIVO.WMS.Shipment.ReceiptPickTasks;
-using CYVIVO.WMS.Shipment.ReceiptShipmentTasks;
 
 namespace CYVIVO.WMS.INV.Allocate
 {
@@ -352,7 +338,7 @@ namespace CYVIVO.WMS.INV.Allocate
                     {
                         // Only tasks still in Noturned are frozen. Tasks in other states are left
                         // as they are.
-                        query.Where(p => p.State == WMSTaskState.Noturned);
+                        query.Where(p => p.State == TaskState.Noturned);
                     }));
                 }
                 //更新需求数据

@@ -7,7 +7,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Resources.Employees;
 using CYVIVO.WMS.INV.Trans;
 using System.Transactions;
-using CYVIVO.Inventory.Flows;
 using CYVIVO.Data;
 using CYVIVO.ShipPlan;
 using CYVIVO.WMS.Common;
@@ -15,33 +14,20 @@ using CYVIVO.WMS.Labels;
 using CYVIVO.LES.StockOrders;
 using CYVIVO.LES.StockOrders.Service;
 using CYVIVO.WorkFlow.Base;
-using CYVIVO.WMS.INV.Utils;
 using CYVIVO.Services;
-using CYVIVO.WMS.INV.Trans.Factories;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.Receipt.Erp;
 using CYVIVO.Common;
 using CYVIVO.Core.Enums;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory;
-using CYVIVO.DataMigration;
-using CYVIVO.WMS.INV.Trans.Entities;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Threading;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.WMS.Interfaces;
-using CYVIVO.WMS.INV.Lot.Service;
-using CYVIVO.WMS.Allot.Entities;
-using CYVIVO.Common.I18N;
-using CYVIVO.WMS.Receipt.Entities;
-using CYVIVO.CSM.Employees;
-using CYVIVO.Inventory.Onhands.View;
-using CYVIVO.CSM.OrganizationSchemas;
-using CYVIVO.Base;
 
 namespace CYVIVO.WMS.INV.Allocate
 {
@@ -225,7 +211,7 @@ namespace CYVIVO.WMS.INV.Allocate
                 // date and starts directly in Confirm with the current user as auditor.
                 invallocateIn.TransDate = invallocate.UpdateDate;
                 invallocateIn.OrderType = OrderType.库存分配;
-                invallocateIn.SourceType = Inventory.Task.SourceType.分配;
+                invallocateIn.SourceType = CYVIVO.Inventory.Task.SourceType.分配;
                 invallocateIn.SourceNo = invallocate.No;
                 invallocateIn.AllocateState = AllocateState.Confirm;
                 invallocateIn.AuditById = CYVIVO.AppRuntime.IdentityId;
@@ -358,7 +344,7 @@ namespace CYVIVO.WMS.INV.Allocate
                     {
                         var sns = invAllocateSnList.Where(sn => sn.InventoryAllocateId == invallocate.Id && sn.InventoryAllocateDetailId == p.Id).ToList();
                         var snList = sns.Select(sn => new InventoryAllocateSn(){LineNo = invallocateInDtl.LineNo,
-                            PackageNo = sn.PackageNo, SN = sn.SN, Qty = sn.Qty, SourceType = Inventory.Task.SourceType.入库, ItemId = sn.ItemId,
+                            PackageNo = sn.PackageNo, SN = sn.SN, Qty = sn.Qty, SourceType = CYVIVO.Inventory.Task.SourceType.入库, ItemId = sn.ItemId,
                             InventoryAllocateId = invallocateIn.Id, InventoryAllocateDetailId = invallocateInDtl.Id }).ToList();
                         newAlloSns.AddRange(snList);
                     }
@@ -486,7 +472,7 @@ namespace CYVIVO.WMS.INV.Allocate
                 // 盘点分配 bills whose source is 盘点.
                 AsyncHelper.InvokeSafe(() =>
                 {
-                    if (invallocate.OrderType == OrderType.盘点分配 && invallocate.SourceType == Inventory.Task.SourceType.盘点)
+                    if (invallocate.OrderType == OrderType.盘点分配 && invallocate.SourceType == CYVIVO.Inventory.Task.SourceType.盘点)
                         Service.Resolve<InventoryAllocateUploadController>().ExtinterFaceDirectInvUploadErp(invallocate, 8, null, null);
                 });
             }

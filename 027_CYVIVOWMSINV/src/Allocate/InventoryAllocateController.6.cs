@@ -263,7 +263,7 @@ namespace CYVIVO.WMS.INV.Allocate
             }
             if (p.PileState == BoxState.S && p.ItemState != ItemState.Storage)
             {
-                throw new Domain.Validation.ValidationException("目标LPN:[{0}]在垛表中状态是使用中,但是物料状态:[{1}]不是入库".L10nFormat(targetLpn, p.ItemState?.ToLabel()));
+                throw new Domain.Validation.ValidationException("目标LPN:[{0}]在垛表中状态是使用中,但是物料状态:[{1}]不是入库".L10nFormat(targetLpn, p.ItemState.ToLabel()));
             }
         }
         /// <summary>

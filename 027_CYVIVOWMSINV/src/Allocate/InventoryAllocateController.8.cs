@@ -8,7 +8,6 @@ using CYVIVO;
 using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.Common;
-using CYVIVO.Common.Addition;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Task;
@@ -17,27 +16,20 @@ using CYVIVO.Items;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Inventory.Bases;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.WMS;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Common.Interface;
 using CYVIVO.WMS.INV.Trans;
-using CYVIVO.WorkFlow.Bases;
 using CYVIVO.Packages;
 using CYVIVO.EventMessages;
 using CYVIVO.Resources.Employees;
-using CYVIVO.WMS.Exceptions;
 using CYVIVO.WMS.Interfaces;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Receipt;
-using CYVIVO.WMS.Rule;
 using CYVIVO.WMS.Shipment;
 using CYVIVO.Warehouses;
 using CYVIVO.WCS.Commom.Datas;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Systems;
-using CYVIVO.WMS.INV.ValidateHandle;
 namespace CYVIVO.WMS.INV.Allocate
 {
     public  partial class InventoryAllocateController : DomainController
@@ -324,7 +316,7 @@ namespace CYVIVO.WMS.INV.Allocate
                 var tasksInstructs = instructService.GetTaskInstruct(validationTaskIds);
                 // A line is blocked when any of its live tasks still has an instruction that is
                 // undispatched or dispatched.
-                if (tasksInstructs.Any(p => p.WmsStatus == (int)WcsStatus.Instructions_Undispatched || p.WmsStatus == (int)WcsStatus.Instructions_Dispatch))
+                if (tasksInstructs.Any(p => p.WmsStatus == (int)WMSStatus.Instructions_Undispatched || p.WmsStatus == (int)WMSStatus.Instructions_Dispatch))
                 {
                     throw new ValidationException("明细关联的任务下不能有WMS指令状态为创建、下发的指令".L10N());
                 }

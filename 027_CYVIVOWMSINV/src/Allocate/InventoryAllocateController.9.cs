@@ -5,7 +5,6 @@ using CYVIVO.Domain;
 using System.Linq.Expressions;
 using CYVIVO.WorkFlow.Base;
 using CYVIVO.WMS.INV.Trans;
-using CYVIVO.WMS.Warehouse;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Services;
 using CYVIVO.WMS.Receipt;
@@ -15,7 +14,6 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Inventory;
 using System.Data.SqlClient;
-using CYVIVO.Utility;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.WMS.Shipment;
@@ -66,7 +64,7 @@ namespace CYVIVO.WMS.INV.Allocate
 
                 var invdtlList = new EntityList<InventoryAllocateDetail>();
                 var datas = new List<InvCollectData>();
-                var employeeCode = Current.Resolve<CYVIVO.Resources.Employees.EmployeeController>().GetEmployeeCodeById(AppRuntime.IdentityId);
+                var employeeCode = ObjectContext.Current.Resolve<CYVIVO.Resources.Employees.EmployeeController>().GetEmployeeCodeById(AppRuntime.IdentityId);
                 
                 // With no detail lines, the release and task steps are skipped, but the header
                 // state is still recalculated and saved.
@@ -247,7 +245,7 @@ namespace CYVIVO.WMS.INV.Allocate
         /// </summary>
         public virtual void ValidateManualAssign(List<string> assignPkgNos, List<PackingOnhandView> pkgOnhands, EntityList<LotLpnOnhand> onhands)
         {
-            PackingLabelAssignController packingControl = Current.Resolve<PackingLabelAssignController>();
+            PackingLabelAssignController packingControl = ObjectContext.Current.Resolve<PackingLabelAssignController>();
             // The package checks run only when package stock was passed in; an empty list skips
             // them, and the sum check below then has nothing to compare.
             if (pkgOnhands.Any())
@@ -494,7 +492,7 @@ namespace CYVIVO.WMS.INV.Allocate
                 .ToList();
 
             //3.1验证是否有qty小于0的，说明包装的汇总大于匹配的批次与LPN库存
-            string employeeCode = Current.Resolve<CYVIVO.Resources.Employees.EmployeeController>().GetEmployeeCodeById(AppRuntime.IdentityId);
+            string employeeCode = ObjectContext.Current.Resolve<CYVIVO.Resources.Employees.EmployeeController>().GetEmployeeCodeById(AppRuntime.IdentityId);
             // Keys with a zero or negative total are skipped.
             pkgOnhandList.Where(p => p.Qty > 0).ForEach(pkgOnhand =>
             {

@@ -190,6 +190,17 @@ namespace CYVIVO.WMS.INV.Allocate
         }
 
         /// <summary>
+        /// 已上传ERP保存
+        /// </summary>
+        [Label("已上传ERP保存")]
+        public static readonly Property<bool> IsUploadErpSaveProperty = P<InventoryAllocateDetail>.Register(e => e.IsUploadErpSave);
+        public bool IsUploadErpSave
+        {
+            get { return GetProperty(IsUploadErpSaveProperty); }
+            set { SetProperty(IsUploadErpSaveProperty, value); }
+        }
+
+        /// <summary>
         /// ERP子库
         /// </summary>
         [Label("ERP子库")]

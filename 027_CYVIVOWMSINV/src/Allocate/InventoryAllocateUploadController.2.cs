@@ -9,26 +9,17 @@ namespace CYVIVO.WMS.INV.Allocate
     using CYVIVO.Core.Items;
     using CYVIVO.Data;
     using CYVIVO.Data.Transaction;
-    using CYVIVO.Data.FSO.Expressions;
-    using CYVIVO.Data.FSO.Expressions.Functions;
     using CYVIVO.Domain;
     using CYVIVO.EventMessages.ErpUpdaLoad;
     using CYVIVO.EventMessages.ErpUpdaLoad.Data;
     using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
-    using CYVIVO.Inventory.Pick;
     using CYVIVO.Inventory.Task;
     using CYVIVO.Resources;
     using CYVIVO.Services;
-    using CYVIVO.Services.ResourceAccess;
-    using CYVIVO.Services.ResourceAccess.Query;
     using CYVIVO.WMS.Receipt;
-    using CYVIVO.WMS.Recheck.Common.Models;
     using CYVIVO.WMS.Shipment;
-    using CYVIVO.PackagesService;
     using CYVIVO.WMS.Common;
-    using CYVIVO.WMS.IN;
     using System.Data;
-    using CYVIVO.Lookups;
 using SourceType = CYVIVO.Inventory.Task.SourceType;
 
     public partial class InventoryAllocateUploadController : DomainController

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Common.Business;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.EventMessages;

@@ -711,6 +711,13 @@ namespace CYVIVO.WMS.INV.Allocate
         public bool IsLotAtt { get { return GetProperty(IsLotAttProperty); } set { SetProperty(IsLotAttProperty, value); } }
 
         /// <summary>
+        /// 已取消
+        /// </summary>
+        [Label("已取消")]
+        public static readonly Property<bool> IsCancelProperty = P<Requirement>.Register(e => e.IsCancel);
+        public bool IsCancel { get { return GetProperty(IsCancelProperty); } set { SetProperty(IsCancelProperty, value); } }
+
+        /// <summary>
         /// 生产日期
         /// </summary>
         public string LotAtt01str { get { return GetProperty(LotAtt01strProperty); } set { SetProperty(LotAtt01strProperty, value); } }

@@ -10,11 +10,11 @@ namespace CYVIVO.WMS.INV.Count
     {
         [Label("明细")]
         All = 0,
-        None = All, Whole = All, Detail = All, Line = All, Goods = All, Dimension_Default = All,
+        None = All, Whole = All, Detail = All, Line = All, Goods = All, Dimension_Default = All, LPN = All,
 
         [Label("仓库+物料")]
         Warehouse = 1,
-        Item = Warehouse, Dimension_Warehouse = Warehouse, Shelves = Warehouse,
+        Item = Warehouse, ItemId = Warehouse, Dimension_Warehouse = Warehouse, Shelves = Warehouse,
 
         [Label("库区+物料")]
         Area = 2,

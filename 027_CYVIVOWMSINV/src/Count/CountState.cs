@@ -13,7 +13,7 @@ namespace CYVIVO.WMS.INV.Count
         /// 创建
         /// </summary>
         [Label("创建")]
-        Create = 0,
+        Create = 0, Initialize = Create,
 
         /// <summary>
         /// 审批
@@ -45,6 +45,12 @@ namespace CYVIVO.WMS.INV.Count
         /// </summary>
         [Label("关闭")]
         Close = 60,
+
+        /// <summary>
+        /// 取消
+        /// </summary>
+        [Label("取消")]
+        取消 = 70,
 
     }
 }

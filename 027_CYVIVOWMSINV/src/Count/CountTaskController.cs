@@ -1,10 +1,19 @@
 using CYVIVO.Inventory.Task;
 using System;
+using System.Collections.Generic;
+using CYVIVO.Domain;
 
 namespace CYVIVO.WMS.INV.Count
 {
     public class CountTaskController : TaskController
     {
+        /// <summary>
+        /// 按采集数据生成盘点任务（经 SaveTask 带上任务组）
+        /// </summary>
+        public virtual EntityList<TaskManagement> CreateTaskStockCount(List<TaskCollectData> datas)
+        {
+            return CreateTask(datas);
+        }
 
         /// <summary>
         /// Copies the collected item, lot, source warehouse and source area onto the task. The lot

@@ -51,11 +51,11 @@ namespace CYVIVO.WMS.INV.Count
             // The review bill counts by pallet when the standard is enabled, otherwise by item.
             if (config.IsEnable)
             {
-                range.CountDimension = Inventory.Commom.CountDimension.LPN;
+                range.CountDimension = CountDimension.LPN;
             }
             else
             {
-                range.CountDimension = Inventory.Commom.CountDimension.ItemId;
+                range.CountDimension = CountDimension.ItemId;
             }
             diffBill.StockCountRangeList.Add(range);
             HandleStockDetailData(diffBill, dtlList, config, range);
@@ -130,7 +130,7 @@ namespace CYVIVO.WMS.INV.Count
                                 State = CountState.Audit,
                                 OnhandState = p.State,
                                 Remark = dtl.IsNewInventory ? "新增盘盈复核" : string.Empty,
-                                CountDimension = Inventory.Commom.CountDimension.LPN,
+                                CountDimension = CountDimension.LPN,
                                 ItemExtProp = p.ItemExtProp,
                                 ItemExtPropName = p.ItemExtPropName
                             });
@@ -148,7 +148,7 @@ namespace CYVIVO.WMS.INV.Count
                                 Qty = p.Sum(q => q.Qty),
                                 State = CountState.Audit,
                                 Remark = dtl.IsNewInventory ? "新增盘盈复核" : string.Empty,
-                                CountDimension = Inventory.Commom.CountDimension.ItemId,
+                                CountDimension = CountDimension.ItemId,
                                 ItemExtProp = p.Key.ItemExtProp,
                                 ItemExtPropName = p.Key.ItemExtPropName
                             });
@@ -178,7 +178,7 @@ namespace CYVIVO.WMS.INV.Count
                             ItemExtProp = dtl.ItemExtProp,
                             ItemExtPropName = dtl.ItemExtPropName,
                             Remark = "新增盘盈复核",
-                            CountDimension = config.IsEnable ? Inventory.Commom.CountDimension.LPN : Inventory.Commom.CountDimension.ItemId
+                            CountDimension = config.IsEnable ? CountDimension.LPN : CountDimension.ItemId
                         });
                     }
                 }

@@ -4,38 +4,17 @@ using System.Data;
 using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Equipment.Device;
-using CYVIVO.Equipment.Resource;
-using CYVIVO.EventMessage.Models;
-using CYVIVO.Inventory.Base.Logs;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.Inventory.Inners;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Inventory.Onhands.Restriction;
-using CYVIVO.Inventory.Services;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Items;
-using CYVIVO.Items.UnitOfMeasures;
 using CYVIVO.LES;
 using CYVIVO.LES.Interfaces;
-using CYVIVO.Rbac.Company;
-using CYVIVO.Rbac.Repository;
-using CYVIVO.Recheck.Recheck;
-using CYVIVO.Recheck.Recheck.RecheckDss;
-using CYVIVO.Resources.Config;
-using CYVIVO.WMS.Receipt.ReceiveExecutes;
-using CYVIVO.WMS.Receipt.QualityInspections;
-using CYVIVO.WMS.Services.ReceiptService.Purchase;
 using CYVIVO.WorkFlow.Base;
-using CYVIVO.WorkFlow.Base.Application;
-using CYVIVO.WorkFlow.Base.Models;
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.Operations;
-using CYVIVO.WMS.MasterData.Controllers;
-using CYVIVO.WMS.Services.MasterData;
-using CYVIVO.WMS.Services.PdaService;
 
+using StockCountOrderType = CYVIVO.Core.Enums.OrderType;
 namespace CYVIVO.WMS.INV.Count
 {
     /// <summary>

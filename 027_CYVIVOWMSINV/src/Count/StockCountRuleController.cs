@@ -15,6 +15,7 @@ using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
 
+using StockCountOrderType = CYVIVO.Core.Enums.OrderType;
 namespace CYVIVO.WMS.INV.Count
 {
     /// <summary>
@@ -108,7 +109,7 @@ namespace CYVIVO.WMS.INV.Count
                         {
                             // The bill is saved before its details and range are attached, so its
                             // id and number exist for the task step.
-                            Repository.Save(countBill);
+                            RF.Save(countBill);
                             CreateStockCountData(countBill, countDtlRange, countDtlList);
                             p.LastStockCountNo = countBill.No;
                             errMsg = string.Empty;
@@ -123,7 +124,7 @@ namespace CYVIVO.WMS.INV.Count
                     p.LastOperate = LastOperate.Created;
                     p.LastTime = DateTime.Now;
                 });
-                Repository.Save(stockCountRuleList);
+                RF.Save(stockCountRuleList);
                 tran.Complete();
             }
             // Throwing after commit reports an empty result without undoing the rules' LastTime
@@ -213,7 +214,7 @@ namespace CYVIVO.WMS.INV.Count
             });
             //保存盘点数据明细
             bill.StockCountDetailList.Save();
-            Repository.Save(bill);
+            RF.Save(bill);
             //生成盘点任务
             Resolve<StockCountController>().CreateTask(bill, stockCountRange);
         }
@@ -487,7 +488,7 @@ namespace CYVIVO.WMS.INV.Count
                     stockCountPlan.CountPlanState= CountPlanState.Finished;
                 }
                
-                Repository.Save(stockCountPlan);
+                RF.Save(stockCountPlan);
             }
             countDtlList = tempDtlList;
             return countDtlList;
@@ -714,7 +715,7 @@ namespace CYVIVO.WMS.INV.Count
                     }
                 }
                 //记录本次运行时间
-                Repository.Save(rule);
+                RF.Save(rule);
                 tran.Complete();
             }
         }

@@ -361,7 +361,7 @@ namespace CYVIVO.WMS.INV.Frozen
         /// </summary>
         public virtual Transaction GetTransactions(OrderType orderType)
         {
-            var result = Service.Resolve<Inventory.Transactions.TransactionController>().GetTransactions(orderType).FirstOrDefault();
+            var result = Service.Resolve<CYVIVO.Inventory.Transactions.TransactionController>().GetTransactions(orderType).FirstOrDefault();
             return result;
         }
 

@@ -5,7 +5,7 @@ namespace CYVIVO.WMS.INV.Inspection
     using Domain;
     using Items;
     using WMS.Common;
-    using Inventory.Onhands;
+    using CYVIVO.Inventory.Onhands;
     using ManagedProperty;
     using MetaModel;
     using ObjectModel;

@@ -1,15 +1,9 @@
 using System.Collections.Generic;
-using CYVIVO.BillMemoConfigs;
 using CYVIVO.Core;
 using CYVIVO.EventMessages.WMS.Inv;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.LES.Domains.Inventory;
-using CYVIVO.LES.Interfaces.Inventories;
-using CYVIVO.LES.Inventories.BusinessControllers;
 using CYVIVO.Services;
-using CYVIVO.WMS.ReceiveNotice;
-using CYVIVO.WMS.ReceiveNotice.BusinessService;
 using CYVIVO.Common;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.WMS.INV.Adjust;
@@ -19,7 +13,6 @@ using CYVIVO.Packages;
 using CYVIVO.Items;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Outbounds;
 using CYVIVO.Domain.Validation;
 using Newtonsoft.Json.Linq;
 

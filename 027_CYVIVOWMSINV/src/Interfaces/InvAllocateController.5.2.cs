@@ -1,17 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Attribute;
-using CYVIVO.Domain.RBAC;
 using CYVIVO.Domain.Validation;
 using Newtonsoft.Json.Linq;
-using CYVIVO.WMS.INV.UserTrxBehavior;
-using CYVIVO.WMS.INV.Models;
 using CYVIVO.WorkFlow.Base;
 using Newtonsoft.Json;
 using CYVIVO.Rbac;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Inventory.Lots;
 using CYVIVO.Items;
 using CYVIVO.Inventory.Task;
 using CYVIVO.WMS.INV;
@@ -21,20 +16,11 @@ using CYVIVO.WMS.INV.Trans;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.WMS.INV.Allocate;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.INV.ManageCarts;
 using CYVIVO.WMS.Common;
-using CYVIVO.Domain.StateMachine;
-using CYVIVO.WMS.Inventory.InvCounts;
-using CYVIVO.Inventory.Adjustment;
-using CYVIVO.Resources.Organize;
-using CYVIVO.Warehouses.Locations;
-using CYVIVO.WMS.INV.Pallet;
 using CYVIVO.Packages;
 using CYVIVO.Common;
 using CYVIVO.WMS.INV.Interfaces.Datas;
 using System.Data;
-using CYVIVO.WMS.Base;
-using CYVIVO.Inventory.Reasons;
 
 namespace CYVIVO.WMS.INV.Interfaces
 {

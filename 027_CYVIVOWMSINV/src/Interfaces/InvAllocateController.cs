@@ -7,9 +7,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.LES.Commons;
-using CYVIVO.LES.Shipplanbills.Services;
 using CYVIVO.LES.StockOrders.Service;
-using CYVIVO.LT.RecheckLT.Services;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Services;
 using CYVIVO.WMS.INV.Interfaces.Datas;
@@ -25,7 +23,7 @@ namespace CYVIVO.WMS.INV.Interfaces
         [ApiService("线边叫料提交方法")]
         public virtual void SubmitLineSideData(LineSideInput[] input, double warehouseId)
         {
-            var pullService = _.Resolve<StockOrderPullService>();
+            var pullService = Service.Resolve<StockOrderPullService>();
             pullService.CreateStockOrderInfos =
                 input.Select(t => new PullCreateStockOrderInfo()
                 {
@@ -61,7 +59,7 @@ namespace CYVIVO.WMS.INV.Interfaces
         private double GetOnhandId(ItemLabel itemLabel, NoLabelAllocateData input)
         {
             //通过标签Sn查询出
-            var labelSnService = _.Resolve<PackingLabelSnService>();
+            var labelSnService = Service.Resolve<PackingLabelSnService>();
             var packLabelDatas = labelSnService.GetLabelSnLocationDatas(new List<string>() { itemLabel.Label });
             // Only the first matching SN record is used.
             if (!packLabelDatas.Any()) throw new ValidationException("找不到标签数据:{0}".L10nFormat(itemLabel.Label));
@@ -87,7 +85,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 StorerCode = storerCode,
                 StorageLocationCode = locCode,
             };
-            var result = _.Resolve<InvFrozenController>().GetLotLpnOnhands(data);
+            var result = Service.Resolve<InvFrozenController>().GetLotLpnOnhands(data);
             // Fails when no onhand row matches. Otherwise the first row is used.
             if (result.Count == 0) throw new ValidationException("当前没有可用数大于{0}而且不是未质检的库存".L10nFormat(qty));
             return result[0];
@@ -100,7 +98,7 @@ namespace CYVIVO.WMS.INV.Interfaces
         private List<BarCodeBase> SplitLabel(ItemLabel item, decimal? qty)
         {
             // 填写库存标签拆分数据
-            return _.Resolve<IFPackingLabelController>().SubmitLabelSplitData2(new SubmitSplitData2
+            return Service.Resolve<IFPackingLabelController>().SubmitLabelSplitData2(new SubmitSplitData2
             {
                 LabelNo = item.Label,
                 QtyList = new List<decimal> { qty.HasValue ? qty.Value : item.RemainQty }
@@ -119,7 +117,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             if (datas == null || !datas.Any()) throw new ArgumentNullException(nameof(datas));
 
             //验证容器是不是objectitem
-            var pileController = _.Resolve<PileController>();
+            var pileController = Service.Resolve<PileController>();
             // Blank and "*" targets are excluded and duplicates removed before the containers are
             // validated.
             var lpns = datas.Where(p => !string.IsNullOrEmpty(p.TargetLpn) && p.TargetLpn != "*").Select(p => p.TargetLpn).Distinct().ToList();

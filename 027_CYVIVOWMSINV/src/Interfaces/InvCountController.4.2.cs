@@ -7,11 +7,9 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.Api;
 using CYVIVO.Data;
-using CYVIVO.Data.Types;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain.Validation;
 using CYVIVO.WMS.Common;
-using CYVIVO.Basic.Boms;
 using CYVIVO.WMS.Interfaces;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Onhands;
@@ -19,16 +17,9 @@ using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.INV.Count;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.WMS.INV.Interfaces.Datas;
-using CYVIVO.WMS.INV.Validations;
-using CYVIVO.Inventory.Taskkeydata;
-using CYVIVO.Inventory.Taskstockcount;
-using CYVIVO.WMS.INV.TaskStockCounts;
 using System.Transactions;
 using CYVIVO.Inventory.Piles;
-using CYVIVO.Transactions;
-using CYVIVO.Inventory.Taskstockcountsn;
 using CYVIVO.Items;
-using CYVIVO.WMS.INV.Piles;
 
 namespace CYVIVO.WMS.INV.Interfaces
 {

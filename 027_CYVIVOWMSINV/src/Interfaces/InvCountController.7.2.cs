@@ -10,27 +10,16 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.Inventory.Client;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Packages;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.INV.ClientModel;
-using CYVIVO.WMS.INV.Checking;
 using CYVIVO.WMS.INV.Count;
 using CYVIVO.WMS.INV.Interfaces.Datas;
-using CYVIVO.WMS.INV.Shared;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Warehouses;
 using CYVIVO.Items;
-using CYVIVO.WMS.INV.CheckTolerance;
-using CYVIVO.WMS.INV.CheckTolerance.DM;
-using CYVIVO.WMS.INV.ViewModels;
-using CYVIVO.Enumerations;
-using CYVIVO.WMS.Shared;
 using CYVIVO.Core;
-using CYVIVO.WMS.Packages;
-using CYVIVO.WMS.INV.Interfaces.Quest;
 using Item = CYVIVO.Items.Item;
 
 namespace CYVIVO.WMS.INV.Interfaces

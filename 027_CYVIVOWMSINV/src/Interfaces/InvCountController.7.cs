@@ -6,23 +6,14 @@ using Microsoft.AspNetCore.Mvc;
 using CYVIVO.Core;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Component;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
-using CYVIVO.Items.Common;
-using CYVIVO.Resources.Externals;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Common.ReservedPolicy;
 using CYVIVO.WMS.Containers;
 using CYVIVO.WMS.INV.Count;
-using CYVIVO.WMS.INV.Event;
 using CYVIVO.WMS.INV.Interfaces.Datas;
 using CYVIVO.WMS.Receipt.Interfaces.Datas;
-using CYVIVO.WMS.Shipment.Ship;
-using CYVIVO.Warehouses.Setting;
-using CYVIVO.WMS.INV.Count.Datas;
-using CYVIVO.LES.Common;
 
 namespace CYVIVO.WMS.INV.Interfaces
 {

@@ -9,7 +9,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.Locations;
 using CYVIVO.WMS.Common;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Commom;

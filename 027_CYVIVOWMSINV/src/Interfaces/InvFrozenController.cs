@@ -17,7 +17,7 @@ namespace CYVIVO.WMS.INV.Interfaces
         {
             var inventoryFrozen = new InventoryFrozen();
             inventoryFrozen.No = AppRuntime.Service.Resolve<InventoryFrozenController>().GetFrozenNo();
-            inventoryFrozen.SourceType = Inventory.Task.SourceType.WH;
+            inventoryFrozen.SourceType = CYVIVO.Inventory.Task.SourceType.WH;
             inventoryFrozen.WarehouseId = warehouseId;
             // 180 selects FD and every other value selects ED. Callers pass 180 to freeze and 190
             // to unfreeze.
@@ -34,7 +34,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             return inventoryFrozen;
         }
 
-        private InventoryFrozenDetail CreateBillDtl(Inventory.Onhands.LotLpnOnhand onhand, string lineNo, decimal qty)
+        private InventoryFrozenDetail CreateBillDtl(CYVIVO.Inventory.Onhands.LotLpnOnhand onhand, string lineNo, decimal qty)
         {
             var frozenDtl = new InventoryFrozenDetail();
             frozenDtl.LineNo = lineNo;
@@ -145,7 +145,7 @@ namespace CYVIVO.WMS.INV.Interfaces
 
         public virtual void SubmitBathFrozen(CYVIVO.WMS.INV.Interfaces.Datas.SubmitBathInvFrozneData data)
         {
-            var InvTransCtl = AppRuntime.Service.Resolve<Inventory.Transactions.InvTransactionController>();
+            var InvTransCtl = AppRuntime.Service.Resolve<CYVIVO.Inventory.Transactions.InvTransactionController>();
             var invFrozenCtl = AppRuntime.Service.Resolve<WMS.INV.Frozen.InventoryFrozenController>();
             // The bill header, its details, the stock transactions and the LPN state update share
             // one "WMS" transaction. If any step throws before Complete, none of them are kept.
@@ -157,7 +157,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 data.LotLpnOnhandIdList.ForEach(
                     item =>
                     {
-                        var onhand = RF.GetById<Inventory.Onhands.LotLpnOnhand>(item);
+                        var onhand = RF.GetById<CYVIVO.Inventory.Onhands.LotLpnOnhand>(item);
                         // Line number is one more than the highest numeric LineNo already on the
                         // bill, so details "1" and "2" give "3". A non-numeric LineNo counts as 1,
                         // and the first detail is always "1".
@@ -179,7 +179,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 //修改库存事务
                 inventoryFrozen.Detail.ForEach(item =>
                 {
-                    List<Inventory.TransactionProcessing.InvCollectData> invCollects = new List<Inventory.TransactionProcessing.InvCollectData>();
+                    List<CYVIVO.Inventory.TransactionProcessing.InvCollectData> invCollects = new List<CYVIVO.Inventory.TransactionProcessing.InvCollectData>();
                     invCollects = invFrozenCtl.AddAllotInvCollectData(inventoryFrozen, item, invCollects, employeeCode);
                     InvTransCtl.FrozenInvTransaction(invCollects);
                 });
@@ -197,7 +197,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             using (var transcation = Data.DbAccesserFactory.TransactionScope("WMS"))
             {
                 var invFrozenCtl = AppRuntime.Service.Resolve<WMS.INV.Frozen.InventoryFrozenController>();
-                var onhand = RF.GetById<Inventory.Onhands.LotLpnOnhand>(data.LotLpnOnhandId);
+                var onhand = RF.GetById<CYVIVO.Inventory.Onhands.LotLpnOnhand>(data.LotLpnOnhandId);
                 if (onhand != null)
                 {
                     // The quantity is checked only when the onhand row exists. A freeze must be in
@@ -287,10 +287,10 @@ namespace CYVIVO.WMS.INV.Interfaces
                     }
                 }
                 //修改库存事务
-                List<Inventory.TransactionProcessing.InvCollectData> invCollects = new List<Inventory.TransactionProcessing.InvCollectData>();
+                List<CYVIVO.Inventory.TransactionProcessing.InvCollectData> invCollects = new List<CYVIVO.Inventory.TransactionProcessing.InvCollectData>();
                 var employeeCode = AppRuntime.Service.Resolve<Resources.Employees.EmployeeController>().GetEmployeeCodeById(AppRuntime.IdentityId);
                 invCollects = invFrozenCtl.AddAllotInvCollectData(inventoryFrozen, frozenDtl, invCollects, employeeCode);
-                AppRuntime.Service.Resolve<Inventory.Transactions.InvTransactionController>().FrozenInvTransaction(invCollects);
+                AppRuntime.Service.Resolve<CYVIVO.Inventory.Transactions.InvTransactionController>().FrozenInvTransaction(invCollects);
                 //更新库存lpn状态
                 invFrozenCtl.UpdateInvFrozenLpn(inventoryFrozen);
                 transcation.Complete();
@@ -366,7 +366,7 @@ namespace CYVIVO.WMS.INV.Interfaces
         [ApiService("标准冻结：检测LPN库存")]
         public virtual void CheckLpnOnhand([ApiParameter("类型0-冻结 1解冻")] int type, [ApiParameter("仓库")] double warehouseId, [ApiParameter("LPN")] string lpn)
         {
-            var lotLpnOnhands = Query<Inventory.Onhands.LotLpnOnhand>().Where(p => p.WarehouseId == warehouseId && p.Lpn == lpn);
+            var lotLpnOnhands = Query<CYVIVO.Inventory.Onhands.LotLpnOnhand>().Where(p => p.WarehouseId == warehouseId && p.Lpn == lpn);
             if (type == 0)
             {
                 lotLpnOnhands.Where(p => p.AvailableQty > 0);
@@ -637,8 +637,8 @@ namespace CYVIVO.WMS.INV.Interfaces
         public virtual void BatchCheckLpnOnhand([ApiParameter("库存参数")] INV.Interfaces.Datas.OnhandQueryData onhandQueryData)
         {
             // Unqualified stock is never counted, whatever filters follow.
-            var onhands = Query<Inventory.Onhands.LotLpnOnhand>().Where(p => p.WarehouseId == onhandQueryData.WarehouseId
-               && p.State != Inventory.Onhands.StorageState.Unqualified);
+            var onhands = Query<CYVIVO.Inventory.Onhands.LotLpnOnhand>().Where(p => p.WarehouseId == onhandQueryData.WarehouseId
+               && p.State != CYVIVO.Inventory.Onhands.OnhandState.Disqualification);
             if (onhandQueryData.Lpn.IsNotEmpty())
             {
                 onhands.Where(p => p.Lpn == onhandQueryData.Lpn);
@@ -688,11 +688,11 @@ namespace CYVIVO.WMS.INV.Interfaces
         /// When isthrow is true, an empty result throws with a message that depends on Type. When
         /// it is false, the caller gets an empty list.
         /// </summary>
-        public virtual EntityList<Inventory.Onhands.LotLpnOnhand> GetLotLpnOnhands(INV.Interfaces.Datas.OnhandQueryData onhandQueryData, bool isthrow = true)
+        public virtual EntityList<CYVIVO.Inventory.Onhands.LotLpnOnhand> GetLotLpnOnhands(INV.Interfaces.Datas.OnhandQueryData onhandQueryData, bool isthrow = true)
         {
 
-            var onhands = Query<Inventory.Onhands.LotLpnOnhand>().Where(p => p.WarehouseId == onhandQueryData.WarehouseId
-                && p.State != Inventory.Onhands.StorageState.Unqualified);
+            var onhands = Query<CYVIVO.Inventory.Onhands.LotLpnOnhand>().Where(p => p.WarehouseId == onhandQueryData.WarehouseId
+                && p.State != CYVIVO.Inventory.Onhands.OnhandState.Disqualification);
 
             if (onhandQueryData.StorageLocationCode.IsNotEmpty())
             {
@@ -751,7 +751,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             return rst;
         }
 
-        public virtual List<PackOnhandData> ReturnOnhandData(int? type, EntityList<Inventory.Onhands.LotLpnOnhand> onhands)
+        public virtual List<PackOnhandData> ReturnOnhandData(int? type, EntityList<CYVIVO.Inventory.Onhands.LotLpnOnhand> onhands)
         {
             var rst = new List<PackOnhandData>();
             // Stock data is fetched once for all items, and each row is matched by ItemId. An item
@@ -792,7 +792,7 @@ namespace CYVIVO.WMS.INV.Interfaces
         [ApiService("提交批量冻结/解冻数据")]
         public virtual void SubmitBatchFrozen([ApiParameter("库存参数")] INV.Interfaces.Datas.OnhandQueryData onhandQueryData, double reasonId)
         {
-            var InvTransCtl = AppRuntime.Service.Resolve<Inventory.Transactions.InvTransactionController>();
+            var InvTransCtl = AppRuntime.Service.Resolve<CYVIVO.Inventory.Transactions.InvTransactionController>();
             var invFrozenCtl = AppRuntime.Service.Resolve<WMS.INV.Frozen.InventoryFrozenController>();
 
             using (var scope = Data.DbAccesserFactory.TransactionScope("WMS"))
@@ -865,7 +865,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 var employeeCode = AppRuntime.Service.Resolve<Resources.Employees.EmployeeController>().GetEmployeeCodeById(AppRuntime.IdentityId);
                 inventoryFrozen.Detail.ForEach(item =>
                 {
-                    List<Inventory.TransactionProcessing.InvCollectData> invCollects = new List<Inventory.TransactionProcessing.InvCollectData>();
+                    List<CYVIVO.Inventory.TransactionProcessing.InvCollectData> invCollects = new List<CYVIVO.Inventory.TransactionProcessing.InvCollectData>();
                     invCollects = invFrozenCtl.AddAllotInvCollectData(inventoryFrozen, item, invCollects, employeeCode);
                     InvTransCtl.FrozenInvTransaction(invCollects);
                 });

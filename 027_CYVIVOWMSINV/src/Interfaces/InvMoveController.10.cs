@@ -10,7 +10,6 @@ namespace CYVIVO.WMS.INV.Interfaces
 	using CYVIVO.Api;
 	using CYVIVO.Domain;
 	using CYVIVO.Domain.Validation;
-	using CYVIVO.Domain.Linq;
 	using CYVIVO.Services;
 
 	using CYVIVO.Warehouses;
@@ -19,7 +18,6 @@ namespace CYVIVO.WMS.INV.Interfaces
 	using CYVIVO.Rbac;
 	using CYVIVO.ShipPlan;
 	
-	using CYVIVO.Inventory.Move;
 	using CYVIVO.Inventory.Task;
 	using CYVIVO.Inventory.Onhands;
 	using CYVIVO.Inventory.Commom;
@@ -28,8 +26,6 @@ namespace CYVIVO.WMS.INV.Interfaces
 	using CYVIVO.WMS.Common;
 	using CYVIVO.WMS.Labels;
 	using CYVIVO.WMS.WorkFlow;
-	using CYVIVO.WMS.Base;
-	using CYVIVO.WMS.WorkFlow.Events;
 
 	using CYVIVO.WMS.INV.Move;
 	using CYVIVO.WMS.INV.Interfaces.Datas;

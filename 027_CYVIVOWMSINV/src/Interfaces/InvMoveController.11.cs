@@ -5,7 +5,6 @@ using CYVIVO.Api;
 using CYVIVO.Warehouses;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages.WMS.Inv;
-using CYVIVO.Packages.Boxes;
 using CYVIVO.Resources.Employees;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
@@ -364,7 +363,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             }
             // When the same-ERP mode applies, only physical locations are allowed.
             if (Service.Resolve<IInvMove>().GetInvMoveIsSameErp())
-                if (location.LibraryType != LibraryTypes.Physical)
+                if (location.LibraryType != LibraryType.Physical)
                     throw new ValidationException("库位必须为实体库位！".L10N());
             return location;
         }

@@ -11,75 +11,24 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.WMS;
 using CYVIVO.EventMessages.WMS.Inv;
 using CYVIVO.Items;
-using CYVIVO.Items.ItemExts;
-using CYVIVO.ItemType.ItemTypeExts;
-using CYVIVO.Inventory.Common;
-using CYVIVO.Inventory.Daos;
-using CYVIVO.Inventory.Events;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
-using CYVIVO.MachineTypes.Extend;
 using CYVIVO.Packages;
 using CYVIVO.Packages.ItemLabels;
-using CYVIVO.Processes;
-using CYVIVO.ProductionManagement.Schedules;
-using CYVIVO.Rbac.Permissions;
 using CYVIVO.Resources;
-using CYVIVO.UnitOfMeasures;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Duty;
 using CYVIVO.WMS.INV.Adjust;
-using CYVIVO.WMS.INV.Common;
 using CYVIVO.WMS.INV.Interfaces.Datas;
 using CYVIVO.WMS.INV.Move;
-using CYVIVO.WMS.INV.Relocation;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Receipt.PutawayLabels;
-using CYVIVO.WMS.Shipment.Allot;
-using CYVIVO.WMS.Shipment.DeliverNotices;
-using CYVIVO.WMS.Shipment.ManualPickAllot;
 using CYVIVO.WorkFlow;
-using CYVIVO.WorkFlow.ExecutionG;
 using System.Linq.Expressions;
-using CYVIVO.WMS.INV.Common.Util;
-using CYVIVO.Inventory.Workcell;
-using CYVIVO.ASMS.Orders;
-using CYVIVO.Base.Plan.BaseData;
-using CYVIVO.ExecuteLes;
-using CYVIVO.Inventory.Contexts;
-using CYVIVO.MasterData.Enums;
-using CYVIVO.POManagement;
 using CYVIVO.Recheck.Common;
-using CYVIVO.Recheck.Common.Top.Base;
-using CYVIVO.ShippingPlans;
-using CYVIVO.Warehouses.StorageLocationExts;
-using CYVIVO.WMS.INV.MaterialNeeds;
-using CYVIVO.WMS.Receipt.PackingLabels;
-using CYVIVO.WMS.Receipt.PurchaseReceipts;
-using CYVIVO.WMS.Shipment.PreManualPickAllot;
-using CYVIVO.WMS.Shipment.PreManualPickGroup;
-using CYVIVO.WMS.Shipment.ProductionFeeding;
-using CYVIVO.WMS.Shipment.Queries;
-using CYVIVO.WMS.Shipment.ReturnToSupplier;
-using CYVIVO.WMS.Shipment.SaleShipments;
-using CYVIVO.WMS.Shipment.Util;
 using Location = CYVIVO.Inventory.Common.Location;
-using CYVIVO.WMS.Shipment.WhWholeAllotatePick;
 using System.Collections.Concurrent;
 using static CYVIVO.WorkFlow.WFItemComm;
 using OfficeOpenXml;
-using CYVIVO.WMS.INV.Interfaces.Vo;
-using CYVIVO.Packages.ItemPkgRules;
-using CYVIVO.WMS.INV.Interfaces.WholeAllocate;
-using CYVIVO.WMS.Shipment.ReturnStocks;
-using CYVIVO.ProductionOrderHelper.Execution;
-using CYVIVO.WMS.Debit.Partial;
-using CYVIVO.WMS.INV.Db;
-using CYVIVO.WMS.INV.Interfaces.Tools.Interfaces;
-using CYVIVO.WMS.INV.MaterialTradeManagement;
-using CYVIVO.WMS.INV.Outsource;
-using CYVIVO.WMS.Outsource.MaterialMerge;
 using CYVIVO.WMS.Shipment.Interfaces;
 
 
@@ -764,7 +713,7 @@ namespace CYVIVO.WMS.INV.Interfaces
 
             if (!string.IsNullOrWhiteSpace(targetLocCode))
             {
-                var enterPrise = Db.Context().Query<Inventory.Common.Location>().ById(WMSUtil.GetUserWarehouseId());
+                var enterPrise = Db.Context().Query<CYVIVO.Inventory.Common.Location>().ById(WMSUtil.GetUserWarehouseId());
                 // The same-ERP flag comes from the base warehouse that is the parent of the user's
                 // current enterprise location. Single() throws unless exactly one match exists.
                 if (!enterPrise.IsEmpty()) rst.IsSameErpLoc = Context().Query<BaseWarehouse>().Where(p => p.Id == enterPrise.ParentId).Select(a => a.SameErpLoc == Bool.True).Single();
@@ -905,9 +854,9 @@ namespace CYVIVO.WMS.INV.Interfaces
                 if (wareHouse.Name.Contains("INV"))
                 {
 
-                    var ids = Db.Context().Query<Inventory.Task.TaskManagement>().Where(p => invMIds.Contains(p.BillId)).Select(a => a.Id).ToList();
+                    var ids = Db.Context().Query<CYVIVO.Inventory.Task.TaskManagement>().Where(p => invMIds.Contains(p.BillId)).Select(a => a.Id).ToList();
 
-                    var task = Db.Context().Query<Inventory.Task.TaskManagement>().Where(p => ids.Contains(p.Id) && p.OnhandState == 1001).ToList();
+                    var task = Db.Context().Query<CYVIVO.Inventory.Task.TaskManagement>().Where(p => ids.Contains(p.Id) && p.OnhandState == 1001).ToList();
 
                     if (task.Count > 0)
                     {
@@ -933,7 +882,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             // code exists. Tasks with no suggested code pass.
             if (wareHouseType == "3")
             {
-                var validTask = Db.Context().Query<Inventory.Task.TaskManagement>().Where(p => invMIds
+                var validTask = Db.Context().Query<CYVIVO.Inventory.Task.TaskManagement>().Where(p => invMIds
                 .Contains(p.BillId) && p.SuggestErpLocationCode != null 
                 && p.SuggestErpLocationCode != value2.Rows[0]["TARGETERPWAREHOUSECODE"].ToString() && p.State != TaskManagementState.Revoked && (p.OnhandState ==1000 || p.OnhandState == 2000))
                     .FirstOrDefault();

@@ -67,7 +67,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                     var firDtl = tmpDtls.First();
                     //怕扫描是否有扫描到其他多条明细（序列号只能移动一半）
                     if (tmpDtls.Any(f => f.TargetLocationId != firDtl.TargetLocationId) || tmpDtls.Any(f => f.TargetLpn != firDtl.TargetLpn))
-                        throw new ValidationException(L10N.Lang("混包标签移动对应明细必须是同一个库位、LPN"));
+                        throw new ValidationException(L10N("混包标签移动对应明细必须是同一个库位、LPN"));
                     dtlIds.Add(firDtl.Id);
                 });
             }
@@ -107,7 +107,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             // Bills whose serials were not created on handhelds are rejected here, before any task
             // changes. Those bills must be handled by the move-by-task function.
             if (AppRuntime.Service.Resolve<InventoryMoveController>().CheckMoveSnByNo(billNo))
-                throw new ValidationException(L10N.Lang("检测到非移动端创建的序列号，请在按任务移动功能执行"));
+                throw new ValidationException(L10N("检测到非移动端创建的序列号，请在按任务移动功能执行"));
             var tasks = AppRuntime.Service.Resolve<TaskController>().GetTaskManagements(OperationType.Move, warehouseId, e =>
             {
                 // Only pending tasks of this bill are picked up, so calling this again after the
@@ -129,7 +129,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 else
                 {
                     f.OperatorList.ForEach(p => p.IsMaster = false);
-                    f.OperatorList.Add(new CYVIVO.Inventory.Task.Operator { EmployeeId = AppRuntime.IdentityId, IsMaster = true });
+                    f.OperatorList.Add(new CYVIVO.Inventory.Task.TaskOperator { EmployeeId = AppRuntime.IdentityId, IsMaster = true });
                 }
             });
             // All tasks are saved together once every task has been updated.

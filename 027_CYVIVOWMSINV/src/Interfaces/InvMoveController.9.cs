@@ -147,7 +147,7 @@ namespace CYVIVO.WMS.INV.Interfaces
         /// <returns></returns>
         public virtual List<InvMoveAndAllocateData> GetInventoryDatas(double warehouseId, KeyWordData keyword, int pageNumber, int pageSize)
         {
-            var onhandCtr = AppRuntime.Service.Resolve<Inventory.Onhands.InvOnhandController>();
+            var onhandCtr = AppRuntime.Service.Resolve<CYVIVO.Inventory.Onhands.InvOnhandController>();
             var itemController = AppRuntime.Service.Resolve<Common.ItemExtController>();
             var resultDatas = new List<InvMoveAndAllocateData>();
             var lot = new List<string>();
@@ -223,13 +223,13 @@ namespace CYVIVO.WMS.INV.Interfaces
             invmove.No = invMoveCtr.GetInventoryMoveNo();
             invmove.OrderType = OrderType.库存移动;
             invmove.TransDate = DateTime.Now;
-            invmove.TaskLevel = Inventory.Task.TaskLevel.托盘;
-            invmove.SourceType = Inventory.Task.SourceType.手持;
+            invmove.TaskLevel = CYVIVO.Inventory.Task.TaskLevel.托盘;
+            invmove.SourceType = CYVIVO.Inventory.Task.SourceType.手持;
             invmove.WarehouseId = data.WarehouseId;
             invmove.InvState = InvState.Create;
             // The first transaction set up for the 库存移动 order type is taken; if none exists,
             // Transaction stays null.
-            invmove.Transaction = AppRuntime.Service.Resolve<Inventory.Transactions.TransactionController>().GetTransactions(invmove.OrderType).FirstOrDefault();
+            invmove.Transaction = AppRuntime.Service.Resolve<CYVIVO.Inventory.Transactions.TransactionController>().GetTransactions(invmove.OrderType).FirstOrDefault();
 
             InventoryMoveDetail invMoveDtl = new InventoryMoveDetail();
             invMoveDtl.GenerateId();
@@ -264,7 +264,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                    PackageNo= p.PackageNo,
                    SN = p.No, 
                    Qty = p.Qty, 
-                   SourceType = Inventory.Task.SourceType.手持, 
+                   SourceType = CYVIVO.Inventory.Task.SourceType.手持, 
                    ItemId = p.ItemId.Value, 
                    InventoryMoveId = invmove.Id, 
                    InventoryMoveDetailId = invMoveDtl.Id 

@@ -12,16 +12,15 @@ using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Resources.Employees;
 using CYVIVO.Threading;
-using CYVIVO.WMS.Base;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Interfaces;
 using CYVIVO.WMS.INV.Move.Configs;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Rule;
 using CYVIVO.Warehouses;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using SNSourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.WMS.INV.Move
 {
@@ -659,7 +658,7 @@ namespace CYVIVO.WMS.INV.Move
                 TaskNo = invdtl.TaskNo,
                 OrderType = invMove.OrderType,
                 TransactionId = invMove.TransactionId,
-                TransactionType = type == 0 ? Inventory.Transactions.TransactionType.InvMove_OnInvMove : Inventory.Transactions.TransactionType.InvMove_OnInvMoveReverse,
+                TransactionType = type == 0 ? CYVIVO.Inventory.Transactions.TransactionType.InvMove_OnInvMove : CYVIVO.Inventory.Transactions.TransactionType.InvMove_OnInvMoveReverse,
                 EmployeeNo = empCode,
                 TaskLevel = invMove.TaskLevel
             };
@@ -691,7 +690,7 @@ namespace CYVIVO.WMS.INV.Move
                 ProjectNo = dtl.ProjectNo,
                 TaskNo = dtl.TaskNo,
                 EmployeeNo = CYVIVO.AppRuntime.Service.Resolve<EmployeeController>().GetEmployeeCodeById(CYVIVO.AppRuntime.IdentityId),
-                TransactionType = Inventory.Transactions.TransactionType.InvMove,
+                TransactionType = CYVIVO.Inventory.Transactions.TransactionType.InvMove,
                 OrderType = inventoryMove.OrderType,
                 TransactionId = inventoryMove.TransactionId
             };
@@ -969,7 +968,7 @@ namespace CYVIVO.WMS.INV.Move
             TaskCollectData taskCtl = new TaskCollectData();
             taskCtl.BaseTransactionData.OrderType = inventoryMove.OrderType;
             taskCtl.BaseTransactionData.TransactionId = inventoryMove.TransactionId;
-            taskCtl.BaseTransactionData.TransactionType = Inventory.Transactions.TransactionType.InvMove;
+            taskCtl.BaseTransactionData.TransactionType = CYVIVO.Inventory.Transactions.TransactionType.InvMove;
             taskCtl.BaseTransactionData.BillId = inventoryMove.Id;
             taskCtl.BaseTransactionData.BillNo = inventoryMove.No;
             taskCtl.BaseTransactionData.BillDetailId = inventoryMoveDtl.Id;
@@ -1161,7 +1160,7 @@ namespace CYVIVO.WMS.INV.Move
         /// <param name="dtlId"></param>
         /// <param name="pagingInfo"></param>
         /// <returns></returns>
-        public virtual EntityList<InventoryMoveSn> GetInventoryMoveDtlSns(double dtlId, PagingInfo pagingInfo)
+        public virtual EntityList<InventoryMoveSn> GetInventoryMoveDtlSns(double dtlId, PagingInfo pagingInfo = null)
         {
             return Query<InventoryMoveSn>().Where(p => p.InventoryMoveDetailId == dtlId).ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }

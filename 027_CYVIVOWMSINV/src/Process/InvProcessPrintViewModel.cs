@@ -1,8 +1,8 @@
-using CYVIVO.CommandModel;
 using CYVIVO.CSM;
 using CYVIVO.Domain;
 using CYVIVO.LES;
 using CYVIVO.ObjectModel;
+using CYVIVO.WMS.Common.ViewModels;
 using System;
 using System.Diagnostics;
 

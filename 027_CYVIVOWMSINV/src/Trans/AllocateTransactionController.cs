@@ -22,7 +22,7 @@ namespace CYVIVO.WMS.INV.Trans
         /// Only delegates to the base save. Any allocation-specific optional data would be written
         /// after the base call.
         /// </summary>
-        public override void SaveOptionalData(Inventory.TransactionProcessing.BaseTransaction invTransaction, Inventory.TransactionProcessing.BaseTransactionData baseTransactionData)
+        public override void SaveOptionalData(CYVIVO.Inventory.TransactionProcessing.BaseTransaction invTransaction, CYVIVO.Inventory.TransactionProcessing.BaseTransactionData baseTransactionData)
         {
             base.SaveOptionalData(invTransaction, baseTransactionData);
         }

@@ -32,6 +32,7 @@ using CYVIVO.WMS.INV.Move;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Receipt.Interfaces;
 using CYVIVO.Data;
+using CYVIVO.Common;
 using CYVIVO.Items;
 using CYVIVO.Resources;
 using CYVIVO.WCS.Interfaces;

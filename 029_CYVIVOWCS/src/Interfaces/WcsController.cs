@@ -12,7 +12,6 @@ using CYVIVO.WCS.Devices;
 using CYVIVO.WCS.Exceptions;
 using CYVIVO.WCS.ProcessInstructs;
 using CYVIVO.WCS.Statistics;
-using CYVIVO.WMS.Inventory.DataSets;
 
 using System;
 using System.Collections.Generic;

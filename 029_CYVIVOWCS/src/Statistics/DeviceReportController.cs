@@ -263,5 +263,16 @@ namespace CYVIVO.WCS.Statistics
 
             return pArsEquipWorkInfo;
         }
+
+        /// <summary>
+        /// 安装了设备的仓库（设备台账的安装位置为仓库编码）
+        /// </summary>
+        public virtual EntityList<CYVIVO.Warehouses.Warehouse> GetAllWarehouseByEquipAccount()
+        {
+            var codes = this.Query<CYVIVO.Equipments.EquipAccounts.EquipAccount>().Where(p => p.InstallationLocation != null).ToList()
+                .Select(p => p.InstallationLocation).Distinct().ToList();
+            if (codes.Count == 0) return new EntityList<CYVIVO.Warehouses.Warehouse>();
+            return this.Query<CYVIVO.Warehouses.Warehouse>().Where(p => codes.Contains(p.Code)).ToList();
+        }
     }
 }

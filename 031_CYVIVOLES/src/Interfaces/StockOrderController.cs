@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Base;
 using CYVIVO.LES.StockOrders;
 using CYVIVO.LES.StockOrders.Service;
 using CYVIVO.LES.Interfaces.Datas;

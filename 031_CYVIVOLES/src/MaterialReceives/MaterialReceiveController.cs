@@ -18,6 +18,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using DbAccesserFactory = CYVIVO.Data.DbAccesserFactory;
+using CYVIVO.EventMessages.WMS.Shipment;
 
 namespace CYVIVO.LES.MaterialReceives
 {

@@ -131,6 +131,8 @@ namespace CYVIVO.WMS.Common
         Assigned = 20,
         [Label("取消分配")]
         UnAssigned = 30,
+        [Label("使用中")]
+        Using = 40,
         Assign = Assigned, 预分配 = Assigning, Effected = Assigned, PreAssign = Assigning, AfterShipped = Assigned, Create = Assigning, Confirmed = Assigned, Outbound = Assigned, Pick = Assigned, AssignIdle = Assigning, Generated = Assigning, InAppointment = Assigning, Registring = Assigning, Packed = Assigned, Shiped = Assigned,
     }
 
@@ -166,6 +168,8 @@ namespace CYVIVO.WMS.Common
         OneClickCollection = 3,
         [Label("按提货日期")]
         RetrievalDate = 4,
+        [Label("汇整投库")]
+        汇整投库 = 5,
         Common = Normal, General = Normal, Generally = Normal, LevelZero = Normal, Low = Normal, None = Normal, Urgency = Urgent, Special = Surpass,
         Rush = Urgent,
     }
@@ -195,7 +199,7 @@ namespace CYVIVO.WMS.Common
         Create = Created, New = Created, POCreated = Created, Ready = Created, Unused = Created, Collected = Created, HadCollect = Created, Collectable = Created, Collect = Created, WaitReciveInStock = Created, Imported = Created, Default = Created, First = Created, Wait = Created,
         [Label("入库")]
         InStorage = 20,
-        入库 = InStorage, InStock = InStorage, Received = InStorage, 在库 = InStorage, Stored = InStorage, Storage = InStorage, Inbound = InStorage, Stock = InStorage, In = InStorage, 已入库 = InStorage, Receipt = InStorage, Receive = InStorage, WH = InStorage, OnHand = InStorage, Onhand = InStorage, IsStocked = InStorage, Putaway = InStorage, PutAway = InStorage, OnShelves = InStorage, InboundConfirmed = InStorage, InboundConfirm = InStorage, Existence = InStorage, Instock = InStorage, InStocked = InStorage, InStore = InStorage, InStoraged = InStorage, Instored = InStorage, InStroage = InStorage, Inbounded = InStorage, INBOUNDED = InStorage, IN = InStorage, Locationed = InStorage, 在库内 = InStorage, 仓内库存 = InStorage, 保管 = InStorage, 有效 = InStorage, WarehoueIn = InStorage, WareHousing = InStorage, Storageed = InStorage, Shelved = InStorage, Onhanded = InStorage, OnStock = InStorage, Incoming = InStorage, InputStock = InStorage, Input = InStorage, AfterStockIn = InStorage, Available = InStorage, Usable = InStorage, Qualified = InStorage, OK = InStorage, Integrity = InStorage, FinishedGoodsStock = InStorage, Put = InStorage, InBinPutaway = InStorage, Purchased = InStorage, Posted = InStorage,
+        入库 = InStorage, InStock = InStorage, Received = InStorage, 在库 = InStorage, Stored = InStorage, Storage = InStorage, Inbound = InStorage, Stock = InStorage, In = InStorage, 已入库 = InStorage, Receipt = InStorage, Receive = InStorage, WH = InStorage, OnHand = InStorage, Onhand = InStorage, IsStocked = InStorage, Putaway = InStorage, PutAway = InStorage, OnShelves = InStorage, InboundConfirmed = InStorage, InboundConfirm = InStorage, Existence = InStorage, Instock = InStorage, InStocked = InStorage, InStore = InStorage, InStoraged = InStorage, Instored = InStorage, InStroage = InStorage, Inbounded = InStorage, INBOUNDED = InStorage, IN = InStorage, Locationed = InStorage, 在库内 = InStorage, 仓内库存 = InStorage, 保管 = InStorage, 有效 = InStorage, WarehoueIn = InStorage, WareHousing = InStorage, Storageed = InStorage, Shelved = InStorage, Onhanded = InStorage, OnStock = InStorage, Incoming = InStorage, InputStock = InStorage, Input = InStorage, AfterStockIn = InStorage, Available = InStorage, Usable = InStorage, Qualified = InStorage, OK = InStorage, Integrity = InStorage, FinishedGoodsStock = InStorage, Put = InStorage, InBinPutaway = InStorage, Purchased = InStorage, Posted = InStorage, InDone = InStorage,
         [Label("出库")]
         OutStorage = 30,
         Shipped = OutStorage, InventoryLend = OutStorage, Out = OutStorage, 出库 = OutStorage, 已出库 = OutStorage, Shipment = OutStorage, Send = OutStorage, Delivered = OutStorage, PickOut = OutStorage, Shipping = OutStorage, SHIPPING = OutStorage, Shipded = OutStorage, Outbound = OutStorage, OUTBOUND = OutStorage, Outbounded = OutStorage, OUTBOUNDED = OutStorage, Outed = OutStorage, OutStoraged = OutStorage, 已发货 = OutStorage, 强制出库 = OutStorage, 拣出 = OutStorage, Sellout = OutStorage, Used = OutStorage, OnDelivery = OutStorage, Remove = OutStorage,
@@ -225,7 +229,15 @@ namespace CYVIVO.WMS.Common
         Audit = 130,
         [Label("货主已转移")]
         OwnerTransfered = 140,
-        OutAdjust = Returned, InTransit = Queue, InAsn = OnReceiving, InspectNow = Frozen, Inspection = Frozen, InvProcessed = OutStorage, InOrder = Assign, 移动 = InStorage, Unavailable = Assign, Assembled = InStorage, Empty = Created, Confirmed = Assign, HasFinish = OutStorage,
+        [Label("作废")]
+        Cancel = 150,
+        Disabled = Cancel,
+        [Label("隐藏")]
+        Hided = 160,
+        [Label("已发货待复核")]
+        已发货待复核 = 170,
+        FreightBit = InStorage, WaitForPutaway = InStorage, NoqualitySN = Frozen, WaitAssemble = Returned,
+        OutAdjust = Returned, InTransit = Queue, InAsn = OnReceiving, InspectNow = Frozen, Inspection = Frozen, InvProcessed = OutStorage, InOrder = Assign, 移动 = InStorage, Unavailable = Assign, Assembled = InStorage, Empty = Created, Confirmed = Assign, HasFinish = OutStorage, Moving = InMove, TransferCar = InMove, ReceivedToWaitPlace = OnReceiving, Finished = InStorage,
     }
 
     /// <summary>

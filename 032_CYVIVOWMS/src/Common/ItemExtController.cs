@@ -6,10 +6,8 @@ using CYVIVO.Api;
 using CYVIVO.EventMessages;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Common;
-using CYVIVO.Core.Common.DataProcess;
 using CYVIVO.Domain;
 using CYVIVO.Items;
-using CYVIVO.Items.Common;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.WMS.Common.Configs;
 using CYVIVO.WMS.Common.Datas;
@@ -18,15 +16,18 @@ using CYVIVO.Packages;
 using CYVIVO.WMS.Enums;
 using CYVIVO.Services;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EventMessages.Common.PackageRule;
 using CYVIVO.EventMessages.Common.Items;
 using CYVIVO.Warehouses;
-using CYVIVO.WMS.Common.ApiServices;
 
 namespace CYVIVO.WMS.Common
 {
     public class ItemExtController : DomainController, IItemStockData
     {
+        /// <summary>
+        /// 从服务容器取得的实例
+        /// </summary>
+        public static ItemExtController Instance => AppRuntime.Service.Resolve<ItemExtController>();
+
         /// <summary>
         /// 通过物料Id查找物料库存明细主档信息
         /// </summary>

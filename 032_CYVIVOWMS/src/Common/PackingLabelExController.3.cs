@@ -15,17 +15,11 @@ using CYVIVO.WMS.Common.Datas;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory;
 using System.Data;
-using CYVIVO.Core.Piles;
 using CYVIVO.Common.Prints;
-using CYVIVO.WMS.ExtendProperty;
-using CYVIVO.Warehouses.Domain.QueryModels;
 using CYVIVO.Items;
-using CYVIVO.Core.ExtendPropertys;
 using CYVIVO.EventMessages;
 using CYVIVO.Core.Labels;
-using CYVIVO.Resources.Resources;
 using Newtonsoft.Json;
-using CYVIVO.Packages.Domain.QueryModels;
 
 namespace CYVIVO.WMS.Common
 {

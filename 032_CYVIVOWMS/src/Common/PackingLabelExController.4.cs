@@ -9,7 +9,6 @@ using CYVIVO.WMS.Common.Datas;
 using CYVIVO.Warehouses;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.EventMessages;
-using CYVIVO.EventMessages.Shipment.Datas;
 using CYVIVO.Domain.Validation;
 using CYVIVO.CSM;
 using CYVIVO.Packages.ItemLabels;

@@ -5,21 +5,15 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.WMS.Labels;
-using CYVIVO.Base;
 using CYVIVO.EventMessages;
 using System.Security.Principal;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.Core.Utilities;
 using CYVIVO.Core.Common;
-using CYVIVO.WMS.PackLot;
 using CYVIVO.WMS.ViewModels;
+using CYVIVO.WMS.Common.Datas;
 using CYVIVO.Core.Common.Controllers;
-using CYVIVO.WMS.Documents;
-using CYVIVO.Core.Common.Loggers;
-using CYVIVO.WMS.ReceiveChecks;
-using CYVIVO.Warehouses.StorageLocations;
 using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.WMS.Common

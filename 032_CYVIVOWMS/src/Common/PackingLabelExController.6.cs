@@ -2,29 +2,20 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;
-using CYVIVO.Extensions;
 using CYVIVO.WMS.Labels;
 using CYVIVO.Packages;
 using CYVIVO.Warehouses;
 using CYVIVO.Items;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Commom;
-using CYVIVO.Inventory.LotControls;
 using CYVIVO.Recheck.Common;
-using CYVIVO.ResourceManagement;
-using CYVIVO.Packages.Exceptions;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.WMS.Common.Datas;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.Inventory.Datas;
-using CYVIVO.Inventory.MutexLockRules;
 using CYVIVO.Services;
 using CYVIVO.CSM;
-using CYVIVO.WMS.Exceptions;
 using CYVIVO.EventMessages;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Core.Common;
-using CYVIVO.Inventory.Common;
 
 namespace CYVIVO.WMS.Common
 {

@@ -32,6 +32,12 @@ namespace CYVIVO.WMS.Common
         PositionTracking = Location, Receive = Location, SNNoCarrier = Location, SerialExactSearch = Location,
         SerialNumberBySn = Location, SerialNumberMode = Location, Shipment = Location, Single = Location,
         SnManage = Location, SpecificSn = Location, TwoLayers = Location, UniqueIdentity = Location,
-        Warehouse = Location, WarehouseMessage = Location, Location1 = Location, MgrBySNWhLoc = Location, 有序列号 = Location, 条码管理 = Location, 到头码管理 = Location, 逐件 = Location, 件 = Location, 位置跟踪 = Location, 序列号跟着仓位走 = Location, 自定义序列号 = Location, Transaction = Location,
+        Warehouse = Location, WarehouseMessage = Location, Location1 = Location, MgrBySNWhLoc = Location, 有序列号 = Location, 条码管理 = Location, 到头码管理 = Location, 逐件 = Location, 件 = Location, 位置跟踪 = Location, 序列号跟着仓位走 = Location, 自定义序列号 = Location, Transaction = Location, 出库扫描 = Location, FromWMS = Location, DeviceType = Location, 原物料型 = Location,
+
+        /// <summary>
+        /// 物流唛
+        /// </summary>
+        [Label("物流唛")]
+        物流唛 = 2,
     }
 }

@@ -113,6 +113,10 @@ namespace CYVIVO.WMS.Common
         MoveExeDelete = 180,
         [LabelAttribute("库存报检删除")]
         InvInspDelete = 190,
+        [LabelAttribute("包装码")]
+        PackingCode = 200,
+        [LabelAttribute("发货托盘码")]
+        ShipLpnCode = 210,
         PackingLabelReceipt = CollectCreated, Inspection = QuaInspUpdated, Reexamination = QuaInspUpdated, InventoryMove = MoveUpdated, OnhandAdjust = AdjustUpdated, Onhand = AttAdjustUpdated, 库存调整分配明细 = AdjustCreated,
         AddPackageAssign = Assign, PackAssign = Assign, PackingAssign = Assign, UpdateAssigns = Assign, EditPackageAssign = Assign, SoPickingOccupyInv = Assign, 发货预分配 = Assign, 配货 = Assign,
         WaveSow = Assign, Shipping = Assign, 容器预配 = Assign, ShippingUnPick = UnPickUpdated, ShippingOrder = ShipDel, OutboundOrder = ShipDel, 出库 = ShipDel, AssignCancel = CancelAssign, DeliveryAssign = Assign, Logistics_ReplacePack = Assign, OutStock = ShipDel, PackAdd = Assign, PackEdit = Assign, PackingLabelAssign = Assign, PackingLabelAssignPicked = PickUpdated, PackingLabelAssignPickedUpdate = PickUpdated, ShippingPacking = Assign, SoAlloc = Assign, SubmitAllot = AllotUpdated, TransferToReplace = Assign, UnPickingSo = UnPickUpdated, UndoShippingOrderAssPack = CancelAssign, 出库订单分配 = Assign,

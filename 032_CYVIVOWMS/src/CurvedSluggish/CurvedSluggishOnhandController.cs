@@ -5,17 +5,11 @@ using System.Linq;
 using CYVIVO.Domain;
 using System.ComponentModel.DataAnnotations;
 using System.Data;
-using CYVIVO.Domain.Criterias;
 
 using CYVIVO.Domain.Query;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Warehouses;
-using SQLinq;
 using CYVIVO.WMS.Common;
-using CYVIVO.ZENNOTIA.PlantCommon.LotManagement;
-using CYVIVO.WMS.BoardManage;
-using CYVIVO.ExpressionParser.Parser;
-using CYVIVO.Hangfire;
 using CYVIVO.WMS.Configs;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.QyWechat;
@@ -49,7 +43,7 @@ namespace CYVIVO.WMS.CurvedSluggish
 
                     EntityList<Employee> employees = AppRuntime.Service.Resolve<CYVIVO.Resources.Employees.EmployeeController>().GetEmployeeList(userList);
 
-                    var uerIdStr = string.Join(",", employees.Select(p => p.Code).ToList()),
+                    string uerIdStr = string.Join(",", employees.Select(p => p.Code).ToList()),
                         userNameStr = string.Join(",", employees.Select(p => p.Name).ToList());
 
                     // Employees with a stored chat id are joined with "|", the separator the push

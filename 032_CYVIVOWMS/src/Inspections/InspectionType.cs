@@ -20,6 +20,8 @@ namespace CYVIVO.WMS.Inspections
         Sorting = 4,
         [LabelAttribute("预警复检"), System.ComponentModel.Category("Recheck")]
         EarlyWarning = 5,
+        [LabelAttribute("客户退货不良")]
+        客户退货不良 = 6,
         Iqc = Incoming, ASN = Incoming, Reexamination = OverdueRecheck, OverdueInspection = OverdueRecheck, BatchReexamination = OverdueRecheck, Reinspection = OtherRecheck, Qc = OtherRecheck,
     }
 }

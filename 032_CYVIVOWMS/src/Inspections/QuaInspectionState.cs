@@ -20,7 +20,7 @@ namespace CYVIVO.WMS.Inspections
         [LabelAttribute("需检验")]
         Duty = 5,
         MateriaRlNeedsInspection = Duty,
-        None = UnInspection, NoInspection = UnInspection, NoInspect = UnInspection, NoBeSubmmit = UnInspection, Not = UnInspection, NoPlan = UnInspection,
+        NoDeal = UnInspection, Default = UnInspection, 检验完成 = QuaInspection, None = UnInspection, NoInspection = UnInspection, NoInspect = UnInspection, NoBeSubmmit = UnInspection, Not = UnInspection, NoPlan = UnInspection,
         BeSubmmited = Inspection, Created = Inspection, Pending = Inspection, Prepared = Inspection,
         Complete = QuaInspection, Completed = QuaInspection, Finished = QuaInspection, Executed = QuaInspection, Inspected = QuaInspection, QuaInspectionClose = QuaInspection, PassAudit = QuaInspection,
         Qualified = QuaInspection, Qualifed = QuaInspection, QualityCheckMerits = QuaInspection, QualityCheck = QuaInspection, All = QuaInspection, Yes = QuaInspection,

@@ -4,6 +4,7 @@ using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.WCS.Commom.Datas;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace CYVIVO.WMS.Interfaces
 {
@@ -41,6 +42,10 @@ namespace CYVIVO.WMS.Interfaces
         List<double> GetNotCancelAssignIdList(List<double> dBillIdList, List<double> dBillDtlIdList);
 
         List<double> GetInstructTaskIds(OrderType orderType, double billId, List<double> taskSourceIdList, List<WMSStatus> wmsStatus);
+        /// <summary>
+        /// 任意状态的指令对应的任务id
+        /// </summary>
+        List<double> GetInstructTaskIds(OrderType orderType, double billId, List<double> taskSourceIdList) => GetInstructTaskIds(orderType, billId, taskSourceIdList, System.Enum.GetValues<WMSStatus>().ToList());
 
         /// <summary>
         /// When the flag is set, the ids are read as task source ids rather than task ids.

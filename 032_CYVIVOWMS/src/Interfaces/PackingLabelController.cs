@@ -16,6 +16,7 @@ using CYVIVO.Security;
 using CYVIVO.Security.Authentications;
 using CYVIVO.Util.Auth;
 using SNState = CYVIVO.WMS.Common.SNState;
+using InPackingLabelSn = CYVIVO.WMS.Common.PackingLabelSn;
 using CYVIVO.Packages.ItemLabels;
 
 namespace CYVIVO.WMS.Interfaces

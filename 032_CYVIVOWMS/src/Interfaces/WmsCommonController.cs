@@ -1,13 +1,11 @@
 using CYVIVO.Api;
 using CYVIVO.CSM.Customers;
-using CYVIVO.Core.Services;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Items;
 using CYVIVO.Packages.ItemLabels;
-using CYVIVO.Revenue;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Interfaces.Datas;
 using CYVIVO.WMS.Labels;
@@ -15,19 +13,14 @@ using CYVIVO.Warehouses;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.CSM.Customers.Datas;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Enums;
-using CYVIVO.WMS.Task;
 using CYVIVO.Util;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.WMS.Inv;
 using CYVIVO.Instances;
 using System.Diagnostics;
 using CYVIVO.Logging;
-using CYVIVO.Instances.Entities;
-using CYVIVO.Reports.EntityLoads;
-using CYVIVO.Inventory.Operates;
 
 namespace CYVIVO.WMS.Interfaces
 {

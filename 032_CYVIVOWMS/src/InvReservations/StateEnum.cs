@@ -27,5 +27,9 @@ namespace CYVIVO.WMS.InvReservations
         Submit = 0x02,
         [Label("关闭")]
         Closed = 0x03,
+        [Label("已预留")]
+        已预留 = 0x04,
+        [Label("已出仓")]
+        已出仓 = 0x05,
     }
 }

@@ -17,6 +17,11 @@ namespace CYVIVO.WMS.Labels
 {
     public class PackingLabelExService : DomainService
     {
+        /// <summary>
+        /// 从服务容器取得的实例
+        /// </summary>
+        public static PackingLabelExService Instance => AppRuntime.Service.Resolve<PackingLabelExService>();
+
         private readonly PackingLabelExDao _packingLabelDao;
         private readonly PackingLabelLogService _packingLabelLogService;
 

@@ -674,6 +674,28 @@ namespace CYVIVO.WMS.Labels
             });
         }
         /// <summary>
+        /// 更新序列号的仓库、库位与LPN（LPN为空时写"*"）；states 不为空时只更新处于这些状态的序列号；isNewlyReceived 为真时状态改为收货中
+        /// </summary>
+        public virtual void UpdatePackingLabelSns(List<string> noList, double? warehouseId, double? storageLocationId, string lpn, List<SNState> states, bool isNewlyReceived)
+        {
+            noList.SplitDataExecute(nos =>
+            {
+                var query = DB.Update<PackingLabelSn>();
+                if (warehouseId.HasValue)
+                    query.Set(p => p.WarehouseId, warehouseId);
+                if (storageLocationId.HasValue)
+                    query.Set(p => p.StorageLocationId, storageLocationId);
+                query.Set(p => p.Lpn, !lpn.IsNullOrEmpty() ? lpn : "*");
+                if (isNewlyReceived)
+                    query.Set(p => p.SNState, SNState.OnReceiving);
+                if (states != null && states.Count > 0)
+                    query.Where(p => states.Contains(p.SNState));
+                query.Where(p => nos.Contains(p.Sn));
+                query.Execute();
+            });
+        }
+
+        /// <summary>
         /// 根据包装标签ID批量更新状态下SN
         /// </summary>
         /// <param name="labelIdList">包装标签ID</param>

@@ -16,6 +16,11 @@ namespace CYVIVO.WMS.Labels
 	/// </summary>
 	public class PackingLabelSnService : DomainService
 	{
+		/// <summary>
+		/// 从服务容器取得的实例
+		/// </summary>
+		public static PackingLabelSnService Instance => AppRuntime.Service.Resolve<PackingLabelSnService>();
+
 		private readonly PackingLabelSnDao _packingLabelSnDao;
 		private readonly PackingLabelExDao _packingLabelExDao;
 
@@ -253,7 +258,15 @@ namespace CYVIVO.WMS.Labels
 			_packingLabelSnDao.UpdatePackingLabelSns(noList,warehouseId,storageLocationId,lpn,isUpdateLpn,state, isOnlyPass);
 		}
 
-		public virtual void UpdatePackingLabelSns(List<double> labelIdList, SNState? state, double? warehouseId, double? storageLocationId, string lpn, bool? isUpdateLpn = false)
+		/// <summary>
+		/// 更新序列号的仓库、库位与LPN；states 不为空时只更新处于这些状态的序列号；isNewlyReceived 为真时状态改为收货中
+		/// </summary>
+		public virtual void UpdatePackingLabelSns(List<string> noList, double? warehouseId, double? storageLocationId, string lpn, List<SNState> states, bool isNewlyReceived)
+		{
+			_packingLabelSnDao.UpdatePackingLabelSns(noList, warehouseId, storageLocationId, lpn, states, isNewlyReceived);
+		}
+
+		public virtual void UpdatePackingLabelSns(List<double> labelIdList, SNState? state, double? warehouseId = null, double? storageLocationId = null, string lpn = null, bool? isUpdateLpn = false)
 		{
 			_packingLabelSnDao.UpdatePackingLabelSns(labelIdList,state, warehouseId,storageLocationId,lpn,isUpdateLpn);
 		}

@@ -14,6 +14,11 @@ namespace CYVIVO.WMS.Labels
     public class UpdateMixLabelService : DomainService
     {
         /// <summary>
+        /// 从服务容器取得的实例
+        /// </summary>
+        public static UpdateMixLabelService Instance => AppRuntime.Service.Resolve<UpdateMixLabelService>();
+
+        /// <summary>
         /// 重算标签混批/混包状态
         /// </summary>
         public virtual void UpdatePackMix(List<string> parentNos, Dictionary<string, LabelCollectData> labelTreeDic = null, Dictionary<string, LabelSnLocationData> labelSnDic = null, Dictionary<double, List<ItemPackageRuleDtlData>> ruleDetailDic = null, bool? IsMixItemPacking=null, bool isFromUnBind=false)

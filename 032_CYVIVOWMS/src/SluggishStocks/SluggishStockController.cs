@@ -1,27 +1,16 @@
 using System;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Validations;
 using CYVIVO.Services;
 using System.Linq.Expressions;
 using CYVIVO.WMS.Common.Enums;
-using CYVIVO.WMS.Basic.Warehouses;
 using System.Collections.Generic;
 using CYVIVO.Inventory.Commom;
 using System.Linq;
 using CYVIVO.WMS.Common;
-using CYVIVO.CSM.Districts;
 using CYVIVO.CSM.Customers;
 using CYVIVO.CSM.Common;
-using CYVIVO.Domain.EntityQueryOptions;
 using CYVIVO.Common.InvOrg;
-using CYVIVO.Domain.Operations;
-using CYVIVO.Services.SysParams;
-using NetUtility;
-using CYVIVO.WMS.SVS.Resources;
-using CYVIVO.SVS.Resources;
-using CYVIVO.Common.Paging;
 using Newtonsoft.Json;
-using CYVIVO.WMS.Common.Errors;
 using CYVIVO.SO.SaleOrders;
 
 namespace CYVIVO.WMS.SluggishStocks

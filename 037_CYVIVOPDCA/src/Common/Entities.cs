@@ -107,6 +107,8 @@ namespace CYVIVO.PDCA.Common
         /// </summary>
         [Label("预防对策")]
         Preventive,
+        // 同义写法
+        TemporaryAction = Temporary, LongTermAction = Permanent, PreventiveMeasures = Preventive,
     }
 
     /// <summary>
@@ -227,7 +229,9 @@ namespace CYVIVO.PDCA.Common
         /// 继续验证
         /// </summary>
         [Label("继续验证")]
-        Continue
+        Continue,
+        // 同义写法
+        Pass = Enable
     }
 
 }

@@ -12,6 +12,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
 using CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes;
 using CYVIVO.MES.ProductionVolumes;
+using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.OQC.CustomerBills;
 using CYVIVO.Packages;
 using CYVIVO.Packages.ItemLabels;
@@ -33,7 +34,7 @@ using CYVIVO.Data;
 
 namespace CYVIVO.OQC.CustomerBills
 {
-    public class CustomerBillController : DomainController
+    public partial class CustomerBillController : DomainController
     {
         /// <summary>
         /// 根据OA审批编号取客户验货单
@@ -385,7 +386,7 @@ namespace CYVIVO.OQC.CustomerBills
                     }
                     // Only a rework note on an adhesive-back process is taken. When none matches,
                     // ProductionNoteId is left unchanged.
-                    var noteItem = Query<AdhesiveBackNote>().Where(p => p.No == noteNo && p.NoteType == Common.ProductionNoteType.ReWork && processIdList.Contains(p.ProcessId)).FirstOrDefault();
+                    var noteItem = Query<AdhesiveBackNote>().Where(p => p.No == noteNo && p.NoteType == ProdNoteType.ReWork && processIdList.Contains(p.ProcessId)).FirstOrDefault();
                     if (noteItem != null)
                         bill.ProductionNoteId = noteItem.Id;
                     // The label is assumed to exist; if MaxLabel matches no label, the accesses

@@ -1,13 +1,8 @@
 using CYVIVO.Common;
 using CYVIVO.Common.Schdules;
-using CYVIVO.Datas.Managers;
-using CYVIVO.Datas.QueryBuilders;
-using CYVIVO.Identity.Authentication;
-using CYVIVO.MED.Core.AdministrativeDivision;
 using CYVIVO.MED.Core.AuditTrails;
 using CYVIVO.Modules;
 using CYVIVO.Services;
-using CYVIVO.Services.Transactional;
 using System;
 
 namespace CYVIVO.MED.Job.AuditTrails

@@ -211,7 +211,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             var details = BuildDetails(patrolBill, patrolBill.Process);
             patrolBill.DetailList.AddRange(details);
             var cvv = ConfigService.GetConfig<PatrolInspValueConfigValue>(new PatrolInspValueConfig(), typeof(PatrolInspBill));
-            foreach (var detail in patrolBill.BillDetails)
+            foreach (PatrolInspBillDetail detail in patrolBill.BillDetails)
             {
                 // Numbering restarts at 1 for each detail and covers every value in its list.
                 int index = 1;
@@ -263,7 +263,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             }
 
             var cvv = ConfigService.GetConfig<PatrolInspValueConfigValue>(new PatrolInspValueConfig(), typeof(PatrolInspBill));
-            foreach (var detail in bill.BillDetails)
+            foreach (PatrolInspBillDetail detail in bill.BillDetails)
             {
                 int index = 1;
                 if (detail.IsSuitable) detail.IsEnable = true;

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using CYVIVO.Core;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EventMessages.WorkFlow;
-using CYVIVO.Core.Basis;
 using CYVIVO.DataAuth;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.PatrolInspBills;
@@ -20,16 +18,10 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.QMS.Common;
 using CYVIVO.QMS.SamplingPlans;
 using Defect = CYVIVO.Defects.Defect;
-using InspectStatus = CYVIVO.Core.Items.InspectStatus;
 using InspectionItemBase = CYVIVO.Defects.InspectionItems.InspectionItemBase;
-using Location = CYVIVO.Core.Basis.Location;
-using Organization = CYVIVO.Core.Basis.Organization;
-using Warehouse = CYVIVO.Core.Basis.Warehouse;
-using ObjectDataProvider = CYVIVO.Common.ObjectDataProvider;
+using CheckTag = CYVIVO.Defects.InspectionItems.CheckTag;
 using CYVIVO.CSM;
 using CYVIVO.QMS.Standards;
-using CYVIVO.QMS.JobManagement;
-using CYVIVO.CSM.InventoryManagement;
 using CYVIVO.WorkFlow.Base;
 
 namespace CYVIVO.PQC.PatrolInspBills
@@ -258,7 +250,7 @@ namespace CYVIVO.PQC.PatrolInspBills
                     continue;
                 entities.Add(list);
             }
-            var entityProcess = entities.DistinctBy(p => p.Process).Select(p => p.Process);
+            var entityProcess = IEnumerableExtension.DistinctBy(entities, p => p.Process).Select(p => p.Process);
             // Trimming ';' only strips separators at the ends. Processes that are empty or null
             // still leave "; " gaps inside the string.
             var process = string.Join("; ", entityProcess).Trim(';');
@@ -383,7 +375,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             details.SetTotalCount(details.Count);
             // Only the first detail for each item name is kept. Later details with the same name
             // from other bills are discarded without being summed.
-            var groups = (details).DistinctBy(p => p.InspectItemName).ToList();
+            var groups = IEnumerableExtension.DistinctBy((details), p => p.InspectItemName).ToList();
             details.Clear();
             details.AddRange(groups);
             return details;

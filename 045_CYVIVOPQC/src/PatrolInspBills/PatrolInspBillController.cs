@@ -7,41 +7,17 @@ using CYVIVO.Core;
 using CYVIVO.Api;
 using CYVIVO.WorkFlow.Core;
 using CYVIVO.Services;
-using CYVIVO.Services.Uoms;
 using CYVIVO.Common.Attachments;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Data.SqlEntry;
-using CYVIVO.Domain.EventMessaging;
 using CYVIVO.Domain.Validation;
-using CYVIVO.QMS.ApiModel.Standard;
-using CYVIVO.Tech.Aml.Packages;
 using CYVIVO.QMS.ApiModel;
-using CYVIVO.QMS.Attachments;
-using CYVIVO.QMS.Barcode;
 using CYVIVO.QMS.Common;
 using CYVIVO.QMS.Configs;
-using CYVIVO.QMS.DefaultCharacteristics;
 using CYVIVO.QMS.InspectionGroups;
-using CYVIVO.QMS.JobManager;
-using CYVIVO.QMS.Language;
-using CYVIVO.QMS.Messaging;
-using CYVIVO.QMS.ProcessMaterial;
-using CYVIVO.QMS.Reliabilities;
-using CYVIVO.QMS.ResultJudge;
-using CYVIVO.QMS.Rule;
-using CYVIVO.QMS.SPCs;
 using CYVIVO.QMS.ApiModel.WorkOrder;
-using CYVIVO.QMS.ApiModel.Customer;
-using CYVIVO.QMS.ApiModel.Supplier;
 using CYVIVO.QMS.ApiInterface;
 using CYVIVO.QMS.ApiModel.Process;
-using CYVIVO.QMS.ApiModel.Reliability;
-using CYVIVO.QMS.ApiModel.Characteritics;
 using CYVIVO.PQC.Configs;
-using CYVIVO.PQC.ComplaintBills;
-using CYVIVO.PQC.Measure;
-using CYVIVO.PQC.Rule;
-using CYVIVO.QMS.SkipPatrols;
 
 using System;
 using System.Collections.Generic;
@@ -49,35 +25,18 @@ using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Text;
-using QMBasic = CYVIVO.QMS.Basic;
-using QUG = CYVIVO.QMS.UnqualifiedTask.Generation;
-using QMLower = CYVIVO.WorkFlow.Core.QMS;
 using CYVIVO.PQC.Common;
 using CYVIVO.WorkBenchCommon;
-using CYVIVO.Core.Config;
-using CYVIVO.PQC.Measure.ViewModels;
 using CYVIVO.Common.Configs;
 using CYVIVO.DataAuth;
-using CYVIVO.Core.Config.Configs;
 using CYVIVO.Tech;
-using CYVIVO.PQC.Cpk;
-using CYVIVO.QMS.VirtualBatch;
 using CYVIVO.Defects;
-using static CYVIVO.WorkFlow.Core.QMS.PatrolInspBill;
-using CYVIVO.QMS.ApiModel.User;
-using CYVIVO.QMS.ApiModel.Master;
-using CYVIVO.QMS.ApiModel.Common;
-using CYVIVO.QMS.StdPatrolSchedulSets;
+using CategoryType = CYVIVO.Items.Items.CategoryType;
 using CommonModel = CYVIVO.QMS.ApiModel;
-using CYVIVO.QMS.ApiModel.QualityOrder;
 using CYVIVO.QMS.StdInspectionTimeSettings.ViewModels;
 using CYVIVO.QMS.StdInspectionTimeSettings;
 using CYVIVO.EventMessages;
-using CYVIVO.DataAuth.Common;
-using CYVIVO.QMS.Common.Inspections.Attachments;
-using CYVIVO.QMS.EventMessages;
 using CYVIVO.Common;
-using CYVIVO.QMS.ApiModel.InspBill;
 
 namespace CYVIVO.PQC.PatrolInspBills
 {
@@ -97,12 +56,12 @@ namespace CYVIVO.PQC.PatrolInspBills
             // Loads category relations and standard inspection times once for the whole list, so
             // the per-bill timeout check does no queries of its own.
             List<double> itemIds = entities.Select(p => p.ItemId).Distinct().ToList();
-            var itemCategoryRelationQueryer = Query<ItemCategoryRelation>().Where(p => p.Type == ItemCategoryRelation.ItemType.Quality && p.ItemCategoryId != null);
+            var itemCategoryRelationQueryer = Query<ItemCategoryRelation>().Where(p => p.Type == CategoryType.Quality && p.ItemCategoryId != null);
             // With no bills the filter is skipped, so every quality category relation is loaded;
             // the same holds for the standard times when no category ids are found.
             if (itemIds.Count > 0)
             {
-                itemCategoryRelationQueryer.Where(itemIds.CreateContainsExpression("x", "ItemId"));
+                itemCategoryRelationQueryer.Where(itemIds.CreateContainsExpression<ItemCategoryRelation>("x", "ItemId"));
             }
             var itemCategoryRelations = itemCategoryRelationQueryer.ToList();
 
@@ -117,7 +76,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             var stdInspectionTimeQueryer = Query<StdInspectionTimeViewModel>();
             if (Ids.Count > 0)
             {
-                stdInspectionTimeQueryer.Where(Ids.CreateContainsExpression("x", "QualityCategoryId"));
+                stdInspectionTimeQueryer.Where(Ids.CreateContainsExpression<StdInspectionTimeViewModel>("x", "QualityCategoryId"));
             }
             var stdInspectionTimes = stdInspectionTimeQueryer.ToList();
             #endregion

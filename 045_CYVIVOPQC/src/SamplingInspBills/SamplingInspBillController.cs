@@ -42,6 +42,7 @@ using CYVIVO.Tech.Processs;
 using static CYVIVO.Resources.Employees.Employee;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Common.Organizations;
+using OrganizationConfig = CYVIVO.Core.FeiShu.OrganizationConfig;
 
 namespace CYVIVO.PQC.SamplingInspBills
 {

@@ -8,6 +8,7 @@ using CYVIVO.Resources.WipResources;
 using CYVIVO.Tech.Processs;
 using System;
 using System.ComponentModel.DataAnnotations;
+using AssociationAttribute = CYVIVO.Domain.AssociationAttribute;
 
 namespace CYVIVO.PQC.SamplingInspBills
 {

@@ -7,6 +7,7 @@ using CYVIVO.QMS.Common;
 using CYVIVO.Tech.Processs;
 using System;
 using System.ComponentModel.DataAnnotations;
+using AssociationAttribute = CYVIVO.Domain.AssociationAttribute;
 
 namespace CYVIVO.PQC.SamplingInspBills
 {

@@ -15,6 +15,7 @@ using CYVIVO.EventMessages.PQC;
 using CYVIVO.EventMessages.PQC.Models;
 using CYVIVO.EventMessages.QMS.QualityExceptions;
 using CYVIVO.MES.ProductionNotes;
+using ProductionNoteType = CYVIVO.MES.ProductionNotes.Enum.ProdNoteType;
 using CYVIVO.MES.ProductionNotes.ProductLots;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.MES.SilkWorkOrders.Datas;

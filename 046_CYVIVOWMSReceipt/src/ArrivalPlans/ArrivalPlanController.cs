@@ -126,7 +126,7 @@ namespace CYVIVO.WMS.Receipt.ArrivalPlans
                     var arrivalDetail = new ArrivalPlanDetail();
                     arrivalDetail.ArrivalPlanId = arrivalPlan.ArrivalPlanId;
                     arrivalDetail.LineNo = line;
-                    arrivalDetail.ArrivalState = Common.ArrivalState.Save;
+                    arrivalDetail.ArrivalState = ArrivalState.Save;
                     arrivalDetail.PurchaseOrderId = arrivalPlan.PurchaseOrderId;
                     arrivalDetail.PurchaseOrderDetailId = arrivalPlan.PurchaseOrderDetailId;
                     arrivalDetail.PlanReceiptAmount = arrivalPlan.PlanReceiptAmount;
@@ -157,9 +157,9 @@ namespace CYVIVO.WMS.Receipt.ArrivalPlans
                     }
                     foreach (var dtl in plan.ArrivalPlanDetailList)
                     {
-                        dtl.ArrivalState = Common.ArrivalState.Audit;
+                        dtl.ArrivalState = ArrivalState.Audit;
                     }
-                    plan.ArrivalState = Common.ArrivalState.Audit;
+                    plan.ArrivalState = ArrivalState.Audit;
                     RepositoryFactory.Save(plan);
                 }
                 // The upstream report runs inside the transaction after all saves. If it throws,
@@ -195,9 +195,9 @@ namespace CYVIVO.WMS.Receipt.ArrivalPlans
                     var plan = RF.GetById<ArrivalPlan>(planId);
                     foreach (var dtl in plan.ArrivalPlanDetailList)
                     {
-                        dtl.ArrivalState = Common.ArrivalState.Save;
+                        dtl.ArrivalState = ArrivalState.Save;
                     }
-                    plan.ArrivalState = Common.ArrivalState.Save;
+                    plan.ArrivalState = ArrivalState.Save;
                     RepositoryFactory.Save(plan);
                 }
                 tran.Complete();
@@ -314,7 +314,7 @@ namespace CYVIVO.WMS.Receipt.ArrivalPlans
 
                     //计划到货量应该减去已经计划好的,条件里的是PurchaseOrderDetailId-采购订单行Id
                     var plannedAmount = Query<ArrivalPlanDetail>()
-                            .Where(a => a.PurchaseOrderDetailId == p.Id && (a.ArrivalState == Common.ArrivalState.Audit || a.ArrivalState == Common.ArrivalState.Save)).ToList()
+                            .Where(a => a.PurchaseOrderDetailId == p.Id && (a.ArrivalState == ArrivalState.Audit || a.ArrivalState == ArrivalState.Save)).ToList()
                             .Sum(a => a.PlanReceiptAmount);
 
                     // Remaining quantity is undelivered minus the amount already planned in Save
@@ -332,7 +332,7 @@ namespace CYVIVO.WMS.Receipt.ArrivalPlans
         {
             // The state filter applies only to the number match. A car-number match returns plans
             // in any state.
-            return Query<ArrivalPlan>().Where(p => ((p.ArrivalState == Common.ArrivalState.Created || p.ArrivalState == Common.ArrivalState.Audit) && nos.Contains(p.No)) || carNos.Contains(p.CarNumber)).ToList(imports: new EagerLoadOptions().LoadWithViewProperty());
+            return Query<ArrivalPlan>().Where(p => ((p.ArrivalState == ArrivalState.Created || p.ArrivalState == ArrivalState.Audit) && nos.Contains(p.No)) || carNos.Contains(p.CarNumber)).ToList(imports: new EagerLoadOptions().LoadWithViewProperty());
         }
 
         #endregion

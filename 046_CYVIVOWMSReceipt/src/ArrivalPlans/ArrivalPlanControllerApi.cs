@@ -6,11 +6,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using CYVIVO.Handling;
 using CYVIVO.Common;
 using CYVIVO.Core.Common;
 using CYVIVO.Tech;
-using CYVIVO.Tech.FeatureSet.Criterias;
 using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.WMS.Receipt.ArrivalPlans
@@ -157,7 +155,7 @@ namespace CYVIVO.WMS.Receipt.ArrivalPlans
                 arrivalplan.PlanArrivalDate = data.PlanArrivalDate;
                 arrivalplan.Contacts = data.Contacts;
                 arrivalplan.ContactsNumber = data.ContactsNumber;
-                arrivalplan.ArrivalState = Common.ArrivalState.Save;
+                arrivalplan.ArrivalState = ArrivalState.Save;
                 // IsPlan marks the plan so GetArrivalPlans(planIds) returns it. The single detail
                 // always gets line 1.
                 arrivalplan.IsPlan = true;

@@ -18,5 +18,7 @@ namespace CYVIVO.WMS.Receipt.AsnAttachment
         /// </summary>
         public decimal ExpectQty { get; set; }
         public string Lot { get; set; }
+        public double ItemId { get; set; }
+        public string LineNo { get; set; }
     }
 }

@@ -21,5 +21,7 @@ namespace CYVIVO.WMS.Receipt.AsnAttachment
         /// Decimal-typed status with no enum attached.
         /// </summary>
         public decimal Status { get; set; }
+        public double ItemId { get; set; }
+        public string LineNo { get; set; }
     }
 }

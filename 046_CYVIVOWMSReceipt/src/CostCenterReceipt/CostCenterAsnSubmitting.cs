@@ -11,7 +11,7 @@ namespace CYVIVO.WMS.Receipt.CostCenterReceipt
     /// </summary>
     [DisplayName("成本中心退料保存前事件")]
     [Description("成本中心退料保存前事件")]
-    public class CostCenterAsnSubmitting : OnSubmitting<CYVIVO.WMS.Receipt.CostCenterReceipt.CostCenterAsn>
+    public class CostCenterAsnSubmitting : OnSubmitting<CYVIVO.WMS.Receipt.CostCenterAsn>
     {
         /// <summary>
         /// Runs only on insert or update and only when a shipper code is present; deletes and blank

@@ -14,7 +14,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Commom;
 
 using CYVIVO.WMS.Inspections;
-using CYVIVO.WMS.Receipt.Service;
 
 
 namespace CYVIVO.WMS.Receipt.ImportHandles

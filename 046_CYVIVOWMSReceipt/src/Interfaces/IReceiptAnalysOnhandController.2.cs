@@ -3,20 +3,15 @@ using System.Collections.Generic;
 using CYVIVO.EventMessages;
 using CYVIVO.Common;
 using CYVIVO.Domain;
-using CYVIVO.WMS.Shipment.Asn;
 using CYVIVO.PO.PurchaseOrders;
 using System.Linq;
 using System.Linq.Expressions;
-using CYVIVO.ShipPlan.RequestOrders;
-using CYVIVO.Dock.DeliveryOrders;
 using CYVIVO.Core.Common;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Core.Resources;
 using CYVIVO.Core.Enums;
 using CYVIVO.WMS.Common;
 using CYVIVO.Packages;
 using CYVIVO.Warehouses;
-using CYVIVO.Resources.ItemsMasters;
 using CYVIVO.CSM.Customers;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.WMS.Labels;
@@ -46,7 +41,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
 
             var lotCodes = paramDatas.SelectMany(p => p.AsnDtlParamDatas.Select(q => q.LotCode).ToList().Distinct()).ToList();
             //获取批次信息
-            var lotServices = AppRuntime.Service.Resolve<Inventory.Commom.LotController>();
+            var lotServices = AppRuntime.Service.Resolve<CYVIVO.Inventory.Commom.LotController>();
             // ToDictionary throws if two lots share a code.
             var lots = lotServices.GetLot(lotCodes).ToDictionary(p => p.Code);
             //获取默认料品包装
@@ -102,7 +97,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
         /// <param name="packDetaiDic"></param>
         /// <param name="customerDict"></param>
         /// <param name="stageLocDict"></param>
-        private void CreateOtherInAsn(EntityList<Asn> asnList, List<OtherInAsnParamData> paramDatas, List<string> nos, Dictionary<string, Inventory.Commom.Lot> lotDic, Dictionary<double, ItemPackageRule> packDic, Dictionary<double, ItemPackageRuleDetail> packDetaiDic, Dictionary<string, Customer> customerDict, Dictionary<double, StorageLocation> stageLocDict)
+        private void CreateOtherInAsn(EntityList<Asn> asnList, List<OtherInAsnParamData> paramDatas, List<string> nos, Dictionary<string, CYVIVO.Inventory.Commom.Lot> lotDic, Dictionary<double, ItemPackageRule> packDic, Dictionary<double, ItemPackageRuleDetail> packDetaiDic, Dictionary<string, Customer> customerDict, Dictionary<double, StorageLocation> stageLocDict)
         {
             List<string> codes = new List<string> { "转仓入库" };
             var orderSubType = AppRuntime.Service.Resolve<CYVIVO.Inventory.Transactions.TransactionController>().GetTransactionByCodes(codes, true).FirstOrDefault();
@@ -249,9 +244,9 @@ namespace CYVIVO.WMS.Receipt.Interfaces
         public decimal? GetAsnSumActualQty(string productBatch, double? itemId)
         {
             //1.取相关料品入库流水
-            var inStockTrans = this.Query<Inventory.TransactionProcessing.InvTransaction>().Where(t => t.OrderType == OrderType.采购收货 || t.OrderType == OrderType.生产收货).Where(t => t.ProductBatch == productBatch && t.ItemId == itemId).Where(t => t.TransactionType == Inventory.Transactions.TransactionType.入库确认 || t.TransactionType == Inventory.Transactions.TransactionType.入库取消).ToList();
+            var inStockTrans = this.Query<CYVIVO.Inventory.TransactionProcessing.InvTransaction>().Where(t => t.OrderType == OrderType.采购收货 || t.OrderType == OrderType.生产收货).Where(t => t.ProductBatch == productBatch && t.ItemId == itemId).Where(t => t.TransactionType == CYVIVO.Inventory.Transactions.TransactionType.入库确认 || t.TransactionType == CYVIVO.Inventory.Transactions.TransactionType.入库取消).ToList();
             //2.以上库存流水进行合计计算入库减出库
-            var qty = inStockTrans.Where(t => t.TransactionType == Inventory.Transactions.TransactionType.入库确认).Sum(t => t.Qty) - inStockTrans.Where(t => t.TransactionType == Inventory.Transactions.TransactionType.入库取消).Sum(t => t.Qty);
+            var qty = inStockTrans.Where(t => t.TransactionType == CYVIVO.Inventory.Transactions.TransactionType.入库确认).Sum(t => t.Qty) - inStockTrans.Where(t => t.TransactionType == CYVIVO.Inventory.Transactions.TransactionType.入库取消).Sum(t => t.Qty);
             // The net received quantity is confirmations minus cancellations. For example,
             // confirmed 10 and 4 with cancelled 3 gives 11.
             return qty;
@@ -285,7 +280,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             // The label must be available, shipped out and not scrapped in this warehouse. Later
             // lines read label without a null check.
             var label = this.Query<PackingLabelSn>()
-                .Where(p => p.PackingLabel.No == no && p.WarehouseId == warehouseId && p.OnhandState == OnhandState.可用 && p.SNState == SNState.Out && !p.PackingLabel.IsScrapped)
+                .Where(p => p.PackingLabel.No == no && p.WarehouseId == warehouseId && p.OnhandState == CYVIVO.Inventory.Onhands.OnhandState.可用 && p.SNState == SNState.Out && !p.PackingLabel.IsScrapped)
                 .FirstOrDefault<PackingLabelSn>(null, new EagerLoadOptions().LoadWithViewProperty());
             var packageRule = this.Query<ItemPackageRuleDetail>().Where(p => p.ItemPackageRuleId == label.ItemPackageRuleId && p.PackageUnitId == label.PackingTypeId).FirstOrDefault<ItemPackageRuleDetail>();
             var asnDtl = GetAllLabelAsnDetail(no);
@@ -308,14 +303,14 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 if (label.ProductBatch.IsNotEmpty())
                 {
                     //品质异常单不用过滤
-                    var temp = this.Query<Inventory.TransactionProcessing.InvTransaction>()
+                    var temp = this.Query<CYVIVO.Inventory.TransactionProcessing.InvTransaction>()
                     .Where(t => t.OrderType == OrderType.采购收货)
                     .Where(t => t.ItemCode == label.ItemCode)
                     .Where(t => t.Lot.LotAtt04 == label.ProductBatch)
                     .Where(t => t.SupplierId != null);
-                    var transList = temp.ToList<Inventory.TransactionProcessing.InvTransaction>(null, new EagerLoadOptions().LoadWith(Inventory.TransactionProcessing.InvTransaction.SupplierProperty));
+                    var transList = temp.ToList<CYVIVO.Inventory.TransactionProcessing.InvTransaction>(null, new EagerLoadOptions().LoadWith(CYVIVO.Inventory.TransactionProcessing.InvTransaction.SupplierProperty));
                     // Each supplier appears once, even when it has several transactions.
-                    var newTrans = transList.Select(t => t.Supplier).DistinctBy(t => t.Id);
+                    var newTrans = IEnumerableExtension.DistinctBy(transList.Select(t => t.Supplier), t => t.Id);
                     suppliersInfo = newTrans.Select(t => new AsnSupplier
                     {
                         Id = t.Id,

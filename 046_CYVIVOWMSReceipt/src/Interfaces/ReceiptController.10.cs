@@ -11,10 +11,10 @@ namespace CYVIVO.WMS.Receipt.Interfaces
     using Domain;
     using Domain.Validation;
     using Inventory;
-    using Inventory.Piles;
-    using Inventory.Piles.Configs;
-    using Inventory.Task;
-    using Inventory.TransactionProcessing;
+    using CYVIVO.Inventory.Piles;
+    using CYVIVO.Inventory.Piles.Configs;
+    using CYVIVO.Inventory.Task;
+    using CYVIVO.Inventory.TransactionProcessing;
     using Services;
     using Api;
     using CYVIVO.WMS.Labels;

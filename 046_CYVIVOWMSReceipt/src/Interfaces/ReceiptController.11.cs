@@ -16,7 +16,6 @@ using CYVIVO.Packages.Packages;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
-using CYVIVO.WMS.Model.Entities.Others;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {
@@ -247,7 +246,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 Dictionary<double, List<double>> labelExDic = new Dictionary<double, List<double>>();
                 labelExs.ForEach(p =>
                 {
-                    var key = p.PackageId.Value;
+                    var key = p.PackageId;
                     if (labelExDic.ContainsKey(key))
                         labelExDic[key].Add(p.Id);
                     else

@@ -239,7 +239,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             getTargetTaskData.BillNo = entity.BillNo;
             // ReleaseDate must be set on the task, since .Value is read directly.
             getTargetTaskData.ReleaseDate = entity.ReleaseDate.Value.ToString(DateTimeFormat.MMddHHmm);
-            getTargetTaskData.ItemId = entity.ItemId;
+            getTargetTaskData.ItemId = entity.ItemId ?? 0;
 
             var item = RF.GetById<Item>(entity.ItemId, new EagerLoadOptions().LoadWithViewProperty());
             getTargetTaskData.ItemCode = item.Code;
@@ -393,7 +393,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                     getTargetTaskData.BillDtlId = e.BillDtlId;
                     getTargetTaskData.BillDtlLineNo = e.BillDtlNo;
                     getTargetTaskData.BillNo = e.BillNo;
-                    getTargetTaskData.ItemId = e.ItemId;
+                    getTargetTaskData.ItemId = e.ItemId ?? 0;
                     getTargetTaskData.ItemCode = e.Item.Code;
                     getTargetTaskData.ItemName = e.Item.Name;
                     getTargetTaskData.UnitCode = e.ItemUnitName;

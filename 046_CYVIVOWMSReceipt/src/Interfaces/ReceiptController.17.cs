@@ -7,24 +7,13 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.Interfaces;
-using CYVIVO.Inventory.Ownerships;
 using CYVIVO.Inventory.Piles;
-using CYVIVO.Inventory.Transformations;
-using CYVIVO.ItemDemands;
 using CYVIVO.Items;
 using CYVIVO.LES;
-using CYVIVO.MES.Common;
-using CYVIVO.MES.ProductionOrders;
 using CYVIVO.MES.TaskManagement;
-using CYVIVO.Messaging;
-using CYVIVO.Messaging.MessageQueues;
 using CYVIVO.Packages;
 using CYVIVO.Packages.Packages;
 using CYVIVO.PO;
-using CYVIVO.QMS.Inspection;
-using CYVIVO.QMS.Inspection.Interfaces;
-using CYVIVO.QMS.Quarantine;
-using CYVIVO.QMS.Quarantine.Interfaces;
 using CYVIVO.RBAC;
 using CYVIVO.Resources;
 using CYVIVO.ShipPlan;
@@ -33,11 +22,7 @@ using CYVIVO.WMS.Interfaces;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Receipt.Interfaces;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.ShipmentOrders;
-using CYVIVO.WMS.Task.Interfaces;
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.ARoad;
-using CYVIVO.Warehouses.Locations;
 using Item = CYVIVO.Items.Item;
 
 
@@ -338,7 +323,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
         /// <summary>
         /// 修改、删除现存量
         /// </summary>
-        private void UpdatePiles(Pile pile, string asnNo, Inventory.Commom.BusinessType businessType, bool IsScanDisk)
+        private void UpdatePiles(Pile pile, string asnNo, CYVIVO.Inventory.Commom.BusinessType businessType, bool IsScanDisk)
         {
             var pileService = SC<PileController>();
             // A null pile is ignored without error.

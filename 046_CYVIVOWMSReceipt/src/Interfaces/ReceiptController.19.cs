@@ -2,42 +2,28 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
 	using Domain;
 	using Inventory;
 	using Common;
-	using Inventory.Onhands;
+	using CYVIVO.Inventory.Onhands;
 	using ManagedProperty;
 	using Packages;
 	using Packages.Boxs;
-	using Resources.Common;
 	using Resources.Employees;
 	using CYVIVO.Common;
 	using CYVIVO.Core.Common;
-	using CYVIVO.DataSync.Data;
 	using CYVIVO.Domain;
 	using CYVIVO.Domain.Validation;
 	using CYVIVO.Inventory.Commom;
-	using CYVIVO.Inventory.ObjectAssignsLocations;
 	using CYVIVO.Inventory.Piles;
 	using CYVIVO.Inventory.Task;
 	using CYVIVO.Inventory.TransactionProcessing;
 	using CYVIVO.Inventory.Transactions;
 	using CYVIVO.Threading;
-	using CYVIVO.Warehouses.Places;
 	using CYVIVO.Warehouses.Stations;
 	using CYVIVO.WCS.Commom.Datas;
-	using CYVIVO.WCS.Commom.Device;
-	using CYVIVO.WCS.Commom.UpDown;
-	using CYVIVO.WCS.Datas.WCSDatas;
 	using CYVIVO.WMS.Common;
-	using CYVIVO.WMS.Common.Font.Entities;
-	using CYVIVO.WMS.Common.Icons.DomianLogic.Conditions;
-	using CYVIVO.WMS.Common.Summary;
-	using CYVIVO.WMS.Common.Summary.Domains;
-	using CYVIVO.WMS.Datas;
 	using CYVIVO.WMS.Inspections;
 	using CYVIVO.WMS.Labels;
 	using CYVIVO.WMS.Receipt;
 	using CYVIVO.WMS.Shipment;
-	using CYVIVO.WMS.TaskManagements;
-	using CYVIVO.WMS.TaskManagements.TaskDetails;
 	using System;
 	using System.Collections.Generic;
 	using CYVIVO.WMS.Interfaces;
@@ -48,18 +34,12 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
 	using System.Reflection;
 	using System.Runtime.CompilerServices;
     using EventMessages;
-    using CYVIVO.Json;
     using System.Resources;
     using CYVIVO.MES.TaskManagement;
-    using CYVIVO.CSM.InspectData.TDO.List.Data;
-    using CYVIVO.Items.Entities;
-    using CYVIVO.Warehouses.Models.InspectData.Enums;
-    using CYVIVO.Warehouses.Models.InspectData.Domains;
     using MES.TaskManagement;
     using Rbac;
     using ShipPlan;
     using CYVIVO.CSM;
-    using CYVIVO.WMS.Inspections.DomainServices.Inspections;
 
     public partial class ReceiptController : DomainController {
         private bool CheckIfAfterCollect(List<double> asnDtlIds) {
@@ -395,7 +375,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
         /// </summary>
         public virtual void CreateGroudingTask(EntityList<AsnDisk> disks, string lpn, double fromLocId, string suggestToStation, List<double> taskIds) {
 			var asnService = AppRuntime.Service.Resolve<AsnService>();
-			var lots = AppRuntime.Service.Resolve<Inventory.Commom.LotController>().GetLots(disks.Select(f => f.LotCode).ToList());
+			var lots = AppRuntime.Service.Resolve<CYVIVO.Inventory.Commom.LotController>().GetLots(disks.Select(f => f.LotCode).ToList());
 			disks.ForEach(p => {
 				var newStockTrans = new Dictionary<double, StockTrans>();
 				var stockTransition = new StockTrans {

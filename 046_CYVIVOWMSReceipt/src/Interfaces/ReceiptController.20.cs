@@ -36,7 +36,6 @@ using CYVIVO.WMS.Receipt.Trans;
 using CYVIVO.Services;
 using SNState = CYVIVO.WMS.Common.SNState;
 using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
-using CYVIVO.Inventory.Locations;
 namespace CYVIVO.WMS.Receipt.Interfaces{
 
 	public partial class ReceiptController:DomainController{
@@ -263,7 +262,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces{
 			}
 
 			// One line already in the Grounding state rejects the whole batch.
-			if (asnDtls.Any(p => p.AsnState == Shipment.Asn.AsnState.Grounding))
+			if (asnDtls.Any(p => p.AsnState == AsnState.Grounding))
 			{
 				throw new ValidationException(StringExtension.L10N("ASN明细不能进行上架操作"));
 			}

@@ -2,8 +2,6 @@ using Newtonsoft.Json;
 using CYVIVO.Api;
 using CYVIVO.Common;
 using CYVIVO.Core.Enums;
-using CYVIVO.DataSync.Interfaces;
-using CYVIVO.DataSync.Interfaces.ApiModels;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Onhands;
@@ -13,16 +11,11 @@ using CYVIVO.Packages;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Threading;
 using CYVIVO.Warehouses;
-using CYVIVO.Warehouses.Instances;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Inspections;
-using CYVIVO.WMS.Inspections.ViewModels;
-using CYVIVO.WMS.Instances;
 using CYVIVO.WMS.Receipt.Interfaces.ApiModels;
 using CYVIVO.WMS.Receipt.Labels;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Shipment.ExportData;
-using CYVIVO.WMS.Shipment.HttpModels;
 using CYVIVO.WMS.Shipment.ViewModels;
 using System;
 using System.Collections.Generic;
@@ -140,7 +133,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 // The warehouse must exist and be set to auto-release, otherwise the outbound
                 // order cannot be processed automatically.
                 if (warehouse == null || !warehouse.IsRelease) throw new ValidationException(StringExtension.L10N("仓库其他信息未维护自动释放，请维护!"));
-                var function = this.Query<CYVIVO.Inventory.Transactions.Function>().Where(p => p.Name == "其他出库" && p.State == Inventory.Transactions.FunctionState.UsedAble).FirstOrDefault();
+                var function = this.Query<CYVIVO.Inventory.Transactions.Function>().Where(p => p.Name == "其他出库" && p.State == CYVIVO.Inventory.Transactions.FunctionState.UsedAble).FirstOrDefault();
                 if (function == null) throw new ValidationException(StringExtension.L10N("【其他出库】单据大类不存在或被禁用!"));
                 var stocks = this.Query<ItemStockData>().Where(p => itemIds.Contains(p.ItemId)).ToList();
                 // The conversion only works for serial-number managed items; a missing or false

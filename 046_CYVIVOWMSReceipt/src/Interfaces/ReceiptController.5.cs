@@ -2,19 +2,13 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using System.Transactions;
-using CYVIVO.Domain.ExcelImportExport;
 using CYVIVO.Domain;
-using CYVIVO.Domain.SoftDelete;
-using CYVIVO.Domain.Linq;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Transaction;
-using CYVIVO.Domain.Enums;
 using CYVIVO.Services;
 using CYVIVO.WMS.Common;
 using CYVIVO.Common;
 using CYVIVO.Core.Enums;
 using CYVIVO.WMS.Receipt.Interfaces.Datas;
-using CYVIVO.Resources.Interfaces.Options;
 using CYVIVO.Api;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
@@ -166,7 +160,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
         {
             LabelLot rst = new LabelLot();
 
-            var packingLabel = AppRuntime.Service.Resolve<Labels.PackingLabelExService>().GetPackingLabel(no, false, new EagerLoadOptions().LoadWithViewProperty());
+            var packingLabel = AppRuntime.Service.Resolve<CYVIVO.WMS.Labels.PackingLabelExService>().GetPackingLabel(no, false, new EagerLoadOptions().LoadWithViewProperty());
             if (packingLabel != null)
             {
                 rst.ItemCode = packingLabel.ItemCode;
@@ -185,7 +179,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
         [return: ApiReturn("标准收货:扫描条码-采集模式。参数类型：StandardCollectScanOnData")]
         public virtual StandardCollectScanOnData StandardCollectScanOn([ApiParameter("条码")]string no, [ApiParameter("物料")]double itemId)
         {
-            var existsNosLabel = AppRuntime.Service.Resolve<Labels.PackingLabelExService>().CheckLabelExists(new List<string> { no });
+            var existsNosLabel = AppRuntime.Service.Resolve<CYVIVO.WMS.Labels.PackingLabelExService>().CheckLabelExists(new List<string> { no });
             //判断标签是否已经生成
             if (existsNosLabel > 0)
             {
@@ -215,7 +209,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
         public virtual StandardCollectScanOffData StandardCollectScanOff([ApiParameter("条码")]string no)
         {
             //查找标签表中是否含有该标签
-            var packingLabel = AppRuntime.Service.Resolve<Labels.PackingLabelExService>().GetPackingLabel(no, false, new EagerLoadOptions().LoadWithViewProperty());
+            var packingLabel = AppRuntime.Service.Resolve<CYVIVO.WMS.Labels.PackingLabelExService>().GetPackingLabel(no, false, new EagerLoadOptions().LoadWithViewProperty());
             // Runs before any packingLabel field is read below; the properties of packingLabel are
             // accessed directly afterwards.
             var snList = StandardCollectScanOffCheckLabel(packingLabel);
@@ -413,12 +407,12 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             if (asn.AsnSource == AsnSource.MesWay)
             {
                //读取序列号表中是否存在该序列号
-                sn = Query<PackingLabelSn>().Where(p => p.SNState == SNStateType.WaitAssemble && p.Sn == scanNo).FirstOrDefault();
+                sn = Query<PackingLabelSn>().Where(p => p.SNState == SNState.WaitAssemble && p.Sn == scanNo).FirstOrDefault();
                 if (sn == null) throw new ValidationException("扫描标签[{0}]不存在于序列号状态表中或者不处于待退状态".L10nFormat(scanNo));
             }
             else if(asn.AsnSource==AsnSource.Internal)
             {
-                sn = Query<PackingLabelSn>().Where(p => p.SNState == SNStateType.Created && p.Sn == scanNo).FirstOrDefault();
+                sn = Query<PackingLabelSn>().Where(p => p.SNState == SNState.Created && p.Sn == scanNo).FirstOrDefault();
                 if (sn == null) throw new ValidationException("扫描标签[{0}]不存在于序列号状态表中或者不处于创建状态".L10nFormat(scanNo));
             }
 
@@ -479,7 +473,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
         [return: ApiReturn("库位信息")]
         public virtual VirtualStoLocData GetVirtualStoLocData([ApiParameter("仓库Id")]double warehouseId, [ApiParameter("库位编码")]string locCode)
         {
-            var storageLocation = Query<Warehouses.StorageLocation>().Where(p => p.WarehouseId == warehouseId && p.Code == locCode).FirstOrDefault();
+            var storageLocation = Query<CYVIVO.Warehouses.StorageLocation>().Where(p => p.WarehouseId == warehouseId && p.Code == locCode).FirstOrDefault();
 
             if (storageLocation == null) throw new ValidationException("[{0}]不是当前仓库的库位".L10nFormat(locCode));
 
@@ -488,7 +482,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 Id = storageLocation.Id,
                 Code = storageLocation.Code,
                 Name = storageLocation.Name,
-                IsFictitious = storageLocation.LibraryType == Warehouses.LibraryType.Virtual ? true : false
+                IsFictitious = storageLocation.LibraryType == CYVIVO.Warehouses.LibraryType.Virtual ? true : false
             };
 
             return virStoLoc;
@@ -512,8 +506,8 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             // must also be virtual.
             bool IsPo = orderType == "采购入库";
 
-            var storageLocation = Query<Warehouses.StorageLocation>().Where(p => p.WarehouseId == warehouseId && p.Code == locCode)
-                .WhereIf(IsPo, p => p.LibraryType == Warehouses.LibraryType.Virtual).FirstOrDefault();
+            var storageLocation = Query<CYVIVO.Warehouses.StorageLocation>().Where(p => p.WarehouseId == warehouseId && p.Code == locCode)
+                .WhereIf(IsPo, p => p.LibraryType == CYVIVO.Warehouses.LibraryType.Virtual).FirstOrDefault();
 
             // For non-purchase orders the second placeholder is filled with an empty string.
             if (storageLocation == null) throw new ValidationException("[{0}]不是当前仓库的{1}库位".L10nFormat(locCode, IsPo ? "虚拟" : ""));
@@ -523,7 +517,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 Id = storageLocation.Id,
                 Code = storageLocation.Code,
                 Name = storageLocation.Name,
-                IsFictitious = storageLocation.LibraryType == Warehouses.LibraryType.Virtual ? true : false
+                IsFictitious = storageLocation.LibraryType == CYVIVO.Warehouses.LibraryType.Virtual ? true : false
             };
 
             return virStoLoc;

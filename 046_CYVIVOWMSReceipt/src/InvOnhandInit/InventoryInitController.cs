@@ -126,7 +126,7 @@ namespace CYVIVO.WMS.Receipt.InvOnhandInit
                 string dt = DateTime.Now.ToString("yyMMdd");
                 string generateLotNo = Resolve<ItemBatchProgramController>().GetCustomCode(dt, 5);
                 string tranCode = "库存初始化".L10N();
-                var transactions = Resolve<Inventory.Transactions.TransactionController>().GetTransactionByCodes(new List<string>() { tranCode }, true);
+                var transactions = Resolve<CYVIVO.Inventory.Transactions.TransactionController>().GetTransactionByCodes(new List<string>() { tranCode }, true);
                 Transaction transation = transactions.FirstOrDefault();
                 // The transaction type is looked up by its localized name, so the lookup depends
                 // on the current localization. Without it no receipt can be created.

@@ -50,6 +50,43 @@ namespace CYVIVO.WMS.Receipt.LabelSplits
         }
 
         /// <summary>
+        /// 按查询条件查询可分卷的在库标签，库位、项目号、任务号取自标签的在库序列号
+        /// </summary>
+        public virtual EntityList<PackingLabelViewModel> GetCreateLabelSplitModels(PackingLabelCriteria criteria)
+        {
+            var q = Query<PackingLabelViewModel>();
+            if (criteria.No.IsNotEmpty()) q.Where(p => p.No.Contains(criteria.No));
+            if (criteria.PackageNo.IsNotEmpty()) q.Where(p => p.PackageNo.Contains(criteria.PackageNo));
+            if (criteria.SaleOrderNo.IsNotEmpty()) q.Where(p => p.OrderNo.Contains(criteria.SaleOrderNo));
+            if (criteria.ProdNoteNo.IsNotEmpty()) q.Where(p => p.AsnNo.Contains(criteria.ProdNoteNo));
+            if (criteria.LotCode.IsNotEmpty()) q.Where(p => p.Lot.Contains(criteria.LotCode));
+            if (criteria.ItemCode.IsNotEmpty()) q.Where(p => p.ItemCode.Contains(criteria.ItemCode));
+            if (criteria.Description.IsNotEmpty()) q.Where(p => p.Item.Description.Contains(criteria.Description));
+            if (criteria.VolumeNoSortie.IsNotEmpty()) q.Where(p => p.VolumeNoSortie.Contains(criteria.VolumeNoSortie));
+            q.OrderBy(criteria.OrderInfoList);
+            var labels = q.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+
+            var result = new EntityList<PackingLabelViewModel>();
+            if (labels.Count == 0) return result;
+            var nos = labels.Select(p => p.No).ToList();
+            var sns = Query<PackingLabelSn>().Where(p => nos.Contains(p.Sn) && p.SNState == SNState.InStorage)
+                .ToList(null, new EagerLoadOptions().LoadWithViewProperty())
+                .GroupBy(p => p.Sn).ToDictionary(g => g.Key, g => g.First());
+            foreach (var label in labels)
+            {
+                if (!sns.TryGetValue(label.No, out var sn)) continue;
+                if (criteria.WarehouseCode.IsNotEmpty() && sn.WarehouseCode != criteria.WarehouseCode) continue;
+                label.WarehouseCode = sn.WarehouseCode;
+                if (sn.StorageLocationId.HasValue) label.StorageLocationId = sn.StorageLocationId.Value;
+                label.StorageLocationCode = sn.StorageLocationCode;
+                label.ProjectNo = sn.ProjectNo;
+                label.TaskNo = sn.TaskNo;
+                result.Add(label);
+            }
+            return result;
+        }
+
+        /// <summary>
         /// Creates one saved split per packing label and one detail per child label, all in a
         /// single transaction. Split and remaining quantity both start at the label quantity.
         /// </summary>

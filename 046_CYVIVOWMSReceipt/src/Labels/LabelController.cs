@@ -28,6 +28,32 @@ namespace CYVIVO.WMS.Receipt.Labels
         #region 接口实现
 
         /// <summary>
+        /// 根据入库时间和物料的保质期设置，获取该物料的保质期失效日期
+        /// </summary>
+        public virtual DateTime? GetShelfLifeDate(double itemId, DateTime date)
+        {
+            return GetShelfLifeDate(GetItemStockData(itemId), date);
+        }
+
+        /// <summary>
+        /// 拆分条码：从标签拆出指定数量
+        /// </summary>
+        public virtual void CreateSplitLabel(string labelNo, decimal qty)
+        {
+            AppRuntime.Service.Resolve<PackingLabelExController>().PackingLabelLabelSplit(labelNo, new List<decimal> { qty });
+        }
+
+        /// <summary>
+        /// 根据LOT获取关联色母批次
+        /// </summary>
+        public virtual string GetColorMasterBatchByLot(string lotCode)
+        {
+            var label = Query<ItemLabel>().Where(p => p.Lot == lotCode && p.ColorMasterBatch != null && p.ColorMasterBatch != "")
+                .OrderByDescending(p => p.CreateDate).FirstOrDefault();
+            return label?.ColorMasterBatch ?? string.Empty;
+        }
+
+        /// <summary>
         /// 根据规则生成SN
         /// </summary>
         /// <param name="asnDtl"></param>

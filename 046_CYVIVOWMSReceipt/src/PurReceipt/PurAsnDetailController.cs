@@ -133,7 +133,7 @@ namespace CYVIVO.WMS.Receipt.PurReceipt
             var exactTotle = Query<PurAsnDetail>().Where(p => p.PurchaseOrder.No== poNo
                             && p.PurchaseOrderDetail.LineNo==poLineNo
                             && p.Id != asnDetailId
-                            && p.QuaInspectionProcess != (int)ProcessMode.ReceiptQuaInspectCreateAsnQuaInspect)
+                            && p.QuaInspectionProcess != ProcessMode.ReceiptQuaInspectCreateAsnQuaInspect)
                             .ToList()
                             .Sum(p => p.ActualQty - p.ExpectQty);
             if (expectQty + receiptUpperLimit - exactTotle < actualQty)

@@ -31,7 +31,7 @@ namespace CYVIVO.WMS.Receipt.RetReceipt
             {
                 // The inner joins drop any line that has no serial number, and any serial whose SN
                 // matches no packing label No, so such lines never appear in the report.
-                return DB.Query<BaseAsnDetail>("bad")
+                return DB.Query<AsnDetail>("bad")
               .Join<BaseAsn>("ba", (bad, ba) => bad.AsnId == ba.Id && ba.OrderType == OrderType.MRET)
               .Join<AsnSn>("sn", (bad, sn) => bad.Id == sn.AsnDetailId)
               .Join<AsnSn, PackingLabel>("ex", (sn, ex) => sn.SN == ex.No)

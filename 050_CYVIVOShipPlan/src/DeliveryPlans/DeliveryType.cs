@@ -18,6 +18,7 @@ namespace CYVIVO.ShipPlan.DeliveryPlans
         /// 库存发货
         /// </summary>
         [Label("库存发货")]
-        Stock = 1
+        Stock = 1,
+        Normal = Order,
     }
 }

@@ -54,6 +54,12 @@ namespace CYVIVO.ShipPlan.DeliveryPlans
         [Label("其他")]
         Other = 11,
 
+        /// <summary>
+        /// 制造品
+        /// </summary>
+        [Label("制造品")]
+        制造品 = 12,
+
         NormalProduct = Standard,
 
         Suite = ParentSuite

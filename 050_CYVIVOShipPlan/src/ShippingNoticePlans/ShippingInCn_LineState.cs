@@ -58,7 +58,8 @@ namespace CYVIVO.ShipPlan.ShippingNoticePlans
         [Label("已装箱")]
         已装箱 = 8,
         已发运 = Shiped, 取消 = Cancel, Canceled = Cancel,
-        Complete = Shiped, PartShipment = PartShip, WaitForShipment = Shipping
+        Complete = Shiped, PartShipment = PartShip, WaitForShipment = Shipping,
+        PartialShipped = PartShip, Shipped = Shiped, Open = Shipping
     }
 
 
@@ -103,7 +104,7 @@ namespace CYVIVO.ShipPlan.ShippingNoticePlans
         [Label("发货关闭")]
         DeliveryClose = 5,
 
-        NotDelivery = OutVming
+        NotDelivery = OutVming, PartialShipment = PartShip, FullShipment = Shiped
     }
 
 }

@@ -224,7 +224,7 @@ namespace CYVIVO.WMS.Statistics.Risk
                 // which gives the group a stable key. The limits use MAX because the join repeats
                 // the same limit row on every location line. For example, three locations of 10, 5
                 // and 0 give Qty 15, with each limit taken once.
-                base.Meta.MapView(() => DB.Query<Inventory.Onhands.LocationOnhand>()
+                base.Meta.MapView(() => DB.Query<CYVIVO.Inventory.Onhands.LocationOnhand>()
                               .Join<WMS.Common.ItemIOLimit>((p, m) => p.ItemId == m.ItemId && p.WarehouseId == m.WarehouseId)
                               .Select((p, m) => new
                               {

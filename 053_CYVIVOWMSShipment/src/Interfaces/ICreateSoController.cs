@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages.WMS.Shipment;
-using CYVIVO.Exceptions;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;

@@ -33,7 +33,6 @@ using CYVIVO.MES.WorkOrders;
 using NPOI.OpenXmlFormats.Dml.Diagram;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.EventMessages.WMS.Shipment.Data;
-using CYVIVO.Containers;
 using CYVIVO.WMS.Shipment.Shipment.Configs;
 using CYVIVO.WMS.Shipment.PackingRequireBills;
 using SourceType = CYVIVO.Inventory.Task.SourceType;
@@ -774,6 +773,29 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                     AppRuntime.Service.Resolve<CYVIVO.DataSync.DataSyncPush.DataSyncPushController>().SendDataSyncPushMsg(supplyBillMsg);
                     AppRuntime.Service.Resolve<CYVIVO.DataSync.DataSyncPush.DataSyncPushController>().SendDataSyncPushMsg(supplyBillReceiveMsg);
                 }
+            }
+        }
+
+        /// <summary>
+        /// 发送数据追溯投料出库单签收消息到中间件：签收的标签按出库单汇总，每张有工单的投料出库单发一条
+        /// </summary>
+        /// <param name="soDatas"></param>
+        public virtual void SendDataTraceWorkFeedSOMsg(List<UpdateSoReciveData> soDatas)
+        {
+            if (soDatas.Count <= 0)
+                return;
+            List<string> soNos = soDatas.Select(s => s.SoNo).Distinct().ToList();
+            var sos = Query<ShippingOrder>().Where(p => soNos.Contains(p.No) && p.WorkOrderId != null).ToList();
+            foreach (ShippingOrder so in sos.Where(p => ShippingOrderBase.GetEnterpriseRequire(p)))
+            {
+                var msg = new CYVIVO.EventMessages.DataTrace.PushMsg.WorkFeedSO.WorkFeedSOMsg()
+                {
+                    WorkOrderId = so.WorkOrderId.Value,
+                    WorkFeedSOId = so.Id,
+                    ReceiveSignById = AppRuntime.IdentityId,
+                    AssignIds = soDatas.Where(s => s.SoNo == so.No).Select(s => s.LabelNo).Distinct().ToList()
+                };
+                AppRuntime.Service.Resolve<CYVIVO.DataSync.DataSyncPush.DataSyncPushController>().SendDataSyncPushMsg(msg);
             }
         }
 

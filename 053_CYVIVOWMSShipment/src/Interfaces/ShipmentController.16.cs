@@ -1,4 +1,3 @@
-using Google.OrTools.ConstraintSolver;
 using CYVIVO.Api;
 using CYVIVO.Common;
 using CYVIVO.Core;

@@ -3,25 +3,22 @@ using System.Collections.Generic;
 using System.Linq;
 
 using CYVIVO.Api;
-using CYVIVO.Data.SqlTypes;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Validation.Validators;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Piles.Configs;
 using CYVIVO.Items;
-using CYVIVO.MES.WorkShops;
 using CYVIVO.Packages;
 using CYVIVO.Packages.Boxs;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Rbac;
 using CYVIVO.WMS.Labels;
-using CYVIVO.Accounting;
 using CYVIVO.Common.Configs;
 using CYVIVO.LogEvent;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.WMS.Shipment.Configs;
+using CYVIVO.Inventory.Interfaces;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -15,6 +15,7 @@ using CYVIVO.Warehouses;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using TaskManagementState = CYVIVO.Inventory.Task.TaskState;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -224,7 +224,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             {
                 //配置库存中转库
                 if (so.AllotModel == AllotModel.Purchase
-                    && so.RecWarehouse?.LibraryType == Warehouses.LibraryType.Virtual)
+                    && so.RecWarehouse?.LibraryType == CYVIVO.Warehouses.LibraryType.Virtual)
                 {
                     Resolve<PackingLabelSnService>().UpdatePackingLabelSnState(updateLabelNos, WMS.Common.SNState.Shipment);
 

@@ -76,7 +76,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
         [ApiReturn("返回缺货原因集合：List<ReasonData>")]
         public virtual List<ReasonData> GetImperfectReasonDatas()
         {
-            return Service.Resolve<ReasonController>().GetReasonDatas(Warehouses.ReasonType.SHORTAGE);
+            return Service.Resolve<ReasonController>().GetReasonDatas(CYVIVO.Warehouses.ReasonType.SHORTAGE);
         }
 
         [ApiService("标准拣货：获取对应拣货任务")]

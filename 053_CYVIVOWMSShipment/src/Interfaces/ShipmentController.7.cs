@@ -17,6 +17,7 @@ using CYVIVO.WMS.Shipment.Interfaces.Data;
 using CYVIVO.WMS.Labels;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.Items;
+using LotOnhandState = CYVIVO.Inventory.Onhands.OnhandState;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

@@ -176,7 +176,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 // lookup, so invalid scans throw before any model is built.
                 this.ValidateSn(warehouseId, label, labels, warehouse.IsSameOnhand, isAutoUnBind);
                 List<LabelSnLocationData> labelSns = null;
-                Dictionary<double, Warehouses.StorageLocation> locDic = new Dictionary<double, Warehouses.StorageLocation>();
+                Dictionary<double, CYVIVO.Warehouses.StorageLocation> locDic = new Dictionary<double, CYVIVO.Warehouses.StorageLocation>();
                 // Location, LPN, storer, project, task and state are looked up only when some
                 // label carries a sequence number; other labels fall back to wildcard values
                 // below.
@@ -219,7 +219,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                         LabelSnLocationData labelSn = labelSns.FirstOrDefault(s => s.Sn == p.No);
                         saleOrderScanLabel.LocId = labelSn.StorageLocationId;
                         if (labelSn.StorageLocationId != null
-                            && locDic.TryGetValue(labelSn.StorageLocationId.Value, out Warehouses.StorageLocation loc))
+                            && locDic.TryGetValue(labelSn.StorageLocationId.Value, out CYVIVO.Warehouses.StorageLocation loc))
                         {
                             saleOrderScanLabel.LocCode = loc.Code;
                         }

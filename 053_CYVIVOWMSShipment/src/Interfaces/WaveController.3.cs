@@ -359,7 +359,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             }
         }
 
-        private Warehouses.StorageLocation ValidatePickStorageLocation(SubmitWavePickingData submitData)
+        private CYVIVO.Warehouses.StorageLocation ValidatePickStorageLocation(SubmitWavePickingData submitData)
         {
             var warehouseContr = AppRuntime.Service.Resolve<WarehouseController>();
             // The target location must be effective, allow manual put-away and pass the focus

@@ -315,7 +315,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             waveShippingOrderDetails.ForEach(p =>
             {
                 var baseTransactionData = new BaseTransactionData();
-                var shippingOrder = p.ShippingOrderId.GetById<CYVIVO.ShipPlan.ShippingOrder>();
+                var shippingOrder = p.ShippingOrderId.GetById<ShippingOrder>();
                 baseTransactionData.StorerCode = shippingOrder.ShipperCode;
                 baseTransactionData.BillNo = shippingOrder.No;
                 baseTransactionData.BillId = shippingOrder.Id;

@@ -25,6 +25,7 @@ using CYVIVO.WMS.Shipment;
 using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.Enums;
 using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
+using WoState = CYVIVO.Core.WorkOrders.WorkOrderState;
 
 namespace CYVIVO.WMS.Shipment.Kittings
 {

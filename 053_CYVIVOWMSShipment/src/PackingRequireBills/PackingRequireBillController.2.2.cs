@@ -19,6 +19,7 @@ using CYVIVO.Items;
 using Newtonsoft.Json.Linq;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Shipment.PackingRequireBills;
+using ShippingOrderType = CYVIVO.Core.Enums.OrderType;
 
 namespace CYVIVO.WMS.Shipment.PackingRequireBills
 {

@@ -10,6 +10,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.WMS.Shipment.PackingRequireBills.ViewModels;
 using CYVIVO.WMS.Shipment.TailBoxs;
 using CYVIVO.WMS.Shipment.InterPackingPlans;
+using ShippingOrderType = CYVIVO.Core.Enums.OrderType;
 
 
 namespace CYVIVO.WMS.Shipment.PackingRequireBills

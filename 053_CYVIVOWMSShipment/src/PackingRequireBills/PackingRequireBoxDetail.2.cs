@@ -33,6 +33,14 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 		/// </summary>
 		public static readonly RefEntityProperty<CartonPackSpecification> CartonPackSpecificationProperty = P<PackingRequireBoxDetail>.RegisterRef(e => e.CartonPackSpecification, CartonPackSpecificationIdProperty);
 
+		/// <summary>
+		/// 包装规格尺寸包材配置Id（即纸箱规格书Id）
+		/// </summary>
+		public double? UnitWeightId
+		{
+			get { return CartonPackSpecificationId; }
+		}
+
 
 
 		/// <summary>

@@ -12,7 +12,6 @@ using CYVIVO.ShipPlan.ShippingInCns.ViewModels;
 using CYVIVO.WMS.Shipment.Packings.Datas;
 using CYVIVO.WMS.Shipment.Interfaces;
 using CYVIVO.WMS.Shipment.ShippingBoxs;
-using CYVIVO.EventMessages.Inventory;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.EventMessages.Shipment;
 

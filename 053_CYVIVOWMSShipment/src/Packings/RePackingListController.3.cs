@@ -7,7 +7,6 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Warehouses;
-using CYVIVO.Data.Constants;
 using System.Linq.Expressions;
 using CYVIVO.Common;
 using CYVIVO.WMS.Shipment.Packings.ViewModels;

@@ -1,4 +1,4 @@
-using CYVIVO.APS.WorkOrders;
+using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using System;
@@ -140,8 +140,8 @@ namespace CYVIVO.APS.AdvancePlan.OrderLoadings
                 .Where<ProcessTechOrder, ProductOrder>((p1, p2, p3) =>
                     //副资源
                     p1.SubResourceId != null && p1.SubResourceId == subResId
-                     && (p2.OrderState!=ProductionOrderState.Department)
-                    && (p3.OrderState != ProductionOrderState.WorkCenter && p3.OrderState != ProductionOrderState.Department && p3.OrderState != ProductionOrderState.Business))
+                     && (p2.OrderState!=ProcessTechOrderState.Department)
+                    && (p3.OrderState != ProductOrderState.WorkCenter && p3.OrderState != ProductOrderState.Department && p3.OrderState != ProductOrderState.Business))
                 .ToList();
             return orderList;
         }

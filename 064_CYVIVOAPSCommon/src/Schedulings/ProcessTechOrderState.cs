@@ -60,6 +60,8 @@ namespace CYVIVO.APS.Common.Schedulings
         生产中 = 36,
         [Label("不排程")]
         UnSchedule = 37,
+        [Label("部门完工")]
+        Department = 38,
         ArrangeSchedule = ARRANGE,
         Completed = COMPLETE,
         Finish = COMPLETE,

@@ -125,6 +125,11 @@ namespace CYVIVO.APS.Common.Schedulings
         成品入库 = 69,
         [Label("已停工")]
         已停工 = 70,
+        [Label("工作中心完工")]
+        WorkCenter = 71,
+        [Label("部门完工")]
+        Department = 72,
+        Business = 业务完工,
         完工 = COMPLETE,
         已下达 = RELEASE,
         已关闭 = ProductOrderClosed,

@@ -1,8 +1,6 @@
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.ProcessTechs;
 using CYVIVO.APS.Scheduling.PlanTasks;
-using CYVIVO.BatchOperations;
-using CYVIVO.BusinessRules;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;

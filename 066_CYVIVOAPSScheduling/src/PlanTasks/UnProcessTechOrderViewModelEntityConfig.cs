@@ -1,17 +1,10 @@
 using System.Linq;
-using CYVIVO.APS.Common.CoreData;
-using CYVIVO.APS.Common.Enums;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.ItemProperties.BomMaterialItems;
 using CYVIVO.APS.Kitting.AlgorithmTemplates;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Demands;
 using CYVIVO.APS.Kitting.AlgorithmTemplates.Supplys;
-using CYVIVO.APS.Kitting.Stocks;
-using CYVIVO.APS.Kitting.Stocks.KitStocks;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS.ProductionOrders;
-using CYVIVO.APS.ProductionOrders.Managements;
-using CYVIVO.DateHelpers;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.Items;

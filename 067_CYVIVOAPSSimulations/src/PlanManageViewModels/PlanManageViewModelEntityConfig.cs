@@ -1,8 +1,6 @@
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Data;
-using CYVIVO.MetaModel.UI;
 using CYVIVO.Resources;
 using CYVIVO.Domain.Query;
 

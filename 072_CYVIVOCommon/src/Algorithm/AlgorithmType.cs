@@ -59,6 +59,7 @@ namespace CYVIVO.Common.Algorithm
     [Label("自定义算法")] CustomAlgorithm = 1024,
     [Label("自定义编码")] CustomeCode = 2048,
     [Label("实体编码段")] EntityCodeSegment = 4096,
-    [Label("预置")] Preset = 8192
+    [Label("预置")] Preset = 8192,
+    [Label("ERP供应商编码")] ErpSupplierCode = 16384
   }
 }

@@ -18,7 +18,7 @@ namespace CYVIVO
     [Label("否")] No = 0,
 
     /// <summary>同 Yes</summary>
-    Y = Yes, YES = Yes, 是 = Yes,
+    Y = Yes, YES = Yes, 是 = Yes, Is = Yes,
     /// <summary>同 No</summary>
     N = No, NO = No, 否 = No
   }

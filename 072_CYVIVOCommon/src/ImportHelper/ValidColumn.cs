@@ -103,11 +103,33 @@ namespace CYVIVO.Common.ImportHelper
         }
 
         /// <summary>
+        /// 数据类型、是否必填与校验方法（命名参数 required/validation 的写法）；没有给校验方法时按数据类型校验
+        /// </summary>
+        public ValidColumn(ImportDataType dataType, bool required, Validation validation = null, bool isTrim = true)
+            : this(dataType, (bool?)required, isTrim)
+        {
+            if (validation != null)
+                this.validating = validation;
+        }
+
+        /// <summary>
         /// Only a validator: not required, so empty content also goes to it.
         /// </summary>
         public ValidColumn(Validation valFunc, bool isTrim = true)
             : this(ImportDataType.Object, null, valFunc, isTrim)
         {
+        }
+
+        /// <summary>
+        /// 是否允许列值重复（默认允许）
+        /// </summary>
+        public bool AllowRepeat = true;
+
+        public ValidColumn(ImportDataType dataType, bool? isRequire, bool allowRepeat, Validation valid = null, bool isTrim = true)
+            : this(dataType, isRequire, isTrim)
+        {
+            if (valid != null) this.validating = valid;
+            this.AllowRepeat = allowRepeat;
         }
 
         public ValidColumn(ImportDataType dataType, bool? isRequire, int length, bool isTrim = true)

@@ -16,6 +16,11 @@ namespace CYVIVO.Common.Prints
     {
         #region 属性
         /// <summary>
+        /// 服务容器：Context.Resolve&lt;T&gt;() 取控制器或服务
+        /// </summary>
+        protected static CYVIVO.Services.ServiceContainer Context => AppRuntime.Service;
+
+        /// <summary>
         /// 实体类型
         /// </summary>
         public abstract Type EntityType { get; }

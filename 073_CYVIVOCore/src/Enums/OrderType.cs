@@ -1865,6 +1865,28 @@ namespace CYVIVO.Core.Enums
 
         [Label("调拨出库转投料")]
         TransferOut2WorkFeed = 1306,
+
+        [Label("国际销售出库")]
+        International = 1307,
+
+        [Label("需求出库")]
+        RequireOut = 1308,
+
+        [Label("需求调拨出库")]
+        RequireTransferOut = 1309,
+
+        [Label("首饰拣货")]
+        首饰拣货 = 1310,
+
+        [Label("计划盘点")]
+        Periodic = 1311,
+
+        [Label("循环盘点")]
+        Recurring = 1312,
+
+        [Label("库位盘点")]
+        OrderType_Loc = 1313,
+        RandomRange = Sample, OrderType_Random = Sample,
         SaleOrder = Sale,
     }
 }

@@ -77,6 +77,27 @@ namespace CYVIVO.Core.Items
             set { this.SetProperty(ExternalCodeProperty, value); }
         }
 
+        /// <summary>
+        /// 标签打印模板Id
+        /// </summary>
+        public static readonly IRefIdProperty TemplateIdProperty = P<Item>.RegisterRefId(e => e.TemplateId, ReferenceType.Normal);
+        public double? TemplateId
+        {
+            get { return this.GetRefNullableId(TemplateIdProperty); }
+            set { this.SetRefId(TemplateIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 标签打印模板
+        /// </summary>
+        [Label("标签打印模板")]
+        public static readonly RefEntityProperty<LabelPrintTemplate> TemplateProperty = P<Item>.RegisterRef(e => e.Template, TemplateIdProperty);
+        public LabelPrintTemplate Template
+        {
+            get { return this.GetRefEntity(TemplateProperty); }
+            set { this.SetRefEntity(TemplateProperty, value); }
+        }
+
         #endregion
     }
 

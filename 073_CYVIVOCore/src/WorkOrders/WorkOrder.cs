@@ -749,6 +749,28 @@ namespace CYVIVO.Core.WorkOrders
         }
 
         /// <summary>
+        /// 报修完工数量
+        /// </summary>
+        [Label("报修完工数量")]
+        public static readonly Property<decimal> RepairFinishQtyProperty = P<WorkOrder>.Register(e => e.RepairFinishQty);
+        public decimal RepairFinishQty
+        {
+            get { return this.GetProperty(RepairFinishQtyProperty); }
+            set { this.SetProperty(RepairFinishQtyProperty, value); }
+        }
+
+        /// <summary>
+        /// 生成返修工单次数
+        /// </summary>
+        [Label("返修次数")]
+        public static readonly Property<int> CreateRepairTimeProperty = P<WorkOrder>.Register(e => e.CreateRepairTime);
+        public int CreateRepairTime
+        {
+            get { return this.GetProperty(CreateRepairTimeProperty); }
+            set { this.SetProperty(CreateRepairTimeProperty, value); }
+        }
+
+        /// <summary>
         /// 上线数量
         /// </summary>
         [Label("上线数量")]

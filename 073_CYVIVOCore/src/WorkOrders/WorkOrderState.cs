@@ -31,6 +31,7 @@ namespace CYVIVO.Core.WorkOrders
         /// </summary>
         [Label("已下达")]
         Release = 5,
+        NotStarted = Release,
         [Label("已下达")]
         ToProduce = Release,
         [Label("已下达")]
@@ -49,6 +50,7 @@ namespace CYVIVO.Core.WorkOrders
         /// </summary>
         [Label("生产中")]
         Produce = 10,
+        Wip = Produce,
         [Label("生产中")]
         Producing = Produce,
         [Label("生产中")]
@@ -59,6 +61,8 @@ namespace CYVIVO.Core.WorkOrders
         执行 = Produce,
         [Label("生产中")]
         Producting = Produce,
+        [Label("生产中")]
+        Start = Produce,
 
         /// <summary>
         /// 完工
@@ -67,6 +71,8 @@ namespace CYVIVO.Core.WorkOrders
         Finish = 20,
         [Label("完工")]
         Finished = Finish,
+        [Label("完工")]
+        Complete = Finish,
         [Label("完工")]
         Completed = Finish,
 

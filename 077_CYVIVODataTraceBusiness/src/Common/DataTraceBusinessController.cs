@@ -121,6 +121,14 @@ namespace CYVIVO.DataTrace.Business.Common
         #region 获取欧洲标准数据
 
         /// <summary>
+        /// 取物料关联的 ESop 文档集合，未关联返回 null
+        /// </summary>
+        public virtual CYVIVO.ESop.Documents.DocumentCollection GetDocumentCollection(double itemId)
+        {
+            return Resolve<CYVIVO.ESop.Documents.DocumentCollectionController>().GetDocumentByItemId(itemId);
+        }
+
+        /// <summary>
         /// 通过工单id获取工单
         /// </summary>
         /// <param name="woId"></param>

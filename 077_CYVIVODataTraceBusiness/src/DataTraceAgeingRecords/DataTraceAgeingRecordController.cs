@@ -24,7 +24,6 @@ using System.Linq;
 using System.Net.Mail;
 using CYVIVO.Common.Configs;
 using CYVIVO.Elec.MES.Wip.AgeingManages;
-using static CYVIVO.Elec.MES.Wip.AgeingManages.AgeingRecordController;
 
 namespace CYVIVO.DataTrace.Business.DataTraceAgeingRecords
 {

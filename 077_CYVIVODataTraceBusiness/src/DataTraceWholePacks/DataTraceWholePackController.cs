@@ -250,7 +250,7 @@ namespace CYVIVO.DataTrace.Business.DataTraceWholePacks
             var wo = AppRuntime.Service.Resolve<DataTraceBusinessController>().GetWorkOrderByIdIgnoreFilter(woId);
             // The order counts as received when the grounded quantity summed over finished-goods
             // receipts reaches the plan quantity. Receiving more than planned also counts.
-            if (this.Query<AsnDetail>().Join<Asn>((a, b) => a.AsnId == b.Id).Where((d, p) => p.WorkOrderId == woId && p.OrderType == AsnType.FinishGoodReceipt)
+            if (this.Query<AsnDetail>().Join<Asn>((a, b) => a.AsnId == b.Id).Where((d, p) => p.WorkOrderId == woId && p.OrderType == CYVIVO.Core.Enums.OrderType.FinishProductIn)
                 .Select(p => p.GroundingQty).ToList<decimal>().Sum() < wo.PlanQty)
             {
                 //入库量小于计划量

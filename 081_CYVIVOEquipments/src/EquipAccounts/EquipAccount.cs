@@ -39,7 +39,7 @@ namespace CYVIVO.Equipments.EquipAccounts
         /// 设备型号（设备型号实体 CYVIVO.Equipments.EquipModels.EquipModel 的 Id）
         /// </summary>
         public static readonly IRefIdProperty EquipModelIdProperty = P<EquipAccount>.RegisterRefId(e => e.EquipModelId, ReferenceType.Normal);
-        public double? EquipModelId { get => GetRefNullableId(EquipModelIdProperty); set => SetRefNullableId(EquipModelIdProperty, value); }
+        public double EquipModelId { get => (double)GetRefId(EquipModelIdProperty); set => SetRefId(EquipModelIdProperty, value); }
 
         [Label("设备型号")]
         public static readonly RefEntityProperty<EquipModel> EquipModelProperty = P<EquipAccount>.RegisterRef(e => e.EquipModel, EquipModelIdProperty);
@@ -366,6 +366,18 @@ namespace CYVIVO.Equipments.EquipAccounts
         [Label("模具供应商采购员电话")]
         public static readonly Property<string> MoldSupplierFEvtatroCgxdPhoneProperty = P<EquipAccount>.RegisterView(e => e.MoldSupplierFEvtatroCgxdPhone, p => p.MoldSupplier.FEvtatroCgxd.Phone);
         public string MoldSupplierFEvtatroCgxdPhone { get => GetProperty(MoldSupplierFEvtatroCgxdPhoneProperty); }
+
+        /// <summary>
+        /// 设备照片
+        /// </summary>
+        [Label("设备照片")]
+        public static readonly Property<byte[]> PhotoProperty = P<EquipAccount>.Register(e => e.Photo);
+        public byte[] Photo { get => GetProperty(PhotoProperty); set => SetProperty(PhotoProperty, value); }
+
+        /// <summary>
+        /// 取设备照片（没有时为 null）
+        /// </summary>
+        public byte[] GetPhoto() { return Photo; }
 
         #endregion
     }

@@ -34,6 +34,27 @@ namespace CYVIVO.ERPInterface.Common.Controller
         }
 
         /// <summary>
+        /// 记录一次接口调用（接口记录模型）
+        /// </summary>
+        public virtual void SaveLog(CYVIVO.EventMessages.ErpUpdaLoad.ErpInterfaceLogModel model)
+        {
+            if (model == null) return;
+            var log = new ErpInterfaceLog
+            {
+                Desc = model.Desc,
+                Remark = model.Remark,
+                JobDirection = (JobDirection)model.JobDirection,
+                BeginDate = model.BeginDate,
+                EndDate = model.EndDate,
+                ErrorMessage = model.ErrorMessage,
+                Request = model.RequestContent,
+                Response = model.ResponseContent,
+                ProgramPath = model.ProgramPath,
+            };
+            RF.Save(log);
+        }
+
+        /// <summary>
         /// 按 Id 取上传日志（含明细）
         /// </summary>
         public virtual EntityList<SysUploadTransLog> GetSystemUploadTransactionLogById(List<double> ids)

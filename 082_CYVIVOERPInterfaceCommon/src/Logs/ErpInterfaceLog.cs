@@ -65,6 +65,13 @@ namespace CYVIVO.ERPInterface.Common.Logs
         public string Response { get => GetProperty(ResponseProperty); set => SetProperty(ResponseProperty, value); }
 
         /// <summary>
+        /// 备注
+        /// </summary>
+        [Label("备注")]
+        public static readonly Property<string> RemarkProperty = P<ErpInterfaceLog>.Register(e => e.Remark);
+        public string Remark { get => GetProperty(RemarkProperty); set => SetProperty(RemarkProperty, value); }
+
+        /// <summary>
         /// 调用位置
         /// </summary>
         [Label("调用位置")]

@@ -42,6 +42,12 @@ namespace CYVIVO.ESop.Documents
         /// </summary>
         public static readonly ListProperty<EntityList<DocCustomer>> DocCustomerListProperty = P<DocumentCollection>.RegisterList(e => e.DocCustomerList);
         public EntityList<DocCustomer> DocCustomerList => GetLazyList(DocCustomerListProperty);
+
+        /// <summary>
+        /// 适用物料
+        /// </summary>
+        public static readonly ListProperty<EntityList<DocumentCollectionItem>> ItemListProperty = P<DocumentCollection>.RegisterList(e => e.ItemList);
+        public EntityList<DocumentCollectionItem> ItemList => GetLazyList(ItemListProperty);
     }
 
     internal class DocumentCollectionConfig : EntityConfig<DocumentCollection>
@@ -64,6 +70,16 @@ namespace CYVIVO.ESop.Documents
         public virtual string GetESopDir()
         {
             return AppConfiguration.GetConfig<string>("ESop.Dir", "ESop");
+        }
+
+        /// <summary>
+        /// 取物料关联的文档集合，未关联返回 null
+        /// </summary>
+        public virtual DocumentCollection GetDocumentByItemId(double itemId)
+        {
+            var link = Query<DocumentCollectionItem>().Where(p => p.ItemId == itemId).FirstOrDefault();
+            if (link == null) return null;
+            return Query<DocumentCollection>().Where(p => p.Id == link.DocumentCollectionId).FirstOrDefault();
         }
     }
 }

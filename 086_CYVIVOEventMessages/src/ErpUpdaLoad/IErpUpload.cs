@@ -62,5 +62,10 @@ namespace CYVIVO.EventMessages.ErpUpdaLoad
         /// 单号是否已有该操作（如“下推”）的上传日志
         /// </summary>
         bool GetExistLogByBillNo(string billNo, string operationType);
+
+        /// <summary>
+        /// 写一条接口调用记录
+        /// </summary>
+        void SaveLog(ErpInterfaceLogModel log);
     }
 }

@@ -20,6 +20,11 @@ namespace CYVIVO.EventMessages.Shipment
         /// <summary>按明细id查询发运单明细</summary>
         List<SoDetailData> GetSoDetailByIds(List<double> ids);
 
+        /// <summary>
+        /// 按发运订单号、相关单号、发运日期、明细Id、物料查询发运订单明细
+        /// </summary>
+        List<SoDetailData> GetShippingOrderDetailDatas(GetSoDetailParams param);
+
         /// <summary>按ASN分配发运单</summary>
         void AssignShippingOrderFromAsn(List<double> soIds, List<double> soDtlIds, List<double> onhandIds, List<string> snNos);
 
@@ -50,6 +55,9 @@ namespace CYVIVO.EventMessages.Shipment
 
         void SendDataTraceSupplyBillMsg(List<UpdateSoReciveData> soDatas);
 
+        /// <summary>发送数据追溯投料出库单签收消息</summary>
+        void SendDataTraceWorkFeedSOMsg(List<UpdateSoReciveData> soDatas);
+
         ReceiveLabelInfo GetBLReceiveLabelInfo(string sn);
 
         string GetTransactionByShippingSn(string sn);
@@ -62,6 +70,10 @@ namespace CYVIVO.EventMessages.Shipment
         bool ValidateShippingOrderSnHasBox(string sn);
 
         bool ValidationShippingOrderNoticePlanState(List<double> shipPlanIds);
+
+        List<double> CreateSoByDeliveryPlan(List<SoParam> soParams);
+
+        void AuditShippingOrderData(List<double> soIds);
 
         Dictionary<double, decimal> GetShipmentQty(List<double> woIds, double itemId, string productLot);
     }

@@ -61,5 +61,15 @@ namespace CYVIVO.Inventory.MonthlyBalances
                 tran.Complete();
             }
         }
+
+        /// <summary>
+        /// 查询库存月结记录，过滤条件由调用方给出
+        /// </summary>
+        public virtual EntityList<CYVIVO.WMS.Statistics.MonthlyBalances.MonthlyBalance> GetMonthlyBalanceList(Action<IEntityQueryer<CYVIVO.WMS.Statistics.MonthlyBalances.MonthlyBalance>> filter, EagerLoadOptions eagerLoadOptions = null)
+        {
+            var query = Query<CYVIVO.WMS.Statistics.MonthlyBalances.MonthlyBalance>();
+            filter?.Invoke(query);
+            return query.ToList(null, eagerLoadOptions);
+        }
     }
 }

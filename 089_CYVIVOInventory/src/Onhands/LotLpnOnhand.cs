@@ -242,6 +242,13 @@ namespace CYVIVO.Inventory.Onhands
             get { return GetProperty(ItemSpecificationModelProperty); }
         }
 
+        [Label("物料管理员")]
+        public static readonly Property<string> ItemManagerNameProperty = P<LotLpnOnhand>.RegisterView(e => e.ItemManagerName, p => p.Item.ItemManager.Name);
+        public string ItemManagerName
+        {
+            get { return GetProperty(ItemManagerNameProperty); }
+        }
+
         [Label("单位")]
         public static readonly Property<string> UnitNameProperty = P<LotLpnOnhand>.RegisterView(e => e.UnitName, p => p.Item.Unit.Name);
         public string UnitName

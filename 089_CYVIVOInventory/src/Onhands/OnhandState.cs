@@ -27,6 +27,7 @@ namespace CYVIVO.Inventory.Onhands
         UNQC = QualityInspection,
         FQC = QualityInspection,
         ItemReturnInspection = QualityInspection,
+        ValuableNonAllotable = QualityInspection,
 
         /// <summary>
         /// 合格（正常可用）
@@ -36,6 +37,7 @@ namespace CYVIVO.Inventory.Onhands
         合格 = Normal,
         合格品 = Normal,
         Available = Normal,
+        可用 = Normal,
         Qualified = Normal,
         Qualification = Normal,
         OK = Normal,
@@ -107,6 +109,7 @@ namespace CYVIVO.Inventory.Onhands
         InPicking = 50,
         ToPicking = InPicking,
         预约 = InPicking,
+        PendingShipment = InPicking,
 
         /// <summary>
         /// 在途

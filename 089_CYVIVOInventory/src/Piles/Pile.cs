@@ -4,6 +4,7 @@ using CYVIVO.Inventory.Commom;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
+using CYVIVO.Packages.Boxs;
 
 namespace CYVIVO.Inventory.Piles
 {
@@ -51,16 +52,16 @@ namespace CYVIVO.Inventory.Piles
         }
 
         [Label("垛状态")]
-        public static readonly Property<PileState> PileStateProperty = P<Pile>.Register(e => e.PileState);
-        public PileState PileState
+        public static readonly Property<BoxState> PileStateProperty = P<Pile>.Register(e => e.PileState);
+        public BoxState PileState
         {
             get { return GetProperty(PileStateProperty); }
             set { SetProperty(PileStateProperty, value); }
         }
 
         [Label("货物状态")]
-        public static readonly Property<ItemState> ItemStateProperty = P<Pile>.Register(e => e.ItemState);
-        public ItemState ItemState
+        public static readonly Property<ItemState?> ItemStateProperty = P<Pile>.Register(e => e.ItemState);
+        public ItemState? ItemState
         {
             get { return GetProperty(ItemStateProperty); }
             set { SetProperty(ItemStateProperty, value); }

@@ -109,7 +109,7 @@ namespace CYVIVO.Inventory.Piles
                     StorerCode = b?.StorerCode,
                     ProjectNo = b?.ProjectNo,
                     TaskNo = b?.TaskNo,
-                    OnhandState = data.stockTrans.ToOnhandState ?? b?.OnhandState,
+                    OnhandState = (data.stockTrans.ToOnhandState ?? b?.OnhandState).GetValueOrDefault(),
                     ItemExtProp = data.ItemExtProp,
                     ItemExtPropName = data.ItemExtPropName,
                     ItemState = ItemState.PickOut,

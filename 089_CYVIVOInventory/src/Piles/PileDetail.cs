@@ -61,6 +61,13 @@ namespace CYVIVO.Inventory.Piles
             set { SetRefEntity(LotProperty, value); }
         }
 
+        [Label("批次号")]
+        public static readonly Property<string> LotCodeProperty = P<PileDetail>.RegisterView(e => e.LotCode, p => p.Lot.Code);
+        public string LotCode
+        {
+            get { return GetProperty(LotCodeProperty); }
+        }
+
         [Label("序列号")]
         public static readonly Property<string> SnProperty = P<PileDetail>.Register(e => e.Sn);
         public string Sn
@@ -83,6 +90,14 @@ namespace CYVIVO.Inventory.Piles
         {
             get { return GetProperty(WarehouseIdProperty); }
             set { SetProperty(WarehouseIdProperty, value); }
+        }
+
+        [Label("库位")]
+        public static readonly Property<double?> StorageLocationIdProperty = P<PileDetail>.Register(e => e.StorageLocationId);
+        public double? StorageLocationId
+        {
+            get { return GetProperty(StorageLocationIdProperty); }
+            set { SetProperty(StorageLocationIdProperty, value); }
         }
 
         [Label("货主")]
@@ -110,8 +125,8 @@ namespace CYVIVO.Inventory.Piles
         }
 
         [Label("库存状态")]
-        public static readonly Property<OnhandState?> OnhandStateProperty = P<PileDetail>.Register(e => e.OnhandState);
-        public OnhandState? OnhandState
+        public static readonly Property<OnhandState> OnhandStateProperty = P<PileDetail>.Register(e => e.OnhandState);
+        public OnhandState OnhandState
         {
             get { return GetProperty(OnhandStateProperty); }
             set { SetProperty(OnhandStateProperty, value); }

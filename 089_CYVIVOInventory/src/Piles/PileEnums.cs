@@ -4,19 +4,14 @@ using CYVIVO.ObjectModel;
 namespace CYVIVO.Inventory.Piles
 {
     /// <summary>
-    /// 垛（托盘）状态
+    /// 垛（托盘）状态：垛的状态即周转箱状态（<see cref="CYVIVO.Packages.Boxs.BoxState"/>），这里是其常用取值的名称
     /// </summary>
-    public enum PileState
+    public static class PileState
     {
-        [Label("空闲")]
-        Idle = 0,
-
-        [Label("使用中")]
-        InUse = 10,
-        Using = InUse,
-
-        [Label("在库")]
-        在库 = 20,
+        public const CYVIVO.Packages.Boxs.BoxState Idle = CYVIVO.Packages.Boxs.BoxState.Idle;
+        public const CYVIVO.Packages.Boxs.BoxState InUse = CYVIVO.Packages.Boxs.BoxState.InUse;
+        public const CYVIVO.Packages.Boxs.BoxState Using = CYVIVO.Packages.Boxs.BoxState.Using;
+        public const CYVIVO.Packages.Boxs.BoxState 在库 = CYVIVO.Packages.Boxs.BoxState.Instock;
     }
 
     /// <summary>

@@ -156,5 +156,11 @@ namespace CYVIVO.Inventory.Task
 
         [Label("普通")]
         Normal = 44,
+
+        [Label("移库计划确认")]
+        移库计划确认 = 45,
+
+        [Label("出库计划确认")]
+        出库计划确认 = 46,
     }
 }

@@ -273,5 +273,8 @@ namespace CYVIVO.Inventory.Task
 
         [Label("库存移动")]
         InventoryMove = 85,
+
+        [Label("装箱移动")]
+        BoxToMove = 86,
     }
 }

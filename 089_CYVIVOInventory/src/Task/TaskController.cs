@@ -155,6 +155,36 @@ namespace CYVIVO.Inventory.Task
         }
 
         /// <summary>
+        /// 按条件查询任务，按给定的贪婪加载选项加载
+        /// </summary>
+        public virtual EntityList<TaskManagement> GetTasks(Action<IEntityQueryer<TaskManagement>> query, EagerLoadOptions eagerLoadOptions)
+        {
+            var q = Query<TaskManagement>();
+            query?.Invoke(q);
+            return q.ToList(eagerLoadOptions);
+        }
+
+        /// <summary>
+        /// 执行一次任务：未结束、未冻结的任务改为执行中（记下开始时间），有站点时写入实际目标站点；save 为真时保存
+        /// </summary>
+        public virtual void ExcuteTasks(IEnumerable<TaskManagement> tasks, bool isExecuting, string toStation, bool save)
+        {
+            var list = (tasks ?? Enumerable.Empty<TaskManagement>()).Where(p => !EndStates.Contains(p.State) && p.State != TaskState.Frozen).ToList();
+            if (list.Count == 0) return;
+            var now = DateTime.Now;
+            foreach (var task in list)
+            {
+                if (isExecuting)
+                {
+                    task.State = TaskState.Executing;
+                    task.BeginDate = task.BeginDate ?? now;
+                }
+                if (!string.IsNullOrEmpty(toStation)) task.ActualToStaion = toStation;
+            }
+            if (save) RF.Save(list);
+        }
+
+        /// <summary>
         /// 某作业类型（仓库为空时不限仓库）的任务
         /// </summary>
         public virtual EntityList<TaskManagement> GetTaskManagements(OperationType operationType, double? warehouseId = null, Action<IEntityQueryer<TaskManagement>> query = null)

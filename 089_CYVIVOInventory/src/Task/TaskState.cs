@@ -15,7 +15,7 @@ namespace CYVIVO.Inventory.Task
         Create = New,
         CREATE = New,
         NEW = New,
-        Open = New,
+        Open = New, Noturned = New,
         生成 = New,
 
         [Label("已下达")]
@@ -64,7 +64,8 @@ namespace CYVIVO.Inventory.Task
         Picking = Executing,
         PartlyOperator = Executing,
         AssignExe = Executing,
-        进行中 = Executing,
+        进行中 = Executing, 开始 = Executing,
+        AllocateInventory = Executing,
 
         [Label("已完成")]
         Finished = 40,
@@ -101,6 +102,7 @@ namespace CYVIVO.Inventory.Task
         Frozen = 70,
         Freeze = Frozen,
         Pause = Frozen,
+        Paused = Frozen,
         OnHanging = Frozen,
 
         [Label("待复核")]

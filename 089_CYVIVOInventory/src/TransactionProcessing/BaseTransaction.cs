@@ -313,6 +313,13 @@ namespace CYVIVO.Inventory.TransactionProcessing
             get { return GetProperty(ItemNameProperty); }
         }
 
+        [Label("物料类型")]
+        public static readonly Property<CYVIVO.Items.ItemType> ItemTypeProperty = P<BaseTransaction>.RegisterView(e => e.ItemType, p => p.Item.Type);
+        public CYVIVO.Items.ItemType ItemType
+        {
+            get { return GetProperty(ItemTypeProperty); }
+        }
+
         [Label("生产批次")]
         public static readonly Property<string> ProductBatchProperty = P<BaseTransaction>.RegisterView(e => e.ProductBatch, p => p.Lot.LotAtt04);
         public string ProductBatch

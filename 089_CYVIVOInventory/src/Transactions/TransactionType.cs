@@ -391,5 +391,8 @@ namespace CYVIVO.Inventory.Transactions
         RCV = Receive,
         [Label("领料")]
         领料 = 128,
+
+        [Label("取消发运")]
+        Tran_UnShippingOrder = 129,
     }
 }

@@ -101,6 +101,17 @@ namespace CYVIVO.Items
         }
 
         /// <summary>
+        /// 老化测试状态设置
+        /// </summary>
+        [Label("老化测试状态设置")]
+        public static readonly Property<String> AgingSettingProperty = P<ProductModel>.Register(e => e.AgingSetting);
+        public String AgingSetting
+        {
+            get { return GetProperty(AgingSettingProperty); }
+            set { SetProperty(AgingSettingProperty, value); }
+        }
+
+        /// <summary>
         ///  注册证 Property
         /// </summary>
         [Label("注册证")]

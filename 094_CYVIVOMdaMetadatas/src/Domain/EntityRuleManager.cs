@@ -5,7 +5,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.Reflection;
 using CYVIVO.Services;
-using CYVIVO.Services.Security;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Core.Enums;
-using CYVIVO.Core.Extensions;
 using CYVIVO.Core.Items;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

@@ -187,7 +187,7 @@ namespace CYVIVO.MES.GrassSilkSummarys
         {
             // The first line-side warehouse of type work-order feed for the detail's process
             // supplies the shipping warehouse. Without one, audit stops.
-            var linesideWarehouse = Query<CYVIVO.LES.LinesideWarehouses.LinesideWarehouse>().Where(p => p.BusinessType == CYVIVO.LES.LinesideWarehouses.LinesideWarehouseBusinessType.工单投料仓 && p.ProcessId == summaryDtl.ProcessId).FirstOrDefault();
+            var linesideWarehouse = Query<CYVIVO.LES.LinesideWarehouses.LinesideWarehouse>().Where(p => p.BusinessType == CYVIVO.LES.LinesideWarehouses.Enums.BusinessType.工单投料仓 && p.ProcessId == summaryDtl.ProcessId).FirstOrDefault();
             if (linesideWarehouse == null)
             {
                 throw new ValidationException("产线线边仓未维护工单投料对应仓库数据，请检查数据".L10N());

@@ -189,9 +189,17 @@ namespace CYVIVO.MES.GrassSilkSummarys
 			return wireQty;
 		}
 		/// <summary>
+		/// 生成料旋加工统计数据（调度任务）：全部待汇总工单，生成未审核的记录，不改汇总的已生成标记
+		/// </summary>
+		public virtual string CreateGrassSilkTreatProduct()
+		{
+			return CreateGrassSilkTreatProduct(default, null, 1);
+		}
+
+		/// <summary>
 		/// 生成料旋加工统计数据
 		/// </summary> 
-		public virtual string CreateGrassSilkTreatProduct(CYVIVO.ZENNOTIA.BaseData.YesNo productIdentify, List<double> gssIds,int source)
+		public virtual string CreateGrassSilkTreatProduct(CYVIVO.YesNo productIdentify, List<double> gssIds,int source)
 		{
 			var sb = new StringBuilder();
 			var billDate = RepositoryFactory.Find<GrassSilkTreatProduct>().GetDbTime();

@@ -1,5 +1,3 @@
-using CYVIVO.Data.Expression;
-using CYVIVO.Data.SqlAccess;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
-using CYVIVO.LES.QualityCheckTypes;
-using CYVIVO.Tech.Processes;
+using CYVIVO.Core.Processs.Enums;
 using System;
 using System.Linq;
 
@@ -26,7 +25,7 @@ namespace CYVIVO.MES.MarketPieceworks
 
             //查询工序为裁工序
             var saleordersModels = this.Query<SupermarketGrassNote>()
-                .Where(p => p.Process.PrimaryName == Cutting.CuttingName)
+                .Where(p => p.Process.PrimaryName == ProcessNameEnum.Cutting)
                 ;
 
             if (!keyword.IsNullOrEmpty())

@@ -167,25 +167,25 @@ namespace CYVIVO.MES.OutSourceStockPlans
                 return;
             }
             var itemCodes = planParams.Select(p => p.ItemCode).Distinct().ToList();
-            var items = this.Service<ItemController>().GetItems(itemCodes);
+            var items = Service.Resolve<ItemController>().GetItems(itemCodes);
             if (!items.Any())
             {
                 throw new ValidationException("未找到物料".L10N());
             }
 
             var supplierCodes = planParams.Select(p => p.SupplierCode).Distinct().ToList();
-            var suppliers = Service<SupplierController>().GetSuppliers(supplierCodes);
+            var suppliers = Service.Resolve<SupplierController>().GetSuppliers(supplierCodes);
 
             var warehouseCodes = planParams.Select(p => p.WarehouseCode).Distinct().ToList();
-            var warehouses = this.Service<WarehouseController>().GetWarehouseList(warehouseCodes);
+            var warehouses = Service.Resolve<WarehouseController>().GetWarehouseList(warehouseCodes);
 
             var targetWarehouseCodes = planParams.Select(p => p.TargetWarehouseCode).Distinct().ToList();
-            var targetWarehouses = this.Service<WarehouseController>().GetWarehouseList(targetWarehouseCodes);
+            var targetWarehouses = Service.Resolve<WarehouseController>().GetWarehouseList(targetWarehouseCodes);
 
             // 检验货主是否存在
             var storerCodes = planParams.Select(p => p.StorerCode).Distinct().ToList();
             
-            var storerCustomers = this.Service<CustomerController>().GetCustomerTypeCustomers(storerCodes);
+            var storerCustomers = Service.Resolve<CustomerController>().GetCustomerTypeCustomers(storerCodes);
 
             EntityList<OutSourceStockPlan> deliveryPlans = new EntityList<OutSourceStockPlan>();
             foreach (var shipPlan in planParams)
@@ -347,12 +347,12 @@ namespace CYVIVO.MES.OutSourceStockPlans
             }
 
             //查找逻辑仓和库位
-            var erpWarehouse_WarehouseCode = this.Service<WarehouseController>().GetWmsErpWarehouses().ToDictionary(p => p.Id, p => p.WarehouseCode);
+            var erpWarehouse_WarehouseCode = Service.Resolve<WarehouseController>().GetWmsErpWarehouses().ToDictionary(p => p.Id, p => p.WarehouseCode);
             var wareHouseCodes = erpWarehouse_WarehouseCode.Select(p => p.Value).Distinct().ToList();
 
-            var warehouse_Code = this.Service<WarehouseController>().GetWarehouseList(wareHouseCodes).ToDictionary(p => p.Code);
+            var warehouse_Code = Service.Resolve<WarehouseController>().GetWarehouseList(wareHouseCodes).ToDictionary(p => p.Code);
 
-            var commonWarehouse = this.Service<WarehouseController>().GetWarehouseByCode("YCL");
+            var commonWarehouse = Service.Resolve<WarehouseController>().GetWarehouseByCode("YCL");
             using (var ts = DbAccesserFactory.TransactionScope("MES", IsolationLevel.Unspecified))
             {
                 //修改状态
@@ -407,7 +407,7 @@ namespace CYVIVO.MES.OutSourceStockPlans
             }
             var itemIds = plans.Select(p => p.ItemId).Distinct().ToList();
             //查询物料
-            var items = this.Service<ItemController>().GetItemList(itemIds);
+            var items = Service.Resolve<ItemController>().GetItemList(itemIds);
             using (var ts = DbAccesserFactory.TransactionScope("MES", IsolationLevel.Unspecified))
             {
                 //修改状态
@@ -416,7 +416,7 @@ namespace CYVIVO.MES.OutSourceStockPlans
                     var item = items.FirstOrDefault(t => t.Id == p.ItemId);
                     // The rule lookup runs once per plan, inside the transaction. A null item or
                     // no matching rule clears the plan's WarehouseId.
-                    var assignWarehouseRule = this.Service<AssignWarehouseRuleController>().GetAssignWarehouseRuleData(p.OrderType,
+                    var assignWarehouseRule = Service.Resolve<AssignWarehouseRuleController>().GetAssignWarehouseRuleData(p.OrderType,
                                                                                                                        item,
                                                                                                                        null,
                                                                                                                        p.SupplierId,
@@ -467,13 +467,13 @@ namespace CYVIVO.MES.OutSourceStockPlans
                         p.State = DeliveryState.CompleteDelivery;
                     }
                     p.CreateQty = 0;
-                    this.Service<OutSourceStockController>().UpdateDtlCancelQtyById(p.OutSourceStockDetailId, cancelQty);
-                    this.Service<OutSourceStockController>().UpdateOutSourceItemBillDtlBuildQtyById(p.OutSourceItemBillDtlId,cancelQty); //代发料数量--
+                    Service.Resolve<OutSourceStockController>().UpdateDtlCancelQtyById(p.OutSourceStockDetailId, cancelQty);
+                    Service.Resolve<OutSourceStockController>().UpdateOutSourceItemBillDtlBuildQtyById(p.OutSourceItemBillDtlId,cancelQty); //代发料数量--
                 });
                 RepositoryFactory.Save(plans);
                 var outSourceStockIds = plans.Select(p => p.OutSourceStockId).Distinct().ToList();
 
-                var outSourceStocks = this.Service<OutSourceStockController>().GetOutSourceStockByIds(outSourceStockIds);
+                var outSourceStocks = Service.Resolve<OutSourceStockController>().GetOutSourceStockByIds(outSourceStockIds);
 
                 //更新委外备料单的状态
                 outSourceStocks.ForEach(p =>
@@ -581,7 +581,7 @@ namespace CYVIVO.MES.OutSourceStockPlans
                 // other order types leave it unchanged.
                 if (p.SourceType == DeliverySourceType.BashedCreate && p.OrderType == OrderType.OutSourceCreate)
                 {
-                    this.Service<OutSourceStockController>().UpdateDtlStateById(p.OutSourceStockDetailId, StockState.Running); //委外备料单行为执行中
+                    Service.Resolve<OutSourceStockController>().UpdateDtlStateById(p.OutSourceStockDetailId, StockState.Running); //委外备料单行为执行中
                 }
             });
         }
@@ -661,9 +661,9 @@ namespace CYVIVO.MES.OutSourceStockPlans
                     // Item ids may repeat across shipping orders because Distinct is applied per
                     // order only. Creation is refused unless every item passes
                     // CheckItemsIsLocation.
-                    var isLocation = this.Service<IItemStockData>().CheckItemsIsLocation(itemIds);
+                    var isLocation = Service.Resolve<IItemStockData>().CheckItemsIsLocation(itemIds);
                     if (!isLocation) throw new ValidationException("存在不是序列号管理位置跟踪模式的物料，无法支持备料".L10N());
-                    result.AddRange(this.Service<IShippingOrder>().CreateSoByDeliveryPlan(soParams));
+                    result.AddRange(Service.Resolve<IShippingOrder>().CreateSoByDeliveryPlan(soParams));
                 }
                 // Plans still at review become running after their first order, and the kitting
                 // type is cleared.
@@ -690,7 +690,7 @@ namespace CYVIVO.MES.OutSourceStockPlans
             // completed, so approval runs outside that scope.
             if (result.Any())
             {
-                this.Service<IShippingOrder>().AuditShippingOrderData(result);
+                Service.Resolve<IShippingOrder>().AuditShippingOrderData(result);
             }
         }
 

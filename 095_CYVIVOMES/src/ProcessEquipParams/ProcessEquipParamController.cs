@@ -19,6 +19,19 @@ namespace CYVIVO.MES.ProcessEquipParams
 		}
 
         /// <summary>
+        /// 通过工单（产品机型）和工艺，获取设备参数，并带出工单号
+        /// </summary>
+		public virtual EntityList<ProcessEquipParamViewModel> GetProcessEquipParamViewModel(CYVIVO.MES.WorkOrders.WorkOrder workOrder, double processId)
+		{
+			var modelId = workOrder?.Product?.ModelId;
+			if (modelId == null) return new EntityList<ProcessEquipParamViewModel>();
+			var list = GetProcessEquipParamViewModel(processId, modelId.Value);
+			foreach (var item in list)
+				item.WorkOrderNo = workOrder.No;
+			return list;
+		}
+
+        /// <summary>
         /// 通过步骤和资源，显示设备参数信息
         /// </summary>
 		public virtual EntityList<ProcessEquipParamDtlViewModel> GetProcessEquipParamDtlViewModel(double stepId, double? resourceId)

@@ -109,6 +109,11 @@ namespace CYVIVO.MES.ProcessEquipParams
             set { SetRefEntity(EquipModelParamProperty, value); }
         }
 
+        /// <summary>
+        /// 生产资源Id（不映射列）
+        /// </summary>
+        public double? WipResourceId { get; set; }
+
         ///<summary>产线</summary>
         [Label("产线")]
         public static readonly IRefIdProperty ResourceIdProperty = P<ProcessEquipParamDtlViewModel>.RegisterRefId<Double>(e => e.ResourceId);

@@ -120,6 +120,11 @@ namespace CYVIVO.MES.ProcessEquipParams
         }
 
         /// <summary>
+        /// 顺序（不映射列）
+        /// </summary>
+        public int? Index { get; set; }
+
+        /// <summary>
         /// 工单号
         /// </summary>
         [Label("工单号")]

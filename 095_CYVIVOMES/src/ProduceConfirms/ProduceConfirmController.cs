@@ -418,7 +418,7 @@ namespace CYVIVO.MES.ProduceConfirms
                     // and choice items are left as they are.
                     if (dtl.ConfirmType == ConnfirmTypeEnum.Determine)
                     {
-                        dtl.Whether = CYVIVO.Domain.YesNo.Yes;
+                        dtl.Whether = CYVIVO.YesNo.Yes;
                     }
                     else if (dtl.ConfirmType == ConnfirmTypeEnum.Qualitative)
                     {
@@ -426,7 +426,7 @@ namespace CYVIVO.MES.ProduceConfirms
                     }
                     else if (dtl.ConfirmType == ConnfirmTypeEnum.YesNo)
                     {
-                        dtl.HaveNot = CYVIVO.Domain.YesNo.Yes;
+                        dtl.HaveNot = CYVIVO.YesNo.Yes;
                     }
                 }
                 RF.Save(prodConfirmDetails);

@@ -148,14 +148,14 @@ namespace CYVIVO.MES.ProductionDesigns
             {
                 // A gauge of exactly "3/16" selects the 5/2 mm tufting standard. Any other text,
                 // null included, selects No.
-                Enums.YesNo is52Mm = obj.Gauge == "3/16" ? Enums.YesNo.Is : Enums.YesNo.No;
-                Enums.YesNo isPara = Enums.YesNo.No;
+                YesNo is52Mm = obj.Gauge == "3/16" ? YesNo.Is : YesNo.No;
+                YesNo isPara = YesNo.No;
 
                 if (!obj.LawnModel.IsNullOrEmpty())
                 {
                     if (obj.LawnModel == "CYP" || obj.LawnModel.Contains("Greenland"))
                     {
-                        isPara = Enums.YesNo.Is;
+                        isPara = YesNo.Is;
                     }
                 }
                 if (obj.CutType == CutType.Neat)
@@ -185,7 +185,7 @@ namespace CYVIVO.MES.ProductionDesigns
                 decimal cacMax = singleCost;// 根据业务需要将两个近似值合并后的结果进行比较，取最大值
 
                 // 旧系统“生产长”取值逻辑
-                if (obj.SuperToBig == Enums.YesNo.Is)
+                if (obj.SuperToBig == YesNo.Is)
                 {
                     // The roll length is rounded up to a whole number of old super-roll lengths
                     // before the extra is added. For example, VolumeLong 250 with OldSupLong 100

@@ -9,12 +9,9 @@ using CYVIVO.Data;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Data.Transaction;
 using CYVIVO.MES;
-using CYVIVO.MES.WorkOrders.Enum;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.ProductionNotes.Enums;
 using CYVIVO.MES.StandardCraftCards.Enum;
 using CYVIVO.MES.StandardCraftCards;
-using CYVIVO.EventMessages.Enums;
 using CYVIVO.Fixtures;
 using CYVIVO.MES.ProductionNotes.Silks;
 
@@ -32,7 +29,7 @@ namespace CYVIVO.MES.ProductionNotes
                 throw new ValidationException("没有找到Id为[{0}]的批次工艺".L10nFormat(id));
             }
             // A version that has already been submitted cannot be submitted again.
-            if (productBatchCraft.NeedApproval == Enums.YesNo.是)
+            if (productBatchCraft.NeedApproval == YesNo.是)
             {
                 throw new ValidationException("当前版本已送审，不允许重复送审！".L10N());
             }
@@ -112,7 +109,7 @@ namespace CYVIVO.MES.ProductionNotes
             // The current batch record is marked as submitted and moved to history. A fresh copy
             // with NeedApproval set to No becomes the editable version, so a second submit on the
             // old record is stopped by the check at the top.
-            productBatchCraft.NeedApproval = Enums.YesNo.是;
+            productBatchCraft.NeedApproval = YesNo.是;
             ProductBatchCraft newEntity = new ProductBatchCraft();
             newEntity.GenerateId();
             // The batch version and the card version are numbered separately. The batch goes up by
@@ -122,7 +119,7 @@ namespace CYVIVO.MES.ProductionNotes
             newEntity.IsHistoryVer = false;
             newEntity.StCraftCardId = productBatchCraft.StCraftCardId;
             newEntity.StCraftCard = productBatchCraft.StCraftCard;
-            newEntity.NeedApproval = Enums.YesNo.否;
+            newEntity.NeedApproval = YesNo.否;
             newEntity.ProductionNoteId = productBatchCraft.ProductionNoteId;
             newEntity.ProductionNote = productBatchCraft.ProductionNote;
             newEntity.PersistenceStatus = PersistenceStatus.New;
@@ -304,7 +301,7 @@ namespace CYVIVO.MES.ProductionNotes
                     newEntity.IsHistoryVer = false;
                     newEntity.StCraftCardId = productBatchCraft.StCraftCardId;
                     newEntity.StCraftCard = productBatchCraft.StCraftCard;
-                    newEntity.NeedApproval = Enums.YesNo.否;
+                    newEntity.NeedApproval = YesNo.否;
                     newEntity.ProductionNoteId = productBatchCraft.ProductionNoteId;
                     newEntity.ProductionNote = productBatchCraft.ProductionNote;
                     newEntity.PersistenceStatus = PersistenceStatus.New;
@@ -340,7 +337,7 @@ namespace CYVIVO.MES.ProductionNotes
                 {
                     // Any direct save of the current version clears the submitted flag, so changed
                     // settings must be submitted again.
-                    productBatchCraft.NeedApproval = Enums.YesNo.否;
+                    productBatchCraft.NeedApproval = YesNo.否;
                     RepositoryFactory.Save(productBatchCraft);
                 }
                 
@@ -414,7 +411,7 @@ namespace CYVIVO.MES.ProductionNotes
             // same reason as a full save.
             DB.Update<ProductBatchCraft>()
                 .Where(p => p.Id == productBatchPara.ProductBatchCraftId)
-                .Set(p => p.NeedApproval, Enums.YesNo.否)
+                .Set(p => p.NeedApproval, YesNo.否)
                 .Execute();
         }
     }

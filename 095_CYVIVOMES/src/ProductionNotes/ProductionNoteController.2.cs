@@ -21,7 +21,7 @@ using CYVIVO.WMS.Receipt;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using YesNo = CYVIVO.Domain.YesNo;
+using YesNo = CYVIVO.YesNo;
 using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;
 
 namespace CYVIVO.MES.ProductionNotes

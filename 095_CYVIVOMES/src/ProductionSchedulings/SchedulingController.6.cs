@@ -42,7 +42,7 @@ namespace CYVIVO.MES.ProductionSchedulings
             // ReductionQty is added on top of the order's current quantity. For example, OrderQty
             // 100 with reductions 3 and 2 sends 105.
             var accutalQty = msch.OrderQty + disspationDatas.Sum(p => p.ReductionQty);
-            var sapResult = Service<IInterfaseProductOrder>().UpdateOrderQty(msch.OrderNo, accutalQty, msch.WorkOrder.PlanBeginDate.ToString("yyyyMMdd"), msch.WorkOrder.PlanEndDate.ToString("yyyyMMdd"));
+            var sapResult = Service.Resolve<IInterfaseProductOrder>().UpdateOrderQty(msch.OrderNo, accutalQty, msch.WorkOrder.PlanBeginDate.ToString("yyyyMMdd"), msch.WorkOrder.PlanEndDate.ToString("yyyyMMdd"));
             if (sapResult != null && sapResult.DETAILS.Count() > 0)
             {
                 var result = sapResult.DETAILS.FirstOrDefault();
@@ -97,7 +97,7 @@ namespace CYVIVO.MES.ProductionSchedulings
                         };
                         upSchedulingDatas.Add(upSchedulingData);
                     }
-                    var resul = Service<IUpLoadInterfaseOA>().UpDissipationQty(upSchedulingDatas); 
+                    var resul = Service.Resolve<IUpLoadInterfaseOA>().UpDissipationQty(upSchedulingDatas); 
                 }
                 else
                 {
@@ -151,7 +151,7 @@ namespace CYVIVO.MES.ProductionSchedulings
             //MRP责任人为B02 且外部编码为S000001 且型号中包含 Greenland 时调用接口创建生产订单
             if (msch.Item.MrpPerson == "B02"&& msch.Item.ExternalCode== "S000001"&&!msch.Item.SpecificationModel.IsNullOrEmpty() && msch.Item.SpecificationModel.Contains("Greenland"))
             {
-                sapResult = Service<IInterfaseProductOrder>().CreateOrder(requestorder);
+                sapResult = Service.Resolve<IInterfaseProductOrder>().CreateOrder(requestorder);
             }
             else if(msch.Item.MrpPerson == "B02" && msch.Process== SchedulingProcess.GrassSilk)
             {
@@ -164,7 +164,7 @@ namespace CYVIVO.MES.ProductionSchedulings
             }
             else
             {
-                sapResult = Service<IInterfaseProductOrder>().CreateOrder(requestorder);
+                sapResult = Service.Resolve<IInterfaseProductOrder>().CreateOrder(requestorder);
             }
 
 
@@ -226,7 +226,7 @@ namespace CYVIVO.MES.ProductionSchedulings
                         CreateAssociatedPlanNotTwisting(schedulings, workOrderNo, SchedulingProcess.GrassSilk);
                     }
                     // OA is notified last, after the tickets and plans are written.
-                    var resul = Service<IUpLoadInterfaseOA>().UpDissipationQty(upSchedulingDatas);
+                    var resul = Service.Resolve<IUpLoadInterfaseOA>().UpDissipationQty(upSchedulingDatas);
                 }
                 else
                 {

@@ -1,4 +1,5 @@
 using System;
+using LinesideWarehouseBusinessType = CYVIVO.LES.LinesideWarehouses.Enums.BusinessType;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;

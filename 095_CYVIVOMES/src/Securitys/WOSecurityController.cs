@@ -507,6 +507,54 @@ namespace CYVIVO.MES.Securitys
             return endDate;
         }
 
+        /// <summary>
+        /// 补生成已报工但缺少UDI码的防伪记录（可按记录Id、工单号、创建日期过滤，maxCount 为 0 时不限条数）；
+        /// 试算时生成后回滚，不写库
+        /// </summary>
+        public virtual WOSecurityUdiRepairResult RepairMissingUdis(List<double> ids, string workOrderNo, DateTime? startDate, DateTime? endDate, int maxCount, bool isDryRun)
+        {
+            var result = new WOSecurityUdiRepairResult { IsDryRun = isDryRun };
+            var query = Query<WOSecurity>().Where(p => p.IsReport && (p.Udi == null || p.Udi == "") && p.WorkOrderId != null)
+                .WhereIf(ids != null && ids.Count > 0, p => ids.Contains(p.Id))
+                .WhereIf(!string.IsNullOrWhiteSpace(workOrderNo), p => p.WorkOrder.No == workOrderNo)
+                .WhereIf(startDate.HasValue, p => p.CreateDate >= startDate.Value)
+                .WhereIf(endDate.HasValue, p => p.CreateDate <= endDate.Value)
+                .OrderBy(p => p.Id);
+            if (maxCount > 0) query = query.Take(maxCount);
+            var list = query.ToList();
+            result.Total = list.Count;
+            foreach (var data in list)
+            {
+                var detail = new WOSecurityUdiRepairDetail { Id = data.Id, HostCodeStr = data.HostCodeStr };
+                try
+                {
+                    // 试算时同样生成，但不提交事务（回滚），不写库
+                    using (var trans = DbAccesserFactory.TransactionScope("MES"))
+                    {
+                        UpdateWoSecurityCreateDate(data);
+                        var udicode = GetWoSecurityUdiCode(data);
+                        detail.Udi = udicode;
+                        if (!isDryRun)
+                        {
+                            data.Udi = udicode;
+                            RepositoryFactory.Save(data);
+                            DB.Update<Barcode>().Set(p => p.UdiCode, udicode).Where(p => p.Sn == data.HostCodeStr).Execute();
+                            trans.Complete();
+                        }
+                    }
+                    detail.Success = true;
+                    result.Repaired++;
+                }
+                catch (Exception ex)
+                {
+                    detail.Error = ex.Message;
+                    result.Failed++;
+                }
+                result.Details.Add(detail);
+            }
+            return result;
+        }
+
         [ApiService]
         public virtual String testtest(double id)
         {

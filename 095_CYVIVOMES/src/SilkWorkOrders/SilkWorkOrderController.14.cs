@@ -31,7 +31,6 @@ using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
 using Entity = CYVIVO.Domain.Entity;
-using MESTransferLabelData = CYVIVO.MES.SilkWorkOrders.Datas.TransferLabelData;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.WMS;
 using CYVIVO.MES.SilkWorkOrders;

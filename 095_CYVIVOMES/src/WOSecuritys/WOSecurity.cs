@@ -38,6 +38,17 @@ namespace CYVIVO.MES.WOSecuritys
         }
 
         /// <summary>
+        /// 原主机号（换码前）
+        /// </summary>
+        [Label("原主机号")]
+        public static readonly Property<string> OldHostCodeProperty = P<WOSecurity>.Register(e => e.OldHostCode);
+        public string OldHostCode
+        {
+            get { return GetProperty(OldHostCodeProperty); }
+            set { SetProperty(OldHostCodeProperty, value); }
+        }
+
+        /// <summary>
         /// 手柄号
         /// </summary>
         [Label("手柄号")]

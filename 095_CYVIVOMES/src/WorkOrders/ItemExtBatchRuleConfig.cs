@@ -1,5 +1,3 @@
-using CYVIVO.Core.Lib.Threading;
-using CYVIVO.Domain.Command;
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;

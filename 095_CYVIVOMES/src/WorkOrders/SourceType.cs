@@ -54,5 +54,16 @@ namespace CYVIVO.MES.WorkOrders
         /// </summary>
         [Label("成品入库")]
         FinishProductIn = 7,
+
+        /// <summary>
+        /// 服务端（ERP）下发
+        /// </summary>
+        [Label("ERP")]
+        SERVER = 8,
+
+        /// <summary>
+        /// 本地（同新建）
+        /// </summary>
+        Local = Create,
     }
 }

@@ -130,6 +130,90 @@ namespace CYVIVO.MES.WorkOrders
         }
 
         #endregion
+
+        #region 标签打印模板
+
+        /// <summary>
+        /// 标签打印模板Id
+        /// </summary>
+        public static readonly IRefIdProperty TemplateIdProperty = P<WorkOrder>.RegisterRefId(e => e.TemplateId, ReferenceType.Normal);
+        public double? TemplateId
+        {
+            get { return this.GetRefNullableId(TemplateIdProperty); }
+            set { this.SetRefId(TemplateIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 标签打印模板
+        /// </summary>
+        [Label("标签打印模板")]
+        public static readonly RefEntityProperty<CYVIVO.Core.Items.LabelPrintTemplate> TemplateProperty = P<WorkOrder>.RegisterRef(e => e.Template, TemplateIdProperty);
+        public CYVIVO.Core.Items.LabelPrintTemplate Template
+        {
+            get { return this.GetRefEntity(TemplateProperty); }
+            set { this.SetRefEntity(TemplateProperty, value); }
+        }
+
+        #endregion
+
+        #region 返修
+
+        /// <summary>
+        /// 层级（返修工单比来源工单低一级）
+        /// </summary>
+        [Label("层级")]
+        public static readonly Property<int> LevelProperty = P<WorkOrder>.Register(e => e.Level);
+        public int Level
+        {
+            get { return this.GetProperty(LevelProperty); }
+            set { this.SetProperty(LevelProperty, value); }
+        }
+
+        /// <summary>
+        /// 来源工单Id
+        /// </summary>
+        [Label("来源工单")]
+        public static readonly Property<double?> ParentIdProperty = P<WorkOrder>.Register(e => e.ParentId);
+        public double? ParentId
+        {
+            get { return this.GetProperty(ParentIdProperty); }
+            set { this.SetProperty(ParentIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 是否扣减
+        /// </summary>
+        [Label("是否扣减")]
+        public static readonly Property<bool> IsDeductProperty = P<WorkOrder>.Register(e => e.IsDeduct);
+        public bool IsDeduct
+        {
+            get { return this.GetProperty(IsDeductProperty); }
+            set { this.SetProperty(IsDeductProperty, value); }
+        }
+
+        /// <summary>
+        /// 返修扫描方式
+        /// </summary>
+        [Label("返修扫描方式")]
+        public static readonly Property<EvtatroRepairScanMode?> RepairScanModeProperty = P<WorkOrder>.Register(e => e.RepairScanMode);
+        public EvtatroRepairScanMode? RepairScanMode
+        {
+            get { return this.GetProperty(RepairScanModeProperty); }
+            set { this.SetProperty(RepairScanModeProperty, value); }
+        }
+
+        /// <summary>
+        /// 来源任务单Id
+        /// </summary>
+        [Label("来源任务单")]
+        public static readonly Property<double?> SourceDispatchTaskIdProperty = P<WorkOrder>.Register(e => e.SourceDispatchTaskId);
+        public double? SourceDispatchTaskId
+        {
+            get { return this.GetProperty(SourceDispatchTaskIdProperty); }
+            set { this.SetProperty(SourceDispatchTaskIdProperty, value); }
+        }
+
+        #endregion
     }
 
     /// <summary>

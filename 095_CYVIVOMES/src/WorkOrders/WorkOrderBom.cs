@@ -90,6 +90,26 @@ namespace CYVIVO.MES.WorkOrders
             set { this.SetProperty(SourceProperty, value); }
         }
 
+        /// <summary>
+        /// 替代料
+        /// </summary>
+        [Label("替代料")]
+        public static readonly ListProperty<EntityList<WorkOrderBomAlternative>> AlternativeListProperty = P<WorkOrderBom>.RegisterList(e => e.AlternativeList);
+        public EntityList<WorkOrderBomAlternative> AlternativeList
+        {
+            get { return this.GetLazyList(AlternativeListProperty); }
+        }
+
+        /// <summary>
+        /// 用量属性值
+        /// </summary>
+        [Label("属性值")]
+        public static readonly ListProperty<EntityList<WorkOrderBomPropertyValue>> PropertyValueListProperty = P<WorkOrderBom>.RegisterList(e => e.PropertyValueList);
+        public EntityList<WorkOrderBomPropertyValue> PropertyValueList
+        {
+            get { return this.GetLazyList(PropertyValueListProperty); }
+        }
+
         #endregion
     }
 

@@ -50,6 +50,14 @@ namespace CYVIVO.MES.WorkOrders
             return grouper;
         }
         /// <summary>
+        /// 分页获取工单工序BOM的替代料
+        /// </summary>
+        public virtual EntityList<WorkOrderProcessBomAlternative> GetProcessBomAlternativesByProcessBomId(double processBomId, PagingInfo pagingInfo)
+        {
+            return Query<WorkOrderProcessBomAlternative>().Where(x => x.ProcessBomId == processBomId)
+                .ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+        /// <summary>
         /// 获取工单BOM的用量属性
         /// </summary>
         /// <param name="workOrderBomIds"></param>

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Text;
 using CYVIVO.Api;
-using CYVIVO.BaseData.Process;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.ApiModels;
 using CYVIVO.Core.Items;
@@ -35,7 +34,6 @@ using CYVIVO.Resources.ShiftTypes;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.SO.SaleOrders;
 using CYVIVO.Tech.Processs;
-using CYVIVO.Tech.Resources;
 using CYVIVO.Tech.Routings;
 using CYVIVO.Tech.Routings.Technologys;
 using CYVIVO.EventMessages.MES.WorkOrders;
@@ -1933,7 +1931,7 @@ namespace CYVIVO.MES.WorkOrders
             WorkOrder workOrder = new WorkOrder();
 
             //工单来源为本地
-            workOrder.Source = CYVIVO.Common.SourceType.Local;
+            workOrder.Source = SourceType.Local;
             //工单状态为：新建
             workOrder.State = WorkOrderState.New;
             //工单旧始状态为: 新建

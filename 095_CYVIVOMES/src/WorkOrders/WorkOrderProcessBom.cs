@@ -172,6 +172,63 @@ namespace CYVIVO.MES.WorkOrders
             set { this.SetProperty(SeqProperty, value); }
         }
 
+        /// <summary>
+        /// 工单工艺路线工序
+        /// </summary>
+        public static readonly RefEntityProperty<WorkOrderRoutingProcess> RoutingProcessProperty = P<WorkOrderProcessBom>.RegisterRef(e => e.RoutingProcess, RoutingProcessIdProperty);
+        public WorkOrderRoutingProcess RoutingProcess
+        {
+            get { return this.GetRefEntity(RoutingProcessProperty); }
+            set { this.SetRefEntity(RoutingProcessProperty, value); }
+        }
+
+        /// <summary>
+        /// 工步
+        /// </summary>
+        public static readonly RefEntityProperty<WorkStep> WorkStepProperty = P<WorkOrderProcessBom>.RegisterRef(e => e.WorkStep, WorkStepIdProperty);
+        public WorkStep WorkStep
+        {
+            get { return this.GetRefEntity(WorkStepProperty); }
+            set { this.SetRefEntity(WorkStepProperty, value); }
+        }
+
+        /// <summary>
+        /// 主料
+        /// </summary>
+        [Label("主料")]
+        public static readonly IRefIdProperty MainMaterialIdProperty = P<WorkOrderProcessBom>.RegisterRefId(e => e.MainMaterialId, ReferenceType.Normal);
+        public double? MainMaterialId
+        {
+            get { return (double?)GetRefNullableId(MainMaterialIdProperty); }
+            set { SetRefNullableId(MainMaterialIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<Item> MainMaterialProperty = P<WorkOrderProcessBom>.RegisterRef(e => e.MainMaterial, MainMaterialIdProperty);
+        public Item MainMaterial
+        {
+            get { return this.GetRefEntity(MainMaterialProperty); }
+            set { this.SetRefEntity(MainMaterialProperty, value); }
+        }
+
+        /// <summary>
+        /// 用量属性值
+        /// </summary>
+        [Label("属性值")]
+        public static readonly ListProperty<EntityList<WorkOrderProcessBomPropertyValue>> PropertyValueListProperty = P<WorkOrderProcessBom>.RegisterList(e => e.PropertyValueList);
+        public EntityList<WorkOrderProcessBomPropertyValue> PropertyValueList
+        {
+            get { return this.GetLazyList(PropertyValueListProperty); }
+        }
+
+        /// <summary>
+        /// 替代料
+        /// </summary>
+        [Label("替代料")]
+        public static readonly ListProperty<EntityList<WorkOrderProcessBomAlternative>> AlternativeListProperty = P<WorkOrderProcessBom>.RegisterList(e => e.AlternativeList);
+        public EntityList<WorkOrderProcessBomAlternative> AlternativeList
+        {
+            get { return this.GetLazyList(AlternativeListProperty); }
+        }
+
         #endregion
     }
 

@@ -6,7 +6,6 @@ using CYVIVO.Core.Items;
 using CYVIVO.Core.Processs;
 using CYVIVO.Core.Lib;
 using CYVIVO.Items;
-using CYVIVO.Items.Routings;
 using CYVIVO.Tech.Routings;
 using CYVIVO.MetaModel;
 

@@ -1,5 +1,3 @@
-using CYVIVO.Core.Services;
-using CYVIVO.Core.Users;
 using CYVIVO.Domain;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Services;
@@ -17,7 +15,7 @@ namespace CYVIVO.MES.WorkOrders
         /// </summary>
         public virtual void UploadWorkOrderStatus(WorkOrder workOrder, int cloudType)
         {
-            var workflowIsErp = workOrder.Source == Common.SourceType.SERVER;
+            var workflowIsErp = workOrder.Source == SourceType.SERVER;
             if (!workflowIsErp)
             {
                 return;

@@ -206,6 +206,14 @@ namespace CYVIVO.QMS.Standards
         }
 
         /// <summary>
+        /// 获取物料所属品类的检验标准最高版本
+        /// </summary>
+        public virtual CategoryInspectionStandard ItemGetHighestCategoryVersionDoc(double qualityCategoryId, InspectionType inspectionType, Item item, double? customerId = null, bool isFinInsp = false)
+        {
+            return this.GetHighestCategoryVersionDoc(qualityCategoryId, inspectionType, customerId);
+        }
+
+        /// <summary>
         /// 分类检验标准使用验证
         /// </summary>
         /// <param name="qualityId">质量分类ID</param>

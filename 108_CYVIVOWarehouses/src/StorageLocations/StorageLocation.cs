@@ -402,6 +402,50 @@ namespace CYVIVO.Warehouses
         }
 
         /// <summary>
+        /// 库位状态
+        /// </summary>
+        [Label("库位状态")]
+        public static readonly Property<LocationStatusEnum> StatusProperty = P<StorageLocation>.Register(e => e.Status);
+        public LocationStatusEnum Status
+        {
+            get { return GetProperty(StatusProperty); }
+            set { SetProperty(StatusProperty, value); }
+        }
+
+        /// <summary>
+        /// 可存储
+        /// </summary>
+        [Label("可存储")]
+        public static readonly Property<bool> CanInventoryProperty = P<StorageLocation>.Register(e => e.CanInventory);
+        public bool CanInventory
+        {
+            get { return GetProperty(CanInventoryProperty); }
+            set { SetProperty(CanInventoryProperty, value); }
+        }
+
+        /// <summary>
+        /// 货区编码
+        /// </summary>
+        [Label("货区编码")]
+        public static readonly Property<string> GoodsAreaCodeProperty = P<StorageLocation>.Register(e => e.GoodsAreaCode);
+        public string GoodsAreaCode
+        {
+            get { return GetProperty(GoodsAreaCodeProperty); }
+            set { SetProperty(GoodsAreaCodeProperty, value); }
+        }
+
+        /// <summary>
+        /// 有货
+        /// </summary>
+        [Label("有货")]
+        public static readonly Property<bool> HaveItemProperty = P<StorageLocation>.Register(e => e.HaveItem);
+        public bool HaveItem
+        {
+            get { return GetProperty(HaveItemProperty); }
+            set { SetProperty(HaveItemProperty, value); }
+        }
+
+        /// <summary>
         /// 是否备用
         /// </summary>
         [Label("是否备用")]

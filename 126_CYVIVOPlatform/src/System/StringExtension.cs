@@ -14,6 +14,13 @@ namespace System
 
         public static bool IsNotEmpty(this string value) => !string.IsNullOrEmpty(value);
 
+        /// <summary>
+        /// 按分隔符拆开文本（去掉空项），每一项转换为 T
+        /// </summary>
+        public static List<T> ToList<T>(this string value, char separator)
+            => string.IsNullOrEmpty(value) ? new List<T>()
+                : value.Split(new[] { separator }, StringSplitOptions.RemoveEmptyEntries).Select(s => (T)Convert.ChangeType(s, typeof(T), CultureInfo.InvariantCulture)).ToList();
+
         public static bool IsNullOrWhiteSpace(this string value) => string.IsNullOrWhiteSpace(value);
 
         public static string FormatArgs(this string format, params object[] args) => string.Format(format, args);

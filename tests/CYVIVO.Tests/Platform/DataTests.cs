@@ -432,6 +432,17 @@ namespace CYVIVO.Tests
         }
 
         [Fact]
+        public void Saving_only_the_entity_leaves_its_children_unsaved()
+        {
+            var order = new DtOrder { No = Unique("O"), Qty = 1 };
+            order.Lines.Add(new DtOrderLine { Item = "A" });
+            RepositoryFactory.Save(order, EntitySaveType.Single);
+            Assert.Equal(0, Scalar("SELECT COUNT(*) FROM DT_ORDER_LINE WHERE ORDER_ID = " + order.Id));
+            RF.Save(order);
+            Assert.Equal(1, Scalar("SELECT COUNT(*) FROM DT_ORDER_LINE WHERE ORDER_ID = " + order.Id));
+        }
+
+        [Fact]
         public void A_join_chain_passes_every_joined_entity_to_the_next_lambda()
         {
             var tag = Unique("C");

@@ -14,7 +14,7 @@ namespace CYVIVO.EMS.Equipments.Models
         {
             // Blocks deleting a model while any equipment account row still holds its id in
             // EquipModelId.
-            this.Properties.Add(CYVIVO.Core.Equipments.EquipAccount.EquipModelIdProperty);
+            this.Properties.Add(CYVIVO.EMS.Equipments.Accounts.EquipAccount.EquipModelIdProperty);
             this.MessageBuilder = (o, e) =>
             {
                 return "不能删除，设备型号被设备台账引用".L10nFormat();

@@ -58,6 +58,23 @@ namespace CYVIVO.Tech.Routings
             get { return GetProperty(RefTimesProperty); }
             set { SetProperty(RefTimesProperty, value); }
         }
+
+        /// <summary>
+        /// 工艺流程图
+        /// </summary>
+        [Label("工艺流程图")]
+        public static readonly IRefIdProperty LayoutIdProperty = P<RoutingVersion>.RegisterRefId(e => e.LayoutId, ReferenceType.Normal);
+        public double? LayoutId
+        {
+            get { return (double?)GetRefNullableId(LayoutIdProperty); }
+            set { SetRefNullableId(LayoutIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<RoutingLayout> LayoutProperty = P<RoutingVersion>.RegisterRef(e => e.Layout, LayoutIdProperty);
+        public RoutingLayout Layout
+        {
+            get { return GetRefEntity(LayoutProperty); }
+            set { SetRefEntity(LayoutProperty, value); }
+        }
     }
 
     internal class RoutingVersionConfig : EntityConfig<RoutingVersion>

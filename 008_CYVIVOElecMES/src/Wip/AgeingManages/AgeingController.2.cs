@@ -3,50 +3,31 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages;
 
 using Common;
 using Defects;
-using DevExtremeUI;
 using Equipments;
-using EventMessages.Release;
+using CYVIVO.EventMessages.Release;
 using Items;
 using CYVIVO.Api;
 using CYVIVO.Barcodes;
 using CYVIVO.Core.Barcodes;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
-using CYVIVO.Elec.Core.Wip.Events;
 using CYVIVO.Elec.MES.Wip.Configs;
-using CYVIVO.Elec.MES.Wip.WrapMoves;
-using CYVIVO.Equipments.Effective.Upper;
 using CYVIVO.Equipments.EquipAccounts;
-using CYVIVO.Equipments.Functions;
-using CYVIVO.Equipments.Products.Upper;
-using CYVIVO.Equipments.Products.Upper.Resolves;
 using CYVIVO.MES.WIP;
 using CYVIVO.MES.WIP.ApiModels;
 using CYVIVO.MES.WIP.Moves;
-using CYVIVO.MES.WIP.Items;
-using CYVIVO.MES.WIP.Ngs;
-using CYVIVO.MES.WIP.Ngs.Processes;
 using CYVIVO.MES.WIP.Products;
-using CYVIVO.MES.WIP.ProductUppers;
-using CYVIVO.MES.WIP.Reports;
-using CYVIVO.MES.WIP.Reports.Primaries;
-using CYVIVO.MES.WIP.Reports.Primaries.Products;
-using CYVIVO.MES.WIP.Stations;
 using CYVIVO.MES.WipResources;
-using CYVIVO.MES.WipTransfer;
-using CYVIVO.MES.WorkOrderRelationBills;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Packages;
-using CYVIVO.Service.MonomerMes.Wip.Ats;
-using CYVIVO.Service.MonomerMes.Wip.Ats.ApiModels;
 using CYVIVO.Tech.Processs;
-using CYVIVO.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Service.MonomerMes.Wip.Producers;
-using CYVIVO.Elec.MES.Wip.ApiModels;
-using CYVIVO.Elec.MES.Wip.WrapProducers;
+using CYVIVO.DataAuth;
+using Item = CYVIVO.Items.Item;
+using SaleAreaType = CYVIVO.Items.Items.SaleAreaType;
+using WorkOrderState = CYVIVO.Core.WorkOrders.WorkOrderState;
 
 
 
@@ -109,7 +90,7 @@ public partial class AgeingController : WipController
 
             // The duration check only applies when the current process appears as an ageing
             // process in this work order's routing. Other processes skip it.
-            var aleadySubmitProcessIds = Query<WorkOrderRoutingProcess>().Where(p => p.WorkOrderId == wo.Id && p.ProcessType == ProcessType.AgingProcess).Select(p => p.ProcessId).ToList();
+            List<double?> aleadySubmitProcessIds = Query<WorkOrderRoutingProcess>().Where(p => p.WorkOrderId == wo.Id && p.ProcessType == ProcessType.AgingProcess).Select(p => p.ProcessId).ToList();
 
             if (aleadySubmitProcessIds.Contains(wipInfo.ProcessId))
             {

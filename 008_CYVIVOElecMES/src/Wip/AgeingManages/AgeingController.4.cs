@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
-using cyvivo.mes.service.engine;
 using CYVIVO.Api;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
-using CYVIVO.DataAccess;
 using CYVIVO.DataAuth;
 using CYVIVO.Defects;
 using CYVIVO.Domain;
@@ -14,23 +12,12 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Equipments;
 using CYVIVO.Items;
 using CYVIVO.MES.FailProcess;
-using CYVIVO.MES.FlowConducts;
-using CYVIVO.MES.FlowRoutes;
 using CYVIVO.MES.ProcessEquipParams;
-using cyvivo.mes.service.formula.Extension;
 using CYVIVO.MES.WIP;
 using CYVIVO.MES.WIP.ApiModels;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.MES.Works;
 using CYVIVO.Packages.ItemLabels;
-using CYVIVO.Resources.Localization;
-using CYVIVO.WarehouseManages.TransferOrders;
-using CYVIVO.WorkFlows;
-using CYVIVO.Elec.MES.Linq.Extension;
 using CYVIVO.Elec.Items;
-using CYVIVO.Elec.MES.FailProcess;
-using CYVIVO.MES.ProductBatchs;
-using CYVIVO.MES.Equipments;
 
 namespace CYVIVO.Elec.MES.Wip.AgeingManages
 {
@@ -121,7 +108,7 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
         {
             // Only entries the caller shows as executing are stopped. The update also requires the
             // record to be unfinished and executing in the database.
-            var recordIds = wipQueryInfos.Where(p => p.ExecutionStatus == ExecutionStatus.Execute).Select(p => p.RecordId).ToList();
+            var recordIds = wipQueryInfos.Where(p => p.ExecutionStatus == (int)ExecutionStatus.Execute).Select(p => p.RecordId).ToList();
 
             // The database time is used so that stop and restart stamps share one clock.
             var now = RepositoryFactory.Find<AgeingRecord>().GetDbTime();
@@ -154,7 +141,7 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
                     };
 
                     stopRecords.Add(stopRecord);
-                    w.ExecutionStatus = ExecutionStatus.Stop;
+                    w.ExecutionStatus = (int)ExecutionStatus.Stop;
                 }
 
                 RepositoryFactory.Save(stopRecords);
@@ -174,7 +161,7 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
         [return: ApiReturn("")]
         public virtual List<WipQueryInfo> ReStartWipQueryInfo([ApiParameter("上架信息列表")] List<WipQueryInfo> wipQueryInfos)
         {
-            var recordIds = wipQueryInfos.Where(p => p.ExecutionStatus == ExecutionStatus.Stop).Select(p => p.RecordId).ToList();
+            var recordIds = wipQueryInfos.Where(p => p.ExecutionStatus == (int)ExecutionStatus.Stop).Select(p => p.RecordId).ToList();
             var now = RepositoryFactory.Find<AgeingRecord>().GetDbTime();
             using (var ts = DbAccesserFactory.TransactionScope("MES"))
             {
@@ -234,7 +221,7 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
                         continue;
 
                     w.RemainTime = ComputeAgeingRecordEndTime(record, now);
-                    w.ExecutionStatus = ExecutionStatus.Execute;
+                    w.ExecutionStatus = (int)ExecutionStatus.Execute;
                 }
 
                 ts.Complete();

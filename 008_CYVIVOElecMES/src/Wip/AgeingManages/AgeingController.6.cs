@@ -7,22 +7,16 @@ using CYVIVO.MES;
 using CYVIVO.MES.ProcessEquipParams;
 using CYVIVO.MES.WIP;
 using CYVIVO.MES.WIP.ApiModels;
-using CYVIVO.MES.WIP.TaskExtensions;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.MES.WorkOrders.ApiModels;
-using CYVIVO.Elec.MES.FailCarries.ApiModels;
-using CYVIVO.Elec.MES.FailCarries.WIPTaskDtlReports;
-using CYVIVO.Elec.MES.SnInfoSource.ApiModels;
 using CYVIVO.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.Domain.OrderDomains;
-using CYVIVO.Framework.Manages;
 using CYVIVO.Common;
 using Newtonsoft.Json;
 using CYVIVO.EventMessages.DataTrace.PushMsg.AgeingRecord;
 using CYVIVO.EventMessages;
+using CYVIVO.MES.WIP.TaskExtensions;
 
 namespace CYVIVO.Elec.MES.Wip.AgeingManages
 {
@@ -106,11 +100,11 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
                                                     viewModel.ParamList.AddRange(t.Select(
                                                         x => new ProcessEquipParamDtlViewModel
                                                         {
-                                                            EquipAccountId = x.EquipAccountId,
+                                                            EquipAccountId = x.EquipAccountId ?? 0,
                                                             EquipAccount = x.EquipAccount,
                                                             ProcessStepId = x.ProcessStepId,
                                                             WipResourceId = x.ResourceId,
-                                                            EquipModelId = x.EquipModelId,
+                                                            EquipModelId = x.EquipModelId ?? 0,
                                                             EquipModelParamId = x.EquipModelParamId,
                                                             IsShow = x.EquipModelParam?.IsShow ?? false,
                                                             EquipModelParamName = x.EquipModelParam?.Name,
@@ -269,10 +263,10 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
                                                     viewModel.ParamList.AddRange(t.Select(
                                                         x => new ProcessEquipParamDtlViewModel
                                                         {
-                                                            EquipAccountId = x.EquipAccountId,
+                                                            EquipAccountId = x.EquipAccountId ?? 0,
                                                             ProcessStepId = x.ProcessStepId,
                                                             WipResourceId = x.ResourceId,
-                                                            EquipModelId = x.EquipModelId,
+                                                            EquipModelId = x.EquipModelId ?? 0,
                                                             EquipModelParamId = x.EquipModelParamId,
                                                             IsShow = x.EquipModelParam?.IsShow ?? false,
                                                             EquipModelParamName = x.EquipModelParam?.Name,

@@ -4,27 +4,15 @@ using CYVIVO.Core.ApiModels;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Domain;
 using CYVIVO.Equipments.EquipAccounts;
-using CYVIVO.MES.BaseDatas;
 using CYVIVO.MES.FailProcess;
 using CYVIVO.MES.FailProcess.ViewModels;
-using CYVIVO.MES.FirstMoudles.APIViewModels;
-using CYVIVO.MES.FirstMoudles.Interface;
 using CYVIVO.MES.ProcessEquipParams;
 using CYVIVO.MES.WIP;
 using CYVIVO.MES.WIP.ApiModels;
-using CYVIVO.Resources.WipResources.Models;
-using CYVIVO.Resources.WipResources.WorkCells;
-using CYVIVO.Resources.WipResources.WorkShops;
-using CYVIVO.Service;
 using CYVIVO.Tech.Processs;
-using CYVIVO.WipSetups.Processs;
 using CYVIVO.Equipments;
 using CYVIVO.Equipments.EquipAccounts.ApiModels;
-using CYVIVO.MES.Base;
-using CYVIVO.MES.Equipments;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.MES.WIP.Wip.Akite.Ageings;
-using CYVIVO.MES.WIP.Wip.Qdms.QdmsAgeings;
 
 namespace CYVIVO.Elec.MES.Wip.AgeingManages
 {

@@ -14,15 +14,10 @@ using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Defects;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataPermissions;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Elec.Core.Common;
 using CYVIVO.Elec.Core.Items;
-using CYVIVO.Elec.Core.ProductNcs;
-using CYVIVO.Elec.Core.Wip;
-using CYVIVO.Elec.Fixture.Equipments.Accounts;
 using CYVIVO.Elec.Items;
-using CYVIVO.Elec.MES.Wip.AgeingManages.Reports.FileModels;
 using CYVIVO.Elec.MES.Wip.Configs;
 using CYVIVO.EMS.Equipments;
 using CYVIVO.EMS.Equipments.Accounts;
@@ -36,10 +31,7 @@ using CYVIVO.MES.WIP.ApiModels;
 using CYVIVO.MES.WIP.Moves;
 using CYVIVO.MES.WIP.Products;
 using CYVIVO.MES.WIP.Runtime;
-using CYVIVO.MES.WIP.TaskExtensions;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.Resources.WipResources.Models;
-using CYVIVO.Sync;
 using CYVIVO.Tech.Processs;
 using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.Domain;
@@ -47,10 +39,9 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Core.Barcodes;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Elec.Core.Common;
-using CYVIVO.Elec.Fixture.Equipments.Accounts;
 using CYVIVO.Elec.MES.DashboardDemo.Ageing;
-using CYVIVO.MES.WIP.TaskExtensions;
 using CYVIVO.DataSync.DataSyncPush;
+using EquipAccount = CYVIVO.EMS.Equipments.Accounts.EquipAccount;
 namespace CYVIVO.Elec.MES.Wip.AgeingManages
 {
     /// <summary>
@@ -58,75 +49,6 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
     /// </summary>
     public partial class AgeingController : WipController
     {
-        /// <summary>
-        /// After the base completion, defect rows and their photos are added, so they are written
-        /// only once the process has been finished by the base logic.
-        /// </summary>
-        protected override void ComputeNextProcessFinish(WipProductProcess wipProductProcess, product product, IList<CollectBarcode> barcodes, CollectData collectData, Workcell workcell)
-        {
-
-            base.ComputeNextProcessFinish(wipProductProcess, product, barcodes, collectData, workcell);
-            AddDefects(wipProductProcess, product, collectData, workcell);
-        }
-
-        /// <summary>
-        /// Writes one defect row per collected defect and copies the photos from the latest ageing
-        /// record of this barcode at the same resource, process and station onto each defect. With
-        /// several defects, the same photos are attached to every one of them.
-        /// </summary>
-        private void AddDefects(WipProductProcess wipProductProcess, product product, CollectData collectData, Workcell workcell)
-        {
-            // When the current routing step is an in-inning step, the defect is flagged as a
-            // misjudgment.
-            var isInning = product.Routing.Current.InInning;
-            foreach (var defect in collectData.Defects)
-            {
-                var wipProductDefect = new WipProductDefect
-                {
-                    DefectId = defect.DefectId,
-                    Location = defect.Location,
-                    NgQty = defect.Qty.ConvertTo<decimal>(),
-                    Remark = defect.Remark,
-                    Result = collectData.Result,
-                    StationId = workcell.StationId,
-                    ProcessId = workcell.ProcessId,
-                    ResourceId = workcell.ResourceId,
-                    ShiftId = wipProductProcess.ShiftId,
-                    IsMisjudgment = isInning,
-                    VersionId = wipProductProcess.VersionId,
-                };
-                wipProductDefect.Save();
-
-                // The newest record by creation date is used because a product can be loaded more
-                // than once after failing, and only the last run's photos belong to this defect.
-                var record = Query<AgeingRecord>().Where(p => p.WipResourceId == workcell.ResourceId &&
-                                                               p.ProcessId == workcell.ProcessId &&
-                                                               p.StationId == workcell.StationId &&
-                                                               p.Sn == wipProductProcess.Barcode)
-                                                               .OrderByDescending(p => p.CreateDate).FirstOrDefault();
-                if (record != null)
-                {
-                    // Each photo is linked to the defect just saved, so the defect must be saved
-                    // first to have an Id.
-                    foreach (var attachments in record.Attachments)
-                    {
-                        var attachment = new WipProductProcessPhoto();
-
-                        attachment.Url = attachments.FilePath;
-
-                        attachment.IsNg = true;
-
-                        attachment.DefectId = wipProductDefect.Id;
-
-                        attachment.ProcessId = record.ProcessId;
-
-                        attachment.Save();
-                    }
-                }
-
-            }
-        }
-
         #region 老化上架
 
         #region 扫描设备条码
@@ -466,35 +388,6 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
 
         #endregion
 
-        #region Private
-
-        /// <summary>
-        /// Fills a serial-number record. AgingDuration must already be set because EndTime is
-        /// derived from it in hours. Example: begin 08:00 with 12 h gives 20:00.
-        /// </summary>
-        private void SaveAgeingRecord(Workcell workcell, double equipId, CardProductInfo cardProduct, CYVIVO.Barcodes.Barcode sn,
-            AgeingRecord record, DateTime beginTime, decimal qty)
-        {
-
-            record.WipResourceId = workcell.ResourceId;
-            record.ProcessId = workcell.ProcessId;
-            record.StationId = workcell.StationId;
-            record.OperateById = workcell.EmployeeId;
-            record.EquipAccountId = equipId;
-            record.IsFinish = false;
-            record.CardSn = cardProduct.CardSn;
-            record.Sn = cardProduct.ProductSn;
-            // .Value throws when the barcode has no work order.
-            record.WorkOrderId = (double)sn.WorkOrderId.Value;
-            record.ItemId = sn.ProductId;
-            record.BeginTime = beginTime;
-            record.EndTime = record.BeginTime.Add(TimeSpan.FromHours((double)record.AgingDuration.Value));
-            record.ExecutionStatus = ExecutionStatus.Execute;
-            record.Qty = qty;
-            record.IsNoSn = false;
-        }
-        #endregion
-
         /// <summary>
         /// 扫描产品条码老化下架
         /// </summary>
@@ -671,42 +564,6 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
         }
 
 
-        /// <summary>
-        /// 根据多车间获取设备列表
-        /// </summary>
-        /// <param name="queryInfo">查询信息</param>
-        /// <returns></returns>
-        [ApiService("根据多车间获取设备列表")]
-        [return: ApiReturn("分页设备信息 PagingBaseDataInfo")]
-        public virtual PagingBaseDataInfo GetPagingEquipAccountsByWorkShopIds([ApiParameter("产线查询信息")] WipResourceQueryInfo queryInfo)
-        {
-            var pagingInfo = new PagingInfo()
-            {
-                PageNumber = queryInfo.PageNumber ?? 1,
-                PageSize = queryInfo.PageSize ?? int.MaxValue - 1,
-                IsNeedCount = true
-            };
-            // Only equipment bound to an ageing process in the requested workshops is listed.
-            var processStepQuery = AppRuntime.Service.Resolve<EquipController>().GetEquipAccountsByExpression(p => p.Process.Type == (ProcessType?)ProcessType.Age&& queryInfo.WorkShopIdList.Contains(p.WorkShopId ));
-            List<BaseDataInfo> infos = new List<BaseDataInfo>();
-            processStepQuery.ForEach(e =>
-            {
-                infos.Add(new BaseDataInfo
-                {
-                    Id = e.Id,
-                    Code = e.Code,
-                    Name = e.Name,
-                });
-            });
-            PagingBaseDataInfo dataInfo = new PagingBaseDataInfo()
-            {
-                PageNumber = pagingInfo.PageNumber,
-                PageSize = pagingInfo.PageSize,
-                TotalCount = processStepQuery.TotalCount
-            };
-            dataInfo.DataInfos.AddRange(infos);
-            return dataInfo;
-        }
 
     }
 }

@@ -19,6 +19,7 @@ using CYVIVO.MES.WorkOrders;
 using CYVIVO.Tech.Processs;
 using CYVIVO.Core.Enums;
 using CYVIVO.Elec.MES.Wip.AgeingManages;
+using WipProcessType = CYVIVO.Tech.Processs.ProcessType;
 
 namespace CYVIVO.Elec.MES.Wip.AgeingManages
 {

@@ -557,6 +557,22 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
         }
 
         /// <summary>
+        /// FailQty 属性的静态只读实例。
+        /// </summary>
+        [Label("不良数量")]
+        public static readonly Property<decimal> FailQtyProperty = P<AgeingRecord>.Register(e => e.FailQty);
+
+        /// <summary>
+        /// 获取或设置 FailQty 值。
+        /// <para>不良数量</para>
+        /// </summary>
+        public decimal FailQty
+        {
+            get { return this.GetProperty(FailQtyProperty); }
+            set { this.SetProperty(FailQtyProperty, value); }
+        }
+
+        /// <summary>
         /// IsNoSn 属性的静态只读实例。
         /// </summary>
         [Label("无序列采集")]

@@ -25,6 +25,7 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
         [Label("完成")]
         Finish = 2,
         Pending = Stop,
+        Pause = Stop,
        
     }
 }

@@ -18,5 +18,8 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
         /// </summary>
         [Label("不合格")]
         UnQualified = 1,
+
+        // 同义写法
+        OK = Qualified, NG = UnQualified,
     }
 }

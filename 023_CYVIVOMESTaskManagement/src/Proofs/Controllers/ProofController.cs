@@ -1,10 +1,8 @@
 using CYVIVO.Api;
-using CYVIVO.Api.Metadata.KeyValueMetadatas;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Employees;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Common.Util;
 using CYVIVO.Core.Items;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
@@ -12,11 +10,10 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.EventMessages.ErpUpdaLoad;
-using CYVIVO.EventMessages.ErpUpdaLoad.Data.UploadLog;
+using static CYVIVO.EventMessages.ErpUpdaLoad.Data.UploadLog;
 using CYVIVO.MES.TaskManagement.Models;
 using CYVIVO.MES.TaskManagement.Proofs.Configs;
 using CYVIVO.MES.TaskManagement.Proofs.Models;
-using CYVIVO.MES.TaskManagement.Rules;
 using CYVIVO.Rbac.Roles;
 using CYVIVO.Threading;
 using System;
@@ -629,7 +626,7 @@ namespace CYVIVO.MES.TaskManagement.Proofs.Controllers
 
         public virtual ProofMaterialParam GetFirstMaterialParam()
         {
-            var query = this.Query<ProofMaterialParam>().Where(t => t.State == CYVIVO.BaseData.StateType.Enabled);
+            var query = this.Query<ProofMaterialParam>().Where(t => t.State == CYVIVO.Domain.State.Enabled);
             return query.FirstOrDefault();
         }
 

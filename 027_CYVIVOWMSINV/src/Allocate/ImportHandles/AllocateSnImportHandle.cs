@@ -403,7 +403,7 @@ namespace CYVIVO.WMS.INV.Allocate.ImportHandles
                         sn.PackageNo = pack.PackageNo;
                         sn.SN = pack.No;
                         sn.Qty = (decimal)pack.Qty;
-                        sn.SourceType = Inventory.Task.SourceType.Allocate;
+                        sn.SourceType = CYVIVO.Inventory.Task.SourceType.Allocate;
                         sn.ItemId = dtl.ItemId;
                         sn.InventoryAllocateId = dtl.InventoryAllocateId;
                         sn.InventoryAllocateDetailId = dtl.Id;

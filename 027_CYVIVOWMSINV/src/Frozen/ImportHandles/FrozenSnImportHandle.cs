@@ -9,7 +9,6 @@ using CYVIVO.WMS.Common;
 using CYVIVO.Services;
 using CYVIVO.Domain.Query;
 using CYVIVO.Common.ImportHelper;
-using CYVIVO.WMS.INV.Frozen.Controllers;
 using CYVIVO.WMS.Labels;
 
 namespace CYVIVO.WMS.INV.Frozen.ImportHandles
@@ -125,7 +124,7 @@ namespace CYVIVO.WMS.INV.Frozen.ImportHandles
                 if (!_IsFrozenBill.HasValue)
                 {
                     InventoryFrozen model = RF.GetById<InventoryFrozen>(parentId);
-                    _IsFrozenBill = model.OrderType == BillType.冻结单;
+                    _IsFrozenBill = model.OrderType == CYVIVO.Core.Enums.OrderType.库存冻结;
                 }
 
                 var detail = Service.Resolve<InventoryFrozenController>().GetInventoryFrozenDetail(id, lineNo);
@@ -368,7 +367,7 @@ namespace CYVIVO.WMS.INV.Frozen.ImportHandles
             }
             // The existing serials are loaded from the order of the first new serial, so all rows
             // are assumed to share one order.
-            EntityList<InventoryFrozenSn> allSns = Service.Resolve<CYVIVO.WMS.INV.Frozen.Controllers.InventoryFrozenController>().GetInventoryFrozenSns(ens.First().InventoryFrozenId);
+            EntityList<InventoryFrozenSn> allSns = Service.Resolve<CYVIVO.WMS.INV.Frozen.InventoryFrozenController>().GetInventoryFrozenSns(ens.First().InventoryFrozenId);
             bool isPass = true;
             ens.GroupBy(p => p.InventoryFrozenDetailId).ForEach(
                 p =>

@@ -133,5 +133,9 @@ namespace CYVIVO.WMS.INV.Interfaces.Datas
         /// 增补由于pda输入数量大于库存序列号数量的序列号
         /// </summary>
         public List<string> LowSnList { get; set; }
+        /// <summary>
+        /// 调整来源
+        /// </summary>
+        public CYVIVO.Inventory.Task.SourceType? sourceType { get; set; }
     }
 }

@@ -48,6 +48,14 @@ namespace CYVIVO.LES.LinesideWarehouses.Enums
         [Label("漏料")]
         Leak = 19,
         [Label("首检")]
-        FirstDetection = 20
+        FirstDetection = 20,
+        INBOUND = ProductIn,
+        MATERIAL_RETURN = MaterialReturn,
+        GRASS_SILK_SAMPLE = SampleGrassIn,
+        ProcessLineFeed = OutWorkFeedSO,
+        WorkFeeding = OutWorkFeedSO,
+        工单投料仓 = OutWorkFeedSO,
+        WorkOrerDelivery = OutWorkFeedSO,
+        MaterialReturns = MaterialReturn
     }
 }

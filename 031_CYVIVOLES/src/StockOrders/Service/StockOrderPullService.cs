@@ -7,7 +7,6 @@ using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.Domain;
-using CYVIVO.Domain.ExceptionHandling;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.LES.Commons;

@@ -36,6 +36,16 @@ namespace CYVIVO.WMS.Common.Enums
         /// 小批次良品
         /// </summary>
         [Label("小批次良品")]
-        PartOk = 30
+        PartOk = 30,
+        /// <summary>
+        /// 未检
+        /// </summary>
+        [Label("未检")]
+        UNQC = 40,
+        /// <summary>
+        /// 终检
+        /// </summary>
+        [Label("终检")]
+        FQC = 50
     }
 }

@@ -74,6 +74,18 @@ namespace CYVIVO.WMS.Interfaces.Datas
         /// 数量
         /// </summary>
         public decimal Qty { get; set; }
+        /// <summary>
+        /// 是否子卷
+        /// </summary>
+        public bool IsSubJoin { get; set; }
+        /// <summary>
+        /// 实际卷长
+        /// </summary>
+        public decimal? ActualVolumeLong { get; set; }
+        /// <summary>
+        /// 实际幅宽
+        /// </summary>
+        public decimal? ActualWidth { get; set; }
     }
 
     /// <summary>

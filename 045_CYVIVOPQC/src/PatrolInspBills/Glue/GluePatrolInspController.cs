@@ -78,7 +78,7 @@ using Process = CYVIVO.Tech.Processs.Process;
 
 namespace CYVIVO.PQC.PatrolInspBills.Glue
 {
-    public class GluePatrolInspController : DomainController, IGluePatrolInsp
+    public partial class GluePatrolInspController : DomainController, IGluePatrolInsp
     {
         /// <summary>
         /// One lock object shared by every instance in this process. Scans run one at a time, so

@@ -552,9 +552,9 @@ namespace CYVIVO.WMS.Receipt.Labels.ImportHandles
                     });
                     // The parent allocation is created before the child allocations are deleted,
                     // inside the same transaction, so a failure rolls back both.
-                    assignController.CreatePackingAssign(datas);
+                    assignController.CreatePackingAssign(datas, TransType.BindingCreated);
                     //删除下级码的分配信息
-                    assignController.DeletePackingAssign(dicAssign.SelectMany(p => p.Value).ToList());
+                    assignController.DeletePackingAssign(dicAssign.SelectMany(p => p.Value).ToList(), TransType.BindingDelete);
                 }
 
                 scope.Complete();

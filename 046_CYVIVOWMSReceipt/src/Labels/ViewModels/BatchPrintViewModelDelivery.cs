@@ -24,26 +24,26 @@ namespace CYVIVO.WMS.Receipt.Labels.ViewModels
             // Every field flag starts as Hidden, so a dialog opened without further setup shows
             // none of the twelve lot attribute inputs; the caller has to switch on each one it
             // wants shown.
-            this.IsProductDate = (InputType?)CYVIVO.WMS.Receipt.Labels.ViewModels.InputType.Hidden;
+            this.IsProductDate = (InputType?)InputType.Hidden;
             // Expiry date follows the same rule: it stays hidden until something sets this flag to
             // another InputType.
-            this.IsInvalidDate = (InputType?)CYVIVO.WMS.Receipt.Labels.ViewModels.InputType.Hidden;
+            this.IsInvalidDate = (InputType?)InputType.Hidden;
             // The flags are nullable, but the constructor never leaves them null, so a null here
             // only appears if a caller sets it explicitly.
-            this.IsCollectTime = (InputType?)CYVIVO.WMS.Receipt.Labels.ViewModels.InputType.Hidden;
+            this.IsCollectTime = (InputType?)InputType.Hidden;
             // The production batch flag controls LotAtt04, the string attribute, not one of the
             // date fields.
-            this.IsProductBatch = (InputType?)CYVIVO.WMS.Receipt.Labels.ViewModels.InputType.Hidden;
+            this.IsProductBatch = (InputType?)InputType.Hidden;
             // IsBatchArr05 through IsBatchArr12 pair by number with LotAtt05 through LotAtt12.
             // Renaming one side without the other breaks that matching.
-            this.IsBatchArr05 = (InputType?)CYVIVO.WMS.Receipt.Labels.ViewModels.InputType.Hidden;
-            this.IsBatchArr06 = (InputType?)CYVIVO.WMS.Receipt.Labels.ViewModels.InputType.Hidden;
-            this.IsBatchArr07 = (InputType?)CYVIVO.WMS.Receipt.Labels.ViewModels.InputType.Hidden;
-            this.IsBatchArr08 = (InputType?)CYVIVO.WMS.Receipt.Labels.ViewModels.InputType.Hidden;
-            this.IsBatchArr09 = (InputType?)CYVIVO.WMS.Receipt.Labels.ViewModels.InputType.Hidden;
-            this.IsBatchArr10 = (InputType?)CYVIVO.WMS.Receipt.Labels.ViewModels.InputType.Hidden;
-            this.IsBatchArr11 = (InputType?)CYVIVO.WMS.Receipt.Labels.ViewModels.InputType.Hidden;
-            this.IsBatchArr12 = (InputType?)CYVIVO.WMS.Receipt.Labels.ViewModels.InputType.Hidden;
+            this.IsBatchArr05 = (InputType?)InputType.Hidden;
+            this.IsBatchArr06 = (InputType?)InputType.Hidden;
+            this.IsBatchArr07 = (InputType?)InputType.Hidden;
+            this.IsBatchArr08 = (InputType?)InputType.Hidden;
+            this.IsBatchArr09 = (InputType?)InputType.Hidden;
+            this.IsBatchArr10 = (InputType?)InputType.Hidden;
+            this.IsBatchArr11 = (InputType?)InputType.Hidden;
+            this.IsBatchArr12 = (InputType?)InputType.Hidden;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.ComponentModel;
-using CYVIVO.Common.Enums;
 using CYVIVO.Domain;
 using CYVIVO.Core.Enums;
 using CYVIVO.Inventory.Transactions;
@@ -8,10 +7,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.Employees;
-using CYVIVO.Core.ExpressionEvaluator;
-using CYVIVO.Files;
 using CYVIVO.WMS.Inspections;
-using CYVIVO.WMS.Receipt.PurReceipt.Managers;
 using CYVIVO.EventMessages;
 using CYVIVO.Common;
 

@@ -37,6 +37,21 @@ namespace CYVIVO.WMS.Receipt.Receipt.Data
         /// </summary>
         public ShippingOrderParams.Number FStockId { get; set; }
 
+        /// <summary>
+        /// 批号
+        /// </summary>
+        public ShippingOrderParams.Number FLot { get; set; }
+
+        /// <summary>
+        /// 生产日期
+        /// </summary>
+        public string FProduceDate { get; set; }
+
+        /// <summary>
+        /// 有效期至
+        /// </summary>
+        public string FExpiryDate { get; set; }
+
     }
 
 

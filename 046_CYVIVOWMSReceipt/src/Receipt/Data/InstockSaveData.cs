@@ -44,6 +44,14 @@ namespace CYVIVO.WMS.Receipt.Receipt.Data
         ///  有效期至
         /// </summary>
         public string FExpiryDate { get; set; }
+        /// <summary>
+        /// 生产日期
+        /// </summary>
+        public string FProduceDate { get; set; }
+        /// <summary>
+        /// 备注
+        /// </summary>
+        public string FNOTE { get; set; }
 
 
         /// <summary>

@@ -40,6 +40,11 @@ namespace CYVIVO.WMS.Receipt.Receipt.Data
         /// 批号
         /// </summary>
         public ShippingOrderParams.Number FLOT { get; set; }
+        /// <summary>
+        /// 生产日期/有效期至
+        /// </summary>
+        public string FProduceDate { get; set; }
+        public string FExpiryDate { get; set; }
 
         /// <summary>
         /// 仓编码

@@ -6,7 +6,7 @@ using System.Data;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.EventMessages.ErpUpdaLoad.Data.PurReceiveBillRes;
+using static CYVIVO.EventMessages.ErpUpdaLoad.Data.PurReceiveBillRes;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using CYVIVO.Core.Enums;
 using CYVIVO.EventMessages.ErpUpdaLoad;

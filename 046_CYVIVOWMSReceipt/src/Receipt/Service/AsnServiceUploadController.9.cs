@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Cyvivo.DataSync.ErpUploadExtension.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.InvOrgExt;
@@ -9,9 +8,10 @@ using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.ErpUpdaLoad;
+using Erp_Action = CYVIVO.EventMessages.ErpUpdaLoad.ErpUploadType;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
-using CYVIVO.EventMessages.ErpUpdaLoad.Data.AsnPurReceiveBillRes;
-using CYVIVO.EventMessages.ErpUpdaLoad.Data.PurReceiveBillRes;
+using static CYVIVO.EventMessages.ErpUpdaLoad.Data.AsnPurReceiveBillRes;
+using static CYVIVO.EventMessages.ErpUpdaLoad.Data.PurReceiveBillRes;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Inventory.TransactionProcessing;

@@ -90,7 +90,7 @@ namespace CYVIVO.WMS.Shipment.Packings.Events
             // Fails with a validation error when the item code has no enabled item, so no record
             // is saved for it.
             var item = DB.Query<CYVIVO.Items.Item>().Where(t => t.Code == entity.ItemCode)//原发运单箱子物料
-                      .Where(t => t.State == CYVIVO.Items.ItemState.启用)
+                      .Where(t => t.State == CYVIVO.Domain.State.Enable)
                     .Select(t => new { Id = t.Id })
                     .FirstOrDefault() ?? throw new ValidationException("物料不存在或已被禁用");
 

@@ -21,6 +21,7 @@ using System.Data;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.WMS.InvReservations;
 using CYVIVO.WMS.Shipment.ViewModels;
+using BusinessType = CYVIVO.LES.LinesideWarehouses.Enums.BusinessType;
 namespace CYVIVO.WMS.Shipment.Shipment.WorkFeedSO
 {
     /// <summary>

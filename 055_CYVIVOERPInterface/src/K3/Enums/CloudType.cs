@@ -91,6 +91,8 @@ namespace CYVIVO.ERPInterface.K3.Enums
         /// 禁用
         /// </summary>
         [Label("禁用")]
-        Disable = 16
+        Disable = 16,
+        // 同义写法
+        Edit = Save, Termination = Terminate, CloseBill = BillClose,
     }
 }

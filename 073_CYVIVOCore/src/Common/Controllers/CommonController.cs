@@ -24,9 +24,9 @@ namespace CYVIVO.Core.Common.Controllers
         }
 
         /// <summary>
-        /// 批量插入新实体；generateId 为 true 时，先为还没有主键的实体成批取主键
+        /// 批量插入新实体；generateId 为 true 时，先为还没有主键的实体成批取主键；callOnSave 为 false 时不通知批量插入的订阅者
         /// </summary>
-        public virtual void BatchInsertSave<T>(IEnumerable<T> entities, bool generateId = false) where T : Entity
+        public virtual void BatchInsertSave<T>(IEnumerable<T> entities, bool generateId = false, bool callOnSave = true) where T : Entity
         {
             if (entities == null) return;
             var list = entities.Where(e => e != null).ToList();
@@ -40,7 +40,7 @@ namespace CYVIVO.Core.Common.Controllers
                     for (int i = 0; i < noId.Count; i++) noId[i].SetId(ids[i]);
                 }
             }
-            RepositoryFactory.BatchInsert(list);
+            RepositoryFactory.BatchInsert(list, callOnSave);
         }
 
         /// <summary>
@@ -83,6 +83,14 @@ namespace CYVIVO.Core.Common.Controllers
                 throw new ValidationException("编码规则[{0}]不存在".L10nFormat(ruleName));
             }
             return ruleController.GenerateSegment(rule, 1).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 取ASN送货明细行的供应商生产批次数据（由收货模块的 IAsnService 提供）
+        /// </summary>
+        public virtual CYVIVO.EventMessages.WMS.Data.AsnDeliverySupplierProdModel GetSupplierProdData(string asnNo, string lineNo)
+        {
+            return AppRuntime.Service.Resolve<CYVIVO.EventMessages.WMS.Receipt.IAsnService>().GetAsnDeliverySupplierProdBatch(asnNo, lineNo);
         }
     }
 }

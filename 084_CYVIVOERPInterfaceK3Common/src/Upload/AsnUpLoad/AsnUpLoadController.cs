@@ -29,6 +29,13 @@ namespace CYVIVO.ERPInterface.K3.Common.Upload.AsnUpLoad
 {
     public class AsnUpLoadController : DomainController, IAsnErpUpload
     {
+        /// <summary>
+        /// 生产退料回传 ERP 的上传方式（取配置）
+        /// </summary>
+        public virtual UploadBehavior? GetRetreatItemUploadErpConfig()
+        {
+            return ConfigService.GetConfig(new CYVIVO.LES.RetreatItemManage.Config.RetreatItemUploadErpConfig(), typeof(Asn)).UploadBehavior;
+        }
 
         /// 收料通知单入库交易单上传（适用供应商送货自动创建收料通知单,药厂委外任务单的自动创建实收）
         public virtual string UploadSaveInvTransactionsToInf(int cloudType, List<double> invTranIds, bool? isCreateMessage = null)

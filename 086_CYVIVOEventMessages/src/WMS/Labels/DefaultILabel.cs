@@ -38,6 +38,16 @@ namespace CYVIVO.EventMessages.WMS.Labels
         }
 
         /// <summary>
+        /// 检查标签是否属于该ASN单
+        /// </summary>
+        public void ValidateAsnNo(string asnNo, string labelAsnNo, bool hasOutStorageSn, bool hasSnManage)
+        {
+            // Without the receipt module only the label's own ASN number can be compared.
+            if (asnNo != labelAsnNo)
+                throw new CYVIVO.Domain.Validation.ValidationException("扫描标签不属于ASN单【" + asnNo + "】");
+        }
+
+        /// <summary>
         /// 解除标签绑定
         /// </summary>
         public void LabelUnBinding(List<double> idList, bool isPt = false)

@@ -19,6 +19,11 @@ namespace CYVIVO.EventMessages.WMS.Labels
         string GetColorMasterBatchByLot(string lotCode);
 
         /// <summary>
+        /// 检查标签是否属于该ASN单，不属于则拦截
+        /// </summary>
+        void ValidateAsnNo(string asnNo, string labelAsnNo, bool hasOutStorageSn, bool hasSnManage);
+
+        /// <summary>
         /// 解除标签与上级（外箱、栈板）的绑定
         /// </summary>
         void LabelUnBinding(List<double> idList, bool isPt = false);

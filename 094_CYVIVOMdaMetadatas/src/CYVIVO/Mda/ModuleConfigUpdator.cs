@@ -1,11 +1,9 @@
 using CYVIVO.Common.Platform;
 using CYVIVO.Threading;
 using CYVIVO.Domain;
-using CYVIVO.Domain.BuildingBlocks;
 using CYVIVO.Mda.Metadatas.Modules;
 using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.View;
-using CYVIVO.MetaModel.XmlConfig;
 using CYVIVO.Security;
 using System;
 using System.Collections.Generic;

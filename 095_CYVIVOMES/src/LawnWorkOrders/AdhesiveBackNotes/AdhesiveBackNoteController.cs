@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using QA.Domain.Models;
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Common;

@@ -342,7 +342,7 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             double? currMachineId = reportingWorkData.CurrMachineId;
             // The IN list is sent in batches of 1000 numbers to keep each statement's parameter
             // count bounded.
-            no.SplitDataExecute(delegate (IEnumerable<string> p)
+            no.SplitDataExecute(delegate (List<string> p)
             {
                 DB.Update<ItemLabel>().Set((ItemLabel p) => p.ActualEndBoxNum, reportingWorkData.EndBoxNum).Set((ItemLabel p) => p.ActualVolumeLong, reportingWorkData.Meters)
                     .Set((ItemLabel p) => p.ActualTheoryVolumeLong, TheoryFinishArea)
@@ -410,7 +410,7 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             decimal num19 = Math.Round(reportingWorkData.Meters / num20, 2);
             var workGroupId2 = RF.GetById<Employee>(AppRuntime.IdentityId)?.WorkGroupId;
             List<double> ids = entityList2.Select((ItemLabel p) => p.Id).Distinct().ToList();
-            ids.SplitDataExecute(delegate (IEnumerable<double> p)
+            ids.SplitDataExecute(delegate (List<double> p)
             {
                 // Only label data not yet closed is updated. It is closed with the per-roll
                 // quantity as both physical and good quantity, and its detail rows are flagged as

@@ -9,7 +9,6 @@ namespace CYVIVO.MES.Marks.Controllers
     using CYVIVO.Data;
     using CYVIVO.Data.Transaction;
     using CYVIVO.Common;
-    using CYVIVO.Common.Domains;
     using CYVIVO.Common.Configs;
     using Newtonsoft.Json.Linq;
     using Newtonsoft.Json;

@@ -16,6 +16,7 @@ namespace CYVIVO.MES.ProduceConfirms.Enum
         OK = 0,
         [Label("NG")]
         NG = 1,
+        UnOK = NG,
     }
 
     /// <summary>

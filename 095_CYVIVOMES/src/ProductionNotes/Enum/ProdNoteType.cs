@@ -48,5 +48,20 @@ namespace CYVIVO.MES.ProductionNotes.Enum
         /// </summary>
         [Label("LUW背胶")]
         LUW_BACK_GLUE = 6,
+
+        /// <summary>
+        /// 卷
+        /// </summary>
+        [Label("卷")]
+        Volumn = 7,
+
+        [Label("返工")]
+        ReWork = 8,
+
+        // 调用方使用的别名
+        SilkPN = Silk,
+        草丝 = Silk,
+        Fact = LawnFactory,
+        工艺卷 = Volumn,
     }
 }

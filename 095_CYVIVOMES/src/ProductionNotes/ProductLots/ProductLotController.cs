@@ -9,7 +9,7 @@ using CYVIVO.Services;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Common.Configs;
 using CYVIVO.Data.Transaction;
-using CYVIVO.Service.Utils;
+using CYVIVO.Core.Lib.Extent;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.Common;
 using CYVIVO.Core.Processs;
@@ -18,7 +18,6 @@ using CYVIVO.MES.ProductionNotes;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Core.Enums.Common;
 using CYVIVO.Items;
 using CYVIVO.Core.Enums;
 using CYVIVO.MES.ProductionNotes.ProductLots.Configs;
@@ -30,7 +29,6 @@ using CYVIVO.WMS.Common;
 using CYVIVO.MES.ProductFeedRecords;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.MES.SilkWorkOrders.Datas;
-using CYVIVO.LogData.Controls;
 namespace CYVIVO.MES.ProductionNotes.ProductLots
 {   
 	///<summary>

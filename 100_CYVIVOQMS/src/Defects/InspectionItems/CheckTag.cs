@@ -22,7 +22,7 @@ namespace CYVIVO.Defects.InspectionItems
         Required = Quantitative, Materiality = Quantitative, CheckAQLRE = Quantitative, InspectionItem = Quantitative,
         // 录入测试值的项目
         UsualItem = Quantitative, Key = Quantitative, NeedChecked = Quantitative, CheckSchedule = Quantitative, Range = Quantitative,
-        Out = Quantitative, IndividualCheck = Quantitative, Quantity = Quantitative,
+        Out = Quantitative, IndividualCheck = Quantitative, Quantity = Quantitative, MeasuredValue = Quantitative,
         // 不录入测试值的项目
         Text = Qualitative, Whether = Qualitative, GeneralParam = Qualitative, DefectItem = Qualitative, Macro = Qualitative,
         Apearance = Qualitative, NeedNotChecked = Qualitative, Count = Qualitative, In = Qualitative, DetectBox = Qualitative,

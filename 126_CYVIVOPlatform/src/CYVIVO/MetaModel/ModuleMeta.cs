@@ -43,7 +43,7 @@ namespace CYVIVO.MetaModel
         /// <summary>
         /// 模块的自定义操作
         /// </summary>
-        public List<ModuleOperationMeta> CustomOpertions { get; } = new List<ModuleOperationMeta>();
+        public List<ModuleOperation> CustomOpertions { get; } = new List<ModuleOperation>();
 
         /// <summary>
         /// 子模块
@@ -70,19 +70,49 @@ namespace CYVIVO.MetaModel
     public class WPFModuleMeta : ModuleMeta
     {
         /// <summary>
-        /// 自定义界面的类型名
+        /// 自定义界面的类型
         /// </summary>
-        public string CustomUI { get; set; }
+        public Type CustomUI { get; set; }
+
+        /// <summary>
+        /// 聚合块的名称
+        /// </summary>
+        public string AggtBlocksName { get; set; }
+
+        /// <summary>
+        /// 聚合块的模板类型
+        /// </summary>
+        public Type BlocksTemplate { get; set; }
+
+        /// <summary>
+        /// 是否全屏打开
+        /// </summary>
+        public bool IsFullScreen { get; set; }
+
+        /// <summary>
+        /// 打开时是否自动加载数据
+        /// </summary>
+        public bool TryAutoLoadData { get; set; }
+
+        /// <summary>
+        /// 使用的视图组
+        /// </summary>
+        public string ViewGroup { get; set; }
     }
 
     /// <summary>
     /// 模块的一个自定义操作
     /// </summary>
-    public class ModuleOperationMeta
+    public class ModuleOperation
     {
         public string Name { get; set; }
 
         public string Label { get; set; }
+
+        /// <summary>
+        /// 是否只有管理员可用
+        /// </summary>
+        public bool IsOnlyAdmin { get; set; }
     }
 
     /// <summary>

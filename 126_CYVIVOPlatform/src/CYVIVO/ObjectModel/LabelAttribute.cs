@@ -31,6 +31,9 @@ namespace CYVIVO.ObjectModel
         /// <summary>显示名（同 Label）</summary>
         public string Text { get { return this.Label; } set { this.Label = value; } }
 
+        /// <summary>显示格式</summary>
+        public string FormatString { get; set; }
+
         public override string ToString() { return this.Label; }
 
         private static readonly ConcurrentDictionary<MemberInfo, string> _cache = new ConcurrentDictionary<MemberInfo, string>();

@@ -41,6 +41,14 @@ namespace CYVIVO.Elec.Fixture.Fixtures.Models
             set { SetProperty(FixtureTypeProperty, value); }
         }
 
+        [Label("治具类型Id")]
+        public static readonly Property<double?> FixtureTypeIdProperty = P<FixtureModel>.Register(e => e.FixtureTypeId);
+        public double? FixtureTypeId
+        {
+            get { return GetProperty(FixtureTypeIdProperty); }
+            set { SetProperty(FixtureTypeIdProperty, value); }
+        }
+
         [Label("管理方式")]
         public static readonly Property<ManageMode> ManageModeProperty = P<FixtureModel>.Register(e => e.ManageMode);
         public ManageMode ManageMode

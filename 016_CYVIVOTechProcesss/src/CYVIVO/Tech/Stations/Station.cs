@@ -44,6 +44,23 @@ namespace CYVIVO.Tech.Stations
             set { SetProperty(NameProperty, value); }
         }
 
+        /// <summary>
+        /// 所属资源（产线）
+        /// </summary>
+        [Label("资源")]
+        public static readonly IRefIdProperty ResourceIdProperty = P<Station>.RegisterRefId(e => e.ResourceId, ReferenceType.Normal);
+        public double? ResourceId
+        {
+            get { return (double?)GetRefNullableId(ResourceIdProperty); }
+            set { SetRefNullableId(ResourceIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Resources.WipResources.WipResource> ResourceProperty = P<Station>.RegisterRef(e => e.Resource, ResourceIdProperty);
+        public CYVIVO.Resources.WipResources.WipResource Resource
+        {
+            get { return GetRefEntity(ResourceProperty); }
+            set { SetRefEntity(ResourceProperty, value); }
+        }
+
         #endregion
     }
 

@@ -364,6 +364,9 @@ namespace CYVIVO.Domain
             }
         }
 
+        /// <summary>只把实体本身标记为已保存（子列表保持原状态）</summary>
+        internal void MarkSelfSaved() { _status = PersistenceStatus.Unchanged; }
+
         /// <summary>标记为已修改（未保存的新实体保持新建状态）</summary>
         public virtual void MarkChanged()
         {

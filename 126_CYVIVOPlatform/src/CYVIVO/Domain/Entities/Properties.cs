@@ -49,6 +49,8 @@ namespace CYVIVO.Domain
         ExclusiveAssociated = ExclusiveAssociation,
         /// <summary>一对多：父实体只引用子列表，子实体不随父保存（同 Aggregation）</summary>
         OneToMany = Aggregation,
+        /// <summary>次要列表：由列表的数据提供者给出，不随父保存（同 Aggregation）</summary>
+        Second = Aggregation,
     }
 
     /// <summary>

@@ -30,9 +30,19 @@ namespace CYVIVO.Domain
     {
     }
 
-    public partial interface IEntityQueryer<T> : IEntityQueryer where T : Entity
+    /// <summary>
+    /// 实体查询的基本形式：逐句加条件、选择列，再取结果
+    /// </summary>
+    public interface IQueryer<T> where T : Entity
     {
         IEntityQueryer<T> Where(Expression<Func<T, bool>> predicate);
+        ISelectQueryer<T, TResult> Select<TResult>(Expression<Func<T, TResult>> selector);
+        EntityList<T> ToList();
+    }
+
+    public partial interface IEntityQueryer<T> : IEntityQueryer, IQueryer<T> where T : Entity
+    {
+        new IEntityQueryer<T> Where(Expression<Func<T, bool>> predicate);
         IEntityQueryer<T> Where<TJoin>(Expression<Func<T, TJoin, bool>> predicate) where TJoin : Entity;
         /// <summary>按类型指定的表（主表或已连接的表）的条件</summary>
         IEntityQueryer<T> Where<TTable>(Expression<Func<TTable, bool>> predicate) where TTable : Entity;
@@ -56,13 +66,13 @@ namespace CYVIVO.Domain
         IEntityQueryer<T> Exists<TOther>(Expression<Func<T, IEntityQueryer<TOther>, IEntityQueryer<TOther>>> subQuery) where TOther : Entity;
         IEntityQueryer<T> NotExists<TOther>(Expression<Func<T, IEntityQueryer<TOther>, IEntityQueryer<TOther>>> subQuery) where TOther : Entity;
 
-        ISelectQueryer<T, TResult> Select<TResult>(Expression<Func<T, TResult>> selector);
+        new ISelectQueryer<T, TResult> Select<TResult>(Expression<Func<T, TResult>> selector);
         /// <summary>按类型给出连接的表、选择单个值或给定类型的行：ToList() 读出选择的值</summary>
         ISelectQueryer<TResult> Select<T2, TResult>(Expression<Func<T, T2, TResult>> selector) where T2 : Entity;
         ISelectQueryer<TResult> Select<T2, T3, TResult>(Expression<Func<T, T2, T3, TResult>> selector) where T2 : Entity where T3 : Entity;
         ISelectQueryer<TResult> Select<T2, T3, T4, TResult>(Expression<Func<T, T2, T3, T4, TResult>> selector) where T2 : Entity where T3 : Entity where T4 : Entity;
 
-        EntityList<T> ToList();
+        new EntityList<T> ToList();
         EntityList<T> ToList(PagingInfo pagingInfo, EagerLoadOptions eagerLoadOptions = null);
         EntityList<T> ToList(EagerLoadOptions eagerLoadOptions);
         List<TOut> ToList<TOut>();

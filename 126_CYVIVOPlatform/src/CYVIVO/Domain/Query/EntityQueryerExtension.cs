@@ -57,7 +57,7 @@ namespace CYVIVO.Domain
         }
 
         /// <summary>查询实体（分页、预加载）</summary>
-        public static EntityList<T> ToList<T>(IEntityQueryer<T> queryer, PagingInfo pagingInfo, EagerLoadOptions eagerLoadOptions) where T : Entity
+        public static EntityList<T> ToList<T>(IEntityQueryer<T> queryer, PagingInfo pagingInfo = null, EagerLoadOptions eagerLoadOptions = null) where T : Entity
             => queryer.ToList(pagingInfo, eagerLoadOptions);
 
         internal static IEnumerable<List<TKey>> Batches<TKey>(IEnumerable<TKey> keys, int size)
@@ -83,8 +83,8 @@ namespace CYVIVO.Domain
 
         public static EntityList<T> ToList<T>(this IEntityQueryer<T> queryer, PagingInfo pagingInfo = null,
             EagerLoadOptions eager = null, EagerLoadOptions eagerLoad = null, EagerLoadOptions elo = null, EagerLoadOptions eagerLoading = null, EagerLoadOptions loadOption = null, EagerLoadOptions loadOptions = null, EagerLoadOptions options = null, EagerLoadOptions eagerLoadSettings = null, EagerLoadOptions imports = null, EagerLoadOptions queryProperty = null, EagerLoadOptions includeOptions = null, EagerLoadOptions eagerLoadOptions = null,
-            Func<EagerLoadOptions> loadOptionsGetter = null) where T : Entity
-            => queryer.ToList(pagingInfo, Pick(new[] { eager, eagerLoad, elo, eagerLoading, loadOption, loadOptions, options, eagerLoadSettings, imports, queryProperty, includeOptions, eagerLoadOptions }, loadOptionsGetter));
+            Func<EagerLoadOptions> loadOptionsGetter = null, EagerLoadOptions eLoadOpition = null, EagerLoadOptions ep = null, EagerLoadOptions property = null, PagingInfo info = null) where T : Entity
+            => queryer.ToList(pagingInfo ?? info, Pick(new[] { eager, eagerLoad, elo, eagerLoading, loadOption, loadOptions, options, eagerLoadSettings, imports, queryProperty, includeOptions, eagerLoadOptions, eLoadOpition, ep, property }, loadOptionsGetter));
 
         public static T FirstOrDefault<T>(this IEntityQueryer<T> queryer,
             EagerLoadOptions eager = null, EagerLoadOptions eagerLoad = null, EagerLoadOptions elo = null, EagerLoadOptions eagerLoading = null, EagerLoadOptions loadOption = null, EagerLoadOptions loadOptions = null, EagerLoadOptions options = null, EagerLoadOptions eagerLoadSettings = null, EagerLoadOptions imports = null, EagerLoadOptions queryProperty = null, EagerLoadOptions includeOptions = null, EagerLoadOptions eagerLoadOptions = null,

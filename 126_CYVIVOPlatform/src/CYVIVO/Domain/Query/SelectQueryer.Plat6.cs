@@ -87,4 +87,13 @@ namespace CYVIVO.Domain
 
         public static implicit operator List<TResult>(SelectedEntityList<T, TResult> list) => list?._values();
     }
+
+    /// <summary>
+    /// 选择的值的列表上的计算
+    /// </summary>
+    public static class SelectedEntityListExtension
+    {
+        /// <summary>选择的数值之和</summary>
+        public static decimal Sum<T>(this SelectedEntityList<T, decimal> list) where T : Entity => list.ToList().Sum();
+    }
 }

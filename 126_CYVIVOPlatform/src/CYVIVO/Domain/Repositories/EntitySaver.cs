@@ -16,7 +16,7 @@ namespace CYVIVO.Domain
     /// </summary>
     internal static class EntitySaver
     {
-        public static void Save(object entityOrList, bool validate)
+        public static void Save(object entityOrList, bool validate, bool withChildren = true)
         {
             if (entityOrList == null) return;
             var entities = entityOrList is Entity single ? new List<Entity> { single }
@@ -32,14 +32,15 @@ namespace CYVIVO.Domain
             var repo = RepositoryFactory.Find(entities[0].GetType());
             using (var scope = DbAccesserFactory.TransactionScope(repo.DbSetting))
             {
-                foreach (var e in entities) SaveCore(e);
+                foreach (var e in entities) SaveCore(e, withChildren);
                 scope.Complete();
             }
+            if (!withChildren) { foreach (var e in entities) e.MarkSelfSaved(); return; }
             foreach (var e in entities) e.MarkSaved();
             if (entityOrList is EntityList l) l.MarkSaved();
         }
 
-        private static void SaveCore(Entity entity)
+        private static void SaveCore(Entity entity, bool withChildren = true)
         {
             var repo = RepositoryFactory.Find(entity.GetType());
             // 每次提交是一段事件追踪，对象为 SubmitArgs（诊断模块的监听者按它记录调用栈）
@@ -56,7 +57,7 @@ namespace CYVIVO.Domain
                         PrepareInsert(entity);
                         repo.DataProvider.OnInserting(entity);
                         repo.DoInsert(entity);
-                        SaveChildren(entity);
+                        if (withChildren) SaveChildren(entity);
                         Submitted(entity, SubmitAction.Insert);
                     }
                     break;
@@ -73,12 +74,12 @@ namespace CYVIVO.Domain
                         }
                         repo.DataProvider.OnUpdating(entity);
                         repo.DoUpdate(entity);
-                        SaveChildren(entity);
+                        if (withChildren) SaveChildren(entity);
                         Submitted(entity, SubmitAction.Update);
                     }
                     break;
                 default:
-                    SaveChildren(entity);
+                    if (withChildren) SaveChildren(entity);
                     break;
             }
         }

@@ -133,6 +133,13 @@ namespace CYVIVO.Domain
             return entity;
         }
 
+        /// <summary>保存实体（先验证）；Single 时只保存实体本身，不保存其子列表</summary>
+        public static Entity Save(Entity entity, EntitySaveType saveType)
+        {
+            EntitySaver.Save(entity, true, saveType != EntitySaveType.Single);
+            return entity;
+        }
+
         /// <summary>保存实体、列表或实体集合（先验证），返回所保存的对象</summary>
         public static object Save(object entityOrList)
         {
@@ -152,8 +159,8 @@ namespace CYVIVO.Domain
         /// <summary>批量保存</summary>
         public static void BatchSave(object entityOrList) => EntitySaver.Save(entityOrList, true);
 
-        /// <summary>批量插入新实体</summary>
-        public static void BatchInsert(object entities)
+        /// <summary>批量插入新实体；callOnSave 为 false 时不通知批量插入的订阅者</summary>
+        public static void BatchInsert(object entities, bool callOnSave = true)
         {
             var list = entities as EntityList;
             if (list == null && entities is System.Collections.IEnumerable en)
@@ -166,7 +173,7 @@ namespace CYVIVO.Domain
             if (list == null || list.Count == 0) return;
             foreach (Entity e in list) if (e.PersistenceStatus != PersistenceStatus.New) e.MarkNew();
             EntitySaver.Save(list, false);
-            Find(list.EntityType).DataProvider.OnBatchInserted(new BatchInsertedEventArgs(list));
+            if (callOnSave) Find(list.EntityType).DataProvider.OnBatchInserted(new BatchInsertedEventArgs(list));
         }
 
         /// <summary>批量插入新实体</summary>

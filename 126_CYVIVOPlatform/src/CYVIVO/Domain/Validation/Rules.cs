@@ -79,6 +79,19 @@ namespace CYVIVO.MetaModel
         public EntityStatusScopes? Scope { get; set; }
         public int Priority { get; set; }
         public bool ConnectToDataSource { get; set; }
+        /// <summary>规则的级别</summary>
+        public RuleLevel Level { get; set; }
+    }
+
+    /// <summary>
+    /// 规则的级别
+    /// </summary>
+    public enum RuleLevel
+    {
+        /// <summary>错误</summary>
+        Error,
+        /// <summary>警告</summary>
+        Warning
     }
 
     /// <summary>
@@ -159,6 +172,9 @@ namespace CYVIVO.Domain.Validation
         /// <summary>优先级（小的先运行）</summary>
         public int Priority { get; set; }
 
+        /// <summary>规则的级别</summary>
+        public RuleLevel Level { get; set; }
+
         /// <summary>服务容器：规则中取控制器或服务</summary>
         protected CYVIVO.Services.ServiceContainer Service => AppRuntime.Service;
 
@@ -186,7 +202,7 @@ namespace CYVIVO.Domain.Validation
     /// <summary>
     /// 实体规则：定义后自动对 TEntity 类型（及子类）的实体运行。
     /// </summary>
-    public abstract class EntityRule<TEntity> : ValidationRule, IPropertyRule
+    public abstract class EntityRule<TEntity> : ValidationRule, IEntityRule
     {
         /// <summary>由实体生成违反描述</summary>
         public Func<IEntity, string> MessageBuilder { get; set; }
@@ -198,7 +214,7 @@ namespace CYVIVO.Domain.Validation
     /// <summary>
     /// 属性规则：定义后自动对 TEntity 类型的实体运行，违反时记在 Property 上。
     /// </summary>
-    public abstract class PropertyRule<TEntity> : ValidationRule, IPropertyRule
+    public abstract class PropertyRule<TEntity> : ValidationRule, IEntityRule
     {
         /// <summary>规则所属的属性</summary>
         protected abstract IManagedProperty Property { get; }
@@ -215,6 +231,15 @@ namespace CYVIVO.Domain.Validation
     public interface IPropertyRule : IRule
     {
         IManagedProperty Property { get; }
+    }
+
+    /// <summary>
+    /// 业务规则：程序中定义的实体/属性规则类，以及元数据中配置的规则
+    /// </summary>
+    public interface IEntityRule : IPropertyRule
+    {
+        /// <summary>规则的级别</summary>
+        RuleLevel Level { get; }
     }
 
     /// <summary>

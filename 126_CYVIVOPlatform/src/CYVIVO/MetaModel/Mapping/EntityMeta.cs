@@ -378,6 +378,11 @@ namespace CYVIVO.MetaModel
         public string Name => this.ManagedProperty.Name;
 
         /// <summary>
+        /// 子列表属性中实体的元数据（不是子列表属性时为空）
+        /// </summary>
+        public EntityMeta ChildType => this.ManagedProperty is CYVIVO.Domain.IListProperty list ? CommonModel.Entities.Find(list.ItemType) : null;
+
+        /// <summary>
         /// 属性类型
         /// </summary>
         public Type PropertyType => this.ManagedProperty.PropertyType;

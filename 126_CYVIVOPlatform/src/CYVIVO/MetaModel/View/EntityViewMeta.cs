@@ -5,6 +5,7 @@ using System.Linq.Expressions;
 using System.Reflection;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
+using CYVIVO.MetaModel;
 
 namespace CYVIVO.MetaModel.View
 {
@@ -22,6 +23,8 @@ namespace CYVIVO.MetaModel.View
             public int? OrderNo;
             public readonly List<EntityPropertyViewMeta> Properties = new List<EntityPropertyViewMeta>();
             public readonly List<string> ExtendViewGroups = new List<string>();
+            public readonly List<Type> AuthorizeNodes = new List<Type>();
+            public readonly List<ChildrenPropertyViewMeta> ChildrenProperties = new List<ChildrenPropertyViewMeta>();
         }
 
         private readonly ViewState _state;
@@ -54,6 +57,21 @@ namespace CYVIVO.MetaModel.View
         /// 视图组名称
         /// </summary>
         public string ViewGroup => _state.ViewGroup;
+
+        /// <summary>
+        /// 实体的元数据
+        /// </summary>
+        public EntityMeta EntityMeta => CommonModel.Entities.Find(this.EntityType);
+
+        /// <summary>
+        /// 授权时随本实体一起授权的实体类型
+        /// </summary>
+        public List<Type> AuthorizeNodes => _state.AuthorizeNodes;
+
+        /// <summary>
+        /// 视图中显示的子列表
+        /// </summary>
+        public List<ChildrenPropertyViewMeta> ChildrenProperties => _state.ChildrenProperties;
 
         /// <summary>
         /// 视图标题，默认为实体的标签
@@ -146,6 +164,18 @@ namespace CYVIVO.MetaModel.View
         }
 
         public override string ToString() => $"{this.EntityType.Name}.{this.ViewGroup}";
+    }
+
+    /// <summary>
+    /// 视图中显示的一个子列表
+    /// </summary>
+    public class ChildrenPropertyViewMeta
+    {
+        /// <summary>子列表属性的元数据</summary>
+        public EntityPropertyMeta PropertyMeta { get; set; }
+
+        /// <summary>子列表附加显示的界面类型</summary>
+        public Type AttachType { get; set; }
     }
 
     /// <summary>

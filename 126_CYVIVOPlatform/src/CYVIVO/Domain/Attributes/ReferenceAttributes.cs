@@ -1,6 +1,6 @@
 using System;
 
-namespace CYVIVO.PQC
+namespace CYVIVO.Domain
 {
     /// <summary>
     /// 引用属性的说明：是否必填、是否跳过数据校验（仅作元数据；引用本身由托管属性注册）

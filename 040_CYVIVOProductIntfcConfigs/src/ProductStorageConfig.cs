@@ -1,0 +1,37 @@
+using CYVIVO.Common.Configs;
+using CYVIVO.Domain;
+using CYVIVO.ManagedProperty;
+using CYVIVO.ObjectModel;
+using System;
+using System.ComponentModel;
+
+namespace CYVIVO.ProductIntfc.Configs
+{
+    /// <summary>
+    /// 模块配置：成品入库
+    /// </summary>
+    [DisplayName("成品入库配置")]
+    [Description("成品入库上传ERP时使用的生产批次")]
+    public class ProductStorageConfig : ModuleConfig<ProductStorageConfigValue>
+    {
+        public override ProductStorageConfigValue DefaultValue { get; } = new ProductStorageConfigValue();
+    }
+
+    [Serializable]
+    [Label("成品入库配置")]
+    [RootEntity]
+    public class ProductStorageConfigValue : ConfigValue
+    {
+        /// <summary>
+        /// 生产批次
+        /// </summary>
+        [Label("生产批次")]
+        public static readonly Property<string> ProductBatchProperty = P<ProductStorageConfigValue>.Register(e => e.ProductBatch);
+        public string ProductBatch { get => GetProperty(ProductBatchProperty); set => this.SetProperty(ProductBatchProperty, value); }
+
+        public override string Display()
+        {
+            return ProductBatch ?? string.Empty;
+        }
+    }
+}
