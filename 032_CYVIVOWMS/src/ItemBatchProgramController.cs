@@ -212,6 +212,19 @@ namespace CYVIVO.WMS
         }
 
         /// <summary>
+        /// 按照物料ID列表获取启用批次的物料的批次属性定义
+        /// </summary>
+        public virtual EntityList<ItemBatchProgramDetail> GetItemBatchProgramDetails(List<double> itemIds)
+        {
+            bool? isBatch = true;
+            var ids = itemIds.Distinct().ToList();
+            var programIds = Query<ItemStockData>().Where(p => ids.Contains(p.ItemId) && p.IsBatch == isBatch).ToList()
+                .Where(p => p.ItemBatchProgramId.HasValue).Select(p => p.ItemBatchProgramId.Value).Distinct().ToList();
+            if (programIds.Count == 0) return new EntityList<ItemBatchProgramDetail>();
+            return GetItemBatchProgramDetailByProgramId(programIds);
+        }
+
+        /// <summary>
         /// 按照批次方案ID获取批次属性定义
         /// </summary>
         /// <param name="programId"></param>

@@ -24,6 +24,14 @@ namespace CYVIVO.WMS.Receipt
     public partial class AsnController
     {
 
+        /// <summary>
+        /// 销售退货送货单明细上架：与送货单明细上架同一流程
+        /// </summary>
+        public virtual void GroundingSaleRetAsnDetail(List<double> asnDetailIdList)
+        {
+            GroundingAsnDetail(asnDetailIdList);
+        }
+
         public virtual void GroundingAsnDetail(List<double> asnDetailIdList)
         {
           

@@ -168,6 +168,21 @@ namespace CYVIVO.WMS.Receipt
         /// Builds one receipt line per group of remote lines. It returns the next unused line
         /// number, which is also kept in context.
         /// </summary>
+        /// <summary>
+        /// AddAsnDetail 的上下文：送货单、物料、包装规则、暂存库位与当前行号
+        /// </summary>
+        private struct ds
+        {
+            public List<RemoteAsnDTLEvent> hasLotDetails;
+            public Asn asn;
+            public EntityList<Item> itemList;
+            public EntityList<ItemPackageRule> itemPackageRules;
+            public EntityList<ItemPackageRuleDetail> itemPackageRuleDetails;
+            public Dictionary<double, ItemStockData> itemStockDataDic;
+            public StorageLocation stageLocation;
+            public int lineNo;
+        }
+
         private int AddAsnDetail(bool isManageSn, List<RemoteAsnDTLEvent> data, ref ds context)
         {
             var logs = context.hasLotDetails.Select(p => p.SourceLot).Distinct().ToList();

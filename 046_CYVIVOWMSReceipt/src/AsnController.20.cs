@@ -13,6 +13,20 @@ namespace CYVIVO.WMS.Receipt
     public partial class AsnController : DomainController, IAsnService
     {
         /// <summary>
+        /// CreateAsnDetails 的上下文：送货单、物料、包装规则、暂存库位与当前行号
+        /// </summary>
+        private struct dx
+        {
+            public Asn asn;
+            public CYVIVO.Domain.EntityList<CYVIVO.Items.Item> itemList;
+            public CYVIVO.Domain.EntityList<CYVIVO.Packages.ItemPackageRule> itemPackageRules;
+            public CYVIVO.Domain.EntityList<CYVIVO.Packages.ItemPackageRuleDetail> itemPackageRuleDetails;
+            public Dictionary<double, CYVIVO.WMS.Common.ItemStockData> itemStockDataDic;
+            public CYVIVO.Warehouses.StorageLocation stageLocation;
+            public int lineNo;
+        }
+
+        /// <summary>
         /// Builds one receiving detail per group of incoming lines, appends it to
         /// context.asn.AsnDetailList and advances context.lineNo once per detail. It returns the
         /// next unused line number, so a later call can continue the numbering.
@@ -132,7 +146,7 @@ namespace CYVIVO.WMS.Receipt
                             item.Code
                         }));
                     }
-                    asnDetail.Lot = AppRuntime.Service.Resolve<CYVIVO.WMS.Receipt.ItemBatchProgramController>().GetBatchProgramCode(asnDetail.ItemId, supplierCode, asnDetail.Item.Code, asnDetail.LotAtt04, itemStockData);
+                    asnDetail.Lot = AppRuntime.Service.Resolve<CYVIVO.WMS.ItemBatchProgramController>().GetBatchProgramCode(asnDetail.ItemId, supplierCode, asnDetail.Item.Code, asnDetail.LotAtt04, itemStockData);
                     AsnDetail asnDetail2 = asnDetail;
                     DateTime? lotAtt = asnDetailTemp.LotAtt01;
                     // Only the date part is kept, so 14:30 on a day becomes midnight of that day.

@@ -657,6 +657,18 @@ namespace CYVIVO.WMS.Receipt
             set { SetProperty(ItemIdProperty, value); }
         }
         #endregion
+        #region 物料负责人
+        /// <summary>
+        /// 物料负责人Id
+        /// </summary>
+        [Label("物料负责人")]
+        public static readonly Property<double?> ItemManagerIdProperty = P<AsnDeliveryDetailNoBillCriteria>.Register(e => e.ItemManagerId);
+        public double? ItemManagerId
+        {
+            get { return GetProperty(ItemManagerIdProperty); }
+            set { SetProperty(ItemManagerIdProperty, value); }
+        }
+        #endregion
         #region DeliveryIds
         /// <summary>
         /// This holds the chosen delivery detail Ids as one string rather than a list. Its format

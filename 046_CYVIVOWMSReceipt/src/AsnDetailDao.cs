@@ -57,6 +57,27 @@ namespace CYVIVO.WMS.Receipt
         }
 
         /// <summary>
+        /// 按ASN单号、相关单号、批次、物料、仓库、单据类型、创建日期查询ASN明细
+        /// </summary>
+        public virtual EntityList<AsnDetail> GetAsnDetails(CYVIVO.WMS.Receipt.Labels.ViewModels.IsAsnGenerationCriteria criteria)
+        {
+            var q = Query();
+            if (!string.IsNullOrEmpty(criteria.AsnNo)) q.Where(p => p.Asn.No.Contains(criteria.AsnNo));
+            if (!string.IsNullOrEmpty(criteria.OrderNo)) q.Where(p => p.OrderNo.Contains(criteria.OrderNo));
+            if (!string.IsNullOrEmpty(criteria.LotCode)) q.Where(p => p.Lot.Contains(criteria.LotCode));
+            if (criteria.ItemId.HasValue) q.Where(p => p.ItemId == criteria.ItemId.Value);
+            if (criteria.WarehouseId.HasValue) q.Where(p => p.Asn.WarehouseId == criteria.WarehouseId.Value);
+            if (criteria.OrderType.HasValue) q.Where(p => p.Asn.OrderType == criteria.OrderType.Value);
+            if (criteria.CreateDate != null)
+            {
+                if (criteria.CreateDate.BeginValue.HasValue) q.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue);
+                if (criteria.CreateDate.EndValue.HasValue) q.Where(p => p.CreateDate <= criteria.CreateDate.EndValue);
+            }
+            q.OrderBy(criteria.OrderInfoList);
+            return q.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 检查到货单里是否含有冻结数据
         /// </summary>
         /// <param name="asnId"></param>

@@ -347,9 +347,9 @@ namespace CYVIVO.WMS.Receipt
                         ? packDic[p.Id].Id
                         : p.ItemPackageRuleId)).ToList();
                     model.PackageUnitName = tempPackageRule.Count == 0 ? null : tempPackageRule[0].UnitName;
-                    model.ItemPackageRuleId = packDic.ContainsKey(p.Id) ? packDic[p.Id].Id : p.ItemPackageRuleId;
-                    model.ItemPackageRuleDetailId = tempPackageRule.Count == 0 ? null : tempPackageRule[0].Id;
-                    model.ItemPackQty = tempPackageRule.Count == 0 ? null : tempPackageRule[0].Qty;
+                    model.ItemPackageRuleId = packDic.ContainsKey(p.Id) ? packDic[p.Id].Id : p.ItemPackageRuleId ?? 0;
+                    model.ItemPackageRuleDetailId = tempPackageRule.Count == 0 ? 0 : tempPackageRule[0].Id;
+                    model.ItemPackQty = tempPackageRule.Count == 0 ? 0 : tempPackageRule[0].Qty;
                     rst.Add(model);
                 });
             }

@@ -37,6 +37,13 @@ namespace CYVIVO.WMS.Receipt
         }
 
         /// <summary>
+        /// 事务日期
+        /// </summary>
+        [ObjectModel.Label("事务日期")]
+        public static readonly Property<DateTime?> TransDateProperty = P<RetAsn>.Register(e => e.TransDate);
+        public DateTime? TransDate { get { return GetProperty(TransDateProperty); } set { SetProperty(TransDateProperty, value); } }
+
+        /// <summary>
         /// 码盘数据
         /// </summary>
         [ObjectModel.Label("码盘明细")]

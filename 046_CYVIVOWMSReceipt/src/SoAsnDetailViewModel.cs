@@ -244,6 +244,18 @@ namespace CYVIVO.WMS.Receipt
             }
         }
 
+        [ObjectModel.Label("分配Id")]
+        public static readonly Property<string> AssignIdProperty = P<SoAsnDetailViewModel>.Register(e => e.AssignId);
+        public string AssignId { get { return GetProperty(AssignIdProperty); } set { SetProperty(AssignIdProperty, value); } }
+
+        [ObjectModel.Label("预留单号")]
+        public static readonly Property<string> ReserveNoProperty = P<SoAsnDetailViewModel>.Register(e => e.ReserveNo);
+        public string ReserveNo { get { return GetProperty(ReserveNoProperty); } set { SetProperty(ReserveNoProperty, value); } }
+
+        [ObjectModel.Label("预留单行号")]
+        public static readonly Property<string> ReserveLineNoProperty = P<SoAsnDetailViewModel>.Register(e => e.ReserveLineNo);
+        public string ReserveLineNo { get { return GetProperty(ReserveLineNoProperty); } set { SetProperty(ReserveLineNoProperty, value); } }
+
 
         #endregion
 

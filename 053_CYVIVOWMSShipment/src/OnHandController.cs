@@ -282,5 +282,56 @@ namespace CYVIVO.WMS.Shipment
             return models;
         }
 
+            /// <summary>
+        /// 分配包装查询：未取消时返回出货单未分配完的明细物料在发货仓的可用库存，取消时返回已分配给该单的库存
+        /// </summary>
+        /// <param name="criteria">分配包装查询条件</param>
+        public virtual EntityList<PackingOnhandViewModel> GetPackingOnhandViewModel(PackingOnhandCritreia criteria)
+        {
+            var models = new EntityList<PackingOnhandViewModel>();
+            var so = Query<ShippingOrder>().Where(p => p.No == criteria.BillNo).FirstOrDefault();
+            if (so == null) return models;
+            var elo = new EagerLoadOptions().LoadWithViewProperty();
+            if (criteria.IsCancelQuery == true)
+            {
+                var assigns = so.ShippingOrderAssignList.Where(p => p.AssignQty > 0).ToList();
+                var ids = assigns.Select(p => p.LotLpnOnhandId).Distinct().ToList();
+                if (!ids.Any()) return models;
+                var onhands = Query<LotLpnOnhand>().Where(p => ids.Contains(p.Id)).ToList(null, elo);
+                foreach (var onhand in onhands)
+                {
+                    models.Add(ToPackingOnhandViewModel(onhand, assigns.Where(p => p.LotLpnOnhandId == onhand.Id).Sum(p => p.AssignQty)));
+                }
+                return models;
+            }
+            // 未分配完的明细
+            var itemIds = so.ShippingOrderDetailList.Where(p => p.ExpectQty > p.AssignQty).Select(p => p.ItemId).Distinct().ToList();
+            if (!itemIds.Any()) return models;
+            var list = Query<LotLpnOnhand>().Where(p => p.WarehouseId == so.ShippingWareHouseId && itemIds.Contains(p.ItemId) && p.AvailableQty > 0 && (int)p.State != 1)
+                .ToList(null, elo);
+            foreach (var onhand in list)
+            {
+                models.Add(ToPackingOnhandViewModel(onhand, onhand.AvailableQty));
+            }
+            return models;
+        }
+
+        private static PackingOnhandViewModel ToPackingOnhandViewModel(LotLpnOnhand onhand, decimal qty)
+        {
+            return new PackingOnhandViewModel
+            {
+                LotLpnOnhandId = onhand.Id,
+                ItemId = onhand.ItemId,
+                ItemCode = onhand.ItemCode,
+                ItemName = onhand.ItemName,
+                StorageLocationId = onhand.StorageLocationId,
+                StorageLocationCode = onhand.StorageLocationCode,
+                LotCode = onhand.LotCode,
+                Lpn = onhand.Lpn,
+                ProjectNo = onhand.ProjectNo,
+                Qty = qty
+            };
+        }
+
     }
 }

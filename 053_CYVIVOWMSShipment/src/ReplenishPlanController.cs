@@ -1562,7 +1562,7 @@ namespace CYVIVO.WMS.Shipment
         /// </summary>
         public virtual void DeleteReplenishPlanAssigns(List<double> ids)
         {
-            ids.SplitDataExecute(delegate (IEnumerable<double> pIds)
+            ids.SplitDataExecute(delegate (List<double> pIds)
             {
                 DB.Delete<ReplenishPlanAssign>().Where(p => pIds.Contains(p.Id)).Execute();
             });

@@ -20,6 +20,7 @@ using CYVIVO.WMS.Common.Datas;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Shipment.Interfaces;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
+using OnhandData = CYVIVO.Inventory.Onhands.OnhandData;
 using CYVIVO.Rbac;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Shipment.Models;

@@ -289,9 +289,9 @@ namespace CYVIVO.WMS.Shipment
             }).ToList();
             foreach (var pkgOnhand in pkgOnhandGroups)
             {
-                var onhand = onhands.FirstOrDefault(p => p.WarehouseId == pkgOnhand.WarehouseId && p.ItemId == pkgOnhand.ItemId && p.Lot == pkgOnhand.Lot
+                var onhand = onhands.FirstOrDefault(p => p.WarehouseId == pkgOnhand.WarehouseId && p.ItemId == pkgOnhand.ItemId && p.LotCode == pkgOnhand.Lot
                 && p.Lpn == pkgOnhand.Lpn && p.ItemExtPropName == pkgOnhand.ItemExtPropName && p.StorerCode == pkgOnhand.StorerCode
-                && p.ProjectNo == pkgOnhand.ProjectNo && p.TaskNo == pkgOnhand.TaskNo && p.StorageLocationId == pkgOnhand.StorageLocationId && p.OnhandState == pkgOnhand.OnhandState);
+                && p.ProjectNo == pkgOnhand.ProjectNo && p.TaskNo == pkgOnhand.TaskNo && p.StorageLocationId == pkgOnhand.StorageLocationId && p.State == pkgOnhand.OnhandState);
                 // A group with no exactly matching stock row is rejected in the same way as one
                 // whose total exceeds the available quantity.
                 if (onhand == null || onhand.AvailableQty < pkgOnhand.Qty)

@@ -87,9 +87,9 @@ namespace CYVIVO.WMS.Shipment
             {
                 var assigns = assignList.Where(a =>
                     a.WarehouseId == p.WarehouseId
-                    && a.StorageLocationId == p.StorageLocationId
+                    && a.SourceStorageLocationId == p.StorageLocationId
                     && a.ItemId == p.ItemId
-                    && a.Lot == p.Lot
+                    && a.LotCode == p.Lot
                     && a.Lpn == p.Lpn
                     && a.ItemExtPropName == p.ItemExtPropName
                     && a.StorerCode == p.StorerCode
@@ -164,9 +164,9 @@ namespace CYVIVO.WMS.Shipment
                     assignList.Where(
                         a =>
                             a.WarehouseId == p.WarehouseId
-                            && a.StorageLocationId == p.StorageLocationId
+                            && a.SourceStorageLocationId == p.StorageLocationId
                             && a.ItemId == p.ItemId
-                            && a.Lot == p.Lot
+                            && a.LotCode == p.Lot
                             && a.Lpn == p.Lpn
                             && a.ItemExtPropName == p.ItemExtPropName
                             && a.StorerCode == p.StorerCode

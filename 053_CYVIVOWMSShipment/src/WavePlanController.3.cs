@@ -451,7 +451,7 @@ namespace CYVIVO.WMS.Shipment
             // Allocation goes straight to the shipment lines, without packing at pick time and
             // without rule-based price updates, then is confirmed in the same transaction.
             AppRuntime.Service.Resolve<ShippingOrderController>()
-                .AssignShippingOrderDetail(shippingOrderDetailIdList, pickingToPack: false, useRuleUpdatePrice: false);
+                .AssignShippingOrderDetail(shippingOrderDetailIdList);
 
             AppRuntime.Service.Resolve<ShippingOrderController>()
                 .ConfirmAssignShippingOrderDetail(shippingOrderDetailIdList);

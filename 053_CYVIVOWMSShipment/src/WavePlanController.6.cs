@@ -35,7 +35,7 @@ namespace CYVIVO.WMS.Shipment
                 {
                     // OrderNo is tested with string Contains, so an order is kept when its code
                     // occurs anywhere in the text, not only as a whole entry.
-                    if (selOrder.OrderNo.Contains(o.Code))
+                    if (selOrder.OrderNo.Contains(o.No))
                         tmpShippingOrderList.Add(o);
                 });
                 shippingOrders = tmpShippingOrderList;

@@ -271,7 +271,7 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs {
 		WorkPrepare = Dispatched,
 		Hold = Pause, Closing = Pause,
 		Close = Closed,
-		Completed = Finished, Transfered = Finished,
+		Completed = Finished, Transfered = Finished, Stop = Closed,
 	}
 
 	/// <summary>
@@ -298,6 +298,6 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs {
 		[Label("合并行")]
 		MergeRows = 2,
 		// 调用方的别名
-		None = Normal, UnMerged = Normal,
+		None = Normal, UnMerged = Normal, MergedChild = Merged, MergedParent = MergeRows,
 	}
 }

@@ -47,5 +47,17 @@ namespace CYVIVO.EventMessages
         List<RetAsnData> GetAsnDatas(List<string> AsnNos);
 
         IList<AsnDetailData> GetAsnDetailByBatchNo(params string[] lots);
+
+        /// <summary>按供应商分页获取ASN</summary>
+        List<AsnData> GetAsnDatas(double supplierId, string keyword, PagingInfo pagingInfo);
+
+        /// <summary>按ASN单号分页获取ASN明细</summary>
+        List<AsnDetailData> GetAsnDetailDatas(string asnNo, string keyword, PagingInfo pagingInfo);
+
+        /// <summary>按ASN单号获取明细，物料Id、行号为空时不限</summary>
+        List<AsnDetailData> GetAsnDetailDataList(List<string> asnNos, List<double> itemIds, List<string> lineNos);
+
+        /// <summary>按供应商等条件分页获取ASN明细</summary>
+        List<AsnDetailData> GetAsnDtlBySupplierIds(double supplierId, string itemCode, string itemName, string poNo, string asnNo, string lotNo, PagingInfo pagingInfo);
     }
 }

@@ -148,6 +148,25 @@ namespace CYVIVO.Resources.Employees
             set { SetRefEntity(WorkGroupProperty, value); }
         }
         #endregion
+
+        #region 员工组
+        /// <summary>
+        /// 员工组
+        /// </summary>
+        [Label("员工组")]
+        public static readonly IRefIdProperty EmployeeGroupIdProperty = P<Employee>.RegisterRefId(e => e.EmployeeGroupId, ReferenceType.Normal);
+        public double? EmployeeGroupId
+        {
+            get { return GetRefNullableId(EmployeeGroupIdProperty); }
+            set { SetRefNullableId(EmployeeGroupIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Common.Employees.EmployeeGroup> EmployeeGroupProperty = P<Employee>.RegisterRef(e => e.EmployeeGroup, EmployeeGroupIdProperty);
+        public CYVIVO.Common.Employees.EmployeeGroup EmployeeGroup
+        {
+            get { return GetRefEntity(EmployeeGroupProperty); }
+            set { SetRefEntity(EmployeeGroupProperty, value); }
+        }
+        #endregion
     }
 
     /// <summary>

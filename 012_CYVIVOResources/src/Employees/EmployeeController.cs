@@ -158,6 +158,24 @@ namespace CYVIVO.Resources.Employees
         }
 
         /// <summary>
+        /// 属于给出员工组的员工
+        /// </summary>
+        public virtual EntityList<Employee> GetEmployeeListByEmployeeGroup(List<double?> employeeGroupIds)
+        {
+            var ids = (employeeGroupIds ?? new List<double?>()).Where(p => p.HasValue).Select(p => p.Value).Distinct().ToList();
+            if (ids.Count == 0) return new EntityList<Employee>();
+            return Query<Employee>().Where(p => ids.Contains((double)p.EmployeeGroupId)).ToList();
+        }
+
+        /// <summary>
+        /// 所有员工组
+        /// </summary>
+        public virtual EntityList<CYVIVO.Common.Employees.EmployeeGroup> GetEmployeeGroupList()
+        {
+            return Query<CYVIVO.Common.Employees.EmployeeGroup>().OrderBy(p => p.Code).ToList();
+        }
+
+        /// <summary>
         /// 所有班组
         /// </summary>
         public virtual EntityList<WorkGroup> GetWorkGroupsList()

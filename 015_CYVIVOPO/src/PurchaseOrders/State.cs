@@ -44,5 +44,10 @@ namespace CYVIVO.PO.PurchaseOrders
         PartMoveIn = 13,
         [Label("移入完成")]
         MoveInComplete = 14,
+        [Label("执行中逾期")]
+        InExecutionOverdue = 15,
+        InExecution = Audited, Editing = Saved,
+        [Label("终止")]
+        Stopping = 16,
     }
 }

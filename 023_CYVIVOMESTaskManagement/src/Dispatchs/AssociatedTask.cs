@@ -47,6 +47,16 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
             get { return GetRefEntity(TaskProperty); }
             set { SetRefEntity(TaskProperty, value); }
         }
+        /// <summary>
+        /// 关联任务单的合并状态
+        /// </summary>
+        [Label("合并状态")]
+        public static readonly Property<MergedStatus> MergedStatusProperty = P<AssociatedTask>.Register(e => e.MergedStatus);
+        public MergedStatus MergedStatus
+        {
+            get { return GetProperty(MergedStatusProperty); }
+            set { SetProperty(MergedStatusProperty, value); }
+        }
     }
 
     internal class AssociatedTaskConfig : EntityConfig<AssociatedTask>

@@ -20,6 +20,7 @@ using CYVIVO.Services;
 using CYVIVO.Tech.Processs;
 using WorkOrderType = CYVIVO.Core.WorkOrders.WorkOrderType;
 
+using WorkOrderState = CYVIVO.Core.WorkOrders.WorkOrderState;
 namespace CYVIVO.MES.TaskManagement.Dispatchs
 {
     /// <summary>
@@ -427,7 +428,7 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
             }
             else
             {
-                var newTask = InitDispatchTask(workOrder, taskConfig, reportMode, isSyntypeReport, byProcess: familyConfig.ByProcess);
+                var newTask = InitDispatchTask(workOrder, taskConfig, reportMode, isSyntypeReport, isProcess: familyConfig.ByProcess);
                 newTask.DispatchQty = workOrder.PlanQty;
 
                 taskList.Add(newTask);

@@ -25,6 +25,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 
+using WorkOrder = CYVIVO.MES.WorkOrders.WorkOrder;
 namespace CYVIVO.MES.TaskManagement.Dispatchs
 {
     /// <summary>
@@ -221,7 +222,7 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
                 var processIds = this.Query<ProcessStepDuration>().Where(p => p.ProductModelId == task.WorkOrder.Product.ModelId && p.ReCheckProcessId == task.ProcessId).Select(p => p.ProcessId).ToList<double>();
                 if (processIds.Count() <= 0) return;
                 // WorkOrderId must have a value here.
-                ProdFlowCardReviewMsg msg = new ProdFlowCardReviewMsg() { DispatchTaskId = task.Id, EmployeeId = employeeId, WorkOrderId = task.WorkOrderId.Value, IsYZD = false };
+                ProdFlowCardReviewMsg msg = new ProdFlowCardReviewMsg() { DispatchTaskId = task.Id, EmployeeId = employeeId, WorkOrderId = task.WorkOrderId, IsYZD = false };
                 AppRuntime.Service.Resolve<DataSyncPushController>().SendDataSyncPushMsg(msg);
             }
         }

@@ -124,7 +124,7 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
         /// <param name="adoType"></param>
         /// <param name="adoGroup"></param>
         /// <returns></returns>
-        private AdoInfo CreateAdoInfo(DispatchTask dispatchTask, double adoId, string adoName, string adoType, AdoGroup? adoGroup)
+        private AdoInfo CreateAdoInfo(DispatchTask dispatchTask, double adoId, string adoName, string adoType, AdoGroup? adoGroup = null)
         {
             AdoInfo adoInfo = new AdoInfo
             {

@@ -15,6 +15,7 @@ using CYVIVO.Tech.Processs;
 using CYVIVO.MES.WorkOrders;
 using Process = CYVIVO.Tech.Processs.Process;
 
+using SourceType = CYVIVO.MES.WorkOrders.SourceType;
 namespace CYVIVO.MES.TaskManagement.Dispatchs
 {
     public partial class DispatchController : DomainController,IDispatch
@@ -228,7 +229,7 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
                 RepositoryFactory.Save(dispatchTasks);
 
                 //发布调度任务关闭事件
-                EventBus.Publish(new DispatchTaskClose(dispatchTasks));
+                AppRuntime.EventBus.Publish(new DispatchTaskClose(dispatchTasks));
             }
             catch (Exception ex)
             {
@@ -376,7 +377,7 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
             if (loadCount)
             {
                 // Every loaded task must have a WorkOrderId, or Value throws here.
-                dicCountTask = GetDispatchTaskByWOId(woIds.Select(s => (double?)s).ToList()).ToList().GroupBy(s => s.WorkOrderId.Value)
+                dicCountTask = GetDispatchTaskByWOId(woIds.Select(s => (double?)s).ToList()).ToList().GroupBy(s => s.WorkOrderId)
                     .ToDictionary(s => s.Key, s => s.ToList());
             }
 

@@ -18,6 +18,8 @@ using CYVIVO.Tech.Processs;
 using CYVIVO.Tech;
 
 
+using WorkOrderStatus = CYVIVO.Core.WorkOrders.WorkOrderState;
+using DispatchMergedState = CYVIVO.MES.TaskManagement.Dispatchs.MergedStatus;
 namespace CYVIVO.MES.TaskManagement.Dispatchs
 {
 	/// <summary>
@@ -38,15 +40,15 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
 				.Where(dispatchTask => dispatchTask.WorkShopId == workShopId &&
 										   dispatchTask.ResourceId == resourceId &&
 										   dispatchTask.PlanEndTime <= now)
-				.Join((dispatchTask, wo) => dispatchTask.WorkOrderId != null &&
+				.Join<WorkOrder>((dispatchTask, wo) => dispatchTask.WorkOrderId != null &&
 											dispatchTask.WorkOrderId == wo.Id &&
 											wo.State != WorkOrderStatus.Finish &&
 											wo.State != WorkOrderStatus.Close&&
 											dispatchTask.MergedStatus != DispatchMergedState.MergedParent &&
 											dispatchTask.IsMainTask &&
 											dispatchTask.TaskStatus != DispatchTaskStatus.Initial)
-				.Join((dispatchTask, product) => dispatchTask.ProductId == product.Id)
-				.Join((dispatchTask, taskDetail) => dispatchTask.Id == taskDetail.DispatchTaskId)
+				.Join<CYVIVO.Items.Item>((dispatchTask, product) => dispatchTask.ProductId == product.Id)
+				.Join<DispatchTaskDetail>((dispatchTask, taskDetail) => dispatchTask.Id == taskDetail.DispatchTaskId)
 				.Select((dispatchTask, wo, product, taskDetail) => new
 				{
 					DispatchTaskId = dispatchTask.Id,

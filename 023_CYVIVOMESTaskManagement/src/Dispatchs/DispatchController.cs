@@ -19,6 +19,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO;
 using Newtonsoft.Json;
 
+using TaskStatus = CYVIVO.MES.TaskManagement.Dispatchs.DispatchTaskStatus;
 namespace CYVIVO.MES.TaskManagement.Dispatchs
 {
     /// <summary>

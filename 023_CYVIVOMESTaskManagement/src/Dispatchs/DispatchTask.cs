@@ -395,11 +395,62 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
         }
 
         [Label("规格")]
-        public static readonly Property<double?> SpecificationIdProperty = P<DispatchTask>.Register(e => e.SpecificationId);
+        public static readonly IRefIdProperty SpecificationIdProperty = P<DispatchTask>.RegisterRefId(e => e.SpecificationId, ReferenceType.Normal);
         public double? SpecificationId
         {
-            get { return GetProperty(SpecificationIdProperty); }
-            set { SetProperty(SpecificationIdProperty, value); }
+            get { return (double?)GetRefNullableId(SpecificationIdProperty); }
+            set { SetRefNullableId(SpecificationIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<Specification> SpecificationProperty = P<DispatchTask>.RegisterRef(e => e.Specification, SpecificationIdProperty);
+        public Specification Specification
+        {
+            get { return GetRefEntity(SpecificationProperty); }
+            set { SetRefEntity(SpecificationProperty, value); }
+        }
+
+        [Label("规格编码")]
+        public static readonly Property<string> SpecificationCodeProperty = P<DispatchTask>.RegisterView(e => e.SpecificationCode, p => p.Specification.Code);
+        public string SpecificationCode
+        {
+            get { return GetProperty(SpecificationCodeProperty); }
+        }
+
+        [Label("规格名称")]
+        public static readonly Property<string> SpecificationNameProperty = P<DispatchTask>.RegisterView(e => e.SpecificationName, p => p.Specification.Name);
+        public string SpecificationName
+        {
+            get { return GetProperty(SpecificationNameProperty); }
+        }
+
+        [Label("工段")]
+        public static readonly Property<string> ProcessSegmentNameProperty = P<DispatchTask>.RegisterView(e => e.ProcessSegmentName, p => p.Process.Segment.Name);
+        public string ProcessSegmentName
+        {
+            get { return GetProperty(ProcessSegmentNameProperty); }
+        }
+
+        [Label("合并状态")]
+        public static readonly Property<MergedStatus> MergedStatusProperty = P<DispatchTask>.Register(e => e.MergedStatus);
+        public MergedStatus MergedStatus
+        {
+            get { return GetProperty(MergedStatusProperty); }
+            set { SetProperty(MergedStatusProperty, value); }
+        }
+
+        [Label("关联方式")]
+        public static readonly Property<Associated?> AssociatedProperty = P<DispatchTask>.Register(e => e.Associated);
+        public Associated? Associated
+        {
+            get { return GetProperty(AssociatedProperty); }
+            set { SetProperty(AssociatedProperty, value); }
+        }
+
+        [Label("原关联方式")]
+        public static readonly Property<Associated?> OldAssociatedProperty = P<DispatchTask>.Register(e => e.OldAssociated);
+        public Associated? OldAssociated
+        {
+            get { return GetProperty(OldAssociatedProperty); }
+            set { SetProperty(OldAssociatedProperty, value); }
         }
 
         [Label("工序BOM")]

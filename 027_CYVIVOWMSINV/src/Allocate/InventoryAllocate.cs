@@ -613,6 +613,10 @@ namespace CYVIVO.WMS.INV.Allocate
             set { SetRefEntity(StationProperty, value); }
         }
 
+        [Label("推荐站台")]
+        public static readonly Property<string> RecommendStationProperty = P<InventoryAllocate>.Register(e => e.RecommendStation);
+        public string RecommendStation { get { return GetProperty(RecommendStationProperty); } set { SetProperty(RecommendStationProperty, value); } }
+
         /// <summary>
         /// 是否已发货
         /// </summary>

@@ -240,7 +240,7 @@ namespace CYVIVO.WMS.INV.Allocate
 				// A null Project or ShipperCode on a detail matches the "*" placeholder used for
 				// empty values in onhand rows.
 				var requireList = bill.InventoryAllocateDetailList.Where(q => p.WarehouseId == q.SourceWhId
-																										  && p.Lot == q.Lot
+																										  && p.Lot == q.LotCode
 																										  && p.Lpn == q.Lpn
 																										  && (p.ProjectNo == q.Project || q.Project == null && p.ProjectNo == "*")
 																										  && (p.StorerCode == q.ShipperCode || q.ShipperCode == null && (p.StorerCode == "*"))
@@ -307,7 +307,7 @@ namespace CYVIVO.WMS.INV.Allocate
 			pkgQtys.Where(p => p.Qty < 0).ForEach(p =>
 			{
 				var assigns = assignList.Where(o => p.WarehouseId == o.SourceWhId
-												 && p.Lot == o.Lot
+												 && p.Lot == o.LotCode
 												 && p.Lpn == o.Lpn
 												 && ( p.ProjectNo == o.Project || o.Project == null && p.ProjectNo == "*")
 												 && (p.StorerCode == o.ShipperCode || o.ShipperCode == null && (p.StorerCode == "*"))

@@ -9,6 +9,7 @@ using CYVIVO.WMS.INV.Trans;
 using System.Transactions;
 using CYVIVO.Data;
 using CYVIVO.ShipPlan;
+using DeliveryPlanStatus = CYVIVO.ShipPlan.DeliveryState;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using CYVIVO.LES.StockOrders;
@@ -50,7 +51,7 @@ namespace CYVIVO.WMS.INV.Allocate
             // Only requirement lines whose LineNo is in the selected list take part; the ids
             // passed in are compared as line numbers, not entity ids.
             var reqList = invallocate.RequirementList.Where(p => reqDtlIds.Contains(p.LineNo)).ToList();
-            var reqIds = reqList.Select(p => p.LineNo).Distinct().ToList();
+            var reqIds = reqList.Select(p => p.LineNo.ToString()).Distinct().ToList();
             var invAllotReqDtlList = GetInventoryAllocateRequireDetails(new List<double>() { invallocate.Id });
             if (invAllotReqDtlList.Any())
             {
@@ -71,8 +72,8 @@ namespace CYVIVO.WMS.INV.Allocate
                     // again and the next detail reloads the sums for its own LineNo.
                     if (fg)
                     {
-                        var l = reqList.Where(q => q.LineNo == p.LineNo).ToList();
-                        allotQty = l.Sum(q => q.AssignQty);
+                        var l = reqList.Where(q => q.LineNo.ToString() == p.LineNo).ToList();
+                        allotQty = l.Sum(q => q.AllottedQty);
                         cancelQty = l.Sum(q => q.CancelQty);
                     }
                     // Open quantity is required minus already shipped minus already cancelled. A

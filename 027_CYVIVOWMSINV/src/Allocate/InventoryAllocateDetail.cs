@@ -400,6 +400,18 @@ namespace CYVIVO.WMS.INV.Allocate
             get { return GetProperty(TargetAreaIdProperty); }
         }
 
+        /// <summary>来源仓库Id（同 SourceWarehouseId）</summary>
+        public double SourceWhId { get { return SourceWarehouseId; } }
+        /// <summary>项目号（同 ProjectNo）</summary>
+        public string Project { get { return ProjectNo; } }
+        /// <summary>货主（同 StorerCode）</summary>
+        public string ShipperCode { get { return StorerCode; } }
+        /// <summary>来源库位Id（同 SourceStorageLocationId）</summary>
+        public double FromStorageLocationId { get { return SourceStorageLocationId; } }
+        [Label("来源库区")]
+        public static readonly Property<double> StorageAreaIdProperty = P<InventoryAllocateDetail>.RegisterView(e => e.StorageAreaId, p => p.SourceStorageLocation.AreaId);
+        public double StorageAreaId { get { return GetProperty(StorageAreaIdProperty); } }
+
         /// <summary>
         /// 目标库位编码
         /// </summary>

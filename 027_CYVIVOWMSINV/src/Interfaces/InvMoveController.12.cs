@@ -30,6 +30,7 @@ using System.Collections.Concurrent;
 using static CYVIVO.WorkFlow.WFItemComm;
 using OfficeOpenXml;
 using CYVIVO.WMS.Shipment.Interfaces;
+using OnhandData = CYVIVO.WMS.Shipment.Interfaces.OnhandData;
 
 
 namespace CYVIVO.WMS.INV.Interfaces

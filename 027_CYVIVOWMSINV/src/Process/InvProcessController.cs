@@ -638,7 +638,7 @@ namespace CYVIVO.WMS.INV.Process
                 //添加事务处理
                 var tranData = SetInvTransaction(invProcess, lpnDB, empCode);
                 tranData.FromLpn = lpnDB.Lpn;
-                tranData.FromOnhandSate = lpnDB.State;
+                tranData.FromOnhandState = lpnDB.State;
                 tranData.Qty = f.InputQty;
                 tranData.TransactionType = TransactionType.InvProcessConsume;
                 tranData.BillDtlId = f.Id;
@@ -669,7 +669,7 @@ namespace CYVIVO.WMS.INV.Process
             tranData.Item = onhand.Item;
             tranData.ItemCode = onhand.Item.Code;
             tranData.ItemName = onhand.Item.Name;
-            tranData.UnitId = onhand.Item.UnitId.Value;
+            tranData.UnitId = onhand.Item.UnitId;
             tranData.StorerCode = onhand.StorerCode;
             tranData.Lot = onhand.Lot;
             tranData.LotCode = onhand.LotCode;
@@ -1690,7 +1690,7 @@ namespace CYVIVO.WMS.INV.Process
                     var itemstock = itemstocks.FirstOrDefault(a => a.ItemId == p.ItemId);
                     if (itemstock != null && itemstock.IsBatch.GetValueOrDefault() && itemstock.ItemBatchProgramId.HasValue)
                     {
-                        p.LotCode = Service.Resolve<ItemBatchProgramController>().GetBatchCode(itemstock.ItemBatchProgramId.Value, string.Empty, p.ItemCode);
+                        p.LotCode = Service.Resolve<ItemBatchProgramController>().GetBatchCode(itemstock.ItemBatchProgramId.Value, string.Empty, p.ItemCode, string.Empty);
                         p.LotAtt03 = DateTime.Now;
                     }
                     else
@@ -1838,7 +1838,7 @@ namespace CYVIVO.WMS.INV.Process
             {
                 ids.SplitDataExecute(tempSns =>
                 {
-                    var sns = this.Query<OutputSn>().Where(p => tempSns.Contains(p.Id)).Select(f => f.Sn).ToList();
+                    var sns = this.Query<OutputSn>().Where(p => tempSns.Contains(p.Id)).Select(f => f.Sn).ToList<string>((PagingInfo)null);
                     // Output serials also drop their generated labels and serial rows, logged
                     // before the label rows go.
                     DB.Delete<OutputSn>().Where(p => tempSns.Contains(p.Id)).Execute();

@@ -170,7 +170,7 @@ namespace CYVIVO.WMS.Common
         RetrievalDate = 4,
         [Label("汇整投库")]
         汇整投库 = 5,
-        Common = Normal, General = Normal, Generally = Normal, LevelZero = Normal, Low = Normal, None = Normal, Urgency = Urgent, Special = Surpass,
+        Common = Normal, General = Normal, Generally = Normal, LevelZero = Normal, Low = Normal, None = Normal, Urgency = Urgent, Special = Surpass, Cross = Surpass,
         Rush = Urgent,
     }
 

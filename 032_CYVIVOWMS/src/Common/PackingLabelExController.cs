@@ -22,6 +22,7 @@ using CYVIVO.Core;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.Common;
 using CYVIVO.Inventory.Piles;
+using CYVIVO.EventMessages;
 using NormalState = CYVIVO.Domain.State;
 
 namespace CYVIVO.WMS.Common
@@ -389,7 +390,7 @@ namespace CYVIVO.WMS.Common
                 s.OnhandState
             })
             .Where(p => !p.IsScrapped);
-            var rst = query.ToList();
+            var rst = query.ToList<PackingOnhandView>();
             return rst;
         }
 

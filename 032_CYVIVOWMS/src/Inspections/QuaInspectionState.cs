@@ -27,6 +27,7 @@ namespace CYVIVO.WMS.Inspections
         NoNeed = QuaInspection, NotRequired = QuaInspection, Exemption = QuaInspection, WaitGrounding = QuaInspection,
         NoReport = UnInspection, Reported = Inspection, AlreadyReported = Inspection, WaitInspection = Inspection, Waiting = Inspection, Inspectiong = Inspection, BeInspection = Inspection, Have = QuaInspection,
         Audited = QuaInspection, Delaring = Inspection, Fail = QuaInspection, Inspeced = QuaInspection, NonInspection = UnInspection, NotAccepted = UnInspection, NotChecking = UnInspection, NotInspecte = UnInspection, Passed = QuaInspection, Report = Inspection, Submit = Inspection, UnReported = UnInspection, Unqualified = QuaInspection, Wait = Inspection, die = Inspection,
+        待检 = Inspection,
         PartQuaInspectionClose = PartQuaInspection, PartInspect = PartQuaInspection, PartCheck = PartQuaInspection, Partial = PartQuaInspection,
     }
 }

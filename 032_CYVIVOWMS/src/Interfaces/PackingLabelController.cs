@@ -24,7 +24,7 @@ namespace CYVIVO.WMS.Interfaces
     /// <summary>
     /// 标签控制类
     /// </summary>
-    public class PackingLabelController : DomainController
+    public partial class PackingLabelController : DomainController
     {
         /// <summary>
         /// 扫描标签

@@ -31,5 +31,8 @@ namespace CYVIVO.WMS.InvReservations
         已预留 = 0x04,
         [Label("已出仓")]
         已出仓 = 0x05,
+        [Label("已驳回")]
+        Rejected = 0x06,
+        Normal = 已预留,
     }
 }

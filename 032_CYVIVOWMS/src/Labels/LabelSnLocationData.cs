@@ -99,6 +99,11 @@ namespace CYVIVO.WMS.Labels
         public string TaskNo { get; set; }
 
         /// <summary>
+        /// 客户号（FKH）
+        /// </summary>
+        public string FKH { get; set; }
+
+        /// <summary>
         /// 库存状态
         /// </summary>
         public OnhandState OnhandState { get; set; }

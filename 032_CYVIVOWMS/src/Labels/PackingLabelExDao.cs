@@ -12,27 +12,18 @@ using Newtonsoft.Json;
 using CYVIVO.Services;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Controllers;
-using CYVIVO.WMS.Inventory.Manager.Services;
 using CYVIVO.WMS.Common.Datas;
 using Newtonsoft.Json.Linq;
 using CYVIVO.MetaModel;
-using CYVIVO.WMS.Common.CrossDomainRequests;
 using CYVIVO.Data;
 using CYVIVO.Core.Labels;
-using CYVIVO.Data.Sql.Analysis;
-using CYVIVO.Data.Common;
-using CYVIVO.MetaModel.Tools;
 using CYVIVO.CSM;
 using CYVIVO.Items;
-using CYVIVO.Runtime;
 using CYVIVO.Domain.ORM;
-using CYVIVO.Services.ProcessAPI;
 using System.Data;
 using CYVIVO.Inventory;
-using CYVIVO.Inventory.Manager.InvTransModel;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Resources.Employees;
-using CYVIVO.CrossDomainServices.Common.DataModels;
 using CYVIVO.Common;
 using PackingLabel = CYVIVO.Packages.ItemLabels.PackingLabel;
 using SNState = CYVIVO.WMS.Common.SNState;
@@ -458,6 +449,99 @@ namespace CYVIVO.WMS.Labels
             });
         }
 
+
+        /// <summary>
+        /// 根据任一标签编码，查询其ROOTID下所有标签
+        /// </summary>
+        public virtual EntityList<PackingLabelEx> GetPackingLabelsByRootId(string anyLabelNo, EagerLoadOptions elo)
+        {
+            var rootId = this.GetLabelRootIds(new List<string> { anyLabelNo }).FirstOrDefault();
+            return this.GetPackingLabelsByRootId(rootId, elo);
+        }
+
+        /// <summary>
+        /// 获取标签下最底层（无未作废子标签）的未作废标签，标签本身无子标签时返回自身
+        /// </summary>
+        public virtual EntityList<PackingLabelEx> GetLowestPackingLabelEx(string no, EagerLoadOptions elo)
+        {
+            var result = new EntityList<PackingLabelEx>();
+            var current = Query().Where(p => p.No == no && !p.IsScrapped).ToList(elo: elo);
+            while (current.Count > 0)
+            {
+                var parNos = current.Select(p => p.No).ToList();
+                var sons = EntityQueryerExtension.SplitContains<PackingLabelEx, string>(parNos, nos =>
+                    Query().Where(p => nos.Contains(p.PackageNo) && !p.IsScrapped).ToList(elo: elo));
+                var hasSonNos = sons.Select(p => p.PackageNo).Distinct().ToList();
+                result.AddRange(current.Where(p => !hasSonNos.Contains(p.No)));
+                current = sons;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 统计标签最底层中序列号为指定状态的数量
+        /// </summary>
+        public virtual int CheckLowestCountBySnState(string parNo, SNState state)
+        {
+            var ids = this.GetLowestPackingLabelEx(parNo, null).Select(p => p.Id).ToList();
+            var result = 0;
+            DataProcessEx.SplitDataExecute(ids, tempIds =>
+            {
+                result += DB.Query<PackingLabelSn>().Where(p => tempIds.Contains(p.PackingLabelId) && p.SNState == state).Count();
+            }, 1000);
+            return result;
+        }
+
+        /// <summary>
+        /// 统计标签最底层中序列号不为指定状态的数量
+        /// </summary>
+        public virtual int CheckLowestCountNotBySnState(string parNo, SNState state)
+        {
+            var ids = this.GetLowestPackingLabelEx(parNo, null).Select(p => p.Id).ToList();
+            var result = 0;
+            DataProcessEx.SplitDataExecute(ids, tempIds =>
+            {
+                result += DB.Query<PackingLabelSn>().Where(p => tempIds.Contains(p.PackingLabelId) && p.SNState != state).Count();
+            }, 1000);
+            return result;
+        }
+
+        /// <summary>
+        /// 根据条码、物料、批次、来源货位及LPN查询上架的标签
+        /// </summary>
+        public virtual EntityList<PackingLabelEx> GetLabelDataByGroundings(List<string> noList, double itemId, string lot, double? locId, string lpn)
+        {
+            return EntityQueryerExtension.SplitContains<PackingLabelEx, string>(noList, nos =>
+            {
+                var query = Query().Where(p => nos.Contains(p.No) && p.ItemId == itemId && !p.IsScrapped);
+                if (!string.IsNullOrEmpty(lot))
+                    query.Where(p => p.Lot == lot);
+                if (locId.HasValue || !string.IsNullOrEmpty(lpn))
+                {
+                    query.Join<PackingLabelSn>((x, y) => x.Id == y.PackingLabelId);
+                    if (locId.HasValue)
+                        query.Where<PackingLabelSn>((x, y) => y.StorageLocationId == locId.Value);
+                    if (!string.IsNullOrEmpty(lpn))
+                        query.Where<PackingLabelSn>((x, y) => y.Lpn == lpn);
+                }
+                return query.Distinct().ToList();
+            });
+        }
+
+        /// <summary>
+        /// 根据ASNNO及物料查询第一层（无父标签）未作废标签基础数据
+        /// </summary>
+        public virtual IList<LabelBaseData> GetPackingLabelsByAsnNo(string asnNo, List<double> itemIds)
+        {
+            var ids = itemIds.Distinct().Select(p => (double?)p).ToList();
+            return DataProcessEx.SplitContains(ids, tempIds =>
+            {
+                var query = Query().Where(p => p.AsnNo == asnNo && !p.IsScrapped && (p.PackageNo == null || p.PackageNo == ""))
+                    .Where(p => tempIds.Contains(p.ItemId));
+                SetLabelBaseData(query);
+                return query.ToList<LabelBaseData>().ToList();
+            });
+        }
         #endregion
 
         #region 包装标签打印相关方法
@@ -677,6 +761,33 @@ namespace CYVIVO.WMS.Labels
                 });
             }
         }
+        /// <summary>
+        /// 根据标签Id获取包装标签基础数据添加ext属性相关（取其初始标签数据）
+        /// </summary>
+        public virtual IList<LabelBaseDataExt> GetLowestLabelBaseDataExts(List<double> highestLabelIds)
+        {
+            if (highestLabelIds == null || highestLabelIds.Count == 0)
+            {
+                return new List<LabelBaseDataExt>();
+            }
+            var labelRootIds = this.GetLabelRootIds(highestLabelIds);
+            return DataProcessEx.SplitContains(labelRootIds, rootIds =>
+            {
+                var query = Query();
+                query.Where(p => p.RootId <= 0 && rootIds.Contains(p.Id));
+                SetLabelBaseDataExt(query);
+                return query.Distinct().ToList<LabelBaseDataExt>().ToList();
+            });
+        }
+
+        /// <summary>
+        /// 根据单个标签Id获取包装标签基础数据添加ext属性相关
+        /// </summary>
+        public virtual IList<LabelBaseDataExt> GetLowestLabelBaseDataExts(double labelId)
+        {
+            return this.GetLowestLabelBaseDataExts(new List<double> { labelId });
+        }
+
 
         /// <summary>
         /// 获取标签的最底层标签数据（含扩展属性）

@@ -745,6 +745,14 @@ namespace CYVIVO.WMS.Labels
         /// <summary>
         /// 按 Id 更新包装标签，不写标签日志
         /// </summary>
+        /// <summary>
+        /// 根据Id更新单个包装标签
+        /// </summary>
+        public virtual void UpdatePackingLabel(double labelId, Action<CYVIVO.Domain.IEntityUpdate<PackingLabelEx>> updateAction)
+        {
+            _packingLabelDao.UpdatePackingLabels(new List<double> { labelId }, updateAction);
+        }
+
         public virtual void UpdatePackingLabels(List<double> labelIds, Action<CYVIVO.Domain.IEntityUpdate<PackingLabelEx>> updateAction)
         {
             _packingLabelDao.UpdatePackingLabels(labelIds, updateAction);

@@ -262,7 +262,7 @@ namespace CYVIVO.WMS.Labels
                  .Join<PackingLabelEx, Packages.ItemLabels.PackingLabel>((x, y) => x.RootId == y.Id && y.No == rootNo);
 
             SetLabelSnBaseData(query);
-            return query.ToList();
+            return query.ToList<LabelSnBaseData>();
         }
 
         /// <summary>
@@ -278,7 +278,7 @@ namespace CYVIVO.WMS.Labels
                 // Both the root-id batch and the scrapped filter are inside the join condition.
                 var query = Query().Join<PackingLabelEx>((p, x) => p.PackingLabelId == x.Id && rootIds.Skip(i * 1000).Take(1000).Contains(x.RootId) && !x.IsScrapped);
                 SetLabelSnBaseData(query);
-                labelInfo.AddRange(query.ToList());
+                labelInfo.AddRange(query.ToList<LabelSnBaseData>());
             }
 
             return labelInfo;
@@ -294,7 +294,7 @@ namespace CYVIVO.WMS.Labels
                 // Each batch holds up to 1000 label ids. The results of all batches are appended
                 // in order.
                 query.Where(x => labelIds.Skip(i * 1000).Take(1000).Contains(x.PackingLabelId));
-                labelInfo.AddRange(query.ToList());
+                labelInfo.AddRange(query.ToList<LabelSnBaseData>());
             }
 
             return labelInfo;
@@ -318,7 +318,7 @@ namespace CYVIVO.WMS.Labels
                 {
                     query.Where(p => states.Contains(p.SNState));
                 }
-                labelInfo.AddRange(query.ToList());
+                labelInfo.AddRange(query.ToList<LabelSnBaseData>());
             }
             return labelInfo;
         }
@@ -340,7 +340,7 @@ namespace CYVIVO.WMS.Labels
                 {
                     query.Where(p => states.Contains(p.SNState));
                 }
-                labelInfo.AddRange(query.ToList());
+                labelInfo.AddRange(query.ToList<LabelSnLocationData>());
             }
             return labelInfo;
         }
@@ -358,7 +358,7 @@ namespace CYVIVO.WMS.Labels
                 SetLabelSnLocationData(query);
                 query.Where(x => labelIds.Skip(i * 1000).Take(1000).Contains(x.PackingLabelId));
 
-                labelInfo.AddRange(query.ToList());
+                labelInfo.AddRange(query.ToList<LabelSnLocationData>());
             }
 
             return labelInfo;
@@ -372,7 +372,7 @@ namespace CYVIVO.WMS.Labels
                 var query = Query().Join<PackingLabelEx>((p, x) => p.PackingLabelId == x.Id && ids.Contains(x.RootId));
 
                 SetLabelSnLocationData(query);
-                return query.ToList().ToList();
+                return query.ToList<LabelSnLocationData>().ToList();
             });
         }
 
@@ -394,7 +394,7 @@ namespace CYVIVO.WMS.Labels
             {
                 query.Where(p => states.Contains(p.SNState));
             }
-            return query.ToList();
+            return query.ToList<LabelSnLocationData>();
         }
         public virtual List<LabelSnLocationData> GetLabelSnLocationDatasByLpns(List<string> lpns, List<SNState> states = null)
         {
@@ -409,7 +409,7 @@ namespace CYVIVO.WMS.Labels
                 {
                     query.Where(p => states.Contains(p.SNState));
                 }
-                return query.ToList().ToList();
+                return query.ToList<LabelSnLocationData>().ToList();
             });
         }
         /// <summary>
@@ -429,7 +429,7 @@ namespace CYVIVO.WMS.Labels
             {
                 query.Where(p => p.SNState == state.Value);
             }
-            return query.ToList();
+            return query.ToList<LabelSnLocationData>();
         }
         /// <summary>
         /// 根据Sn列表查询对应物料的在库条码
@@ -816,6 +816,66 @@ namespace CYVIVO.WMS.Labels
         /// Like the base projection, plus location, LPN, owner, project, task and onhand state.
         /// This also needs the PackingLabelEx join.
         /// </summary>
+        /// <summary>
+        /// 在库序列号的位置信息：按仓库、物料与批次、库位、LPN、货主、项目号、任务号、物料扩展属性（有值时）、
+        /// 标签状态、库存状态与库区是否允许人工上架（有值时）过滤；不含报废的标签
+        /// </summary>
+        public virtual IList<LabelSnLocationData> GetLabelSnLocationDatas(double warehouseId, double itemId, string lotCode, double? locId, string lpn, string storerCode, string projectNo, string taskNo, string itemExtProp, SNState? snState = null, OnhandState? onhandState = null, bool? isAllow = null)
+        {
+            var query = Query().Join<PackingLabelEx>((p, l) => p.PackingLabelId == l.Id && !l.IsScrapped);
+            query.Where(p => p.WarehouseId == warehouseId && p.ItemId == itemId);
+            if (!string.IsNullOrEmpty(lotCode)) query.Where<PackingLabelEx>((p, l) => l.Lot == lotCode);
+            if (locId.HasValue) query.Where(p => p.StorageLocationId == locId.Value);
+            if (!string.IsNullOrEmpty(lpn)) query.Where(p => p.Lpn == lpn);
+            if (!string.IsNullOrEmpty(storerCode)) query.Where(p => p.StorerCode == storerCode);
+            if (!string.IsNullOrEmpty(projectNo)) query.Where(p => p.ProjectNo == projectNo);
+            if (!string.IsNullOrEmpty(taskNo)) query.Where(p => p.TaskNo == taskNo);
+            if (!string.IsNullOrEmpty(itemExtProp)) query.Where(p => p.ItemExtProp == itemExtProp);
+            if (snState.HasValue) query.Where(p => p.SNState == snState.Value);
+            if (onhandState.HasValue) query.Where(p => p.OnhandState == onhandState.Value);
+            if (isAllow.HasValue) query.Where(p => p.StorageLocation.Area.IsAllowManualGrounding == isAllow.Value);
+            SetLabelSnLocationData(query);
+            return query.ToList<LabelSnLocationData>();
+        }
+
+        /// <summary>
+        /// 物料的在库序列号（已在库位上）：按仓库、批次、库区、库位、LPN、货主、项目号、任务号（有值时）过滤，可分页
+        /// </summary>
+        public virtual EntityList<PackingLabelSn> GetPackingLabelSns(List<double> itemIds, double? warehouseId, string lotCode, double? areaId, double? locId, string lpn,
+            string storerCode, string projectNo, string taskNo, PagingInfo pagingInfo = null)
+        {
+            var query = Query().Join<PackingLabelEx>((p, l) => p.PackingLabelId == l.Id && !l.IsScrapped);
+            SetOnhandSnFilter(query, itemIds, warehouseId, lotCode, areaId, locId, lpn, storerCode, projectNo, taskNo);
+            return query.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 按物料统计在库序列号数（已在库位上），过滤条件同 <see cref="GetPackingLabelSns(List{double}, double?, string, double?, double?, string, string, string, string, PagingInfo)"/>
+        /// </summary>
+        public virtual Dictionary<double, SnLabelViewModel> GetPackingLabelSnByItemOnhandList(List<double> itemIds, double? warehouseId, string lotCode, double? areaId, double? locId, string lpn,
+            string storerCode, string projectNo, string taskNo)
+        {
+            var query = Query().Join<PackingLabelEx>((p, l) => p.PackingLabelId == l.Id && !l.IsScrapped);
+            SetOnhandSnFilter(query, itemIds, warehouseId, lotCode, areaId, locId, lpn, storerCode, projectNo, taskNo);
+            var model = query.Select(p => new { p.ItemId, SnCount = FunctionExtension.COUNT(p.Sn) }).GroupBy(p => new { p.ItemId }).ToList<SnLabelViewModel>();
+            return model.ToDictionary(p => p.ItemId);
+        }
+
+        private static void SetOnhandSnFilter(IEntityQueryer<PackingLabelSn> query, List<double> itemIds, double? warehouseId, string lotCode, double? areaId, double? locId, string lpn,
+            string storerCode, string projectNo, string taskNo)
+        {
+            query.Where(p => p.StorageLocationId > 0);
+            if (itemIds != null && itemIds.Count > 0) query.Where(p => itemIds.Contains(p.ItemId));
+            if (warehouseId.HasValue) query.Where(p => p.WarehouseId == warehouseId.Value);
+            if (!string.IsNullOrEmpty(lotCode)) query.Where<PackingLabelEx>((p, l) => l.Lot == lotCode);
+            if (areaId.HasValue) query.Where(p => p.StorageLocation.AreaId == areaId.Value);
+            if (locId.HasValue) query.Where(p => p.StorageLocationId == locId.Value);
+            if (!string.IsNullOrEmpty(lpn)) query.Where(p => p.Lpn == lpn);
+            if (!string.IsNullOrEmpty(storerCode)) query.Where(p => p.StorerCode == storerCode);
+            if (!string.IsNullOrEmpty(projectNo)) query.Where(p => p.ProjectNo == projectNo);
+            if (!string.IsNullOrEmpty(taskNo)) query.Where(p => p.TaskNo == taskNo);
+        }
+
         private void SetLabelSnLocationData(IEntityQueryer<PackingLabelSn> query)
         {
             query.Select<PackingLabelEx>((p, l) => new

@@ -244,6 +244,20 @@ namespace CYVIVO.WMS.Labels
 			return _packingLabelSnDao.UpdatePackingLabelSns(nos, warehouseId, locationId, lpn, state);
 		}
 
+		/// <summary>
+		/// 上架写 SN 货位：目标库位、LPN；isGrounding 为真时 SN 状态置为入库
+		/// </summary>
+		public virtual int UpdatePackingLabelSns(List<string> nos, double? toLocId, string toLpn, bool isGrounding){
+			return _packingLabelSnDao.UpdatePackingLabelSns(nos, null, toLocId, toLpn, isGrounding ? SNState.InStorage : (SNState?)null);
+		}
+
+		/// <summary>
+		/// 根据Id更新单个包装标签SN
+		/// </summary>
+		public virtual int UpdatePackingLabelSn(double id, Action<IEntityUpdate<PackingLabelSn>> updateAction){
+			return _packingLabelSnDao.UpdatePackingLabelSns(new List<double> { id }, updateAction);
+		}
+
 		public virtual int UpdatePackingLabelSns(List<double> ids, Action<IEntityUpdate<PackingLabelSn>> updateAction){
 			return _packingLabelSnDao.UpdatePackingLabelSns(ids, updateAction);
 		}
@@ -274,6 +288,13 @@ namespace CYVIVO.WMS.Labels
 		public virtual void UpdatePackingLabelSns(List<string> noList, string storerCode, string projectNo, string taskNo, OnhandState? onhandState, SNState? snState = null)
 		{
 			_packingLabelSnDao.UpdatePackingLabelSns(noList, storerCode, projectNo, taskNo, onhandState, snState);
+		}
+
+		/// <summary>
+		/// 按序列号更新状态；序列号不记录需求与事务单号，reqId/transNo 仅为调用约定
+		/// </summary>
+		public virtual int UpdatePackingLabelSns(List<string> nos, double? reqId, string transNo, SNState? state){
+			return _packingLabelSnDao.UpdatePackingLabelSns(nos, null, null, null, state);
 		}
 
 		public virtual void DeletePackingLabelSns(List<double> ids){

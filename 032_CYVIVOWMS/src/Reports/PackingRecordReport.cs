@@ -351,6 +351,15 @@ namespace CYVIVO.WMS.Reports
 		}
 
 		#endregion
+
+		/// <summary>
+		/// 树形父节点（Id 为字符串，父节点也按字符串保存）
+		/// </summary>
+		public new object TreePId
+		{
+			get { return GetTreePId(); }
+			set { SetTreePId(value); }
+		}
 	}
 		
 	

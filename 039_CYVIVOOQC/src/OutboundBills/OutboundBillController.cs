@@ -1627,6 +1627,39 @@ namespace CYVIVO.OQC.OutboundBills
         #endregion
 
         /// <summary>
+        /// 出库检验单查询：各条件有值时才过滤，文本模糊匹配；规格、物料名称、检验员、检验日期按明细过滤
+        /// </summary>
+        public virtual EntityList<OutboundBill> QueryData(OutboundBillCriteria criteria)
+        {
+            var query = Query<OutboundBill>()
+                .WhereIf(!criteria.OutboundNo.IsNullOrEmpty(), p => p.OutboundNo.Contains(criteria.OutboundNo.ToFuzzyQuery()))
+                .WhereIf(!criteria.ContractNo.IsNullOrEmpty(), p => p.ContractNo.Contains(criteria.ContractNo.ToFuzzyQuery()))
+                .WhereIf(!criteria.ProductionNoteNo.IsNullOrEmpty(), p => p.ProductionNoteNo.Contains(criteria.ProductionNoteNo.ToFuzzyQuery()))
+                .WhereIf(!criteria.CustomerName.IsNullOrEmpty(), p => p.CustomerName.Contains(criteria.CustomerName.ToFuzzyQuery()))
+                .WhereIf(criteria.OutboundBillInspectionType.HasValue, p => p.OutboundBillInspectionType == criteria.OutboundBillInspectionType.Value)
+                .WhereIf(criteria.GlueLineId.HasValue, p => p.WipResourceId == criteria.GlueLineId)
+                .WhereIf(criteria.InspectionStatus.HasValue, p => p.InspectionStatus == criteria.InspectionStatus.Value)
+                .WhereIf(criteria.CreateDate != null && criteria.CreateDate.BeginValue.HasValue, p => p.CreateDate >= criteria.CreateDate.BeginValue)
+                .WhereIf(criteria.CreateDate != null && criteria.CreateDate.EndValue.HasValue, p => p.CreateDate <= criteria.CreateDate.EndValue);
+            var byDetail = !criteria.SpecificationModel.IsNullOrEmpty() || !criteria.ItemName.IsNullOrEmpty() || criteria.InspectorsId.HasValue
+                || (criteria.InspectionDate != null && (criteria.InspectionDate.BeginValue.HasValue || criteria.InspectionDate.EndValue.HasValue));
+            if (byDetail)
+            {
+                var billIds = Query<OutboundBillDetail>()
+                    .WhereIf(!criteria.SpecificationModel.IsNullOrEmpty(), p => p.Item.SpecificationModel.Contains(criteria.SpecificationModel.ToFuzzyQuery()))
+                    .WhereIf(!criteria.ItemName.IsNullOrEmpty(), p => p.Item.Name.Contains(criteria.ItemName.ToFuzzyQuery()))
+                    .WhereIf(criteria.InspectorsId.HasValue, p => p.InspectorsId == criteria.InspectorsId)
+                    .WhereIf(criteria.InspectionDate != null && criteria.InspectionDate.BeginValue.HasValue, p => p.InspectionDate >= criteria.InspectionDate.BeginValue)
+                    .WhereIf(criteria.InspectionDate != null && criteria.InspectionDate.EndValue.HasValue, p => p.InspectionDate <= criteria.InspectionDate.EndValue)
+                    .Select(p => p.OutboundBillId).Distinct().ToList<double>().ToList();
+                if (billIds.Count == 0)
+                    return new EntityList<OutboundBill>();
+                query.Where(p => billIds.Contains(p.Id));
+            }
+            return query.OrderByDescending(p => p.CreateDate).ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 获取出库检验单明细，并带出背胶与簇绒班组
         /// </summary>
         /// <param name="outboundId">出库检验单Id</param>

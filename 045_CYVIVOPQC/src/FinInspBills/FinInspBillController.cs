@@ -24,7 +24,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.DataTrace.PushMsg.FinInspBill;
 using CYVIVO.EventMessages.ErpUpdaLoad;
-using CYVIVO.EventMessages.ModelStatus;
+using ModelStatus = CYVIVO.Domain.State;
 using CYVIVO.EventMessages.PDCA;
 using CYVIVO.Items;
 using CYVIVO.Items.Items;

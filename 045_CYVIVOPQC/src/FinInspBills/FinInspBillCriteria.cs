@@ -231,6 +231,22 @@ namespace CYVIVO.PQC.FinInspBills
 			get { return GetProperty(CreateDateProperty); }
 			set { SetProperty(CreateDateProperty, value); }
 		}
+
+		[Label("产品名称")]
+		public static readonly Property<string> ItemNameProperty = P<FinInspBillCriteria>.Register(e => e.ItemName);
+		public string ItemName
+		{
+			get { return GetProperty(ItemNameProperty); }
+			set { SetProperty(ItemNameProperty, value); }
+		}
+
+		[Label("机型")]
+		public static readonly Property<string> ProductModelNameProperty = P<FinInspBillCriteria>.Register(e => e.ProductModelName);
+		public string ProductModelName
+		{
+			get { return GetProperty(ProductModelNameProperty); }
+			set { SetProperty(ProductModelNameProperty, value); }
+		}
 		#endregion
 
 		#region 方法

@@ -125,6 +125,17 @@ namespace CYVIVO.PQC.FinInspBills {
         /// </summary>
         public override EntityList CheckValueList => null;
 
+        /// <summary>
+        /// 问题类型
+        /// </summary>
+        [Label("问题类型")]
+        public static readonly Property<string> ProblemTypeProperty = P<FinInspSampleDetail>.Register(e => e.ProblemType);
+        public string ProblemType
+        {
+            get { return GetProperty(ProblemTypeProperty); }
+            set { SetProperty(ProblemTypeProperty, value); }
+        }
+
     }
     #region 元数据定义
     /// <summary>

@@ -61,6 +61,7 @@ using CYVIVO.WorkFlow.Base;
 using Process = CYVIVO.Tech.Processs.Process;
 using OnhandState = CYVIVO.Inventory.Onhands.OnhandState;
 using SNState = CYVIVO.WMS.Common.SNState;
+using LesBusinessType = CYVIVO.LES.LinesideWarehouses.Enums.BusinessType;
 namespace CYVIVO.PQC.GrassSilkBills
 {
     public partial class GrassSilkBillController : DomainController, IGrassSilkInsp
@@ -731,12 +732,12 @@ namespace CYVIVO.PQC.GrassSilkBills
     /// <returns></returns>
     public virtual LinesideWarehouse GetLinesideWarehouseByGrassSilkBill(EntityList<LinesideWarehouse> linesideWarehouses, GrassSilkBill bill)
     {
-        BusinessType businessType = BusinessType.ProductIn;
+        LesBusinessType businessType = LesBusinessType.ProductIn;
 
-        if (bill.BusinessType == Packages.PackingEnums.BusinessType.ProductIn)
-            businessType = bill.Process.PrimaryName == ProcessNameEnum.WIRE_DRAWING ? BusinessType.NgProductIn : BusinessType.ProductIn;
-        else if (bill.BusinessType == Packages.PackingEnums.BusinessType.MaterialReturn)
-            businessType = bill.Item.MrpPerson == "B03" ? BusinessType.NgProductIn : BusinessType.ProductIn;
+        if (bill.BusinessType == BusinessType.ProductIn)
+            businessType = bill.Process.PrimaryName == ProcessNameEnum.WIRE_DRAWING ? LesBusinessType.NgProductIn : LesBusinessType.ProductIn;
+        else if (bill.BusinessType == BusinessType.MaterialReturn)
+            businessType = bill.Item.MrpPerson == "B03" ? LesBusinessType.NgProductIn : LesBusinessType.ProductIn;
         LinesideWarehouse linesideWarehouse = linesideWarehouses.FirstOrDefault(p => p.WipResouceId == bill.WipResourceId && p.ProcessId == bill.ProcessId && p.BusinessType == businessType);
         return linesideWarehouse;
     }
@@ -747,12 +748,12 @@ namespace CYVIVO.PQC.GrassSilkBills
     /// </summary>
     private LinesideWarehouse GetLinesideWarehouse(EntityList<LinesideWarehouse> linesideWarehouses, GrassSilkBill bill)
     {
-        BusinessType businessType = BusinessType.ProductIn;
+        LesBusinessType businessType = LesBusinessType.ProductIn;
 
-        if (bill.BusinessType == Packages.PackingEnums.BusinessType.ProductIn)
-            businessType = bill.Process.PrimaryName == ProcessNameEnum.WIRE_DRAWING ? BusinessType.NgProductIn : BusinessType.ProductIn;
-        else if (bill.BusinessType == Packages.PackingEnums.BusinessType.MaterialReturn)
-            businessType = bill.Item.MrpPerson == "B03" ? BusinessType.NgProductIn : BusinessType.ProductIn;
+        if (bill.BusinessType == BusinessType.ProductIn)
+            businessType = bill.Process.PrimaryName == ProcessNameEnum.WIRE_DRAWING ? LesBusinessType.NgProductIn : LesBusinessType.ProductIn;
+        else if (bill.BusinessType == BusinessType.MaterialReturn)
+            businessType = bill.Item.MrpPerson == "B03" ? LesBusinessType.NgProductIn : LesBusinessType.ProductIn;
         var linesideWarehouse = linesideWarehouses.FirstOrDefault(p => p.WipResouceId == bill.WipResourceId && p.ProcessId == bill.ProcessId && p.BusinessType == businessType);
         if (linesideWarehouse == null || linesideWarehouse.WarehouseId == 0 || linesideWarehouse.StorageLocationId == null || linesideWarehouse.StorageLocationId == 0 || linesideWarehouse.AllocateWarehouseId == null || linesideWarehouse.AllocateWarehouseId == 0)
             throw new ValidationException("产线线边仓未找到当前机台号[{0}]和工序[{1}][合格]的仓库、库位、调拨仓库配置，请维护。".L10nFormat(bill.WipResource.Code, bill.Process.Code));
@@ -1004,7 +1005,7 @@ namespace CYVIVO.PQC.GrassSilkBills
             {
                 Label = p.Label, //标签
                 BatchNo = p.BatchNo,     //批次号
-                BusinessType = p.BusinessType == null ? null : (Packages.PackingEnums.BusinessType?)p.BusinessType,//生产业务类型  由整型（int?）转换为  BusinessType枚举类型
+                BusinessType = p.BusinessType == null ? null : (BusinessType?)p.BusinessType,//生产业务类型  由整型（int?）转换为  BusinessType枚举类型
                 ColorMaster = p.ColorMaster, //色母号
                 ColorMasterAddVal = p.ColorMasterAddVal,
                 Sorties = p.Sorties,

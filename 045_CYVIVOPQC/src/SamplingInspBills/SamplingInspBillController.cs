@@ -46,7 +46,7 @@ using OrganizationConfig = CYVIVO.Core.FeiShu.OrganizationConfig;
 
 namespace CYVIVO.PQC.SamplingInspBills
 {
-    public class SamplingInspBillController : BillController, ISamplingInspBill
+    public partial class SamplingInspBillController : BillController, ISamplingInspBill
     {
         /// <summary>
         /// 产品未维护质量分类提示

@@ -151,6 +151,17 @@ namespace CYVIVO.PQC.SamplingInspBills
             get { return GetProperty(ProcessNameProperty); }
         }
         #endregion
+
+        /// <summary>
+        /// 问题类型
+        /// </summary>
+        [ObjectModel.Label("问题类型")]
+        public static readonly Property<string> ProblemTypeProperty = P<SamplingInspBillDetail>.Register(e => e.ProblemType);
+        public string ProblemType
+        {
+            get { return GetProperty(ProblemTypeProperty); }
+            set { SetProperty(ProblemTypeProperty, value); }
+        }
     }
     /// <summary>
     /// Storage mapping for detail lines.

@@ -259,7 +259,7 @@ namespace CYVIVO.WMS.Receipt.ArrivalPlans
         {
             // Only POs that are in execution, overdue in execution, or still being edited are
             // offered for planning.
-            var purQ = DB.Query<PurchaseOrderDetail>("i").Where(p => p.PurchaseOrder.State == Common.PurchaseOrderState.InExecution || p.PurchaseOrder.State == Common.PurchaseOrderState.InExecutionOverdue || p.PurchaseOrder.State == Common.PurchaseOrderState.Editing);
+            var purQ = DB.Query<PurchaseOrderDetail>("i").Where(p => p.PurchaseOrder.State == PO.PurchaseOrders.State.InExecution || p.PurchaseOrder.State == PO.PurchaseOrders.State.InExecutionOverdue || p.PurchaseOrder.State == PO.PurchaseOrders.State.Editing);
 
             if (criteria.CreateDate.BeginValue.HasValue)
             {

@@ -218,9 +218,9 @@ namespace CYVIVO.WMS.Receipt.ArrivalPlans
             var date7 = date.Date;
             // Canceled, closed and stopping orders are excluded. Only orders created after
             // midnight seven days ago are listed.
-            var baseType = Query<PurchaseOrder>().Where(p => p.State != PurchaseOrderState.Canceled
-                    && p.State != PurchaseOrderState.Closed
-                    && p.State != PurchaseOrderState.Stopping
+            var baseType = Query<PurchaseOrder>().Where(p => p.State != PO.PurchaseOrders.State.Canceled
+                    && p.State != PO.PurchaseOrders.State.Closed
+                    && p.State != PO.PurchaseOrders.State.Stopping
                     && p.CreateDate > date7).ToList();
 
             var baseTypes = new List<ReturnBaseType>();

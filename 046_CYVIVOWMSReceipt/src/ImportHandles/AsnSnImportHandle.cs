@@ -671,7 +671,7 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                 return;
             // Columns are read by their position in ColumnNameList, so that order must match the
             // order of columns in the sheet.
-            var data = drs.Select(g => new bo<string, string, string, DataRow>(g.Field<string>(ColIndex("行号")), g.Field<string>(ColIndex("序列号")), g.Field<string>(ColIndex("LPN")),g));
+            var data = drs.Select(g => new { LineNo = g.Field<string>(ColIndex("行号")), SN = g.Field<string>(ColIndex("序列号")), Lpn = g.Field<string>(ColIndex("LPN")), g });
             using (var scope = DbAccesserFactory.TransactionScope("WMS", System.Data.IsolationLevel.Unspecified))
             {
                 // All rows belong to one ASN, taken from the first row's parent id. If the id does

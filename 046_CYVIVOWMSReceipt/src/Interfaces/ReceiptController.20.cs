@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using InspectionState = CYVIVO.WMS.Inspections.QuaInspectionState;
 using CYVIVO;
 using CYVIVO.Core.Labels;
 using CYVIVO.CSM.Customers;

@@ -45,6 +45,10 @@ namespace CYVIVO.WMS.Receipt.Interfaces
     {
         private sealed partial class LabelFilterContext
         {
+            public LabelEagerData lowLabel;
+
+            public double warehouseId;
+
             /// <summary>
             /// True when the label belongs to another notice number or another source. Two null
             /// SourceIds count as equal, but null never matches 0.
@@ -121,7 +125,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             /// The first key is Lot if set, else PackageNo, else the label's own No. The location
             /// comes from the first AsnSn with this SN and is null when none matches.
             /// </summary>
-            internal ak<string, string, decimal> ToLotLocationQty(LabelBaseDataExt p) => new ak<string, string, decimal>((p.Lot.IsNotEmpty() ? p.Lot : (!p.PackageNo.IsNullOrEmpty() ? p.PackageNo : p.No)), this.asnSns.FirstOrDefault((AsnSn e) => e.SN == p.No)?.GroudingStorageLocationCode, p.Qty);
+            internal Tuple<string, string, decimal> ToLotLocationQty(LabelBaseDataExt p) => new Tuple<string, string, decimal>((p.Lot.IsNotEmpty() ? p.Lot : (!p.PackageNo.IsNullOrEmpty() ? p.PackageNo : p.No)), this.asnSns.FirstOrDefault((AsnSn e) => e.SN == p.No)?.GroudingStorageLocationCode, p.Qty);
         }
 
         private sealed class PackingLabelGroupContext

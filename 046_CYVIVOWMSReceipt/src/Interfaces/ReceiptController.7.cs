@@ -9,7 +9,6 @@ using CYVIVO.Packages;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.Services;
 using CYVIVO.Utils;
-using CYVIVO.WMS.Asns;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,8 +39,8 @@ namespace CYVIVO.WMS.Receipt.Interfaces
         {
             code = code.ConvertKeyword();
             // Every enabled party whose type is not the plain customer type is listed as an owner.
-            var customType0 = (short)CustomerType.Customer;
-            var qry = Query<Customer>().Where(p => p.CustomerType != customType0 && p.State == EnableState.Enable);
+            var customType0 = CustomerType.Customer;
+            var qry = Query<Customer>().Where(p => p.CustomerType != customType0 && p.State == CYVIVO.Domain.State.Enable);
             if (!code.IsNullOrEmpty()) { qry.Where(p => p.Code.Contains(code) || p.Name.Contains(code)); }
             var lst = qry.ToList();
             var rst = new List<BaseData>();
@@ -61,7 +60,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
         public virtual List<BaseData> GetEnterprise([ApiParameter("编号")]string code)
         {
             code = code.ConvertKeyword();
-            var lst = Resolve<AsnController>().GetDepartment(code: code);
+            var lst = Resolve<AsnController>().GetDepartment(null, code);
             var rst = new List<BaseData>();
             lst.ForEach(p =>
             {
@@ -104,7 +103,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             var itemServer = Resolve<ItemExtController>();
             var labelSnServer = Resolve<PackingLabelSnService>();
             var labelServer = Resolve<PackingLabelExService>();
-            var label = labelServer.GetPackingLabel(no, eager: new EagerLoadOptions().LoadWithViewProperty());
+            var label = labelServer.GetPackingLabel(no, elo: new EagerLoadOptions().LoadWithViewProperty());
             if (label == null) { throw new ValidationException("标签不存在或已作废".L10N()); }
             // A zero or negative quantity is rejected before any child labels are loaded.
             if (label.Qty <= 0) { throw new ValidationException("标签条码:[{0}]数量必须大于零".L10nFormat(no)); }
@@ -113,7 +112,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             if (label.PackageNo.IsNotEmpty()) { throw new ValidationException("标签条码不能有上级标签".L10N()); }
             // The lowest-level labels under the scanned one are what get returned as serial data
             // and checked below.
-            var labelCollection = Resolve<PackingLabelExService>().GetLowestPackingLabelEx(no, eager: new EagerLoadOptions().LoadWithViewProperty());
+            var labelCollection = Resolve<PackingLabelExService>().GetLowestPackingLabelEx(no, elo: new EagerLoadOptions().LoadWithViewProperty());
             // The item is taken from the first lowest-level label that has an ItemId, so every
             // label under the scanned one is treated as that same item.
             var itemId = labelCollection.FirstOrDefault(f => f.ItemId.HasValue).ItemId.Value;

@@ -10,12 +10,10 @@ namespace CYVIVO.WMS.Receipt.SaleRetDeliveryReceipt
     using CYVIVO.Data;
     using CYVIVO.Domain;
     using CYVIVO.Data.Transaction;
-    using CYVIVO.WMS.ShipPlan;
     using System.Linq.Expressions;
     using CYVIVO.Warehouses;
     using CYVIVO.SO;
     using CYVIVO.EventMessages.Sap;
-    using CYVIVO.WMS.Asn;
 
     public class SaleRetDeliveryController:DomainController
     {
@@ -404,12 +402,12 @@ namespace CYVIVO.WMS.Receipt.SaleRetDeliveryReceipt
                         asnDetail.LotAtt02 = detail.LotAtt02;
                         asnDetail.LotAtt04 = detail.LotAtt04;
                         asnDetail.LotAtt05 = detail.LotAtt05;
-                        asnDetail.LotAtt06 = detail.LotAtt06;
+                        asnDetail.LotAtt06 = detail.LotAtt06?.ToString();
                         asnDetail.LotAtt07 = detail.LotAtt07;
                         asnDetail.LotAtt08 = detail.LotAtt08;
                         asnDetail.LotAtt09 = detail.LotAtt09;
                         asnDetail.LotAtt10 = detail.LotAtt10;
-                        asnDetail.LotAtt11 = detail.LotAtt11;
+                        asnDetail.LotAtt11 = detail.LotAtt11?.ToString();
                         asnDetail.LotAtt12 = detail.LotAtt12;
                         asnDetail.Remark = detail.Remark;
                         asnDetail.IsReturnSourceLot = true;

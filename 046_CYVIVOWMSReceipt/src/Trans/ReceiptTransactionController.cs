@@ -3,6 +3,9 @@ using CYVIVO.Domain;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using CYVIVO.EventMessages.ErpUpdaLoad;
 
 namespace CYVIVO.WMS.Receipt.Trans
 {
@@ -51,6 +54,15 @@ namespace CYVIVO.WMS.Receipt.Trans
                 invTrans.PurchaseQty = Math.Round(invTrans.Qty / baseTransactionData.ConvertFigre, 5);
                 invTrans.PurchaseUnit = invTransData.PurchaseUnit;
             }
+        }
+
+        /// <summary>
+        /// 收货库存事务上传 ERP（保存动作）
+        /// </summary>
+        public virtual string UploadExternalSystem(List<InvTransaction> transactions, bool? isCreateMessage = null)
+        {
+            if (transactions == null || transactions.Count == 0) return string.Empty;
+            return AppRuntime.Service.Resolve<IAsnErpUpload>().UploadExternalSystem(0, transactions.Select(p => p.Id).ToList(), isCreateMessage);
         }
 
         /// <summary>

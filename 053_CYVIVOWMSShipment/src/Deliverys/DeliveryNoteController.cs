@@ -769,7 +769,7 @@ namespace CYVIVO.WMS.Shipment.Deliverys
                         StorageAreaId = model.StorageLocationId,
                         StorageLocationId = model.StorageLocationId,
                         LotCode = model.LotCode,
-                        Lot = model.Lot,
+                        LotId = model.LotId,
                         ProjectNo = dnDtl.OrderNo,
                         TaskNo = model.TaskNo,
                         VolumeNo = model.VolumeNo,

@@ -63,6 +63,37 @@ namespace CYVIVO.WMS.Shipment.ViewModels
 			get { return GetProperty(ToLpnProperty); }
 			set { SetProperty(ToLpnProperty, value); }
 		}
-			
+
+        [Label("工单需求数")]
+        public static readonly Property<decimal?> WoBomQtyProperty = P<SelectOnhandViewModel>.Register(e => e.WoBomQty);
+        public decimal? WoBomQty
+        {
+            get { return GetProperty(WoBomQtyProperty); }
+            set { SetProperty(WoBomQtyProperty, value); }
+        }
+
+        [Label("预留单号")]
+        public static readonly Property<string> ReservationNoProperty = P<SelectOnhandViewModel>.Register(e => e.ReservationNo);
+        public string ReservationNo
+        {
+            get { return GetProperty(ReservationNoProperty); }
+            set { SetProperty(ReservationNoProperty, value); }
+        }
+
+        [Label("预留行号")]
+        public static readonly Property<string> ReservationLineNoProperty = P<SelectOnhandViewModel>.Register(e => e.ReservationLineNo);
+        public string ReservationLineNo
+        {
+            get { return GetProperty(ReservationLineNoProperty); }
+            set { SetProperty(ReservationLineNoProperty, value); }
+        }
+
+        [Label("已发数量")]
+        public static readonly Property<decimal?> IssuedQtyProperty = P<SelectOnhandViewModel>.Register(e => e.IssuedQty);
+        public decimal? IssuedQty
+        {
+            get { return GetProperty(IssuedQtyProperty); }
+            set { SetProperty(IssuedQtyProperty, value); }
+        }
 	}
 }

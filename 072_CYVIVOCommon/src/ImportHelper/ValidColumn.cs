@@ -105,12 +105,24 @@ namespace CYVIVO.Common.ImportHelper
         /// <summary>
         /// 数据类型、是否必填与校验方法（命名参数 required/validation 的写法）；没有给校验方法时按数据类型校验
         /// </summary>
-        public ValidColumn(ImportDataType dataType, bool required, Validation validation = null, bool isTrim = true)
+        public ValidColumn(ImportDataType dataType, bool required, Validation validation = null, bool isTrim = true, bool isControlSubmit = false, bool allowReplace = false)
             : this(dataType, (bool?)required, isTrim)
         {
             if (validation != null)
                 this.validating = validation;
+            this.IsControlSubmit = isControlSubmit;
+            this.AllowReplace = allowReplace;
         }
+
+        /// <summary>
+        /// 该列校验不通过时是否控制（阻止）提交
+        /// </summary>
+        public bool IsControlSubmit;
+
+        /// <summary>
+        /// 是否允许替换该列已有的值
+        /// </summary>
+        public bool AllowReplace;
 
         /// <summary>
         /// Only a validator: not required, so empty content also goes to it.

@@ -12,8 +12,8 @@ namespace CYVIVO.EventMessages.Shipment
         public string SoNo { get; set; }
         /// <summary>相关单号</summary>
         public string OrderNo { get; set; }
-        /// <summary>发运日期</summary>
-        public DateTime? ShippingDate { get; set; }
+        /// <summary>发运日期范围</summary>
+        public CYVIVO.ObjectModel.DateRange ShippingDate { get; set; }
         /// <summary>发运订单明细Id，用","分隔</summary>
         public string SoDtlIds { get; set; }
         /// <summary>物料编码</summary>

@@ -76,5 +76,8 @@ namespace CYVIVO.EventMessages.Shipment
         void AuditShippingOrderData(List<double> soIds);
 
         Dictionary<double, decimal> GetShipmentQty(List<double> woIds, double itemId, string productLot);
+
+        /// <summary>委外备货作废：按ERP行主键取消对应的已审核发运单明细</summary>
+        void OutSourceStockCancelSo(List<string> erpKeys);
     }
 }

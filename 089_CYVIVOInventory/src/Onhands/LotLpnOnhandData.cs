@@ -24,6 +24,11 @@ namespace CYVIVO.Inventory.Onhands
         /// </summary>
         public string LocationCode { get; set; }
 
+        /// <summary>
+        /// 库位名称
+        /// </summary>
+        public string LocationName { get; set; }
+
         public double LotId { get; set; }
 
         public string LotCode { get; set; }

@@ -82,6 +82,22 @@ namespace CYVIVO.Inventory.Piles
             get { return GetProperty(CurLocationProperty); }
             set { SetProperty(CurLocationProperty, value); }
         }
+        [Label("批次")]
+        public static readonly Property<string> LotProperty = P<Pile>.Register(e => e.Lot);
+        public string Lot
+        {
+            get { return GetProperty(LotProperty); }
+            set { SetProperty(LotProperty, value); }
+        }
+
+        /// <summary>
+        /// LPN（即垛号）
+        /// </summary>
+        public string Lpn
+        {
+            get { return Code; }
+        }
+
         [Label("明细")]
         public static readonly ListProperty<EntityList<PileDetail>> PileDetailListProperty = P<Pile>.RegisterList(e => e.PileDetailList);
         public EntityList<PileDetail> PileDetailList

@@ -198,6 +198,22 @@ namespace CYVIVO.Inventory.Task
             set { SetProperty(StorerCodeProperty, value); }
         }
 
+        [Label("作业要求")]
+        public static readonly Property<string> OperationRequiresProperty = P<TaskManagement>.Register(e => e.OperationRequires);
+        public string OperationRequires
+        {
+            get { return GetProperty(OperationRequiresProperty); }
+            set { SetProperty(OperationRequiresProperty, value); }
+        }
+
+        [Label("状态说明")]
+        public static readonly Property<string> StateDescProperty = P<TaskManagement>.Register(e => e.StateDesc);
+        public string StateDesc
+        {
+            get { return GetProperty(StateDescProperty); }
+            set { SetProperty(StateDescProperty, value); }
+        }
+
         [Label("项目号")]
         public static readonly Property<string> ProjectNoProperty = P<TaskManagement>.Register(e => e.ProjectNo);
         public string ProjectNo

@@ -304,6 +304,7 @@ namespace CYVIVO.Inventory.TransactionProcessing
         public string ItemCode
         {
             get { return GetProperty(ItemCodeProperty); }
+            set { LoadProperty(ItemCodeProperty, value); }
         }
 
         [Label("物料名称")]
@@ -311,6 +312,7 @@ namespace CYVIVO.Inventory.TransactionProcessing
         public string ItemName
         {
             get { return GetProperty(ItemNameProperty); }
+            set { LoadProperty(ItemNameProperty, value); }
         }
 
         [Label("物料类型")]

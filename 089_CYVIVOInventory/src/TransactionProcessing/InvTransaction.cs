@@ -135,6 +135,28 @@ namespace CYVIVO.Inventory.TransactionProcessing
             set { SetProperty(PreErpNoProperty, value); }
         }
 
+        /// <summary>
+        /// ERP单号
+        /// </summary>
+        [Label("ERP单号")]
+        public static readonly Property<string> ErpNoProperty = P<InvTransaction>.Register(e => e.ErpNo);
+        public string ErpNo
+        {
+            get { return GetProperty(ErpNoProperty); }
+            set { SetProperty(ErpNoProperty, value); }
+        }
+
+        /// <summary>
+        /// ERP明细Id
+        /// </summary>
+        [Label("ERP明细Id")]
+        public static readonly Property<string> ErpDetailIdProperty = P<InvTransaction>.Register(e => e.ErpDetailId);
+        public string ErpDetailId
+        {
+            get { return GetProperty(ErpDetailIdProperty); }
+            set { SetProperty(ErpDetailIdProperty, value); }
+        }
+
         [Label("前置ERP单据ID")]
         public static readonly Property<string> PreErpIdProperty = P<InvTransaction>.Register(e => e.PreErpId);
         public string PreErpId
@@ -165,6 +187,38 @@ namespace CYVIVO.Inventory.TransactionProcessing
         {
             get { return GetProperty(ConvertFigreProperty); }
             set { SetProperty(ConvertFigreProperty, value); }
+        }
+
+        [Label("来源库区")]
+        public static readonly Property<double?> FromAreaIdProperty = P<InvTransaction>.Register(e => e.FromAreaId);
+        public double? FromAreaId
+        {
+            get { return GetProperty(FromAreaIdProperty); }
+            set { SetProperty(FromAreaIdProperty, value); }
+        }
+
+        [Label("目标库区")]
+        public static readonly Property<double?> ToAreaIdProperty = P<InvTransaction>.Register(e => e.ToAreaId);
+        public double? ToAreaId
+        {
+            get { return GetProperty(ToAreaIdProperty); }
+            set { SetProperty(ToAreaIdProperty, value); }
+        }
+
+        [Label("单位")]
+        public static readonly Property<double?> UnitIdProperty = P<InvTransaction>.Register(e => e.UnitId);
+        public double? UnitId
+        {
+            get { return GetProperty(UnitIdProperty); }
+            set { SetProperty(UnitIdProperty, value); }
+        }
+
+        [Label("已上传")]
+        public static readonly Property<bool> UploadFlagProperty = P<InvTransaction>.Register(e => e.UploadFlag);
+        public bool UploadFlag
+        {
+            get { return GetProperty(UploadFlagProperty); }
+            set { SetProperty(UploadFlagProperty, value); }
         }
         #endregion
     }

@@ -32,11 +32,11 @@ namespace CYVIVO.Inventory.Transactions
         }
 
         /// <summary>
-        /// 库存交易（批量，同一事务）
+        /// 库存交易（批量，同一事务），返回生成的交易记录
         /// </summary>
-        public virtual void InvTransaction(List<InvCollectData> datas)
+        public virtual List<InvTransaction> InvTransaction(List<InvCollectData> datas)
         {
-            Process(datas, (ctx, data, qty) =>
+            return Process(datas, (ctx, data, qty) =>
             {
                 LotLpnOnhand from = null;
                 if (!data.isReceive && data.stockTrans.FromLocationId.HasValue)
@@ -197,9 +197,9 @@ namespace CYVIVO.Inventory.Transactions
         /// <summary>
         /// 在一个事务内逐条处理采集数据，再保存变动的库存与交易记录
         /// </summary>
-        protected virtual void Process(List<InvCollectData> datas, Func<OnhandContext, InvCollectData, decimal, (LotLpnOnhand from, LotLpnOnhand to)> apply)
+        protected virtual List<InvTransaction> Process(List<InvCollectData> datas, Func<OnhandContext, InvCollectData, decimal, (LotLpnOnhand from, LotLpnOnhand to)> apply)
         {
-            if (datas == null || datas.Count == 0) return;
+            if (datas == null || datas.Count == 0) return new List<InvTransaction>();
             using (var scope = DbAccesserFactory.TransactionScope(RepositoryFactory.Find(typeof(LotLpnOnhand))))
             {
                 var ctx = new OnhandContext(this);
@@ -216,6 +216,7 @@ namespace CYVIVO.Inventory.Transactions
                 RF.Save(summaries);
                 RF.Save(records);
                 scope.Complete();
+                return records.ToList();
             }
         }
 

@@ -148,6 +148,28 @@ namespace CYVIVO.Items
         }
 
         /// <summary>
+        /// 扩展属性
+        /// </summary>
+        [Label("扩展属性")]
+        public static readonly Property<string> ExtPropProperty = P<Item>.Register(e => e.ExtProp);
+        public string ExtProp
+        {
+            get { return GetProperty(ExtPropProperty); }
+            set { SetProperty(ExtPropProperty, value); }
+        }
+
+        /// <summary>
+        /// 扩展属性名称
+        /// </summary>
+        [Label("扩展属性名称")]
+        public static readonly Property<string> ExtPropNameProperty = P<Item>.Register(e => e.ExtPropName);
+        public string ExtPropName
+        {
+            get { return GetProperty(ExtPropNameProperty); }
+            set { SetProperty(ExtPropNameProperty, value); }
+        }
+
+        /// <summary>
         ///  消耗方式 Property
         /// </summary>
         [Label("消耗方式")]
@@ -482,6 +504,14 @@ namespace CYVIVO.Items
         {
             get { return GetProperty(ItemPackageRuleIdProperty); }
             set { SetProperty(ItemPackageRuleIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 包装规则名称
+        /// </summary>
+        public string ItemPackRuleName
+        {
+            get { return ItemPackageRuleId == null ? null : RF.GetById<CYVIVO.Packages.ItemPackageRule>(ItemPackageRuleId.Value)?.Name; }
         }
 
         /// <summary>

@@ -160,7 +160,7 @@ namespace CYVIVO.MES.BatchMaterialReturns
                     returnnum = returnnum + retAsnDetails.Select(p => p.GroundingQty).Sum();
 
                     //工单发料数量
-                    EntityList<WorkFeedSODetail> workFeedSODetails = Query<WorkFeedSODetail>().Where(p => p.OrderState == CYVIVO.WMS.Common.OrderState.Closed && p.ShippingOrder.No == item.SoNo && p.ReservationNo == item.ReservationNo && p.ReservationLineNo == item.ReservationLineNo).ToList();
+                    EntityList<WorkFeedSODetail> workFeedSODetails = Query<WorkFeedSODetail>().Where(p => p.OrderState == ShippingOrderState.Closed && p.ShippingOrder.No == item.SoNo && p.ReservationNo == item.ReservationNo && p.ReservationLineNo == item.ReservationLineNo).ToList();
                     // Only closed feed lines count as issued. With none, the issued quantity is 0
                     // and any positive return fails.
                     decimal workordRtQtynum = workFeedSODetails.Select(p => p.ShippingQty).Sum();

@@ -287,7 +287,7 @@ namespace CYVIVO.MES.LawnWorkOrders
             List<string> woNoList = noteList.Select(p => p.WorkOrderNoView).Distinct().ToList();
             // Only type One notes that already have a wait-check date are resent, so notes that
             // were never submitted are excluded.
-            var noteLists = this.Query<LawnFacProdNote>().Where(p => p.WaitCheckDate != null && p.NoteType == ProdNoteOrderType.One).ToList();
+            var noteLists = this.Query<LawnFacProdNote>().Where(p => p.WaitCheckDate != null && p.NoteType == ProdNoteType.LawnFactory).ToList();
             foreach (var item in noteLists)
             {
                 var orders = noteList.Where(p => p.ProductionNoteId == item.Id).ToList();

@@ -1,4 +1,3 @@
-using CYVIVO.Common.Enums;
 using System;
 using System.Collections.Generic;
 using System.Linq;

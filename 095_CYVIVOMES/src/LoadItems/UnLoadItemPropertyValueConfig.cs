@@ -1,4 +1,3 @@
-using CYVIVO.MES.SilkWorkOrders.ProdLots;
 using CYVIVO.MetaModel;
 
 namespace CYVIVO.MES.LoadItems

@@ -1,10 +1,8 @@
 using CYVIVO.ZENNOTIA.BaseData.Interfaces;
 using CYVIVO.Core.Interfases;
 using CYVIVO.Core.Interfases.Datas;
-using CYVIVO.Core.Interfases.Methods;
 using CYVIVO.Core.Lib.Extent;
 using CYVIVO.Data;
-using CYVIVO.Data.Filter;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
@@ -18,22 +16,15 @@ using System.Linq;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.MES.ProductBatchRecipes;
 using CYVIVO.MES.ProductFeedRecords;
-using CYVIVO.MES.ProductionNotes.Commons.Services;
 using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.MES.ProductionNotes.Silks;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.Services;
-using CYVIVO.WMS.WMS.Commons.Enums;
-using CYVIVO.WMS.WMS.Commons.Services;
-using Com.CYVIVO.Erp.SyncRecord;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Common;
-using CYVIVO.Core.Dictionaries;
 using CYVIVO.Core.Logs;
 using CYVIVO.LogData;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.Packages.Common.Enums;
-using CYVIVO.Packages.Common.Tool;
 using System.Data;
 
 namespace CYVIVO.MES.ProductionNotes

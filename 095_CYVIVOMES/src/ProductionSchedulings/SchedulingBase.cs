@@ -218,6 +218,23 @@ namespace CYVIVO.MES.ProductionSchedulings
             get { return GetRefEntity(MesProcessProperty); }
             set { SetRefEntity(MesProcessProperty, value); }
         }
+
+        [NonSerialized]
+        private SchedulingOrgProcess _orgProcess;
+        /// <summary>
+        /// 组织工序（由工序Id与工序编码得出，无工序时为 null）
+        /// </summary>
+        public SchedulingOrgProcess OrgProcess
+        {
+            get
+            {
+                var processId = (double?)GetRefNullableId(MesProcessIdProperty);
+                if (processId == null) return null;
+                if (_orgProcess == null)
+                    _orgProcess = new SchedulingOrgProcess { OrgProcessId = processId.Value, ProcessCode = MesProcess?.Code };
+                return _orgProcess;
+            }
+        }
         /// <summary>
         /// 机台Id
         /// </summary>

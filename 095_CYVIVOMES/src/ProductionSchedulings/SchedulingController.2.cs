@@ -1,6 +1,4 @@
 using ProcessServiceFactory = CYVIVO.Core.Processs.ProcessServiceFactory;
-using DefectHelp = CYVIVO.Core.Defects.DefectHelp;
-using DispatchingType = CYVIVO.Core.Enums.DispatchingType;
 using CYVIVO.Services;
 using CYVIVO.EventMessages.MES.ProductReport;
 using CYVIVO.EventMessages.MES.ProductReport.Models;
@@ -61,7 +59,7 @@ namespace CYVIVO.MES.ProductionSchedulings
                         // Selecting either batch flag limits the rows to those two processes and
                         // drops cancelled and order-cancelled bills before the flag filters below
                         // are applied.
-                        query.Where(p => processIds.Contains(p.MesProcessId) && p.BillState!= EMS.BillStates.BillState.Cancelled && p.BillState != EMS.BillStates.BillState.OrderCancel);
+                        query.Where(p => processIds.Contains(p.MesProcessId) && p.BillState!= BillState.Cancelled && p.BillState != BillState.OrderCancel);
                     }
                     //仅选中母粒
                     if (criteria.IsMasterbatch && !criteria.IsColorMasterbatch)

@@ -26,7 +26,7 @@ using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.SO;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Common.Processs.Entities;
+using BusinessTypeLinside = CYVIVO.LES.LinesideWarehouses.Enums.BusinessType;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Shipment;

@@ -326,6 +326,28 @@ namespace CYVIVO.MES.WOSecuritys
         }
 
         /// <summary>
+        /// DI码
+        /// </summary>
+        [Label("DI码")]
+        public static readonly Property<string> DiCodeProperty = P<WOSecurity>.Register(e => e.DiCode);
+        public string DiCode
+        {
+            get { return GetProperty(DiCodeProperty); }
+            set { SetProperty(DiCodeProperty, value); }
+        }
+
+        /// <summary>
+        /// 报工结果
+        /// </summary>
+        [Label("报工结果")]
+        public static readonly Property<ReportResult> ReportResultProperty = P<WOSecurity>.Register(e => e.ReportResult);
+        public ReportResult ReportResult
+        {
+            get { return GetProperty(ReportResultProperty); }
+            set { SetProperty(ReportResultProperty, value); }
+        }
+
+        /// <summary>
         /// 机器型号
         /// </summary>
         [Label("机器型号")]

@@ -393,6 +393,34 @@ namespace CYVIVO.MES.WorkOrders
             get { return GetLazyList(ParameterListProperty); }
         }
 
+        /// <summary>
+        /// 任务单工序BOM：本工单工序的工序BOM（物料、单位用量）转成的任务单工序BOM，未挂任务单，已用量为 0
+        /// </summary>
+        public EntityList<CYVIVO.MES.TaskManagement.Dispatchs.TaskProcessBom> TaskBomList
+        {
+            get
+            {
+                var result = new EntityList<CYVIVO.MES.TaskManagement.Dispatchs.TaskProcessBom>();
+                var processId = this.ProcessId.GetValueOrDefault();
+                var routingProcessId = this.Id;
+                var workOrderId = this.WorkOrderId;
+                var boms = RepositoryFactory.Query<WorkOrderProcessBom>()
+                    .Where(p => p.WorkOrderId == workOrderId && (p.RoutingProcessId == routingProcessId || (p.RoutingProcessId == null && p.ProcessId == processId)))
+                    .OrderBy(p => p.Seq).ToList();
+                foreach (var bom in boms)
+                {
+                    result.Add(new CYVIVO.MES.TaskManagement.Dispatchs.TaskProcessBom
+                    {
+                        ItemId = bom.ItemId,
+                        ProcessId = processId,
+                        Qty = bom.SingleQty,
+                        UseQty = 0,
+                    });
+                }
+                return result;
+            }
+        }
+
         #endregion
     }
 }

@@ -82,6 +82,18 @@ namespace CYVIVO.QMS.Standards
         {
             get { return this.GetProperty(QualityCategoryNameProperty); }
         }
+
+        /// <summary>
+        /// 适用范围（内销/外销），内销标准对所有物料适用
+        /// </summary>
+        [Label("适用范围")]
+        public static readonly Property<ApplicationScope> ApplicationScopeProperty = P<CategoryInspectionStandard>.Register(e => e.ApplicationScope);
+
+        public ApplicationScope ApplicationScope
+        {
+            get { return this.GetProperty(ApplicationScopeProperty); }
+            set { this.SetProperty(ApplicationScopeProperty, value); }
+        }
     }
 
     internal class CategoryInspectionStandardConfig : EntityConfig<CategoryInspectionStandard>

@@ -549,6 +549,14 @@ namespace CYVIVO.QMS.Standards
         }
 
         /// <summary>
+        /// 获取物料检验标准的最高版本（成品检验调用；按物料、检验类型、客户取）
+        /// </summary>
+        public virtual ItemInspectionStandard GetHighestVersionDoc(double itemId, InspectionType inspectionType, double? customerId, bool isFinInsp)
+        {
+            return this.GetHighestVersionDoc(itemId, inspectionType, customerId, (string)null);
+        }
+
+        /// <summary>
         /// 获取物料检验标准文件单据的最高版本
         /// </summary>
         /// <param name="itemId">料Id</param>

@@ -83,6 +83,17 @@ namespace CYVIVO.Warehouses.Stations
             set { SetProperty(StateProperty, value); }
         }
 
+        /// <summary>
+        /// 出库PDA上架
+        /// </summary>
+        [Label("出库PDA上架")]
+        public static readonly Property<bool> IsOutBoundPdaGroundingProperty = P<Station>.Register(e => e.IsOutBoundPdaGrounding);
+        public bool IsOutBoundPdaGrounding
+        {
+            get { return GetProperty(IsOutBoundPdaGroundingProperty); }
+            set { SetProperty(IsOutBoundPdaGroundingProperty, value); }
+        }
+
     }
 
     /// <summary>

@@ -124,6 +124,53 @@ namespace CYVIVO.Warehouses.Stations
 
 
         /// <summary>
+        /// 垛型（即周转箱型号编码）
+        /// </summary>
+        public string Model
+        {
+            get { return TurnoverBoxModelCode; }
+        }
+
+        /// <summary>
+        /// 优先级
+        /// </summary>
+        [Label("优先级")]
+        public static readonly Property<int> PriorityProperty = P<StationGroup>.Register(e => e.Priority);
+        public int Priority
+        {
+            get { return GetProperty(PriorityProperty); }
+            set { SetProperty(PriorityProperty, value); }
+        }
+
+        /// <summary>
+        /// 是否立库出库站台组
+        /// </summary>
+        [Label("立库出库站台组")]
+        public static readonly Property<bool> IsAutomatedOutboundStationGrpProperty = P<StationGroup>.Register(e => e.IsAutomatedOutboundStationGrp);
+        public bool IsAutomatedOutboundStationGrp
+        {
+            get { return GetProperty(IsAutomatedOutboundStationGrpProperty); }
+            set { SetProperty(IsAutomatedOutboundStationGrpProperty, value); }
+        }
+
+        /// <summary>
+        /// 仓库站台
+        /// </summary>
+        [Label("仓库站台")]
+        public static readonly IRefIdProperty WhStationIdProperty = P<StationGroup>.RegisterRefId(e => e.WhStationId, ReferenceType.Normal);
+        public double? WhStationId
+        {
+            get { return (double?)GetRefNullableId(WhStationIdProperty); }
+            set { SetRefNullableId(WhStationIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<Station> WhStationProperty = P<StationGroup>.RegisterRef(e => e.WhStation, WhStationIdProperty);
+        public Station WhStation
+        {
+            get { return GetRefEntity(WhStationProperty); }
+            set { SetRefEntity(WhStationProperty, value); }
+        }
+
+        /// <summary>
         /// 站点
         /// </summary>
         public static readonly ListProperty<EntityList<StationGroupLine>> StationGroupLineListProperty = P<StationGroup>.RegisterList(e => e.StationGroupLineList);

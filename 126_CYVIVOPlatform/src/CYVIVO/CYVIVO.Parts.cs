@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
+using CYVIVO.Services;
 using Microsoft.Extensions.Configuration;
 
 namespace CYVIVO
@@ -136,6 +137,80 @@ namespace CYVIVO
             {
                 Logger.Error(ex);
             }
+        }
+    }
+
+    /// <summary>
+    /// 值的类型转换。
+    /// </summary>
+    public static class ObjectConvertExtension
+    {
+        /// <summary>
+        /// 把值转换为 T；T 为可空类型时转换为其基础类型，null 或 DBNull 得到 default(T)。
+        /// </summary>
+        public static T ChangeType<T>(this object value)
+        {
+            if (value == null || value is System.DBNull) return default(T);
+            if (value is T t) return t;
+            var type = System.Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+            if (type.IsEnum) return (T)System.Enum.ToObject(type, value);
+            return (T)System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+
+    /// <summary>
+    /// 属性名帮助。
+    /// </summary>
+    public static class PropertyUtility
+    {
+        /// <summary>
+        /// 取表达式 p => p.X 所指成员的名称（值类型成员外层的装箱转换会被去掉）。
+        /// </summary>
+        public static string NameOf<T>(System.Linq.Expressions.Expression<System.Func<T, object>> expression)
+        {
+            System.Linq.Expressions.Expression body = expression.Body;
+            if (body is System.Linq.Expressions.UnaryExpression unary && (unary.NodeType == System.Linq.Expressions.ExpressionType.Convert || unary.NodeType == System.Linq.Expressions.ExpressionType.ConvertChecked))
+                body = unary.Operand;
+            if (body is System.Linq.Expressions.MemberExpression member)
+                return member.Member.Name;
+            throw new System.ArgumentException("表达式不是成员访问：" + expression);
+        }
+    }
+
+    /// <summary>
+    /// 可空数值的格式化：无值时为空串。
+    /// </summary>
+    public static class NullableFormatExtension
+    {
+        /// <summary>
+        /// 按格式串输出可空小数；无值时返回空串
+        /// </summary>
+        public static string ToString(this decimal? value, string format)
+        {
+            return value.HasValue ? value.Value.ToString(format) : string.Empty;
+        }
+    }
+
+    /// <summary>
+    /// 服务注册表：从应用的服务容器解析服务
+    /// </summary>
+    public static class ServiceRegistry
+    {
+        /// <summary>
+        /// 解析服务
+        /// </summary>
+        public static T Resolve<T>() => AppRuntime.Service.Resolve<T>();
+    }
+
+    /// <summary>
+    /// 枚举值的帮助：非空枚举的视图属性也可以像其可空形式那样调用 GetValueOrDefault()
+    /// </summary>
+    public static class EnumValueExtension
+    {
+        /// <summary>非空枚举值本身即为其值</summary>
+        public static T GetValueOrDefault<T>(this T value) where T : struct, Enum
+        {
+            return value;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Linq.Expressions;
 
 namespace System
@@ -48,6 +49,40 @@ namespace System
             if (value == null || value is DBNull) return null;
             if (value is string s && string.IsNullOrWhiteSpace(s)) return null;
             return Convert.ToDouble(value);
+        }
+    }
+
+    /// <summary>
+    /// 通用取值辅助：字典按键取值，没有该键时返回给定的默认值
+    /// </summary>
+    public static partial class SystemExtension
+    {
+        /// <summary>键对应的值；字典为 null 或没有该键时返回 defaultValue</summary>
+        public static TValue GetValue<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey key, TValue defaultValue)
+        {
+            if (dictionary == null || key == null) return defaultValue;
+            return dictionary.TryGetValue(key, out var value) ? value : defaultValue;
+        }
+
+        /// <summary>可空键：键为 null 或没有该键时返回 defaultValue</summary>
+        public static TValue GetValue<TKey, TValue>(IDictionary<TKey, TValue> dictionary, TKey? key, TValue defaultValue) where TKey : struct
+        {
+            if (dictionary == null || !key.HasValue) return defaultValue;
+            return dictionary.TryGetValue(key.Value, out var value) ? value : defaultValue;
+        }
+    }
+
+    /// <summary>
+    /// 值是否在（不在）给定的几个值中
+    /// </summary>
+    public static class InValuesExtension
+    {
+        /// <summary>
+        /// 值不等于给定的任何一个值
+        /// </summary>
+        public static bool NotIn<T>(this T value, params T[] values)
+        {
+            return values == null || !values.Contains(value);
         }
     }
 }

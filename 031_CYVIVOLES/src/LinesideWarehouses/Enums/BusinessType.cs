@@ -56,6 +56,7 @@ namespace CYVIVO.LES.LinesideWarehouses.Enums
         WorkFeeding = OutWorkFeedSO,
         工单投料仓 = OutWorkFeedSO,
         WorkOrerDelivery = OutWorkFeedSO,
-        MaterialReturns = MaterialReturn
+        MaterialReturns = MaterialReturn,
+        WO_Allocation = OutWorkFeedSO
     }
 }

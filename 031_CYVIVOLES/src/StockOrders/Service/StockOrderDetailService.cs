@@ -23,6 +23,21 @@ namespace CYVIVO.LES.StockOrders.Service
         }
 
         /// <summary>
+        /// 按出货计划（单号+行号对应备料单号+明细行号）更新备料单明细状态（不保存）：计划关闭的明细置为行关闭，其余按发货、接收数量更新
+        /// </summary>
+        public virtual void UpdateDetailStateBySecSpecify(StockOrder stockOrder, EntityList<CYVIVO.ShipPlan.DeliveryPlan> plans)
+        {
+            var orderPlans = plans.Where(p => p.No == stockOrder.No).ToList();
+            foreach (var detail in stockOrder.StockOrderDetailList)
+            {
+                var plan = orderPlans.FirstOrDefault(p => p.LineNo.ToString() == detail.LineNo);
+                if (plan == null) continue;
+                if (plan.State == CYVIVO.ShipPlan.DeliveryState.ClosePlan) detail.StockState = StockState.ItemClosed;
+                else UpdateStockDetailState(detail);
+            }
+        }
+
+        /// <summary>
         /// 发货数量累加到明细（不保存）；非手工接收的明细同时计为已接收
         /// </summary>
         public virtual void UpdateStockDetailQty(StockOrderDetail stockOrderDetail, decimal qty)

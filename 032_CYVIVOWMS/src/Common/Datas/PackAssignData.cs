@@ -13,6 +13,10 @@ namespace CYVIVO.WMS.Common.Datas
         /// Null when no prior state was recorded, separate from the current State.
         /// </summary>
         public PackageState? LastState { get; set; }
+        /// <summary>
+        /// 目标库位编码
+        /// </summary>
+        public String TargetStorageLocation { get; set; }
     }
     public class AssignPackageData
     {

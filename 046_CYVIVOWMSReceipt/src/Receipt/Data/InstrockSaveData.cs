@@ -35,7 +35,7 @@ namespace CYVIVO.WMS.Receipt.Receipt.Data
         /// <summary>
         /// 其他入库单明细
         /// </summary>
-        public List<InstrockSaveDataDtl> FEntity = new List<InstrockSaveDataDtl>();
+        public List<object> FEntity = new List<object>();
 
     }
 

@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages.ErpUpdaLoad;
+using AsnCloudType = CYVIVO.EventMessages.ErpUpdaLoad.ErpUploadType;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using static CYVIVO.EventMessages.ErpUpdaLoad.Data.AsnPurReceiveBillRes;
 using CYVIVO.WMS.Common;

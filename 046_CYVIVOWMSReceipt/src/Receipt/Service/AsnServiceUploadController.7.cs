@@ -7,7 +7,6 @@ using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using static CYVIVO.EventMessages.ErpUpdaLoad.Data.AsnPurReceiveBillRes;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
-using CYVIVO.EventMessages.ErpUpdaLoad.Data.TransferParams;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.MES;
 using CYVIVO.Resources;

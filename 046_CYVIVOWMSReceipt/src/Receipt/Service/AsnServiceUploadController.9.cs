@@ -102,7 +102,7 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
                     // Asns whose transaction code is TLYY03_SYS are dropped here and never
                     // uploaded as material returns.
                     myValues3 = myValues3.Where(p => p.Transaction.Code != "TLYY03_SYS").ToList();
-                    UploadMaterialReturn(cloudType, myValues3);
+                    UploadMaterialReturn(cloudType, myValues3, null);
                     break;
                 case OrderType.MakeOrder:
                     var materialValues = values as List<Asn>;

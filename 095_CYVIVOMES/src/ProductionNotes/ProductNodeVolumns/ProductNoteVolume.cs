@@ -1713,5 +1713,35 @@ namespace CYVIVO.MES.ProductionNotes.ProductNodeVolumns
                 SetProperty(ProductSumDontMapProperty, value);
             }
         }
+
+        /// <summary>
+        /// 是否锁定
+        /// </summary>
+        [Label("是否锁定")]
+        public static readonly Property<bool> IsLockedProperty = P<ProductNoteVolume>.Register(e => e.IsLocked);
+        public bool IsLocked { get { return GetProperty(IsLockedProperty); } set { SetProperty(IsLockedProperty, value); } }
+
+        /// <summary>
+        /// 锁定类型
+        /// </summary>
+        [Label("锁定类型")]
+        public static readonly Property<ProdNoteLockType?> LockTypeProperty = P<ProductNoteVolume>.Register(e => e.LockType);
+        public ProdNoteLockType? LockType { get { return GetProperty(LockTypeProperty); } set { SetProperty(LockTypeProperty, value); } }
+
+        /// <summary>
+        /// 附加信息（锁定）
+        /// </summary>
+        public ProductNoteVolumeAdditional Additional { get { return new ProductNoteVolumeAdditional(this); } }
+    }
+
+    /// <summary>
+    /// 卷号段附加信息：读写所属卷号段的锁定字段
+    /// </summary>
+    public class ProductNoteVolumeAdditional
+    {
+        private readonly ProductNoteVolume _volume;
+        public ProductNoteVolumeAdditional(ProductNoteVolume volume) { _volume = volume; }
+        public bool IsLocked { get { return _volume.IsLocked; } set { _volume.IsLocked = value; } }
+        public ProdNoteLockType? LockType { get { return _volume.LockType; } set { _volume.LockType = value; } }
     }
 }

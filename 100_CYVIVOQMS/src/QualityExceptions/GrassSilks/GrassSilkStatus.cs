@@ -19,6 +19,6 @@ namespace CYVIVO.QMS.QualityExceptions.GrassSilks
         Processed,//已处理
         [Label("作废")]
         Cancel,//作废
-        New = Pending, Finished = Processed,
+        New = Pending, Finished = Processed, InspectionDeal = Processing,
     }
 }

@@ -88,6 +88,11 @@ namespace CYVIVO.Api
         /// 返回数据的实际类型
         /// </summary>
         public Type ReturnType { get; set; }
+
+        /// <summary>
+        /// 与 <see cref="ReturnType"/> 相同
+        /// </summary>
+        public Type Type { get => this.ReturnType; set => this.ReturnType = value; }
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using CYVIVO.Services;
 
 namespace CYVIVO.Data
 {
@@ -72,6 +73,50 @@ namespace CYVIVO.Data
     public static class SystemCategory
     {
         /// <summary>WMS 库</summary>
+        public const string WMS = "WMS";
+    }
+
+    /// <summary>
+    /// 各模块的数据库连接名。
+    /// </summary>
+    public static class DataSources
+    {
+        /// <summary>
+        /// WMS 库的连接名
+        /// </summary>
+        public const string WMS = "WMS";
+    }
+
+    /// <summary>
+    /// 分布式部署时各模块的数据库连接名。
+    /// </summary>
+    public static class DistributeDb
+    {
+        /// <summary>
+        /// MES 模块的连接名
+        /// </summary>
+        public const string MES = DbAccesserFactory.MES_DB_KEY;
+    }
+
+    /// <summary>
+    /// 事务用的数据库连接名
+    /// </summary>
+    public static class TransConstant
+    {
+        /// <summary>
+        /// WMS 库
+        /// </summary>
+        public const string WMS = "WMS";
+    }
+
+    /// <summary>
+    /// 数据库连接名
+    /// </summary>
+    public static class DbNames
+    {
+        /// <summary>
+        /// WMS 库
+        /// </summary>
         public const string WMS = "WMS";
     }
 }

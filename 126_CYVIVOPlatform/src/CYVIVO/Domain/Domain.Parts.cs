@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
+using CYVIVO.Services;
 using Microsoft.Extensions.Configuration;
 
 namespace CYVIVO.Domain
@@ -273,6 +274,45 @@ namespace CYVIVO.Domain
         public static void Add<T>(this EntityList<T> list, System.Collections.Generic.IEnumerable<T> items) where T : Entity
         {
             if (items != null) list.AddRange(items);
+        }
+    }
+
+    /// <summary>
+    /// 实体列表的转换帮助。
+    /// </summary>
+    public static class EntityListConvertExtension
+    {
+        /// <summary>
+        /// 把实体序列复制为新的实体列表。
+        /// </summary>
+        public static EntityList<T> ToEntityList<T>(this IEnumerable<T> source) where T : Entity
+        {
+            var list = new EntityList<T>();
+            if (source != null) list.AddRange(source);
+            return list;
+        }
+    }
+
+    /// <summary>
+    /// 当前对象上下文：解析服务的入口（即应用的服务容器）。
+    /// </summary>
+    public static class ObjectContext
+    {
+        /// <summary>
+        /// 当前上下文的服务容器
+        /// </summary>
+        public static ServiceContainer Current => AppRuntime.Service;
+    }
+
+    /// <summary>
+    /// 控制器保存实体集合
+    /// </summary>
+    public static class DomainControllerSaveExtension
+    {
+        /// <summary>保存实体列表（同一次保存）</summary>
+        public static void Save<T>(this DomainController controller, IEnumerable<T> entities) where T : Entity
+        {
+            RepositoryFactory.Save<T>(entities);
         }
     }
 }

@@ -190,4 +190,21 @@ namespace CYVIVO.MetaModel
             return column;
         }
     }
+
+    /// <summary>
+    /// 客户端可用的实体元数据：按实体类型名（FullName 或带程序集的限定名）查找
+    /// </summary>
+    public static class ClientEntities
+    {
+        /// <summary>
+        /// 类型名对应的实体元数据；找不到或不是实体类型时为 null
+        /// </summary>
+        public static EntityMeta Find(string typeName)
+        {
+            if (string.IsNullOrWhiteSpace(typeName)) return null;
+            var type = Type.GetType(typeName, false)
+                ?? EntityConfig.GetConfiguredEntityTypes().FirstOrDefault(t => t != null && (t.FullName == typeName || t.GetQualifiedName() == typeName));
+            return type == null ? null : CommonModel.Entities.Find(type);
+        }
+    }
 }

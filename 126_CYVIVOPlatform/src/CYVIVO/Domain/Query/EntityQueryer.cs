@@ -54,6 +54,8 @@ namespace CYVIVO.Domain
         IEntityQueryer<T> ThenByDescending<TKey>(Expression<Func<T, TKey>> key);
         IEntityQueryer<T> OrderBy<TJoin, TKey>(Expression<Func<T, TJoin, TKey>> key) where TJoin : Entity;
         IEntityQueryer<T> OrderByDescending<TJoin, TKey>(Expression<Func<T, TJoin, TKey>> key) where TJoin : Entity;
+        /// <summary>按类型指定的已连接表的值排序（表达式接收主实体与该表的实体），可与其它排序依次叠加</summary>
+        IEntityQueryer<T> OrderBy<TJoin>(Expression<Func<T, TJoin, object>> key) where TJoin : Entity;
         IEntityQueryer<T> OrderBy(IEnumerable<OrderInfo> orderInfos);
         IEntityQueryer<T> Distinct();
         IEntityQueryer<T> Take(int count);
@@ -146,6 +148,7 @@ namespace CYVIVO.Domain
         public IEntityQueryer<T> ThenByDescending<TKey>(Expression<Func<T, TKey>> key) => this.OrderByDescending(key);
         public IEntityQueryer<T> OrderBy<TJoin, TKey>(Expression<Func<T, TJoin, TKey>> key) where TJoin : Entity { Query.AddOrderBy(key, ListSortDirection.Ascending, typeof(TJoin)); return this; }
         public IEntityQueryer<T> OrderByDescending<TJoin, TKey>(Expression<Func<T, TJoin, TKey>> key) where TJoin : Entity { Query.AddOrderBy(key, ListSortDirection.Descending, typeof(TJoin)); return this; }
+        public IEntityQueryer<T> OrderBy<TJoin>(Expression<Func<T, TJoin, object>> key) where TJoin : Entity { Query.AddOrderBy(key, ListSortDirection.Ascending, typeof(TJoin)); return this; }
 
         public IEntityQueryer<T> OrderBy(IEnumerable<OrderInfo> orderInfos)
         {

@@ -1792,6 +1792,8 @@ namespace CYVIVO.Domain
         new ISelectQueryer<T, TResult> Take(int count);
         ISelectQueryer<T, TResult> Where(Expression<Func<T, bool>> predicate);
         ISelectQueryer<T, TResult> WhereIf(bool condition, Expression<Func<T, bool>> predicate);
+        /// <summary>投影后再连接一个表（给出表的别名），用于其后的条件</summary>
+        ISelectQueryer<T, TResult> Join<TJoin>(string alias, Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity;
         ISelectQueryer<T, TResult> OrderBy<TKey>(Expression<Func<T, TKey>> key);
         ISelectQueryer<T, TResult> OrderByDescending<TKey>(Expression<Func<T, TKey>> key);
         ISelectQueryer<T, TResult> ThenBy<TKey>(Expression<Func<T, TKey>> key);
@@ -1829,6 +1831,7 @@ namespace CYVIVO.Domain
         public new ISelectQueryer<T, TResult> Take(int count) { base.Take(count); return this; }
         public ISelectQueryer<T, TResult> Where(Expression<Func<T, bool>> predicate) { Queryer.Where(predicate); return this; }
         public ISelectQueryer<T, TResult> WhereIf(bool condition, Expression<Func<T, bool>> predicate) { Queryer.WhereIf(condition, predicate); return this; }
+        public ISelectQueryer<T, TResult> Join<TJoin>(string alias, Expression<Func<T, TJoin, bool>> condition) where TJoin : Entity { Queryer.Join<TJoin>(alias, condition); return this; }
         public ISelectQueryer<T, TResult> OrderBy<TKey>(Expression<Func<T, TKey>> key) { Queryer.OrderBy(key); return this; }
         public ISelectQueryer<T, TResult> OrderByDescending<TKey>(Expression<Func<T, TKey>> key) { Queryer.OrderByDescending(key); return this; }
         public ISelectQueryer<T, TResult> ThenBy<TKey>(Expression<Func<T, TKey>> key) { Queryer.ThenBy(key); return this; }

@@ -60,6 +60,9 @@ namespace CYVIVO.Domain
         public static EntityList<T> ToList<T>(IEntityQueryer<T> queryer, PagingInfo pagingInfo = null, EagerLoadOptions eagerLoadOptions = null) where T : Entity
             => queryer.ToList(pagingInfo, eagerLoadOptions);
 
+        /// <summary>查询的行数</summary>
+        public static int Count<T>(IEntityQueryer<T> queryer) where T : Entity => queryer.Count();
+
         internal static IEnumerable<List<TKey>> Batches<TKey>(IEnumerable<TKey> keys, int size)
         {
             if (keys == null) yield break;

@@ -205,6 +205,19 @@ namespace CYVIVO.Domain.Query
             right.JoinCondition = phantom == null ? on : "(" + on + ") AND " + phantom;
         }
 
+        /// <summary>
+        /// 连接新表（左表为主表）：连接条件的 SQL 由 condition 按新表给出（其中的值须已作为参数）
+        /// </summary>
+        public TableSource AddJoin(Type newType, JoinKind kind, string alias, Func<TableSource, string> condition)
+        {
+            var right = _ctx.AddTable(newType, kind, alias);
+            right.Left = this.Main;
+            var on = condition(right);
+            var phantom = PhantomCondition(right);
+            right.JoinCondition = phantom == null ? on : "(" + on + ") AND " + phantom;
+            return right;
+        }
+
         public void AddOrderBy(LambdaExpression key, ListSortDirection direction, params Type[] otherTypes)
             => this.AddOrderBy(key, direction, this.TablesByTypes(otherTypes));
 

@@ -262,6 +262,9 @@ namespace CYVIVO.Domain.Query
                 if (m.Name == "IsNullOrEmpty" || m.Name == "IsNullOrWhiteSpace") return "(" + v + " IS NULL OR TRIM(" + v + ") = '')";
                 if (m.Name == "IsNotEmpty") return "(" + v + " IS NOT NULL AND " + v + " <> '')";
             }
+            // 值在集合中：IN
+            if (m.DeclaringType == typeof(FunctionExtension) && m.Name == "IsIn" && !DependsOnParameters(call.Arguments[1]))
+                return In(Value(StripConvert(call.Arguments[0])), Evaluate(call.Arguments[1]) as IEnumerable);
             // 集合包含：IN
             if (m.Name == "Contains")
             {
@@ -406,7 +409,7 @@ namespace CYVIVO.Domain.Query
             }
             if (m.DeclaringType == typeof(Sql) && m.Name == "Count")
                 return "COUNT(" + Value(call.Arguments[0]) + ")";
-            if (m.DeclaringType == typeof(SqlAggregateExtension) || m.DeclaringType == typeof(FunctionExtension))
+            if (m.DeclaringType == typeof(SqlAggregateExtension) || (m.DeclaringType == typeof(FunctionExtension) && m.Name != "IsIn"))
                 return m.Name + "(" + Value(call.Arguments[0]) + ")";
             if (m.DeclaringType == typeof(string) && m.IsStatic && m.Name == "Concat")
                 return "CONCAT(" + string.Join(", ", call.Arguments.Select(Value)) + ")";

@@ -10,9 +10,18 @@ using CYVIVO.Domain.Query;
 namespace CYVIVO
 {
     /// <summary>
+    /// 服务（控制器）：由服务容器创建与取得
+    /// </summary>
+    public interface IService
+    {
+        /// <summary>从服务容器取得服务</summary>
+        static T Resolve<T>() => AppRuntime.Service.Resolve<T>();
+    }
+
+    /// <summary>
     /// 领域控制器的基类：查询、保存实体；由服务容器创建，公开的虚方法可由数据门户调用
     /// </summary>
-    public abstract class DomainController
+    public abstract class DomainController : IService
     {
         /// <summary>服务容器</summary>
         protected CYVIVO.Services.ServiceContainer Service => AppRuntime.Service;
@@ -131,16 +140,25 @@ namespace CYVIVO.Domain
     }
 
     /// <summary>
+    /// 按条件更新（不指定实体类型时的引用）
+    /// </summary>
+    public interface IEntityUpdate
+    {
+        /// <summary>执行，返回更新的行数</summary>
+        int Execute();
+    }
+
+    /// <summary>
     /// 按条件更新实体的表
     /// </summary>
-    public interface IEntityUpdate<T> where T : Entity
+    public interface IEntityUpdate<T> : IEntityUpdate where T : Entity
     {
         /// <summary>设置列值；Set(p => p.X, null/default) 选这个重载（设为 NULL）</summary>
         [System.Runtime.CompilerServices.OverloadResolutionPriority(1)]
         IEntityUpdate<T> Set<TProperty>(Expression<Func<T, TProperty>> property, TProperty value);
         IEntityUpdate<T> Set<TProperty>(Expression<Func<T, TProperty>> property, Expression<Func<T, TProperty>> value);
         IEntityUpdate<T> Where(Expression<Func<T, bool>> predicate);
-        int Execute();
+        new int Execute();
     }
 
     /// <summary>

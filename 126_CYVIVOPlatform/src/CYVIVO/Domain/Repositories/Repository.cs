@@ -78,6 +78,9 @@ namespace CYVIVO.Domain
             }
         }
 
+        /// <summary>仓库上的查询（视图映射用：Alias 给出别名，UnionAll 合并另一个仓库的查询）</summary>
+        public RepositoryQuery Query => new RepositoryQuery(this);
+
         /// <summary>数据库设置</summary>
         public DbSetting DbSetting => (this.DataProvider as RdbDataProvider)?.DbSetting ?? DbSetting.FindOrCreate(DbSetting.DefaultName);
 

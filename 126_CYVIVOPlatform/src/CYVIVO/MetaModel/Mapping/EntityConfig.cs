@@ -208,6 +208,11 @@ namespace CYVIVO.MetaModel
         /// </summary>
         protected EntityMeta MapAllProperties() => this.Meta.MapAllProperties();
 
+        /// <summary>
+        /// 实体 <typeparamref name="T"/> 的查询（视图映射用：Meta.MapView(() =&gt; From&lt;T&gt;().Where(...))）
+        /// </summary>
+        protected static CYVIVO.Domain.IEntityQueryer<T> From<T>() where T : CYVIVO.Domain.Entity => CYVIVO.Domain.DB.Query<T>();
+
         /// <summary>多语言：文本在当前语言文化下的译文（同 <c>text.L10N()</c>）</summary>
         protected static string L10N(string text) => text.L10N();
 
