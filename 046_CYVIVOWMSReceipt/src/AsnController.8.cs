@@ -14,6 +14,7 @@ using CYVIVO.Inventory.Commom;
 using CYVIVO.Interfaces;
 using CYVIVO.EventMessages.WMS.Receipt;
 using CYVIVO.ERPInterface.Common;
+using CYVIVO.ERPInterface.Common.Helper;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.Warehouses;
 using CYVIVO.EventMessages.WMS.Inventory;
@@ -419,9 +420,9 @@ namespace CYVIVO.WMS.Receipt
                         LotAtt11 = t.LotAtt11,
                         LotAtt12 = t.LotAtt12,
                         PurchaseActualQty = t.PurchaseActualQty,
-                        SnList = snDatas.Where(o => o.AsnDetailId == t.Id.ToString()).Select(x => new ReturnMaterialSn
+                        SnList = snDatas.Where(o => o.AsnDetailId == t.Id).Select(x => new ReturnMaterialSn
                         {
-                            Sn = x.Sn,
+                            Sn = x.SN,
                             IsGroundingSn = x.IsGroundingSn,
                         }).ToList()
                     }).ToList(), loc.Code, loc.WarehouseId);

@@ -736,6 +736,16 @@ namespace CYVIVO.WMS.Receipt
             get { return GetProperty(IsSpecialProperty); }
             set { SetProperty(IsSpecialProperty, value); }
         }
+        /// <summary>
+        /// 退料类型
+        /// </summary>
+        [CYVIVO.ObjectModel.Label("退料类型")]
+        public static readonly Property<ReturnType?> ReturnTypeProperty = P<AsnDetail>.Register(e => e.ReturnType);
+        public ReturnType? ReturnType
+        {
+            get { return GetProperty(ReturnTypeProperty); }
+            set { SetProperty(ReturnTypeProperty, value); }
+        }
         #endregion PropertyDefine
     }
 

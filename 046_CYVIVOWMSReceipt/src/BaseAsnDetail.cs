@@ -1621,6 +1621,17 @@ namespace CYVIVO.WMS.Receipt
         }
         #endregion
 
+        #region ItemUnitId
+        [Label("单位Id(主)")]
+        public static readonly Property<double> ItemUnitIdProperty =
+            P<BaseAsnDetail>.RegisterView(e => e.ItemUnitId, p => p.Item.UnitId);
+
+        public double ItemUnitId
+        {
+            get { return GetProperty(ItemUnitIdProperty); }
+        }
+        #endregion
+
         #region ItemEnableExtendProperty
         [Label("物料是否扩展")]
         public static readonly Property<bool> ItemEnableExtendPropertyProperty =

@@ -44,6 +44,10 @@ namespace CYVIVO.WMS.Shipment
             set { SetRefEntity(ShippingOrderProperty, value, ManagedPropertyChangedSource.SetMethod); }
         }
 
+        [Label("物料来源")]
+        public static readonly Property<CYVIVO.Items.ItemSourceType?> ItemSourceTypeProperty = P<ShippingOrderAssign>.RegisterView(e => e.ItemSourceType, p => p.Item.ItemSourceType);
+        public CYVIVO.Items.ItemSourceType? ItemSourceType { get { return GetProperty(ItemSourceTypeProperty); } }
+
 
         /// <summary>
         /// This label says line number, but the property holds the detail line's id; the readable

@@ -249,7 +249,7 @@ namespace CYVIVO.WMS.Shipment
                 snAssignList.AddRange(so.ShippingOrderAssignList.Where(q => soAssignIds.Contains(q.Id)).ToList());
             });
             //保存包装标签
-            this.UpdateSoPackingLabelSns(allSoSns, snAssignList);
+            this.UpdateSoPackingLabelSns(allSoSns, snAssignList, 0);
             //完成任务
             taskCtl.FinishTask(taskFinishDataList);
             //库存处理

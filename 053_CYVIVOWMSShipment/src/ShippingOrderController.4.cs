@@ -58,7 +58,7 @@ namespace CYVIVO.WMS.Shipment
                 // An empty LPN, storer, project or task on the package group matches any value on
                 // the stock record. If no record matches, onhand stays null, and
                 // HandleManualAssignData then fails when it reads onhand.Id.
-                var onhand = onhands.FirstOrDefault(o => o.WarehouseId == p.WarehouseId && o.StorageLocationId == p.StorageLocationId && o.ItemId == p.ItemId && o.Lot == p.Lot && (string.IsNullOrEmpty(p.Lpn) || o.Lpn == p.Lpn) && (string.IsNullOrEmpty(p.StorerCode) ? true : o.StorerCode == p.StorerCode) && (string.IsNullOrEmpty(p.ProjectNo) ? true : o.ProjectNo == p.ProjectNo) && (string.IsNullOrEmpty(p.TaskNo) ? true : o.TaskNo == p.TaskNo));
+                var onhand = onhands.FirstOrDefault(o => o.WarehouseId == p.WarehouseId && o.StorageLocationId == p.StorageLocationId && o.ItemId == p.ItemId && o.LotCode == p.Lot && (string.IsNullOrEmpty(p.Lpn) || o.Lpn == p.Lpn) && (string.IsNullOrEmpty(p.StorerCode) ? true : o.StorerCode == p.StorerCode) && (string.IsNullOrEmpty(p.ProjectNo) ? true : o.ProjectNo == p.ProjectNo) && (string.IsNullOrEmpty(p.TaskNo) ? true : o.TaskNo == p.TaskNo));
                 // Lines with more already assigned come first. A line counts if it still needs
                 // quantity, or if it has an assigned quantity and the same extended property as
                 // the package.

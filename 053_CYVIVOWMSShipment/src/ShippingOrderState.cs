@@ -83,6 +83,6 @@ namespace CYVIVO.WMS.Shipment
         // 同义的写法
         Created = New, Create = New, 创建 = New, Draft = New, Save = New,
         PartialShipped = PartDelivery,
-        Shipped = Delivery, DeliveryFinish = Delivery, Finished = Delivery, Completed = Delivery, 已出运 = Delivery
+        Shipped = Delivery, DeliveryFinish = Delivery, Finished = Delivery, Completed = Delivery, 已出运 = Delivery, 登记 = New
     }
 }

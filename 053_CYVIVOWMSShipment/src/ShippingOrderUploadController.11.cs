@@ -111,7 +111,7 @@ namespace CYVIVO.WMS.Shipment
                                 List<ShippingOrder> list = new List<ShippingOrder> { so };
                                 // After a successful push the order is uploaded again for this
                                 // single order only.
-                                ShippingOrderUploadErp(list, OrderType.OutboundBarcode, EventType: 0, sourceType: null, ErpBatchId: ErpBatchId);
+                                ShippingOrderUploadErp(list, OrderType.OutboundBarcode, cloudType: 0, sourceType: null, ErpBatchId: ErpBatchId);
                             }
                         }
                     }

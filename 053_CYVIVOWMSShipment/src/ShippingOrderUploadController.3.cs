@@ -33,7 +33,7 @@ namespace CYVIVO.WMS.Shipment
             var asnDeliveryIds = details.Where(p => p.SampleDestructQty > 0 && p.AsnDeliveryDetailId != null).Select(p => p.AsnDeliveryDetailId).Distinct().ToList();
             // Completed orders on the same ASN delivery line that shipped nothing are added to the
             // return quantity, so goods never shipped are returned too.
-            var otherDetails = Query<ShippingOrderDetail>().Where(p => p.OrderState == SoState.已完成 && asnDeliveryIds.Contains(p.AsnDeliveryDetailId) && p.ShippingQty <= 0).ToList();
+            var otherDetails = Query<ShippingOrderDetail>().Where(p => p.OrderState == ShippingOrderState.Delivery && asnDeliveryIds.Contains(p.AsnDeliveryDetailId) && p.ShippingQty <= 0).ToList();
             var otherDetailDic = otherDetails.GroupBy(p => p.AsnDeliveryDetailId).ToDictionary(s => s.Key, p => p.Sum(q => q.ExpectQty));
             foreach (var dic in assignDic)
             {

@@ -59,5 +59,8 @@ namespace CYVIVO.EventMessages
 
         /// <summary>按供应商等条件分页获取ASN明细</summary>
         List<AsnDetailData> GetAsnDtlBySupplierIds(double supplierId, string itemCode, string itemName, string poNo, string asnNo, string lotNo, PagingInfo pagingInfo);
+
+        /// <summary>按ASN单号获取明细的ERP分录ID（键：ASN单号+行号）</summary>
+        Dictionary<string, string> GetAsnDtlErpKeyByAsnNos(List<string> asnNos);
     }
 }

@@ -30,5 +30,10 @@ namespace CYVIVO.EventMessages
         /// </summary>
         [Label("在制")]
         Wip = 3,
+        /// <summary>
+        /// 其他（如调拨在途）
+        /// </summary>
+        [Label("其他")]
+        Other = 4,
     }
 }

@@ -143,11 +143,16 @@ namespace CYVIVO.Packages
         }
 
         /// <summary>
-        /// 获取包装规则的全部明细（含视图属性时传入贪婪加载）
+        /// 获取包装规则的明细（含视图属性时传入贪婪加载）；可按包装单位、是否序列号管理筛选，为空时不筛选
         /// </summary>
-        public virtual EntityList<ItemPackageRuleDetail> GetItemPackageRuleDetailsByRuleId(double itemPackageRuleId, EagerLoadOptions loadOptions = null)
+        public virtual EntityList<ItemPackageRuleDetail> GetItemPackageRuleDetailsByRuleId(double itemPackageRuleId, double? packageUnitId = null, bool? isSequence = null, EagerLoadOptions loadOptions = null)
         {
-            return GetItemPackageRuleDetails(itemPackageRuleId, loadOptions);
+            var query = Query<ItemPackageRuleDetail>().Where(p => p.ItemPackageRuleId == itemPackageRuleId);
+            if (packageUnitId.HasValue)
+                query.Where(p => p.PackageUnitId == packageUnitId.Value);
+            if (isSequence.HasValue)
+                query.Where(p => p.IsSequence == isSequence.Value);
+            return query.OrderBy(p => p.Qty).ToList(null, loadOptions);
         }
 
         /// <summary>

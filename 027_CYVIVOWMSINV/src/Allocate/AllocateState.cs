@@ -71,7 +71,7 @@ namespace CYVIVO.WMS.INV.Allocate
         [Label("关闭")]
         Close = 9,
         Assign = Confirm, ArchAssign = Confirm, IArchAssign = Confirm, 已配货 = Confirm, PartAssign = PartAllot, ArchPartAssign = PartAllot, IArchPartAssign = PartAllot, 配货中 = PartAllot,
-        UnAssign = Create, Canceled = Close, 已关闭 = Close, Released = RequireAudit,
+        UnAssign = Create, Canceled = Close, Cancel = Close, Open = RequireCreate, OutAllocate = RequireAudit, UnDispatch = Confirm, Dispatched = Executing, 已关闭 = Close, Released = RequireAudit,
 
         /// <summary>
         /// 已质检

@@ -516,6 +516,41 @@ namespace CYVIVO.WMS.INV.Allocate
         }
 
         /// <summary>
+        /// 包装号（整包调拨时的父标签）
+        /// </summary>
+        [Label("包装号")]
+        public static readonly Property<string> PackageNoProperty = P<InventoryAllocate>.Register(e => e.PackageNo);
+        public string PackageNo { get { return GetProperty(PackageNoProperty); } set { SetProperty(PackageNoProperty, value); } }
+
+        /// <summary>
+        /// 工序Id
+        /// </summary>
+        [Label("工序")]
+        public static readonly Property<double?> ProcessIdProperty = P<InventoryAllocate>.Register(e => e.ProcessId);
+        public double? ProcessId { get { return GetProperty(ProcessIdProperty); } set { SetProperty(ProcessIdProperty, value); } }
+
+        /// <summary>
+        /// 生产通知单号
+        /// </summary>
+        [Label("生产通知单号")]
+        public static readonly Property<string> ProductionNoteNoProperty = P<InventoryAllocate>.Register(e => e.ProductionNoteNo);
+        public string ProductionNoteNo { get { return GetProperty(ProductionNoteNoProperty); } set { SetProperty(ProductionNoteNoProperty, value); } }
+
+        /// <summary>
+        /// 库存转移类型
+        /// </summary>
+        [Label("库存转移类型")]
+        public static readonly Property<OnhandMoveType?> OnhandMoveTypeProperty = P<InventoryAllocate>.Register(e => e.OnhandMoveType);
+        public OnhandMoveType? OnhandMoveType { get { return GetProperty(OnhandMoveTypeProperty); } set { SetProperty(OnhandMoveTypeProperty, value); } }
+
+        /// <summary>
+        /// 调拨单主类型（数据权限、程序判定用）
+        /// </summary>
+        [Label("调拨单主类型")]
+        public static readonly Property<AllocateBillType?> AllocateBillTypeProperty = P<InventoryAllocate>.Register(e => e.AllocateBillType);
+        public AllocateBillType? AllocateBillType { get { return GetProperty(AllocateBillTypeProperty); } set { SetProperty(AllocateBillTypeProperty, value); } }
+
+        /// <summary>
         /// 跨组织调拨
         /// </summary>
         [Label("跨组织调拨")]

@@ -413,6 +413,20 @@ namespace CYVIVO.WMS.INV.Allocate
         public double StorageAreaId { get { return GetProperty(StorageAreaIdProperty); } }
 
         /// <summary>
+        /// 仓库Id（来源库位所在仓库）
+        /// </summary>
+        [Label("仓库Id")]
+        public static readonly Property<double> WarehouseIdProperty = P<InventoryAllocateDetail>.RegisterView(e => e.WarehouseId, p => p.SourceStorageLocation.WarehouseId);
+        public double WarehouseId { get { return GetProperty(WarehouseIdProperty); } }
+
+        /// <summary>
+        /// 单位
+        /// </summary>
+        [Label("单位")]
+        public static readonly Property<string> UnitProperty = P<InventoryAllocateDetail>.Register(e => e.Unit);
+        public string Unit { get { return GetProperty(UnitProperty); } set { SetProperty(UnitProperty, value); } }
+
+        /// <summary>
         /// 目标库位编码
         /// </summary>
         [Label("目标库位编码")]

@@ -45,7 +45,7 @@ namespace CYVIVO.WMS.INV.Allocate
                         AvailableQty = qty,
                         ItemExtPropName = a.Key.ItemExtPropName,
                         ItemId = a.Key.ItemId,
-                        QtyFrom = (int)QtyFromEnum.Other,
+                        QtyFrom = (int)QtyFromType.Other,
                         WarehouseId = a.Key.TargetWarehouseId,
                         Lpn = a.Key.TargetLpn,
                         AreaId = a.Key.TargetAreaId,

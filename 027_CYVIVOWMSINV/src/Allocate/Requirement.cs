@@ -718,6 +718,32 @@ namespace CYVIVO.WMS.INV.Allocate
         public bool IsCancel { get { return GetProperty(IsCancelProperty); } set { SetProperty(IsCancelProperty, value); } }
 
         /// <summary>
+        /// 预留单号
+        /// </summary>
+        [Label("预留单号")]
+        public static readonly Property<string> ReservationNoProperty = P<Requirement>.Register(e => e.ReservationNo);
+        public string ReservationNo { get { return GetProperty(ReservationNoProperty); } set { SetProperty(ReservationNoProperty, value); } }
+
+        /// <summary>
+        /// 单位（需求数量的单位）
+        /// </summary>
+        [Label("单位")]
+        public static readonly Property<string> UnitProperty = P<Requirement>.Register(e => e.Unit);
+        public string Unit { get { return GetProperty(UnitProperty); } set { SetProperty(UnitProperty, value); } }
+
+        /// <summary>
+        /// 交易单位
+        /// </summary>
+        [Label("交易单位")]
+        public static readonly Property<string> TransUnitProperty = P<Requirement>.Register(e => e.TransUnit);
+        public string TransUnit { get { return GetProperty(TransUnitProperty); } set { SetProperty(TransUnitProperty, value); } }
+
+        /// <summary>
+        /// 分配数量（同 AllottedQty）
+        /// </summary>
+        public decimal AssignQty { get { return AllottedQty; } set { AllottedQty = value; } }
+
+        /// <summary>
         /// 生产日期
         /// </summary>
         public string LotAtt01str { get { return GetProperty(LotAtt01strProperty); } set { SetProperty(LotAtt01strProperty, value); } }

@@ -63,14 +63,33 @@ namespace CYVIVO.WMS.INV.Count
         }
 
         [Label("仓库Id")]
-        public static readonly Property<double> WarehouseIdProperty = P<TaskGroup>.Register(e => e.WarehouseId);
+        public static readonly IRefIdProperty WarehouseIdProperty = P<TaskGroup>.RegisterRefId(e => e.WarehouseId, ReferenceType.Normal);
         /// <summary>
         /// 仓库Id
         /// </summary>
         public double WarehouseId
         {
-            get { return GetProperty(WarehouseIdProperty); }
-            set { SetProperty(WarehouseIdProperty, value); }
+            get { return GetRefId(WarehouseIdProperty); }
+            set { SetRefId(WarehouseIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<Warehouse> WarehouseProperty = P<TaskGroup>.RegisterRef(e => e.Warehouse, WarehouseIdProperty);
+        /// <summary>
+        /// 仓库
+        /// </summary>
+        public Warehouse Warehouse
+        {
+            get { return GetRefEntity(WarehouseProperty); }
+            set { SetRefEntity(WarehouseProperty, value); }
+        }
+
+        [Label("仓库编码")]
+        public static readonly Property<string> WarehouseCodeProperty = P<TaskGroup>.RegisterView(e => e.WarehouseCode, p => p.Warehouse.Code);
+        /// <summary>
+        /// 仓库编码
+        /// </summary>
+        public string WarehouseCode
+        {
+            get { return GetProperty(WarehouseCodeProperty); }
         }
 
         [Label("库区")]

@@ -145,7 +145,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                         var soParameData = new SOParameData();
                         soParameData.WarehouseId = warehouseId;
                         soParameData.WarehouseCode = sourceLocCode;
-                        soParameData.OrderType = OrderType.其他出库;
+                        soParameData.OrderType = (int)OrderType.其他出库;
                         // Looked up on every line; a missing "标准直接调拨单" transaction type aborts the
                         // whole batch.
                         var entity = Query<Transaction>().Where(p => p.Name == "标准直接调拨单").FirstOrDefault();

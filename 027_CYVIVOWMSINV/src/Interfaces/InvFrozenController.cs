@@ -192,7 +192,7 @@ namespace CYVIVO.WMS.INV.Interfaces
         /// 标准冻结：冻结
         /// </summary>
         /// <param name="data">确认冻结信息</param>
-        public virtual void SubmitFrozen(CYVIVO.WMS.INV.Interfaces.Datas.SubmitInvFrozneData data)
+        public virtual double SubmitFrozen(CYVIVO.WMS.INV.Interfaces.Datas.SubmitInvFrozneData data)
         {
             using (var transcation = Data.DbAccesserFactory.TransactionScope("WMS"))
             {
@@ -294,6 +294,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 //更新库存lpn状态
                 invFrozenCtl.UpdateInvFrozenLpn(inventoryFrozen);
                 transcation.Complete();
+                return inventoryFrozen.Id;
             }
 
         }

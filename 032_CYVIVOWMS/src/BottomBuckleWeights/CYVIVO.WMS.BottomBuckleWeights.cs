@@ -7,18 +7,15 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
-using CYVIVO.Application;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Items;
 using CYVIVO.Common;
 using CYVIVO.Common.ImportHelper;
-using CYVIVO.Core.Lib.Threading;
 using System.Data.SqlClient;
 using System.ComponentModel.DataAnnotations.Schema;
 using CYVIVO.Domain.Validation;
 using System.Xml.Serialization;
-using CYVIVO.CloneManager;
 using CYVIVO.CSM.Suppliers;
 using NotMappedAttribute = CYVIVO.Domain.NotMappedAttribute;
 

@@ -171,7 +171,7 @@ namespace CYVIVO.WMS.Common
         [Label("汇整投库")]
         汇整投库 = 5,
         Common = Normal, General = Normal, Generally = Normal, LevelZero = Normal, Low = Normal, None = Normal, Urgency = Urgent, Special = Surpass, Cross = Surpass,
-        Rush = Urgent,
+        Rush = Urgent, A优先级 = Urgent,
     }
 
     /// <summary>

@@ -7,6 +7,7 @@ using System.Linq;
 using CYVIVO.Domain;
 using System.Data;
 using CYVIVO.EventMessages;
+using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Core.Common.Controllers;
 using CYVIVO.WMS.Labels;
@@ -80,6 +81,21 @@ namespace CYVIVO.WMS.Common
             // audit detects by comparing counts.
             return billIds.SplitContains((IEnumerable<double> ids) => this.Query<PackingLabelAdjust>().Where(p => ids.Contains(p.Id)).ToList(options: new EagerLoadOptions().LoadWithViewProperty()));
         }
+        /// <summary>
+        /// 标签重用单查询：按单号、物料、明细SN、创建人、创建日期（为空不限）
+        /// </summary>
+        public virtual EntityList<PackingLabelAdjust> GetPackLabelAdjustQueryDatas(PackingLabelAdjustCriteria criteria)
+        {
+            var query = this.Query<PackingLabelAdjust>();
+            if (!string.IsNullOrEmpty(criteria.No)) query.Where(p => p.No.Contains(criteria.No));
+            if (criteria.ItemId.HasValue) query.Where(p => p.ItemId == criteria.ItemId.Value);
+            if (!string.IsNullOrEmpty(criteria.Sn)) query.Exists<PackingLabelAdjustDetail>((p, d) => d.Where(x => x.PackingLabelAdjustId == p.Id && x.Sn == criteria.Sn));
+            if (criteria.CreateById.HasValue) query.Where(p => p.CreateBy == criteria.CreateById.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.BeginValue.HasValue) query.Where(p => p.CreateDate >= criteria.CreateDate.BeginValue.Value);
+            if (criteria.CreateDate != null && criteria.CreateDate.EndValue.HasValue) query.Where(p => p.CreateDate <= criteria.CreateDate.EndValue.Value);
+            return query.OrderByDescending(p => p.Id).ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
         /// <summary>
         /// 根据ID获取标签重用明细集合
         /// </summary>

@@ -19,6 +19,19 @@ namespace CYVIVO.WMS.Common
 	{
         #region 属性定义
         /// <summary>
+        /// 拆分条码。<br />
+        /// </summary>
+        [Label("拆分条码")]
+        public static readonly Property<string> SplitNoProperty = P<PackingLabelEx>.Register(e => e.SplitNo);
+        /// <summary>
+        /// 拆分条码。<br />
+        /// </summary>
+        public string SplitNo
+        {
+            get { return GetProperty(SplitNoProperty); }
+            set { SetProperty(SplitNoProperty, value); }
+        }
+        /// <summary>
         /// 批次属性05。<br />
         /// </summary>
         [Label("批次属性05")]
@@ -315,6 +328,16 @@ namespace CYVIVO.WMS.Common
         {
             get { return GetProperty(ItemSuitModelProperty); }
         }
+
+        /// <summary>
+        /// 上级条码（即 PackageNo）
+        /// </summary>
+        public string Parent => PackageNo;
+
+        /// <summary>
+        /// 来源标签类型Id（即 PackingTypeId，解绑时按它分组）
+        /// </summary>
+        public double? SourceLabelId => PackingTypeId;
         #endregion
     }
 

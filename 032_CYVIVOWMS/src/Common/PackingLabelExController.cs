@@ -158,7 +158,7 @@ namespace CYVIVO.WMS.Common
                     var newLabelNo = labelExService.GeneratorPackingLabelNo(p.PmId.HasValue ?  labelExService.GetLabelBaseData(p.PmId.Value).Code : string.Empty);
                     // Scrapped outbound rows keep their label number. Only their serial is
                     // renumbered.
-                    if (p.OutType != CYVIVO.Inventory.Common.OutType.SCRA)
+                    if (p.OutType != CYVIVO.Inventory.Commom.OutType.SCRA)
                     {
                         labelExService.UpdatePackingLabel(p.LabelId.Value, query =>
                         {

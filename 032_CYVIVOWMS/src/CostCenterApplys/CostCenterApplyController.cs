@@ -47,7 +47,7 @@ namespace CYVIVO.WMS.CostCenterApplys
 					RealTimeStock = m.AvailableQty.SUM(),
 					ItemId = m.ItemId
 				})
-				.Where(m => itemIds.Contains(m.ItemId)).ToList()
+				.Where(m => itemIds.Contains(m.ItemId)).ToList<SumRealTimeStockGroupItem>()
 				.ToDictionary(p => p.ItemId, p => p.RealTimeStock);
 			costCenterApplyDtlList.ForEach(m =>
 		    {
@@ -196,7 +196,7 @@ namespace CYVIVO.WMS.CostCenterApplys
 				{
 					RealTimeStockQty = m.AvailableQty.SUM()
 				})
-				.FirstOrDefault()
+				.FirstOrDefault<SumRealTimeStockGroupItem>()
 				.RealTimeStockQty);
 			// Live stock for this single item, summed over all of its on-hand rows.
 			costCenterApplyDtl.DisplaySurplusQty = realTimeStockQty;
@@ -310,5 +310,6 @@ namespace CYVIVO.WMS.CostCenterApplys
 	{
 		public double ItemId { get; set; }
 		public decimal RealTimeStock { get; set; }
+		public decimal RealTimeStockQty { get; set; }
 	}
 }

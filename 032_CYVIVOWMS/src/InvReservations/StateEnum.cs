@@ -34,5 +34,6 @@ namespace CYVIVO.WMS.InvReservations
         [Label("已驳回")]
         Rejected = 0x06,
         Normal = 已预留,
+        Open = Create,
     }
 }

@@ -65,6 +65,31 @@ namespace CYVIVO.WMS.Labels
         /// 上级条码
         /// </summary>
         public string PackageNo { get; set; }
+
+        /// <summary>
+        /// 序列号状态（同 SNState）
+        /// </summary>
+        public SNState State { get => SNState; set => SNState = value; }
+
+        /// <summary>
+        /// 包装标签Id（同 PackingLabelId）
+        /// </summary>
+        public double? LabelId => PackingLabelId;
+
+        /// <summary>
+        /// 序列号Id（同 Id）
+        /// </summary>
+        public double? LableSnId => Id;
+
+        /// <summary>
+        /// 所属包装标签Id（同 PackingLabelId），按其包装规则生成新条码
+        /// </summary>
+        public double? PmId => PackingLabelId;
+
+        /// <summary>
+        /// 出库类型
+        /// </summary>
+        public CYVIVO.Inventory.Commom.OutType OutType { get; set; }
     }
 
     /// <summary>

@@ -141,6 +141,40 @@ namespace CYVIVO.WMS.Labels
         }
 
         /// <summary>
+        /// 按标签Id取标签基础数据
+        /// </summary>
+        public virtual LabelBaseData GetLabelBaseData(double id, bool containScarped = false)
+        {
+            return GetLabelBaseDatas(new List<double> { id }, containScarped).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 生成新的包装标签号：按标签 labelNo 的包装单位对应的包装规则明细的编码规则生成；
+        /// labelNo 为空时用包装标签配置的编码规则
+        /// </summary>
+        public virtual string GeneratorPackingLabelNo(string labelNo)
+        {
+            var numberRuleController = AppRuntime.Service.Resolve<CYVIVO.Common.NumberRules.NumberRuleController>();
+            double? ruleId = null;
+            if (!string.IsNullOrEmpty(labelNo))
+            {
+                var label = GetPackingLabel(labelNo);
+                if (label == null) throw new ValidationException("标签条码:{0}不存在".L10nFormat(labelNo));
+                if (!label.PackingTypeId.HasValue || !label.ItemPackageRuleId.HasValue) throw new ValidationException("标签的没有包装单位".L10N());
+                var ruleDetail = label.ItemPackageRule.ItemPackageRuleDetailList.FirstOrDefault(a => a.PackageUnitId == label.PackingTypeId.Value);
+                ruleId = ruleDetail?.NumberRuleId;
+                if (!ruleId.HasValue) throw new ValidationException("物料包装规则明细未维护编码规则!".L10N());
+            }
+            else
+            {
+                var noConfig = CYVIVO.Common.Configs.ConfigService.GetConfig<CYVIVO.Common.Configs.CommonConfigs.NoConfigValue>(new CYVIVO.Common.Configs.CommonConfigs.NoConfig(), typeof(PackingLabelEx));
+                ruleId = noConfig?.BacodeRule?.Id;
+                if (!ruleId.HasValue) throw new ValidationException("未找到包装标签编码生成规则,请检查规则配置".L10N());
+            }
+            return numberRuleController.GenerateSegment(ruleId.Value, 1, null).FirstOrDefault();
+        }
+
+        /// <summary>
         /// 根据任一标签条码查询出最顶层的数据
         /// 过滤已作废,根据任何一个状态都能查出来最高级别标签，不会根据标签状态控制
         /// </summary>

@@ -22,6 +22,10 @@ namespace CYVIVO.WMS.Labels
         /// </summary>
         public string No { get; set; }
         /// <summary>
+        /// 条码编码（同 No）
+        /// </summary>
+        public string Code => No;
+        /// <summary>
         /// 条码上级条码编码
         /// </summary>
         public string PackageNo { get; set; }

@@ -28,7 +28,7 @@ namespace CYVIVO.PQC.PatrolInspBills
   [EntityDataAuth(typeof(Resources.Employees.EmployeeEnterprise), "FactoryId", true)]
   [Label("巡检")]
   [DisplayMember("No")]
-  public class PatrolInspBill : BillBase
+  public partial class PatrolInspBill : BillBase
   {
     public PatrolInspBill()
     {

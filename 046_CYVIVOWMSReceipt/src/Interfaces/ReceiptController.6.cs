@@ -362,11 +362,11 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 // A null IsStack is shown the same as false.
                 if (p.Item.IsStack == true)
                 {
-                    strIsStack = L10N.T("是");
+                    strIsStack = L10N("是");
                 }
                 else
                 {
-                    strIsStack = L10N.T("否");
+                    strIsStack = L10N("否");
                 }
                 results.Add(new BlindPoOrderData
                 {

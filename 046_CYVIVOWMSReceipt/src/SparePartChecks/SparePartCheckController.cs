@@ -7,7 +7,6 @@ using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Query.Mvc.UI;
 using CYVIVO.Resources;
 using CYVIVO.Threading;
 using CYVIVO.WMS.Inspections;

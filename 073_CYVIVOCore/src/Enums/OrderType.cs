@@ -1886,7 +1886,11 @@ namespace CYVIVO.Core.Enums
 
         [Label("库位盘点")]
         OrderType_Loc = 1313,
+
+        [Label("工单耗材")]
+        WorkConsumables = 1314,
         RandomRange = Sample, OrderType_Random = Sample,
         SaleOrder = Sale,
+        STORAGEA = 成品入库单, SHIPPING = 工单投料单, RETASN = 其他开单接收单,
     }
 }

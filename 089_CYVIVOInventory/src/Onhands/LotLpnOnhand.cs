@@ -32,6 +32,13 @@ namespace CYVIVO.Inventory.Onhands
             set { SetRefEntity(LotProperty, value); }
         }
 
+        [Label("批次号")]
+        public static readonly Property<string> LotCodeViewProperty = P<LotLpnOnhand>.RegisterView(e => e.LotCodeView, p => p.Lot.Code);
+        public string LotCodeView
+        {
+            get { return GetProperty(LotCodeViewProperty); }
+        }
+
         [Label("货主")]
         public static readonly Property<string> StorerCodeProperty = P<LotLpnOnhand>.Register(e => e.StorerCode);
         public string StorerCode
@@ -219,6 +226,41 @@ namespace CYVIVO.Inventory.Onhands
         public bool IsMaxDepth
         {
             get { return GetProperty(IsMaxDepthProperty); }
+        }
+
+        [Label("巷道号")]
+        public static readonly Property<int> RouteNoProperty = P<LotLpnOnhand>.RegisterView(e => e.RouteNo, p => p.StorageLocation.Routeway.RoutewayNumber);
+        public int RouteNo
+        {
+            get { return GetProperty(RouteNoProperty); }
+        }
+
+        [Label("排")]
+        public static readonly Property<int> RowNoProperty = P<LotLpnOnhand>.RegisterView(e => e.RowNo, p => p.StorageLocation.RowNo);
+        public int RowNo
+        {
+            get { return GetProperty(RowNoProperty); }
+        }
+
+        [Label("列")]
+        public static readonly Property<int> ColumnNoProperty = P<LotLpnOnhand>.RegisterView(e => e.ColumnNo, p => p.StorageLocation.ColumnNo);
+        public int ColumnNo
+        {
+            get { return GetProperty(ColumnNoProperty); }
+        }
+
+        [Label("层")]
+        public static readonly Property<int> LayerNoProperty = P<LotLpnOnhand>.RegisterView(e => e.LayerNo, p => p.StorageLocation.LayerNo);
+        public int LayerNo
+        {
+            get { return GetProperty(LayerNoProperty); }
+        }
+
+        [Label("深度")]
+        public static readonly Property<int> DepthProperty = P<LotLpnOnhand>.RegisterView(e => e.Depth, p => p.StorageLocation.Depth);
+        public int Depth
+        {
+            get { return GetProperty(DepthProperty); }
         }
 
         [Label("物料编码")]

@@ -276,5 +276,11 @@ namespace CYVIVO.Inventory.Task
 
         [Label("装箱移动")]
         BoxToMove = 86,
+
+        [Label("成品入库")]
+        FinishProductIn = 87,
+
+        [Label("配方领料")]
+        RecipeReceive = 88,
     }
 }

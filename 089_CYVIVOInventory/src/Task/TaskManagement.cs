@@ -337,6 +337,12 @@ namespace CYVIVO.Inventory.Task
             get { return GetRefEntity(ToWarehouseProperty); }
             set { SetRefEntity(ToWarehouseProperty, value); }
         }
+        [Label("目标仓库编码")]
+        public static readonly Property<string> ToWarehouseCodeProperty = P<TaskManagement>.RegisterView(e => e.ToWarehouseCode, p => p.ToWarehouse.Code);
+        public string ToWarehouseCode { get { return GetProperty(ToWarehouseCodeProperty); } }
+        [Label("来源仓库编码")]
+        public static readonly Property<string> SourceWarehoueCodeProperty = P<TaskManagement>.RegisterView(e => e.SourceWarehoueCode, p => p.FromWarehouse.Code);
+        public string SourceWarehoueCode { get { return GetProperty(SourceWarehoueCodeProperty); } }
 
         [Label("来源库区")]
         public static readonly IRefIdProperty FromAreaIdProperty = P<TaskManagement>.RegisterRefId(e => e.FromAreaId, ReferenceType.Normal);

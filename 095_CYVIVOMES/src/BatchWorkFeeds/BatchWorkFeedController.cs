@@ -18,7 +18,6 @@ using CYVIVO.WMS.INV.BaseData.ViewModels;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Receipt.ViewModels;
 using CYVIVO.WMS.Shipment;
-using CYVIVO.WMS.Shipment.Extension;
 using CYVIVO.WMS.Shipment.ViewModels;
 using CYVIVO.Warehouses;
 using CYVIVO.Data;

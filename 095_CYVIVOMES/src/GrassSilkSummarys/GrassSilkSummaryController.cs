@@ -24,6 +24,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using WorkOrderState = CYVIVO.Core.WorkOrders.WorkOrderState;
+using TransactionState = CYVIVO.Domain.State;
 
 namespace CYVIVO.MES.GrassSilkSummarys
 {

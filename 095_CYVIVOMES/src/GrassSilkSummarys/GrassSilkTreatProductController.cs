@@ -62,6 +62,8 @@ using CYVIVO.MES.GrassSilkSummarys.Datas;
 
 
 using ValidationException = CYVIVO.Domain.Validation.ValidationException;
+using OrderType = CYVIVO.Core.Enums.OrderType;
+using TransactionState = CYVIVO.Domain.State;
 namespace CYVIVO.MES.GrassSilkSummarys
 { 
 	/// <summary>
@@ -124,7 +126,7 @@ namespace CYVIVO.MES.GrassSilkSummarys
 					{
 						wireQty = 0;
 					}
-					var asnDic = Query<VirtualWhAsnDetail>().LeftJoin<VirtualWhAsn>((x, y) => x.AsnId == y.Id).Where<VirtualWhAsn>((x,y)=>x.OrderNo== item.WorkOrder.No && y.OrderType == CYVIVO.WMS.Common.OrderType.STORAGEA && y.Warehouse.LibraryType==CYVIVO.Warehouses.LibraryType.VIRTUAL).ToList().GroupBy(x => x.OrderNo).ToDictionary(p=>p.Key,p=>p.Sum(y=> y.ActualQty));
+					var asnDic = Query<VirtualWhAsnDetail>().LeftJoin<VirtualWhAsn>((x, y) => x.AsnId == y.Id).Where<VirtualWhAsn>((x,y)=>x.OrderNo== item.WorkOrder.No && y.OrderType == OrderType.STORAGEA && y.Warehouse.LibraryType==CYVIVO.Warehouses.LibraryType.VIRTUAL).ToList().GroupBy(x => x.OrderNo).ToDictionary(p=>p.Key,p=>p.Sum(y=> y.ActualQty));
 					var controller = AppRuntime.Service.Resolve<SilkWorkOrderController>();
 					var transaction = controller.GetTransaction();
 					var shippingDic = Query<VirtualWhOutSoDetail>().LeftJoin<VirtualWhOutSo>((x, y) => x.ShippingOrderId == y.Id).Where<VirtualWhOutSo>((x,y)=>x.OrderNo== item.WorkOrder.No && y.OrderType == OrderType.SHIPPING && y.TransactionId==transaction.Id).ToList().GroupBy(x => x.OrderNo).ToDictionary(p => p.Key, p => p.Sum(y => y.ShippingQty));
@@ -224,10 +226,10 @@ namespace CYVIVO.MES.GrassSilkSummarys
 			orderIds.AddRange(gssOldId.SelectMany(p => p.GrassSilkSummaryDtlList).Select(t => t?.WorkOrderId).ToList());
 			var productIds = gssOldId.Select(p => p.ProductId).ToList();
 			//查询虚仓返检的入库单表头取跟单号分组获取有回退量的数据
-			var asnDic =  Query<VirtualWhAsnDetail>().LeftJoin<VirtualWhAsn>((x, y) => x.AsnId == y.Id).Where<VirtualWhAsn>((x,y)=> orderNos.Contains(x.OrderNo) && y.OrderType == CYVIVO.WMS.Common.OrderType.STORAGEA && y.Warehouse.LibraryType==CYVIVO.Warehouses.LibraryType.VIRTUAL).ToList().GroupBy(x => x.OrderNo).ToDictionary(p => p.Key, p => p.Sum(y => y.ActualQty));
+			var asnDic =  Query<VirtualWhAsnDetail>().LeftJoin<VirtualWhAsn>((x, y) => x.AsnId == y.Id).Where<VirtualWhAsn>((x,y)=> orderNos.Contains(x.OrderNo) && y.OrderType == OrderType.STORAGEA && y.Warehouse.LibraryType==CYVIVO.Warehouses.LibraryType.VIRTUAL).ToList().GroupBy(x => x.OrderNo).ToDictionary(p => p.Key, p => p.Sum(y => y.ActualQty));
 
 			//查询虚仓返检的出库单表头取跟单号分组获取出库量的数据
-			var transaction = Query<Transaction>().Where(p => p.State == TransactionState.CURRENT && p.Name == "虚仓返检").FirstOrDefault();
+			var transaction = Query<Transaction>().Where(p => p.State == TransactionState.Enable && p.Name == "虚仓返检").FirstOrDefault();
 			// The virtual return-inspection transaction type must exist, because shipments are
 			// matched by its id; without it the whole run aborts before any record is created.
 			if (null == transaction) throw new ValidationException("单据小类[虚仓返检]不存在".L10N());
@@ -489,10 +491,10 @@ namespace CYVIVO.MES.GrassSilkSummarys
 			var orderIds = entityList.Select(p => p?.WorkOrderId).ToList();
 			orderIds.AddRange(entityList.SelectMany(p => p.GrassSilkTreatProductDtlList).Select(t => t?.WorkOrderId).ToList());
 			//查询虚仓返检的入库单表头取跟单号分组获取有回退量的数据
-			var asnDic = Query<VirtualWhAsnDetail>().LeftJoin<VirtualWhAsn>((x, y) => x.AsnId == y.Id).Where<VirtualWhAsn>((x,y)=> orderNos.Contains(x.OrderNo) && y.OrderType == CYVIVO.WMS.Common.OrderType.STORAGEA && y.Warehouse.LibraryType == CYVIVO.Warehouses.LibraryType.VIRTUAL).ToList().GroupBy(x => x.OrderNo).ToDictionary(p => p.Key, p => p.Sum(y => y.ActualQty));
+			var asnDic = Query<VirtualWhAsnDetail>().LeftJoin<VirtualWhAsn>((x, y) => x.AsnId == y.Id).Where<VirtualWhAsn>((x,y)=> orderNos.Contains(x.OrderNo) && y.OrderType == OrderType.STORAGEA && y.Warehouse.LibraryType == CYVIVO.Warehouses.LibraryType.VIRTUAL).ToList().GroupBy(x => x.OrderNo).ToDictionary(p => p.Key, p => p.Sum(y => y.ActualQty));
 
 			//查询虚仓返检的出库单表头取跟单号分组获取出库量的数据
-			var transaction = Query<Transaction>().Where(p => p.State == TransactionState.CURRENT && p.Name == "虚仓返检").FirstOrDefault();
+			var transaction = Query<Transaction>().Where(p => p.State == TransactionState.Enable && p.Name == "虚仓返检").FirstOrDefault();
 			if (null == transaction) throw new ValidationException("单据小类[虚仓返检]不存在".L10N());
 			var shippingDic =  Query<VirtualWhOutSoDetail>().LeftJoin<VirtualWhOutSo>((x,y)=>x.ShippingOrderId == y.Id).Where<VirtualWhOutSo>((x,y)=> orderNos.Contains(x.OrderNo) &&y.OrderType == OrderType.SHIPPING && y.TransactionId == transaction.Id).ToList().GroupBy(x => x.OrderNo).ToDictionary(p => p.Key, p => p.Sum(y => y.ShippingQty));
 			foreach (var item in entityList)

@@ -15,6 +15,8 @@ using CYVIVO.Resources.Enterprises;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Services;
 using CYVIVO.WMS.Shipment;
+using ShippingOrderType = CYVIVO.Core.Enums.OrderType;
+using ShippingOrderPriorityType = CYVIVO.WMS.Common.PriorityType;
 
 // ReSharper disable InconsistentNaming
 namespace CYVIVO.MES.HybridWorkShares

@@ -36,7 +36,6 @@ namespace CYVIVO.MES.MaterialStocks
     using CYVIVO.WMS;
     using CYVIVO.Resources.WipResources;
     using CYVIVO.ZENNOTIA.BaseData.Enums;
-    using CYVIVO.WMS.INV.Allocate.Enums;
     using CYVIVO.WMS.Common;
     using CYVIVO.Services;
     using CYVIVO.Inventory.Transactions;
@@ -45,6 +44,8 @@ namespace CYVIVO.MES.MaterialStocks
     using CYVIVO.Data.Transaction;
     using System.Data;
     using CYVIVO.Common.Configs;
+    using SourceType = CYVIVO.Inventory.Task.SourceType;
+    using BusinessType = CYVIVO.LES.LinesideWarehouses.Enums.BusinessType;
 
     /// <summary>
     /// Controller for material picking bills: creating them from work orders or production notes,
@@ -532,7 +533,7 @@ namespace CYVIVO.MES.MaterialStocks
                             reqDtl.LotId = p.Key.LotId;
                             var onhands = this.Resolve<InvOnhandController>().GetLotLpnOnhands(p1 =>
                             {
-                                p1.Where(l => l.StorageLocation.IsFrozen == false && l.StorageLocation.State == StateEnum.Normal);
+                                p1.Where(l => l.StorageLocation.IsFrozen == false && l.StorageLocation.State == CYVIVO.Domain.State.Normal);
                                 // The on-hand snapshot counts only positive available stock on
                                 // unfrozen, normal locations in the source warehouse. It is
                                 // narrowed to the lot when one is set.

@@ -1,4 +1,3 @@
-using CYVIVO.SO.CriteriaEntities;
 using Newtonsoft.Json;
 using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
@@ -22,6 +21,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using YesNo = CYVIVO.YesNo;
+using TransactionState = CYVIVO.Domain.State;
 using CYVIVO.WMS.Shipment.Shipment.SaleOutSO;
 
 namespace CYVIVO.MES.ProductionNotes

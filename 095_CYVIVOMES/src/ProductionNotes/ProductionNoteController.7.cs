@@ -56,7 +56,7 @@ namespace CYVIVO.MES.ProductionNotes
                 {
                     // If no process with this primary name exists, process is null and the next
                     // query throws, rolling back the whole cancellation.
-                    var process = Query<CYVIVO.Tech.Processs.Process>().Where(p => p.PrimaryName == CYVIVO.Tech.Processs.PrimaryNameEnum.化纤后整).FirstOrDefault();
+                    var process = Query<CYVIVO.Tech.Processs.Process>().Where(p => p.PrimaryName == CYVIVO.Core.Processs.Enums.ProcessNameEnum.化纤后整).FirstOrDefault();
                     // The matching tufting note is found by sharing the production note's number,
                     // on the lawn workshop note type and the post-finishing process.
                     var Tunote = Query<TuftingProdNote>().Where(p => p.NoteType == CYVIVO.MES.ProductionNotes.Enum.ProdNoteType.LawnWorkShop && p.ProcessId == process.Id && p.No == Lawnnote.No).FirstOrDefault();

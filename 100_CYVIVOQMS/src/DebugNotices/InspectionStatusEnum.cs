@@ -30,6 +30,8 @@ namespace CYVIVO.QMS.DebugNotices
         [Label("已完成")]
         Completed,
         Closed = Completed,
+        [Label("保存")]
+        Save,
 
     }
 }

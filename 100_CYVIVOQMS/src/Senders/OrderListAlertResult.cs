@@ -12,5 +12,13 @@ namespace CYVIVO.QMS.Senders
     [Serializable]
     public class OrderListAlertResult : AlertResultListBase
     {
+        /// <summary>提醒标题</summary>
+        public string Title { get; set; }
+
+        /// <summary>结果（超期/剩余天数）</summary>
+        public string Result { get; set; }
+
+        /// <summary>提醒唯一标识</summary>
+        public string UniqueAlertId { get; set; }
     }
 }

@@ -190,6 +190,40 @@ namespace CYVIVO.QMS.SilkDebugNotices
 
         #endregion
 
+        #region 超期提醒
+        [Label("开始时间")]
+        public static readonly Property<DateTime?> BeginTimeProperty = P<SilkDebugNotice>.Register(e => e.BeginTime);
+        public DateTime? BeginTime
+        {
+            get { return GetProperty(BeginTimeProperty); }
+            set { SetProperty(BeginTimeProperty, value); }
+        }
+
+        [Label("责任天数")]
+        public static readonly Property<int> DutyOtDaysProperty = P<SilkDebugNotice>.Register(e => e.DutyOtDays);
+        public int DutyOtDays
+        {
+            get { return GetProperty(DutyOtDaysProperty); }
+            set { SetProperty(DutyOtDaysProperty, value); }
+        }
+
+        [Label("转交天数")]
+        public static readonly Property<int> TransferDaysProperty = P<SilkDebugNotice>.Register(e => e.TransferDays);
+        public int TransferDays
+        {
+            get { return GetProperty(TransferDaysProperty); }
+            set { SetProperty(TransferDaysProperty, value); }
+        }
+
+        [Label("处理天数")]
+        public static readonly Property<int> HandleDaysProperty = P<SilkDebugNotice>.Register(e => e.HandleDays);
+        public int HandleDays
+        {
+            get { return GetProperty(HandleDaysProperty); }
+            set { SetProperty(HandleDaysProperty, value); }
+        }
+        #endregion
+
         #region 接口导航属性的实现
 
         /// <summary>

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Text;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Services;
@@ -211,6 +214,41 @@ namespace CYVIVO
         public static T GetValueOrDefault<T>(this T value) where T : struct, Enum
         {
             return value;
+        }
+    }
+
+    /// <summary>
+    /// 接口日志：附带键值的日志
+    /// </summary>
+    public static class APILogger
+    {
+        public static APILogEntry WithKeyValue(string key, object value) => new APILogEntry().WithKeyValue(key, value);
+    }
+
+    /// <summary>
+    /// 一条带键值的日志
+    /// </summary>
+    public class APILogEntry
+    {
+        private readonly List<KeyValuePair<string, object>> _values = new List<KeyValuePair<string, object>>();
+
+        public APILogEntry WithKeyValue(string key, object value)
+        {
+            _values.Add(new KeyValuePair<string, object>(key, value));
+            return this;
+        }
+
+        public void Info(string message) => AppRuntime.Logger.Info(Format(message));
+
+        public void Warn(string message) => AppRuntime.Logger.Warn(Format(message));
+
+        public void Error(string message, Exception exception = null) => AppRuntime.Logger.Error(Format(message), exception);
+
+        private string Format(string message)
+        {
+            var sb = new StringBuilder(message);
+            foreach (var kv in _values) sb.Append(" | ").Append(kv.Key).Append('=').Append(kv.Value);
+            return sb.ToString();
         }
     }
 }

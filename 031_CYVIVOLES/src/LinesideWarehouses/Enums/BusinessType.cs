@@ -49,6 +49,8 @@ namespace CYVIVO.LES.LinesideWarehouses.Enums
         Leak = 19,
         [Label("首检")]
         FirstDetection = 20,
+        [Label("客户")]
+        Customer = 21,
         INBOUND = ProductIn,
         MATERIAL_RETURN = MaterialReturn,
         GRASS_SILK_SAMPLE = SampleGrassIn,

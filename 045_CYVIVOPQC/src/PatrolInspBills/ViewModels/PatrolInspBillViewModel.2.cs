@@ -358,7 +358,7 @@ namespace CYVIVO.PQC.PatrolInspBills.ViewModels
                 temp.JoinDefectDesc = x.JoinDisplayDefectDesc;
                 temp.JoinCategoryDesc = x.JoinCategoryDesc;
                 temp.WorkGroupName = x.WorkGroupName;
-                temp.ShiftName = x.Shift;
+                temp.ShiftName = x.Shift ?? default;
                 // The four silk and color batch lists can hold repeated codes joined by commas.
                 // Only their duplicates are removed here. Their order is kept.
                 temp.SingleSilkBatch = ConvertToNotDuplicateString(x.SingleSilkBatch);

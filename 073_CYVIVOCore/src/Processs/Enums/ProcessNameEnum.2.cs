@@ -342,6 +342,8 @@ namespace CYVIVO.Core.Processs.Enums
         SliceProcess,
         Sp,
         SpinG10,
+        [Label("化纤后整")] 化纤后整,
+        [Label("碎烟")] Broken,
         SPINNING,
         SpinningAndRolling,
         SpinningG1,

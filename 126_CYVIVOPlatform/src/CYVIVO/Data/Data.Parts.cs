@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Text;
 using CYVIVO.Services;
 
 namespace CYVIVO.Data
@@ -118,5 +121,28 @@ namespace CYVIVO.Data
         /// WMS 库
         /// </summary>
         public const string WMS = "WMS";
+    }
+
+    /// <summary>
+    /// 直接执行 SQL：参数取自匿名对象的属性（@属性名）
+    /// </summary>
+    public static class SqlExecuter
+    {
+        public static int Execute(string sql, object param = null, string dbSettingName = DbSetting.DefaultName)
+        {
+            using (var db = DbAccesserFactory.Create(dbSettingName))
+            {
+                return db.ExecuteNonQuery(sql, CreateParameters(db, param));
+            }
+        }
+
+        private static IDbDataParameter[] CreateParameters(IDbAccesser db, object param)
+        {
+            if (param == null) return new IDbDataParameter[0];
+            var factory = new DbParameterFactory();
+            return param.GetType().GetProperties()
+                .Select(p => factory.CreateParameter("@" + p.Name, p.GetValue(param)))
+                .ToArray();
+        }
     }
 }

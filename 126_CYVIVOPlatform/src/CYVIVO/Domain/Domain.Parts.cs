@@ -315,4 +315,23 @@ namespace CYVIVO.Domain
             RepositoryFactory.Save<T>(entities);
         }
     }
+
+    /// <summary>
+    /// 查询器可直接 foreach：执行查询并逐个返回实体
+    /// </summary>
+    public static class EntityQueryerEnumerableExtension
+    {
+        public static IEnumerator<T> GetEnumerator<T>(this IEntityQueryer<T> queryer) where T : Entity
+        {
+            return ((IEnumerable<T>)queryer.ToList()).GetEnumerator();
+        }
+    }
+
+    /// <summary>
+    /// 聚合关系标记：所标记的引用属性属于实体的聚合（仅作元数据；引用本身由托管属性注册）
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
+    public sealed class AggregationAttribute : Attribute
+    {
+    }
 }

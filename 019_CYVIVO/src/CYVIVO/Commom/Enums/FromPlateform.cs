@@ -17,6 +17,10 @@ namespace CYVIVO.Commom.Enums
         /// 芯片工厂制造执行系统
         /// </summary>
         MES = 3,
+        /// <summary>
+        /// solravel 平台
+        /// </summary>
+        solravel = 4,
 
     }
 }

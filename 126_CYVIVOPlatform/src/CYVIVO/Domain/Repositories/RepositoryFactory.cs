@@ -292,6 +292,9 @@ namespace CYVIVO.Domain
         /// <summary>实体的仓库</summary>
         public static EntityRepository Repository => RepositoryFactory.Find(typeof(TEntity));
 
+        /// <summary>实体的全部数据</summary>
+        public static EntityList<TEntity> EntityList => RepositoryFactory.GetAll<TEntity>();
+
         /// <summary>保存实体</summary>
         public static void Save(TEntity entity) => RepositoryFactory.Save(entity);
 
