@@ -149,16 +149,9 @@ namespace CYVIVO
     public static class ObjectConvertExtension
     {
         /// <summary>
-        /// 把值转换为 T；T 为可空类型时转换为其基础类型，null 或 DBNull 得到 default(T)。
+        /// 把值转换为 T（同 ConvertTo）；T 为可空类型时转换为其基础类型，null 或 DBNull 得到 default(T)。
         /// </summary>
-        public static T ChangeType<T>(this object value)
-        {
-            if (value == null || value is System.DBNull) return default(T);
-            if (value is T t) return t;
-            var type = System.Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-            if (type.IsEnum) return (T)System.Enum.ToObject(type, value);
-            return (T)System.Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
-        }
+        public static T ChangeType<T>(this object value) => value.ConvertTo<T>();
     }
 
     /// <summary>

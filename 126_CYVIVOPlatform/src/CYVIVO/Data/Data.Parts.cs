@@ -87,7 +87,7 @@ namespace CYVIVO.Data
         /// <summary>
         /// WMS 库的连接名
         /// </summary>
-        public const string WMS = "WMS";
+        public const string WMS = DbAccesserFactory.WMS_DB_KEY;
     }
 
     /// <summary>
@@ -109,7 +109,7 @@ namespace CYVIVO.Data
         /// <summary>
         /// WMS 库
         /// </summary>
-        public const string WMS = "WMS";
+        public const string WMS = DbAccesserFactory.WMS_DB_KEY;
     }
 
     /// <summary>
@@ -120,7 +120,7 @@ namespace CYVIVO.Data
         /// <summary>
         /// WMS 库
         /// </summary>
-        public const string WMS = "WMS";
+        public const string WMS = DbAccesserFactory.WMS_DB_KEY;
     }
 
     /// <summary>

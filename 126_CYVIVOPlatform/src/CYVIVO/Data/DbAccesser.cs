@@ -249,6 +249,8 @@ namespace CYVIVO.Data
     {
         /// <summary>MES 模块的连接名</summary>
         public const string MES_DB_KEY = "MES";
+        /// <summary>WMS 库的连接名</summary>
+        public const string WMS_DB_KEY = "WMS";
 
         /// <summary>
         /// 命令执行出错时触发
