@@ -39,15 +39,15 @@ namespace CYVIVO.WMS.Receipt
         public virtual void CreateItemQuerySql(StringBuilder sb, string asnTable, string itemCode, string itemManagerName, string itemName = null, string itemSpecificationModel = null)
         {
             //料号实体
-            var itemEntity = Domain.RepositoryFactory.Find<Item>().EntityMeta;
+            var itemEntity = (CYVIVO.MetaModel.EntityMeta<Item>)Domain.RepositoryFactory.Find<Item>().EntityMeta;
             //采购单详情实体
-            var asnDetailEntity = Domain.RepositoryFactory.Find<CustAsnDetail>().EntityMeta;
+            var asnDetailEntity = (CYVIVO.MetaModel.EntityMeta<CustAsnDetail>)Domain.RepositoryFactory.Find<CustAsnDetail>().EntityMeta;
             //采购单交货实体
-            var asnDeliveryDtlEntity = Domain.RepositoryFactory.Find<CustAsnDeliveryDetail>().EntityMeta;
+            var asnDeliveryDtlEntity = (CYVIVO.MetaModel.EntityMeta<CustAsnDeliveryDetail>)Domain.RepositoryFactory.Find<CustAsnDeliveryDetail>().EntityMeta;
             //主表实例
-            var asnEntity = Domain.RepositoryFactory.Find<CustAsn>().EntityMeta;
+            var asnEntity = (CYVIVO.MetaModel.EntityMeta<CustAsn>)Domain.RepositoryFactory.Find<CustAsn>().EntityMeta;
             //责任人表实体
-            var employeeEntity = Domain.RepositoryFactory.Find<Resources.Employees.Employee>().EntityMeta;
+            var employeeEntity = (CYVIVO.MetaModel.EntityMeta<Resources.Employees.Employee>)Domain.RepositoryFactory.Find<Resources.Employees.Employee>().EntityMeta;
 
             //采购单表列名
             var asnIdColumnName = asnEntity.Property(p => p.Id).ColumnMeta.ColumnName;
@@ -313,13 +313,13 @@ namespace CYVIVO.WMS.Receipt
             double? SourceErpWarehouseId, double? ToErpWarehouseId)
         {
             //出货交货明细
-            var asnDeliveryDetailEntity = Domain.RepositoryFactory.Find<AsnDeliveryDetail>().EntityMeta;
+            var asnDeliveryDetailEntity = (CYVIVO.MetaModel.EntityMeta<AsnDeliveryDetail>)Domain.RepositoryFactory.Find<AsnDeliveryDetail>().EntityMeta;
             //出货通知单
-            var asnEntity = Domain.RepositoryFactory.Find<Asn>().EntityMeta;
+            var asnEntity = (CYVIVO.MetaModel.EntityMeta<Asn>)Domain.RepositoryFactory.Find<Asn>().EntityMeta;
             var asnTable1 = asnEntity.TableMeta.TableName;
 
             //出货需求明细
-            var asnDetailEntity = Domain.RepositoryFactory.Find<AsnDetail>().EntityMeta;
+            var asnDetailEntity = (CYVIVO.MetaModel.EntityMeta<AsnDetail>)Domain.RepositoryFactory.Find<AsnDetail>().EntityMeta;
             var asnTable2 = asnDetailEntity.TableMeta.TableName;
             var asnIdColumnName1 = asnEntity.Property(p => p.Id).ColumnMeta.ColumnName;
             var asnDetailTable = asnDeliveryDetailEntity.TableMeta.TableName;
@@ -388,12 +388,12 @@ namespace CYVIVO.WMS.Receipt
         public virtual void CreateDetailQuerySql(StringBuilder sb, string asnTable, string dtlErpNo)
         {
             //出货单
-            var asnEntity = Domain.RepositoryFactory.Find<Asn>().EntityMeta;
+            var asnEntity = (CYVIVO.MetaModel.EntityMeta<Asn>)Domain.RepositoryFactory.Find<Asn>().EntityMeta;
             //出货单表名
             var asnTableName = asnEntity.TableMeta.TableName;
 
             //出货明细
-            var asnDtlEntity = Domain.RepositoryFactory.Find<AsnDetail>().EntityMeta;
+            var asnDtlEntity = (CYVIVO.MetaModel.EntityMeta<AsnDetail>)Domain.RepositoryFactory.Find<AsnDetail>().EntityMeta;
             //出货明细表名
             var asnDtlTable = asnDtlEntity.TableMeta.TableName;
 
@@ -435,9 +435,9 @@ namespace CYVIVO.WMS.Receipt
         /// <param name="isCreateSn"></param>
         public virtual void CreateIsCreateSnQuerySql(StringBuilder sb, string asnTable, IsCreateSn isCreateSn)
         {
-            var asnDetailEntity = Domain.RepositoryFactory.Find<AsnDetail>().EntityMeta;
-            var asnSnEntity = Domain.RepositoryFactory.Find<AsnSn>().EntityMeta;
-            var asnEntity = Domain.RepositoryFactory.Find<Asn>().EntityMeta;
+            var asnDetailEntity = (CYVIVO.MetaModel.EntityMeta<AsnDetail>)Domain.RepositoryFactory.Find<AsnDetail>().EntityMeta;
+            var asnSnEntity = (CYVIVO.MetaModel.EntityMeta<AsnSn>)Domain.RepositoryFactory.Find<AsnSn>().EntityMeta;
+            var asnEntity = (CYVIVO.MetaModel.EntityMeta<Asn>)Domain.RepositoryFactory.Find<Asn>().EntityMeta;
 
             var asnIdColumnName = asnEntity.Property(p => p.Id).ColumnMeta.ColumnName;
             var asnDetailTable = asnDetailEntity.TableMeta.TableName;
@@ -491,9 +491,9 @@ namespace CYVIVO.WMS.Receipt
             double? SourceErpWarehouseId, double? ToErpWarehouseId)
         {
             //采购需求明细
-            var asnDetailEntity = Domain.RepositoryFactory.Find<AsnDetail>().EntityMeta;
+            var asnDetailEntity = (CYVIVO.MetaModel.EntityMeta<AsnDetail>)Domain.RepositoryFactory.Find<AsnDetail>().EntityMeta;
             //采购单
-            var asnEntity = Domain.RepositoryFactory.Find<CustAsn>().EntityMeta;
+            var asnEntity = (CYVIVO.MetaModel.EntityMeta<CustAsn>)Domain.RepositoryFactory.Find<CustAsn>().EntityMeta;
 
             var asnIdColumnName = asnEntity.Property(p => p.Id).ColumnMeta.ColumnName;
 

@@ -363,7 +363,7 @@ namespace CYVIVO.WMS.Receipt
         {
             // Collects the purchase order lines behind this detail's delivery rows, so their
             // quantities can be restored and saved in one go.
-            var deliveryDtlIds = asn.AsnDeliveryDetailList.Where(a => a.AsnDetail.Id == asnDetail.Id).Select(f => f.PurchaseOrderDetailId).Distinct().ToList();
+            var deliveryDtlIds = asn.AsnDeliveryDetailList.Where(a => a.AsnDetail.Id == asnDetail.Id).Select(f => f.PurchaseOrderDetailId.Value).Distinct().ToList();
             var poDtlList = AppRuntime.Service.Resolve<PurchaseOrderController>().GetPurchaseOrderDetailList(deliveryDtlIds);
 
             //部分收货数量处理
@@ -376,7 +376,7 @@ namespace CYVIVO.WMS.Receipt
                 // The actual quantity is handed back over the delivery rows in line order, each
                 // row up to its own ReceiveQty. For example, 30 over rows of 20 and 15 gives 0 and
                 // 5, with 20 and 10 returned to the purchase order.
-                foreach (var deliveryDtl in asn.AsnDeliveryDetailList.Where(p => p.AsnDetail.Id == asnDetail.Id).OrderBy(a => a.Line))
+                foreach (var deliveryDtl in asn.AsnDeliveryDetailList.Where(p => p.AsnDetail.Id == asnDetail.Id).OrderBy(a => a.LineNo))
                 {
                     if (updateDeliveryQty > 0)
                     {

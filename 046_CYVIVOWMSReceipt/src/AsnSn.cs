@@ -471,6 +471,14 @@ namespace CYVIVO.WMS.Receipt
             get { return this.GetProperty(IsOutboundComfirmProperty); }
             set { this.SetProperty(IsOutboundComfirmProperty, value); }
         }
+
+        [CYVIVO.ObjectModel.LabelAttribute("处理方案")]
+        public static readonly CYVIVO.Domain.Property<CYVIVO.EventMessages.ZENNOTIAProcessMode?> SolutionTypeProperty = P<AsnSn>.Register<CYVIVO.EventMessages.ZENNOTIAProcessMode?>(e => e.SolutionType);
+        public CYVIVO.EventMessages.ZENNOTIAProcessMode? SolutionType
+        {
+            get { return this.GetProperty(SolutionTypeProperty); }
+            set { this.SetProperty(SolutionTypeProperty, value); }
+        }
     }
 
 

@@ -19,6 +19,8 @@ namespace CYVIVO.WMS.Shipment
         /// </summary>
         [Label("自动调拨")]
         AutoShift = 1,
+        [Label("不配货")]
+        NoAllot = 2,
         AllotLot = AutoShift, Distributed = AutoShift, NormalAllot = AutoShift, PreShip = AutoShift,
         Purchase = AutoShift, TargetAssign = AutoShift, Transfer_order = AutoShift,
     }

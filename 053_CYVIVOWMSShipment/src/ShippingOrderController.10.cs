@@ -211,7 +211,7 @@ namespace CYVIVO.WMS.Shipment
                 trans.Qty = shippingOrderAssign.AssignQty;
             }
             //如果明细没有配货，订单是缺料生产，则直接移仓到对应来源的工位。
-            if (shippingOrder.AllotModel == CYVIVO.Inventory.Commom.AllotModel.NoAllot && toStageLocId != null)
+            if (shippingOrder.AllotModel == AllotModel.NoAllot && toStageLocId != null)
             {
                 // With no allocation and a stage location supplied, the stock moves to that
                 // location instead of only leaving inventory.
@@ -233,7 +233,7 @@ namespace CYVIVO.WMS.Shipment
                 OrderType = shippingOrder.OrderType
             };
             //如果明细没有配货，订单是缺料生产，则直接移仓到对应来源的工位。
-            if (shippingOrder.AllotModel == CYVIVO.Inventory.Commom.AllotModel.NoAllot)
+            if (shippingOrder.AllotModel == AllotModel.NoAllot)
             {
                 // Without allocation the transaction is a move to the source station instead of a
                 // shipment.

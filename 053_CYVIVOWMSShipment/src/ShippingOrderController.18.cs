@@ -356,7 +356,7 @@ namespace CYVIVO.WMS.Shipment
                 var dtl = Query<PurchaseOrderDetail>()
                     .Join<PurchaseOrder>((dtl, po) => dtl.PurchaseOrderId == po.Id)
                     .Where<PurchaseOrder>((dtl, po) => bill.BillLineErpKey.Contains(dtl.SrcId)  //抬头id匹配
-                        && po.FMRPCloseStatus != (int)FMRPCloseStatus.已关闭
+                        && po.FMRPCloseStatus != FMRPCloseStatus.已关闭
                         && dtl.NotReceiveQty > decimal.Zero
                         && dtl.FMRPCloseStatus != FMRPCloseStatus.已关闭
                         && dtl.FMrpTerminateStatus != FMRPTERMINATESTATUS.强制终结)

@@ -340,5 +340,18 @@ namespace CYVIVO.WMS.Shipment
         public string R_ProductType => this.ProductType?.ToLabel();
         public string R_IsCheckSN => this.IsCheckSn?.ToString();
         #endregion
+
+        /// <summary>
+        /// 备货需求明细Id
+        /// </summary>
+        [Label("备货需求明细Id")]
+        public static readonly Property<double?> SoReqDtlIdProperty = P<ShippingOrderDetail>.Register(e => e.SoReqDtlId);
+        public double? SoReqDtlId { get => GetProperty(SoReqDtlIdProperty); set => SetProperty(SoReqDtlIdProperty, value); }
+
+        /// <summary>拣货数量（同 PickingQty）</summary>
+        public decimal PickQty => PickingQty;
+
+        /// <summary>发货数量（同 ShippingQty）</summary>
+        public decimal ShipQty => ShippingQty;
     }
 }

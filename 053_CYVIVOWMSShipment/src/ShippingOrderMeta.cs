@@ -22,6 +22,9 @@ namespace CYVIVO.WMS.Shipment
     [Label("发运单")]
 	public class ShippingOrder : ShippingOrderBase
 	{
+		/// <summary>已冲销（取消）</summary>
+		public bool Reversed => OrderState == ShippingOrderState.Cancel;
+
 		#region ShippingOrderDetailList
           /// <summary>
 		///  明细 

@@ -83,6 +83,7 @@ namespace CYVIVO.WMS.Shipment
         // 同义的写法
         Created = New, Create = New, 创建 = New, Draft = New, Save = New,
         PartialShipped = PartDelivery,
-        Shipped = Delivery, DeliveryFinish = Delivery, Finished = Delivery, Completed = Delivery, 已出运 = Delivery, 登记 = New
+        Shipped = Delivery, DeliveryFinish = Delivery, Finished = Delivery, Completed = Delivery, 已出运 = Delivery, 登记 = New,
+        已生成 = New, 已审核 = Audited, 配货中 = Picking
     }
 }

@@ -37,5 +37,6 @@ namespace CYVIVO.Common
         NotNeedInspection = 8,
         One = 9,
         PilingSpareAnalysis = 10,
+        免检 = NoInspection,
     }
 }

@@ -14,6 +14,7 @@ namespace CYVIVO.EventMessages
         [Category("Normal")]
         [Label("返工返修")]
         ReworkRepair = 0,
+        返工返修 = ReworkRepair,
         /// <summary>
         /// 让步
         /// </summary>
@@ -30,6 +31,7 @@ namespace CYVIVO.EventMessages
         /// </summary>
         [Label("报废")]
         Scrap = 3,
+        报废 = Scrap,
         /// <summary>
         /// 重跑
         /// </summary>

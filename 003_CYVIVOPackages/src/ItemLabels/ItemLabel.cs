@@ -74,6 +74,16 @@ namespace CYVIVO.Packages.ItemLabels
             get { return GetProperty(ItemNameProperty); }
         }
 
+        [Label("产品类型")]
+        public static readonly Property<string> ProductTypeProperty = P<ItemLabel>.RegisterView<string>(e => e.ProductType, p => p.Item.ProductType);
+        /// <summary>
+        /// 产品类型（物料的产品类型）
+        /// </summary>
+        public string ProductType
+        {
+            get { return GetProperty(ProductTypeProperty); }
+        }
+
         [Label("规格型号")]
         public static readonly Property<string> SpecificationProperty = P<ItemLabel>.Register(e => e.Specification);
         /// <summary>
@@ -1585,6 +1595,21 @@ namespace CYVIVO.Packages.ItemLabels
             set { SetProperty(RequireQtyProperty, value); }
         }
 
+        public static readonly Property<string> TransferDataProperty = P<ItemLabel>.Register(e => e.TransferData);
+        /// <summary>
+        /// 对接传递数据（Json，不存库）
+        /// </summary>
+        public string TransferData
+        {
+            get { return GetProperty(TransferDataProperty); }
+            set { SetProperty(TransferDataProperty, value); }
+        }
+
+        /// <summary>
+        /// 设置对接传递数据
+        /// </summary>
+        public void SetTransferData(object data) => TransferData = Newtonsoft.Json.JsonConvert.SerializeObject(data);
+
         #endregion
 
         public static readonly ListProperty<EntityList<LabelPropertyValue>> PropertyValueListProperty = P<ItemLabel>.RegisterList(e => e.PropertyValueList);
@@ -1799,6 +1824,7 @@ namespace CYVIVO.Packages.ItemLabels
             Meta.Property(ItemLabel.LabelProperty).ColumnMeta.HasIndex();
             // 需求数量只在标签查询时由工单BOM填写，不存库
             Meta.Property(ItemLabel.RequireQtyProperty).DontMapColumn();
+            Meta.Property(ItemLabel.TransferDataProperty).DontMapColumn();
             Meta.EnablePhantoms();
         }
     }

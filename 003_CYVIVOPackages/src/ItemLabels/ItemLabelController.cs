@@ -297,6 +297,17 @@ namespace CYVIVO.Packages.ItemLabels
 		}
 
 		/// <summary>
+		/// 校验并返回标签（处所标识用于提示）
+		/// </summary>
+		public virtual ItemLabel ValidateAndReturnImpLabel(string label, string sourceCode)
+		{
+			var itemLabel = GetItemLabel(label);
+			if (itemLabel == null)
+				throw new ValidationException("处所[{0}]：标签[{1}]不存在".L10nFormat(sourceCode, label));
+			return itemLabel;
+		}
+
+		/// <summary>
 		/// 按标签号集合查询
 		/// </summary>
 		/// <param name="labelList"></param>

@@ -412,6 +412,17 @@ namespace CYVIVO.Packages.ItemLabels
             set { SetProperty(IsScrappedProperty, value); }
         }
 
+        [Label("是否跨工厂调拨")]
+        public static readonly Property<bool> IsCrossOrgProperty = P<PackingLabel>.Register(e => e.IsCrossOrg);
+        /// <summary>
+        /// 是否跨工厂调拨标签
+        /// </summary>
+        public bool IsCrossOrg
+        {
+            get { return GetProperty(IsCrossOrgProperty); }
+            set { SetProperty(IsCrossOrgProperty, value); }
+        }
+
         [Label("是否序列号管理")]
         public static readonly Property<bool> IsSequenceProperty = P<PackingLabel>.Register(e => e.IsSequence);
         /// <summary>
@@ -676,6 +687,47 @@ namespace CYVIVO.Packages.ItemLabels
         {
             get { return GetRefEntity(CustomerProperty); }
             set { SetRefEntity(CustomerProperty, value); }
+        }
+
+        [Label("供应商编码")]
+        public static readonly Property<string> SupplierCodeProperty = P<PackingLabel>.RegisterView<string>(e => e.SupplierCode, p => p.Supplier.Code);
+        /// <summary>
+        /// 供应商编码
+        /// </summary>
+        public string SupplierCode
+        {
+            get { return GetProperty(SupplierCodeProperty); }
+        }
+
+        [Label("客户编码")]
+        public static readonly Property<string> CustomerCodeProperty = P<PackingLabel>.RegisterView<string>(e => e.CustomerCode, p => p.Customer.Code);
+        /// <summary>
+        /// 客户编码
+        /// </summary>
+        public string CustomerCode
+        {
+            get { return GetProperty(CustomerCodeProperty); }
+        }
+
+        [Label("包装类型编码")]
+        public static readonly Property<string> PackingTypeCodeProperty = P<PackingLabel>.RegisterView<string>(e => e.PackingTypeCode, p => p.PackingType.Code);
+        /// <summary>
+        /// 包装类型编码
+        /// </summary>
+        public string PackingTypeCode
+        {
+            get { return GetProperty(PackingTypeCodeProperty); }
+        }
+
+        [Label("ERP主键")]
+        public static readonly Property<string> ErpKeyProperty = P<PackingLabel>.Register(e => e.ErpKey);
+        /// <summary>
+        /// ERP主键（由ERP或门户下载的标签）
+        /// </summary>
+        public string ErpKey
+        {
+            get { return GetProperty(ErpKeyProperty); }
+            set { SetProperty(ErpKeyProperty, value); }
         }
 
         [Label("企业")]

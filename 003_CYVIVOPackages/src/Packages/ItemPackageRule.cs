@@ -107,6 +107,26 @@ namespace CYVIVO.Packages
             set { SetRefNullableId(PackageRuleIdProperty, value); }
         }
 
+        public static readonly RefEntityProperty<PackageRule> PackageRuleProperty = P<ItemPackageRule>.RegisterRef(e => e.PackageRule, PackageRuleIdProperty);
+        /// <summary>
+        /// 包装规则
+        /// </summary>
+        public PackageRule PackageRule
+        {
+            get { return GetRefEntity(PackageRuleProperty); }
+            set { SetRefEntity(PackageRuleProperty, value); }
+        }
+
+        [Label("包装规则编码")]
+        public static readonly Property<string> PackageRuleCodeProperty = P<ItemPackageRule>.RegisterView<string>(e => e.PackageRuleCode, p => p.PackageRule.Code);
+        /// <summary>
+        /// 包装规则编码
+        /// </summary>
+        public string PackageRuleCode
+        {
+            get { return GetProperty(PackageRuleCodeProperty); }
+        }
+
 
         public static readonly ListProperty<EntityList<ItemPackageRuleDetail>> ItemPackageRuleDetailListProperty = P<ItemPackageRule>.RegisterList(e => e.ItemPackageRuleDetailList);
         /// <summary>

@@ -443,6 +443,18 @@ namespace CYVIVO.Packages
             return GetById<UdiItem>(udiItemProduct.UdiItemId);
         }
 
+        /// <summary>
+        /// 工单产品的UDI包装层级明细（含编码规则、UDI物料），取第一条
+        /// </summary>
+        public virtual UdiItemPackageRuleDetail GetUdiItemPackageRuleDetailByWoId(double workOrderId)
+        {
+            var workOrder = GetById<WorkOrder>(workOrderId);
+            if (workOrder == null) return null;
+            var productId = workOrder.ProductId;
+            return Query<UdiItemPackageRuleDetail>().Where(p => p.UdiItemProduct.ProductId == productId)
+                .OrderBy(p => p.Id).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
+        }
+
         #endregion
 
         #region 包装单位

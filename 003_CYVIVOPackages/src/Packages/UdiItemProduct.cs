@@ -122,6 +122,12 @@ namespace CYVIVO.Packages
             get { return GetRefNullableId(NumberRuleIdProperty); }
             set { SetRefNullableId(NumberRuleIdProperty, value); }
         }
+        public static readonly RefEntityProperty<CYVIVO.Common.NumberRules.NumberRule> NumberRuleProperty = P<UdiItemPackageRuleDetail>.RegisterRef(e => e.NumberRule, NumberRuleIdProperty);
+        public CYVIVO.Common.NumberRules.NumberRule NumberRule
+        {
+            get { return GetRefEntity(NumberRuleProperty); }
+            set { SetRefEntity(NumberRuleProperty, value); }
+        }
 
         #endregion
     }

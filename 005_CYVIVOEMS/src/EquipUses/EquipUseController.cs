@@ -11,8 +11,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Equipments.Common;
 using CYVIVO.Equipments.EquipAccounts;
-using CYVIVO.Equipments.EquipAdjusts;
-using CYVIVO.Equipments.EquipFixtures;
 using CYVIVO.Equipments.EquipmentCards;
 using CYVIVO.Equipments.Enums;
 using CYVIVO.EventMessages;

@@ -620,6 +620,24 @@ namespace CYVIVO.PO.PurchaseOrders {
 		}
 
 		/// <summary>
+		/// 采购明细作业状态
+		/// </summary>
+		public enum POOperatType
+		{
+			[Label("进行中")]
+			进行中,
+			[Label("已完成")]
+			已完成
+		}
+
+		[Label("作业状态")]
+		public static readonly Property<POOperatType> OperatStatusProperty = P<PurchaseOrderDetail>.Register(e => e.OperatStatus);
+		public POOperatType OperatStatus {
+			get { return GetProperty(OperatStatusProperty); }
+			set { SetProperty(OperatStatusProperty, value); }
+		}
+
+		/// <summary>
 		/// ERP订单关闭状态
 		/// </summary>
 		[Label("ERP订单关闭状态")]

@@ -215,6 +215,24 @@ namespace CYVIVO.WMS.INV.Adjust
         }
 
         /// <summary>
+        /// 审批，来源单号不为空时写入各单据
+        /// </summary>
+        public virtual void AuditOnhandAdjust(List<double> idLists, string sourceBillNo)
+        {
+            EntityList<OnhandAdjust> billList = GetOnhandAdjusts(idLists);
+            using (var scope = DbAccesserFactory.TransactionScope("WMS"))
+            {
+                if (!string.IsNullOrEmpty(sourceBillNo))
+                {
+                    billList.ForEach(p => p.SourceBillNo = sourceBillNo);
+                    RepositoryFactory.Save(billList);
+                }
+                AuditOnhandAdjust(billList);
+                scope.Complete();
+            }
+        }
+
+        /// <summary>
         /// 审批
         /// </summary>
         public virtual void AuditOnhandAdjust(EntityList<OnhandAdjust> billList)

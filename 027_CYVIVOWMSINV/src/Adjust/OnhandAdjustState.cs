@@ -16,5 +16,7 @@ namespace CYVIVO.WMS.INV.Adjust
 
         [Label("完工")]
         Finish = 20,
+
+        Created = Create,
     }
 }

@@ -31,6 +31,16 @@ namespace CYVIVO.WMS.INV.Inspection
     {
         #region 属性
         /// <summary>
+        /// 销售订单号
+        /// </summary>
+        [Label("销售订单号")]
+        public static readonly Property<string> SaleOrderNoProperty = P<InventoryInspection>.Register(e => e.SaleOrderNo);
+        public string SaleOrderNo
+        {
+            get { return this.GetProperty(SaleOrderNoProperty); }
+            set { this.SetProperty(SaleOrderNoProperty, value); }
+        }
+        /// <summary>
         /// 原因描述
         /// </summary>
         [Label("原因描述")]

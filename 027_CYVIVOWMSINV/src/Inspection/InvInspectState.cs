@@ -19,6 +19,7 @@ namespace CYVIVO.WMS.INV.Inspection
 
         [Label("完工")]
         Finished = 40,
+        检验完成 = Finished,
 
         [Label("取消")]
         Canceled = 50

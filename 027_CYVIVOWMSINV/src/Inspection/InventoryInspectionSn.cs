@@ -100,10 +100,82 @@ namespace CYVIVO.WMS.INV.Inspection
             set { SetProperty(LotCodeProperty, value); }
         }
 
+        [Label("生产通知单号")]
+        public static readonly Property<string> TaskNoProperty = P<InventoryInspectionSn>.Register(e => e.TaskNo);
+        public string TaskNo
+        {
+            get { return GetProperty(TaskNoProperty); }
+            set { SetProperty(TaskNoProperty, value); }
+        }
+
+        [Label("卷号")]
+        public static readonly Property<string> VolumeNoProperty = P<InventoryInspectionSn>.Register(e => e.VolumeNo);
+        public string VolumeNo
+        {
+            get { return GetProperty(VolumeNoProperty); }
+            set { SetProperty(VolumeNoProperty, value); }
+        }
+
+        [Label("出卷号")]
+        public static readonly Property<string> VolumeNoSortieProperty = P<InventoryInspectionSn>.Register(e => e.VolumeNoSortie);
+        public string VolumeNoSortie
+        {
+            get { return GetProperty(VolumeNoSortieProperty); }
+            set { SetProperty(VolumeNoSortieProperty, value); }
+        }
+
         #endregion
 
         #region 其它属性
         #region 通用属性
+
+        [Label("是否抽卷")]
+        public static readonly Property<bool?> IsExtraPumpingProperty = P<InventoryInspectionSn>.Register(e => e.IsExtraPumping);
+        public bool? IsExtraPumping
+        {
+            get { return GetProperty(IsExtraPumpingProperty); }
+            set { SetProperty(IsExtraPumpingProperty, value); }
+        }
+
+        [Label("是否滞库放卷")]
+        public static readonly Property<bool?> IsDelayInspProperty = P<InventoryInspectionSn>.Register(e => e.IsDelayInsp);
+        public bool? IsDelayInsp
+        {
+            get { return GetProperty(IsDelayInspProperty); }
+            set { SetProperty(IsDelayInspProperty, value); }
+        }
+
+        [Label("库存状态")]
+        public static readonly Property<CYVIVO.Inventory.Onhands.OnhandState?> OnhandStateProperty = P<InventoryInspectionSn>.Register(e => e.OnhandState);
+        public CYVIVO.Inventory.Onhands.OnhandState? OnhandState
+        {
+            get { return GetProperty(OnhandStateProperty); }
+            set { SetProperty(OnhandStateProperty, value); }
+        }
+
+        [Label("检验结果")]
+        public static readonly Property<CYVIVO.Common.InspectionResult?> InspectionResultProperty = P<InventoryInspectionSn>.Register(e => e.InspectionResult);
+        public CYVIVO.Common.InspectionResult? InspectionResult
+        {
+            get { return GetProperty(InspectionResultProperty); }
+            set { SetProperty(InspectionResultProperty, value); }
+        }
+
+        [Label("合格数量")]
+        public static readonly Property<decimal?> QualifiedQtyProperty = P<InventoryInspectionSn>.Register(e => e.QualifiedQty);
+        public decimal? QualifiedQty
+        {
+            get { return GetProperty(QualifiedQtyProperty); }
+            set { SetProperty(QualifiedQtyProperty, value); }
+        }
+
+        [Label("不合格数量")]
+        public static readonly Property<decimal?> UnQualifiedQtyProperty = P<InventoryInspectionSn>.Register(e => e.UnQualifiedQty);
+        public decimal? UnQualifiedQty
+        {
+            get { return GetProperty(UnQualifiedQtyProperty); }
+            set { SetProperty(UnQualifiedQtyProperty, value); }
+        }
 
         #endregion
 

@@ -18,6 +18,7 @@ namespace CYVIVO.WMS.INV.Inspection
         Closed = 2,
 
         [Label("完工")]
-        Finished = 3
+        Finished = 3,
+        完成 = Finished
     }
 }

@@ -66,7 +66,7 @@ using AppRuntime = CYVIVO.AppRuntime;
                     // needed again.
                     keyword = CYVIVO.WMS.Common.ToolController.ConvertKeyword(keyword);
                     if (!keyword.IsNullOrEmpty())
-                        query.Where((p, m, s) =>
+                        query.Where<Item, StorageLocation>((p, m, s) =>
                             p.No.Contains(keyword) || p.BillNo.Contains(keyword) ||
                             m.Code.Contains(keyword) || m.Name.Contains(keyword) ||
                             s.Code.Contains(keyword) || s.Name.Contains(keyword));

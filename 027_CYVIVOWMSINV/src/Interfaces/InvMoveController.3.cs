@@ -182,7 +182,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             [ApiParameter("LPN")] string lpn)
         {
             //不能冻结和暂停
-            var onhands = Query<Invent.Onhands.LotLpnOnhand>().Join<StorageLocation>((x, y) => x.StorageLocationId == y.Id && y.IsFrozen == false && y.State == 1 && 
+            var onhands = Query<Invent.Onhands.LotLpnOnhand>().Join<StorageLocation>((x, y) => x.StorageLocationId == y.Id && y.IsFrozen == false && y.State == State.Enable && 
                 x.WarehouseId == warehouseId && x.Lpn == lpn && x.AvailableQty > 0 && x.FreezingQty == 0 && x.AllottedQty == 0).ToList(new EagerLoadOptions().LoadWithViewProperty());
             if (onhands.Count == 0)
                 throw new ValidationException(L10N("没有库存[库存需没有被分配或冻结]"));
@@ -228,7 +228,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                     {
                         throw new ValidationException(L10N("该LPN在码盘明细中找不到数据"));
                     }
-                    if (asnDisk.AsnDetailState != AsnState.Finish && asnDisk.AsnDetail.QuaInspectionState != InspectionState.Reported)
+                    if (asnDisk.AsnDetailState != AsnState.Finish && asnDisk.AsnDetail.QuaInspectionState != CYVIVO.WMS.Inspections.QuaInspectionState.Reported)
                     {
                         throw new ValidationException(L10nFormat("最新一笔LPN关联的收货明细状态不是已报检、未报检之一[ASN单{0}]", asnDisk.AsnDetailAsnNo));
                     }

@@ -234,9 +234,9 @@ namespace CYVIVO.WMS.INV.Interfaces
                 cond =>
                 {
                     cond
-                        .And(m => m.TransLevel.Level == TaskLevel.Order)
+                        .And(m => m.Level == TaskLevel.Order)
                         .And(m => m.State != TaskState.Finished)
-                        .AndContains(m => m.BillNoSearch, keyword);
+                        .AndContains(m => m.BillNo, keyword);
                     // queryDateLiteral is spliced straight into the SQL text, so it must only ever
                     // come from ToSqlDateLiteral, which either returns a parsed, reformatted date
                     // or throws. When queryDate is blank the literal is empty and SQL Server reads
@@ -280,21 +280,21 @@ namespace CYVIVO.WMS.INV.Interfaces
                 // First() throws if a task's bill or detail is missing from invMoves. invMoves
                 // stays null when no tasks came back, but taskList is then empty too, so this
                 // lambda never runs in that case.
-                var moveDtl = invMoves.First(p => p.Id == tsk.BillId).Details.First(p => p.Id == tsk.BillDtlId);
+                var moveDtl = invMoves.First(p => p.Id == tsk.BillId).InventoryMoveDetailList.First(p => p.Id == tsk.BillDtlId);
                 results.Add(new MoveTaskData
                 {
                     TaskId = tsk.Id,
                     BillNo = tsk.BillNo,
-                    ItemCode = tsk.Item.No,
+                    ItemCode = tsk.Item.Code,
                     ItemName = tsk.Item.Name,
                     IsSerialNumber = itemStockDic.ContainsKey(tsk.Item.Id) && itemStockDic[tsk.Item.Id].IsSerialNumber == true,
                     AllottedQty = moveDtl.AllottedQty,
                     FromLocation = tsk.SuggestFromLocName,
                     FromLpn = tsk.SuggestFromLpn,
-                    SourceStorerCode = tsk.SourceStorerCode,
-                    SourceProjectNo = tsk.SourceProjectNo,
-                    Lot = tsk.Lot,
-                    Qty = tsk.StakeQty,
+                    SourceStorerCode = tsk.StorerCode,
+                    SourceProjectNo = tsk.ProjectNo,
+                    Lot = tsk.SuggestLotCode,
+                    Qty = tsk.Qty,
                     State = tsk.State,
                     OperatorSource = tsk.State == TaskState.Entrusted ? "2" : "1",
                     OnHandState = moveDtl.OnhandState,

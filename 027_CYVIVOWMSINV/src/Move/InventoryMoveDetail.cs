@@ -170,6 +170,28 @@ namespace CYVIVO.WMS.INV.Move
         }
 
         /// <summary>
+        /// 库存状态名称
+        /// </summary>
+        public string OnhandStateName
+        {
+            get { return OnhandState.ToLabel(); }
+        }
+
+        /// <summary>
+        /// 已分配数量
+        /// </summary>
+        [Label("已分配数量")]
+        public static readonly Property<decimal> AllottedQtyProperty = P<InventoryMoveDetail>.Register(e => e.AllottedQty);
+        /// <summary>
+        /// 已分配数量
+        /// </summary>
+        public decimal AllottedQty
+        {
+            get { return GetProperty(AllottedQtyProperty); }
+            set { SetProperty(AllottedQtyProperty, value); }
+        }
+
+        /// <summary>
         /// 物料
         /// </summary>
         public static readonly IRefIdProperty ItemIdProperty = P<InventoryMoveDetail>.RegisterRefId(e => e.ItemId, ReferenceType.Lookup);

@@ -5,13 +5,11 @@ using Newtonsoft.Json;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Equipments.CrnTasks;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Items;
 
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Common.Bindings;
 using CYVIVO.WMS.Interfaces.Datas;
 using CYVIVO.WMS.INV;
 using CYVIVO.WMS.INV.Interfaces;
@@ -19,7 +17,6 @@ using CYVIVO.WMS.INV.Move;
 using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.Stations;
 using CYVIVO.WCS.Interfaces.datas;
-using CYVIVO.WCS.Interfaces.Common;
 
 namespace CYVIVO.WCS.Move
 {

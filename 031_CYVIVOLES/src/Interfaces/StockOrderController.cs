@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.LES.StockOrders;
+using CYVIVO.LES.PrepareItems;
 using CYVIVO.LES.StockOrders.Service;
 using CYVIVO.LES.Interfaces.Datas;
 using CYVIVO.EventMessages.WMS.Inventory;
@@ -433,13 +434,13 @@ namespace CYVIVO.LES.Interfaces
                 List<string> resourceNames = config.ResourceNames.Split(',').ToList();
                 query.Where(p => resourceNames.Contains(p.Resource.Name));
             }
-            return query.ToList(TempN => TempN.Id).Select(TempN => TempN.Id).ToList();
+            return query.ToList(TempN => TempN.Id);
         }
 
         public virtual List<double> GetCreateSoAllocatePlanIds()
         {
             var query = Query<AllocatePlan>().Where(TempN => TempN.CreateQty > 0 && ((int)TempN.OrderType == 121 || (int)TempN.OrderType == 120) && (int)TempN.SourceType == 1 && ((int)TempN.State == 30 || (int)TempN.State == 20));
-            return query.ToList(TempN => TempN.Id).Select(TempN => TempN.Id).ToList();
+            return query.ToList(TempN => TempN.Id);
         }
 
 

@@ -100,6 +100,7 @@ namespace CYVIVO.WMS.Common
         Receive = CollectCreated, Collect = CollectCreated, Collected = CollectCreated, 标签收货 = CollectCreated, ToPreReceived = CollectCreated, CaseToAsn = CollectCreated,
         AddPackage = Binding, 拆分出库 = Split, 拆分入库 = SplitCreated, LabelScrap = Scrapped, InProcessDelete = Deleted,
         Modfiy = Changed, ChangeProperty = Changed, SetLot = Changed, OnhandAdjust = AdjustQty, Inventory = AdjustQty, InventoryReturn = Changed, InventoryProcess = Changed, Print = Printed, 库存冻结 = Frozen, 库存解冻 = UnFrozen,
+        批次转换 = Changed, 解箱 = UnBinding, 采购收货 = CollectCreated,
     }
 
     /// <summary>
@@ -171,7 +172,7 @@ namespace CYVIVO.WMS.Common
         [Label("汇整投库")]
         汇整投库 = 5,
         Common = Normal, General = Normal, Generally = Normal, LevelZero = Normal, Low = Normal, None = Normal, Urgency = Urgent, Special = Surpass, Cross = Surpass,
-        Rush = Urgent, A优先级 = Urgent,
+        Rush = Urgent, A优先级 = Urgent, 常规件 = Normal,
     }
 
     /// <summary>
@@ -236,6 +237,8 @@ namespace CYVIVO.WMS.Common
         Hided = 160,
         [Label("已发货待复核")]
         已发货待复核 = 170,
+        [Label("提仓")]
+        提仓 = 180,
         FreightBit = InStorage, WaitForPutaway = InStorage, NoqualitySN = Frozen, WaitAssemble = Returned,
         OutAdjust = Returned, InTransit = Queue, InAsn = OnReceiving, InspectNow = Frozen, Inspection = Frozen, InvProcessed = OutStorage, InOrder = Assign, 移动 = InStorage, Unavailable = Assign, Assembled = InStorage, Empty = Created, Confirmed = Assign, HasFinish = OutStorage, Moving = InMove, TransferCar = InMove, ReceivedToWaitPlace = OnReceiving, Finished = InStorage,
     }

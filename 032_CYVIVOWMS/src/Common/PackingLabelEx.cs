@@ -15,7 +15,7 @@ namespace CYVIVO.WMS.Common
     /// </summary>
     [Serializable]
     [RootEntity, EntityWithConfig(typeof(Configs.PackingLabelExPrintConfig)), EntityWithConfig(typeof(Configs.PackingLabelExIsMixConfig)), EntityWithConfig(typeof(Configs.PackingLabelExBtPrintConfig)), EntityWithConfig(typeof(Configs.FinProductLabelBtPrintConfig)), EntityWithConfig(typeof(Configs.PackingLabelExInPrintConfig)), EntityWithConfig(typeof(Configs.PackingLabelExOutPrintConfig)), EntityWithConfig(typeof(Configs.ProductBatchNoConfig)), EntityWithConfig(typeof(Configs.ReturnLabelExBtPrintConfig)),ConditionQueryType(typeof(PackingLabelExCriteria)), Label("标签查询")]
-    public class PackingLabelEx : PackingLabel
+    public partial class PackingLabelEx : PackingLabel
 	{
         #region 属性定义
         /// <summary>

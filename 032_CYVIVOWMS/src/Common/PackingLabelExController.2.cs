@@ -3,21 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Domain;
-using CYVIVO.ModelTypes;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.InvokeClient;
-using CYVIVO.OpenClient.Inv;
 using CYVIVO.Common.Utils;
 using System.Linq.Expressions;
-using CYVIVO.Online.Common;
-using CYVIVO.Online.Packing;
 using System.Transactions;
 using CYVIVO.Events;
 using CYVIVO.CSM;
-using CYVIVO.Packages.Handlers;
-using CYVIVO.Inventory.Common;
-using CYVIVO.Common.TransferData;
-using CYVIVO.Online.Exceptions;
 using CYVIVO.Warehouses;
 using CYVIVO.EventMessages;
 using CYVIVO.WMS.Common;
@@ -68,7 +59,7 @@ namespace CYVIVO.WMS.Common
             // attribute nobody supplies leaves the query unrestricted on it.
             var items = GetPackingOnhandGroup(query =>
             {
-                query.Where<PackingLabelEx>(p => p.WarehouseId == warehouseId && itemIds.Contains(p.ItemId) && storerCodes.Contains(p.StorerCode) && projects.Contains(p.ProjectNo)
+                query.Where<PackingLabelSn>(p => p.WarehouseId == warehouseId && itemIds.Contains(p.ItemId) && storerCodes.Contains(p.StorerCode) && projects.Contains(p.ProjectNo)
                   && taskNos.Contains(p.TaskNo));
                 if (assignParams.Any(p => p.WavePin != null))
                 {
@@ -90,7 +81,7 @@ namespace CYVIVO.WMS.Common
                 // AppointLpn, lpns is empty and the filter matches no rows.
                 if (assignParams.Any(p => !string.IsNullOrEmpty(p.Lpn)))
                 {
-                    query.Where<PackingLabelEx>(p => lpns.Contains(p.Lpn));
+                    query.Where<PackingLabelSn>(p => lpns.Contains(p.Lpn));
                 }
                 // The lotAtt01s list keeps DateTime.MinValue entries; the MinValue check here only
                 // decides whether the filter is added at all.
@@ -177,7 +168,8 @@ namespace CYVIVO.WMS.Common
                 // document unless the sales order line is being modified.
                 if (isNotAssign == false)
                 {
-                    query.Where<PackingLabelEx>(p => p.State == OnhandState.Normal && p.Type == PackingLabelType.Normal && (string.IsNullOrEmpty(p.ExecutingDocNumber) || p.IsModifySoLine == true));
+                    query.Where<PackingLabelSn>(p => p.OnhandState == OnhandState.Normal);
+                    query.Where<PackingLabelEx>(p => p.Type == PackingLabelType.Normal && (string.IsNullOrEmpty(p.ExecutingDocNumber) || p.IsModifySoLine == true));
                 }
 
                 bool iszzz;

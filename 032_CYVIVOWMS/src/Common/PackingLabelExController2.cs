@@ -266,7 +266,8 @@ namespace CYVIVO.WMS.Common
         /// <param name="qtys">拆分数量集</param>
         /// <param name="newItemLabelNoList">返回的条码集合（可做标签补打处理使用）</param>
         /// <param name="createSn">是否创建流水号</param>
-        public virtual List<BarCodeBase> PackingLabelLabelSplitData2(string labelNo, List<decimal> qtys, ref List<String> newItemLabelNoList, bool createSn = false)
+        /// <param name="allowAssign">允许拆分分配状态的序列(原标签数量不能减至0)</param>
+        public virtual List<BarCodeBase> PackingLabelLabelSplitData2(string labelNo, List<decimal> qtys, ref List<String> newItemLabelNoList, bool createSn = false, bool allowAssign = false)
         {
             // Every check and write below belongs to one transaction. Nothing is kept unless
             // Complete is reached.
@@ -293,7 +294,9 @@ namespace CYVIVO.WMS.Common
                 {
                     var labelSnBaseData = AppRuntime.Service.Resolve<PackingLabelSnService>().GetLabelSnBaseDataByLabelId(fromLabel.Id);
                     //没有序列也可以拆分
-                    if (labelSnBaseData != null && labelSnBaseData.SNState != SNState.OutStorage && labelSnBaseData.SNState != SNState.InStorage)
+                    if (allowAssign && labelSnBaseData != null && labelSnBaseData.SNState == SNState.Assign && qtys.Sum() >= labelSnBaseData.Qty)
+                        throw new ValidationException("标签条码:{0}的序列状态是分配,原标签数量不允许减少至0!".L10nFormat(labelNo));
+                    if (labelSnBaseData != null && labelSnBaseData.SNState != SNState.OutStorage && labelSnBaseData.SNState != SNState.InStorage && !(allowAssign && labelSnBaseData.SNState == SNState.Assign))
                     {
                         throw new ValidationException("标签条码:{0}的序列状态必须是入库或者出库!".L10nFormat(labelNo));
                     }

@@ -269,6 +269,17 @@ namespace CYVIVO.WMS.Common
         }
 
         /// <summary>
+        /// 处理方案
+        /// </summary>
+        [Label("处理方案")]
+        public static readonly Property<CYVIVO.ZENNOTIA.BaseData.Enums.LabelProcessMode?> HandleSchemeProperty = P<PackingLabelSn>.Register(e => e.HandleScheme);
+        public CYVIVO.ZENNOTIA.BaseData.Enums.LabelProcessMode? HandleScheme
+        {
+            get { return GetProperty(HandleSchemeProperty); }
+            set { SetProperty(HandleSchemeProperty, value); }
+        }
+
+        /// <summary>
         /// 修正标识
         /// </summary>
         [Label("修正记录")]

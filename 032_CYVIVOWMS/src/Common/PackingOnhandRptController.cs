@@ -1,4 +1,3 @@
-using CYVIVO.Collections.Generic;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Labels;
 using CYVIVO.Domain;

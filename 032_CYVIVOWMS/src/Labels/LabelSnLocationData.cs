@@ -90,6 +90,29 @@ namespace CYVIVO.WMS.Labels
         /// 出库类型
         /// </summary>
         public CYVIVO.Inventory.Commom.OutType OutType { get; set; }
+
+        private double? _lotId; private bool _lotIdSet;
+        /// <summary>
+        /// 批次Id（未赋值时按批次号查得）
+        /// </summary>
+        public double? LotId
+        {
+            get
+            {
+                if (!_lotIdSet)
+                {
+                    _lotId = string.IsNullOrEmpty(Lot) ? null : AppRuntime.Service.Resolve<CYVIVO.Inventory.Commom.LotController>().GetLot(Lot)?.Id;
+                    _lotIdSet = true;
+                }
+                return _lotId;
+            }
+            set { _lotId = value; _lotIdSet = true; }
+        }
+
+        /// <summary>
+        /// 序列号（同 Sn）
+        /// </summary>
+        public string SerialNumber { get => Sn; set => Sn = value; }
     }
 
     /// <summary>

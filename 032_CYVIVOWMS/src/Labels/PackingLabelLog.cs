@@ -354,6 +354,47 @@ namespace CYVIVO.WMS.Labels
             set { SetProperty(OrderNoProperty, value); }
         }
 
+        public static readonly RefEntityProperty<CYVIVO.Packages.ItemPackageRule> ItemPackageRuleProperty = P<PackingLabelLog>.RegisterRef(e => e.ItemPackageRule, ItemPackageRuleIdProperty);
+        /// <summary>
+        /// 包装规则
+        /// </summary>
+        public CYVIVO.Packages.ItemPackageRule ItemPackageRule
+        {
+            get { return GetRefEntity(ItemPackageRuleProperty); }
+            set { SetRefEntity(ItemPackageRuleProperty, value); }
+        }
+
+        [Label("包装规则编码")]
+        public static readonly Property<string> ItemPackageRuleCodeProperty = P<PackingLabelLog>.RegisterView(e => e.ItemPackageRuleCode, p => p.ItemPackageRule.Code);
+        /// <summary>
+        /// 包装规则编码
+        /// </summary>
+        public string ItemPackageRuleCode
+        {
+            get { return GetProperty(ItemPackageRuleCodeProperty); }
+        }
+
+        [Label("包装类型编码")]
+        public static readonly Property<string> PackingTypeCodeProperty = P<PackingLabelLog>.RegisterView(e => e.PackingTypeCode, p => p.PackingType.Code);
+        /// <summary>
+        /// 包装类型编码
+        /// </summary>
+        public string PackingTypeCode
+        {
+            get { return GetProperty(PackingTypeCodeProperty); }
+        }
+
+        [Label("已包装数量")]
+        public static readonly Property<decimal> PackedQtyProperty = P<PackingLabelLog>.Register(e => e.PackedQty);
+        /// <summary>
+        /// 已包装数量
+        /// </summary>
+        public decimal PackedQty
+        {
+            get { return GetProperty(PackedQtyProperty); }
+            set { SetProperty(PackedQtyProperty, value); }
+        }
+
     }
 
     internal class PackingLabelLogConfig : EntityConfig<PackingLabelLog>

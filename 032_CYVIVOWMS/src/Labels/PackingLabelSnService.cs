@@ -285,6 +285,14 @@ namespace CYVIVO.WMS.Labels
 			_packingLabelSnDao.UpdatePackingLabelSns(labelIdList,state, warehouseId,storageLocationId,lpn,isUpdateLpn);
 		}
 
+		/// <summary>
+		/// 移动后按标签Id更新序列号的目标LPN与库位；IsNeedUpdateLabelState 为真时 SN 状态置为入库
+		/// </summary>
+		public virtual void UpdatePackingLabelSns(List<double> labelIds, string toLpn, double? toLocationId, bool IsNeedUpdateLabelState)
+		{
+			_packingLabelSnDao.UpdatePackingLabelSns(labelIds, IsNeedUpdateLabelState ? SNState.InStorage : (SNState?)null, null, toLocationId, toLpn, true);
+		}
+
 		public virtual void UpdatePackingLabelSns(List<string> noList, string storerCode, string projectNo, string taskNo, OnhandState? onhandState, SNState? snState = null)
 		{
 			_packingLabelSnDao.UpdatePackingLabelSns(noList, storerCode, projectNo, taskNo, onhandState, snState);

@@ -65,6 +65,24 @@ namespace CYVIVO.WMS.Labels
         /// 批次号
         /// </summary>
         public string Lot { get; set; }
+
+        private double? _lotId; private bool _lotIdSet;
+        /// <summary>
+        /// 批次Id（未赋值时按批次号查得）
+        /// </summary>
+        public double? LotId
+        {
+            get
+            {
+                if (!_lotIdSet)
+                {
+                    _lotId = string.IsNullOrEmpty(Lot) ? null : AppRuntime.Service.Resolve<CYVIVO.Inventory.Commom.LotController>().GetLot(Lot)?.Id;
+                    _lotIdSet = true;
+                }
+                return _lotId;
+            }
+            set { _lotId = value; _lotIdSet = true; }
+        }
         /// <summary>
         /// 来源类型Id
         /// </summary>

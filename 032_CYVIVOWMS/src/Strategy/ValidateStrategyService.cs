@@ -1,11 +1,11 @@
 using CYVIVO.Caches;
 using CYVIVO.Core.Enums;
-using CYVIVO.CSM.Systems;
 using CYVIVO.Domain;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.Inventory.Task;
+using TaskOperationType = CYVIVO.Inventory.Task.OperationType;
 using CYVIVO.Items;
 using CYVIVO.Packages;
 using CYVIVO.Packages.Packages;

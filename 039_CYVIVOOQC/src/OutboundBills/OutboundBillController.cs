@@ -3,14 +3,12 @@ using CYVIVO.Common.NumberRules;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Items;
 using CYVIVO.Core.Processs.Enums;
-using CYVIVO.CSM.BaseDatas;
 using CYVIVO.Data;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.MES.Andons;
-using CYVIVO.EventMessages.NPI.Projects;
 using CYVIVO.EventMessages.OQC;
 using CYVIVO.EventMessages.QMS.QualityExceptions;
 using CYVIVO.EventMessages.WMS.Inv;
@@ -30,46 +28,28 @@ using CYVIVO.QMS.Common;
 using CYVIVO.QMS.Interface;
 using CYVIVO.QMS.QualityExceptions.Lawns;
 using CYVIVO.Resources.WipResources;
-using CYVIVO.SO.CCGs.BackWashWorkHours;
 using CYVIVO.SO.SaleOrders;
 using CYVIVO.WMS;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.INV;
 using CYVIVO.WMS.INV.Allocate;
 using CYVIVO.WMS.INV.Inspection;
-using CYVIVO.WMS.INV.Query;
 using CYVIVO.WMS.Inspections;
-using CYVIVO.WMS.Inventory;
-using CYVIVO.WMS.Inventory.Adjusts;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Receipt;
-using CYVIVO.WMS.Shippings;
-using CYVIVO.WMS.Statements.Manages;
 using CYVIVO.WMS.Warehouses;
 using CYVIVO.Services;
-using CYVIVO.SO.SaleOrders.CollectRequirements;
-using CYVIVO.SO.SaleOrders.CollectRequirements.Handler;
-using CYVIVO.Tech.ProductProcesss;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using CYVIVO.Data.DataEntities;
 using CYVIVO.Inventory;
-using CYVIVO.LogService;
 using System.Data;
-using static CYVIVO.WMS.INV.Query.InvQuery;
 using CYVIVO.Core.Lib.Extent;
-using CYVIVO.Quality.InspectionExtendeds;
-using CYVIVO.MES.AdhesiveReportSeqs.Handler;
-using CYVIVO.PQC.ListenProcedures.ManagedSpecialItems;
 using Newtonsoft.Json;
-using CYVIVO.ZENNOTIA.BaseData.Entities;
-using CYVIVO.WMS.ModelCommons;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.QMS.InspectionTasks;
-using CYVIVO.WMS.Receipt.Express.Commands;
 using CommonConfigs = CYVIVO.Common.Configs.CommonConfigs;
+using NoteEnum = CYVIVO.MES.ProductionNotes.Enum.ProdNoteType;
 
 namespace CYVIVO.OQC.OutboundBills
 {
@@ -84,13 +64,13 @@ namespace CYVIVO.OQC.OutboundBills
         /// <returns></returns>
         public virtual string GetOutboundNo()
         {
-            var cfaConfig = Common.Configs.ConfigService.GetConfig<CommonConfigs.NoConfigValue>(new OutboundBillNumberConfig(), typeof(OutboundBill));
+            var cfaConfig = CYVIVO.Common.Configs.ConfigService.GetConfig<CommonConfigs.NoConfigValue>(new OutboundBillNumberConfig(), typeof(OutboundBill));
             string No;
             if (cfaConfig?.BacodeRule != null)
             {
                 // One number is generated from the configured barcode rule. A missing rule raises
                 // a validation error instead of returning no number.
-                No = AppRuntime.Service.Resolve<Common.NumberRules.NumberRuleController>().GenerateSegment(cfaConfig.BacodeRule.Id, 1).FirstOrDefault();
+                No = AppRuntime.Service.Resolve<CYVIVO.Common.NumberRules.NumberRuleController>().GenerateSegment(cfaConfig.BacodeRule.Id, 1).FirstOrDefault();
             }
             else
             {
@@ -134,7 +114,7 @@ namespace CYVIVO.OQC.OutboundBills
                     detail.Sn = dtl.Sn;
                     detail.ItemCode = dtl.ItemCode;
                     detail.LineNo = lineNo;
-                    detail.CbComfirmVolumeNoId = bill.Id;
+                    detail.CbComfirmVolumeNoId = bill.Id?.ToString();
                     detail.ItemSpecificationModel = dtl.ItemSpecificationModel;
                     detailList.Add(detail);
                 }
@@ -210,7 +190,7 @@ namespace CYVIVO.OQC.OutboundBills
                         detail.ItemSpecificationModel = dtl.Item.Name;
                         detail.Qty = dtl.Qty;
                         detail.LineNo = lineNo;
-                        detail.CbComfirmVolumeNoId = bill.Id;
+                        detail.CbComfirmVolumeNoId = bill.Id?.ToString();
                         detailList.Add(detail);
                     }
 
@@ -270,7 +250,7 @@ namespace CYVIVO.OQC.OutboundBills
                         detail.ItemCode = dtl.ItemCode;
                         detail.Qty = dtl.Qty;
                         detail.LineNo = lineNo;
-                        detail.CbComfirmVolumeNoId = bill.Id;
+                        detail.CbComfirmVolumeNoId = bill.Id?.ToString();
                         detailList.Add(detail);
                     }
 
@@ -339,7 +319,7 @@ namespace CYVIVO.OQC.OutboundBills
                         }
                         detail.ItemCode = dtl.ItemCode;
                         detail.LineNo = lineNo;
-                        detail.CbComfirmVolumeNoId = bill.Id;
+                        detail.CbComfirmVolumeNoId = bill.Id?.ToString();
                         detail.ItemSpecificationModel = dtl.ItemSpecificationModel;
                         detailList.Add(detail);
                     }
@@ -398,7 +378,7 @@ namespace CYVIVO.OQC.OutboundBills
                             bill.MaxItemName = dtl.Item.Name;
                         }
                         detail.ItemCode = dtl.ItemCode;
-                        detail.CbComfirmVolumeNoId = bill.Id;
+                        detail.CbComfirmVolumeNoId = bill.Id?.ToString();
                         detail.ItemSpecificationModel = dtl.ItemSpecificationModel;
                         bill.DetailList.Add(detail);
 

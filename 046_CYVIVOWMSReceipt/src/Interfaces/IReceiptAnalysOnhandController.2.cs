@@ -15,6 +15,7 @@ using CYVIVO.Warehouses;
 using CYVIVO.CSM.Customers;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.WMS.Labels;
+using PackingLabelLogType = CYVIVO.WMS.Common.OperateType;
 
 namespace CYVIVO.WMS.Receipt.Interfaces
 {

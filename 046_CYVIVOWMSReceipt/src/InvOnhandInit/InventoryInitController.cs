@@ -74,6 +74,18 @@ namespace CYVIVO.WMS.Receipt.InvOnhandInit
             },1000);
             return rst;
         }
+
+        /// <summary> 按条码查询已（或未）初始化入库的记录条码 </summary>
+        public virtual List<string> GetInventoryInitBySns(List<string> sns, bool isInit)
+        {
+            List<string> rst = new List<string>();
+            sns.SplitDataExecute(sons =>
+            {
+                var query = Query<InventoryInit>().Where(p => sons.Contains(p.Sn) && p.IsInit == isInit);
+                rst.AddRange(query.Select(p => p.Sn).ToList<string>().ToList());
+            }, 1000);
+            return rst;
+        }
         /// <summary>
         /// 模板信息
         /// </summary>

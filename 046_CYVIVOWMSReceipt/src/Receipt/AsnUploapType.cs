@@ -17,6 +17,12 @@ namespace CYVIVO.WMS.Receipt.Receipt
         /// ASN 一单一任务
         /// </summary>
         [Label("单任务")]
-        SingleTasking
+        SingleTasking,
+        [Label("按明细")]
+        按明细,
+        [Label("按交易")]
+        按交易,
+        [Label("同步上传")]
+        SynchronousUpload
     }
 }

@@ -57,6 +57,9 @@ namespace CYVIVO.ShipPlan.ShippingNoticePlans
         Picked = 7,
         [Label("已装箱")]
         已装箱 = 8,
+        [Label("结案")]
+        ClosingCase = 9,
+        NotDelivery = OutVming,
         已发运 = Shiped, 取消 = Cancel, Canceled = Cancel,
         Complete = Shiped, PartShipment = PartShip, WaitForShipment = Shipping,
         PartialShipped = PartShip, Shipped = Shiped, Open = Shipping

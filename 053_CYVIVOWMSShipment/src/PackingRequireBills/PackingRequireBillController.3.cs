@@ -44,7 +44,7 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                     Bom_Number = t.BomNumber,
                     Qty = t.Qty
                 })
-                .ToList()
+                .ToList(null, null)
                 .ToList();
             var RequireBox = requireItems
                 .GroupBy(t => new { t.PackingRequireDetailId })

@@ -220,7 +220,7 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                         var sns = Query<CYVIVO.Packages.ItemLabels.PackingLabel>()
                             .Where(p => p.PackageNo == label.PackageNo)
                             .Select(p => p.No)
-                            .ToList();
+                            .ToList<string>();
                         blbld = Query<PackingRequireBoxDetailLabel>().LeftJoin<ShippingOrderSn>((a, b) => a.ShippingOrderSnId == b.Id)
                             .Where<ShippingOrderSn>((a, b) => sns.Contains(b.SN))
                             .ToList(new EagerLoadOptions().LoadWithViewProperty());
@@ -231,7 +231,7 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                     var sns = Query<CYVIVO.Packages.ItemLabels.PackingLabel>()
                         .Where(p => p.PackageNo == label.No)
                         .Select(p => p.No)
-                        .ToList();
+                        .ToList<string>();
                     blbld = Query<PackingRequireBoxDetailLabel>().LeftJoin<ShippingOrderSn>((a, b) => a.ShippingOrderSnId == b.Id)
                         .Where<ShippingOrderSn>((a, b) => sns.Contains(b.SN))
                         .ToList(new EagerLoadOptions().LoadWithViewProperty());

@@ -39,6 +39,9 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 					Unit_Name = u.Name,
 					Unit_Code = u.Code,
 					Specification_Model = item.SpecificationModel,
+					En_Name = item.EnName,
+					En_Specification = item.EnSpecification,
+					Packing_Qty = i.PackingQty,
 				    Bom_Number = i.BomNumber
 				}).ToQuery();
 			};

@@ -16,6 +16,9 @@ namespace CYVIVO.ZENNOTIA.BaseData.Enums
 
         [Label("一步成型(包装)")]
         OneStepPacking,
+
+        [Label("客户判定")]
+        客户判定 = 3,
         // 调用方的别名
         None = Normal, UnCut = Normal, Manual = Normal, Straight = Normal, SelectiveCut = Normal, Feedstock = Normal, Neat = Normal,
         PartReconditioning = OneStepCutting, LimmingBack = OneStepCutting, GluePatrolOneStepCut = OneStepCutting, NetCut = OneStepCutting,

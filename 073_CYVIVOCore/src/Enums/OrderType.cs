@@ -655,6 +655,7 @@ namespace CYVIVO.Core.Enums
         /// </summary>
         [Label("工单出库")]
         OutSOByWorkOrder = 1105,
+        WO = OutSOByWorkOrder,
 
         /// <summary>
         /// 委外创建

@@ -130,5 +130,48 @@ namespace CYVIVO.Core.FixtureAccounts
                 return GetProperty(EncodeCodeProperty);
             }
         }
+
+        [Label("总数量")]
+        public static readonly Property<decimal> TotalQtyProperty = P<FixtureAccount>.Register(e => e.TotalQty);
+        /// <summary>
+        /// 总数量
+        /// </summary>
+        public decimal TotalQty
+        {
+            get { return GetProperty(TotalQtyProperty); }
+            set { SetProperty(TotalQtyProperty, value); }
+        }
+
+        [Label("产权")]
+        public static readonly Property<CYVIVO.Equipments.Enums.Proprietorship?> ProprietorshipProperty = P<FixtureAccount>.Register(e => e.Proprietorship);
+        /// <summary>
+        /// 产权
+        /// </summary>
+        public CYVIVO.Equipments.Enums.Proprietorship? Proprietorship
+        {
+            get { return GetProperty(ProprietorshipProperty); }
+            set { SetProperty(ProprietorshipProperty, value); }
+        }
+
+        [Label("质量状态")]
+        public static readonly Property<FixtureQualityState?> QualityStateProperty = P<FixtureAccount>.Register(e => e.QualityState);
+        /// <summary>
+        /// 质量状态
+        /// </summary>
+        public FixtureQualityState? QualityState
+        {
+            get { return GetProperty(QualityStateProperty); }
+            set { SetProperty(QualityStateProperty, value); }
+        }
+
+        public static readonly ListProperty<EntityList<FixtureAccountStock>> StockListProperty = P<FixtureAccount>.RegisterList(e => e.StockList);
+        /// <summary>
+        /// 库存明细
+        /// </summary>
+        public EntityList<FixtureAccountStock> StockList
+        {
+            get { return GetLazyList(StockListProperty); }
+        }
+
     }
 }

@@ -60,6 +60,7 @@ namespace CYVIVO.Core.WorkOrders
         public string ItemCode
         {
             get { return this.GetProperty(ItemCodeProperty); }
+            set { this.SetProperty(ItemCodeProperty, value); }
         }
 
         /// <summary>
@@ -70,6 +71,7 @@ namespace CYVIVO.Core.WorkOrders
         public string ItemName
         {
             get { return this.GetProperty(ItemNameProperty); }
+            set { this.SetProperty(ItemNameProperty, value); }
         }
 
         /// <summary>

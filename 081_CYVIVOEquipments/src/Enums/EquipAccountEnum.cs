@@ -24,6 +24,15 @@ namespace CYVIVO.Equipments.Enums
         /// </summary>
         [Label("设备调拨")]
         EquipAllocate = 3,
+
+        /// <summary>
+        /// 闲置
+        /// </summary>
+        [Label("设备闲置")]
+        Idle = 4,
+
+        Use = EquipIssue,
+        Reuse = EquipReturn,
     }
 
     /// <summary>
@@ -41,5 +50,7 @@ namespace CYVIVO.Equipments.Enums
         /// </summary>
         [Label("外部")]
         External = 1,
+        内部 = Internal,
+        外部 = External,
     }
 }

@@ -8,13 +8,13 @@ namespace CYVIVO.ERPInterface.K3.Controller
     /// Query entry points. Each method creates a fresh helper per call, so no connection state is
     /// shared between requests.
     /// </summary>
-    public class QueryController: DomainController
+    public class QueryController: ErpDataPostService
     {
         /// <summary>
         /// 数据查询
         /// </summary>
         /// <returns></returns>
-        public SapResult ErpDownloadItems<Post,T>(Post postQueryParam, T t)
+        public override SapResult ErpDownloadItems<Post,T>(Post postQueryParam, T t)
         {
             // Post is the request body. t supplies the row shape the helper maps results onto.
             K3Helper k3Helper = new K3Helper();

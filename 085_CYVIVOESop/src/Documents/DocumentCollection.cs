@@ -38,6 +38,13 @@ namespace CYVIVO.ESop.Documents
         public string FilePath { get => GetProperty(FilePathProperty); set => SetProperty(FilePathProperty, value); }
 
         /// <summary>
+        /// 集合类型
+        /// </summary>
+        [Label("集合类型")]
+        public static readonly Property<DocumentCollectionType> DocumentCollectionTypeProperty = P<DocumentCollection>.Register(e => e.DocumentCollectionType);
+        public DocumentCollectionType DocumentCollectionType { get => GetProperty(DocumentCollectionTypeProperty); set => SetProperty(DocumentCollectionTypeProperty, value); }
+
+        /// <summary>
         /// 适用客户
         /// </summary>
         public static readonly ListProperty<EntityList<DocCustomer>> DocCustomerListProperty = P<DocumentCollection>.RegisterList(e => e.DocCustomerList);

@@ -79,5 +79,10 @@ namespace CYVIVO.EventMessages.Shipment
 
         /// <summary>委外备货作废：按ERP行主键取消对应的已审核发运单明细</summary>
         void OutSourceStockCancelSo(List<string> erpKeys);
+
+        /// <summary>
+        /// 按仓库/库位先进先出扣减物料库存，返回各批次扣减结果
+        /// </summary>
+        List<DeductSoResult> DeductInvTransation(List<DeductSoParam> deductSoParams);
     }
 }

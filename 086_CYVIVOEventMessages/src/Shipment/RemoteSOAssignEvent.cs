@@ -12,10 +12,10 @@ namespace CYVIVO.EventMessages.Shipment
         public double ItemId { get; set; }
         public string ItemExtProp { get; set; }
         public string ItemExtPropName { get; set; }
-        public double? LotId { get; set; }
-        public double? LotLpnOnhandId { get; set; }
+        public double LotId { get; set; }
+        public double LotLpnOnhandId { get; set; }
         public string Lpn { get; set; }
-        public double? StorageLocationId { get; set; }
+        public double StorageLocationId { get; set; }
         public decimal Qty { get; set; }
     }
 }

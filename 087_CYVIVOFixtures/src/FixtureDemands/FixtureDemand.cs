@@ -63,6 +63,10 @@ namespace CYVIVO.Fixtures.FixtureDemands
         public static readonly Property<bool?> CloseProperty = P<FixtureDemand>.Register(e => e.Close);
         public bool? Close { get => GetProperty(CloseProperty); set => SetProperty(CloseProperty, value); }
 
+        [Label("关闭原因")]
+        public static readonly Property<string> CloseReasonProperty = P<FixtureDemand>.Register(e => e.CloseReason);
+        public string CloseReason { get => GetProperty(CloseReasonProperty); set => SetProperty(CloseReasonProperty, value); }
+
         [Label("需求明细")]
         public static readonly ListProperty<EntityList<FixtureDemandDetail>> DetailListProperty = P<FixtureDemand>.RegisterList(e => e.DetailList);
         public EntityList<FixtureDemandDetail> DetailList

@@ -33,6 +33,19 @@ namespace CYVIVO.Inventory.Onhands
         /// <summary>
         /// 查询某仓库内满足条件的批次LPN库存
         /// </summary>
+        public virtual EntityList<LotLpnOnhand> GetLotLpnOnhands(double warehouseId, Action<IEntityQueryer<LotLpnOnhand>> filter, bool queryCount, EagerLoadOptions eagerLoadOptions = null)
+        {
+            // queryCount：只取有数量的库存
+            return GetLotLpnOnhands(warehouseId, q =>
+            {
+                if (queryCount) q.Where(p => p.Qty > 0);
+                filter?.Invoke(q);
+            }, eagerLoadOptions);
+        }
+
+        /// <summary>
+        /// 查询某仓库内满足条件的批次LPN库存
+        /// </summary>
         public virtual EntityList<LotLpnOnhand> GetLotLpnOnhands(double warehouseId, Action<IEntityQueryer<LotLpnOnhand>> filter, EagerLoadOptions eagerLoadOptions = null)
         {
             return GetLotLpnOnhands(q =>

@@ -18,6 +18,8 @@ namespace CYVIVO.Inventory.Task
         Move = 2,
         移动 = Move,
         MoveTask = Move,
+        TaskSourceType2 = Move,
+        移位入库 = Move,
 
         [Label("上架")]
         Putaway = 3,

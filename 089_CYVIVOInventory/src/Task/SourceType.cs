@@ -282,5 +282,8 @@ namespace CYVIVO.Inventory.Task
 
         [Label("配方领料")]
         RecipeReceive = 88,
+
+        [Label("草丝质量异常单")]
+        草丝质量异常单 = 89,
     }
 }

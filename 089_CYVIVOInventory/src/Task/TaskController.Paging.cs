@@ -9,7 +9,7 @@ namespace CYVIVO.Inventory.Task
         /// <summary>
         /// 某作业类型的任务（可分页，可同时加载作业人员）
         /// </summary>
-        public virtual EntityList<TaskManagement> GetTaskManagements(OperationType operationType, double? warehouseId, Action<IEntityQueryer<TaskManagement>> query, PagingInfo pagingInfo, bool loadOperators)
+        public virtual EntityList<TaskManagement> GetTaskManagements(OperationType operationType, double? warehouseId, Action<IEntityQueryer<TaskManagement>> query, PagingInfo pagingInfo, bool loadOperators = false)
         {
             return GetTaskManagements(new List<OperationType> { operationType }, warehouseId, query, pagingInfo, loadOperators);
         }

@@ -279,11 +279,17 @@ namespace CYVIVO.Inventory.Task
         }
 
         [Label("实际来源库位")]
-        public static readonly Property<double?> ActualFromLocIdProperty = P<TaskManagement>.Register(e => e.ActualFromLocId);
+        public static readonly IRefIdProperty ActualFromLocIdProperty = P<TaskManagement>.RegisterRefId(e => e.ActualFromLocId, ReferenceType.None);
         public double? ActualFromLocId
         {
-            get { return GetProperty(ActualFromLocIdProperty); }
-            set { SetProperty(ActualFromLocIdProperty, value); }
+            get { return GetRefNullableId(ActualFromLocIdProperty); }
+            set { SetRefNullableId(ActualFromLocIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<StorageLocation> ActualFromLocProperty = P<TaskManagement>.RegisterRef(e => e.ActualFromLoc, ActualFromLocIdProperty);
+        public StorageLocation ActualFromLoc
+        {
+            get { return GetRefEntity(ActualFromLocProperty); }
+            set { SetRefEntity(ActualFromLocProperty, value); }
         }
 
         [Label("实际来源LPN")]
@@ -573,6 +579,13 @@ namespace CYVIVO.Inventory.Task
         public string FromAreaCode
         {
             get { return GetProperty(FromAreaCodeProperty); }
+        }
+
+        [Label("实际来源库位编码")]
+        public static readonly Property<string> ActualFromLocCodeProperty = P<TaskManagement>.RegisterView(e => e.ActualFromLocCode, p => p.ActualFromLoc.Code);
+        public string ActualFromLocCode
+        {
+            get { return GetProperty(ActualFromLocCodeProperty); }
         }
 
         [Label("建议目标库位编码")]

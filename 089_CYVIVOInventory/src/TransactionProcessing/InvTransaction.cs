@@ -220,6 +220,13 @@ namespace CYVIVO.Inventory.TransactionProcessing
             get { return GetProperty(UploadFlagProperty); }
             set { SetProperty(UploadFlagProperty, value); }
         }
+
+        [Label("交易内部使用")]
+        public static readonly Property<bool> TransactionIsInternalUseProperty = P<InvTransaction>.RegisterView(e => e.TransactionIsInternalUse, p => p.Transaction.IsInternalUse);
+        public bool TransactionIsInternalUse
+        {
+            get { return GetProperty(TransactionIsInternalUseProperty); }
+        }
         #endregion
     }
 

@@ -110,6 +110,15 @@ namespace CYVIVO.Inventory.Transactions
             set { SetProperty(SourceTypeProperty, value); }
         }
 
+        [Label("内部使用")]
+        public static readonly Property<bool> IsInternalUseProperty = P<Transaction>.Register(e => e.IsInternalUse);
+        /// <summary>内部使用的交易不上传 ERP</summary>
+        public bool IsInternalUse
+        {
+            get { return GetProperty(IsInternalUseProperty); }
+            set { SetProperty(IsInternalUseProperty, value); }
+        }
+
         [Label("限制上架仓库")]
         public static readonly ListProperty<EntityList<TransactionInStorageOnly>> TransactionInStorageOnlyListProperty = P<Transaction>.RegisterList(e => e.TransactionInStorageOnlyList);
         public EntityList<TransactionInStorageOnly> TransactionInStorageOnlyList

@@ -106,6 +106,20 @@ namespace CYVIVO.Items
         }
 
         /// <summary>
+        ///  物料条码类型 Property
+        /// </summary>
+        [Label("物料条码类型")]
+        public static readonly Property<ItemLabelType> ItemLabelTypeProperty = P<Item>.Register(e => e.ItemLabelType);
+        /// <summary>
+        /// 物料条码类型：中外资
+        /// </summary>
+        public ItemLabelType ItemLabelType
+        {
+            get { return GetProperty(ItemLabelTypeProperty); }
+            set { SetProperty(ItemLabelTypeProperty, value); }
+        }
+
+        /// <summary>
         ///  分类标识 Property
         /// </summary>
         [Label("分类标识")]

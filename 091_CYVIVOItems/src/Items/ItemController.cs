@@ -15,6 +15,18 @@ namespace CYVIVO.Items
         #region 物料
 
         /// <summary>
+        /// 物料的批次规则：序列号管理为序列号追溯，批次管理为批次追溯，否则不追溯
+        /// </summary>
+        public virtual ItemBatchRule GetBatchRule(double itemId)
+        {
+            var stockData = Query<CYVIVO.WMS.Common.ItemStockData>().Where(p => p.ItemId == itemId).FirstOrDefault();
+            var type = RetrospectType.None;
+            if (stockData != null && stockData.IsSerialNumber.GetValueOrDefault()) type = RetrospectType.Serial;
+            else if (stockData != null && stockData.IsBatch.GetValueOrDefault()) type = RetrospectType.Batch;
+            return new ItemBatchRule { ItemId = itemId, RetrospectType = type };
+        }
+
+        /// <summary>
         /// 按 Id 获取物料
         /// </summary>
         public virtual Item GetItem(double id)

@@ -1370,7 +1370,7 @@ namespace CYVIVO.MES.LoadingCollections
                     throw new ValidationException("企业模型[{0}]没有维护上级部门。".L10nFormat(machine.Code));
                 var callEvent = new RemoteSOEvent();
                 callEvent.OrderType = (int)OrderType.ShippingSOEntry;
-                callEvent.PriorityType = PriorityType.常规件;
+                callEvent.PriorityType = (int)PriorityType.常规件;
                 callEvent.EnterpriseId = enterprise.Id;
                 callEvent.DeliveryDate = postingDate;
                 callEvent.IsWo = true;
@@ -1454,7 +1454,7 @@ namespace CYVIVO.MES.LoadingCollections
                     throw new ValidationException("企业模型[{0}]没有维护上级部门。".L10nFormat(machine.Code));
                 var callEvent = new RemoteSOEvent();
                 callEvent.OrderType = (int)OrderType.ShippingSOEntry;
-                callEvent.PriorityType = PriorityType.常规件;
+                callEvent.PriorityType = (int)PriorityType.常规件;
                 callEvent.EnterpriseId = enterprise.Id;
                 callEvent.ShippingWareHouseId = slw.WarehouseId;
                 // Partial shipping is allowed, so the order can be completed with less than the

@@ -47,6 +47,37 @@ namespace CYVIVO.MES.OutSourceStockPlans
             set { SetProperty(IsRunningProperty, value); }
         }
 
+        [Label("拣货数量")]
+        public static readonly Property<decimal> PickQtyProperty = P<OutSourceStockPlan>.Register(e => e.PickQty);
+        public decimal PickQty
+        {
+            get { return GetProperty(PickQtyProperty); }
+            set { SetProperty(PickQtyProperty, value); }
+        }
+
+        [Label("未拣货数量")]
+        public static readonly Property<decimal> UnPickQtyProperty = P<OutSourceStockPlan>.Register(e => e.UnPickQty);
+        public decimal UnPickQty
+        {
+            get { return GetProperty(UnPickQtyProperty); }
+            set { SetProperty(UnPickQtyProperty, value); }
+        }
+
+        /// <summary>
+        /// 付货数量（同 ShipmentQty）
+        /// </summary>
+        public decimal ShippedQty { get => ShipmentQty; set => ShipmentQty = value; }
+
+        /// <summary>
+        /// 发货数量（同 ShipmentQty）
+        /// </summary>
+        public decimal ShipQty { get => ShipmentQty; set => ShipmentQty = value; }
+
+        /// <summary>
+        /// 退回（取消）数量（同 CancelledQty）
+        /// </summary>
+        public decimal ChipBackQty { get => CancelledQty; set => CancelledQty = value; }
+
         [Label("委外备料单明细")]
         public static readonly IRefIdProperty OutSourceStockDetailIdProperty = P<OutSourceStockPlan>.RegisterRefId(e => e.OutSourceStockDetailId, ReferenceType.Normal);
         public double OutSourceStockDetailId

@@ -248,5 +248,35 @@ namespace CYVIVO.MES.ProductFeedRecords
 			get {  return  GetRefEntity(ProductFeedRecordProperty); }
 			set {   SetRefEntity(ProductFeedRecordProperty, value); }
 		}
+
+        /// <summary>物料（即 ProductId）</summary>
+        public double? ItemId { get => ProductId; set => ProductId = value; }
+
+        /// <summary>投料记录（即 ProductFeedRecordId）</summary>
+        public double FeedRecordId { get => ProductFeedRecordId; set => ProductFeedRecordId = value; }
+
+        [Label("扣料日期")]
+        public static readonly Property<DateTime?> CostDateProperty = P<FeedRecordDetail>.Register(e => e.CostDate);
+        public DateTime? CostDate
+        {
+            get { return GetProperty(CostDateProperty); }
+            set { SetProperty(CostDateProperty, value); }
+        }
+
+        [Label("单据明细")]
+        public static readonly Property<double?> SoDetailIdProperty = P<FeedRecordDetail>.Register(e => e.SoDetailId);
+        public double? SoDetailId
+        {
+            get { return GetProperty(SoDetailIdProperty); }
+            set { SetProperty(SoDetailIdProperty, value); }
+        }
+
+        [Label("事务小类")]
+        public static readonly Property<double?> TransactionIdProperty = P<FeedRecordDetail>.Register(e => e.TransactionId);
+        public double? TransactionId
+        {
+            get { return GetProperty(TransactionIdProperty); }
+            set { SetProperty(TransactionIdProperty, value); }
+        }
     }
 }

@@ -39,7 +39,7 @@ using CYVIVO.Resources.Employees;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Services;
 using CYVIVO.Tech.Processs;
-using CYVIVO.WMS.Base.Enums;
+using ShippingOrderTypeEnum = CYVIVO.Core.Enums.OrderType;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.InvReservations;
 using CYVIVO.WMS.Shipment;
@@ -393,7 +393,7 @@ namespace CYVIVO.MES.ProductFeedRecords
                 ProductionNoteId = note.Id,
                 Qty = 0,
                 Sorties = itemLabel.VolumeNoSortie,
-                UnitId = itemLabel.Item.UnitId.GetValueOrDefault(),
+                UnitId = itemLabel.Item.UnitId,
                 VolumesQty = volumesQty,
                 WipResourceId = itemLabel.ReturnMachineId.Value,
                 WorkGroupId = GetById<Employee>(AppRuntime.IdentityId)?.WorkGroupId ?? 0,

@@ -347,7 +347,7 @@ namespace CYVIVO.MES.ProductionSchedulings
             var proess = AppRuntime.Service.Resolve<ProcessController>().GetProcess();
 
             // ToDictionary throws if two processes share a ProcessCode.
-            var processDic = proess.ToDictionary(p => p.ProcessCode, p => p);
+            var processDic = proess.ToDictionary(p => p.Code, p => p);
             // All associated plans for this summary are created in one transaction. Either every
             // row is kept or none is.
             using (var tx = DbAccesserFactory.TransactionScope("MES", System.Data.IsolationLevel.Unspecified))

@@ -481,6 +481,15 @@ namespace CYVIVO.MES.Securitys
         }
 
         /// <summary>
+        /// 按UDI型号编码取型号后计算有效期；型号不存在时无有效期（DateTime.MaxValue）
+        /// </summary>
+        public virtual DateTime ComputeEndDateByUdiModel(DateTime startDate, string udiModelCode)
+        {
+            var udiModel = Query<UdiModel>().Where(p => p.Code == udiModelCode).FirstOrDefault();
+            return udiModel == null ? DateTime.MaxValue : ComputeEndDateByUdiModel(startDate, udiModel);
+        }
+
+        /// <summary>
         /// A missing or non-positive shelf life, or an unlisted unit, leaves DateTime.MaxValue,
         /// which means no expiry.
         /// </summary>

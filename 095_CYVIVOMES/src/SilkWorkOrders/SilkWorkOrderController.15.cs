@@ -15,7 +15,7 @@ using CYVIVO.EventMessages.PQC;
 using CYVIVO.EventMessages.PQC.Models;
 using CYVIVO.EventMessages.Receipt;
 using CYVIVO.EventMessages.Shipment;
-using CYVIVO.Inventory.Enums;
+using InvBusinessTypeEnum = CYVIVO.LES.LinesideWarehouses.Enums.BusinessType;
 using CYVIVO.LES.LinesideWarehouses;
 using CYVIVO.MES.MaterialStocks;
 using CYVIVO.MES.ProductFeedRecords;
@@ -357,7 +357,7 @@ namespace CYVIVO.MES.SilkWorkOrders
                     ProductionNoteId = silkWOProdNote.ProductionNoteId,
                     Qty = silkWOProdNote.ProductionNote.Qty,
                     Sorties = itemLabel.VolumeNoSortie,
-                    UnitId = silkWOProdNote.WorkOrder.Product.UnitId.Value,
+                    UnitId = silkWOProdNote.WorkOrder.Product.UnitId,
                     VolumesQty = VolumesQty,
                     WipResourceId = silkWOProdNote.ProductionNote.MachineId.Value,
                     WorkGroupId = Find<Employee>().GetById(AppRuntime.IdentityId)?.WorkGroupId ?? 0

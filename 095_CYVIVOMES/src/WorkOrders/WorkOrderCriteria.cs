@@ -40,6 +40,14 @@ namespace CYVIVO.MES.WorkOrders
             set { this.SetProperty(NoteTypeProperty, value); }
         }
 
+        [Label("成套类型")]
+        public static readonly Property<KitType?> KitTypeProperty = P<WorkOrderCriteria>.Register(e => e.KitType);
+        public KitType? KitType
+        {
+            get { return this.GetProperty(KitTypeProperty); }
+            set { this.SetProperty(KitTypeProperty, value); }
+        }
+
         /// <summary>
         /// 客户订单号
         /// </summary>

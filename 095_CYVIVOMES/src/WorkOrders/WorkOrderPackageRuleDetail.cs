@@ -188,6 +188,13 @@ namespace CYVIVO.MES.WorkOrders
             set { SetRefEntity(PrintTemplateProperty, value); }
         }
 
+
+        [Label("适用工序")]
+        public static readonly ListProperty<EntityList<WorkOrderProcessPackingUnit>> WorkOrderProcessPackingUnitListProperty = P<WorkOrderPackageRuleDetail>.RegisterList(e => e.WorkOrderProcessPackingUnitList);
+        public EntityList<WorkOrderProcessPackingUnit> WorkOrderProcessPackingUnitList
+        {
+            get { return GetLazyList(WorkOrderProcessPackingUnitListProperty); }
+        }
         #endregion
     }
 

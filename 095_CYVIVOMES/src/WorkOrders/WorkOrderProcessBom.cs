@@ -110,6 +110,7 @@ namespace CYVIVO.MES.WorkOrders
         public string ItemName
         {
             get { return this.GetProperty(ItemNameProperty); }
+            set { this.SetProperty(ItemNameProperty, value); }
         }
 
         /// <summary>
@@ -120,6 +121,7 @@ namespace CYVIVO.MES.WorkOrders
         public string ItemSpecificationModel
         {
             get { return this.GetProperty(ItemSpecificationModelProperty); }
+            set { this.SetProperty(ItemSpecificationModelProperty, value); }
         }
 
         /// <summary>

@@ -14,6 +14,8 @@ namespace CYVIVO.QMS.DebugNotices
         [Label("草丝")]
         Silk,
         [Label("草坪")]
-        Lawn
+        Lawn,
+        [Label("巡检单")]
+        Bill
     }
 }

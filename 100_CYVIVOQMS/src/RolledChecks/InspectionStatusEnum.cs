@@ -21,6 +21,6 @@ namespace CYVIVO.QMS.RolledChecks
         WaitReInspect=3,
         [Label("复判中")]
         ReInspecting=4,
-        ToBeInspected = WaitInspection
+        ToBeInspected = WaitInspection, Created = WaitInspection, Finished = Inspectioned
     }
 }

@@ -29,7 +29,6 @@ using CYVIVO.QMS.RolledChecks;
 using CYVIVO.QMS.RolledChecks.Datas;
 using CYVIVO.QMS.RolledChecks.ViewModels;
 using CYVIVO.Services;
-using CYVIVO.Systematic;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.INV.Allocate;
 using CYVIVO.WMS.Labels;

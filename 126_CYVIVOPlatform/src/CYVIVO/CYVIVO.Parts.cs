@@ -4,9 +4,11 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using CYVIVO.Domain;
+using CYVIVO.Logging;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Services;
 using Microsoft.Extensions.Configuration;
+using Newtonsoft.Json;
 
 namespace CYVIVO
 {
@@ -242,6 +244,52 @@ namespace CYVIVO
             var sb = new StringBuilder(message);
             foreach (var kv in _values) sb.Append(" | ").Append(kv.Key).Append('=').Append(kv.Value);
             return sb.ToString();
+        }
+    }
+
+    /// <summary>
+    /// 按分类写日志：Logger.Info(分类, 消息)
+    /// </summary>
+    public static class LogProvider
+    {
+        public static readonly CategoryLogger Logger = new CategoryLogger();
+
+        public class CategoryLogger
+        {
+            public void Info(string category, string message) => LogManager.GetLogger(category).Info(message);
+
+            public void Warn(string category, string message) => LogManager.GetLogger(category).Warn(message);
+
+            public void Error(string category, string message, Exception exception = null) => LogManager.GetLogger(category).Error(message, exception);
+        }
+    }
+
+    /// <summary>
+    /// Json 序列化帮助
+    /// </summary>
+    public static class JsonConvertUtility
+    {
+        public static string SerializeObject(object value) => JsonConvert.SerializeObject(value);
+    }
+
+    /// <summary>
+    /// 分批查询：查询参数返回未执行的查询（IEntityQueryer），逐批执行并合并为实体列表
+    /// </summary>
+    public static partial class DataProcessEx
+    {
+        public static EntityList<TEntity> SplitContains<TEntity, TKey>(this IEnumerable<TKey> keys, Func<List<TKey>, IEntityQueryer<TEntity>> query, int size = DataProcessEx.DefaultBatchSize)
+            where TEntity : Entity
+        {
+            if (query == null) throw new ArgumentNullException(nameof(query));
+            var result = new EntityList<TEntity>();
+            var all = keys?.Distinct().ToList() ?? new List<TKey>();
+            if (size <= 0) size = DataProcessEx.DefaultBatchSize;
+            for (var i = 0; i < all.Count; i += size)
+            {
+                var queryer = query(all.Skip(i).Take(size).ToList());
+                if (queryer != null) result.AddRange(queryer.ToList());
+            }
+            return result;
         }
     }
 }

@@ -8,7 +8,7 @@ namespace CYVIVO
     /// <summary>
     /// 大批量数据的分批处理：数据库的 IN 条件有长度限制，按批执行后合并结果
     /// </summary>
-    public static class DataProcessEx
+    public static partial class DataProcessEx
     {
         /// <summary>
         /// 默认每批的数量

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
+using CYVIVO.Logging;
+using Newtonsoft.Json;
 
 namespace System
 {
@@ -84,5 +86,21 @@ namespace System
         {
             return values == null || !values.Contains(value);
         }
+    }
+
+    public static class ExceptionToStringExtension
+    {
+        /// <summary>
+        /// 异常的完整文本（含内部异常与堆栈），异常为空时返回空串
+        /// </summary>
+        public static string ToStringSafe(this Exception exc) => exc?.ToString() ?? string.Empty;
+    }
+
+    public static partial class SystemExtension
+    {
+        /// <summary>
+        /// 枚举值的显示名（同 CYVIVO.LabelExtension.ToLabel）
+        /// </summary>
+        public static string ToLabel(Enum value) => CYVIVO.LabelExtension.ToLabel(value);
     }
 }

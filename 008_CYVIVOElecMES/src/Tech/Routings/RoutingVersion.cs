@@ -62,6 +62,14 @@ namespace CYVIVO.Tech.Routings
         /// <summary>
         /// 工艺流程图
         /// </summary>
+        [Label("默认版本")]
+        public static readonly Property<YesNo> IsDefaultProperty = P<RoutingVersion>.Register(e => e.IsDefault);
+        public YesNo IsDefault
+        {
+            get { return GetProperty(IsDefaultProperty); }
+            set { SetProperty(IsDefaultProperty, value); }
+        }
+
         [Label("工艺流程图")]
         public static readonly IRefIdProperty LayoutIdProperty = P<RoutingVersion>.RegisterRefId(e => e.LayoutId, ReferenceType.Normal);
         public double? LayoutId

@@ -1,3 +1,4 @@
+using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
 
 namespace CYVIVO.WMS.INV.Interfaces.Datas
@@ -28,6 +29,30 @@ namespace CYVIVO.WMS.INV.Interfaces.Datas
         /// 库存记录ID
         /// </summary>
         public double LotLpnOnhandId { get; set; }
+        /// <summary>
+        /// 已分配数量
+        /// </summary>
+        public decimal AllottedQty { get; set; }
+        /// <summary>
+        /// 来源库位
+        /// </summary>
+        public string FromLocation { get; set; }
+        /// <summary>
+        /// 来源货主
+        /// </summary>
+        public string SourceStorerCode { get; set; }
+        /// <summary>
+        /// 来源项目号
+        /// </summary>
+        public string SourceProjectNo { get; set; }
+        /// <summary>
+        /// 作业来源：1 本人任务，2 委托任务
+        /// </summary>
+        public string OperatorSource { get; set; }
+        /// <summary>
+        /// 库存状态
+        /// </summary>
+        public OnhandState? OnHandState { get; set; }
         
     }
 }

@@ -25,6 +25,18 @@ namespace CYVIVO.WMS.INV.Interfaces.Datas
         /// 大箱数量
         /// </summary>
         public List<SnDataBaseContainsPro> SnDatas { get; set; } = new List<SnDataBaseContainsPro>();
+        /// <summary>
+        /// 序列号物料的在库行
+        /// </summary>
+        public List<RidIteamInStockSN> SNLines { get; set; } = new List<RidIteamInStockSN>();
+        /// <summary>
+        /// 批号物料的批次行
+        /// </summary>
+        public List<RidIteamLots> BasketLots { get; set; } = new List<RidIteamLots>();
+        /// <summary>
+        /// 批号物料的标签行
+        /// </summary>
+        public List<RidBasketLotSn> BasketLotSns { get; set; } = new List<RidBasketLotSn>();
     }
     /// <summary>
     /// 根据SN返回对象

@@ -59,6 +59,9 @@ namespace CYVIVO.LES.LinesideWarehouses.Enums
         工单投料仓 = OutWorkFeedSO,
         WorkOrerDelivery = OutWorkFeedSO,
         MaterialReturns = MaterialReturn,
-        WO_Allocation = OutWorkFeedSO
+        WO_Allocation = OutWorkFeedSO,
+        ShippingSO = OutWorkFeedSO,
+        拉丝 = WIRE_DRAWING_IN,
+        ManufactureObtain = OutWorkFeedSO
     }
 }

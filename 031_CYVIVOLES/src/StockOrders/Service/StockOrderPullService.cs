@@ -16,6 +16,7 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.LES.StockOrders.Configs;
 using CYVIVO.LES.StockOrders;
+using CYVIVO.LES.PrepareItems;
 using Transaction = CYVIVO.Inventory.Transactions.Transaction;
 
 namespace CYVIVO.LES.StockOrders.Service

@@ -24,6 +24,7 @@ using CYVIVO.Common;
 using CYVIVO.Resources;
 using CYVIVO.ShipPlan;
 using CYVIVO.Core.Enums;
+using OrderState = CYVIVO.WMS.Shipment.ShippingOrderState;
 
 namespace CYVIVO.WMS.Shipment.Packings.ViewModels
 {
@@ -49,6 +50,7 @@ MetaExtension.MapAllProperties(MetaExtension.MapView(Meta, () => DB.Query<Shippi
 				Shipping_Order_No = so.No,
 				Require_Date = plan.DeliveryDate,
 				Line_No = dtl.LineNo,
+				Item_Id = i.Id,
 				Item_Code = i.Code,
 				Item_Name = i.Name,
 				Specification_Model = i.SpecificationModel,

@@ -386,7 +386,7 @@ namespace CYVIVO.Core.Processs.Enums
         [Label("钢带离心")] 钢带离心,
         [Label("静电炉")] 静电炉,
         Printing,
-        Backglue = BackGlue,
+        Backglue = BackGlue, GluePatrol = BackGlue,
         HeatTreatment = HeatTreat,
         KDK_HEAT_TREATMENT = HeatTreat,
         LS = WireDrawing,

@@ -8,7 +8,8 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
-using CYVIVO.EventMessages.ErpUpdaLoad.Data.PurReceiveBillRes;
+using static CYVIVO.EventMessages.ErpUpdaLoad.Data.PurReceiveBillRes;
+using UploadType = CYVIVO.EventMessages.ErpUpdaLoad.ErpUploadType;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.TransactionProcessing;
@@ -110,7 +111,7 @@ namespace CYVIVO.ERPInterface.K3.Common.Upload.AsnUpLoad
             var ordNos = invTransList.Select(p => p.BillNo).ToList();
 
             var asnsList = asnService.GetAsnDatas(ordNos).ToList();
-            var erpAsnIds = invTransList.Select(p => p.BillDtlId).ToList();
+            var erpAsnIds = invTransList.Select(p => p.BillDtlId.Value).ToList();
 
             //4.缺失明细信息：
             var asnDetails = asnService.GetAsnDetailList(erpAsnIds, new EagerLoadOptions().LoadWithViewProperty());
@@ -157,7 +158,7 @@ namespace CYVIVO.ERPInterface.K3.Common.Upload.AsnUpLoad
                                 //收料通知入库：
                                 foreach (var item in billIdGroup)
                                 {
-                                    double AsnId = item.Key;
+                                    double AsnId = item.Key.Value;
                                     var invTransRec = item.Value.ToList();
                                     var asn = asnsList.FirstOrDefault(TempN => TempN.Id == AsnId);
                                     if (asnsDetail2Dic.TryGetValue(AsnId, out var asnDeliveryDetail))

@@ -7,7 +7,6 @@ using CYVIVO.ERPInterface.K3.Data;
 using CYVIVO.ERPInterface.K3.Controller;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.EventMessages.ErpUpdaLoad;
-using CYVIVO.ERPInterface.K3.Data.WMSData;
 using CYVIVO.EventMessages.ErpUpdaLoad.Datas;
 
 namespace CYVIVO.ERPInterface.K3.Common.Upload.AsnUpLoad

@@ -44,8 +44,8 @@ using CYVIVO.Services;
 
 using StringExtension = System.StringExtension;
 using SystemExtension = System.SystemExtension;
+using CutType = CYVIVO.ZENNOTIA.BaseData.Enums.CutType;
 using EntityQueryerExtension = CYVIVO.Domain.EntityQueryerExtension;
-using DecimalExtension = System.DecimalExtension;
 using CYVIVO.WMS.Interfaces;
 
 namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
@@ -103,8 +103,8 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                 if (!noteVolume.ProdNoteStateView.Belongs(ProdNoteState.New, ProdNoteState.ToBeSend)) throw new ValidationException("通知单状态为[{0}]，不允许进行背胶预裁切。".L10nFormat(noteVolume.ProdNoteStateView.ToLabel()));
                 if (noteVolume.ProductionTypeView != ProductionType.Normal) throw new ValidationException("通知单生产类型为[{0}]，不允许进行背胶预裁切。".L10nFormat(noteVolume.ProductionTypeView.ToLabel()));
                 if (noteVolume.PrimaryNameView != ProcessNameEnum.WorkshopProcess) throw new ValidationException("通知单工序为[{0}]，不允许进行背胶预裁切。".L10nFormat(noteVolume.PrimaryNameView.ToLabel()));
-                if (noteVolume.GrassVolumeType != Items.Items.Enums.GrassVolumeType.General || noteVolume.CutType != CuttingType.客户判定) throw new ValidationException("当前卷号段草卷类型/裁切类型不只支持背胶预裁切，请核对卷号段。".L10N());
-                if (noteVolume.GrassVolumeType != Items.Items.Enums.GrassVolumeType.General || noteVolume.CutType != CuttingType.客户判定) throw new ValidationException("当前卷号段草卷类型/裁切类型不只支持背胶预裁切，请核对卷号段。".L10N());
+                if (noteVolume.GrassVolumeType != Items.Items.Enums.GrassVolumeType.General || noteVolume.CutType != CutType.客户判定) throw new ValidationException("当前卷号段草卷类型/裁切类型不只支持背胶预裁切，请核对卷号段。".L10N());
+                if (noteVolume.GrassVolumeType != Items.Items.Enums.GrassVolumeType.General || noteVolume.CutType != CutType.客户判定) throw new ValidationException("当前卷号段草卷类型/裁切类型不只支持背胶预裁切，请核对卷号段。".L10N());
                 // The IsPreCut flag is set at the end of this same transaction, so a volume can be
                 // pre-cut only once.
                 if (noteVolume.IsPreCut) throw new ValidationException("当前卷号段已经预裁切，不能重复操作。".L10N());

@@ -683,15 +683,15 @@ namespace CYVIVO.MES.ProductionNotes.ProductLots
                         }
                         else if (inspectionType == InspectionType.KongChanJianYanDan)
                         {
-                            var productLot = this.Query<ProductLot>().Where(p => p.SourceNo == sourceNo && p.InspectionType == InspectionType.KongChanJianYanDan).FirstOrDefault();
+                            var oldLot = this.Query<ProductLot>().Where(p => p.SourceNo == sourceNo && p.InspectionType == InspectionType.KongChanJianYanDan).FirstOrDefault();
                             // For KongChanJianYanDan an existing lot is updated only when a colour
                             // masterbatch is passed. When it is not passed, even an existing lot
                             // leads to the else branch, which creates an additional lot.
-                            if (productLot != null && !colorMother.IsNullOrEmpty())
+                            if (oldLot != null && !colorMother.IsNullOrEmpty())
                             {
-                                productLot.MixedBatchScheme = mixedBatchScheme;
-                                productLot.ColorMother = colorMother;
-                                RepositoryFactory.Save(productLot);
+                                oldLot.MixedBatchScheme = mixedBatchScheme;
+                                oldLot.ColorMother = colorMother;
+                                RepositoryFactory.Save(oldLot);
                             }
                             else
                             {

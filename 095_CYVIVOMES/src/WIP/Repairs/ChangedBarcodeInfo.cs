@@ -1,4 +1,4 @@
-using CYVIVO.MES.Optionals;
+using PropertyValue = CYVIVO.EventMessages.Release.PropertyValue;
 using CYVIVO.MES.SingleLabels;
 using System;
 using CYVIVO.MES.LoadItems;

@@ -1,50 +1,36 @@
-using CYVIVO.ZENNOTIA.BaseData.BaseInfos.Lines;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs.CommonConfigs;
 using CYVIVO.Core.Items;
-using CYVIVO.Core.Lib.Enum;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using CYVIVO.MES.LawnWorkOrders;
 using CYVIVO.MES.LawnWorkReports;
-using CYVIVO.ZENNOTIA.BaseData.BaseInfos.Teams;
 using CYVIVO.Core.Lib.Extent;
 using CYVIVO.Core.Processs.Enums;
-using CYVIVO.ZENNOTIA.BaseData.Materials;
-using CYVIVO.Common.Controllers;
 using CYVIVO.Common.InvOrg;
 using CYVIVO.Common.NumberRules;
-using CYVIVO.Common.Resources.LookupTables;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Data;
 using CYVIVO.Defects;
 using CYVIVO.Domain;
-using CYVIVO.Domain.LogicalQuerying;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Equipments.Machines;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.OQC;
 using CYVIVO.EventMessages.PQC;
 using CYVIVO.EventMessages.QMS.QualityExceptions;
-using CYVIVO.Exceptions;
 using CYVIVO.Inventory;
-using CYVIVO.Inventory.Basics.Warehouses;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Task;
-using CYVIVO.Inventory.TransactionCommitQueueing;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Items;
 using CYVIVO.Items.Items.Enums;
 using CYVIVO.LES.LinesideWarehouses;
 using CYVIVO.LES.LinesideWarehouses.Enums;
-using CYVIVO.Locations;
-using CYVIVO.MES.AdhesiveBackings;
 using CYVIVO.MES.AdhesiveReportSeqs;
 using CYVIVO.MES.MaterialStocks;
-using CYVIVO.MES.MaterialStocks.Enums;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.ProductNodeVolumns;
 using CYVIVO.MES.ProductionNotes.ProductNoteBatchs;
@@ -52,25 +38,18 @@ using CYVIVO.MES.ProductionVolumes;
 using CYVIVO.MES.TaskManagement.Reports;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Packages.Packings;
-using CYVIVO.PQC.BaseData.Boards;
-using CYVIVO.PQC.Product.Liquids;
-using CYVIVO.Printing.Labels;
 using CYVIVO.QMS.Common;
 using CYVIVO.QMS.Interface;
 using CYVIVO.QMS.QualityExceptions.Lawns.Datas;
 using CYVIVO.QMS.StorageInspections;
-using CYVIVO.QMS.StorageInspections.Builders;
-using CYVIVO.QMS.Warehouses;
 using CYVIVO.SO.SaleOrders;
 using CYVIVO.Tech.Processs;
-using CYVIVO.Warehouses.Manuallys;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.INV.Allocate;
 using CYVIVO.WMS.Receipt.InvOnhandInit;
-using CYVIVO.WMS.Shift.LabelMove;
 using CYVIVO.WMS.Shipment.Deliverys;
-using CYVIVO.WMS.Shipment.Deliverys.Builders;
-using CYVIVO.WMS.Transfer.ScatteredPackages;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
+using ProductionNoteType = CYVIVO.MES.ProductionNotes.Enum.ProdNoteType;
 
 namespace CYVIVO.QMS.QualityExceptions.Lawns
 {
@@ -701,7 +680,7 @@ namespace CYVIVO.QMS.QualityExceptions.Lawns
                     else if (db.LawmSource == LawmSource.Fixture)
                     {
                         // Fixture rows pass the solution back by source number and roll number.
-                        var update = AppRuntime.Service.Resolve<IFixtureBill>().UpdateFixtureBillSolutionType(lawnDetail.SourceNo, lawnDetail.VolumeNoSortie, lawnDetail.SolutionType);
+                        AppRuntime.Service.Resolve<IFixtureBill>().UpdateFixtureBillSolutionType(lawnDetail.SourceNo, lawnDetail.VolumeNoSortie, lawnDetail.SolutionType);
                     }
                     // For adhesive rows, or headers from glue inspection, the work report of the
                     // same work GUID is updated with the inspection result now on the parent

@@ -21,7 +21,7 @@ namespace CYVIVO.QMS.QualityExceptions.Lawns
         Processed,//已处理
         [Label("作废")]
         Cancel,//作废
-        Pending = Processing, Completed = Processed,
+        Pending = Processing, Completed = Processed, ToProcess = Processing,
 
     }
 }

@@ -3,7 +3,6 @@ using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.Packages;
-using CYVIVO.Service;
 using CYVIVO.Services;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
@@ -160,7 +159,7 @@ namespace CYVIVO.ZalreFen.Portal.Query
                         ItemIOLimitInfo itemIOLimitInfo = new ItemIOLimitInfo();
                         itemIOLimitInfo.ItemId = itemIOLimitInfoItem.ItemId;
                         itemIOLimitInfo.ItemCode = itemIOLimitInfoItem.ItemCode;
-                        itemIOLimitInfo.WarehouseId = itemIOLimitInfoItem.WarehouseId;
+                        itemIOLimitInfo.WarehouseId = itemIOLimitInfoItem.WarehouseId.GetValueOrDefault();
                         itemIOLimitInfo.WarehouseCode = itemIOLimitInfoItem.WarehouseCode;
                         itemIOLimitInfo.InUpLimitMultiple = itemIOLimitInfoItem.InUpLimitMultiple;
                         itemIOLimitInfo.MaxInUpLimit = itemIOLimitInfoItem.MaxInUpLimit;
@@ -219,7 +218,7 @@ namespace CYVIVO.ZalreFen.Portal.Query
             {
                 ItemPackRuleInfo itemPackRuleInfo = new ItemPackRuleInfo();
                 itemPackRuleInfo.Id = itemPackageRule.Id;
-                itemPackRuleInfo.PackageRuleId = itemPackageRule.PackageRuleId;
+                itemPackRuleInfo.PackageRuleId = itemPackageRule.PackageRuleId.GetValueOrDefault();
                 itemPackRuleInfo.PackageRuleCode = itemPackageRule.PackageRuleCode;
                 itemPackRuleInfo.ItemId = itemPackageRule.ItemId;
                 itemPackRuleInfo.ItemCode = itemPackageRule.ItemCode;

@@ -65,7 +65,7 @@ namespace CYVIVO.ZalreFen.Portal.Query
                     ItemCode = item.ItemCode,
                     AsnNo = item.AsnNo,
                     OrderNo = item.OrderNo,
-                    GenerateDate = item.GenerateDate,
+                    GenerateDate = item.GenerateDate.GetValueOrDefault(),
                     IsPrinted = item.IsPrinted,
                     PrintTimes = item.PrintTimes,
                     IsScrapped = item.IsScrapped,

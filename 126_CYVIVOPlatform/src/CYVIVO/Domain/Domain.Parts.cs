@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq.Expressions;
+using CYVIVO.Domain.Query;
+using CYVIVO.Logging;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Services;
 using Microsoft.Extensions.Configuration;
+using Newtonsoft.Json;
 
 namespace CYVIVO.Domain
 {
@@ -333,5 +336,120 @@ namespace CYVIVO.Domain
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
     public sealed class AggregationAttribute : Attribute
     {
+    }
+
+    /// <summary>
+    /// 数据访问方式
+    /// </summary>
+    public enum AccessMode
+    {
+        Read = 0,
+        Write = 1,
+    }
+
+    /// <summary>
+    /// 标明方法的工作单元：访问方式与所用的库（连接名，逗号分隔）；方法体自行开启事务
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = false)]
+    public class UnitOfWorkAttribute : Attribute
+    {
+        public UnitOfWorkAttribute(AccessMode mode = AccessMode.Read)
+        {
+            Mode = mode;
+        }
+
+        public AccessMode Mode { get; }
+
+        public string DbNames { get; set; }
+    }
+
+    /// <summary>
+    /// 条件式写法：And(...) 即 Where(...)；AndContains 在关键字非空时按包含过滤
+    /// </summary>
+    public static class EntityQueryerAndExtension
+    {
+        public static IEntityQueryer<T> And<T>(this IEntityQueryer<T> query, Expression<Func<T, bool>> predicate) where T : Entity
+        {
+            return query.Where(predicate);
+        }
+
+        public static IEntityQueryer<T> AndContains<T>(this IEntityQueryer<T> query, Expression<Func<T, string>> property, string keyword) where T : Entity
+        {
+            if (string.IsNullOrEmpty(keyword)) return query;
+            var contains = typeof(string).GetMethod(nameof(string.Contains), new[] { typeof(string) });
+            var body = Expression.Call(property.Body, contains, Expression.Constant(keyword));
+            return query.Where(Expression.Lambda<Func<T, bool>>(body, property.Parameters));
+        }
+    }
+
+    public partial interface IEntityQueryer<T> where T : Entity
+    {
+        /// <summary>
+        /// 追加原样 SQL 条件（写入即加入查询的 WHERE，开头的 AND 去掉）
+        /// </summary>
+        RawSqlCondition RawSql => new RawSqlCondition(((EntityQueryer<T>)this).Query);
+    }
+
+    /// <summary>
+    /// 原样 SQL 条件的写入器
+    /// </summary>
+    public class RawSqlCondition
+    {
+        private readonly SqlQuery _query;
+
+        internal RawSqlCondition(SqlQuery query)
+        {
+            _query = query;
+        }
+
+        public RawSqlCondition Append(string sql)
+        {
+            var text = (sql ?? string.Empty).Trim();
+            if (text.StartsWith("AND", StringComparison.OrdinalIgnoreCase) && (text.Length == 3 || !char.IsLetterOrDigit(text[3]) && text[3] != '_'))
+                text = text.Substring(3).Trim();
+            if (text.Length > 0) _query.AddWhereSql("(" + text + ")");
+            return this;
+        }
+
+        public RawSqlCondition AppendFormat(string format, params object[] args)
+        {
+            return Append(string.Format(format, args));
+        }
+    }
+
+    /// <summary>
+    /// 连接查询上按连接各表条件计数
+    /// </summary>
+    public static class JoinedQueryCountExtension
+    {
+        /// <summary>满足两表条件的行数</summary>
+        public static int Count<T1, T2>(this IEntityQueryer<T1, T2> queryer, Expression<Func<T1, T2, bool>> predicate)
+            where T1 : Entity where T2 : Entity
+            => queryer.Where(predicate).Count();
+
+        /// <summary>满足三表条件的行数</summary>
+        public static int Count<T1, T2, T3>(this IEntityQueryer<T1, T2, T3> queryer, Expression<Func<T1, T2, T3, bool>> predicate)
+            where T1 : Entity where T2 : Entity where T3 : Entity
+            => queryer.Where(predicate).Count();
+    }
+
+    /// <summary>
+    /// 连接查询的单表投影：Select&lt;TTable&gt;(t =&gt; new { ... })，表达式的唯一参数对应主表或已连接的 TTable 表
+    /// （如 Db.From&lt;A&gt;().Join&lt;B&gt;(..).Select&lt;A&gt;(a =&gt; new { .. })）
+    /// </summary>
+    public static class EntityQueryerTableSelectExtension
+    {
+        public static ISelectQueryer<object> Select<TTable>(this IEntityQueryer queryer, Expression<Func<TTable, object>> selector) where TTable : Entity
+        {
+            if (queryer == null) throw new ArgumentNullException(nameof(queryer));
+            if (selector == null) throw new ArgumentNullException(nameof(selector));
+            var query = queryer.ToQuery() as SqlQuery;
+            if (query == null) throw new NotSupportedException("Select<" + typeof(TTable).Name + ">: unsupported query " + queryer.GetType().Name);
+            TableSource table;
+            if (query.Main.EntityType == typeof(TTable)) table = query.Main;
+            else table = query.TablesByTypes(typeof(TTable))[1];
+            query.SetProjection(selector, new[] { table });
+            return new SelectQueryer<object>(RepositoryFactory.Find(query.Main.EntityType), query);
+        }
     }
 }

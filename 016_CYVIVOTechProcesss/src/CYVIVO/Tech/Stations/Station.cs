@@ -61,6 +61,23 @@ namespace CYVIVO.Tech.Stations
             set { SetRefEntity(ResourceProperty, value); }
         }
 
+        /// <summary>
+        /// 工序（工位所做的工序）
+        /// </summary>
+        [Label("工序")]
+        public static readonly IRefIdProperty ProcessIdProperty = P<Station>.RegisterRefId(e => e.ProcessId, ReferenceType.Normal);
+        public double? ProcessId
+        {
+            get { return (double?)GetRefNullableId(ProcessIdProperty); }
+            set { SetRefNullableId(ProcessIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Tech.Processs.Process> ProcessProperty = P<Station>.RegisterRef(e => e.Process, ProcessIdProperty);
+        public CYVIVO.Tech.Processs.Process Process
+        {
+            get { return GetRefEntity(ProcessProperty); }
+            set { SetRefEntity(ProcessProperty, value); }
+        }
+
         #endregion
     }
 

@@ -136,6 +136,12 @@ namespace CYVIVO.Inventory.Strategy
             get { return (double?)GetRefNullableId(FromLogicAreaIdProperty); }
             set { SetRefNullableId(FromLogicAreaIdProperty, value); }
         }
+        public static readonly RefEntityProperty<LogicArea> FromLogicAreaProperty = P<OnShelvesRuleDetail>.RegisterRef(e => e.FromLogicArea, FromLogicAreaIdProperty);
+        public LogicArea FromLogicArea
+        {
+            get { return GetRefEntity(FromLogicAreaProperty); }
+            set { SetRefEntity(FromLogicAreaProperty, value); }
+        }
 
         /// <summary>
         /// 单据类型
@@ -419,6 +425,12 @@ namespace CYVIVO.Inventory.Strategy
         {
             get { return (double?)GetRefNullableId(ToLogicAreaIdProperty); }
             set { SetRefNullableId(ToLogicAreaIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<LogicArea> ToLogicAreaProperty = P<OnShelvesRuleDetail>.RegisterRef(e => e.ToLogicArea, ToLogicAreaIdProperty);
+        public LogicArea ToLogicArea
+        {
+            get { return GetRefEntity(ToLogicAreaProperty); }
+            set { SetRefEntity(ToLogicAreaProperty, value); }
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.SystemModel;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq.Expressions;

@@ -7,6 +7,7 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.WipResources;
 using System;
+using SchedulinType = CYVIVO.MES.ProductionScheduling.SapOrderType;
 
 namespace CYVIVO.MES.ProductionSchedulings.GrassSilks.ViewModels
 {

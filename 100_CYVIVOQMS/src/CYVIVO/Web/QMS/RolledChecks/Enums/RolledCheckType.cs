@@ -16,6 +16,10 @@ namespace CYVIVO.Web.QMS.RolledChecks.Enums
         /// 重跑
         /// </summary>
         [Label("重跑")]
-        ReRun = 1
+        ReRun = 1,
+        [Label("背胶检验")]
+        BackGlueCheck = 2,
+        [Label("猫丝检验")]
+        CatSilkCheck = 3
     }
 }
