@@ -139,6 +139,48 @@ namespace CYVIVO.WMS.Receipt
             get { return GetProperty(IsNotInspectionProperty); }
             set { SetProperty(IsNotInspectionProperty, value); }
         }
+
+        /// <summary>
+        /// 收货组织：即单据的组织（EnterpriseId）
+        /// </summary>
+        public double? ReceiveSiteId
+        {
+            get { return EnterpriseId; }
+        }
+
+        /// <summary>
+        /// 责任人
+        /// </summary>
+        [Label("责任人")]
+        public static readonly IRefIdProperty RepEmployeeIdProperty = P<Asn>.RegisterRefId(e => e.RepEmployeeId, ReferenceType.Normal);
+        public double? RepEmployeeId
+        {
+            get { return GetRefNullableId(RepEmployeeIdProperty); }
+            set { SetRefNullableId(RepEmployeeIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Resources.Employees.Employee> RepEmployeeProperty = P<Asn>.RegisterRef(e => e.RepEmployee, RepEmployeeIdProperty);
+        public CYVIVO.Resources.Employees.Employee RepEmployee
+        {
+            get { return GetRefEntity(RepEmployeeProperty); }
+            set { SetRefEntity(RepEmployeeProperty, value); }
+        }
+
+        /// <summary>
+        /// 责任部门
+        /// </summary>
+        [Label("责任部门")]
+        public static readonly IRefIdProperty RepWipResourceIdProperty = P<Asn>.RegisterRefId(e => e.RepWipResourceId, ReferenceType.Normal);
+        public double? RepWipResourceId
+        {
+            get { return GetRefNullableId(RepWipResourceIdProperty); }
+            set { SetRefNullableId(RepWipResourceIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Resources.WipResources.WipResource> RepWipResourceProperty = P<Asn>.RegisterRef(e => e.RepWipResource, RepWipResourceIdProperty);
+        public CYVIVO.Resources.WipResources.WipResource RepWipResource
+        {
+            get { return GetRefEntity(RepWipResourceProperty); }
+            set { SetRefEntity(RepWipResourceProperty, value); }
+        }
     }
     internal class AsnConfig : EntityConfig<Asn>
     {

@@ -746,6 +746,72 @@ namespace CYVIVO.WMS.Receipt
             get { return GetProperty(ReturnTypeProperty); }
             set { SetProperty(ReturnTypeProperty, value); }
         }
+        /// <summary>
+        /// 父箱号
+        /// </summary>
+        [CYVIVO.ObjectModel.Label("父箱号")]
+        public static readonly Property<string> ParentBoxCodeProperty = P<AsnDetail>.Register(e => e.ParentBoxCode);
+        public string ParentBoxCode
+        {
+            get { return GetProperty(ParentBoxCodeProperty); }
+            set { SetProperty(ParentBoxCodeProperty, value); }
+        }
+        /// <summary>
+        /// 箱规
+        /// </summary>
+        [CYVIVO.ObjectModel.Label("箱规")]
+        public static readonly Property<string> BoxSpecProperty = P<AsnDetail>.Register(e => e.BoxSpec);
+        public string BoxSpec
+        {
+            get { return GetProperty(BoxSpecProperty); }
+            set { SetProperty(BoxSpecProperty, value); }
+        }
+        /// <summary>
+        /// 物流单号
+        /// </summary>
+        [CYVIVO.ObjectModel.Label("物流单号")]
+        public static readonly Property<string> ChargeNoProperty = P<AsnDetail>.Register(e => e.ChargeNo);
+        public string ChargeNo
+        {
+            get { return GetProperty(ChargeNoProperty); }
+            set { SetProperty(ChargeNoProperty, value); }
+        }
+        /// <summary>
+        /// 箱号：即明细的LPN
+        /// </summary>
+        public string BoxCode
+        {
+            get { return Lpn; }
+            set { Lpn = value; }
+        }
+        /// <summary>
+        /// 明细ID
+        /// </summary>
+        public double ASNDetailId
+        {
+            get { return Id; }
+        }
+        /// <summary>
+        /// 收货仓库：ASN单的仓库
+        /// </summary>
+        public double ReceiveWarehouseId
+        {
+            get { return Asn.WarehouseId; }
+        }
+        /// <summary>
+        /// 收货库区：收货库位所在的库区
+        /// </summary>
+        public CYVIVO.Warehouses.StorageArea ReceiveArea
+        {
+            get { return ReceiveStorageLocation?.Area; }
+        }
+        [CYVIVO.ObjectModel.LabelAttribute("是否冲销过账")]
+        public static readonly Domain.Property<bool?> IsUnPostingProperty = P<AsnDetail>.Register<bool?>(e => e.IsUnPosting);
+        public bool? IsUnPosting { get => GetProperty(IsUnPostingProperty); set => SetProperty(IsUnPostingProperty, value); }
+
+        [CYVIVO.ObjectModel.LabelAttribute("成本中心")]
+        public static readonly Domain.IRefIdProperty CostCenterIdProperty = P<AsnDetail>.RegisterRefId<double>(e => e.CostCenterId, Domain.ReferenceType.Normal);
+        public double? CostCenterId { get => GetRefNullableId(CostCenterIdProperty); set => SetRefNullableId(CostCenterIdProperty, value); }
         #endregion PropertyDefine
     }
 

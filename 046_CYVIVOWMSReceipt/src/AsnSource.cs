@@ -94,7 +94,7 @@ namespace CYVIVO.WMS.Receipt
         Grounding,
         New = Save, Drift = Save, Create = Save, Created = Save, Init = Save, INIT = Save, Edit = Save, NotCommit = Save, Open = Save, Opened = Save, Normal = Save, Temp = Save,
         Check = Audit, WaitingForReceive = Audit, ToBeCollect = Audit, PendingReceipt = Audit, Pending = Audit, Auditing = Audit,
-        Collected = Collect, Received = Grounding, Executing = PartGrounding, PartQi = PartQuaInspection, Finish = Grounding, 收货中 = Collect, 质检中 = Inspection, 补货中 = QuaInspection, Checked = Collect, QcCheckOK = QuaInspection, Putway = Grounding, AllocateOK = PartGrounding, Closed = Grounding, Inventory = Save, WaitingForCheck = Inspection, 关闭 = Closed, 完成 = Grounding, 未完成 = Save, 已检验 = QuaInspection
+        Collected = Collect, Received = Grounding, Executing = PartGrounding, PartQi = PartQuaInspection, Finish = Grounding, 收货中 = Collect, 质检中 = Inspection, 补货中 = QuaInspection, Checked = Collect, QcCheckOK = QuaInspection, Putway = Grounding, AllocateOK = PartGrounding, Closed = Grounding, Inventory = Save, WaitingForCheck = Inspection, 关闭 = Closed, 完成 = Grounding, 未完成 = Save, 已检验 = QuaInspection, 已完成 = Grounding, 新建 = Save
     }
 
     /// <summary>

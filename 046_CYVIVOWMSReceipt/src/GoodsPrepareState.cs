@@ -46,5 +46,6 @@ namespace CYVIVO.WMS.Receipt
 
         [Label("备货完成")]
         ReadyGoods = 80,
+        成功 = Delivered,
     }
 }

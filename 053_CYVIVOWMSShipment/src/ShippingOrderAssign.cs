@@ -250,5 +250,16 @@ namespace CYVIVO.WMS.Shipment
         public string R_ProductType => this.ShippingOrderDetail?.ProductType.ToLabel();
         public string R_ShipperName => this.Shipper?.Name;
         #endregion
+
+        #region 确认分配用名
+        /// <summary>库存Id（批次LPN库存）</summary>
+        public double OnhandId => LotLpnOnhandId;
+        /// <summary>分配库位Id</summary>
+        public double SourceLocIds => SourceStorageLocationId;
+        /// <summary>拣货来源库位（分配库位）</summary>
+        public StorageLocation PickSourceStorageLocation => SourceStorageLocation;
+        /// <summary>是否拆零拣选：只拣LPN库存的一部分</summary>
+        public bool IsPiecePick => !string.IsNullOrEmpty(Lpn) && Lpn != "*" && LotLpnOnhand != null && AssignQty < LotLpnOnhand.Qty;
+        #endregion
     }
 }

@@ -73,6 +73,11 @@ namespace CYVIVO.WMS.Shipment
         public string TransactionName => GetProperty(TransactionNameProperty);
 
         /// <summary>
+        /// 目标LPN（即指定LPN）
+        /// </summary>
+        public string TargetLpn { get => AppointLpn; set => AppointLpn = value; }
+
+        /// <summary>
         /// 仓库编码
         /// </summary>
         [Label("仓库编码")]

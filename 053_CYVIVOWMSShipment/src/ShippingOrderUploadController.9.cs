@@ -31,7 +31,6 @@ using Microsoft.Extensions.Options;
 using CYVIVO.LogEvent;
 using IdentityModel.Client;
 using CYVIVO.EventMessages;
-using static CYVIVO.EventMessages.BarCodeAppendinMessage.Data;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using CYVIVO.EventMessages.ErpUpdaLoad;
@@ -128,6 +127,7 @@ namespace CYVIVO.WMS.Shipment
         [DbTransaction]
         public virtual void CreateDirectUploadErp(ShippingOrder so, double? ErpBatchId)
         {
+            using var tran = CYVIVO.Data.DbAccesserFactory.TransactionScope("WMS");
             var erpResult = CreateErpDirect(so);
             var editsoerpResult = JsonConvert.DeserializeObject<ErpResult>(erpResult.ResponseStr);
             // Create, submit and audit run in order and each step runs only if the one before
@@ -155,6 +155,7 @@ namespace CYVIVO.WMS.Shipment
                     }
                 }
             }
+            tran.Complete();
         }
 
         /// <summary>

@@ -865,6 +865,15 @@ namespace CYVIVO.Packages.ItemLabels
             set { SetProperty(ErpWarehouseProperty, value); }
         }
 
+        /// <summary>
+        /// ERP仓库编码（即 ErpWarehouse 字段）
+        /// </summary>
+        public string ErpWarehouseCode
+        {
+            get { return ErpWarehouse; }
+            set { ErpWarehouse = value; }
+        }
+
         [Label("墙槽")]
         public static readonly Property<string> WallSlotProperty = P<PackingLabel>.Register(e => e.WallSlot);
         /// <summary>

@@ -34,6 +34,12 @@ namespace CYVIVO.Elec.MES.EquipFaults
             return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
 
+        /// <summary>按设备不良代码取设备故障和缺陷分类对应关系</summary>
+        public virtual EquipFaultAndDefect GetEquipFromCode(string code)
+        {
+            return this.Query<EquipFaultAndDefect>().Where(p => p.EquipBadCode == code).FirstOrDefault();
+        }
+
         /// <summary>保存设备故障和缺陷分类对应关系</summary>
         /// <param name="faultDefect">设备故障和缺陷分类对应关系</param>
         public virtual void SaveEquipFaultAndDefect(EquipFaultAndDefect faultDefect)

@@ -167,6 +167,26 @@ namespace CYVIVO.Resources.Employees
             set { SetRefEntity(EmployeeGroupProperty, value); }
         }
         #endregion
+
+        #region 所属分组（列表形式）
+        /// <summary>
+        /// 所属班组（员工只属一个班组：即 WorkGroup）
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public System.Collections.Generic.List<WorkGroup> WorkGroups
+        {
+            get { return WorkGroup == null ? new System.Collections.Generic.List<WorkGroup>() : new System.Collections.Generic.List<WorkGroup> { WorkGroup }; }
+        }
+
+        /// <summary>
+        /// 所属员工组（员工只属一个员工组：即 EmployeeGroup）
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public System.Collections.Generic.List<CYVIVO.Common.Employees.EmployeeGroup> EmployeeGroups
+        {
+            get { return EmployeeGroup == null ? new System.Collections.Generic.List<CYVIVO.Common.Employees.EmployeeGroup>() : new System.Collections.Generic.List<CYVIVO.Common.Employees.EmployeeGroup> { EmployeeGroup }; }
+        }
+        #endregion
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
@@ -465,6 +466,29 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
         public EntityList<DispatchTaskDetail> Details
         {
             get { return GetLazyList(DetailsProperty); }
+        }
+
+        /// <summary>
+        /// 派工员工：指派明细中的员工，以及所指派员工组、班组的成员
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public System.Collections.Generic.List<CYVIVO.Resources.Employees.Employee> Employees
+        {
+            get
+            {
+                var details = this.Details;
+                var employeeIds = details.Where(p => p.AdoType == AdoType.Employee).Select(p => p.AdoId).Distinct().ToList();
+                var employeeGroupIds = details.Where(p => p.AdoType == AdoType.EmployeeGroup).Select(p => (double?)p.AdoId).Distinct().ToList();
+                var workGroupIds = details.Where(p => p.AdoType == AdoType.WorkGroup).Select(p => (double?)p.AdoId).Distinct().ToList();
+                var result = new System.Collections.Generic.List<CYVIVO.Resources.Employees.Employee>();
+                if (employeeIds.Count > 0)
+                    result.AddRange(RF.Query<CYVIVO.Resources.Employees.Employee>().Where(p => employeeIds.Contains(p.Id)).ToList());
+                if (employeeGroupIds.Count > 0)
+                    result.AddRange(RF.Query<CYVIVO.Resources.Employees.Employee>().Where(p => employeeGroupIds.Contains(p.EmployeeGroupId)).ToList());
+                if (workGroupIds.Count > 0)
+                    result.AddRange(RF.Query<CYVIVO.Resources.Employees.Employee>().Where(p => workGroupIds.Contains(p.WorkGroupId)).ToList());
+                return result.GroupBy(p => p.Id).Select(p => p.First()).ToList();
+            }
         }
 
         [Label("工单号")]

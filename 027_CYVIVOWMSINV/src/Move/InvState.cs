@@ -39,7 +39,7 @@ namespace CYVIVO.WMS.INV.Move
         /// </summary>
         [Label("关闭")]
         Close = 4,
-        Created = Create, 创建 = Create, Normal = Create, Audited = Audit, Complete = Finish, Completed = Finish, Finished = Finish, Canceled = Close
+        Created = Create, 创建 = Create, Normal = Create, Audited = Audit, Complete = Finish, Completed = Finish, Finished = Finish, Canceled = Close, 已分配 = Audit, 审核 = Audit, 执行中 = Executing
 
     }
 }

@@ -531,6 +531,7 @@ namespace CYVIVO.WMS.INV.Move
         public double InvMoveWarehouseId
         {
             get { return GetProperty(InvMoveWarehouseIdProperty); }
+            set { LoadProperty(InvMoveWarehouseIdProperty, value); }
         }
 
         /// <summary>
@@ -583,6 +584,7 @@ namespace CYVIVO.WMS.INV.Move
         public LibraryType TargetLocationType
         {
             get { return GetProperty(TargetLocationTypeProperty); }
+            set { LoadProperty(TargetLocationTypeProperty, value); }
         }
     }
 

@@ -131,27 +131,27 @@ namespace CYVIVO.WCS.Move
                 var model = new SelectInvMoveLpnViewModel();
                 model.Lpn = item.Lpn;
                 model.ItemCode = string.Join(",", p.Select(f => f.Item.Code));
-                model.ItemName = string.Join(",", p.Select(f => f.Item.View.Name));
-                model.UnitCode = string.Join(",", p.Select(f => f.Item.View.Unit.Code));
+                model.ItemName = string.Join(",", p.Select(f => f.Item.Name));
+                model.UnitCode = string.Join(",", p.Select(f => f.Item.Unit.Code));
                 model.InvState = item.State;
 
                 model.LpnQty = p.Sum(a => a.AvailableQty);
-                model.SourceLocationCode = item.StorageLocation.Specification;
+                model.SourceLocationCode = item.StorageLocation.Code;
                 model.SourceLocationType = item.StorageLocation.LibraryType;
                 model.SourceLocationId = item.StorageLocationId;
-                model.SourLocationInvTypeCode = item.StorageLocation.InventoryType == null ? string.Empty : item.StorageLocation.InventoryType.View.Name;
+                model.SourLocationInvTypeCode = item.StorageLocation.LibraryType.ToString();
                 model.TargetLocationId = null;
                 // The row starts as Virtual with no target, so saving it unchanged falls back to
                 // the area's transit location.
                 model.TargetLocationType = LibraryType.Virtual;
                 
-                model.AreaId = item.StorageLocation.StorageAreaId;
-                model.AreaCode = item.StorageLocation.StorageArea.Code;
+                model.AreaId = item.StorageLocation.AreaId;
+                model.AreaCode = item.StorageLocation.Area.Code;
 
-                model.OperationId = item.StorageLocation.StorageArea.StorageAreaOperationId;
+                model.OperationId = GetAreaOperation(model.AreaId)?.Id;
                 // Without an area operation, manual grounding counts as not allowed, and saving
                 // then uses the down transit location.
-                model.IsAllowManualGrounding = model.OperationId == null ? false : item.StorageLocation.StorageArea.StorageAreaOperation.IsAllowManualGrounding;
+                model.IsAllowManualGrounding = model.OperationId == null ? false : GetAreaOperation(model.AreaId).IsAllowManualGrounding;
                 model.RowNo = item.StorageLocation.RowNo;
                 model.ColumnNo = item.StorageLocation.ColumnNo;
                 model.LayerNo = item.StorageLocation.LayerNo;
@@ -222,7 +222,7 @@ namespace CYVIVO.WCS.Move
                 // Only pallets that are fully available (Qty equals AvailableQty) and not frozen
                 // are loaded. A model whose Lpn is not in this list gets a null item below, and
                 // reading item.ItemId then throws.
-                var onhandList = Query<LotLpnOnhand>().Where(p => p.AvailableQty > 0 && p.Qty == p.AvailableQty && lpns.Contains(p.Lpn) && p.WarehouseId == warehouseId && p.State != InvState.Frozen).ToList();
+                var onhandList = Query<LotLpnOnhand>().Where(p => p.AvailableQty > 0 && p.Qty == p.AvailableQty && lpns.Contains(p.Lpn) && p.WarehouseId == warehouseId && p.State != OnhandState.Frozen).ToList();
 
                 var inventoryMoveDtls = new EntityList<InventoryMoveDetail>();
                 // With no existing lines the counter starts at 1 and is incremented before each
@@ -262,7 +262,7 @@ namespace CYVIVO.WCS.Move
                     inventoryMoveDtl.Qty = item.AvailableQty;
                     inventoryMoveDtl.UnitId = item.UnitId;
                     inventoryMoveDtl.LotId = item.LotId;
-                    inventoryMoveDtl.StorerId = item.StorerId;
+                    inventoryMoveDtl.StorerCode = item.StorerCode;
                     inventoryMoveDtl.LineNo = lineNo.ToString();
 
                     inventoryMoveDtl.InvMoveWarehouseId = p.WarehouseId;
@@ -270,9 +270,9 @@ namespace CYVIVO.WCS.Move
 
                     inventoryMoveDtl.SourceLocationId = item.StorageLocationId;
                     inventoryMoveDtl.SourceLpn = p.Lpn;
-                    inventoryMoveDtl.SourceLpnId = item.Id;
+                    inventoryMoveDtl.LotLpnOnhandId = item.Id;
                     inventoryMoveDtl.SourceLpnType = LibraryType.Pile;
-                    inventoryMoveDtl.InvState = item.State;
+                    inventoryMoveDtl.OnhandState = item.State;
                     inventoryMoveDtl.TargetLocationId = p.TargetLocationId;
                     inventoryMoveDtl.TargetLocationType = p.TargetLocationType;
 

@@ -119,7 +119,7 @@ namespace CYVIVO.WCS.Move
             }
             if (moveDtls.Count > 1)
             {
-                if (moveDtls.Any(p => p.State == WMS.INV.Move.InventoryMoveState.执行中 || p.State == WMS.INV.Move.InventoryMoveState.审核))
+                if (moveDtls.Any(p => p.InvState == WMS.INV.Move.InvState.执行中 || p.InvState == WMS.INV.Move.InvState.审核))
                 {
                     throw new ValidationException("LPN有多个审核或执行中的单据".L10N());
                 }
@@ -130,7 +130,7 @@ namespace CYVIVO.WCS.Move
             }
             var tasks = AppRuntime.Service.Resolve<TaskController>()
                 .GetTaskManagements(OperationType.箱拣, warehouseId, e =>
-                    e.Where(p => ids.Contains(p.SuggestFromLpnOnhandId)));
+                    e.Where(p => p.SuggestFromLpn == lpn));
             // Every move detail must have exactly one released box-pick task whose suggested
             // source onhand is one of the allotted rows; a missing or extra task fails the whole
             // check.
@@ -270,7 +270,7 @@ namespace CYVIVO.WCS.Move
                     {
                         throw new ValidationException("立库库位入库锁必须是false".L10N());
                     }
-                    int count = AppRuntime.Service.Resolve<InvOnhandController>().GetLotLpnOnhandCount(p => p.Equal(f => f.LocationId, loc.Id));
+                    int count = AppRuntime.Service.Resolve<InvOnhandController>().GetLotLpnOnhandCount(p => p.Equal(f => f.StorageLocationId, loc.Id));
                     if (count > 0)
                     {
                         throw new ValidationException("目标库位不是空库位".L10N());

@@ -87,7 +87,7 @@ namespace CYVIVO.WCS.Move
                 //来源库位是否有出库锁或盘点锁
                 var allLocs = AppRuntime.Service.Resolve<WarehouseController>()
                     .GetStorageLocations(p =>
-                        p.Include<string>(f => f.LocationExtProps), new EagerLoadOptions().LoadWithViewProperty());
+                        p.Include<string>(f => f.Code), new EagerLoadOptions().LoadWithViewProperty());
                 var sourceLocIds = inventoryMoveDtlList.Select(f => f.SourceLocationId).Distinct().ToList();
                 // All storage locations are loaded, then filtered; a source location under
                 // outbound or count lock blocks the whole order.

@@ -96,6 +96,8 @@ namespace CYVIVO.WMS.Common
         CheckBarcode = 12,
         [Label("冲销")]
         Reversal = 93,
+        [Label("请检")]
+        RequireInspect = 94,
         Create = Created, 创建箱码 = Created, GenerateBoxLabel = Created, 库存初始化 = Created, 消息导入 = Created, Mes = Created,
         Receive = CollectCreated, Collect = CollectCreated, Collected = CollectCreated, 标签收货 = CollectCreated, ToPreReceived = CollectCreated, CaseToAsn = CollectCreated,
         AddPackage = Binding, 拆分出库 = Split, 拆分入库 = SplitCreated, LabelScrap = Scrapped, InProcessDelete = Deleted,
@@ -172,7 +174,7 @@ namespace CYVIVO.WMS.Common
         [Label("汇整投库")]
         汇整投库 = 5,
         Common = Normal, General = Normal, Generally = Normal, LevelZero = Normal, Low = Normal, None = Normal, Urgency = Urgent, Special = Surpass, Cross = Surpass,
-        Rush = Urgent, A优先级 = Urgent, 常规件 = Normal,
+        Rush = Urgent, A优先级 = Urgent, 常规件 = Normal, 紧急 = Urgent,
     }
 
     /// <summary>

@@ -893,6 +893,14 @@ namespace CYVIVO.WMS.Labels
             return handle.Execute(bingdingLabelNos, bindingPackageNo);
         }
 
+        /// <summary>
+        /// 绑定混合包标签：isCreateVirtualItem 为混物料包装（父标签生成混合虚拟物料）；isDragonFishLabel 仅标识标签来源，不影响绑定
+        /// </summary>
+        public virtual LabelCollectData BindingMixPackingLabels(List<string> bingdingLabelNos, string bindingPackageNo, bool isDragonFishLabel, bool isCreateVirtualItem, bool isAutoUnPack = false)
+        {
+            return BindingMixPackingLabels(bingdingLabelNos, bindingPackageNo, isAutoUnPack, isCreateVirtualItem);
+        }
+
 
         /// <summary>
         /// 解绑包装标签

@@ -273,6 +273,22 @@ namespace CYVIVO.WMS.Labels
 		}
 
 		/// <summary>
+		/// 序列号随库存移到目标库位；播种（isSow）时不改LPN，否则写目标LPN（为空时写"*"）
+		/// </summary>
+		public virtual void UpdatePackingLabelSns(List<string> nos, string lpn, double? locationId, bool isSow)
+		{
+			_packingLabelSnDao.UpdatePackingLabelSns(nos, null, locationId, lpn, !isSow, null, false);
+		}
+
+		/// <summary>
+		/// 序列号移到目标库位；isUpdateLpn 为真时写目标LPN（为空时写"*"）
+		/// </summary>
+		public virtual void UpdatePackingLabelSns(List<string> nos, bool isUpdateLpn, double? targetStorageLocationId, string targetLpn)
+		{
+			_packingLabelSnDao.UpdatePackingLabelSns(nos, null, targetStorageLocationId, targetLpn, isUpdateLpn, null, false);
+		}
+
+		/// <summary>
 		/// 更新序列号的仓库、库位与LPN；states 不为空时只更新处于这些状态的序列号；isNewlyReceived 为真时状态改为收货中
 		/// </summary>
 		public virtual void UpdatePackingLabelSns(List<string> noList, double? warehouseId, double? storageLocationId, string lpn, List<SNState> states, bool isNewlyReceived)

@@ -60,6 +60,27 @@ namespace CYVIVO.Core.Items
             set { SetRefEntity(PackingTemplateProperty, value); }
         }
 
+        /// <summary>
+        /// 条码规则Id
+        /// </summary>
+        public static readonly IRefIdProperty NumberRuleIdProperty = P<LabelPrintTemplate>.RegisterRefId(e => e.NumberRuleId, ReferenceType.Normal);
+        public double? NumberRuleId
+        {
+            get { return GetRefNullableId(NumberRuleIdProperty); }
+            set { SetRefId(NumberRuleIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 条码规则
+        /// </summary>
+        [Label("条码规则")]
+        public static readonly RefEntityProperty<CYVIVO.Common.NumberRules.NumberRule> NumberRuleProperty = P<LabelPrintTemplate>.RegisterRef(e => e.NumberRule, NumberRuleIdProperty);
+        public CYVIVO.Common.NumberRules.NumberRule NumberRule
+        {
+            get { return GetRefEntity(NumberRuleProperty); }
+            set { SetRefEntity(NumberRuleProperty, value); }
+        }
+
         #endregion
     }
 

@@ -123,7 +123,7 @@ namespace CYVIVO.Fixtures.Models
 
         //工治具类型
         [Label("工治具类型")]
-        public static readonly Property<string> FixtureTypeProperty = P<FixtureEncodeGrassDetail>.RegisterView(e => e.FixtureType, item => item.FixtureEncode.FixtureModel.FixtureType.Name);
+        public static readonly Property<string> FixtureTypeProperty = P<FixtureEncodeGrassDetail>.RegisterView(e => e.FixtureType, item => item.FixtureEncode.FixtureModel.FixtureType.ToLabel());
         /// <summary>
         /// 工治具类型
         /// </summary>

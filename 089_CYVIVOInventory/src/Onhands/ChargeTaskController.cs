@@ -428,7 +428,7 @@ namespace CYVIVO.Inventory.Onhands
                                                      .Select(t => new { t.No, Package_No = t.PackageNo })
                                                      .ToList()
                                                      .ToList();
-            if (!packingLabels.Any(t => t.PackageNo == no)) //如果扫描的不是外箱条码，则提示
+            if (!packingLabels.Any(t => t.Package_No == no)) //如果扫描的不是外箱条码，则提示
                 throw new ValidationException("请扫描外箱标签");
 
             var nos = packingLabels.Select(x => x.No).ToList();

@@ -298,6 +298,10 @@ namespace CYVIVO.Inventory.Onhands
             get { return GetProperty(UnitNameProperty); }
         }
 
+        [Label("单位Id")]
+        public static readonly Property<double> UnitIdProperty = P<LotLpnOnhand>.RegisterView(e => e.UnitId, p => p.Item.UnitId);
+        public double UnitId { get { return GetProperty(UnitIdProperty); } }
+
         [Label("物料单位")]
         public static readonly Property<string> ItemUnitProperty = P<LotLpnOnhand>.RegisterView(e => e.ItemUnit, p => p.Item.Unit.Name);
         public string ItemUnit

@@ -14,6 +14,7 @@ namespace CYVIVO.Inventory.Task
 
         [Label("手工")]
         Manual = 1,
+        Manu = Manual,
 
         [Label("采集")]
         Collect = 2,
@@ -285,5 +286,6 @@ namespace CYVIVO.Inventory.Task
 
         [Label("草丝质量异常单")]
         草丝质量异常单 = 89,
+        生产入库 = FinishProductIn,
     }
 }

@@ -539,6 +539,13 @@ namespace CYVIVO.Inventory.Task
             get { return GetProperty(ItemNameProperty); }
         }
 
+        [Label("物料管理员")]
+        public static readonly Property<string> ItemManagerNameProperty = P<TaskManagement>.RegisterView(e => e.ItemManagerName, p => p.Item.ItemManager.Name);
+        public string ItemManagerName
+        {
+            get { return GetProperty(ItemManagerNameProperty); }
+        }
+
         [Label("规格型号")]
         public static readonly Property<string> ItemSpecificationModelProperty = P<TaskManagement>.RegisterView(e => e.ItemSpecificationModel, p => p.Item.SpecificationModel);
         public string ItemSpecificationModel

@@ -40,6 +40,7 @@ namespace CYVIVO.Inventory.Task
         ASSIGNED = Assigned,
         AssignSuccess = Assigned,
         已分配 = Assigned,
+        预做 = Assigned,
         Assignment = Assigned,
         Appointed = Assigned,
         Entrusted = Assigned,

@@ -9,7 +9,7 @@ namespace CYVIVO.Inventory.TransactionProcessing
     /// 一笔库存交易的采集数据：单据信息、物料、批次、从/到的库存移动及处理选项
     /// </summary>
     [Serializable]
-    public class InvCollectData
+    public partial class InvCollectData
     {
         /// <summary>单据信息</summary>
         public BaseTransactionData baseTransactionData { get; set; }

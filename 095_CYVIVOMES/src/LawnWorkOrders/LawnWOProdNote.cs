@@ -165,6 +165,13 @@ namespace CYVIVO.MES.LawnWorkOrders
             get { return GetProperty(WorkStateViewProperty); }
         }
 
+        [Label("干坯工单IPN")]
+        public static readonly ListProperty<EntityList<BlankWOIpn>> BlankWOIpnsProperty = P<LawnWOProdNote>.RegisterList(e => e.BlankWOIpns);
+        public EntityList<BlankWOIpn> BlankWOIpns
+        {
+            get { return GetLazyList(BlankWOIpnsProperty); }
+        }
+
         #endregion
 
 

@@ -442,5 +442,88 @@ namespace CYVIVO.MES.OutSourceStocks
             }
             return orderItemSuppliers;
         }
+
+        /// <summary>
+        /// 委外备料单生成（调度）：已下达、生产中的委外领料单中可建单数大于0的明细（经供应商组货量分配过滤），
+        /// 按领料单各生成一张待审核的备料单，明细数量取可建单数，可建单数随之清零。
+        /// 供应商未维护仓库关系的领料单跳过，最后一并报错。
+        /// </summary>
+        public virtual void CreateOutSourceStock()
+        {
+            var dtls = Query<OutSourceItemBillDtl>()
+                .Where(p => p.BuildQty > 0 && (p.OutSourceItemBill.State == CYVIVO.Core.WorkOrders.WorkOrderState.Release || p.OutSourceItemBill.State == CYVIVO.Core.WorkOrders.WorkOrderState.Producing))
+                .ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+            dtls = ExceptSupplierItems(dtls);
+            var groups = dtls.GroupBy(p => p.OutSourceItemBillId).ToList();
+            if (groups.Count == 0) return;
+
+            var bills = GetOSItemBills(groups.Select(p => p.Key).ToList());
+            var stocks = new EntityList<OutSourceStock>();
+            var builtDtls = new EntityList<OutSourceItemBillDtl>();
+            var errors = new List<string>();
+            foreach (var group in groups)
+            {
+                var bill = bills.FirstOrDefault(p => p.Id == group.Key);
+                if (bill == null) continue;
+                Warehouse warehouse;
+                try
+                {
+                    warehouse = GetStockDetailWarehouse(bill.SupplierId);
+                }
+                catch (ValidationException ex)
+                {
+                    errors.Add("[{0}]{1}".L10nFormat(bill.No, ex.Message));
+                    continue;
+                }
+
+                var stock = new OutSourceStock
+                {
+                    OutSourceItemBillId = bill.Id,
+                    ItemId = bill.ItemId,
+                    BillSource = BillSource.Automatic,
+                    StockState = StockState.Creating
+                };
+                int lineNo = 1;
+                foreach (var dtl in group)
+                {
+                    stock.OutSourceStockDetailList.Add(new OutSourceStockDetail
+                    {
+                        OutSourceItemBillDtlId = dtl.Id,
+                        LineNo = (lineNo++).ToString(),
+                        ItemId = dtl.ItemId,
+                        Qty = dtl.BuildQty,
+                        WoTotalQty = dtl.RequireQty,
+                        DemandTime = bill.PlanBeginDate,
+                        StockState = StockState.Creating,
+                        ItemManagerId = dtl.ItemManagerId,
+                        ErpWarehouseId = dtl.ErpWarehouseId,
+                        WarehouseId = warehouse?.Id,
+                        FIssueTypeEnum = dtl.FIssueTypeEnum
+                    });
+                    dtl.BuildQty = 0;
+                    builtDtls.Add(dtl);
+                }
+                stocks.Add(stock);
+            }
+
+            if (stocks.Count > 0)
+            {
+                var nos = GetOutSourceStockNos(stocks.Count);
+                for (int i = 0; i < stocks.Count; i++) stocks[i].No = nos[i];
+                using (var ts = DbAccesserFactory.TransactionScope("MES"))
+                {
+                    RepositoryFactory.Save(stocks);
+                    RepositoryFactory.Save(builtDtls);
+                    ts.Complete();
+                }
+            }
+            if (errors.Count > 0)
+                throw new ValidationException(string.Join(";", errors));
+        }
+
+        private EntityList<OutSourceItemBill> GetOSItemBills(List<double> billIds)
+        {
+            return billIds.SplitContains(ids => Query<OutSourceItemBill>().Where(p => ids.Contains(p.Id)).ToList());
+        }
     }
 }

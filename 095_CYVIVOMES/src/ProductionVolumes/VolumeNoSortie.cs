@@ -79,6 +79,17 @@ namespace CYVIVO.MES.ProductionVolumes
         }
 
         /// <summary>
+        /// 货品状态
+        /// </summary>
+        [Label("货品状态")]
+        public static readonly Property<ProductGoodsStatus> GoodsStatusProperty = P<VolumeNoSortie>.Register(e => e.GoodsStatus);
+        public ProductGoodsStatus GoodsStatus
+        {
+            get { return GetProperty(GoodsStatusProperty); }
+            set { SetProperty(GoodsStatusProperty, value); }
+        }
+
+        /// <summary>
         /// 合并类型
         /// </summary>
         [Label("合并类型")]

@@ -33,11 +33,12 @@ using CYVIVO.MES.WorkOrders;
 using CYVIVO.Inventory;
 using CYVIVO.LES.LinesideWarehouses;
 using CYVIVO.Inventory.Onhands;
-using CYVIVO.WMS.INV.Inventory.Onhands.Templates;
+using CYVIVO.WMS.Labels;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.EventMessages.WMS.Inventory;
 using CYVIVO.Tech.Processs;
+using SourceType = CYVIVO.Inventory.Task.SourceType;
 
 namespace CYVIVO.MES.SampleFeedReturns
 {

@@ -1,5 +1,3 @@
-using CYVIVO.Lib;
-using CYVIVO.Lib.Utilities;
 using System;
 using System.Linq.Expressions;
 
@@ -15,7 +13,7 @@ namespace CYVIVO.MES.Scadas
     /// <summary>
     /// 拉丝/曲丝设备历史数据记录表
     /// </summary>
-    [DisplayMember( DataEntity.IdProperty )]
+    [DisplayMember( nameof(Id) )]
     [Label( Description = " 拉丝/曲丝设备历史数据记录表" )]
     [RootEntity]
     [Serializable]

@@ -12,6 +12,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.MES.WIP.Products;
 using CYVIVO.MES.WIP.Runtime;
 using CYVIVO.MES.WorkOrders;
+using CYVIVO.Tech.Processs;
 using WorkOrder = CYVIVO.Core.WorkOrders.WorkOrder;
 
 namespace CYVIVO.MES.WIP
@@ -108,6 +109,35 @@ namespace CYVIVO.MES.WIP
                 throw new ValidationException("工单【{0}】已暂停生产！".L10nFormat(workOrder.No));
         }
 
+        /// <summary>
+        /// 按工序的采集步骤验证采集条码：第 i 个条码对应第 i 个步骤，取步骤的条码类型；
+        /// 第一个条码为产品条码（collectBarcode）。不验证步骤时，其余非空条码按关键件条码采集。
+        /// </summary>
+        protected virtual IList<CollectBarcode> ValidateCollectStep(string[] barcodes, ProcessCollectStep[] steps, CollectBarcode collectBarcode,
+            bool noValidateStep)
+        {
+            var barcodeList = new List<CollectBarcode>();
+            if (!noValidateStep && barcodes.Length != steps.Length)
+                throw new ValidationException("采集条码数量[{0}]与工序采集步骤数量[{1}]不一致".L10nFormat(barcodes.Length, steps.Length));
+            for (int i = 0; i < barcodes.Length; i++)
+            {
+                if (string.IsNullOrWhiteSpace(barcodes[i]))
+                {
+                    if (noValidateStep) continue;
+                    throw new ValidationException("条码类型：{0} 的条码不允许为空".L10nFormat(steps[i].BarcodeType.ToLabel()));
+                }
+                if (i == 0 && collectBarcode != null && collectBarcode.Code == barcodes[i])
+                {
+                    if (!noValidateStep) collectBarcode.Type = steps[i].BarcodeType;
+                    barcodeList.Add(collectBarcode);
+                    continue;
+                }
+                var type = noValidateStep ? (i == 0 ? BarcodeType.Sn : BarcodeType.KeyOne) : steps[i].BarcodeType;
+                barcodeList.Add(new CollectBarcode(barcodes[i], type));
+            }
+            return barcodeList;
+        }
+
         #endregion
 
         #region 采集
@@ -125,12 +155,8 @@ namespace CYVIVO.MES.WIP
             var main = collectData.CollectBarcode != null && collectData.CollectBarcode.Code == barcodes[0]
                 ? collectData.CollectBarcode
                 : new CollectBarcode(barcodes[0], BarcodeType.Sn);
-            IList<CollectBarcode> collectBarcodes = new List<CollectBarcode> { main };
-            for (int i = 1; i < barcodes.Length; i++)
-            {
-                if (string.IsNullOrWhiteSpace(barcodes[i])) continue;
-                collectBarcodes.Add(new CollectBarcode(barcodes[i], BarcodeType.KeyOne));
-            }
+            var steps = Query<ProcessCollectStep>().Where(p => p.ProcessId == workcell.ProcessId).OrderBy(p => p.Step).ToList().ToArray();
+            IList<CollectBarcode> collectBarcodes = ValidateCollectStep(barcodes, steps, main, steps.Length == 0);
 
             using (var ts = DbAccesserFactory.TransactionScope("MES", IsolationLevel.Unspecified))
             {

@@ -85,6 +85,11 @@ namespace CYVIVO.Warehouses.Stations
         }
 
         /// <summary>
+        /// 用途（即站点组类型）
+        /// </summary>
+        public StationGroupType UseType => StationGroupType;
+
+        /// <summary>
         /// 周转箱型号
         /// </summary>
         [Label("周转箱型号")]

@@ -369,6 +369,11 @@ namespace CYVIVO.Warehouses
         }
 
         /// <summary>
+        /// 是否地面库位（非自动化库位）
+        /// </summary>
+        public bool IsFloorLocation => !IsAutomatedStorage;
+
+        /// <summary>
         /// 入库锁定
         /// </summary>
         [Label("入库锁定")]

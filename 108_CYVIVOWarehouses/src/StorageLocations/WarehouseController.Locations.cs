@@ -295,6 +295,16 @@ namespace CYVIVO.Warehouses
         }
 
         /// <summary>
+        /// 仓库内可用的某拣货类型的库位（PICKTO：拣货库位），按编码排序
+        /// </summary>
+        public virtual EntityList<StorageLocation> GetEnableStorageLocations(double warehouseId, PickType pickType)
+        {
+            var query = Query<StorageLocation>().Where(p => p.WarehouseId == warehouseId && p.State == State.Enable && !p.IsFrozen);
+            if (pickType == PickType.PICKTO) query.Where(p => p.IsPick);
+            return query.OrderBy(p => p.Code).ToList();
+        }
+
+        /// <summary>
         /// 仓库内可用的库位（分页）；isEntity 时只取实体库位
         /// </summary>
         public virtual EntityList<StorageLocation> GetEnableStorageLocationDatas(double warehouseId, string keyword, PagingInfo pagingInfo, bool isEntity)

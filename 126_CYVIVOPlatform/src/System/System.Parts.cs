@@ -103,4 +103,15 @@ namespace System
         /// </summary>
         public static string ToLabel(Enum value) => CYVIVO.LabelExtension.ToLabel(value);
     }
+
+    /// <summary>
+    /// 空值判断（与 ObjectExtension.IsNotNull 相对）
+    /// </summary>
+    public static class ObjectNullExtension
+    {
+        /// <summary>
+        /// 值是否为 null
+        /// </summary>
+        public static bool IsNull<T>(this T value) => value == null;
+    }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.WorkOrders;
+using WorkOrderController = CYVIVO.MES.WorkOrders.WorkOrderController;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;

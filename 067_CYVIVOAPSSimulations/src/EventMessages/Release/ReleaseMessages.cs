@@ -140,6 +140,18 @@ namespace CYVIVO.EventMessages.Release
         public bool IsRecoilItem { get; set; }
 
         public bool IsVritualItem { get; set; }
+
+        /// <summary>
+        /// 主料（替代料所替代的主物料）
+        /// </summary>
+        public double? MainItemId { get; set; }
+
+        public string Remark { get; set; }
+
+        /// <summary>
+        /// 物料属性值
+        /// </summary>
+        public List<PropertyValue> PropertyValues { get; set; } = new List<PropertyValue>();
     }
 
     /// <summary>

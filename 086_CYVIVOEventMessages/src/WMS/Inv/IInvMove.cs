@@ -9,5 +9,10 @@ namespace CYVIVO.EventMessages.WMS.Inv
         /// 移库是否同一ERP仓库
         /// </summary>
         bool GetInvMoveIsSameErp();
+
+        /// <summary>
+        /// 充电装盒入库：按序列号变更库位
+        /// </summary>
+        void SubmitChargeReelIdData(System.Collections.Generic.List<CYVIVO.EventMessages.WMS.Data.SparePartRIDMoveModelBase> models);
     }
 }

@@ -55,5 +55,21 @@ namespace CYVIVO.EventMessages.WMS.Labels
             // Without the label module there are no label bindings to remove.
             return;
         }
+
+        /// <summary>
+        /// 取序列号：没有标签模块时没有序列号
+        /// </summary>
+        public List<CYVIVO.EventMessages.WMS.Receipt.PackingLabelSnData> GetPackingLabelSnList(List<string> labelNos)
+        {
+            return new List<CYVIVO.EventMessages.WMS.Receipt.PackingLabelSnData>();
+        }
+
+        /// <summary>
+        /// 取标签树：没有标签模块时没有标签
+        /// </summary>
+        public Dictionary<string, CYVIVO.EventMessages.WMS.Receipt.PackingLabelData> GetPackingLabelDatasTree(List<string> labelNos)
+        {
+            return new Dictionary<string, CYVIVO.EventMessages.WMS.Receipt.PackingLabelData>();
+        }
     }
 }

@@ -27,5 +27,15 @@ namespace CYVIVO.EventMessages.WMS.Labels
         /// 解除标签与上级（外箱、栈板）的绑定
         /// </summary>
         void LabelUnBinding(List<double> idList, bool isPt = false);
+
+        /// <summary>
+        /// 取标签号对应标签上的序列号（带所在标签）
+        /// </summary>
+        List<CYVIVO.EventMessages.WMS.Receipt.PackingLabelSnData> GetPackingLabelSnList(List<string> labelNos);
+
+        /// <summary>
+        /// 取标签及其下层所有标签，按标签号
+        /// </summary>
+        Dictionary<string, CYVIVO.EventMessages.WMS.Receipt.PackingLabelData> GetPackingLabelDatasTree(List<string> labelNos);
     }
 }

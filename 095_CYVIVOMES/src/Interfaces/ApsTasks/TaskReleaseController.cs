@@ -482,7 +482,7 @@ namespace CYVIVO.MES.Interfaces.ApsTasks
 
             workOrder.IsCommonMode = curReleasePlanData.IsSameMode;
             workOrder.IsMainMaterial = curReleasePlanDetail.IsMainItem;
-            workOrder.Proportion = curReleasePlanDetail.Proportion;
+            workOrder.Proportion = (decimal)curReleasePlanDetail.Proportion;
             workOrder.ProcessSegmentId = processSegmentId;//工序段Id
             workOrder.ProcessTechId = curReleasePlanDetail.ProcessTechId;//工艺Id
             workOrder.ProductionOrderCode = curReleasePlanDetail.ProductionOrderCode;

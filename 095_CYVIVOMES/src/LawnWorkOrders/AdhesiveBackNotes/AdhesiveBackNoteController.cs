@@ -40,20 +40,20 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                        .Where(x => list.Contains(x.ProductionNoteId)).ToList());
             //产品卷次
             var productNoteVolumes = noteIds.SplitContains(list => this.Query<ProductNoteVolume>()
-                       .Where(x => x.ProductionNoteId.HasValue && list.Contains(x.ProductionNoteId.Value)).ToList());
+                       .Where(x => list.Contains(x.ProdNoteId)).ToList());
             //生产区域
             var shareMachines = noteIds.SplitContains(list => this.Query<ProductNoteShareMachine>()
                        .Where(x => list.Contains(x.ProductionNoteId)).ToList());
             List<string> noSrtings = notes.Select(p => p.No).ToList();
             var tuftingNotes = noSrtings.SplitContains(list => this.Query<TuftingProdNote>()
-                       .Where(x => list.Contains(x.ProductNoteCode)).ToList());
+                       .Where(x => list.Contains(x.No)).ToList());
             List<double?> productNodeVolumeIds = productNoteVolumes.Select(p => p.ProductionVolumeId).ToList();
             var volumeNoSorties = productNodeVolumeIds.SplitContains(list => this.Query<VolumeNoSortie>()
-                       .Where(x => list.Contains(x.ProductionVolumeId)).ToList());
+                       .Where(x => list.Contains(x.VolumeId)).ToList());
             var lawnProdNoteCreateByNames = noSrtings.SplitContains(list => this.Query<LawnFacProdNote>()
-                       .Where(x => x.HandlerWorkerName != null && list.Contains(x.HandlerWorkerName)).ToList());
+                       .Where(x => x.No != null && list.Contains(x.No)).ToList());
             var productNoteVs = noteIds.SplitContains(list => this.Query<ProductNoteVolume>()
-                       .Where(x => x.ProductionNoteId.HasValue && list.Contains(x.ProductionNoteId.Value)).ToList());
+                       .Where(x => list.Contains(x.ProdNoteId)).ToList());
             var Yschedus = notes.Where(p => p.IsSampleOrderNew == YesNo.Yes).Select(p => p.No).ToList().SplitContains(list => this.Query<SchedulingBase>()
                        .Where(x => x.OrderNo != null && list.Contains(x.OrderNo)).ToList());
             notes.ForEach(NO =>

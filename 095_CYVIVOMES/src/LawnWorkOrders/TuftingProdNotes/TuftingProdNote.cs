@@ -103,5 +103,60 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             get { return GetProperty(ProductTypeDontMapProperty); }
             set { SetProperty(ProductTypeDontMapProperty, value); }
         }
+
+        /// <summary>
+        /// HP号
+        /// </summary>
+        [Label("HP号")]
+        public static readonly Property<string> HpNoProperty = P<TuftingProdNote>.Register(e => e.HpNo);
+        public string HpNo
+        {
+            get { return GetProperty(HpNoProperty); }
+            set { SetProperty(HpNoProperty, value); }
+        }
+
+        /// <summary>
+        /// 干坯工单号（查询时填写，不存储）
+        /// </summary>
+        [Label("干坯工单号")]
+        public static readonly Property<string> DryProdNoProperty = P<TuftingProdNote>.Register(e => e.DryProdNo);
+        public string DryProdNo
+        {
+            get { return GetProperty(DryProdNoProperty); }
+            set { SetProperty(DryProdNoProperty, value); }
+        }
+
+        /// <summary>
+        /// 存储筒子数（查询时填写，不存储）
+        /// </summary>
+        [Label("存储筒子数")]
+        public static readonly Property<int> PkTubeCountProperty = P<TuftingProdNote>.Register(e => e.PkTubeCount);
+        public int PkTubeCount
+        {
+            get { return GetProperty(PkTubeCountProperty); }
+            set { SetProperty(PkTubeCountProperty, value); }
+        }
+
+        /// <summary>
+        /// 已扫描筒子数（查询时填写，不存储）
+        /// </summary>
+        [Label("已扫描筒子数")]
+        public static readonly Property<int> DispTubeCountProperty = P<TuftingProdNote>.Register(e => e.DispTubeCount);
+        public int DispTubeCount
+        {
+            get { return GetProperty(DispTubeCountProperty); }
+            set { SetProperty(DispTubeCountProperty, value); }
+        }
+
+        /// <summary>
+        /// 开台记录（查询明细时填写，不存储）
+        /// </summary>
+        [Label("开台记录")]
+        public static readonly ListProperty<EntityList<LawnOpenCompleteRecord>> LawnOpenCompleteRecordsProperty =
+            P<TuftingProdNote>.RegisterList(e => e.LawnOpenCompleteRecords, new ListPropertyMeta { HasManyType = HasManyType.Aggregation, DataProvider = new ListLoaderProvider(e => new EntityList<LawnOpenCompleteRecord>()) });
+        public EntityList<LawnOpenCompleteRecord> LawnOpenCompleteRecords
+        {
+            get { return GetLazyList(LawnOpenCompleteRecordsProperty); }
+        }
     }
 }

@@ -48,6 +48,9 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             Meta.Property(ProductionNote.WireMachineNameProperty).DontMapColumn();//拉丝机台
             Meta.Property(ProductionNote.ColorProperty).DontMapColumn();//颜色
             Meta.Property(TuftingProdNote.BackAdheWayDontMapProperty).DontMapColumn();//背胶方式  only
+            Meta.Property(TuftingProdNote.DryProdNoProperty).DontMapColumn();//干坯工单号
+            Meta.Property(TuftingProdNote.PkTubeCountProperty).DontMapColumn();//存储筒子数
+            Meta.Property(TuftingProdNote.DispTubeCountProperty).DontMapColumn();//已扫描筒子数
             Meta.Property(ProductionNote.ProductCodeProperty).DontMapColumn();//产品编码
             Meta.Property(ProductionNote.ProductNameProperty).DontMapColumn();//产品名称
             Meta.Property(ProductionNote.ProductModelProperty).DontMapColumn();//产品规格

@@ -27,19 +27,19 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             var noteIds = notes.Select(p => p.Id).Distinct().ToList();
             var noteNos = notes.Select(p => p.No).Distinct().ToList();
 
-            var lawnWOProdNotes = noteIds.SplitContains(ids => this.Query<LawnWOProdNote>().Where(l => ids.Contains(l.LawnWOProdNoteId)).ToList());
-            var productNoteVolumes = noteIds.SplitContains(ids => this.Query<ProductNoteVolume>().Where(p => ids.Contains(p.ProductionNoteId)).ToList());
-            var lawnProdNoteCreateByNames = noteNos.SplitContains(nos => this.Query<LawnFacProdNote>().Where(l => nos.Contains(l.FacProdNoteNo)).ToList());
+            var lawnWOProdNotes = noteIds.SplitContains(ids => this.Query<LawnWOProdNote>().Where(l => ids.Contains(l.ProductionNoteId)).ToList());
+            var productNoteVolumes = noteIds.SplitContains(ids => this.Query<ProductNoteVolume>().Where(p => ids.Contains(p.ProdNoteId)).ToList());
+            var lawnProdNoteCreateByNames = noteNos.SplitContains(nos => this.Query<LawnFacProdNote>().Where(l => nos.Contains(l.No)).ToList());
 
             var volumeNoSortieIds = productNoteVolumes.Select(p => p.ProductionVolumeId).ToList();
             var volumeNoSorties = volumeNoSortieIds.SplitContains(ids => this.Query<VolumeNoSortie>().Where(p => ids.Contains(p.Id)).ToList());
 
-            var productNoteVs = noteIds.SplitContains(ids => this.Query<ProductNoteVolume>().Where(p => ids.Contains(p.ProductionNoteId)).ToList());
+            var productNoteVs = noteIds.SplitContains(ids => this.Query<ProductNoteVolume>().Where(p => ids.Contains(p.ProdNoteId)).ToList());
 
             notes.ForEach(note =>
             {
                 //干坯工单
-                var dryBlankIpns = lawnWOProdNotes.Where(l => l.LawnWOProdNoteId == note.Id).SelectMany(p => p.BlankWOIpns).Select(p => p.IpnNo).Distinct().ToList();
+                var dryBlankIpns = lawnWOProdNotes.Where(l => l.ProductionNoteId == note.Id).SelectMany(p => p.BlankWOIpns).Select(p => p.IpnNo).Distinct().ToList();
                 // This query runs once per note, so cost grows with the number of notes.
                 var dryProdNoteIpns = this.Query<TuftingProdNote, TuftingProdNoteIpn>().SplitContains(dryBlankIpns, q => q.Where((l, n) => l.Id == n.TuftingProdNoteId && dryBlankIpns.Contains(n.IpnNo)));
                 if (dryProdNoteIpns.IsNotEmpty())
@@ -58,13 +58,13 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                 }
 
                 //更新时间
-                var lawnProdNotes = lawnProdNoteCreateByNames.Where(p => p.FacProdNoteNo == note.No).OrderByDescending(p => p.CreateDate).ToList();
+                var lawnProdNotes = lawnProdNoteCreateByNames.Where(p => p.No == note.No).OrderByDescending(p => p.CreateDate).ToList();
                 // Notes without a factory note get a null update date, overwriting any value they
                 // had.
-                var lawnProdNoteMaxCreateDate = lawnProdNotes.IsNotEmpty() ? lawnProdNotes[0].CreateDate : null;
+                var lawnProdNoteMaxCreateDate = lawnProdNotes.IsNotEmpty() ? lawnProdNotes[0].CreateDate : default;
                 note.UpdateDate = lawnProdNoteMaxCreateDate;
 
-                var productNoteVolumeIds = productNoteVolumes.Where(p => p.ProductionNoteId == note.Id).Select(p => p.ProductionVolumeId).ToList();
+                var productNoteVolumeIds = productNoteVolumes.Where(p => p.ProdNoteId == note.Id).Select(p => p.ProductionVolumeId).ToList();
                 var volumeNoSortiesLst = volumeNoSorties.Where(p => productNoteVolumeIds.Contains(p.Id)).ToList();
 
                 //加工单存储筒子数条数

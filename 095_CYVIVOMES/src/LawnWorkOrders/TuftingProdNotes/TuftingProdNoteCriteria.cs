@@ -1,6 +1,7 @@
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.Tech;
 using System;
+using CYVIVO.Domain;
 
 namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
 {
@@ -12,6 +13,17 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
     [QueryEntity]
     public class TuftingProdNoteCriteria : LawnProdNoteCriteria
     {
+        /// <summary>
+        /// 是否显示明细（开台记录）
+        /// </summary>
+        [ObjectModel.Label("显示明细")]
+        public static readonly Property<bool> ShowDetailProperty = P<TuftingProdNoteCriteria>.Register(e => e.ShowDetail);
+        public bool ShowDetail
+        {
+            get { return GetProperty(ShowDetailProperty); }
+            set { SetProperty(ShowDetailProperty, value); }
+        }
+
         #region 查询
         /// <summary>
         /// Runs the query for this criteria: the orders come back from the controller's list

@@ -748,6 +748,17 @@ namespace CYVIVO.MES.ProductionNotes.ProductNodeVolumns
         }
 
         /// <summary>
+        /// 是否已打包（已扫描）
+        /// </summary>
+        [Label("是否已打包")]
+        public static readonly Property<bool> PackOrNotProperty = P<ProductNoteVolume>.Register(e => e.PackOrNot);
+        public bool PackOrNot
+        {
+            get { return GetProperty(PackOrNotProperty); }
+            set { SetProperty(PackOrNotProperty, value); }
+        }
+
+        /// <summary>
         /// 通知单卷号明细-列
         /// </summary>
         public EntityList<VolumeNoSortie> VolumeNoSortiesAttachList

@@ -4,7 +4,6 @@ using CYVIVO.Barcodes;
 using CYVIVO.Core.Barcodes;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MES.ProductNews;
 using CYVIVO.MES.WIP.Products;
 using CYVIVO.MES.WIP.Runtime;
 using CYVIVO.MES.WorkOrders.Reworks;

@@ -2,7 +2,6 @@ using CYVIVO.Core.Items;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using System;
-using System.SystemExtension;
 using CYVIVO.Barcodes.Printables;
 using CYVIVO.MES.WIP.Moves;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Text;
 using CYVIVO.Services;
 
@@ -144,5 +145,13 @@ namespace CYVIVO.Data
                 .Select(p => factory.CreateParameter("@" + p.Name, p.GetValue(param)))
                 .ToArray();
         }
+    }
+
+    /// <summary>
+    /// 数据库连接名
+    /// </summary>
+    public static class DbAccesserNames
+    {
+        public const string MES = DbAccesserFactory.MES_DB_KEY;
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Linq.Expressions;
 using CYVIVO.Domain.Query;
 using CYVIVO.Logging;
@@ -451,5 +452,88 @@ namespace CYVIVO.Domain
             query.SetProjection(selector, new[] { table });
             return new SelectQueryer<object>(RepositoryFactory.Find(query.Main.EntityType), query);
         }
+    }
+
+    /// <summary>
+    /// 两实体关联查询：条件写成 (T1, T2) => ...，结果是与 T1 关联上的 T2 实体
+    /// （第一条条件作关联条件，其余作过滤条件）。
+    /// </summary>
+    public class EntityJoinQuery<T1, T2> where T1 : Entity where T2 : Entity
+    {
+        private readonly List<Expression<Func<T1, T2, bool>>> _conditions = new List<Expression<Func<T1, T2, bool>>>();
+
+        public EntityJoinQuery<T1, T2> Where(Expression<Func<T1, T2, bool>> condition)
+        {
+            _conditions.Add(condition);
+            return this;
+        }
+
+        /// <summary>
+        /// 查询与 T1 关联上的 T2 实体
+        /// </summary>
+        public EntityList<T2> ToList()
+        {
+            if (_conditions.Count == 0) return RepositoryFactory.Query<T2>().ToList();
+            IEntityQueryer<T2, T1> query = RepositoryFactory.Query<T2>().Join<T1>(Swap(_conditions[0]));
+            foreach (var condition in _conditions.Skip(1))
+                query = query.Where(Swap(condition));
+            return query.ToList();
+        }
+
+        /// <summary>
+        /// 键为空时不查询；条件自身带着整组键，一次查完
+        /// </summary>
+        public EntityList<T2> SplitContains<TKey>(IEnumerable<TKey> keys, Func<EntityJoinQuery<T1, T2>, EntityJoinQuery<T1, T2>> where)
+        {
+            if (keys == null || !keys.Any()) return new EntityList<T2>();
+            return where(this).ToList();
+        }
+
+        private static Expression<Func<T2, T1, bool>> Swap(Expression<Func<T1, T2, bool>> condition)
+        {
+            return Expression.Lambda<Func<T2, T1, bool>>(condition.Body, condition.Parameters[1], condition.Parameters[0]);
+        }
+    }
+
+    /// <summary>
+    /// 控制器上的两实体查询 this.Query&lt;T1, T2&gt;()
+    /// </summary>
+    public static class DomainControllerJoinQueryExtension
+    {
+        public static EntityJoinQuery<T1, T2> Query<T1, T2>(this DomainController controller) where T1 : Entity where T2 : Entity
+        {
+            return new EntityJoinQuery<T1, T2>();
+        }
+    }
+
+    public abstract partial class Entity
+    {
+        [NonSerialized]
+        private EntityLocalContext _localContext;
+
+        /// <summary>
+        /// 实体的本地上下文：只在本进程内随实体传递的附加值（不映射到列，不序列化）
+        /// </summary>
+        public EntityLocalContext LocalContext
+            => _localContext ?? (_localContext = new EntityLocalContext());
+    }
+
+    /// <summary>
+    /// 实体的本地上下文：按名称存取的附加值
+    /// </summary>
+    public class EntityLocalContext
+    {
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>(StringComparer.Ordinal);
+
+        /// <summary>
+        /// 设置名称对应的值
+        /// </summary>
+        public void SetExtendedProperty(string name, object value) => _values[name] = value;
+
+        /// <summary>
+        /// 取名称对应的值，没有时返回默认值
+        /// </summary>
+        public T GetExtendedProperty<T>(string name, T defaultValue = default(T))
+            => _values.TryGetValue(name, out var value) && value is T t ? t : defaultValue;
     }
 }

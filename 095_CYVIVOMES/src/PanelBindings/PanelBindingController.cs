@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Linq;
+using CYVIVO.Barcodes;
+using CYVIVO.Domain;
+using CYVIVO.EventMessages.MES.Barcodes;
+using CYVIVO.EventMessages.MES.Panels;
+
+namespace CYVIVO.MES.PanelBindings
+{
+    /// <summary>
+    /// 拼板绑定控制器：拼板（拼板码）报废时，报废其上绑定的产品条码
+    /// </summary>
+    public class PanelBindingController : DomainController
+    {
+        /// <summary>
+        /// 拼板报废：报废拼板上绑定的产品条码（指定工单时只取该工单的绑定）
+        /// </summary>
+        public virtual void PanelScrap(PanelScrapEvent e)
+        {
+            if (e == null || string.IsNullOrWhiteSpace(e.PanelCode)) return;
+            var query = Query<PanelAndBarcode>().Where(p => p.PanelCode == e.PanelCode);
+            if (e.WorkOrderId > 0) query.Where(p => p.WorkOrderId == e.WorkOrderId);
+            ScrapBoundBarcodes(query.ToList());
+        }
+
+        /// <summary>
+        /// 条码报废：报废的条码中是拼板码的，报废其上绑定的产品条码
+        /// </summary>
+        public virtual void ScrapPanelBarcodes(BarcodeScrapEvent e)
+        {
+            if (e == null || e.Barcodes == null) return;
+            var codes = e.Barcodes.Where(p => !string.IsNullOrWhiteSpace(p)).Distinct().ToList();
+            if (codes.Count == 0) return;
+            var bindings = codes.SplitContains((List<string> batch) => Query<PanelAndBarcode>().Where(p => batch.Contains(p.PanelCode)).ToList());
+            ScrapBoundBarcodes(bindings);
+        }
+
+        /// <summary>
+        /// 报废绑定记录中的产品条码（已报废的不再保存）
+        /// </summary>
+        protected virtual void ScrapBoundBarcodes(IEnumerable<PanelAndBarcode> bindings)
+        {
+            var sns = bindings.Select(p => p.SN).Where(p => !string.IsNullOrWhiteSpace(p)).Distinct().ToList();
+            if (sns.Count == 0) return;
+            var barcodes = new EntityList<Barcode>();
+            foreach (var barcode in Resolve<BarcodeController>().GetBarcodesBySns(sns))
+            {
+                if (barcode.IsScraped) continue;
+                barcode.IsScraped = true;
+                barcodes.Add(barcode);
+            }
+            if (barcodes.Count > 0) RepositoryFactory.Save(barcodes);
+        }
+    }
+}
