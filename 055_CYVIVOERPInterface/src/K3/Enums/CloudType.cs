@@ -94,5 +94,7 @@ namespace CYVIVO.ERPInterface.K3.Enums
         Disable = 16,
         // 同义写法
         Edit = Save, Termination = Terminate, CloseBill = BillClose,
+        // 退料单：下推与保存
+        Incubate = Push, Standard = Save,
     }
 }

@@ -1,0 +1,24 @@
+using System;
+using CYVIVO.Modules;
+using CYVIVO.MES.Messages;
+using CYVIVO.MES.PanelBindings.Listeners;
+
+namespace CYVIVO.MES
+{
+    /// <summary>
+    /// MES 模块：启动完成后开始监听条码报废与面板报废事件
+    /// </summary>
+    public class Module : DomainModule
+    {
+        public override void Initialize(IApp app)
+        {
+            app.StartupCompleted += new EventHandler(App_StartupCompleted);
+        }
+
+        void App_StartupCompleted(object sender, EventArgs e)
+        {
+            BarcodeEventListener.Instance.Start();
+            PanelScrapListener.Instance.Start();
+        }
+    }
+}
