@@ -177,7 +177,7 @@ namespace CYVIVO.WMS.Receipt
             var enableSupplierBatch = false;
             // Supplier batch data is required only for purchase receipts from a supplier whose
             // requirement enables it. Every line then needs both batch and production time.
-            if (asn.OrderType == WmsEnum.Receive.Purchase)
+            if (asn.OrderType == OrderType.Purchase)
             {
                 if (supplier != null)
                 {

@@ -115,6 +115,7 @@ namespace CYVIVO.WMS.Receipt
         [Label("VMI入库")]
         VMIIN,
         [Label("其他入库")]
-        OtherIn
+        OtherIn,
+        PO = PurchaseIn
     }
 }

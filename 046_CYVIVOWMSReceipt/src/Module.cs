@@ -97,6 +97,8 @@ namespace CYVIVO.WMS.Receipt
         {
             AsnIqcEventListener.Instance.Start();
             RemoteAsnEventListener.Instance.Start();
+            SilkScrapToCostCenterAsnEventListener.Instance.Start();
+            SaleOutToOtherInEventListener.Instance.Start();
             AppRuntime.Service.Resolve<ICollectedListener>().Start();
         }
 

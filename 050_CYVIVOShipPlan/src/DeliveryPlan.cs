@@ -46,7 +46,7 @@ namespace CYVIVO.ShipPlan
         [Label("关闭")]
         ClosePlan = 60,
 
-        create = Created, review = Aduited, running = Executing, CompleteDelivery = Finished, CancelComplete = Cancel, 已关闭 = ClosePlan, 已分配完 = Finished
+        create = Created, review = Aduited, running = Executing, CompleteDelivery = Finished, CancelComplete = Cancel, 已关闭 = ClosePlan, 已分配完 = Finished, New = Created
     }
     /// <summary>
     /// The source of a delivery plan: either built in this system or coming from outside.

@@ -78,6 +78,7 @@ namespace CYVIVO.WMS.Shipment
         private void App_StartupCompleted(object sender, EventArgs e)
         {
             RemoteSOEventListener.Instance.Start();
+            SilkScrapToCostCenterSoEventListener.Instance.Start();
         }
     }
 }

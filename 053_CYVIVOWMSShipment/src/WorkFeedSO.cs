@@ -128,6 +128,10 @@ namespace CYVIVO.WMS.Shipment
         [Label("指定批次")]
         public static readonly Property<double?> AppointLotIdProperty = P<WorkFeedSOAssign>.RegisterView(e => e.AppointLotId, p => p.ShippingOrderDetail.AppointLotId);
         public double? AppointLotId { get { return GetProperty(AppointLotIdProperty); } }
+
+        [Label("生产批次")]
+        public static readonly Property<string> LotAtt04Property = P<WorkFeedSOAssign>.RegisterView(e => e.LotAtt04, p => p.Lot.LotAtt04);
+        public string LotAtt04 { get { return GetProperty(LotAtt04Property); } }
     }
 
     /// <summary>

@@ -6,13 +6,14 @@ using CYVIVO.MES.PanelBindings.Listeners;
 namespace CYVIVO.MES
 {
     /// <summary>
-    /// MES 模块：启动完成后开始监听条码报废与面板报废事件
+    /// MES 模块：注册条码信息服务；启动完成后开始监听条码报废与面板报废事件
     /// </summary>
     public class Module : DomainModule
     {
         public override void Initialize(IApp app)
         {
             app.StartupCompleted += new EventHandler(App_StartupCompleted);
+            AppRuntime.Service.Register<CYVIVO.EventMessages.MES.Barcodes.IBarcode, CYVIVO.MES.Barcodes.BarcodeInfoController>();
         }
 
         void App_StartupCompleted(object sender, EventArgs e)

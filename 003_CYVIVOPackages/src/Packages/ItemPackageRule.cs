@@ -61,6 +61,17 @@ namespace CYVIVO.Packages
             set { SetProperty(IsDefaultProperty, value); }
         }
 
+        [Label("收货包装层级")]
+        public static readonly Property<int> PackageLevelProperty = P<ItemPackageRule>.Register(e => e.PackageLevel);
+        /// <summary>
+        /// 收货包装层级（按送货收货时取顺序号为该层级的规则明细）
+        /// </summary>
+        public int PackageLevel
+        {
+            get { return GetProperty(PackageLevelProperty); }
+            set { SetProperty(PackageLevelProperty, value); }
+        }
+
         [Label("物料")]
         public static readonly IRefIdProperty ItemIdProperty = P<ItemPackageRule>.RegisterRefId(e => e.ItemId, ReferenceType.Normal);
         public double ItemId

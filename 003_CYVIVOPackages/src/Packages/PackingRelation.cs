@@ -289,6 +289,17 @@ namespace CYVIVO.Packages
             set { SetProperty(FSourceIdProperty, value); }
         }
 
+        [Label("来源类型")]
+        public static readonly Property<LabelSouceTypes?> FSourceTypeProperty = P<PackingRelation>.Register(e => e.FSourceType);
+        /// <summary>
+        /// 来源类型
+        /// </summary>
+        public LabelSouceTypes? FSourceType
+        {
+            get { return GetProperty(FSourceTypeProperty); }
+            set { SetProperty(FSourceTypeProperty, value); }
+        }
+
         #endregion
     }
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Api;
-using CYVIVO.Core.Environments;
-using CYVIVO.Core.NumberRules;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Equipments;
@@ -13,7 +11,6 @@ using CYVIVO.Equipments.EquipAccounts.ApiModels;
 using CYVIVO.Equipments.EquipmentCards;
 using CYVIVO.Equipments.EquipModels;
 using EquipModel = CYVIVO.Equipments.EquipModels.EquipModel;
-using CYVIVO.Equipments.Services;
 using CYVIVO.Resources.Enterprises;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Equipments.Enums;
@@ -592,8 +589,8 @@ namespace CYVIVO.EMS.Equipments
             var codes = equipInputs.Select(p => p.Code).ToList();
             // The whole batch is rejected if any code already exists as an account. The check uses
             // EquipAccount, not EquipmentCard.
-            int cards = Query<EquipAccount>().Where(p => codes.Contains(p.Code)).Count();
-            if (cards > 0) throw new ValidationException("设备已存在，不能重复创建".L10N()); //检查是否已存在台账
+            int count = Query<EquipAccount>().Where(p => codes.Contains(p.Code)).Count();
+            if (count > 0) throw new ValidationException("设备已存在，不能重复创建".L10N()); //检查是否已存在台账
 
             if (equipInputs.Any(p => p.Name.IsNullOrWhiteSpace())) throw new ValidationException("设备名称不能为空".L10N());
             if (equipInputs.Any(p => p.TypeCode.IsNullOrWhiteSpace())) throw new ValidationException("设备类型编码不能为空".L10N());

@@ -1,5 +1,6 @@
 using CYVIVO.Common.Schdules;
 using CYVIVO.Services;
+using CYVIVO.WMS.INV.Allocate;
 using System;
 
 namespace CYVIVO.WMS.Job.FinInAllocateWarning

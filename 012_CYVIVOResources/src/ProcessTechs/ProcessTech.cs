@@ -135,6 +135,17 @@ namespace CYVIVO.Resources.ProcessTechs
             get { return GetProperty(OutAssistDayProperty); }
             set { SetProperty(OutAssistDayProperty, value); }
         }
+
+        /// <summary>
+        /// 转款时间(秒)
+        /// </summary>
+        [Label("转款时间(秒)")]
+        public static readonly Property<decimal> TransferTimeProperty = P<ProcessTech>.Register(e => e.TransferTime);
+        public decimal TransferTime
+        {
+            get { return GetProperty(TransferTimeProperty); }
+            set { SetProperty(TransferTimeProperty, value); }
+        }
     }
 
     internal class ProcessTechConfig : EntityConfig<ProcessTech>

@@ -17,7 +17,7 @@ namespace CYVIVO.PO.PurchaseOrders {
 	[RootEntity]
 	[DisplayMember(nameof(LineNo))]
 	[Label("采购订单明细")]
-	public class PurchaseOrderDetail : DataEntity {
+	public partial class PurchaseOrderDetail : DataEntity {
 
 		/// <summary>
 		/// 行号

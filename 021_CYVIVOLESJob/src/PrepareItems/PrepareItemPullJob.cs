@@ -1,7 +1,7 @@
 using System;
 using CYVIVO.Common.Schdules;
 using CYVIVO.Services;
-using CYVIVO.Storages.DataBase;
+using CYVIVO.LES.PrepareItems;
 
 namespace CYVIVO.LES.Job.PrepareItems
 {

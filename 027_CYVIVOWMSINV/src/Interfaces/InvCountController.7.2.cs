@@ -181,7 +181,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             // For every order type except NotStandard, at least one scanned item must already
             // appear on the bill's details; a label holding several items passes if any one of
             // them matches.
-            if (bill.OrderType != StockCountType.NotStandard)
+            if (bill.OrderType != CYVIVO.Core.Enums.OrderType.NotStandard)
             {
                 List<double> billDtlItemIds = bill.StockCountDetailList.Select(p => p.ItemId).Distinct().ToList();
                 if (!itemIdList.Any(p => billDtlItemIds.Contains(p)))

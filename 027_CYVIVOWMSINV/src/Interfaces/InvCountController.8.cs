@@ -16,7 +16,6 @@ using System.Dynamic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
-using static CYVIVO.Inventory.Task.TaskType;
 
 namespace CYVIVO.WMS.INV.Interfaces
 {

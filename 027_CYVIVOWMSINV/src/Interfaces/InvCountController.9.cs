@@ -204,7 +204,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 var taskData = new CountTaskData();
                 taskData.TaskId = task.Id;
                 taskData.TaskNo = task.No;
-                taskData.ItemId = task.ItemId;
+                taskData.ItemId = task.ItemId ?? 0;
                 taskData.ItemCode = task.ItemCode;
                 taskData.ItemName = task.ItemName;
                 taskData.SpecificationModel = task.ItemSpecificationModel;

@@ -12,5 +12,13 @@ namespace CYVIVO.WMS.Common
         {
             return ToolController.ConvertKeyword(keyword);
         }
+
+        /// <summary>
+        /// 同 ToolController.StringToDateTime：yyyy-MM-dd 文本转日期，空为 null
+        /// </summary>
+        public static System.DateTime? StringToDateTime(this string text)
+        {
+            return ToolController.StringToDateTime(text);
+        }
     }
 }

@@ -444,6 +444,11 @@ namespace CYVIVO.WMS.Labels
             return _packingLabelDao.GetLowestPackingLabelEx(no, elo);
         }
 
+        public virtual EntityList<PackingLabelEx> GetLowestPackingLabelEx(string no, Func<EagerLoadOptions, EagerLoadOptions> elo)
+        {
+            return GetLowestPackingLabelEx(no, elo(new EagerLoadOptions()));
+        }
+
         public virtual PackingLabelEx GetLabelEx(string no, EagerLoadOptions elo)
         {
             return _packingLabelDao.GetLabelEx(no, elo);

@@ -296,6 +296,16 @@ namespace CYVIVO.WMS.Labels
 			_packingLabelSnDao.UpdatePackingLabelSns(noList, warehouseId, storageLocationId, lpn, states, isNewlyReceived);
 		}
 
+		/// <summary>
+		/// 发货到暂存库位：序列号移到目标库位及其所属仓库，写目标LPN（为空时写"*"）；
+		/// 序列号不记在库Id与先进先出日期，toOnhandId、fifoRefresh 不改序列号
+		/// </summary>
+		public virtual void UpdatePackingLabelSns(List<string> nos, string toLpn, double? toStageLocId, double? toOnhandId = null, bool fifoRefresh = false)
+		{
+			var toWarehouseId = toStageLocId.HasValue ? RF.GetById<CYVIVO.Warehouses.StorageLocation>(toStageLocId.Value)?.WarehouseId : null;
+			_packingLabelSnDao.UpdatePackingLabelSns(nos, toWarehouseId, toStageLocId, toLpn, true, null, false);
+		}
+
 		public virtual void UpdatePackingLabelSns(List<double> labelIdList, SNState? state, double? warehouseId = null, double? storageLocationId = null, string lpn = null, bool? isUpdateLpn = false)
 		{
 			_packingLabelSnDao.UpdatePackingLabelSns(labelIdList,state, warehouseId,storageLocationId,lpn,isUpdateLpn);

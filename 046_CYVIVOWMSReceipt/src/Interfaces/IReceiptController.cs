@@ -7,20 +7,17 @@ using CYVIVO.EventMessages.WMS.Inventory;
 using System.Data;
 using CYVIVO;
 using CYVIVO.WMS.Receipt.Receipt.Service;
-using CYVIVO.EventMessages.MES.Pass;
 
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.LES;
 using CYVIVO.WMS.Receipt.Configs;
 using CYVIVO.Domain.Validation;
-using CYVIVO.EventMessages.MES.DemandPasss;
 using CYVIVO.EventMessages.MES.WorkOrders.Models;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.LES.Commons;
 using CYVIVO.LES.Interfaces.Datas;
 using CYVIVO.LES.LinesideWarehouses;
-using CYVIVO.LES.MoveItem.Models;
 using CYVIVO.LES.PrepareItems;
 using CYVIVO.Items;
 using CYVIVO.LES.StockOrders;
@@ -28,7 +25,6 @@ using CYVIVO.LES.Interfaces;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.WMS.Inspections;
 using CYVIVO.WMS.Shipment.Interfaces;
-using CYVIVO.LES.Interfaces.Datas.WorkOrder;
 using CYVIVO.Common.Configs;
 using CYVIVO.Items.ProductModels;
 using CYVIVO.LES.WorkOrderMaterialtransfes;
@@ -892,7 +888,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                     adetail.QualifiedQty = qty;
                     adetail.QuaInspectionState = QuaInspectionState.QualityCheckMerits;
                     adetail.SoNo = "";
-                    collectDatas.Add(collectHandle.SetInvCollectDatas(adetail, lot, label.Item, false));
+                    collectDatas.Add(collectHandle.SetInvCollectDatas(adetail, lot, label.Item, false, OnhandState.AvailableForSales));
                 }
 
                 asn.AsnDetailList.Add(adetail);
@@ -1253,7 +1249,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 // The maximum lineside stock comes from the item's in/out limit in the lineside
                 // warehouse. When there is no limit, it is 0, which GetPushRequireQty treats as
                 // "no cap".
-                var maxInvQty = Service.Resolve<CYVIVO.Warehouses.BaseItemExtController>().GetBaseItemIoLimit(lineWh.WarehouseId.Value, bom.ItemId)?.MaxStockQty ?? 0;
+                var maxInvQty = Service.Resolve<CYVIVO.WMS.Common.ItemExtController>().GetItemIOLimitData(bom.ItemId, lineWh.WarehouseId)?.MaxStockQty ?? 0;
                 var item = itemList.FirstOrDefault(t => t.Id == bom.ItemId);
                 //是否配置了智能工位物料
                 var pushitem = pushItemList.FirstOrDefault(t => t.DemandType == CYVIVO.LES.Commons.DemandMode.SmartCamera && t.ItemId == bom.ItemId);

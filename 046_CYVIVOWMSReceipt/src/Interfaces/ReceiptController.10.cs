@@ -1,6 +1,7 @@
 using CYVIVO.Common.Configs;
 using CYVIVO.Inventory.Transactions;
 using OrderType = CYVIVO.Core.Enums.OrderType;
+using WarehouseController = CYVIVO.Warehouses.WarehouseController;
 namespace CYVIVO.WMS.Receipt.Interfaces
 {
     using System;
@@ -145,7 +146,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             // locations whose ERP warehouse joins picking, not from the task's own suggested
             // location.
             var tranQuery = Query<InvTransaction>().Where(t => t.OrderType == OrderType.Asn).Where(t => t.TransactionType == TransactionType.AsnReceive).Where(t => t.ToLocation.ErpWarehouse.IsJoinPicking);
-            var tranList = tranQuery.SplitContains(itemIds);
+            var tranList = tranQuery.SplitContains(itemIds, ids => tranQuery.Where(t => ids.Contains(t.ItemId)).ToList());
             var asnIds = tranList.Select(p => p.BillId).Distinct().ToList();
             var orders = new List<Asn>();
             // ASN ids are loaded in batches, so a long id list does not become one oversized

@@ -23,6 +23,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
     using CYVIVO.WMS.Labels;
     using CYVIVO.WMS.Interfaces.Datas;
     using CYVIVO.WMS.Strategy;
+    using LocationState = CYVIVO.Domain.State;
+    using LocationData = CYVIVO.WMS.Receipt.Interfaces.LocationData;
     #endregion
 
     /// <summary>
@@ -115,7 +117,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 // Assumes every listed task has a release date. The value is shown as month, day,
                 // hour and minute.
                 data.ReleaseDate = e.ReleaseDate.Value.ToString(CYVIVO.Core.DateTimeFormat.MMddHHmm);
-                data.ItemId = e.ItemId;
+                data.ItemId = e.ItemId.Value;
                 data.ItemCode = e.Item.Code;
                 data.ItemName = e.Item.Name;
                 data.SpecificationModel = e.Item.SpecificationModel;
@@ -423,7 +425,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
         {
             //包装标签
             ReplenishmentAutoData results = new ReplenishmentAutoData();
-            var package = Resolve<PackingLabelExService>().GetPackingLabel(keyWord, options: new EagerLoadOptions().LoadWithViewProperty());
+            var package = Resolve<PackingLabelExService>().GetPackingLabel(keyWord, elo: new EagerLoadOptions().LoadWithViewProperty());
             if (package != null)
             {
                 results.Code = package.ItemCode;
@@ -653,7 +655,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 // Cross-warehouse settings take stock from the configured replenishment warehouse
                 // with the configured order type. All others are move replenishment within the
                 // login warehouse.
-                data.WarehouseId = itemIOLimit.IsEnableReplenByWarehouse ? itemIOLimit.ReplenishWarehouseId.Value : itemIOLimit.WarehouseId;
+                data.WarehouseId = itemIOLimit.IsEnableReplenByWarehouse ? itemIOLimit.ReplenishWarehouseId.Value : itemIOLimit.WarehouseId.Value;
                 data.WarehouseCode = itemIOLimit.IsEnableReplenByWarehouse ? itemIOLimit.ReplenishWarehouse.Code : itemIOLimit.Warehouse.Code;
                 data.OrderTypeToLabel = itemIOLimit.IsEnableReplenByWarehouse ? itemIOLimit.OrderType.ToLabel() : OrderType.移仓补货.ToLabel();
                 data.OrderType = itemIOLimit.IsEnableReplenByWarehouse ? itemIOLimit.OrderType : OrderType.移仓补货;

@@ -160,7 +160,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 var packLabelAssignS =
                     AppRuntime.Service.Resolve<PackingLabelAssignController>()
                         .GetPackingLabelAssigns(labNoS);
-                AppRuntime.Service.Resolve<PackingLabelAssignController>().DeletePackingAssign(packLabelAssignS.ToList());
+                AppRuntime.Service.Resolve<PackingLabelAssignController>().DeletePackingAssign(packLabelAssignS.ToList(), TransType.DeliveryAssign);
                 // The order state is derived after the detail states are updated, and is saved
                 // right after.
                 shippingOrderService.UpdateShippingOrderState(new List<ShippingOrder>() {so});

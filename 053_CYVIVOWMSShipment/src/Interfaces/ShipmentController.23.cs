@@ -231,7 +231,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                     if (assignSnList.Any())
                     {
                         // Transaction-tracked serials move to the stage location with batch "*".
-                        Resolve<PackingLabelSnService>().UpdatePackingLabelSns(assignSnList, toWarehouseId: toStageLocId, btachNo: "*");
+                        Resolve<PackingLabelSnService>().UpdatePackingLabelSns(assignSnList, toStageLocId: toStageLocId, toLpn: "*");
                     }
                 }
                 else

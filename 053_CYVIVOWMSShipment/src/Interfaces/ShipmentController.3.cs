@@ -27,6 +27,8 @@ using CYVIVO.Inventory.Task;
 using CYVIVO.ShipPlan;
 using CYVIVO.Inventory.Piles;
 using CYVIVO.PO;
+using DeliveryPlanState = CYVIVO.ShipPlan.DeliveryState;
+using LotLpnOnhandState = CYVIVO.Inventory.Onhands.OnhandState;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {
@@ -243,14 +245,14 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                     foreach(var onhand in onhandsDic[p.ItemId])
                     {
                         var model = this.MapTo<DeliveryPlanDtlModel>(p);
-                        model.LPN = onhand.LPN;
+                        model.LPN = onhand.Lpn;
                         model.SourceLocCode = onhand.LocationCode;
                         model.LocationName = onhand.LocationName;
                         model.ItemCode = onhand.ItemCode;
                         model.ItemName = onhand.ItemName;
                         model.QtyState = onhand.QtyState;
                         model.AvailableQty = onhand.AvailableQty;
-                        model.LotCode = onhand.Lot;
+                        model.LotCode = onhand.LotCode;
                         models.Add(model);
                     }
                 }

@@ -335,7 +335,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
 						var invOnhandController = AppRuntime.Service.Resolve<InvOnhandController>();
                         var allLabOList=invOnhandController.GetLotLpnOnhands(onhand.WarehouseId, e =>
                       {
-                          e.Where(p => p.ItemId == onhand.ItemId && p.ItemExtPropName == onhand.ItemExtPropName && p.ProjectNo == onhand.ProjectNo && p.TaskNo == onhand.TaskNo && p.StorerCode == onhand.StorerCode && p.ItemExtProp == onhand.ItemExtProp && p.Lot.LotAtt03 != null && p.State == StorageLocationState.Enable);
+                          e.Where(p => p.ItemId == onhand.ItemId && p.ItemExtPropName == onhand.ItemExtPropName && p.ProjectNo == onhand.ProjectNo && p.TaskNo == onhand.TaskNo && p.StorerCode == onhand.StorerCode && p.ItemExtProp == onhand.ItemExtProp && p.Lot.LotAtt03 != null && p.State == OnhandState.Available);
                           e.Join<StorageLocation>((a, b) => a.StorageLocationId == b.Id && b.State == StorageLocationState.Enable && b.IsFrozen == false && b.IsPick);
                       }, null);
                         // Finding no candidate at all is an error, not a pass.

@@ -333,8 +333,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                  // are given.
                  osn.Where(w => w.OnhandQty - w.OutAllocateQty > 0 && w.ItemId == itemId &&
                      (w.StorageLocation.Code == locCode || (!lpn.IsNullOrEmpty() && w.Lpn == lpn)) &&
-                     (w.ItemExtProp == itemExtProp || (!confirmLot.IsNullOrEmpty() && w.Lot == confirmLot)));
-             }, includeWithoutQuantity: true, eagerLoadOptions: eagerLoadOptions);
+                     (w.ItemExtProp == itemExtProp || (!confirmLot.IsNullOrEmpty() && w.LotCode == confirmLot)));
+             }, queryCount: false, eagerLoadOptions: eagerLoadOptions);
             result.OnhandDatas = new List<LpnOnHandData>();
             onhandList.ForEach(onhand =>
             {
@@ -343,7 +343,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 lpnOnhandData.LocationId = onhand.StorageLocationId;
                 lpnOnhandData.SupplierOnhandCode = onhand.SupplierOnhandCode;
                 lpnOnhandData.LocationCode = onhand.StorageLocation.Code;
-                lpnOnhandData.LotCode = onhand.Lot;
+                lpnOnhandData.LotCode = onhand.LotCode;
                 lpnOnhandData.LotMaker = onhand.LotMaker;
                 lpnOnhandData.LotDate = onhand.LotDate;
                 lpnOnhandData.Lpn = onhand.Lpn;
@@ -359,7 +359,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 lpnOnhandData.ItemUnitCode = onhand.Item.Unit?.Name;
                 lpnOnhandData.ItemId = onhand.ItemId;
                 lpnOnhandData.SupplierOnhandCode = onhand.SupplierOnhandCode;
-                lpnOnhandData.OnhandState = onhand.OnhandState;
+                lpnOnhandData.OnhandState = onhand.State.ToLabel();
                 lpnOnhandData.State = onhand.State;
                 result.OnhandDatas.Add(lpnOnhandData);
             });

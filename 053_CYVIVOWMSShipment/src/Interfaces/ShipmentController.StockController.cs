@@ -14,6 +14,7 @@ using CYVIVO.WMS.Labels;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Commom;
 using CYVIVO.Items;
+using CYVIVO.EventMessages.WMS.Labels;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

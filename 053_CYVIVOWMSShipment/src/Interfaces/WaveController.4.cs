@@ -18,6 +18,8 @@ using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using AppContext = CYVIVO.AppRuntime;
+using BillType = CYVIVO.Core.Enums.OrderType;
+using Operator = CYVIVO.Inventory.Task.TaskOperator;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {

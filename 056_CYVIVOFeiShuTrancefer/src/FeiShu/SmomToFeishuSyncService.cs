@@ -280,6 +280,37 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
         }
 
         /// <summary>
+        /// 实时回传妙搭：按物料编码取配置名称为"妙搭"的实时配置视图行（ID=物料Id），
+        /// 附加照片地址列 FULLADDRESS（分号分隔）后按字段映射推送飞书
+        /// </summary>
+        /// <param name="itemCode">物料编码</param>
+        /// <param name="fullAddresses">照片地址</param>
+        public virtual void RealViewToMiaoDa(string itemCode, List<string> fullAddresses)
+        {
+            if (string.IsNullOrEmpty(itemCode)) return;
+            var syncConfig = RF.Query<SmomFeishuSyncConfig>().Where(p => p.ConfigName == "妙搭" && p.Status == StatusCategory.Enable).FirstOrDefault();
+            if (syncConfig == null)
+                throw new Exception("未找到配置名称为[妙搭]的飞书同步配置");
+            if (syncConfig.SyncType != SyncTypeCategory.RealTime) return;
+            var item = RF.Query<CYVIVO.Items.Item>().Where(p => p.Code == itemCode).FirstOrDefault();
+            if (item == null) return;
+
+            long configId = (long)syncConfig.Id;
+            var fieldMappings = GetFieldMappings(configId);
+            if (fieldMappings.Count == 0)
+                throw new Exception($"配置ID={configId}未配置字段映射关系");
+            var smomViewData = QuerySmomViewDataReal(syncConfig, item.Id);
+            if (smomViewData.Rows.Count == 0) return;
+            if (!smomViewData.Columns.Contains("FULLADDRESS")) smomViewData.Columns.Add("FULLADDRESS", typeof(string));
+            foreach (DataRow row in smomViewData.Rows)
+                row["FULLADDRESS"] = string.Join(";", fullAddresses ?? new List<string>());
+
+            var feishuRecords = TransformToFeishuFormat(smomViewData, fieldMappings);
+            string feishuToken = GetFeishuTenantToken(syncConfig.FeishuAppId, syncConfig.FeishuAppSecret);
+            ToFeishuFun(syncConfig, new List<double> { item.Id }, fieldMappings, smomViewData, feishuRecords, feishuToken, configId);
+        }
+
+        /// <summary>
         /// 实时同步逻辑方法（独立分离，提升代码复用性和可维护性）
         /// </summary>
         /// <param name="syncConfig">飞书同步配置</param>

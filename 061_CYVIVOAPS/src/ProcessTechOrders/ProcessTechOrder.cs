@@ -643,6 +643,18 @@ namespace CYVIVO.APS.ProcessTechOrders
             set { SetProperty(NextSchedulingOrderCodeProperty, value); }
         }
         /// <summary>
+        /// 工厂交期（生产订单的承诺交期）
+        /// </summary>
+        [Label("工厂交期")]
+        public static readonly Property<DateTime> PromiseDeliveryProperty = P<ProcessTechOrder>.RegisterView(e => e.PromiseDelivery, p => p.ProductOrder.PromiseDelivery);
+        /// <summary>
+        /// 工厂交期
+        /// </summary>
+        public DateTime PromiseDelivery
+        {
+            get { return GetProperty(PromiseDeliveryProperty); }
+        }
+        /// <summary>
         /// 关键事件流程名称
         /// </summary>
         [Label("关键事件流程名称")]

@@ -115,6 +115,28 @@ namespace CYVIVO.Common.ImportHelper
         }
 
         /// <summary>
+        /// 命名参数 nullable/nullHandle/maximumLength 的写法：nullable 同 isRequire（true 为必填，与同模板的 Inner 导入一致），
+        /// nullHandle 时空单元格（DBNull）先转为空串再校验，maximumLength 为最大长度（不给不限）
+        /// </summary>
+        public ValidColumn(ImportDataType dataType, bool? nullable, bool nullHandle, int? maximumLength = null)
+            : this(dataType, nullable, true)
+        {
+            this.validLength = maximumLength ?? -1;
+            // 导入前的 Trim 把 DBNull 写成空串
+            if (nullHandle) this.IsTrim = true;
+        }
+
+        /// <summary>
+        /// 同上，另给自定义校验方法
+        /// </summary>
+        public ValidColumn(ImportDataType dataType, bool? nullable, Validation validation, bool nullHandle, int? maximumLength = null)
+            : this(dataType, nullable, nullHandle, maximumLength)
+        {
+            if (validation != null)
+                this.validating = validation;
+        }
+
+        /// <summary>
         /// 该列校验不通过时是否控制（阻止）提交
         /// </summary>
         public bool IsControlSubmit;

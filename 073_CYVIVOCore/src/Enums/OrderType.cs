@@ -1854,6 +1854,8 @@ namespace CYVIVO.Core.Enums
 
         [Label("波次拣货")]
         WavePick = 1302,
+        /// <summary>波次拣货-边拣边分（同波次拣货）</summary>
+        WaveSidePick = WavePick,
 
         [Label("波次分配")]
         WaveAssign = 1303,
@@ -1890,6 +1892,9 @@ namespace CYVIVO.Core.Enums
 
         [Label("工单耗材")]
         WorkConsumables = 1314,
+
+        [Label("非标准盘点")]
+        NotStandard = 1315,
         RandomRange = Sample, OrderType_Random = Sample,
         SaleOrder = Sale,
         STORAGEA = 成品入库单, SHIPPING = 工单投料单, RETASN = 其他开单接收单,

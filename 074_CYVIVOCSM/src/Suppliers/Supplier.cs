@@ -244,6 +244,24 @@ namespace CYVIVO.CSM.Suppliers
             get { return GetProperty(FEvtatroCgxdCodeProperty); }
         }
 
+        [Label("采购开发")]
+        public static readonly IRefIdProperty FEvtatroCgkfIdProperty = P<Supplier>.RegisterRefId(e => e.FEvtatroCgkfId, ReferenceType.Normal);
+        public double? FEvtatroCgkfId
+        {
+            get { return GetRefNullableId(FEvtatroCgkfIdProperty); }
+            set { SetRefNullableId(FEvtatroCgkfIdProperty, value); }
+        }
+
+        public static readonly RefEntityProperty<Employee> FEvtatroCgkfProperty = P<Supplier>.RegisterRef(e => e.FEvtatroCgkf, FEvtatroCgkfIdProperty);
+        /// <summary>
+        /// 采购开发
+        /// </summary>
+        public Employee FEvtatroCgkf
+        {
+            get { return GetRefEntity(FEvtatroCgkfProperty); }
+            set { SetRefEntity(FEvtatroCgkfProperty, value); }
+        }
+
         public static readonly ListProperty<EntityList<SupplierItem>> ItemListProperty = P<Supplier>.RegisterList(e => e.ItemList);
         /// <summary>
         /// 供应商与物料关系

@@ -139,6 +139,19 @@ namespace CYVIVO.Equipments.Enums
         /// 稿件文件操作
         /// </summary>
         [Label("稿件文件操作")]
-        OperationManuscriptfile = 22
+        OperationManuscriptfile = 22,
+
+        // OA单据名称（OA按单据回传，编号同上：1.新品开模申请 2.开模初检 3.开模验收 4.维修 5.改模 6.复模 7.模具报废 8.设备创建 9.换模 10.调机 11.设备报废）
+        新品开模申请单 = OpenMoldBegin,
+        新品开模初检单 = OpenMoldProcess,
+        研发验收申请单 = OpenMoldEnd,
+        量产开模维修单 = ModifyMoldBegin,
+        量产开模改模单 = ModifyMoldProcess,
+        量产开模复机单 = ModifyMoldEnd,
+        量产开模报废单 = ScrapMold,
+        设备创建单 = EquipCreate,
+        量产开模换模单 = 9,
+        量产开模调机单 = 10,
+        设备报废单 = EquipScrap
     }
 }

@@ -17,6 +17,16 @@ namespace CYVIVO.Equipments.Enums
         ByCustomer = 15,
 
         [Label("自有")]
-        Right = Own
+        Right = Own,
+
+        [Label("外部")]
+        外部 = 20,
+
+        [Label("未知")]
+        未知 = 0,
+
+        自有 = Own,
+        租赁 = Lease,
+        客供 = ByCustomer
     }
 }

@@ -367,6 +367,14 @@ namespace CYVIVO.Equipments.EquipAccounts
         public static readonly Property<string> MoldSupplierFEvtatroCgxdPhoneProperty = P<EquipAccount>.RegisterView(e => e.MoldSupplierFEvtatroCgxdPhone, p => p.MoldSupplier.FEvtatroCgxd.Phone);
         public string MoldSupplierFEvtatroCgxdPhone { get => GetProperty(MoldSupplierFEvtatroCgxdPhoneProperty); }
 
+        [Label("模具供应商采购开发")]
+        public static readonly Property<string> MoldSupplierFEvtatroCgkfNameProperty = P<EquipAccount>.RegisterView(e => e.MoldSupplierFEvtatroCgkfName, p => p.MoldSupplier.FEvtatroCgkf.Name);
+        public string MoldSupplierFEvtatroCgkfName { get => GetProperty(MoldSupplierFEvtatroCgkfNameProperty); }
+
+        [Label("模具供应商采购开发电话")]
+        public static readonly Property<string> MoldSupplierFEvtatroCgkfPhoneProperty = P<EquipAccount>.RegisterView(e => e.MoldSupplierFEvtatroCgkfPhone, p => p.MoldSupplier.FEvtatroCgkf.Phone);
+        public string MoldSupplierFEvtatroCgkfPhone { get => GetProperty(MoldSupplierFEvtatroCgkfPhoneProperty); }
+
         /// <summary>
         /// 设备照片
         /// </summary>

@@ -49,6 +49,8 @@ namespace CYVIVO.Equipments.EquipAccounts
         ManageUse = 20,
         [Label("归还")]
         UseReturn = 30,
+        [Label("立卡审核")]
+        CardAudit = 40,
     }
 
     internal class EquipAccountResumeConfig : EntityConfig<EquipAccountResume>

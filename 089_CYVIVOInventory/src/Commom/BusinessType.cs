@@ -143,5 +143,6 @@ namespace CYVIVO.Inventory.Commom
         [Label("当前业务")]
         This = 50,
         配货 = Allocation, 盘点回库 = PDRW, 移库 = MoveBill, 盘点 = Count,
+        指定ASN收货 = FromAsn,
     }
 }

@@ -16,6 +16,14 @@ namespace CYVIVO.Inventory.Onhands
     {
         #region Property
 
+        [Label("库位")]
+        public static readonly Property<double> LocationIdProperty = P<LocationOnhand>.RegisterView(e => e.LocationId, p => p.StorageLocationId);
+        /// <summary>库位Id（即 StorageLocationId）</summary>
+        public double LocationId
+        {
+            get { return this.StorageLocationId; }
+        }
+
         [Label("货主")]
         public static readonly Property<string> StorerCodeProperty = P<LocationOnhand>.Register(e => e.StorerCode);
         public string StorerCode

@@ -14,7 +14,7 @@ namespace CYVIVO.Inventory.Onhands
     [RootEntity]
     [Label("批次和LPN库存")]
     [DisplayMember(nameof(LotLpnOnhand.LotCode))]
-    public class LotLpnOnhand : BaseOnhand
+    public partial class LotLpnOnhand : BaseOnhand
     {
         #region Property
 
@@ -101,6 +101,14 @@ namespace CYVIVO.Inventory.Onhands
         {
             get { return GetProperty(StateProperty); }
             set { SetProperty(StateProperty, value); }
+        }
+
+        [Label("不合格库存")]
+        public static readonly Property<bool> IsOnhandDefectProperty = P<LotLpnOnhand>.RegisterView(e => e.IsOnhandDefect, p => p.State == OnhandState.Disqualification);
+        /// <summary>库存状态为不合格</summary>
+        public bool IsOnhandDefect
+        {
+            get { return this.State == OnhandState.Disqualification; }
         }
 
         [Label("分配数量")]

@@ -52,7 +52,7 @@ namespace CYVIVO.Inventory.Task
         public string SecondBillDtlNo { get; set; }
 
         /// <summary>物料Id</summary>
-        public double ItemId { get; set; }
+        public double? ItemId { get; set; }
 
         /// <summary>物料编码</summary>
         public string ItemCode { get; set; }

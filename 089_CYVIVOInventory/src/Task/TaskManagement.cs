@@ -19,7 +19,7 @@ namespace CYVIVO.Inventory.Task
     [Serializable]
     [Label("任务")]
     [DisplayMember(nameof(TaskManagement.No))]
-    public class TaskManagement : DataEntity
+    public partial class TaskManagement : DataEntity
     {
         #region Property
 
@@ -507,6 +507,39 @@ namespace CYVIVO.Inventory.Task
             set { SetProperty(FrozenByIdProperty, value); }
         }
 
+        [Label("父任务")]
+        public static readonly Property<double?> ParentIdProperty = P<TaskManagement>.Register(e => e.ParentId);
+        /// <summary>
+        /// 父任务：为空的是顶层任务
+        /// </summary>
+        public double? ParentId
+        {
+            get { return GetProperty(ParentIdProperty); }
+            set { SetProperty(ParentIdProperty, value); }
+        }
+
+        [Label("指派人")]
+        public static readonly Property<double?> AssignUserIdProperty = P<TaskManagement>.Register(e => e.AssignUserId);
+        /// <summary>
+        /// 指派的作业人员：为空的是未指派的任务
+        /// </summary>
+        public double? AssignUserId
+        {
+            get { return GetProperty(AssignUserIdProperty); }
+            set { SetProperty(AssignUserIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 条件组（query.Scope）中按字段写条件用的属性
+        /// </summary>
+        public static class Fields
+        {
+            public static IManagedProperty GetById => GetByIdProperty;
+            public static IManagedProperty State => StateProperty;
+            public static IManagedProperty ParentId => ParentIdProperty;
+            public static IManagedProperty AssignUserId => AssignUserIdProperty;
+        }
+
         [Label("作业人员")]
         public static readonly ListProperty<EntityList<TaskOperator>> OperatorListProperty = P<TaskManagement>.RegisterList(e => e.OperatorList);
         public EntityList<TaskOperator> OperatorList
@@ -565,6 +598,15 @@ namespace CYVIVO.Inventory.Task
         public string SuggestLotCode
         {
             get { return GetProperty(SuggestLotCodeProperty); }
+        }
+
+        /// <summary>
+        /// 建议来源批次编码（任务的建议批次即来源批次）
+        /// </summary>
+        public static readonly Property<string> SuggestSrcLotCodeProperty = P<TaskManagement>.RegisterView(e => e.SuggestSrcLotCode, p => p.SuggestLot.Code);
+        public string SuggestSrcLotCode
+        {
+            get { return GetProperty(SuggestSrcLotCodeProperty); }
         }
 
         [Label("建议来源库位编码")]

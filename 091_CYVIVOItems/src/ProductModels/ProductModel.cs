@@ -146,6 +146,17 @@ namespace CYVIVO.Items
         {
             get { return this.GetLazyList(CriticalComponentCollectListProperty); }
         }
+
+        /// <summary>
+        /// 工时（节拍）
+        /// </summary>
+        [Label("工时")]
+        public static readonly Property<decimal?> WorkingHoursProperty = P<ProductModel>.Register(e => e.WorkingHours);
+        public decimal? WorkingHours
+        {
+            get { return GetProperty(WorkingHoursProperty); }
+            set { SetProperty(WorkingHoursProperty, value); }
+        }
     }
 
     /// <summary>

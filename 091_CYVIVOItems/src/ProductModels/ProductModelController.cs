@@ -35,5 +35,13 @@ namespace CYVIVO.Items.ProductModels
         {
             return Query<ProductModel>().OrderBy(p => p.Code).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
         }
+
+        /// <summary>
+        /// 产品机型在某产线上的工时；产线未单独维护时为 null
+        /// </summary>
+        public virtual ProductModelLine GetProductModelLine(double resourceId, double productModelId)
+        {
+            return Query<ProductModelLine>().Where(p => p.ResourceId == resourceId && p.ProductModelId == productModelId).FirstOrDefault();
+        }
     }
 }

@@ -451,6 +451,14 @@ namespace CYVIVO.MES.OutSourceItemBills
             get { return GetProperty(SupplierIdProperty); }
         }
 
+        /// <summary>
+        /// 已发套数：已发(含上线前已发)数量可配的整套数，同 OutSourceItemBillController.UpdateOutSourceItemBillQty 的算法
+        /// </summary>
+        public decimal SetQty
+        {
+            get { return RequireQty <= 0 ? OutSourceItemBill.Qty : Math.Floor(OutSourceItemBill.Qty * (ShippingQty + FirstIssuanceQty) / RequireQty); }
+        }
+
     }
 
     /// <summary>

@@ -184,6 +184,14 @@ namespace CYVIVO.Warehouses.Stations
             get { return GetLazyList(StationGroupLineListProperty); }
         }
 
+        /// <summary>
+        /// 站点组成员（即站点组明细）
+        /// </summary>
+        public EntityList<StationGroupLine> StationGroupMembers
+        {
+            get { return StationGroupLineList; }
+        }
+
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using CYVIVO.Domain;
 using CYVIVO.Logging;
@@ -290,6 +291,86 @@ namespace CYVIVO
                 if (queryer != null) result.AddRange(queryer.ToList());
             }
             return result;
+        }
+    }
+
+    /// <summary>
+    /// 对象映射：按同名属性把来源对象的值复制到新建的目标对象
+    /// </summary>
+    public static class ObjectMapExtension
+    {
+        /// <summary>
+        /// 新建 TTarget，把 source 中与目标可写属性同名的可读属性值复制过去
+        /// （类型可赋值时直接赋值，目标为字符串时取 ToString，可转换的数值/枚举按目标类型转换，其余跳过）；
+        /// 只读取目标有的属性名，所以来源实体上其它的懒加载属性不会被读取
+        /// </summary>
+        public static TTarget MapTo<TTarget>(this object source) where TTarget : new()
+        {
+            var target = new TTarget();
+            if (source == null) return target;
+            var sourceType = source.GetType();
+            foreach (var tp in typeof(TTarget).GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (!tp.CanWrite || tp.GetIndexParameters().Length > 0) continue;
+                var sp = sourceType.GetProperty(tp.Name, BindingFlags.Public | BindingFlags.Instance);
+                if (sp == null || !sp.CanRead || sp.GetIndexParameters().Length > 0) continue;
+                object value;
+                try { value = sp.GetValue(source); }
+                catch (TargetInvocationException) { continue; }
+                if (TryConvert(value, tp.PropertyType, out var converted))
+                    tp.SetValue(target, converted);
+            }
+            return target;
+        }
+
+        /// <summary>
+        /// 控制器内的写法：同 source.MapTo&lt;TTarget&gt;()
+        /// </summary>
+        public static TTarget MapTo<TTarget>(this DomainController controller, object source) where TTarget : new()
+        {
+            return source.MapTo<TTarget>();
+        }
+
+        private static bool TryConvert(object value, Type targetType, out object result)
+        {
+            result = null;
+            var underlying = Nullable.GetUnderlyingType(targetType);
+            if (value == null)
+            {
+                // 空值只写给可为空的目标
+                return !targetType.IsValueType || underlying != null;
+            }
+            if (targetType.IsInstanceOfType(value))
+            {
+                result = value;
+                return true;
+            }
+            if (targetType == typeof(string))
+            {
+                result = value.ToString();
+                return true;
+            }
+            var type = underlying ?? targetType;
+            try
+            {
+                if (type.IsEnum)
+                {
+                    if (value is string s) result = Enum.Parse(type, s, true);
+                    else result = Enum.ToObject(type, Convert.ChangeType(value, Enum.GetUnderlyingType(type)));
+                    return true;
+                }
+                if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(type))
+                {
+                    var v = value.GetType().IsEnum ? Convert.ChangeType(value, Enum.GetUnderlyingType(value.GetType())) : value;
+                    result = Convert.ChangeType(v, type, System.Globalization.CultureInfo.InvariantCulture);
+                    return true;
+                }
+            }
+            catch (FormatException) { }
+            catch (InvalidCastException) { }
+            catch (OverflowException) { }
+            catch (ArgumentException) { }
+            return false;
         }
     }
 }

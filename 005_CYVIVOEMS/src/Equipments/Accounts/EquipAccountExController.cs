@@ -8,6 +8,7 @@ namespace CYVIVO.EMS.Equipments.Accounts
     /// partial parts.
     /// </summary>
     public class EquipAccountExController : DomainController, IEquipAccountService
-    {                
+    {
+        public virtual IEntityQueryer MakeExistQuery(bool b) => Query<EquipAccount>(b);
     }
 }

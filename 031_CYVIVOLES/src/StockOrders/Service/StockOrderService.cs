@@ -7,6 +7,8 @@ using CYVIVO.Common.NumberRules;
 using CYVIVO.Core.Common.Service;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
+using CYVIVO.EventMessages.MES.WorkOrders.Models;
+using CYVIVO.LES.PrepareItems;
 using CYVIVO.LES.StockOrders.Configs;
 
 namespace CYVIVO.LES.StockOrders.Service
@@ -23,6 +25,15 @@ namespace CYVIVO.LES.StockOrders.Service
         {
             if (nos == null || nos.Count == 0) return new EntityList<StockOrder>();
             return RF.Query<StockOrder>().Where(p => nos.Contains(p.No)).ToList(null, elo);
+        }
+
+        /// <summary>
+        /// 备料提前时间（小时）：工单资源的推式备料配置中最长的备料时间；无资源或无配置时为 0
+        /// </summary>
+        public virtual decimal GetMeter(WoInfoForLes woInfoForLes)
+        {
+            if (woInfoForLes.ResourceId == null) return 0;
+            return RF.Query<PrepareItemPush>().Where(p => p.ResourceId == woInfoForLes.ResourceId).ToList().Max(p => p.PreparationTime) ?? 0;
         }
 
         /// <summary>

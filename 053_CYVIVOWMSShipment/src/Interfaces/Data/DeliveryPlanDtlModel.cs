@@ -25,5 +25,18 @@ namespace CYVIVO.WMS.Shipment.Interfaces.Data
 
         public string StorageLoc { get; set; }
 
+        /// <summary>LPN</summary>
+        public string LPN { get; set; }
+        /// <summary>来源库位编码</summary>
+        public string SourceLocCode { get; set; }
+        /// <summary>库位名称</summary>
+        public string LocationName { get; set; }
+        /// <summary>库存（质量）状态</summary>
+        public CYVIVO.Inventory.Onhands.OnhandState QtyState { get; set; }
+        /// <summary>可用数量</summary>
+        public decimal AvailableQty { get; set; }
+        /// <summary>批次号</summary>
+        public string LotCode { get; set; }
+
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace CYVIVO.EventMessages.WMS.Shipment
 {
     /// <summary>
@@ -10,6 +12,7 @@ namespace CYVIVO.EventMessages.WMS.Shipment
         /// </summary>
         /// <param name="mesMoveCreateSoData">挪料数据</param>
         /// <param name="isSendRightNow">是否立即下发</param>
-        void CreateShippingOrderByLes(MesMoveCreateSoData mesMoveCreateSoData, bool isSendRightNow);
+        /// <returns>创建的出库单Id</returns>
+        List<double> CreateShippingOrderByLes(MesMoveCreateSoData mesMoveCreateSoData, bool isSendRightNow);
     }
 }

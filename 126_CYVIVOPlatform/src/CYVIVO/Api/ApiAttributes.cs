@@ -23,5 +23,15 @@ namespace CYVIVO.Api
         public string Description { get; set; }
 
         public string Tag { get; set; }
+
+        /// <summary>
+        /// 说明（同 Description）
+        /// </summary>
+        public string name { get => Description; set => Description = value; }
+
+        /// <summary>
+        /// 操作日志类型
+        /// </summary>
+        public OperateLogType opLogType { get; set; }
     }
 }

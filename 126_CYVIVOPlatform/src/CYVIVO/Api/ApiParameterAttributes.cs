@@ -46,6 +46,11 @@ namespace CYVIVO.Api
         /// 是否必填，默认必填
         /// </summary>
         public bool IsRequired { get; set; } = true;
+
+        /// <summary>
+        /// 显示名称（同 Name）
+        /// </summary>
+        public string name { get => Name; set => Name = value; }
     }
 
     /// <summary>
@@ -77,6 +82,11 @@ namespace CYVIVO.Api
         /// 返回值说明
         /// </summary>
         public string Description { get; set; }
+
+        /// <summary>
+        /// 返回值说明（同 Description）
+        /// </summary>
+        public string name { get => Description; set => Description = value; }
 
         /// <summary>
         /// 与 <see cref="Description"/> 相同

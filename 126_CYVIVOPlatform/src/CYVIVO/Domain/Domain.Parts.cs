@@ -536,4 +536,179 @@ namespace CYVIVO.Domain
         public T GetExtendedProperty<T>(string name, T defaultValue = default(T))
             => _values.TryGetValue(name, out var value) && value is T t ? t : defaultValue;
     }
+
+    /// <summary>
+    /// 条件组：query.Scope(s =&gt; { s.Scope(o =&gt; 条件A); s.Scope(o =&gt; 条件B); }) 把 (A OR B) 以 AND 加入查询
+    /// </summary>
+    public static class EntityQueryerScopeExtension
+    {
+        public static IEntityQueryer<T> Scope<T>(this IEntityQueryer<T> query, Action<QueryScope<T>> build) where T : Entity
+        {
+            var scope = new QueryScope<T>();
+            build(scope);
+            var predicate = scope.ToPredicate();
+            if (predicate != null) query.Where(predicate);
+            return query;
+        }
+
+        /// <summary>
+        /// 条件组之后接着加 AND 条件：条件组已并入查询，原样返回
+        /// </summary>
+        public static IEntityQueryer<T> AndStart<T>(this IEntityQueryer<T> query) where T : Entity => query;
+    }
+
+    /// <summary>
+    /// 条件组的构造：每个 Scope 是一个分支（分支之间 OR），分支内用 &amp; / | 连接 IsNull、Equal 等条件
+    /// </summary>
+    public class QueryScope<T> where T : Entity
+    {
+        private readonly ParameterExpression _parameter = Expression.Parameter(typeof(T), "e");
+        private readonly List<Expression> _branches = new List<Expression>();
+
+        public QueryScope<T> Scope(Func<QueryScope<T>, ScopeCondition> condition)
+        {
+            var c = condition(this);
+            if (c != null) _branches.Add(c.Body);
+            return this;
+        }
+
+        /// <summary>属性为空</summary>
+        public ScopeCondition IsNull(IManagedProperty property)
+        {
+            var member = Member(property);
+            if (member.Type.IsValueType && Nullable.GetUnderlyingType(member.Type) == null)
+                member = Expression.Convert(member, typeof(Nullable<>).MakeGenericType(member.Type));
+            return new ScopeCondition(Expression.Equal(member, Expression.Constant(null, member.Type)));
+        }
+
+        /// <summary>属性不为空</summary>
+        public ScopeCondition IsNotNull(IManagedProperty property) => !IsNull(property);
+
+        /// <summary>属性等于给定值（枚举属性可给数值）</summary>
+        public ScopeCondition Equal(IManagedProperty property, object value)
+        {
+            Expression member = Member(property);
+            var type = member.Type;
+            var underlying = Nullable.GetUnderlyingType(type) ?? type;
+            if (value == null)
+                return IsNull(property);
+            if (underlying.IsEnum)
+            {
+                // 与编译器生成的比较一致：枚举按其整数比较
+                var intType = Enum.GetUnderlyingType(underlying);
+                var target = type == underlying ? intType : typeof(Nullable<>).MakeGenericType(intType);
+                member = Expression.Convert(member, target);
+                var number = Convert.ChangeType(value is Enum ? Convert.ChangeType(value, intType) : value, intType);
+                return new ScopeCondition(Expression.Equal(member, Expression.Constant(number, target)));
+            }
+            var converted = underlying.IsInstanceOfType(value) ? value : Convert.ChangeType(value, underlying);
+            return new ScopeCondition(Expression.Equal(member, Expression.Constant(converted, type)));
+        }
+
+        internal Expression<Func<T, bool>> ToPredicate()
+        {
+            if (_branches.Count == 0) return null;
+            var body = _branches.Aggregate(Expression.OrElse);
+            return Expression.Lambda<Func<T, bool>>(body, _parameter);
+        }
+
+        private Expression Member(IManagedProperty property)
+        {
+            if (property == null) throw new ArgumentNullException(nameof(property));
+            return Expression.Property(_parameter, property.Name);
+        }
+    }
+
+    /// <summary>
+    /// 条件组中的一个条件：&amp; 为且，| 为或，! 为非
+    /// </summary>
+    public class ScopeCondition
+    {
+        internal ScopeCondition(Expression body) { this.Body = body; }
+
+        internal Expression Body { get; }
+
+        public static ScopeCondition operator &(ScopeCondition a, ScopeCondition b)
+            => a == null ? b : b == null ? a : new ScopeCondition(Expression.AndAlso(a.Body, b.Body));
+
+        public static ScopeCondition operator |(ScopeCondition a, ScopeCondition b)
+            => a == null ? b : b == null ? a : new ScopeCondition(Expression.OrElse(a.Body, b.Body));
+
+        public static ScopeCondition operator !(ScopeCondition a) => new ScopeCondition(Expression.Not(a.Body));
+    }
+
+    /// <summary>
+    /// 按子列表过滤：query.Filter(a =&gt; a.Children.Include().Where(c =&gt; 条件)) 只保留有满足条件的子实体的父实体
+    /// </summary>
+    public static class EntityQueryerFilterExtension
+    {
+        public static IEntityQueryer<T> Filter<T, TChild>(this IEntityQueryer<T> query, Expression<Func<T, IEnumerable<TChild>>> children)
+            where T : Entity
+            where TChild : Entity
+        {
+            if (children == null) throw new ArgumentNullException(nameof(children));
+            var predicates = new List<Expression<Func<TChild, bool>>>();
+            var node = children.Body;
+            while (node is MethodCallExpression call)
+            {
+                if (call.Method.Name == "Where" && call.Arguments.Count == 2)
+                {
+                    var lambda = StripQuote(call.Arguments[1]) as LambdaExpression;
+                    if (lambda == null || lambda.Parameters.Count != 1)
+                        throw new NotSupportedException("Filter: Where 须为单参数的条件");
+                    predicates.Add(Expression.Lambda<Func<TChild, bool>>(lambda.Body, lambda.Parameters));
+                }
+                else if (call.Method.Name != "Include")
+                    throw new NotSupportedException("Filter: 不支持 " + call.Method.Name);
+                node = call.Object ?? call.Arguments[0];
+            }
+            var parentRef = CYVIVO.Domain.Query.EntityLoader.ParentRefOf(typeof(TChild), typeof(T));
+            if (parentRef == null)
+                throw new NotSupportedException("Filter: " + typeof(TChild).Name + " 没有指向 " + typeof(T).Name + " 的引用");
+            var childQuery = DB.Query<TChild>();
+            foreach (var predicate in predicates) childQuery.Where(predicate);
+            var idProperty = typeof(T).GetProperty("Id");
+            var ids = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(idProperty.PropertyType));
+            foreach (var id in childQuery.ToList().Select(c => c.GetProperty(parentRef)).Where(id => id != null).Distinct())
+                ids.Add(Convert.ChangeType(id, idProperty.PropertyType));
+            var parameter = Expression.Parameter(typeof(T), "p");
+            var body = Expression.Call(Expression.Constant(ids), ids.GetType().GetMethod("Contains"), Expression.Property(parameter, idProperty));
+            query.Where(Expression.Lambda<Func<T, bool>>(body, parameter));
+            return query;
+        }
+
+        /// <summary>
+        /// 子列表在 Filter 条件中的标记（原样返回）
+        /// </summary>
+        public static IEnumerable<T> Include<T>(this IEnumerable<T> source) where T : Entity => source;
+
+        private static Expression StripQuote(Expression e)
+        {
+            while (e is UnaryExpression u && u.NodeType == ExpressionType.Quote) e = u.Operand;
+            return e;
+        }
+    }
+
+    /// <summary>
+    /// 当前工作单元：在当前数据库事务（调用方的事务范围）中保存实体
+    /// </summary>
+    public static class CurrentUnitOfWork
+    {
+        /// <summary>某类实体在当前工作单元中的仓库</summary>
+        public static UnitOfWorkRepository<T> GetRepository<T>() where T : Entity => new UnitOfWorkRepository<T>();
+    }
+
+    /// <summary>
+    /// 工作单元中的实体仓库：插入立即在当前事务中执行，随事务提交或回滚
+    /// </summary>
+    public class UnitOfWorkRepository<T> where T : Entity
+    {
+        /// <summary>插入新实体</summary>
+        public T Insert(T entity)
+        {
+            if (entity == null) throw new ArgumentNullException(nameof(entity));
+            RF.Save(entity);
+            return entity;
+        }
+    }
 }
