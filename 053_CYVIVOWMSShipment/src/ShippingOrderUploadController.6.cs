@@ -10,11 +10,10 @@ using CYVIVO.EventMessages.ErpUpdaLoad.Data.ShippingOrderParams;
 using CYVIVO.Inventory;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Resources;
-using static CYVIVO.Resources.Base.EnumConvert;
-using static CYVIVO.WMS.Core.WMSHandler;
 using CYVIVO.Items;
 using CYVIVO.ShipPlan;
 using CYVIVO.Domain;
+using CloudType = CYVIVO.ERPInterface.K3.Enums.CloudType;
 
 namespace CYVIVO.WMS.Shipment
 {

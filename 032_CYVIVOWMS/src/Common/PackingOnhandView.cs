@@ -73,5 +73,20 @@ namespace CYVIVO.WMS.Common
         /// 数量
         /// </summary>
         public decimal Qty { get; set; }
+
+        /// <summary>
+        /// 批次（同 Lot）
+        /// </summary>
+        public string LotCode { get => Lot; set => Lot = value; }
+
+        /// <summary>
+        /// 出库单明细Id
+        /// </summary>
+        public double? ShippingOrderDetailId { get; set; }
+
+        /// <summary>
+        /// 是否已被替换
+        /// </summary>
+        public bool IsReplace { get; set; }
     }
 }

@@ -21,16 +21,14 @@ using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Shipment.Models;
 using CYVIVO.WMS.Shipment.Interfaces.Data;
-using CYVIVO.EventMessages.PO;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Items;
-using static CYVIVO.WMS.Shipment.Interfaces.Common.Utilities;
 using CYVIVO.EventMessages.WMS.Shipment;
 using CYVIVO.ShipPlan;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.Inventory.Enums;
 using CYVIVO.Data;
+using Operator = CYVIVO.Inventory.Task.TaskOperator;
 
 namespace CYVIVO.WMS.Shipment.Interfaces
 {
@@ -160,10 +158,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             var tasks = AppRuntime.Service.Resolve<TaskController>().GetTaskManagements(
                 new List<OperationType>() { OperationType.Package, OperationType.Pick }, warehouseId, (joiner) =>
                 {
-                    joiner.On(p => p.EqualTo("taskCondition.taskSourceId", "shippingOrderAssign.id"))
-                    .And(p => p.EqualTo("taskCondition.taskSourceType", FormNameStore.ShippingOrderAssign))
-                    .And(p => p.EqualTo("taskCondition.sourceNo", soNo))
-                    .And(p => p.EqualTo("taskCondition.operationType", OperationType.Pick));
+                    joiner.Where(p => p.BillNo == soNo);
                 }, null, false);
             var loadOption = new EagerLoadOptions();
             loadOption.LoadWithViewProperty();
