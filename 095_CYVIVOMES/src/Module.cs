@@ -6,7 +6,7 @@ using CYVIVO.MES.PanelBindings.Listeners;
 namespace CYVIVO.MES
 {
     /// <summary>
-    /// MES 模块：注册条码信息服务；启动完成后开始监听条码报废与面板报废事件
+    /// MES 模块：注册条码信息服务与巡检取工单工序服务；启动完成后开始监听条码报废与面板报废事件
     /// </summary>
     public class Module : DomainModule
     {
@@ -14,6 +14,7 @@ namespace CYVIVO.MES
         {
             app.StartupCompleted += new EventHandler(App_StartupCompleted);
             AppRuntime.Service.Register<CYVIVO.EventMessages.MES.Barcodes.IBarcode, CYVIVO.MES.Barcodes.BarcodeInfoController>();
+            AppRuntime.Service.Register<CYVIVO.EventMessages.PatrolInspBills.IPatrolInspBillEvent, CYVIVO.MES.Interfaces.PatrolInspBills.PatrolInspBillEvent>();
         }
 
         void App_StartupCompleted(object sender, EventArgs e)

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using CYVIVO.Data;
-using CYVIVO.Data.DbMigration;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Task;
@@ -21,20 +18,7 @@ namespace CYVIVO.Tests
     {
         public WholeBillPickTests()
         {
-            var cs = Environment.GetEnvironmentVariable("CYVIVO_TEST_DB");
-            if (string.IsNullOrWhiteSpace(cs)) cs = "Server=127.0.0.1;Port=3306;Database=cyvivo_test;User ID=cyvivo;Password=cyvivo";
-            DbSetting.SetSetting("master", cs);
-            // 发运单、任务及其引用（视图属性按引用联表）的表
-            var types = new HashSet<Type> { typeof(ShippingOrder), typeof(ShippingOrderAssign), typeof(TaskManagement), typeof(TaskOperator), typeof(CYVIVO.WMS.Common.WareHouseExt) };
-            var frontier = types.ToList();
-            for (var depth = 0; depth < 2; depth++)
-            {
-                frontier = frontier.SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy))
-                    .Where(f => f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(RefEntityProperty<>))
-                    .Select(f => f.FieldType.GetGenericArguments()[0])
-                    .Where(t => !t.IsAbstract && types.Add(t)).ToList();
-            }
-            DbMigrationRunner.MigrateTables("master", types);
+            PartTables.Migrate(typeof(ShippingOrder), typeof(ShippingOrderAssign), typeof(TaskManagement), typeof(TaskOperator), typeof(CYVIVO.WMS.Common.WareHouseExt));
         }
 
         [Fact]
