@@ -258,13 +258,13 @@ namespace CYVIVO.Core.Inspections
         /// 巡检
         /// </summary>
         [Label("巡检")]
-        PatrolInspect = 41,
+        PatrolInspect = Patrol,
 
         /// <summary>
         /// 巡检
         /// </summary>
         [Label("巡检")]
-        PatrolInspection = 42,
+        PatrolInspection = Patrol,
 
         /// <summary>
         /// 周期检验
