@@ -34,6 +34,16 @@ namespace CYVIVO.WMS
         public string ItemSpecificationModel { get; set; }
 
         public string ItemManager { get; set; }
+
+        /// <summary>
+        /// 库位编码
+        /// </summary>
+        public string LocationCode { get; set; }
+
+        /// <summary>
+        /// 序列号（即 Sn）
+        /// </summary>
+        public string SerialNumber { get => Sn; set => Sn = value; }
     }
 
     [Serializable]
@@ -56,5 +66,10 @@ namespace CYVIVO.WMS
         /// Same shape as SnData, but its entries are SnDataBaseContainsPro.
         /// </summary>
         public List<SnDataBaseContainsPro> SnList { get; set; } = new List<SnDataBaseContainsPro>();
+
+        /// <summary>
+        /// 按最下级标签分组的序列号（报检扫描返回）
+        /// </summary>
+        public List<CYVIVO.WMS.INV.Inspection.ApiSnData> SnDatas { get; set; } = new List<CYVIVO.WMS.INV.Inspection.ApiSnData>();
     }
 }

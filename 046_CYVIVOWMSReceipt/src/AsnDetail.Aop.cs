@@ -332,6 +332,7 @@ namespace CYVIVO.WMS.Receipt
 		public string ProjectNo
 		{
 			get { return GetProperty(ProjectNoProperty); }
+			set { LoadProperty(ProjectNoProperty, value); }
 		}
 
 		[CYVIVO.ObjectModel.LabelAttribute("任务号")]
@@ -342,6 +343,7 @@ namespace CYVIVO.WMS.Receipt
 		public string TaskNo
 		{
 			get { return GetProperty(TaskNoProperty); }
+			set { LoadProperty(TaskNoProperty, value); }
 		}
 
 		[CYVIVO.ObjectModel.LabelAttribute("原发料单退料")]
@@ -804,6 +806,70 @@ namespace CYVIVO.WMS.Receipt
         public CYVIVO.Warehouses.StorageArea ReceiveArea
         {
             get { return ReceiveStorageLocation?.Area; }
+        }
+
+        // 盘点生成ASN时的叫法：映射到本明细已有的字段
+        /// <summary>计划数量：即预期数量 ExpectQty</summary>
+        public decimal PlanQty
+        {
+            get { return ExpectQty; }
+            set { ExpectQty = value; }
+        }
+        /// <summary>收货数量：即实到数量 ActualQty（未收为 0）</summary>
+        public decimal ReceiptQty
+        {
+            get { return ActualQty ?? 0; }
+            set { ActualQty = value; }
+        }
+        /// <summary>货主：ASN单的货主编码（未挂到单据前先记在明细上）</summary>
+        public string StorerCode
+        {
+            get { return AsnShipperCode; }
+            set { LoadProperty(AsnShipperCodeProperty, value); }
+        }
+        /// <summary>要求到货日期：ASN单的送货日期</summary>
+        public DateTime? RequiredArrivalDate
+        {
+            get { return DeliveryDate; }
+            set { LoadProperty(DeliveryDateProperty, value); }
+        }
+        /// <summary>库位：即收货库位</summary>
+        public double StorageLocationId
+        {
+            get { return ReceiveStorageLocationId; }
+            set { ReceiveStorageLocationId = value; }
+        }
+        /// <summary>库区：收货库位所在的库区</summary>
+        public double StorageAreaId
+        {
+            get { return ReceiveAreaId; }
+            set { LoadProperty(ReceiveAreaIdProperty, value); }
+        }
+        /// <summary>
+        /// 收货后的库存状态：按检验结果与质检处理方式算出（同收货过账）；
+        /// 设为合格即检验合格，冻结即未检验，其余为待检
+        /// </summary>
+        public CYVIVO.Inventory.Onhands.OnhandState OnhandState
+        {
+            get { return AppRuntime.Service.Resolve<AsnService>().GetOnhandState(InspectionResult, QuaInspectionProcess); }
+            set
+            {
+                if (value == CYVIVO.Inventory.Onhands.OnhandState.Normal) InspectionResult = CYVIVO.Common.InspectionResult.Pass;
+                else if (value == CYVIVO.Inventory.Onhands.OnhandState.Frozen) InspectionResult = null;
+                else InspectionResult = CYVIVO.Common.InspectionResult.NeedInspection;
+            }
+        }
+        /// <summary>净重：即 Weight</summary>
+        public decimal? NetWeight
+        {
+            get { return Weight; }
+            set { Weight = value; }
+        }
+        /// <summary>体积：即 Volume</summary>
+        public decimal? Volumn
+        {
+            get { return Volume; }
+            set { Volume = value; }
         }
         [CYVIVO.ObjectModel.LabelAttribute("是否冲销过账")]
         public static readonly Domain.Property<bool?> IsUnPostingProperty = P<AsnDetail>.Register<bool?>(e => e.IsUnPosting);

@@ -59,7 +59,7 @@ namespace CYVIVO.WMS.Receipt
         ManualWeb,
         [Label("无")]
         None,
-        Pc = Internal, Mes = MesWay, Spc = GateWay, Create = Internal
+        Pc = Internal, Mes = MesWay, Spc = GateWay, Create = Internal, Collect = StockCount
     }
 
     /// <summary>

@@ -84,6 +84,8 @@ namespace CYVIVO.WMS.Shipment
         Created = New, Create = New, 创建 = New, Draft = New, Save = New,
         PartialShipped = PartDelivery,
         Shipped = Delivery, DeliveryFinish = Delivery, Finished = Delivery, Completed = Delivery, 已出运 = Delivery, 登记 = New,
-        已生成 = New, 已审核 = Audited, 配货中 = Picking
+        已生成 = New, 已审核 = Audited, 配货中 = Picking,
+        // 未过账（未上传ERP的新建明细）
+        Unpost = New
     }
 }

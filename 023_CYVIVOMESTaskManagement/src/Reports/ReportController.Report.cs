@@ -6,6 +6,7 @@ using CYVIVO.Data;
 using CYVIVO.Items;
 using CYVIVO.ERPInterface.Common.Enums;
 using CYVIVO.ERPInterface.Common.K3Logs;
+using CYVIVO.EventMessages.ErpUpdaLoad.Data.WorkParams;
 using CYVIVO.MES.TaskManagement.Dispatchs;
 using CYVIVO.MES.TaskManagement.Models;
 using Newtonsoft.Json;
@@ -131,17 +132,12 @@ namespace CYVIVO.MES.TaskManagement.Reports
             log.BillNo = task.No;
             log.RequestState = RequestState.Running;
             log.RequestDate = DateTime.Now;
-            log.RequestStr = JsonConvert.SerializeObject(new
-            {
-                TaskId = task.Id,
-                TaskNo = task.No,
-                task.WorkOrderId,
-                task.ProcessId,
-                ReportQty = reportQty,
-                UploadErpQty = uploadErpQty,
-                DispatchQty = dispatchQty,
-                Qty = qty,
-            });
+            // 报文为工序计划下推参数：成功回写时按其明细的合格数累计ERP成功数
+            var pushParam = new WorkProcessPushParam();
+            var pushData = new WorkProcessPushData { OptPlanNo = task.WorkOrder?.No, OperNo = task.Seq };
+            pushData.DetailIds.Add(new WorkProcessPushDetail { QuaQty = qty });
+            pushParam.Datas.Add(pushData);
+            log.RequestStr = JsonConvert.SerializeObject(pushParam);
 
             task.UploadErpQty = uploadErpQty + qty;
             using (var trans = DbAccesserFactory.TransactionScope("MES"))

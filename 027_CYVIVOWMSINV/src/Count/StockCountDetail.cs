@@ -674,6 +674,27 @@ namespace CYVIVO.WMS.INV.Count
 			get { return GetProperty(IsCloseTaskProperty); }
 			set { SetProperty(IsCloseTaskProperty, value); }
 		}
+		/// <summary>
+		/// 净重：账面数量 × 物料重量（同收货明细的重量算法）
+		/// </summary>
+		public decimal? NetWeight
+		{
+			get { return Item?.Weight == null ? (decimal?)null : Qty * Item.Weight.Value; }
+		}
+		/// <summary>
+		/// 体积：账面数量 × 物料体积
+		/// </summary>
+		public decimal? Volume
+		{
+			get { return Item?.Volume == null ? (decimal?)null : Qty * Item.Volume.Value; }
+		}
+		/// <summary>
+		/// 第几盘：有复盘数为 2，否则为 1
+		/// </summary>
+		public int CountTimes
+		{
+			get { return SecondCountQty.HasValue ? 2 : 1; }
+		}
 
         /// <summary>
         /// Runs after the base handler so the framework has already stored the new value before the

@@ -92,7 +92,7 @@ namespace CYVIVO.WMS.INV.Inspection
                     // MaxRecheckCount 2, a lot with LotAtt05 = 3 is dropped. A null expiry never
                     // passes the date test, so such lots are kept unless another condition drops
                     // them.
-                    if (onhand.LotCode == "LotDefault" || onhand.LotAtt02 > DateTime.Now.AddDays(itemStockData.EarlyWarnPeriod ?? 0) || (onhand.LotAtt05 ?? 0) > maxRecheckCount) { continue; }
+                    if (onhand.LotCode == "LotDefault" || onhand.LotAtt02 > DateTime.Now.AddDays((double)(itemStockData.EarlyWarnPeriod ?? 0)) || (onhand.LotAtt05 ?? 0) > maxRecheckCount) { continue; }
                 }
 
                 data = new InvInspectionData();
@@ -274,13 +274,13 @@ namespace CYVIVO.WMS.INV.Inspection
                 // the result.
                 if (p.LabelType == (int)LabelTypes.Piece)
                 {
-                    snQty = p.Qty;
+                    snQty = (double)p.Qty;
                     // When any serials were found, a piece label with no matching serial is left
                     // out; only when no serials exist at all is each piece label added with an
                     // empty serial list.
                     if (labelSns.Any())
                     {
-                        var onlySns = labelSns.Where(f => f.SN == p.No).ToList();
+                        var onlySns = labelSns.Where(f => f.Sn == p.No).ToList();
                         if (onlySns.Any())
                         {
                             isLocation = true;
@@ -296,7 +296,7 @@ namespace CYVIVO.WMS.INV.Inspection
                                 }
                                 var snData = new SnDataBase
                                 {
-                                    Sn = labelSn.SN,
+                                    Sn = labelSn.Sn,
                                     LocationCode = locData.Code,
                                     SerialNumber = labelSn.SerialNumber
                                 };

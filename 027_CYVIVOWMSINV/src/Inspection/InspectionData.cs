@@ -100,6 +100,40 @@ namespace CYVIVO.WMS.INV.Inspection
         /// SN信息
         /// </summary>     
         public List<SnDataBase> SnDataBases { get; set; }
+
+        /// <summary>
+        /// 是否有库位
+        /// </summary>
+        public bool IsLocation { get; set; }
+
+        /// <summary>
+        /// 数量
+        /// </summary>
+        public double Qty { get; set; }
+
+        /// <summary>
+        /// 物料Id
+        /// </summary>
+        public double ItemId { get; set; }
+
+        /// <summary>
+        /// 是否序列号管理
+        /// </summary>
+        public bool IsSerialNumber { get; set; }
+
+        public ApiSnData()
+        {
+        }
+
+        public ApiSnData(string topSn, List<SnDataBase> snDataBases, bool isLocation, double qty, double itemId, bool isSerialNumber)
+        {
+            TopSn = topSn;
+            SnDataBases = snDataBases;
+            IsLocation = isLocation;
+            Qty = qty;
+            ItemId = itemId;
+            IsSerialNumber = isSerialNumber;
+        }
     }
 
     /// <summary>SN Data 数据</summary>

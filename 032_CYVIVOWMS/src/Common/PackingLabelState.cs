@@ -9,5 +9,10 @@ namespace CYVIVO.WMS.Common
         /// 在库
         /// </summary>
         public const SNState InStock = SNState.InStock;
+
+        /// <summary>
+        /// 已扫描出库（挪料创建出库单时标签随出库单出库）
+        /// </summary>
+        public const SNState AlreadyScan = SNState.OutStorage;
     }
 }

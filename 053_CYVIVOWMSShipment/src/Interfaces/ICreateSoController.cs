@@ -13,6 +13,7 @@ using CYVIVO.Services;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Inspections;
+using CYVIVO.WMS.Labels;
 using CYVIVO.WMS.Shipment.ViewModels;
 using System.Collections.Generic;
 using System.Linq;
@@ -45,7 +46,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 AllottedQty = onhand.AllottedQty,
                 ItemExtProp = onhand.ItemExtProp,
                 ItemExtPropName = onhand.ItemExtPropName,
-                Lot = onhand.Lot,
+                Lot = onhand.LotCode,
                 StorageLocationId = onhand.StorageLocationId,
                 LotCode = lotCode,
                 Lpn = onhand.Lpn,
@@ -205,48 +206,55 @@ namespace CYVIVO.WMS.Shipment.Interfaces
         #region 创建销售出库单
 
         /// <summary>
+        /// LES 挪料创建出库单：标签按所在仓库分别出库（直接出库、扣减库存），返回出库单Id。
+        /// 出库单创建即已出库，不生成出库任务，isSendRightNow 无需下发
+        /// </summary>
+        public List<double> CreateShippingOrderByLes(MesMoveCreateSoData mesMoveCreateSoData, bool isSendRightNow)
+        {
+            var empCode = Service.Resolve<CYVIVO.Resources.Employees.EmployeeController>().GetEmployeeCodeById(AppRuntime.IdentityId);
+            var soIds = new List<double>();
+            mesMoveCreateSoData.MesLabelDatas.GroupBy(p => p.WarehouseId).ForEach(g =>
+            {
+                var data = new MesMoveCreateSoData
+                {
+                    WorkShopId = mesMoveCreateSoData.WorkShopId,
+                    BillNo = mesMoveCreateSoData.BillNo,
+                    WorkOrderId = mesMoveCreateSoData.WorkOrderId,
+                    WorkOrderNo = mesMoveCreateSoData.WorkOrderNo,
+                    GoalErpkey = mesMoveCreateSoData.GoalErpkey,
+                    XwWhId = new List<double> { g.Key },
+                    MesLabelDatas = g.ToList()
+                };
+                soIds.AddRange(HeadSetsShippingOrder(mesMoveCreateSoData.GoalErpkey, null, data.MesLabelDatas, data, empCode, (int)mesMoveCreateSoData.WorkShopId.GetValueOrDefault()));
+            });
+            return soIds;
+        }
+
+        /// <summary>
         /// 创建销售出库单（仅耳机出库，不下发出库任务，计算库存扣减）
         /// </summary>
         /// <returns></returns>
-        public void HeadSetsShippingOrder(string erpKey, string eventTypeKey, List<MesLabelData> MesLabelDatas, MesMoveCreateSoData mesMoveCreateSoDatas, string employeeCode, int workShopId)
+        public List<double> HeadSetsShippingOrder(string erpKey, string eventTypeKey, List<MesLabelData> MesLabelDatas, MesMoveCreateSoData mesMoveCreateSoDatas, string employeeCode, int workShopId)
         {
             var soIds = new List<double>();
             var mesLabelData = MesLabelDatas.Select(f => f.LabelNo);
 
-            // Labels are looked up by serial within the work shop, skipping cancelled ones.
+            // Labels are looked up by serial, skipping scrapped ones.
             // Serials that are not found are silently left out of every later step.
-            var labelSns = Service.Resolve<IPackingLabelSnRepository>().Find(new
-            {
-                Sns = mesLabelData,
-                EnterpriseId = mesMoveCreateSoDatas.WorkShopId,
-                IsCanceled = false
-            });
+            var labelSns = Service.Resolve<PackingLabelSnService>().GetPackingLabelSns(mesLabelData.ToList(), new EagerLoadOptions().LoadWithViewProperty());
             //更新标签
             foreach (var item in labelSns)
             {
-                item.State = PackingLabelState.AlreadyScan;
+                item.SNState = PackingLabelState.AlreadyScan;
             }
 
-            // One header transaction is shared by every order created in this call, and each order
-            // links to it through TransactionId. It must have its Id generated and be posted
-            // before the orders reference it.
-            var transaction = new Transaction
-            {
-                BillNo = mesMoveCreateSoDatas.WorkOrderNo,
-                TransactionType = TransactionType.ShippingOrder,
-                TransactionTime = DateTime.Now,
-                BusinessType = BusinessType.WarehouseTransfer,
-                InventoryAdjustType = InventoryAdjustType.Customer,
-                EnterpriseId = workShopId,
-                BillDetailNo = mesMoveCreateSoDatas.GoalErpkey,
-                IsDiscard = false
-            };
-            transaction.GenerateId();
-            Service.Resolve<InvTransactionController>().InvTransaction(transaction);
+            // Every order created in this call takes the default transaction (单据小类) of the
+            // shipping order type; the inventory records are written per order by UpdateOnHand.
+            var transaction = Service.Resolve<TransactionController>().GetDefaultTransactions(OrderType.ShippingOrder);
 
             // The work order may be missing. In that case CustomerId stays null through the ?.
             // below.
-            var wo = Service.Resolve<IWorkOrderRepository>().Find(new { No = mesMoveCreateSoDatas.WorkOrderNo }).FirstOrDefault();
+            var wo = Query<WorkOrder>().Where(p => p.No == mesMoveCreateSoDatas.WorkOrderNo).FirstOrDefault();
 
             #region xw
             // For every target warehouse, each owner group yields a new order. Two warehouses and
@@ -371,16 +379,16 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                     soIds.Add(shippingOrder.Id);
                     try
                     {
-                        // Only the assign list from the last item group in this owner's order
-                        // reaches here, because each group overwrites assigns. A failure in the
+                        // Every assign of this owner's order is posted (each item group adds its
+                        // assigns to the order's list). A failure in the
                         // inventory posting is logged and swallowed, so the order, details,
                         // assigns and serials already saved stay in place and the loop goes on to
                         // the next owner.
-                        UpdateOnHand(assigns, shippingOrder, employeeCode);
+                        UpdateOnHand(shippingOrder.ShippingOrderAssignList, shippingOrder, employeeCode);
                     }
                     catch (Exception ex)
                     {
-                        Service.Resolve<ILogEventController>().SaveUnHandleException(ex);
+                        AppRuntime.Logger.Error(ex);
                     }
                 });
             }
@@ -388,7 +396,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
 
             // Label state is finalized for every scanned serial, including those not found above,
             // and only after all warehouses and owners have been processed.
-            Service.Resolve<MesScanController>().LabelState(mesMoveCreateSoDatas.WorkShopId, mesLabelData);
+            Service.Resolve<PackingLabelSnService>().UpdatePackingLabelSnState(mesLabelData.ToList(), PackingLabelState.AlreadyScan);
+            return soIds;
 
         }
         #endregion

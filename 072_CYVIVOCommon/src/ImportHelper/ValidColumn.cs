@@ -115,6 +115,14 @@ namespace CYVIVO.Common.ImportHelper
         }
 
         /// <summary>
+        /// 命名参数 vialRepeat 的写法（主从导入）：同 required（必填），另给校验方法
+        /// </summary>
+        public ValidColumn(ImportDataType dataType, bool vialRepeat, Validation validation)
+            : this(dataType, vialRepeat, validation, true)
+        {
+        }
+
+        /// <summary>
         /// 命名参数 nullable/nullHandle/maximumLength 的写法：nullable 同 isRequire（true 为必填，与同模板的 Inner 导入一致），
         /// nullHandle 时空单元格（DBNull）先转为空串再校验，maximumLength 为最大长度（不给不限）
         /// </summary>

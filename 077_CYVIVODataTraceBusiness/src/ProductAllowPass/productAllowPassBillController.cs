@@ -476,7 +476,7 @@ namespace CYVIVO.DataTrace.Business.ProductAllowPass
           var mainIds = taskGroups.Select(p => p.Key).ToList();
           var tasks = Query<FlowTask>()
                      .Where(p => mainIds.Contains(p.BusinessId) && !p.IsHandled && p.ActivityType == "QualityAudit")
-                     .ToList(null, new EagerLoadOptions().LoadWith(p => p.FlowInstance, p => p.CompletedBy, p => p.Actions))
+                     .ToList(null, new EagerLoadOptions().LoadWith<FlowTask>(p => p.FlowInstance, p => p.Handler))
                      .GroupBy(p => p.FlowInstanceId.ToString() + p.ActivityType).ToDictionary(p => p.Key, s => s.FirstOrDefault());
           // Task keys are built from FlowInstanceId while bills are matched by TraceMainDataId, so
           // a bill group is processed only where these two ids have the same value.

@@ -11,7 +11,7 @@ namespace CYVIVO.ERPInterface.Common.Controller
     /// <summary>
     /// 上传到 ERP 的公共控制器：接口调用记录、上传日志的查询
     /// </summary>
-    public class UploadBaseController : DomainController
+    public partial class UploadBaseController : DomainController
     {
         /// <summary>
         /// 记录一次接口调用

@@ -76,6 +76,18 @@ namespace CYVIVO.ERPInterface.Common.Logs
             set { SetProperty(StateProperty, value); }
         }
 
+        [Label("ERP上传批次")]
+        public static readonly Property<double?> ErpBatchIdProperty = P<UploadTransaction>.Register(e => e.ErpBatchId);
+
+        /// <summary>
+        /// ERP上传批次Id（同一次写入上传表的事务为一批，上传日志按它关联）
+        /// </summary>
+        public double? ErpBatchId
+        {
+            get { return GetProperty(ErpBatchIdProperty); }
+            set { SetProperty(ErpBatchIdProperty, value); }
+        }
+
         [Label("交易日期")]
         public static readonly Property<DateTime> TransactionDateProperty = P<UploadTransaction>.Register(e => e.TransactionDate);
 

@@ -30,20 +30,14 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Common.Organizations;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.ERPInterface.Common.Logs.WebApi;
 using CYVIVO.Resources.Employees;
-using CYVIVO.WMS.Shipment.ShippingOrders.ShippingMessages;
 using static CYVIVO.EventMessages.ErpUpdaLoad.Data.UploadLog;
-using Message = CYVIVO.EventMessages.ErpUpdaLoad.Data.Message;
 using Newtonsoft.Json.Linq;
-using CYVIVO.Core.Helper;
 using CYVIVO.WMS.INV.Adjust;
 using CYVIVO.WMS.INV.Frozen;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core.SynchronousUploadConfigs;
-using CYVIVO.Inventory.Transactions.UploadTransatcion.Save;
 using CYVIVO.MES.TaskManagement.Dispatchs;
-using CYVIVO.MES.TaskManagement.WorkProcessings;
 using CYVIVO.WMS.Receipt.Receipt;
 using CYVIVO.WMS.Common;
 
@@ -826,7 +820,7 @@ namespace CYVIVO.ERPInterface.K3.Controller
                     break;
                 case "委外退料单保存":
                     var purMrSubmit = RF.GetById<Asn>(log.BillId);
-                    AuditParam purSubParam = new AuditParam();
+                    var purSubParam = new EventMessages.ErpUpdaLoad.Data.AuditParam();
                     // The audit targets the ERP bill by the ASN's SourceKey, while the ASN is
                     // stamped with the response code from the save.
                     purSubParam.Ids = purMrSubmit.SourceKey;
@@ -920,7 +914,7 @@ namespace CYVIVO.ERPInterface.K3.Controller
                     // Inventory transactions are loaded for the ids in the log. Their BillDtlId
                     // values point to the ASN details that receive the ERP key.
                     var invTransactions = invTransactionController.GetInvTransactions(asnIds).ToList();
-                    var asnDetailIds = invTransactions.Select(p => p.BillDtlId).ToList();
+                    var asnDetailIds = invTransactions.Select(p => p.BillDtlId.Value).ToList();
                     EntityList<AsnDetail> asnDetails =
                         asnService.GetAsnDetailList(asnDetailIds, new EagerLoadOptions().LoadWithViewProperty());
                     AppRuntime.Service.Resolve<AsnServiceUploadController>().SetAsnDetaiErpkey(
@@ -940,7 +934,7 @@ namespace CYVIVO.ERPInterface.K3.Controller
                     AsnService asnServicepost = AppRuntime.Service.Resolve<AsnService>();
                     var invTransactionspost =
                         invTransactionControllerpost.GetInvTransactions(asnDetilIds).ToList();
-                    var asnDetailIdspost = invTransactionspost.Select(p => p.BillDtlId)
+                    var asnDetailIdspost = invTransactionspost.Select(p => p.BillDtlId.Value)
                         .ToList();
                     EntityList<AsnDetail> asnDetailspost =
                         asnServicepost.GetAsnDetailList(asnDetailIdspost,
@@ -1382,6 +1376,46 @@ namespace CYVIVO.ERPInterface.K3.Controller
         {
             SaveERPInfLog(dec, JobDirection.K3ToMom, start, end, null, requestContent, responseContent,
                 programePath);
+        }
+
+        /// <summary>
+        /// 批量写上传日志
+        /// </summary>
+        public virtual void WriteLogs(IEnumerable<ErpUploadModel> logs)
+        {
+            foreach (var item in logs ?? Enumerable.Empty<ErpUploadModel>())
+            {
+                var log = new SysUploadTransLog
+                {
+                    InterfaceCode = item.InterfaceCode, InterfaceName = item.InterfaceName, OperationType = item.OperationType,
+                    MBLNR = item.MBLNR, BillNo = item.BillNo, BillId = item.BillId, BillDtlIds = item.BillDtlIds, Remark = item.Remark,
+                    RequestState = (RequestState)item.RequestState, ResponseCode = item.ResponseCode, ResponseMessage = item.ResponseMessage,
+                    RequestStr = item.RequestStr, ResponseStr = item.ResponseStr, RequestDate = item.RequestDate, ResponseDate = item.ResponseDate
+                };
+                log.Save();
+            }
+        }
+
+        /// <summary>
+        /// 给定单号中已有该操作类型（cloudTypeIndex）成功上传日志的单号
+        /// </summary>
+        public virtual List<string> GetExistLogByBillIds(List<string> billNos, int cloudTypeIndex)
+        {
+            if (billNos == null || billNos.Count == 0) return new List<string>();
+            var operationType = ((CloudType)cloudTypeIndex).ToLabel();
+            return Query<SysUploadTransLog>()
+                .Where(p => billNos.Contains(p.BillNo) && p.OperationType == operationType && p.RequestState == RequestState.Success)
+                .ToList().Select(p => p.BillNo).Distinct().ToList();
+        }
+
+        /// <summary>
+        /// 单号是否已有该操作（如"下推"）的成功上传日志
+        /// </summary>
+        public virtual bool GetExistLogByBillNo(string billNo, string operationType)
+        {
+            return Query<SysUploadTransLog>()
+                .Where(p => p.BillNo == billNo && p.OperationType == operationType && p.RequestState == RequestState.Success)
+                .FirstOrDefault() != null;
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using CYVIVO.EventBus.Services;
 using CYVIVO.MES.WIP;
 using CYVIVO.Services;
 using CYVIVO.Threading;

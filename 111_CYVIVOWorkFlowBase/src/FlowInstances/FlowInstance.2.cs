@@ -33,6 +33,26 @@ namespace CYVIVO.WorkFlow.Base.FlowInstances
             set { this.SetProperty(WorkFlowHandleStatusProperty, value); }
         }
 
+        /// <summary>
+        /// 是否已处理：处理状态不是待处理、处理中
+        /// </summary>
+        [Label("是否已处理")]
+        public static readonly Property<bool> IsHandledProperty = P<FlowTask>.RegisterView(e => e.IsHandled, p => p.WorkFlowHandleStatus != WorkFlowHandleStatus.Todo && p.WorkFlowHandleStatus != WorkFlowHandleStatus.Doing);
+        public bool IsHandled
+        {
+            get { return this.GetProperty(IsHandledProperty); }
+        }
+
+        /// <summary>
+        /// 业务Id：流程实例的来源Id
+        /// </summary>
+        [Label("业务Id")]
+        public static readonly Property<double> BusinessIdProperty = P<FlowTask>.RegisterView(e => e.BusinessId, p => p.FlowInstance.SourceId);
+        public double BusinessId
+        {
+            get { return this.GetProperty(BusinessIdProperty); }
+        }
+
         #region 处理人
 
 

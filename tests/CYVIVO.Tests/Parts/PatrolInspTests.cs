@@ -24,6 +24,8 @@ namespace CYVIVO.Tests
             PartTables.Migrate(typeof(PatrolInspBill), typeof(PatrolInspBillDetail), typeof(PatrolInspVal), typeof(DefectsInPatrolBillDtls), typeof(CYVIVO.QMS.WorkOrders.WorkOrder), typeof(CYVIVO.Common.Configs.ConfigDetail),
                 // 保存物料时其他部件的提交处理写入的表
                 typeof(CYVIVO.Elec.Core.Electronics.ItemElectronics), typeof(CYVIVO.Elec.Core.Items.PcbItemProperty), typeof(CYVIVO.WMS.Common.ItemStorage), typeof(CYVIVO.WMS.Common.ItemStockData), typeof(CYVIVO.WMS.ItemBatchProgram));
+            // 保存后回显明细时取工单工序：由 095 模块注册的服务给出
+            new CYVIVO.MES.Module().Initialize(new Plat6.P6App());
         }
 
         [Fact]
@@ -56,5 +58,27 @@ namespace CYVIVO.Tests
             Assert.Contains("已由其他人员提交", Assert.Throws<ValidationException>(() => ctl.SumbitPatrolInspBill(Info())).Message);
         }
 
+            [Fact]
+        public void The_first_save_starts_the_inspection_and_a_second_first_save_is_refused()
+        {
+            var no = "PS-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var unit = new Unit { Code = no, Name = "个", Precision = 0 };
+            RF.Save(unit);
+            var item = new Item { Code = no, Name = "草坪", UnitId = unit.Id, Type = ItemType.RawMaterial };
+            RF.Save(item);
+            var bill = new PatrolInspBill { No = no, ItemId = item.Id, InspectionStatus = InspectionStatus.Create, Qty = 10, WorkOrderNo = "1",
+                FactoryId = 1, WorkShopId = 1, LineId = 1, WorkGroupId = 1, InspectionModeId = 1 };
+            RF.Save(bill);
+            var ctl = AppRuntime.Service.Resolve<PatrolInspBillController>();
+            InspBillInfo Info() => new InspBillInfo { Id = bill.Id, No = no, InspBillType = InspectionType.Patrol, InspectionStatus = InspectionStatus.Create };
+
+            ctl.SavePatrolInspBill(Info());
+            var saved = RF.GetById<PatrolInspBill>(bill.Id);
+            Assert.Equal(InspectionStatus.Inspecting, saved.InspectionStatus);
+            Assert.NotNull(saved.InspectDateBegin);
+
+            // 客户端仍以新建状态保存：已被他人保存过，拒绝
+            Assert.Contains("已由其他人员操作并保存", Assert.Throws<ValidationException>(() => ctl.SavePatrolInspBill(Info())).Message);
+        }
     }
 }

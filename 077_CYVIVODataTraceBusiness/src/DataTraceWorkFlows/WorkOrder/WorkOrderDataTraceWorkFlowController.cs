@@ -333,7 +333,7 @@ namespace CYVIVO.DataTrace.Business.DataTraceWorkFlows.WorkOrder
             var sourceId = AppRuntime.IdentityId;
             // This finds the startable instance only; the workflow does not advance until
             // TriggerWorkflowAsync at the end.
-            StartFlowInstance flowInstance = _workflow.FindStartableWorkflowAsync(flowDef.DefinitionId, sourceId, definitionId, flowDesc, flowSource);
+            StartFlowInstance flowInstance = _workflow.FindStartableWorkflowAsync(flowDef.DefinitionId, sourceId, definitionId, flowDesc, flowSource, typeof(TraceMainData).FullName, newMainData.Id.ToString());
 
             #region 更新追溯流程信息
             UpdateFlowInstance(flowInstance.FlowInstanceId, wo);

@@ -98,6 +98,40 @@ namespace CYVIVO.QMS.StdInspectionTimeSettings.ViewModels
         }
         #endregion
 
+        #region 创建人、创建时间
+
+        /// <summary>
+        /// 创建人
+        /// </summary>
+        [Label("创建人")]
+        public static readonly Property<double> CreatedByProperty = P<StdInspectionTimeViewModel>.Register(e => e.CreatedBy);
+
+        /// <summary>
+        /// 创建人
+        /// </summary>
+        public double CreatedBy
+        {
+            get { return GetProperty(CreatedByProperty); }
+            set { SetProperty(CreatedByProperty, value); }
+        }
+
+        /// <summary>
+        /// 创建时间
+        /// </summary>
+        [Label("创建时间")]
+        public static readonly Property<DateTime?> CreateDateProperty = P<StdInspectionTimeViewModel>.Register(e => e.CreateDate);
+
+        /// <summary>
+        /// 创建时间
+        /// </summary>
+        public DateTime? CreateDate
+        {
+            get { return GetProperty(CreateDateProperty); }
+            set { SetProperty(CreateDateProperty, value); }
+        }
+
+        #endregion
+
         #region 修改人
 
         /// <summary>

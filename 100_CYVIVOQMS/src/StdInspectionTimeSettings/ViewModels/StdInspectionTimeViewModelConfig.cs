@@ -25,7 +25,7 @@ namespace CYVIVO.QMS.StdInspectionTimeSettings.ViewModels
                                         // it saves into.
                                         Id = st.Id,
                                         CreateDate = st.CreateDate,
-                                        CreatedBy = st.CreatedBy,
+                                        CreatedBy = st.CreateBy,
                                         UpdateBy = st.UpdateBy,
                                         UpdateDate = st.UpdateDate,
                                         QualityCategoryId = st.QualityCategoryId,

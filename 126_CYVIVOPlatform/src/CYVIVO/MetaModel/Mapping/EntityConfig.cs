@@ -11,6 +11,12 @@ namespace CYVIVO.MetaModel
     /// </summary>
     public abstract class EntityConfig
     {
+        /// <summary>
+        /// 实体 <typeparamref name="T"/> 的查询（视图映射的查询语法：from a in Query&lt;A&gt;() ...）；
+        /// 在基类里，让派生配置中的 Query.From/Query.Table 仍指向 <see cref="EntityConfig{TEntity}.Query"/>
+        /// </summary>
+        protected static CYVIVO.Domain.IEntityQueryer<T> Query<T>() where T : CYVIVO.Domain.Entity => CYVIVO.Domain.DB.Query<T>();
+
         private static readonly ConcurrentDictionary<Type, EntityMeta> _metas = new ConcurrentDictionary<Type, EntityMeta>();
         private static readonly Dictionary<Type, EntityMeta> _building = new Dictionary<Type, EntityMeta>();
         private static readonly object _scanLock = new object();
@@ -186,6 +192,13 @@ namespace CYVIVO.MetaModel
     /// </summary>
     public abstract class EntityConfig<TEntity> : EntityConfig
     {
+        /// <summary>视图映射的查询起点（同 <see cref="CYVIVO.MetaModel.Query"/>）</summary>
+        protected static class Query
+        {
+            public static CYVIVO.Domain.IEntityQueryer<T> From<T>() where T : CYVIVO.Domain.Entity => CYVIVO.MetaModel.Query.From<T>();
+            public static TableQuery Table(string tableName) => CYVIVO.MetaModel.Query.Table(tableName);
+        }
+
         public override Type EntityType => typeof(TEntity);
 
         /// <summary>
