@@ -21,7 +21,7 @@ namespace CYVIVO.Tests
     {
         public PatrolInspTests()
         {
-            PartTables.Migrate(typeof(PatrolInspBill), typeof(PatrolInspBillDetail), typeof(PatrolInspVal), typeof(DefectsInPatrolBillDtls), typeof(CYVIVO.QMS.WorkOrders.WorkOrder), typeof(CYVIVO.Common.Configs.ConfigDetail),
+            PartTables.Migrate(typeof(PatrolInspBill), typeof(PatrolInspBillDetail), typeof(ProcessInPatrolInspBill), typeof(ItemCategoryRelation), typeof(PatrolInspVal), typeof(DefectsInPatrolBillDtls), typeof(CYVIVO.MES.WorkOrders.WorkOrder), typeof(CYVIVO.QMS.WorkOrders.WorkOrder), typeof(CYVIVO.Common.Configs.ConfigDetail),
                 // 保存物料时其他部件的提交处理写入的表
                 typeof(CYVIVO.Elec.Core.Electronics.ItemElectronics), typeof(CYVIVO.Elec.Core.Items.PcbItemProperty), typeof(CYVIVO.WMS.Common.ItemStorage), typeof(CYVIVO.WMS.Common.ItemStockData), typeof(CYVIVO.WMS.ItemBatchProgram));
             // 保存后回显明细时取工单工序：由 095 模块注册的服务给出
