@@ -25,10 +25,11 @@ namespace CYVIVO.Common.ImportHelper
             // category is given, members with no CategoryAttribute or a different category are
             // also skipped.
             var dic = new Dictionary<string, Enum>();
-            foreach (Enum e in Enum.GetValues(enumObj))
+            // Read name by name: GetValues repeats an aliased value, and its ToString gives only one
+            // of the names.
+            foreach (FieldInfo fieldInfo in enumObj.GetFields(BindingFlags.Public | BindingFlags.Static))
             {
-
-                FieldInfo fieldInfo = e.GetType().GetField(e.ToString());
+                var e = (Enum)fieldInfo.GetValue(null);
                 if (fieldInfo != null)
                 {
                     if (!string.IsNullOrEmpty(category))
@@ -49,7 +50,9 @@ namespace CYVIVO.Common.ImportHelper
                     var la = fieldInfo.GetSingleAttribute<LabelAttribute>();
                     if (null != la)
                     {
-                        // Two members with the same label make Add throw ArgumentException.
+                        // Aliases of one value may share its label; two values with the same label
+                        // make Add throw ArgumentException.
+                        if (dic.TryGetValue(la.Label, out var had) && had.Equals(e)) continue;
                         dic.Add(la.Label, e);
                     }
                 }
