@@ -33,7 +33,7 @@ namespace CYVIVO.Services
     /// <summary>
     /// 服务容器：注册接口或类型的实现，按类型解析
     /// </summary>
-    public class ServiceContainer : IServiceResolver, IServiceRegistrar
+    public class ServiceContainer : IServiceResolver, IServiceRegistrar, IServiceProvider
     {
         private readonly ConcurrentDictionary<Type, Registration> _registrations = new ConcurrentDictionary<Type, Registration>();
 
@@ -97,12 +97,24 @@ namespace CYVIVO.Services
         public T Resolve<T>() => (T)this.Resolve(typeof(T));
 
         /// <summary>
+        /// IServiceProvider：同 Resolve，没有注册实现的接口或抽象类为 null
+        /// </summary>
+        public object GetService(Type serviceType)
+        {
+            if ((serviceType.IsAbstract || serviceType.IsInterface) && !_registrations.ContainsKey(serviceType)
+                && serviceType != typeof(IServiceProvider) && !ServiceActivator.TryGetFallback(serviceType, out _, out _)) return null;
+            return this.Resolve(serviceType);
+        }
+
+        /// <summary>
         /// 解析服务；未注册的具体类型直接创建
         /// </summary>
         public object Resolve(Type type)
         {
             if (!_registrations.TryGetValue(type, out var registration))
             {
+                // 构造函数要 IServiceProvider 的服务（如流程控制器）拿到容器本身
+                if (type == typeof(IServiceProvider)) return this;
                 if (ServiceActivator.TryGetFallback(type, out var fallback, out var lifeStyle))
                 {
                     _registrations.TryAdd(type, new Registration { Implementation = fallback, LifeStyle = lifeStyle });
