@@ -10,6 +10,8 @@ using CYVIVO.Server;
 
 namespace CYVIVO.Tests
 {
+    // 启动服务端会初始化所有模块（库存组织拦截等全局处理），与用库的测试不并行
+    [Collection("DataTests")]
     public class ServerStartTests
     {
         [Fact]

@@ -4,8 +4,9 @@ using System.Collections.Generic;
 namespace CYVIVO.EventMessages.WCS
 {
     /// <summary>
-    /// 向WCS发送请求（由WCS接口模块实现）
+    /// 向WCS发送请求（由WCS接口模块实现；没有时为 stubs/Wcs 的替身，只记日志）
     /// </summary>
+    [CYVIVO.Services.Service(FallbackType = typeof(WcsRequestStandIn))]
     public interface IWcsRequest
     {
         /// <summary>

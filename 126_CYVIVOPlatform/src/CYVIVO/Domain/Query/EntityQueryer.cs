@@ -210,29 +210,45 @@ namespace CYVIVO.Domain
 
         private IEntityQueryer<T> AddExists<TOther>(Expression<Func<T, IEntityQueryer<TOther>, IEntityQueryer<TOther>>> subQuery, bool not) where TOther : Entity
         {
-            // 子查询表达式形如 (a, b) => b.Where(p => ...)：把其中的条件作为相关子查询的条件
+            Query.AddWhereSql(this.ExistsSql(subQuery, Query.Main, typeof(TOther), not));
+            return this;
+        }
+
+        /// <summary>
+        /// 子查询表达式形如 (a, b) =&gt; b.Where(p =&gt; ...)，其中可再嵌 .Exists/.NotExists：
+        /// 条件作为相关子查询（外层表为 outer）的条件
+        /// </summary>
+        private string ExistsSql(LambdaExpression subQuery, TableSource outer, Type otherType, bool not)
+        {
             var ctx = Query.Context;
-            var other = ctx.AddTable(typeof(TOther), JoinKind.Main);
+            var other = ctx.AddTable(otherType, JoinKind.Main);
             ctx.Tables.Remove(other);
-            ctx.Bindings[subQuery.Parameters[0]] = Query.Main;
+            ctx.Bindings[subQuery.Parameters[0]] = outer;
             var conditions = new List<string>();
             var e = subQuery.Body;
-            while (e is MethodCallExpression mc && (mc.Method.Name == "Where" || mc.Method.Name == "WhereIf"))
+            while (e is MethodCallExpression mc && mc.Arguments.Count > 0)
             {
-                var lambda = (LambdaExpression)SqlTranslator.StripQuote(mc.Arguments[mc.Arguments.Count - 1]);
-                var apply = mc.Method.Name == "Where" || (bool)SqlTranslator.Evaluate(mc.Arguments[0]);
-                if (apply)
+                var name = mc.Method.Name;
+                var lambda = SqlTranslator.StripQuote(mc.Arguments[mc.Arguments.Count - 1]) as LambdaExpression;
+                if (lambda == null) break;
+                if (name == "Where" || name == "WhereIf")
                 {
-                    ctx.Bindings[lambda.Parameters[0]] = other;
-                    conditions.Add(Query.Translator.Predicate(lambda.Body));
+                    var apply = name == "Where" || (bool)SqlTranslator.Evaluate(mc.Arguments[0]);
+                    if (apply)
+                    {
+                        ctx.Bindings[lambda.Parameters[0]] = other;
+                        conditions.Add(Query.Translator.Predicate(lambda.Body));
+                    }
                 }
+                else if (name == "Exists" || name == "NotExists")
+                    conditions.Add(this.ExistsSql(lambda, other, mc.Method.GetGenericArguments()[0], name == "NotExists"));
+                else break;
                 e = mc.Object;
             }
             var table = other.Table;
             if (table.PhantomColumn != null) conditions.Add("IFNULL(" + other.Alias + "." + ORM.DbTable.Quote(table.PhantomColumn.Name) + ", 0) = 0");
             var sql = "EXISTS (SELECT 1 FROM " + table.GetSource(other.Alias) + (conditions.Count > 0 ? " WHERE " + string.Join(" AND ", conditions) : "") + ")";
-            Query.AddWhereSql(not ? "NOT " + sql : sql);
-            return this;
+            return not ? "NOT " + sql : sql;
         }
 
         public ISelectQueryer<T, TResult> Select<TResult>(Expression<Func<T, TResult>> selector) { Query.SetProjection(selector); return new SelectQueryer<T, TResult>(this); }
