@@ -150,11 +150,9 @@ namespace CYVIVO.Inventory.Task
         [Label("配货")]
         配货 = 41,
 
-        [Label("领取")]
-        领取 = 42,
-
-        [Label("执行")]
-        执行 = 43,
+        // WCS 领取/执行的任务：即拣货与 WMS 下指令的任务
+        领取 = Pick,
+        执行 = WmsInstructed,
 
         [Label("普通")]
         Normal = 44,

@@ -67,5 +67,24 @@ namespace CYVIVO.Tests
             Assert.Equal("ST-09", instruct.ActualDestAddr);
             Assert.Equal("ST-09", AppRuntime.Service.Resolve<PileController>().GetPile(lpn).CurLocation);
         }
+            [Fact]
+        public void Finishing_a_pick_instruct_at_a_station_releases_the_pallet_pick_tasks()
+        {
+            var key = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var lpn = "LPN-" + key;
+            AppRuntime.Service.Register<IWcsRequest>(new SentToWcs());
+            var wh = new Warehouse { Code = "WH-" + key, Name = "立库" + key };
+            RF.Save(wh);
+            if (AppRuntime.Service.Resolve<EmployeeController>().GetWcsEmployee() == null) RF.Save(new Employee { Code = "WCS_" + AppRuntime.InvOrg, Name = "WCS" });
+            RF.Save(new Pile { Code = lpn, BillNo = "SO-" + key, PileState = PileState.在库, CurLocation = "ST-01" });
+            var task = new TaskManagement { No = "T-" + key, OperationType = OperationType.Pick, State = TaskState.Executable, BillNo = "SO-" + key, FromWarehouseId = wh.Id, SuggestFromLpn = lpn, GetById = AppRuntime.IdentityId, ItemId = 1, Qty = 5 };
+            RF.Save(task);
+            AppRuntime.Service.Resolve<IInstruct>().CreateInstruct(wh.Id, lpn, "ST-01", "ST-09", InstructType.Outbound, new List<double> { task.Id });
+
+            AppRuntime.Service.Resolve<WcsController>().NotifyInstructFinish(new InstructFinish { WarehouseCode = wh.Code, Barcode = lpn, Dest_Addr = "ST-09" });
+
+            Assert.Equal(TaskState.Released, RF.GetById<TaskManagement>(task.Id).State);
+            Assert.Equal("ST-09", AppRuntime.Service.Resolve<PileController>().GetPile(lpn).CurLocation);
+        }
     }
 }
