@@ -53,7 +53,7 @@ namespace CYVIVO.Tests
             var segment = RF.Query<NumberSegment>().Where(p => p.AlgorithmClass == algorithm).FirstOrDefault()
                 ?? new NumberSegment { Name = no, DllName = typeof(FixedChar).Assembly.GetName().Name, AlgorithmClass = algorithm };
             RF.Save(segment);
-            var numberPart = new NumberRuleDetail { RuleId = rule.Id, SegmentId = segment.Id, Config = new FixedSegmentConfig { ContString = no }.ToString() };
+            var numberPart = new NumberRuleDetail { RuleId = rule.Id, SegmentId = segment.Id, Length = no.Length, Config = new FixedSegmentConfig { ContString = no }.ToString() };
             RF.Save(numberPart);
             var code = OrderType.ShippingOrder.ToString();
             var function = RF.Query<Function>().Where(p => p.Code == code).FirstOrDefault() ?? new Function { Code = code, Name = "出库", State = State.Enable };
@@ -91,6 +91,7 @@ namespace CYVIVO.Tests
                 soIds = createSo.CreateShippingOrderByLes(Labels(no + "A", 3), false);
                 // 下一张出库单另取单号；标签数量超过可用库存：拒绝
                 numberPart.Config = new FixedSegmentConfig { ContString = no + "B" }.ToString();
+                numberPart.Length = no.Length + 1;
                 RF.Save(numberPart);
                 Assert.Contains("库存可用量不足", Assert.Throws<ValidationException>(() => createSo.CreateShippingOrderByLes(Labels(no + "B", 20), false)).Message);
             }
