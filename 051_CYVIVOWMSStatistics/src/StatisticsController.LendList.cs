@@ -59,34 +59,7 @@ namespace CYVIVO.WMS.Statistics
             var details = query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
 
             var rst = new EntityList<InvLendDetailListViewModel>();
-            rst.AddRange(details.Select(m => new InvLendDetailListViewModel
-            {
-                InvLendNo = m.InvLendNo,
-                InvLendLineNo = m.LineNo,
-                IsFinish = m.IsFinish,
-                ItemCode = m.ItemCode,
-                WarehouseCode = m.WarehouseCode,
-                LocationCode = m.StorageLocationCode,
-                LotCode = m.LotCode,
-                ItemName = m.ItemName,
-                InvLender = m.InvLender,
-                InvLendDepartment = m.EnterpriseName,
-                InvLendDate = m.InvLendDate,
-                InvLendQty = m.Qty,
-                ExpectReturnDate = m.ExpectReturnDate,
-                ReturnQty = m.ReturnQty,
-                NoItemQty = m.IsFinish ? m.Qty - m.ReturnQty : 0,
-                ItemUnitName = m.ItemUnitName,
-                Lpn = m.Lpn,
-                WarehouseName = m.WarehouseName,
-                LocationName = m.StorageLocationName,
-                ItemSpecificationModel = m.ItemSpecificationModel,
-                ItemExtPropName = m.ItemExtPropName,
-                CreateName = m.CreateByName,
-                CreateDate = m.CreateDate,
-                UpdateName = m.UpdateByName,
-                UpdateDate = m.UpdateDate
-            }));
+            rst.AddRange(details.Select(ToInvLendDetailListViewModel));
             rst.SetTotalCount(details.TotalCount);
             return rst;
         }

@@ -989,36 +989,44 @@ namespace CYVIVO.WMS.Statistics
             rst.LendListList.AddRange(
               dataList
               .ToList()
-              .Select(m => new CYVIVO.WMS.Statistics.LendList.InvLendDetailListViewModel
-              {
-                  InvLendNo = m.InvLendNo,
-                  InvLendLineNo = m.LineNo,
-                  IsFinish = m.IsFinish,
-                  ItemCode = m.ItemCode,
-                  WarehouseCode = m.WarehouseCode,
-                  LocationCode = m.StorageLocationCode,
-                  LotCode = m.LotCode,
-                  ItemName = m.ItemName,
-                  InvLender = m.InvLender,
-                  InvLendDepartment = m.EnterpriseName,
-                  InvLendDate = m.InvLendDate,
-                  InvLendQty = m.Qty,
-                  ExpectReturnDate = m.ExpectReturnDate,
-                  ReturnQty = m.ReturnQty,
-                  NoItemQty = m.IsFinish ? m.Qty - m.ReturnQty : 0,
-                  ItemUnitName = m.ItemUnitName,
-                  Lpn = m.Lpn,
-                  WarehouseName = m.WarehouseName,
-                  LocationName = m.StorageLocationName,
-                  ItemSpecificationModel = m.ItemSpecificationModel,
-                  ItemExtPropName = m.ItemExtPropName,
-                  CreateName = m.CreateByName,
-                  CreateDate = m.CreateDate,
-                  UpdateName = m.UpdateByName,
-                  UpdateDate = m.UpdateDate
-              }));
+              .Select(ToInvLendDetailListViewModel));
             rst.MarkSaved();
             return rst;
+        }
+
+        /// <summary>
+        /// 借出明细 → 借出明细报表行
+        /// </summary>
+        private static CYVIVO.WMS.Statistics.LendList.InvLendDetailListViewModel ToInvLendDetailListViewModel(CYVIVO.WMS.INV.BorrowLend.InventoryLendDetail m)
+        {
+            return new CYVIVO.WMS.Statistics.LendList.InvLendDetailListViewModel
+            {
+                InvLendNo = m.InvLendNo,
+                InvLendLineNo = m.LineNo,
+                IsFinish = m.IsFinish,
+                ItemCode = m.ItemCode,
+                WarehouseCode = m.WarehouseCode,
+                LocationCode = m.StorageLocationCode,
+                LotCode = m.LotCode,
+                ItemName = m.ItemName,
+                InvLender = m.InvLender,
+                InvLendDepartment = m.EnterpriseName,
+                InvLendDate = m.InvLendDate,
+                InvLendQty = m.Qty,
+                ExpectReturnDate = m.ExpectReturnDate,
+                ReturnQty = m.ReturnQty,
+                NoItemQty = m.IsFinish ? m.Qty - m.ReturnQty : 0,
+                ItemUnitName = m.ItemUnitName,
+                Lpn = m.Lpn,
+                WarehouseName = m.WarehouseName,
+                LocationName = m.StorageLocationName,
+                ItemSpecificationModel = m.ItemSpecificationModel,
+                ItemExtPropName = m.ItemExtPropName,
+                CreateName = m.CreateByName,
+                CreateDate = m.CreateDate,
+                UpdateName = m.UpdateByName,
+                UpdateDate = m.UpdateDate
+            };
         }
         #endregion
 

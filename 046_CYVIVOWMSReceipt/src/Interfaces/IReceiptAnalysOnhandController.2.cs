@@ -321,6 +321,14 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 }
             }
 
+            return ToStockReturnLabelData(no, label, packageRule, asnDtl, suppliersInfo);
+        }
+
+        /// <summary>
+        /// 退料标签数据：标签、包装规则明细与收货明细（可为空）及供应商
+        /// </summary>
+        protected virtual StockReturnLabelData ToStockReturnLabelData(string no, PackingLabelSn label, ItemPackageRuleDetail packageRule, AsnDetail asnDtl, List<AsnSupplier> suppliersInfo)
+        {
             return new StockReturnLabelData
             {
                 No = no,

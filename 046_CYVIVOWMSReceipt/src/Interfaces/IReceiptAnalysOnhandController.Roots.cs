@@ -56,40 +56,11 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             if (asnDtl.AsnSupplierId != null)
                 suppliersInfo.Add(new AsnSupplier { Id = asnDtl.AsnSupplierId, Code = asnDtl.AsnSupplierCode, Name = asnDtl.AsnSupplierName });
 
-            return new StockReturnLabelData
-            {
-                No = no,
-                AsnId = asnDtl.AsnId,
-                AsnNo = asnDtl.AsnNo,
-                AsnDtlId = asnDtl.Id,
-                AsnDeliveryDetailId = delivery?.Id,
-                PoId = asnDtl.PurchaseOrderId,
-                PoDtlId = poDtlId,
-                LineNo = asnDtl.LineNo,
-                ItemId = label.ItemId,
-                ItemCode = label.ItemCode,
-                ItemName = label.ItemName,
-                ItemExtProp = label.ItemExtProp,
-                ItemExtPropName = label.ItemExtPropName,
-                ItemManagerName = label.ItemManagerName,
-                ItemPackageRuleDetailId = packageRule?.Id,
-                ItemPackageRuleId = label.ItemPackageRuleId,
-                ItemSpecificationModel = label.ItemSpecificationModel,
-                ItemUnitName = label.ItemUnitName,
-                Qty = label.Qty,
-                StorerCode = label.StorerCode,
-                TaskNo = label.TaskNo,
-                ProjectNo = label.ProjectNo,
-                LotCode = label.Lot,
-                LocationId = label.StorageLocationId.Value,
-                Lpn = label.Lpn,
-                SupplierId = asnDtl.AsnSupplierId,
-                SupplierName = asnDtl.AsnSupplierName,
-                SupplierCode = asnDtl.AsnSupplierCode,
-                OnhandState = (int)label.OnhandState,
-                ItemSourceType = (int)label.ItemSourceType,
-                SupplierInfos = suppliersInfo
-            };
+            var data = ToStockReturnLabelData(no, label, packageRule, asnDtl, suppliersInfo);
+            data.AsnDeliveryDetailId = delivery?.Id;
+            data.PoId = asnDtl.PurchaseOrderId;
+            data.PoDtlId = poDtlId;
+            return data;
         }
     }
 }
