@@ -1,9 +1,12 @@
+using System;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using CYVIVO.Data;
+using CYVIVO.Data.DbMigration;
 using CYVIVO.DataPortal;
 using CYVIVO.Modules;
 using CYVIVO.Server;
@@ -15,12 +18,27 @@ namespace CYVIVO.Tests
     public class ServerStartTests
     {
         [Fact]
-        public async Task Server_initializes_every_module_and_refuses_requests_without_a_licence()
+        public async Task Server_on_a_fresh_database_runs_every_data_migration_initializes_every_module_and_refuses_requests_without_a_licence()
         {
+            var testDb = Environment.GetEnvironmentVariable("CYVIVO_TEST_DB");
+            if (string.IsNullOrWhiteSpace(testDb)) testDb = "Server=127.0.0.1;Port=3306;Database=cyvivo_test;User ID=cyvivo;Password=cyvivo";
+            var fresh = new MySqlConnector.MySqlConnectionStringBuilder(testDb);
+            fresh.Database += "_start";
+            using (var db = new DbAccesser(testDb, DbSetting.ProviderMySql))
+                db.ExecuteNonQuery("DROP DATABASE IF EXISTS `" + fresh.Database + "`");
+            DbSetting.SetSetting("master", fresh.ConnectionString);
             var app = Program.Build(new[] { "--Server:Port=0" });
             await app.StartAsync();
             try
             {
+                var migrations = typeof(Program).Assembly.GetTypes()
+                    .Where(t => typeof(ManualDbMigration).IsAssignableFrom(t) && !t.IsAbstract).Select(t => t.FullName);
+                using (var db = DbAccesserFactory.Create("master"))
+                {
+                    var ran = db.ExecuteDataTable("SELECT NAME FROM CYVIVO_DB_MIGRATION_HISTORY").Rows.Cast<System.Data.DataRow>().Select(r => (string)r[0]);
+                    Assert.Empty(migrations.Except(ran));
+                }
+
                 var moduleTypes = typeof(Program).Assembly.GetTypes()
                     .Where(t => typeof(DomainModule).IsAssignableFrom(t) && !t.IsAbstract)
                     .Select(t => t.FullName).OrderBy(n => n);
@@ -36,6 +54,7 @@ namespace CYVIVO.Tests
             finally
             {
                 await app.StopAsync();
+                DbSetting.SetSetting("master", testDb);
             }
         }
 

@@ -125,9 +125,10 @@ namespace CYVIVO.Core.Common
                 case DetailType.Org:
                     return new NumberRuleDetail
                     {
+                        // 公司代码段取公司代码本身，长度不截取；算法的配置类型为 SequenceConfig
                         Segment = GetSegment(typeof(global::CYVIVO.Core.Algorithms.CompanyCodeSegmentAlgorithm)),
-                        Length = data.Length,
-                        Config = string.Empty
+                        Length = data.Length > 0 ? data.Length : 1,
+                        Config = new SequenceConfig().ToString()
                     };
                 case DetailType.Date:
                     var format = data.DateFormat ?? DateFormat.yyyyMMdd;

@@ -238,6 +238,8 @@ namespace CYVIVO.Inventory.TransactionProcessing
             Meta.Property(InvTransaction.BillNoProperty).ColumnMeta.HasIndex();
             Meta.Property(InvTransaction.ItemExtPropProperty).ColumnMeta.HasLength(480);
             Meta.Property(InvTransaction.ItemExtPropNameProperty).ColumnMeta.HasLength(2000);
+            // 051 的风险库存视图按 IS_PHANTOM 过滤库存事务
+            Meta.EnablePhantoms();
         }
     }
 }

@@ -75,7 +75,7 @@ namespace CYVIVO.QMS.DbMigrations
             var isExist = Service.Resolve<SamplingPlanController>().GetStandardType("GB/T2828.1-2012");
             if (isExist == null)
             {
-                var insert = new StandardType() { Name = "GB/T2828.1-2012", Description = "GB/T2828.1-2012" };
+                var insert = new StandardType() { Code = "GB/T2828.1-2012", Name = "GB/T2828.1-2012", Description = "GB/T2828.1-2012" };
                 // Saved first so the record has its Id before the sampling plan is linked to it.
                 RepositoryFactory.Save(insert);
 

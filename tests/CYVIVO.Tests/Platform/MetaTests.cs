@@ -220,5 +220,17 @@ namespace CYVIVO.Tests
             Assert.Equal("单号", ApiDescriptor.GetReturn(method).Description);
             Assert.Equal("前缀", ApiDescriptor.DescribeParameter(method.GetParameters()[0]));
         }
+
+        [Fact]
+        public void Entity_configs_of_other_parts_run_after_the_entitys_own_mapping_and_column_settings_of_unmapped_properties_stop_no_config()
+        {
+            var bomDetail = CYVIVO.MetaModel.EntityConfig.GetMeta(typeof(CYVIVO.Items.ProductBomDetail));
+            Assert.Equal(-1, bomDetail.Property(CYVIVO.Elec.Core.ProductBoms.ProductBomDetailExtension.GsspProperty).ColumnMeta.DataTypeLength);
+
+            var ruleDetail = CYVIVO.MetaModel.EntityConfig.GetMeta(typeof(CYVIVO.Common.NumberRules.NumberRuleDetail));
+            Assert.True(ruleDetail.IsPhantomEnabled && ruleDetail.IsSortEnabled);
+            Assert.DoesNotContain(ruleDetail.MappedProperties, p => p.Name == "AlgorithmClass");
+            Assert.True(CYVIVO.MetaModel.EntityConfig.GetMeta(typeof(CYVIVO.BatchRecord.BatchRecords.BatchRecord)).IsPhantomEnabled);
+        }
     }
 }

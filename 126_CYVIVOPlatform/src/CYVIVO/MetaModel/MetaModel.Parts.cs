@@ -142,7 +142,7 @@ namespace CYVIVO.MetaModel
         /// </summary>
         public static bool IsMappingField(this EntityPropertyMeta propertyMeta)
         {
-            return propertyMeta != null && propertyMeta.ColumnMeta != null;
+            return propertyMeta != null && propertyMeta.IsMapped;
         }
     }
 

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using CYVIVO.Data.DbMigration;
 
 namespace CYVIVO.Domain
 {
@@ -15,7 +16,7 @@ namespace CYVIVO.Domain
     ///   保存前：先触发自己的 Submitting 静态事件，再调用 SubmitEventContainer.Instance.DispatchSubmitting(args)；
     ///   保存后：先触发自己的 Submitted 静态事件，再调用 SubmitEventContainer.Instance.DispatchSubmitted(args)。
     /// 若模块的拦截器（如 Mda 的 EntitySubmitInterceptor）已在静态事件中通过 GetSubmittingEvents/GetSubmittedEvents
-    /// 分发处理类，Dispatch* 不再重复分发。
+    /// 分发处理类，Dispatch* 不再重复分发；数据库迁移中（DbMigration.IsRuning）与拦截器一样不分发。
     /// </summary>
     public class SubmitEventContainer
     {
@@ -76,12 +77,12 @@ namespace CYVIVO.Domain
         }
 
         /// <summary>
-        /// 调用实体的提交前处理类（实体类型标记了 [IgnoreSubmitting] 时不调用）
+        /// 调用实体的提交前处理类（实体类型标记了 [IgnoreSubmitting] 时或数据库迁移中不调用）
         /// </summary>
         public void DispatchSubmitting(EntitySubmittingEventArgs e)
         {
             if (e == null) throw new ArgumentNullException(nameof(e));
-            if (_submittingIntercepted) return;
+            if (_submittingIntercepted || DbMigration.IsRuning) return;
             var type = e.Entity.GetType();
             if (type.IsDefined(typeof(IgnoreSubmittingAttribute), false)) return;
             foreach (var handler in this.FindSubmitting(type))
@@ -89,12 +90,12 @@ namespace CYVIVO.Domain
         }
 
         /// <summary>
-        /// 调用实体的提交后处理类（实体类型标记了 [IgnoreSubmitted] 时不调用）
+        /// 调用实体的提交后处理类（实体类型标记了 [IgnoreSubmitted] 时或数据库迁移中不调用）
         /// </summary>
         public void DispatchSubmitted(EntitySubmittedEventArgs e)
         {
             if (e == null) throw new ArgumentNullException(nameof(e));
-            if (_submittedIntercepted) return;
+            if (_submittedIntercepted || DbMigration.IsRuning) return;
             var type = e.Entity.GetType();
             if (type.IsDefined(typeof(IgnoreSubmittedAttribute), false)) return;
             foreach (var handler in this.FindSubmitted(type))

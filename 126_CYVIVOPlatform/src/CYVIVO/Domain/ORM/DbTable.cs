@@ -296,7 +296,13 @@ namespace CYVIVO.Domain.ORM
             }
             foreach (var c in this.Columns.Where(c => !existing.Contains(c.Name)).ToList())
             {
-                db.ExecuteNonQuery("ALTER TABLE " + Quote(this.Name) + " ADD COLUMN " + Quote(c.Name) + " " + c.SqlType);
+                try { db.ExecuteNonQuery("ALTER TABLE " + Quote(this.Name) + " ADD COLUMN " + Quote(c.Name) + " " + c.SqlType); }
+                catch (Exception ex) when (c.SqlType.StartsWith("VARCHAR(") && ex.Message.StartsWith("Row size too large"))
+                {
+                    // 多个实体共用的表，补列后行大小超过 InnoDB 限制：这一列改为 TEXT
+                    c.SqlType = "TEXT" + c.SqlType.Substring(c.SqlType.IndexOf(')') + 1);
+                    db.ExecuteNonQuery("ALTER TABLE " + Quote(this.Name) + " ADD COLUMN " + Quote(c.Name) + " " + c.SqlType);
+                }
                 existing.Add(c.Name);
             }
             if (!schema.Indexes.TryGetValue(this.Name, out var indexes))

@@ -17,6 +17,14 @@ namespace CYVIVO.MetaModel
         /// </summary>
         protected static CYVIVO.Domain.IEntityQueryer<T> Query<T>() where T : CYVIVO.Domain.Entity => CYVIVO.Domain.DB.Query<T>();
 
+        /// <summary>
+        /// 表或视图 <paramref name="tableName"/>（别名 <paramref name="alias"/>）上的视图查询；<paramref name="where"/> 为 SQL 条件，空时不加条件
+        /// </summary>
+        protected static CYVIVO.Domain.Query.IQuery Query(string tableName, string alias, string where) => new CYVIVO.Domain.Query.SQLServerQuery
+        {
+            SelectStatement = "SELECT " + alias + ".* FROM `" + tableName + "` " + alias + (string.IsNullOrWhiteSpace(where) ? string.Empty : " WHERE " + where)
+        };
+
         private static readonly ConcurrentDictionary<Type, EntityMeta> _metas = new ConcurrentDictionary<Type, EntityMeta>();
         private static readonly Dictionary<Type, EntityMeta> _building = new Dictionary<Type, EntityMeta>();
         private static readonly object _scanLock = new object();
@@ -127,7 +135,9 @@ namespace CYVIVO.MetaModel
                 if (!dict.TryGetValue(t, out var list)) dict[t] = list = new List<Type>();
                 list.Add(ct);
             }
-            foreach (var list in dict.Values) list.Sort((a, b) => string.CompareOrdinal(a.FullName, b.FullName));
+            // 实体自己命名空间中的配置（映射表的配置）在前，其它模块为它写的扩展配置在后
+            foreach (var t in dict.Keys.ToList())
+                dict[t] = dict[t].OrderBy(ct => ct.Namespace == t.Namespace ? 0 : 1).ThenBy(ct => ct.FullName, StringComparer.Ordinal).ToList();
             _byEntity = dict;
             return dict;
         }

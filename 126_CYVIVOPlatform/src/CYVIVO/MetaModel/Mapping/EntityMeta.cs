@@ -201,7 +201,7 @@ namespace CYVIVO.MetaModel
         {
             foreach (var p in _properties)
             {
-                if (p.IsMappable && !p.IsExplicitlyUnmapped && p.ColumnMeta == null && !IsCommonExtension(p.ManagedProperty)
+                if (p.IsMappable && !p.IsExplicitlyUnmapped && !p.IsMapped && !IsCommonExtension(p.ManagedProperty)
                     && !CYVIVO.Domain.EntityConvention.ExceptMapColumnProperties.Contains(p.ManagedProperty))
                     p.MapColumn();
             }
@@ -288,7 +288,7 @@ namespace CYVIVO.MetaModel
         /// <summary>
         /// 已映射到列的属性
         /// </summary>
-        public IEnumerable<EntityPropertyMeta> MappedProperties => _properties.Where(p => p.ColumnMeta != null);
+        public IEnumerable<EntityPropertyMeta> MappedProperties => _properties.Where(p => p.IsMapped);
 
         /// <summary>
         /// 属性名转为列名：ItemId → ITEM_ID
@@ -436,9 +436,20 @@ namespace CYVIVO.MetaModel
         }
 
         /// <summary>
-        /// 列映射；未映射为 null
+        /// 列映射；未映射为 null。引用实体、列表与视图属性没有列：给出一个不映射的列元数据，配置中对它的设置（长度、不映射）不起作用
         /// </summary>
-        public ColumnMeta ColumnMeta { get; private set; }
+        public ColumnMeta ColumnMeta
+        {
+            get => _columnMeta ?? (this.ManagedProperty is CYVIVO.Domain.IRefEntityProperty || this.ManagedProperty is CYVIVO.Domain.IListProperty || this.ManagedProperty is CYVIVO.Domain.IViewProperty
+                ? _unmappedColumn ??= new ColumnMeta(this, EntityMeta.ToColumnName(this.Name)) : null);
+            private set => _columnMeta = value;
+        }
+        private ColumnMeta _columnMeta, _unmappedColumn;
+
+        /// <summary>
+        /// 已映射到列
+        /// </summary>
+        public bool IsMapped => _columnMeta != null;
 
         /// <summary>
         /// 显式设为不映射
@@ -455,7 +466,7 @@ namespace CYVIVO.MetaModel
         /// </summary>
         public ColumnMeta MapColumn()
         {
-            if (this.ColumnMeta == null)
+            if (_columnMeta == null)
             {
                 IsExplicitlyUnmapped = false;
                 this.ColumnMeta = new ColumnMeta(this, this.ExplicitColumnName() ?? EntityMeta.ToColumnName(this.Name));
