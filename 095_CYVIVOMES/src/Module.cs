@@ -21,6 +21,7 @@ namespace CYVIVO.MES
         {
             BarcodeEventListener.Instance.Start();
             PanelScrapListener.Instance.Start();
+            new CYVIVO.MES.BurnRecords.BurnMachineListener().Start();
         }
     }
 }

@@ -50,6 +50,13 @@ namespace CYVIVO.Tests
                 var body = JObject.Parse(await response.Content.ReadAsStringAsync());
                 Assert.False((bool)body["Success"]);
                 Assert.Contains("未授权", (string)body["Message"]);
+
+                // 095 的烧录机监听随服务启动
+                using var burner = new System.Net.Sockets.TcpClient("127.0.0.1", 9999);
+                var stream = burner.GetStream();
+                await stream.WriteAsync(Encoding.UTF8.GetBytes("{\"CMD\":\"TEST\"}\r\n"));
+                var buffer = new byte[1024];
+                Assert.Contains("测试成功", Encoding.UTF8.GetString(buffer, 0, await stream.ReadAsync(buffer)));
             }
             finally
             {

@@ -128,13 +128,14 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
         /// <returns></returns>
         private EntityList<DispatchTask> GetDispatchTasksByAdoType(List<double> adoIds, AdoType adoType)
         {
-            return adoIds.SplitContains(tempAdoIds => this.Query<DispatchTask>()
-                                                                    .Where(
-                                                                            p => (adoType == AdoType.User && p.UserId.HasValue && tempAdoIds.Contains((double)p.UserId)) ||
-                                                                            (adoType == AdoType.Employee && p.Employees.Any(o => (tempAdoIds.Contains(o.Id)))) ||
-                                                                            (adoType == AdoType.WorkGroup && p.Employees.Any(o => o.WorkGroups.Any(n => tempAdoIds.Contains(n.Id)))) ||
-                                                                            (adoType == AdoType.EmployeeGroup && p.Employees.Any(o => o.EmployeeGroups.Any(n => tempAdoIds.Contains(n.Id))))
-                                                                        )
+            // Employees 是由指派明细算出的属性，不能译成 SQL：按明细及其指派的员工（员工、员工组成员、班组成员）以子查询匹配
+            return adoIds.SplitContains(tempAdoIds => adoType == AdoType.User
+                                                                    ? this.Query<DispatchTask>().Where(p => p.UserId.HasValue && tempAdoIds.Contains((double)p.UserId)).ToList()
+                                                                    : this.Query<DispatchTask>().Exists<DispatchTaskDetail>((p, d) => d.Where(x => x.DispatchTaskId == p.Id)
+                                                                        .Exists<Employee>((x, o) => o.Where(e => ((x.AdoType == AdoType.Employee && e.Id == x.AdoId) || (x.AdoType == AdoType.EmployeeGroup && e.EmployeeGroupId == x.AdoId) || (x.AdoType == AdoType.WorkGroup && e.WorkGroupId == x.AdoId)) &&
+                                                                            ((adoType == AdoType.Employee && tempAdoIds.Contains(e.Id)) ||
+                                                                            (adoType == AdoType.WorkGroup && tempAdoIds.Contains((double)e.WorkGroupId)) ||
+                                                                            (adoType == AdoType.EmployeeGroup && tempAdoIds.Contains((double)e.EmployeeGroupId))))))
                                                                     .ToList()
                               );
         }
