@@ -137,12 +137,9 @@ namespace CYVIVO.Inventory.Commom
         [Label("调拨")]
         Transfer = 48,
 
-        [Label("出库作业")]
-        出库 = 49,
-
         [Label("当前业务")]
         This = 50,
-        配货 = Allocation, 盘点回库 = PDRW, 移库 = MoveBill, 盘点 = Count,
+        配货 = Allocation, 盘点回库 = PDRW, 移库 = MoveBill, 盘点 = Count, 出库 = Outstock,
         指定ASN收货 = FromAsn,
     }
 }

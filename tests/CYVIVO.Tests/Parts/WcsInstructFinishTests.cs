@@ -14,6 +14,7 @@ using CYVIVO.Warehouses;
 using CYVIVO.WCS.Instructs;
 using CYVIVO.WCS.Interfaces;
 using CYVIVO.WCS.Interfaces.datas;
+using CYVIVO.WMS;
 using CYVIVO.WMS.Interfaces;
 using Xunit;
 
@@ -64,7 +65,7 @@ namespace CYVIVO.Tests
             Assert.Equal((TaskState.Finish, "ST-09", lpn, (decimal?)5m), (done.State, done.ActualToStaion, done.ActualToLpn, done.ActualQty));
             Assert.Equal(emp.Id, done.OperatorList.Single().EmployeeId);
             var instruct = AppRuntime.Service.Resolve<InstructController>().GetInstructOperates(lpn).Single();
-            Assert.Equal("ST-09", instruct.ActualDestAddr);
+            Assert.Equal(("ST-09", WMSStatus.Finished), (instruct.ActualDestAddr, instruct.WmsStatus));
             Assert.Equal("ST-09", AppRuntime.Service.Resolve<PileController>().GetPile(lpn).CurLocation);
         }
             [Fact]

@@ -117,9 +117,9 @@ namespace CYVIVO.WCS.ProcessInstructs.FinishInstructs
         protected virtual void UpdateInstructWmsStatus(double instructId)
         {
             var itemController = AppRuntime.Service.Resolve<InstructController>();
-            // The instruction is set to in progress, not finished, and carries the actual address
-            // reported for the pallet.
-            itemController.UpdateInstructWmsStatus(instructId, ActualDestAddr, WMS.WMSStatus.执行中);
+            // The instruction is set to finished and carries the actual address reported for the
+            // pallet.
+            itemController.UpdateInstructWmsStatus(instructId, ActualDestAddr, WMS.WMSStatus.Finish);
         }
         /// <summary>
         /// 完成指令处理
