@@ -39,6 +39,7 @@ namespace CYVIVO.OQC
             InspBillHelper.iInspBillList.Add(AppRuntime.Service.Resolve<ShippingInspBillController>());
             ShippingBillAuditEventListener.Instance.Start();
             OobInspBillAuditEventListener.Instance.Start();
+            Events.OutboundBillEventListener.Instance.Start();
             // Keys 31 and 30 pick the failed-audit data for each bill kind. Adding an existing key
             // again throws, so this handler must run only once.
             DefaultFailedListAuditData.DicHelper.Add(31, new OobInspFailedAuditData());

@@ -55,6 +55,7 @@ namespace CYVIVO.PQC
             // later ones stopped.
             PatrolInspBillAuditEventListener.Instance.Start();
             SamplingInspBillAuditEventListener.Instance.Start();
+            Events.QualityExceptionSubmitEventListener.Instance.Start();
         }
 
         /// <summary>

@@ -79,6 +79,7 @@ namespace CYVIVO.WMS.Shipment
         {
             RemoteSOEventListener.Instance.Start();
             SilkScrapToCostCenterSoEventListener.Instance.Start();
+            Events.StorageInsp2DeliveryNoteEventListener.Instance.Start();
         }
     }
 }

@@ -51,6 +51,10 @@ namespace CYVIVO.Tests
                 Assert.False((bool)body["Success"]);
                 Assert.Contains("未授权", (string)body["Message"]);
 
+                // 052 的复检模块随服务启动：超期复检报检到达它的监听（未配置复检的检验方式时拒绝）
+                var recheck = Assert.ThrowsAny<Exception>(() => AppRuntime.EventBus.Publish(new CYVIVO.EventMessages.IqcRecheckBillEvent()));
+                Assert.Contains("超期复检", (recheck.InnerException ?? recheck).Message);
+
                 // 095 的烧录机监听随服务启动
                 using var burner = new System.Net.Sockets.TcpClient("127.0.0.1", 9999);
                 var stream = burner.GetStream();
