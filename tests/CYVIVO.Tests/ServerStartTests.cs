@@ -51,6 +51,10 @@ namespace CYVIVO.Tests
                 Assert.False((bool)body["Success"]);
                 Assert.Contains("未授权", (string)body["Message"]);
 
+                // 各模块编在同一程序集中：110 的工作流节点提供者只登记一次
+                Assert.NotNull(AppRuntime.Service.Resolve<CYVIVO.WorkFlow.Core.ActivityEntity.ActivityEntityProviderFactory>()
+                    .GetActivityEntityProvider(typeof(CYVIVO.WorkFlow.Activities.CustomForms.CustomFormViewModel).FullName));
+
                 // 052 的复检模块随服务启动：超期复检报检到达它的监听（未配置复检的检验方式时拒绝）
                 var recheck = Assert.ThrowsAny<Exception>(() => AppRuntime.EventBus.Publish(new CYVIVO.EventMessages.IqcRecheckBillEvent()));
                 Assert.Contains("超期复检", (recheck.InnerException ?? recheck).Message);

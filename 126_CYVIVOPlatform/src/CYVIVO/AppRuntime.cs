@@ -93,9 +93,9 @@ namespace CYVIVO
         public static bool IsOnServer() => !Location.IsUI;
 
         /// <summary>
-        /// 已初始化的所有模块
+        /// 已初始化的模块，每个程序集一个（调用者按模块的程序集扫描类型；模块编在同一程序集中时只扫描一次）
         /// </summary>
-        public static IList<DomainModule> GetAllModules() => App?.Modules ?? new List<DomainModule>();
+        public static IList<DomainModule> GetAllModules() => App?.Modules.GroupBy(m => m.Assembly).Select(g => g.First()).ToList() ?? new List<DomainModule>();
     }
 
     /// <summary>

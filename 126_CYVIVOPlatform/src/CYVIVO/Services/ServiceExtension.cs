@@ -11,9 +11,9 @@ namespace CYVIVO
         public static T Service<T>(this object me) => AppRuntime.Service.Resolve<T>();
 
         /// <summary>
-        /// 从应用的服务容器解析服务或控制器（同 Service&lt;T&gt;()）
+        /// 从应用的服务容器解析服务或控制器（同 Service&lt;T&gt;()）；在 IServiceProvider 上同它的 GetService：没有实现的服务为 null
         /// </summary>
-        public static T GetService<T>(this object me) => AppRuntime.Service.Resolve<T>();
+        public static T GetService<T>(this object me) => me is System.IServiceProvider provider ? (T)provider.GetService(typeof(T)) : AppRuntime.Service.Resolve<T>();
 
         /// <summary>
         /// 从应用的服务容器解析服务或控制器（同 Service&lt;T&gt;()）
