@@ -61,7 +61,14 @@ namespace CYVIVO.Domain.ORM
             var columns = new List<DbColumn>();
             foreach (var pm in meta.MappedProperties)
             {
-                if (columns.Any(c => string.Equals(c.Name, pm.ColumnMeta.ColumnName, StringComparison.OrdinalIgnoreCase))) continue;
+                // 两个属性映射到同一列（如企业的 InvOrgId 与库存组织扩展列 INV_ORG_ID）：按任一属性都能查询这一列，列的值取实体自己的属性
+                var same = columns.FirstOrDefault(c => string.Equals(c.Name, pm.ColumnMeta.ColumnName, StringComparison.OrdinalIgnoreCase));
+                if (same != null)
+                {
+                    if (same.Property != null && same.Property.IsExtension && !pm.ManagedProperty.IsExtension) same.PropertyMeta = pm;
+                    _byProperty[pm.Name] = same;
+                    continue;
+                }
                 var isKey = pm.Name == "Id";
                 var col = new DbColumn
                 {

@@ -15,7 +15,6 @@ namespace CYVIVO.Domain.ORM
         {
             if (property == null) return false;
             if (property == Entity.IdProperty) return true;
-            if (property == Entity.TreePIdProperty || property == Entity.TreeIndexProperty) return false;
             if (property is IRefIdProperty) return true;
             if (property is IRefEntityProperty || property is IListProperty) return false;
             if (property.IsReadOnly) return false;
