@@ -55,6 +55,9 @@ namespace CYVIVO.Tests
                 Assert.NotNull(AppRuntime.Service.Resolve<CYVIVO.WorkFlow.Core.ActivityEntity.ActivityEntityProviderFactory>()
                     .GetActivityEntityProvider(typeof(CYVIVO.WorkFlow.Activities.CustomForms.CustomFormViewModel).FullName));
 
+                // 005 的机修评分规则启用排序：按视图属性排序的查询经排序拦截照常运行
+                Assert.Empty(AppRuntime.Service.Resolve<CYVIVO.EMS.Repairs.RepairController>().GetRepairFixScoreRules());
+
                 // 052 的复检模块随服务启动：超期复检报检到达它的监听（未配置复检的检验方式时拒绝）
                 var recheck = Assert.ThrowsAny<Exception>(() => AppRuntime.EventBus.Publish(new CYVIVO.EventMessages.IqcRecheckBillEvent()));
                 Assert.Contains("超期复检", (recheck.InnerException ?? recheck).Message);

@@ -514,6 +514,8 @@ namespace CYVIVO.Tests
             Assert.Equal(6m, row.Qty);
             Assert.Equal(2, row.N);
             Assert.Equal("fixed", row.Label);
+            // 没有行时聚合为 NULL，取值类型时为类型的默认值
+            Assert.Equal(0m, RF.Query<DtOrder>().Where(o => o.No == tag + "0").Select(o => o.Qty.MAX()).FirstOrDefault<decimal>());
         }
 
         [Fact]

@@ -121,7 +121,7 @@ namespace CYVIVO.Domain.Query
         {
             var outType = typeof(TOut);
             if (PropertyKinds.IsSimpleType(outType) || outType == typeof(object) && table.Columns.Count == 1)
-                return row => (TOut)PropertyKinds.FromDbValue(row[0], outType);
+                return row => PropertyKinds.FromDbValue(row[0], outType) is TOut value ? value : default;
 
             // 投影为匿名类型等：用其构造函数
             var lambda = query.ProjectionLambda;

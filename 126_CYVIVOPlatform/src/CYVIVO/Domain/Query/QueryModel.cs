@@ -93,7 +93,16 @@ namespace CYVIVO.Domain.Query
         {
             this.Sql = sql;
             this.Direction = direction;
-            this.Column = column;
+            // 不是某表的一列时（表达式、视图属性），列名即排序的 SQL
+            this.Column = column ?? new ExpressionColumnNode(sql);
+        }
+
+        private sealed class ExpressionColumnNode : IColumnNode
+        {
+            public ExpressionColumnNode(string sql) { this.ColumnName = sql; }
+            public ITableSource Owner => null;
+            public string ColumnName { get; }
+            public IManagedProperty Property => null;
         }
 
         public string Sql { get; }

@@ -224,7 +224,10 @@ namespace CYVIVO.Domain.Query
         public void AddOrderBy(LambdaExpression key, ListSortDirection direction, TableSource[] tables)
         {
             this.Bind(key, tables);
-            this.OrderBy.Add(new OrderByNode(_translator.Value(key.Body), direction));
+            // 按某表的映射属性排序时带上列（排序拦截等按列判断已有的排序）
+            var column = SqlTranslator.StripConvert(key.Body) is MemberExpression m && m.Expression is ParameterExpression p && _ctx.Bindings.TryGetValue(p, out var owner)
+                && owner.Table.FindColumn(m.Member.Name) is DbColumn c ? new ColumnNode(owner, c) : null;
+            this.OrderBy.Add(new OrderByNode(_translator.Value(key.Body), direction, column));
         }
 
         public void AddOrderBy(string propertyName, ListSortDirection direction)
