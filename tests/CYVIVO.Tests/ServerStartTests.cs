@@ -58,6 +58,9 @@ namespace CYVIVO.Tests
                 // 005 的机修评分规则启用排序：按视图属性排序的查询经排序拦截照常运行
                 Assert.Empty(AppRuntime.Service.Resolve<CYVIVO.EMS.Repairs.RepairController>().GetRepairFixScoreRules());
 
+                // 接口由程序中实现它的控制器提供，默认实现只在没有别的实现时顶上：073 经 046 的入库通知单取供应商批次（没有这一行时为空）
+                Assert.Null(AppRuntime.Service.Resolve<CYVIVO.Core.Common.Controllers.CommonController>().GetSupplierProdData("none", "1"));
+
                 // 052 的复检模块随服务启动：超期复检报检到达它的监听（未配置复检的检验方式时拒绝）
                 var recheck = Assert.ThrowsAny<Exception>(() => AppRuntime.EventBus.Publish(new CYVIVO.EventMessages.IqcRecheckBillEvent()));
                 Assert.Contains("超期复检", (recheck.InnerException ?? recheck).Message);

@@ -23,6 +23,13 @@ namespace CYVIVO.Services
             if (attribute == null) return false;
 
             lifeStyle = attribute.ServiceLifeStyle;
+            // 程序中有默认实现以外的唯一实现（如实现接口的控制器）时用它；默认实现只在没有别的实现时顶上
+            var single = FindSingleImplementation(serviceType, attribute.FallbackType);
+            if (single != null)
+            {
+                implementation = single;
+                return true;
+            }
             var fallback = attribute.FallbackType ?? serviceType;
             if (fallback.IsAbstract || fallback.IsInterface || !serviceType.IsAssignableFrom(fallback)) return false;
             implementation = fallback;
@@ -98,6 +105,37 @@ namespace CYVIVO.Services
             var t = Nullable.GetUnderlyingType(type) ?? type;
             return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal) || t == typeof(DateTime);
         }
+
+        /// <summary>
+        /// 接口在其程序集中唯一的具体实现（<paramref name="except"/> 除外）；没有或不止一个时为 null
+        /// </summary>
+        public static Type FindSingleImplementation(Type serviceType, Type except = null)
+        {
+            if (serviceType == null || !serviceType.IsInterface || serviceType.ContainsGenericParameters) return null;
+            if (!Implementations(serviceType.Assembly).TryGetValue(serviceType, out var list)) return null;
+            var found = list.Where(t => t != except).ToList();
+            return found.Count == 1 ? found[0] : null;
+        }
+
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<Assembly, Dictionary<Type, List<Type>>> _implementations
+            = new System.Collections.Concurrent.ConcurrentDictionary<Assembly, Dictionary<Type, List<Type>>>();
+
+        private static Dictionary<Type, List<Type>> Implementations(Assembly assembly) => _implementations.GetOrAdd(assembly, a =>
+        {
+            Type[] types;
+            try { types = a.GetTypes(); }
+            catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); }
+            var result = new Dictionary<Type, List<Type>>();
+            foreach (var t in types.Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters))
+            {
+                foreach (var i in t.GetInterfaces())
+                {
+                    if (!result.TryGetValue(i, out var list)) result[i] = list = new List<Type>();
+                    list.Add(t);
+                }
+            }
+            return result;
+        });
 
         /// <summary>
         /// 把一组类型里标记了 [Service(FallbackType)] 的接口/类注册到容器（已注册的不覆盖）

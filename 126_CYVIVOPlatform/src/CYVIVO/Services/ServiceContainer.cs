@@ -97,17 +97,18 @@ namespace CYVIVO.Services
         public T Resolve<T>() => (T)this.Resolve(typeof(T));
 
         /// <summary>
-        /// IServiceProvider：同 Resolve，没有注册实现的接口或抽象类为 null
+        /// IServiceProvider：同 Resolve，没有注册也没有实现的接口或抽象类为 null
         /// </summary>
         public object GetService(Type serviceType)
         {
             if ((serviceType.IsAbstract || serviceType.IsInterface) && !_registrations.ContainsKey(serviceType)
-                && serviceType != typeof(IServiceProvider) && !ServiceActivator.TryGetFallback(serviceType, out _, out _)) return null;
+                && serviceType != typeof(IServiceProvider) && !ServiceActivator.TryGetFallback(serviceType, out _, out _)
+                && ServiceActivator.FindSingleImplementation(serviceType) == null) return null;
             return this.Resolve(serviceType);
         }
 
         /// <summary>
-        /// 解析服务；未注册的具体类型直接创建
+        /// 解析服务；未注册的具体类型直接创建，未注册的接口用 [Service] 声明的实现或程序中它唯一的实现
         /// </summary>
         public object Resolve(Type type)
         {
@@ -118,6 +119,12 @@ namespace CYVIVO.Services
                 if (ServiceActivator.TryGetFallback(type, out var fallback, out var lifeStyle))
                 {
                     _registrations.TryAdd(type, new Registration { Implementation = fallback, LifeStyle = lifeStyle });
+                    return this.Resolve(type);
+                }
+                var single = ServiceActivator.FindSingleImplementation(type);
+                if (single != null)
+                {
+                    _registrations.TryAdd(type, new Registration { Implementation = single, LifeStyle = ServiceLifeStyle.Transient });
                     return this.Resolve(type);
                 }
                 if (type.IsAbstract || type.IsInterface)
