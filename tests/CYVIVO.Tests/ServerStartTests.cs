@@ -61,6 +61,9 @@ namespace CYVIVO.Tests
                 // 接口由程序中实现它的控制器提供，默认实现只在没有别的实现时顶上：073 经 046 的入库通知单取供应商批次（没有这一行时为空）
                 Assert.Null(AppRuntime.Service.Resolve<CYVIVO.Core.Common.Controllers.CommonController>().GetSupplierProdData("none", "1"));
 
+                // 053 的换箱明细：联表投影作为不指定实体类型的查询按列名读出
+                Assert.Empty(AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Packings.RePackingListController>().GetReItemList(-1));
+
                 // 052 的复检模块随服务启动：超期复检报检到达它的监听（未配置复检的检验方式时拒绝）
                 var recheck = Assert.ThrowsAny<Exception>(() => AppRuntime.EventBus.Publish(new CYVIVO.EventMessages.IqcRecheckBillEvent()));
                 Assert.Contains("超期复检", (recheck.InnerException ?? recheck).Message);

@@ -297,7 +297,10 @@ namespace CYVIVO.Domain
         public bool Any(Expression<Func<T, bool>> predicate) => this.Where(predicate).Any();
     }
 
-    internal partial class SelectQueryer<TResult> : ISelectQueryer<TResult>
+    /// <summary>
+    /// 投影查询；作为不指定实体类型的查询（IEntityQueryer）时按投影的列名读出结果
+    /// </summary>
+    internal partial class SelectQueryer<TResult> : ISelectQueryer<TResult>, IEntityQueryer
     {
         internal readonly IRepository _repository;
         internal readonly SqlQuery _query;
