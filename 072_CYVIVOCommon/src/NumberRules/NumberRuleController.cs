@@ -298,8 +298,7 @@ namespace CYVIVO.Common.NumberRules
         public virtual EntityList<NumberSegment> FindNumberAlgorithm()
         {
             //所有类名
-            // Modules sharing one assembly give its types once.
-            List<Type> typeAll = AppRuntime.GetAllModules().Select(p => p.Assembly).Distinct().SelectMany(a => a.GetTypesSafely()).Where(p => p.GetInterfaces().Contains(typeof(ICodeAlgorithm)) && !p.IsAbstract).ToList();
+            List<Type> typeAll = AppRuntime.GetAllModules().SelectMany(p => p.Assembly.GetTypesSafely()).Where(p => p.GetInterfaces().Contains(typeof(ICodeAlgorithm)) && !p.IsAbstract).ToList();
             //已经新增的
             EntityList<NumberSegment> dbSegments = this.GetAll<NumberSegment>();
             //new
