@@ -21,7 +21,9 @@ namespace CYVIVO.MES
         {
             BarcodeEventListener.Instance.Start();
             PanelScrapListener.Instance.Start();
-            new CYVIVO.MES.BurnRecords.BurnMachineListener().Start();
+            // 烧录机连应用服务器；调度服务器（CYVIVO.ScheduleServer）不再监听同一端口
+            if (System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name != "CYVIVO.ScheduleServer")
+                new CYVIVO.MES.BurnRecords.BurnMachineListener().Start();
         }
     }
 }

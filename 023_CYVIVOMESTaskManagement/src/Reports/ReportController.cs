@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;
+using CYVIVO.LES.PrepareItems;
 using CYVIVO.MES.TaskManagement.Dispatchs;
 
 namespace CYVIVO.MES.TaskManagement.Reports
@@ -42,6 +44,23 @@ namespace CYVIVO.MES.TaskManagement.Reports
             dispatchTask.FBillNo = erpNo;
             dispatchTask.ErpSuccessQty += qty;
             RF.Save(dispatchTask);
+        }
+
+        /// <summary>
+        /// 配件拉动：按拉式备料配置（物料、仓库、最低库存）给低于最低库存的配件生成缺料拉料备料单
+        /// </summary>
+        /// <returns>失败原因，成功时为空</returns>
+        public virtual string PartPull()
+        {
+            try
+            {
+                AppRuntime.Service.Resolve<PrepareItemController>().GetPrepareItemPullList();
+                return string.Empty;
+            }
+            catch (Exception ex)
+            {
+                return ex.Message;
+            }
         }
     }
 }

@@ -199,14 +199,22 @@ namespace CYVIVO.MES.GrassSilkSummarys
 		}
 
 		/// <summary>
+		/// 生成料旋加工统计数据（小订单，调度任务）：只给还没有当日及之后记录的待汇总工单补生成，已生成的未审核记录保留
+		/// </summary>
+		public virtual string CreateExtraGrassSilkTreatProduct()
+		{
+			return CreateGrassSilkTreatProduct(default, null, 1, false);
+		}
+
+		/// <summary>
 		/// 生成料旋加工统计数据
 		/// </summary> 
-		public virtual string CreateGrassSilkTreatProduct(CYVIVO.YesNo productIdentify, List<double> gssIds,int source)
+		public virtual string CreateGrassSilkTreatProduct(CYVIVO.YesNo productIdentify, List<double> gssIds,int source, bool clearUnaudited = true)
 		{
 			var sb = new StringBuilder();
 			var billDate = RepositoryFactory.Find<GrassSilkTreatProduct>().GetDbTime();
 			//删除未审核的数据
-			DB.Delete<GrassSilkTreatProduct>().Where(p => p.ProductIdentify == 0).Execute();
+			if (clearUnaudited) DB.Delete<GrassSilkTreatProduct>().Where(p => p.ProductIdentify == 0).Execute();
 			//查询加工统计，并且是日期为当天及之后的
 			var oldGssTrea = Query<GrassSilkTreatProduct>().Where(p => p.BillDate >= billDate.Date).ToList(new EagerLoadOptions().LoadWithViewProperty());
 			// The right join keeps work orders that have no summary, which is why p.WorkOrderId >

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using Microsoft.Extensions.Configuration;
 
 namespace CYVIVO.Configuration
@@ -29,7 +30,15 @@ namespace CYVIVO.Configuration
             return value == null ? defaultValue : value;
         }
 
-        public string GetConnectionString(string name) => this.Configuration.GetConnectionString(name);
+        /// <summary>
+        /// 连接字符串及其提供程序（ConnectionProviders 节中同名的值，未设置时为 MySql）；未配置时为 null
+        /// </summary>
+        public ConnectionStringSettings GetConnectionString(string name)
+        {
+            var connectionString = this.Configuration.GetConnectionString(name);
+            if (connectionString == null) return null;
+            return new ConnectionStringSettings(name, connectionString, this.Get<string>("ConnectionProviders." + name, null) ?? Data.DbSetting.ProviderMySql);
+        }
 
         public IConfigurationSection GetSection(string key) => this.Configuration.GetSection(key);
     }

@@ -44,12 +44,12 @@ namespace CYVIVO.Data
         {
             if (string.IsNullOrWhiteSpace(dbSettingName)) dbSettingName = DefaultName;
             if (_settings.TryGetValue(dbSettingName, out var existing) && existing.IsExplicit) return existing;
-            var cs = AppRuntime.Config.GetConnectionString(dbSettingName);
+            var cs = AppRuntime.Config.GetConnectionString(dbSettingName)?.ConnectionString;
             if (string.IsNullOrWhiteSpace(cs) && !string.Equals(dbSettingName, DefaultName, StringComparison.OrdinalIgnoreCase))
             {
                 // 未配置的连接名使用 master（也可能是用 SetSetting 设置的 master）
                 if (_settings.TryGetValue(DefaultName, out var master) && master.IsExplicit) cs = master.ConnectionString;
-                else cs = AppRuntime.Config.GetConnectionString(DefaultName);
+                else cs = AppRuntime.Config.GetConnectionString(DefaultName)?.ConnectionString;
             }
             if (string.IsNullOrWhiteSpace(cs))
                 throw new InvalidOperationException("没有找到数据库连接字符串：" + dbSettingName);
@@ -87,7 +87,7 @@ namespace CYVIVO.Data
         {
             if (string.IsNullOrWhiteSpace(dbSettingName)) return false;
             if (_settings.TryGetValue(dbSettingName, out var s) && s.Name == dbSettingName && s.IsExplicit) return true;
-            return !string.IsNullOrWhiteSpace(AppRuntime.Config.GetConnectionString(dbSettingName));
+            return !string.IsNullOrWhiteSpace(AppRuntime.Config.GetConnectionString(dbSettingName)?.ConnectionString);
         }
 
         private bool IsExplicit { get; set; }

@@ -177,10 +177,11 @@ namespace CYVIVO.Data.DbMigration
         }
 
         /// <summary>
-        /// 设置文件 ConnectionStrings 中的所有连接名
+        /// 设置文件 ConnectionStrings 中实体所用（MySql）的连接名；其他提供程序的连接（如调度作业存储 hangfire）不建表
         /// </summary>
         public static IList<string> GetConfiguredNames()
-            => AppRuntime.Config.GetSection("ConnectionStrings").GetChildren().Select(c => c.Key).ToList();
+            => AppRuntime.Config.GetSection("ConnectionStrings").GetChildren().Select(c => c.Key)
+                .Where(name => Data.DbSetting.FindOrCreate(name).IsMySqlDbServer()).ToList();
 
         /// <summary>
         /// 为每个配置的连接名建表补列并运行手工迁移
