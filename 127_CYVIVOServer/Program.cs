@@ -34,6 +34,7 @@ namespace CYVIVO.Server
                 ContentRootPath = AppContext.BaseDirectory
             });
             AppRuntime.Config = new AppConfig(builder.Configuration);
+            AppRuntime.Service.Register<Microsoft.Extensions.Configuration.IConfiguration>(builder.Configuration);
             builder.WebHost.UseUrls("http://127.0.0.1:" + AppRuntime.Config.Get("Server.Port", 5080));
 
             var app = builder.Build();

@@ -85,9 +85,9 @@ namespace CYVIVO.APS.Common.KpiParamSettings
                 {
                     continue;
                 }
-                // Only modules that reference the APS common assembly are scanned; the name match
+                // Only modules that reference (or hold) the APS common assembly are scanned; the name match
                 // is a substring test.
-                if (!item.Assembly.GetReferencedAssemblies().Any(p => p.Name.Contains("CYVIVO.APS.Common")))
+                if (item.Assembly != typeof(KpiQuotaAttribute).Assembly && !item.Assembly.GetReferencedAssemblies().Any(p => p.Name.Contains("CYVIVO.APS.Common")))
                 {
                     continue;
                 }

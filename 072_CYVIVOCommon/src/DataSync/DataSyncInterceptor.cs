@@ -54,7 +54,7 @@ namespace CYVIVO.Common.DataSync
             // 检查是否绑定物理表
             if (e.Meta.TableMeta == null || !e.Meta.TableMeta.IsMappingTabel) { return; }
             // 检查当前实体是否是底层框架中的实体
-            if (e.Meta.EntityType.Assembly == typeof(Entity).Assembly) { return; }
+            if (e.Meta.EntityType.Assembly.GetName().Name == "CYVIVO") { return; }
             // 检查当前实体是否已经明确禁用，那么跳过
             if (e.Meta.GetPropertyOrDefault<bool?>(DataSyncExtension.IsDataSyncEnabled, null) == false) { return; }
             e.Meta.EnableDataSync();

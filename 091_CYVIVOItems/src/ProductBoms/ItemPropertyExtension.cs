@@ -46,11 +46,11 @@ namespace CYVIVO.Items.ProductBoms
         }
 
         /// <summary>
-        /// 两组属性是否相交：至少有一个共同的属性定义，且所有共同定义的取值都相同
+        /// 两组属性是否相交：至少有一个共同的属性定义，且所有共同定义的取值都相同；两组都没有属性时视为相同
         /// </summary>
         public static bool IntersectPropertyGroup(this List<ItemPropertyInfo> source, List<ItemPropertyInfo> target)
         {
-            if (source == null || target == null || source.Count == 0 || target.Count == 0) return false;
+            if (source == null || target == null || source.Count == 0 || target.Count == 0) return (source?.Count ?? 0) == 0 && (target?.Count ?? 0) == 0;
             var targetValues = ToValueLookup(target);
             var common = 0;
             foreach (var pair in ToValueLookup(source))

@@ -480,7 +480,7 @@ namespace CYVIVO.Rbac.Menus
             List<MenuDto> dtos = new List<MenuDto>();
             foreach (ModuleAssembly moduleAssembly in AppRuntime.GetAllModules())
             {
-                if (moduleAssembly.Assembly != typeof(Entity).Assembly)
+                if (moduleAssembly.Assembly.GetName().Name != "CYVIVO")
                 {
                     foreach (var type in moduleAssembly.Assembly.GetTypes())
                     {

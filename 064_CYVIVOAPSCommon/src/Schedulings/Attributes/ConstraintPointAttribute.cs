@@ -35,7 +35,7 @@ namespace CYVIVO.APS.Common.Schedulings.Attributes
                     continue;
 
                 // 过滤出引用SIE.APS.Common.dll的程序集
-                if (module.Assembly.GetReferencedAssemblies().Any(p => p.Name.Contains("CYVIVO.APS.Common")))
+                if (module.Assembly == typeof(ConstraintPointAttribute).Assembly || module.Assembly.GetReferencedAssemblies().Any(p => p.Name.Contains("CYVIVO.APS.Common")))
                 {
                     // GetTypes throws ReflectionTypeLoadException if any type in the assembly
                     // cannot be loaded, and that exception aborts the whole scan.

@@ -40,7 +40,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Attributes
 
                 // This is a substring match, so any referenced assembly whose name merely contains
                 // this text also qualifies.
-                if (moduleAssembly.Assembly.GetReferencedAssemblies().Any(p => p.Name.Contains("CYVIVO.APS.Common")))
+                if (moduleAssembly.Assembly == typeof(ExtractionPointAttribute).Assembly || moduleAssembly.Assembly.GetReferencedAssemblies().Any(p => p.Name.Contains("CYVIVO.APS.Common")))
                 {
                     foreach (Type t in moduleAssembly.Assembly.GetTypes())
                     {

@@ -72,7 +72,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Attributes
                 if (defaultAssemblyName.Contains(moduleAssembly.Assembly.GetName().Name))
                     continue;
 
-                if (moduleAssembly.Assembly.GetReferencedAssemblies().Any(p => p.Name.Contains("CYVIVO.APS.Common")))
+                if (moduleAssembly.Assembly == typeof(MonitorPointAttribute).Assembly || moduleAssembly.Assembly.GetReferencedAssemblies().Any(p => p.Name.Contains("CYVIVO.APS.Common")))
                 {
                     foreach (Type t in moduleAssembly.Assembly.GetTypes())
                     {
@@ -120,7 +120,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Attributes
                 if (defaultAssemblyName.Contains(moduleAssembly.Assembly.GetName().Name))
                     continue;
 
-                if (moduleAssembly.Assembly.GetReferencedAssemblies().Any(p => p.Name.Contains("CYVIVO.APS.Common")))
+                if (moduleAssembly.Assembly == typeof(MonitorPointAttribute).Assembly || moduleAssembly.Assembly.GetReferencedAssemblies().Any(p => p.Name.Contains("CYVIVO.APS.Common")))
                 {
                     foreach (Type t in moduleAssembly.Assembly.GetTypes())
                     {

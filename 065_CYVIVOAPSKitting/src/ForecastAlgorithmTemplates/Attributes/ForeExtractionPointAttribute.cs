@@ -36,7 +36,7 @@ namespace CYVIVO.APS.Kitting.ForecastAlgorithmTemplates.Attributes
                 type = typeof(IForeSupplyExtraction);
             }
             // These framework assemblies are skipped by simple name. Only module assemblies that
-            // reference an assembly whose name contains "CYVIVO.APS.Common" are scanned.
+            // reference an assembly whose name contains "CYVIVO.APS.Common" (or hold this class) are scanned.
             List<String> ignoreassemblies = new List<string>() { "CYVIVO", "CYVIVO.Rbac", "CYVIVO.Common" };
             foreach (var moduleAssembly in AppRuntime.GetAllModules())
             {
@@ -44,7 +44,7 @@ namespace CYVIVO.APS.Kitting.ForecastAlgorithmTemplates.Attributes
                 {
                     continue;
                 }
-                if (!moduleAssembly.Assembly.GetReferencedAssemblies().Any(p => p.Name.Contains("CYVIVO.APS.Common")))
+                if (moduleAssembly.Assembly != typeof(ForeExtractionPointAttribute).Assembly && !moduleAssembly.Assembly.GetReferencedAssemblies().Any(p => p.Name.Contains("CYVIVO.APS.Common")))
                 {
                     continue;
                 }

@@ -85,7 +85,7 @@ namespace CYVIVO.Common.Configs.Global
 
                             foreach (var asm in AppRuntime.GetAllModules())
                             {
-                                if (asm.Assembly == typeof(CYVIVO.Domain.Entity).Assembly) //忽略框架层
+                                if (asm.Assembly.GetName().Name == "CYVIVO") //忽略框架层
                                 {
                                     continue;
                                 }

@@ -116,7 +116,7 @@ namespace CYVIVO.Common.Configs.Module
             Dictionary<System.Type, List<System.Type>> dic = new Dictionary<System.Type, List<System.Type>>();
             foreach (var asm in AppRuntime.GetAllModules())
             {
-                if (asm.Assembly == typeof(CYVIVO.Domain.Entity).Assembly) //忽略框架层
+                if (asm.Assembly.GetName().Name == "CYVIVO") //忽略框架层
                 {
                     continue;
                 }
