@@ -40,8 +40,8 @@ namespace CYVIVO.APS.Kitting.MrpAssignHistoryReports
                 model.DemandItemName = dr[11].ToString();
                 model.DemandQty = Convert.ToDecimal(dr[7]);
                 model.DemandDate = Convert.ToDateTime(dr[8]);
-                // A database null comes back as DBNull, not null, so this check only guards
-                // against a missing value, and DBNull.ToString() yields an empty string.
+                // A database null reads as null, so a supply without a number leaves SupplyNo
+                // unset.
                 if (dr[16] != null) model.SupplyNo = dr[16].ToString();
                 model.SupplyItemCode = dr[18].ToString();
                 model.SupplyItemName = dr[19].ToString();
@@ -49,8 +49,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignHistoryReports
                 model.SupplyQty = Convert.ToDecimal(dr[12]);
                 model.RelationDemandQty = Convert.ToDecimal(dr[13]);
                 model.SupplyDate = Convert.ToDateTime(dr[14]);
-                // Convert.ToInt32 throws on DBNull, so a null supply type in the data fails here
-                // despite the check.
+                // A null supply type in the data leaves SupplySourceType unset.
                 if (dr[20] != null) model.SupplySourceType = (SupplySourceType)(Convert.ToInt32(dr[20]));
                 model.AssignBasis = dr[21].ToString();
                 EntityList.Add(model);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.Security;
@@ -27,6 +28,9 @@ namespace CYVIVO.Common.Configs
                     return mocked;
                 }
             }
+            // 不指定实体类型读模块配置：取配置所关联的实体类型（保存时所用的）
+            if (config is IModuleCategoryConfig module && module.EntityType == null)
+                module.EntityType = CYVIVO.Reflection.TypeHelper.GetTypeWithAssemblyFile(RF.GetAll<Module.ModuleConfig>().FirstOrDefault(p => p.Config?.GetType() == config.GetType())?.EntityType);
             return config.GetValue();
         }
 

@@ -55,6 +55,10 @@ namespace CYVIVO.Common.Configs
     /// </summary>
     public interface IModuleCategoryConfig : IConfig
     {
+        /// <summary>
+        /// 实体类型
+        /// </summary>
+        System.Type EntityType { get; set; }
     }
 
     /// <summary>

@@ -166,8 +166,8 @@ namespace CYVIVO.MES.ProductionSchedulings
                         object machineId = reader["mid"];
                         string machineCode = reader["mcode"]?.ToString();
                         string machineName = reader["mname"]?.ToString();
-                        // The value from a LEFT JOIN arrives as DBNull, not null. This check
-                        // therefore only guards against a missing column.
+                        // A NULL from the LEFT JOIN reads as null: a row without a work order is
+                        // skipped.
                         if (woId == null) continue;
                         item.WorkOrderId = double.Parse(woId.ToString());
                         // A missing machine leaves MachineId null, because workOrderId is always

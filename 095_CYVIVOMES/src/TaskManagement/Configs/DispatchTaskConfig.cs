@@ -14,6 +14,7 @@ namespace CYVIVO.MES.TaskManagement.Configs
     /// </summary>
     [DisplayName("调度任务单配置")]
     [Description("工单发放后是否生成调度任务单、按何种方式拆分任务单、任务单号生成规则以及是否自动派工")]
+    [ConfigForEntity(typeof(DispatchTask))]
     public class DispatchTaskConfig : ModuleConfig<DispatchTaskConfigValue>
     {
         /// <summary>

@@ -1,5 +1,6 @@
 using CYVIVO.Api;
 using CYVIVO.Common;
+using CYVIVO.Common.Sort;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.Packages;

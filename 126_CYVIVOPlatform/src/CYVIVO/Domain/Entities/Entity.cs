@@ -718,12 +718,6 @@ namespace CYVIVO.Domain
             }
         }
 
-        /// <summary>在所在列表中的位置</summary>
-        public int GetIndex()
-        {
-            return _parentList == null ? -1 : _parentList.IndexOf(this);
-        }
-
         /// <summary>读取列表属性</summary>
         public EntityList GetList(IListProperty property)
         {

@@ -157,7 +157,12 @@ namespace CYVIVO.Domain.ORM
             {
                 var q = tm.ViewQueryFactory();
                 if (q is CYVIVO.Domain.Query.IQueryProvider qp) q = qp.ToQuery();
-                if (q is CYVIVO.Domain.Query.SqlQuery sq) return "(" + sq.ToInlineSql() + ") " + alias;
+                if (q is CYVIVO.Domain.Query.SqlQuery sq)
+                {
+                    // 建在另一视图上的视图：只取内层视图实际提供的列
+                    if (sq.Main.Table.IsView) sq.AvailableColumns = sq.Main.Table.GetViewColumns(RepositoryFactory.Find(sq.EntityType).DbSetting);
+                    return "(" + sq.ToInlineSql() + ") " + alias;
+                }
                 if (q is CYVIVO.Domain.Query.IQuery query) return "(" + query.ToSql(out var _) + ") " + alias;
                 sql = q?.ToString();
             }

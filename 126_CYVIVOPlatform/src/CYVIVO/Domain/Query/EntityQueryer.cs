@@ -223,6 +223,7 @@ namespace CYVIVO.Domain
             var ctx = Query.Context;
             var other = ctx.AddTable(otherType, JoinKind.Main);
             ctx.Tables.Remove(other);
+            var start = ctx.Tables.Count;
             ctx.Bindings[subQuery.Parameters[0]] = outer;
             var conditions = new List<string>();
             var e = subQuery.Body;
@@ -245,9 +246,13 @@ namespace CYVIVO.Domain
                 else break;
                 e = mc.Object;
             }
+            // 子查询的表上的引用路径连接在子查询中，不在外层查询中
+            var aliases = new HashSet<string> { other.Alias };
+            var joins = ctx.Tables.Skip(start).Where(t => t.NavigationKey != null && aliases.Contains(t.NavigationKey.Substring(0, t.NavigationKey.IndexOf('.'))) && aliases.Add(t.Alias)).ToList();
+            joins.ForEach(t => ctx.Tables.Remove(t));
             var table = other.Table;
             if (table.PhantomColumn != null) conditions.Add("IFNULL(" + other.Alias + "." + ORM.DbTable.Quote(table.PhantomColumn.Name) + ", 0) = 0");
-            var sql = "EXISTS (SELECT 1 FROM " + table.GetSource(other.Alias) + (conditions.Count > 0 ? " WHERE " + string.Join(" AND ", conditions) : "") + ")";
+            var sql = "EXISTS (SELECT 1 FROM " + table.GetSource(other.Alias) + string.Concat(joins.Select(Query.JoinSql)) + (conditions.Count > 0 ? " WHERE " + string.Join(" AND ", conditions) : "") + ")";
             return not ? "NOT " + sql : sql;
         }
 

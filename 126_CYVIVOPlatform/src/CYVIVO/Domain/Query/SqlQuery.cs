@@ -311,18 +311,21 @@ namespace CYVIVO.Domain.Query
         {
             var sb = new StringBuilder(" FROM ");
             sb.Append(this.Main.Table.GetSource(this.Main.Alias));
-            foreach (var t in _ctx.Tables.Skip(1))
-            {
-                var kind = t.Kind == JoinKind.Inner ? " INNER JOIN " : t.Kind == JoinKind.Right ? " RIGHT JOIN " : " LEFT JOIN ";
-                var on = QueryFactory.Render(t.Condition, _ctx);
-                if (t.NavigationKey != null)
-                {
-                    var ph = PhantomCondition(t);
-                    if (ph != null) on = "(" + on + ") AND " + ph;
-                }
-                sb.Append(kind).Append(t.Table.GetSource(t.Alias)).Append(" ON ").Append(on ?? "1=1");
-            }
+            foreach (var t in _ctx.Tables.Skip(1)) sb.Append(this.JoinSql(t));
             return sb.ToString();
+        }
+
+        /// <summary>连接一张表的 SQL（JOIN 表 ON 条件）</summary>
+        internal string JoinSql(TableSource t)
+        {
+            var kind = t.Kind == JoinKind.Inner ? " INNER JOIN " : t.Kind == JoinKind.Right ? " RIGHT JOIN " : " LEFT JOIN ";
+            var on = QueryFactory.Render(t.Condition, _ctx);
+            if (t.NavigationKey != null)
+            {
+                var ph = PhantomCondition(t);
+                if (ph != null) on = "(" + on + ") AND " + ph;
+            }
+            return kind + t.Table.GetSource(t.Alias) + " ON " + (on ?? "1=1");
         }
 
         public string BuildOrderBy(bool defaultById)

@@ -200,6 +200,9 @@ namespace CYVIVO.Domain.Query
                     if (op == ExpressionType.NotEqual) return leftSql + " IS NOT NULL";
                     return "1=0";
                 }
+                // 未赋值的字符串存为 NULL：与空串相等的条件也取 NULL 的行
+                if (op == ExpressionType.Equal && value is string s && s.Length == 0)
+                    return "(" + leftSql + " = '' OR " + leftSql + " IS NULL)";
                 var p = _ctx.AddParameter(value);
                 if (op == ExpressionType.NotEqual && IsNullable(left.Type))
                     return "(" + leftSql + " <> " + p + " OR " + leftSql + " IS NULL)";
@@ -299,10 +302,9 @@ namespace CYVIVO.Domain.Query
         {
             var list = values == null ? new List<object>() : values.Cast<object>().Distinct().ToList();
             if (list.Count == 0) return "1=0";
-            var hasNull = list.Any(v => v == null);
+            // 如 SQL 的 IN：列表中的 null 不取列为 NULL 的行
             var items = list.Where(v => v != null).Select(v => _ctx.AddParameter(v)).ToList();
-            var sql = items.Count == 0 ? "1=0" : column + " IN (" + string.Join(", ", items) + ")";
-            return hasNull ? "(" + sql + " OR " + column + " IS NULL)" : sql;
+            return items.Count == 0 ? "1=0" : column + " IN (" + string.Join(", ", items) + ")";
         }
 
         private static Expression UnwrapSpan(Expression e)

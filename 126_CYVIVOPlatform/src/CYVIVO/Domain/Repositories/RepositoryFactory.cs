@@ -200,9 +200,14 @@ namespace CYVIVO.Domain
         /// <summary>按主键取实体</summary>
         public static T Get<T>(object id, EagerLoadOptions eagerLoad = null) where T : Entity => GetById<T>(id, eagerLoad);
 
-        /// <summary>所有实体</summary>
+        /// <summary>所有实体（实体自己的仓库重写了 GetAll 时由它给出，如内存中的配置项）</summary>
         public static EntityList<T> GetAll<T>(PagingInfo paging = null, EagerLoadOptions eagerLoad = null) where T : Entity
-            => Query<T>().ToList(paging, eagerLoad);
+        {
+            var repository = Find(typeof(T));
+            if (repository.GetType().GetMethod(nameof(EntityRepository.GetAll)).DeclaringType != typeof(EntityRepository))
+                return (EntityList<T>)repository.GetAll(paging, eagerLoad);
+            return Query<T>().ToList(paging, eagerLoad);
+        }
 
         /// <summary>实体查询</summary>
         public static IEntityQueryer<T> Query<T>() where T : Entity => new EntityQueryer<T>(Find(typeof(T)));
