@@ -20,7 +20,7 @@ namespace CYVIVO.WMS.Receipt
     [ChildEntity]
 	[CYVIVO.ObjectModel.DisplayMember("LineNo")]
 	[CYVIVO.ObjectModel.LabelAttribute("ASN明细")]
-	public class AsnDetail : BaseAsnDetail
+	public partial class AsnDetail : BaseAsnDetail
 	{
 
 		#region 构造函数

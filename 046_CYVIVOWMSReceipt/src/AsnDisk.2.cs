@@ -11,7 +11,7 @@ namespace CYVIVO.WMS.Receipt
     [Serializable]
     [ChildEntity, DisplayMember(nameof(AsnDisk.Lpn))]
     [Label("ASN码盘信息")]
-    public class AsnDisk : BaseAsnDisk
+    public partial class AsnDisk : BaseAsnDisk
     {
         #region Properties
 

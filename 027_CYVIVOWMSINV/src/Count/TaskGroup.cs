@@ -16,7 +16,7 @@ namespace CYVIVO.WMS.INV.Count
     [RootEntity]
     [DisplayMember("No")]
     [Label("盘点任务组")]
-    public class TaskGroup : DataEntity
+    public partial class TaskGroup : DataEntity
     {
         [Label("任务组号")]
         public static readonly Property<string> NoProperty = P<TaskGroup>.Register(e => e.No);

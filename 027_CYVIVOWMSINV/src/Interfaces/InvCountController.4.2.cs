@@ -194,19 +194,17 @@ namespace CYVIVO.WMS.INV.Interfaces
                     .Select(p => p.TaskGroupId.Value).ToList();
             //当前满足条件的TG。有可能刚生成
             var taskGroups = taskGroupController.GetTaskGroupDatas(warehouseId,query=> {
-                // Groups still in progress (state up to Execute) are always listed. Completed
-                // groups are listed only when they still own one of the user's eligible tasks, so
-                // finished work that is still linked to open tasks stays visible.
-                query.Select(x => x.Id, x => x.State, x => x.CreateBy, x => x.BillNo, x => x.StorageLocationId, x => x.StorageAreaId)
-                          .Where(w => w.WarehouseId == warehouseId).WhereEquals(x => x.OperationType, OperationType.Stocktaking)
-                          .Where(w => w.State <= TaskGroupState.Execute || (w.State == TaskGroupState.Completed && w.Id.IsIn(effectTaskGroupIds)))
-
-                          .WhereIf(!keyword.IsNullOrEmpty(), q => q.Where(w => w.BillNo.Contains(keyword) || w.LocationName.Contains(keyword)
-                            || w.LocationCode.Contains(keyword) || w.CreateByName.Contains(keyword)))
-
-                          .WhereIf(!queryDate.IsNullOrEmpty(), q => q.Where(w => w.CreateOn < queryDate.ToDateTimeOrMax()))
-
-                           .Take(p => p.OrderBy(o => o.CreateBy).ThenBy(t => t.BillNo).ThenBy(t => t.StorageLocationId).ThenBy(t => t.StorageAreaId));
+                // Count task groups (027's only task groups, which keep no state of their own) of
+                // this warehouse are listed when they own one of the user's eligible tasks, as
+                // GetTaskGroupDatas lists them.
+                query.Where(w => w.WarehouseId == warehouseId)
+                          .Where(w => w.Id.IsIn(effectTaskGroupIds));
+                if (!keyword.IsNullOrEmpty())
+                    query.Where(w => w.BillNo.Contains(keyword) || w.LocationName.Contains(keyword)
+                            || w.LocationCode.Contains(keyword) || w.CreateByName.Contains(keyword));
+                if (!queryDate.IsNullOrEmpty())
+                    query.Where(w => w.CreateOn < queryDate.ToDateTimeOrMax());
+                query.OrderBy(o => o.CreateBy).ThenBy(t => t.BillNo).ThenBy(t => t.StorageLocationId).ThenBy(t => t.StorageAreaId);
                         }, new PagingInfo(pageNumber, pageSize));
             
             // Tasks are fetched only for the groups on the current page. The keyword and date
@@ -218,9 +216,11 @@ namespace CYVIVO.WMS.INV.Interfaces
             eo.LoadWithViewProperty();
             var tasks = taskcontroller.GetTasks(query =>
             {
-                query.WhereIf(!keyword.IsNullOrEmpty(),q=>q.Where(p=>p.No.Contains(keyword)||p.LabelNo.Contains(keyword) || p.Sn.Contains(keyword)))
-                     .Where(p => p.TaskGroupId.IsIn(taskGroupIds))
-                    .WhereIf(!queryDate.IsNullOrEmpty(), p => p.CreateOn < queryDate.ToDateTimeOrMax());
+                if (!keyword.IsNullOrEmpty())
+                    query.Where(p=>p.No.Contains(keyword)||p.LabelNo.Contains(keyword) || p.Sn.Contains(keyword));
+                query.Where(p => p.TaskGroupId.IsIn(taskGroupIds));
+                if (!queryDate.IsNullOrEmpty())
+                    query.Where(p => p.CreateOn < queryDate.ToDateTimeOrMax());
             }, eo);
 
             //取盘点单数据
@@ -311,7 +311,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                         if (p1.State != null)
                             taskData.State = p1.State;
                         if (p1.State != null)
-                            taskData.StateText = p1.State.Value.ToDescription();
+                            taskData.StateText = p1.State.ToDescription();
                         if (p1.Sn != null)
                             taskData.Sn = p1.Sn;
                         if (p1.ItemQcState != null)

@@ -32,7 +32,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             //查询有效的并已下发的盘点单
             var effectTaskGroupIds = ConvertElementType<double>(data.EffectTaskGroupIds);
 
-            var taskGroups = await Domain.QueryAllAsync<TaskGroup>(e =>
+            var taskGroups = await QueryAllAsync<TaskGroup>(e =>
             {
                 //明细级别数据，卡控重复扫描
                 //消除：bin重复，批次重复，sku重复
@@ -68,7 +68,7 @@ namespace CYVIVO.WMS.INV.Interfaces
 
             var taskGroupIds = taskGroups.Select(p => p.Id).ToList();
             //获取根据单号获取任务单
-            var tasks = await Domain.QueryAllAsync<TaskManagement>(query =>
+            var tasks = await QueryAllAsync<TaskManagement>(query =>
             {
                 // Task groups are not filtered by warehouse, but tasks are, so CountQty and
                 // NoCountQty only count tasks from the requested warehouse.
@@ -79,7 +79,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             // Distinct keeps each count bill fetched once, even when many tasks share it.
             var billNos = tasks.Select(p => p.BillNo).Distinct().ToList();
 
-            var countDataDict = (await Domain.QueryAllAsync<StockCount>(e =>
+            var countDataDict = (await QueryAllAsync<StockCount>(e =>
             {
                 e.Where(f => billNos.Contains(f.No));
             })).ToDictionary(p => p.No);
@@ -145,7 +145,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             // The enum is cast to int so it can be compared with the detail's dimension inside the
             // join predicate.
             var type = (int)keywords.CountDimension;
-            var items = await Domain.QueryPageAsync<TaskManagement>(e =>
+            var items = await QueryPageAsync<TaskManagement>(e =>
             {
                 e.Join<StockCountDetail>((x, y) => x.BillDtlId == y.Id && (int)y.CountDimension == type);
                 if (!string.IsNullOrEmpty(keywords.LocationCode))
@@ -184,7 +184,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             var warehouseId = data.WarehouseId;
             var billNo = data.BillNo;
 
-            var taskGroups = await Domain.QueryAllAsync<TaskGroup>(e =>
+            var taskGroups = await QueryAllAsync<TaskGroup>(e =>
             {
                 e.Join<StockCount>((x, y) => x.BillId == y.Id && x.BillNo == y.No).Where<StockCount>((x, y) => y.State == CountState.PartCount || y.State == CountState.FinishCount);
                 e.Join<TaskManagement>((x, y) => x.Id == y.TaskGroupId).Where<TaskManagement>((x, y) => y.State == TaskState.Closed);
@@ -209,7 +209,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 }
             });
             var taskGroupIds = taskGroups.Select(p => p.Id).ToList();
-            var tasks = await Domain.QueryAllAsync<TaskManagement>(query =>
+            var tasks = await QueryAllAsync<TaskManagement>(query =>
             {
                 query.Where(p => p.FromWarehouseId == warehouseId && p.TaskGroupId != null);
                 // Only closed tasks are loaded here. Every later count in this method, including
@@ -223,7 +223,7 @@ namespace CYVIVO.WMS.INV.Interfaces
 
             //盘点未完成的单据
             var billNos = tasks.Select(p => p.BillNo).Distinct().ToList();
-            var countDataDict = (await Domain.QueryAllAsync<StockCount>(e =>
+            var countDataDict = (await QueryAllAsync<StockCount>(e =>
             {
                 e.Where(f => billNos.Contains(f.No));
             })).ToDictionary(p => p.No);

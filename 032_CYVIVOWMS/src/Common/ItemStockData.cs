@@ -14,7 +14,7 @@ namespace CYVIVO.WMS.Common
     [RootEntity]
     [Serializable]
     [Label("库存资料")]
-    public class ItemStockData : DataEntity
+    public partial class ItemStockData : DataEntity
     {
         /// <summary>
         /// 保质期

@@ -20,5 +20,22 @@ namespace CYVIVO.WMS.Common
         {
             return ToolController.StringToDateTime(text);
         }
+
+        /// <summary>
+        /// 日期文本转日期；不能识别时为最大日期（作上限时不筛掉任何数据）
+        /// </summary>
+        public static System.DateTime ToDateTimeOrMax(this string text)
+        {
+            return System.DateTime.TryParse(text, out var date) ? date : System.DateTime.MaxValue;
+        }
+    }
+
+    /// <summary>
+    /// 时间的显示格式
+    /// </summary>
+    public static class TimeFormat
+    {
+        /// <summary>年-月-日 时:分:秒</summary>
+        public const string Datetime = "yyyy-MM-dd HH:mm:ss";
     }
 }

@@ -23,7 +23,7 @@ namespace CYVIVO.WMS.Common
     [RootEntity]
     [ConditionQueryType(typeof(PackingLabelSnCriteria))]
     [Label("序列号状态表")]
-    public class PackingLabelSn : DataEntity
+    public partial class PackingLabelSn : DataEntity
     {
         /// <summary>
         /// New records start with "*" in StorerCode, ProjectNo and TaskNo rather than null. Any

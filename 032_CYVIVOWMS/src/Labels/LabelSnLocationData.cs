@@ -165,5 +165,41 @@ namespace CYVIVO.WMS.Labels
         /// 仓库编码
         /// </summary>
         public string WarehouseCode { get; set; }
+
+        /// <summary>
+        /// 装载码（即 LPN）
+        /// </summary>
+        public string LoadingCode => Lpn;
+
+        /// <summary>
+        /// 存放管理方式：不在托盘上（LPN 为空或"*"）的按地块（批次）管理，否则按 LPN 管理
+        /// </summary>
+        public StorageManage StorageManage => string.IsNullOrEmpty(Lpn) || Lpn == CYVIVO.WMS.Common.DefValues.Star ? StorageManage.ByPlot : StorageManage.ByLpn;
+
+        /// <summary>
+        /// 所在仓库编码（未连仓库表时按仓库Id查得）
+        /// </summary>
+        public string Zone => WarehouseCode ?? (WarehouseId.HasValue ? CYVIVO.Domain.RF.GetById<CYVIVO.Warehouses.Warehouse>(WarehouseId.Value)?.Code : null);
+
+        /// <summary>
+        /// 所在库区编码（按库位查得）
+        /// </summary>
+        public string Type => StorageLocationId.HasValue ? CYVIVO.Domain.RF.GetById<CYVIVO.Warehouses.StorageLocation>(StorageLocationId.Value)?.AreaCode : null;
+
+        /// <summary>
+        /// 所在库位编码（未连库位表时按库位Id查得）
+        /// </summary>
+        public string LocalCode => LocationCode ?? (StorageLocationId.HasValue ? CYVIVO.Domain.RF.GetById<CYVIVO.Warehouses.StorageLocation>(StorageLocationId.Value)?.Code : null);
+    }
+
+    /// <summary>
+    /// 标签库存的存放管理方式
+    /// </summary>
+    public enum StorageManage
+    {
+        /// <summary>按 LPN（托盘）管理</summary>
+        ByLpn = 0,
+        /// <summary>按地块（批次）管理</summary>
+        ByPlot = 1,
     }
 }

@@ -782,7 +782,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
     /// <summary>
     /// 扫描收货和到货单位的载入
     /// </summary>
-    public class DiskSubmmitBase
+    public partial class DiskSubmmitBase
     {
         public double WarehouseId { get; set; }
         /// <summary>

@@ -106,5 +106,21 @@ namespace CYVIVO.WMS.Receipt.Interfaces
         /// 货主编码
         /// </summary>
         public string ShipperCode { get; set; }
+
+        /// <summary>
+        /// 转换记录：本标签的物料与数量由出库单出库，转换后的物料由入库单入库
+        /// </summary>
+        public ItemChangeHistory ToItemChangeHistory(CYVIVO.WMS.Shipment.ShippingOrder shippingOrder, Asn asn, double inItemId)
+        {
+            return new ItemChangeHistory
+            {
+                ShippingOrderId = shippingOrder.Id,
+                OutItemId = this.ItemId,
+                OutQty = this.Qty,
+                AsnId = asn.Id,
+                InItemId = inItemId,
+                InQty = this.Qty,
+            };
+        }
     }
 }

@@ -90,7 +90,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
                 EntityList<PileDetail> pileDetails = new EntityList<PileDetail>();
                 labels.ForEach(p => {
 					var pileDetail = new PileDetail {
-						ItemId = p.ItemId,
+						ItemId = p.ItemId.Value,
 						ItemExtProp = p.ItemExtProp,
 						ItemExtPropName = p.ItemExtPropName,
 						ItemState = ItemState.Qualified,
@@ -123,7 +123,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
             var asnDtls = asn.AsnDetailList.Where(f => asnDtlIds.Contains(f.Id)).AsEntityList();
             AfterCollectCheckAsnDtl(asnDtls, false);
             CheckAsnDtl(asnDtls);
-            var disks = asn.AsnDiskList.Where(f => f.Lpn == submmitData.DiskNo).ToList();
+            var disks = asn.AsnDiskList.Where(f => f.Lpn == submmitData.Lpn).ToList();
 			asnDtls.ForEach(p => {
                 // Qualified lines with reception handling are routed to MES when the submit asks
                 // for collect-to-MES by default.
@@ -134,52 +134,52 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
 			var asnSns = AppRuntime.Service.Resolve<AsnService>().GetAsnSn(asn.Id);
             var lotList = AppRuntime.Service.Resolve<LotController>().GetLot(asnDtls.Select(f => f.Lot).ToList());
             var tasks = AppRuntime.Service.Resolve<TaskController>().GetTaskManagements(OperationType.Tally, asn.WarehouseId, (x) => {
-					x.Where(y => y.BillOrderId == asn.Id && y.TaskState.In(TaskState.Unallocated, TaskState.Cancel, TaskState.Complete)
-						&& y.OrderType == asn.OrderType && y.HasNested(z => z.OperatorList.Where(a => a.WorkerId == submmitData.EmployeeId)));
+					x.Where(y => y.BillId == asn.Id && new[] { TaskState.Unallocated, TaskState.Cancel, TaskState.Complete }.Contains(y.State)
+						&& y.OrderType == asn.OrderType).Exists<TaskOperator>((y, z) => z.Where(a => a.TaskManagementId == y.Id && a.EmployeeId == submmitData.EmployeeId));
 				}, null, true);
 			asnDtls.ForEach(p => {
 				// The stock delta is taken before this pass changes the line. It is the actual
 				// quantity only when the line is already received, inspected, quality-inspected or
 				// part put away, and zero otherwise.
-				var quaStockQty = p.AsnState.In(AsnState.Collect, AsnState.Inspection, AsnState.QuaInspection, AsnState.PartGrounding) ? p.ActualQty : 0;
+				var quaStockQty = new[] { AsnState.Collect, AsnState.Inspection, AsnState.QuaInspection, AsnState.PartGrounding }.Contains(p.AsnState) ? p.ActualQty : 0;
 				p.UpdateAsnDiskNoDTO(rst);
                 if (p.AsnState == AsnState.Collect)
                 {
-                    p.CollectTime = DateTime.Now;
+                    p.CollectDate = DateTime.Now;
                 }
                 // A line with a lot code, after the "none" code is treated as empty, counts as
                 // quality-inspection closed. A line without one starts as NoPlan.
-                var quaInspectionState = p.Lot.NoneCodeToEmpty().IsNotEmpty(Asn.LotProperty) ? QuaInspectionState.QuaInspectionClose : QuaInspectionState.NoPlan;
+                var quaInspectionState = p.Lot.NoneCodeToEmpty().IsNotEmpty() ? QuaInspectionState.QuaInspectionClose : QuaInspectionState.NoPlan;
 
                 // Only the two closed states are kept. Every other state, including NoPlan,
                 // becomes QualityCheck.
-                p.QuaInspectionState = quaInspectionState.NotIn(QuaInspectionState.QuaInspectionClose, QuaInspectionState.PartQuaInspectionClose) ? QuaInspectionState.QualityCheck : quaInspectionState;
+                p.QuaInspectionState = !new[] { QuaInspectionState.QuaInspectionClose, QuaInspectionState.PartQuaInspectionClose }.Contains(quaInspectionState) ? QuaInspectionState.QualityCheck : quaInspectionState;
 				// This inner loop runs once per receipt line over all labels. It skips labels
 				// whose source is a different line.
 				foreach (var label in lowLabels) {
 					var asnDtl = asnDtls.FirstOrDefault(f => f.Id == label.SourceId. Value);
 					if (asnDtl == null) continue;
 					var collectQty = (decimal)label.Qty;
-					var containerChildTotalQty = (decimal)label.ContainerChildTotalQty;
+					var containerChildTotalQty = lowLabels.Sum(f => f.Qty);
 
-					var disk = disks.FirstOrDefault(f => f.Lpn == label.FromContainerNo);
+					var disk = disks.FirstOrDefault(f => f.Lpn == submmitData.Lpn);
 					// A pallet row is created the first time a label's container is seen and is
 					// attached to the ASN. It is persisted when the ASN is saved below.
 					if (disk == null) {
 						disk = new AsnDisk {
-							Lpn = label.FromContainerNo,
+							Lpn = submmitData.Lpn,
 							ReceiveQty = label.Qty,
 						};
 						asn.AsnDiskList.Add(disk);
 						if (submmitData.AsnCollectDefaultToMes && disk.ReceiveTime == null) disk.ReceiveTime = DateTime.Now;
 						// The lookup list is rebuilt so that later labels can find the pallet just
 						// added.
-						disks = asn.AsnDiskList.Where(f => f.Lpn == submmitData.DiskNo).ToList();
+						disks = asn.AsnDiskList.Where(f => f.Lpn == submmitData.Lpn).ToList();
 					}
 					disk.AsnCollectDefaultToMes = submmitData.AsnCollectDefaultToMes;
 					disk.OperatorNo = submmitData.OperatorNo;
-					var invired = asnDtl.InvIrd.ToIgnoreNullWithList();
-					var invCollectData = TallyTran(asn, asnDtl, label.FromContainerNo, collectQty, containerChildTotalQty, disk.Id, invired, rst, lotList, submmitData.BusinessScenarioId);
+					var invired = lotList.FirstOrDefault(f => f.Code == asnDtl.Lot);
+					var invCollectData = DiskTallyTran(asn, asnDtl, submmitData.Lpn, collectQty, invired);
 					AsnService.GetPtwByAsn(asn, asnDtl, invCollectData.stockTrans);
 					var lot = invCollectData.lot;
 					// Lots created by the tally are added to the shared list, so later labels for
@@ -188,18 +188,18 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
 					// The inspection tag is not moved for obsolete ASNs or for check-and-book
 					// handling, whether that handling is set on the line or on the transaction
 					// type.
-					if (!asn.IsObsolete && asnDtl.QuaInspectionProcess != ProcessMode.CheckingAndBooking && invCollectData.stockTrans.TransactionType != TransactionType.CW_CheckingAndBooking) AppRuntime.Service.Resolve<AsnService>().InvTagToInspection(invCollectData.stockTrans.Qty, asnDtl);
+					if (!asn.IsObsolete && asnDtl.QuaInspectionProcess != ProcessMode.CheckingAndBooking && invCollectData.baseTransactionData.TransactionType != TransactionType.CW_CheckingAndBooking) AppRuntime.Service.Resolve<AsnService>().InvTagToInspection(invCollectData.stockTrans.Qty, asnDtl);
 					collectDatas.Add(invCollectData);
 					var destItemStocks = stocks.Where(f => f.ItemId == asnDtl.ItemId).ToList();
 					// The same delta is added to both the opening and the current balance of every
 					// stock row for the item, once per matching label.
 					destItemStocks.ForEach(f => { f.OpenBalanceQty += quaStockQty; f.BalanceQty += quaStockQty; });
-					var asnSn = asnSns.FirstOrDefault(f => f.ItemNo == asnDtl.Item.Code && f.Sn == sns[0]);
-					if (asnSn != null) { asnSn.CollectLpn = invCollectData.stockTrans.ToLpn; asnSn.DisassemblyCout = invCollectData.DisassemblyCount; }
+					var asnSn = asnSns.FirstOrDefault(f => f.ItemCode == asnDtl.Item.Code && f.SN == sns[0]);
+					if (asnSn != null) { asnSn.Lpn = invCollectData.stockTrans.ToLpn; }
 				}
 				// The DC collect quantity is copied from the collect quantity after this line's
 				// labels are tallied.
-				p.DCCollectQty = p.CollectQty;
+				p.DCCollectQty = p.ActualQty;
             });
 			// Serial records, label states and the ASN are saved before the inventory transaction
 			// is posted. The postings run last, over every label collected in this call.
@@ -218,9 +218,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
 				// Labels are updated in one batch per LPN. Each one is marked used and effective,
 				// its warehouse and quality state are cleared, and its serial is disabled.
 				service.UpdatePackingLabelSns(ids, p => {
-					p.IsUsed = true; p.LabelState = LabelState.Effect;
-					p.WarehouseId = null; p.SNState = SNState.Disabled;
-					p.QualityState = null;
+					p.Set(x => x.WarehouseId, null); p.Set(x => x.SNState, SNState.Disabled);
 				});
 			}
         }
@@ -325,7 +323,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
             // The id is generated first so the cloned operators can reference it.
             newTask.GenerateId();
             task.OperatorList.ForEach(p => {
-                var entity = new Operator();
+                var entity = new TaskOperator();
                 entity.Clone(p, CloneOptions.NewSingleEntity());
                 entity.TaskManagementId = newTask.Id;
                 newTask.OperatorList.Add(entity);

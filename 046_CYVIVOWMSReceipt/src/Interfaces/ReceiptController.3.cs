@@ -63,7 +63,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                         unbindIds.Add(item.PackingId);
                     }
                 });
-                packingNoOnhandIds.ForEach(w => MarkLabelTraceIdAndOnhandId(w.Key, w.Value, Domain.WMS.Common.State.PacingLabelTS.UNTRACE));
+                packingNoOnhandIds.ForEach(w => MarkLabelTraceIdAndOnhandId(w.Key, w.Value, PacingLabelTS.UNTRACE));
                 // Packages are unbound before the outbound order is built, so the old labels no
                 // longer hold the stock that the order is about to issue.
                 if (unbindIds.Count > 0) AppRuntime.Service.Resolve<LabelController>().LabelUnBinding(unbindIds, false);
@@ -133,7 +133,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 // The warehouse must exist and be set to auto-release, otherwise the outbound
                 // order cannot be processed automatically.
                 if (warehouse == null || !warehouse.IsRelease) throw new ValidationException(StringExtension.L10N("仓库其他信息未维护自动释放，请维护!"));
-                var function = this.Query<CYVIVO.Inventory.Transactions.Function>().Where(p => p.Name == "其他出库" && p.State == CYVIVO.Inventory.Transactions.FunctionState.UsedAble).FirstOrDefault();
+                var function = this.Query<CYVIVO.Inventory.Transactions.Function>().Where(p => p.Name == "其他出库" && p.State == State.Enable).FirstOrDefault();
                 if (function == null) throw new ValidationException(StringExtension.L10N("【其他出库】单据大类不存在或被禁用!"));
                 var stocks = this.Query<ItemStockData>().Where(p => itemIds.Contains(p.ItemId)).ToList();
                 // The conversion only works for serial-number managed items; a missing or false
@@ -293,7 +293,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
 
 
                 //物料代码转换历史
-                RepositoryFactory.Save(itemLnModels.Select(p => p.ToItemChangeHistory(this)).AsEntityList());
+                RepositoryFactory.Save(itemLnModels.Select(p => p.ToItemChangeHistory(shippingOrder, asn, newItemId)).AsEntityList());
                 // The inbound notice is audited, collected and put away in that order, so the new
                 // stock reaches the target locations inside the same transaction.
                 AppRuntime.Service.Resolve<AsnService>().AuditAsn(new List<double>() { asn.Id });

@@ -128,19 +128,20 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             keyword = ToolController.ConvertKeyword(keyword);
             var tasks = AppRuntime.Service.Resolve<TaskController>().GetTaskManagements(OperationType.Picking, warehouseId, p =>
               {
-                  p.LoadWithViewProperty().IncludeDetailEntities(false);
                   //这里不根据产品档案设置波次拣货是否按单拣货来控制波次拣货按单拣货或按库位拣货，
                   //而是根据发运单的单个原因是这个发运单要使用单独的库位拣货，所以加入了左链接发运单和波次发运单的可用性（IsRun）
-                  p.LeftJoin<WaveShippingOrder>((x, y) => x.ReferenceDocId == y.Id)
-                  .LeftJoin<WavePlan>((x, y) => x.WavePlanId == y.Id)
-                  .LeftJoin<StandardPickingWaveExt>((x, z) => x.WavePlanId == z.WavePlanId);
-                  // Only tasks linked to a wave shipping order on a wave that is not cancelled are
-                  // listed. They must also be in Release, Execute, Assign or AssignExe state.
-                  p.Where(q =>
-                        q.ReferenceDocType == ReferenceDocType.WaveShippingOrder && q.WavePlanDtl.WavePlan.WaveState != WaveState.Cancel &&
+                  // A wave pick task's bill is its wave plan (BillId, BillNo = the wave's id and code).
+                  p.Join<WavePlan>((x, y) => x.BillId == y.Id && x.BillNo == y.Code);
+                  // Only tasks on a wave that is not cancelled are listed. They must also be in
+                  // Release, Execute, Assign or AssignExe state. The keyword (a prefix pattern, see
+                  // ConvertKeyword) matches the wave code or the task number; the date is the wave's
+                  // creation day.
+                  p.Where<WavePlan>((q, w) =>
+                        w.WaveState != WaveState.Cancel &&
                         (q.State == TaskState.Release || q.State == TaskState.Execute || q.State == TaskState.Assign || q.State == TaskState.AssignExe) &&
-                        (q.WavePlanDtl.WavePlan.Code == keyword || q.WavePlanDtl.WavePlan.No == keyword || q.Code == keyword) &&
-                        q.WavePlanDtl.WavePlan.CreateDate >= searchDate && q.WavePlanDtl.WavePlan.CreateDate < searchDate.Value.AddDays(1));
+                        (w.Code.Contains(keyword) || q.Code.Contains(keyword)));
+                  if (searchDate.HasValue)
+                      p.Where<WavePlan>((q, w) => w.CreateDate >= searchDate && w.CreateDate < searchDate.Value.AddDays(1));
               }, new PagingInfo(pageNumber, pageSize));
 
             // Only tasks in Assign state can be restricted to specific operators. IsPutLoc is true
@@ -161,14 +162,11 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             {
                 #region 根据发运单行号获取发运单数据
                 //找不到发运单行数据设置空,
-                ShippingOrderDetail shippingDtl = null;
+                WavePlanDetail shippingDtl = null;
 
-                // BillNo is used as the shipping order id. If no order exists for it, the chained
-                // ShippingOrderDetailList access fails. If the row number is not found,
+                // The task's bill line is its wave plan line (BillDtlId). If it is not found,
                 // shippingDtl stays null and the item fields come out null.
-                shippingDtl = RF.GetById<ShippingOrder>(decimal.ToDouble(taskData.BillNo), p => p.Include(q => q.ShippingOrderDetailList))
-                                      .ShippingOrderDetailList
-                                      .FirstOrDefault(q => q.Id == taskData.RowNo);
+                shippingDtl = RF.GetById<WavePlanDetail>(taskData.BillDtlId);
                 #endregion
 
                 results.Add(new WavePickingTaskData()
@@ -177,9 +175,9 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                     No = taskData.No,
                     Type = type,
                     BillNo = taskData.ReferenceDocNo,
-                    BillDtlNo = shippingDtl?.SeqNo,
-                    WaveNo = taskData.WavePlanDtl == null ? null : taskData.WavePlanDtl.WavePlan.Code,
-                    ItemCode = shippingDtl?.Item.No,
+                    BillDtlNo = shippingDtl?.LineNo,
+                    WaveNo = taskData.BillNo,
+                    ItemCode = shippingDtl?.ItemCode,
                     ItemExtPropName = shippingDtl?.ItemExtProp,
                     FromLotCode = taskData.FromLotCode,
                     AvailableQty = itemStocks.FirstOrDefault(a => a.ItemId == taskData.ItemId)?.AvailableQty ?? 0,
@@ -204,7 +202,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                     ReceiveBy = taskData.ReceiveBy,
                     State = taskData.State,
                     ExpectCompleteTime = taskData.ExpectCompleteTime,
-                    Level = taskData.Level,
+                    Level = (int)taskData.Level,
                     IsPutLoc = opTasks.Contains(taskData.Id),
                     RequireSn = false,
                     HasExcelImportLog = taskData.HasExcelImportLog,
@@ -258,7 +256,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 .Where(p => p.StorerCode == param.StorerCode && p.WarehouseId == param.WarehouseId &&
                      p.StorageLocationId == param.StorageLocationId && p.ItemId == param.ItemId &&
                     p.ItemExtProp == param.ItemExtProp && p.Lpn == param.Lpn &&
-                    p.State != (int)BoolState.False && p.AvailableQty + p.AllottedQty > 0)
+                    (int)p.State != (int)BoolState.False && p.AvailableQty + p.AllottedQty > 0)
               .Select((p, q) => new
               {
                   Id = p.Id,

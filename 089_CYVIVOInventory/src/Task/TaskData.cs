@@ -7,7 +7,7 @@ namespace CYVIVO.Inventory.Task
     /// 任务数据（接口返回的任务行）
     /// </summary>
     [Serializable]
-    public class TaskData
+    public partial class TaskData
     {
         /// <summary>任务Id</summary>
         public double TaskId { get; set; }

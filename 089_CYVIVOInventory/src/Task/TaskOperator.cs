@@ -13,7 +13,7 @@ namespace CYVIVO.Inventory.Task
     [ChildEntity]
     [Serializable]
     [Label("任务作业人员")]
-    public class TaskOperator : DataEntity
+    public partial class TaskOperator : DataEntity
     {
         [Label("任务")]
         public static readonly IRefIdProperty TaskManagementIdProperty = P<TaskOperator>.RegisterRefId(e => e.TaskManagementId, ReferenceType.Tight);

@@ -8,7 +8,7 @@ namespace CYVIVO.WMS.INV.Interfaces.Datas
     /// <summary>
     /// 盘点任务组数据
     /// </summary>
-    public class TaskGroupData
+    public partial class TaskGroupData
     {
         /// <summary>
         /// 任务组ID

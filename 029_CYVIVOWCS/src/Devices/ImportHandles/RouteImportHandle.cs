@@ -7,15 +7,11 @@ using CYVIVO.Core.Common.Utils;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.Warehouses;
 using CYVIVO.Warehouses.Stations;
-using CYVIVO.Core.Hubs;
-using CYVIVO.Warehouses.Requests;
 using CYVIVO.Packages;
 using CYVIVO.Inventory;
-using CYVIVO.Core.Report;
 using CYVIVO.Domain;
 using CYVIVO.Data.Transaction;
 using CYVIVO.Data;
-using CYVIVO.Devices.Devices;
 using Newtonsoft.Json;
 
 namespace CYVIVO.WCS.Devices.ImportHandles

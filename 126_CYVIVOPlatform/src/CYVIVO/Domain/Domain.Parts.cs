@@ -95,6 +95,11 @@ namespace CYVIVO.Domain
         /// 设为删除（保存时删除）
         /// </summary>
         public static void SetDeleted(this Entity entity) => entity.MarkDeleted();
+
+        /// <summary>
+        /// 是否新建（尚未保存）
+        /// </summary>
+        public static bool IsNewEntity(this Entity entity) => entity.PersistenceStatus == PersistenceStatus.New;
     }
 
     /// <summary>

@@ -123,6 +123,18 @@ namespace CYVIVO
             return value.HasValue ? ToLabel((Enum)value.Value) : string.Empty;
         }
 
+        /// <summary>枚举值的说明（即其显示名，同 <see cref="ToLabel(Enum)"/>）</summary>
+        public static string ToDescription(this Enum value)
+        {
+            return ToLabel(value);
+        }
+
+        /// <summary>可空枚举值的说明，为空时为空串</summary>
+        public static string ToDescription<T>(this T? value) where T : struct, Enum
+        {
+            return ToLabel(value);
+        }
+
         /// <summary>枚举值的显示名（同 <see cref="ToLabel(Enum)"/>）</summary>
         public static string EnumToLabel(this Enum value)
         {

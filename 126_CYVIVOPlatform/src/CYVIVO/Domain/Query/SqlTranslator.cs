@@ -206,6 +206,9 @@ namespace CYVIVO.Domain.Query
                 var p = _ctx.AddParameter(value);
                 if (op == ExpressionType.NotEqual && IsNullable(left.Type))
                     return "(" + leftSql + " <> " + p + " OR " + leftSql + " IS NULL)";
+                // 不可空的数值（如引用Id）为 0 时存为 NULL、读回为 0：条件对 0 成立时也要含 NULL
+                if (!IsNullable(left.Type) && ZeroSatisfies(left.Type, op, value))
+                    return "(" + leftSql + " " + Operator(op) + " " + p + " OR " + leftSql + " IS NULL)";
                 return leftSql + " " + Operator(op) + " " + p;
             }
             var rightSql = Value(right);
@@ -217,6 +220,23 @@ namespace CYVIVO.Domain.Query
         }
 
         private static bool IsNullable(Type t) => !t.IsValueType || Nullable.GetUnderlyingType(t) != null;
+
+        private static bool ZeroSatisfies(Type type, ExpressionType op, object value)
+        {
+            if (!(type == typeof(double) || type == typeof(int) || type == typeof(long) || type == typeof(decimal))) return false;
+            decimal v;
+            try { v = Convert.ToDecimal(value); } catch { return false; }
+            return op switch
+            {
+                ExpressionType.Equal => v == 0,
+                ExpressionType.NotEqual => v != 0,
+                ExpressionType.LessThan => 0 < v,
+                ExpressionType.LessThanOrEqual => 0 <= v,
+                ExpressionType.GreaterThan => 0 > v,
+                ExpressionType.GreaterThanOrEqual => 0 >= v,
+                _ => false
+            };
+        }
 
         private static string Operator(ExpressionType op) => op switch
         {
