@@ -1,15 +1,19 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
+using CYVIVO.AspNetCore.WorkFlow.Extensions;
 using CYVIVO.Configuration;
 using CYVIVO.DataPortal;
 using CYVIVO.Serialization;
+using Elsa;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace CYVIVO.Server
 {
@@ -37,8 +41,13 @@ namespace CYVIVO.Server
             AppRuntime.Service.Register<Microsoft.Extensions.Configuration.IConfiguration>(builder.Configuration);
             builder.WebHost.UseUrls("http://127.0.0.1:" + AppRuntime.Config.Get("Server.Port", 5080));
 
+            builder.Services.AddEndpointsApiExplorer().AddSwaggerGen();
+
             var app = builder.Build();
             new ServerApp().Start();
+            // 068：工作流引擎（持久化设置、各模块的节点）登记到服务容器，其中间件加到应用上
+            AppRuntime.Service.AddElsa(elsa => elsa.AddDataBase(builder.Configuration).AddActivitiesFromCyvivoModule().AddActivitiesFromElsaCore());
+            AppRuntime.App.Modules.OfType<CYVIVO.AspNetCore.WorkFlow.Module>().Single().ConfigureExtension(app, app.Environment, app.Configuration);
 
             var server = new DataPortalServer();
             app.MapPost("/api", async context =>

@@ -1,4 +1,4 @@
-// Stand-in for the Elsa workflow engine, which is not served here: the built-in activity types, named so they can be registered; their behaviour belongs to the engine, which is not here.
+// Stand-in for the Elsa workflow engine, which is not served here: the built-in activity types, named so they can be registered; their own behaviour is not rebuilt (the engine runs them as plain activities that pass on with "Done").
 using Elsa.Services;
 
 namespace Elsa.Activities.Primitives

@@ -59,8 +59,8 @@ namespace Elsa
     public static class ApplicationBuilderExtensions
     {
         /// <summary>
-        /// Adds the workflow engine's middleware. The engine is not here, so nothing is added and
-        /// the pipeline is returned as it was.
+        /// Adds the workflow engine's middleware: its web API, which the designer calls. That API is
+        /// not here, so nothing is added and the pipeline is returned as it was.
         /// </summary>
         public static IApplicationBuilder UseElsaFeatures(this IApplicationBuilder app) => app;
     }
@@ -70,9 +70,10 @@ namespace Elsa.Events
 {
     using Elsa.Models;
     using Elsa.Services.Models;
+    using MediatR;
 
-    /// <summary>Raised when a definition version is published.</summary>
-    public class WorkflowDefinitionPublished
+    /// <summary>Raised (through MediatR) when a definition version is published.</summary>
+    public class WorkflowDefinitionPublished : INotification
     {
         public WorkflowDefinitionPublished(WorkflowDefinition workflowDefinition)
         {
@@ -82,8 +83,8 @@ namespace Elsa.Events
         public WorkflowDefinition WorkflowDefinition { get; }
     }
 
-    /// <summary>Raised when an instance has finished.</summary>
-    public class WorkflowCompleted
+    /// <summary>Raised (through MediatR) when an instance has finished.</summary>
+    public class WorkflowCompleted : INotification
     {
         public WorkflowCompleted(WorkflowExecutionContext workflowExecutionContext)
         {

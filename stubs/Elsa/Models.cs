@@ -4,11 +4,15 @@ using System.Collections.Generic;
 
 namespace Elsa.Models
 {
-    /// <summary>A version of a workflow design: its activities and the connections between them.</summary>
-    public class WorkflowDefinition
+    /// <summary>What the engine stores: definitions, instances and log records, each by its id.</summary>
+    public abstract class Entity
     {
         public string Id { get; set; }
+    }
 
+    /// <summary>A version of a workflow design: its activities and the connections between them.</summary>
+    public class WorkflowDefinition : Entity
+    {
         /// <summary>Shared by every version of one design.</summary>
         public string DefinitionId { get; set; }
 
@@ -83,10 +87,8 @@ namespace Elsa.Models
     }
 
     /// <summary>A running (or ended) workflow: its variables, the data of its activities and the activities it waits at.</summary>
-    public class WorkflowInstance
+    public class WorkflowInstance : Entity
     {
-        public string Id { get; set; }
-
         public string DefinitionId { get; set; }
 
         public int Version { get; set; }
@@ -101,6 +103,24 @@ namespace Elsa.Models
 
         /// <summary>Set when an activity failed.</summary>
         public WorkflowFault Fault { get; set; }
+
+        public WorkflowStatus WorkflowStatus { get; set; }
+    }
+
+    /// <summary>Where an instance stands.</summary>
+    public enum WorkflowStatus
+    {
+        /// <summary>Made, no activity has run yet.</summary>
+        Idle,
+
+        /// <summary>Waits at its blocking activities.</summary>
+        Suspended,
+
+        /// <summary>Ran to its end.</summary>
+        Finished,
+
+        /// <summary>An activity failed (see the instance's Fault).</summary>
+        Faulted,
     }
 
     /// <summary>Workflow variables by name.</summary>
@@ -213,10 +233,8 @@ namespace Elsa.Models
     }
 
     /// <summary>One line of an instance's execution log.</summary>
-    public class WorkflowExecutionLogRecord
+    public class WorkflowExecutionLogRecord : Entity
     {
-        public string Id { get; set; }
-
         public string WorkflowInstanceId { get; set; }
 
         public string ActivityId { get; set; }

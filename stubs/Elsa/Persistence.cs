@@ -1,4 +1,4 @@
-// Stand-in for the Elsa workflow engine, which is not served here: the store interfaces and query specifications (no store implements them here).
+// Stand-in for the Elsa workflow engine, which is not served here: the store interfaces and query specifications (Stores.cs keeps them in memory).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,17 +21,25 @@ namespace Elsa.Persistence
 
         /// <summary>The version of the definition that the options ask for, or null.</summary>
         Task<WorkflowDefinition> FindByDefinitionIdAsync(string definitionId, VersionOptions versionOptions, CancellationToken cancellationToken = default);
+
+        /// <summary>Adds the definition, or replaces the one with its Id.</summary>
+        Task SaveAsync(WorkflowDefinition entity, CancellationToken cancellationToken = default);
     }
 
     public interface IWorkflowInstanceStore
     {
         /// <summary>The instance, or null.</summary>
         Task<WorkflowInstance> FindByIdAsync(string id, CancellationToken cancellationToken = default);
+
+        /// <summary>Adds the instance, or replaces the one with its Id.</summary>
+        Task SaveAsync(WorkflowInstance entity, CancellationToken cancellationToken = default);
     }
 
     public interface IWorkflowExecutionLogStore
     {
         Task<IEnumerable<WorkflowExecutionLogRecord>> FindManyAsync(ISpecification<WorkflowExecutionLogRecord> specification, OrderBy<WorkflowExecutionLogRecord> orderBy = null, Paging paging = null, CancellationToken cancellationToken = default);
+
+        Task SaveAsync(WorkflowExecutionLogRecord entity, CancellationToken cancellationToken = default);
     }
 }
 

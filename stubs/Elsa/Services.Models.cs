@@ -93,6 +93,9 @@ namespace Elsa.Services.Models
         public string DisplayName { get; set; }
 
         public string Type { get; set; }
+
+        /// <summary>The designed property values that the activity gets when it runs.</summary>
+        public ICollection<ActivityDefinitionProperty> Properties { get; set; } = new List<ActivityDefinitionProperty>();
     }
 
     /// <summary>A workflow as it runs: a version of a definition and its activities.</summary>
@@ -115,6 +118,9 @@ namespace Elsa.Services.Models
         public int Version { get; set; }
 
         public ICollection<IActivityBlueprint> Activities { get; set; } = new List<IActivityBlueprint>();
+
+        /// <summary>Which activity follows which, by outcome.</summary>
+        public ICollection<ConnectionDefinition> Connections { get; set; } = new List<ConnectionDefinition>();
     }
 
     /// <summary>The input handed to a workflow when it starts or resumes.</summary>

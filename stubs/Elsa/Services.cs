@@ -1,4 +1,4 @@
-// Stand-in for the Elsa workflow engine, which is not served here: the activity base class and the engine's service interfaces (no engine implements them here).
+// Stand-in for the Elsa workflow engine, which is not served here: the activity base class and the engine's service interfaces (Engine.cs and Stores.cs implement them).
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
@@ -36,7 +36,8 @@ namespace Elsa.Services
 
         protected virtual IActivityExecutionResult OnExecute(ActivityExecutionContext context) => Done();
 
-        protected virtual IActivityExecutionResult OnResume(ActivityExecutionContext context) => Done();
+        /// <summary>Unless the activity says otherwise, it runs with the input as it does on arrival (111's custom form is sent again this way).</summary>
+        protected virtual IActivityExecutionResult OnResume(ActivityExecutionContext context) => OnExecute(context);
 
         /// <summary>Finished with the outcome "Done".</summary>
         protected OutcomeResult Done() => Outcome(OutcomeNames.Done);
@@ -79,6 +80,9 @@ namespace Elsa.Services
         Task<WorkflowDefinition> GetDraftAsync(string definitionId, CancellationToken cancellationToken = default);
 
         Task<WorkflowDefinition> SaveDraftAsync(WorkflowDefinition workflowDefinition, CancellationToken cancellationToken = default);
+
+        /// <summary>Saves the definition as the published version of its design and raises <see cref="Elsa.Events.WorkflowDefinitionPublished"/>.</summary>
+        Task<WorkflowDefinition> PublishAsync(WorkflowDefinition workflowDefinition, CancellationToken cancellationToken = default);
     }
 
     /// <summary>The activity types, by name.</summary>

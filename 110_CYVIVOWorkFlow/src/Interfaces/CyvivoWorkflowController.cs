@@ -18,6 +18,7 @@ using CYVIVO.WorkFlow.Base.FlowInstances;
 using CYVIVO.WorkFlow.Controller;
 using CYVIVO.WorkFlow.WorkFlowInstances;
 using CYVIVO.Domain;
+using Entity = CYVIVO.Domain.Entity;
 
 namespace CYVIVO.WorkFlow.Interfaces
 {

@@ -21,6 +21,7 @@ using CYVIVO.WorkFlow.Core;
 using CYVIVO.WorkFlow.Core.ActivityEntity;
 using CYVIVO.WorkFlow.Models;
 using RepositoryFactory = CYVIVO.Domain.RepositoryFactory;
+using Entity = CYVIVO.Domain.Entity;
 
 namespace CYVIVO.WorkFlow.WorkFlowInstances
 {

@@ -88,6 +88,8 @@ namespace CYVIVO.Domain.ORM
             if (type == typeof(DateTimeOffset)) return new DateTimeOffset(Convert.ToDateTime(value));
             if (type == typeof(string)) return value is byte[] bs ? System.Text.Encoding.UTF8.GetString(bs) : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
             if (type == typeof(byte[])) return value as byte[];
+            // 空文本读作数值时同空值（如 111 的流程任务把流程进度的来源Id读作数值，通用表单的来源Id为空）
+            if (value is string empty && empty.Length == 0 && (type.IsPrimitive || type == typeof(decimal))) return null;
             if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(type))
                 return Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
             return value;
