@@ -1,12 +1,13 @@
 using System;
 using CYVIVO.Modules;
 using CYVIVO.MES.Messages;
+using CYVIVO.MES.Events;
 using CYVIVO.MES.PanelBindings.Listeners;
 
 namespace CYVIVO.MES
 {
     /// <summary>
-    /// MES 模块：注册条码信息服务与巡检取工单工序服务；启动完成后开始监听条码报废与面板报废事件
+    /// MES 模块：注册条码信息服务与巡检取工单工序服务；启动完成后开始监听条码报废与面板报废事件、在制品采集与完工（检验）及工单与条码消息（边缘端）
     /// </summary>
     public class Module : DomainModule
     {
@@ -21,6 +22,8 @@ namespace CYVIVO.MES
         {
             BarcodeEventListener.Instance.Start();
             PanelScrapListener.Instance.Start();
+            InspEventListener.Instance.Start();
+            WoInfoEventListener.Instance.Start();
             // 烧录机连应用服务器；调度服务器（CYVIVO.ScheduleServer）不再监听同一端口
             if (System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name != "CYVIVO.ScheduleServer")
                 new CYVIVO.MES.BurnRecords.BurnMachineListener().Start();

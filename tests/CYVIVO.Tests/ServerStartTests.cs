@@ -74,6 +74,17 @@ namespace CYVIVO.Tests
                 await stream.WriteAsync(Encoding.UTF8.GetBytes("{\"CMD\":\"TEST\"}\r\n"));
                 var buffer = new byte[1024];
                 Assert.Contains("测试成功", Encoding.UTF8.GetString(buffer, 0, await stream.ReadAsync(buffer)));
+
+                // 095 的检验与工单消息监听随服务启动：完工产品成为待入库条码，工单消息发往边缘端
+                var sn = "SN-" + Guid.NewGuid().ToString("N");
+                var edge = new TaskCompletionSource<CYVIVO.MES.Edge.Models.EdgeMessage>();
+                using var edgeCancel = new System.Threading.CancellationTokenSource();
+                await AppRuntime.MQueueEventBus.SubscribeAsync<CYVIVO.MES.Edge.Models.EdgeMessage>(m => { if (m.Body.Body.Contains(sn)) edge.TrySetResult(m.Body); }, edgeCancel);
+                AppRuntime.EventBus.Publish(new CYVIVO.MES.WIP.WipFinishedEvent { WorkOrderId = -1, Sn = sn });
+                AppRuntime.EventBus.Publish(new CYVIVO.Core.DispatchTasks.WorkOrderInfo { WorkOrderId = -1, WorkOrderNo = sn, MsgType = "1" });
+                Assert.Equal("WipWoInfo", (await edge.Task.WaitAsync(TimeSpan.FromSeconds(20))).Name);
+                for (var i = 0; i < 100 && AppRuntime.Service.Resolve<CYVIVO.ProductIntfc.ProductStorages.ProductStorageController>().GetToStoreBarcode(-1).All(p => p.Barcode != sn); i++) await Task.Delay(200);
+                Assert.Contains(AppRuntime.Service.Resolve<CYVIVO.ProductIntfc.ProductStorages.ProductStorageController>().GetToStoreBarcode(-1), p => p.Barcode == sn);
             }
             finally
             {

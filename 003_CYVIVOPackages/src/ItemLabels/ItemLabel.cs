@@ -31,7 +31,7 @@ namespace CYVIVO.Packages.ItemLabels
     [ConditionQueryType(typeof(ItemLabelCriteria))]
     [Label("物料标签")]
     [DisplayMember(nameof(Label))]
-    public class ItemLabel : DataEntity
+    public partial class ItemLabel : DataEntity
     {
         #region 属性
 

@@ -343,6 +343,8 @@ namespace CYVIVO.Packages
         {
             Meta.MapTable("ITEM_PACKAGE_RULE_DTL").MapAllProperties();
             Meta.EnablePhantoms();
+            // 包装层级按排序号从内到外（包装采集按 GetIndex 找上一层）
+            Meta.EnableSort();
         }
     }
 }

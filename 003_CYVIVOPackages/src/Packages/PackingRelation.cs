@@ -27,7 +27,8 @@ namespace CYVIVO.Packages
         public string PackageNo
         {
             get { return GetProperty(PackageNoProperty); }
-            set { SetProperty(PackageNoProperty, value); }
+            // 有了包装号即已打包（封箱）
+            set { SetProperty(PackageNoProperty, value); this.IsPacked = !string.IsNullOrEmpty(value); }
         }
 
         [Label("父包装号")]
@@ -122,7 +123,7 @@ namespace CYVIVO.Packages
         public decimal PackedQty
         {
             get { return GetProperty(PackedQtyProperty); }
-            set { SetProperty(PackedQtyProperty, value); }
+            set { SetProperty(PackedQtyProperty, value); this.UpdateFullPackage(); }
         }
 
         [Label("满包数量")]
@@ -133,8 +134,13 @@ namespace CYVIVO.Packages
         public decimal FullPackedQty
         {
             get { return GetProperty(FullPackedQtyProperty); }
-            set { SetProperty(FullPackedQtyProperty, value); }
+            set { SetProperty(FullPackedQtyProperty, value); this.UpdateFullPackage(); }
         }
+
+        /// <summary>
+        /// 已装数量达到满包数量即满包
+        /// </summary>
+        private void UpdateFullPackage() => this.IsFullPackage = this.FullPackedQty > 0 && this.PackedQty >= this.FullPackedQty;
 
         [Label("是否已打包")]
         public static readonly Property<bool> IsPackedProperty = P<PackingRelation>.Register(e => e.IsPacked);
@@ -298,6 +304,17 @@ namespace CYVIVO.Packages
         {
             get { return GetProperty(FSourceTypeProperty); }
             set { SetProperty(FSourceTypeProperty, value); }
+        }
+
+        [Label("物流状态")]
+        public static readonly Property<LogisticState> StateProperty = P<PackingRelation>.Register(e => e.State);
+        /// <summary>
+        /// 物流状态
+        /// </summary>
+        public LogisticState State
+        {
+            get { return GetProperty(StateProperty); }
+            set { SetProperty(StateProperty, value); }
         }
 
         #endregion

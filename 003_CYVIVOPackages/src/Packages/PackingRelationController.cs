@@ -10,6 +10,15 @@ namespace CYVIVO.Packages
     public class PackingRelationController : DomainController
     {
         /// <summary>
+        /// 按包装号取包装关系（含视图属性）
+        /// </summary>
+        public virtual BatchPackingRelation GetBatchPackingRelation(string packageNo)
+        {
+            if (string.IsNullOrEmpty(packageNo)) return null;
+            return this.Query<BatchPackingRelation>().Where(p => p.PackageNo == packageNo).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 按顶层包装号取整棵包装关系：包装号在 rootNos 中的顶层关系，以及顶层是它们的全部下级关系
         /// </summary>
         /// <param name="rootNos">顶层包装号</param>

@@ -13,7 +13,7 @@ using Newtonsoft.Json;
 
 namespace CYVIVO.MES.TaskManagement.Reports
 {
-    public partial class ReportController
+    public partial class ReportController : CYVIVO.EventMessages.MES.Inspection.ITaskReport
     {
         /// <summary>
         /// 取产品族的报工规则，未配置时为 null
@@ -42,6 +42,15 @@ namespace CYVIVO.MES.TaskManagement.Reports
             dispatchTask.TaskStatus = DispatchTaskStatus.Executing;
             if (!dispatchTask.BeginTime.HasValue) dispatchTask.BeginTime = DateTime.Now;
             RF.Save(dispatchTask);
+        }
+
+        /// <summary>
+        /// 开工：工单该工序已派工的任务单转为执行中
+        /// </summary>
+        public virtual void StartWork(double workOrderId, double processId)
+        {
+            var tasks = Query<DispatchTask>().Where(p => p.WorkOrderId == workOrderId && p.ProcessId == processId && p.TaskStatus == DispatchTaskStatus.WorkPrepare).ToList();
+            foreach (var task in tasks) StartWork(task);
         }
 
         /// <summary>

@@ -9,6 +9,9 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Query;
 using CYVIVO.Items;
 using CYVIVO.Items.ProductBoms;
+using CYVIVO.CSM.Customers;
+using CYVIVO.Resources.ProcessTechs;
+using CYVIVO.APS.Common.ResourceGroups;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 
@@ -24,38 +27,68 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
         /// </summary>
         protected override void ConfigMeta()
         {
-            // The view lists plan-task details joined to their process order, production order and
-            // product. Each detail row becomes one view row, so a process order split over several
-            // details appears once per detail.
-            Meta.MapView(() => DB.Query<PlanTaskDetail>("ptd1")
-                .Join<ProcessTechOrder>((ptd, pt) => ptd.ProcessTechOrderId == pt.Id)
-                .Join<ProcessTechOrder, ProductOrder>((pt, prd) => pt.ProductOrderId == prd.Id)
-                .Join<ProcessTechOrder, ProductItem>((pt, pi) => pt.ProductId == pi.Id)
-                .Select((ptd, pt, prd, pi) => new
+            // The view lists process tech orders joined to their production order and its
+            // customer and combined item, their process item, process tech and resource group;
+            // each order is one view row.
+            Meta.MapView(() => DB.Query<ProcessTechOrder>("pto1")
+                .Join<ProductOrder>((pt, prd) => pt.ProductOrderId == prd.Id)
+                .LeftJoin<ProductOrder, Customer>((prd, cus) => prd.CustomerId == cus.Id)
+                .LeftJoin<ProcessTechOrder, Item>("pti", (pt, pti) => pt.ProcessTechItemId == pti.Id)
+                .LeftJoin<ProductOrder, Item>("ci", (prd, ci) => prd.CombinedItemId == ci.Id)
+                .LeftJoin<ProcessTechOrder, ProcessTech>((pt, tech) => pt.ProcessTechId == tech.Id)
+                .LeftJoin<ProcessTechOrder, ResourceGroup>((pt, rg) => pt.ResourceGroupId == rg.Id)
+                .Select((pt, prd, cus, pti, ci, tech, rg) => new
                 {
-                    PlanTaskId = ptd.PlanTaskId,
-                    ProcessTechOrderId = ptd.ProcessTechOrderId,
-                    Status = ptd.Status,
-                    PlanStartTime = ptd.PlanStartTime,
-                    PlanEndTime = ptd.PlanEndTime,
+                    Id = pt.Id,
+                    Code = pt.Code,
+                    Qty = pt.Qty,
+                    TopOrderId = pt.TopProcessTechOrderId,
+                    IsStartNode = pt.IsStartNode,
+                    IsEndNode = pt.IsEndNode,
+                    MergeOrderAttr = pt.MergeOrderAttr,
+                    TransferBatch = pt.TransferBatch,
+                    BatchRatio = pt.BatchRatio,
+                    TransportTime = pt.TransportTime,
+                    RawMaterialDate = pt.RawMaterialDate,
+                    CruxCompleteDate = pt.CruxCompleteDate,
                     ProductOrderId = pt.ProductOrderId,
+                    ProductRelation = pt.ProductRelation,
+                    NextProcessTechOrderId = pt.NextProcessTechOrderId,
+                    NextSchedulingOrderId = pt.NextSchedulingOrderId,
+                    ProcessTechId = pt.ProcessTechId,
+                    ResourceGroupId = pt.ResourceGroupId,
+                    ProcessTechRouteId = pt.ProcessTechRouteId,
+                    ProcessTechItemId = pt.ProcessTechItemId,
+                    ProcessTechItemCode = pti.Code,
+                    ProcessTechItemName = pti.Name,
+                    PtSpecificationModel = pti.SpecificationModel,
+                    OrderState = pt.OrderState,
                     ProductOrderCode = prd.Code,
-                    WorkOrderCode = pt.WorkOrderCode,
-                    ProductId = pt.ProductId,
-                    ProductCode = pi.Code,
-                    ProductName = pi.Name,
-                    ProcessId = pt.ProcessId,
-                    ProcessName = pt.ProcessName,
-                    ProcessCode = pt.ProcessCode,
-                    PlanAmount = (decimal)pt.PlanAmount,
-                    OnlineDate = pt.OnlineDate,
-                    DoneQty = (decimal)pt.ProduceAmount,
-                    WipResourceId = pt.RouteDetailResourceId,
-                    WipResourceCode = pt.RouteDetailResourceCode,
-                    Sequence = pt.Sequence
-                })
-                .Where(p => p.Status != TaskPlanStatus.Unfinished && p.Status != TaskPlanStatus.Started 
-                && p.Status != TaskPlanStatus.Finished)).MapAllProperties();
+                    OrderQty = prd.Qty,
+                    SaleNo = prd.SaleNo,
+                    Priority = prd.Priority,
+                    RequireDelivery = prd.RequireDelivery,
+                    PromiseDelivery = prd.PromiseDelivery,
+                    FactoryId = prd.FactoryId,
+                    OrderType = prd.OrderType,
+                    ReviewStatus = prd.ReviewStatus,
+                    CombinedItemId = prd.CombinedItemId,
+                    ComSpecificationModel = ci.SpecificationModel,
+                    CombinedOrderCode = prd.CombinedOrderCode,
+                    CustomerId = prd.CustomerId,
+                    CustomerCode = cus.Code,
+                    CustomerName = cus.Name,
+                    ItemId = pt.ProcessTechItemId,
+                    ItemName = pti.Name,
+                    SpecificationModel = pti.SpecificationModel,
+                    ProcessTechCode = tech.Code,
+                    ProcessTechName = tech.Name,
+                    ProcessTechTypeId = tech.ProcessTechTypeId,
+                    AlgorithmMarking = tech.AlgorithmMarking,
+                    ResourceGroupCode = rg.Code,
+                    ResourceGroupName = rg.Name,
+                    UnArrageQty = pt.UnArrageQty
+                })).MapAllProperties();
             // GenerateStatus and GenerateMessage have no column in the view query, so they are
             // excluded from mapping and must be filled in memory.
             Meta.DontMapColumn(Meta.Property(UnProcessTechOrderViewModel.GenerateStatusProperty));

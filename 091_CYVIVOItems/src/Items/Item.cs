@@ -1482,6 +1482,20 @@ namespace CYVIVO.Items
             get { return GetProperty(CountBreadthProperty); }
             set { SetProperty(CountBreadthProperty, value); }
         }
+
+        /// <summary>
+        ///  是否上油 Property
+        /// </summary>
+        [Label("是否上油")]
+        public static readonly Property<bool> IsLubricatedProperty = P<Item>.Register(e => e.IsLubricated);
+        /// <summary>
+        /// 是否上油：上油物料领用时不沿用上次领用的批次条码
+        /// </summary>
+        public bool IsLubricated
+        {
+            get { return GetProperty(IsLubricatedProperty); }
+            set { SetProperty(IsLubricatedProperty, value); }
+        }
         #endregion
     }
 

@@ -71,6 +71,17 @@ namespace CYVIVO.MES.EnergyRecords
 
 
 
+        [Label("状态")]
+        public static readonly Property<EnergyState> StateProperty = P<EnergyRecord>.Register(e => e.State);
+        /// <summary>
+        /// 能耗上报取不到仪表数据时记为完结，不再上报
+        /// </summary>
+        public EnergyState State
+        {
+            get { return GetProperty(StateProperty); }
+            set { SetProperty(StateProperty, value); }
+        }
+
         [Label("能源类型")]
         public static readonly Property<EnergyType> EnergyTypeProperty = P<EnergyRecord>.Register(e => e.EnergyType);
         public EnergyType EnergyType

@@ -5,6 +5,7 @@ using CYVIVO.Core.Lib.Extent;
 using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
+using CYVIVO.Logging;
 using CYVIVO.EventMessages.ECEMS;
 using CYVIVO.MES.InstrumentDaqs;
 using CYVIVO.MES.Instruments;
@@ -34,7 +35,7 @@ namespace CYVIVO.MES.EnergyRecords
             var instruments = this.Query<Instrument>()
                 .Where(p => p.State == InstrumentState.Enable
                             && productionNote.MachineId.HasValue
-                            && p.DepIds.Contains(productionNote.MachineId.Value.ToString())).ToList();
+                            && p.ResourceId == productionNote.MachineId.Value).ToList();
 
             if (instruments.Count > 0)
             {
@@ -64,7 +65,7 @@ namespace CYVIVO.MES.EnergyRecords
 
                     noEnergyRecords.Save();
 
-                    Log.Warn(nameof(ReportEnergy), "获取制令单能耗数据失败", productionNote.No);
+                    LogManager.Logger.Warn(nameof(ReportEnergy) + "获取制令单能耗数据失败" + productionNote.No);
 
                     return;
                 }
@@ -159,7 +160,7 @@ namespace CYVIVO.MES.EnergyRecords
                 // is not reported.
                 if (energyRecord == null)
                 {
-                    Log.Error("获取生产通知单" + productionNote.No + "下的仪表：" + instrument.No + "的未完结能源记录为空");
+                    LogManager.Logger.Error("获取生产通知单" + productionNote.No + "下的仪表：" + instrument.Code + "的未完结能源记录为空");
                     continue;
                 }
                 else
@@ -201,17 +202,20 @@ namespace CYVIVO.MES.EnergyRecords
         private EntityList<InstrumentDaq> GetLastInstrumentDaq(EntityList<EnergyRecord> energyEntityList,
             EntityList<Instrument> instrumentEntityList)
         {
-            var queryCriteria = new InstrumentDaqQueryCriteria();
+            var queryCriteria = Query<InstrumentDaq>();
 
             // Only readings from the last five days are considered; older meters yield no fallback
             // reading.
-            queryCriteria.Gap(x => x.CollectTime, Repo<EnergyRecord>().GetDbTime().AddDays(-5), Repo<EnergyRecord>().GetDbTime());
+            var dbTime = Repo<EnergyRecord>().GetDbTime();
+            var beginTime = dbTime.AddDays(-5);
+            queryCriteria.Where(x => x.CollectTime >= beginTime && x.CollectTime <= dbTime);
 
-            // The latest reading time per circuit, built as raw SQL from the instrument ids.
-            queryCriteria.Where($"CollectTime In (SELECT MAX(CollectTime) FROM MES_InstrumentDaq WHERE MES_InstrumentDaq.InstrumentId IN (" +
-                $"{instrumentEntityList.Select(x => x.Id).Join(",")}) GROUP BY CircuitNo)");
+            // The latest reading time per circuit of the instruments.
+            var instrumentIds = instrumentEntityList.Select(x => x.Id).ToList();
+            var daqs = queryCriteria.Where(x => instrumentIds.Contains(x.InstrumentId)).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+            var lastTimes = daqs.GroupBy(x => x.CircuitNo).Select(g => g.Max(x => x.CollectTime)).ToList();
 
-            return RF.Services.Resolve<InstrumentDaqController>().GetInstrumentDaqs(queryCriteria);
+            return new EntityList<InstrumentDaq>(daqs.Where(x => lastTimes.Contains(x.CollectTime)));
         }
 
         #endregion 私有方法

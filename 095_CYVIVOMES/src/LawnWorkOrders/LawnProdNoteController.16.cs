@@ -21,6 +21,7 @@ using CYVIVO.MES.ProductionNotes.ProductNodeVolumns;
 using CYVIVO.MES.ProductionNotes.ProductNoteBatchs;
 using CYVIVO.MES.ProductionVolumes;
 using CYVIVO.Inventory.Onhands;
+using CYVIVO.Items;
 using System.Data.SqlClient;
 using CYVIVO.Data;
 using CYVIVO.EventMessages.MES.LawnProdNotes;
@@ -128,9 +129,9 @@ namespace CYVIVO.MES.LawnWorkOrders
                 if (BatchBarcde == null)
                     return;
 
-                var material = this.GetById<Item>(p.ItemId.Value);
+                var material = this.GetById<Item>(p.ItemId);
                 //库存实际数量
-                decimal Takingnum = p.AvailableQty.Value;
+                decimal Takingnum = p.AvailableQty;
 
 
                 var baddjLot = Query<WipMaterial>().Where(a => a.BatchBarCode == BatchBarcde).OrderByDescending(a => a.CreateDate).FirstOrDefault();
@@ -178,18 +179,18 @@ namespace CYVIVO.MES.LawnWorkOrders
                 // Operator precedence makes "?? 0 + Takingnum" parse as "?? (0 + Takingnum)", so a
                 // non-null AvailableQty is used as is. Since Takingnum already equals
                 // AvailableQty, the result is that quantity, or 0 when it is negative.
-                var Takingnum02 = (((p.AvailableQty ?? 0 + Takingnum) < 0) ? 0 : (p.AvailableQty ?? 0 + Takingnum));
+                var Takingnum02 = ((((decimal?)p.AvailableQty ?? 0 + Takingnum) < 0) ? 0 : ((decimal?)p.AvailableQty ?? 0 + Takingnum));
 
                 // Both branches build the same row. Warehouse id is always 0 and the material
                 // fields are always empty.
-                if (Query<DeliveryDetail>().Any(k => k.ProductionSchemeCode == p.Lot && k.ColorMasterBatch == p.Lot))
+                if (Query<DeliveryDetail>().Any(k => k.ProductionSchemeCode == p.LotCode && k.ColorMasterBatch == p.LotCode))
                 {
                     returnList.Add(new ProdBatchViewModel()
                     {
                         ItemId = p.ItemId,
                         WarehouseId = 0,
                         WarehouseName = p.ViewInfo?.WarehouseName,
-                        OutLot = p.Lot,
+                        OutLot = p.LotCode,
                         ItemName = material.Name,
                         LubName = LubName,
                         BatchBarCode = BatchBarcde,
@@ -207,7 +208,7 @@ namespace CYVIVO.MES.LawnWorkOrders
                         WarehouseName = p.ViewInfo?.WarehouseName,
                         ItemName = material.Name,
                         LubName = LubName,
-                        OutLot = p.Lot,
+                        OutLot = p.LotCode,
                         BatchBarCode = BatchBarcde,
                         OutBatchQty = Takingnum02,
                         MaterialMasterBatch = "",

@@ -11,10 +11,9 @@ using CYVIVO.Data.Transaction;
 using CYVIVO.Domain;
 using static CYVIVO.Domain.DB;
 using CYVIVO.Domain.Validation;
-using static CYVIVO.MES.EquipRectificationSay;
 using CYVIVO.Services;
 using CYVIVO.Equipments.EquipAccounts;
-using CYVIVO.EMS.EquipRepairs;
+using CYVIVO.EMS.Repairs.Manages;
 using CYVIVO.EventMessages.EMS.Repairs;
 using CYVIVO.MES.ProductionNotes;
 using System.Threading.Tasks;
@@ -136,7 +135,7 @@ namespace CYVIVO.MES.SilkWorkOrders
                         repairBillService.CreateEquipRepairBill(dieHeadPid.Value, dieHeadId, prodNoteId, "指定模头".L10N());
                     }
 
-                    var repo = Domain.RepositoryFactory.Find<EquipRepairBill>();
+                    var repo = Domain.RepositoryFactory.Find<Repair>();
                     DateTime time = repo.GetDbTime();
                     var title = string.Format("模头编码：{0}\n模头名称：{1}\n机台号：{2}\n报修人：{3}\n报修时间：{4}", dieHeadCode, dieHeadName, productNote?.Machine.Name, AppRuntime.Identity.Name, time.ToString("yyyy-MM-dd HH:mm:ss"));
                     var service = AppRuntime.Service;
@@ -461,17 +460,16 @@ namespace CYVIVO.MES.SilkWorkOrders
                 var departmentBasicInfoManager = DepartmentBasicInfoManager.Instance; //  基础资料管理
                 var barcode = "";
 
-                var erps = equipAccountController.QueryEquipAccount()
-                       .Where(p => p.EquipId == silkWOProdNote.MachineId && p.InvOrgId == invOrg && p.UseState == UseState.InUse).FirstOrDefault();
-                // Uses the newest equipment archive of the machine's in-use account to find its
-                // department.
-                var erp = erps?.EquipArchives.OrderByDescending(p => p.Id).FirstOrDefault();
+                var erps = equipAccountController.GetEquipsByMachine(silkWOProdNote.ProductionNote.MachineId)
+                       .Where(p => p.UseState == AccountUseState.Use).FirstOrDefault();
+                // Uses the use department of the machine's in-use equipment account.
+                var erp = erps;
                 if (erp != null)
                 {
-                    var department = departmentBasicInfoManager.GetDepartments().FirstOrDefault(p => p.Id == erp.DepartmentId);
+                    var department = departmentBasicInfoManager.GetDepartments().FirstOrDefault(p => p.Id == erp.UseDepartmentId);
                     if (department != null)
                     {
-                        barcode = department.Barcode;
+                        barcode = department.Code;
                     }
                 }
 

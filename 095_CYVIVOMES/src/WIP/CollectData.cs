@@ -27,6 +27,11 @@ namespace CYVIVO.MES.WIP
         /// </summary>
         public WipProductProcessState State { get; set; } = WipProductProcessState.Finish;
 
+        /// <summary>
+        /// 包装采集的数据（包装工序）
+        /// </summary>
+        public PackingData PackingData { get; set; }
+
         private List<DefectData> _defects;
         /// <summary>
         /// 缺陷

@@ -207,6 +207,8 @@ namespace CYVIVO.MES.WorkOrders
         {
             Meta.MapTable("WO_PACK_RULE_DTL").MapAllProperties();
             Meta.EnablePhantoms();
+            // 包装层级按排序号从内到外（包装采集按 GetIndex 找上一层）
+            Meta.EnableSort();
         }
     }
 }

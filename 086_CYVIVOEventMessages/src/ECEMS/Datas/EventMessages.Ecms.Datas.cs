@@ -18,6 +18,11 @@ namespace CYVIVO.EventMessages.ECEMS.Datas
         public bool success { get; set; } = false;
 
         /// <summary>
+        /// 返回码，0 为成功
+        /// </summary>
+        public int returncode { get; set; }
+
+        /// <summary>
         /// This starts as an empty list, but JSON that sends null can still replace it with null.
         /// </summary>
         public List<EcemsData> data { get; set; } = new List<EcemsData>();
@@ -50,5 +55,10 @@ namespace CYVIVO.EventMessages.ECEMS.Datas
         /// 用量
         /// </summary>
         public decimal fConsumeValue { get; set; }
+
+        /// <summary>
+        /// 服务端取数时间
+        /// </summary>
+        public DateTime servicetime { get; set; }
     }
 }

@@ -349,9 +349,8 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                     .Set((ItemLabel p) => p.TotalVolumeLong, TheoryFinishArea)
                     .Set((ItemLabel p) => p.ActualPhysicalQty, reportingWorkData.Meters)
                     .Set((ItemLabel p) => p.TheoryVolumeLong, TheoryFinishArea)
-                    .Set((ItemLabel p) => p.ItemLabelBarcode.VolumeLong, TheoryFinishArea)
+                    .Set((ItemLabel p) => p.VolumeLong, TheoryFinishArea)
                     .Set((ItemLabel p) => p.ReportWipResourceId, currMachineId)
-                    .Set((ItemLabel p) => p.ItemLabelBarcode.ReportWipResourceId, currMachineId)
                     .Where((ItemLabel p) => p.ParentLabel != null && p.ParentLabel.IsIn(no))
                     .Execute();
             }, 1000);
@@ -415,7 +414,7 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                 // Only label data not yet closed is updated. It is closed with the per-roll
                 // quantity as both physical and good quantity, and its detail rows are flagged as
                 // deleted.
-                DB.Query<ReportingWorkItemLabelData>().Where((ReportingWorkItemLabelData d) => p.Contains(d.ItemLabelId) && d.State != ReportingWorkItemLabelDataState.Closed).Set((ReportingWorkItemLabelData d) => d.State, ReportingWorkItemLabelDataState.Closed)
+                DB.Update<ReportingWorkItemLabelData>().Where((ReportingWorkItemLabelData d) => p.Contains(d.ItemLabelId) && d.State != ReportingWorkItemLabelDataState.Closed).Set((ReportingWorkItemLabelData d) => d.State, ReportingWorkItemLabelDataState.Closed)
                     .Set((ReportingWorkItemLabelData d) => d.PhysicalQty, num19)
                     .Set((ReportingWorkItemLabelData d) => d.GoodQty, num19)
                     .Set((ReportingWorkItemLabelData d) => d.InspectionResult, InspectionResult.Pass)
@@ -426,7 +425,7 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                     .Set((ReportingWorkItemLabelData d) => d.RecordTime, AppRuntime.Now)
                     .Set((ReportingWorkItemLabelData d) => d.InspectionTime, reportingWorkData.RecordTime)
                     .Execute();
-                DB.Query<ReportingWorkItemLabelDataDetail>().Where((ReportingWorkItemLabelDataDetail d) => p.Contains(d.ItemLabelId.Value)).Set((ReportingWorkItemLabelDataDetail d) => d.Is_Deleted, true)
+                DB.Update<ReportingWorkItemLabelDataDetail>().Where((ReportingWorkItemLabelDataDetail d) => p.Contains(d.ItemLabelId.Value)).Set((ReportingWorkItemLabelDataDetail d) => d.Is_Deleted, true)
                     .Execute();
             }, 1000);
             AdhesiveBackNoteController adhesiveBackNoteController = AppRuntime.Service.Resolve<AdhesiveBackNoteController>();

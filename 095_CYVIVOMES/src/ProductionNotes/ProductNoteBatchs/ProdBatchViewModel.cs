@@ -11,7 +11,7 @@ namespace CYVIVO.MES.ProductionNotes.ProductNoteBatchs
     /// </summary>
     [Serializable, RootEntity]
     [Label("指定批次标签库存")]
-    public class ProdBatchViewModel : ViewModel
+    public partial class ProdBatchViewModel : ViewModel
     {
         public string PackingLabelNo
         {

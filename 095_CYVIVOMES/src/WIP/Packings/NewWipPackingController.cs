@@ -22,7 +22,6 @@ using CYVIVO.Services;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Common.Sort;
 using CYVIVO.Core.Processs;
-using CYVIVO.MES.WIP.Packings.Configs;
 using CYVIVO.Tech.Processs;
 
 namespace CYVIVO.MES.WIP.Packings
