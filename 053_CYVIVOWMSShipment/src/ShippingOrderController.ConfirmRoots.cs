@@ -41,6 +41,15 @@ namespace CYVIVO.WMS.Shipment
                 datas.Add(data);
             }
 
+            // 明细的分配数为已确认分配之和，明细与单头的状态随之（部分分配、分配），拣货按它们判断
+            var service = AppRuntime.Service.Resolve<ShippingOrderService>();
+            foreach (var detail in shippingOrder.ShippingOrderDetailList.Where(d => shippingOrder.ShippingOrderAssignList.Any(a => a.ShippingOrderDetailId == d.Id && a.IsConfirm)))
+            {
+                detail.AssignQty = shippingOrder.ShippingOrderAssignList.Where(a => a.ShippingOrderDetailId == detail.Id && a.IsConfirm && a.PersistenceStatus != PersistenceStatus.Deleted).Sum(a => a.AssignQty);
+                service.UpdateSoDtlState(detail);
+            }
+            service.UpdateShippingOrderState(new List<ShippingOrder> { shippingOrder });
+
             if (datas.Any())
                 AppRuntime.Service.Resolve<InvTransactionController>().AllotInvTransaction(datas);
             return null;

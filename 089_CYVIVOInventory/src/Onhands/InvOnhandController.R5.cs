@@ -204,6 +204,8 @@ namespace CYVIVO.Inventory.Onhands
             a.ItemExtProp = onhand.ItemExtProp;
             a.ItemExtPropName = onhand.ItemExtPropName;
             a.AssignQty = qty;
+            // 发运单的分配同样带出拣货库位与LPN（确认分配生成任务时读取）
+            if (a is CYVIVO.WMS.Shipment.ShippingOrderAssignBase so) { so.PickingStorageLocationId = onhand.StorageLocationId; so.PickingLpn = onhand.Lpn; }
             return a;
         }
 

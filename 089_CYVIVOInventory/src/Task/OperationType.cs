@@ -154,8 +154,8 @@ namespace CYVIVO.Inventory.Task
         领取 = Pick,
         执行 = WmsInstructed,
 
-        [Label("普通")]
-        Normal = 44,
+        // 046 的收货上架任务以 Normal 建立，上架列表按 Putaway 查：是同一种任务
+        Normal = Putaway,
 
         [Label("移库计划确认")]
         移库计划确认 = 45,

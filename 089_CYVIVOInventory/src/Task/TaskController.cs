@@ -119,8 +119,8 @@ namespace CYVIVO.Inventory.Task
                         SuggestFromLpn = trans.FromLpn,
                         SuggestToLocId = trans.ToLocationId,
                         SuggestToLpn = trans.ToLpn,
-                        FromWarehouseId = data.FromWarehouseId,
-                        ToWarehouseId = data.ToWarehouseId,
+                        FromWarehouseId = data.FromWarehouseId ?? WarehouseOf(trans.FromLocationId),
+                        ToWarehouseId = data.ToWarehouseId ?? WarehouseOf(trans.ToLocationId),
                         FromAreaId = data.FromAreaId,
                         Qty = trans.Qty,
                         TaskGroupId = data.TaskGroupId,
@@ -139,6 +139,12 @@ namespace CYVIVO.Inventory.Task
             }
             return tasks;
         }
+
+        /// <summary>
+        /// 库位所在的仓库：采集数据未给出任务的仓库时取它（上架、拣货的任务列表按仓库查）
+        /// </summary>
+        private static double? WarehouseOf(double? locationId)
+            => locationId.HasValue ? RF.GetById<CYVIVO.Warehouses.StorageLocation>(locationId.Value)?.WarehouseId : null;
 
         #endregion
 
@@ -340,7 +346,7 @@ namespace CYVIVO.Inventory.Task
                 var trans = data.StockTrans;
                 if (trans != null)
                 {
-                    task.ActualQty += trans.Qty;
+                    task.ActualQty = (task.ActualQty ?? 0) + trans.Qty;
                     task.ActualFromLocId = trans.FromLocationId ?? task.SuggestFromLocId;
                     task.ActualFromLpn = trans.FromLpn ?? task.SuggestFromLpn;
                     task.ActualToLocId = trans.ToLocationId ?? task.SuggestToLocId;

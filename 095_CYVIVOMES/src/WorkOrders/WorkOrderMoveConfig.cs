@@ -66,6 +66,8 @@ namespace CYVIVO.MES.WorkOrders
                 // The stored copy is loaded so that the incoming version and plan quantity can be
                 // compared with what is persisted.
                 var workorder = RF.GetById<WorkOrder>(entity.Id);
+                // 新建时提交前事件在写入之前运行，还没有存下的副本：无可比较
+                if (workorder == null) return;
                 using (DataAuths.LoadAll())
                 {
                     if (workorder.VersionId != entity.VersionId)

@@ -161,9 +161,9 @@ namespace CYVIVO.Rbac.Roles
 
                     role.Name = p["名称"].ToString();
                     role.Description = p["描述"].ToString();
-                    // Only the text "true", in any letter case, sets the admin flag; every other
-                    // value, empty included, clears it.
-                    role.IsAdmin = string.Equals(p["是否管理员"].ToString(), "true", StringComparison.OrdinalIgnoreCase);
+                    // Only "是", the yes that the column's check accepts, sets the admin flag; every
+                    // other value, empty included, clears it.
+                    role.IsAdmin = p["是否管理员"].ToString() == "是";
 
                     // Each row is saved on its own, so one failing row does not undo the rows
                     // before it.

@@ -40,6 +40,13 @@ namespace CYVIVO.Security
         }
 
         /// <summary>
+        /// 给已登录的身份发票据（过期时间,身份Id,用户Id,用户名），12 小时后过期
+        /// </summary>
+        public static string CreateTicket(IPlatformIdentity identity)
+            => Encrypt(Encoding.UTF8.GetBytes(string.Join(",", DateTime.Now.AddHours(12).ToString("o"),
+                identity.Id.ToString(CultureInfo.InvariantCulture), identity.UserId.ToString(CultureInfo.InvariantCulture), identity.Name)));
+
+        /// <summary>
         /// 校验票据（过期时间,身份Id,用户Id,用户名），有效时以票据的身份作为当前用户
         /// </summary>
         public static bool IsAuthorized(string ticket)

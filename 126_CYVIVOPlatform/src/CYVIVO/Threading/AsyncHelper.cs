@@ -71,7 +71,9 @@ namespace CYVIVO.Threading
         /// </summary>
         public static Task Invoke(Action action)
         {
-            return Task.Run(WithCurrentThreadContext(action));
+            // 后台操作只带上面还原的上下文，不带调用方打开的事务（它的连接不能两处同时用）
+            using (ExecutionContext.SuppressFlow())
+                return Task.Run(WithCurrentThreadContext(action));
         }
 
         /// <summary>
@@ -82,6 +84,7 @@ namespace CYVIVO.Threading
         {
             if (action == null) throw new ArgumentNullException(nameof(action));
             var wrapped = WithCurrentThreadContext(action);
+            using var noFlow = ExecutionContext.SuppressFlow();
             return Task.Run(() =>
             {
                 try

@@ -49,6 +49,9 @@ namespace App.DataPortal.Invocation
 
             var response = new ApiResponse { Success = true, Result = result };
             AsyncContextCopy(response);
+            // 匿名方法（登录）认证了用户：发给票据，以后的请求凭它验证身份
+            if (allowAnonymous && AppRuntime.Principal is DataPortalPrincipal)
+                response.Context["Ticket"] = SecurityManager.CreateTicket(AppRuntime.Identity);
             return response;
         }
 

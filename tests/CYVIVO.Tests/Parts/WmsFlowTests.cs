@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CYVIVO.Core.Enums;
+using CYVIVO.Data.DbMigration;
+using CYVIVO.DataPortal;
+using CYVIVO.Domain;
+using CYVIVO.Inventory.Onhands;
+using CYVIVO.Inventory.Strategy;
+using CYVIVO.Inventory.Task;
+using CYVIVO.Inventory.Transactions;
+using CYVIVO.Items;
+using CYVIVO.Packages;
+using CYVIVO.Packages.Packages;
+using CYVIVO.Warehouses;
+using CYVIVO.WMS.Receipt;
+using CYVIVO.WMS.Receipt.Interfaces;
+using CYVIVO.WMS.Shipment;
+using Xunit;
+
+namespace CYVIVO.Tests
+{
+    /// <summary>
+    /// 仓库的两条作业，经各部件自己的控制器：收货通知单审核、释放、收货到暂存库位，再由手持上架到货架库位（上架任务完成）；
+    /// 发运单审核、释放、分配、确认分配、拣货与发货
+    /// </summary>
+    [Collection("DataTests")]
+    public class WmsFlowTests
+    {
+        private static readonly Lazy<bool> _tables = new Lazy<bool>(() =>
+        {
+            PartTables.Migrate();
+            DbMigrationRunner.MigrateTables("master", DbMigrationRunner.GetMappedEntityTypes());
+            return true;
+        });
+
+        private readonly string _key = Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly Item _item;
+        private readonly Warehouse _warehouse;
+        private readonly StorageLocation _dock, _shelf;
+        private readonly Transaction _receipt, _shipping;
+
+        public WmsFlowTests()
+        {
+            _ = _tables.Value;
+            AppRuntime.Principal = new DataPortalPrincipal(1, 1, "tester");
+            var unit = Saved(new Unit { Code = "U" + _key, Name = "U" + _key, Precision = 0 });
+            _item = Saved(new Item { Code = "I" + _key, Name = "I" + _key, UnitId = unit.Id, Type = ItemType.RawMaterial });
+            _warehouse = Saved(new Warehouse { Code = "W" + _key, Name = "W" + _key });
+            var area = Saved(new StorageArea { Code = "A" + _key, Name = "A" + _key, WarehouseId = _warehouse.Id, IsAllowManualGrounding = true });
+            _dock = Saved(new StorageLocation { Code = "R" + _key, Name = "R" + _key, WarehouseId = _warehouse.Id, AreaId = area.Id, IsTemporary = true });
+            _shelf = Saved(new StorageLocation { Code = "S" + _key, Name = "S" + _key, WarehouseId = _warehouse.Id, AreaId = area.Id });
+            _receipt = NewTransaction(OrderType.ASN);
+            _shipping = NewTransaction(OrderType.SO);
+        }
+
+        private Transaction NewTransaction(OrderType orderType)
+        {
+            var function = AppRuntime.Service.Resolve<TransactionController>().GetFunctionByType(orderType) ?? Saved(new Function { Code = orderType.ToString(), Name = orderType.ToString() });
+            return Saved(new Transaction { FunctionId = function.Id, Code = orderType + _key, Name = orderType + _key });
+        }
+
+        private static T Saved<T>(T entity) where T : Entity
+        {
+            RF.Save(entity);
+            return entity;
+        }
+
+        /// <summary>
+        /// 一张收货通知单收到暂存库位并上架到货架库位，返回上架任务
+        /// </summary>
+        private TaskManagement ReceiveAndPutAway(string no, decimal qty)
+        {
+            var asn = new Asn { No = no, OrderType = OrderType.ASN, WarehouseId = _warehouse.Id, TransactionId = _receipt.Id };
+            asn.AsnDetailList.Add(new AsnDetail { LineNo = "1", ItemId = _item.Id, Lot = no, ExpectQty = qty, ActualQty = qty, ItemPackQty = 1, ReceiveStorageLocationId = _dock.Id, GroudingStorageLocationId = _shelf.Id, Lpn = "*" });
+            RF.Save(asn);
+            var asnService = AppRuntime.Service.Resolve<AsnService>();
+            asnService.AuditAsn(new List<double> { asn.Id });
+            if (!RF.GetById<Asn>(asn.Id).IsRelease) asnService.ReleaseAsn(new List<double> { asn.Id }, 1, DateTime.Now);
+            AppRuntime.Service.Resolve<AsnController>().CollectAsn(new List<double> { asn.Id }, false);
+
+            var receipt = AppRuntime.Service.Resolve<ReceiptController>();
+            var task = receipt.GetGroundingTask(_warehouse.Id, null, null, 1, 20).Single(t => t.AsnNo == no);
+            receipt.SubmitGroundingTask(new List<GroundingData>
+            {
+                new GroundingData { WarehouseId = _warehouse.Id, TaskId = task.TaskId, BillId = task.BillId.Value, BillDtlId = task.BillDtlId.Value, ToLocCode = _shelf.Code, ToLpn = "*", Qty = qty }
+            });
+            return RF.GetById<TaskManagement>(task.TaskId);
+        }
+
+        private decimal OnhandAt(StorageLocation location)
+            => AppRuntime.Service.Resolve<InvOnhandController>().GetLotLpnOnhands(_warehouse.Id, _item.Id, location.Code, null, null, null).Sum(p => p.Qty);
+
+        [Fact]
+        public void Every_received_asn_is_put_away_to_the_shelf_and_its_task_finishes()
+        {
+            // 收货时任务分配规则在后台执行，曾与收货的事务共用一个连接而约半数失败：连收五张
+            for (var i = 0; i < 5; i++)
+            {
+                var task = ReceiveAndPutAway("ASN" + _key + i, 4);
+                Assert.Equal(TaskState.Finished, task.State);
+                Assert.Equal(4, task.ActualQty);
+            }
+            Assert.Equal(0, OnhandAt(_dock));
+            Assert.Equal(20, OnhandAt(_shelf));
+        }
+
+        [Fact]
+        public void A_shipping_order_is_allocated_confirmed_picked_and_shipped_from_the_shelf()
+        {
+            ReceiveAndPutAway("ASN" + _key, 10);
+            // 发运行按分配规则（非自动化库区优先）、周转规则与物料的默认包装规则分配
+            var packing = Saved(new PackingUnit { Code = "P" + _key, Name = "P" + _key, IsMasterUnit = true });
+            var package = new ItemPackageRule { Code = "P" + _key, Name = "P" + _key, IsDefault = true, ItemId = _item.Id };
+            package.ItemPackageRuleDetailList.Add(new ItemPackageRuleDetail { PackageUnitId = packing.Id, Qty = 1, LevelQty = 1, IsMasterUnit = true });
+            RF.Save(package);
+            var assignRule = new AssignRule { Code = "AR" + _key, Name = "AR" + _key };
+            assignRule.AssignRuleDetailList.Add(new AssignRuleDetail { LineNo = "1", AssignBase = AssignBase.Qty, Sort1 = AssignSortType.NonAreaAutomated, Sort2 = AssignSortType.NonAreaAutomated, Sort3 = AssignSortType.NonAreaAutomated });
+            RF.Save(assignRule);
+            var turnOver = Saved(new TurnOverRule { Code = "TR" + _key, Name = "TR" + _key });
+            var pickTo = Saved(new StorageLocation { Code = WarehouseController.PickToCode, Name = "T" + _key, WarehouseId = _warehouse.Id, AreaId = _shelf.AreaId });
+            var so = new ShippingOrder { No = "SO" + _key, OrderType = OrderType.SO, ShippingWareHouseId = _warehouse.Id, TransactionId = _shipping.Id };
+            so.ShippingOrderDetailList.Add(new ShippingOrderDetail { LineNo = "1", ItemId = _item.Id, ExpectQty = 6, AssignRuleId = assignRule.Id, TurnOverRuleId = turnOver.Id });
+            RF.Save(so);
+            var ids = new List<double> { so.Id };
+            AppRuntime.Service.Resolve<ShippingOrderService>().AuditShippingOrder(ids);
+            if (!RF.GetById<ShippingOrder>(so.Id).IsRelease)
+                AppRuntime.Service.Resolve<ShippingOrderService>().ReleaseShippingOrder(ids, 1, DateTime.Now);
+            var ctl = AppRuntime.Service.Resolve<ShippingOrderController>();
+
+            ctl.AssignShippingOrder(ids);
+            Assert.Equal(_shelf.Id, RF.GetById<ShippingOrder>(so.Id).ShippingOrderAssignList.Single().PickingStorageLocationId);
+            ctl.ConfirmAssignShippingOrder(ids);
+            ctl.PickingShippingOrder(ids);
+            ctl.DeliverShippingOrder(ids);
+
+            Assert.Equal(ShippingOrderState.Delivery, RF.GetById<ShippingOrder>(so.Id).OrderState);
+            Assert.Equal(4, OnhandAt(_shelf));
+            Assert.Equal(0, OnhandAt(pickTo));
+        }
+    }
+}
