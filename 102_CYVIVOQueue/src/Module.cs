@@ -22,8 +22,11 @@ namespace CYVIVO.Queue
 
         public override void Initialize(IApp app)
         {
+            // 未配置消息队列（CyvivoQueueConnectionString）时不启用：两个事件总线留在进程内，事件队列不收发
+            if (AppRuntime.Config.Get<string>("CyvivoQueueConnectionString", null).IsNullOrWhiteSpace()) return;
             EventQueue.SetAdapter(new RabbitMqQueueAdapter(5));
             AppRuntime.Service.Register<Event.Remoting.IRemotingEventBus, RemotingEventBus>(ServiceLifeStyle.Transient);
+            AppRuntime.Service.Register<Event.MQueue.IMQueueEventBus>(new RabbitMqEventBus());
         }
     }
 }

@@ -30,7 +30,7 @@ namespace CYVIVO.Queue
         {
             foreach (var bus in _buses)
             {
-                bus?.Dispose();
+                (bus as IDisposable)?.Dispose();
             }
         }
 
@@ -56,19 +56,19 @@ namespace CYVIVO.Queue
                     // only one bus.
                     if (_buses[freeBusIndex] == null)
                     {
-                        _buses[freeBusIndex] = RabbitHutch.CreateBus(myRabbitMQConnectionString);
+                        _buses[freeBusIndex] = BusPooledObjectPolicy.CreateBus(myRabbitMQConnectionString);
                     }
                 }
             }
 
-            _buses[freeBusIndex].PubSub.Publish(data, cfg =>
+            _buses[freeBusIndex].PubSub.PublishAsync(data, cfg =>
             {
                 cfg.WithTopic(topic);
                 if (queueTtl > 0)
                 {
-                    cfg.WithExpires(queueTtl);
+                    cfg.WithExpires(TimeSpan.FromMilliseconds(queueTtl));
                 }
-            });
+            }).GetAwaiter().GetResult();
         }
 
         private int GetClassTTL<T>(int @default)
@@ -87,18 +87,18 @@ namespace CYVIVO.Queue
         public override IDisposable Subscribe<T>(string topic, string tag, Action<T> handler, string group)
         {
             var queueTtl = GetClassTTL<T>(0);
-            var bus = RabbitHutch.CreateBus(myRabbitMQConnectionString);
+            var bus = BusPooledObjectPolicy.CreateBus(myRabbitMQConnectionString);
             // A group gives a separate subscription id, e.g. "orders" with group "billing" becomes
             // "orders@billing".
             string realTopic = string.IsNullOrEmpty(group) ? topic : (topic + "@" + group);
-            bus.PubSub.Subscribe(realTopic, handler, cfg =>
+            bus.PubSub.SubscribeAsync(realTopic, handler, cfg =>
             {
                 if (queueTtl > 0)
                 {
                     cfg.WithExpires(queueTtl);
                 }
-            });
-            return bus;
+            }).GetAwaiter().GetResult();
+            return (IDisposable)bus;
         }
     }
 }

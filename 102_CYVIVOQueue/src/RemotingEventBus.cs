@@ -5,6 +5,7 @@ using System.Text;
 using System.Threading.Tasks;
 using EasyNetQ;
 using EasyNetQ.Topology;
+using EasyNetQ.Persistent;
 
 namespace CYVIVO.Queue
 {
@@ -41,12 +42,12 @@ namespace CYVIVO.Queue
             {
                 // Per-message expiry is carried as a millisecond string, e.g. a timeout of 5000 is
                 // sent as "5000".
-                message.Properties.Expiration = expiresMessage.TimeoutMilliseconds.ToString();
+                message = new Message<TEvent>(eventModel, new MessageProperties { Expiration = TimeSpan.FromMilliseconds(expiresMessage.TimeoutMilliseconds) });
             }
 
-            await advancedBus.ExchangeDeclareAsync(typeof(TEvent).FullName, ExchangeType.Fanout);
+            await advancedBus.ExchangeDeclareAsync(typeof(TEvent).FullName, ExchangeType.Fanout, true, false, null);
             // Fanout exchanges ignore the routing key, so it is left empty.
-            await advancedBus.PublishAsync(AutoExchangeCreate<TEvent>(advancedBus), "", false, message);
+            await advancedBus.PublishAsync(AutoExchangeCreate<TEvent>(advancedBus), "", false, null, message);
             busPool.Return(bus);
         }
 
@@ -86,10 +87,10 @@ namespace CYVIVO.Queue
             //设置活动时间
             if (eventModel is Event.Remoting.ITimeoutMessage expiresMessage)
             {
-                message.Properties.Expiration = expiresMessage.TimeoutMilliseconds.ToString();
+                message = new Message<TEvent>(eventModel, new MessageProperties { Expiration = TimeSpan.FromMilliseconds(expiresMessage.TimeoutMilliseconds) });
             }
             //发布消息到交换器
-            advancedBus.Publish(AutoExchangeCreate<TEvent>(advancedBus), "", false, message);
+            advancedBus.PublishAsync(AutoExchangeCreate<TEvent>(advancedBus), "", false, null, message).GetAwaiter().GetResult();
             busPool.Return(bus);
         }
         #endregion
@@ -101,9 +102,9 @@ namespace CYVIVO.Queue
         /// <typeparam name="TEvent"></typeparam>
         /// <param name="bus"></param>
         /// <returns></returns>
-        private EasyNetQ.Topology.IExchange AutoExchangeCreate<TEvent>(IAdvancedBus bus)
+        private EasyNetQ.Topology.Exchange AutoExchangeCreate<TEvent>(IAdvancedBus bus)
         {
-            return bus.ExchangeDeclare(typeof(TEvent).FullName, ExchangeType.Fanout);
+            return bus.ExchangeDeclareAsync(typeof(TEvent).FullName, ExchangeType.Fanout, true, false, null).GetAwaiter().GetResult();
         }
 
         /// <summary>
@@ -112,7 +113,7 @@ namespace CYVIVO.Queue
         /// <typeparam name="TEvent"></typeparam>
         /// <param name="bus"></param>
         /// <returns></returns>
-        private EasyNetQ.Topology.IQueue AutoQueueCreate<TEvent>(IAdvancedBus bus)
+        private EasyNetQ.Topology.Queue AutoQueueCreate<TEvent>(IAdvancedBus bus)
         {
             int queueTtl = 300000;
             //自动销毁队列
@@ -122,16 +123,16 @@ namespace CYVIVO.Queue
                 queueTtl = attribute.TimeoutMilliseconds;
             }
             //创建队列
-            var queue = bus.QueueDeclare(typeof(TEvent).FullName, c =>
+            var queue = bus.QueueDeclareAsync(typeof(TEvent).FullName, c =>
                 {
                     // Messages left unconsumed in the queue expire after queueTtl milliseconds:
                     // 300000 (five minutes) unless the event type carries TTLMessageAttribute.
                     c.WithMessageTtl(TimeSpan.FromMilliseconds(queueTtl));
-                });
+                }).GetAwaiter().GetResult();
 
             var exchange = AutoExchangeCreate<TEvent>(bus);
             //绑定交换器与队列的关系
-            bus.Bind(exchange, queue, "");
+            bus.BindAsync(exchange, queue, "").GetAwaiter().GetResult();
             return queue;
         }
 
@@ -150,7 +151,7 @@ namespace CYVIVO.Queue
                 var bus = busPool.Get();
                 var advancedBus = bus.Advanced;
                 var queue = AutoQueueCreate<TEvent>(advancedBus);
-                advancedBus.Consume(queue, (body, properties, info) =>
+                advancedBus.ConsumeAsync(queue, (body, properties, info) =>
                 {
                     // Deserialization and handler failures are only logged, so the returned task
                     // always completes normally.
@@ -159,7 +160,7 @@ namespace CYVIVO.Queue
                         try
                         {
                             //反序列化成对象
-                            var eventModel = Newtonsoft.Json.JsonConvert.DeserializeObject<TEvent>(Encoding.UTF8.GetString(body));
+                            var eventModel = Newtonsoft.Json.JsonConvert.DeserializeObject<TEvent>(Encoding.UTF8.GetString(body.ToArray()));
                             //订阅者模型
                             handler.Invoke(eventModel);
                         }
@@ -168,7 +169,7 @@ namespace CYVIVO.Queue
                             AppRuntime.Logger.Error(ex);
                         };
                     });
-                });
+                }).GetAwaiter().GetResult();
                 // This bus is kept in the session rather than returned to the pool, because the
                 // consumer runs on it for as long as the subscription lasts.
                 session.BusClient = bus;
@@ -193,9 +194,9 @@ namespace CYVIVO.Queue
                         {
                             if (p.BusClient != null)
                             {
-                                if (p.BusClient.Advanced.IsConnected)//避免断连后 重复释放
+                                if (p.BusClient.Advanced.GetConnectionStatus(PersistentConnectionType.Consumer).State == PersistentConnectionState.Connected)//避免断连后 重复释放
                                 {
-                                    p.BusClient.Dispose();
+                                    ((IDisposable)p.BusClient).Dispose();
                                 }
                                 busPool.Return(p.BusClient);
                             }
