@@ -17,13 +17,19 @@ namespace CYVIVO.Server
 
         public event EventHandler StartupCompleted;
 
+        public event EventHandler MetaCompiled
+        {
+            add { this.AllModulesIntialized += value; }
+            remove { this.AllModulesIntialized -= value; }
+        }
+
         /// <summary>
         /// 按 SetupLevel 的顺序初始化每个模块，然后通知所有模块初始化完成与启动完成
         /// </summary>
         public void Start()
         {
             AppRuntime.App = this;
-            var modules = typeof(ServerApp).Assembly.GetTypes()
+            var modules = typeof(DomainModule).Assembly.GetTypes()
                 .Where(t => typeof(DomainModule).IsAssignableFrom(t) && !t.IsAbstract)
                 .Select(t => (DomainModule)Activator.CreateInstance(t, true))
                 .OrderBy(m => m.Level)

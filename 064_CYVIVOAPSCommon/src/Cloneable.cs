@@ -29,7 +29,17 @@ namespace CYVIVO.APS.Common
     {
         public static object Copy(object source)
         {
-            return Copy(source, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
+            return Copy(source, new Dictionary<object, object>(new ReferenceComparer()));
+        }
+
+        /// <summary>
+        /// 按引用比较（同一对象只复制一次）
+        /// </summary>
+        private sealed class ReferenceComparer : IEqualityComparer<object>
+        {
+            bool IEqualityComparer<object>.Equals(object x, object y) => ReferenceEquals(x, y);
+
+            public int GetHashCode(object obj) => RuntimeHelpers.GetHashCode(obj);
         }
 
         private static bool IsImmutable(Type type)
@@ -89,7 +99,7 @@ namespace CYVIVO.APS.Common
                 }
             }
 
-            var copy = RuntimeHelpers.GetUninitializedObject(type);
+            var copy = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(type);
             copied[source] = copy;
             for (var t = type; t != null && t != typeof(object); t = t.BaseType)
             {

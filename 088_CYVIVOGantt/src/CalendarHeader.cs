@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using CYVIVO.APS.Common.Calendars;
-using CYVIVO.Gantt.Tools;
+using CYVIVO.Core;
 
 namespace CYVIVO.Gantt
 {
@@ -376,6 +376,29 @@ namespace CYVIVO.Gantt
         {
             base.OnSizeChanged(e);
             Refresh();
+        }
+
+        /// <summary>
+        /// 绘制日历：每天一列（减去横向滚动值），按日宽选分钟、小时格或小时刻度，再画计划范围标志
+        /// </summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            var g = e.Graphics;
+            DicDayRectangle.Clear();
+            if (DayWidth <= 0) return;
+            for (var date = Start.Date; date <= End.Date; date = date.AddDays(1))
+            {
+                var rectDay = new Rectangle((int)(date - Start.Date).TotalDays * DayWidth - HScrollValue, 0, DayWidth, Height);
+                DicDayRectangle[date] = rectDay;
+                if (rectDay.Right < 0 || rectDay.Left > Width) continue;
+
+                if (DayWidth >= 1440) DrawMinRect(g, date, rectDay);
+                else if (DayWidth >= 7 * 24) DrawHourRect(g, date, rectDay);
+                else DrawHourScale(g, date, rectDay);
+                if (IsShowLine) g.DrawLine(LinePen, rectDay.Right, 0, rectDay.Right, Height);
+            }
+            FlagShape.Draw(g, ClientRectangle);
         }
 
         /// <summary>

@@ -157,7 +157,7 @@ namespace CYVIVO.Gantt
         /// <summary>
         /// 平移缓存数据
         /// </summary>
-        public virtual void RefreshByScroll(int vScrollValue, int hScrollValue, bool isVscroll = true)
+        public virtual void RefreshByScroll(int vScrollValue, int hScrollValue = 0, bool isVscroll = true)
         {
             // The row cache is cleared only for vertical scrolls; a horizontal-only scroll keeps
             // it.

@@ -10,6 +10,7 @@ using CYVIVO.APS.Common.Calendars;
 using CYVIVO.APS.Common.SpecialTimes;
 using System.Reflection;
 using CYVIVO.APS.Common.Schedulings;
+using CYVIVO.Common.Extension;
 using CYVIVO.Gantt.Shape;
 using DevExpress.XtraEditors;
 using CYVIVO.Resources.ProcessTechTypes;
@@ -927,7 +928,7 @@ namespace CYVIVO.Gantt
             List<Range> lstRg = new List<Range>();
             foreach (var dc in lstDc)
             {
-                lstRg.Add(new Range() { Start = dc.StartHour, End = dc.EndHour });
+                lstRg.Add(new Range() { Start = (float)dc.StartHour, End = (float)dc.EndHour });
             }
 
             return lstRg;

@@ -1,4 +1,3 @@
-using CYVIVO.APS.Common.Origins;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.Gantt.Shape;
 using System;

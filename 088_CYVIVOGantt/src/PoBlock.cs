@@ -47,7 +47,7 @@ namespace CYVIVO.Gantt
             //如果锁定 会有图片角标显示
             if (IsLock)
             {
-                var img = Resources.ResourceImage.ImgLock;
+                var img = ResourceImage.ImgLock;
                 // The lock icon sits 5 pixels left of the block, centred vertically on it.
                 g.DrawImage(img, new Rectangle(Bounds.X - img.Width - 5, Bounds.Y + (Bounds.Height - img.Height) / 2, img.Width, img.Height));
             }

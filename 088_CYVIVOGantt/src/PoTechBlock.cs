@@ -72,7 +72,7 @@ namespace CYVIVO.Gantt
             //如果锁定 会有图片角标显示
             if (IsLock)
             {
-                var img = Resources.ResourceImage.ImgLock;
+                var img = ResourceImage.ImgLock;
                 // The lock icon sits 2 pixels left of this block, closer than the 5 pixels used on
                 // the order block.
                 g.DrawImage(img, new Rectangle(Bounds.X - img.Width - 2, Bounds.Y + (Bounds.Height - img.Height) / 2, img.Width, img.Height));

@@ -240,7 +240,7 @@ namespace CYVIVO.Gantt
                 var start = this.DateStart.AddHours((this.hScrollBar.Value + pb.Bounds.X) / (this.Settings.WholeDayWidth / 24));
                 var end = this.DateStart.AddHours((this.hScrollBar.Value + pb.Bounds.Right) / (this.Settings.WholeDayWidth / 24));
 
-                OnOrderPlaStretchComplete(pb.Tag, start, end);
+                OnOrderPlaStretchComplete((OrderPlan)pb.Tag, start, end);
             }
             UpdatePoBlockLocation(pb);
 
@@ -253,7 +253,7 @@ namespace CYVIVO.Gantt
                 // The cast to double keeps fractional hours here. With 2 px per hour, an X of 107
                 // gives 53.5 hours after DateStart.
                 var start = this.DateStart.AddHours((double)(this.hScrollBar.Value + pb.Bounds.X) / (this.Settings.WholeDayWidth / 24));
-                this.OnOrderPlanMoved(pb.Tag, start);
+                this.OnOrderPlanMoved((OrderPlan)pb.Tag, start);
                 // Moving a child tech block can change the extent of its parent order block, so
                 // the parent is re-fitted before the repaint.
                 if (pb is PoTechBlock)

@@ -104,7 +104,7 @@ namespace CYVIVO.Gantt
         /// <param name="radius">圆角大小</param>
         /// <param name="correction">修正值（使边框合适）</param>
         /// <returns></returns>
-        protected GraphicsPath CreatePath(Rectangle rect, int radius, bool correction, RoundStyle style = RoundStyle.All)
+        protected GraphicsPath CreatePath(Rectangle rect, int radius, bool correction = false, RoundStyle style = RoundStyle.All)
         {
             // Returns a new GraphicsPath; the caller owns and disposes it.
             GraphicsPath gp = new GraphicsPath() { FillMode = FillMode.Alternate };

@@ -15,7 +15,7 @@ namespace CYVIVO.Gantt
         {
         }
 
-        public ShapeBlock(int width, int height, Color backColor, Color? fontColor, string text = "", Font textFont = null)
+        public ShapeBlock(int width, int height, Color backColor, Color? fontColor = null, string text = "", Font textFont = null)
         {
             if (fontColor.HasValue)
                 this.FontColor = fontColor.Value;

@@ -1,7 +1,5 @@
 using System.Drawing;
-using CYVIVO.APS.Common.Origins;
 using CYVIVO.APS.Common.Schedulings;
-using CYVIVO.APS.Common.WorkCalendar;
 
 namespace CYVIVO.Gantt
 {

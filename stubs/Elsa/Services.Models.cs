@@ -108,7 +108,7 @@ namespace Elsa.Services.Models
         ICollection<IActivityBlueprint> Activities { get; }
 
         /// <summary>The activity with this id, or null.</summary>
-        IActivityBlueprint GetActivity(string id) => Activities?.FirstOrDefault(a => a.Id == id);
+        IActivityBlueprint GetActivity(string id);
     }
 
     public class WorkflowBlueprint : IWorkflowBlueprint
@@ -121,6 +121,8 @@ namespace Elsa.Services.Models
 
         /// <summary>Which activity follows which, by outcome.</summary>
         public ICollection<ConnectionDefinition> Connections { get; set; } = new List<ConnectionDefinition>();
+
+        public IActivityBlueprint GetActivity(string id) => Activities?.FirstOrDefault(a => a.Id == id);
     }
 
     /// <summary>The input handed to a workflow when it starts or resumes.</summary>

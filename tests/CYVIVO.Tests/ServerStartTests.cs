@@ -31,7 +31,7 @@ namespace CYVIVO.Tests
             await app.StartAsync();
             try
             {
-                var migrations = typeof(Program).Assembly.GetTypes()
+                var migrations = typeof(DomainModule).Assembly.GetTypes()
                     .Where(t => typeof(ManualDbMigration).IsAssignableFrom(t) && !t.IsAbstract).Select(t => t.FullName);
                 using (var db = DbAccesserFactory.Create("master"))
                 {
@@ -39,7 +39,7 @@ namespace CYVIVO.Tests
                     Assert.Empty(migrations.Except(ran));
                 }
 
-                var moduleTypes = typeof(Program).Assembly.GetTypes()
+                var moduleTypes = typeof(DomainModule).Assembly.GetTypes()
                     .Where(t => typeof(DomainModule).IsAssignableFrom(t) && !t.IsAbstract)
                     .Select(t => t.FullName).OrderBy(n => n);
                 Assert.Equal(moduleTypes, AppRuntime.App.Modules.Select(m => m.GetType().FullName).OrderBy(n => n));

@@ -42,10 +42,6 @@ namespace CYVIVO.WMS.Interfaces
         List<double> GetNotCancelAssignIdList(List<double> dBillIdList, List<double> dBillDtlIdList);
 
         List<double> GetInstructTaskIds(OrderType orderType, double billId, List<double> taskSourceIdList, List<WMSStatus> wmsStatus);
-        /// <summary>
-        /// 任意状态的指令对应的任务id
-        /// </summary>
-        List<double> GetInstructTaskIds(OrderType orderType, double billId, List<double> taskSourceIdList) => GetInstructTaskIds(orderType, billId, taskSourceIdList, System.Enum.GetValues<WMSStatus>().ToList());
 
         /// <summary>
         /// When the flag is set, the ids are read as task source ids rather than task ids.
@@ -56,5 +52,14 @@ namespace CYVIVO.WMS.Interfaces
         /// 根据来源单据获取指定状态的任务
         /// </summary>
         List<double> GetTasksByBillid(OrderType orderType, double billId, WMSStatus state);
+    }
+
+    public static class InstructExtension
+    {
+        /// <summary>
+        /// 任意状态的指令对应的任务id
+        /// </summary>
+        public static List<double> GetInstructTaskIds(this IInstruct instruct, OrderType orderType, double billId, List<double> taskSourceIdList)
+            => instruct.GetInstructTaskIds(orderType, billId, taskSourceIdList, System.Enum.GetValues(typeof(WMSStatus)).Cast<WMSStatus>().ToList());
     }
 }

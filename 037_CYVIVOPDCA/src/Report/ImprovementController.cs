@@ -813,7 +813,7 @@ namespace CYVIVO.PDCA.Report
             query.Where<Problem, Defect>((a, b, d) => b.DefectId == defect_id && b.DefectId == d.Id);
             query.Where<ReasonAnalysis>((a, c) => c.Reason != null);
             // Joins can yield the same reason several times; one row per reason id is kept.
-            var result = Enumerable.DistinctBy(query.ToList<FishboneDiagramInfo>(null), p => p.ReasonId).ToList();
+            var result = CYVIVO.Common.IEnumerableExtension.DistinctBy(query.ToList<FishboneDiagramInfo>(null), p => p.ReasonId).ToList();
 
             using (DbAccesserFactory.TransactionScope(PdcaEntityDataProvider.ConnectionStringName, System.Data.IsolationLevel.Unspecified))
             {

@@ -33,6 +33,7 @@ namespace CYVIVO.APS.Common.AdvancePlans
         /// </summary>
         [Label("季")]
         Quarter = 15,
+        天 = Day,
     }
 
     /// <summary>

@@ -100,6 +100,21 @@ namespace CYVIVO.APS.Common.AdvancePlans
         PORecord = PoAudingLoading,
         PO = PoLoading,
         Reserve = VirPoLoading,
-        OutMade = OutLoading
+        OutMade = OutLoading,
+        产能 = NormalCapacity,
+        产能加班 = OTCapacity,
+        产能其他 = OutCapacity,
+        负荷审核 = PoPlanAudingLoading,
+        负荷未审核 = PoVirPoLoading,
+        负荷未安排 = PoAudingLoading,
+        负荷已安排 = PoPlanLoading,
+        负荷延期 = PoPlanDelayLoading,
+        负荷其它 = OutLoading,
+        /// <summary>已开工负载</summary>
+        [Label("已开工负载")]
+        负荷开工 = 4096,
+        /// <summary>未开工负载</summary>
+        [Label("未开工负载")]
+        负荷未开工 = 8192
     }
 }

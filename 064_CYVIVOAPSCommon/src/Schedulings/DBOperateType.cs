@@ -30,5 +30,9 @@ namespace CYVIVO.APS.Common.Schedulings
         Update = Modified,
         保留 = UnChanged,
         增加 = Insert,
+        /// <summary>待删除（甘特图上不再画出）</summary>
+        PreDel = 6,
+        /// <summary>新增并已下发</summary>
+        AddSend = 7,
     }
 }

@@ -84,6 +84,8 @@ namespace CYVIVO.APS.Common.Schedulings
          预排 = 68,
         [Label("已取消")]
         Canceled = 69,
+        [Label("已发货")]
+        Shipped = 70,
          Unfinished = Undone,
          下达 = Grant,
          已下发 = Grant,

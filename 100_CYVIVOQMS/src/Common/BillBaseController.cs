@@ -950,7 +950,7 @@ namespace CYVIVO.QMS.Common
                 DefectLevel = hightDefect.DefectLevel,
                 DefectDescription = bill.InspectionType.ToLabel(),
                 InspectionType = bill.InspectionType,
-                DefectInfoList = Enumerable.DistinctBy(infoModel, item => item.DefectId).ToList()
+                DefectInfoList = CYVIVO.Common.IEnumerableExtension.DistinctBy(infoModel, item => item.DefectId).ToList()
             };
         }
 

@@ -40,7 +40,7 @@ namespace CYVIVO.Rbac.PDAMenus
             // Only permissions whose module key contains ".apk" (case-insensitive) count as PDA
             // menu urls.
             var permissions = AppRuntime.Service.Resolve<Rbac.Roles.RoleController>().GetPermissionAllowByUserId(userId);
-            IEnumerable<string> urls = Enumerable.DistinctBy(permissions.Where(f => f.ModuleKey.ToLower().Contains(".apk")), f => f.ModuleKey).Select(f => f.ModuleKey);
+            IEnumerable<string> urls = CYVIVO.Common.IEnumerableExtension.DistinctBy(permissions.Where(f => f.ModuleKey.ToLower().Contains(".apk")), f => f.ModuleKey).Select(f => f.ModuleKey);
             // Matching is exact and case-sensitive on Url, even though the filter above lowercases
             // for its check.
             pdaMenus = this.Query<PdaMenu>().Where(x => urls.Contains(x.Url)).ToList();

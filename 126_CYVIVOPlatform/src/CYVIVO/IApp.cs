@@ -28,10 +28,6 @@ namespace CYVIVO
         /// 实体元数据编译完成：所有模块都已初始化（各模块的实体配置都已登记）时发生。
         /// 应用未另行实现时，与 AllModulesIntialized 同时发生。
         /// </summary>
-        event EventHandler MetaCompiled
-        {
-            add { this.AllModulesIntialized += value; }
-            remove { this.AllModulesIntialized -= value; }
-        }
+        event EventHandler MetaCompiled;
     }
 }

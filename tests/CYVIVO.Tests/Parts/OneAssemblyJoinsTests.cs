@@ -46,7 +46,7 @@ namespace CYVIVO.Tests
         private static readonly Lazy<bool> Tables = new Lazy<bool>(() =>
         {
             PartTables.Migrate();
-            DbMigrationRunner.MigrateTables("master", DbMigrationRunner.GetMappedEntityTypes().Where(t => t.Assembly == typeof(Server.Program).Assembly));
+            DbMigrationRunner.MigrateTables("master", DbMigrationRunner.GetMappedEntityTypes().Where(t => t.Assembly == typeof(CYVIVO.Modules.DomainModule).Assembly));
             return true;
         });
 

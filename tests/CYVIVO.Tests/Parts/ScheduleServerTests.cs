@@ -120,7 +120,7 @@ namespace CYVIVO.Tests
             PartTables.Migrate(typeof(PrepareItemPull), typeof(StockOrderDetail), typeof(LotLpnOnhand), typeof(Transaction), typeof(JobLog), typeof(JobLocker), typeof(JobConfig));
             DB.Delete<PrepareItemPull>().Where(p => p.Id > 0).Execute();
             DB.Delete<Transaction>().Where(p => p.Code == "两步调拨").Execute();
-            RF.Save(new PrepareItemPull { ItemId = 1, WarehouseId = 1, LowestStage = 10, DemandType = DemandMode.FixedQuantity, FixedQuantity = 5 });
+            RF.Save(new PrepareItemPull { ItemId = 880001, WarehouseId = 880001, LowestStage = 10, DemandType = DemandMode.FixedQuantity, FixedQuantity = 5 });
 
             var key = Run<PartPullJob>();
             Assert.Equal("配件拉动调度失败：未配置单据小类【两步调拨】，无法创建备料单。", Assert.Single(RF.Query<JobLog>().Where(p => p.Key == key).ToList()).Message);

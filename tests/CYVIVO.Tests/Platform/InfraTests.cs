@@ -294,6 +294,7 @@ namespace CYVIVO.Tests
             public int? GetCurInvOrgCode(double userId) => null;
             public InvOrg GetCurInvOrg(double userId) => null;
             public string ResetPassword(double id) => null;
+            public DateTime GetModifyPwdTimeStamp(double userId) => DateTime.MinValue;
         }
 
         [Fact]

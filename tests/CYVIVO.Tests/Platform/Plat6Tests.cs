@@ -105,6 +105,7 @@ namespace CYVIVO.Tests.Plat6
         public IList<CYVIVO.Modules.DomainModule> Modules { get; } = new List<CYVIVO.Modules.DomainModule>();
         public event EventHandler AllModulesIntialized;
         public event EventHandler StartupCompleted;
+        public event EventHandler MetaCompiled { add => AllModulesIntialized += value; remove => AllModulesIntialized -= value; }
         public void InitializeAll() => this.AllModulesIntialized?.Invoke(this, EventArgs.Empty);
         public void Complete() => this.StartupCompleted?.Invoke(this, EventArgs.Empty);
     }

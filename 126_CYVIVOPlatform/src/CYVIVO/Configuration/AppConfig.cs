@@ -9,7 +9,7 @@ namespace CYVIVO.Configuration
     /// </summary>
     public class AppConfig
     {
-        public AppConfig() : this(new ConfigurationBuilder().Build()) { }
+        public AppConfig() : this(new Microsoft.Extensions.Configuration.ConfigurationBuilder().Build()) { }
 
         public AppConfig(IConfiguration configuration)
         {

@@ -388,12 +388,15 @@ namespace CYVIVO.Domain
         }
     }
 
-    public partial interface IEntityQueryer<T> where T : Entity
+    public static class EntityQueryerRawSqlExtension
     {
-        /// <summary>
-        /// 追加原样 SQL 条件（写入即加入查询的 WHERE，开头的 AND 去掉）
-        /// </summary>
-        RawSqlCondition RawSql => new RawSqlCondition(((EntityQueryer<T>)this).Query);
+        extension<T>(IEntityQueryer<T> queryer) where T : Entity
+        {
+            /// <summary>
+            /// 追加原样 SQL 条件（写入即加入查询的 WHERE，开头的 AND 去掉）
+            /// </summary>
+            public RawSqlCondition RawSql => new RawSqlCondition(((EntityQueryer<T>)queryer).Query);
+        }
     }
 
     /// <summary>

@@ -13,25 +13,6 @@ namespace CYVIVO.Logging
         void Warn(string message);
 
         void Error(string message, Exception exception = null);
-
-        /// <summary>
-        /// 记录异常：以异常的消息为日志消息
-        /// </summary>
-        void Error(Exception exception) => this.Error(exception?.Message, exception);
-
-        /// <summary>
-        /// 调试信息，默认按信息写入
-        /// </summary>
-        void Debug(string message) => this.Info(message);
-
-        void InfoFormat(string format, params object[] args) => this.Info(Format(format, args));
-
-        void WarnFormat(string format, params object[] args) => this.Warn(Format(format, args));
-
-        void ErrorFormat(string format, params object[] args) => this.Error(Format(format, args));
-
-        private static string Format(string format, object[] args)
-            => args == null || args.Length == 0 ? format : string.Format(format, args);
     }
 
     /// <summary>
@@ -54,5 +35,37 @@ namespace CYVIVO.Logging
             Console.WriteLine(line);
             Trace.WriteLine(line);
         }
+    }
+}
+
+namespace CYVIVO
+{
+    /// <summary>
+    /// 日志的其它写法（在 CYVIVO 命名空间中，各部件不必引用 CYVIVO.Logging）
+    /// </summary>
+    public static class LoggerExtension
+    {
+        /// <summary>
+        /// 记录异常：以异常的消息为日志消息
+        /// </summary>
+        public static void Error(this CYVIVO.Logging.ILogger logger, Exception exception) => logger.Error(exception?.Message, exception);
+
+        /// <summary>
+        /// 调试信息，默认按信息写入
+        /// </summary>
+        public static void Debug(this CYVIVO.Logging.ILogger logger, string message)
+        {
+            if (logger is CYVIVO.Logging.TraceLogger trace) trace.Debug(message);
+            else logger.Info(message);
+        }
+
+        public static void InfoFormat(this CYVIVO.Logging.ILogger logger, string format, params object[] args) => logger.Info(Format(format, args));
+
+        public static void WarnFormat(this CYVIVO.Logging.ILogger logger, string format, params object[] args) => logger.Warn(Format(format, args));
+
+        public static void ErrorFormat(this CYVIVO.Logging.ILogger logger, string format, params object[] args) => logger.Error(Format(format, args));
+
+        private static string Format(string format, object[] args)
+            => args == null || args.Length == 0 ? format : string.Format(format, args);
     }
 }

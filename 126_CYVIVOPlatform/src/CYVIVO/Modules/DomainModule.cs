@@ -29,7 +29,7 @@ namespace CYVIVO.Modules
         /// </summary>
         protected virtual int SetupLevel => 0;
 
-        internal int Level => this.SetupLevel;
+        public int Level => this.SetupLevel;
 
         public override DomainModule Instance => this;
 

@@ -25,7 +25,8 @@ namespace CYVIVO.Security
         {
             if (data == null) throw new ArgumentNullException(nameof(data));
             using var aes = Create(key);
-            return Convert.ToBase64String(aes.EncryptCbc(data, Iv(iv, aes.BlockSize / 8)));
+            using var encryptor = aes.CreateEncryptor(aes.Key, Iv(iv, aes.BlockSize / 8));
+            return Convert.ToBase64String(encryptor.TransformFinalBlock(data, 0, data.Length));
         }
 
         /// <summary>
@@ -35,7 +36,9 @@ namespace CYVIVO.Security
         {
             if (data == null) throw new ArgumentNullException(nameof(data));
             using var aes = Create(key);
-            return aes.DecryptCbc(Convert.FromBase64String(data), Iv(iv, aes.BlockSize / 8));
+            using var decryptor = aes.CreateDecryptor(aes.Key, Iv(iv, aes.BlockSize / 8));
+            var bytes = Convert.FromBase64String(data);
+            return decryptor.TransformFinalBlock(bytes, 0, bytes.Length);
         }
 
         private static Aes Create(string key)

@@ -81,7 +81,7 @@ namespace CYVIVO.Security
         /// 用户最后一次修改密码的时间（票据中带这个时间戳，改密码后旧票据失效）。
         /// 实现不记录修改时间时为 DateTime.MinValue（视为从未修改）。
         /// </summary>
-        DateTime GetModifyPwdTimeStamp(double userId) => DateTime.MinValue;
+        DateTime GetModifyPwdTimeStamp(double userId);
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using CYVIVO.DataPortal;
@@ -21,7 +22,8 @@ namespace CYVIVO.Security
             using var aes = Aes.Create();
             aes.Key = Key;
             aes.GenerateIV();
-            var cipher = aes.EncryptCbc(data, aes.IV);
+            using var encryptor = aes.CreateEncryptor();
+            var cipher = encryptor.TransformFinalBlock(data, 0, data.Length);
             var result = new byte[aes.IV.Length + cipher.Length];
             aes.IV.CopyTo(result, 0);
             cipher.CopyTo(result, aes.IV.Length);
@@ -36,7 +38,9 @@ namespace CYVIVO.Security
             var bytes = Convert.FromBase64String(value);
             using var aes = Aes.Create();
             aes.Key = Key;
-            return aes.DecryptCbc(bytes.AsSpan(16), bytes.AsSpan(0, 16));
+            aes.IV = bytes.Take(16).ToArray();
+            using var decryptor = aes.CreateDecryptor();
+            return decryptor.TransformFinalBlock(bytes, 16, bytes.Length - 16);
         }
 
         /// <summary>

@@ -12,8 +12,11 @@ namespace CYVIVO.Services
         object Resolve(Type type);
 
         /// <summary>
-        /// 应用的服务容器（即 <see cref="AppRuntime.Service"/>）
+        /// 应用的服务容器（即 <see cref="AppRuntime.Service"/>）：IServiceResolver.Service.Resolve&lt;T&gt;()
         /// </summary>
-        static IServiceResolver Service => AppRuntime.Service;
+        public static class Service
+        {
+            public static T Resolve<T>() => AppRuntime.Service.Resolve<T>();
+        }
     }
 }

@@ -97,7 +97,7 @@ namespace System.Net
                         result.Result = new MemoryStream(body);
                         result.ContentLength = body.LongLength;
                         if (!response.IsSuccessStatusCode)
-                            result.Exception = new HttpRequestException($"{(int)response.StatusCode} {response.ReasonPhrase}: {DefaultEncoding.GetString(body)}", null, response.StatusCode);
+                            result.Exception = new HttpRequestException($"{(int)response.StatusCode} {response.ReasonPhrase}: {DefaultEncoding.GetString(body)}");
                     }
                 }
             }

@@ -633,7 +633,7 @@ namespace CYVIVO.Domain.Query
                         if (m2.Member is PropertyInfo pi) return pi.GetValue(target);
                         break;
                     }
-                case UnaryExpression u when u.NodeType == ExpressionType.Convert && !u.Type.IsByRefLike:
+                case UnaryExpression u when u.NodeType == ExpressionType.Convert && !u.Type.IsRefStruct():
                     {
                         var v = Evaluate(u.Operand);
                         if (v == null) return null;

@@ -14,8 +14,15 @@ namespace CYVIVO
     /// </summary>
     public interface IService
     {
-        /// <summary>从服务容器取得服务</summary>
-        static T Resolve<T>() => AppRuntime.Service.Resolve<T>();
+    }
+
+    public static class IServiceExtension
+    {
+        extension(IService)
+        {
+            /// <summary>从服务容器取得服务：IService.Resolve&lt;T&gt;()</summary>
+            public static T Resolve<T>() => AppRuntime.Service.Resolve<T>();
+        }
     }
 
     /// <summary>

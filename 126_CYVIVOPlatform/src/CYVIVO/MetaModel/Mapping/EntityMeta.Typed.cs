@@ -57,7 +57,7 @@ namespace CYVIVO.MetaModel
 
         private static Type TypedMetaType(Type entityType)
         {
-            if (entityType == null || entityType.ContainsGenericParameters || entityType.IsByRefLike || entityType.IsPointer) return null;
+            if (entityType == null || entityType.ContainsGenericParameters || entityType.IsRefStruct() || entityType.IsPointer) return null;
             try { return typeof(EntityMeta<>).MakeGenericType(entityType); }
             catch (ArgumentException) { return null; }
         }
@@ -67,7 +67,7 @@ namespace CYVIVO.MetaModel
         {
             var typed = TypedMetaType(config.EntityType);
             if (typed == null || typed.IsInstanceOfType(meta)) return meta;
-            var view = (EntityMeta)RuntimeHelpers.GetUninitializedObject(typed);
+            var view = (EntityMeta)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typed);
             CopyFields(meta, view);
             return view;
         }
