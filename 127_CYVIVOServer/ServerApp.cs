@@ -29,6 +29,8 @@ namespace CYVIVO.Server
         public void Start()
         {
             AppRuntime.App = this;
+            // 日志经 092 的 log4net 配置（LogService 的日志器推到 Redis，由日志管道送入日志检索）
+            CYVIVO.Logging.LogManager.Adapter = new CYVIVO.Log.Log4NetLoggerFactoryAdapter();
             var modules = typeof(DomainModule).Assembly.GetTypes()
                 .Where(t => typeof(DomainModule).IsAssignableFrom(t) && !t.IsAbstract)
                 .Select(t => (DomainModule)Activator.CreateInstance(t, true))

@@ -158,7 +158,7 @@ namespace CYVIVO.Oauth2Request
         /// <summary>
         /// 飞书接口请求地址（默认国内服务器，可切换海外/私有部署）
         /// </summary>
-        public string RequestUrl { get; set; } = "https://open.feishu.cn/open-apis/auth/v3/tenant_access_token/internal";
+        public string RequestUrl { get; set; } = FeishuOpenApi.BaseUrl + "auth/v3/tenant_access_token/internal";
     }
 
     /// <summary>

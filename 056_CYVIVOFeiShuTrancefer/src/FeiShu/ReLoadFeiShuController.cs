@@ -323,7 +323,7 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
                     // A fresh HttpClient per call takes the bearer header through
                     // DefaultRequestHeaders without leaking it to other calls.
                     httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + accessToken);
-                    string url = $"https://open.feishu.cn/open-apis/bitable/v1/apps/{appToken}/tables/{tableId}/records/batch_update";
+                    string url = $"{CYVIVO.Oauth2Request.FeishuOpenApi.BaseUrl}bitable/v1/apps/{appToken}/tables/{tableId}/records/batch_update";
                     // Blocking on Result waits synchronously; any transport fault arrives wrapped
                     // in an AggregateException that the catch below logs.
                     var jieguoRes = httpClient.PostAsync(url, httpContent).Result;
@@ -400,7 +400,7 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
             {
                 string std = string.Empty;
                 SmomFeishuSyncLogController syncLogController = AppRuntime.Service.Resolve<SmomFeishuSyncLogController>();
-                string url = $"https://open.feishu.cn/open-apis/bitable/v1/apps/{appToken}/tables/{tableId}/records/batch_create";
+                string url = $"{CYVIVO.Oauth2Request.FeishuOpenApi.BaseUrl}bitable/v1/apps/{appToken}/tables/{tableId}/records/batch_create";
                 try
                 {
                     var body = new { records = records };
@@ -501,7 +501,7 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
                 var httpContent = new StringContent(std, Encoding.UTF8, "application/json");
                 httpClient.DefaultRequestHeaders.Add("Authorization", "Bearer " + accessToken);
                 string url =
-                    $"https://open.feishu.cn/open-apis/bitable/v1/apps/{appToken}/tables/{tableId}/records/batch_get";
+                    $"{CYVIVO.Oauth2Request.FeishuOpenApi.BaseUrl}bitable/v1/apps/{appToken}/tables/{tableId}/records/batch_get";
                 var jieguoRes = httpClient.PostAsync(url, httpContent).Result;
                 var responseText = jieguoRes.Content.ReadAsStringAsync().Result;
                 var response = JsonConvert.DeserializeObject<BatchQueryGetResponse>(responseText);

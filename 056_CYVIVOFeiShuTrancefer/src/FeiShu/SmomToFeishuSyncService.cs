@@ -961,7 +961,7 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
                 if (!string.IsNullOrEmpty(pageToken))
                     queryParams.Add($"page_token={Uri.EscapeDataString(pageToken)}");
 
-                string url = $"https://open.feishu.cn/open-apis/bitable/v1/apps/{appToken}/tables/{tableId}/records/search" +
+                string url = $"{FeishuOpenApi.BaseUrl}bitable/v1/apps/{appToken}/tables/{tableId}/records/search" +
                              (queryParams.Count > 0 ? $"?{string.Join("&", queryParams)}" : string.Empty);
 
 
@@ -1286,7 +1286,7 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
 
 
                 // 构建接口URL
-                string url = $"https://open.feishu.cn/open-apis/bitable/v1/apps/{appToken}/tables/{tableId}/records/batch_update";
+                string url = $"{FeishuOpenApi.BaseUrl}bitable/v1/apps/{appToken}/tables/{tableId}/records/batch_update";
 
                 // 发送请求
                 HttpResponseMessage response = httpClient.PostAsync(url, content).Result;
@@ -1419,7 +1419,7 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
             httpClient.DefaultRequestHeaders.Add("Authorization", $"Bearer {accessToken}");
 
             string url =
-                $"https://open.feishu.cn/open-apis/bitable/v1/apps/{appToken}/tables/{tableId}/records/batch_get";
+                $"{FeishuOpenApi.BaseUrl}bitable/v1/apps/{appToken}/tables/{tableId}/records/batch_get";
 
             // 发送POST请求
             HttpResponseMessage response = httpClient.PostAsync(url, content).Result;
@@ -1719,7 +1719,7 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
 
             using var httpClient = new HttpClient();
             string requestJson = string.Empty; // 保存请求JSON，失败时也返回
-            string url = $"https://open.feishu.cn/open-apis/bitable/v1/apps/{appToken}/tables/{tableId}/records/batch_create";
+            string url = $"{FeishuOpenApi.BaseUrl}bitable/v1/apps/{appToken}/tables/{tableId}/records/batch_create";
 
             // 解析器依赖注入
             var syncLogController = AppRuntime.Service.Resolve<SmomFeishuSyncLogController>();
@@ -1862,7 +1862,7 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
             string accessToken = GetFeishuTenantToken("<FEISHU_APP_ID>", "<FEISHU_APP_SECRET>");
 
             // 构建飞书应用元数据查询接口URL
-            string url = $"https://open.feishu.cn/open-apis/bitable/v1/apps/{appToken}";
+            string url = $"{FeishuOpenApi.BaseUrl}bitable/v1/apps/{appToken}";
 
             using var httpClient = new HttpClient();
             try

@@ -339,7 +339,7 @@ namespace CYVIVO.FeiShu.Trancefer.Job
                 // extra must be URL-encoded JSON naming the bitable table. This is how the media
                 // download is authorised for files attached to table records.
                 var encodedExtra = Uri.EscapeDataString(extraJson);
-                var url = "https://open.feishu.cn/open-apis/drive/v1/medias/" + fileToken + "/download?extra=" + encodedExtra;
+                var url = CYVIVO.Oauth2Request.FeishuOpenApi.BaseUrl + "drive/v1/medias/" + fileToken + "/download?extra=" + encodedExtra;
                 using (var http = new System.Net.Http.HttpClient())
                 {
                     http.DefaultRequestHeaders.Add("Authorization", "Bearer " + tenantToken);

@@ -2,12 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
-using Newtonsoft.Json.Linq;
 using CYVIVO.APS.Kitting.MrpAssignProjects;
 using CYVIVO.APS.Kitting.MrpAssignReports;
 using CYVIVO.APS.Kitting.MrpAssignReports.Services;
@@ -21,9 +16,11 @@ using CYVIVO.Core.DispatchTasks;
 using CYVIVO.Data;
 using CYVIVO.Data.DbMigration;
 using CYVIVO.DataPortal;
+using CYVIVO.Diagnostics;
 using CYVIVO.Domain;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Items;
+using CYVIVO.LogData;
 using CYVIVO.MED.Core.AuditTrails;
 using CYVIVO.MED.Job.AuditTrails;
 using CYVIVO.MES.TaskManagement.Dispatchs;
@@ -159,82 +156,22 @@ namespace CYVIVO.Tests
         [Fact]
         public void The_audit_trail_job_copies_the_audit_log_of_the_configured_environment()
         {
-            var logNum = RF.Query<AuditTrail>().ToList().Select(p => p.LogId).DefaultIfEmpty(0).Max() + 1;
-            using var elasticsearch = new FakeElasticsearch(new JObject
+            // 审计日志经 log4net 与日志管道进入替身的 Elasticsearch（stubs/OutsideServers），作业从那里按环境查出
+            WithServerModules(() =>
             {
-                ["LogNum"] = logNum, ["Content"] = "保存物料" + _tag, ["User"] = "张三", ["MainModuleName"] = "物料",
-                ["CommandName"] = "保存", ["Env.keyword"] = "cyvivo", ["TraceId"] = _tag, ["Type"] = 1, ["LogTime"] = "2024-05-06T07:08:09",
-            });
-
-            WithServerModules(() => new AuditTrailRunJob().Execute(new JobContext { Key = "audit" + _tag, JobClass = typeof(AuditTrailRunJob).AssemblyQualifiedName, InvOrg = 1, IdentityId = 2 }),
-                new Dictionary<string, string> { ["Elasticsearch:Url"] = elasticsearch.Url });
-
-            var trail = RF.Query<AuditTrail>().Where(p => p.LogId == logNum).ToList().Single();
-            Assert.Equal(("保存物料" + _tag, "cyvivo"), (trail.Content, elasticsearch.Env));
-        }
-
-        /// <summary>
-        /// 测试用的 Elasticsearch：审计日志索引按请求的 logNum 下限返回给定的记录，其他索引为空
-        /// </summary>
-        private sealed class FakeElasticsearch : IDisposable
-        {
-            private readonly HttpListener _listener = new HttpListener();
-            private readonly JObject _auditItem;
-
-            public FakeElasticsearch(JObject auditItem)
-            {
-                _auditItem = auditItem;
-                var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                this.Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-                probe.Stop();
-                _listener.Prefixes.Add(this.Url);
-                _listener.Start();
-                Task.Run(this.Serve);
-            }
-
-            public string Url { get; }
-
-            /// <summary>审计日志查询所带的环境</summary>
-            public string Env { get; private set; }
-
-            private async Task Serve()
-            {
-                while (_listener.IsListening)
+                OutsideServer.StartLogging();
+                LogServiceFactory.LogService.Add(new AuditItem
                 {
-                    HttpListenerContext context;
-                    try { context = await _listener.GetContextAsync(); } catch { return; }
-                    var body = new StreamReader(context.Request.InputStream).ReadToEnd();
-                    JObject answer;
-                    if (context.Request.Url.AbsolutePath == "/")
-                        answer = new JObject { ["version"] = new JObject { ["number"] = "7.17.0", ["build_flavor"] = "default" }, ["tagline"] = "You Know, for Search" };
-                    else
-                    {
-                        var hits = new JArray();
-                        if (WebUtility.UrlDecode(context.Request.Url.AbsolutePath).Contains("audit"))
-                        {
-                            var query = JObject.Parse(body);
-                            this.Env = query.Descendants().OfType<JProperty>().Where(p => p.Name == "Env.keyword").Select(p => p.Value is JObject o ? (string)o["query"] : (string)p.Value).FirstOrDefault();
-                            var from = query.Descendants().OfType<JProperty>().Where(p => p.Name == "LogNum").Select(p => (long)p.Value["gte"]).First();
-                            if ((long)_auditItem["LogNum"] >= from)
-                                hits.Add(new JObject { ["_index"] = "logstash-audit", ["_id"] = "1", ["_score"] = 1, ["_source"] = _auditItem });
-                        }
-                        answer = new JObject
-                        {
-                            ["took"] = 1, ["timed_out"] = false,
-                            ["_shards"] = new JObject { ["total"] = 1, ["successful"] = 1, ["skipped"] = 0, ["failed"] = 0 },
-                            ["hits"] = new JObject { ["total"] = new JObject { ["value"] = hits.Count, ["relation"] = "eq" }, ["hits"] = hits },
-                        };
-                    }
-                    var bytes = Encoding.UTF8.GetBytes(answer.ToString());
-                    context.Response.ContentType = "application/json";
-                    context.Response.Headers["X-elastic-product"] = "Elasticsearch";
-                    context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                    context.Response.Close();
-                }
-            }
+                    Content = "保存物料" + _tag, User = "张三", MainModuleName = "物料", CommandName = "保存", TraceId = _tag, Type = AuditLogType.Command, LogTime = DateTime.Now,
+                });
+                var criteria = new AuditItemCriteria { TraceId = _tag, PageNumber = 1, PageSize = 10, OrderInfos = new List<OrderInfo>() };
+                Assert.True(OutsideServer.WaitFor(() => new CYVIVO.Log.LogService().GetAuditItemList(criteria).Total == 1));
 
-            public void Dispose() => _listener.Close();
+                new AuditTrailRunJob().Execute(new JobContext { Key = "audit" + _tag, JobClass = typeof(AuditTrailRunJob).AssemblyQualifiedName, InvOrg = 1, IdentityId = 2 });
+            }, new Dictionary<string, string> { ["Elasticsearch:Url"] = OutsideServer.Url + "es/" });
+
+            var trail = RF.Query<AuditTrail>().Where(p => p.TraceId == _tag).ToList().Single();
+            Assert.Equal(("保存物料" + _tag, "张三", "物料"), (trail.Content, trail.Operater, trail.ModuleLabel));
         }
     }
 }

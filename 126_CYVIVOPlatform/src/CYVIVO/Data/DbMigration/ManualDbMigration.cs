@@ -217,6 +217,7 @@ namespace CYVIVO.Data.DbMigration
         {
             var setting = Data.DbSetting.FindOrCreate(dbSettingName);
             EnsureDatabase(setting);
+            EnsureFunctions(setting);
             var count = 0;
             using (var db = DbAccesserFactory.Create(setting))
             {
@@ -299,6 +300,23 @@ namespace CYVIVO.Data.DbMigration
                     cmd.CommandText = "CREATE DATABASE IF NOT EXISTS `" + database.Replace("`", "``") + "` DEFAULT CHARACTER SET utf8mb4";
                     cmd.ExecuteNonQuery();
                 }
+            }
+        }
+
+        /// <summary>
+        /// 部件中按 Oracle 写的 SQL 所用的函数在 MariaDB 上的同名实现：TO_DATE(文本, 'YYYY-MM-DD HH24:MI:SS')
+        /// </summary>
+        private static void EnsureFunctions(DbSetting setting)
+        {
+            try
+            {
+                using (var db = DbAccesserFactory.Create(setting))
+                    db.ExecuteNonQuery("CREATE FUNCTION IF NOT EXISTS TO_DATE(s VARCHAR(64), f VARCHAR(64)) RETURNS DATETIME DETERMINISTIC RETURN STR_TO_DATE(s, " +
+                        "REPLACE(REPLACE(REPLACE(REPLACE(REPLACE(REPLACE(UPPER(f), 'YYYY', '%Y'), 'MM', '%m'), 'DD', '%d'), 'HH24', '%H'), 'MI', '%i'), 'SS', '%s'))");
+            }
+            catch (Exception ex)
+            {
+                AppRuntime.Logger.Error("连接 " + setting.Name + " 上的函数 TO_DATE 未能建立", ex);
             }
         }
 
