@@ -268,10 +268,11 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs {
 		// 调用方的别名
 		Initial = ToDispatch, UnAssign = ToDispatch, Created = ToDispatch, Waitting = ToDispatch,
 		Open = Dispatching, Prepared = Dispatching,
-		WorkPrepare = Dispatched,
+		// 023 派工完成（DispatchTasks）时置 Completed，撤销派工、开工只认已派工
+		WorkPrepare = Dispatched, Completed = Dispatched,
 		Hold = Pause, Closing = Pause,
 		Close = Closed,
-		Completed = Finished, Transfered = Finished, Stop = Closed,
+		Transfered = Finished, Stop = Closed,
 	}
 
 	/// <summary>

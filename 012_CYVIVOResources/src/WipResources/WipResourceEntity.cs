@@ -337,10 +337,11 @@ namespace CYVIVO.Resources.WipResources
     /// </summary>
     public enum ResourceState
     {
+        // 064 的 APS 资源清单和 020 的 SCADA 资源清单都以 1 取可用的资源
         [Label("可用")]
-        Enabled = 0,
+        Enabled = 1,
         [Label("不可用")]
-        Unavailable = 1,
+        Unavailable = 0,
 
         // 调用方使用的别名，与“可用”相同
         Enable = Enabled,

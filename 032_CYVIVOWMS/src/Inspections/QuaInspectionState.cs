@@ -23,11 +23,13 @@ namespace CYVIVO.WMS.Inspections
         NoDeal = UnInspection, Default = UnInspection, 检验完成 = QuaInspection, None = UnInspection, NoInspection = UnInspection, NoInspect = UnInspection, NoBeSubmmit = UnInspection, Not = UnInspection, NoPlan = UnInspection,
         BeSubmmited = Inspection, Created = Inspection, Pending = Inspection, Prepared = Inspection,
         Complete = QuaInspection, Completed = QuaInspection, Finished = QuaInspection, Executed = QuaInspection, Inspected = QuaInspection, QuaInspectionClose = QuaInspection, PassAudit = QuaInspection,
-        Qualified = QuaInspection, Qualifed = QuaInspection, QualityCheckMerits = QuaInspection, QualityCheck = QuaInspection, All = QuaInspection, Yes = QuaInspection,
+        Qualified = QuaInspection, Qualifed = QuaInspection, QualityCheckMerits = QuaInspection, QualityCheck = QuaInspection, Yes = QuaInspection,
         NoNeed = QuaInspection, NotRequired = QuaInspection, Exemption = QuaInspection, WaitGrounding = QuaInspection,
         NoReport = UnInspection, Reported = Inspection, AlreadyReported = Inspection, WaitInspection = Inspection, Waiting = Inspection, Inspectiong = Inspection, BeInspection = Inspection, Have = QuaInspection,
         Audited = QuaInspection, Delaring = Inspection, Fail = QuaInspection, Inspeced = QuaInspection, NonInspection = UnInspection, NotAccepted = UnInspection, NotChecking = UnInspection, NotInspecte = UnInspection, Passed = QuaInspection, Report = Inspection, Submit = Inspection, UnReported = UnInspection, Unqualified = QuaInspection, Wait = Inspection, die = Inspection,
         待检 = Inspection,
-        PartQuaInspectionClose = PartQuaInspection, PartInspect = PartQuaInspection, PartCheck = PartQuaInspection, Partial = PartQuaInspection,
+        // 046 收货明细状态按质检状态推进：PartCheck 已报检、All 部分质检、Yes 已质检（与 AsnState 的同名状态对应）
+        PartCheck = Inspection, All = PartQuaInspection,
+        PartQuaInspectionClose = PartQuaInspection, PartInspect = PartQuaInspection, Partial = PartQuaInspection,
     }
 }

@@ -43,7 +43,6 @@ namespace CYVIVO.APS.Common.Schedulings
         GeneratedSheet = 25,
         InProduction = 26,
         Kitting = 27,
-        Normal = 28,
         Stoped = 29,
         Suspend = 30,
         [Label("已关闭")]
@@ -79,6 +78,8 @@ namespace CYVIVO.APS.Common.Schedulings
         已完工 = COMPLETE,
         已完成 = COMPLETE,
         UnStart = UNARRANGE,
+        // 061 生成的制程工艺单即未排
+        Normal = UNARRANGE,
         BeFinished = COMPLETE,
     }
 }

@@ -21,12 +21,6 @@ namespace CYVIVO.Core.Inspections
         DiYiJianYanDan = 1,
 
         /// <summary>
-        /// 拉丝检验
-        /// </summary>
-        [Label("拉丝检验")]
-        DrawInsp = 2,
-
-        /// <summary>
         /// 成品检验
         /// </summary>
         [Label("成品检验")]
@@ -49,18 +43,6 @@ namespace CYVIVO.Core.Inspections
         /// </summary>
         [Label("首件检验")]
         First = 6,
-
-        /// <summary>
-        /// 首件检验
-        /// </summary>
-        [Label("首件检验")]
-        FirstInsp = 7,
-
-        /// <summary>
-        /// 首件检验
-        /// </summary>
-        [Label("首件检验")]
-        FirstInspection = 8,
 
         /// <summary>
         /// 胶水检验
@@ -117,46 +99,10 @@ namespace CYVIVO.Core.Inspections
         InSpecial = 17,
 
         /// <summary>
-        /// 来料检验
-        /// </summary>
-        [Label("来料检验")]
-        IncomeInspection = 18,
-
-        /// <summary>
-        /// 来料检验
-        /// </summary>
-        [Label("来料检验")]
-        Incoming = 19,
-
-        /// <summary>
-        /// 来料检验
-        /// </summary>
-        [Label("来料检验")]
-        IncomingCheck = 20,
-
-        /// <summary>
-        /// 来料检验
-        /// </summary>
-        [Label("来料检验")]
-        IncomingInspection = 21,
-
-        /// <summary>
         /// 检验复核
         /// </summary>
         [Label("检验复核")]
         InspecCheck = 22,
-
-        /// <summary>
-        /// 工序检验
-        /// </summary>
-        [Label("工序检验")]
-        InspectionProcess = 23,
-
-        /// <summary>
-        /// 来料检验
-        /// </summary>
-        [Label("来料检验")]
-        Iqc = 24,
 
         /// <summary>
         /// 物料检验
@@ -183,9 +129,9 @@ namespace CYVIVO.Core.Inspections
         ODSORTIE = 28,
 
         /// <summary>
-        /// 出货检验
+        /// 成品检验（045 的成品检验单；QMS 的检验类型清单把它与出货检验分列）
         /// </summary>
-        [Label("出货检验")]
+        [Label("成品检验")]
         OQC = 29,
 
         /// <summary>
@@ -195,10 +141,10 @@ namespace CYVIVO.Core.Inspections
         OQC_ShippingInspBill = 30,
 
         /// <summary>
-        /// 开箱检验
+        /// 出货检验
         /// </summary>
-        [Label("开箱检验")]
-        OobInsp = 31,
+        [Label("出货检验")]
+        ShippingInsp = 31,
 
         /// <summary>
         /// 其他
@@ -255,28 +201,10 @@ namespace CYVIVO.Core.Inspections
         Patrol = 40,
 
         /// <summary>
-        /// 巡检
-        /// </summary>
-        [Label("巡检")]
-        PatrolInspect = Patrol,
-
-        /// <summary>
-        /// 巡检
-        /// </summary>
-        [Label("巡检")]
-        PatrolInspection = Patrol,
-
-        /// <summary>
         /// 周期检验
         /// </summary>
         [Label("周期检验")]
         PeriodInsp = 43,
-
-        /// <summary>
-        /// 制程检验
-        /// </summary>
-        [Label("制程检验")]
-        Pqc = 44,
 
         /// <summary>
         /// 产前检验
@@ -333,12 +261,6 @@ namespace CYVIVO.Core.Inspections
         Resident = 53,
 
         /// <summary>
-        /// ResidentBill
-        /// </summary>
-        [Label("ResidentBill")]
-        ResidentBill = 54,
-
-        /// <summary>
         /// 退货检验
         /// </summary>
         [Label("退货检验")]
@@ -349,36 +271,6 @@ namespace CYVIVO.Core.Inspections
         /// </summary>
         [Label("抽样检验")]
         Sampl = 56,
-
-        /// <summary>
-        /// 出货检验
-        /// </summary>
-        [Label("出货检验")]
-        Ship = 57,
-
-        /// <summary>
-        /// 出货检验
-        /// </summary>
-        [Label("出货检验")]
-        ShipInspect = 58,
-
-        /// <summary>
-        /// 出货检验
-        /// </summary>
-        [Label("出货检验")]
-        ShipmentInspect = 59,
-
-        /// <summary>
-        /// 出货检验单
-        /// </summary>
-        [Label("出货检验单")]
-        ShippingBill = 60,
-
-        /// <summary>
-        /// 出货检验
-        /// </summary>
-        [Label("出货检验")]
-        ShippingInsp = 61,
 
         /// <summary>
         /// 库存检验
@@ -441,12 +333,6 @@ namespace CYVIVO.Core.Inspections
         入库检验 = 71,
 
         /// <summary>
-        /// 出库检验
-        /// </summary>
-        [Label("出库检验")]
-        出库检验 = 72,
-
-        /// <summary>
         /// 制程检验
         /// </summary>
         [Label("制程检验")]
@@ -457,24 +343,6 @@ namespace CYVIVO.Core.Inspections
         /// </summary>
         [Label("复检")]
         复检 = 74,
-
-        /// <summary>
-        /// 巡检
-        /// </summary>
-        [Label("巡检")]
-        巡检 = 75,
-
-        /// <summary>
-        /// 成品检验
-        /// </summary>
-        [Label("成品检验")]
-        成品检验 = 76,
-
-        /// <summary>
-        /// 抽检
-        /// </summary>
-        [Label("抽检")]
-        抽检 = 77,
 
         /// <summary>
         /// 背胶巡检
@@ -489,12 +357,6 @@ namespace CYVIVO.Core.Inspections
         返工 = 79,
 
         /// <summary>
-        /// 首件检验
-        /// </summary>
-        [Label("首件检验")]
-        首件检验 = 80,
-
-        /// <summary>
         /// 首件检验(FAI)
         /// </summary>
         [Label("首件检验(FAI)")]
@@ -505,5 +367,14 @@ namespace CYVIVO.Core.Inspections
         /// </summary>
         [Label("生产风险检验")]
         ProductionRiskInspection = 82,
+
+        // 同一检验类型在各单据、标准、检验组和审核流程中的其他叫法
+        DrawInsp = Sampl, InspectionProcess = Sampl, 抽检 = Sampl,
+        FirstInsp = First, FirstInspection = First, 首件检验 = First,
+        IncomeInspection = IQC, Incoming = IQC, IncomingCheck = IQC, IncomingInspection = IQC, Iqc = IQC,
+        OobInsp = ShippingInsp, Ship = ShippingInsp, ShipInspect = ShippingInsp, ShipmentInspect = ShippingInsp, 成品检验 = ShippingInsp,
+        PatrolInspect = Patrol, PatrolInspection = Patrol, Pqc = Patrol, 巡检 = Patrol,
+        ResidentBill = Resident,
+        ShippingBill = OQC_ShippingInspBill, 出库检验 = OQC_ShippingInspBill,
     }
 }

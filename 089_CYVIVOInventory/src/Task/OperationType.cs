@@ -26,6 +26,12 @@ namespace CYVIVO.Inventory.Task
         PutOn = Putaway,
         上架 = Putaway,
         Grounding = Putaway,
+        // 收货（046 的 ASN 收货、托盘采集，029 的小车回库）建的上架任务：046 的上架清单、扫描上架与越库关闭、
+        // 032 的库位容量都按上架或入库取它们，029 按 Create/Finish 加上名称找 PutOn 的指令类
+        Normal = Putaway,
+        CollectGroundTask = Putaway,
+        Inbound = Putaway,
+        入库 = Putaway,
 
         [Label("盘点")]
         StockCount = 4,
@@ -35,10 +41,6 @@ namespace CYVIVO.Inventory.Task
 
         [Label("循环盘点扫描")]
         WMS_CYCLE_COUNT_SCAN = 5,
-
-        [Label("入库")]
-        Inbound = 6,
-        入库 = Inbound,
 
         [Label("出库")]
         OUTBOUND = 7,
@@ -131,9 +133,6 @@ namespace CYVIVO.Inventory.Task
         [Label("投料托盘")]
         IFeedPallet = 35,
 
-        [Label("采集上架")]
-        CollectGroundTask = 36,
-
         [Label("箱播种")]
         BoxSow = 37,
 
@@ -153,9 +152,6 @@ namespace CYVIVO.Inventory.Task
         // WCS 领取/执行的任务：即拣货与 WMS 下指令的任务
         领取 = Pick,
         执行 = WmsInstructed,
-
-        // 046 的收货上架任务以 Normal 建立，上架列表按 Putaway 查：是同一种任务
-        Normal = Putaway,
 
         [Label("移库计划确认")]
         移库计划确认 = 45,

@@ -12,7 +12,8 @@ namespace CYVIVO.Warehouses.Enums
         /// </summary>
         [Label("齐套")]
         Sufficient = 0,
-        Kitting = 0, Neat = 0, Qualified = 0,
+        // 050 的发货通知计划按数量来源给齐套情况，与 053 的齐套分析同：0 库存、2 采购在途、3 在制
+        Qualified = Sufficient,
 
         /// <summary>
         /// 库存加调拨齐套
@@ -25,12 +26,14 @@ namespace CYVIVO.Warehouses.Enums
         /// </summary>
         [Label("待生产")]
         WaitMakes = 2,
+        Neat = WaitMakes,
 
         /// <summary>
         /// 紧张
         /// </summary>
         [Label("紧张")]
         Tight = 3,
+        Kitting = Tight,
 
         /// <summary>
         /// 不齐套（缺料）

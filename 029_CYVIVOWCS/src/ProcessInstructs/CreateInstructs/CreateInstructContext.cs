@@ -16,6 +16,7 @@ using CYVIVO.WMS.Labels;
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace CYVIVO.WCS.ProcessInstructs.CreateInstructs
@@ -37,11 +38,12 @@ namespace CYVIVO.WCS.ProcessInstructs.CreateInstructs
         public CreateInstructContext(OperationType operationType, double warehouseId, string lpn, string startAddr, Pile pile)
         {
             // The strategy is found by naming convention: operation type Move resolves to
-            // CreateMove in this namespace. A type without a matching class makes GetType return
-            // null and the constructor fails.
+            // CreateMove in this namespace, through any name of the operation type (the enum has
+            // aliases, e.g. Putaway and PutOn). A type without a matching class leaves type null
+            // and the constructor fails.
             string nameSpace = MethodBase.GetCurrentMethod().DeclaringType.Namespace;
-            string className = $"{nameSpace}.Create{operationType}";
-            Type type = System.Type.GetType(className);
+            Type type = Enum.GetNames(typeof(OperationType)).Where(n => Enum.Parse<OperationType>(n) == operationType)
+                .Select(n => System.Type.GetType($"{nameSpace}.Create{n}")).FirstOrDefault(t => t != null);
             // Every strategy must expose a public constructor taking (double, string, string,
             // Pile) in this order, or Activator cannot build it.
             _createInstructStrategy = Activator.CreateInstance(type, new object[] { warehouseId, lpn, startAddr, pile

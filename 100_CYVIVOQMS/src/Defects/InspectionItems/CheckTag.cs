@@ -7,10 +7,11 @@ namespace CYVIVO.Defects.InspectionItems
     /// </summary>
     public enum CheckTag
     {
-        [Label("定性")]
-        Qualitative = 0,
+        // 045 的抽检、巡检单以 0 取录入测量值的（定量）项目
         [Label("定量")]
-        Quantitative = 1,
+        Quantitative = 0,
+        [Label("定性")]
+        Qualitative = 1,
 
         定性 = Qualitative, 属性 = Qualitative, 记数 = Qualitative,
         QualitativeCheck = Qualitative, Attribute = Qualitative, Attributes = Qualitative, AttributiveInspect = Qualitative,
@@ -27,11 +28,11 @@ namespace CYVIVO.Defects.InspectionItems
         Text = Qualitative, Whether = Qualitative, GeneralParam = Qualitative, DefectItem = Qualitative, Macro = Qualitative,
         Apearance = Qualitative, NeedNotChecked = Qualitative, Count = Qualitative, In = Qualitative, DetectBox = Qualitative,
         NotInspect = Qualitative, Optional = Qualitative,
+        // 巡检单提交不要求样本值的项目（来料检验单的同一规则跳过的也是定性项目）
+        CheckReMedial = Qualitative,
 
-        [Label("多点记录")]
-        MultiplePoints = 2,
-        [Label("重工项")]
-        CheckReMedial = 3,
+        // 检验单 API 只为多点记录的项目写入样本值，即录入测量值的定量项目
+        MultiplePoints = Quantitative,
         [Label("变更日期")]
         ChangeDate = 4,
 
