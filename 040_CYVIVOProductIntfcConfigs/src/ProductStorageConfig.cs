@@ -29,6 +29,13 @@ namespace CYVIVO.ProductIntfc.Configs
         public static readonly Property<string> ProductBatchProperty = P<ProductStorageConfigValue>.Register(e => e.ProductBatch);
         public string ProductBatch { get => GetProperty(ProductBatchProperty); set => this.SetProperty(ProductBatchProperty, value); }
 
+        /// <summary>
+        /// 工单入库仓库（在制数量记在此仓）
+        /// </summary>
+        [Label("工单入库仓库")]
+        public static readonly Property<double?> WarehouseIdProperty = P<ProductStorageConfigValue>.Register(e => e.WarehouseId);
+        public double? WarehouseId { get => GetProperty(WarehouseIdProperty); set => this.SetProperty(WarehouseIdProperty, value); }
+
         public override string Display()
         {
             return ProductBatch ?? string.Empty;

@@ -68,6 +68,17 @@ namespace CYVIVO.ProductIntfc.ProductStorages
             get { return this.GetProperty(SpecificationModelProperty); }
             set { this.SetProperty(SpecificationModelProperty, value); }
         }
+
+        /// <summary>
+        /// WMS 收货单号（WMS 按入库单建收货单后回写）
+        /// </summary>
+        [Label("收货单号")]
+        public static readonly Property<string> AsnNoProperty = P<InStorageBill>.Register(e => e.AsnNo);
+        public string AsnNo
+        {
+            get { return this.GetProperty(AsnNoProperty); }
+            set { this.SetProperty(AsnNoProperty, value); }
+        }
     }
 
     /// <summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace CYVIVO.EventMessages.Inspection
 {
     /// <summary>
-    /// 成品检验结果回写（由生产侧实现）
+    /// 成品检验结果回写到检验单的成品条码（由成品报检接口实现）
     /// </summary>
     public interface IProductInsp
     {

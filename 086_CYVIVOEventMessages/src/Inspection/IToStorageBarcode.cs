@@ -3,7 +3,7 @@ using CYVIVO.EventMessages.Receipt;
 namespace CYVIVO.EventMessages.Inspection
 {
     /// <summary>
-    /// 条码入库服务（由仓储模块实现）
+    /// 条码入库服务（由成品入库实现）
     /// </summary>
     public interface IToStorageBarcode
     {

@@ -14,7 +14,7 @@ namespace CYVIVO.OQC.ShippingInspBills.InspBarcodes
     using CYVIVO.Core.WorkOrders;
     using CYVIVO.QMS.Common;
 
-    public class ProductInspController : DomainController, ICreateShippingBill
+    public partial class ProductInspController : DomainController, ICreateShippingBill
     {
         /// <summary>
         /// 工单生产类型对应的检验方式分类

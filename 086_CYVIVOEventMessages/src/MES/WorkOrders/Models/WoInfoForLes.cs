@@ -108,7 +108,7 @@ namespace CYVIVO.EventMessages.MES.WorkOrders.Models
         public double? ResourceId { get; set; }
 
         /// <summary>
-        /// 产线的上级资源
+        /// 产线所属车间（退料按它记车间）
         /// </summary>
         public double? ResourceResourceId { get; set; }
 
