@@ -45,8 +45,8 @@ namespace CYVIVO.Server
 
             var app = builder.Build();
             new ServerApp().Start();
-            // 068：工作流引擎（持久化设置、各模块的节点）登记到服务容器，其中间件加到应用上
-            AppRuntime.Service.AddElsa(elsa => elsa.AddDataBase(builder.Configuration).AddActivitiesFromCyvivoModule().AddActivitiesFromElsaCore());
+            // 068：工作流引擎登记到服务容器，其中间件加到应用上
+            AddWorkflowEngine(builder.Configuration);
             AppRuntime.App.Modules.OfType<CYVIVO.AspNetCore.WorkFlow.Module>().Single().ConfigureExtension(app, app.Environment, app.Configuration);
 
             var server = new DataPortalServer();
@@ -69,6 +69,12 @@ namespace CYVIVO.Server
             });
             return app;
         }
+
+        /// <summary>
+        /// 068 的工作流引擎（持久化设置、各模块的节点）登记到服务容器：应用服务器与调度服务器（其作业与数据同步处理恢复流程）
+        /// </summary>
+        public static void AddWorkflowEngine(Microsoft.Extensions.Configuration.IConfiguration configuration)
+            => AppRuntime.Service.AddElsa(elsa => elsa.AddDataBase(configuration).AddActivitiesFromCyvivoModule().AddActivitiesFromElsaCore());
 
         private static async Task<string> ReadBody(HttpContext context)
         {

@@ -10,7 +10,7 @@ using CYVIVO.Server;
 namespace CYVIVO.ScheduleServer
 {
     /// <summary>
-    /// 调度服务器：读取与应用服务器相同的设置，初始化所有模块，运行调度任务的后台作业服务
+    /// 调度服务器：读取与应用服务器相同的设置，初始化所有模块，登记工作流引擎，运行调度任务的后台作业服务
     /// </summary>
     public static class Program
     {
@@ -29,6 +29,7 @@ namespace CYVIVO.ScheduleServer
             AppRuntime.Config = new AppConfig(builder.Configuration);
             var host = builder.Build();
             new ServerApp().Start();
+            CYVIVO.Server.Program.AddWorkflowEngine(builder.Configuration);
             using (StartJobServer())
             {
                 host.Run();

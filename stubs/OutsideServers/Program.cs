@@ -5,6 +5,7 @@
 //   /portal/api the supplier portal (Portal.cs)          /es/                Elasticsearch (Elasticsearch.cs)
 //   /oa/ /srm/ /security/  OA, SRM sign-on, anti-counterfeit codes (OaSrmSecurity.cs)
 //   /scada/     the SCADA data collection (Scada.cs)     /print/api/invoke   a station's print client (PrintClient.cs)
+//   /push       the app push service (AppPush.cs)
 //   SMTP on its own port (MailServer.cs); the log pipeline from Redis to the search index (LogPipeline.cs).
 // Settings: outsideservers.json beside the program (accounts and the data the servers hold), overridable on
 // the command line (--Port=5090). Tests build it in-process with Build(args, overrides) on port 0.
@@ -37,7 +38,7 @@ namespace OutsideServers
             if (overrides != null) builder.Configuration.AddInMemoryCollection(overrides);
             builder.WebHost.UseUrls("http://127.0.0.1:" + builder.Configuration.GetValue("Port", 5090));
             builder.Services.AddSingleton<K3Cloud>().AddSingleton<FeiShu>().AddSingleton<Portal>().AddSingleton<Elasticsearch>()
-                .AddSingleton<OaSrmSecurity>().AddSingleton<Scada>().AddSingleton<PrintClient>().AddSingleton<MailServer>()
+                .AddSingleton<OaSrmSecurity>().AddSingleton<Scada>().AddSingleton<PrintClient>().AddSingleton<AppPush>().AddSingleton<MailServer>()
                 .AddHostedService(sp => sp.GetRequiredService<MailServer>()).AddHostedService<LogPipeline>();
 
             var app = builder.Build();
@@ -48,6 +49,7 @@ namespace OutsideServers
             app.Services.GetRequiredService<OaSrmSecurity>().Map(app);
             app.Services.GetRequiredService<Scada>().Map(app);
             app.Services.GetRequiredService<PrintClient>().Map(app);
+            app.Services.GetRequiredService<AppPush>().Map(app);
             return app;
         }
 

@@ -13,6 +13,7 @@ using Newtonsoft.Json.Linq;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Prints;
 using CYVIVO.Common.Schdules;
+using CYVIVO.Common.Sender;
 using CYVIVO.Configuration;
 using CYVIVO.Core.Enums;
 using CYVIVO.Data;
@@ -60,6 +61,7 @@ namespace CYVIVO.Tests
                 ["Port"] = "0", ["Smtp:Port"] = "0", ["Portal:DataFile"] = PortalData, ["Portal:Users:portal"] = "portal",
                 ["Erp:AcctID"] = "cyvivo", ["Erp:UserName"] = "wms", ["Erp:Password"] = "wms", ["Erp:EntryNames:STK_InStock"] = "FInStockEntry",
                 ["FeiShu:Apps:cli_cyvivo"] = "cyvivo", ["Logstash:Redis"] = "127.0.0.1:6379",
+                ["AppPush:AppId"] = "cyvivo", ["AppPush:AppKey"] = "cyvivo", ["AppPush:MasterSecret"] = "cyvivo",
             });
             app.StartAsync().GetAwaiter().GetResult();
             return app;
@@ -112,7 +114,7 @@ namespace CYVIVO.Tests
     }
 
     /// <summary>
-    /// 部件调用外部服务器的作业经替身运行：ERP 上传、飞书回传、门户下载、日志的写入与检索、预警邮件、打印任务
+    /// 部件调用外部服务器的作业经替身运行：ERP 上传、飞书回传、门户下载、日志的写入与检索、预警邮件、APP 推送、打印任务
     /// </summary>
     [Collection("DataTests")]
     public class OutsideServersTests : IDisposable
@@ -120,7 +122,7 @@ namespace CYVIVO.Tests
         private static readonly Lazy<bool> Tables = new Lazy<bool>(() =>
         {
             PartTables.Migrate();
-            DbMigrationRunner.MigrateTables("master", DbMigrationRunner.GetMappedEntityTypes().Where(t => t.Assembly == typeof(Server.Program).Assembly));
+            DbMigrationRunner.MigrateTables("master", DbMigrationRunner.GetMappedEntityTypes().Where(t => t.Assembly == typeof(CYVIVO.Modules.DomainModule).Assembly));
             return true;
         });
 
@@ -345,6 +347,44 @@ namespace CYVIVO.Tests
             var mail = mails.Mails.Single(m => m.Message.Subject == "库存预警" + _tag);
             Assert.Equal(("alert@cyvivo.local", "zhangsan@cyvivo.local", "预警中心"), (mail.From, mail.To.Single(), mail.Message.From.Mailboxes.Single().Name));
             Assert.Contains("物料 M1 低于安全库存", mail.Message.HtmlBody);
+        }
+
+        [Fact]
+        public void An_app_alert_is_pushed_to_the_receivers_devices_with_its_title_and_text_and_a_wrong_master_secret_fails_the_send()
+        {
+            PartTables.Migrate(typeof(CYVIVO.Common.Employees.Employee), typeof(CYVIVO.Rbac.UserDevices.UserDevice));
+            var userId = (double)(DateTime.Now.Ticks % 1000000000);
+            var employee = new CYVIVO.Common.Employees.Employee { Code = "APP" + _tag, Name = "班长" + _tag, UserId = userId };
+            RF.Save(employee);
+            RF.Save(new CYVIVO.Rbac.UserDevices.UserDevice { DeviceId = "cid-" + _tag, UserId = userId, UserCode = "APP" + _tag });
+            Pusher Pusher(string masterSecret)
+            {
+                var pusher = new Pusher
+                {
+                    Name = "APP预警", MessageTemplate = new AppMsgTemplate { Title = "设备停机" + masterSecret + _tag, Text = "1 号线\"贴片机\"停机", AppMsgType = AppMsgType.web, Target = "alerts" }.ToString(),
+                    PushPlug = new PushPlug { Name = "APP", DllName = typeof(AppMsgSender).Assembly.GetName().Name, PushClass = typeof(AppMsgSender).FullName,
+                        Config = new AppMsgSenderConfig { Host = OutsideServer.Url + "push", AppID = "cyvivo", AppKey = "cyvivo", Mastersecret = masterSecret }.ToString() },
+                };
+                pusher.ReceiverList.Add(new Receiver { ReceiverType = ReceiverType.Single, ReceiverId = employee.Id });
+                return pusher;
+            }
+            // 072 按推送插件的程序集在应用的模块中找发送者
+            var app = new Plat6.P6App();
+            app.Modules.Add(new CYVIVO.SPC.Module());
+            var previousApp = AppRuntime.App;
+            AppRuntime.App = app;
+            try
+            {
+                AppRuntime.Service.Resolve<PushPlugController>().Send(Pusher("cyvivo"));
+                var error = Assert.Throws<PlatformException>(() => AppRuntime.Service.Resolve<PushPlugController>().Send(Pusher("wrong")));
+                Assert.Contains("appId、appKey 或 masterSecret 错误", error.InnerException.Message);
+            }
+            finally { AppRuntime.App = previousApp; }
+
+            var pushes = OutsideServer.Get<OutsideServers.AppPush>().Pushes;
+            var push = pushes.Single(p => p.Title == "设备停机cyvivo" + _tag);
+            Assert.Equal(("1 号线\"贴片机\"停机", "cid-" + _tag, "web", "alerts"), (push.Text, push.ClientIds.Single(), (string)push.Content["MsgType"], (string)push.Content["TargetPage"]));
+            Assert.DoesNotContain(pushes, p => p.Title == "设备停机wrong" + _tag);
         }
 
         [Fact]
