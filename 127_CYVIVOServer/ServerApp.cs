@@ -23,6 +23,13 @@ namespace CYVIVO.Server
             remove { this.AllModulesIntialized -= value; }
         }
 
+        // 桌面客户端的启动阶段；服务器没有界面模块，不发生
+        public event EventHandler RuntimeStarting;
+
+        public event EventHandler ModuleOperations;
+
+        public event EventHandler AppMetaCompleted;
+
         /// <summary>
         /// 按 SetupLevel 的顺序初始化每个模块，然后通知所有模块初始化完成与启动完成
         /// </summary>

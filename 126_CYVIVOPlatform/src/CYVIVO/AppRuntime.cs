@@ -50,13 +50,21 @@ namespace CYVIVO
         public static IApp App { get; set; }
 
         /// <summary>
-        /// 当前请求的用户
+        /// 当前请求的用户。界面程序（Location.IsUI）只有一个登录的用户：在任何线程上设置的都是它，
+        /// 没有按调用设置时取它（界面线程每处理一个消息就恢复它的执行上下文，按调用保存的值留不下来）
         /// </summary>
         public static IPrincipal Principal
         {
-            get => _principal.Value;
-            set => _principal.Value = value;
+            get => _principal.Value ?? (Location.IsUI ? _uiPrincipal : null);
+            set
+            {
+                _principal.Value = value;
+                if (Location.IsUI) _uiPrincipal = value;
+            }
         }
+
+        private static IPrincipal _uiPrincipal;
+        private static int? _uiInvOrg;
 
         /// <summary>
         /// 当前请求的身份
@@ -73,8 +81,12 @@ namespace CYVIVO
         /// </summary>
         public static int? InvOrg
         {
-            get => _invOrg.Value;
-            set => _invOrg.Value = value;
+            get => _invOrg.Value ?? (Location.IsUI ? _uiInvOrg : null);
+            set
+            {
+                _invOrg.Value = value;
+                if (Location.IsUI) _uiInvOrg = value;
+            }
         }
 
         /// <summary>

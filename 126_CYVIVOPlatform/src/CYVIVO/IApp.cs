@@ -29,5 +29,20 @@ namespace CYVIVO
         /// 应用未另行实现时，与 AllModulesIntialized 同时发生。
         /// </summary>
         event EventHandler MetaCompiled;
+
+        /// <summary>
+        /// 运行时开始：初始化模块之前发生（桌面客户端）
+        /// </summary>
+        event EventHandler RuntimeStarting;
+
+        /// <summary>
+        /// 模块登记界面模块（菜单项）的时机：各模块在此把自己的 ModuleMeta 加入 CommonModel.Modules（桌面客户端）
+        /// </summary>
+        event EventHandler ModuleOperations;
+
+        /// <summary>
+        /// 界面模块登记完成之后发生（桌面客户端）
+        /// </summary>
+        event EventHandler AppMetaCompleted;
     }
 }

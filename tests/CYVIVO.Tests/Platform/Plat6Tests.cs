@@ -106,6 +106,9 @@ namespace CYVIVO.Tests.Plat6
         public event EventHandler AllModulesIntialized;
         public event EventHandler StartupCompleted;
         public event EventHandler MetaCompiled { add => AllModulesIntialized += value; remove => AllModulesIntialized -= value; }
+        public event EventHandler RuntimeStarting;
+        public event EventHandler ModuleOperations;
+        public event EventHandler AppMetaCompleted;
         public void InitializeAll() => this.AllModulesIntialized?.Invoke(this, EventArgs.Empty);
         public void Complete() => this.StartupCompleted?.Invoke(this, EventArgs.Empty);
     }

@@ -52,7 +52,9 @@ namespace CYVIVO.Services
                 .ThenByDescending(c => c.GetParameters().Length)
                 .ToList();
             if (constructors.Count == 0 || resolve == null)
-                return Activator.CreateInstance(implementation, true);
+                return CYVIVO.DataPortal.DataPortalProxy.ShouldProxy(implementation)
+                    ? CYVIVO.DataPortal.DataPortalProxy.Create(implementation, null)
+                    : Activator.CreateInstance(implementation, true);
 
             // 循环依赖（A 的构造函数要 B，B 的又要 A）时不再深入，改试下一个构造函数
             _creating ??= new HashSet<Type>();
@@ -77,7 +79,9 @@ namespace CYVIVO.Services
             foreach (var constructor in constructors)
             {
                 var parameters = constructor.GetParameters();
-                if (parameters.Length == 0) return constructor.Invoke(null);
+                // 客户端的控制器与远程服务：创建转到数据门户的代理（DataPortalProxy）
+                var proxy = CYVIVO.DataPortal.DataPortalProxy.ShouldProxy(implementation);
+                if (parameters.Length == 0) return proxy ? CYVIVO.DataPortal.DataPortalProxy.Create(implementation, null) : constructor.Invoke(null);
                 var arguments = new object[parameters.Length];
                 var ok = true;
                 for (int i = 0; i < parameters.Length && ok; i++)
@@ -94,7 +98,7 @@ namespace CYVIVO.Services
                         else { ok = false; lastError = exc; }
                     }
                 }
-                if (ok) return constructor.Invoke(arguments);
+                if (ok) return proxy ? CYVIVO.DataPortal.DataPortalProxy.Create(implementation, arguments) : constructor.Invoke(arguments);
             }
 
             throw new InvalidOperationException($"无法创建服务 {implementation.FullName}：没有可以解析全部参数的构造函数", lastError);

@@ -30,6 +30,14 @@ namespace CYVIVO.Domain
                     e.ValidateAndThrow();
             }
             var repo = RepositoryFactory.Find(entities[0].GetType());
+            if (CYVIVO.DataPortal.DataPortalProxy.IsRemote)
+            {
+                // 桌面客户端：仓库是数据门户的代理，实体在服务器保存
+                repo.Save(entityOrList);
+                foreach (var e in entities) e.MarkSaved();
+                if (entityOrList is EntityList saved) saved.MarkSaved();
+                return;
+            }
             using (var scope = DbAccesserFactory.TransactionScope(repo.DbSetting))
             {
                 foreach (var e in entities) SaveCore(e, withChildren);

@@ -99,7 +99,7 @@ namespace CYVIVO.Domain
             if (exact.Count > 0)
             {
                 var chosen = exact.FirstOrDefault(t => t.Name == entityType.Name + "Repository") ?? exact[0];
-                return WithType((EntityRepository)Activator.CreateInstance(chosen, true), entityType);
+                return WithType(NewRepository(chosen), entityType);
             }
             // 2. 命名空间最接近的泛型仓库
             var ns = entityType.Namespace ?? string.Empty;
@@ -112,13 +112,21 @@ namespace CYVIVO.Domain
                 try
                 {
                     var closed = g.MakeGenericType(entityType);
-                    return WithType((EntityRepository)Activator.CreateInstance(closed, true), entityType);
+                    return WithType(NewRepository(closed), entityType);
                 }
                 catch (ArgumentException) { }
             }
             // 3. 基类的专门仓库的数据提供程序也适用于派生类：使用默认仓库
-            return WithType((EntityRepository)Activator.CreateInstance(typeof(EntityRepository<>).MakeGenericType(entityType), true), entityType);
+            return WithType(NewRepository(typeof(EntityRepository<>).MakeGenericType(entityType)), entityType);
         }
+
+        /// <summary>
+        /// 仓库的实例；桌面客户端（数据门户为 Remote）中是数据门户的代理，公开的虚方法（取数、保存）在服务器执行
+        /// </summary>
+        private static EntityRepository NewRepository(Type repositoryType)
+            => CYVIVO.DataPortal.DataPortalProxy.IsRemote
+                ? (EntityRepository)CYVIVO.DataPortal.DataPortalProxy.Create(repositoryType, null)
+                : (EntityRepository)Activator.CreateInstance(repositoryType, true);
 
         private static EntityRepository WithType(EntityRepository repository, Type entityType)
         {

@@ -129,13 +129,25 @@ namespace CYVIVO.MetaModel.View
                 var clr = CYVIVO.Domain.EntityReflection.FindProperty(this.EntityType, name);
                 if (managed == null && clr == null)
                     throw new InvalidOperationException($"实体 {this.EntityType.FullName} 没有属性 {name}");
-                meta = new EntityPropertyViewMeta(this, name, managed, managed?.PropertyType ?? clr.PropertyType,
+                meta = this.CreatePropertyViewMeta(name, managed, managed?.PropertyType ?? clr.PropertyType,
                     ViewMetaHelper.GetPropertyLabel(this.EntityType, name) ?? name);
                 _properties.Add(meta);
+                this.OnPropertyAdded(meta);
             }
             if (_orderNo.HasValue) meta.OrderNo = _orderNo++;
             return meta;
         }
+
+        /// <summary>
+        /// 创建视图中一个属性的元数据（界面的视图创建它自己的属性元数据）
+        /// </summary>
+        protected virtual EntityPropertyViewMeta CreatePropertyViewMeta(string name, IManagedProperty property, Type propertyType, string label)
+            => new EntityPropertyViewMeta(this, name, property, propertyType, label);
+
+        /// <summary>
+        /// 属性第一次加入视图之后
+        /// </summary>
+        protected virtual void OnPropertyAdded(EntityPropertyViewMeta property) { }
 
         /// <summary>
         /// 把托管属性加入视图
@@ -206,7 +218,7 @@ namespace CYVIVO.MetaModel.View
     /// </summary>
     public class EntityPropertyViewMeta
     {
-        internal EntityPropertyViewMeta(EntityViewMeta owner, string name, IManagedProperty property, Type propertyType, string label)
+        protected internal EntityPropertyViewMeta(EntityViewMeta owner, string name, IManagedProperty property, Type propertyType, string label)
         {
             this.Owner = owner;
             this.Name = name;

@@ -80,6 +80,11 @@ namespace CYVIVO.MetaModel.View
         protected virtual void ConfigDetailsView() { }
 
         /// <summary>
+        /// 其他视图组（如桌面客户端的查询视图、选择视图）的配置
+        /// </summary>
+        protected virtual void ConfigOtherView() { }
+
+        /// <summary>
         /// 用本配置配置一个视图
         /// </summary>
         public void Configure(EntityViewMeta view)
@@ -93,6 +98,7 @@ namespace CYVIVO.MetaModel.View
                 this.ConfigView();
                 if (view.ViewGroup == ListViewGroup) this.ConfigListView();
                 else if (view.ViewGroup == DetailsViewGroup) this.ConfigDetailsView();
+                else this.ConfigOtherView();
             }
             finally
             {
@@ -135,7 +141,9 @@ namespace CYVIVO.MetaModel.View
         {
             if (entityType == null) throw new ArgumentNullException(nameof(entityType));
             viewGroup = viewGroup ?? ViewConfig.ListViewGroup;
-            var view = (EntityViewMeta)Activator.CreateInstance(typeof(EntityViewMeta<>).MakeGenericType(entityType), viewGroup);
+            var view = platform == ViewPlatform.WPF
+                ? new WPFEntityViewMeta(entityType, viewGroup)
+                : (EntityViewMeta)Activator.CreateInstance(typeof(EntityViewMeta<>).MakeGenericType(entityType), viewGroup);
             foreach (var config in this.FindConfigs(entityType, platform))
                 config.Configure(view);
             return view;

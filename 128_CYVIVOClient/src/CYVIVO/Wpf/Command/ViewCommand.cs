@@ -1,0 +1,44 @@
+namespace CYVIVO.Wpf.Command
+{
+    /// <summary>
+    /// 在视图上执行的命令：参数是视图（<typeparamref name="TView"/>），执行时它也是 <see cref="View"/>
+    /// </summary>
+    public abstract class ViewCommand<TView> : ClientCommand where TView : LogicalView
+    {
+        /// <summary>命令所在的视图（最近一次判断或执行时的视图）</summary>
+        public TView View { get; set; }
+
+        public sealed override bool CanExecute(object parameter)
+        {
+            var view = parameter as TView ?? this.View;
+            if (view == null) return false;
+            this.View = view;
+            return this.CanExecute(view);
+        }
+
+        public sealed override void Execute(object parameter)
+        {
+            var view = parameter as TView ?? this.View;
+            this.View = view;
+            this.Execute(view);
+        }
+
+        /// <summary>在视图上是否可以执行</summary>
+        public virtual bool CanExecute(TView view) => true;
+
+        /// <summary>在视图上执行</summary>
+        public abstract void Execute(TView view);
+    }
+
+    /// <summary>在任意视图上执行的命令</summary>
+    public abstract class ViewCommand : ViewCommand<LogicalView> { }
+
+    /// <summary>在列表视图上执行的命令（选中的实体：view.SelectedEntities，数据：view.Data）</summary>
+    public abstract class ListViewCommand : ViewCommand<ListLogicalView> { }
+
+    /// <summary>在明细视图上执行的命令（当前实体：view.Current）</summary>
+    public abstract class DetailViewCommand : ViewCommand<DetailLogicalView> { }
+
+    /// <summary>在查询视图上执行的命令（查询条件：view.Current）</summary>
+    public abstract class QueryViewCommand : ViewCommand<QueryLogicalView> { }
+}

@@ -1,0 +1,92 @@
+// Stand-in for DevExpress WPF grid (DevExpress.Xpf.Grid, not served): GridControl is the WPF DataGrid, its columns are
+// DataGrid text columns bound to their FieldName, and its View (TableView) holds the view options the parts set. Only
+// the members the parts call; no DevExpress grid behaviour (grouping, summaries, search panel, filtering) is rebuilt.
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+
+namespace DevExpress.Xpf.Grid
+{
+    /// <summary>How rows are selected.</summary>
+    public enum MultiSelectMode
+    {
+        None,
+        Row,
+        Cell,
+        MultipleRow
+    }
+
+    /// <summary>The grid: a WPF DataGrid whose View holds the DevExpress view options.</summary>
+    public class GridControl : DataGrid
+    {
+        private DataViewBase _view;
+
+        public GridControl()
+        {
+            this.AutoGenerateColumns = false;
+        }
+
+        /// <summary>The view (TableView by default).</summary>
+        public DataViewBase View
+        {
+            get => _view ?? (this.View = new TableView());
+            set
+            {
+                _view = value;
+                if (value != null) value.Grid = this;
+            }
+        }
+
+        /// <summary>Row selection: Row and MultipleRow select whole rows, several at once for MultipleRow.</summary>
+        public new MultiSelectMode SelectionMode
+        {
+            get => base.SelectionMode == DataGridSelectionMode.Extended ? MultiSelectMode.MultipleRow : MultiSelectMode.Row;
+            set => base.SelectionMode = value == MultiSelectMode.MultipleRow ? DataGridSelectionMode.Extended : DataGridSelectionMode.Single;
+        }
+    }
+
+    /// <summary>A grid column: a DataGrid text column bound to FieldName.</summary>
+    public class GridColumn : DataGridTextColumn
+    {
+        private string _fieldName;
+
+        /// <summary>The bound property.</summary>
+        public string FieldName
+        {
+            get => _fieldName;
+            set
+            {
+                _fieldName = value;
+                this.Binding = value == null ? null : new Binding(value);
+            }
+        }
+    }
+
+    /// <summary>The options of a grid's view.</summary>
+    public abstract class DataViewBase : DependencyObject
+    {
+        /// <summary>The grid of this view.</summary>
+        public GridControl Grid { get; internal set; }
+
+        /// <summary>Whether cells can be edited: the grid is read-only otherwise.</summary>
+        public bool AllowEditing
+        {
+            get => this.Grid == null || !this.Grid.IsReadOnly;
+            set { if (this.Grid != null) this.Grid.IsReadOnly = !value; }
+        }
+
+        /// <summary>Shows the search panel (the stand-in has none).</summary>
+        public void ShowSearchPanel(bool moveFocusToSearchPanel) { }
+    }
+
+    /// <summary>The options of a grid view.</summary>
+    public abstract class GridViewBase : DataViewBase
+    {
+    }
+
+    /// <summary>The table view.</summary>
+    public class TableView : GridViewBase
+    {
+    }
+}
