@@ -850,10 +850,10 @@ namespace CYVIVO.Core.Enums
         ProduceGetReturn = 1137,
 
         /// <summary>
-        /// 产品入库
+        /// 产品入库（MES 发起，无供应商：046 建收货单时 30 免供应商）
         /// </summary>
         [Label("产品入库")]
-        ProductIn = 1138,
+        ProductIn = 30,
 
         /// <summary>
         /// 产品入库单
@@ -1789,8 +1789,7 @@ namespace CYVIVO.Core.Enums
         /// <summary>
         /// 销售退货
         /// </summary>
-        [Label("销售退货")]
-        销售退货 = 30,
+        销售退货 = SaleReturnOrder,
 
         /// <summary>
         /// 销售退货入库

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Core.Inspections
@@ -5,12 +6,14 @@ namespace CYVIVO.Core.Inspections
     /// <summary>
     /// 检验类型（来料、制程、出货等各类检验单共用）
     /// 数值存入检验单、检验组及检验标准，已有的值不可改动；新增类型往后追加。
+    /// 分类 IQC（按供应商记阶段，如来料、驻厂）与 OQC（按客户记阶段，如出货）由 100 的阶段记录读取。
     /// </summary>
     public enum InspectionType
     {
         /// <summary>
         /// 来料检验
         /// </summary>
+        [Category("IQC")]
         [Label("来料检验")]
         IQC = 0,
 
@@ -137,12 +140,14 @@ namespace CYVIVO.Core.Inspections
         /// <summary>
         /// 出货检验单
         /// </summary>
+        [Category("OQC")]
         [Label("出货检验单")]
         OQC_ShippingInspBill = 30,
 
         /// <summary>
         /// 出货检验
         /// </summary>
+        [Category("OQC")]
         [Label("出货检验")]
         ShippingInsp = 31,
 
@@ -257,6 +262,7 @@ namespace CYVIVO.Core.Inspections
         /// <summary>
         /// 驻厂检验
         /// </summary>
+        [Category("IQC")]
         [Label("驻厂检验")]
         Resident = 53,
 
@@ -368,13 +374,13 @@ namespace CYVIVO.Core.Inspections
         [Label("生产风险检验")]
         ProductionRiskInspection = 82,
 
-        // 同一检验类型在各单据、标准、检验组和审核流程中的其他叫法
+        // 同一检验类型在各单据、标准、检验组和审核流程中的其他叫法（分类同主值：阶段记录按名称取分类）
         DrawInsp = Sampl, InspectionProcess = Sampl, 抽检 = Sampl,
         FirstInsp = First, FirstInspection = First, 首件检验 = First,
-        IncomeInspection = IQC, Incoming = IQC, IncomingCheck = IQC, IncomingInspection = IQC, Iqc = IQC,
-        OobInsp = ShippingInsp, Ship = ShippingInsp, ShipInspect = ShippingInsp, ShipmentInspect = ShippingInsp, 成品检验 = ShippingInsp,
+        [Category("IQC")] IncomeInspection = IQC, [Category("IQC")] Incoming = IQC, [Category("IQC")] IncomingCheck = IQC, [Category("IQC")] IncomingInspection = IQC, [Category("IQC")] Iqc = IQC,
+        [Category("OQC")] OobInsp = ShippingInsp, [Category("OQC")] Ship = ShippingInsp, [Category("OQC")] ShipInspect = ShippingInsp, [Category("OQC")] ShipmentInspect = ShippingInsp, [Category("OQC")] 成品检验 = ShippingInsp,
         PatrolInspect = Patrol, PatrolInspection = Patrol, Pqc = Patrol, 巡检 = Patrol,
-        ResidentBill = Resident,
-        ShippingBill = OQC_ShippingInspBill, 出库检验 = OQC_ShippingInspBill,
+        [Category("IQC")] ResidentBill = Resident,
+        [Category("OQC")] ShippingBill = OQC_ShippingInspBill, [Category("OQC")] 出库检验 = OQC_ShippingInspBill,
     }
 }

@@ -25,7 +25,6 @@ namespace CYVIVO.Inventory.Onhands
         Uncommitted = QualityInspection,
         New = QualityInspection,
         UNQC = QualityInspection,
-        FQC = QualityInspection,
         ItemReturnInspection = QualityInspection,
         ValuableNonAllotable = QualityInspection,
 
@@ -99,7 +98,6 @@ namespace CYVIVO.Inventory.Onhands
         [Label("待上架")]
         PendingGrounding = 40,
         DeliverWaitPutAway = PendingGrounding,
-        NgWaitPutAway = PendingGrounding,
         Purchased = PendingGrounding,
 
         /// <summary>
@@ -128,5 +126,17 @@ namespace CYVIVO.Inventory.Onhands
         /// </summary>
         [Label("呆滞")]
         Ssl = 80,
+
+        /// <summary>
+        /// 终检（046 的标签拆分把它与未检分开记品质状态）
+        /// </summary>
+        [Label("终检")]
+        FQC = 85,
+
+        /// <summary>
+        /// 不合格待上架（046 的用托收货把不合格收货与正常待上架分开）
+        /// </summary>
+        [Label("不合格待上架")]
+        NgWaitPutAway = 90,
     }
 }

@@ -42,7 +42,7 @@ namespace CYVIVO.Tests
         }
 
         /// <summary>收货：ASN 明细已收到托盘 lpn，按收货的做法为它建上架任务（建议库位即物料在该仓的默认库位）</summary>
-        static (Warehouse wh, StorageLocation cell, Asn asn, TaskManagement task) Receive(string tag, string lpn)
+        internal static (Warehouse wh, StorageLocation cell, Asn asn, TaskManagement task) Receive(string tag, string lpn)
         {
             var wh = new Warehouse { Code = "WH" + tag, Name = "立库" + tag };
             RF.Save(wh);

@@ -120,12 +120,15 @@ namespace CYVIVO.Domain.Query
                 case ExpressionType.And when e.Type == typeof(bool):
                     {
                         var b = (BinaryExpression)e;
+                        // 如 C# 的短路：左边的常量条件（如 label != null）不成立时，右边（label 的字段）不参与
+                        if (!DependsOnParameters(b.Left)) return Evaluate(b.Left) is true ? Predicate(b.Right) : "1=0";
                         return "(" + Predicate(b.Left) + " AND " + Predicate(b.Right) + ")";
                     }
                 case ExpressionType.OrElse:
                 case ExpressionType.Or when e.Type == typeof(bool):
                     {
                         var b = (BinaryExpression)e;
+                        if (!DependsOnParameters(b.Left)) return Evaluate(b.Left) is true ? "1=1" : Predicate(b.Right);
                         return "(" + Predicate(b.Left) + " OR " + Predicate(b.Right) + ")";
                     }
                 case ExpressionType.Not:
@@ -204,6 +207,9 @@ namespace CYVIVO.Domain.Query
                 if (op == ExpressionType.Equal && value is string s && s.Length == 0)
                     return "(" + leftSql + " = '' OR " + leftSql + " IS NULL)";
                 var p = _ctx.AddParameter(value);
+                // 关键字转换（032 ToolController.ConvertKeyword）末尾补 % 作前缀匹配：含 % 的相等比较按 LIKE
+                if (op == ExpressionType.Equal && value is string pattern && pattern.Contains('%'))
+                    return leftSql + " LIKE " + p;
                 if (op == ExpressionType.NotEqual && IsNullable(left.Type))
                     return "(" + leftSql + " <> " + p + " OR " + leftSql + " IS NULL)";
                 // 不可空的数值（如引用Id）为 0 时存为 NULL、读回为 0：条件对 0 成立时也要含 NULL
