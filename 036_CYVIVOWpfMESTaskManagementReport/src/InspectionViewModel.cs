@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using CYVIVO;
-using CYVIVO.Collections;
 using CYVIVO.Commom.Entities;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
@@ -15,7 +14,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Common;
 using CYVIVO.Wpf.MES.TaskManagement.Reports.Editors;
-using Stimulsoft.Base.Countries;
 using System;
 using System.CodeDom;
 using System.Collections.Generic;
@@ -206,7 +204,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
                     "数据项顺序保存失败，下次打开仍是旧顺序。文件[{0}]：".L10nFormat(InspectionItemOrderSettings.FilePath) + ex.Message);
             }
         }
-        public List<CYVIVO.EventMessages.StandardDetailInfo> StandardDetailInfos { get; set; }
+        public List<CYVIVO.PQC.FinInspBills.StandardDetailInfo> StandardDetailInfos { get; set; }
         /// <summary>
         /// 扫描条码
         /// </summary>

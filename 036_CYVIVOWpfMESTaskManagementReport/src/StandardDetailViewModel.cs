@@ -21,6 +21,14 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
 			set { SetProperty(InspectionResultProperty, value); }
 		}
 
+		[Label("是否必检")]
+		public static readonly Property<bool> IsSuitableProperty = P<StandardDetailViewModel>.Register(e => e.IsSuitable);
+		public bool IsSuitable
+		{
+			get { return GetProperty(IsSuitableProperty); }
+			set { SetProperty(IsSuitableProperty, value); }
+		}
+
 		[Label("检验类别")]
 		public static readonly Property<string> CategoryProperty = P<StandardDetailViewModel>.Register(e => e.Category);
 		public string Category

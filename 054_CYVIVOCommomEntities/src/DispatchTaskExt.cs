@@ -273,6 +273,8 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs {
 		Hold = Pause, Closing = Pause,
 		Close = Closed,
 		Transfered = Finished, Stop = Closed,
+		// 036 报工：未开工（已派工）、执行中、暂停
+		NotStarted = Dispatched, Running = Executing, Paused = Pause,
 	}
 
 	/// <summary>

@@ -21,7 +21,7 @@ namespace CYVIVO.Common
     [Label("让步接收")] Conditional = 3,
     /// <summary>同 Pass</summary>
     Qualified = Pass, Accepted = Pass, OK = Pass, 合格 = Pass, Passed = Pass, Qualify = Pass, Acceptable = Pass,
-    Normal = Pass, Finish = Pass, Found = Pass, InspReqFinish_Acceptable = Pass, Fit = Pass, HG = Pass,
+    Normal = Pass, Finish = Pass, Found = Pass, InspReqFinish_Acceptable = Pass, Fit = Pass, HG = Pass, Success = Pass,
     /// <summary>同 Fail</summary>
     Unqualified = Fail, NG = Fail, Rejected = Fail, Failed = Fail, Disqualified = Fail, Disqualification = Fail,
     不合格 = Fail, NoPass = Fail, NotPass = Fail, Unpass = Fail, NotAccepted = Fail, UnQualified = Fail,

@@ -17,6 +17,9 @@ namespace CYVIVO.MES.TaskManagement.Reports
         /// 换型+换单
         /// </summary>
         [Label("换型+换单")]
-        ChangeModelAndWorkOrder = 2
+        ChangeModelAndWorkOrder = 2,
+
+        // 调用方的别名：036 的换型默认为换型+换单
+        LineChange = ChangeModelAndWorkOrder
     }
 }

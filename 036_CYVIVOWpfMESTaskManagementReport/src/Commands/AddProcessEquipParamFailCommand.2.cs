@@ -7,7 +7,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
     using CYVIVO.Wpf.Command;
     using CYVIVO.Wpf.MES.TaskManagement.Reports;
 
-    [Command(Label="添加", ImageName="AddEntity", GroupType=GroupType.Normal)]
+    [CYVIVO.Command(Label="添加", ImageName="AddEntity", GroupType=GroupType.Normal)]
     public class AddProcessEquipParamFailCommand : ListAddCommand
     {
         public override bool CanExecute(ListLogicalView view)

@@ -1,21 +1,18 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MetaModel.Core;
 using CYVIVO.Wpf.Command;
 using CYVIVO.MES.ProcessEquipParams;
-using CYVIVO.Equipments.Repositories;
 using CYVIVO;
 using CYVIVO.Wpf;
 using CYVIVO.View.Workbench;
 using CYVIVO.MES.WorkOrders;
 using System.Windows.Controls;
-using CYVIVO.Defects.FailProcesses;
 using CYVIVO.MES.FailProcess;
 using CYVIVO.Services;
 using CYVIVO.MES.TaskManagement.Dispatchs;
-using CYVIVO.MES.WorkOrders.CommandService;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
 {

@@ -12,59 +12,6 @@ using CYVIVO.Wpf.Editors;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Editors
 {
-  /// <summary>
-  /// Shows the link state as a coloured dot. The host property is Tag, so the editor only displays
-  /// the value.
-  /// </summary>
-  public class DeviceLinkStateEditor : PropertyEditor<EditorConfig>
-  {
-    public const string EditorName = "DeviceLinkStateEditor";
-
-    private const double LightSize = 14;
-
-    // 宿主属性 
-
-    protected override DependencyProperty BindingProperty()
-        => FrameworkElement.TagProperty;
-
-    // 构建 UI
-
-    protected override FrameworkElement CreateEditingElement()
-    {
-      var rect = new Ellipse
-      {
-        Width = LightSize,
-        Height = LightSize,
-        HorizontalAlignment = HorizontalAlignment.Left,
-        VerticalAlignment = VerticalAlignment.Center,
-        Stroke = new SolidColorBrush(Color.FromRgb(158, 158, 158)),
-        StrokeThickness = 1
-      };
-      // Fill and ToolTip are bound one way to the same value, each through its own converter.
-      var b = CreateBinding(BindingMode.OneWay);
-      b.Converter = new DeviceLinkStateBrushConverter();
-      rect.SetBinding(Shape.FillProperty, b);
-
-      var b2 = CreateBinding(BindingMode.OneWay);
-      b2.Converter = new DeviceLinkStateTipConverter();
-      rect.SetBinding(FrameworkElement.ToolTipProperty, b2);
-
-      RaisePropertyChangeEvents = true;
-      ResetBinding(rect);
-      SetAutomationElement(rect);
-
-      // The transparent background makes the whole cell hit-testable, not just the 14-pixel dot.
-      var root = new Grid
-      {
-        HorizontalAlignment = HorizontalAlignment.Stretch,
-        VerticalAlignment = VerticalAlignment.Stretch,
-        Background = Brushes.Transparent
-      };
-      root.Children.Add(rect);
-      return root;
-    }
-  }
-
   public class DeviceLinkStateBrushConverter : IValueConverter
   {
     private static readonly SolidColorBrush Red  = new SolidColorBrush(Color.FromRgb(229, 57, 53));

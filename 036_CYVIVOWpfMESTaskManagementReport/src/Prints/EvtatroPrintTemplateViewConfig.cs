@@ -1,6 +1,5 @@
 using System;
 using CYVIVO.ManagedProperty;
-using static CYVIVO.EntityPropertyWpfViewMetaExtension;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
 {

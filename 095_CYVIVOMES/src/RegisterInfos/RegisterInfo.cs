@@ -120,6 +120,16 @@ namespace CYVIVO.MES.RegisterInfos
 			get { return GetProperty(ExpiringDateProperty); }
 			set { this.SetProperty(ExpiringDateProperty, value); }
 		}
+
+		/// <summary>
+		/// UDI型号
+		/// </summary>
+		[Label("UDI型号")]
+		public static readonly Property<string> UdiModelProperty = P<RegisterInfo>.Register(p => p.UdiModel);
+		public string UdiModel {
+			get { return GetProperty(UdiModelProperty); }
+			set { this.SetProperty(UdiModelProperty, value); }
+		}
 	}
 
 	/// <summary>

@@ -17,6 +17,11 @@ namespace CYVIVO.Reflection
         private static readonly ConcurrentDictionary<string, Type> _typeCache = new ConcurrentDictionary<string, Type>();
 
         /// <summary>
+        /// 可空类型的基础类型（int? 为 int）；其它类型为它自己
+        /// </summary>
+        public static Type IgnoreNullable(this Type type) => type == null ? null : Nullable.GetUnderlyingType(type) ?? type;
+
+        /// <summary>
         /// 可由 <see cref="Type.GetType(string)"/> 还原的类型名称：核心库的类型只用全名，
         /// 其它类型带上程序集名；<paramref name="withVersion"/> 为假时去掉版本、文化与公钥
         /// </summary>

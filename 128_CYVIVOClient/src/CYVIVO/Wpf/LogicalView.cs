@@ -138,7 +138,7 @@ namespace CYVIVO.Wpf
         {
             behavior.View = this;
             this.Behaviors.Add(behavior);
-            behavior.OnAttach();
+            behavior.Attach();
         }
 
         /// <summary>某种行为，没有时为空</summary>

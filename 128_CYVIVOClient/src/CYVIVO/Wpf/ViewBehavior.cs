@@ -8,7 +8,10 @@ namespace CYVIVO.Wpf
         /// <summary>附加到的视图</summary>
         public LogicalView View { get; internal set; }
 
-        /// <summary>附加到视图之后</summary>
-        protected internal virtual void OnAttach() { }
+        /// <summary>附加到视图之后（行为在各部分的程序集中重写它，故为 protected）</summary>
+        protected virtual void OnAttach() { }
+
+        /// <summary>附加到视图：调用 OnAttach</summary>
+        internal void Attach() => this.OnAttach();
     }
 }

@@ -56,6 +56,9 @@ namespace CYVIVO.Domain
         /// <summary>
         /// 所有地方
         /// </summary>
-        All = List | Detail | Edit | Add | View | SearchBox | Table | Form
+        All = List | Detail | Edit | Add | View | SearchBox | Table | Form,
+
+        // 桌面客户端的部分使用的同义名：明细（Details）、查询（Search）、选择视图的列表（Selection）
+        Details = Detail, Search = SearchBox, Selection = List
     }
 }

@@ -24,7 +24,7 @@ namespace CYVIVO.Wpf.Editors
     /// 属性编辑器：为视图中的一个属性生成编辑控件（CreateEditingElement），并把控件的 BindingProperty 绑定到实体的属性。
     /// 编辑器按名称登记在 BlockUIFactory.PropertyEditorFactory 中，属性的视图元数据用 UseEditor(名称) 选它。
     /// </summary>
-    public abstract class PropertyEditor
+    public abstract partial class PropertyEditor
     {
         private FrameworkElement _control;
 
