@@ -1,3 +1,4 @@
+using CYVIVO.Domain;
 using DevExpress.Xpf.Grid;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel.View;

@@ -4,7 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.Rbac.InvOrgs;
 using CYVIVO.Rbac.Users;
 using CYVIVO.View;
-using CYVIVO.Wpf.EntityView;
 using CYVIVO.Wpf.Rbac.InvOrgs.Behaviors;
 using System;
 using System.Windows;
@@ -62,12 +61,12 @@ namespace CYVIVO.Wpf.Rbac.InvOrgs
                         // application shuts down if that login fails.
                         ClientRuntime.Workbench.CloseAll();
 
-                        (ClientRuntime.Workbench as Wpf.Workbench.WpfWorkbench).Hide();
+                        (ClientRuntime.Workbench as Wpf.Workbench.Workbench).Hide();
 
                         e.Cancel = true;
                         dialog.Hide();
 
-                        if (!Windows.ClientApp.Current.Login())
+                        if (!ClientApp.Current.Login())
                         {
                             Application.Current.Shutdown();
                         }

@@ -1,3 +1,4 @@
+using CYVIVO.MetaModel;
 using CYVIVO.AutoUI;
 using CYVIVO.Domain;
 using CYVIVO.Rbac.InvOrgs;

@@ -1,3 +1,5 @@
+using CYVIVO.Domain;
+using CYVIVO.MetaModel.View;
 using CYVIVO.AutoUI;
 
 using CYVIVO.Rbac.InvOrgs;

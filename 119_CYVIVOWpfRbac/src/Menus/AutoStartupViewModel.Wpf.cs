@@ -1,3 +1,5 @@
+using CYVIVO.Domain;
+using CYVIVO.MetaModel.View;
 using System.Linq;
 using CYVIVO.ObjectModel;
 using CYVIVO.Common.Users;

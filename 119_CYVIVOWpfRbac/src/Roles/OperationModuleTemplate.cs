@@ -37,7 +37,7 @@ namespace CYVIVO.Wpf.Rbac.Roles
         private IDomainComponent GetData()
         {
             EntityList<OperationModuleViewModel> list = new EntityList<OperationModuleViewModel>();
-            foreach (var model in ModuleFactory.Current.GetModels())
+            foreach (var model in ModuleModelFactory.Current.GetModels())
             {
                 list.AddRange(BulidTreeData(model));
             }

@@ -1,10 +1,9 @@
+using CYVIVO.Domain;
+using CYVIVO.MetaModel.View;
 using System.Linq;
 using DevExpress.Xpf.Grid;
-using CYVIVO.Specifications;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Entity;
 using CYVIVO.Rbac.Roles;
-using CYVIVO.Wpf.Metadata;
 
 namespace CYVIVO.Wpf.Rbac.Roles
 {

@@ -5,9 +5,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Rbac.Roles;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.DataLoading;
-using CYVIVO.Wpf.LayoutControl;
-using CYVIVO.Wpf.Metadata;
 using CYVIVO.Wpf.Rbac.Roles.Models;
 
 namespace CYVIVO.Wpf.Rbac.Roles
@@ -29,14 +26,14 @@ namespace CYVIVO.Wpf.Rbac.Roles
             // lowers it when it closes.
             ui.MainView.Closed += MainView_Closed;
             base.OnUIGenerated(ui);
-            ModuleFactory.ShowViewCount++;
+            ModuleModelFactory.ShowViewCount++;
         }
 
         private void MainView_Closed(object sender, EventArgs e)
         {
-            ModuleFactory.ShowViewCount--;
+            ModuleModelFactory.ShowViewCount--;
             // Module information is cleared on every close, whatever the count is.
-            ModuleFactory.Current.ClearInfo();
+            ModuleModelFactory.Current.ClearInfo();
         }
     }
 }

@@ -1,3 +1,5 @@
+using CYVIVO.Domain;
+using CYVIVO.MetaModel.View;
 using System.Windows;
 using DevExpress.Xpf.Grid;
 using CYVIVO.Rbac.Roles;

@@ -1,4 +1,3 @@
-using CYVIVO.Language;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Rbac.Security.Authenticates.Configs;
 

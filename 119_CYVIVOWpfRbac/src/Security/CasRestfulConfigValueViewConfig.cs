@@ -1,4 +1,3 @@
-using CYVIVO.Language;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.View;

@@ -1,3 +1,4 @@
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,7 +20,7 @@ namespace CYVIVO.Wpf.Rbac.Security
         public IList GetMenu()
         {
             HashSet<Menu> metaMenus = new HashSet<Menu>();
-            EntityList<Menu> allmenus = AppRuntime.Service.Resolve<MenuController>().GetPlatformMenu(Platform.PC);
+            EntityList<Menu> allmenus = AppRuntime.Service.Resolve<MenuController>().GetPlatformMenu(Platform.Wpf);
 
             string menuKey = typeof(Menu).GetQualifiedName();
             if (!allmenus.Any(p => p.ModuleKey == menuKey))
@@ -60,17 +61,17 @@ namespace CYVIVO.Wpf.Rbac.Security
 
         public IList GetFavorityList()
         {
-            return AppRuntime.Service.Resolve<MenuController>().GetFavoritys(AppRuntime.IdentityId,Platform.PC);
+            return AppRuntime.Service.Resolve<MenuController>().GetFavoritys(AppRuntime.IdentityId,Platform.Wpf);
         }
 
         public void AddFavority(string moduleKey)
         {
-            AppRuntime.Service.Resolve<MenuController>().AddFavority(moduleKey, AppRuntime.IdentityId,Platform.PC);
+            AppRuntime.Service.Resolve<MenuController>().AddFavority(moduleKey, AppRuntime.IdentityId,Platform.Wpf);
         }
 
         public void RemoveFavority(string moduleKey)
         {
-            AppRuntime.Service.Resolve<MenuController>().RemoveFavority(moduleKey, AppRuntime.IdentityId,Platform.PC);
+            AppRuntime.Service.Resolve<MenuController>().RemoveFavority(moduleKey, AppRuntime.IdentityId,Platform.Wpf);
         }
 
        public void RetrievePwd()

@@ -3,7 +3,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Rbac.Users;
 using CYVIVO.Services;
-using CYVIVO.WPFDomain;
 
 namespace CYVIVO.Wpf.Rbac.Security
 {

@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpf.Core;
 using CYVIVO.AutoUI;
 using CYVIVO.Domain;

@@ -1,3 +1,4 @@
+using CYVIVO.MetaModel;
 using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel.View;

@@ -18,7 +18,7 @@ namespace DevExpress.Xpf.Grid
     }
 
     /// <summary>The grid: a WPF DataGrid whose View holds the DevExpress view options.</summary>
-    public class GridControl : DataGrid
+    public partial class GridControl : DataGrid
     {
         private DataViewBase _view;
 
@@ -64,7 +64,7 @@ namespace DevExpress.Xpf.Grid
     }
 
     /// <summary>The options of a grid's view.</summary>
-    public abstract class DataViewBase : DependencyObject
+    public abstract partial class DataViewBase : DependencyObject
     {
         /// <summary>The grid of this view.</summary>
         public GridControl Grid { get; internal set; }
@@ -86,7 +86,7 @@ namespace DevExpress.Xpf.Grid
     }
 
     /// <summary>The table view.</summary>
-    public class TableView : GridViewBase
+    public partial class TableView : GridViewBase
     {
     }
 }

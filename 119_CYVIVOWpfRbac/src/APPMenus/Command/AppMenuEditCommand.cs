@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Grid;
 using CYVIVO.Rbac.APPMenus;
-using CYVIVO.Rbac.Navigation;
 using CYVIVO.Wpf.Command;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using CYVIVO.Rbac.Navigation;
 using CYVIVO.Wpf.Command;
 
 namespace CYVIVO.Wpf.Rbac.APPMenus.Command

@@ -33,7 +33,7 @@ namespace CYVIVO.Wpf.Rbac.InvOrgs.Controls
             // toolbar is first shown.
             this.ShowInvOrg();
 
-            (ClientRuntime.Workbench as WpfWorkbench).IsVisibleChanged += (o, e) =>
+            (ClientRuntime.Workbench as Workbench.Workbench).IsVisibleChanged += (o, e) =>
             {
                 // Only re-reads on becoming visible, not on hiding, so a change made while hidden
                 // shows up on return.

@@ -1,5 +1,6 @@
 using ICSharpCode.SharpZipLib.LZW;
 
+using System;
 using CYVIVO.Common.Users;
 using CYVIVO.Domain;
 using CYVIVO.Rbac.Modules;

@@ -1,4 +1,4 @@
-using CYVIVO.Wpf.Cud.Commands;
+using System;
 using System.Linq.Expressions;
 using CYVIVO.Reflection;
 using CYVIVO.Domain;

@@ -1,3 +1,5 @@
+using CYVIVO.View.Workbench;
+using System;
 using CYVIVO.Common.Users;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;

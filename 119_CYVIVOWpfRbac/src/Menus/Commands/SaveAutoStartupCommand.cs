@@ -1,3 +1,4 @@
+using System;
 using CYVIVO.Common.Users;
 using System.Linq;
 

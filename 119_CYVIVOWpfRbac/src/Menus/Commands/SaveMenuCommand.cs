@@ -1,9 +1,8 @@
+using System;
 using CYVIVO.Domain;
 using CYVIVO.Rbac.Menus;
-using CYVIVO.Rbac.Modules;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Rbac.ViewModels;
 using System.Linq;
 using CYVIVO.Wpf.Common.Menus;
 using CYVIVO.Common.Platform;

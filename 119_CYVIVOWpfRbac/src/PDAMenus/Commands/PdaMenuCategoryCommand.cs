@@ -1,3 +1,4 @@
+using System;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Rbac.PDAMenus;
 using CYVIVO.Wpf.Command;

@@ -3,6 +3,7 @@ using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Rbac.Query;
 using CYVIVO.Security;
+using CYVIVO.MetaModel.View;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Workbench;
 using System.ComponentModel;

@@ -1,3 +1,4 @@
+using System;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Rbac.Query;

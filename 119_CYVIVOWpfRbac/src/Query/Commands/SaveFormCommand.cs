@@ -1,7 +1,9 @@
 using DevExpress.Xpf.Editors.Filtering;
+using CYVIVO.View.Workbench;
 using CYVIVO.Rbac.Query;
 using CYVIVO.Rbac.UI;
 using CYVIVO.Security;
+using CYVIVO.MetaModel.View;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Workbench;
 using System.Windows;

@@ -4,6 +4,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Rbac.Query;
 using CYVIVO.Rbac.UI;
 using CYVIVO.Security;
+using CYVIVO.MetaModel.View;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Workbench;
 using System.ComponentModel;

@@ -28,13 +28,13 @@ namespace CYVIVO.Wpf.Rbac.Roles.Commands
             base.OnViewShowing(content, ui);
             // Counts open permission views; closing one decrements the count and clears the module
             // factory's cached info.
-            ModuleFactory.ShowViewCount++;
+            ModuleModelFactory.ShowViewCount++;
         }
         protected override void OnEditViewClosed(object sender, EventArgs e, ControlResult ui)
         {
             base.OnEditViewClosed(sender, e, ui);
-            ModuleFactory.ShowViewCount--;
-            ModuleFactory.Current.ClearInfo();
+            ModuleModelFactory.ShowViewCount--;
+            ModuleModelFactory.Current.ClearInfo();
         }
     }
 }

@@ -11,7 +11,7 @@ using CYVIVO.Mda.Metadatas.Modules;
 
 namespace CYVIVO.Wpf.Rbac.Roles.Models
 {
-    public class ModuleModelFactory
+    public partial class ModuleModelFactory
     {
         public static ModuleModelFactory Current { get; } = new ModuleModelFactory();
 

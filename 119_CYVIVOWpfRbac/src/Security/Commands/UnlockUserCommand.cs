@@ -1,11 +1,6 @@
-using DevExpress.Xpf.LayoutControl;
-using CYVIVO.Extensions;
-using CYVIVO.Metadata;
 using CYVIVO.ObjectModel;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Metadata;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Wpf.UIControl;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.Utilities;

@@ -1,11 +1,9 @@
 using CYVIVO.Common.Platform;
-using CYVIVO.Common.Themes;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Rbac.Menus;
 using CYVIVO.Rbac.Roles;
 using CYVIVO.Rbac.Security;
-using CYVIVO.Rbac.Themes;
 using CYVIVO.Rbac.Users;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Command;

@@ -7,8 +7,6 @@ using CYVIVO.Security.Authentications;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Common;
-using CYVIVO.Wpf.Ajax;
-using CYVIVO.ObjectModel.JsonApi;
 using CYVIVO.Rbac.Users.Configs;
 using CYVIVO.DataPortal;
 

@@ -1,3 +1,4 @@
+using CYVIVO.View.Workbench;
 using CYVIVO.Common.Employees;
 using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.View;

@@ -1,9 +1,9 @@
+using CYVIVO.View.Workbench;
+using System;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Rbac.Users;
-using CYVIVO.UI.Design;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Utilities;
 using System.Windows.Controls;
 
 namespace CYVIVO.Wpf.Rbac.Users.Commands

@@ -1,3 +1,4 @@
+using System;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Rbac.Users;
 using CYVIVO.Security;

@@ -1,3 +1,5 @@
+using CYVIVO.MetaModel;
+using System;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Rbac.Users;
 using CYVIVO.Wpf.Command;

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using CYVIVO.Wpf.Workbench;
@@ -18,7 +19,7 @@ namespace CYVIVO.Wpf.Rbac.Users.Controls
             InitializeComponent();
             this.ShowLoginUser();
 
-            (ClientRuntime.Workbench as WpfWorkbench).IsVisibleChanged += (o, e) =>
+            (ClientRuntime.Workbench as Workbench.Workbench).IsVisibleChanged += (o, e) =>
             {
                 var wpfWorkbench = (Window)o;
                 if (wpfWorkbench.IsVisible)

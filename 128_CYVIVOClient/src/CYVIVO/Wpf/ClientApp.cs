@@ -18,7 +18,7 @@ namespace CYVIVO.Wpf
     /// 桌面客户端程序：把运行时设为客户端（服务与控制器是数据门户的代理，方法在 DataPortal.Url 的服务器执行），
     /// 登记平台的命令，按顺序初始化程序中的每个模块（领域模块，再界面模块）并发出启动各阶段的事件；登录、切换库存组织。
     /// </summary>
-    public class ClientApp : IClientApp
+    public partial class ClientApp : IClientApp
     {
         public IList<DomainModule> Modules { get; } = new List<DomainModule>();
 

@@ -28,7 +28,7 @@ namespace CYVIVO.Wpf
     /// 逻辑视图：一个实体类型在一个视图组中的界面（列表、明细、查询），按视图元数据（<see cref="WPFEntityViewMeta"/>）生成控件，
     /// 持有数据、当前实体、命令与行为，并与父视图、子视图、关联视图相连。命令在视图上执行（ClientCommand.Execute(view)）。
     /// </summary>
-    public abstract class LogicalView
+    public abstract partial class LogicalView
     {
         private object _data;
         private Entity _current;

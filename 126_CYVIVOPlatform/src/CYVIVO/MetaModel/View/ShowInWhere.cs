@@ -58,7 +58,8 @@ namespace CYVIVO.Domain
         /// </summary>
         All = List | Detail | Edit | Add | View | SearchBox | Table | Form,
 
-        // 桌面客户端的部分使用的同义名：明细（Details）、查询（Search）、选择视图的列表（Selection）
-        Details = Detail, Search = SearchBox, Selection = List
+        // 桌面客户端的部分使用的同义名：明细（Details）、查询（Search）、选择视图的列表（Selection）、列表视图、明细视图、查询视图、子列表
+        Details = Detail, Search = SearchBox, Selection = List,
+        ListView = List, DetailsView = Detail, QueryView = SearchBox, ChildrenList = Table, CastedChildrenList = Table,
     }
 }

@@ -42,6 +42,8 @@ namespace CYVIVO.MetaModel.View
         Both = 5,
         /// <summary>显示在列表与实体视图的底部</summary>
         ListAndEntityViewFooter = 6,
+        /// <summary>列表工具栏的按钮（同 ToolBar）</summary>
+        列表工具栏按钮 = ToolBar,
     }
 
     /// <summary>

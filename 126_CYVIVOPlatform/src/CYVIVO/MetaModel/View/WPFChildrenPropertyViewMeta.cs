@@ -22,6 +22,7 @@ namespace CYVIVO.MetaModel.View
 
         // 调用方使用的同义名
         InList = List, ListView = List, Grid = List, DetailView = Details,
+        ListEditor = List,
     }
 
     /// <summary>

@@ -5,7 +5,7 @@ namespace CYVIVO.View.Workbench
     /// <summary>
     /// 工作台中的一页
     /// </summary>
-    public interface IViewContent
+    public partial interface IViewContent
     {
         /// <summary>页的键（打开时给出）</summary>
         string ViewId { get; }

@@ -8,7 +8,7 @@ namespace CYVIVO.Wpf.Command
     /// 桌面客户端的命令：工具栏按钮、菜单项执行它（ICommand）。视图元数据中的命令（WPFCommand）描述它，
     /// 视图生成时按元数据创建命令的实例（Meta 为它的元数据）。执行中的异常由调用者（CommandInvoker）显示给用户。
     /// </summary>
-    public abstract class ClientCommand : ICommand
+    public abstract partial class ClientCommand : ICommand
     {
         /// <summary>命令的元数据（标签、图标、分组…）</summary>
         public WPFCommand Meta { get; set; }

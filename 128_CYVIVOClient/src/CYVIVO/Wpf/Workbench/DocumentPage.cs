@@ -7,7 +7,7 @@ namespace CYVIVO.Wpf.Workbench
     /// <summary>
     /// 工作台中的一页（主窗口页签中的一项）：标题带关闭按钮，内容为模块或命令打开的界面
     /// </summary>
-    public class DocumentPage : TabItem, IViewContent
+    public partial class DocumentPage : TabItem, IViewContent
     {
         private readonly TextBlock _title = new TextBlock { VerticalAlignment = VerticalAlignment.Center };
 

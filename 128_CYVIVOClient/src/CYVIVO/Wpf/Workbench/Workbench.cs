@@ -12,7 +12,7 @@ namespace CYVIVO.Wpf.Workbench
     /// 工作台：主窗口的页签（DocumentPage）按键打开、切换与关闭；打开模块时按模块元数据生成界面
     /// （自定义界面、UI 模板，或实体的列表界面 ListUITemplate），对话框为 DialogContent
     /// </summary>
-    public class Workbench : IWorkbench
+    public partial class Workbench : IWorkbench
     {
         public Workbench(Window mainWindow, TabControl documents)
         {
@@ -89,7 +89,9 @@ namespace CYVIVO.Wpf.Workbench
         public void Close(string viewId)
         {
             var page = this.GetViewContent(viewId) as DocumentPage;
-            if (page != null) this.Documents.Items.Remove(page);
+            if (page == null || !page.OnClosing()) return;
+            this.Documents.Items.Remove(page);
+            page.MainView?.OnClosed();
         }
 
         public void CloseAll() => this.Documents.Items.Clear();

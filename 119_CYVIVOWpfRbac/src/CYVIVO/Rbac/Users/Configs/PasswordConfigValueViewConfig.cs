@@ -1,5 +1,4 @@
 using CYVIVO;
-using CYVIVO.Rbac.Configs;
 
 namespace CYVIVO.Rbac.Users.Configs
 {

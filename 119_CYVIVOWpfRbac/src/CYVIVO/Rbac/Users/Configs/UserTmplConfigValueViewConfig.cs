@@ -1,5 +1,6 @@
+using CYVIVO.Domain;
+using CYVIVO.MetaModel.View;
 using CYVIVO;
-using CYVIVO.Rbac.Configs;
 
 namespace CYVIVO.Rbac.Users.Configs
 {

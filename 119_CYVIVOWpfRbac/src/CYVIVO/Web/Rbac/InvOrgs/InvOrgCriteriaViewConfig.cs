@@ -1,3 +1,5 @@
+using CYVIVO.Domain;
+using CYVIVO.MetaModel.View;
 using CYVIVO.Rbac.InvOrgs;
 
 namespace CYVIVO.Web.Rbac.InvOrgs

@@ -1,3 +1,5 @@
+using CYVIVO.Domain;
+using CYVIVO.MetaModel.View;
 using CYVIVO.Rbac.Users;
 
 namespace CYVIVO.Web.Rbac.Users

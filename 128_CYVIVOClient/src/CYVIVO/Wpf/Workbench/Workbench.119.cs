@@ -1,0 +1,20 @@
+using System.Windows;
+
+namespace CYVIVO.Wpf.Workbench
+{
+    public partial class Workbench
+    {
+        /// <summary>隐藏主窗口（如重新登录时）</summary>
+        public void Hide() => this.MainWindow?.Hide();
+
+        /// <summary>显示主窗口</summary>
+        public void Show() => this.MainWindow?.Show();
+
+        /// <summary>主窗口显示或隐藏之后（发送者为主窗口）</summary>
+        public event DependencyPropertyChangedEventHandler IsVisibleChanged
+        {
+            add => this.MainWindow.IsVisibleChanged += value;
+            remove => this.MainWindow.IsVisibleChanged -= value;
+        }
+    }
+}
