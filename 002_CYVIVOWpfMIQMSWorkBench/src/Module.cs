@@ -1,10 +1,6 @@
-using DevExpress.Xpf.Editors;
-using CYVIVO.Metadata;
 using CYVIVO.Modules;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Common;
-using CYVIVO.Wpf.Common.WpfApp;
-using CYVIVO.Wpf.WorkBenchCommon;
 using System;
 using CYVIVO.WorkBenchChartBase.Commons;
 using CYVIVO.MI.QMS.WorkBench.Report_ShippingInspBill;

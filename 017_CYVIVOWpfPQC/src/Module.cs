@@ -1,5 +1,4 @@
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Helpers;
 using CYVIVO.Modules;
 using System;
 

@@ -90,5 +90,9 @@ namespace CYVIVO.Alert {
         Single,
         [Label("组")]
         Group,
+        /// <summary>同 Single</summary>
+        用户 = Single,
+        /// <summary>同 Group</summary>
+        用户组 = Group,
     }
 }

@@ -9,7 +9,6 @@ using DevExpress.Xpf.Core.ConditionalFormatting;
 using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.DocumentViewer;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Gauges.Localization;
 using DevExpress.Xpf.NavBar;

@@ -1,6 +1,4 @@
-using CYVIVO.Wpf.ClientRuntime;
-using CYVIVO.Wpf.ClientRuntime.DataDictionary.Metadata;
-using CYVIVO.Wpf.ClientRuntime.DomainRuntime;
+using static CYVIVO.Wpf.ClientRuntime;
 using System;
 using System.Dynamic;
 using CYVIVO.Modules;
@@ -14,13 +12,8 @@ using DevExpress.Xpf.RichEdit;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Grid;
 using System.Windows.Threading;
-using CYVIVO.Wpf.ClientRuntime.BasicTypes;
 using CYVIVO.Dev.Localization;
-using CYVIVO.Wpf.ClientRuntime.Localization;
-using DevExpress.Xpf.LayoutControl;
 using DevExpress.Xpf.Gauges;
-using DevExpress.Xpf.Core.Localization;
-using DevExpress.XtraPrinting.Localization;
 using DevExpress.Xpf.Controls;
 
 namespace CYVIVO.Dev.Localization{

@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpf.Ribbon;
 using WpfRibbonStringId = DevExpress.Xpf.Ribbon.RibbonControlStringId;
 

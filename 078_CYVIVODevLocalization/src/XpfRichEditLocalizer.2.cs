@@ -1,11 +1,10 @@
-using DevExpress.XtraRichEdit.Localization;
 
 namespace CYVIVO.Dev.Localization
 {
     /// <summary>
     /// 编辑器汉化
     /// </summary>
-    public class XpfRichEditLocalizer : DevExpress.Xpf.RichEdit.Localization.XpfRichEditLocalizer
+    public partial class XpfRichEditLocalizer : DevExpress.Xpf.RichEdit.Localization.XpfRichEditLocalizer
     {
         /// <summary>
         /// No caption is replaced yet, so the rich-text editor shows the library's default strings.

@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpf.RichEdit;
 
 namespace CYVIVO.Dev.Localization
@@ -7,7 +8,7 @@ namespace CYVIVO.Dev.Localization
     /// XpfRichEditLocalizer and only overrides the string lookup. The class shares its simple name
     /// with the base type, so the base is written fully qualified here and inside the class.
     /// </summary>
-    public class XpfRichEditLocalizer : DevExpress.Xpf.RichEdit.Localization.XpfRichEditLocalizer
+    public partial class XpfRichEditLocalizer : DevExpress.Xpf.RichEdit.Localization.XpfRichEditLocalizer
     {
         /// <summary>
         /// Returns the caption for one RichEditControlStringId. Each listed id returns a fixed

@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpf.Spreadsheet;
 
 namespace CYVIVO.Dev.Localization

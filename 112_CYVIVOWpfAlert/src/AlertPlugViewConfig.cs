@@ -1,6 +1,5 @@
 using CYVIVO.Alert;
 using CYVIVO.Wpf.Alert.Commands;
-using CYVIVO.Wpf.Data;
 
 namespace CYVIVO.Wpf.Alert
 {

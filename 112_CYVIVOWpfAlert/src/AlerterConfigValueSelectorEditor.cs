@@ -7,7 +7,6 @@ using CYVIVO.Alert;
 using CYVIVO.Common.Alert;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Services;
-using CYVIVO.Wpf.Data;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Windows;
 
@@ -36,7 +35,7 @@ namespace CYVIVO.Wpf.Alert
 			// row gives it.
 			buttonedit.SetBinding(FrameworkElement.WidthProperty, new Binding("ActualHeight") { RelativeSource = RelativeSource.Self });
 			buttonedit.Content = IconManager.GetPackIcon("Search", 16, 16);
-			buttonedit.SetValue(DockPanel.DockProperty, Dock.Right);
+			buttonedit.SetValue(DockPanel.DockProperty, System.Windows.Controls.Dock.Right);
 			buttonedit.Click += (s, e) =>
 			{
 				this.PopupSelection();

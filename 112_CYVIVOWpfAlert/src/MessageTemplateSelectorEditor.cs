@@ -8,7 +8,6 @@ using CYVIVO.Alert;
 using CYVIVO.Common.Sender;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Services;
-using CYVIVO.Wpf.Data;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Windows;
 
@@ -30,7 +29,7 @@ namespace CYVIVO.Wpf.Alert
             buttonedit.Padding = new Thickness(0);
             buttonedit.SetBinding(FrameworkElement.WidthProperty, new Binding("ActualHeight") { RelativeSource = RelativeSource.Self });
             buttonedit.Content = IconManager.GetPackIcon("Search", 16, 16);
-            buttonedit.SetValue(DockPanel.DockProperty, Dock.Right);
+            buttonedit.SetValue(DockPanel.DockProperty, System.Windows.Controls.Dock.Right);
             buttonedit.Click += (s, e) =>
             {
                 this.PopupSelection();
@@ -66,7 +65,7 @@ namespace CYVIVO.Wpf.Alert
             try
             {
                 // The editor assumes the current object is a Pusher.
-                Pusher pusher = Context.CurrentObject.CastTo<Pusher>();
+                CYVIVO.Alert.Pusher pusher = Context.CurrentObject.CastTo<CYVIVO.Alert.Pusher>();
                 // Without a push plug-in there is no sender to build the template type from.
                 if (pusher.PushPlug == null)
                 {

@@ -3,7 +3,6 @@ using CYVIVO.Alert;
 using CYVIVO.Common.Alert;
 using CYVIVO.MetaModel;
 using CYVIVO.Modules;
-using CYVIVO.Wpf.Data;
 
 namespace CYVIVO.Wpf.Alert
 {
@@ -26,6 +25,8 @@ namespace CYVIVO.Wpf.Alert
             app.AllModulesIntialized += (o, e) =>
             {
                 AutoUI.BlockUIFactory.PropertyEditorFactory.Set(AlerterConfigValueSelectorEditor.EditorName, typeof(AlerterConfigValueSelectorEditor));
+                AutoUI.BlockUIFactory.PropertyEditorFactory.Set(ReceiverSetSelectorEditor.EditorName, typeof(ReceiverSetSelectorEditor));
+                AutoUI.BlockUIFactory.PropertyEditorFactory.Set(MessageTemplateSelectorEditor.EditorName, typeof(MessageTemplateSelectorEditor));
             };
         }
         private static void AddDevModules(object sender, EventArgs e)

@@ -2,7 +2,6 @@ using CYVIVO.Alert;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel.View;
 using CYVIVO.View.Workbench;
-using CYVIVO.Wpf.Behaviors;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Windows;
 using System;
@@ -41,7 +40,7 @@ namespace CYVIVO.Wpf.Alert
             button.Content = packIcon;
             // The button docks right before the text box is added, so the text box as last child
             // fills the remaining space.
-            button.SetValue(DockPanel.DockProperty, Dock.Right);
+            button.SetValue(DockPanel.DockProperty, System.Windows.Controls.Dock.Right);
             button.Click += (s,e) => PopupSelection();
             // Taken out of tab order so Tab moves between fields instead of stopping on the search
             // button.

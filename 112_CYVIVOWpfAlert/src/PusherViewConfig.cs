@@ -1,5 +1,4 @@
 using CYVIVO.Alert;
-using CYVIVO.Common.Lookup;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;

@@ -1,8 +1,6 @@
 using CYVIVO.Alert;
-using CYVIVO.Collections;
 using CYVIVO.Common.Employees;
 using CYVIVO.Domain;
-using CYVIVO.Views;
 using CYVIVO.Wpf.Windows;
 using System.Collections.Generic;
 using System.Linq;
@@ -89,6 +87,25 @@ namespace CYVIVO.Wpf.Alert
             });
             EmployeeTree.ItemsSource = treeInfoList;
         }
+        /// <summary>
+        /// The employee or group selected in the tree becomes a receiver; one already in the list
+        /// is not added twice.
+        /// </summary>
+        private void Btn_Add_Click(object sender, RoutedEventArgs e)
+        {
+            var node = EmployeeTree.SelectedItem as EmployeeTreeInfo;
+            if (node?.Data == null) return;
+            var id = System.Convert.ToDouble(node.Data.Id);
+            if (Receivers.Any(p => p.ReceiverType == node.ReceiverType && p.ReceiverId == id)) return;
+            Receivers.Add(new Receiver
+            {
+                ReceiverId = id,
+                ReceiverName = node.Name,
+                ReceiverCode = (node.Data as Employee)?.Code ?? (node.Data as EmployeeGroup)?.Code,
+                ReceiverType = node.ReceiverType
+            });
+        }
+
         private void Btn_Remove_Click(object sender, RoutedEventArgs e)
         {
             // Without a selection, the click does nothing.

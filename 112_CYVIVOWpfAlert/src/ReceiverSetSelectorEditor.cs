@@ -1,7 +1,6 @@
 using CYVIVO.Alert;
 using CYVIVO.MetaModel.View;
 using CYVIVO.View.Workbench;
-using CYVIVO.Wpf.Behaviors;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Windows;
 using System;
@@ -36,7 +35,7 @@ namespace CYVIVO.Wpf.Alert
 
             var packIcon = IconManager.GetPackIcon("Search", 16, 16);
             button.Content = packIcon;
-            button.SetValue(DockPanel.DockProperty, Dock.Right);
+            button.SetValue(DockPanel.DockProperty, System.Windows.Controls.Dock.Right);
             button.Click += (s,e) => PopupSelection();
             KeyboardNavigation.SetIsTabStop(button, false);
             grid.Children.Add(button);

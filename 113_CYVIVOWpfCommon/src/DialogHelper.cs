@@ -12,7 +12,7 @@ namespace CYVIVO.Wpf.Common
         {
             // An explicit DialogHeight always wins over the computed size.
             if (wpfMeta.DialogHeight.HasValue) return (int)wpfMeta.DialogHeight.Value;
-            var detailPropertiesCount = wpfMeta.EntityProperties.Where(p => p.CanShowIn(ShowInWhere.Detail)).Count();
+            var detailPropertiesCount = wpfMeta.EntityProperties.Where(p => p.IsShowIn(Domain.ShowInWhere.Detail)).Count();
             var rowCount = GetRowCount(wpfMeta.DetailColumnsCount, detailPropertiesCount);
 			
             // Each row of detail fields adds 25 on top of a fixed 200. For example, 10 detail

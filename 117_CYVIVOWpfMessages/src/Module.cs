@@ -1,12 +1,8 @@
-using CYVIVO.AppRuntime;
+using static CYVIVO.AppRuntime;
 using CYVIVO.Common;
 using CYVIVO.Common.Menus;
 using CYVIVO.MetaModel;
 using CYVIVO.Wpf.Common.Catalogs;
-using CYVIVO.Wpf.Common.MetaModel;
-using CYVIVO.Wpf.Common.Widgets;
-using CYVIVO.Wpf.Controls;
-using CYVIVO.Wpf.MetaData;
 
 namespace CYVIVO.Wpf.Messages
 {
@@ -23,7 +19,7 @@ namespace CYVIVO.Wpf.Messages
                     CommonModel.Modules.AddModules(new CYVIVO.MetaModel.ModuleMeta[] { new WPFModuleMeta()
                         {
                              Label="系统消息",
-                            EntityType=typeof(CYVIVO.Messages.Message)
+                            EntityType=typeof(CYVIVO.Common.Messages.Message)
                         } });
                 };
 

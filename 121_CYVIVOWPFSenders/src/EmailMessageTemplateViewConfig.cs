@@ -1,6 +1,5 @@
 using CYVIVO.Senders;
 using CYVIVO.MetaModel.View;
-using CYVIVO.Wpf.Products;
 using CYVIVO.WPF.Senders;
 
 namespace CYVIVO.Wpf.Senders

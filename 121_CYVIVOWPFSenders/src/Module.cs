@@ -1,6 +1,5 @@
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel.View;
-using CYVIVO.Metas;
 using CYVIVO.Modules;
 using CYVIVO.Services;
 using CYVIVO.Wpf;

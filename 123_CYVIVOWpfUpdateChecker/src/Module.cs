@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Threading;
 using DevExpress.Xpf.Core;
-using CYVIVO.Messages;
 using System.Timers;
 using static CYVIVO.Manifest;
 using System.IO;
@@ -98,7 +97,7 @@ namespace CYVIVO.Wpf.UpdateChecker
             var panel = new DockPanel();
             var buttonPanel = new StackPanel();
             buttonPanel.Orientation = Orientation.Horizontal;
-            DockPanel.SetDock(buttonPanel, Dock.Bottom);
+            DockPanel.SetDock(buttonPanel, System.Windows.Controls.Dock.Bottom);
             buttonPanel.HorizontalAlignment = HorizontalAlignment.Right;
             var btqx = new Button();
             btqx.MinWidth = 80;

@@ -248,6 +248,23 @@ namespace CYVIVO.Resources.Enterprises
         {
             return CurrentInvOrg().Where(p => p.Level.Type == EnterpriseType.WorkShop).ToList();
         }
+
+        /// <summary>
+        /// 按一组Id取车间
+        /// </summary>
+        public virtual EntityList<Enterprise> GetWorkShopByIds(List<double> ids) => this.GetByIds(ids, EnterpriseType.WorkShop);
+
+        /// <summary>
+        /// 按一组Id取线体
+        /// </summary>
+        public virtual EntityList<Enterprise> GetLinesByIds(List<double> ids) => this.GetByIds(ids, EnterpriseType.Line);
+
+        private EntityList<Enterprise> GetByIds(List<double> ids, EnterpriseType type)
+        {
+            if (ids == null || ids.Count == 0) return new EntityList<Enterprise>();
+            var list = ids.Distinct().ToList();
+            return Query<Enterprise>().Where(p => list.Contains(p.Id) && p.Level.Type == type).ToList();
+        }
         #endregion
 
         #region 部门与成本中心

@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Charts;
 using CYVIVO.QMS.WorkBench.Common;
-using CYVIVO.Wpf.WorkBenchChartBase.Commons;
 using System;
 using System.Collections.Generic;
 using System.Linq;

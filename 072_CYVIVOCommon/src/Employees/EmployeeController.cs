@@ -40,6 +40,22 @@ namespace CYVIVO.Common.Employees
         }
 
         /// <summary>
+        /// 所有员工（接收人设置中的员工树）
+        /// </summary>
+        public virtual EntityList<Employee> GetEmplotees()
+        {
+            return Query<Employee>().ToList();
+        }
+
+        /// <summary>
+        /// 所有员工组（接收人设置中的员工树的组）
+        /// </summary>
+        public virtual EntityList<EmployeeGroup> GetEmployeeGroups()
+        {
+            return Query<EmployeeGroup>().ToList();
+        }
+
+        /// <summary>
         /// 员工高级查询（组织架构中的员工选择）
         /// </summary>
         public virtual EntityList GetEmployeeUsers(CriteriaQuery query)

@@ -20,7 +20,11 @@ namespace CYVIVO.Dashboard.Definitions {
         /// 工作台
         /// </summary>
         [Label("工作台")]
-        Workbranch
+        Workbranch,
+        /// <summary>
+        /// 固定的布局（工作台，只有一个设置）
+        /// </summary>
+        Fixed = Workbranch
     }
 }
 

@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Diagram.Core.Localization;
 using CYVIVO.Dev.Localization.Localizations;
 using System.Windows;

@@ -1,3 +1,4 @@
+using System;
 using CYVIVO.Dev.Localization;
 
 namespace CYVIVO.Dev.Localization.Localizations

@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpf.Core;
 
 namespace CYVIVO.Dev.Localization.Localizations {

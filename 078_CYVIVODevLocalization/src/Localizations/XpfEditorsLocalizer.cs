@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpf.Editors;
 namespace CYVIVO.Dev.Localization.Localizations
 {

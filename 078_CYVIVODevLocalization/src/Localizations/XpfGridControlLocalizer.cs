@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpf.Grid;
 namespace CYVIVO.Dev.Localization.Localizations
 {

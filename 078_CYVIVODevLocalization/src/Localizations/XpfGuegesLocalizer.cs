@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpf.Gauges.Localization;
 namespace CYVIVO.Dev.Localization.Localizations
 {

@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpf.NavBar;
 namespace CYVIVO.Dev.Localization.Localizations
 {

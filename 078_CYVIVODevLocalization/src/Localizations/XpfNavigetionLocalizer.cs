@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpf.Navigation;
 namespace CYVIVO.Dev.Localization.Localizations
 {

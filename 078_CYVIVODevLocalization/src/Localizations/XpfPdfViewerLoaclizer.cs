@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpf.PdfViewer;
 
 namespace CYVIVO.Dev.Localization.Localizations

@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpf.Printing;
 
 namespace CYVIVO.Dev.Localization.Localizations

@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Xpf.PropertyGrid;
 
 namespace CYVIVO.Dev.Localization.Localizations

@@ -1,7 +1,7 @@
 using CYVIVO.Alert.AlertPlugs;
 using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.View;
-using CYVIVO.ViewMeta;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Wpf.Alert.AlertPlugConfig
 {

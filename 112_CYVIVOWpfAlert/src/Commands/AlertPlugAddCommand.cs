@@ -8,7 +8,6 @@ using CYVIVO.Wpf.Command;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Services;
 using CYVIVO.View.Workbench;
-using CYVIVO.ViewMeta.Data;
 
 namespace CYVIVO.Wpf.Alert.Commands
 {

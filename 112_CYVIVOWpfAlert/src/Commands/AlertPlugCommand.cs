@@ -1,8 +1,6 @@
 using System;
 using CYVIVO.Alert;
-using CYVIVO.Metadata;
 using CYVIVO.MetaModel.View;
-using CYVIVO.ViewMeta;
 using CYVIVO.Wpf.Command;
 
 namespace CYVIVO.Wpf.Alert.Commands

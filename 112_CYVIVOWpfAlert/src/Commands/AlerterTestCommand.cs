@@ -3,7 +3,6 @@ using CYVIVO.Common.Alert;
 using CYVIVO.Domain;
 using DevExpress.Xpf.Grid;
 using CYVIVO.MetaModel.View;
-using CYVIVO.ViewMeta;
 using CYVIVO.Wpf.Command;
 using CYVIVO.View.Workbench;
 

@@ -2,10 +2,7 @@ using CYVIVO.Alert;
 using CYVIVO.Common.Alert;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel.View;
-using CYVIVO.ViewMeta.Data;
 using CYVIVO.Wpf.Command;
-using CYVIVO.ViewMeta;
-using CYVIVO.ViewMeta.Query;
 using CYVIVO.View.Workbench;
 
 namespace CYVIVO.Wpf.Alert.Commands

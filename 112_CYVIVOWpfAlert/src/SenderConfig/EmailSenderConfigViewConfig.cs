@@ -1,4 +1,5 @@
 using CYVIVO.Alert.SenderPlugs;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Wpf.Alert.SenderConfig
 {

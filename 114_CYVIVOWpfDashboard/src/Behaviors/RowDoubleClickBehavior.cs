@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Core;
-using CYVIVO.Wpf.Controls;
 using System.Windows.Input;
 namespace CYVIVO.Wpf.Dashboard.Behaviors
 {
@@ -26,7 +25,7 @@ namespace CYVIVO.Wpf.Dashboard.Behaviors
         private void MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             ListLogicalView mainView = this.View as ListLogicalView;
-            PagingGridControl gridView = mainView.Control;
+            var gridView = mainView.Control;
             int rowHandle = mainView.Control.View.GetRowHandleByMouseEventArgs(e);
             // int.MinValue means the click did not land on a row.
             if (rowHandle == int.MinValue)

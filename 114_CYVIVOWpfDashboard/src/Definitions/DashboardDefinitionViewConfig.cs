@@ -5,7 +5,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Common.Diagram;
-using static CYVIVO.ManagedProperty.StaticPropertyRegistrar;
 using CYVIVO.Serialization;
 
 namespace CYVIVO.Wpf.Dashboard.Definitions
@@ -25,7 +24,7 @@ namespace CYVIVO.Wpf.Dashboard.Definitions
             View.Property(p => p.Name);
             // Type can be chosen only on new rows; once saved it stays fixed, because
             // AddSettingCommand relies on it.
-            View.Property(p => p.Type).Readonly(p => p.PersistenceStatus != PersistenceStatus.Newly);
+            View.Property(p => p.Type).Readonly(p => p.PersistenceStatus != Domain.PersistenceStatus.Newly);
             View.Property(p => p.LayoutScale).UseSpinEditor(w =>
             {
                 // A scale below 1 is not accepted.

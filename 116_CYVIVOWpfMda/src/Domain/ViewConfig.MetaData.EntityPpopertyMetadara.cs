@@ -1,4 +1,5 @@
 using System;
+using CYVIVO.Domain;
 using CYVIVO.Mda.Metadatas.Domain;
 using System.ComponentModel.DataAnnotations;
 

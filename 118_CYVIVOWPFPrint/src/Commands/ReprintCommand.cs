@@ -3,6 +3,7 @@ using CYVIVO.Print;
 using CYVIVO.Services;
 using CYVIVO.Wpf;
 using CYVIVO.Wpf.Command;
+using System;
 using System.Linq;
 
 namespace CYVIVO.Wpf.Print.Commands

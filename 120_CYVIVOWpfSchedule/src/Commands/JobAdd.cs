@@ -1,4 +1,4 @@
-using AutoUI;
+using CYVIVO.AutoUI;
 using CYVIVO.Common.Schdules;
 using CYVIVO.Schedule;
 using CYVIVO.Services;

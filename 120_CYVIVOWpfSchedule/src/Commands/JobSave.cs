@@ -1,4 +1,4 @@
-using AutoUI;
+using CYVIVO.AutoUI;
 using DevExpress.Xpf.Grid;
 using CYVIVO.Common.Schdules;
 using CYVIVO.Domain;

@@ -33,7 +33,7 @@ namespace CYVIVO.Wpf.Schedule.Editor
             btn.SetBinding(FrameworkElement.WidthProperty, new Binding("ActualHeight") { RelativeSource = RelativeSource.Self });
             btn.Content = new Image() { Width = 16, Source = new BitmapImage(new Uri("/CYVIVO.WPF;component/images/setting.png", UriKind.RelativeOrAbsolute)) };
 
-            btn.SetValue(DockPanel.DockProperty, Dock.Right);
+            btn.SetValue(DockPanel.DockProperty, System.Windows.Controls.Dock.Right);
             btn.Click += (s, e) => { this.PopupSelection(); };
             // The button is skipped by Tab so focus moves straight into the text box.
             KeyboardNavigation.SetIsTabStop(btn, false);
@@ -129,7 +129,7 @@ namespace CYVIVO.Wpf.Schedule.Editor
             DevExpress.Xpf.Editors.ButtonEdit edit = new DevExpress.Xpf.Editors.ButtonEdit() {
                 IsTextEditable = false, AllowDefaultButton = false, Padding = new Thickness(0) };
            
-            edit.SetValue(DockPanel.DockProperty, Dock.Right);
+            edit.SetValue(DockPanel.DockProperty, System.Windows.Controls.Dock.Right);
             edit.Buttons.Add(btn);
             btn.Click += (o, e) => { this.PopupSelection(); };
             KeyboardNavigation.SetIsTabStop(edit, false);

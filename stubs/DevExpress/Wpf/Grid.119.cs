@@ -45,6 +45,12 @@ namespace DevExpress.Xpf.Grid
     /// <summary>The tree list view: a grid view whose rows the stand-in shows flat.</summary>
     public class TreeListView : GridViewBase
     {
+        /// <summary>The property holding a row's key.</summary>
+        public string KeyFieldName { get; set; }
+
+        /// <summary>The property holding the key of a row's parent.</summary>
+        public string ParentFieldName { get; set; }
+
         /// <summary>Whether all nodes are expanded when the data loads.</summary>
         public bool AutoExpandAllNodes { get; set; }
 

@@ -24,7 +24,7 @@ namespace DevExpress.Xpf.Grid
 
         public GridControl()
         {
-            this.AutoGenerateColumns = false;
+            this.AutoGenerateColumns = AutoGenerateColumnsMode.None;
         }
 
         /// <summary>The view (TableView by default).</summary>

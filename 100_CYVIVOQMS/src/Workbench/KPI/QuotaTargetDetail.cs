@@ -45,8 +45,8 @@ namespace CYVIVO.WorkBenchCommon.Workbench.KPI
         }
 
         [Label("目标值")]
-        public static readonly Property<decimal> TargetProperty = P<QuotaTargetDetail>.Register(e => e.Target);
-        public decimal Target
+        public static readonly Property<double> TargetProperty = P<QuotaTargetDetail>.Register(e => e.Target);
+        public double Target
         {
             get { return GetProperty(TargetProperty); }
             set { SetProperty(TargetProperty, value); }

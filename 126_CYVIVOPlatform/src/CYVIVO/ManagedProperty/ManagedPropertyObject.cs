@@ -9,7 +9,7 @@ namespace CYVIVO.ManagedProperty
     /// 拥有托管属性的对象：保存各属性的值，值改变时发出通知。
     /// </summary>
     [Serializable]
-    public abstract class ManagedPropertyObject : INotifyPropertyChanged
+    public abstract partial class ManagedPropertyObject : INotifyPropertyChanged
     {
         [NonSerialized]
         private Dictionary<IManagedProperty, object> _values;

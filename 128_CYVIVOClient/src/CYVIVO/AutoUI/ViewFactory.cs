@@ -7,7 +7,7 @@ namespace CYVIVO.AutoUI
     /// <summary>
     /// 按实体类型与视图组创建逻辑视图（不带工具栏与布局；界面用 UI 模板生成）
     /// </summary>
-    public static class ViewFactory
+    public static partial class ViewFactory
     {
         /// <summary>明细视图</summary>
         public static DetailLogicalView CreateDetailView(Type entityType, string viewGroup = ViewConfig.DetailsViewGroup)

@@ -53,7 +53,7 @@ namespace CYVIVO.Wpf
         {
             var grid = new GridControl
             {
-                AutoGenerateColumns = false,
+                AutoGenerateColumns = AutoGenerateColumnsMode.None,
                 CanUserAddRows = false,
                 CanUserDeleteRows = false,
                 SelectionUnit = DataGridSelectionUnit.FullRow,

@@ -8,7 +8,7 @@ namespace CYVIVO.Wpf
     /// <summary>
     /// 界面线程（应用的 Dispatcher）：界面元素只能在它上面创建与修改
     /// </summary>
-    public class MainThread
+    public partial class MainThread
     {
         /// <summary>界面线程的 Dispatcher（没有 WPF 应用时为当前线程的）</summary>
         public Dispatcher Dispatcher => Application.Current?.Dispatcher ?? Dispatcher.CurrentDispatcher;

@@ -4,7 +4,6 @@ using CYVIVO.IQC.IqcBills.WaitingInspDashBoards;
 using CYVIVO.Modules;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Common.Diagram;
-using CYVIVO.Wpf.QMS.Common.Controls;
 using CYVIVO.Wpf.QMS.Common.Editors;
 using CYVIVO.WorkBenchCommon;
 using System;

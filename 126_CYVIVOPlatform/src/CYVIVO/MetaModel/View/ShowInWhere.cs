@@ -44,6 +44,16 @@ namespace CYVIVO.Domain
         SearchBox = 32,
 
         /// <summary>
+        /// 列表（同 List）
+        /// </summary>
+        列表 = List,
+
+        /// <summary>
+        /// 录入：明细、编辑与新增的表单
+        /// </summary>
+        录入 = Detail | Edit | Add,
+
+        /// <summary>
         /// 表格
         /// </summary>
         Table = 64,
@@ -61,5 +71,9 @@ namespace CYVIVO.Domain
         // 桌面客户端的部分使用的同义名：明细（Details）、查询（Search）、选择视图的列表（Selection）、列表视图、明细视图、查询视图、子列表
         Details = Detail, Search = SearchBox, Selection = List,
         ListView = List, DetailsView = Detail, QueryView = SearchBox, ChildrenList = Table, CastedChildrenList = Table,
+        /// <summary>
+        /// 所有地方（同 All）
+        /// </summary>
+        ShowAll = All,
     }
 }

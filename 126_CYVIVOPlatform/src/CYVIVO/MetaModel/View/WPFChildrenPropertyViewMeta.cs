@@ -28,7 +28,7 @@ namespace CYVIVO.MetaModel.View
     /// <summary>
     /// 桌面客户端视图中的一个子列表：实体的列表属性，或附加的另一种实体的列表（由加载方法取数）
     /// </summary>
-    public class WPFChildrenPropertyViewMeta : ChildrenPropertyViewMeta
+    public partial class WPFChildrenPropertyViewMeta : ChildrenPropertyViewMeta
     {
         /// <summary>名称（列表属性名，附加的子列表为实体类型名）</summary>
         public string Name { get; set; }

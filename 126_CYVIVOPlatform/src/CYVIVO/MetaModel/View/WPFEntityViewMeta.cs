@@ -11,7 +11,7 @@ namespace CYVIVO.MetaModel.View
     /// 只是元数据（类型、名称、数值），不依赖 WPF；桌面客户端按它生成界面。
     /// 列表视图、明细视图、查询视图创建时带上各自的默认命令（<see cref="WPFCommandNames"/>），视图配置再增删。
     /// </summary>
-    public class WPFEntityViewMeta : EntityViewMeta
+    public partial class WPFEntityViewMeta : EntityViewMeta
     {
         /// <summary>查询视图组</summary>
         public const string QueryViewGroup = "QueryView";

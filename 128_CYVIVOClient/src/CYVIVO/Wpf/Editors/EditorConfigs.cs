@@ -19,7 +19,7 @@ namespace CYVIVO.Wpf.Editors
 
     /// <summary>文本编辑器的设置</summary>
     [Serializable]
-    public class TextEditorConfig : BaseEditorConfig
+    public partial class TextEditorConfig : BaseEditorConfig
     {
         /// <summary>最多的字符数（0 为不限）</summary>
         public int MaxLength { get; set; }

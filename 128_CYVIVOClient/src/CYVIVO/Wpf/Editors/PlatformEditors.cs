@@ -17,7 +17,7 @@ namespace CYVIVO.Wpf.Editors
 
         protected override FrameworkElement CreateEditingElement()
         {
-            var textBox = new TextBox { MaxLength = this.Config.MaxLength, IsReadOnly = this.IsReadOnly };
+            var textBox = new TextBox { MaxLength = this.Config.MaxLength, IsReadOnly = this.IsReadOnly, TextWrapping = this.Config.AllowWrapping, VerticalContentAlignment = this.Config.VerticalContentAlignment, AcceptsReturn = this.Config.AcceptsReturn };
             this.ResetBinding(textBox);
             this.SetAutomationElement(textBox);
             return textBox;

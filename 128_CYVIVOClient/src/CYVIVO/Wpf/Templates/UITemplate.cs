@@ -99,7 +99,7 @@ namespace CYVIVO.Wpf
                 list.QueryView = query;
                 list.AddChildView(query);
             }
-            foreach (var child in meta.ChildrenProperties.OfType<WPFChildrenPropertyViewMeta>().Where(c => c.IsVisible && c.ChildType != null && (c.ShowInWhere & ChildShowInWhere.List) != 0))
+            foreach (var child in meta.ChildrenProperties.OfType<WPFChildrenPropertyViewMeta>().Where(c => c.IsVisible && c.ChildType != null && (c.ShowInWhere & ChildShowInWhere.List) != 0).OrderBy(c => c.OrderNo))
                 list.AddChildView(ViewSetup.CreateChildView(list, child));
             return list;
         }

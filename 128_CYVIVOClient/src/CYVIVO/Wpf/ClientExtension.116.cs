@@ -1,0 +1,59 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using CYVIVO.Domain;
+using CYVIVO.View.Workbench;
+using CYVIVO.Wpf.Command;
+
+namespace CYVIVO.Wpf
+{
+    /// <summary>
+    /// 客户端各部分（116、120、112、114）调用的扩展方法：它们的文件在 CYVIVO.Wpf 之下的命名空间中，不引用 System 也能用
+    /// </summary>
+    public static class ClientExtension
+    {
+        /// <summary>翻译文本（同 System.StringExtension.L10N）</summary>
+        public static string L10N(this string text) => StringExtension.L10N(text);
+
+        /// <summary>格式化文本（同 System.StringExtension.FormatArgs）</summary>
+        public static string FormatArgs(this string format, params object[] args) => StringExtension.FormatArgs(format, args);
+
+        /// <summary>转换为 <typeparamref name="T"/>（类型不符时抛出 InvalidCastException）</summary>
+        public static T CastTo<T>(this object value) => (T)value;
+
+        /// <summary>把异常显示给用户</summary>
+        public static void Alert(this Exception exception) => ClientRuntime.MessageService.ShowException(exception);
+
+        /// <summary>对每一项执行 <paramref name="action"/></summary>
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action) => EnumerableExtension.ForEach(source, action);
+
+        /// <summary>在 <paramref name="index"/> 处插入实体</summary>
+        public static void Insert(this EntityList list, int index, Entity entity) => ((IList)list).Insert(index, entity);
+
+        /// <summary>以按钮序号 <paramref name="result"/> 关闭对话框</summary>
+        public static void Close(this IDialogContent dialog, int result)
+        {
+            dialog.Result = result;
+            dialog.Close();
+        }
+
+        /// <summary>在对话框中显示视图的控件</summary>
+        public static int ShowDialog(this IWorkbench workbench, LogicalView view, Action<IDialogContent> config = null)
+            => workbench.ShowDialog(view.Control, config);
+
+        /// <summary>可以执行时执行命令，返回是否执行了</summary>
+        public static bool TryExecute(this ClientCommand command, object parameter = null)
+        {
+            if (!command.CanExecute(parameter)) return false;
+            command.Execute(parameter);
+            return true;
+        }
+    }
+
+    /// <summary>对话框按钮的序号（默认的“确定”“取消”）</summary>
+    public static class DialogResult
+    {
+        public const int OK = 0;
+        public const int Cancel = 1;
+    }
+}
