@@ -1,4 +1,5 @@
 using System.Linq;
+using CYVIVO.Domain;
 using CYVIVO.MetaModel.View;
 
 namespace CYVIVO.Wpf.Common

@@ -6,8 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Net.Sockets;
 using Newtonsoft.Json;
-using CYVIVO.AppFrame;
-using CYVIVO.Collections;
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Util;
@@ -20,7 +18,6 @@ using CYVIVO.MES.TaskManagement.Dispatchs;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MES.WIP.Configs;
 using CYVIVO.Tech.Stations;
-using CYVIVO.Config;
 using CYVIVO.Services;
 using CYVIVO.Items;
 

@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

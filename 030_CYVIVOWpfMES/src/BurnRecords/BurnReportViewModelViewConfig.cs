@@ -5,6 +5,7 @@ using CYVIVO.Wpf.Common;
 using CYVIVO.Wpf.Common.Catalogs;
 using CYVIVO.Wpf.MES.BurnRecords.Commands;
 using System.Net.Sockets;
+using System;
 
 namespace CYVIVO.Wpf.MES.BurnRecords
 {

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using CYVIVO.Defects;
-using CYVIVO.MES.Statistics;
 
 namespace CYVIVO.Wpf.MES.Controls
 {

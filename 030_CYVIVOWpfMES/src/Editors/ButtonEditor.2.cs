@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using CYVIVO.Wpf.Editors;
+using System;
 
 namespace CYVIVO.Wpf.MES.Editors
 {

@@ -1,4 +1,5 @@
 using CYVIVO.MES.FirstArticleAssurances;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Wpf.MES.FirstArticleAssurances
 {

@@ -1,5 +1,5 @@
-using CYVIVO.EntityMeta;
 using CYVIVO.MES.LoadItems.ViewModels;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Wpf.MES.LoadItems
 {

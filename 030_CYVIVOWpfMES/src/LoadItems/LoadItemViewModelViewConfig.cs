@@ -1,4 +1,5 @@
 using CYVIVO.MES.LoadItems.ViewModels;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Wpf.MES.LoadItems
 {

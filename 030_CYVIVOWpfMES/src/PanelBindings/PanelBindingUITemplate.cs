@@ -1,14 +1,9 @@
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.LayoutControl;
 using CYVIVO.Domain;
 using CYVIVO.MES;
-using CYVIVO.MES.ControlRules;
-using CYVIVO.MES.Processs;
 using CYVIVO.Resources;
 using CYVIVO.Services;
-using CYVIVO.Util.Extension;
-using CYVIVO.Wpf.MES.PanelBindings.Controls;
 using CYVIVO.Wpf.MES.WIP;
 using System.Windows;
 using System.Windows.Controls;

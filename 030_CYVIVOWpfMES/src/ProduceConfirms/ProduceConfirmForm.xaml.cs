@@ -1,9 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using CYVIVO.Wpf.MES.ProduceConfirms.Models;
 using CYVIVO.View.Workbench;
 using CYVIVO.MetaModel;
+using System;
 
 namespace CYVIVO.Wpf.MES.ProduceConfirms
 {

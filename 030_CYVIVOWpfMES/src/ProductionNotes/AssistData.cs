@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Tech;
-using CYVIVO.Tech.Resources.QualityInspectItems.UIMetaExtension;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes
 {

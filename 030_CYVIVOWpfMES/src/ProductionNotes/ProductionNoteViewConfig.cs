@@ -1,11 +1,6 @@
-using CYVIVO.MachineTools.Components;
 using CYVIVO.Tech.Processs;
-using CYVIVO.Tech.Resources.TypeDefinitions;
 using System.Windows.Controls;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.ProductionNoteMetaExtension2;
-using CYVIVO.Wpf.MES.ProductionNoteMetaExtension2;
-using CYVIVO.Wpf.MES.Dispatch;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes
 {

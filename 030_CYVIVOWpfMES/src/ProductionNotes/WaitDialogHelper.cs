@@ -35,7 +35,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes
         {
             Exception exception = null;
 
-            var win = new Controls.WaitProgress.WaitDialog();
+            var win = new Wpf.Controls.WaitProgress.WaitDialog();
             win.Text = string.Empty;
             win.Width = 500;
             win.WindowStyle = WindowStyle.None;

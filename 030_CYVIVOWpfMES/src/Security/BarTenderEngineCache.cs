@@ -1,5 +1,5 @@
 using Seagull.BarTender.Print;
-using CYVIVO.AppRuntime;
+using static CYVIVO.AppRuntime;
 
 namespace CYVIVO.Wpf.MES.Security
 {

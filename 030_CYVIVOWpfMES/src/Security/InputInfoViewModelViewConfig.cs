@@ -1,19 +1,15 @@
-using DevExpress.Xpf.Editors.Filtering;
-using CYVIVO.Common.Packages;
+using CYVIVO.Wpf.Controls;
 using CYVIVO.MES;
 using CYVIVO.MES.Securitys;
 using CYVIVO.MES.WOSecuritys;
 using CYVIVO.Resources;
 using CYVIVO.Services;
-using CYVIVO.Wpf.Common.Controls;
 using CYVIVO.Wpf.Common.Prints;
-using CYVIVO.Wpf.Common.ViewModels;
-using CYVIVO.Wpf.Controls;
 using CYVIVO.Wpf.Editors;
 using System.Windows;
 using System.Windows.Controls;
 using CYVIVO.Domain;
-using CYVIVO.AppRuntime;
+using static CYVIVO.AppRuntime;
 
 namespace CYVIVO.Wpf.MES.Security
 {

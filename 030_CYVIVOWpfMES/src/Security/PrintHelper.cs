@@ -1,4 +1,3 @@
-using CYVIVO.AppServices;
 using CYVIVO.Common.Attachments;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Prints;

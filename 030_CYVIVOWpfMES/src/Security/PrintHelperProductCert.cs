@@ -1,5 +1,5 @@
 using Seagull.BarTender.Print;
-using CYVIVO.AppRuntime;
+using static CYVIVO.AppRuntime;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;

@@ -1,4 +1,4 @@
-using CYVIVO.AppRuntime;
+using static CYVIVO.AppRuntime;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;
@@ -11,6 +11,7 @@ using CYVIVO.Services;
 using CYVIVO.Wpf.Common.Prints;
 using CYVIVO.Wpf.MES.Security.V2;
 using System.Collections.Generic;
+using System;
 
 namespace CYVIVO.Wpf.MES.Security
 {

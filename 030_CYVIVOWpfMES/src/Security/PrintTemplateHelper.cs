@@ -1,10 +1,8 @@
 using Seagull.BarTender.Print;
-using CYVIVO.AppRuntime;
+using static CYVIVO.AppRuntime;
 using CYVIVO.Domain;
 using CYVIVO.MES.Securitys;
-using CYVIVO.MES.Statistics.QualityStatistics;
 using CYVIVO.MES.WOSecuritys;
-using CYVIVO.Wpf.MES.Statistics.Controls;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,10 +1,8 @@
 using CYVIVO.MES.Securitys;
-using CYVIVO.SRService;
 using System.Linq.Expressions;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.MES.Security;
-using CYVIVO.WPFMessages;
 
 namespace CYVIVO.Wpf.MES.Security
 {

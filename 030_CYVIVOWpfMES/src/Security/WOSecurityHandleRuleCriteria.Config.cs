@@ -1,4 +1,5 @@
 using System.Linq;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Wpf.MES.Security
 {

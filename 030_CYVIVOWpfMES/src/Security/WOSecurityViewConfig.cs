@@ -1,4 +1,5 @@
 using CYVIVO.Wpf.MES.Security.V2;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Wpf.MES.Security
 {

@@ -1,6 +1,3 @@
-using DevExpress.Xpf.LayoutControl;
-using CYVIVO.Commom.Entities.Projects;
-using CYVIVO.Items.Materials.BondedWarehouse;
 using CYVIVO.Wpf.Editors;
 
 namespace CYVIVO.Wpf.MES.WIP

@@ -4,6 +4,7 @@ using CYVIVO.View;
 using CYVIVO.MetaModel;
 using CYVIVO.View.Workbench;
 using CYVIVO.CSM;
+using System;
 namespace CYVIVO.Wpf.MES.WIP
 {
    /// <summary>

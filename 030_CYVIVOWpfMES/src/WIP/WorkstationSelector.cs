@@ -1,17 +1,10 @@
-using DevExpress.DataProcessing;
-using CYVIVO.Commom.Entities.Consts;
 using CYVIVO.Domain.Criteria;
-using CYVIVO.Domain.Security;
-using CYVIVO.Equipments.Procedures;
 using CYVIVO.Resources;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Tech.Processs;
 using CYVIVO.Tech.Stations;
-using CYVIVO.WIP.Batches;
 using CYVIVO.Wpf.Common;
 using CYVIVO.Wpf.MES.Controls;
-using CYVIVO.Wpf.MES.Helpers;
-using CYVIVO.Wpf.MES.WIP.Resources.WipResources;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,14 +1,10 @@
-using DevExpress.DataProcessing;
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.LayoutControl;
 using CYVIVO.MED.Core;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Tech.Processs;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Common;
 using CYVIVO.Wpf.Editors;
-using CYVIVO.Wpf.MES.MIP;
-using CYVIVO.Wpf.MES.WIP.Resources.WipResources;
 
 namespace CYVIVO.Wpf.MES.WIP
 {

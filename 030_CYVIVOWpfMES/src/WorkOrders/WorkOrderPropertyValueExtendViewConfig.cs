@@ -6,18 +6,11 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using CYVIVO;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Extension;
 using CYVIVO.Wpf;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Grid;
-using CYVIVO.Wpf.LayoutControl;
-using CYVIVO.Wpf.Navigation;
-using CYVIVO.Editors;
 using CYVIVO.Items;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.MES.WorkOrders.Dtos;
-using CYVIVO.Items.Commands;
 using System.Windows;
 using CYVIVO.Wpf.MES.WorkOrders.Commands;
 

@@ -1,18 +1,10 @@
-using CYVIVO.MES.Basedata;
-using CYVIVO.MES.Equipments;
-using CYVIVO.MES.Workers;
-using CYVIVO.Units;
 using CYVIVO.Wpf.Common;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.Dtos;
 using CYVIVO.Items;
 using CYVIVO.MES;
-using CYVIVO.MES.Packages;
 using CYVIVO.Wpf.Editors;
-using CYVIVO.Wpf.Navigation;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Grid;
-using CYVIVO.Wpf.LayoutControl;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Wpf.MES.WorkOrders
 {
@@ -28,8 +20,8 @@ namespace CYVIVO.Wpf.MES.WorkOrders
         protected override void ConfigSelectionView()
         {
             View.Property(p => p.No).ShowInList(150);
-            View.Property(p => p.WorkOrderProductCode).HasLabel("产品编码").Show(ShowInWhere.BothListAndView);
-            View.Property(p => p.WorkOrderProductName).HasLabel("产品名称").Show(ShowInWhere.BothListAndView);
+            View.Property(p => p.ProductCode).HasLabel("产品编码").Show(ShowInWhere.BothListAndView);
+            View.Property(p => p.ProductName).HasLabel("产品名称").Show(ShowInWhere.BothListAndView);
             View.Property(p => p.SpecificationModel).HasLabel("规格型号").ShowInList(170);
 
             View.Property(p => p.PlanBeginDate);

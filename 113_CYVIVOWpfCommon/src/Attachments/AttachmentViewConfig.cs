@@ -1,4 +1,5 @@
 using CYVIVO.Common.Attachments;
+using CYVIVO.Domain;
 using CYVIVO.Wpf;
 
 namespace CYVIVO.Wpf.Common.Attachments

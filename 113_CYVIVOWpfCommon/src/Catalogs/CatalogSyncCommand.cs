@@ -1,5 +1,3 @@
-using CYVIVO.Collections;
-using CYVIVO.Common.BusinessCodes;
 using CYVIVO.Common.Catalogs;
 using CYVIVO.Common.InvOrg;
 using CYVIVO.Domain;

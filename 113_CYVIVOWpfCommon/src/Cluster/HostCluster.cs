@@ -1,10 +1,8 @@
 using System;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.ConditionQuery;
 using CYVIVO.DataPortal;
 using CYVIVO;
-using CYVIVO.ORMapping;
 using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel.View;
 

@@ -8,9 +8,7 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using CYVIVO.Wpf;
 using CYVIVO.Wpf.Editors;
-using CYVIVO.Wpf.Controls;
 using CYVIVO.Wpf.Command;
-using CYVIVO.UIModel.Wpf.Controls;
 using DevExpress.Xpf.Grid;
 
 namespace CYVIVO.Wpf.Common.Cluster
@@ -52,7 +50,7 @@ namespace CYVIVO.Wpf.Common.Cluster
         }
     }
 
-    [Command(ImageName = "Pause", Label = "暂停", ToolTip = "暂停", GroupType= CommandGroup.File)]
+    [Command(ImageName = "Pause", Label = "暂停", ToolTip = "暂停", GroupType= CommandGroupType.File)]
     public class StopCommand : ListViewCommand
     {
         public override bool CanExecute(ListLogicalView view)
@@ -70,7 +68,7 @@ namespace CYVIVO.Wpf.Common.Cluster
         }
     }
 
-    [Command(ImageName = "RefreshData", Label = "恢复", ToolTip = "恢复", GroupType = CommandGroup.File)]
+    [Command(ImageName = "RefreshData", Label = "恢复", ToolTip = "恢复", GroupType = CommandGroupType.File)]
     public class StartCommand : ListViewCommand
     {
         public override bool CanExecute(ListLogicalView view)

@@ -1,5 +1,6 @@
 namespace CYVIVO.Wpf.Common.Commands
 {
+    using System;
     using System.Linq;
 
 

@@ -1,6 +1,7 @@
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;
 using CYVIVO.Wpf.Command;
+using System;
 using System.Linq;
 
 namespace CYVIVO.Wpf.Common.Commands

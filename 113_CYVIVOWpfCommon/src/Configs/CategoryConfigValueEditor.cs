@@ -38,7 +38,7 @@ namespace CYVIVO.Wpf.Common.Configs
          // Binding the width to the button's own ActualHeight keeps it square.
          button.SetBinding(FrameworkElement.WidthProperty, widthBinding);
          button.Content = IconManager.GetPackIcon("Edit", 16, 16);
-         button.SetValue(DockPanel.DockProperty, Dock.Right);
+         button.SetValue(DockPanel.DockProperty, System.Windows.Controls.Dock.Right);
          button.Click += (s, e) => { PopupEdit(); };
          // Left out of tab order so Tab moves straight to the next field.
          KeyboardNavigation.SetIsTabStop(button, false);
@@ -72,7 +72,7 @@ namespace CYVIVO.Wpf.Common.Configs
 
          CloneOptions cloneOption = new CloneOptions(CloneActions.ReferenceJustDomainEntity
                  | CloneActions.ToTarget | CloneActions.FromSource | CloneActions.FromSourceToNewTargetWhenFromOtherMetaToHetero);
-         DetailsUITemplate ui = new DetailsUITemplate(viewModel.ConfigViewModel.ValueType, nameof(DetailsView));
+         DetailsUITemplate ui = new DetailsUITemplate(viewModel.ConfigViewModel.ValueType, "DetailsView");
          ControlResult control = ui.CreateUI();
          // 第一步，复制当前已有的值过去
          ConfigValue tempValue = Activator.CreateInstance(viewModel.ConfigViewModel.ValueType) as ConfigValue;
@@ -85,7 +85,7 @@ namespace CYVIVO.Wpf.Common.Configs
          control.MainView.Data = tempValue;
          ClientRuntime.Workbench.ShowDialog(control, w =>
          {
-            w.Title = "选择".L10N() + ((ViewMeta)Meta).Label;
+            w.Title = "选择".L10N() + Meta.Label;
             w.Height = DialogHelper.GetHeight(control.MainView.Meta);
             w.MinWidth = 400;
             // Uses the control's own width plus a small margin when it has one, otherwise 300 per
@@ -93,11 +93,11 @@ namespace CYVIVO.Wpf.Common.Configs
             if (control.Control.Width > 0)
                w.Width = control.Control.Width + 5;
             else
-               w.Width = 300 * ((EntityViewMeta)control.MainView.Meta).DetailColumnsCount;
+               w.Width = 300 * ((WPFEntityViewMeta)control.MainView.Meta).DetailColumnsCount;
             w.Closing += (s, e) =>
             {
                // The copy is committed only on OK; closing any other way discards edits.
-               if (w.Result == DialogResult.OK)
+               if (w.Result == UIDialogResult.OK)
                   viewModel.Value = tempValue;
             };
          });

@@ -11,7 +11,7 @@ namespace CYVIVO.Wpf.Common.Configs
       /// Read-only computed property that depends on Format, so it is refreshed whenever Format
       /// changes.
       /// </summary>
-      public static readonly Property<bool> IsRegexProperty = P<CollectBarcodeConverterConfigValue>.RegisterExtensionReadOnly(nameof(IsRegex), typeof(CollectBarcodeConverterConfigValueViewConfig), GetIsRegex, CollectBarcodeConverterConfigValue.FormatProperty);
+      public static readonly Property<bool> IsRegexProperty = P<CollectBarcodeConverterConfigValue>.RegisterExtensionReadOnly("IsRegex", typeof(CollectBarcodeConverterConfigValueViewConfig), GetIsRegex, CollectBarcodeConverterConfigValue.FormatProperty);
 
       public static bool GetIsRegex(CollectBarcodeConverterConfigValue me)
       {
@@ -20,7 +20,7 @@ namespace CYVIVO.Wpf.Common.Configs
 
       protected override void ConfigView()
       {
-         using ( View.OrderProperties().Start(1) )
+         using ( View.OrderProperties(1) )
          {
             View.Property(p => p.Format).Show();
             // The Regex field shows only while Format is Regex.

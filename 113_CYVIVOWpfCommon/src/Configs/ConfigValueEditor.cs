@@ -2,6 +2,7 @@ using CYVIVO.Common.Configs;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Wpf.Editors;
+using CYVIVO.View.Workbench;
 using System;
 
 namespace CYVIVO.Wpf.Common.Configs {

@@ -52,7 +52,7 @@ namespace CYVIVO.Wpf.Common.Configs {
         w.Closing += (s, e) => {
           if (w.Result == 0) {
             try {
-              var brokenRules = Validator.Validate(value);
+              var brokenRules = EntityValidator.Validate(value);
               // Broken validation rules are raised as an exception so they reach the same alert
               // and cancel path as save errors.
               if (brokenRules.Any()) throw new ValidationException(brokenRules.ToString());
@@ -114,7 +114,7 @@ namespace CYVIVO.Wpf.Common.Configs {
         ui.MainView.Data = config;
         // Child views are made writable so the category rows can be edited.
         foreach (var v in ui.MainView.ChildrenViews) {
-          v.IsReadOnly = MetaModel.ReadOnlyStatus.Writable;
+          v.IsReadOnly = ReadOnlyStatus.Writable;
         }
         (ui.MainView.Data as IDirtyAware).MarkSaved();
         view.Title = "配置项维护".L10N();

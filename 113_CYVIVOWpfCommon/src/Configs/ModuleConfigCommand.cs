@@ -2,9 +2,9 @@ using DevExpress.Xpf.Bars;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Configs.Module;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Common.Templates;
 using CYVIVO.View.Workbench;
 using CYVIVO.ManagedProperty;
+using System;
 
 namespace CYVIVO.Wpf.Common.Configs {
   [Command(Label = "配置项", ImageName = "ListConfig", ToolTip = "配置项", GroupType = CommandGroupType.Create)]
@@ -18,7 +18,7 @@ namespace CYVIVO.Wpf.Common.Configs {
         // name before fetching.
         listUI.MainView.QueryView.DataProvider = c => {
           (c as ModuleConfigCriteria).EntityType = view.EntityType.GetQualifiedName();
-          return (c as ModuleConfigCriteria).Fetch(); 
+          return (c as ModuleConfigCriteria).GetList(); 
         };
         listUI.MainView.QueryView.TryExecuteQuery();
         v.Title = view.Meta.Label.L10N() + " - " + "配置项".L10N();

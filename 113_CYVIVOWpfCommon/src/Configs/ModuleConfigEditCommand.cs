@@ -84,7 +84,7 @@ namespace CYVIVO.Wpf.Common.Configs
 					{
 						try
 						{
-							BrokenRulesCollection brokenRulesCollection = Validator.Validate(configValue);
+							BrokenRulesCollection brokenRulesCollection = EntityValidator.Validate(configValue);
 							bool flag = brokenRulesCollection.Any<BrokenRule>();
 							if (flag)
 							{

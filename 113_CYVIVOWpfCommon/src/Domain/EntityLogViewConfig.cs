@@ -1,9 +1,10 @@
 using CYVIVO.Common.Domain;
+using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Windows;
 
-namespace CYVIVO.Wpf.Common.Domain
+namespace CYVIVO.Wpf.Common
 {
     [CompiledPropertyDeclarer]
     internal class EntityLogViewConfig : WPFViewConfig<EntityLog>

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
-using Resources.IconPacks;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Windows;
@@ -44,9 +43,9 @@ namespace CYVIVO.Wpf.Common.Editors
             if (Meta.GetPropertyOrDefault(HasLockButtonPropertyName,false))
             {
                 var btnLock = new ToggleButton();
-                btnLock.SetResourceReference(StyleProperty, "ImageButtonBaseStyle");
+                btnLock.SetResourceReference(FrameworkElement.StyleProperty, "ImageButtonBaseStyle");
                 btnLock.Padding = new Thickness(0);
-                btnLock.SetBinding(WidthProperty,
+                btnLock.SetBinding(FrameworkElement.WidthProperty,
                     new Binding("ActualHeight") {RelativeSource = RelativeSource.Self});
 
                 // Only the first icon is narrowed to 16 wide; icons set on click keep the 20 by 20
@@ -57,7 +56,7 @@ namespace CYVIVO.Wpf.Common.Editors
 
                 // Docked right and added before the combo box so the combo box, as last child,
                 // fills the remaining width.
-                btnLock.SetValue(DockPanel.DockProperty, Dock.Right);
+                btnLock.SetValue(DockPanel.DockProperty, System.Windows.Controls.Dock.Right);
                 KeyboardNavigation.SetIsTabStop(btnLock, false);
                 // Starts checked to match the disabled combo box set below; the click handler
                 // keeps the two in step.

@@ -1,6 +1,7 @@
 using DevExpress.Xpf.Editors;
 using CYVIVO.Common.Algorithm;
 using CYVIVO.Common.NumberRules;
+using CYVIVO.Domain;
 using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Editors;
@@ -31,7 +32,7 @@ namespace CYVIVO.Wpf.Common.NumberRules
             popup.IsTextEditable = false;
             popup.AllowDefaultButton = false;
             popup.Padding = new Thickness(0);
-            popup.SetValue(DockPanel.DockProperty, Dock.Right);
+            popup.SetValue(DockPanel.DockProperty, System.Windows.Controls.Dock.Right);
             popup.Buttons.Add(dropApps);
 
             dropApps.Click += (o, e) =>

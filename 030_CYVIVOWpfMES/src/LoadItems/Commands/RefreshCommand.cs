@@ -1,5 +1,6 @@
 using CYVIVO.MES.LoadItems;
 using CYVIVO.Wpf.Command;
+using System;
 namespace CYVIVO.Wpf.MES.LoadItems.Commands
 {
     [Command(ImageName = "Refresh", Label = "刷新", GroupType = 30)]

@@ -1,14 +1,13 @@
-using DevExpress.Xpf.Layout.Core;
 using CYVIVO.Domain.Validation;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
-using CYVIVO.Domain.Infrastructure;
 using CYVIVO.MetaModel;
 using CYVIVO.Wpf.MES.ProductionNotes.MainUIs.ViewModels;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels;
 using CYVIVO.Wpf.MES.ProductionNotes.MainUIs;
+using System;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.AppointTasks {
     /// <summary>

@@ -1,5 +1,3 @@
-using DevExpress.Xpf.Layout.Core;
-using DevExpress.XtraPivotGrid;
 using CYVIVO.Wpf.MES.Controls;
 using CYVIVO.Wpf.Workbench;
 using System;

@@ -1,4 +1,3 @@
-using DevExpress.Xpf.Layout.Core;
 using CYVIVO.MetaModel;
 using CYVIVO.Wpf.MES.ProductionNotes.MainUIs;
 using CYVIVO.Wpf.MES.ProductionNotes.MainUIs.ViewModels;

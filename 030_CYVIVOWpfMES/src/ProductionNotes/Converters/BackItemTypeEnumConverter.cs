@@ -1,4 +1,3 @@
-using CYVIVO.MES.ProductionNotes.Dtos;
 using CYVIVO.MES.ProductionNotes.Enum;
 using System;
 using System.Globalization;

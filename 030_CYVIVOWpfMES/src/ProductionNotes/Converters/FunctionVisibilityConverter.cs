@@ -1,6 +1,3 @@
-using CYVIVO.Ems.ScadaDataCollects.Dtos;
-using CYVIVO.Ems.ScadaDataCollects.Enums;
-using CYVIVO.MES.ProductionNotes.ProduceTasks;
 using CYVIVO.MES.ProductionNotes.ProductLots;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels;
 using System;

@@ -3,6 +3,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Data;
+using CYVIVO.Core.Processs.Enums;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.Converters
 {

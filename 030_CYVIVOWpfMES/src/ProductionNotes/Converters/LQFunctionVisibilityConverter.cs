@@ -1,8 +1,4 @@
-using DevExpress.Data.Helpers;
 using CYVIVO.Core.Processs.Enums;
-using CYVIVO.Ems.ScadaDataCollects.Dtos;
-using CYVIVO.Ems.ScadaDataCollects.Enums;
-using CYVIVO.MES.ProductionNotes.ProduceTasks;
 using CYVIVO.MES.ProductionNotes.ProductLots;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels;
 using System;

@@ -4,6 +4,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Data;
+using CYVIVO.MES.ProductBatchRecipes;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.Converters
 {

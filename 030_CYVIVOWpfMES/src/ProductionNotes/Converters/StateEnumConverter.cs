@@ -17,6 +17,8 @@ using CYVIVO.Fixtures.Fixtures.Accounts;
 using CYVIVO.MES.ProduceConfirms.Enum;
 using CYVIVO.MES.PrenatalPreparas.Enums;
 using CYVIVO.EMS.ScadaDataCollects;
+using CYVIVO.Fixtures;
+using CYVIVO.MES.ProductBatchRecipes;
 
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.Converters

@@ -3,8 +3,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
-using DevExpress.DataProcessing;
-using CYVIVO.Ems.ScadaDataCollects.Enums;
 using CYVIVO.MES.ProductionNotes.Enum;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.Converters

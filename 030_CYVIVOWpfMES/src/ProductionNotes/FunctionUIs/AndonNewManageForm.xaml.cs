@@ -1,9 +1,6 @@
 namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs
 {
-    using CYVIVO.Domain.Data;
     using CYVIVO.Domain.Validation;
-    using CYVIVO.EMS.EquipRepair.EquipRepairs;
-    using CYVIVO.EMS.EquipRepair.EquipRepairs.ViewModels;
     using CYVIVO.EMS.Faults;
     using CYVIVO.EventMessages.MES.Andons;
     using CYVIVO.Wpf.Common;

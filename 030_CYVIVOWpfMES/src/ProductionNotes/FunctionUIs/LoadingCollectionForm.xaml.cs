@@ -1,4 +1,3 @@
-using CYVIVO.SystemService.Users;
 using System.Windows;
 using System.Windows.Controls;
 

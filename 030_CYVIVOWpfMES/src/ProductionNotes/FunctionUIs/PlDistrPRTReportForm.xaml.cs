@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Editors;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.MES.ProductionNotes.ProductLots;
-using CYVIVO.MES.ProductionNotes.SilkWOs;
 using CYVIVO.Wpf.MES.Controls;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels;
 using System;

@@ -1,21 +1,9 @@
-using CYVIVO.Core.Lib.Helper;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MES.Commands;
-using CYVIVO.MES.Lib;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.ProductionNotes.Services;
-using CYVIVO.MES.Statistics;
-using CYVIVO.ORM;
 using CYVIVO.Services;
-using CYVIVO.Wpf.Common.UserCtl.RefCtl;
-using CYVIVO.Wpf.MES.Common.ApplicationEvents;
-using CYVIVO.Wpf.MES.Common.FunctionUIs;
-using CYVIVO.Wpf.MES.Common.UnitTest;
-using CYVIVO.Wpf.MES.Common.UserCtls;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels;
-using CYVIVO.Wpf.View.Workbench;
 using CYVIVO.Wpf.Workbench;
 using CYVIVO.View.Workbench;
 using System;
@@ -23,12 +11,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Core;
-using DevExpress.Xpf.DocumentViewer;
-using CYVIVO.MES.Ems.EquipManage;
-using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.DataContexts;
-using CYVIVO.Lib.Helper;
-using CYVIVO.MES.ProductionNotes.EventMessages;
-using CYVIVO.Wpf.MES.Common.UnitSelector;
 using CYVIVO.Core.Lib.Extent;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs

@@ -12,6 +12,7 @@ using CYVIVO.Wpf.Common;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels;
 using CYVIVO.Wpf.Workbench;
+using CYVIVO.MES.ProductionNotes.ProductBatchRecipes;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs
 {

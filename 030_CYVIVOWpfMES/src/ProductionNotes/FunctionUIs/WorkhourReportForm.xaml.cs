@@ -1,8 +1,6 @@
 using CYVIVO.Domain.Validation;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.ProductionNotes.Services;
 using CYVIVO.Services;
-using CYVIVO.Wpf.MES.Common.UserCtls;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls;
 using System.Windows;
 using System.Windows.Controls;

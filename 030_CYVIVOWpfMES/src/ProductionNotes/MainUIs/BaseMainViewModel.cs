@@ -1,23 +1,18 @@
 using System;
 using System.Linq;
 using System.Windows.Input;
-using DevExpress.Mvvm;
-using DevExpress.Xpf.NavBar;
-using CYVIVO.AppDomain.Request;
-using CYVIVO.Commands;
 using CYVIVO.Common;
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.LES;
-using CYVIVO.LES.Services;
 using CYVIVO.Packages;
-using CYVIVO.Partners;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Tech.Processs;
 using CYVIVO.Tech.Processs.Enums;
 using CYVIVO.Wpf.Common.Prints;
 using CYVIVO.Wpf.MES.ProductionNotes.Commands;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.MainUIs
 {

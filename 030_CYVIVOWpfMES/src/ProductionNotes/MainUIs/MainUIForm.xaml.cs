@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using CYVIVO.Commands;
 using CYVIVO.Security;
 using CYVIVO.Services;
 using CYVIVO.View;
@@ -11,7 +10,7 @@ using CYVIVO.Wpf.MES.ProductionNotes.MainUIs.ViewModels;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceWeighs;
-using CYVIVO.Wpf.Windows;
+using System;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.MainUIs
 {

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows.Input;
-using DevExpress.Xpf.Bars;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.SilkWorkOrders;
@@ -8,8 +7,8 @@ using CYVIVO.MetaModel;
 using CYVIVO.Services;
 using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Common;
-using CYVIVO.Wpf.Common.Controls;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels;
+using System;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs
 {

@@ -1,11 +1,5 @@
 using CYVIVO.Services;
-using CYVIVO.Wpf.MES.ProductionNotes.Infos;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.UserCtls;
-using CYVIVO.Wpf.MES.ProductionNotes.PublicQueryUIs.UserCtls;
-using CYVIVO.Wpf.MES.ProductionNotes.RawMaterialEntryFormUIs.UserCtls;
-using CYVIVO.Wpf.MES.ProductionNotes.RawMaterialInspectionFormUIs.UserCtls;
-using CYVIVO.Wpf.MES.ProductionNotes.StatisticalTableUIs.UserCtls;
-using CYVIVO.Wpf.MES.ProductionNotes.Ucts;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,4 +1,3 @@
-using CYVIVO.Base;
 using CYVIVO.Common;
 using CYVIVO.Common.Prints;
 using CYVIVO.Core; 
@@ -18,13 +17,9 @@ using CYVIVO.MES.SilkWorkOrders.Datas;
 using CYVIVO.ObjectModel;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Services;
-using CYVIVO.Tech.Machines;
 using CYVIVO.Tech.Processs;
 using CYVIVO.Tech.Processs.Enums;
-using CYVIVO.Tech.Routes;
-using CYVIVO.Tech.Shiftings;
 using CYVIVO.Warehouses; 
-using CYVIVO.Wpf.MES.DataEditors;
 using CYVIVO.Wpf.MES.Properties;
 using CYVIVO.Wpf.Workbench;
 using CYVIVO.Wpf.MES.ProductionNotes.Commands;
@@ -37,8 +32,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using DevExpress.Xpf.Core;
-using CYVIVO.Wpf.MES.Utils; 
-using CYVIVO.PQC.TestDatas.Enums; 
 using Process = CYVIVO.Tech.Processs.Process;
 using ProcessNameEnum = CYVIVO.Core.Processs.Enums.ProcessNameEnum;
 

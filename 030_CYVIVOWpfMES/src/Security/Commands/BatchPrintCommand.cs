@@ -3,7 +3,6 @@ using CYVIVO.MES.WIP.Security;
 using CYVIVO.MES.Securitys;
 using CYVIVO.MES.WOSecuritys;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Extensions;
 
 namespace CYVIVO.Wpf.MES.Security.Commands
 {

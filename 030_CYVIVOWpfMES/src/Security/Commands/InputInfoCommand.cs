@@ -1,28 +1,18 @@
+using CYVIVO.Wpf.Controls;
 using System;
 using System.Linq;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Metas;
-using CYVIVO.Wpf.ViewContent;
 using CYVIVO.MES.Securitys;
-using CYVIVO.UIDComponents;
 using CYVIVO.View.Workbench;
 using DevExpress.Xpf.Grid;
 using CYVIVO.Wpf.MES.Security.V2.Models;
 using CYVIVO.MES.RegisterInfos;
 using Commons = WIP.Resources.Commons;
-using CYVIVO.MES.Printers;
 using CYVIVO.Packages;
 using CYVIVO.MES.WOSecuritys;
 using System.Windows;
-using CYVIVO.TaskService.Wip.Models;
-using CYVIVO.Printers.Commons;
-using CYVIVO.Wpf.ViewContent.TraceQuery;
-using CYVIVO.Wpf.Controls;
 using CYVIVO.MES.WorkOrders;
-using CYVIVO.Wpf.WIP.Packages;
-using CYVIVO.Printers.ViewModels.LabelPrintInfos;
-using CYVIVO.Printers.ViewModels.BarCodePrintInfo;
-using CYVIVO.Printers.LabelManager;
+using CYVIVO.Wpf.Command;
 
 namespace CYVIVO.Wpf.MES.Security.Commands
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CYVIVO;
 using CYVIVO.MES.Securitys;
 using CYVIVO.MES.WOSecuritys;
-using CYVIVO.Repositories;
 using CYVIVO.Services;
 using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Command;

@@ -1,25 +1,17 @@
 namespace CYVIVO.Wpf.MES.Security.V2 {
 
     using CYVIVO.Wpf.MES.Security.V2.Behaviors;
-    using CYVIVO.EntityViewMeta;
     using CYVIVO.MetaModel.View;
     using CYVIVO.Packages;
     using CYVIVO.Wpf;
-    using CYVIVO.Wpf.Behaviors;
-    using CYVIVO.Wpf.Commands;
     using CYVIVO.Wpf.Editors;
     using CYVIVO.Wpf.MES;
-    using CYVIVO.Wpf.MES.Behaviors;
-    using CYVIVO.Wpf.MES.Common;
     using CYVIVO.Wpf.MES.Editors;
     using CYVIVO.Wpf.MES.Security;
     using CYVIVO.Wpf.MES.Security.Commands;
-    using CYVIVO.Wpf.MES.Security.Handlers;
     using CYVIVO.Wpf.MES.Security.V2;
     using CYVIVO.Wpf.MES.Security.V2.Commands;
     using CYVIVO.Wpf.MES.WIP;
-    using CYVIVO.Wpf.MES.WOSecurityHandleRuleMgms;
-    using CYVIVO.Wpf.MES.Keypart.WorkStation;
     using System.Windows;
 
     /// <summary>

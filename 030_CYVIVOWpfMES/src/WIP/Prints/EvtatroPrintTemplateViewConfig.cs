@@ -1,6 +1,7 @@
 using CYVIVO.Core.EvtatroTemplates;
 using CYVIVO.ManagedProperty;
 using System;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Wpf.MES.WIP.Prints
 {

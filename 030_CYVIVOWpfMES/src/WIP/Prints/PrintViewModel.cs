@@ -7,32 +7,21 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Media.TextFormatting;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Settings;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.EvtatroTemplates;
 using CYVIVO.Domain;
 using CYVIVO.Equipments;
-using CYVIVO.Equipments.Services;
-using CYVIVO.Items.Services;
-using CYVIVO.MES.Equipments.Services;
-using CYVIVO.MES.Equipments.Services.WorkStations.Models;
 using CYVIVO.MES.LoadItems.ViewModels;
 using CYVIVO.MES.TaskManagement.Dispatchs;
-using CYVIVO.MES.Workstations.Cards;
 using CYVIVO.MetaModel;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Common;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.MES.Editors;
-using CYVIVO.Wpf.MES.Multimedia;
-using CYVIVO.Wpf.MES.PackageSchemes;
 using CYVIVO.Wpf.MES.Security;
-using CYVIVO.Wpf.MES.Security.LocalSecurity;
 using CYVIVO.Wpf.MES.TaskManagement.Reports.Prints;
-using CYVIVO.Wpf.MES.TaskManagement.Reports.Statistics;
-using CYVIVO.Wpf.TaskManager;
 
 namespace CYVIVO.Wpf.MES.WIP.Prints
 {

@@ -1,6 +1,4 @@
 using CYVIVO.ManagedProperty;
-using CYVIVO.MES.Statistics.DashBoards;
-using CYVIVO.MES.Statistics.MESCyclicReports;
 using CYVIVO.ObjectModel;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.MES.TaskManagement.Reports.Prints;

@@ -1,11 +1,7 @@
 using System.Windows.Controls;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Wpf;
-using CYVIVO.Wpf.Common.Reference;
 
-using CYVIVO.Wpf.WIP.RepairCollections;
-using CYVIVO.WpfExtension;
-using CYVIVO.WpfObjectFactory;
 using CYVIVO.Domain;
 using DevExpress.Xpf.Core;
 

@@ -3,8 +3,6 @@ using CYVIVO.Barcodes;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES;
-using CYVIVO.MES.BillRelationship;
-using CYVIVO.MES.EventMessages;
 using CYVIVO.MES.FailRecords;
 using CYVIVO.MES.TaskManagement;
 using CYVIVO.ObjectModel;

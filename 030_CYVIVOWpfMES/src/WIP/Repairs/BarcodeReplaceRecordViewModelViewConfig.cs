@@ -1,5 +1,4 @@
-using CYVIVO.WPFViewConfig;
-using CYVIVO.ViewMetaModel;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Wpf.MES.WIP.Repairs
 {

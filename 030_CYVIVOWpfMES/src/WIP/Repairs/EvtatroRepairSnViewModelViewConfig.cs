@@ -1,7 +1,6 @@
 using CYVIVO.MES.TaskManagement.Repairs.ViewModels;
 using CYVIVO.Services;
-using CYVIVO.ViewMetaModel;
-using CYVIVO.WPFViewConfig;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Wpf.MES.WIP.Repairs
 {

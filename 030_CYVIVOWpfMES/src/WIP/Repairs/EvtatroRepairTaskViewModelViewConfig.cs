@@ -1,8 +1,7 @@
 using CYVIVO.MES.TaskManagement.Repairs.ViewModels;
 using CYVIVO.Services;
-using CYVIVO.ViewMetaModel;
-using CYVIVO.WPFViewConfig;
 using System;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Wpf.MES.WIP.Repairs
 {

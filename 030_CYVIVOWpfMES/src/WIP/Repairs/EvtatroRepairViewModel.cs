@@ -2,12 +2,10 @@ using CYVIVO.Barcodes;
 using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Core;
-using CYVIVO.Core.Services;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MED.Core.Validations;
 using CYVIVO.MES;
 using CYVIVO.MES.FailProcess;
 using CYVIVO.MES.FailRecords;
@@ -26,13 +24,9 @@ using CYVIVO.PQC.FinInspBills;
 using CYVIVO.PQC.SamplingInspBills;
 using CYVIVO.Tech.Processs;
 using CYVIVO.View.Workbench;
-using CYVIVO.Wpf.MED.Core;
-using CYVIVO.Wpf.MES.WIP.Dispatchs;
 using CYVIVO.Wpf.MES.WorkOrders;
-using CYVIVO.Wpf.MES.WorkOrders.WorkOrders;
 using System;
 using System.Linq;
-using CYVIVO.Wpf.MES.Productions.WorkOrders;
 
 namespace CYVIVO.Wpf.MES.WIP.Repairs
 {

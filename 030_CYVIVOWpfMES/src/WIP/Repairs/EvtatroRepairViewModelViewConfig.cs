@@ -3,13 +3,9 @@ namespace CYVIVO.Wpf.MES.WIP.Repairs
     using System.Windows;
     using System.Windows.Controls;
     using CYVIVO.Common;
-    using CYVIVO.Device;
     using CYVIVO.Domain;
-    using CYVIVO.MES.Equipments;
     using CYVIVO.MES.FailRecords;
     using CYVIVO.MES.TaskManagement.Repairs;
-    using CYVIVO.MES.TaskManagement.Repairs.Commands;
-    using CYVIVO.MES.TaskManagement.Repairs.Rules;
     using CYVIVO.MES.TaskManagement.Repairs.ViewModels;
     using CYVIVO.MES.WorkOrders;
     using CYVIVO.Packages;
@@ -17,7 +13,6 @@ namespace CYVIVO.Wpf.MES.WIP.Repairs
     using CYVIVO.Tech.Processs;
     using CYVIVO.ObjectModel;
     using CYVIVO.Util;
-    using CYVIVO.Workflow;
     using CYVIVO.Wpf.Command;
     using CYVIVO.Wpf.MES.WIP.Repairs.Behaviors;
     using System.Linq.Expressions;

@@ -6,10 +6,7 @@ using CYVIVO.MES.FailRecords;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.ViewMetaModel;
-using CYVIVO.Wpf.Commands;
 using CYVIVO.Wpf.Editors;
-using CYVIVO.WPFViewConfig;
 using CYVIVO.Wpf.MES.WIP.Repairs.Commands;
 
 namespace CYVIVO.Wpf.MES.WIP.Repairs

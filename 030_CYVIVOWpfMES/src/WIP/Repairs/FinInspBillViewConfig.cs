@@ -1,7 +1,6 @@
 using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.PQC.FinInspBills;
-using CYVIVO.WPFViewConfig;
 
 namespace CYVIVO.Wpf.MES.WIP.Repairs
 {

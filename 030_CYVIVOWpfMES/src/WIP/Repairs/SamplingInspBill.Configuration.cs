@@ -1,5 +1,4 @@
 using CYVIVO.ManagedProperty;
-using CYVIVO.MES.HR;
 using CYVIVO.PQC;
 using CYVIVO.PQC.SamplingInspBills;
 

@@ -1,8 +1,6 @@
 namespace CYVIVO.Wpf.MES.WIP.Repairs
 {
     using System.Linq.Expressions;
-    using DevExpress.Xpf.Bars;
-    using DevExpress.Xpf.Printing;
     using CYVIVO.ManagedProperty;
     using CYVIVO.MES.TaskManagement.Repairs;
     using CYVIVO.MES.TaskManagement.Repairs.ViewModels;
@@ -14,11 +12,7 @@ namespace CYVIVO.Wpf.MES.WIP.Repairs
     using CYVIVO.Util;
     using CYVIVO.Wpf.Common;
     using CYVIVO.Wpf.Common.Catalogs;
-    using CYVIVO.Wpf.Common.Layouts;
     using CYVIVO.Wpf.Command;
-    using CYVIVO.Wpf.EntityWizard;
-    using CYVIVO.Wpf.Layout;
-    using CYVIVO.Wpf.Printing;
     using CYVIVO.Wpf.Editors;
 
     /// <summary>

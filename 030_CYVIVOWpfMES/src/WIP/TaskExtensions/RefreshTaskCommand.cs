@@ -1,10 +1,9 @@
 using CYVIVO.Resources.WipResources;
-using CYVIVO.Wpf.MES.BatchWIP;
-using CYVIVO.Wpf.MES.WIP.Operates;
 using CYVIVO.Wpf.MES.WIP.TaskMan;
 using System;
 using System.Threading.Tasks;
 using System.Windows;
+using CYVIVO.Wpf.Command;
 
 namespace CYVIVO.Wpf.MES.WIP.TaskExtensions
 {

@@ -1,8 +1,6 @@
 using DevExpress.Xpf.Core;
 using CYVIVO.MES.WIP.RepairCollections;
-using CYVIVO.Wpf.Expressions.Contexts;
 using CYVIVO.Wpf.MES.WIP;
-using CYVIVO.Wpf.MES.WIP.Operates.Resources;
 using CYVIVO.Wpf.MES.WIP.RepairCollections;
 using System;
 using System.Collections.Generic;

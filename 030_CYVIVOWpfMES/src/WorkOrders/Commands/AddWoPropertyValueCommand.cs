@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using CYVIVO.Domain;
 using CYVIVO.MES;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Grid;
 using CYVIVO.MES.WorkOrders;
 
 namespace CYVIVO.Wpf.MES.WorkOrders.Commands

@@ -1,13 +1,9 @@
 using System;
 using System.Linq.Expressions;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Remoting;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MES;
 using System.ComponentModel;
-using CYVIVO.MedDevice;
-using CYVIVO.Wpf.Grid;
-using CYVIVO.MES.BatchNumbers;
 
 namespace CYVIVO.Wpf.MES.WorkOrders.ViewBehaviors
 {

@@ -2,6 +2,7 @@ namespace CYVIVO.Wpf.Common.Configs.CommonConfigs
 {
     using CYVIVO;
     using CYVIVO.Common.Configs.CommonConfigs;
+    using CYVIVO.Domain;
     using CYVIVO.MetaModel.View;
 
     /// <summary>
@@ -16,9 +17,9 @@ namespace CYVIVO.Wpf.Common.Configs.CommonConfigs
         {
             // BacodeRule is placed first and shown in every view layout, because it is the only
             // field this view configures.
-            using (View.OrderProperties<NoConfigValue>(1))
+            using (View.OrderProperties(1))
             {
-                View.Property(p => p.BacodeRule).Show<NoConfigValue>(ShowInWhere.Detail | ShowInWhere.Multi | ShowInWhere.List | ShowInWhere.Single);
+                View.Property(p => p.BacodeRule).Show(ShowInWhere.Detail | ShowInWhere.Multi | ShowInWhere.List | ShowInWhere.Single);
             }
         }
     }

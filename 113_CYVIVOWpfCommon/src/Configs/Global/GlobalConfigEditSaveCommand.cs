@@ -6,7 +6,6 @@ namespace CYVIVO.Wpf.Common.Configs.Global
     using CYVIVO.Common.Configs;
     using CYVIVO.Common.Configs.Global;
     using CYVIVO.Common.Configs.Module;
-    using CYVIVO.Common.Enums;
     using CYVIVO.Domain;
     using CYVIVO.Domain.Serialization.Json;
     using CYVIVO.ManagedProperty;

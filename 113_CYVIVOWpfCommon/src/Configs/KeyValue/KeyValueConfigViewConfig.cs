@@ -40,8 +40,8 @@ namespace CYVIVO.Wpf.Common.Configs.KeyValue
         {
             // Key and Value are shown in every query layout so the same columns can be searched in
             // detail, list, single and multi views.
-            View.Property(p => p.Key).Show<KeyValueConfig>(ShowInWhere.Detail | ShowInWhere.Multi | ShowInWhere.List | ShowInWhere.Single);
-            View.Property(p => p.Value).Show<KeyValueConfig>(ShowInWhere.Detail | ShowInWhere.Multi | ShowInWhere.List | ShowInWhere.Single);
+            View.Property(p => p.Key).Show(ShowInWhere.Detail | ShowInWhere.Multi | ShowInWhere.List | ShowInWhere.Single);
+            View.Property(p => p.Value).Show(ShowInWhere.Detail | ShowInWhere.Multi | ShowInWhere.List | ShowInWhere.Single);
         }
     }
 }

@@ -25,21 +25,21 @@ namespace CYVIVO.Wpf.Common.Configs.Module
         protected override void ConfigView()
         {
             base.ConfigView();
-            base.View.HasDelegate<ModuleConfig>(ConfigViewModel.NameProperty);
-            base.View.DeclareExtendViewGroup<ModuleConfig>(new[] { "EntityTypeConfigView" });
+            base.View.HasDelegate(ConfigViewModel.NameProperty);
+            base.View.DeclareExtendViewGroup(new[] { "EntityTypeConfigView" });
             // This literal has to match EntityTypeConfigView and the name passed to
             // DeclareExtendViewGroup; if they differ, the branch never runs.
             if (this.ViewGroup == "EntityTypeConfigView")
             {
-                base.View.DomainName<ModuleConfig>("配置项");
+                base.View.DomainName("配置项");
                 this.ConfigEntityTypeConfigView();
             }
         }
 
         protected override void ConfigListView()
         {
-            base.View.GroupBy<ModuleConfig>(ModuleConfig.DomainNameProperty);
-            base.View.UseCommands<ModuleConfig>(typeof(ModuleConfigEditCommand));
+            base.View.GroupBy(ModuleConfig.DomainNameProperty);
+            base.View.UseCommands(typeof(ModuleConfigEditCommand));
             base.View.Property(p => p.Name).Readonly();
             base.View.Property(p => p.Description).Readonly();
             base.View.Property(p => p.DefaultValue).Readonly();
@@ -47,7 +47,7 @@ namespace CYVIVO.Wpf.Common.Configs.Module
             base.View.Property(p => p.TypeName).Readonly();
             base.View.Property(p => p.EntityType).Readonly();
             base.View.Property(p => p.DisplayValue).Readonly().
-                UseListSetting<ModuleConfig>(delegate (ListPropertyViewMeta p)
+                UseListSetting(delegate (WPFPropertySetting p)
                 {
                     // 0x12c is 300, so DisplayValue gets a fixed column width of 300 in the list
                     // grid.
@@ -60,9 +60,9 @@ namespace CYVIVO.Wpf.Common.Configs.Module
 
         protected override void ConfigDetailsView()
         {
-            base.View.GroupBy<ModuleConfig>(ModuleConfig.DomainNameProperty);
-            base.View.UseCommands<ModuleConfig>(typeof(ModuleCategoryConfigEditSaveCommand));
-            using (base.View.DeclareGroup<ModuleConfig>("配置项信息", 2, false))
+            base.View.GroupBy(ModuleConfig.DomainNameProperty);
+            base.View.UseCommands(typeof(ModuleCategoryConfigEditSaveCommand));
+            using (base.View.DeclareGroup("配置项信息", 2, false))
             {
                 base.View.Property(p => p.Name).Readonly();
                 base.View.Property(p => p.Description).Readonly();
@@ -90,21 +90,21 @@ namespace CYVIVO.Wpf.Common.Configs.Module
         /// </summary>
         private void ConfigEntityTypeConfigView()
         {
-            base.View.GroupBy<ModuleConfig>(ModuleConfig.DomainNameProperty);
-            base.View.UseCommands<ModuleConfig>(typeof(ModuleConfigEditSaveCommand));
-            using (base.View.OrderProperties<ModuleConfig>(1))
+            base.View.GroupBy(ModuleConfig.DomainNameProperty);
+            base.View.UseCommands(typeof(ModuleConfigEditSaveCommand));
+            using (base.View.OrderProperties(1))
             {
-                using (base.View.DeclareGroup<ModuleConfig>("配置项信息", 2, false))
+                using (base.View.DeclareGroup("配置项信息", 2, false))
                 {
-                    base.View.Property(p => p.Name).ShowInDetail<ModuleConfig>().Readonly();
-                    base.View.Property(p => p.Description).ShowInDetail<ModuleConfig>().Readonly();
-                    base.View.Property(p => p.DefaultValue).ShowInDetail<ModuleConfig>().Readonly();
-                    base.View.Property(p => p.DomainName).ShowInDetail<ModuleConfig>().Readonly();
-                    base.View.Property(p => p.TypeName).ShowInDetail<ModuleConfig>().Readonly();
-                    base.View.Property(p => p.EntityType).ShowInDetail<ModuleConfig>().Readonly();
+                    base.View.Property(p => p.Name).ShowInDetail().Readonly();
+                    base.View.Property(p => p.Description).ShowInDetail().Readonly();
+                    base.View.Property(p => p.DefaultValue).ShowInDetail().Readonly();
+                    base.View.Property(p => p.DomainName).ShowInDetail().Readonly();
+                    base.View.Property(p => p.TypeName).ShowInDetail().Readonly();
+                    base.View.Property(p => p.EntityType).ShowInDetail().Readonly();
                     // Readonly(false) overrides any read-only default, and the span argument of 2
                     // lets the editor fill the two-column group.
-                    base.View.Property(p => p.DisplayValue).UseEditor<ModuleConfig>("ConfigValueEditor").ShowInDetail<ModuleConfig>(null, 2, null).Readonly(false);
+                    base.View.Property(p => p.DisplayValue).UseEditor("ConfigValueEditor").ShowInDetail(null, 2, null).Readonly(false);
                 }
                 base.View.ChildrenProperty(p => p.DetailList).IsVisible = false;
             }

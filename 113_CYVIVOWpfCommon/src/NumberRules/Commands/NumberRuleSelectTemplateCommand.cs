@@ -1,12 +1,11 @@
-using CYVIVO.Collections;
 using CYVIVO.Common.NumberRules;
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Services;
+using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Common.Prints.Commands;
-using CYVIVO.Wpf.Common.Prints.Views.Config;
 
 namespace CYVIVO.Wpf.Common.NumberRules.Commands
 {

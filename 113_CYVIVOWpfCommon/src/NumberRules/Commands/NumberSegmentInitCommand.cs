@@ -17,7 +17,7 @@ namespace CYVIVO.Wpf.Common.NumberRules.Commands
 
             // This assumes a related query view exists; without one, qv is null and the next line
             // throws.
-            var qv = view.Relations.Select(p => p.View).OfType<CriteriaLogicalView>().FirstOrDefault();
+            var qv = view.Relations.Select(p => p.View).OfType<QueryLogicalView>().FirstOrDefault();
             qv.TryExecuteQuery();
         }
     }

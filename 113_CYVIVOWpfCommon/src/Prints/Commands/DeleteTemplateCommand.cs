@@ -1,5 +1,6 @@
+using System;
 using System.Linq;
-using CYVIVO.Collections;
+using CYVIVO.MetaModel.View;
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;

@@ -75,12 +75,17 @@ namespace CYVIVO.Wpf
         }
 
         /// <summary>
-        /// 程序中的模块：入口程序集与它（递归）引用的 CYVIVO 程序集中的每个模块类，按 SetupLevel（界面模块在后）与类名排序
+        /// 程序中的模块：入口程序集、它旁边的 CYVIVO 程序集（如只由 XAML 引用的 CYVIVO.Wpf.Common）与它们（递归）引用的
+        /// CYVIVO 程序集中的每个模块类，按 SetupLevel（界面模块在后）与类名排序
         /// </summary>
         public static IList<DomainModule> FindModules(Assembly entryAssembly)
         {
             var assemblies = new Dictionary<string, Assembly>();
             var pending = new Stack<Assembly>(new[] { entryAssembly, typeof(ClientApp).Assembly, typeof(DomainModule).Assembly });
+            var folder = System.IO.Path.GetDirectoryName(entryAssembly?.Location);
+            if (!string.IsNullOrEmpty(folder))
+                foreach (var file in System.IO.Directory.GetFiles(folder, "CYVIVO*.dll"))
+                    pending.Push(Assembly.LoadFrom(file));
             while (pending.Count > 0)
             {
                 var assembly = pending.Pop();

@@ -21,9 +21,6 @@ namespace CYVIVO.Wpf
         /// <summary>转换为 <typeparamref name="T"/>（类型不符时抛出 InvalidCastException）</summary>
         public static T CastTo<T>(this object value) => (T)value;
 
-        /// <summary>把异常显示给用户</summary>
-        public static void Alert(this Exception exception) => ClientRuntime.MessageService.ShowException(exception);
-
         /// <summary>对每一项执行 <paramref name="action"/></summary>
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action) => EnumerableExtension.ForEach(source, action);
 
@@ -48,12 +45,5 @@ namespace CYVIVO.Wpf
             command.Execute(parameter);
             return true;
         }
-    }
-
-    /// <summary>对话框按钮的序号（默认的“确定”“取消”）</summary>
-    public static class DialogResult
-    {
-        public const int OK = 0;
-        public const int Cancel = 1;
     }
 }

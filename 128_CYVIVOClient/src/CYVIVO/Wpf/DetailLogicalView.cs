@@ -9,7 +9,7 @@ namespace CYVIVO.Wpf
     /// 明细视图：一个实体（Current，同 Data）显示在表单中，每个在明细显示的属性一个标签与编辑器。
     /// 明细命令（DetailViewCommand）在它上面执行。
     /// </summary>
-    public class DetailLogicalView : LogicalView
+    public partial class DetailLogicalView : LogicalView
     {
         private readonly System.Windows.Controls.ContentControl _host = new System.Windows.Controls.ContentControl();
 

@@ -67,7 +67,8 @@ namespace CYVIVO.Wpf
                     Header = property.Label.L10N(),
                     IsReadOnly = property.IsReadonly
                 };
-                if (property.GridWidth.HasValue) column.Width = new DataGridLength(property.GridWidth.Value);
+                var width = property.GridWidth ?? property.ListSetting.Width;
+                if (width.HasValue) column.Width = new DataGridLength(width.Value);
                 grid.Columns.Add(column);
             }
             grid.SelectionChanged += (s, e) => this.Current = grid.SelectedItem as Entity;

@@ -1,5 +1,3 @@
-using DevExpress.Mvvm.Native;
-using DevExpress.Xpo.Helpers;
 using CYVIVO.MetaModel;
 using CYVIVO.Security;
 using CYVIVO.Services;

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Core;
-using DevExpress.Xpo.Helpers;
 using CYVIVO.Domain;
 using CYVIVO.MES.ProductionNotes.Silks;
 using CYVIVO.MES.SilkWorkOrders;

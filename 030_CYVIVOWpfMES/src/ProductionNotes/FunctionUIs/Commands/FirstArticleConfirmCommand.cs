@@ -1,4 +1,3 @@
-using DevExpress.Xpo.Helpers;
 using CYVIVO.MetaModel;
 using CYVIVO.Security;
 using CYVIVO.Services;

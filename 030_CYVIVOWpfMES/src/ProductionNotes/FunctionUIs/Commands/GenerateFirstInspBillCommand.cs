@@ -1,4 +1,3 @@
-using DevExpress.Xpo.Helpers;
 using CYVIVO.Domain;
 using CYVIVO.EventMessages.Inspection;
 using CYVIVO.MES.ProductionNotes;

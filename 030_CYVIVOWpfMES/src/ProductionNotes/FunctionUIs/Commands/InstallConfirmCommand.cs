@@ -1,18 +1,12 @@
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using CYVIVO.AppControls;
-using CYVIVO.Barcodes.Enums;
 using CYVIVO.Core.Lib;
-using CYVIVO.Core.Lib.Extension;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Fixtures;
 using CYVIVO.Fixtures.FixtureDemands;
 using CYVIVO.MetaModel;
-using CYVIVO.MES.FacilityManagement.Checks.Enums;
-using CYVIVO.MES.FacilityManagement.Metrology;
-using CYVIVO.MES.FacilityManagement.Metrology.Services;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.MES.SilkWorkOrders;
@@ -22,17 +16,10 @@ using CYVIVO.Rbac.Users;
 using CYVIVO.Resources;
 using CYVIVO.Security;
 using CYVIVO.Services;
-using CYVIVO.SilkBricks;
-using CYVIVO.SilkBricks.Enums;
 using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Common;
-using CYVIVO.Wpf.Common.Support;
-using CYVIVO.Wpf.Common.Utils;
-using CYVIVO.Wpf.Common.ViewModels;
-using CYVIVO.Wpf.MES.EquipQueryManagement.ShowableUIs.Views;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs;
-using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ShowableUIs.Views;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels;
 using CYVIVO.Wpf.Workbench;
 using System;
@@ -60,6 +47,37 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.Commands
             if (!PermissionService.HasCommand(moudlekey, moudlekey, "安装确认"))
                 return false;
             return true;
+        }
+
+        /// <summary>
+        /// 确认所选喷丝板已安装：输入所装工治具的ID（须是该喷丝板发布ID的台账），服务端把喷丝板置为已安装、工治具置为使用中，再刷新喷丝板。
+        /// </summary>
+        public void Execute(object parameter)
+        {
+            var uiModel = parameter as BaseProcessViewModel;
+            if (uiModel == null || uiModel.SelProductSpinPlate == null)
+                throw new ValidationException("请选择需要安装确认的喷丝板信息。".L10N());
+            var plate = uiModel.SelProductSpinPlate;
+            var codeBox = new TextBox { Height = 40, FontSize = 18, VerticalContentAlignment = VerticalAlignment.Center };
+            ClientRuntime.Workbench.ShowDialog(Guid.NewGuid().ToString("N"), codeBox, v =>
+            {
+                v.Title = "安装确认：请输入工治具ID".L10N();
+                v.Width = 500;
+                v.Height = 200;
+                v.Closing += (o, e) =>
+                {
+                    if (v.Result != 0) return;
+                    var account = AppRuntime.Service.Resolve<CYVIVO.Fixtures.Fixtures.Accounts.FixtureAccountController>().GetFixtureAccount(codeBox.Text.Trim());
+                    if (account == null || account.FixtureEncodeId != plate.FixtureEncodeId)
+                    {
+                        ClientRuntime.MessageService.ShowError("工治具[{0}]不存在或不是喷丝板[{1}]的工治具。".L10nFormat(codeBox.Text.Trim(), plate.FixtureEncodeCode));
+                        e.Cancel = true;
+                        return;
+                    }
+                    AppRuntime.Service.Resolve<SilkWorkOrderController>().InstallConfirm(plate.Id, uiModel.SilkWOProdNote.ProductionNoteId, account.Id);
+                    uiModel.InitProductSpinPlates();
+                };
+            });
         }
     }
 }

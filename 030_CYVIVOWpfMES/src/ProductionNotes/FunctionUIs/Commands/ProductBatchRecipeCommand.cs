@@ -1,18 +1,12 @@
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
-using CYVIVO.AppControls;
-using CYVIVO.Barcodes.Enums;
 using CYVIVO.Core.Lib;
-using CYVIVO.Core.Lib.Extension;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Fixtures;
 using CYVIVO.Fixtures.FixtureDemands;
 using CYVIVO.MetaModel;
-using CYVIVO.MES.FacilityManagement.Checks.Enums;
-using CYVIVO.MES.FacilityManagement.Metrology;
-using CYVIVO.MES.FacilityManagement.Metrology.Services;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.MES.SilkWorkOrders;
@@ -22,17 +16,10 @@ using CYVIVO.Rbac.Users;
 using CYVIVO.Resources;
 using CYVIVO.Security;
 using CYVIVO.Services;
-using CYVIVO.SilkBricks;
-using CYVIVO.SilkBricks.Enums;
 using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Common;
-using CYVIVO.Wpf.Common.Support;
-using CYVIVO.Wpf.Common.Utils;
-using CYVIVO.Wpf.Common.ViewModels;
-using CYVIVO.Wpf.MES.EquipQueryManagement.ShowableUIs.Views;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs;
-using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ShowableUIs.Views;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels;
 using CYVIVO.Wpf.Workbench;
 using System;
@@ -42,6 +29,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using CYVIVO.MES.ProductionNotes.ProductBatchRecipes;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.Commands
 {

@@ -12,9 +12,6 @@ using System;
 using System.Windows.Controls;
 using System.Windows;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels;
-using CYVIVO.Common.Picker;
-using CYVIVO.Warehouses.Sids.Models;
-using CYVIVO.Commands;
 using CYVIVO;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.Commands

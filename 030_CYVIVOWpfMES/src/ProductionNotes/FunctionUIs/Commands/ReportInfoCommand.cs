@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.Native;
 using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.ESop.ProdNoteFiles;

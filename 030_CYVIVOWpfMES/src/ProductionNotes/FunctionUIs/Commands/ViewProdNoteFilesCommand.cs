@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Core;
 using CYVIVO.Common.Attachments;
 using CYVIVO.ESop.ProdNoteFiles;
-using CYVIVO.MES.Fixtures.Approval;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.Security;
 using CYVIVO.Services;

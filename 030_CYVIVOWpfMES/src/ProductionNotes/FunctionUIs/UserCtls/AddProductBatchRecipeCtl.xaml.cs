@@ -4,10 +4,10 @@ using CYVIVO.MES.Recipes;
 using CYVIVO.Services;
 using CYVIVO.Wpf.MES.Controls;
 using CYVIVO.Wpf.MES.ProductionNotes.Commands;
-using CYVIVO.Wpf.MES.Services;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
 {

@@ -1,4 +1,3 @@
-using DevExpress.Mvvm.Native;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
 using CYVIVO.Common.Catalogs;
 using CYVIVO.Domain.Validation;
@@ -9,7 +8,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.Services;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels;
 using CYVIVO.Wpf.MES.ProductionNotes.MainUIs.ViewModels;
-using CYVIVO.Wpf.MES.Services;
 using CYVIVO.Wpf.Workbench;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.Wpf.MES.ProductionNotes.FunctionCommands;
 using CYVIVO.Wpf.MES.ProductionNotes;
 using CYVIVO.Wpf.MES.ProductionNotes.Commands;
 

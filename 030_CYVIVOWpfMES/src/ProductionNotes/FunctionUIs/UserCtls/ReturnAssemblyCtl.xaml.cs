@@ -1,10 +1,8 @@
-using CYVIVO.Core.AppInfos;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Items.AssistWeights;
 using CYVIVO.Items.AuxWeights;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.Extensions;
 using CYVIVO.Services;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels;
@@ -14,7 +12,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using static CYVIVO.Wpf.Workbench.WorkbenchExtension;
+using static CYVIVO.View.Workbench.WorkbenchExtension;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
 {

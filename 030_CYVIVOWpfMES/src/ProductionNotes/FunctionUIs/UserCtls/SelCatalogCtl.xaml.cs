@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Grid;
-using CYVIVO.MetaModel.Extensions;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels;
 using System.Windows.Controls;
 

@@ -1,11 +1,9 @@
-using CYVIVO.Core.Locations;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
-using CYVIVO.MetaModel.Extensions;
 using CYVIVO.Services;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels;
 using System.Windows.Controls;
-using static CYVIVO.Wpf.Workbench.WorkbenchExtension;
+using static CYVIVO.View.Workbench.WorkbenchExtension;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
 {

@@ -1,14 +1,10 @@
 using CYVIVO.Barcodes;
 using CYVIVO.ZENNOTIA.BaseData.Enums;
-using CYVIVO.Cql.DCQL;
 using CYVIVO.EMS.ScadaDataCollects;
-using CYVIVO.LES.Works.Enums;
-using CYVIVO.MES.Deliveries;
 using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.StdWeighs.StdWeighCards;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
 {

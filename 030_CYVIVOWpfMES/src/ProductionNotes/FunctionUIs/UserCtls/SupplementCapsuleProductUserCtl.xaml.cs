@@ -1,5 +1,3 @@
-using DevExpress.Data.Filtering;
-using DevExpress.Mvvm;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using CYVIVO.Barcodes;

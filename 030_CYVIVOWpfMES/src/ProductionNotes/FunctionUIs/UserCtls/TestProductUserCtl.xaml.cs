@@ -1,4 +1,3 @@
-using DevExpress.Mvvm;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using CYVIVO.Rbac;

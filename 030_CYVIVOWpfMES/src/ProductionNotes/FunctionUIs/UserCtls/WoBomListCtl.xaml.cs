@@ -1,25 +1,19 @@
 using DevExpress.Xpf.Core;
-using CYVIVO.Core.Locations;
 using CYVIVO.Core.Processs;
 using CYVIVO.Core.Processs.Enums;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MES.SilkWorkOrders.ViewModels;
-using CYVIVO.MetaModel.Extensions;
 using CYVIVO.Services;
 using CYVIVO.Wpf.MES.Controls;
-using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls.MaterialIOUIs.Utils;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels;
 using CYVIVO.Wpf.MES.ProductionNotes.MainUIs.ViewModels;
-using CYVIVO.Wpf.MES.ProductionNotes.OperationUIs.UserCtls;
-using CYVIVO.Wpf.MES.ProductionNotes.OperationUIs.ViewModels;
 using CYVIVO.Wpf.Workbench;
 using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using static CYVIVO.Wpf.Workbench.WorkbenchExtension;
-using CYVIVO.ESop.UIs.ProductionNotes.ViewModels;
+using static CYVIVO.View.Workbench.WorkbenchExtension;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
 {

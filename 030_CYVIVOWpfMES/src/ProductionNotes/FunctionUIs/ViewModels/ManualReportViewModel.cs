@@ -6,7 +6,7 @@ using System.Windows.Input;
 
 using CYVIVO.Domain;
 using CYVIVO.Services;
-using CYVIVO.AppRuntime;
+using static CYVIVO.AppRuntime;
 using CYVIVO.ZENNOTIA.BaseData;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Wpf.MES.ProductionNotes.Commands;

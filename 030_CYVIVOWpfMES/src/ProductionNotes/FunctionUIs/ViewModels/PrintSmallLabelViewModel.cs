@@ -9,7 +9,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using CYVIVO.Tech.Processs.Enums;
 using CYVIVO.Wpf.Common;
-using CYVIVO.Wpf.Common.ViewModels;
 using CYVIVO.Wpf.MES.ProductionNotes.Commands;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels;
 using System;

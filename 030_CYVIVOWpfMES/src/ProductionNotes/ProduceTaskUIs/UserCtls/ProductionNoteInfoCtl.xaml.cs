@@ -2,7 +2,6 @@ using CYVIVO.MES;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels;
 using System.Windows.Controls;
-using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.Views;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.UserCtls
 {

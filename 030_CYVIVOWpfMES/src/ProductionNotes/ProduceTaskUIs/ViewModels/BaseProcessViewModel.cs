@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Input;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Utility;
 using CYVIVO.Wpf.MES.ProductionNotes.Commands;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.Commands;
 using CYVIVO.Wpf.MES.WIP;

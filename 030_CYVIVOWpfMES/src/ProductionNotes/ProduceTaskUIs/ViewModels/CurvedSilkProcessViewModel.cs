@@ -11,7 +11,6 @@ using CYVIVO.MES.ProductionNotes.Silks;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.PQC.FirstInspBills;
 using CYVIVO.Services;
-using CYVIVO.Wpf.SilkWorkOrders;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels
 {

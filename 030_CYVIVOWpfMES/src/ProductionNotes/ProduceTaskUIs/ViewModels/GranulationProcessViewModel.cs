@@ -6,7 +6,6 @@ using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Silks;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.Services;
-using CYVIVO.Wpf.SilkWorkOrders;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels
 {

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using DevExpress.DataProcessing;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.ProductionNotes.Silks.ViewModels;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.ObjectModel;
 using CYVIVO.Wpf.MES.ProductionNotes.Commands;
-using CYVIVO.Wpf.MES.ProductionNotes.Silks.ViewModels;
 using System.Windows.Input;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels

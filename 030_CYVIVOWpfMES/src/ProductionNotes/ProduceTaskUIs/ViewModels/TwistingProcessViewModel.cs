@@ -1,7 +1,5 @@
-using DevExpress.Xpf.LayoutControl;
 using CYVIVO.Core.Items;
 using CYVIVO.Core.Processs.Enums;
-using CYVIVO.DataObject;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Inventory.Onhands;

@@ -7,24 +7,14 @@ using CYVIVO.Common;
 using CYVIVO.Defects;
 using CYVIVO.Domain;
 using CYVIVO.Inventory.Transactions;
-using CYVIVO.JobOrders.Services;
-using CYVIVO.IND;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MES.Common;
 using CYVIVO.MES.ProductionNotes;
-using CYVIVO.MES.ProductionNotes.Defects;
 using CYVIVO.MES.ProductionNotes.Silks;
-using CYVIVO.MES.Services;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.Packages;
 using CYVIVO.PQC.FirstInspBills;
-using CYVIVO.PQC.Internals;
-using CYVIVO.Tech.Processes.Steps;
-using CYVIVO.Tech.Processs.Steps;
 using CYVIVO.Wpf.Common;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs;
-using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.TableModels;
-using CYVIVO.Wpf.Services;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels
 {

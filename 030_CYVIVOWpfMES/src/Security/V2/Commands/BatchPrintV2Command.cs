@@ -1,6 +1,5 @@
 using CYVIVO.MES.WorkOrders;
 using System.Windows;
-using CYVIVO.Wpf.Extensions;
 using CYVIVO.Wpf.Command;
 using CYVIVO.MES.WOSecuritys;
 using CYVIVO.MES.WIP.Security;

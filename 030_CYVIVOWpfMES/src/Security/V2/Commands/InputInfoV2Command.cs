@@ -3,23 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using DevExpress.Xpf.Grid;
 using CYVIVO.Domain;
-using CYVIVO.Domain.Metas;
-using CYVIVO.MES.Printers;
 using CYVIVO.MES.RegisterInfos;
 using CYVIVO.MES.Securitys;
-using CYVIVO.MES.WIP.Process.Workstations;
 using CYVIVO.MES.WIP.Security;
 using CYVIVO.MES.WOSecuritys;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Packages;
-using CYVIVO.Printers.Commons;
-using CYVIVO.Printers.ViewModels.LabelPrintInfos;
-using CYVIVO.UIDComponents;
 using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.MES.Security.V2.Models;
-using CYVIVO.Wpf.ViewContent;
-using CYVIVO.Wpf.WIP.Packages;
 using WIP.Resources;
+using CYVIVO.Wpf.Command;
 
 namespace CYVIVO.Wpf.MES.Security.V2.Commands
 {

@@ -4,6 +4,7 @@ using CYVIVO.MES.WIP.Security;
 using CYVIVO.MES.Securitys;
 using CYVIVO.MES.WOSecuritys;
 using CYVIVO.Wpf.MES.Security.V2.Behaviors;
+using CYVIVO.Wpf.Command;
 
 namespace CYVIVO.Wpf.MES.Security.V2.Commands
 {

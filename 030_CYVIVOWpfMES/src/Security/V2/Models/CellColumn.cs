@@ -1,7 +1,5 @@
 using CYVIVO.MES;
-using CYVIVO.Security.PermissionSchemas;
 using CYVIVO.Util;
-using CYVIVO.Util.Converter;
 using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.MES.Editors;
 using System.Windows;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using CYVIVO.Domain;
-using CYVIVO.MES.Exceptions;
 using CYVIVO.MES.Securitys;
 using CYVIVO.MES.WIP.TaskExtensions;
 using CYVIVO.Services;

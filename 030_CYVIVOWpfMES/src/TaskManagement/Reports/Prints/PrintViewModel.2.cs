@@ -16,8 +16,6 @@ using CYVIVO.MES.LoadItems;
 using CYVIVO.MES.LoadItems.ViewModels;
 using CYVIVO.MES.ProcessEquipParams;
 using CYVIVO.Wpf.MES.WIP;
-using CYVIVO.Wpf.MES.WIP.Moves;
-using CYVIVO.MES.WIP.Assemblys;
 using CYVIVO.MES.WIP.Configs;
 using CYVIVO.MES.WIP.TaskExtensions;
 using CYVIVO.MES.WIP;

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Grid;
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MES.LoadItems.ViewModels;

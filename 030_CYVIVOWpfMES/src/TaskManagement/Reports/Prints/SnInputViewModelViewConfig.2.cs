@@ -2,8 +2,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.MES.LoadItems.ViewModels;
 using CYVIVO.Packages.ItemLabels;
 using CYVIVO.Services;
-using CYVIVO.ViewMetaModel;
-using CYVIVO.WPFViewConfig;
+using CYVIVO.Domain;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
 {

@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.LayoutControl;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Wpf.Controls;
 using System.Windows;

@@ -1,16 +1,12 @@
 namespace CYVIVO.Wpf.MES.WIP.Repairs.Commands
 {
     using CYVIVO.Common;
-    using CYVIVO.Device;
     using CYVIVO.Domain;
     using CYVIVO.MES.FailRecords;
     using CYVIVO.MES.TaskManagement.Repairs.ViewModels;
-    using CYVIVO.MES.WIP.Repairs.Validates;
     using CYVIVO.MES.WorkOrders;
-    using CYVIVO.ObjectServiceModel;
     using CYVIVO.Services;
     using CYVIVO.Util;
-    using CYVIVO.Workflow;
     using CYVIVO.Wpf.Command;
     using CYVIVO.Wpf.MES.WIP.Repairs.Behaviors;
     using System.Transactions;

@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Core;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.MES.WIP.DataCollections;
 
 namespace CYVIVO.Wpf.MES.WIP.Repairs.Commands
 {

@@ -1,9 +1,7 @@
 using DevExpress.Xpf.Core;
-using CYVIVO.MES.SemiProducts;
 using CYVIVO.MES.TaskManagement;
 using CYVIVO.MES.TaskManagement.Repairs;
 using CYVIVO.MES.TaskManagement.Repairs.ViewModels;
-using CYVIVO.MES.User;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Wpf.Command;
 using System;

@@ -1,5 +1,6 @@
 using DevExpress.Xpf.Core;
 using CYVIVO.Wpf.Command;
+using System;
 
 namespace CYVIVO.Wpf.MES.WIP.Repairs.Commands
 {

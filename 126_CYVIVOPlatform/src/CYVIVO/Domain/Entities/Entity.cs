@@ -82,7 +82,7 @@ namespace CYVIVO.Domain
         /// <summary>草稿：新建、填写中，尚未生效</summary>
         [Label("草稿")]
         Draft = 3,
-        FormFilling = 3, Created = 3,
+        FormFilling = 3, Created = 3, Edit = 3, New = 3,
         /// <summary>待处理</summary>
         [Label("待处理")]
         Pending = 4,

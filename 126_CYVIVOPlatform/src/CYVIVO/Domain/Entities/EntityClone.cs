@@ -31,6 +31,11 @@ namespace CYVIVO.Domain
         Assembly = ChildrenRecur,
         /// <summary>全部</summary>
         All = IdProperty | RefEntities | ChildrenRecur | PersistenceStatus,
+
+        // 桌面客户端的部件使用的同义名：复制主键；复制引用；复制值列表与内、外部的子列表项；复制方向（只复制值）
+        CloneId = IdProperty, ReferenceUI = RefEntities, ReferenceJustDomainEntity = RefEntities,
+        ValueListItem = ChildrenRecur, InternalListItem = ChildrenRecur, ExternalListItem = ChildrenRecur,
+        ToTarget = NormalProperties, FromSource = NormalProperties, FromSourceToNewTargetWhenFromOtherMetaToHetero = NormalProperties,
     }
 
     /// <summary>

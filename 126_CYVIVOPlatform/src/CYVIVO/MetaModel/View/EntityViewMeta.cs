@@ -102,12 +102,13 @@ namespace CYVIVO.MetaModel.View
         public IReadOnlyList<string> ExtendsionViewGroups => _extendViewGroups;
 
         /// <summary>
-        /// 声明一个扩展视图组（视图配置对该组再执行一次）
+        /// 声明扩展视图组（视图配置对每个组再执行一次）
         /// </summary>
-        public EntityViewMeta DeclareExtendViewGroup(string viewGroup)
+        public EntityViewMeta DeclareExtendViewGroup(params string[] viewGroups)
         {
-            if (!viewGroup.IsNullOrEmpty() && !_extendViewGroups.Contains(viewGroup))
-                _extendViewGroups.Add(viewGroup);
+            foreach (var viewGroup in viewGroups)
+                if (!viewGroup.IsNullOrEmpty() && !_extendViewGroups.Contains(viewGroup))
+                    _extendViewGroups.Add(viewGroup);
             return this;
         }
 

@@ -75,5 +75,11 @@ namespace CYVIVO.Domain
         /// 所有地方（同 All）
         /// </summary>
         ShowAll = All,
+        // 桌面客户端的其他名称：主视图、表格与选择视图是列表，明细视图是明细，查询控件是查询框，批量新增/编辑是新增/编辑
+        MainView = List, GridList = List, Grid = List, SelectionView = List,
+        DetailView = Detail, EntityDetailView = Detail, BothListAndView = List | Detail,
+        SearchControl = SearchBox, BatchNewViewAppend = Add, BatchEditViewAppend = Edit,
+        // 桌面客户端的部件使用的同义名：编辑器、快速与高级查询（查询框）、单选与多选的选择视图（表格）
+        Editor = Edit, QuickFilter = SearchBox, AdvancedFilter = SearchBox, Single = Table, Multi = Table, AllLayout = All,
     }
 }

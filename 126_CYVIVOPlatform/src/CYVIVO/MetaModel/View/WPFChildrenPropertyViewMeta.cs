@@ -23,6 +23,7 @@ namespace CYVIVO.MetaModel.View
         // 调用方使用的同义名
         InList = List, ListView = List, Grid = List, DetailView = Details,
         ListEditor = List,
+        上下布局 = List, 行内 = List,
     }
 
     /// <summary>

@@ -95,7 +95,7 @@ namespace CYVIVO.MetaModel.View
     /// <summary>
     /// 属性在列表或表单中的设置
     /// </summary>
-    public class WPFPropertySetting
+    public partial class WPFPropertySetting
     {
         /// <summary>提示信息</summary>
         public string HelpInfo { get; set; }

@@ -30,7 +30,7 @@ namespace CYVIVO.Wpf.Editors
 
     /// <summary>数值编辑器的设置</summary>
     [Serializable]
-    public class SpinEditorConfig : BaseEditorConfig
+    public partial class SpinEditorConfig : BaseEditorConfig
     {
         public decimal? MinValue { get; set; }
         public decimal? MaxValue { get; set; }

@@ -77,6 +77,7 @@ namespace CYVIVO.Wpf.Editors
             textBox.PreviewLostKeyboardFocus += (s, e) =>
             {
                 if (!decimal.TryParse(textBox.Text, out var value)) return;
+                if (this.Config.Decimals.HasValue && decimal.Round(value, this.Config.Decimals.Value) != value) textBox.Text = (value = decimal.Round(value, this.Config.Decimals.Value)).ToString();
                 if (this.Config.MinValue.HasValue && value < this.Config.MinValue) textBox.Text = this.Config.MinValue.ToString();
                 if (this.Config.MaxValue.HasValue && value > this.Config.MaxValue) textBox.Text = this.Config.MaxValue.ToString();
             };

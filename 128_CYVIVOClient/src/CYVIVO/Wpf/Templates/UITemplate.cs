@@ -23,7 +23,7 @@ namespace CYVIVO.Wpf
         public Type EntityType { get; }
 
         /// <summary>视图组</summary>
-        public string ViewGroup { get; }
+        public string ViewGroup { get; set; }
 
         /// <summary>所在模块（菜单项）的键</summary>
         public string ModuleKey { get; set; }
@@ -98,6 +98,8 @@ namespace CYVIVO.Wpf
                 var query = new QueryLogicalView(queryMeta) { ModuleKey = this.ModuleKey, ResultView = list };
                 list.QueryView = query;
                 list.AddChildView(query);
+                list.Relations.Add(new RelationView("queryView", query));
+                query.Relations.Add(new RelationView("mainView", list));
             }
             foreach (var child in meta.ChildrenProperties.OfType<WPFChildrenPropertyViewMeta>().Where(c => c.IsVisible && c.ChildType != null && (c.ShowInWhere & ChildShowInWhere.List) != 0).OrderBy(c => c.OrderNo))
                 list.AddChildView(ViewSetup.CreateChildView(list, child));

@@ -13,7 +13,7 @@ namespace CYVIVO.Wpf.Workbench
     /// </summary>
     public class DialogContent : Window, IDialogContent
     {
-        private readonly StackPanel _buttons = new StackPanel { Orientation = Orientation.Horizontal, HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(8) };
+        private readonly DevExpress.Xpf.Core.XPFItemsControl _buttons = new DevExpress.Xpf.Core.XPFItemsControl { ItemsPanel = new ItemsPanelTemplate(new FrameworkElementFactory(typeof(WrapPanel))), HorizontalAlignment = HorizontalAlignment.Right, Margin = new Thickness(8) };
 
         public DialogContent(FrameworkElement control)
         {
@@ -43,11 +43,11 @@ namespace CYVIVO.Wpf.Workbench
 
         private void CreateButtons()
         {
-            _buttons.Children.Clear();
+            _buttons.Items.Clear();
             for (int i = 0; i < this.Commands.Count; i++)
             {
                 var index = i;
-                var button = new Button { Content = this.Commands[i], MinWidth = 80, Margin = new Thickness(6, 0, 0, 0), IsDefault = i == this.DefaultButton };
+                var button = new DevExpress.Xpf.Core.SimpleButton { Content = this.Commands[i], MinWidth = 80, Margin = new Thickness(6, 0, 0, 0), IsDefault = i == this.DefaultButton };
                 button.Click += (s, e) =>
                 {
                     this.Result = index;
@@ -55,7 +55,7 @@ namespace CYVIVO.Wpf.Workbench
                     // Closing 中取消时对话框仍在，序号恢复为没有按下
                     if (this.IsVisible) this.Result = -1;
                 };
-                _buttons.Children.Add(button);
+                _buttons.Items.Add(button);
             }
         }
     }

@@ -1,5 +1,4 @@
 using CYVIVO.MES.TaskManagement.Dispatchs;
-using CYVIVO.MES.TaskManagement.WorkTickets;
 using CYVIVO.MetaModel;
 using CYVIVO.View;
 using CYVIVO.Wpf.Command;
