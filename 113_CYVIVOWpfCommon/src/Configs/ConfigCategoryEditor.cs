@@ -23,7 +23,7 @@ namespace CYVIVO.Wpf.Common.Configs {
     /// </summary>
     protected override System.Windows.Data.Binding CreateBinding() {
       var viewMeta = Meta;
-      var mp = (viewMeta.PropertyMeta as PropertyMeta).ManagedProperty;
+      var mp = (viewMeta.PropertyMeta).ManagedProperty;
       var binding = new System.Windows.Data.Binding() {
         Mode = System.Windows.Data.BindingMode.OneWay,
         Path = new System.Windows.PropertyPath("Category", mp),

@@ -9,9 +9,7 @@ using CYVIVO.Wpf.Editors;
 using System.Windows.Threading;
 using System.Windows.Input;
 using System.Windows.Controls;
-using static CYVIVO.Wpf.CYVIVOViewModelBase;
 using CYVIVO.MetaModel;
-using CYVIVO.Wpf.Common.Logistics;
 
 namespace CYVIVO.Wpf.Common.Editors
 {

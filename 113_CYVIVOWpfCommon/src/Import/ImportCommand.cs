@@ -1,9 +1,7 @@
 using DevExpress.Xpf.Editors;
 using Microsoft.Win32;
-using CYVIVO.Collections;
 using CYVIVO.Common.Import;
 using CYVIVO.Common.Prints;
-using CYVIVO.Domain.Attributes;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Excel;
 using CYVIVO.MetaModel.View;

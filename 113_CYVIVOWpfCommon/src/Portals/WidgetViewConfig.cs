@@ -14,7 +14,7 @@ namespace CYVIVO.Wpf.Common.Portals
         protected override void ConfigListView()
         {
             View.UseCommands(WPFCommandNames.ListEdit, WPFCommandNames.ListSave);
-            View.UseCommands(typeof(Common.Portals.Commands.InitRunningDetailCommand));
+            View.UseCommands(typeof(Commands.InitRunningDetailCommand));
             View.Property(p => p.Name);
             View.Property(p => p.Icon);
             View.Property(p => p.DllName).Readonly();

@@ -28,7 +28,7 @@ namespace DevExpress.Xpf.Bars
     }
 
     /// <summary>A bar item: a WPF menu item whose header is Content.</summary>
-    public class BarItem : MenuItem
+    public partial class BarItem : MenuItem
     {
         /// <summary>The item's content (the menu item's header).</summary>
         public static readonly new DependencyProperty ContentProperty = HeaderProperty;

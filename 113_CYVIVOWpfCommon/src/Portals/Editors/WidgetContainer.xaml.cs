@@ -1,10 +1,5 @@
 using DevExpress.Xpf.Docking;
-using CYVIVO.Base;
 using CYVIVO.View;
-using CYVIVO.View.Result;
-using CYVIVO.View.View.ComponentOperate.Sample;
-using CYVIVO.View.View.Utils;
-using CYVIVO.View.ViewModel;
 using CYVIVO.View.Workbench;
 using System.Windows;
 using System.Windows.Controls;

@@ -60,7 +60,7 @@ namespace CYVIVO.Domain
     {
         [Label("可用")]
         Enable = 0,
-        Enabled = 0, Active = 0, Available = 0, Valid = 0, Effective = 0, Actived = 0, Activited = 0, Using = 0, Usable = 0, 可用 = 0, 生效 = 0,
+        Enabled = 0, Active = 0, Available = 0, Valid = 0, Effective = 0, Actived = 0, Activited = 0, Using = 0, Usable = 0, 可用 = 0, 生效 = 0, Online = 0,
         /// <summary>正常（可用）</summary>
         Normal = 0,
         /// <summary>已激活（可用）</summary>

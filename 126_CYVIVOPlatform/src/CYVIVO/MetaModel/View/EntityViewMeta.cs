@@ -217,7 +217,7 @@ namespace CYVIVO.MetaModel.View
     /// <summary>
     /// 视图中一个属性的元数据
     /// </summary>
-    public class EntityPropertyViewMeta
+    public partial class EntityPropertyViewMeta
     {
         protected internal EntityPropertyViewMeta(EntityViewMeta owner, string name, IManagedProperty property, Type propertyType, string label)
         {

@@ -54,13 +54,7 @@ namespace CYVIVO.Wpf.Editors
         /// </summary>
         protected virtual void ResetBinding(FrameworkElement element)
         {
-            var binding = new Binding(this.Meta.XPath ?? this.Meta.Name)
-            {
-                Mode = this.IsReadOnly ? BindingMode.OneWay : BindingMode.TwoWay,
-                UpdateSourceTrigger = this.RaisePropertyChangeEvents ? UpdateSourceTrigger.PropertyChanged : UpdateSourceTrigger.LostFocus,
-                ValidatesOnDataErrors = true
-            };
-            element.SetBinding(this.BindingProperty(), binding);
+            element.SetBinding(this.BindingProperty(), this.CreateBinding());
             element.IsEnabled = element.IsEnabled && !this.IsReadOnly;
         }
 

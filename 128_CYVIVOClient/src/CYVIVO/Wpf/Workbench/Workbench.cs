@@ -58,7 +58,7 @@ namespace CYVIVO.Wpf.Workbench
             UITemplate template;
             var templateType = module.BlocksTemplate ?? module.CustomUI;
             if (templateType != null && typeof(UITemplate).IsAssignableFrom(templateType))
-                template = (UITemplate)Activator.CreateInstance(templateType, module.EntityType, module.ViewGroup ?? ViewConfig.ListViewGroup, module.Key);
+                template = UITemplate.Create(templateType, module.EntityType, module.ViewGroup ?? ViewConfig.ListViewGroup, module.Key);
             else if (module.EntityType != null)
                 template = new ListUITemplate(module.EntityType, module.ViewGroup ?? ViewConfig.ListViewGroup, module.Key);
             else

@@ -1,0 +1,9 @@
+namespace CYVIVO.MetaModel.View
+{
+    public partial class EntityPropertyViewMeta
+    {
+        /// <summary>属性的实体元数据（实体的映射中的属性），不是实体的托管属性时为空</summary>
+        public EntityPropertyMeta PropertyMeta
+            => this.ManagedProperty == null ? null : CommonModel.Entities.Find(this.Owner.EntityType)?.Property(this.ManagedProperty);
+    }
+}
