@@ -5,14 +5,9 @@ using CYVIVO.MetaModel.View;
 using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.Wpf;
-using CYVIVO.Common.SalaryPerformances;
-using CYVIVO.Common.Stocks;
 using System.Linq.Expressions;
 using CYVIVO.ObjectModel;
-using CYVIVO.ESOP;
 using CYVIVO.Items;
-using CYVIVO.MES.Repairs;
-using CYVIVO.Common.Auth.Wpf;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports
 {

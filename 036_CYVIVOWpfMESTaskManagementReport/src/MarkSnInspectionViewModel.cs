@@ -16,6 +16,8 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
     using CYVIVO.Barcodes;
     using CYVIVO.Domain.Validation;
     using CYVIVO.Domain;
+    using CYVIVO.ManagedProperty;
+    using CYVIVO.PQC.FinInspBills;
 
     [Serializable]
     [RootEntity]

@@ -1,5 +1,4 @@
 using CYVIVO.Barcodes;
-using CYVIVO.Collections;
 using CYVIVO.Common;
 using CYVIVO.Common.CollectBarcodeConverters;
 using CYVIVO.Common.Configs;
@@ -7,7 +6,6 @@ using CYVIVO.Core.Barcodes;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
-using CYVIVO.Exceptions;
 using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.TaskManagement;
@@ -17,7 +15,6 @@ using CYVIVO.Services;
 using CYVIVO.Tech;
 using CYVIVO.Tech.Processs;
 using CYVIVO.Wpf.Common;
-using CYVIVO.GlobalConfig;
 
 using System;
 using System.ComponentModel;

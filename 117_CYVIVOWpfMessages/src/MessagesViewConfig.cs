@@ -1,8 +1,7 @@
 using CYVIVO.MetaModel.View;
 using CYVIVO.ObjectModel;
-using CYVIVO.Messages;
+using CYVIVO.Common.Messages;
 using CYVIVO.Wpf.Common;
-using CYVIVO.Wpf.DomainServices;
 using CYVIVO.Wpf.Messages.Widgets;
 using CYVIVO.Wpf.Common.Catalogs;
 using CYVIVO.Wpf.Editors;

@@ -74,6 +74,17 @@ namespace CYVIVO.Barcodes
             set { SetProperty(SnProperty, value); }
         }
 
+        [Label("关联序列号")]
+        public static readonly Property<string> LinkSnProperty = P<Barcode>.Register(e => e.LinkSn);
+        /// <summary>
+        /// 关联序列号（检验、刻标采集时与条码绑定的另一序列号）
+        /// </summary>
+        public string LinkSn
+        {
+            get { return GetProperty(LinkSnProperty); }
+            set { SetProperty(LinkSnProperty, value); }
+        }
+
         [Label("是否报废")]
         public static readonly Property<bool> IsScrapedProperty = P<Barcode>.Register(e => e.IsScraped);
         /// <summary>

@@ -19,6 +19,15 @@ namespace CYVIVO.Barcodes
         }
 
         /// <summary>
+        /// 取条码号或关联序列号为 <paramref name="linkSn"/> 的条码，没有时返回 null
+        /// </summary>
+        public virtual Barcode GetBarcodeByLinkSn(string linkSn)
+        {
+            if (string.IsNullOrWhiteSpace(linkSn)) return null;
+            return Query<Barcode>().Where(p => p.Sn == linkSn || p.LinkSn == linkSn).FirstOrDefault();
+        }
+
+        /// <summary>
         /// 按条码（SN）列表批量取条码
         /// </summary>
         public virtual EntityList<Barcode> GetBarcodesBySns(List<string> sns)

@@ -9,7 +9,7 @@ namespace CYVIVO.Resources.Employees
     /// <summary>
     /// 员工、班组及员工权限的查询
     /// </summary>
-    public class EmployeeController : DomainController
+    public partial class EmployeeController : DomainController
     {
         #region 员工
         /// <summary>

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using CYVIVO.Core.Common;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
@@ -87,6 +89,21 @@ namespace CYVIVO.ESop.Documents
             var link = Query<DocumentCollectionItem>().Where(p => p.ItemId == itemId).FirstOrDefault();
             if (link == null) return null;
             return Query<DocumentCollection>().Where(p => p.Id == link.DocumentCollectionId).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 物料是否已关联到另一个文档集合：每个给出的物料一项，已关联到 collectionId 以外的集合时为真
+        /// （选择物料时，为真的物料要问过用户才重新关联到此集合）
+        /// </summary>
+        public virtual Dictionary<double, bool> IsItemRefCollection(double collectionId, double[] itemIds)
+        {
+            var linked = new HashSet<double>();
+            foreach (var itemId in itemIds.Distinct())
+            {
+                if (Query<DocumentCollectionItem>().Where(p => p.ItemId == itemId && p.DocumentCollectionId != collectionId).FirstOrDefault() != null)
+                    linked.Add(itemId);
+            }
+            return itemIds.Distinct().ToDictionary(id => id, id => linked.Contains(id));
         }
     }
 }

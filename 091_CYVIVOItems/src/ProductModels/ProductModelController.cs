@@ -18,6 +18,14 @@ namespace CYVIVO.Items.ProductModels
         }
 
         /// <summary>
+        /// 取产品机型在工序上的关重件采集配置（采集的关重件类型），没有时返回 null
+        /// </summary>
+        public virtual CriticalComponentCollect GetCriticalComponentCollect(double productModelId, double processId)
+        {
+            return Query<CriticalComponentCollect>().Where(p => p.ProductModelId == productModelId && p.CollectProcessId == processId).FirstOrDefault();
+        }
+
+        /// <summary>
         /// 按编码（其次按名称）获取产品机型
         /// </summary>
         public virtual ProductModel GetProductModel(string key)

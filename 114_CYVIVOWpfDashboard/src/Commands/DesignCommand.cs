@@ -1,6 +1,5 @@
 using CYVIVO.Services;
 using CYVIVO.View.Workbench;
-using CYVIVO.Collections;
 using CYVIVO.MetaModel.View;
 using CYVIVO.MetaModel;
 using CYVIVO.Dashboard.Definitions;

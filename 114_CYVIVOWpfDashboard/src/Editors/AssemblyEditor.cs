@@ -6,12 +6,10 @@ using System.Windows.Input;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 
-using Workbench = CYVIVO.View.Workbench.Workbench;
 
 using CYVIVO.Dashboard.Definitions;
 using CYVIVO.Dashboard.ViewModels;
 
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Modules;

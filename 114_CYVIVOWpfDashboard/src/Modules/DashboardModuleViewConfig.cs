@@ -6,7 +6,6 @@ using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Common.Diagram;
-using static CYVIVO.ManagedProperty.StaticPropertyRegistrar;
 using CYVIVO.Serialization;
 
 namespace CYVIVO.Wpf.Dashboard.Modules

@@ -1,3 +1,4 @@
+using CYVIVO.Domain;
 using CYVIVO.Mda.Metadatas.Views;
 using CYVIVO.MetaModel;
 using CYVIVO.Wpf.Editors;

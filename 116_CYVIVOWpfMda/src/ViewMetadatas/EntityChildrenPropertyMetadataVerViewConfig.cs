@@ -1,5 +1,7 @@
 using CYVIVO.Mda.Metadatas.Views;
 using CYVIVO.MetaModel;
+using CYVIVO.Domain;
+using CYVIVO.MetaModel.View;
 namespace CYVIVO.Wpf.Mda.ViewMetadatas
 {
     public class EntityChildrenPropertyMetadataVerViewConfig : WPFViewConfig<EntityChildrenPropertyViewMetadataVer>

@@ -3,13 +3,11 @@ using CYVIVO.Domain;
 using CYVIVO.WPF;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Wpf.Editors;
-using CYVIVO.Wpf.EntityView;
 
 namespace CYVIVO.Wpf.Mda.ViewMetadatas
 {
     using CYVIVO.Mda.Metadatas.Views;
     using CYVIVO.Mda.Metadatas;
-    using CYVIVO.Wpf.Mda.Model;
 
     [CompiledPropertyDeclarer]
     public class EntityMetadataVerViewConfig : WPFViewConfig<EntityViewMetadataVer>

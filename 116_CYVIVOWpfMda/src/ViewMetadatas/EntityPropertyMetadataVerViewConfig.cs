@@ -5,10 +5,8 @@ using CYVIVO.Wpf.Editors;
 
 namespace CYVIVO.Wpf.Mda.ViewMetadatas
 {
-    using CYVIVO.Mda.Script;
     using CYVIVO.Mda.Metadatas.Views;
     using CYVIVO.ManagedProperty;
-    using CYVIVO.PropertyEditor;
     using CYVIVO.Mda.Metadatas;
 
     class EntityPropertyMetadataVerViewConfig : WPFViewConfig<EntityPropertyViewMetadataVer>

@@ -69,6 +69,11 @@ namespace CYVIVO.MES.ProductionNotes.Enum
         ToBeAudit = 9,
         // 调用方使用的值
         Open = 10,
+        // 030 的生产通知单界面使用的值
+        [Label("生成档案")]
+        GenerateArchive = 11,
+        WaitReview = PendingReview,
+        生产中 = Producing,
     }
 
     /// <summary>

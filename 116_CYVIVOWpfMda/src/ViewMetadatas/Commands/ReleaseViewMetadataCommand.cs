@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Windows;
 using CYVIVO.Domain;
 using CYVIVO.Mda.Metadatas.Views;
 using CYVIVO.Services;

@@ -1,3 +1,4 @@
+using System;
 using CYVIVO.Domain;
 using CYVIVO.Mda.Metadatas.Views;
 using CYVIVO.Services;

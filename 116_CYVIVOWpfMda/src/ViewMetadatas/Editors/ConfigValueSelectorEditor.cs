@@ -5,7 +5,6 @@ using CYVIVO.Mda.Metadatas.Views;
 using CYVIVO.MetaModel.View;
 using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Editors;
-using CYVIVO.Wpf.Extensions;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -33,7 +32,7 @@ namespace CYVIVO.Wpf.Mda.ViewMetadatas.Editors
             popButtonEdit.IsTextEditable = false;
             popButtonEdit.AllowDefaultButton = false;
             popButtonEdit.Padding = new Thickness(0);
-            popButtonEdit.SetValue(DockPanel.DockProperty, Dock.Right);
+            popButtonEdit.SetValue(DockPanel.DockProperty, System.Windows.Controls.Dock.Right);
             popButtonEdit.Buttons.Add(popButton);
             popButton.Click += (o, e) =>
             {

@@ -543,6 +543,15 @@ namespace CYVIVO.Domain
         /// </summary>
         public T GetExtendedProperty<T>(string name, T defaultValue = default(T))
             => _values.TryGetValue(name, out var value) && value is T t ? t : defaultValue;
+
+        /// <summary>
+        /// 名称对应的值（没有时为空）
+        /// </summary>
+        public object this[string name]
+        {
+            get => this.GetExtendedProperty<object>(name);
+            set => this.SetExtendedProperty(name, value);
+        }
     }
 
     /// <summary>

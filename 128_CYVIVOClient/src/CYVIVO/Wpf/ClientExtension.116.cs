@@ -45,5 +45,21 @@ namespace CYVIVO.Wpf
             command.Execute(parameter);
             return true;
         }
+
+        /// <summary>
+        /// 把控件从它所在的容器中取下（以便放到别处，如对话框中）：<paramref name="logical"/> 为真时取它的逻辑父元素，否则取可视父元素
+        /// </summary>
+        public static void RemoveFromParent(this System.Windows.FrameworkElement element, bool logical)
+        {
+            var parent = logical ? element.Parent ?? System.Windows.Media.VisualTreeHelper.GetParent(element) : System.Windows.Media.VisualTreeHelper.GetParent(element);
+            switch (parent)
+            {
+                case System.Windows.Controls.Panel panel: panel.Children.Remove(element); break;
+                case System.Windows.Controls.ItemsControl items: items.Items.Remove(element); break;
+                case System.Windows.Controls.ContentControl content: content.Content = null; break;
+                case System.Windows.Controls.ContentPresenter presenter: presenter.Content = null; break;
+                case System.Windows.Controls.Decorator decorator: decorator.Child = null; break;
+            }
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace CYVIVO.Wpf
     /// 查询视图：列表视图上方的查询条件（Current 是一个实体，其中填了值的、在查询视图中的属性为条件），
     /// 查询命令（QueryViewCommand）在它上面执行；TryExecuteQuery 按条件为结果视图（列表视图）加载数据。
     /// </summary>
-    public class QueryLogicalView : LogicalView
+    public partial class QueryLogicalView : LogicalView
     {
         private readonly System.Windows.Controls.ContentControl _host = new System.Windows.Controls.ContentControl();
 
@@ -52,10 +52,10 @@ namespace CYVIVO.Wpf
                 .Select(p => (p.ManagedProperty, Value: this.Current.GetProperty(p.ManagedProperty)))
                 .Where(c => c.Value != null && !(c.Value is string s && s.Length == 0) && !Equals(c.Value, DefaultOf(c.ManagedProperty.PropertyType)))
                 .ToList();
-            if (conditions.Count == 0) return all;
+            if (conditions.Count == 0 && this.DateRanges.Count == 0) return all;
             var result = EntityList.CreateList(this.EntityType);
             foreach (Entity entity in all)
-                if (conditions.All(c => Matches(entity.GetProperty(c.ManagedProperty), c.Value))) result.Add(entity);
+                if (conditions.All(c => Matches(entity.GetProperty(c.ManagedProperty), c.Value)) && this.InDateRanges(entity)) result.Add(entity);
             return result;
         }
 

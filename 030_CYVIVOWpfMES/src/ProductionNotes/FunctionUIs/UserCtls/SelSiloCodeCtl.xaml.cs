@@ -1,3 +1,4 @@
+using CYVIVO.MES.ProductBatchRecipes;
 using CYVIVO.EMS.ScadaDataCollects;
 using System;
 using System.Linq;

@@ -28,7 +28,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
                 // A null Tag or a name with no matching property leaves the entity unchanged.
                 if (para == null)
                     return;
-                var property= entity.PropertyContainer.FindProperty(para.ToString());
+                var property= entity.PropertyContainer.Find(para.ToString());
                 if (property != null)
                     entity.SetProperty(property, qty);
             });

@@ -17,7 +17,7 @@ using CYVIVO.Core.Processs.Enums;
 using CYVIVO.Services;
 using CYVIVO.Security;
 using CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels;
-using DetailsUITemplate = CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.Templates.DetailsUITemplate;
+using DetailsUITemplate = CYVIVO.Wpf.DetailsUITemplate;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
 {
@@ -450,7 +450,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
         /// <summary>
         /// 分页查询首件确认明细
         /// </summary>
-        private List<ProdConfirmDetail> QueryFirstArticleDatas(ManagedProperty<int> currentPageProperty, ManagedProperty<bool> isFirstPageEnabledProperty, ManagedProperty<bool> isLastPageEnabledProperty, ConnfirmTypeEnum connfirmType)
+        private List<ProdConfirmDetail> QueryFirstArticleDatas(Property<int> currentPageProperty, Property<bool> isFirstPageEnabledProperty, Property<bool> isLastPageEnabledProperty, ConnfirmTypeEnum connfirmType)
         {
             // With no confirmation sheet loaded for the department, both lists stay empty. The
             // page properties and navigation flags are left untouched.

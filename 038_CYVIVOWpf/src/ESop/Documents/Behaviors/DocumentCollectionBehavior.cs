@@ -1,5 +1,4 @@
 using CYVIVO.ESop.Documents;
-using CYVIVO.WindowManagement;
 using CYVIVO.Wpf.Command;
 using System.Windows;
 

@@ -3,7 +3,6 @@ using CYVIVO.Core.WorkOrders;
 using CYVIVO.ESop.Documents;
 using CYVIVO.Wpf.Command;
 using System;
-using Unity;
 
 namespace CYVIVO.Wpf.ESOP.Documents.Behaviors
 {

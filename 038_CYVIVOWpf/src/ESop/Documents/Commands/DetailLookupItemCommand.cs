@@ -1,5 +1,4 @@
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.ESop.Documents;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Wpf.Command;

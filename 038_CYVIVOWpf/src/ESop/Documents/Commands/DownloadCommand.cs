@@ -5,7 +5,6 @@ using System.Security.Cryptography;
 using System.Threading;
 using System.Windows;
 using Microsoft.Win32;
-using CYVIVO.Collections;
 using CYVIVO.Common.Attachments;
 using CYVIVO.Common.Utils;
 using CYVIVO.Domain;

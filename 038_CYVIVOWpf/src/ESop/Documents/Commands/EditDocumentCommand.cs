@@ -1,4 +1,3 @@
-using CYVIVO.Collections;
 using CYVIVO.Domain;
 using CYVIVO.ESop.Documents;
 using CYVIVO.ManagedProperty;

@@ -23,6 +23,7 @@ namespace CYVIVO.Domain
         /// <summary>新建，未保存</summary>
         New = 2,
         Newly = 2, Added = 2, Add = 2, Insert = 2, Inserted = 2, NEW = 2, Create = 2, Created = 2,
+        Transient = 2,
         /// <summary>标记为删除</summary>
         Deleted = 3,
         Delete = 3, DELETE = 3, DELETED = 3, Removed = 3, Remove = 3, ToRemove = 3, Discarded = 3,

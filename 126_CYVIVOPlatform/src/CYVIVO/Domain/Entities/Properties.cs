@@ -25,7 +25,7 @@ namespace CYVIVO.Domain
         Nullable, Long, InParent, Code, CascadeRoot, WithInAggregation, WEAK_REFERENCE, Unstructured, TreeParent,
         Structural, Simple, Root, PrimaryParent, Physical, Passive, ParentEntity, Owner, MasterDetail, ManyToOne,
         LoadWithEntity, Item, Frequent, External, ENTITY, Dependent, DETAIL, ChildParent, Child, CascadeRtoL,
-        COMPONENT, Bidirectional, Base, AssociateDelete,
+        COMPONENT, Bidirectional, Base, AssociateDelete, Id,
     }
 
     /// <summary>
@@ -44,7 +44,7 @@ namespace CYVIVO.Domain
 
         // 调用方使用的同义名
         /// <summary>同 Composition：子列表完全由父实体管理（随父保存、删除）</summary>
-        Components = Composition, FullManaged = Composition,
+        Components = Composition, FullManaged = Composition, Root = Composition, LogicalParent = Composition,
         /// <summary>同 ExclusiveAssociation</summary>
         ExclusiveAssociated = ExclusiveAssociation,
         /// <summary>一对多：父实体只引用子列表，子实体不随父保存（同 Aggregation）</summary>

@@ -81,5 +81,7 @@ namespace CYVIVO.Domain
         SearchControl = SearchBox, BatchNewViewAppend = Add, BatchEditViewAppend = Edit,
         // 桌面客户端的部件使用的同义名：编辑器、快速与高级查询（查询框）、单选与多选的选择视图（表格）
         Editor = Edit, QuickFilter = SearchBox, AdvancedFilter = SearchBox, Single = Table, Multi = Table, AllLayout = All,
+        // 元数据维护（116）使用的名称：主列表、主表格与导航列表的标题是列表，明细标题是明细，不显示
+        MainTitle = List, MainGrid = List, NavigationTitle = List, DetailTitle = Detail, Nowhere = Hide,
     }
 }

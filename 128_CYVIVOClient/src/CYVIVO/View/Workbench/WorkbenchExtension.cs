@@ -7,7 +7,7 @@ namespace CYVIVO.View.Workbench
     /// <summary>
     /// 工作台的便捷方法
     /// </summary>
-    public static class WorkbenchExtension
+    public static partial class WorkbenchExtension
     {
         /// <summary>在对话框中显示内容（每次一个新的对话框）</summary>
         public static int ShowDialog(this IWorkbench workbench, FrameworkElement content, Action<IDialogContent> config = null)

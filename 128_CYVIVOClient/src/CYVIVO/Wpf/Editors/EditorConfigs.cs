@@ -8,7 +8,7 @@ namespace CYVIVO.Wpf.Editors
     /// 编辑器的常用设置
     /// </summary>
     [Serializable]
-    public class BaseEditorConfig : EditorConfig
+    public partial class BaseEditorConfig : EditorConfig
     {
         /// <summary>是否可用</summary>
         public bool IsEnabled { get; set; } = true;

@@ -7,6 +7,7 @@ using System.Windows.Controls.Primitives;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
+using CYVIVO.MetaModel.View;
 
 namespace CYVIVO.Wpf.Editors
 {
@@ -160,12 +161,13 @@ namespace CYVIVO.Wpf.Editors
         protected override FrameworkElement CreateEditingElement()
         {
             this.RaisePropertyChangeEvents = true;
-            var refType = (this.Meta.ManagedProperty as IRefIdProperty)?.RefEntityType
+            var selection = this.Meta.GetSelectionViewMeta();
+            var refType = selection?.SelectionEntityType ?? (this.Meta.ManagedProperty as IRefIdProperty)?.RefEntityType
                 ?? (this.Meta.ManagedProperty as IRefEntityProperty)?.RefEntityType;
             var comboBox = new ComboBox
             {
-                SelectedValuePath = this.Config.ValueMember ?? "Id",
-                DisplayMemberPath = this.Config.DisplayMember ?? (refType != null ? CommonModel.Entities.Find(refType)?.DisplayMember : null)
+                SelectedValuePath = this.Config.ValueMember ?? selection?.SelectedValuePath?.Name ?? "Id",
+                DisplayMemberPath = this.Config.DisplayMember ?? selection?.DisplayMemberPath?.Name ?? (refType != null ? CommonModel.Entities.Find(refType)?.DisplayMember : null)
             };
             comboBox.DropDownOpened += (s, e) =>
             {
