@@ -20,6 +20,8 @@ namespace CYVIVO.MES.TaskManagement.Reports
         ChangeModelAndWorkOrder = 2,
 
         // 调用方的别名：036 的换型默认为换型+换单
-        LineChange = ChangeModelAndWorkOrder
+        LineChange = ChangeModelAndWorkOrder,
+        // 030 的产线换型默认也为换型+换单
+        产线换型 = ChangeModelAndWorkOrder
     }
 }

@@ -16,11 +16,11 @@ namespace CYVIVO.Wpf.MES.Security
             // Four detail columns: the barcode fills a whole row and the four label choices share
             // the next row.
             this.View.HasDetailColumnsCount(4);
-            this.View.Property(e => e.Label).Show().ShowInDetail(detailColumnSpan: 4);
-            this.View.Property(e => e.BottomBarcode).Show().ShowInDetail(detailColumnSpan: 1);
-            this.View.Property(e => e.OutPackageBarcode).Show().ShowInDetail(detailColumnSpan: 1);
-            this.View.Property(e => e.ProductCertBarcode).Show().ShowInDetail(detailColumnSpan: 1);
-            this.View.Property(e => e.WarrantyCard).Show().ShowInDetail(detailColumnSpan: 1);
+            this.View.Property(e => e.Label).Show().ShowInDetail(colSpan: 4);
+            this.View.Property(e => e.BottomBarcode).Show().ShowInDetail(colSpan: 1);
+            this.View.Property(e => e.OutPackageBarcode).Show().ShowInDetail(colSpan: 1);
+            this.View.Property(e => e.ProductCertBarcode).Show().ShowInDetail(colSpan: 1);
+            this.View.Property(e => e.WarrantyCard).Show().ShowInDetail(colSpan: 1);
         }
     }
 }

@@ -19,6 +19,9 @@ namespace CYVIVO.Wpf.MES.WIP
         /// <summary>可选工序的类型（空时不限）</summary>
         public List<ProcessType> ProcessTypes { get; } = new List<ProcessType>();
 
+        /// <summary>可选工序的条码类型（空时不限）</summary>
+        public List<CYVIVO.Core.Barcodes.BarcodeType> BarcodeTypes { get; } = new List<CYVIVO.Core.Barcodes.BarcodeType>();
+
         /// <summary>查看作业指导时的工单Id</summary>
         public double? WorkerOrderId { get; set; }
 
@@ -88,6 +91,16 @@ namespace CYVIVO.Wpf.MES.WIP
         {
             get { return this.GetRefEntity(StationProperty); }
             set { this.SetRefEntity(StationProperty, value); }
+        }
+
+        [Label("切换工作单元")]
+        public static readonly Property<string> ChangeWorkstationProperty = P<Workstation>.Register(e => e.ChangeWorkstation);
+
+        /// <summary>切换工作单元（明细中显示为打开工位选择器的按钮）</summary>
+        public string ChangeWorkstation
+        {
+            get { return this.GetProperty(ChangeWorkstationProperty); }
+            set { this.SetProperty(ChangeWorkstationProperty, value); }
         }
     }
 }

@@ -1,4 +1,3 @@
-using CYVIVO.Domain.Criteria;
 using CYVIVO.Resources;
 using CYVIVO.Resources.WipResources;
 using CYVIVO.Tech.Processs;
@@ -10,7 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Windows;
-using Workstation = CYVIVO.WIP.Batches.Workstation;
+using Workstation = CYVIVO.Wpf.MES.WIP.Workstation;
 
 namespace CYVIVO.Wpf.MES.WIP
 {

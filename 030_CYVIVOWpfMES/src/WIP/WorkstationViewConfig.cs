@@ -11,7 +11,7 @@ namespace CYVIVO.Wpf.MES.WIP
     /// <summary>
     /// Detail form for the current workstation, laid out in four columns.
     /// </summary>
-    public class WorkstationViewConfig : WPFViewConfig<CYVIVO.WIP.Batches.Workstation>
+    public class WorkstationViewConfig : WPFViewConfig<Workstation>
     {
         /// <summary>
         /// Configures the view.

@@ -47,7 +47,7 @@ namespace DevExpress.Xpf.Grid
     }
 
     /// <summary>A grid column: a DataGrid text column bound to FieldName.</summary>
-    public class GridColumn : DataGridTextColumn
+    public partial class GridColumn : DataGridTextColumn
     {
         private string _fieldName;
 

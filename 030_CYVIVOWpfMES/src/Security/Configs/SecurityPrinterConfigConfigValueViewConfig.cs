@@ -1,5 +1,4 @@
 using CYVIVO.MES.WIP.Security.Configs;
-using Resources.Parameters;
 using System.Linq.Expressions;
 
 namespace CYVIVO.Wpf.MES.Security.Configs

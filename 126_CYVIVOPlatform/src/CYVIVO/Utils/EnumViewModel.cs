@@ -41,6 +41,11 @@ namespace CYVIVO.Utils
         public string Label { get; set; }
 
         /// <summary>
+        /// 翻译后的显示名称
+        /// </summary>
+        public string TranslatedLabel => this.Label.L10N();
+
+        /// <summary>
         /// 分类（值上的 Category 特性）
         /// </summary>
         public string Category { get; set; }

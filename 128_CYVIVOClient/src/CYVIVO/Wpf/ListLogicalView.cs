@@ -19,7 +19,7 @@ namespace CYVIVO.Wpf
         public ListLogicalView(WPFEntityViewMeta meta) : base(meta) { }
 
         /// <summary>表格</summary>
-        public new GridControl Control => (GridControl)base.Control;
+        public new Controls.PagingGridControl Control => (Controls.PagingGridControl)base.Control;
 
         /// <summary>视图的数据（实体列表）</summary>
         public new EntityList Data
@@ -51,7 +51,7 @@ namespace CYVIVO.Wpf
 
         protected override FrameworkElement CreateControl()
         {
-            var grid = new GridControl
+            GridControl grid = new Controls.PagingGridControl
             {
                 AutoGenerateColumns = AutoGenerateColumnsMode.None,
                 CanUserAddRows = false,

@@ -26,6 +26,7 @@ namespace CYVIVO.Domain
         Structural, Simple, Root, PrimaryParent, Physical, Passive, ParentEntity, Owner, MasterDetail, ManyToOne,
         LoadWithEntity, Item, Frequent, External, ENTITY, Dependent, DETAIL, ChildParent, Child, CascadeRtoL,
         COMPONENT, Bidirectional, Base, AssociateDelete, Id,
+        独立 = Independent, Tightness = Tight,
     }
 
     /// <summary>

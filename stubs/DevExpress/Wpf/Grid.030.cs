@@ -1,0 +1,84 @@
+// Stand-in for DevExpress WPF grid (DevExpress.Xpf.Grid, not served): conditional formats held by the table view, its
+// visible columns, selected rows and row deletion over the WPF DataGrid, and the showing-editor event arguments. Only the
+// members the parts call; conditional formats are kept, not drawn.
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Media;
+
+namespace DevExpress.Xpf.Grid
+{
+    /// <summary>The look a conditional format gives its cells.</summary>
+    public class Format
+    {
+        public Brush Background { get; set; }
+        public Brush Foreground { get; set; }
+    }
+
+    /// <summary>A conditional format: cells of FieldName (or the whole row) where Expression holds take Format.</summary>
+    public class FormatCondition
+    {
+        public string FieldName { get; set; }
+        public bool ApplyToRow { get; set; }
+        public string Expression { get; set; }
+        public Format Format { get; set; }
+    }
+
+    /// <summary>The conditional formats of a view.</summary>
+    public class FormatConditionCollection : ObservableCollection<FormatCondition>
+    {
+        public void AddRange(IEnumerable<FormatCondition> conditions)
+        {
+            foreach (var condition in conditions) this.Add(condition);
+        }
+    }
+
+    /// <summary>A selected row: its handle (index) and its data.</summary>
+    public class GridRowInfo
+    {
+        public int RowHandle { get; set; }
+        public object Row { get; set; }
+    }
+
+    public partial class TableView
+    {
+        public FormatConditionCollection FormatConditions { get; } = new FormatConditionCollection();
+
+        /// <summary>The grid's visible columns, in display order.</summary>
+        public IList<GridColumn> VisibleColumns => this.Grid == null ? new List<GridColumn>()
+            : this.Grid.Columns.OfType<GridColumn>().Where(c => c.Visibility == System.Windows.Visibility.Visible).OrderBy(c => c.DisplayIndex).ToList();
+
+        /// <summary>The selected rows, in row order.</summary>
+        public IList<GridRowInfo> GetSelectedRows() => this.Grid == null ? new List<GridRowInfo>()
+            : this.Grid.SelectedItems.Cast<object>().Select(i => new GridRowInfo { Row = i, RowHandle = this.Grid.Items.IndexOf(i) }).OrderBy(r => r.RowHandle).ToList();
+
+        /// <summary>Removes the row from the grid's source list.</summary>
+        public void DeleteRow(int rowHandle)
+        {
+            if (this.Grid == null || rowHandle < 0 || rowHandle >= this.Grid.Items.Count) return;
+            var item = this.Grid.Items[rowHandle];
+            (this.Grid.ItemsSource as System.Collections.IList)?.Remove(item);
+        }
+    }
+
+    /// <summary>Arguments of the event raised before a cell editor is shown (Cancel keeps it closed).</summary>
+    public class ShowingEditorEventArgs : CancelEventArgs
+    {
+        public GridColumn Column { get; set; }
+        public int RowHandle { get; set; }
+    }
+}
+
+namespace DevExpress.Xpf.Grid
+{
+    public partial class GridColumn
+    {
+        /// <summary>Whether the column is shown.</summary>
+        public bool Visible
+        {
+            get => this.Visibility == System.Windows.Visibility.Visible;
+            set => this.Visibility = value ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+        }
+    }
+}
