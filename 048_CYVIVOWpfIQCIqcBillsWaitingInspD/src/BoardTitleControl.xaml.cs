@@ -9,7 +9,6 @@ using CYVIVO.Wpf.Common.Diagram;
 using CYVIVO.Wpf.QMS.Common.Editors;
 using CYVIVO.Wpf.Services;
 using CYVIVO.WorkBenchCommon;
-using CYVIVO.WorkBenchCommon.ViewModels;
 
 namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards
 {

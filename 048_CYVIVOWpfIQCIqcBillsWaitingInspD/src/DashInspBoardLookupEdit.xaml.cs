@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
-using DevExpress.Xpf.Utils.Themes;
 using CYVIVO.IQC.IqcBills;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Common.Diagram;

@@ -17,7 +17,6 @@ using CYVIVO.Wpf.QMS.Common.Editors;
 using CYVIVO.Wpf.QMS.Common.Converters;
 using CYVIVO.Wpf.Services;
 using CYVIVO.WorkBenchCommon;
-using CYVIVO.WorkBenchCommon.ViewModels;
 using DataGrid = System.Windows.Controls.DataGrid;
 
 namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards

@@ -10,7 +10,6 @@ using CYVIVO.Services;
 using CYVIVO.Domain;
 using CYVIVO.MI.QMS.WorkBench;
 using CYVIVO.MI.QMS.WorkBench.FirstInspBillBench;
-using CYVIVO.Wpf.Common.Controls;
 using CYVIVO;
 using CYVIVO.WorkBenchChartBase.Commons;
 using CYVIVO.WorkBenchChartBase.ViewModels;

@@ -6,13 +6,13 @@ using System.Windows;
 using System.Windows.Media;
 
 using DevExpress.Xpf.Charts;
+using Range = DevExpress.Xpf.Charts.Range;
 
 using CYVIVO.MI.QMS.WorkBench.Report_FirstInspBill;
 using CYVIVO.Services;
 using CYVIVO.WorkBenchChartBase.Commons;
 using CYVIVO.WorkBenchChartBase.ViewModels;
 using CYVIVO.WorkBenchCommon.Workbench.KPI;
-using CYVIVO.Collections;
 using CYVIVO.MI.QMS.WorkBench.FirstInspBillBench;
 using CYVIVO.Wpf.WorkBenchChartBase.Commons;
 

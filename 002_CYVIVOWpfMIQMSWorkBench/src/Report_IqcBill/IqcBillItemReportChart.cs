@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Linq;
-using CYVIVO.CSM.WorkBench.Commons;
 using CYVIVO.Items;
 using CYVIVO.MI.QMS.WorkBench.Report_IqcBill;
 using CYVIVO.Wpf.Common.Diagram;

@@ -1,4 +1,5 @@
 using DevExpress.Xpf.Charts;
+using Range = DevExpress.Xpf.Charts.Range;
 using CYVIVO.MI.QMS.WorkBench;
 using CYVIVO.MI.QMS.WorkBench.Report_IqcBill;
 using CYVIVO.Services;
@@ -56,7 +57,7 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_IqcBill
                     string time = item.Time.ToString("MM/dd");
                     // Rate is a fraction. Rounding to three places before scaling gives one
                     // decimal of percent, so 0.9456 becomes 94.6.
-                    double percent = Math.Round(item.Rate, 3) * 100;
+                    double percent = (double)Math.Round(item.Rate, 3) * 100;
                     points.Add(new SeriesPoint(time, percent));
                 } 
                 areaSeries2D.Points.Clear();

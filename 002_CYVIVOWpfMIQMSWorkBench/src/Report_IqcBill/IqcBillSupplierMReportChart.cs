@@ -1,4 +1,5 @@
 using DevExpress.Xpf.Charts;
+using Range = DevExpress.Xpf.Charts.Range;
 using CYVIVO.Logging;
 using CYVIVO.MI.QMS.WorkBench.Report_IqcBill;
 using CYVIVO.Services;
@@ -74,7 +75,7 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_IqcBill
             {
                 Argument = d.Supplier?.ShortName,
                 Brush = brush,
-                Value = Math.Round(d.Rate, 3) * 100
+                Value = (double)Math.Round(d.Rate, 3) * 100
             }).ToList();
             series.Points.AddRange(points);
             // With no points, the axis range keeps its previous value.

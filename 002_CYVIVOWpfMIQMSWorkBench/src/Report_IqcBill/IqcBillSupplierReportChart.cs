@@ -43,7 +43,7 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_IqcBill
                 // keep the order of the report data.
                 if (sup != null)
                 {
-                    double zvalue = Math.Round(item.Rate, 3) * 100;
+                    double zvalue = (double)Math.Round(item.Rate, 3) * 100;
                     barSeriesTable.Rows.Add(new object[] { sup.Name, zvalue});
                 }
 

@@ -4,11 +4,9 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using DevExpress.Xpf.Charts;
-using CYVIVO.CSM.WorkBench.Commons;
 using CYVIVO.MI.QMS.WorkBench.Report_IqcBill;
 using CYVIVO.Wpf.Common.Diagram;
 using CYVIVO.Wpf.WorkBenchChartBase.Commons;
-using CYVIVO.Wpf.WorkBenchChartBase.ViewModels;
 using CYVIVO.WorkBenchChartBase.Commons;
 using CYVIVO.WorkBenchChartBase.ViewModels;
 

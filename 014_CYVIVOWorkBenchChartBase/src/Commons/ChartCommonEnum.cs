@@ -18,6 +18,9 @@ namespace CYVIVO.WorkBenchChartBase.Commons
         Red,
         [Label("没有配置预警")]
         NoConfig,
+        Normal = None,
+        General = None,
+        N = None,
     }
 
     [Flags]
@@ -47,6 +50,12 @@ namespace CYVIVO.WorkBenchChartBase.Commons
         APS = 1,
         MES = 2,
         QMS = 4,
-        WMS = 8
+        WMS = 8,
+        Mi = 16,
+        SFC = 32,
+        RapidReport = 64,
+        FQC = 128,
+        PQC = 256,
+        Quality = 512
     }
 }

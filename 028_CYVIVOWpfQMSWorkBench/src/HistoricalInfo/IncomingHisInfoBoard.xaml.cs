@@ -7,7 +7,6 @@ using CYVIVO.PDCA.HistoricalInfo;
 using CYVIVO.WorkBenchCommon.Workbench.Tasks;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Common.Diagram;
-using CYVIVO.Wpf.Common.Widget;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

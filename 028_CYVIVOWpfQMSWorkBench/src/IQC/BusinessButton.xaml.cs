@@ -1,4 +1,3 @@
-using CYVIVO.Domain.Common;
 using CYVIVO.Domain.Validation;
 using CYVIVO.IQC.IqcBills;
 using CYVIVO.Wpf.Common.Configs;

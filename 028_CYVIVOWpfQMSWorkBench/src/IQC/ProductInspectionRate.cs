@@ -5,11 +5,9 @@ using DevExpress.Xpf.Charts;
 using System.Windows.Media;
 using CYVIVO.Wpf.WorkBenchChartBase.Commons;
 using CYVIVO.Wpf.QMS.WorkBench.Common;
-using CYVIVO.Wpf.Common.Images;
 using CYVIVO.WorkBenchChartBase.ViewModels;
 using CYVIVO.QMS.WorkBench.Common;
 using DevExpress.Xpf.Core;
-using CYVIVO.Databound;
 using CYVIVO.Services;
 using CYVIVO.Configuration;
 

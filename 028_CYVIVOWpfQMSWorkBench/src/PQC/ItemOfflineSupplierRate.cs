@@ -1,4 +1,5 @@
 using DevExpress.Xpf.Charts;
+using Range = DevExpress.Xpf.Charts.Range;
 using CYVIVO.Wpf.WorkBenchChartBase.Commons;
 using CYVIVO.QMS.WorkBench.Common;
 using CYVIVO.Services;

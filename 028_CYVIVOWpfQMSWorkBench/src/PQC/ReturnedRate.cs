@@ -1,4 +1,5 @@
 using DevExpress.Xpf.Charts;
+using Range = DevExpress.Xpf.Charts.Range;
 using CYVIVO.QMS.WorkBench.Common;
 using CYVIVO.WorkBenchChartBase.Commons;
 using CYVIVO.WorkBenchChartBase.ViewModels;

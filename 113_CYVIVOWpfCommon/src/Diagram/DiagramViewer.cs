@@ -2,7 +2,7 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.LookUp;
 using Newtonsoft.Json;
 using CYVIVO;
-using CYVIVO.AppRuntime;
+using static CYVIVO.AppRuntime;
 using CYVIVO.Reflection;
 using CYVIVO.Wpf;
 using CYVIVO.Wpf.Common;

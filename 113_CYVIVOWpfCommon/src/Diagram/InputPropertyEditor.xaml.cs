@@ -1,7 +1,5 @@
 using DevExpress.Xpf.Grid.LookUp;
-using SE.Windows.Forms;
 using CYVIVO.Wpf.Common.Diagram.Designer;
-using Stimulsoft.Base;
 using System;
 using System.Collections.Generic;
 using System.Linq;

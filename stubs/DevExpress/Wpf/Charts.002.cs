@@ -28,7 +28,7 @@ namespace DevExpress.Xpf.Charts
 
     /// <summary>The chart: a control whose content is its diagram.</summary>
     [ContentProperty(nameof(Diagram))]
-    public class ChartControl : Control
+    public partial class ChartControl : Control
     {
         public Diagram Diagram { get; set; }
     }
@@ -40,7 +40,7 @@ namespace DevExpress.Xpf.Charts
 
     /// <summary>The 2D XY diagram: series, the X and Y axes and the secondary Y axes.</summary>
     [ContentProperty(nameof(Series))]
-    public class XYDiagram2D : Diagram
+    public partial class XYDiagram2D : Diagram
     {
         /// <summary>The secondary Y axis a series is drawn against (attached to the series).</summary>
         public static readonly DependencyProperty SeriesAxisYProperty =
@@ -54,7 +54,7 @@ namespace DevExpress.Xpf.Charts
     }
 
     /// <summary>A series: its points, its label and how they are shown.</summary>
-    public abstract class Series : DependencyObject
+    public abstract partial class Series : DependencyObject
     {
         public SeriesPointCollection Points { get; } = new SeriesPointCollection();
         public SeriesLabel Label { get; set; }
@@ -110,7 +110,7 @@ namespace DevExpress.Xpf.Charts
     }
 
     /// <summary>A point: its argument and value.</summary>
-    public class SeriesPoint
+    public partial class SeriesPoint
     {
         public SeriesPoint()
         {
@@ -135,13 +135,12 @@ namespace DevExpress.Xpf.Charts
     }
 
     /// <summary>An axis: its label, scale options, grid lines and ranges.</summary>
-    public abstract class Axis2D : DependencyObject
+    public abstract partial class Axis2D : AxisBase
     {
         /// <summary>How the axis' labels avoid overlapping (attached to the label).</summary>
         public static readonly DependencyProperty ResolveOverlappingOptionsProperty =
             DependencyProperty.RegisterAttached("ResolveOverlappingOptions", typeof(AxisLabelResolveOverlappingOptions), typeof(Axis2D));
 
-        public AxisLabel Label { get; set; }
         public QualitativeScaleOptions QualitativeScaleOptions { get; set; }
         public bool Interlaced { get; set; }
         public bool Visible { get; set; } = true;

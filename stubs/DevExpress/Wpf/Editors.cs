@@ -67,7 +67,7 @@ namespace DevExpress.Xpf.Editors
     }
 
     /// <summary>The base of the text editors: a WPF text box whose EditValue is its text.</summary>
-    public class TextEditBase : TextBox
+    public partial class TextEditBase : TextBox
     {
         private string _oldText = string.Empty;
 
@@ -114,7 +114,7 @@ namespace DevExpress.Xpf.Editors
 
     /// <summary>A text editor with buttons: the text box and its list of buttons.</summary>
     [ContentProperty(nameof(Buttons))]
-    public class ButtonEdit : TextEdit
+    public partial class ButtonEdit : TextEdit
     {
         /// <summary>Whether the text can be typed.</summary>
         public bool IsTextEditable

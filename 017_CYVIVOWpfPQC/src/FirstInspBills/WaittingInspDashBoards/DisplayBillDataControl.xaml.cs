@@ -5,7 +5,6 @@ using CYVIVO.Services;
 using CYVIVO.Wpf.Common;
 using CYVIVO.Wpf.Common.Diagram;
 using CYVIVO.Wpf.Common.Diagram.Components;
-using CYVIVO.Wpf.Common.WPF.AttachedProperty;
 using CYVIVO.Wpf.QMS.Common.Converters;
 using CYVIVO.Wpf.QMS.Common.Editors;
 using System;

@@ -30,6 +30,12 @@ namespace CYVIVO.Wpf.QMS.Common.Editors
         /// 天部分
         /// </summary>
         [Label("天")]
-        Days
+        Days,
+
+        H = Hours,
+        Hour = Hours,
+        Minute = Minutes,
+        Second = Seconds,
+        Day = Days
     }
 }

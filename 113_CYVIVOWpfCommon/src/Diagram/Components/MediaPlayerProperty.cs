@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using DevExpress.Data;
 using DevExpress.Xpf.Editors;
 
 namespace CYVIVO.Wpf.Common.Diagram.Components

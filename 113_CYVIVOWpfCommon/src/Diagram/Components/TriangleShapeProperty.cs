@@ -1,4 +1,3 @@
-using DevExpress.Xpf.Editors.Internal;
 using System.Windows.Shapes;
 
 namespace CYVIVO.Wpf.Common.Diagram.Components

@@ -1,5 +1,4 @@
 using System;
-using CYVIVO.Collections;
 
 namespace CYVIVO.Wpf.Common.Diagram.Designer
 {

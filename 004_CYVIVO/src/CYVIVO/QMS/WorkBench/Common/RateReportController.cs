@@ -355,6 +355,7 @@ namespace CYVIVO.QMS.WorkBench.Common
         FirstConfirmRate = 6,
         [LabelAttribute("每日成品检验进度")]
         OqcInspectionRate = 7,
+        成品检验进度 = OqcInspectionRate,
         [LabelAttribute("每日来料检验进度")]
         IqcInspectionRate = 8,
         [LabelAttribute("客诉批退率")]
@@ -373,5 +374,9 @@ namespace CYVIVO.QMS.WorkBench.Common
         InternalFailureCosts = 3,
         [LabelAttribute("外部成本损失")]
         ExternalFailureCost = 4,
+        PreventionCost = PreventionCosts,
+        AppraisalCost = IdentificationCosts,
+        FailureCharges = InternalFailureCosts,
+        DataLossCosts = ExternalFailureCost,
     }
 }
