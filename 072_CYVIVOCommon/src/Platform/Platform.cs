@@ -18,6 +18,10 @@ namespace CYVIVO.Common.Platform
         /// <summary>
         ///   同 Wpf。
         /// </summary>
-        WPF = Wpf
+        WPF = Wpf,
+        /// <summary>
+        ///   同 Wpf（桌面客户端的收藏、菜单图标以此名称称呼它）。
+        /// </summary>
+        Windows = Wpf
     }
 }

@@ -4,24 +4,19 @@ using CYVIVO.Common.Platform;
 using CYVIVO.Domain;
 using CYVIVO.Mda.Metadatas.Modules;
 using CYVIVO.MetaModel.View;
-using CYVIVO.MetaModel.Views;
 using CYVIVO.ObjectModel;
 using CYVIVO.Rbac.Menus;
 using CYVIVO.Wpf;
-using CYVIVO.Wpf.Aggregation;
 using CYVIVO.View.Workbench;
 using CYVIVO.View;
 using CYVIVO.Services;
-using CYVIVO.Wpf.Behaviors;
 using CYVIVO.Wpf.Editors;
 using DevExpress.Xpf.Grid;
 using System.Windows.Controls;
-using CYVIVO.Wpf.Core;
 using CYVIVO.ManagedProperty;
 using System.ComponentModel;
 using CYVIVO.Mda;
 using CYVIVO.Wpf.Rbac.Menus.Behavior;
-using CYVIVO.Services.PagingQueries;
 
 namespace CYVIVO.Wpf.Rbac.Menus
 {

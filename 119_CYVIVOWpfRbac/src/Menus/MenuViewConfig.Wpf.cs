@@ -5,14 +5,9 @@ using CYVIVO.Rbac.Menus;
 using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Rbac.Menus.Commands;
 using Resources.IconPacks;
-using DevExpress.Data.Filtering;
 using CYVIVO.Common.Platform;
 using CYVIVO.Wpf.Rbac.Menus.Behavior;
 using CYVIVO.Wpf.Editors;
-using static CYVIVO.EntityPropertyViewMetaExtension;
-using static CYVIVO.EntityPropertyWpfViewMetaExtension;
-using static CYVIVO.EntityWpfViewMetaExtension;
-using static CYVIVO.ViewMetaExtension;
 using WPFCommandNames = CYVIVO.WPFCommandNames;
 
 namespace CYVIVO.Wpf.Rbac.Menus

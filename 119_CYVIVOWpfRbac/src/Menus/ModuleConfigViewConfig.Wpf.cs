@@ -5,10 +5,6 @@ using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Rbac.Menus.Behavior;
-using static CYVIVO.ViewMetaExtension;
-using static CYVIVO.EntityPropertyWpfViewMetaExtension;
-using static CYVIVO.EntityPropertyViewMetaExtension;
-using static CYVIVO.EntityWpfViewMetaExtension;
 using static CYVIVO.Wpf.Rbac.Menus.MenuViewConfig;
 
 namespace CYVIVO.Wpf.Rbac.Menus

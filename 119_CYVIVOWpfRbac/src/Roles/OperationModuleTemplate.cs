@@ -3,8 +3,6 @@ using DevExpress.Mvvm.UI.Interactivity;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Extensions;
-using CYVIVO.Wpf.Metadata;
 using CYVIVO.Wpf.Rbac.Roles.Models;
 
 namespace CYVIVO.Wpf.Rbac.Roles

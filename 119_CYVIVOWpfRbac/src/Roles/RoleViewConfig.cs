@@ -4,17 +4,11 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Rbac.Domain;
-using CYVIVO.Rbac.OrganizationUnits;
 using CYVIVO.Utilities;
-using CYVIVO.Extensions;
-using CYVIVO.Wpf.Extensions;
-using CYVIVO.Wpf.Metadata;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Rbac.Roles;
 using CYVIVO.Wpf.Rbac.Roles.Commands;
 using CYVIVO.MetaModel.View;
-using CommandController = CYVIVO.Rbac.Roles.CommandController;
 using DevExpress.Xpf.Core;
 using CYVIVO.Services;
 

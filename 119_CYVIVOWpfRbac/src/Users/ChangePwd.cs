@@ -132,7 +132,7 @@ namespace CYVIVO.Wpf.Rbac.Users
         {
             // Mismatched new passwords break validation, and the Closing handler then reports
             // that.
-            rules.Add(new RuleHandler((IManagedPropertyObject o, RuleArgs e) =>
+            rules.Add(new RuleHandler((IEntity o, RuleArgs e) =>
             {
                 var d = o as ChangePwdViewModel;
                 if (d.NewPassword1 != d.NewPassword2)

@@ -4,7 +4,6 @@ using CYVIVO.MetaModel.View;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Rbac.Roles;
 using CYVIVO.ManagedProperty;
-using CYVIVO.DataDictionary;
 using CYVIVO.Security.Authentications;
 
 namespace CYVIVO.Wpf.Rbac.Users

@@ -5,9 +5,7 @@ using CYVIVO.Rbac.Users;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Rbac.Roles;
-using CYVIVO.Wpf.Rbac.CommonControls;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Windows.Input;
 using CYVIVO.Rbac.InvOrgs;
 
 namespace CYVIVO.Wpf.Rbac.Users

@@ -8,11 +8,9 @@ using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.ManagedProperty;
 using CYVIVO.Rbac.Roles;
-using CYVIVO.Wpf.Rbac.CommonControls;
 using CYVIVO.Rbac.InvOrgs;
 using CYVIVO.Security.Authentications;
 using CYVIVO.Wpf.Rbac.Users.Commands;
-using CYVIVO.DataDictionary;
 
 namespace CYVIVO.Wpf.Rbac.Users
 {

@@ -154,7 +154,17 @@ namespace CYVIVO
         public string Culture
         {
             get => _culture.Value ?? Thread.CurrentThread.CurrentCulture.Name;
-            set => _culture.Value = value;
+            set
+            {
+                if (_culture.Value == value) return;
+                _culture.Value = value;
+                this.CultureChanged?.Invoke(this, EventArgs.Empty);
+            }
         }
+
+        /// <summary>
+        /// 语言文化改变之后（界面据此重新翻译标签）
+        /// </summary>
+        public event EventHandler CultureChanged;
     }
 }

@@ -3,7 +3,6 @@ using CYVIVO.MetaModel.View;
 using CYVIVO.Rbac.APPMenus;
 using CYVIVO.Runtime;
 using CYVIVO.Services;
-using CYVIVO.Services.Operation;
 using CYVIVO.Wpf.Command;
 
 namespace CYVIVO.Wpf.Rbac.APPMenus.Command

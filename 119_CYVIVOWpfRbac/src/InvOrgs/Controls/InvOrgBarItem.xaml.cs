@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using DevExpress.Xpf.Bars;
-using Resources.Helper;
 using CYVIVO.Runtime;
 using CYVIVO.Security;
 using CYVIVO.Threading;

@@ -3,7 +3,6 @@ using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Grid;
 using CYVIVO.Common.Platform;
 using CYVIVO.Domain;
-using CYVIVO.Domain.DataSource;
 using CYVIVO.Mda.Metadatas.Modules;
 using CYVIVO.Rbac.Menus;
 using CYVIVO.View;

@@ -1,9 +1,9 @@
+using System;
 using CYVIVO.Common.Sort;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Rbac.Menus;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Cud.Commands;
 
 namespace CYVIVO.Wpf.Rbac.Menus.Commands
 {
@@ -17,7 +17,7 @@ namespace CYVIVO.Wpf.Rbac.Menus.Commands
         {
             // A child can be added only under a menu with no module key, so menus that open a
             // module stay leaves.
-            return base.CanExecute(view) && System.SystemExtension.CastTo<Menu>(View.Current).ModuleKey.IsNullOrWhiteSpace();
+            return base.CanExecute(view) && System.CastExtension.CastTo<Menu>(View.Current).ModuleKey.IsNullOrWhiteSpace();
         }
     }
 }

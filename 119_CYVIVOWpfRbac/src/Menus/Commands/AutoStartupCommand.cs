@@ -1,13 +1,9 @@
-using ICSharpCode.SharpZipLib.LZW;
 
 using System;
 using CYVIVO.Common.Users;
 using CYVIVO.Domain;
-using CYVIVO.Rbac.Modules;
 using CYVIVO.Rbac.Menus;
-using CYVIVO.UI;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Rbac.ViewModels; 
 
 namespace CYVIVO.Wpf.Rbac.Menus.Commands
 {

@@ -6,7 +6,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Rbac.Menus;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Rbac.ViewModels;
  
 
 namespace CYVIVO.Wpf.Rbac.Menus.Commands

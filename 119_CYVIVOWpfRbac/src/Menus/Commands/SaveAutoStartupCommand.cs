@@ -5,7 +5,6 @@ using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Rbac.Menus;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Rbac.ViewModels;
  
 
 namespace CYVIVO.Wpf.Rbac.Menus.Commands

@@ -3,7 +3,6 @@ using CYVIVO.Domain;
 using CYVIVO.Rbac.Menus;
 using CYVIVO.ObjectModel;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Rbac.ViewModels;
 
 using System;
 using System.Collections.Generic;

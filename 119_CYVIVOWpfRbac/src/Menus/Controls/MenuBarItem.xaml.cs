@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Bars;
 using CYVIVO.Common.Sort;
 using CYVIVO.Domain;
-using CYVIVO.FX;
 using CYVIVO.Rbac.Menus;
 using CYVIVO.Services;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
 using DevExpress.Xpf.Docking;
-using CYVIVO.Rbac.Models;
-using CYVIVO.Rbac.Services;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Editors.Filtering;
 using CYVIVO.View.Workbench;
 using CYVIVO.Rbac.Query;
-using CYVIVO.Rbac.UI;
 using CYVIVO.Security;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Wpf.Command;

@@ -2,7 +2,6 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ObjectModel;
 using CYVIVO.Rbac.Query;
-using CYVIVO.Rbac.UI;
 using CYVIVO.Security;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Wpf.Command;

@@ -5,11 +5,8 @@ using CYVIVO.Utilities;
 using CYVIVO.Domain;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
-using CYVIVO.Wpf.Metadata;
 using CYVIVO.MetaModel.View;
 using CYVIVO.AutoUI;
-using CYVIVO.Specifications;
-using CYVIVO.MetaModel.Entity;
 using DevExpress.Xpf.Grid;
 using DevExpress.Data.Linq;
 

@@ -6,7 +6,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.Rbac.Roles;
 using CYVIVO.Utilities;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Metadata;
 using CYVIVO.Wpf.Rbac.Roles.Commands;
 using CYVIVO.Wpf.Rbac.Roles.Models;
 

@@ -1,11 +1,9 @@
 using CYVIVO.Common;
-using CYVIVO.Common.Exceptions;
 using CYVIVO.Common.UserAgreement;
 using CYVIVO.Rbac.Roles;
 using CYVIVO.Rbac.Users;
 using CYVIVO.Security;
 using CYVIVO.Services;
-using CYVIVO.Services.Database;
 using CYVIVO.Signature;
 using CYVIVO.Wpf.Command;
 using System;

@@ -4,8 +4,6 @@ using CYVIVO.Domain;
 using CYVIVO.Rbac.Users;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Security.Authentications;
-using CYVIVO.Windows;
-using CYVIVO.Wpf.Windows.Input;
 
 namespace CYVIVO.Wpf.Rbac.Users.Commands
 {

@@ -3,7 +3,6 @@ using CYVIVO.Common.Employees;
 using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Rbac.Users;
-using CYVIVO.UI.Design;
 using CYVIVO.Wpf.Command;
 using System;
 

@@ -52,6 +52,10 @@ namespace CYVIVO.Domain
         OneToMany = Aggregation,
         /// <summary>次要列表：由列表的数据提供者给出，不随父保存（同 Aggregation）</summary>
         Second = Aggregation,
+        /// <summary>不属于父实体的列表：不随父保存、删除（与 DynamicList 合用）</summary>
+        None = 8,
+        /// <summary>动态列表：由列表的数据提供者给出，只在界面中使用</summary>
+        DynamicList = 16,
     }
 
     /// <summary>

@@ -187,10 +187,11 @@ namespace CYVIVO.MetaModel.View
             return this;
         }
 
-        /// <summary>在明细视图中显示，可指定跨的列数、行数、高度与是否可以获得焦点</summary>
-        public WPFEntityPropertyViewMeta<T> ShowInDetail(int? colSpan = null, int? rowSpan = null, double? height = null, bool focusable = true)
+        /// <summary>在明细视图中显示，可指定跨的列数（colSpan，或称 columnSpan）、行数、高度与是否可以获得焦点</summary>
+        public WPFEntityPropertyViewMeta<T> ShowInDetail(int? colSpan = null, int? rowSpan = null, double? height = null, bool focusable = true, int? columnSpan = null)
         {
             this.ViewMeta.Show(this.ViewMeta.ShowInWhere | ShowInWhere.Detail);
+            colSpan = colSpan ?? columnSpan;
             if (colSpan.HasValue) this.ViewMeta.DetailColumnsSpan = colSpan;
             if (rowSpan.HasValue) this.ViewMeta.DetailRowSpan = rowSpan;
             if (height.HasValue) this.ViewMeta.DetailHeight = height;

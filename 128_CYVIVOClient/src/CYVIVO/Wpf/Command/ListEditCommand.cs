@@ -13,7 +13,7 @@ namespace CYVIVO.Wpf.Command
 
         public override void Execute(ListLogicalView view)
         {
-            var entity = view.Current;
+            var entity = this.GetEditEntity();
             this.OnEditting(entity);
             if (!FormDialog.Edit(entity, view, this.Label)) return;
             if (entity.IsDirty) RepositoryFactory.Save(entity);
@@ -22,5 +22,8 @@ namespace CYVIVO.Wpf.Command
 
         /// <summary>打开编辑的对话框之前</summary>
         protected virtual void OnEditting(Entity editEntity) { }
+
+        /// <summary>要编辑的实体（默认是当前实体）</summary>
+        protected virtual Entity GetEditEntity() => this.View.Current;
     }
 }

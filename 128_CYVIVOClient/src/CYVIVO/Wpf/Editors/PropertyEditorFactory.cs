@@ -27,6 +27,8 @@ namespace CYVIVO.Wpf.Editors
             Register(PlatformEditorNames.DropDown, typeof(DropDownEditor));
             Register(PlatformEditorNames.EntitySelection, typeof(LookUpEditor));
             Register(PlatformEditorNames.EntitySelectionDropDown, typeof(LookUpEditor));
+            Register(ImageEditor.EditorName, typeof(ImageEditor));
+            Register(DynamicEditor.EditorName, typeof(DynamicEditor));
         }
 
         private static void Register(string name, Type editorType) => Editors[name] = editorType;

@@ -16,6 +16,7 @@ namespace CYVIVO.Wpf
     /// </summary>
     public abstract class UITemplate
     {
+        /// <summary>没有参数的构造：实体类型与视图组由派生类或创建者设置</summary>
         protected UITemplate() { }
 
         protected UITemplate(Type entityType, string viewGroup, string moduleKey = null)
