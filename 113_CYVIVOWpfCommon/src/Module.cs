@@ -8,7 +8,6 @@ using CYVIVO.Common.Portals;
 using CYVIVO.Common.Prints;
 using CYVIVO.Common.Sender;
 using CYVIVO.Data;
-using CYVIVO.IO;
 using CYVIVO.Logging;
 using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.View;
@@ -116,8 +115,8 @@ namespace CYVIVO.Wpf.Common
                 BlockUIFactory.PropertyEditorFactory.Set("FileSelectEditor", typeof(FileSelectEditor));
                 BlockUIFactory.PropertyEditorFactory.Set("NumberSegmentEditor", typeof(NumberSegmentEditor));
                 BlockUIFactory.PropertyEditorFactory.Set("MulEnumEditor", typeof(MulEnumEditor));
-                BlockUIFactory.PropertyEditorFactory.Set("ReceiverSetSelectorEditor", typeof(ReceiverSetSelectorEditor));
-                BlockUIFactory.PropertyEditorFactory.Set("MessageTemplateSelectorEditor", typeof(MessageTemplateSelectorEditor));
+                BlockUIFactory.PropertyEditorFactory.Set("ReceiverSetSelectorEditor", Type.GetType("CYVIVO.Wpf.Alert.ReceiverSetSelectorEditor, CYVIVO.Client"));
+                BlockUIFactory.PropertyEditorFactory.Set("MessageTemplateSelectorEditor", Type.GetType("CYVIVO.Wpf.Alert.MessageTemplateSelectorEditor, CYVIVO.Client"));
             };
         }
 

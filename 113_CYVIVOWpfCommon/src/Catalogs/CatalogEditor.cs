@@ -5,10 +5,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Data;
 using DevExpress.Xpf.Editors;
-using DevExpress.Xpf.Editors.Validation;
 using DevExpress.Xpf.Editors.Settings;
-using DevExpress.Xpf.Editors.Validation.Native;
-using DevExpress.Xpf.Editors.Helpers;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
@@ -18,9 +15,7 @@ using CYVIVO.Services;
 using CYVIVO.Wpf;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Controls;
-using CYVIVO.Wpf.MetaModel;
 using DevExpress.Xpf.Grid.LookUp;
-using CYVIVO.Wpf.UIModel.ConditionQuery;
 using CYVIVO.Common.Catalogs;
 
 namespace CYVIVO.Wpf.Common.Catalogs
@@ -173,9 +168,9 @@ namespace CYVIVO.Wpf.Common.Catalogs
             if (Source == null) return;
             // For a criteria query, an empty value clears the field to null rather than storing an
             // empty string.
-            if (Source is CriteriaQuery)
+            if ((object)Source is CriteriaQuery)
             {
-                var criteriaQuery = Source as CriteriaQuery;
+                var criteriaQuery = (object)Source as CriteriaQuery;
                 if (e.NewValue != null && !e.NewValue.ToString().IsNullOrEmpty())
                 {
                     criteriaQuery[Meta.PropertyMeta.Name] = e.NewValue;
@@ -218,7 +213,7 @@ namespace CYVIVO.Wpf.Common.Catalogs
         protected override FrameworkElement CreateEditingElement()
         {
             var edit = base.CreateEditingElement();
-            (edit as BaseEdit).EditValueType = null;
+            (edit as BaseEdit)?.EditValueType = null;
             return edit;
         }
 
@@ -236,24 +231,24 @@ namespace CYVIVO.Wpf.Common.Catalogs
         {
             // A fixed read-only status disables the control; a property binding or an expression
             // below can then override it.
-            if (Meta.ReadonlyIndicator.Status == ReadOnlyStatus.ReadOnly)
+            if (Meta.IsReadonly)
             {
                 CatalogControl.SetValue(UIElement.IsEnabledProperty, false);
             }
-            if (Meta.ReadonlyIndicator.Property != null)
+            if (Meta.ReadonlyProperty != null)
             {
-                var readOnlyBinding = new Binding(Meta.ReadonlyIndicator.Property.Name);
+                var readOnlyBinding = new Binding(Meta.ReadonlyProperty.Name);
                 readOnlyBinding.Mode = BindingMode.OneWay;
                 readOnlyBinding.Source = source;
                 // The read-only flag is inverted, since true read-only means IsEnabled false.
                 readOnlyBinding.Converter = new DevExpress.Xpf.Core.BoolInverseConverter();
                 CatalogControl.SetBinding(UIElement.IsEnabledProperty, readOnlyBinding);
             }
-            else if (Meta.ReadonlyIndicator.Expression != null)
+            else if (Meta.ReadonlyIndicator != null)
             {
                 // The expression is compiled and run on each call and must return a bool for the
                 // source.
-                CatalogControl.IsEnabled = !(bool)Meta.ReadonlyIndicator.Expression.Compile().DynamicInvoke(source);
+                CatalogControl.IsEnabled = !Meta.ReadonlyIndicator(source);
             }
         }
     }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.IO;
 using System.Text;
 using System.ComponentModel;
-using Stimulsoft.Report.Components;
 using CYVIVO.Common;
 using System.Reflection;
 using System.Drawing.Printing;
@@ -14,7 +13,6 @@ using CYVIVO.Domain;
 using CYVIVO.Services;
 using CYVIVO.Domain.Validation;
 using CYVIVO.ObjectModel;
-using CYVIVO.Domain.Infrastructure;
 
 namespace CYVIVO.Wpf.Common.Prints
 {
@@ -330,11 +328,11 @@ namespace Reports
                         // The child list entity must have a managed reference to its parent. Its
                         // id column becomes the relation's child column, and the parent column is
                         // always Id.
-                        var refPropertyInfo = ((RepositoryBase)RepositoryFactory.Find(listDefine.ListEntityType))?.EntityMeta?.FindParentReferenceProperty()?.ManagedProperty as IRefProperty;
+                        var refPropertyInfo = ((RepositoryBase)RepositoryFactory.Find(listDefine.ItemType))?.EntityMeta?.FindParentReferenceProperty()?.ManagedProperty as IRefEntityProperty;
 
                         if (refPropertyInfo == null)
                         {
-                            throw new ValidationException("实体类型：{0} 找不到父（Parent）的托管属性".L10nFormat(listDefine.ListEntityType.FullName));
+                            throw new ValidationException("实体类型：{0} 找不到父（Parent）的托管属性".L10nFormat(listDefine.ItemType.FullName));
                         }
 
                         //从属列名
@@ -344,10 +342,10 @@ namespace Reports
                         // recursive call's first step is index++. Its relation is numbered only
                         // after the whole child subtree, so it can be referenced as childIndex.
                         int childIndex = index + 1;
-                        GenerateTemplate(ref dataSources, ref relations, billPrintSource, listDefine.ListEntityType, ref index);
+                        GenerateTemplate(ref dataSources, ref relations, billPrintSource, listDefine.ItemType, ref index);
                         #region 创建实体与复杂列表的关联关系
                         index++;
-                        relations += Relation.FormatArgs(entityType.Name, index, column, childIndex, entityType.Name + listDefine.ListEntityType.Name, nameof(DataEntity.Id), parentIndex);
+                        relations += Relation.FormatArgs(entityType.Name, index, column, childIndex, entityType.Name + listDefine.ItemType.Name, nameof(DataEntity.Id), parentIndex);
                         #endregion
                     }
                 }
@@ -642,11 +640,11 @@ namespace Reports
                         // column.
                         foreach (dynamic entity in datas)
                         {
-                            var entityList = (entity as DataEntity).GetLazyList(listDefine);
+                            var entityList = (entity as DataEntity).GetLazyList(listDefine, null);
                             listValue.AddRange(entityList.Cast<dynamic>());
                         }
 
-                        GenerateDataFiles(printable, listValue, listDefine.ListEntityType);
+                        GenerateDataFiles(printable, listValue, listDefine.ItemType);
                     }
                 }
             }

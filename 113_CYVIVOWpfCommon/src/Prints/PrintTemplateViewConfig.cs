@@ -25,21 +25,21 @@ namespace CYVIVO.Wpf.Common.Prints
         {
             // Every Show call must stay inside this block so it falls within the scope that
             // OrderProperties opens.
-            using (CYVIVO.EntityWpfViewMetaExtension.OrderProperties<Model>(base.View, 1))
+            using (base.View.OrderProperties(1))
             {
                 // Clears the commands this view group would otherwise carry before its properties
                 // are listed.
-                CYVIVO.EntityWpfViewMetaExtension.ClearCommands<Model>(base.View, true);
+                base.View.ClearCommands(true);
                 // All eight properties use the same ShowInWhere value; give any added property the
                 // same value to keep them consistent.
-                CYVIVO.EntityPropertyWpfViewMetaExtension.Show<Model>(base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.FileName)), (CYVIVO.ShowInWhere)15);
-                CYVIVO.EntityPropertyWpfViewMetaExtension.Show<Model>(base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.Type)), (CYVIVO.ShowInWhere)15);
-                CYVIVO.EntityPropertyWpfViewMetaExtension.Show<Model>(base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.PrintType)), (CYVIVO.ShowInWhere)15);
-                CYVIVO.EntityPropertyWpfViewMetaExtension.Show<Model>(base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.Size)), (CYVIVO.ShowInWhere)15);
-                CYVIVO.EntityPropertyWpfViewMetaExtension.Show<Model>(base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.FilePath)), (CYVIVO.ShowInWhere)15);
-                CYVIVO.EntityPropertyWpfViewMetaExtension.Show<Model>(base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.EntityName)), (CYVIVO.ShowInWhere)15);
-                CYVIVO.EntityPropertyWpfViewMetaExtension.Show<Model>(base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.EntityType)), (CYVIVO.ShowInWhere)15);
-                CYVIVO.EntityPropertyWpfViewMetaExtension.Show<Model>(base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.State)), (CYVIVO.ShowInWhere)15);
+                base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.FileName)).Show((CYVIVO.Domain.ShowInWhere)15);
+                base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.Type)).Show((CYVIVO.Domain.ShowInWhere)15);
+                base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.PrintType)).Show((CYVIVO.Domain.ShowInWhere)15);
+                base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.Size)).Show((CYVIVO.Domain.ShowInWhere)15);
+                base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.FilePath)).Show((CYVIVO.Domain.ShowInWhere)15);
+                base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.EntityName)).Show((CYVIVO.Domain.ShowInWhere)15);
+                base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.EntityType)).Show((CYVIVO.Domain.ShowInWhere)15);
+                base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.State)).Show((CYVIVO.Domain.ShowInWhere)15);
             }
         }
 
@@ -47,7 +47,7 @@ namespace CYVIVO.Wpf.Common.Prints
         {
             // The group is declared on every call, whichever group is being configured; only the
             // matching group gets the extra layout.
-            CYVIVO.EntityWpfViewMetaExtension.DeclareExtendViewGroup<Model>(base.View, new string[] { LookView });
+            base.View.DeclareExtendViewGroup(new string[] { LookView });
             if (base.ViewGroup == LookView)
             {
                 LookViewConfig();
@@ -57,16 +57,16 @@ namespace CYVIVO.Wpf.Common.Prints
         protected override void ConfigListView()
         {
             // Commands are added one per call, so removing a line drops just that command.
-            CYVIVO.EntityWpfViewMetaExtension.FormEdit<Model>(base.View);
-            CYVIVO.EntityWpfViewMetaExtension.UseCommands<Model>(base.View, new object[] { typeof(ExportCommand) });
-            CYVIVO.EntityWpfViewMetaExtension.UseCommands<Model>(base.View, new object[] { typeof(AddPrintableCommand) });
-            CYVIVO.EntityWpfViewMetaExtension.UseCommands<Model>(base.View, new object[] { typeof(AddBillPrintSourceCommand) });
-            CYVIVO.EntityWpfViewMetaExtension.UseCommands<Model>(base.View, new object[] { typeof(DesignerCommand) });
-            CYVIVO.EntityWpfViewMetaExtension.UseCommands<Model>(base.View, new object[] { typeof(DeleteTemplateCommand) });
+            base.View.FormEdit();
+            base.View.UseCommands(new object[] { typeof(ExportCommand) });
+            base.View.UseCommands(new object[] { typeof(AddPrintableCommand) });
+            base.View.UseCommands(new object[] { typeof(AddBillPrintSourceCommand) });
+            base.View.UseCommands(new object[] { typeof(DesignerCommand) });
+            base.View.UseCommands(new object[] { typeof(DeleteTemplateCommand) });
             // Template records get their own disable and enable commands in place of the generic
             // ones.
-            CYVIVO.EntityWpfViewMetaExtension.ReplaceCommands<Model>(base.View, typeof(DisableCommand), typeof(TemplateDisableCommand));
-            CYVIVO.EntityWpfViewMetaExtension.ReplaceCommands<Model>(base.View, typeof(EnableCommand), typeof(TemplateEnableCommand));
+            base.View.ReplaceCommands(typeof(DisableCommand), typeof(TemplateDisableCommand));
+            base.View.ReplaceCommands(typeof(EnableCommand), typeof(TemplateEnableCommand));
             // Registers the list columns in this sequence.
             base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.FileName));
             base.View.Property((System.Linq.Expressions.Expression<System.Func<Model, object>>)((CYVIVO.Common.Prints.PrintTemplate p) => p.Type));

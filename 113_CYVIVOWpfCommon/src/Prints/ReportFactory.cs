@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYVIVO.AppFramework;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Services;

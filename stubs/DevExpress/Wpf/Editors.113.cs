@@ -7,8 +7,11 @@ using System.Windows.Controls;
 namespace DevExpress.Xpf.Editors
 {
     /// <summary>The base of the editors: its edited value.</summary>
-    public class BaseEdit : Control
+    public class BaseEdit : Control, IBaseEdit
     {
+        /// <summary>The type the edited value is converted to (null: as it is).</summary>
+        public System.Type EditValueType { get; set; }
+
         public static readonly DependencyProperty EditValueProperty =
             DependencyProperty.Register("EditValue", typeof(object), typeof(BaseEdit),
                 new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));

@@ -8,7 +8,7 @@ using DevExpress.Xpf.Editors;
 namespace DevExpress.Xpf.Grid.LookUp
 {
     /// <summary>The lookup editor.</summary>
-    public class LookUpEdit : ComboBox
+    public class LookUpEdit : ComboBox, IBaseEdit
     {
         public static readonly DependencyProperty EditValueProperty = BaseEdit.EditValueProperty.AddOwner(typeof(LookUpEdit),
             new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnEditValueChanged));

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
+using CYVIVO.Memento;
 
 namespace CYVIVO.Wpf.Common.Diagram.Designer
 {
@@ -28,6 +29,28 @@ namespace CYVIVO.Wpf.Common.Diagram.Designer
         public int GridColumn { get; set; }
 
         public Thickness GridCellMargin { get; set; }
+
+        private SelectionService _selectionService;
+
+        /// <summary>
+        /// 选中的项
+        /// </summary>
+        public SelectionService SelectionService => _selectionService ?? (_selectionService = new SelectionService(this));
+
+        /// <summary>
+        /// 移动、缩放、旋转的操作记录
+        /// </summary>
+        public MementoManager MementoManager { get; } = new MementoManager();
+
+        /// <summary>
+        /// 网格一格的宽度：设计宽度按网格的列数等分
+        /// </summary>
+        public double HStep => this.DesignWidth / Math.Max(1, this.GridColumn);
+
+        /// <summary>
+        /// 网格一格的高度：设计高度按网格的行数等分
+        /// </summary>
+        public double VStep => this.DesignHeight / Math.Max(1, this.GridRow);
 
         /// <summary>
         /// 读一项：建组件（类型名见 Type 元素），读回它的属性和参数，放进新的项；位置按 <paramref name="offsetX"/>、

@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using System.Windows.Controls;
 
 namespace CYVIVO.Wpf.Common.Diagram.Designer
@@ -29,5 +30,15 @@ namespace CYVIVO.Wpf.Common.Diagram.Designer
         /// 锁定的项不随拖动移动、缩放。
         /// </summary>
         public bool IsLock { get; set; }
+
+        /// <summary>
+        /// 组件上设置的拖动把手的模板（附加属性；没有时拖动把手用自己的模板）
+        /// </summary>
+        public static readonly DependencyProperty DragThumbTemplateProperty =
+            DependencyProperty.RegisterAttached("DragThumbTemplate", typeof(ControlTemplate), typeof(DesignerItem));
+
+        public static ControlTemplate GetDragThumbTemplate(UIElement element) => (ControlTemplate)element.GetValue(DragThumbTemplateProperty);
+
+        public static void SetDragThumbTemplate(UIElement element, ControlTemplate value) => element.SetValue(DragThumbTemplateProperty, value);
     }
 }

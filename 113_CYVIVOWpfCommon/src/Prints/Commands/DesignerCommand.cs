@@ -1,5 +1,6 @@
 using System;
 using CYVIVO.Common.Prints;
+using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Command;

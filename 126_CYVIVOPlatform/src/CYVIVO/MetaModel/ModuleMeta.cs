@@ -101,6 +101,13 @@ namespace CYVIVO.MetaModel
     }
 
     /// <summary>
+    /// 带参数的桌面客户端模块：同一实体类型的多个菜单项（各有自己的键），打开时按键取所带的参数
+    /// </summary>
+    public class WPFParameterModuleMeta : WPFModuleMeta
+    {
+    }
+
+    /// <summary>
     /// 模块的一个自定义操作
     /// </summary>
     public class ModuleOperation
@@ -124,12 +131,9 @@ namespace CYVIVO.MetaModel
         private readonly List<ModuleMeta> _roots = new List<ModuleMeta>();
 
         /// <summary>
-        /// 根模块
+        /// 根模块（界面模块可以直接加入、移除）
         /// </summary>
-        public IReadOnlyList<ModuleMeta> Roots
-        {
-            get { lock (_lock) return _roots.ToList(); }
-        }
+        public IList<ModuleMeta> Roots => _roots;
 
         /// <summary>
         /// 登记模块（同键的模块被替换）

@@ -73,6 +73,16 @@ namespace CYVIVO.MetaModel
             => this.OwnProperties().OfType<IRefIdProperty>()
                 .FirstOrDefault(p => p.IsParentReference && p.RefEntityType != null && !p.RefEntityType.IsAssignableFrom(this.EntityType));
 
+        /// <summary>
+        /// 指向父实体的引用实体属性（它的引用 Id 属性为父引用）的元数据；没有时为 null
+        /// </summary>
+        public EntityPropertyMeta FindParentReferenceProperty()
+        {
+            var parent = this.ParentReference;
+            var property = parent == null ? null : this.OwnProperties().OfType<IRefEntityProperty>().FirstOrDefault(p => p.RefIdProperty == parent);
+            return property == null ? null : this.Property(property);
+        }
+
         /// <summary>实体类型的托管属性（先运行类型的静态构造，使属性字段完成注册）</summary>
         private IReadOnlyList<IManagedProperty> OwnProperties()
         {
