@@ -275,6 +275,8 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs {
 		Transfered = Finished, Stop = Closed,
 		// 036 报工：未开工（已派工）、执行中、暂停
 		NotStarted = Dispatched, Running = Executing, Paused = Pause,
+		// 030 维修采集：已报工、生产中的任务可报修
+		Reported = Finished, InProductions = Executing,
 	}
 
 	/// <summary>

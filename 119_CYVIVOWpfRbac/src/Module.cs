@@ -121,9 +121,9 @@ namespace CYVIVO.Wpf.Rbac
         {
             app.AllModulesIntialized += (o, e) =>
             {
-                Wpf.AutoUI.BlockUIFactory.PropertyEditorFactory.Set("PermissionsEditor", typeof(Roles.Controls.PermissionsEditor));
+                AutoUI.BlockUIFactory.PropertyEditorFactory.Set("PermissionsEditor", typeof(Roles.Controls.PermissionsEditor));
                 
-                Wpf.AutoUI.BlockUIFactory.PropertyEditorFactory.Set("AppMenuPermissionsEditor", typeof(Roles.Controls.AppMenuPermissionsEditor));
+                AutoUI.BlockUIFactory.PropertyEditorFactory.Set("AppMenuPermissionsEditor", typeof(Roles.Controls.AppMenuPermissionsEditor));
                
            };
         }

@@ -85,6 +85,17 @@ namespace CYVIVO.Barcodes
             set { SetProperty(LinkSnProperty, value); }
         }
 
+        [Label("数量")]
+        public static readonly Property<decimal> QtyProperty = P<Barcode>.Register(e => e.Qty);
+        /// <summary>
+        /// 条码代表的产品数量
+        /// </summary>
+        public decimal Qty
+        {
+            get { return GetProperty(QtyProperty); }
+            set { SetProperty(QtyProperty, value); }
+        }
+
         [Label("是否报废")]
         public static readonly Property<bool> IsScrapedProperty = P<Barcode>.Register(e => e.IsScraped);
         /// <summary>

@@ -76,6 +76,28 @@ namespace CYVIVO.Resources.WipResources
         }
 
         /// <summary>
+        /// 员工有权限的资源（员工资源关系）
+        /// </summary>
+        public virtual EntityList<WipResource> GetWipResources(double employeeId)
+        {
+            return Query<WipResource>()
+                .Exists<EmployeeResource>((r, q) => q.Where(er => er.ResourceId == r.Id && er.EmployeeId == employeeId))
+                .OrderBy(p => p.Code).ToList();
+        }
+
+        /// <summary>
+        /// 指定状态与来源的资源（列表为空时不按它过滤），按关键字（编码或名称包含）分页
+        /// </summary>
+        public virtual EntityList<WipResource> GetWipResources(List<ResourceState> states, List<SyncSourceType> sourceTypes, PagingInfo pagingInfo, string keyword)
+        {
+            var query = Query<WipResource>();
+            if (states != null && states.Count > 0) query = query.Where(p => states.Contains(p.ResourceState));
+            if (sourceTypes != null && sourceTypes.Count > 0) query = query.Where(p => sourceTypes.Contains(p.SourceType));
+            if (!string.IsNullOrWhiteSpace(keyword)) query = query.Where(p => p.Code.Contains(keyword) || p.Name.Contains(keyword));
+            return query.OrderBy(p => p.Code).ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 当前登录员工有权限的资源，按关键字（编码或名称包含）分页
         /// </summary>
         public virtual EntityList<WipResource> GetEmployeeWipResources(PagingInfo pagingInfo, string keyword)

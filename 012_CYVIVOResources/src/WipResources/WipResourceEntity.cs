@@ -348,6 +348,7 @@ namespace CYVIVO.Resources.WipResources
         Using = Enabled,
         Activated = Enabled,
         Available = Enabled,
+        上线 = Enabled,
     }
 
     /// <summary>

@@ -27,5 +27,10 @@ namespace CYVIVO.Signature
         /// 平台（CYVIVO.Common.Platform.Platform 的值）
         /// </summary>
         public int Platform { get; set; }
+
+        /// <summary>
+        /// 命令的类型名（客户端的命令；角色没有命令的权限时，按它看命令是否允许匿名执行）
+        /// </summary>
+        public string Cmd { get; set; }
     }
 }

@@ -42,6 +42,24 @@ namespace CYVIVO.ProductIntfc.ProductStorages
         }
 
         /// <summary>
+        /// 工单的完工（待入库或已入库）条码，没有时返回 null
+        /// </summary>
+        public virtual ToStorageBarcode GetStorageBarcode(double workOrderId, string sn)
+        {
+            return Query<ToStorageBarcode>().Where(p => p.StorageWorkOrderId == workOrderId && p.Barcode == sn).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 条码是否已入库（isStored 为 true）或是否为尚未入库的完工条码（false）
+        /// </summary>
+        public virtual bool ValidateBarcodeIsStored(string barcode, bool isStored)
+        {
+            var query = Query<ToStorageBarcode>().Where(p => p.Barcode == barcode);
+            query = isStored ? query.Where(p => p.InStorageBillId != null) : query.Where(p => p.InStorageBillId == null);
+            return query.Count() > 0;
+        }
+
+        /// <summary>
         /// 单条码入库：记为工单的待入库条码（及其完工数量）
         /// </summary>
         public virtual void ToStorageBarcode(ToStorageBarcodeEvent evt)

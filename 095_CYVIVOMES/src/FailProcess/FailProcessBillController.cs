@@ -21,6 +21,7 @@ using CYVIVO.Common.Signature;
 using CYVIVO.MED.Core.Signature;
 using CYVIVO.MES.FailProcess.Configs;
 using CYVIVO.MES.FailProcess.ViewModels;
+using CYVIVO.MES.FailRecords;
 using CYVIVO.Signature;
 using ValidationException = CYVIVO.Domain.Validation.ValidationException;
 
@@ -200,6 +201,30 @@ namespace CYVIVO.MES.FailProcess
             RepositoryFactory.Save(failProcessRecordList);
         }
 
+
+        /// <summary>
+        /// 按不良记录创建报废不合格处置单：记录按工单分组，各记入该工单的处置单（同上）
+        /// </summary>
+        public virtual void CreateFailProcessBill(EntityList<FailRecordViewModel> records)
+        {
+            foreach (var group in records.GroupBy(p => p.WorkOrderId))
+            {
+                var param = new ProcessEquipParamViewModel { IsPoor = true };
+                foreach (var record in group)
+                {
+                    param.FailList.Add(new ProcessEquipParamFailViewModel
+                    {
+                        ItemId = record.ItemId,
+                        ProductBatch = record.ProductBatch,
+                        PoorQty = record.PoorQty,
+                        PoorDesc = record.PoorDesc,
+                        FailReason = record.FailReason
+                    });
+                }
+                CreateFailProcessBill(GetById<WorkOrder>(group.Key), group.Sum(p => p.PoorQty.GetValueOrDefault()), null,
+                    new List<ProcessEquipParamViewModel> { param });
+            }
+        }
 
         /// <summary>
         /// 获取仓库标签

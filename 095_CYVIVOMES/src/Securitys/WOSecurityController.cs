@@ -202,7 +202,7 @@ namespace CYVIVO.MES.Securitys
             if (!wo.ResourceId.HasValue)
                 throw new ValidationException("工单[{0}]资源不存在".L10nFormat(woCode));
 
-            var station = Resolve<StationController>().GetStation(wo.ResourceId.Value, process.Id);
+            var station = Resolve<CYVIVO.Tech.Stations.StationController>().GetStation(wo.ResourceId.Value, process.Id);
             if (station == null)
                 throw new ValidationException("工单[{0}]资源[{1}]工序[{2}]不存在对应的工位".L10nFormat(woCode, wo.Resource.Name, process.Name));
 

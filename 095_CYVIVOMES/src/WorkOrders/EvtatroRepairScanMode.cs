@@ -17,5 +17,9 @@ namespace CYVIVO.MES.WorkOrders
         // 调用方使用的值
         ProductInspection = 3,
         Task = 4,
+        // 030 维修采集的名称：生产中（按序列号）、完工（按工单）、条码置换
+        Product = ProductRepair, SelectProduct = ProductRepair, SN = ProductRepair,
+        PostProduct = FinishRepair, ScanFinishSN = FinishRepair, WorkOrder = FinishRepair,
+        Replace = BarcodeChange, SelectWorkStation = BarcodeChange,
     }
 }

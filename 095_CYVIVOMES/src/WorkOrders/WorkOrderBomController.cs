@@ -34,6 +34,18 @@ namespace CYVIVO.MES.WorkOrders
             return res;
         }
         /// <summary>
+        /// 工单（按工单号）BOM 行的物料，工单不存在时为空
+        /// </summary>
+        public virtual EntityList<Item> GetWorkOrderBomItem(string workOrderNo)
+        {
+            var workOrder = Query<WorkOrder>().Where(p => p.No == workOrderNo).FirstOrDefault();
+            if (workOrder == null) return new EntityList<Item>();
+            var itemIds = Query<WorkOrderBom>().Where(p => p.WorkOrderId == workOrder.Id).ToList().Select(p => p.ItemId).Distinct().ToList();
+            if (itemIds.Count == 0) return new EntityList<Item>();
+            return Query<Item>().Where(p => itemIds.Contains(p.Id)).ToList();
+        }
+
+        /// <summary>
         /// 获取工单BOM的替代料
         /// </summary>
         /// <param name="workOrderBomIds"></param>

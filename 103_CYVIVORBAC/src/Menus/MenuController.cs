@@ -126,6 +126,19 @@ namespace CYVIVO.Rbac.Menus
                 .Where<AutoStartMenu>((x, y) => y.ModuleKey == moduleKey).ToList();
         }
         /// <summary>
+        /// 按查询条件找可以设置该启动菜单的用户（还没有设置它的）
+        /// </summary>
+        /// <param name="query">用户的查询条件（为空时不限）</param>
+        /// <param name="moduleKey">启动菜单的模块key</param>
+        public virtual EntityList<User> FindAutoStartUsers(CYVIVO.ObjectModel.CriteriaQuery query, string moduleKey)
+        {
+            var userIds = Query<AutoStartMenu>().Where(p => p.ModuleKey == moduleKey).ToList().Select(p => p.UserId).ToList();
+            var queryer = Query<User>();
+            if (query != null) CYVIVO.ObjectModel.CriteriaQueryExtension.Where(queryer, query.Criteria);
+            queryer.Where(p => !userIds.Contains(p.Id));
+            return queryer.ToList(query?.PagingInfo);
+        }
+        /// <summary>
         /// 获取菜单项对应帮助
         /// </summary>
         /// <param name="title"></param>

@@ -135,5 +135,69 @@ namespace CYVIVO.Rbac.Roles
             var allowed = new HashSet<string>(GetAppMenuPermissionByUserId(userId).Select(p => p.ScopeKey));
             return appCodes.Where(c => allowed.Contains(c)).ToList();
         }
+
+        /// <summary>
+        /// 用户的角色（直接授权及用户组授权）
+        /// </summary>
+        public virtual EntityList<Role> GetRoleListByUserId(double userId)
+        {
+            var roleIds = GetRoleIdsByUserId(userId);
+            if (roleIds.Count == 0) return new EntityList<Role>();
+            return this.Query<Role>().Where(p => roleIds.Contains(p.Id)).ToList();
+        }
+
+        /// <summary>
+        /// 角色中是否有允许签名的命令的：平台为 <paramref name="platform"/>，操作为命令名，范围为实体类型或父实体类型
+        /// </summary>
+        public virtual bool GetPermissionAllowRoleBySign(List<double> roleIds, string parentType, string entityType, string commandName, CYVIVO.Common.Platform.Platform platform)
+        {
+            if (roleIds == null || roleIds.Count == 0 || string.IsNullOrEmpty(commandName)) return false;
+            return this.Query<PermissionAllow>()
+                .Where(p => roleIds.Contains(p.RoleId) && p.OperationKey == commandName && p.Platform == platform && (p.ScopeKey == entityType || p.ScopeKey == parentType))
+                .Count() > 0;
+        }
+
+        /// <summary>
+        /// 允许一个操作（模块、范围、操作）的角色的允许权限（带角色的编码、名称）
+        /// </summary>
+        public virtual EntityList<PermissionAllow> GetPermissionAllowRoleBy(string moduleKey, string scopeKey, string operationKey)
+        {
+            return this.Query<PermissionAllow>()
+                .Where(p => p.ModuleKey == moduleKey && p.ScopeKey == scopeKey && p.OperationKey == operationKey)
+                .ToList(new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 角色的用户（分页）
+        /// </summary>
+        public virtual EntityList<UserInRole> GetRoleUserByRoleId(double roleId, IList<OrderInfo> sortInfo, PagingInfo pagingInfo)
+        {
+            return this.Query<UserInRole>()
+                .Where(p => p.RoleId == roleId)
+                .OrderBy(sortInfo)
+                .ToList<UserInRole>(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 用户直接授权的角色（分页）
+        /// </summary>
+        public virtual EntityList<UserInRole> GetRoleUserByUserId(double userId, IList<OrderInfo> sortInfo, PagingInfo pagingInfo)
+        {
+            return this.Query<UserInRole>()
+                .Where(p => p.UserId == userId)
+                .OrderBy(sortInfo)
+                .ToList<UserInRole>(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 角色的用户组（分页）
+        /// </summary>
+        public virtual EntityList<UserGroupInRole> GetUserGroupListByRoleId(double roleId, IList<OrderInfo> sortInfo, PagingInfo pagingInfo)
+        {
+            return this.Query<UserGroupInRole>()
+                .Where(p => p.RoleId == roleId)
+                .OrderBy(sortInfo)
+                .ToList<UserGroupInRole>(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
     }
 }

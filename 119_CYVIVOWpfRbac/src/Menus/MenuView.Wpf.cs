@@ -17,6 +17,7 @@ using CYVIVO.ManagedProperty;
 using System.ComponentModel;
 using CYVIVO.Mda;
 using CYVIVO.Wpf.Rbac.Menus.Behavior;
+using Menu = CYVIVO.Rbac.Menus.Menu;
 
 namespace CYVIVO.Wpf.Rbac.Menus
 {

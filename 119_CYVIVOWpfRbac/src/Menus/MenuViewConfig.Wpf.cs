@@ -1,4 +1,6 @@
 using CYVIVO.Mda;
+using CYVIVO.Domain;
+using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources;
 using CYVIVO.Rbac.Menus;
@@ -17,14 +19,14 @@ namespace CYVIVO.Wpf.Rbac.Menus
     {
         #region PlatformIcon
         [Label("平台图标")]
-        public static readonly Property<string> PlatformIconProperty = P<Menu>.RegisterExtensionReadOnly(nameof(PlatformIcon),
+        public static readonly Property<string> PlatformIconProperty = P<Menu>.RegisterExtensionReadOnly("PlatformIcon",
             typeof(MenuViewConfig), GetPlatformIcon, Menu.PlatformProperty);
 
         public static string GetPlatformIcon(Menu me)
         {
             // Windows gets a fixed name; other platforms use their enum name, which the icon
             // editor maps to a glyph.
-            if (me.Platform == Platform.Windows)
+            if (me.Platform == CYVIVO.Common.Platform.Platform.Windows)
             {
                 return "Windows";
             }

@@ -1,5 +1,7 @@
 using CYVIVO.Common.Platform;
 using CYVIVO.Domain;
+using CYVIVO.ManagedProperty;
+using CYVIVO.ObjectModel;
 using CYVIVO.Mda.Metadatas.Modules;
 using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Command;
@@ -14,12 +16,12 @@ namespace CYVIVO.Wpf.Rbac.Menus
     {
         #region PlatformIcon
         [Label("平台图标")]
-        public static readonly Property<string> PlatformIconProperty = P<ModuleConfig>.RegisterExtensionReadOnly(nameof(PlatformIcon),
+        public static readonly Property<string> PlatformIconProperty = P<ModuleConfig>.RegisterExtensionReadOnly("PlatformIcon",
             typeof(ModuleConfigViewConfig), GetPlatformIcon, ModuleConfig.PlatformProperty);
 
         public static string GetPlatformIcon(ModuleConfig me)
         {
-            if (me.Platform == Platform.Windows)
+            if (me.Platform == CYVIVO.Common.Platform.Platform.Windows)
             {
                 return "Windows";
             }

@@ -85,7 +85,7 @@ namespace CYVIVO.Wpf.Rbac.Query
         {
             var commandsControl = components.CommandsContainer;
             // The commands bar docks to the top; the filter control added later fills the rest.
-            SetDock(commandsControl?.Control, Dock.Top);
+            SetDock(commandsControl?.Control, System.Windows.Controls.Dock.Top);
             this.Children.Add(commandsControl?.Control);
         }
     }

@@ -28,7 +28,7 @@ namespace CYVIVO.Wpf.Rbac.Roles
             // load to keep them from showing as pending changes.
             ui.MainView.DataChanged += (o, e) =>
             {
-                ui.MainView.Data.MarkSaved();
+                ((IDirtyAware)ui.MainView.Data).MarkSaved();
             };
         }
 
@@ -57,8 +57,8 @@ namespace CYVIVO.Wpf.Rbac.Roles
             list.Add(parent);
             // Child modules are added before the module's own pages, so they appear first under
             // the same parent.
-            GetChildModel(model, parent.Id, list);
-            GetChildBlock(model, parent.Id, list);
+            GetChildModel(model, (string)parent.Id, list);
+            GetChildBlock(model, (string)parent.Id, list);
 
             return list;
         }
@@ -74,8 +74,8 @@ namespace CYVIVO.Wpf.Rbac.Roles
                     TreePId = parentId
                 };
                 entityList.Add(p);
-                GetChildModel(child, p.Id, entityList);
-                GetChildBlock(child, p.Id, entityList);
+                GetChildModel(child, (string)p.Id, entityList);
+                GetChildBlock(child, (string)p.Id, entityList);
             }
         }
 
@@ -101,7 +101,7 @@ namespace CYVIVO.Wpf.Rbac.Roles
                     {
                         Name = opModel.Label + "操作"
                         ,
-                        TreePId = p.Id
+                        TreePId = (string)p.Id
                     };
                     entityList.Add(op);
                 }

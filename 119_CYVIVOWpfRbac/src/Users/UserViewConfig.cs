@@ -65,7 +65,7 @@ namespace CYVIVO.Wpf.Rbac.Users
                     cfg.ValueMember = "Key";
                     cfg.DisplayMember = "Value";
                     cfg.ItemsSource = () => AuthenticateManager.Current.EnumToDictionary();
-                }).Show(ShowInWhere.ListView|ChildrenList|CastedChildrenList);
+                }).Show(ShowInWhere.ListView|ShowInWhere.ChildrenList|ShowInWhere.CastedChildrenList);
 
                 //配置子对象-UserGroup
                 this.View.AttachChildrenProperty(typeof(UserInUserGroup), d =>

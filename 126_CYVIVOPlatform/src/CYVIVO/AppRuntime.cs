@@ -45,6 +45,11 @@ namespace CYVIVO
         public static ResourceService ResourceService { get; } = new ResourceService();
 
         /// <summary>
+        /// 是否收集界面中要翻译的文字（语言资源的收集开关，默认开启）
+        /// </summary>
+        public static bool EnabledLocalizationCollect { get; set; } = true;
+
+        /// <summary>
         /// 当前应用
         /// </summary>
         public static IApp App { get; set; }

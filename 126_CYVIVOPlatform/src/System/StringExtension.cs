@@ -58,6 +58,11 @@ namespace System
         public static string L10n(this string text) => L10nManager.Translate(text);
 
         /// <summary>
+        /// 显示给用户的文本（消息等）：当前语言文化下的文本
+        /// </summary>
+        public static string Display(this string text) => L10nManager.Translate(text);
+
+        /// <summary>
         /// 多语言格式化：先把格式串翻译为当前语言文化，再用参数格式化。
         /// 格式串与参数不符时不抛出格式异常，而在文本后附上参数，免得掩盖调用方要报告的消息。
         /// </summary>

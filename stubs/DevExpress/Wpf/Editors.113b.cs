@@ -22,7 +22,7 @@ namespace DevExpress.Xpf.Editors
 namespace DevExpress.Xpf.Editors.Settings
 {
     /// <summary>An editor's settings: they create the editor registered for them and assign their options to it.</summary>
-    public abstract class BaseEditSettings
+    public abstract class BaseEditSettings : System.Windows.DependencyObject
     {
         public bool AllowNullInput { get; set; }
 

@@ -1,6 +1,6 @@
 // Stand-in for DevExpress's filter criteria and filter editor (DevExpress.Data.Filtering, DevExpress.Xpf.Editors.Filtering,
 // not served): the criteria is the filter's text; the filter control is a plain WPF control that holds the criteria the
-// user built (no filter editor is drawn). 119's advanced query reads it.
+// user built (no filter editor is drawn), its fields (FilterColumn) and their editor settings. 119's advanced query reads it.
 using System.Windows.Controls;
 using DevExpress.Data.Filtering;
 
@@ -22,6 +22,9 @@ namespace DevExpress.Data.Filtering
 
 namespace DevExpress.Xpf.Editors.Filtering
 {
+    using System;
+    using System.Collections.Generic;
+
     /// <summary>The filter editor: holds the criteria that the user built.</summary>
     public class FilterControl : Control
     {
@@ -30,5 +33,29 @@ namespace DevExpress.Xpf.Editors.Filtering
 
         /// <summary>The criteria in effect.</summary>
         public CriteriaOperator ActualFilterCriteria => this.FilterCriteria;
+
+        /// <summary>The columns (fields) the criteria can be built of.</summary>
+        public IEnumerable<FilterColumn> FilterColumns { get; set; }
+    }
+
+    /// <summary>A field the filter editor offers: its name, caption, type and editor settings.</summary>
+    public class FilterColumn
+    {
+        public string FieldName { get; set; }
+
+        public object ColumnCaption { get; set; }
+
+        public Type ColumnType { get; set; }
+
+        public DevExpress.Xpf.Editors.Settings.BaseEditSettings EditSettings { get; set; }
+    }
+}
+
+namespace DevExpress.Xpf.Editors.Settings
+{
+    /// <summary>The settings of a text editor.</summary>
+    public class TextEditSettings : BaseEditSettings
+    {
+        public double MaxWidth { get; set; } = double.PositiveInfinity;
     }
 }

@@ -8,11 +8,18 @@ using System.Windows.Media;
 
 namespace DevExpress.Xpf.Grid
 {
-    /// <summary>The data controls' constants.</summary>
-    public abstract class DataControlBase
+    /// <summary>The data controls' base (the grid's): a WPF DataGrid, and its constants.</summary>
+    public abstract class DataControlBase : DataGrid
     {
         /// <summary>The handle of no row.</summary>
         public const int InvalidRowHandle = int.MinValue + 1;
+
+        /// <summary>Row selection: Row and MultipleRow select whole rows, several at once for MultipleRow.</summary>
+        public new MultiSelectMode SelectionMode
+        {
+            get => base.SelectionMode == DataGridSelectionMode.Extended ? MultiSelectMode.MultipleRow : MultiSelectMode.Row;
+            set => base.SelectionMode = value == MultiSelectMode.MultipleRow ? DataGridSelectionMode.Extended : DataGridSelectionMode.Single;
+        }
     }
 
     public partial class GridControl
@@ -43,7 +50,7 @@ namespace DevExpress.Xpf.Grid
     }
 
     /// <summary>The tree list view: a grid view whose rows the stand-in shows flat.</summary>
-    public class TreeListView : GridViewBase
+    public partial class TreeListView : GridViewBase
     {
         /// <summary>The property holding a row's key.</summary>
         public string KeyFieldName { get; set; }

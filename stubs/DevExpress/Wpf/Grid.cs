@@ -1,4 +1,4 @@
-// Stand-in for DevExpress WPF grid (DevExpress.Xpf.Grid, not served): GridControl is the WPF DataGrid, its columns are
+// Stand-in for DevExpress WPF grid (DevExpress.Xpf.Grid, not served): GridControl is the WPF DataGrid (through DataControlBase), its columns are
 // DataGrid text columns bound to their FieldName, and its View (TableView) holds the view options the parts set. Only
 // the members the parts call; no DevExpress grid behaviour (grouping, summaries, search panel, filtering) is rebuilt.
 using System;
@@ -18,7 +18,7 @@ namespace DevExpress.Xpf.Grid
     }
 
     /// <summary>The grid: a WPF DataGrid whose View holds the DevExpress view options.</summary>
-    public partial class GridControl : DataGrid
+    public partial class GridControl : DataControlBase
     {
         private DataViewBase _view;
 
@@ -36,13 +36,6 @@ namespace DevExpress.Xpf.Grid
                 _view = value;
                 if (value != null) value.Grid = this;
             }
-        }
-
-        /// <summary>Row selection: Row and MultipleRow select whole rows, several at once for MultipleRow.</summary>
-        public new MultiSelectMode SelectionMode
-        {
-            get => base.SelectionMode == DataGridSelectionMode.Extended ? MultiSelectMode.MultipleRow : MultiSelectMode.Row;
-            set => base.SelectionMode = value == MultiSelectMode.MultipleRow ? DataGridSelectionMode.Extended : DataGridSelectionMode.Single;
         }
     }
 

@@ -30,6 +30,10 @@ namespace CYVIVO.MES.TaskManagement.Repairs.ViewModels
         /// saved.
         /// </summary>
         [Label("生产自检")]
-        ProductSelf = 3
+        ProductSelf = 3,
+
+        // 030 维修采集的名称
+        Sampling = SamplingInspBill, ProcessInspect = SamplingInspBill,
+        Finished = FinInspBill, FinInspect = FinInspBill,
     }
 }

@@ -552,7 +552,7 @@ namespace CYVIVO.Wpf.MES.WIP.Repairs
             if (sn != null) throw new ValidationException("SN[{0}]已存在，请重新扫描".L10nFormat(code));
             var marksn = AppRuntime.Service.Resolve<MarkController>().GetMarkSnBySn(code);
             if(marksn != null) throw new ValidationException("刻标记录序列号[{0}]已存在，请重新扫描".L10nFormat(code));
-            var packing = AppRuntime.Service.Resolve<PackingLabelController>().GetPackingLabel(code);
+            var packing = AppRuntime.Service.Resolve<CYVIVO.WMS.Interfaces.PackingLabelController>().GetPackingLabel(code);
             if (packing != null) throw new ValidationException("标签条码[{0}]已存在，请重新扫描".L10nFormat(code));
         }
 

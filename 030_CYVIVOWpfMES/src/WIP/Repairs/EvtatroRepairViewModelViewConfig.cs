@@ -14,6 +14,7 @@ namespace CYVIVO.Wpf.MES.WIP.Repairs
     using CYVIVO.ObjectModel;
     using CYVIVO.Util;
     using CYVIVO.Wpf.Command;
+    using CYVIVO.Wpf.Common;
     using CYVIVO.Wpf.MES.WIP.Repairs.Behaviors;
     using System.Linq.Expressions;
     using CYVIVO.MetaModel.View;
@@ -102,7 +103,7 @@ namespace CYVIVO.Wpf.MES.WIP.Repairs
             base.ConfigView();
             View.AssignAuthorize(typeof(EvtatroRepairViewModel));
             View.AddBehavior(typeof(EvtatroRepairBehavior));
-            View.UseCommands<EvtatroRepairViewModel>(
+            View.UseCommands(
                 typeof(CollectRestartCommand),
                 typeof(CYVIVO.Wpf.MES.WIP.Repairs.Commands.EvtatroRepairChangeWorkOrderCommand), 
                 typeof(CYVIVO.Wpf.MES.WIP.Repairs.Commands.RepairSubmitCommand));

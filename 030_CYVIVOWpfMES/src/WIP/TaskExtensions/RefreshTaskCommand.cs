@@ -30,7 +30,7 @@ namespace CYVIVO.Wpf.MES.WIP.TaskExtensions
             var mainViewModel = view.Relations.Find("mainView")?.Current as DataCollectionViewModel;
             // Batch collection view models refresh batch tasks, and everything else refreshes
             // single ones. A null view model falls to Single but returns below before any use.
-            var retrospectType = mainViewModel is BatchDataCollectionViewModel ? CYVIVO.Core.Items.RetrospectType.Batch : CYVIVO.Core.Items.RetrospectType.Single;
+            var retrospectType = mainViewModel is BatchDataCollectionViewModel ? CYVIVO.Items.RetrospectType.Batch : CYVIVO.Items.RetrospectType.Serial;
             if (mainViewModel == null)
             {
                 return;

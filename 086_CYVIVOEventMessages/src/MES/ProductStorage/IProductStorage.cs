@@ -11,5 +11,10 @@ namespace CYVIVO.EventMessages.MES.ProductStorage
         /// 按WMS收货单回写入库单
         /// </summary>
         void UpdateFromWMSAsn(RemoteAsnNo remoteAsnNo);
+
+        /// <summary>
+        /// 条码是否已入库（isStored 为 true）或是否为尚未入库的完工条码（false）
+        /// </summary>
+        bool ValidateBarcodeIsStored(string barcode, bool isStored);
     }
 }

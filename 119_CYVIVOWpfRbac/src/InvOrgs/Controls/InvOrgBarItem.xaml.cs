@@ -57,6 +57,14 @@ namespace CYVIVO.Wpf.Rbac.InvOrgs.Controls
             this.InvOrg.Content = invOrg.Name;
         }
 
+        /// <summary>
+        /// 切换库存组织：选择了新的组织时发出 ChangedInvOrg（标签随之更新）
+        /// </summary>
+        private void ChangeOrg_Click(object sender, ItemClickEventArgs e)
+        {
+            if (InvOrgManager.ChangeInvOrg() != null) ClientApp.Current.OnChangedInvOrg();
+        }
+
         private void InvOrgBarItem_ChangedInvOrg(object sender, EventArgs e)
         {
             this.ShowInvOrg();

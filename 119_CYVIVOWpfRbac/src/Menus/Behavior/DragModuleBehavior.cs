@@ -6,7 +6,6 @@ using System.Windows;
  
 
 using DevExpress.Data;
-using DevExpress.Data.TreeList;
 
 using CYVIVO.Wpf.Common.Sort.Behaviors;
 

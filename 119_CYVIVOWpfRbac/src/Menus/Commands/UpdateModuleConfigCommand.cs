@@ -20,12 +20,12 @@ namespace CYVIVO.Wpf.Rbac.Menus.Commands
 	[Command(Label = "更新功能模块", ToolTip = "配置功能菜单需要先更新功能模块，当前只更新WPF模块，WEB模块请到WEB页面更新", Location = CommandLocation.TopViewToolbar, GroupType = 20, ImageName = "Reload")]
 	public class UpdateModuleConfigCommand : ViewCommand
 	{
-		protected Controls.WaitProgress.WaitDetailsWindow WaitWin { get; set; }
+		protected Wpf.Controls.WaitProgress.WaitDetailsWindow WaitWin { get; set; }
 
 		/// <summary>
 		/// Asks first because the update walks every root module in the catalogue.
 		/// </summary>
-		public override void Execute(MetaModel.View.LogicalView view)
+		public override void Execute(LogicalView view)
 		{
 			if(!ClientRuntime.MessageService.AskQuestion("确定更新功能模块"))
             {
@@ -49,7 +49,7 @@ namespace CYVIVO.Wpf.Rbac.Menus.Commands
 		protected virtual void UpdateModules(IEnumerable<ModuleMeta> moduleMetas)
 		{
 
-			WaitWin = new Controls.WaitProgress.WaitDetailsWindow();
+			WaitWin = new Wpf.Controls.WaitProgress.WaitDetailsWindow();
 			WaitWin.Width = 600;
 			WaitWin.Height = 400;
 			WaitWin.Title = "更新功能模块";

@@ -24,7 +24,7 @@ namespace CYVIVO.Wpf.Rbac.Menus.Commands
 		/// Shows a multi-select list of root modules and, when the dialog is confirmed, updates
 		/// only the chosen ones through the inherited UpdateModules.
 		/// </summary>
-		public override void Execute(MetaModel.View.LogicalView view)
+		public override void Execute(LogicalView view)
 		{ 
 
 			GridControl grid = CreateSeletedControl();

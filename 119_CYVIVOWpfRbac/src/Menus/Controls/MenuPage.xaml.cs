@@ -1,6 +1,5 @@
 using DevExpress.Xpf.Editors;
 using CYVIVO.Services;
-using CYVIVO.Support;
 using CYVIVO.Text;
 using CYVIVO.Wpf.Rbac.Menus.Models;
 using CYVIVO.Wpf.Workbench;
@@ -10,7 +9,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using System.Windows.Documents;
 using System.Windows.Input;
 
 namespace CYVIVO.Wpf.Rbac.Menus.Controls

@@ -20,7 +20,7 @@ namespace CYVIVO.Wpf.Rbac.Menus.Controls
         private void webMenuItem_ItemClick(object sender, ItemClickEventArgs e)
         {
             var baseUrl = AppRuntime.Config.Get("Web.Url");
-            if (StringExtension.IsNullOrEmpty(baseUrl))
+            if (System.StringExtension.IsNullOrEmpty(baseUrl))
             {
                 baseUrl = "http://portal.example/";
             }

@@ -6,6 +6,7 @@ using CYVIVO.Security;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Workbench;
+using CYVIVO.View.Workbench;
 using System.ComponentModel;
 using System.Linq;
 

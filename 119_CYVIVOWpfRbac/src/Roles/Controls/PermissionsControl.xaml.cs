@@ -144,7 +144,7 @@ namespace CYVIVO.Wpf.Rbac.Roles.Controls
         protected override Size ArrangeOverride(Size arrangeBounds)
         {
             try {
-                var logicalParent = WpfExtension.GetLogicalParent<LayoutControl>(this);
+                var logicalParent = DiagramClientExtension.GetLogicalParent<LayoutControl>(this);
                 if (logicalParent != null && logicalParent.ActualHeight > 40)
                 {
                     this.Height = logicalParent.ActualHeight - 40;

@@ -54,6 +54,12 @@ namespace CYVIVO.Wpf.Rbac.Roles.Models
 
         public List<BlockModel> Blocks { get; } = new List<BlockModel>();
 
+        /// <summary>标签的拼音（小写）</summary>
+        public string Pinyin => (this.Label ?? string.Empty).ToPinyin().ToLower();
+
+        /// <summary>标签的拼音首字母（小写）</summary>
+        public string PinyinInitials => (this.Label ?? string.Empty).ToPinyinInitials().ToLower();
+
         /// <summary>本模块与其下的全部模块</summary>
         public List<ModuleModel> GetAllModules()
         {

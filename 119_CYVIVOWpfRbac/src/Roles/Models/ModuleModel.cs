@@ -340,6 +340,9 @@ namespace CYVIVO.Wpf.Rbac.Roles.Models
         public string Name { get => GetProperty(NameProperty); set => SetProperty(NameProperty, value); }
 
         public OperationModel Core { get; private set; }
+
+        /// <summary>上级行的 Id（行的 Id 是 Guid 文本）</summary>
+        public new string TreePId { get; set; }
     }
 
     internal class OperationModuleViewModelConfig : CYVIVO.MetaModel.EntityConfig<OperationModuleViewModel>

@@ -8,7 +8,6 @@ using CYVIVO.ObjectModel;
 using CYVIVO.MetaModel.View;
 using CYVIVO.AutoUI;
 using DevExpress.Xpf.Grid;
-using DevExpress.Data.Linq;
 
 namespace CYVIVO.Wpf.Rbac.Roles.Models
 {

@@ -1,4 +1,5 @@
 using CYVIVO.Common;
+using CYVIVO.Domain;
 using CYVIVO.Common.UserAgreement;
 using CYVIVO.Rbac.Roles;
 using CYVIVO.Rbac.Users;

@@ -98,10 +98,15 @@ namespace CYVIVO.MetaModel
         /// 使用的视图组
         /// </summary>
         public string ViewGroup { get; set; }
+
+        /// <summary>
+        /// 菜单上的名称（模块由菜单打开时，页的标题用它）
+        /// </summary>
+        public string MenuLabel { get; set; }
     }
 
     /// <summary>
-    /// 带参数的桌面客户端模块：同一实体类型的多个菜单项（各有自己的键），打开时按键取所带的参数
+    /// 带参数的桌面客户端模块：同一实体类型的界面以不同的键（键中带参数，如 "#PDA菜单.名称"）各登记一个模块
     /// </summary>
     public class WPFParameterModuleMeta : WPFModuleMeta
     {

@@ -51,6 +51,11 @@ namespace CYVIVO.Security
                 identity.Id.ToString(CultureInfo.InvariantCulture), identity.UserId.ToString(CultureInfo.InvariantCulture), identity.Name)));
 
         /// <summary>
+        /// 当前登录身份的票据（如单点登录到 Web 时带上），没有登录时为空
+        /// </summary>
+        public static string GetTicket() => AppRuntime.Identity == null ? null : CreateTicket(AppRuntime.Identity);
+
+        /// <summary>
         /// 校验票据（过期时间,身份Id,用户Id,用户名），有效时以票据的身份作为当前用户
         /// </summary>
         public static bool IsAuthorized(string ticket)

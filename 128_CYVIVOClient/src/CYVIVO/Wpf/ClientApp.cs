@@ -70,6 +70,7 @@ namespace CYVIVO.Wpf
             WPFCommandNames.CreateCommand = CommandAttribute.CreateCommand;
             foreach (var type in new[] { typeof(ListAddCommand), typeof(ListEditCommand), typeof(ListDeleteCommand), typeof(ListSaveCommand), typeof(FormSaveCommand) })
                 if (!WPFCommandNames.AllDefaultCommands.Contains(type)) WPFCommandNames.AllDefaultCommands.Add(type);
+            if (!WPFEntityViewMeta.DefaultBehaviors.Contains(typeof(Behaviors.MementoViewBehavior))) WPFEntityViewMeta.DefaultBehaviors.Add(typeof(Behaviors.MementoViewBehavior));
             foreach (var type in new[] { typeof(QueryCommand), typeof(ClearQueryCommand) })
                 if (!WPFCommandNames.QueryCommands.Contains(type)) WPFCommandNames.QueryCommands.Add(type);
         }

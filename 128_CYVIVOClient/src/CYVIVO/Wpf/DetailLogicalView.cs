@@ -36,6 +36,7 @@ namespace CYVIVO.Wpf
 
         private void BuildLayout()
         {
+            this.PropertyEditors.Clear();
             _host.Content = this.Current == null ? null
                 : FormLayout.Create(this, this.Meta.WPFProperties.Where(p => p.IsShowIn(ShowInWhere.Detail)), this.Current);
         }

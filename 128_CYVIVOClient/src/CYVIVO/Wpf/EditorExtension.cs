@@ -47,6 +47,10 @@ namespace CYVIVO.Wpf
         public static WPFEntityPropertyViewMeta<T> UseDropDownEditor<T>(this WPFEntityPropertyViewMeta<T> meta, Func<IEnumerable> itemsSource)
             => Use<T, DropDownEditorConfig>(meta, PlatformEditorNames.DropDown, c => c.ItemsSource = itemsSource);
 
+        /// <summary>下拉选择设置给出的项（值为 ValueMember，显示 DisplayMember）</summary>
+        public static WPFEntityPropertyViewMeta<T> UseComboBoxEditor<T>(this WPFEntityPropertyViewMeta<T> meta, Action<ComboBoxEditorConfig> action)
+            => Use(meta, ComboBoxEditor.EditorName, action);
+
         /// <summary>选择实体（引用属性）</summary>
         public static WPFEntityPropertyViewMeta<T> UsePagingLookUpEditor<T>(this WPFEntityPropertyViewMeta<T> meta, Action<PagingLookUpEditorConfig> action = null)
             => Use(meta, PlatformEditorNames.EntitySelection, action);

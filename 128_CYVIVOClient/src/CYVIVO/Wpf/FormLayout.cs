@@ -51,6 +51,7 @@ namespace CYVIVO.Wpf
                 while (grid.RowDefinitions.Count <= row) grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
                 var editor = BlockUIFactory.PropertyEditorFactory.Create(property, new EditorContext { CurrentObject = current, View = view });
+                (view as DetailLogicalView)?.PropertyEditors.Add(editor);
                 var control = editor.Control;
                 control.Margin = new Thickness(2, 3, 8, 3);
                 control.Focusable = property.Focusable;

@@ -3,6 +3,15 @@ using System.Threading.Tasks;
 
 namespace CYVIVO.Wpf
 {
+    /// <summary>加载的数据（可以换掉）</summary>
+    public class DataLoadedEventArgs : EventArgs
+    {
+        public DataLoadedEventArgs(object data) { this.Data = data; }
+
+        /// <summary>设置到视图的数据</summary>
+        public object Data { get; set; }
+    }
+
     /// <summary>
     /// 在后台加载视图的数据，加载完在界面线程上设置视图的数据
     /// </summary>
@@ -40,9 +49,17 @@ namespace CYVIVO.Wpf
                     return;
                 }
                 this.AnyLoaded = true;
-                ClientRuntime.MainThread.InvokeIfRequired(() => _view.Data = t.Result);
+                ClientRuntime.MainThread.InvokeIfRequired(() =>
+                {
+                    var args = new DataLoadedEventArgs(t.Result);
+                    this.DataLoaded?.Invoke(this, args);
+                    _view.Data = args.Data;
+                });
             });
         }
+
+        /// <summary>数据加载之后、设置到视图之前（处理者可以换掉数据）</summary>
+        public event EventHandler<DataLoadedEventArgs> DataLoaded;
 
         /// <summary>用上一次的加载方法重新加载</summary>
         public Task ReloadDataAsync() => this.LoadDataAsync(_lastLoader);

@@ -78,6 +78,26 @@ namespace CYVIVO.Tech.Stations
             set { SetRefEntity(ProcessProperty, value); }
         }
 
+        [Label("工位工序")]
+        public static readonly ListProperty<EntityList<StationProcess>> StationProcessListProperty = P<Station>.RegisterList(e => e.StationProcessList);
+        /// <summary>
+        /// 工位可做的工序
+        /// </summary>
+        public EntityList<StationProcess> StationProcessList
+        {
+            get { return GetLazyList(StationProcessListProperty); }
+        }
+
+        [Label("绑定设备")]
+        public static readonly ListProperty<EntityList<StationBindDevice>> StationBindDeviceListProperty = P<Station>.RegisterList(e => e.StationBindDeviceList);
+        /// <summary>
+        /// 允许登入工位的设备
+        /// </summary>
+        public EntityList<StationBindDevice> StationBindDeviceList
+        {
+            get { return GetLazyList(StationBindDeviceListProperty); }
+        }
+
         #endregion
     }
 

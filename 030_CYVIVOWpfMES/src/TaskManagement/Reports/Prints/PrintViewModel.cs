@@ -21,6 +21,7 @@ using CYVIVO.MES.LoadItems.ViewModels;
 using CYVIVO.MES.Securitys;
 using CYVIVO.MES.Securitys.Configs;
 using CYVIVO.MES.WIP;
+using CYVIVO.MES.WIP.Assemblys;
 using CYVIVO.MES.WIP.Configs;
 using CYVIVO.MES.WIP.Products;
 using CYVIVO.MES.WIP.Security.Prints;

@@ -11,7 +11,7 @@ namespace CYVIVO.Wpf.MES.WIP.Repairs.Commands
     using CYVIVO.Wpf.MES.WIP.Repairs.Behaviors;
     using System.Transactions;
 
-    [CommandAttribute(Label = "添加", GroupType = CommandGroupType.Combination, ImageName = "AddEntity")]
+    [CYVIVO.CommandAttribute(Label = "添加", GroupType = CommandGroupType.Combination, ImageName = "AddEntity")]
     public class AddFailRecordCommand : ListAddCommand
     {
         public override bool CanExecute(ListLogicalView view)

@@ -1,5 +1,6 @@
 using DevExpress.Xpf.Core;
 using CYVIVO.MES.WorkOrders;
+using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Command;
 
 namespace CYVIVO.Wpf.MES.WIP.Repairs.Commands
@@ -21,9 +22,9 @@ namespace CYVIVO.Wpf.MES.WIP.Repairs.Commands
         {
             var model = View.Current as DataCollectionViewModel;
             var workcell = model.GetWorkcell();
-            var changeWorkOrderView = new MES.WIP.DataCollections.ChangeWorkOrderViewModel(workcell);
-            var template = new DetailsUITemplate(typeof(MES.WIP.DataCollections.ChangeWorkOrderViewModel),
-                MES.WIP.DataCollections.ChangeWorkOrderViewModelViewConfig.RepairSelectView, view.ModuleKey);
+            var changeWorkOrderView = new MES.TaskManagement.Reports.ChangeWorkOrderViewModel(workcell);
+            var template = new DetailsUITemplate(typeof(MES.TaskManagement.Reports.ChangeWorkOrderViewModel),
+                MES.TaskManagement.Reports.ChangeWorkOrderViewModelExtViewConfig.TaskReportSelectView, view.ModuleKey);
             var result = template.CreateUI();
             result.MainView.Data = changeWorkOrderView;
             // The switch happens in the Closing handler, so it runs only when the dialog closes

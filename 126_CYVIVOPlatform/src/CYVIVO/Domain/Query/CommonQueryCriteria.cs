@@ -59,6 +59,9 @@ namespace CYVIVO.Domain
 
         public void Add(PropertyMatch match) { if (match != null) _items.Add(match); }
 
+        /// <summary>加上属性等于值的条件</summary>
+        public void Add(IManagedProperty property, object value) => this.Add(new PropertyMatch(property, value));
+
         public int Count => _items.Count;
 
         public IEnumerator<PropertyMatch> GetEnumerator() => _items.GetEnumerator();

@@ -7,6 +7,9 @@ namespace CYVIVO.Domain.Validation
     {
         /// <summary>保存：按实体的状态（新增、修改、删除）运行规则，含需要保存的子实体</summary>
         Save = 1,
+
+        /// <summary>全部规则</summary>
+        All = Save,
     }
 
     /// <summary>

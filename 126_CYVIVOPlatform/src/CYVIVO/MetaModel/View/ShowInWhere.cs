@@ -75,6 +75,10 @@ namespace CYVIVO.Domain
         /// 所有地方（同 All）
         /// </summary>
         ShowAll = All,
+        /// <summary>
+        /// 不显示（同 Hide）
+        /// </summary>
+        None = Hide,
         // 桌面客户端的其他名称：主视图、表格与选择视图是列表，明细视图是明细，查询控件是查询框，批量新增/编辑是新增/编辑
         MainView = List, GridList = List, Grid = List, SelectionView = List,
         DetailView = Detail, EntityDetailView = Detail, BothListAndView = List | Detail,

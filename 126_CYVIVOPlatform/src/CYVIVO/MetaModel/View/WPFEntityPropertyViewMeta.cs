@@ -187,11 +187,12 @@ namespace CYVIVO.MetaModel.View
             return this;
         }
 
-        /// <summary>在明细视图中显示，可指定跨的列数（colSpan，或称 columnSpan）、行数、高度与是否可以获得焦点</summary>
-        public WPFEntityPropertyViewMeta<T> ShowInDetail(int? colSpan = null, int? rowSpan = null, double? height = null, bool focusable = true, int? columnSpan = null)
+        /// <summary>在明细视图中显示，可指定跨的列数（colSpan，或称 columnSpan）、行数（rowSpan，或称 row）、高度与是否可以获得焦点</summary>
+        public WPFEntityPropertyViewMeta<T> ShowInDetail(int? colSpan = null, int? rowSpan = null, double? height = null, bool focusable = true, int? columnSpan = null, int? row = null)
         {
             this.ViewMeta.Show(this.ViewMeta.ShowInWhere | ShowInWhere.Detail);
             colSpan = colSpan ?? columnSpan;
+            rowSpan = rowSpan ?? row;
             if (colSpan.HasValue) this.ViewMeta.DetailColumnsSpan = colSpan;
             if (rowSpan.HasValue) this.ViewMeta.DetailRowSpan = rowSpan;
             if (height.HasValue) this.ViewMeta.DetailHeight = height;

@@ -297,6 +297,11 @@ namespace CYVIVO.MetaModel.View
             return new GroupScope(() => _wpf.CurrentGroup = previous);
         }
 
+        /// <summary>
+        /// 声明可以折叠（或不可折叠）的属性分组，列数取视图的
+        /// </summary>
+        public IDisposable DeclareGroup(string label, bool collapsable) => this.DeclareGroup(label, null, collapsable);
+
         private sealed class GroupScope : IDisposable
         {
             private Action _end;

@@ -26,6 +26,11 @@ namespace CYVIVO.View.Workbench
         IViewContent ShowView(string key, Func<IViewContent, object> createView);
 
         /// <summary>
+        /// 显示一个已生成的页（如单例的页）：没有打开时加入工作台，再切换到它
+        /// </summary>
+        IViewContent ShowView(IViewContent view);
+
+        /// <summary>
         /// 键为 <paramref name="key"/> 的已打开的页，没有时为空
         /// </summary>
         IViewContent GetViewContent(string key);

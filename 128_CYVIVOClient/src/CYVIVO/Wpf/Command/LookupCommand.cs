@@ -18,22 +18,24 @@ namespace CYVIVO.Wpf.Command
         /// <summary>选择的结果：列表实体（Data 中是选中的，Data.DeletedList 中是取消选择的原有实体）</summary>
         public ListLogicalView SelectedView { get; protected set; }
 
-        /// <summary>列表实体引用被选实体的属性：默认为第一个不引用父实体的引用属性</summary>
-        protected virtual IRefEntityProperty ToProperty => ManagedPropertyRepository.GetProperties(this.View.EntityType)
+        /// <summary>列表实体引用被选实体的属性：默认（或为空时）为第一个不引用父实体的引用属性</summary>
+        protected virtual IRefEntityProperty ToProperty => this.DefaultToProperty;
+
+        private IRefEntityProperty DefaultToProperty => ManagedPropertyRepository.GetProperties(this.View.EntityType)
             .OfType<IRefEntityProperty>().FirstOrDefault(p => !p.RefIdProperty.IsParentReference);
 
         public override bool CanExecute(ListLogicalView view) => view.CanAddItem();
 
         public override void Execute(ListLogicalView view)
         {
-            var toProperty = this.ToProperty;
+            var toProperty = this.ToProperty ?? this.DefaultToProperty;
             var toId = toProperty?.RefIdProperty;
             var ui = new ListUITemplate(toProperty?.RefEntityType ?? view.EntityType).CreateUI();
             var lookup = (ListLogicalView)ui.MainView;
             lookup.Control.SelectionMode = MultiSelectMode.MultipleRow;
             var candidates = RepositoryFactory.Find(toProperty?.RefEntityType ?? view.EntityType).GetAll();
             lookup.Data = candidates;
-            var children = view.Data.OfType<Entity>().ToList();
+            var children = (this.LoadSelectedViewDataCore(view.Parent?.Current) as System.Collections.IEnumerable ?? new object[0]).OfType<Entity>().ToList();
             bool Refers(Entity child, Entity candidate) => toId == null ? Equals(child.Id, candidate.Id) : Equals(child.GetProperty(toId), candidate.Id);
             foreach (var item in candidates.OfType<Entity>().Where(c => children.Any(p => Refers(p, c))))
             {
@@ -55,11 +57,17 @@ namespace CYVIVO.Wpf.Command
                 if (toId == null) { selected.Add(entity); continue; }
                 var child = view.CreateNewItem();
                 child.SetProperty(toId, entity.Id);
-                selected.Add(child);
+                selected.Add(this.SetToPropertyValue(child));
             }
             this.SelectedView.Data = selected;
             this.OnAccept();
         }
+
+        /// <summary>已选的实体（选择窗口中先选中的）：默认为列表的数据；<paramref name="parent"/> 是父视图的当前实体</summary>
+        protected virtual IDomainComponent LoadSelectedViewDataCore(Entity parent) => this.View.Data;
+
+        /// <summary>新选的实体对应的列表实体（已引用被选实体）加入列表之前，设置它的其它属性</summary>
+        protected virtual Entity SetToPropertyValue(Entity entity) => entity;
 
         /// <summary>选择窗口生成之后（可以设置它的查询、数据）</summary>
         protected virtual void OnSelectionViewCreated(ControlResult ui) { }

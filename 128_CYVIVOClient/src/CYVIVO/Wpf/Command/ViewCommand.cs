@@ -8,6 +8,9 @@ namespace CYVIVO.Wpf.Command
         /// <summary>命令所在的视图（最近一次判断或执行时的视图）</summary>
         public TView View { get; set; }
 
+        /// <summary>命令所在的视图的父视图（子列表的父视图），没有时为空</summary>
+        public LogicalView Parent => this.View?.Parent;
+
         public sealed override bool CanExecute(object parameter)
         {
             var view = parameter as TView ?? this.View;

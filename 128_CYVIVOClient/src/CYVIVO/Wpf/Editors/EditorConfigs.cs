@@ -65,5 +65,19 @@ namespace CYVIVO.Wpf.Editors
 
         /// <summary>每次弹出时是否重新取可选的实体</summary>
         public bool ReloadDataOnPopping { get; set; }
+
+        /// <summary>是否可以在可选的实体中编辑数据（为假时只能选择；这里的选择列表不编辑数据）</summary>
+        public bool AllowDataEdit { get; set; } = true;
+    }
+
+    /// <summary>下拉选择编辑器的设置：值为选中项的 ValueMember，显示 DisplayMember</summary>
+    [Serializable]
+    public class ComboBoxEditorConfig : DropDownEditorConfig
+    {
+        /// <summary>值的属性</summary>
+        public string ValueMember { get; set; }
+
+        /// <summary>显示的属性</summary>
+        public string DisplayMember { get; set; }
     }
 }

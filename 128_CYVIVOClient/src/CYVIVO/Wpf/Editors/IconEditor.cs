@@ -9,7 +9,7 @@ namespace CYVIVO.Wpf.Editors
     /// <summary>
     /// 图标名称：输入图标的名称，旁边显示这个名称的图标（IconManager 按名称找到的图标）
     /// </summary>
-    public class IconEditor : PropertyEditor<BaseEditorConfig>
+    public class IconEditor : PropertyEditor<IconEditorConfig>
     {
         public const string EditorName = "Platform_Icon";
 
@@ -31,6 +31,14 @@ namespace CYVIVO.Wpf.Editors
         }
     }
 
+    /// <summary>图标编辑器的设置</summary>
+    [Serializable]
+    public class IconEditorConfig : BaseEditorConfig
+    {
+        /// <summary>提供的图标（图标的种类）；为空时任意名称</summary>
+        public System.Collections.Generic.List<object> Sources { get; } = new System.Collections.Generic.List<object>();
+    }
+
     public static class IconEditorExtension
     {
         /// <summary>图标名称（输入名称，显示其图标）</summary>
@@ -38,6 +46,15 @@ namespace CYVIVO.Wpf.Editors
         {
             new PropertyEditorFactory().Set(IconEditor.EditorName, typeof(IconEditor));
             return meta.UseEditor(IconEditor.EditorName);
+        }
+
+        /// <summary>图标（名称），<paramref name="action"/> 设置编辑器（如只提供的图标种类）</summary>
+        public static WPFEntityPropertyViewMeta<T> UseIconEditor<T>(this WPFEntityPropertyViewMeta<T> meta, Action<IconEditorConfig> action)
+        {
+            var config = new IconEditorConfig();
+            action?.Invoke(config);
+            new PropertyEditorFactory().Set(IconEditor.EditorName, typeof(IconEditor));
+            return meta.UseEditor(IconEditor.EditorName, config);
         }
     }
 }

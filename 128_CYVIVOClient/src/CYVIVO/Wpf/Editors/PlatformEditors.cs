@@ -151,6 +151,27 @@ namespace CYVIVO.Wpf.Editors
     }
 
     /// <summary>
+    /// 下拉选择：可选项每次打开时由设置的 ItemsSource 取得，值为选中项的 ValueMember，显示 DisplayMember
+    /// </summary>
+    public class ComboBoxEditor : PropertyEditor<ComboBoxEditorConfig>
+    {
+        public const string EditorName = "Platform_ComboBox";
+
+        protected override DependencyProperty BindingProperty() => Selector.SelectedValueProperty;
+
+        protected override FrameworkElement CreateEditingElement()
+        {
+            this.RaisePropertyChangeEvents = true;
+            var comboBox = new ComboBox { SelectedValuePath = this.Config.ValueMember, DisplayMemberPath = this.Config.DisplayMember, IsEnabled = !this.IsReadOnly };
+            comboBox.ItemsSource = this.Config.ItemsSource?.Invoke();
+            comboBox.DropDownOpened += (s, e) => comboBox.ItemsSource = this.Config.ItemsSource?.Invoke();
+            this.ResetBinding(comboBox);
+            this.SetAutomationElement(comboBox);
+            return comboBox;
+        }
+    }
+
+    /// <summary>
     /// 选择实体（引用属性）：可选的实体来自属性的数据源（UseDataSource），没有时为引用的实体类型的全部实体
     /// （客户端的仓库是数据门户的代理，在服务器取数）；选中的实体的 Id 写入引用 Id 属性
     /// </summary>

@@ -25,6 +25,7 @@ namespace CYVIVO.Wpf.Editors
             Register(PlatformEditorNames.Date, typeof(DateEditor));
             Register(PlatformEditorNames.Enum, typeof(EnumEditor));
             Register(PlatformEditorNames.DropDown, typeof(DropDownEditor));
+            Register(ComboBoxEditor.EditorName, typeof(ComboBoxEditor));
             Register(PlatformEditorNames.EntitySelection, typeof(LookUpEditor));
             Register(PlatformEditorNames.EntitySelectionDropDown, typeof(LookUpEditor));
             Register(ImageEditor.EditorName, typeof(ImageEditor));

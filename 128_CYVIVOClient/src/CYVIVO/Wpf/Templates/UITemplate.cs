@@ -132,6 +132,7 @@ namespace CYVIVO.Wpf
             }
             var toolBar = ViewSetup.CreateToolBar(main);
             if (toolBar != null) components.CommandsContainer = new ControlResult(toolBar, main);
+            main.CommandsContainer = toolBar;
 
             FrameworkElement control;
             if (blocks.Layout != null)

@@ -11,18 +11,27 @@ namespace CYVIVO.Wpf.Workbench
     {
         private readonly TextBlock _title = new TextBlock { VerticalAlignment = VerticalAlignment.Center };
 
-        public DocumentPage(string viewId, Workbench workbench)
+        private readonly Workbench _workbench;
+
+        public DocumentPage(string viewId, Workbench workbench) : this()
         {
             this.ViewId = viewId;
+            _workbench = workbench;
+        }
+
+        /// <summary>自己生成内容的页（XAML 中的页），ViewId 由它设置；关闭按钮关闭客户端工作台中的它</summary>
+        protected DocumentPage()
+        {
             var close = new Button { Content = "×", Margin = new Thickness(6, 0, 0, 0), Padding = new Thickness(4, 0, 4, 0), BorderThickness = new Thickness(0), Background = null };
-            close.Click += (s, e) => workbench.Close(this.ViewId);
+            close.SetBinding(VisibilityProperty, new System.Windows.Data.Binding(nameof(AllowClose)) { Source = this, Converter = new BooleanToVisibilityConverter() });
+            close.Click += (s, e) => ((IWorkbench)_workbench ?? ClientRuntime.Workbench).Close(this.ViewId);
             var header = new StackPanel { Orientation = Orientation.Horizontal };
             header.Children.Add(_title);
             header.Children.Add(close);
             this.Header = header;
         }
 
-        public string ViewId { get; }
+        public string ViewId { get; protected set; }
 
         public string Title
         {

@@ -39,7 +39,7 @@ namespace CYVIVO.Wpf.Workbench
             }
             return this.ShowView(module.Key, page =>
             {
-                page.Title = module.Label.L10N();
+                page.Title = (module.MenuLabel ?? module.Label).L10N();
                 var ui = CreateModuleUI(module, out var mainView);
                 ((DocumentPage)page).MainView = mainView;
                 return ui;
