@@ -37,7 +37,7 @@ namespace CYVIVO.Wpf.OQC
         {
             // Runs on each ModuleOperations raise, adding CommonModel.Modules to the metadata
             // extension.
-            MetaExtension.AddModules(CommonModel.Modules);
+            CommonModel.Modules.AddModules();
         }
 	}
 }

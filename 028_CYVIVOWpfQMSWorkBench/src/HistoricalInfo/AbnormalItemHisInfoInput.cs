@@ -1,5 +1,3 @@
-using CYVIVO.ObjectModel.ComponentModel;
-using CYVIVO.QMS.WorkBench.ViewModels.HistoricalInfo;
 using CYVIVO.Wpf.Common.Diagram;
 using CYVIVO.Wpf.Common;
 using System.ComponentModel;

@@ -8,52 +8,38 @@ using System.Windows.Documents;
 using System.Windows.Media.Animation;
 using CYVIVO.Wpf.QMS.WorkBench.IQC;
 using CYVIVO.Wpf.Common.Diagram;
-using CYVIVO.QMS.WorkBench.IQC;
 using CYVIVO.ComponentModel;
 using CYVIVO.Domain;
 using CYVIVO.Wpf.Common;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.ComponentModel;
 using CYVIVO.QMS.Common;
 using CYVIVO.QMS.Standards;
 using CYVIVO.Utils;
 using CYVIVO.Domain.Validation;
 using CYVIVO.IQC.IqcBills;
 using CYVIVO.Services;
-using CYVIVO.Collections;
 using CYVIVO.IQC;
 using System.ComponentModel;
 using CYVIVO.Items;
 using DevExpress.Xpf.Charts;
-using CYVIVO.Commands;
 using CYVIVO.Wpf.Common.Commands;
 using CYVIVO.Logging;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using CYVIVO.Wpf.QMS.WorkBench.Common;
 using CYVIVO.QMS.WorkBench.Common;
-using CYVIVO.Wpf.Common.Images;
 using CYVIVO.QMS.WorkBench;
-using CYVIVO.Wpf.QMS.WorkBench.Workbench.Tasks;
 using CYVIVO.View.Workbench;
 using CYVIVO.View;
 using CYVIVO.WorkBenchCommon;
 using CYVIVO.WorkBenchCommon.Workbench.Tasks;
-using CYVIVO.View.Workbench.Contents;
 using System.Runtime.InteropServices;
 using System.Windows.Interop;
-using CYVIVO.Wpf.QMS.WorkBench.Commands;
 using CYVIVO.QMS;
 using CYVIVO.Wpf.Common.Attachments;
-using CYVIVO.WorkBenchCommon.Workbench.TaskExecutions;
-using CYVIVO.WorkBenchCommon.Workbench.TaskManagers;
 using CYVIVO.CSM.Suppliers;
 using CYVIVO.Defects;
-using CYVIVO.QMS.Suppliers;
 using CYVIVO.Core;
-using CYVIVO.Infrastructure;
-using CYVIVO.Wpf.Common.ViewModels.Attachments;
-using CYVIVO.DisplayText;
 using System.Collections.ObjectModel;
 using CYVIVO.Configuration;
 
@@ -125,22 +111,22 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
             this.DocumentList.Add(new Document()
             {
                 TypeName = "作业指导书",
-                DocType = StandardDocumentType.工艺指导文件
+                DocType = StandardDocumentType.Sop
             });
             this.DocumentList.Add(new Document()
             {
                 TypeName = "规格书",
-                DocType = StandardDocumentType.规格书
+                DocType = StandardDocumentType.Spec
             });
             this.DocumentList.Add(new Document()
             {
                 TypeName = "图档",
-                DocType = StandardDocumentType.图档
+                DocType = StandardDocumentType.Drawing
             });
             this.DocumentList.Add(new Document()
             {
                 TypeName = "模板",
-                DocType = StandardDocumentType.模板
+                DocType = StandardDocumentType.Templet
             });
         }
 
@@ -176,7 +162,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
 
             // A fresh GUID is used as the dialog key, so each click opens a separate dialog
             // instead of reusing an existing one.
-            ClientRuntime.Workbench.ShowDialog(Guid.NewGuid().ToString(), (object)viewDocument, (Action<IDialogContent>)(v =>
+            ClientRuntime.Workbench.ShowDialog(Guid.NewGuid().ToString(), viewDocument, (Action<IDialogContent>)(v =>
             {
 
                 v.Title = "查看".L10N() + "{0}".L10nFormat(CYVIVO.Utils.EnumViewModel.EnumToLabel(docType));

@@ -1,10 +1,8 @@
 using CYVIVO.Wpf.Common.Diagram;
-using CYVIVO.QMS.WorkBench.IQC;
 using CYVIVO.ComponentModel;
 using CYVIVO.Domain;
 using CYVIVO.Wpf.Common;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.ComponentModel;
 using CYVIVO.QMS.Common;
 using CYVIVO.Utils;
 using CYVIVO.Domain.Validation;

@@ -8,8 +8,6 @@ using System.Windows.Media.Animation;
 using CYVIVO.Utils;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.ComponentModel;
-using CYVIVO.QMS.WorkBench.IQC;
 using CYVIVO.QMS.Common;
 using CYVIVO.QMS.Standards;
 using CYVIVO.Wpf.Common.Diagram;
@@ -17,22 +15,15 @@ using CYVIVO.Wpf.Common;
 using CYVIVO.Configuration;
 using CYVIVO.Core;
 using CYVIVO.Wpf.Common.Attachments;
-using CYVIVO.Security.Facade;
 using CYVIVO.QMS.WorkBench;
 using CYVIVO.IQC;
 using System.Collections.ObjectModel;
 using CYVIVO.Services;
-using CYVIVO.Specifications;
 using System.ComponentModel;
 using CYVIVO.QMS.WorkBench.Common;
-using CYVIVO.Wpf.Common.Images;
-using CYVIVO.DisplayText;
-using CYVIVO.Wpf.QMS.WorkBench.Commands;
 using CYVIVO.Items;
 using CYVIVO.CSM.Suppliers;
-using CYVIVO.QMS.Suppliers;
 using CYVIVO.Resources.Enterprises;
-using CYVIVO.Databound;
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.Core;
 using CYVIVO.Wpf.QMS.WorkBench.Common;
@@ -40,7 +31,6 @@ using System.Windows.Threading;
 using CYVIVO.WorkBenchChartBase.Commons;
 using CYVIVO.WorkBenchChartBase;
 using CYVIVO.WorkBenchChartBase.ViewModels;
-using DevExpress.Xpf.Core.Native;
 using CYVIVO.Wpf.Common.Commands;
 using CYVIVO.Wpf.QMS.WorkBench.IQC;
 
@@ -88,7 +78,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
             doc.IsSelected = true;
             // The file is opened through the download base URL read from the
             // "client.attachmentDownloadUrl" configuration key, combined with the file's FilePath.
-            DownloadCommand.OpenFile(ConfigurationExtension.Get(AppRuntime.Config, "client.attachmentDownloadUrl"), doc.FilePath, null);
+            DownloadCommand.OpenFile(AppConfigExtension.Get(AppRuntime.Config, "client.attachmentDownloadUrl"), doc.FilePath, null);
         }
     }
 

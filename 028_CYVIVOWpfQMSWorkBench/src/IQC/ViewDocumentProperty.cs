@@ -1,10 +1,7 @@
 using CYVIVO.QMS.Common;
 using CYVIVO.Wpf.Common;
+using CYVIVO.Wpf.Common.Diagram;
 using CYVIVO.WorkBenchCommon.Workbench.Tasks;
-using CYVIVO.WorkBenchCommon.Workbench.TaskManagers;
-using CYVIVO.QMS.WorkBench.IQC;
-using CYVIVO.Security.Accesses;
-using CYVIVO.DisplayText;
 using System.Windows.Controls;
 
 namespace CYVIVO.Wpf.QMS.WorkBench.IQC

@@ -38,6 +38,16 @@ namespace CYVIVO.CSM.Suppliers
         }
 
         /// <summary>
+        /// 根据Id获取供应商
+        /// </summary>
+        /// <param name="id">供应商Id</param>
+        /// <returns>没有时为 null</returns>
+        public virtual Supplier GetSupplier(double id)
+        {
+            return Query<Supplier>().Where(p => p.Id == id).FirstOrDefault();
+        }
+
+        /// <summary>
         /// 根据编码获取供应商
         /// </summary>
         public virtual Supplier GetSupplierFromCode(string code)

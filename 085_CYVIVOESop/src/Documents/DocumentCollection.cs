@@ -92,6 +92,25 @@ namespace CYVIVO.ESop.Documents
         }
 
         /// <summary>
+        /// 按条件查询文档集合：给出工单时为工单产品关联的文档集合
+        /// </summary>
+        public virtual EntityList<DocumentCollection> GetDocumentCollections(DocumentCollectionCriteria criteria)
+        {
+            var query = Query<DocumentCollection>();
+            if (criteria.WorkOrderId.HasValue)
+            {
+                var workOrder = Query<CYVIVO.Core.WorkOrders.WorkOrder>().Where(p => p.Id == criteria.WorkOrderId.Value).FirstOrDefault();
+                if (workOrder == null) return new EntityList<DocumentCollection>();
+                var productId = workOrder.ProductId;
+                var collectionIds = Query<DocumentCollectionItem>().Where(p => p.ItemId == productId).ToList().Select(p => p.DocumentCollectionId).Distinct().ToList();
+                if (collectionIds.Count == 0) return new EntityList<DocumentCollection>();
+                query.Where(p => collectionIds.Contains(p.Id));
+            }
+            query.OrderBy(criteria.OrderInfoList);
+            return query.ToList(criteria.PagingInfo, null);
+        }
+
+        /// <summary>
         /// 物料是否已关联到另一个文档集合：每个给出的物料一项，已关联到 collectionId 以外的集合时为真
         /// （选择物料时，为真的物料要问过用户才重新关联到此集合）
         /// </summary>

@@ -15,5 +15,8 @@ namespace CYVIVO.ESop.Documents
 
         [Label("视频")]
         Video = 2,
+
+        [Label("Word文档")]
+        Word = 3,
     }
 }

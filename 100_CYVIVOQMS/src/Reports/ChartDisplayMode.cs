@@ -24,6 +24,11 @@ namespace CYVIVO.QMS.Reports
         /// <summary>
         /// 累计
         /// </summary>
-        Total
+        Total,
+        DayDisplay = Day,
+        WeekDisplay = Week,
+        MonthlyDisplay = Montth,
+        YearDisplay = Year,
+        TotalDisplay = Total
     }
 }

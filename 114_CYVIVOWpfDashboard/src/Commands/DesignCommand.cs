@@ -63,7 +63,7 @@ namespace CYVIVO.Wpf.Dashboard.Commands
             if (parentView != null)
             {
                 //触发保存命令
-                var saveCmd = parentView.Commands.Find(typeof(ListSaveCommand));
+                var saveCmd = parentView.Commands.Find(c => c is ListSaveCommand);
                 saveCmd?.TryExecute();
             }
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
@@ -34,13 +35,13 @@ namespace CYVIVO.Wpf.Dashboard.Editors
             var dockPanel = new DockPanel();
 
             var btnSelect = new Button();
-            btnSelect.SetResourceReference(StyleProperty, "ImageButtonBaseStyle");
+            btnSelect.SetResourceReference(Button.StyleProperty, "ImageButtonBaseStyle");
             btnSelect.Padding = new Thickness(0);
             // Binding Width to ActualHeight keeps the search button square at any row height.
             var btnBinding = new Binding("ActualHeight") { RelativeSource = RelativeSource.Self };
-            btnSelect.SetBinding(WidthProperty, btnBinding);
+            btnSelect.SetBinding(Button.WidthProperty, btnBinding);
             btnSelect.Content = IconManager.GetPackIcon("Search", 16, 16);
-            btnSelect.SetValue(DockPanel.DockProperty, Dock.Right);
+            btnSelect.SetValue(DockPanel.DockProperty, System.Windows.Controls.Dock.Right);
             btnSelect.Click += (s, e) => { this.PopupSelection(); };
             // The button is left out of the tab order so tabbing moves straight between cells.
             KeyboardNavigation.SetIsTabStop(btnSelect, false);
@@ -73,7 +74,7 @@ namespace CYVIVO.Wpf.Dashboard.Editors
                 ViewGroup = "ListView"
             }.CreateUI();
             this.BindData(ui);
-            ((ui.MainView as CYVIVO.Controls.ListLogicalView).Control.View as TableView).ShowCheckBoxSelectorColumn = true;
+            ((ui.MainView as CYVIVO.Wpf.ListLogicalView).Control.View as TableView).ShowCheckBoxSelectorColumn = true;
             return ui;
         }
 
@@ -109,7 +110,7 @@ namespace CYVIVO.Wpf.Dashboard.Editors
         private void PopupSelection()
         {
             var controlResult = CreateControl();
-            var mainView = controlResult.MainView as CYVIVO.Controls.ListLogicalView;
+            var mainView = controlResult.MainView as CYVIVO.Wpf.ListLogicalView;
             // Read before the dialog opens; the selection is written to this object once OK is
             // pressed.
             var settings = this.Context.CurrentObject as DashboardSettings;

@@ -1,4 +1,3 @@
-using CYVIVO.Wpf.DomainServices;
 using CYVIVO.Messages.Sender;
 using CYVIVO.Wpf.Common;
 

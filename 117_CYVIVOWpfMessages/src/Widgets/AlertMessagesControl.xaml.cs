@@ -3,10 +3,9 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using CYVIVO.Common.Model.Messages;
+using CYVIVO.Common.Messages;
 using CYVIVO.Messages;
 using CYVIVO.Services;
-using CYVIVO.Wpf.Common.Services;
 
 namespace CYVIVO.Wpf.Messages.Widgets
 {
@@ -57,7 +56,7 @@ namespace CYVIVO.Wpf.Messages.Widgets
 
 
             double Id = AppRuntime.IdentityId;
-            var _list = AppRuntime.Service.Resolve<MessagesController>().GetMessages(Id);
+            var _list = AppRuntime.Service.Resolve<MessagesController>().GetMyMessages();
             // A null or empty result leaves the previously shown messages in place instead of
             // clearing the list.
             if (_list != null && _list.Count>0)

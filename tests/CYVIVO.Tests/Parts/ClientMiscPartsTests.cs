@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using CYVIVO.Domain;
+using CYVIVO.ESop.Displays;
 using CYVIVO.ESop.Documents;
 using Xunit;
 
@@ -31,6 +33,45 @@ namespace CYVIVO.Tests
             Assert.True(linked[inOther]);
             Assert.False(linked[inCurrent]);
             Assert.False(linked[free]);
+        }
+
+        [Fact]
+        public void Display_points_are_found_by_their_resource_and_a_process_they_show()
+        {
+            PartTables.Migrate(typeof(DisplayPoint), typeof(DisplayPointProcess));
+            var key = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var seed = DateTime.Now.Ticks % 100000000 * 10;
+            double line = seed + 1, otherLine = seed + 2, process = seed + 3;
+            var point = new DisplayPoint { Code = "P" + key, Name = "显示点" + key, ResourceId = line };
+            point.ProcessList.Add(new DisplayPointProcess { ProcessId = process });
+            RF.Save(point);
+            RF.Save(new DisplayPoint { Code = "Q" + key, Name = "显示点" + key, ResourceId = otherLine });
+            var controller = AppRuntime.Service.Resolve<DisplayPointController>();
+
+            Assert.Equal(new[] { point.Id }, controller.GetDisplayPointList(new DisplayPointCriteria { ResourceId = line, ProcessId = process }).Select(p => p.Id));
+            Assert.Empty(controller.GetDisplayPointList(new DisplayPointCriteria { ResourceId = otherLine, ProcessId = process }));
+            Assert.Equal(2, controller.GetDisplayPointList(new DisplayPointCriteria { Name = "显示点" + key }).Count);
+        }
+
+        [Fact]
+        public void The_document_collections_of_a_work_order_are_those_linked_to_its_product()
+        {
+            PartTables.Migrate(typeof(DocumentCollection), typeof(DocumentCollectionItem), typeof(CYVIVO.Core.WorkOrders.WorkOrder));
+            var key = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var seed = DateTime.Now.Ticks % 100000000 * 10;
+            double product = seed + 1, otherProduct = seed + 2;
+            var linked = new DocumentCollection { Code = "C" + key, Name = "集合C" + key };
+            var other = new DocumentCollection { Code = "D" + key, Name = "集合D" + key };
+            RF.Save(linked);
+            RF.Save(other);
+            RF.Save(new DocumentCollectionItem { DocumentCollectionId = linked.Id, ItemId = product });
+            RF.Save(new DocumentCollectionItem { DocumentCollectionId = other.Id, ItemId = otherProduct });
+            var workOrder = new CYVIVO.Core.WorkOrders.WorkOrder { No = "W" + key, ProductId = product };
+            RF.Save(workOrder);
+
+            var found = AppRuntime.Service.Resolve<DocumentCollectionController>().GetDocumentCollections(new DocumentCollectionCriteria { WorkOrderId = workOrder.Id });
+
+            Assert.Equal(new[] { linked.Id }, found.Select(c => c.Id));
         }
     }
 }

@@ -82,5 +82,18 @@ namespace CYVIVO.Tests
             Assert.Equal(new[] { waiting.Id }, controller.GetWattingInspFirstBills(shop, new[] { "7" }).Select(b => b.Id));
             Assert.Equal(2, controller.GetWattingInspFirstBills(shop).Count);
         }
+
+        [Fact]
+        public void An_inspections_supplier_is_found_by_its_id()
+        {
+            PartTables.Migrate(typeof(CYVIVO.CSM.Suppliers.Supplier), typeof(CYVIVO.WMS.Common.SupplierRequire));
+            var tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var supplier = new CYVIVO.CSM.Suppliers.Supplier { Code = "S" + tag, Name = "供应商" + tag };
+            RF.Save(supplier);
+            var controller = AppRuntime.Service.Resolve<CYVIVO.CSM.Suppliers.SupplierController>();
+
+            Assert.Equal("S" + tag, controller.GetSupplier(supplier.Id).Code);
+            Assert.Null(controller.GetSupplier(-1d));
+        }
     }
 }

@@ -13,6 +13,7 @@ using CYVIVO.Wpf.Controls.WaitProgress;
 
 using DevExpress.Xpf.Charts;
 using DevExpress.Xpf.PivotGrid;
+using Range = DevExpress.Xpf.Charts.Range;
 
 namespace CYVIVO.Wpf.QMS.Reports.Editors
 {
@@ -467,7 +468,7 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
             // closes.
             if (exception != null)
             {
-                ClientRuntime.MessageService.ShowException(exception, null);
+                ClientRuntime.MessageService.ShowException(exception);
             }
             else if (ClientRuntime.MessageService.AskQuestion("文件已成功导出，是否打开文件?", "提示".L10N()))
             {

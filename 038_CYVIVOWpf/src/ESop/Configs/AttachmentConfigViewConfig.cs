@@ -1,7 +1,6 @@
 using CYVIVO.ESop.Configs;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Resources;
-using CYVIVO.Wpf.ViewConfig;
 
 namespace CYVIVO.Wpf.ESop.Configs
 {

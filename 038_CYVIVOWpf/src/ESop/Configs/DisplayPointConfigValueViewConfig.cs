@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
-using CYVIVO.Collections;
 using CYVIVO.ESop.Configs;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Resources;
-using CYVIVO.Wpf.ViewConfig;
 
 namespace CYVIVO.Wpf.ESop.Configs
 {

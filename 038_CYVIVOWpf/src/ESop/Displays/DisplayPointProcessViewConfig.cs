@@ -1,7 +1,6 @@
 using CYVIVO.ESop.Displays;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Resources;
-using CYVIVO.Wpf.ViewConfig;
 
 namespace CYVIVO.Wpf.ESop.Displays
 {

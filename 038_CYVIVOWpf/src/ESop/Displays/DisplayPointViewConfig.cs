@@ -1,6 +1,5 @@
 using CYVIVO.ESop.Displays;
 using CYVIVO.Wpf.Resources;
-using CYVIVO.Wpf.ViewConfig;
 
 namespace CYVIVO.Wpf.ESop.Displays
 {

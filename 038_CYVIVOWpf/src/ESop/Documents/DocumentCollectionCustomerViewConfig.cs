@@ -1,9 +1,10 @@
+using CYVIVO.ESop.Documents;
 using CYVIVO.Wpf.ESOP.Documents.Behaviors;
 using CYVIVO.Wpf.ESOP.Documents.Commands;
 
 namespace CYVIVO.Wpf.ESOP.Documents
 {
-    public class DocumentCollectionCustomerViewConfig : WPFViewConfig<DocumentCollectionCustomer>
+    public class DocumentCollectionCustomerViewConfig : WPFViewConfig<DocCustomer>
     {
         protected override void ConfigListView()
         {

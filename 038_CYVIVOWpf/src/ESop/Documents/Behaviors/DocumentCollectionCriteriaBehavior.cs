@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using CYVIVO.Core.WorkOrders;
+using CYVIVO.Domain;
 using CYVIVO.ESop.Documents;
 using CYVIVO.Wpf.Command;
 using System;

@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -125,7 +126,7 @@ namespace CYVIVO.Wpf.ESop.Documents.Commands
             if (AppRuntime.Identity?.IsAuthenticated == false) return;
 
 
-            var identity = RF.GetById<CYVIVO.Resources.Employee>(AppRuntime.IdentityId);
+            var identity = RF.GetById<CYVIVO.Resources.Employees.Employee>(AppRuntime.IdentityId);
             var userName = identity.Name;
 
             var interfaceUrl = baseUrl + "lgInterface?opr=getuserurl&p=YOUR_DOC_APP_ID&u=" + userName;

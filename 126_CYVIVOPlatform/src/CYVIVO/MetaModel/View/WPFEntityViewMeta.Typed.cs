@@ -45,7 +45,7 @@ namespace CYVIVO.MetaModel.View
         public new WPFEntityViewMeta<T> EnableEditing() { base.EnableEditing(); return this; }
         public new WPFEntityViewMeta<T> DisableEditing() { base.DisableEditing(); return this; }
         public new WPFEntityViewMeta<T> HasDetailColumnsCount(int count) { base.HasDetailColumnsCount(count); return this; }
-        public new WPFEntityViewMeta<T> UseDetail(int? columnsCount = null, double? width = null, double? height = null) { base.UseDetail(columnsCount, width, height); return this; }
+        public new WPFEntityViewMeta<T> UseDetail(int? columnsCount = null, double? width = null, double? height = null, double? maxHeight = null) { base.UseDetail(columnsCount, width, height, maxHeight); return this; }
         public new WPFEntityViewMeta<T> UseChildrenAsHorizontal(bool value = true) { base.UseChildrenAsHorizontal(value); return this; }
         public new WPFEntityViewMeta<T> DomainName(string label) { base.DomainName(label); return this; }
         public new WPFEntityViewMeta<T> HasDelegate(IManagedProperty property) { base.HasDelegate(property); return this; }

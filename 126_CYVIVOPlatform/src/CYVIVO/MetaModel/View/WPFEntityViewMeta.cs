@@ -33,7 +33,7 @@ namespace CYVIVO.MetaModel.View
             public EditMode EditMode;
             public bool NotAllowEdit;
             public int DetailColumnsCount;
-            public double? DetailColumnMaxWidth, DetailColumnMinWidth, DetailWidth, DetailHeight;
+            public double? DetailColumnMaxWidth, DetailColumnMinWidth, DetailWidth, DetailHeight, DetailMaxHeight;
             public bool IsLayoutChildrenHorizonal;
             public IManagedProperty DelegateProperty;
             public WPFDetailPropertyGroup CurrentGroup;
@@ -87,6 +87,9 @@ namespace CYVIVO.MetaModel.View
 
         /// <summary>明细视图（对话框）的高度</summary>
         public double? DetailHeight { get => _wpf.DetailHeight; set => _wpf.DetailHeight = value; }
+
+        /// <summary>明细视图（对话框）的最大高度</summary>
+        public double? DetailMaxHeight { get => _wpf.DetailMaxHeight; set => _wpf.DetailMaxHeight = value; }
 
         /// <summary>子列表是否横向排放</summary>
         public bool IsLayoutChildrenHorizonal { get => _wpf.IsLayoutChildrenHorizonal; set => _wpf.IsLayoutChildrenHorizonal = value; }
@@ -237,11 +240,12 @@ namespace CYVIVO.MetaModel.View
         }
 
         /// <summary>明细视图的列数与（对话框中的）大小</summary>
-        public WPFEntityViewMeta UseDetail(int? columnsCount = null, double? width = null, double? height = null)
+        public WPFEntityViewMeta UseDetail(int? columnsCount = null, double? width = null, double? height = null, double? maxHeight = null)
         {
             if (columnsCount.HasValue) this.DetailColumnsCount = columnsCount.Value;
             if (width.HasValue) this.DetailWidth = width;
             if (height.HasValue) this.DetailHeight = height;
+            if (maxHeight.HasValue) this.DetailMaxHeight = maxHeight;
             return this;
         }
 

@@ -20,7 +20,7 @@ namespace CYVIVO.Wpf.Command
             {
                 w.Title = title.L10N() + " " + ui.MainView.Title.L10N();
                 w.Width = ui.MainView.Meta.DetailWidth ?? 600;
-                w.Height = ui.MainView.Meta.DetailHeight ?? 420;
+                w.Height = Math.Min(ui.MainView.Meta.DetailHeight ?? 420, ui.MainView.Meta.DetailMaxHeight ?? double.MaxValue);
             }) == 0;
         }
     }

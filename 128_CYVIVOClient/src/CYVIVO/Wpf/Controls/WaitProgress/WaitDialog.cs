@@ -9,6 +9,7 @@ namespace CYVIVO.Wpf.Controls.WaitProgress
     /// </summary>
     public class WaitDialog : Window
     {
+        private readonly ProgressBarEdit _progress = new ProgressBarEdit { Height = 20, Margin = new Thickness(10), StyleSettings = new ProgressBarMarqueeStyleSettings() };
         private readonly TextBlock _text = new TextBlock { Margin = new Thickness(10), TextWrapping = TextWrapping.Wrap, HorizontalAlignment = HorizontalAlignment.Center };
 
         public WaitDialog()
@@ -17,7 +18,7 @@ namespace CYVIVO.Wpf.Controls.WaitProgress
             this.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             var panel = new StackPanel();
             panel.Children.Add(_text);
-            panel.Children.Add(new ProgressBarEdit { Height = 20, Margin = new Thickness(10), StyleSettings = new ProgressBarMarqueeStyleSettings() });
+            panel.Children.Add(_progress);
             this.Content = new ContentControl { Content = panel, BorderThickness = new Thickness(1) };
         }
 
@@ -27,5 +28,22 @@ namespace CYVIVO.Wpf.Controls.WaitProgress
             get => _text.Text;
             set => _text.Text = value;
         }
+
+        /// <summary>进度（可从其他线程设置）：设置后进度条显示百分比</summary>
+        public ProgressValue ProgressValue
+        {
+            set => this.Dispatcher.BeginInvoke(new System.Action(() =>
+            {
+                _progress.StyleSettings = new ProgressBarStyleSettings();
+                _progress.Value = value?.Percent ?? 0;
+            }));
+        }
+    }
+
+    /// <summary>等待对话框的进度</summary>
+    public class ProgressValue
+    {
+        /// <summary>百分比（0～100）</summary>
+        public double Percent { get; set; }
     }
 }
