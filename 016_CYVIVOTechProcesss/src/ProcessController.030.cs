@@ -3,6 +3,8 @@ using System.Linq;
 using CYVIVO.Core.Barcodes;
 using CYVIVO.Domain;
 using CYVIVO.Resources.Skills;
+using CYVIVO.Common.Prints;
+using CYVIVO.Tech.Processs.Enums;
 
 namespace CYVIVO.Tech.Processs
 {
@@ -42,6 +44,23 @@ namespace CYVIVO.Tech.Processs
                 result.Add(process);
             }
             return result;
+        }
+
+        /// <summary>
+        /// 工序配置的某类打印模板（连同模板）；没有配置时为 null
+        /// </summary>
+        public virtual ProcessPrintTemplate GetProcessPrintTemplate(double processId, ProcessPrintTypeEnum processPrintType)
+        {
+            return Query<ProcessPrintTemplate>().Where(p => p.ProcessId == processId && p.ProcessPrintType == processPrintType)
+                .FirstOrDefault(new EagerLoadOptions().LoadWith(ProcessPrintTemplate.PrintTemplateProperty));
+        }
+
+        /// <summary>
+        /// 工序配置的某类打印模板；没有配置时为 null
+        /// </summary>
+        public virtual PrintTemplate GetPrintTemplate(double processId, ProcessPrintTypeEnum processPrintType)
+        {
+            return GetProcessPrintTemplate(processId, processPrintType)?.PrintTemplate;
         }
     }
 }

@@ -20,6 +20,8 @@ using CYVIVO.MES.TaskManagement;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports
 {
+    using Dock = System.Windows.Controls.Dock;
+
     /// <summary>
     /// Details template for the "CollectionView" view group that wires the view model's load, close
     /// and focus hooks to the generated view.
@@ -27,6 +29,16 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
     public class CollectionUITemplate : DetailsUITemplate
     {
         public static readonly string CollectionUIViewGroup = "CollectionView";
+
+        /// <summary>
+        /// 采集界面按 DockLayout 排放（命令在上，其后是各模板加入的操作区与页签）
+        /// </summary>
+        protected override AggtBlocks DefineBlocks()
+        {
+            var blocks = base.DefineBlocks();
+            blocks.Layout = new LayoutMeta(typeof(DockLayout));
+            return blocks;
+        }
 
         protected override void OnUIGenerated(ControlResult ui)
         {

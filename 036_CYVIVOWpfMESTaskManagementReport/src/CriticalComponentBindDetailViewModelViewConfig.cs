@@ -6,16 +6,10 @@ using CYVIVO.MetaModel.View;
 using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.Wpf;
-using CYVIVO.Common.SalaryPerformances;
-using CYVIVO.Common.Stocks;
 using System.Linq.Expressions;
 
 using CYVIVO.ObjectModel;
-using CYVIVO.ESOP;
 using CYVIVO.Items;
-using CYVIVO.MES.Repairs;
-using CYVIVO.Common.Auth.Wpf;
-using CYVIVO.MES.Wpf.Tasking;
 using CYVIVO.Wpf.MES;
 using DevExpress.Xpf.Grid;
 using System.Windows;
@@ -50,30 +44,30 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
             {
                 // 序号列
                 View.Property(p => p.Index)
-                    .Show(ShowInWhere.List | ShowInWhere.Detial)
+                    .Show(ShowInWhere.List | ShowInWhere.Detail)
                     .HasLabel("序号");
 
                 // 产品SN（只读）
                 View.Property(p => p.ProductSn)
-                    .Show(ShowInWhere.List | ShowInWhere.Detial)
+                    .Show(ShowInWhere.List | ShowInWhere.Detail)
                     .Readonly()
                     .HasLabel("产品SN");
 
                 // 关重件类型（只读，显示名称）
                 View.Property(p => p.ComponentTypeName)
-                    .Show(ShowInWhere.List | ShowInWhere.Detial)
+                    .Show(ShowInWhere.List | ShowInWhere.Detail)
                     .Readonly()
                     .HasLabel("关重件类型");
 
                 // 关重件SN（只读）
                 View.Property(p => p.ComponentSn)
-                    .Show(ShowInWhere.List | ShowInWhere.Detial)
+                    .Show(ShowInWhere.List | ShowInWhere.Detail)
                     .Readonly()
                     .HasLabel("关重件SN");
 
                 // 报工结果（只读，已通过行为设置颜色）
                 View.Property(p => p.ReportResult)
-                    .Show(ShowInWhere.List | ShowInWhere.Detial)
+                    .Show(ShowInWhere.List | ShowInWhere.Detail)
                     .Readonly()
                     .HasLabel("报工结果");
             }

@@ -1,9 +1,7 @@
 using CYVIVO.MetaModel.View;
 using CYVIVO.Wpf;
-using CYVIVO.Wpf.InputControl.Editors;
 using CYVIVO.Wpf.Common;
 using CYVIVO.Wpf.Editors;
-using CYVIVO.Enumerations;
 using CYVIVO.MES;
 using CYVIVO;
 using CYVIVO.ObjectModel;

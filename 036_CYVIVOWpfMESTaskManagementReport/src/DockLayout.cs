@@ -9,6 +9,8 @@ using System.Linq;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports
 {
+    using Dock = System.Windows.Controls.Dock;
+
     /// <summary>
     /// Docks the command bar and then the main layout at the top, in that order, so the commands
     /// sit above the form.

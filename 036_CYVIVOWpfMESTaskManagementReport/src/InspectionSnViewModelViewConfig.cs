@@ -1,5 +1,6 @@
 using CYVIVO;
 using CYVIVO.Packages;
+using CYVIVO.MetaModel.View;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports
 {
@@ -62,7 +63,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
 				this.View.Property(p => p.LinkSn).Show();
 				this.View.Property(p => p.InspectionResult).Show().Readonly();
 				// Each serial's detail rows use the detail ListView group, shown inside the list.
-				this.View.ChildrenProperty(p => p.StandardDetailViewModelList).UseViewGroup(nameof(InspectionDetailViewModelViewConfig.ListView)).Show(ChildShowInWhere.InList);
+				this.View.ChildrenProperty(p => p.StandardDetailViewModelList).UseViewGroup("ListView").Show(ChildShowInWhere.InList);
 			}
 		}
 	}

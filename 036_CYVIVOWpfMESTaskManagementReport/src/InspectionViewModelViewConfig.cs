@@ -3,7 +3,7 @@ using CYVIVO;
 using CYVIVO.Packages;
 using CYVIVO.Wpf.Common;
 using CYVIVO.Wpf.Editors;
-using CYVIVO.Wpf.Util;
+using CYVIVO.MetaModel.View;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports
 {

@@ -18,7 +18,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
 
             // Removes the inherited commands so the form carries none of its own.
             View.ClearCommands(true);
-            View.UseDetail(columns: 1);
+            View.UseDetail(columnsCount: 1);
             using(View.OrderProperties(1))
             {
                 // Lookup lists only lines that are Available and came from import or manual entry,
@@ -26,9 +26,9 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
                 View.Property(p => p.ChangeResource).HasLabel("换型产线") 
                     .UseDataSource((e, p, s) => AppRuntime.Service.Resolve<WipResourceController>().GetWipResources(new System.Collections.Generic.List<ResourceState> { ResourceState.Available }, new System.Collections.Generic.List<SyncSourceType> {SyncSourceType.Imported, SyncSourceType.Manual }, p, s))
                     .UsePagingLookUpEditor(e => {e.ReloadDataOnPopping = true; e.DisplayMember = "Name"; })
-                    .ShowInDetail(columns: 1);
+                    .ShowInDetail(colSpan: 1);
                 View.Property(p => p.ChangeType).HasLabel("换型方式").UseRadioEditor()
-                    .ShowInDetail(columns: 1);
+                    .ShowInDetail(colSpan: 1);
 
 
             }

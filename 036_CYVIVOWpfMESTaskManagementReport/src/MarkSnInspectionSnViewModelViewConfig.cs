@@ -4,43 +4,17 @@ using CYVIVO.MetaModel.View;
 using CYVIVO.Common;
 using CYVIVO.Domain;
 using CYVIVO.Wpf;
-using CYVIVO.Common.Stocks;
 using System.Linq.Expressions;
 using CYVIVO.Items;
-using CYVIVO.Items.Wpf;
-using CYVIVO.ESOP.Wpf;
-using CYVIVO.Customer;
-using CYVIVO.Customer.Wpf;
-using CYVIVO.Common.Wpf;
-using CYVIVO.Contracts;
-using CYVIVO.Contracts.Wpf;
-using CYVIVO.MES.Wpf.Lots;
-using CYVIVO.MES.Repairs;
 using CYVIVO.Wpf.Common;
-using CYVIVO.MES.Repairs.Wpf;
-using CYVIVO.MES.Wpf.Tasking;
 using CYVIVO.Barcodes;
-using CYVIVO.Barcodes.Wpf;
-using CYVIVO.MES.Equipments;
-using CYVIVO.MES.Equipments.Wpf;
-using CYVIVO.MES.Wpf.Tasking.GSF;
 using CYVIVO.Security;
-using CYVIVO.Common.SMT;
-using CYVIVO.MES.Wpf;
 using DevExpress.Mvvm.UI;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.LayoutControl;
-using DevExpress.Xpf.Core.Serialization;
 using System.Windows.Markup;
-using DevExpress.Xpf.Grid.Hierarchy;
 using System.Windows.Markup.Primitives;
-using CYVIVO.Common.Auth;
-using CYVIVO.Wpf.Util;
 using System.Windows.Controls;
-using CYVIVO.Wpf.Main;
-using CYVIVO.MES.Wpf.Equipments;
-using CYVIVO.MES.MESInterface.Wpf;
-using CYVIVO.ESOP.Wpf.Scene;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports
 {
@@ -96,7 +70,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
         {
             View.AssignAuthorize<MarkSnInspectionSnViewModel>(typeof(TaskReportViewModel), typeof(InspectionViewModel));
 
-            View.HasDetailColumnsCount<MarkSnInspectionSnViewModel>(4);
+            View.HasDetailColumnsCount(4);
             // Commands are cleared so this summary offers no save, add or delete buttons.
             View.ClearCommands();
 
@@ -111,7 +85,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
                 .Readonly();
 
             // Shows LinkSn in both the list and the details view, not in the details view only.
-            barCode.Show(ShowInWhere.List| ShowInWhere.Detial);
+            barCode.Show(ShowInWhere.List| ShowInWhere.Detail);
 
             // 检验结果
             View.Property(p => p.InspectionResult)

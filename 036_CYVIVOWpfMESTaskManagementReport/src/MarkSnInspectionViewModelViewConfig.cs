@@ -5,7 +5,6 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
     using global::System.Linq;
     using global::System.Text;
     using CYVIVO.Wpf.Common;
-    using CYVIVO.EnumExpanding;
     using CYVIVO.Wpf.Editors;
 
     class MarkSnInspectionViewModelViewConfig : WPFViewConfig<MarkSnInspectionViewModel>
@@ -26,7 +25,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
             this.View.HasDetailColumnsCount(4);
             // All default commands are removed. The screen is driven only by scanning and editing
             // the rows.
-            this.View.ClearCommands(needClearAll: true);
+            this.View.ClearCommands(clearAll: true);
 
             this.View.Property(p => p.WorkOrder.No).ShowInDetail(columnSpan: 1).Readonly().HasLabel("工单号");
             this.View.Property(p => p.Process.Name).ShowInDetail(columnSpan: 1).Readonly().HasLabel("当前工序");

@@ -1,3 +1,4 @@
+using System;
 using CYVIVO.Wpf.Command;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports

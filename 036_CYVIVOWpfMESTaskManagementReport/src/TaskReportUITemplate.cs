@@ -6,7 +6,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
     /// <summary>
     /// TaskReport UI模板
     /// </summary>
-    public class TaskReportUITemplate : WIP.CollectionUITemplate
+    public class TaskReportUITemplate : CollectionUITemplate
     {
         public TaskReportUITemplate()
             : base(typeof(TaskReportViewModel))
@@ -25,13 +25,13 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
             //可切换视图
             var tabControl = new DXTabControl();
             tabControl.Margin = new Thickness(5, 5, 5, 0);
-            tabControl.Items.Add(this.CreateTabItem("工步清单", this.CreateDetailListControl(ui.MainView, viewModel.EquipParamList, "ListView", isHideMainView: true)));
-            tabControl.Items.Add(this.CreateTabItem("报工记录", this.CreateDetailListControl(ui.MainView, viewModel.ReportRecordList, "ListView", isHideMainView: false)));
-            tabControl.Items.Add(this.CreateTabItem("不良记录", this.CreateDetailListControl(ui.MainView, viewModel.FailProcessRecordList, "ListView", isHideMainView: false)));
+            tabControl.Items.Add(this.CreateTabItem("工步清单", this.CreateDetailListControl(ui.MainView, viewModel.EquipParamList, "ListView", canEdit: true)));
+            tabControl.Items.Add(this.CreateTabItem("报工记录", this.CreateDetailListControl(ui.MainView, viewModel.ReportRecordList, "ListView", canEdit: false)));
+            tabControl.Items.Add(this.CreateTabItem("不良记录", this.CreateDetailListControl(ui.MainView, viewModel.FailProcessRecordList, "ListView", canEdit: false)));
 
             // The base template must produce a DockLayout; any other control makes this cast null
             // and the Children calls fail.
-            var panelControl = ui.Control as WIP.DockLayout;
+            var panelControl = ui.Control as DockLayout;
 
             //顶部放置工位的操作区
             panelControl.Children.Add(this.CreateOperationControl(viewModel.Workstation));

@@ -74,5 +74,11 @@ namespace CYVIVO.Items
         草丝产出汇总 = 21,
         [Label("草地")]
         草地 = 22,
+        [Label("辅料申请")]
+        辅料申请 = 23,
+        [Label("投料申请")]
+        投料申请 = 24,
+        [Label("配料出库")]
+        CompoundOut = 25,
     }
 }

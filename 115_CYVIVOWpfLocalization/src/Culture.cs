@@ -5,17 +5,13 @@ using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Resources;
 using CYVIVO.Services;
-using CYVIVO.View.Attributes;
 using CYVIVO.Wpf.Behaviors;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Core.Hosts;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.Localization.Commands;
-using CYVIVO.Wpf.Scintilla;
 using System;
 using System.Linq;
 using System.Security.Cryptography;
-using Res = CYVIVO.Localization.Resources;
 namespace CYVIVO.Wpf.Localization
 {
     /// <summary>

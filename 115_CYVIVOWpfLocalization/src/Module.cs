@@ -1,12 +1,9 @@
 using CYVIVO.Localization;
 using CYVIVO.MetaModel;
 using CYVIVO.Resources;
-using CYVIVO.Utility;
 using System;
 using System.Reflection;
 using System.Threading.Tasks;
-using CYVIVO.Wpf.Controls.BusyIndicators;
-using CYVIVO.Wpf.Core.Hosts;
 using CYVIVO.Modules;
 using CYVIVO.Wpf.Localization;
 

@@ -1,24 +1,19 @@
 using CYVIVO.Domain;
-using CYVIVO.ExA;
 using CYVIVO.Localization;
 using CYVIVO.MetaModel;
 using CYVIVO.MetaModel.View;
 using CYVIVO.Resources;
 using CYVIVO.Services;
-using CYVIVO.View.Attributes;
 using CYVIVO.Wpf.Behaviors;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Controls;
-using CYVIVO.Wpf.Core.Hosts;
 using CYVIVO.Wpf.Localization.Commands;
 using CYVIVO.Wpf.Editors;
-using CYVIVO.Wpf.Scintilla;
 using System;
 using System.Collections.ObjectModel;
 using System.IO;
 using System.Text;
 using System.Xml;
-using Res = CYVIVO.Localization.Resources;
 
 
 namespace CYVIVO.Wpf.Localization

@@ -17,5 +17,14 @@ namespace CYVIVO.Resources.Employees
             if (!string.IsNullOrWhiteSpace(keyword)) query = query.Where(p => p.Code.Contains(keyword) || p.Name.Contains(keyword));
             return query.OrderBy(p => p.Code).ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
+
+        /// <summary>
+        /// 当前登录员工所在的班组；员工没有班组时为 null
+        /// </summary>
+        public virtual WorkGroup GetLoginUserWorkGroup()
+        {
+            var employee = RF.GetById<Employee>(AppRuntime.IdentityId);
+            return employee?.WorkGroupId == null ? null : RF.GetById<WorkGroup>(employee.WorkGroupId.Value);
+        }
     }
 }

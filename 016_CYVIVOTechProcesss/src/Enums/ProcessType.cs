@@ -64,5 +64,15 @@ namespace CYVIVO.Tech.Processs
         /// </summary>
         [Label("发货工序")]
         发货工序 = 7,
+        /// <summary>
+        /// 刻标检验工序（036 报工的刻标采集）
+        /// </summary>
+        [Label("刻标检验工序")]
+        MARKING_INSPECTION = 8,
+        /// <summary>
+        /// 测试工序（036 报工的查阅程序）
+        /// </summary>
+        [Label("测试工序")]
+        测试工序 = 9,
     }
 }

@@ -34,6 +34,16 @@ namespace CYVIVO.MES.TaskManagement.Reports
         }
 
         /// <summary>
+        /// 校验任务单可以报工：任务单存在且未暂停或关闭
+        /// </summary>
+        public virtual void ValidateTask(DispatchTask task)
+        {
+            if (task == null) throw new ValidationException("任务单不存在".L10N());
+            if (task.TaskStatus == DispatchTaskStatus.Closed || task.TaskStatus == DispatchTaskStatus.Pause)
+                throw new ValidationException("任务单[{0}]已暂停或关闭，不能报工".L10nFormat(task.No));
+        }
+
+        /// <summary>
         /// 开始作业：任务单转为执行中并记录开始时间
         /// </summary>
         public virtual void StartWork(DispatchTask dispatchTask)

@@ -56,6 +56,26 @@ namespace CYVIVO.MES.TaskManagement.Reports
             }
         }
 
+        /// <summary>
+        /// 开始工单该工序待开工的任务单
+        /// </summary>
+        public virtual void StartDispatchTask(string workOrderNo, double processId, double employeeId)
+        {
+            var workOrder = Query<WorkOrder>().Where(p => p.No == workOrderNo).FirstOrDefault();
+            if (workOrder == null) throw new ValidationException("工单[{0}]不存在".L10nFormat(workOrderNo));
+            StartWork(workOrder.Id, processId);
+        }
+
+        /// <summary>
+        /// 工单该工序任务单的报工数（工单不存在时为 0）
+        /// </summary>
+        public virtual decimal GetDispatchTaskReportQty(string workOrderNo, double processId)
+        {
+            var workOrder = Query<WorkOrder>().Where(p => p.No == workOrderNo).FirstOrDefault();
+            if (workOrder == null) return 0;
+            return Query<DispatchTask>().Where(p => p.WorkOrderId == workOrder.Id && p.ProcessId == processId).ToList().Sum(p => p.ReportQty);
+        }
+
         private void ReportWorkOrder(double workOrderId, string barcode, double processId, double employeeId, double stationId,
             decimal defectQty, List<ProcessEquipParamViewModel> models, decimal okQty)
         {

@@ -28,7 +28,7 @@ namespace CYVIVO.Wpf.MES.BurnRecords
 {
     [Serializable, RootEntity]
     [Label("烧录报工")]
-    public class BurnReportViewModel : ViewModel
+    public partial class BurnReportViewModel : ViewModel
     {
         /// <summary>
         /// The FkgBrand and FkgAllowedModel pair is enforced only by IsModelMatchBrand.

@@ -48,5 +48,29 @@ namespace CYVIVO.Wpf.MES.Properties {
                 this["PackingVMTemplate"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("0")]
+        public double WeighbridgeId {
+            get {
+                return ((double)(this["WeighbridgeId"]));
+            }
+            set {
+                this["WeighbridgeId"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string Process {
+            get {
+                return ((string)(this["Process"]));
+            }
+            set {
+                this["Process"] = value;
+            }
+        }
     }
 }

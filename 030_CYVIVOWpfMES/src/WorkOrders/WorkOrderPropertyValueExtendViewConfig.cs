@@ -27,7 +27,7 @@ namespace CYVIVO.Wpf.MES.WorkOrders
         /// Read-only computed column that joins a view model's values into one string. Both view
         /// groups below show it under the label "值".
         /// </summary>
-        public static readonly Domain.Property<String> DisplayValues2Property = P<Items.ViewModels.PropertyValueViewModel>.RegisterExtensionReadOnly<String>("DisplayValues2", typeof(WorkOrderPropertyValueExtendViewConfig), (Func<Items.ViewModels.PropertyValueViewModel, String>)GetDisplayValues2, Items.ViewModels.PropertyValueViewModel.DefinitionIdProperty);
+        public static readonly Domain.Property<String> DisplayValues2Property = Domain.P<Items.ViewModels.PropertyValueViewModel>.RegisterExtensionReadOnly<String>("DisplayValues2", typeof(WorkOrderPropertyValueExtendViewConfig), (Func<Items.ViewModels.PropertyValueViewModel, String>)GetDisplayValues2, Items.ViewModels.PropertyValueViewModel.DefinitionIdProperty);
 
         /// <summary>
         /// Each value is followed by ';'. For example, values "a" and "b" give "a;b;". No values

@@ -35,7 +35,7 @@ namespace CYVIVO.Wpf.MES.WorkOrders
             View.Property(p => p.Process.ProductFamily.Code).HasLabel("产品族编码");
             View.Property(p => p.Process.ProductFamily.Name).HasLabel("产品族名称");
             View.Property(p => p.ProcessType).HasLabel("工序类型");
-            View.Property(p => p.Segment);
+            View.Property(p => p.SegmentId);
         }
     }
 }

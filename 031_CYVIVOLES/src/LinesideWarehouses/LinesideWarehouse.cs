@@ -169,6 +169,28 @@ namespace CYVIVO.LES.LinesideWarehouses
             get { return GetProperty(LocaltionCodeProperty); }
             set { SetProperty(LocaltionCodeProperty, value); }
         }
+
+        /// <summary>
+        /// 调拨仓库编码
+        /// </summary>
+        [Label("调拨仓库编码")]
+        public static readonly Property<string> AllocateWhCodeViewProperty = P<LinesideWarehouse>.RegisterView(e => e.AllocateWhCodeView, e => e.AllocateWarehouse.Code);
+        public string AllocateWhCodeView
+        {
+            get { return GetProperty(AllocateWhCodeViewProperty); }
+            set { SetProperty(AllocateWhCodeViewProperty, value); }
+        }
+
+        /// <summary>
+        /// 调拨仓库名称
+        /// </summary>
+        [Label("调拨仓库名称")]
+        public static readonly Property<string> AllocateWhNameViewProperty = P<LinesideWarehouse>.RegisterView(e => e.AllocateWhNameView, e => e.AllocateWarehouse.Name);
+        public string AllocateWhNameView
+        {
+            get { return GetProperty(AllocateWhNameViewProperty); }
+            set { SetProperty(AllocateWhNameViewProperty, value); }
+        }
     }
 
     internal class LinesideWarehouseConfig : EntityConfig<LinesideWarehouse>

@@ -64,6 +64,24 @@ namespace CYVIVO.LES.LinesideWarehouses
         }
 
         /// <summary>
+        /// 资源+工序+业务类型下设了调拨仓库的线边仓
+        /// </summary>
+        public virtual EntityList<LinesideWarehouse> GetAllocateWarehouses(LinesideData data)
+        {
+            return GetAllocateWarehouses(data, null);
+        }
+
+        /// <summary>
+        /// 资源+工序+业务类型下设了调拨仓库的线边仓，分页
+        /// </summary>
+        public virtual EntityList<LinesideWarehouse> GetAllocateWarehouses(LinesideData data, PagingInfo pagingInfo)
+        {
+            if (data == null) throw new ArgumentNullException(nameof(data));
+            return Query<LinesideWarehouse>().Where(p => p.WipResouceId == data.ResId && p.ProcessId == data.ProcessId && p.BusinessType == data.BusinessType && p.AllocateWarehouseId != null)
+                .OrderBy(p => p.Id).ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 导入时按 工序+资源+业务类型+检验结果+处理方案 查已有的线边仓；各枚举为其显示名，经字典转换，空值表示未设置
         /// </summary>
         public virtual LinesideWarehouse GetLinesideWarehouse(Process process, WipResource wipResource,

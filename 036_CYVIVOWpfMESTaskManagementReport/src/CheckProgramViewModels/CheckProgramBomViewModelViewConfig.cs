@@ -20,7 +20,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.CheckProgramViewModels
             // unconfirmed rows are red before either command has run.
             this.View.AddBehavior<CheckProgramBomViewModel>(typeof(ProgramBomColorBehaviors));
             this.View.UseCommands(typeof(ConfirmProgramCommand), typeof(DownloadProgramCommand));
-            this.View.Property(p => p.ItemCode).Show(ShowInWhere.Both).Readonly();
+            this.View.Property(p => p.ItemCode).Show(ShowInWhere.BothListAndView).Readonly();
             this.View.Property(p => p.ItemName).ShowInList(150).Readonly();
             this.View.Property(p => p.SpecificationModel).ShowInList(200).Readonly();
             this.View.Property(p => p.ProgramfileName).HasLabel("程序名称").Readonly();

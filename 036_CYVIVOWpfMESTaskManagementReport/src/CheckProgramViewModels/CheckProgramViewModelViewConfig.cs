@@ -2,6 +2,7 @@ using CYVIVO.Domain;
 using CYVIVO.MES.Programfiles;
 using CYVIVO.MES.Programfiles.ViewModels;
 using CYVIVO.Services;
+using CYVIVO.MetaModel.View;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.CheckProgramViewModels
 {

@@ -1,3 +1,4 @@
+using System;
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
 {
     using CYVIVO;
@@ -6,6 +7,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
     using CYVIVO.Wpf.Command;
     using CYVIVO.Wpf.MES.TaskManagement.Reports;
     using CYVIVO.Wpf.MES.WIP;
+    using CYVIVO.View.Workbench;
     using System.ComponentModel;
     using System.Runtime.CompilerServices;
 

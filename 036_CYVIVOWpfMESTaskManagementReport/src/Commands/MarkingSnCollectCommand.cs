@@ -1,10 +1,8 @@
 using System;
 using CYVIVO;
 using CYVIVO.MES.TaskManagement.Dispatchs;
-using CYVIVO.View.Framework;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.MES.WIP;
-using CYVIVO.Wpf.View.Framework;
 using CYVIVO.Tech.Processs;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands

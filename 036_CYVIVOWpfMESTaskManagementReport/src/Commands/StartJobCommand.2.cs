@@ -1,5 +1,6 @@
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
 {
+    using System;
     using CYVIVO;
     using CYVIVO.MES.TaskManagement.Dispatchs;
     using CYVIVO.MetaModel;
@@ -16,7 +17,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
         {
             TaskReportViewModel current = view.Current as TaskReportViewModel;
             // Jobs can only start after the task has started, while it is in process.
-            return (base.CanExecute(view) && (((current != null) && (current.DispatchTask != null)) && (current.DispatchTask.TaskStatus == DispatchTaskStatus.InProcess)));
+            return (base.CanExecute(view) && (((current != null) && (current.DispatchTask != null)) && (current.DispatchTask.TaskStatus == DispatchTaskStatus.Executing)));
         }
 
         public override void Execute(DetailLogicalView view)

@@ -1,5 +1,6 @@
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
 {
+    using System;
     using CYVIVO;
     using CYVIVO.MES.TaskManagement.Dispatchs;
     using CYVIVO.MetaModel;
@@ -17,7 +18,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
             TaskReportViewModel current = view.Current as TaskReportViewModel;
             // A task can only be started while it is unexecuted. The other report commands require
             // it to be in process.
-            return (base.CanExecute(view) && (((current != null) && (current.DispatchTask != null)) && (current.DispatchTask.TaskStatus == DispatchTaskStatus.UnExecuted)));
+            return (base.CanExecute(view) && (((current != null) && (current.DispatchTask != null)) && (current.DispatchTask.TaskStatus == DispatchTaskStatus.Dispatched)));
         }
 
         public override void Execute(DetailLogicalView view)

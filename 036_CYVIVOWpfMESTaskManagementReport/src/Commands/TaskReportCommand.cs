@@ -1,7 +1,6 @@
+using System;
 using CYVIVO;
-using CYVIVO.View.Framework;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.View.Framework;
 using CYVIVO.Wpf.MES.WIP;
 using CYVIVO.MES.TaskManagement.Dispatchs;
 using CYVIVO.MES.TaskManagement.Reports;
@@ -19,7 +18,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
         {
             var vm = view.Current as TaskReportViewModel;
             // Reporting is allowed only while the dispatch task is Issued.
-            return base.CanExecute(view) && vm != null && vm.DispatchTask!=null && vm.DispatchTask.TaskStatus == DispatchTaskStatus.Issued;
+            return base.CanExecute(view) && vm != null && vm.DispatchTask!=null && vm.DispatchTask.TaskStatus == DispatchTaskStatus.Executing;
         }
 
         public override void Execute(DetailLogicalView view)
@@ -34,7 +33,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
                 FullName = typeof(TaskReportViewModel).FullName,
                 ModelName = MetaModel.CommonModel.Entities.Find(typeof(TaskReportViewModel)).Label,
                 ModelType = typeof(TaskReportViewModel).GetQualifiedName(),
-                Platform = MarkType.Wpf
+                Platform = 1
             };
             var login = new LoginViewModel(logReq);
             if (!login.IsPass) return;

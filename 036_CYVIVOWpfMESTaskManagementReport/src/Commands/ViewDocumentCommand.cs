@@ -1,9 +1,7 @@
 using System;
 using CYVIVO;
 using CYVIVO.MES.TaskManagement.Reports;
-using CYVIVO.View.Framework;
 using CYVIVO.Wpf.ESOP.Documents.Behaviors;
-using CYVIVO.Wpf.View.Framework;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Security;
 using CYVIVO.Wpf.MES.WIP;

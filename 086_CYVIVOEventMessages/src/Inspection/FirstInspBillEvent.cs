@@ -68,5 +68,25 @@ namespace CYVIVO.EventMessages.Inspection
         /// 首件条码
         /// </summary>
         public List<string> Barcodes { get; set; } = new List<string>();
+
+        /// <summary>
+        /// 生产通知单Id（草丝首件报检）
+        /// </summary>
+        public double? ProductionNoteId { get; set; }
+
+        /// <summary>
+        /// 客户简称
+        /// </summary>
+        public string CustShortName { get; set; }
+
+        /// <summary>
+        /// 草丝型号
+        /// </summary>
+        public string SilkModel { get; set; }
+
+        /// <summary>
+        /// 产品批次
+        /// </summary>
+        public string ProductBatch { get; set; }
     }
 }

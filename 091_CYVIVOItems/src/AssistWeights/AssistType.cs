@@ -26,6 +26,11 @@ namespace CYVIVO.Items.AssistWeights
 		/// 锭筒
 		/// </summary>
 		[Label("锭筒")]
-		IngotCylinder
+		IngotCylinder,
+		/// <summary>
+		/// 工装（称重时扣除的容器）
+		/// </summary>
+		[Label("工装")]
+		Fixture
 	}
 }

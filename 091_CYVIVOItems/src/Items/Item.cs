@@ -543,6 +543,21 @@ namespace CYVIVO.Items
         }
 
         /// <summary>
+        ///  品牌 Property
+        /// </summary>
+        [Label("品牌")]
+        public static readonly Property<String> BrandProperty = P<Item>.Register(e => e.Brand);
+
+        /// <summary>
+        /// 品牌
+        /// </summary>
+        public String Brand
+        {
+            get { return GetProperty(BrandProperty); }
+            set { SetProperty(BrandProperty, value); }
+        }
+
+        /// <summary>
         ///  库存等级 Property
         /// </summary>
         [Label("库存等级")]

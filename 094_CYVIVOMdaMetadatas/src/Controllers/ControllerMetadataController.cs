@@ -1,3 +1,4 @@
+using System.Linq;
 using CYVIVO.Domain;
 
 namespace CYVIVO.Mda.Metadatas.Controllers
@@ -14,6 +15,14 @@ namespace CYVIVO.Mda.Metadatas.Controllers
         {
             if (list == null || list.Count == 0) return;
             RepositoryFactory.BatchInsert(list);
+        }
+
+        /// <summary>
+        /// 按控制器类型（限定名）取控制器元数据，没有时返回 null
+        /// </summary>
+        public virtual ControllerMetadata GetControllerMetadatas(string type)
+        {
+            return this.Query<ControllerMetadata>().Where(p => p.Type == type).ToList().FirstOrDefault();
         }
     }
 }

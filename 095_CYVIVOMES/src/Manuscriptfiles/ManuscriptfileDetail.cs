@@ -70,6 +70,19 @@ namespace CYVIVO.MES.Manuscriptfiles
             set { SetProperty(ManuscriptTypeProperty, value); }
         }
         #endregion
+
+        #region StorageAdress
+        [Label("存储路径")]
+        public static readonly Property<string> StorageAdressProperty = P<ManuscriptfileDetail>.Register<string>(e => e.StorageAdress);
+        /// <summary>
+        /// 稿件文件下载后的存储路径（目录/文件名）
+        /// </summary>
+        public string StorageAdress
+        {
+            get { return GetProperty(StorageAdressProperty); }
+            set { SetProperty(StorageAdressProperty, value); }
+        }
+        #endregion
     }
 
     /// <summary>

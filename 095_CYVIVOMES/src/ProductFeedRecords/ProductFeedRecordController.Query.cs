@@ -1,5 +1,6 @@
 using System.Linq;
 using CYVIVO.Domain;
+using CYVIVO.Packages.ItemLabels;
 
 namespace CYVIVO.MES.ProductFeedRecords
 {
@@ -45,6 +46,17 @@ namespace CYVIVO.MES.ProductFeedRecords
             }
             query.OrderBy(criteria.OrderInfoList);
             return query.ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
+        /// 工单、生产通知单最近一次投料的物料标签（小标签打印取其锭筒类型）；没有投料时为 null
+        /// </summary>
+        public virtual ItemLabel GetProductFeedRecordByWoProd(double workOrderId, double productionNoteId)
+        {
+            var detail = Query<FeedRecordDetail>()
+                .Join<ProductFeedRecord>((d, r) => d.ProductFeedRecordId == r.Id && r.WorkOrderId == workOrderId && r.ProductionNoteId == productionNoteId)
+                .OrderByDescending(p => p.Id).FirstOrDefault();
+            return detail == null ? null : Query<ItemLabel>().Where(p => p.Label == detail.LabelNo).FirstOrDefault();
         }
     }
 }

@@ -141,5 +141,214 @@ namespace CYVIVO.MES.Securitys
 				set { SetProperty(RelationCode3Property, value); }
 		  }
 
+		  /// <summary>
+		  /// 额外配件
+		  /// </summary>
+		  [Label("额外配件")]
+		  public static readonly Property<bool> AdditionalAccessoriesProperty = P<InputInfoViewModel>.Register(e => e.AdditionalAccessories);
+		  public bool AdditionalAccessories
+		  {
+				get { return GetProperty(AdditionalAccessoriesProperty); }
+				set { SetProperty(AdditionalAccessoriesProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 主机号数量
+		  /// </summary>
+		  [Label("主机号数量")]
+		  public static readonly Property<int?> MainNoNumProperty = P<InputInfoViewModel>.Register(e => e.MainNoNum);
+		  public int? MainNoNum
+		  {
+				get { return GetProperty(MainNoNumProperty); }
+				set { SetProperty(MainNoNumProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 主机号上传防伪
+		  /// </summary>
+		  [Label("主机号上传防伪")]
+		  public static readonly Property<bool> MainNoUploadProperty = P<InputInfoViewModel>.Register(e => e.MainNoUpload);
+		  public bool MainNoUpload
+		  {
+				get { return GetProperty(MainNoUploadProperty); }
+				set { SetProperty(MainNoUploadProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 防伪码数量
+		  /// </summary>
+		  [Label("防伪码数量")]
+		  public static readonly Property<int?> SecurityCodeNumProperty = P<InputInfoViewModel>.Register(e => e.SecurityCodeNum);
+		  public int? SecurityCodeNum
+		  {
+				get { return GetProperty(SecurityCodeNumProperty); }
+				set { SetProperty(SecurityCodeNumProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 防伪码上传防伪
+		  /// </summary>
+		  [Label("防伪码上传防伪")]
+		  public static readonly Property<bool> SecurityCodeUploadProperty = P<InputInfoViewModel>.Register(e => e.SecurityCodeUpload);
+		  public bool SecurityCodeUpload
+		  {
+				get { return GetProperty(SecurityCodeUploadProperty); }
+				set { SetProperty(SecurityCodeUploadProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 手柄1数量
+		  /// </summary>
+		  [Label("手柄1数量")]
+		  public static readonly Property<int?> Handler1NumProperty = P<InputInfoViewModel>.Register(e => e.Handler1Num);
+		  public int? Handler1Num
+		  {
+				get { return GetProperty(Handler1NumProperty); }
+				set { SetProperty(Handler1NumProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 手柄1上传防伪
+		  /// </summary>
+		  [Label("手柄1上传防伪")]
+		  public static readonly Property<bool> Handler1UploadProperty = P<InputInfoViewModel>.Register(e => e.Handler1Upload);
+		  public bool Handler1Upload
+		  {
+				get { return GetProperty(Handler1UploadProperty); }
+				set { SetProperty(Handler1UploadProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 手柄2数量
+		  /// </summary>
+		  [Label("手柄2数量")]
+		  public static readonly Property<int?> Handler2NumProperty = P<InputInfoViewModel>.Register(e => e.Handler2Num);
+		  public int? Handler2Num
+		  {
+				get { return GetProperty(Handler2NumProperty); }
+				set { SetProperty(Handler2NumProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 手柄2上传防伪
+		  /// </summary>
+		  [Label("手柄2上传防伪")]
+		  public static readonly Property<bool> Handler2UploadProperty = P<InputInfoViewModel>.Register(e => e.Handler2Upload);
+		  public bool Handler2Upload
+		  {
+				get { return GetProperty(Handler2UploadProperty); }
+				set { SetProperty(Handler2UploadProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 内置码数量
+		  /// </summary>
+		  [Label("内置码数量")]
+		  public static readonly Property<int?> InnerCodeNumProperty = P<InputInfoViewModel>.Register(e => e.InnerCodeNum);
+		  public int? InnerCodeNum
+		  {
+				get { return GetProperty(InnerCodeNumProperty); }
+				set { SetProperty(InnerCodeNumProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 内置码上传防伪
+		  /// </summary>
+		  [Label("内置码上传防伪")]
+		  public static readonly Property<bool> InnerCodeUploadProperty = P<InputInfoViewModel>.Register(e => e.InnerCodeUpload);
+		  public bool InnerCodeUpload
+		  {
+				get { return GetProperty(InnerCodeUploadProperty); }
+				set { SetProperty(InnerCodeUploadProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 关联码1数量
+		  /// </summary>
+		  [Label("关联码1数量")]
+		  public static readonly Property<int?> RelationCode1NumProperty = P<InputInfoViewModel>.Register(e => e.RelationCode1Num);
+		  public int? RelationCode1Num
+		  {
+				get { return GetProperty(RelationCode1NumProperty); }
+				set { SetProperty(RelationCode1NumProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 关联码1上传防伪
+		  /// </summary>
+		  [Label("关联码1上传防伪")]
+		  public static readonly Property<bool> RelationCode1UploadProperty = P<InputInfoViewModel>.Register(e => e.RelationCode1Upload);
+		  public bool RelationCode1Upload
+		  {
+				get { return GetProperty(RelationCode1UploadProperty); }
+				set { SetProperty(RelationCode1UploadProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 关联码2数量
+		  /// </summary>
+		  [Label("关联码2数量")]
+		  public static readonly Property<int?> RelationCode2NumProperty = P<InputInfoViewModel>.Register(e => e.RelationCode2Num);
+		  public int? RelationCode2Num
+		  {
+				get { return GetProperty(RelationCode2NumProperty); }
+				set { SetProperty(RelationCode2NumProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 关联码2上传防伪
+		  /// </summary>
+		  [Label("关联码2上传防伪")]
+		  public static readonly Property<bool> RelationCode2UploadProperty = P<InputInfoViewModel>.Register(e => e.RelationCode2Upload);
+		  public bool RelationCode2Upload
+		  {
+				get { return GetProperty(RelationCode2UploadProperty); }
+				set { SetProperty(RelationCode2UploadProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 关联码3数量
+		  /// </summary>
+		  [Label("关联码3数量")]
+		  public static readonly Property<int?> RelationCode3NumProperty = P<InputInfoViewModel>.Register(e => e.RelationCode3Num);
+		  public int? RelationCode3Num
+		  {
+				get { return GetProperty(RelationCode3NumProperty); }
+				set { SetProperty(RelationCode3NumProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 关联码3上传防伪
+		  /// </summary>
+		  [Label("关联码3上传防伪")]
+		  public static readonly Property<bool> RelationCode3UploadProperty = P<InputInfoViewModel>.Register(e => e.RelationCode3Upload);
+		  public bool RelationCode3Upload
+		  {
+				get { return GetProperty(RelationCode3UploadProperty); }
+				set { SetProperty(RelationCode3UploadProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 额外配件数量
+		  /// </summary>
+		  [Label("额外配件数量")]
+		  public static readonly Property<int?> AdditionalAccessoriesNumProperty = P<InputInfoViewModel>.Register(e => e.AdditionalAccessoriesNum);
+		  public int? AdditionalAccessoriesNum
+		  {
+				get { return GetProperty(AdditionalAccessoriesNumProperty); }
+				set { SetProperty(AdditionalAccessoriesNumProperty, value); }
+		  }
+
+		  /// <summary>
+		  /// 额外配件上传防伪
+		  /// </summary>
+		  [Label("额外配件上传防伪")]
+		  public static readonly Property<bool> AdditionalAccessoriesUploadProperty = P<InputInfoViewModel>.Register(e => e.AdditionalAccessoriesUpload);
+		  public bool AdditionalAccessoriesUpload
+		  {
+				get { return GetProperty(AdditionalAccessoriesUploadProperty); }
+				set { SetProperty(AdditionalAccessoriesUploadProperty, value); }
+		  }
+
 		  }
 }

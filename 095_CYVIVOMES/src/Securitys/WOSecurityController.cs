@@ -370,6 +370,22 @@ namespace CYVIVO.MES.Securitys
         }
 
         /// <summary>
+        /// 工单最近采集的一条防伪记录，没有时为 null
+        /// </summary>
+        public virtual WOSecurity GetTop1ByWorkOrder(double workOrderId)
+        {
+            return Query<WOSecurity>().Where(p => p.WorkOrderId == workOrderId).OrderByDescending(p => p.Id).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 主机号是否已采集
+        /// </summary>
+        public virtual bool GetExistsWOSecurity(string hostCodeStr)
+        {
+            return Query<WOSecurity>().Where(p => p.HostCodeStr == hostCodeStr).Count() > 0;
+        }
+
+        /// <summary>
         /// The production date is set first, so the date-based UDI parts are available; the barcode
         /// booking, the UDI on the record, and the Barcode UdiCode update then commit or roll back
         /// together.

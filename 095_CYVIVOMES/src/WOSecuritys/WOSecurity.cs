@@ -401,6 +401,138 @@ namespace CYVIVO.MES.WOSecuritys
         }
 
         /// <summary>
+        /// 额外配件号
+        /// </summary>
+        [Label("额外配件号")]
+        public static readonly Property<string> AccessoriesSnProperty = P<WOSecurity>.Register(e => e.AccessoriesSn);
+        public string AccessoriesSn
+        {
+            get { return GetProperty(AccessoriesSnProperty); }
+            set { SetProperty(AccessoriesSnProperty, value); }
+        }
+
+        /// <summary>
+        /// 失败原因
+        /// </summary>
+        [Label("失败原因")]
+        public static readonly Property<string> FailReasonProperty = P<WOSecurity>.Register(e => e.FailReason);
+        public string FailReason
+        {
+            get { return GetProperty(FailReasonProperty); }
+            set { SetProperty(FailReasonProperty, value); }
+        }
+
+        /// <summary>
+        /// 产品英文名称
+        /// </summary>
+        [Label("产品英文名称")]
+        public static readonly Property<string> ProdNameEnProperty = P<WOSecurity>.Register(e => e.ProdNameEn);
+        public string ProdNameEn
+        {
+            get { return GetProperty(ProdNameEnProperty); }
+            set { SetProperty(ProdNameEnProperty, value); }
+        }
+
+        /// <summary>
+        /// 中国制造
+        /// </summary>
+        [Label("中国制造")]
+        public static readonly Property<bool> MadeInChinaProperty = P<WOSecurity>.Register(e => e.MadeInChina);
+        public bool MadeInChina
+        {
+            get { return GetProperty(MadeInChinaProperty); }
+            set { SetProperty(MadeInChinaProperty, value); }
+        }
+
+        /// <summary>
+        /// 中国制造（彩盒）
+        /// </summary>
+        [Label("中国制造（彩盒）")]
+        public static readonly Property<bool> MadeInChinaForBoxProperty = P<WOSecurity>.Register(e => e.MadeInChinaForBox);
+        public bool MadeInChinaForBox
+        {
+            get { return GetProperty(MadeInChinaForBoxProperty); }
+            set { SetProperty(MadeInChinaForBoxProperty, value); }
+        }
+
+        /// <summary>
+        /// 中国制造（合格证）
+        /// </summary>
+        [Label("中国制造（合格证）")]
+        public static readonly Property<bool> MadeInChinaForQualifiedProperty = P<WOSecurity>.Register(e => e.MadeInChinaForQualified);
+        public bool MadeInChinaForQualified
+        {
+            get { return GetProperty(MadeInChinaForQualifiedProperty); }
+            set { SetProperty(MadeInChinaForQualifiedProperty, value); }
+        }
+
+        /// <summary>
+        /// 批号
+        /// </summary>
+        [Label("批号")]
+        public static readonly Property<string> BatchNoProperty = P<WOSecurity>.Register(e => e.BatchNo);
+        public string BatchNo
+        {
+            get { return GetProperty(BatchNoProperty); }
+            set { SetProperty(BatchNoProperty, value); }
+        }
+
+        /// <summary>
+        /// 生产日期
+        /// </summary>
+        [Label("生产日期")]
+        public static readonly Property<string> ManufactureDateProperty = P<WOSecurity>.Register(e => e.ManufactureDate);
+        public string ManufactureDate
+        {
+            get { return GetProperty(ManufactureDateProperty); }
+            set { SetProperty(ManufactureDateProperty, value); }
+        }
+
+        /// <summary>
+        /// 生产日期（日期）
+        /// </summary>
+        [Label("生产日期（日期）")]
+        public static readonly Property<DateTime?> ProduceDateProperty = P<WOSecurity>.Register(e => e.ProduceDate);
+        public DateTime? ProduceDate
+        {
+            get { return GetProperty(ProduceDateProperty); }
+            set { SetProperty(ProduceDateProperty, value); }
+        }
+
+        /// <summary>
+        /// 工序Id
+        /// </summary>
+        [Label("工序Id")]
+        public static readonly Property<double> ProcessIdProperty = P<WOSecurity>.Register(e => e.ProcessId);
+        public double ProcessId
+        {
+            get { return GetProperty(ProcessIdProperty); }
+            set { SetProperty(ProcessIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 工位Id
+        /// </summary>
+        [Label("工位Id")]
+        public static readonly Property<double> StationIdProperty = P<WOSecurity>.Register(e => e.StationId);
+        public double StationId
+        {
+            get { return GetProperty(StationIdProperty); }
+            set { SetProperty(StationIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 已打印
+        /// </summary>
+        [Label("已打印")]
+        public static readonly Property<bool> WasPrintedProperty = P<WOSecurity>.Register(e => e.WasPrinted);
+        public bool WasPrinted
+        {
+            get { return GetProperty(WasPrintedProperty); }
+            set { SetProperty(WasPrintedProperty, value); }
+        }
+
+        /// <summary>
         /// Supplies the host code as this record's segment for ISecuritySegment.
         /// </summary>
         public string GetHostCodeStrSegment()

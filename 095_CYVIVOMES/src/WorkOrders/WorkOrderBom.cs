@@ -110,6 +110,23 @@ namespace CYVIVO.MES.WorkOrders
             get { return this.GetLazyList(PropertyValueListProperty); }
         }
 
+        /// <summary>
+        /// 关联的稿件明细（底座标签、彩盒标签、合格证的稿件）
+        /// </summary>
+        [Label("稿件")]
+        public static readonly IRefIdProperty ManuscriptfileDetailIdProperty = P<WorkOrderBom>.RegisterRefId(e => e.ManuscriptfileDetailId, ReferenceType.Normal);
+        public double? ManuscriptfileDetailId
+        {
+            get { return (double?)GetRefNullableId(ManuscriptfileDetailIdProperty); }
+            set { SetRefNullableId(ManuscriptfileDetailIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.MES.Manuscriptfiles.ManuscriptfileDetail> ManuscriptfileDetailProperty = P<WorkOrderBom>.RegisterRef(e => e.ManuscriptfileDetail, ManuscriptfileDetailIdProperty);
+        public CYVIVO.MES.Manuscriptfiles.ManuscriptfileDetail ManuscriptfileDetail
+        {
+            get { return GetRefEntity(ManuscriptfileDetailProperty); }
+            set { SetRefEntity(ManuscriptfileDetailProperty, value); }
+        }
+
         #endregion
     }
 

@@ -46,6 +46,14 @@ namespace CYVIVO.MES.WorkOrders
         }
 
         /// <summary>
+        /// 获取工单关联了稿件的BOM（带出稿件明细）
+        /// </summary>
+        public virtual EntityList<WorkOrderBom> GetManuscriptBomsByWorkOrder(double workOrderId)
+        {
+            return Query<WorkOrderBom>().Where(x => x.WorkOrderId == workOrderId && x.ManuscriptfileDetailId != null)
+                .ToList(null, new EagerLoadOptions().LoadWith(WorkOrderBom.ManuscriptfileDetailProperty));
+        }
+        /// <summary>
         /// 获取工单BOM的替代料
         /// </summary>
         /// <param name="workOrderBomIds"></param>

@@ -4,7 +4,6 @@ using CYVIVO.View.Workbench;
 using CYVIVO.Localization;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Workbench;
-using CYVIVO.Wpf.Core.Hosts;
 using CYVIVO.Wpf.Controls;
 
 namespace CYVIVO.Wpf.Localization.Commands

@@ -1,9 +1,7 @@
 using System;
 using System.Linq;
 using CYVIVO.MetaModel.View;
-using CYVIVO.MetaModel.Views;
 using CYVIVO.Mda.Metadatas.Controllers;
-using CYVIVO.Wpf.Commands;
 using CYVIVO.Mda.Metadatas;
 using CYVIVO.Mda;
 

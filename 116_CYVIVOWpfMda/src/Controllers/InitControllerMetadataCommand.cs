@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Grid;
-using DevExpress.Xpf.Grid.TreeList;
 using CYVIVO;
 using CYVIVO.Data.DbMigration;
 using CYVIVO.Domain;

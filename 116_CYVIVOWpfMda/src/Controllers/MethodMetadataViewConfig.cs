@@ -1,7 +1,4 @@
-using CYVIVO.Mda.Controllers;
 using CYVIVO.Mda.Metadatas.Controllers;
-using CYVIVO.Wpf.Metadatas.UI.Controllers;
-using CYVIVO.Wpf.UI.Views.Buttons;
 
 namespace CYVIVO.Wpf.Mda.Controllers
 {

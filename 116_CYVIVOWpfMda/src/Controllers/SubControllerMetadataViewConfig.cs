@@ -1,5 +1,3 @@
-using CYVIVO.Wpf.Metadatas.UI.Controllers;
-using CYVIVO.Wpf.UI.Views.Buttons;
 using System;
 
 namespace CYVIVO.Wpf.Mda.Controllers

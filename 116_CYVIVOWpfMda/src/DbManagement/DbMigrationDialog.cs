@@ -6,9 +6,7 @@ using CYVIVO;
 using CYVIVO.Data.DbMigration;
 using CYVIVO.Domain;
 using CYVIVO.Domain.ORM.DbMigration;
-using CYVIVO.Domain.RF;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.CommonModel;
 using CYVIVO.Modules;
 using CYVIVO.Mda;
 using CYVIVO.Mda.DbManagement;
@@ -18,8 +16,6 @@ using System.Windows;
 using CYVIVO.Mda.Metadatas.Domain;
 using CYVIVO.Threading;
 using CYVIVO.Wpf;
-using CYVIVO.Wpf.UI;
-using CYVIVO.Wpf.Commands;
 using DevExpress.Xpf.Bars;
 using DevExpress.Xpf.Core;
 using System.ComponentModel;
@@ -173,9 +169,9 @@ namespace CYVIVO.Wpf.Mda.DbManagement
                 // each selected database below already has its schema.
                 if (options.ReserveHistory)
                 {
-                    MigrateInProgressBar(ConnectionStringNames.DbMigrationHistory, c =>
+                    MigrateInProgressBar(Data.ConnectionStringNames.DbMigrationHistory, c =>
                     {
-                        var msg = string.Format("正在生成 {0} 数据库，请稍侯……", ConnectionStringNames.DbMigrationHistory);
+                        var msg = string.Format("正在生成 {0} 数据库，请稍侯……", Data.ConnectionStringNames.DbMigrationHistory);
                         AddOutput(msg);
                         SetProgressText(msg);
 

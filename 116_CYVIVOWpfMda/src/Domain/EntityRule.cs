@@ -9,7 +9,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Mda.Metadatas.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Wpf.Controls;
-using CYVIVO.Wpf.Docking;
 using CYVIVO.Wpf.Editors;
 using Newtonsoft.Json;
 

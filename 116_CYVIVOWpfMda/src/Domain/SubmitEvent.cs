@@ -5,7 +5,6 @@ using CYVIVO.ManagedProperty;
 using CYVIVO.Mda.Metadatas.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Wpf.Controls;
-using CYVIVO.Wpf.Docking;
 
 namespace CYVIVO.Wpf.Mda.Domain
 {

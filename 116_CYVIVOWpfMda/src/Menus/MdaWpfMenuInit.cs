@@ -1,5 +1,4 @@
 using CYVIVO.Common.Menus;
-using CYVIVO.Mda.Metadatas.Classifications;
 using CYVIVO.Mda.Metadatas.Controllers;
 using CYVIVO.Mda.Metadatas.Domain;
 using CYVIVO.Mda.Metadatas.Modules;

@@ -1,8 +1,9 @@
+using System;
 using CYVIVO.Mda.Metadatas.Modules;
 using DevExpress.Xpf.Editors;
 using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.View.UIModel;
-using CYVIVO.MetaModel.XmlConfig;
+using CYVIVO.MetaModel.View;
+using static CYVIVO.MetaModel.View.UIModel;
 using CYVIVO.Modules;
 using CYVIVO.Reflection;
 using CYVIVO.Wpf.Editors;

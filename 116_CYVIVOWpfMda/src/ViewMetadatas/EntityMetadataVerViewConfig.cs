@@ -18,7 +18,7 @@ namespace CYVIVO.Wpf.Mda.ViewMetadatas
         /// 是否可见
         /// </summary>
         public static readonly Property<bool> IsVisibleProperty = P<EntityViewMetadataVer>.RegisterExtensionReadOnly<bool>(
-            nameof(IsVisible),
+            "IsVisible",
             declaringType: typeof(EntityMetadataVerViewConfig),
             getFuntion: GetIsVisible,
             belongPropertys: new IManagedProperty[] { EntityViewMetaBase.EditModeProperty });

@@ -158,7 +158,7 @@ namespace CYVIVO.Wpf.Mda.ViewMetadatas
                 entityProperty.ShowInWhere = ShowInWhere.None;
             else
                 entityProperty.ShowInWhere = ShowInWhere.List | ShowInWhere.Details | ShowInWhere.Search | ShowInWhere.ReferenceSelector;
-            entityProperty.OrderNo = property.OrderNo;
+            entityProperty.OrderNo = (int)property.OrderNo;
             entityProperty.HideLabelInDetail = property.HideLabelInDetail;
             if (!string.IsNullOrEmpty(property.PropertyType))
                 entityProperty.PropertyType = Type.GetType(property.PropertyType);

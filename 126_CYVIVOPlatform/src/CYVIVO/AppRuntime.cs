@@ -42,7 +42,7 @@ namespace CYVIVO
         /// <summary>
         /// 语言资源
         /// </summary>
-        public static ResourceService ResourceService { get; } = new ResourceService();
+        public static ResourceService ResourceService => ResourceService.Current;
 
         /// <summary>
         /// 是否收集界面中要翻译的文字（语言资源的收集开关，默认开启）
@@ -154,6 +154,26 @@ namespace CYVIVO
         private readonly AsyncLocal<string> _culture = new AsyncLocal<string>();
 
         /// <summary>
+        /// 当前的语言资源服务（客户端的本地化模块换成它的服务）
+        /// </summary>
+        public static ResourceService Current { get; set; } = new ResourceService();
+
+        /// <summary>
+        /// 可选的语言文化（名称、编码）
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<CYVIVO.Localization.NameValue> Cultures { get; set; } = new System.Collections.ObjectModel.ObservableCollection<CYVIVO.Localization.NameValue>();
+
+        /// <summary>
+        /// 加载资源（由继承者实现）
+        /// </summary>
+        public virtual void Load() { }
+
+        /// <summary>
+        /// 语言文化改变之后
+        /// </summary>
+        protected virtual void OnCultureChanged() => this.CultureChanged?.Invoke(this, EventArgs.Empty);
+
+        /// <summary>
         /// 当前语言文化
         /// </summary>
         public string Culture
@@ -163,7 +183,7 @@ namespace CYVIVO
             {
                 if (_culture.Value == value) return;
                 _culture.Value = value;
-                this.CultureChanged?.Invoke(this, EventArgs.Empty);
+                this.OnCultureChanged();
             }
         }
 

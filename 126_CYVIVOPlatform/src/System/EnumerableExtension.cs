@@ -36,5 +36,11 @@ namespace System
             if (items == null) return;
             foreach (var item in items.ToList()) list.Add(item);
         }
+
+        /// <summary>
+        /// 各元素组成的可观察集合（界面绑定的列表）
+        /// </summary>
+        public static Collections.ObjectModel.ObservableCollection<T> ToObservableCollection<T>(this IEnumerable<T> source)
+            => new Collections.ObjectModel.ObservableCollection<T>(source ?? Enumerable.Empty<T>());
     }
 }

@@ -23,6 +23,7 @@ namespace DevExpress.Xpf.Grid
         public bool ApplyToRow { get; set; }
         public string Expression { get; set; }
         public Format Format { get; set; }
+        public DevExpress.Xpf.Core.ConditionalFormatting.ConditionRule ValueRule { get; set; }
     }
 
     /// <summary>The conditional formats of a view.</summary>

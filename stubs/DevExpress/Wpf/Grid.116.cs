@@ -22,6 +22,9 @@ namespace DevExpress.Xpf.Grid
             get => base.AutoGenerateColumns ? AutoGenerateColumnsMode.AddNew : AutoGenerateColumnsMode.None;
             set => base.AutoGenerateColumns = value != AutoGenerateColumnsMode.None;
         }
+
+        /// <summary>Whether the loading panel shows (the stand-in shows none).</summary>
+        public bool ShowLoadingPanel { get; set; }
     }
 
     public abstract partial class DataViewBase
@@ -35,12 +38,18 @@ namespace DevExpress.Xpf.Grid
 
         /// <summary>When the search panel finds (the stand-in has no search panel).</summary>
         public DevExpress.Xpf.Editors.FindMode SearchPanelFindMode { get; set; }
+
+        /// <summary>Whether the search panel's find button is shown.</summary>
+        public bool ShowSearchPanelFindButton { get; set; }
     }
 
     public partial class TableView
     {
         /// <summary>Whether the group panel shows (the stand-in does not group).</summary>
         public bool ShowGroupPanel { get; set; }
+
+        /// <summary>The width of the check box selector column.</summary>
+        public double CheckBoxSelectorColumnWidth { get; set; }
     }
 }
 

@@ -65,18 +65,6 @@ namespace DevExpress.Xpf.Grid
         /// <summary>Raised after dropped rows are moved.</summary>
         public event DragDrop.TreeListDroppedEventHandler Dropped;
     }
-
-    public abstract partial class DataViewBase
-    {
-        /// <summary>Whether the search panel's find button is shown (the stand-in has no search panel).</summary>
-        public bool ShowSearchPanelFindButton { get; set; }
-    }
-
-    public partial class TableView
-    {
-        /// <summary>The width of the check box selector column.</summary>
-        public double CheckBoxSelectorColumnWidth { get; set; }
-    }
 }
 
 namespace DevExpress.Xpf.Grid.DragDrop

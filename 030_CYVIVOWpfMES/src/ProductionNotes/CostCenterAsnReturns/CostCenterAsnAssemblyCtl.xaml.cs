@@ -72,7 +72,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.CostCenterAsnReturns
                 // choice is written back only on OK with a selection.
                 v.Closing += (o, ve) =>
                 {
-                    if (v.Result != ResultOpt.OK) return;
+                    if (v.Result != DialogResult.OK) return;
                     if (model.SelAssistWeight == null)
                     {
                         ClientRuntime.MessageService.ShowError("请选择辅材。".L10N());

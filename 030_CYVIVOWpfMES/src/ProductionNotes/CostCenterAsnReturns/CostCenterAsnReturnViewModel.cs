@@ -68,7 +68,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.CostCenterAsnReturns
             base.OnPropertyChanged(e);
             // Only changes made on this object clear the component, because components are listed
             // per inbound type.
-            if (e.Source == ManagedPropertyChangedSource.CurrentObjectChanged && 
+            if (e.Source == ManagedPropertyChangedSource.FromProperty && 
                 e.Property.Name == InboundTypeProperty.Name)
             {
                 SelItemInbound = null;
@@ -215,7 +215,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.CostCenterAsnReturns
                     Tips = "打印中".L10N(),
                     Action = () =>
                     {
-                        Print(1,CYVIVO.Tech.Processs.Enums.ProcessPrintTypeEnum.ReceiptPrint,new ItemLabelPrintable(),new EntityList<ItemLabel>(){itemLabel});
+                        Print(1,CYVIVO.Tech.Processs.Enums.ProcessPrintTypeEnum.CostCenterIn,new ItemLabelPrintable(),new EntityList<ItemLabel>(){itemLabel});
                     }
                 };
                 // The submit step runs before the print step, and the print step needs the label

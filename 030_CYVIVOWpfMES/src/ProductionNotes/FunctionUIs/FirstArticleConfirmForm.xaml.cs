@@ -82,7 +82,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs
                     });
                     // Only OK stores the entered value; any other result keeps the previous or
                     // zeroed value.
-                    if (res == CYVIVO.DialogResult.OK) {
+                    if (res == CYVIVO.Wpf.DialogResult.OK) {
                         p.ConfirmValue = Convert.ToDecimal(calculator.Value);
                     }
 

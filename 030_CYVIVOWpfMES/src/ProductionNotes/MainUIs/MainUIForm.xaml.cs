@@ -37,27 +37,27 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.MainUIs
         public void SetBtnEnabled()
         {
             var module = AppRuntime.Service.Resolve<IFindModule>().FindModuleKey(typeof(MainViewModel));
-            if (!Security.PermissionService.HasCommand(module,module, "生产任务"))
+            if (!PermissionService.HasCommand(module,module, "生产任务"))
             {
                 ProduceTask.IsEnabled = false;
                 ProduceTask.Background = new SolidColorBrush(Colors.Gray);
             }
-            if (!Security.PermissionService.HasCommand(module, module, "生产称重"))
+            if (!PermissionService.HasCommand(module, module, "生产称重"))
             {
                 ProduceWeigh.IsEnabled = false;
                 ProduceWeigh.Background = new SolidColorBrush(Colors.Gray);
             }
-            if (!Security.PermissionService.HasCommand(module, module, "成本中心入库"))
+            if (!PermissionService.HasCommand(module, module, "成本中心入库"))
             {
                 CostCenterAsnReturn.IsEnabled = false;
                 CostCenterAsnReturn.Background = new SolidColorBrush(Colors.Gray);
             }
-            if (!Security.PermissionService.HasCommand(module, module, "副产品入库"))
+            if (!PermissionService.HasCommand(module, module, "副产品入库"))
             {
                 ByProductIn.IsEnabled = false;
                 ByProductIn.Background = new SolidColorBrush(Colors.Gray);
             }
-            if (!Security.PermissionService.HasCommand(module, module, "指派任务"))
+            if (!PermissionService.HasCommand(module, module, "指派任务"))
             {
                 AppointTask.IsEnabled = false;
                 AppointTask.Background = new SolidColorBrush(Colors.Gray);

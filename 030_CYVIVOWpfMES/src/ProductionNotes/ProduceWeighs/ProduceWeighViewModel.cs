@@ -322,8 +322,8 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceWeighs
             {
                 return new CommandBase((param) =>
                 {                    
-                    SelScadaDataCollect = DataEntitySelector.SelectOperation(SelScadaDataCollect, "选择地磅".L10N(), true, () => AppRuntime.Service.Resolve<ScadaDataCollectController>().GetScadaDataCollectt(AppMethod.上位机写入, null),
-                            (pagingInfo) => AppRuntime.Service.Resolve<ScadaDataCollectController>().GetScadaDataCollectt(AppMethod.上位机写入, pagingInfo), 
+                    SelScadaDataCollect = DataEntitySelector.SelectOperation(SelScadaDataCollect, "选择地磅".L10N(), true, () => AppRuntime.Service.Resolve<ScadaDataCollectController>().GetScadaDataCollectt(AppMethod.写入实时数据, null),
+                            (pagingInfo) => AppRuntime.Service.Resolve<ScadaDataCollectController>().GetScadaDataCollectt(AppMethod.写入实时数据, pagingInfo), 
                             ScadaDataCollect.ParamNameProperty, ScadaDataCollect.ScadaTableNameProperty);
                     // 设置地磅编码
                     Properties.Settings.Default.WeighbridgeId = SelScadaDataCollect?.Id ?? 0;
@@ -351,7 +351,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceWeighs
                 if (ItemLabel == null) throw new ValidationException("物料标签[{0}]不存在。".L10nFormat(EnterSn));
 
                 // A voided label is rejected, and the catch block then clears ItemLabel.
-                if (ItemLabel.LabelStatus == LabelStatus.作废) throw new ValidationException("物料标签[{0}]已作废，重新扫描新标签。".L10nFormat(EnterSn));
+                if (ItemLabel.LabelStatus == LabelStatus.Invalid) throw new ValidationException("物料标签[{0}]已作废，重新扫描新标签。".L10nFormat(EnterSn));
                  
                 var (q, isPercentage) = AppRuntime.Service.Resolve<SilkWorkOrderController>().CalculateBuckleWaterQty(ItemLabel);
                 BuckleWaterQty = q;
@@ -455,7 +455,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceWeighs
                     // is the one returned by the server, not the cleared ItemLabel.
                     if (!IsError)
                     {
-                        Print(1, ProcessPrintTypeEnum.标签类型, new ItemLabelPrintable(), new EntityList<ItemLabel> { itemLabel });
+                        Print(1, ProcessPrintTypeEnum.WeighLabel, new ItemLabelPrintable(), new EntityList<ItemLabel> { itemLabel });
                     }
                 }
             };
@@ -466,7 +466,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceWeighs
         private static void Dc_Loaded(object sender, RoutedEventArgs e)
         {
             var dialogContent = sender as DialogContent;
-            var itemsControl = WpfExtension.GetLogicalChild<XPFItemsControl>(dialogContent);
+            var itemsControl = LogicalTreeExtension.GetLogicalChild<XPFItemsControl>(dialogContent);
             foreach (var item in itemsControl.Items)
             {
                 if (item is SimpleButton button)
@@ -505,7 +505,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceWeighs
                     }
                     else if(ItemLabel.BusinessType == ItemLabelBusinessType.辅料申请 && ItemLabel.ReturnProcess?.PrimaryName == ProcessNameEnum.切丝 && ItemLabel.SampleLabelNo == "")
                     {
-                        var linesideWarehouse = controller.GetLinesideWarehouseData(ItemLabel.ReturnProcessId ?? 0, BusinessType.生产入库);
+                        var linesideWarehouse = controller.GetLinesideWarehouseData(ItemLabel.ReturnProcessId ?? 0, BusinessType.ProductIn);
                         StorageWarehouse = linesideWarehouse?.Warehouse;
                     }
                     else

@@ -66,7 +66,7 @@ namespace CYVIVO.Wpf.MES.Security.V2
     [EntityWithConfig(typeof(DevicePortConfig))]
     [EntityWithConfig(typeof(SerialPortsConfig))]
     [EntityWithConfig(typeof(SecurityPrinterConfigConfig))]
-    public class SecurityV2ViewModel : DataCollectionViewModel<SecurityController>, IRefreshLoadItemInfo
+    public partial class SecurityV2ViewModel : DataCollectionViewModel<SecurityController>, IRefreshLoadItemInfo
     {
         #region 字段
 

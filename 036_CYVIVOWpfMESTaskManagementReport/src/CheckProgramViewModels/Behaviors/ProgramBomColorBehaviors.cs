@@ -1,7 +1,5 @@
 using DevExpress.Xpf.Grid;
 using CYVIVO.MES.Programfiles.ViewModels;
-using CYVIVO.MES.Work.ViewModels;
-using CYVIVO.Tech.ViewModels;
 using System.Windows;
 using System.Windows.Media;
 using CYVIVO.Wpf.MES.TaskManagement.Reports.CheckProgramViewModels.Commands;

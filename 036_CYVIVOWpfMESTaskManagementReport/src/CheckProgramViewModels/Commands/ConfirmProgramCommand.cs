@@ -5,7 +5,6 @@ using System.Linq;
 using DevExpress.Xpf.Grid;
 using System.Windows.Media;
 using CYVIVO.MES.Programfiles;
-using CYVIVO.Wpf.ClientRuntime;
 using System.Windows.Forms;
 
 
@@ -52,7 +51,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.CheckProgramViewModels.Commands
             {
                 // The row flags are set by hand so the grid updates without reloading the list
                 // from the server.
-                selectedItem.ConfirmStatus = ConfirmStatus.已确认;
+                selectedItem.ConfirmStatus = ConfirmStatus.Confirm;
                 selectedItem.IsHighlightRed = false;
                 selectedItem.IsConfirm=true;
             }
@@ -71,7 +70,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.CheckProgramViewModels.Commands
             tableView.FormatConditions.Add(conditionSpecificationModel);
             tableView.FormatConditions.Add(conditionProgramfileName);
             tableView.FormatConditions.Add(conditionConfirmStatus);
-            MessageService.ShowInstantMessage("确认成功".L10N(), "操作提示".L10N());
+            ClientRuntime.MessageService.ShowInstantMessage("确认成功".L10N(), "操作提示".L10N());
         }
 
         /// <summary>

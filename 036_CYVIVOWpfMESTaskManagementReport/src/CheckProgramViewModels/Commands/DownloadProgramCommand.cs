@@ -1,6 +1,4 @@
 using CYVIVO.MES.Programfiles.ViewModels;
-using CYVIVO.MES.Work;
-using CYVIVO.MES.Work.ViewModels;
 using CYVIVO.Services;
 using System;
 using System.IO;
@@ -12,7 +10,6 @@ using DevExpress.Xpf.Grid;
 using System.Windows.Media;
 using CYVIVO.Wpf;
 using CYVIVO.MES.Programfiles;
-using CYVIVO.Wpf.ClientRuntime;
 using MessageBox = System.Windows.MessageBox;
 
 
@@ -109,7 +106,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.CheckProgramViewModels.Commands
                     service.DownloadProgram(model);
                     // Unlike confirm, IsConfirm is not set here, so the confirm command can still
                     // be enabled for this row.
-                    model.ConfirmStatus = ConfirmStatus.已确认;
+                    model.ConfirmStatus = ConfirmStatus.Confirm;
                     model.IsHighlightRed = false;
                     TableView tableView = ((GridControl)view.Control).View as TableView;
                     var conditionItemCode = SetFormatCondition("ItemCode");
@@ -123,7 +120,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.CheckProgramViewModels.Commands
                     tableView.FormatConditions.Add(conditionSpecificationModel);
                     tableView.FormatConditions.Add(conditionProgramfileName);
                     tableView.FormatConditions.Add(conditionConfirmStatus);
-                    MessageService.ShowInstantMessage("下载成功".L10N(), "操作提示".L10N());
+                    ClientRuntime.MessageService.ShowInstantMessage("下载成功".L10N(), "操作提示".L10N());
                 }
 
 

@@ -1,4 +1,5 @@
 using PrintTemplateState = CYVIVO.Domain.State;
+using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.MES.WOSecuritys;
 using CYVIVO.Domain;
@@ -49,6 +50,70 @@ namespace CYVIVO.MES.WIP.Security
             // Matched against the DisplayName of WarrantyCardPrintable; returns null when there is
             // no active template.
             return this.Query<PrintTemplate>().Where(p => p.EntityName == "保修卡" && p.State == PrintTemplateState.Active).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 已采集的全部防伪码（重复校验的缓存）
+        /// </summary>
+        public virtual List<string> GetAllSecurityCodes()
+        {
+            return this.Query<WOSecurity>().Where(p => p.SecurityCode != null).ToList().Select(p => p.SecurityCode).Where(c => c != string.Empty).ToList();
+        }
+
+        /// <summary>
+        /// 已采集的全部一类手柄号
+        /// </summary>
+        public virtual List<string> GetAllHandles()
+        {
+            return this.Query<WOSecurity>().Where(p => p.HandleCodeStr != null).ToList().Select(p => p.HandleCodeStr).Where(c => c != string.Empty).ToList();
+        }
+
+        /// <summary>
+        /// 已采集的全部二类手柄号
+        /// </summary>
+        public virtual List<string> GetAllHandlesB()
+        {
+            return this.Query<WOSecurity>().Where(p => p.HandleCodeStrB != null).ToList().Select(p => p.HandleCodeStrB).Where(c => c != string.Empty).ToList();
+        }
+
+        /// <summary>
+        /// 防伪码是否已采集
+        /// </summary>
+        public virtual bool ExistByCode(string securityCode)
+        {
+            return this.Query<WOSecurity>().Where(p => p.SecurityCode == securityCode).Count() > 0;
+        }
+
+        /// <summary>
+        /// 一类手柄号是否已采集
+        /// </summary>
+        public virtual bool ExistByHandle(string handleCode)
+        {
+            return this.Query<WOSecurity>().Where(p => p.HandleCodeStr == handleCode).Count() > 0;
+        }
+
+        /// <summary>
+        /// 二类手柄号是否已采集
+        /// </summary>
+        public virtual bool ExistByHandleB(string handleCode)
+        {
+            return this.Query<WOSecurity>().Where(p => p.HandleCodeStrB == handleCode).Count() > 0;
+        }
+
+        /// <summary>
+        /// 工单未打印的防伪记录（按采集先后）
+        /// </summary>
+        public virtual EntityList<WOSecurity> GetNoPrintSecurityList(double workOrderId)
+        {
+            return this.Query<WOSecurity>().Where(p => p.WorkOrderId == workOrderId && p.WasPrinted == false).OrderBy(p => p.Id).ToList();
+        }
+
+        /// <summary>
+        /// 按主机号取已采集的防伪记录
+        /// </summary>
+        public virtual EntityList<WOSecurity> GetByCodes(List<string> hostCodes)
+        {
+            return this.Query<WOSecurity>().Where(p => hostCodes.Contains(p.HostCodeStr)).ToList();
         }
 
         /// <summary>

@@ -32,5 +32,20 @@ namespace CYVIVO.MES.WIP.TaskExtensions
         /// <param name="employeeId">员工Id</param>
         /// <param name="stationId">工位Id</param>
         void WOSecurityTaskReport(List<double> woSecurityIds, string putCodeNum, double processId, double employeeId, double stationId);
+
+        /// <summary>
+        /// 开始工单该工序待开工的任务单
+        /// </summary>
+        /// <param name="workOrderNo">工单号</param>
+        /// <param name="processId">工序Id</param>
+        /// <param name="employeeId">员工Id</param>
+        void StartDispatchTask(string workOrderNo, double processId, double employeeId);
+
+        /// <summary>
+        /// 工单该工序任务单的报工数
+        /// </summary>
+        /// <param name="workOrderNo">工单号</param>
+        /// <param name="processId">工序Id</param>
+        decimal GetDispatchTaskReportQty(string workOrderNo, double processId);
     }
 }

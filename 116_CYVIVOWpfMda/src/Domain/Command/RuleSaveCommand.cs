@@ -1,9 +1,7 @@
 using CYVIVO.Wpf.Command;
 using CYVIVO.ObjectModel;
 using CYVIVO.Wpf.Controls;
-using CYVIVO.Wpf.Controls.Docking;
 using CYVIVO.Domain;
-using CYVIVO.MetaModel.Authorization;
 using CYVIVO.Mda.Metadatas.Domain;
 using CYVIVO.Domain.Validation;
 

@@ -14,9 +14,7 @@ using CYVIVO.View;
 using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Controls;
 using CYVIVO.Wpf.Controls.WaitProgress;
-using CYVIVO.Wpf.Controls.Notification;
 using CYVIVO.Wpf.Editors;
-using CYVIVO.Wpf.Metadatas;
 using System.Windows.Media;
 
 namespace CYVIVO.Wpf.Mda.Domain.Command
@@ -60,7 +58,7 @@ namespace CYVIVO.Wpf.Mda.Domain.Command
                 WaitWin.AddOutput("开始读取代码中所有规则和事件", null);
                 // Rule and event types come from domain modules only, skipping the assembly that
                 // defines Entity.
-                var rules = MetadataUpdator.LoadRuleAndEventTypes(AppRuntime.GetAllModules().Where(f => (f.Instance as DomainModule)!=null&&f.Assembly != typeof(Entity).Assembly));
+                var rules = MetadataUpdator.LoadRuleAndEventTypes(AppRuntime.GetAllModules().Where(f => (f.Instance as Modules.DomainModule)!=null&&f.Assembly != typeof(Entity).Assembly));
                 WaitWin.AddOutput("开始读取数据库中所有规则和事件", null);
                 // Stored metadata is keyed by type name; duplicate Type values make ToDictionary
                 // throw and abort the whole run.

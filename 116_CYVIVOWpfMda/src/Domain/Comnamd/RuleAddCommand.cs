@@ -5,8 +5,6 @@ using CYVIVO.Wpf.Controls.WaitProgress;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
 using CYVIVO.Mda.Metadatas.Domain;
-using CYVIVO.Wpf.Controls.Docking;
-using CYVIVO.Wpf.Controls.DataGrid;
 using CYVIVO.MetaModel.View;
 using System.Windows;
 using CYVIVO.MetaModel;
@@ -14,10 +12,8 @@ using CYVIVO.Wpf.Command;
 using CYVIVO.View.Workbench;
 using CYVIVO.View;
 using CYVIVO.ManagedProperty;
-using CYVIVO.Wpf.Metadatas;
 using CYVIVO.Modules;
 using CYVIVO.Wpf.Editors;
-using CYVIVO.Wpf.Docking;
 
 namespace CYVIVO.Wpf.Mda.Domain.Comnamd
 {

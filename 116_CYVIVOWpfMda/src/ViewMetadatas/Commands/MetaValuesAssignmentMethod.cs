@@ -66,7 +66,7 @@ namespace CYVIVO.Wpf.Mda.ViewMetadatas.Commands
 		{
 			// Only the runtime type name of the hierarchy collection is stored, not its contents,
 			// and only when it is non-empty.
-			if (command.Hierarchy.Count > 0)
+			if (command.Hierarchy.Count() > 0)
 			{
 				viewCommand.Hierarchy = command.Hierarchy.GetType().ToString();
 			}
@@ -224,7 +224,7 @@ namespace CYVIVO.Wpf.Mda.ViewMetadatas.Commands
 			// LocalContext for the editor.
 			property.Config = JsonConvert.SerializeObject(entityProperty.Config);
 			property.LocalContext["Config"] = entityProperty.Config;
-			property.OrderNo = entityProperty.OrderNo;
+			property.OrderNo = entityProperty.OrderNo ?? 0;
 			property.HideLabelInDetail = entityProperty.HideLabelInDetail;
 			property.IsReference = entityProperty.IsReference;
 		}

@@ -3,7 +3,6 @@ using CYVIVO.Services;
 using CYVIVO.View;
 using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.Dev;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;

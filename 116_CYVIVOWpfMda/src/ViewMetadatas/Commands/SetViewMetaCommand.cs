@@ -34,7 +34,7 @@ namespace CYVIVO.Wpf.Mda.ViewMetadatas.Commands
                 {
                     // Closing without a result while there are unsaved edits asks for
                     // confirmation; answering no cancels the close.
-                    if (w.Result == DialogResult.None && ui.MainView.Data.IsDirty)
+                    if (w.Result == DialogResult.None && ui.MainView.Current.IsDirty)
                     {
                         if (!ClientRuntime.MessageService.AskQuestion("直接退出将不会保存数据，是否退出？".L10N()))
                             e.Cancel = true;

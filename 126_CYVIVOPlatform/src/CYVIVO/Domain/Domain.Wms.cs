@@ -7,7 +7,7 @@ namespace CYVIVO.Domain
     /// 或直接给出实体类型（View(typeof(Employee))），
     /// 或给出引用路径及取值的属性（View("Item", SingleProperty = "Description", Owner = "ItemId")）。
     /// </summary>
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
     public class ViewAttribute : Attribute
     {
         public ViewAttribute(Type viewType)

@@ -99,8 +99,15 @@ namespace CYVIVO.Localization
             if (string.IsNullOrEmpty(text)) return text;
             var translator = Translator;
             if (translator == null || string.IsNullOrEmpty(culture) || IsSourceCulture(culture)) return text;
-            return translator.TryTranslate(text, culture, out var translation) ? translation : text;
+            if (translator.TryTranslate(text, culture, out var translation)) return translation;
+            if (AppRuntime.EnabledLocalizationCollect) CollectedTexts.TryAdd(text, culture);
+            return text;
         }
+
+        /// <summary>
+        /// 收集（<see cref="AppRuntime.EnabledLocalizationCollect"/>）到的还没有译文的文本及其文化，供加入语言资源
+        /// </summary>
+        public static ConcurrentDictionary<string, string> CollectedTexts { get; } = new ConcurrentDictionary<string, string>();
 
         private static bool IsSourceCulture(string culture)
         {

@@ -42,7 +42,7 @@ namespace CYVIVO.Modules
     /// <summary>
     /// 标记程序集所属的模块及其远程路由
     /// </summary>
-    [AttributeUsage(AttributeTargets.Assembly)]
+    [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Class)]
     public class ModuleAttribute : Attribute
     {
         public string RouteName { get; set; }

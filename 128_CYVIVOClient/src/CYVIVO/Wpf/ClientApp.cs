@@ -68,7 +68,7 @@ namespace CYVIVO.Wpf
         public static void RegisterPlatformCommands()
         {
             WPFCommandNames.CreateCommand = CommandAttribute.CreateCommand;
-            foreach (var type in new[] { typeof(ListAddCommand), typeof(ListEditCommand), typeof(ListDeleteCommand), typeof(ListSaveCommand), typeof(FormSaveCommand) })
+            foreach (var type in new[] { typeof(ListAddCommand), typeof(ListEditCommand), typeof(ListDeleteCommand), typeof(ListSaveCommand), typeof(FormSaveCommand), typeof(UndoCommand), typeof(RedoCommand) })
                 if (!WPFCommandNames.AllDefaultCommands.Contains(type)) WPFCommandNames.AllDefaultCommands.Add(type);
             if (!WPFEntityViewMeta.DefaultBehaviors.Contains(typeof(Behaviors.MementoViewBehavior))) WPFEntityViewMeta.DefaultBehaviors.Add(typeof(Behaviors.MementoViewBehavior));
             foreach (var type in new[] { typeof(QueryCommand), typeof(ClearQueryCommand) })
@@ -127,5 +127,8 @@ namespace CYVIVO.Wpf
             AppRuntime.InvOrg = invOrg;
             this.ChangedInvOrg?.Invoke(this, EventArgs.Empty);
         }
+
+        /// <summary>退出程序</summary>
+        public void Shutdown() => System.Windows.Application.Current.Shutdown();
     }
 }

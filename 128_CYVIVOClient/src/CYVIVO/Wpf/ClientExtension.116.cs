@@ -8,7 +8,7 @@ using CYVIVO.Wpf.Command;
 namespace CYVIVO.Wpf
 {
     /// <summary>
-    /// 客户端各部分（116、120、112、114）调用的扩展方法：它们的文件在 CYVIVO.Wpf 之下的命名空间中，不引用 System 也能用
+    /// 客户端各部分（115、116、120、112、114）调用的扩展方法：它们的文件在 CYVIVO.Wpf 之下的命名空间中，不引用 System 也能用
     /// </summary>
     public static class ClientExtension
     {
@@ -17,6 +17,15 @@ namespace CYVIVO.Wpf
 
         /// <summary>格式化文本（同 System.StringExtension.FormatArgs）</summary>
         public static string FormatArgs(this string format, params object[] args) => StringExtension.FormatArgs(format, args);
+
+        /// <summary>不区分大小写地比较（同 System 的 EqualsIgnoreCase）</summary>
+        public static bool EqualsIgnoreCase(this string value, string other) => string.Equals(value, other, StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>编辑器的控件绑定属性值所用的路径（属性名）</summary>
+        public static string DisplayPath(this CYVIVO.MetaModel.View.WPFEntityPropertyViewMeta meta) => meta.Name;
+
+        /// <summary>程序集中能加载的类型（同 System 的 GetTypesSafely）</summary>
+        public static IEnumerable<Type> GetTypesSafely(this System.Reflection.Assembly assembly) => TypeAndTextExtension.GetTypesSafely(assembly);
 
         /// <summary>转换为 <typeparamref name="T"/>（类型不符时抛出 InvalidCastException）</summary>
         public static T CastTo<T>(this object value) => (T)value;

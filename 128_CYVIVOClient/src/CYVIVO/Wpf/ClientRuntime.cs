@@ -25,5 +25,8 @@ namespace CYVIVO.Wpf
 
         /// <summary>服务容器（同 AppRuntime.Service）</summary>
         public static ServiceContainer Service => AppRuntime.Service;
+
+        /// <summary>程序中的模块（同 AppRuntime.GetAllModules）</summary>
+        public static System.Collections.Generic.IList<CYVIVO.Modules.DomainModule> GetAllModules() => AppRuntime.GetAllModules();
     }
 }

@@ -9,4 +9,10 @@ namespace CYVIVO.Wpf
         public const int OK = 0, Ok = 0;
         public const int Cancel = 1;
     }
+
+    /// <summary>用户在对话框中的选择（同 <see cref="DialogResult"/>）</summary>
+    public static class UserResult
+    {
+        public const int OK = DialogResult.OK, Cancel = DialogResult.Cancel;
+    }
 }

@@ -54,5 +54,9 @@ namespace CYVIVO.Wpf
         /// <summary>选择实体（引用属性）</summary>
         public static WPFEntityPropertyViewMeta<T> UsePagingLookUpEditor<T>(this WPFEntityPropertyViewMeta<T> meta, Action<PagingLookUpEditorConfig> action = null)
             => Use(meta, PlatformEditorNames.EntitySelection, action);
+
+        /// <summary>选择实体（引用属性，同 UsePagingLookUpEditor）</summary>
+        public static WPFEntityPropertyViewMeta<T> UseLookUpEditor<T>(this WPFEntityPropertyViewMeta<T> meta, Action<PagingLookUpEditorConfig> action = null)
+            => Use(meta, PlatformEditorNames.EntitySelection, action);
     }
 }

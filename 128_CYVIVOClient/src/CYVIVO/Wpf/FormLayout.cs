@@ -37,7 +37,7 @@ namespace CYVIVO.Wpf
         private static Grid CreateGrid(LogicalView view, IList<WPFEntityPropertyViewMeta> properties, int columns, object current)
         {
             columns = Math.Max(1, columns <= 0 ? 2 : columns);
-            var grid = new Grid();
+            var grid = new Controls.FormPanel();
             for (int i = 0; i < columns; i++)
             {
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });

@@ -57,7 +57,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.Commands
             {
                 throw new Domain.Validation.ValidationException("样品订单不需首检".L10N());
             }
-            var win = new WaitProgress.WaitDialog();
+            var win = new WaitDialog();
             win.Width = 500;
             win.ShowInTaskbar = false;
             win.Text = "首件报检中，请稍等…";

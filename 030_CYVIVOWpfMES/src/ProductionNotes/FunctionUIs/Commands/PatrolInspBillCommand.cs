@@ -34,7 +34,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.Commands
             {
                 return;
             }
-            var win = new WaitProgress.WaitDialog();
+            var win = new WaitDialog();
             win.Width = 500;
             win.ShowInTaskbar = false;
             win.Text = "创建草丝巡检中，请稍等…";

@@ -21,7 +21,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
             InitializeComponent();
             // The combo boxes list display labels, not enum values, so a selection comes back as
             // label text and its position follows the enum declaration order.
-            siloCodeCbx.ItemsSource = typeof(EMS.ScadaDataCollects.SiloCode).GetEnumValues().Cast<EMS.ScadaDataCollects.SiloCode>().Select(p => p.ToLabel());
+            siloCodeCbx.ItemsSource = typeof(SiloCode).GetEnumValues().Cast<SiloCode>().Select(p => p.ToLabel());
             productTypeCbx.ItemsSource = typeof(RecipeProductType).GetEnumValues().Cast<RecipeProductType>().Select(p => p.ToLabel());
             inUseCbx.ItemsSource = typeof(YesNo).GetEnumValues().Cast<YesNo>().Select(p => p.ToLabel());
             isFirstCbx.ItemsSource = typeof(YesNo).GetEnumValues().Cast<YesNo>().Select(p => p.ToLabel());
@@ -39,7 +39,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
             {
                 // A button without a Tag is ignored, so the entered number is discarded.
                 if (para == null) return;
-                var proerty = entity.PropertyContainer.FindProperty(para.ToString());
+                var proerty = entity.PropertyContainer.Find(para.ToString());
 
                 // A Tag that names no property of the detail is ignored silently rather than
                 // raising an error.

@@ -115,7 +115,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
         public FirstArticleConfirmViewModel(BaseProcessViewModel vm)
         {
             this.DataContext = vm;
-            this.ConfirmEnterprise = ConfirmEnterpriseEnum.QualityDepartment;
+            this.ConfirmEnterprise = ConfirmEnterpriseEnum.QualityInspection;
 
             this.ValidationBase();
             this.InitProdNotePropertys();
@@ -413,13 +413,13 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
                     w.Title = "选择部门".L10N();
                     w.Height = 500;
                     w.Width = 600;
-                    w.DefaultButton = MessageDialogResult.OK;
+                    w.DefaultButton = DialogResult.OK;
                     // The department is applied only when the dialog closes with OK. Choosing the
                     // same department returns early, so the current pages and loaded sheet are not
                     // reset.
                     w.Closing += (s, e) =>
                     {
-                        if (w.Result == MessageDialogResult.OK)
+                        if (w.Result == DialogResult.OK)
                         {
                             if (this.ConfirmEnterprise == chaneConfirmEnterpriseViewModel.ConfirmEnterprise)
                                 return;

@@ -50,9 +50,9 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
                 if (dayOfWeek == System.DayOfWeek.Sunday)
                 {
                     if (hour >= 7 && hour < 15)
-                        WorkShift = WorkShift.Morning;
+                        WorkShift = WorkShift.Day;
                     else if (hour >= 15 && hour < 23)
-                        WorkShift = WorkShift.Mid;
+                        WorkShift = WorkShift.Middle;
                     else
                         WorkShift = WorkShift.Night;
                 }
@@ -60,7 +60,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
                 {
                     // Other days, and plant "1010": 7-19 Morning, 19-7 Night.
                     if (hour >= 7 && hour < 19)
-                        WorkShift = WorkShift.Morning;
+                        WorkShift = WorkShift.Day;
                     else
                         WorkShift = WorkShift.Night;
                 }
@@ -68,7 +68,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
             else if (invOrginCode == "1010")
             {
                 if (hour >= 7 && hour < 19)
-                    WorkShift = WorkShift.Morning;
+                    WorkShift = WorkShift.Day;
                 else
                     WorkShift = WorkShift.Night;
             }
@@ -274,7 +274,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
 
             var data = new SubmitLabelData
             {
-                BusinessType = CYVIVO.Items.ItemLabelBusinessType.Produce,
+                BusinessType = CYVIVO.Items.ItemLabelBusinessType.ProdReport,
                 ReportQty = EnterQty,
                 Operator = Operator,
                 ProductBatch = producLot,
@@ -372,7 +372,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
             // warehouse is looked up from that copy's machine and process; both ids are read with
             // .Value, so a notice without a machine or process throws here.
             var silkWOProdNote = controller.GetSilkWOProdNote(DataContext.SilkWOProdNote.WorkOrder.Id, DataContext.SilkWOProdNote.ProductionNote.No);
-            var linesideWarehouse = AppRuntime.Service.Resolve<LinesideWarehouseController>().GetLinesideWarehouse(silkWOProdNote.ProductionNote.MachineId.Value, silkWOProdNote.ProductionNote.ProcessId.Value, CYVIVO.LES.LinesideWarehouses.Enums.BusinessType.Process);
+            var linesideWarehouse = AppRuntime.Service.Resolve<LinesideWarehouseController>().GetLinesideWarehouse(silkWOProdNote.ProductionNote.MachineId.Value, silkWOProdNote.ProductionNote.ProcessId.Value, CYVIVO.LES.LinesideWarehouses.Enums.BusinessType.ProductIn);
             
             LinesideWarehouse = linesideWarehouse;
             // Stays null when the process has no lineside warehouse for this machine.
@@ -397,7 +397,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
                     {
                         ProcessId = DataContext.SilkWOProdNote.ProductionNote.ProcessId.Value,
                         ResId = DataContext.SilkWOProdNote.ProductionNote.MachineId.Value,
-                        BusinessType = BusinessType.Process
+                        BusinessType = BusinessType.ProductIn
                     };
                     // The current lineside warehouse is passed as the starting selection; the
                     // result overwrites only the mixing warehouse, leaving LinesideWarehouse and

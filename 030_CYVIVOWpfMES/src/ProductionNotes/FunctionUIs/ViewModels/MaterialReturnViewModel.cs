@@ -256,7 +256,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
                     {
                         // One copy of the returned label is printed with the cancel report print
                         // type.
-                        Print(1, ProcessPrintTypeEnum.CancelReport, new ItemLabelPrintable(), new EntityList<ItemLabel>() { submitReturnLabel });
+                        Print(1, ProcessPrintTypeEnum.ReturnLabel, new ItemLabelPrintable(), new EntityList<ItemLabel>() { submitReturnLabel });
                     } };
 
                     // This fixed 30-second wait keeps the wait dialog open while the printer feeds
@@ -298,7 +298,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
                 ProductBatch = this.ProductLot,
                 OnhandLot = this.Lot,
                 ReportQty = 0,
-                BusinessType = ItemLabelBusinessType.推料,
+                BusinessType = ItemLabelBusinessType.MaterialReturn,
                 ItemId = this.Component.Id,
             });
         }

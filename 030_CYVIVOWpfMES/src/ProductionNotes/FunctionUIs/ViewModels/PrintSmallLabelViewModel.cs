@@ -1,7 +1,9 @@
 using CYVIVO.Common.Catalogs;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
+using CYVIVO.MES.ProductFeedRecords;
 using CYVIVO.MES.ProductFeedRecords.ViewModels;
+using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.MES.ProductionNotes.Silks.ViewModels;
 using CYVIVO.MES.SilkWorkOrders;
@@ -45,14 +47,14 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
             // One copy is the default. Printing rejects values of zero or less.
             PrintQty = 1;
 
-            var productNote = RF.GetById<MES.ProductionNotes.ProductionNote>(SilkWOProdNote?.ProductionNoteId);
+            var productNote = RF.GetById<CYVIVO.MES.ProductionNotes.ProductionNote>(SilkWOProdNote?.ProductionNoteId);
             if (productNote != null)
             {
                 //添加打印备注相关参数
                 RemarkParaDict.Add("IsSampleOrderNew", productNote.IsSampleOrderNew == YesNo.Yes ? "样品" : string.Empty);
                 RemarkParaDict.Add("BackItemFlag", productNote.BackItemFlag);
                 // OilingType.None yields an empty part. Other values use their display label.
-                RemarkParaDict.Add("IsOiling", productNote.IsOiling == OilingType.None ? string.Empty : productNote.IsOiling?.ToLabel());
+                RemarkParaDict.Add("IsOiling", productNote.IsOiling == OilingType.No ? string.Empty : productNote.IsOiling?.ToLabel());
                 RemarkParaDict.Add("IsFlyer", productNote.IsFlyer == YesNo.Yes ? "锭翼" : string.Empty);
                 // The same remark text appears when either the IsMega or the IsAustralia work
                 // order flag is set.
@@ -61,7 +63,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
 
                 // A missing work order passes id 0 to the scheduling lookup instead of skipping
                 // it.
-                string glue = Service.Resolve<MES.ProductionSchedulings.SchedulingController>().GetGrasssilkSchedulingGlues(SilkWOProdNote?.WorkOrderId ?? 0);
+                string glue = Service.Resolve<CYVIVO.MES.ProductionSchedulings.SchedulingController>().GetGrasssilkSchedulingGlues(SilkWOProdNote?.WorkOrderId ?? 0);
                 RemarkParaDict.Add("ShowGlue", glue);
 
                 string weavingType = "单织".L10N();
@@ -149,8 +151,8 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
         public Catalog QalDescCatalog { get => GetProperty(QalDescCatalogProperty); set => SetProperty(QalDescCatalogProperty, value); }
 
         [Label("主机方向")]
-        public static readonly Property<MES.ProductionNotes.ProductLots.HostDirection?> HostDirectionProperty = P<PrintSmallLabelViewModel>.Register(e => e.HostDirection);
-        public MES.ProductionNotes.ProductLots.HostDirection? HostDirection { get => GetProperty(HostDirectionProperty); set => SetProperty(HostDirectionProperty, value); }
+        public static readonly Property<CYVIVO.Core.Processs.Enums.HostDirection?> HostDirectionProperty = P<PrintSmallLabelViewModel>.Register(e => e.HostDirection);
+        public CYVIVO.Core.Processs.Enums.HostDirection? HostDirection { get => GetProperty(HostDirectionProperty); set => SetProperty(HostDirectionProperty, value); }
 
         [Label("质量描述")]
         public static readonly Property<string> QualityDescProperty = P<PrintSmallLabelViewModel>.Register(e => e.QualityDesc);
@@ -184,8 +186,8 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
         public string ColorMasterBatch { get => GetProperty(ColorMasterBatchProperty); set => SetProperty(ColorMasterBatchProperty, value); }
 
         [Label("生产批次-色母")]
-        public static readonly Property<MES.ProductionNotes.ProductLots.ProductLot> ProductLotProperty = P<PrintSmallLabelViewModel>.Register(e => e.ProductLot);
-        public MES.ProductionNotes.ProductLots.ProductLot ProductLot { get => GetProperty(ProductLotProperty); set => SetProperty(ProductLotProperty, value); }
+        public static readonly Property<CYVIVO.MES.ProductionNotes.ProductLots.ProductLot> ProductLotProperty = P<PrintSmallLabelViewModel>.Register(e => e.ProductLot);
+        public CYVIVO.MES.ProductionNotes.ProductLots.ProductLot ProductLot { get => GetProperty(ProductLotProperty); set => SetProperty(ProductLotProperty, value); }
 
         public ICommand PrintLabelCommand => new CommandBase(param =>
             {
@@ -219,7 +221,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
             // taken from DataContext. The lot selected by the user then feeds the colour on the
             // label.
             ProductLot = DataEntitySelector.SelectOperation(ProductLot, "批次选择".L10N(), true, () =>
-            Service.Resolve<MES.ProductionNotes.ProductLots.ProductLotController>().GetProductLots(base.DataContext.SilkWOProdNote.ProductionNoteId, string.Empty), pagingInfo => Service.Resolve<MES.ProductionNotes.ProductLots.ProductLotController>().GetProductLots(this.DataContext.SilkWOProdNote.ProductionNoteId, pagingInfo), MES.ProductionNotes.ProductLots.ProductLot.ColorMotherProperty, MES.ProductionNotes.ProductLots.ProductLot.LotProperty);
+            Service.Resolve<CYVIVO.MES.ProductionNotes.ProductLots.ProductLotController>().GetProductLots(base.DataContext.SilkWOProdNote.ProductionNoteId, string.Empty), pagingInfo => Service.Resolve<CYVIVO.MES.ProductionNotes.ProductLots.ProductLotController>().GetProductLots(this.DataContext.SilkWOProdNote.ProductionNoteId, pagingInfo), CYVIVO.MES.ProductionNotes.ProductLots.ProductLot.ColorMotherProperty, CYVIVO.MES.ProductionNotes.ProductLots.ProductLot.LotProperty);
         });
         /// <summary>
         /// 打印标签 设置参数
@@ -250,7 +252,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
             // The date is taken from the database server rather than the local clock, so every
             // terminal stamps the same day. This is a database round trip on every lot or work
             // group change.
-            DateTime dateTime = RepositoryFactory.Find<MES.ProductionNotes.ProductLots.ProductLot>().GetDbTime();
+            DateTime dateTime = RepositoryFactory.Find<CYVIVO.MES.ProductionNotes.ProductLots.ProductLot>().GetDbTime();
             List<string> list = new List<string>();
             foreach (FeedRecordDtlLotViewModel item in ProductLots)
             {

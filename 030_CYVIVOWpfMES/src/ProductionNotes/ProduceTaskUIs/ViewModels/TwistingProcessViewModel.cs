@@ -330,7 +330,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels
                 productNoteBatch.ProductBatch = onhand.Lot.LotAtt04;
                 productNoteBatch.WarehouseId = onhand.WarehouseId;
                 AppRuntime.Service.Resolve<ProductionNoteController>()
-                   .SelectProductNoteBatches(new List<ProductNoteBatch>() { productNoteBatch });
+                   .SelectProductNoteBatches(new List<ProductNoteBatch>() { productNoteBatch }, null);
             }
         }
     }

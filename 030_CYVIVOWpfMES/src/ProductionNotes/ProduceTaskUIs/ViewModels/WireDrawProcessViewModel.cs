@@ -9,6 +9,7 @@ using CYVIVO.Domain;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MES.ProductionNotes;
+using CYVIVO.MES.ProductionNotes.Enum;
 using CYVIVO.MES.ProductionNotes.Silks;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.Packages;
@@ -67,7 +68,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels
             ProdNotePropertys.Add(new ProdNoteProperty
             {
                 InfoName = "机台号:",
-                InfoValue = SilkWOProdNote.ProductionNote.SingleOperatorMachineCode
+                InfoValue = SilkWOProdNote.ProductionNote.MachineCode
             });
             ProdNotePropertys.Add(new ProdNoteProperty
             {
@@ -209,12 +210,12 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels
             ProdNotePropertys.Add(new ProdNoteProperty
             {
                 InfoName = "模头滤网:",
-                InfoValue = ((EnumSelectHeadFilter?)SilkWOProdNote.ProductionNote.OnlineChannel).ToLabel()
+                InfoValue = ((MoldStrainer?)SilkWOProdNote.ProductionNote.OnlineChannel).ToLabel()
             });
             ProdNotePropertys.Add(new ProdNoteProperty
             {
                 InfoName = "走网目数:",
-                InfoValue = ((EnumModelScreenMachine?)SilkWOProdNote.ProductionNote.MeshCount).ToLabel()
+                InfoValue = ((MeshCount?)SilkWOProdNote.ProductionNote.MeshCount).ToLabel()
             });
 
             // These extra rows show in a separate area that is turned on only by this flag.

@@ -66,6 +66,17 @@ namespace CYVIVO.MES.WIP.Security.Configs
         }
 
         /// <summary>
+        /// 打印机-合格证
+        /// </summary>
+        [Label("打印机-合格证")]
+        public static readonly Property<string> PrinterProductCertProperty = P<SecurityPrinterConfigConfigValue>.Register(e => e.PrinterProductCert);
+        public string PrinterProductCert
+        {
+            get { return this.GetProperty(PrinterProductCertProperty); }
+            set { this.SetProperty(PrinterProductCertProperty, value); }
+        }
+
+        /// <summary>
         /// 描述
         /// </summary>
         public override string Display()

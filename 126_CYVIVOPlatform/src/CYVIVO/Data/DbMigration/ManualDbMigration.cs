@@ -136,7 +136,7 @@ namespace CYVIVO.Data.DbMigration
     /// </summary>
     public static class DbMigrationRunner
     {
-        private const string HistoryTable = "CYVIVO_DB_MIGRATION_HISTORY";
+        internal const string HistoryTable = "CYVIVO_DB_MIGRATION_HISTORY";
 
         /// <summary>
         /// 程序中所有映射到表的实体类型
@@ -320,7 +320,7 @@ namespace CYVIVO.Data.DbMigration
             }
         }
 
-        private static void EnsureHistoryTable(DbSetting setting)
+        internal static void EnsureHistoryTable(DbSetting setting)
         {
             using (var db = DbAccesserFactory.Create(setting))
                 db.ExecuteNonQuery("CREATE TABLE IF NOT EXISTS " + HistoryTable + " (NAME VARCHAR(255) NOT NULL PRIMARY KEY, DB_SETTING VARCHAR(64), DESCRIPTION VARCHAR(1000), RUN_TIME DATETIME) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4");

@@ -20,6 +20,7 @@ namespace CYVIVO.Data.Transaction
         private bool _completed;
         private bool _disposed;
         private bool _failed;
+        private readonly int _threadId = Environment.CurrentManagedThreadId;
 
         internal SingleTransactionScope(DbSetting dbSetting, IsolationLevel isolationLevel, bool autonomous)
         {
@@ -77,7 +78,8 @@ namespace CYVIVO.Data.Transaction
         }
 
         /// <summary>
-        /// 查找当前执行上下文中指定连接字符串上最近的事务范围
+        /// 查找当前执行上下文中指定连接字符串上最近的事务范围（只找本线程打开的：
+        /// 范围内启动的后台任务不能同时使用它的连接）
         /// </summary>
         internal static SingleTransactionScope FindActive(string connectionString)
         {
@@ -85,7 +87,7 @@ namespace CYVIVO.Data.Transaction
             if (stack == null) return null;
             foreach (var s in stack)
             {
-                if (!s._disposed && s.DbSetting.ConnectionString == connectionString)
+                if (!s._disposed && s._threadId == Environment.CurrentManagedThreadId && s.DbSetting.ConnectionString == connectionString)
                     return s;
             }
             return null;

@@ -26,7 +26,7 @@ namespace CYVIVO.Domain
         Transient = 2,
         /// <summary>标记为删除</summary>
         Deleted = 3,
-        Delete = 3, DELETE = 3, DELETED = 3, Removed = 3, Remove = 3, ToRemove = 3, Discarded = 3,
+        Delete = 3, DELETE = 3, DELETED = 3, Removed = 3, Remove = 3, ToRemove = 3, Discarded = 3, DeletedFromDatabase = 3,
     }
 
     /// <summary>

@@ -160,9 +160,13 @@ namespace CYVIVO.Domain
 
         /// <summary>通知某托管属性已变更（值不变，只发通知）</summary>
         public void NotifyPropertyChanged(IManagedProperty property)
+            => this.NotifyPropertyChanged(property, ManagedPropertyChangedSource.FromProperty);
+
+        /// <summary>通知某托管属性已变更（值不变，只发通知），写明变更的来源</summary>
+        public void NotifyPropertyChanged(IManagedProperty property, ManagedPropertyChangedSource source)
         {
             var value = this.GetProperty(property);
-            this.RaisePropertyChanged(new ManagedPropertyChangedEventArgs(property, value, value, ManagedPropertyChangedSource.FromProperty));
+            this.RaisePropertyChanged(new ManagedPropertyChangedEventArgs(property, value, value, source));
         }
 
         /// <summary>

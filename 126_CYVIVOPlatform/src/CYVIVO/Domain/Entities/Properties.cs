@@ -25,7 +25,7 @@ namespace CYVIVO.Domain
         Nullable, Long, InParent, Code, CascadeRoot, WithInAggregation, WEAK_REFERENCE, Unstructured, TreeParent,
         Structural, Simple, Root, PrimaryParent, Physical, Passive, ParentEntity, Owner, MasterDetail, ManyToOne,
         LoadWithEntity, Item, Frequent, External, ENTITY, Dependent, DETAIL, ChildParent, Child, CascadeRtoL,
-        COMPONENT, Bidirectional, Base, AssociateDelete, Id,
+        COMPONENT, Bidirectional, Base, AssociateDelete, Id, DomainReferenece,
         独立 = Independent, Tightness = Tight,
     }
 
@@ -615,6 +615,10 @@ namespace CYVIVO.Domain
             return Add(new Property<TProperty>(typeof(TEntity), typeof(TEntity), NameOf(propertyExp), meta, false));
         }
 
+        /// <summary>值变更后调用 <paramref name="propertyChangedCallBack"/>（参数为属性所在的对象与变更参数）的属性</summary>
+        public static Property<TProperty> Register<TProperty>(Expression<Func<TEntity, TProperty>> propertyExp, Action<ManagedPropertyObject, ManagedPropertyChangedEventArgs> propertyChangedCallBack)
+            => Register(propertyExp, new PropertyMetadata<TProperty> { PropertyChangedCallBack = propertyChangedCallBack });
+
         public static Property<TProperty> Register<TProperty>(Expression<Func<TEntity, TProperty>> propertyExp, TProperty defaultValue)
         {
             return Add(new Property<TProperty>(typeof(TEntity), typeof(TEntity), NameOf(propertyExp), new PropertyMetadata<TProperty>(defaultValue), false));
@@ -724,9 +728,9 @@ namespace CYVIVO.Domain
             return Add(new Property<TProperty>(typeof(TEntity), declareType, propertyName, new PropertyMetadata<TProperty>(defaultValue), true));
         }
 
-        public static Property<TProperty> RegisterExtensionReadOnly<TProperty>(string propertyName, Type declareType, Func<TEntity, TProperty> getter, params IManagedProperty[] dependencies)
+        public static Property<TProperty> RegisterExtensionReadOnly<TProperty>(string propertyName, Type declaringType, Func<TEntity, TProperty> getFuntion, params IManagedProperty[] belongPropertys)
         {
-            return Add(new ReadOnlyProperty<TProperty>(typeof(TEntity), declareType, propertyName, o => getter((TEntity)o), dependencies, true));
+            return Add(new ReadOnlyProperty<TProperty>(typeof(TEntity), declaringType, propertyName, o => getFuntion((TEntity)o), belongPropertys, true));
         }
 
         public static IRefIdProperty RegisterExtensionRefId<TKey>(string propertyName, Type declareType, ReferenceType referenceType = ReferenceType.Normal, bool isAutoCreate = false, bool isRequired = false)

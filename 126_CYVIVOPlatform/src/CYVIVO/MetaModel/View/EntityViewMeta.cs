@@ -93,8 +93,29 @@ namespace CYVIVO.MetaModel.View
         /// <summary>
         /// 视图中的属性，按 OrderNo 排序（未排序的在后，按声明顺序）
         /// </summary>
-        public IReadOnlyList<EntityPropertyViewMeta> EntityProperties =>
-            _properties.Select((p, i) => (p, i)).OrderBy(x => x.p.OrderNo ?? int.MaxValue).ThenBy(x => x.i).Select(x => x.p).ToList();
+        public EntityPropertyViewMetaList EntityProperties =>
+            new EntityPropertyViewMetaList(this, _properties.Select((p, i) => (p, i)).OrderBy(x => x.p.OrderNo ?? int.MaxValue).ThenBy(x => x.i).Select(x => x.p));
+
+        /// <summary>
+        /// 视图中的属性（排好序的一份）；Add 把属性加入视图
+        /// </summary>
+        public class EntityPropertyViewMetaList : List<EntityPropertyViewMeta>
+        {
+            private readonly EntityViewMeta _owner;
+
+            internal EntityPropertyViewMetaList(EntityViewMeta owner, IEnumerable<EntityPropertyViewMeta> properties) : base(properties)
+            {
+                _owner = owner;
+            }
+
+            /// <summary>把属性加入视图（及这份列表）</summary>
+            public new void Add(EntityPropertyViewMeta property)
+            {
+                base.Add(property);
+                _owner._properties.Add(property);
+                _owner.OnPropertyAdded(property);
+            }
+        }
 
         /// <summary>
         /// 配置声明的扩展视图组
@@ -188,7 +209,22 @@ namespace CYVIVO.MetaModel.View
         public EntityPropertyMeta PropertyMeta { get; set; }
 
         /// <summary>子列表附加显示的界面类型</summary>
-        public Type AttachType { get; set; }
+        public AttachViewType? AttachType { get; set; }
+
+        /// <summary>标签</summary>
+        public string Label { get; set; }
+
+        /// <summary>子列表使用的视图组（为空时为列表视图）</summary>
+        public string ViewGroup { get; set; }
+
+        /// <summary>是否显示</summary>
+        public bool IsVisible { get; set; } = true;
+
+        /// <summary>是否只读</summary>
+        public bool IsReadonly { get; set; }
+
+        /// <summary>顺序号</summary>
+        public double OrderNo { get; set; }
     }
 
     /// <summary>
@@ -247,7 +283,7 @@ namespace CYVIVO.MetaModel.View
         /// <summary>
         /// 属性值类型
         /// </summary>
-        public Type PropertyType { get; }
+        public Type PropertyType { get; set; }
 
         /// <summary>
         /// 标签

@@ -18,6 +18,22 @@ namespace CYVIVO.MetaModel.View
 
         /// <summary>选中后写入此属性的值的属性（为空时为 Id）</summary>
         public IManagedProperty SelectedValuePath { get; set; }
+
+        /// <summary>选一个还是多个（选择编辑器按它单选或多选）</summary>
+        public EntitySelectionMode SelectionMode { get; set; }
+
+        /// <summary>可选的实体的数据源（参数为当前实体、分页与查询文字），为空时取实体类型的全部实体</summary>
+        [field: NonSerialized]
+        public Func<CYVIVO.Domain.Entity, CYVIVO.PagingInfo, string, object> DataSourceProvider { get; set; }
+    }
+
+    /// <summary>
+    /// 选择实体时选一个还是多个
+    /// </summary>
+    public enum EntitySelectionMode
+    {
+        Single,
+        Multiple
     }
 
     /// <summary>

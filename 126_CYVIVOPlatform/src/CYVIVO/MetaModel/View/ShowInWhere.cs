@@ -86,6 +86,10 @@ namespace CYVIVO.Domain
         // 桌面客户端的部件使用的同义名：编辑器、快速与高级查询（查询框）、单选与多选的选择视图（表格）
         Editor = Edit, QuickFilter = SearchBox, AdvancedFilter = SearchBox, Single = Table, Multi = Table, AllLayout = All,
         // 元数据维护（116）使用的名称：主列表、主表格与导航列表的标题是列表，明细标题是明细，不显示
-        MainTitle = List, MainGrid = List, NavigationTitle = List, DetailTitle = Detail, Nowhere = Hide,
+        MainTitle = List, MainGrid = List, NavigationTitle = List, DetailTitle = Detail, Nowhere = Hide, Both = List | Detail, Query = SearchBox,
+        // 只作查询条件（查询框）、不显示、引用选择器（列表）
+        OnlyCondition = SearchBox, ReferenceSelector = List,
+        // 030 的打印机配置：明细视图的编辑与新增
+        DetailView_Edit = Edit, DetailView_New = Add,
     }
 }

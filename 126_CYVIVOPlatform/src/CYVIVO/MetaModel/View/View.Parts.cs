@@ -56,5 +56,9 @@ namespace CYVIVO.MetaModel.View
             if (factory == null) throw new ArgumentNullException(nameof(factory));
             return factory.Create(entityType, viewGroup, AppRuntime.Location.IsWPFUI ? ViewPlatform.WPF : ViewPlatform.Web);
         }
+
+        /// <summary>同 Create（116 的模块元数据界面以这个名称调用）</summary>
+        public static EntityViewMeta CreateView(this ViewMetaFactory factory, Type entityType, string viewGroup, string moduleKey, BlockConfigType blockConfigType)
+            => factory.Create(entityType, viewGroup, moduleKey, blockConfigType);
     }
 }

@@ -146,7 +146,7 @@ namespace CYVIVO.MetaModel.View
                 : (EntityViewMeta)Activator.CreateInstance(typeof(EntityViewMeta<>).MakeGenericType(entityType), viewGroup);
             foreach (var config in this.FindConfigs(entityType, platform))
                 config.Configure(view);
-            EntityViewMetaFactory.OnMetaCreated(view);
+            EntityViewMetaFactory.OnCreated(view);
             return view;
         }
 

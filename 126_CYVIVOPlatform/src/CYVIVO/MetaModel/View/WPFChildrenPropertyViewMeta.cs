@@ -34,14 +34,8 @@ namespace CYVIVO.MetaModel.View
         /// <summary>名称（列表属性名，附加的子列表为实体类型名）</summary>
         public string Name { get; set; }
 
-        /// <summary>标签</summary>
-        public string Label { get; set; }
-
         /// <summary>子列表中实体的类型</summary>
         public Type ChildType { get; set; }
-
-        /// <summary>子列表使用的视图组（为空时为列表视图）</summary>
-        public string ViewGroup { get; set; }
 
         /// <summary>附加的子列表按当前实体加载数据</summary>
         public Func<ChildDataArgs, object> DataLoader { get; set; }
@@ -51,15 +45,6 @@ namespace CYVIVO.MetaModel.View
 
         /// <summary>是否以明细视图显示（加载方法返回一个实体）</summary>
         public bool IsDetail { get; set; }
-
-        /// <summary>是否显示</summary>
-        public bool IsVisible { get; set; } = true;
-
-        /// <summary>是否只读</summary>
-        public bool IsReadonly { get; set; }
-
-        /// <summary>顺序号</summary>
-        public double OrderNo { get; set; }
 
         /// <summary>在哪里显示</summary>
         public ChildShowInWhere ShowInWhere { get; set; } = ChildShowInWhere.All;
@@ -112,6 +97,9 @@ namespace CYVIVO.MetaModel.View
 
         /// <summary>分组中的属性（按加入的顺序）</summary>
         public System.Collections.Generic.List<string> PropertyNames { get; } = new System.Collections.Generic.List<string>();
+
+        /// <summary>分组中的属性的元数据（按加入的顺序）</summary>
+        public System.Collections.Generic.List<WPFEntityPropertyViewMeta> Properties { get; } = new System.Collections.Generic.List<WPFEntityPropertyViewMeta>();
 
         public override string ToString() => this.GroupLabel;
     }

@@ -20,8 +20,9 @@ namespace CYVIVO
         public const string Export = "ExportCommand";
         public const string Undo = "UndoCommand";
         public const string Redo = "RedoCommand";
-        public const string CustomizeUI = "CustomizeUICommand";
-        public const string CustomizeQueryUI = "CustomizeQueryUICommand";
+        // 界面定制命令：先是名称，元数据维护模块（116）在调试时换成它的命令类型
+        public static object CustomizeUI = "CustomizeUICommand";
+        public static object CustomizeQueryUI = "CustomizeQueryUICommand";
         public const string TreeInsert = "TreeInsertCommand";
         public const string TreeExpandAll = "TreeExpandAllCommand";
         public const string TreeCollapseAll = "TreeCollapseAllCommand";

@@ -18,6 +18,17 @@ namespace CYVIVO.MetaModel.View
         {
         }
 
+        /// <summary>不属于代码中的视图配置的属性（保存的界面定制加入视图的）</summary>
+        public WPFEntityPropertyViewMeta() : this(null, null, null, null, null)
+        {
+        }
+
+        /// <summary>是否在某处显示</summary>
+        public bool IsVisible => this.ShowInWhere != ShowInWhere.Hide;
+
+        /// <summary>是否引用属性（引用 Id 或引用实体）</summary>
+        public bool IsReference => this.ManagedProperty is IRefIdProperty || this.ManagedProperty is IRefEntityProperty;
+
         /// <summary>编辑器的名称（客户端的 PropertyEditorFactory 按它创建编辑器；为空时按属性类型选默认编辑器）</summary>
         public string EditorName { get; set; }
 

@@ -113,6 +113,7 @@ namespace CYVIVO.MetaModel.View
             {
                 wpf.DetailGroup = group;
                 group.PropertyNames.Add(wpf.Name);
+                group.Properties.Add(wpf);
             }
         }
 
@@ -350,8 +351,7 @@ namespace CYVIVO.MetaModel.View
                 DataLoader = dataLoader,
                 ViewGroup = viewGroup,
                 IsPaging = paging,
-                Label = CommonModel.Entities.Find(childType)?.Label ?? childType.Name,
-                AttachType = childType
+                Label = CommonModel.Entities.Find(childType)?.Label ?? childType.Name
             };
             this.ChildrenProperties.Add(child);
             return child;

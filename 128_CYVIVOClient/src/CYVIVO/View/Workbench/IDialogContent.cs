@@ -15,6 +15,7 @@ namespace CYVIVO.View.Workbench
         double Height { get; set; }
         double MinWidth { get; set; }
         double MinHeight { get; set; }
+        WindowStyle WindowStyle { get; set; }
 
         /// <summary>对话框的内容</summary>
         FrameworkElement Control { get; }

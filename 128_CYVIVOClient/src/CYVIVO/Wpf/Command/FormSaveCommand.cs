@@ -19,6 +19,13 @@ namespace CYVIVO.Wpf.Command
             this.OnRefresh(view);
         }
 
+        /// <summary>验证实体，有不符合的规则时抛出 ValidationException</summary>
+        protected virtual void OnValidation(Entity entity)
+        {
+            var broken = CYVIVO.Domain.Validation.Validator.Validate(entity);
+            if (broken.Count > 0) throw new CYVIVO.Domain.Validation.ValidationException(broken.ToString());
+        }
+
         /// <summary>保存之前</summary>
         protected virtual void OnSaving(DetailLogicalView view) { }
 

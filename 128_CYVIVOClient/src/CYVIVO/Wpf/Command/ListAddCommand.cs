@@ -26,6 +26,9 @@ namespace CYVIVO.Wpf.Command
             view.Current = item;
         }
 
+        /// <summary>新的实体创建之后（在编辑之前）</summary>
+        protected virtual void OnItemCreated(Entity entity) { }
+
         /// <summary>创建新的实体</summary>
         protected virtual Entity CreateNewItem() => this.View.CreateNewItem();
     }

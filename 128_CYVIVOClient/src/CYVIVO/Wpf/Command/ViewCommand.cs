@@ -37,7 +37,16 @@ namespace CYVIVO.Wpf.Command
     public abstract class ViewCommand : ViewCommand<LogicalView> { }
 
     /// <summary>在列表视图上执行的命令（选中的实体：view.SelectedEntities，数据：view.Data）</summary>
-    public abstract class ListViewCommand : ViewCommand<ListLogicalView> { }
+    public abstract class ListViewCommand : ViewCommand<ListLogicalView>
+    {
+        /// <summary>编辑页（<paramref name="ui"/>）关闭之前：数据有未保存的修改时询问，不放弃修改则不关闭</summary>
+        protected virtual void OnEditViewClosing(object sender, System.ComponentModel.CancelEventArgs e, ControlResult ui)
+        {
+            var data = ui?.MainView?.Data as CYVIVO.Domain.Entity;
+            if (data != null && data.IsDirty && !ClientRuntime.MessageService.AskQuestion("数据已修改，是否放弃修改并关闭？".L10N()))
+                e.Cancel = true;
+        }
+    }
 
     /// <summary>在明细视图上执行的命令（当前实体：view.Current）</summary>
     public abstract class DetailViewCommand : ViewCommand<DetailLogicalView> { }

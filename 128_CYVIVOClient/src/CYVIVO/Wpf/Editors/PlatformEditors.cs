@@ -202,7 +202,8 @@ namespace CYVIVO.Wpf.Editors
 
         private IEnumerable LoadItems(Type refType)
         {
-            var data = this.Meta.DataSource?.Invoke(this.Context.CurrentObject, new PagingInfo(1, 200), null);
+            var data = this.Meta.DataSource?.Invoke(this.Context.CurrentObject, new PagingInfo(1, 200), null)
+                ?? this.Meta.GetSelectionViewMeta()?.DataSourceProvider?.Invoke(this.Context.CurrentObject as Entity, new PagingInfo(1, 200), null);
             if (data is IEnumerable items) return items.Cast<object>().ToList();
             return refType == null ? null : RepositoryFactory.Find(refType).GetAll(new PagingInfo(1, 200));
         }

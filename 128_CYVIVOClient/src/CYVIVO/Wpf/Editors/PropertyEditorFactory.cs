@@ -30,6 +30,7 @@ namespace CYVIVO.Wpf.Editors
             Register(PlatformEditorNames.EntitySelectionDropDown, typeof(LookUpEditor));
             Register(ImageEditor.EditorName, typeof(ImageEditor));
             Register(DynamicEditor.EditorName, typeof(DynamicEditor));
+            Register(PropertyValueEditor.EditorName, typeof(PropertyValueEditor));
         }
 
         private static void Register(string name, Type editorType) => Editors[name] = editorType;

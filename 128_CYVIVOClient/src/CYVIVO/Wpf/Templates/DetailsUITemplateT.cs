@@ -7,6 +7,9 @@ namespace CYVIVO.Wpf
     {
         public DetailsUITemplate() : base(typeof(T)) { }
 
+        /// <summary>模块 <paramref name="moduleKey"/> 下的明细界面</summary>
+        public DetailsUITemplate(string moduleKey) : base(typeof(T), moduleKey: moduleKey) { }
+
         public DetailsUITemplate(System.Type entityType, string viewGroup, string moduleKey = null) : base(entityType ?? typeof(T), viewGroup, moduleKey) { }
     }
 }
