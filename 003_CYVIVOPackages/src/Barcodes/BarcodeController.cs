@@ -28,6 +28,15 @@ namespace CYVIVO.Barcodes
         }
 
         /// <summary>
+        /// 条码（SN）是否属于指定工单
+        /// </summary>
+        public virtual bool Exists(string sn, double workOrderId)
+        {
+            if (string.IsNullOrWhiteSpace(sn)) return false;
+            return Query<Barcode>().Where(p => p.Sn == sn && p.WorkOrderId == workOrderId).Count() > 0;
+        }
+
+        /// <summary>
         /// 按条码（SN）列表批量取条码
         /// </summary>
         public virtual EntityList<Barcode> GetBarcodesBySns(List<string> sns)

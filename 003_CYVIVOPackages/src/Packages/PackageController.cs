@@ -455,6 +455,22 @@ namespace CYVIVO.Packages
                 .OrderBy(p => p.Id).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
         }
 
+        /// <summary>
+        /// 产品的DI码（各包装层级一条）
+        /// </summary>
+        public virtual EntityList<ProductDIViewModel> GetProductDIViewModels(double productId)
+        {
+            return Query<ProductDIViewModel>().Where(p => p.ProductId == productId).ToList();
+        }
+
+        /// <summary>
+        /// 产品的指定DI码，没有时返回 null
+        /// </summary>
+        public virtual ProductDIViewModel GetProductDIViewModel(double productId, string diCode)
+        {
+            return GetProductDIViewModels(productId).FirstOrDefault(p => p.DiCode == diCode);
+        }
+
         #endregion
 
         #region 包装单位

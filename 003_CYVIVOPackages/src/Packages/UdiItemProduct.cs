@@ -129,6 +129,72 @@ namespace CYVIVO.Packages
             set { SetRefEntity(NumberRuleProperty, value); }
         }
 
+        [Label("底座标签模板")]
+        public static readonly IRefIdProperty PrintTemplateIdProperty = P<UdiItemPackageRuleDetail>.RegisterRefId(e => e.PrintTemplateId, ReferenceType.Normal);
+        public double? PrintTemplateId
+        {
+            get { return GetRefNullableId(PrintTemplateIdProperty); }
+            set { SetRefNullableId(PrintTemplateIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Common.Prints.PrintTemplate> PrintTemplateProperty = P<UdiItemPackageRuleDetail>.RegisterRef(e => e.PrintTemplate, PrintTemplateIdProperty);
+        public CYVIVO.Common.Prints.PrintTemplate PrintTemplate
+        {
+            get { return GetRefEntity(PrintTemplateProperty); }
+            set { SetRefEntity(PrintTemplateProperty, value); }
+        }
+
+        [Label("底座标签打印份数")]
+        public static readonly Property<int?> BottomPrintCountProperty = P<UdiItemPackageRuleDetail>.Register(e => e.BottomPrintCount);
+        public int? BottomPrintCount
+        {
+            get { return GetProperty(BottomPrintCountProperty); }
+            set { SetProperty(BottomPrintCountProperty, value); }
+        }
+
+        [Label("外箱标签模板")]
+        public static readonly IRefIdProperty BoxPrintTemplateIdProperty = P<UdiItemPackageRuleDetail>.RegisterRefId(e => e.BoxPrintTemplateId, ReferenceType.Normal);
+        public double? BoxPrintTemplateId
+        {
+            get { return GetRefNullableId(BoxPrintTemplateIdProperty); }
+            set { SetRefNullableId(BoxPrintTemplateIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Common.Prints.PrintTemplate> BoxPrintTemplateProperty = P<UdiItemPackageRuleDetail>.RegisterRef(e => e.BoxPrintTemplate, BoxPrintTemplateIdProperty);
+        public CYVIVO.Common.Prints.PrintTemplate BoxPrintTemplate
+        {
+            get { return GetRefEntity(BoxPrintTemplateProperty); }
+            set { SetRefEntity(BoxPrintTemplateProperty, value); }
+        }
+
+        [Label("外箱标签打印份数")]
+        public static readonly Property<int?> BoxPrintCountProperty = P<UdiItemPackageRuleDetail>.Register(e => e.BoxPrintCount);
+        public int? BoxPrintCount
+        {
+            get { return GetProperty(BoxPrintCountProperty); }
+            set { SetProperty(BoxPrintCountProperty, value); }
+        }
+
+        [Label("合格证模板")]
+        public static readonly IRefIdProperty ProdCertTemplateIdProperty = P<UdiItemPackageRuleDetail>.RegisterRefId(e => e.ProdCertTemplateId, ReferenceType.Normal);
+        public double? ProdCertTemplateId
+        {
+            get { return GetRefNullableId(ProdCertTemplateIdProperty); }
+            set { SetRefNullableId(ProdCertTemplateIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Common.Prints.PrintTemplate> ProdCertTemplateProperty = P<UdiItemPackageRuleDetail>.RegisterRef(e => e.ProdCertTemplate, ProdCertTemplateIdProperty);
+        public CYVIVO.Common.Prints.PrintTemplate ProdCertTemplate
+        {
+            get { return GetRefEntity(ProdCertTemplateProperty); }
+            set { SetRefEntity(ProdCertTemplateProperty, value); }
+        }
+
+        [Label("合格证打印份数")]
+        public static readonly Property<int?> ProdCertPrintCountProperty = P<UdiItemPackageRuleDetail>.Register(e => e.ProdCertPrintCount);
+        public int? ProdCertPrintCount
+        {
+            get { return GetProperty(ProdCertPrintCountProperty); }
+            set { SetProperty(ProdCertPrintCountProperty, value); }
+        }
+
         #endregion
     }
 

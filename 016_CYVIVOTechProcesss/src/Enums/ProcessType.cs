@@ -23,6 +23,8 @@ namespace CYVIVO.Tech.Processs
         PackingProcess = 1,
         [Label("包装工序")]
         PACK = PackingProcess,
+        [Label("包装工序")]
+        Package = PackingProcess,
 
         /// <summary>
         /// 内包装工序
@@ -41,6 +43,8 @@ namespace CYVIVO.Tech.Processs
         /// </summary>
         [Label("维修工序")]
         Repair = 4,
+        [Label("维修工序")]
+        RepairProcess = Repair,
 
         /// <summary>
         /// 零件工序

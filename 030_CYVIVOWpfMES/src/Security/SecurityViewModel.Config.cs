@@ -24,7 +24,7 @@ namespace CYVIVO.Wpf.MES.Security
             // specific to this screen.
             View.UseCommands(
                 typeof(CYVIVO.Wpf.MES.WIP.CollectRestartCommand),
-                typeof(CYVIVO.Wpf.MES.WIP.ChangeWorkOrderCommand),
+                typeof(CYVIVO.Wpf.MES.TaskManagement.Reports.Commands.ChangeWorkOrderCommand),
                 typeof(Commands.InputInfoCommand),
                 typeof(Commands.SubmitSecurityCommand),
                 typeof(Commands.ReprintByScanCommand),

@@ -1403,7 +1403,7 @@ namespace CYVIVO.Wpf.MES.Security
             // Header fields are copied from the screen on every scan, so a row keeps the settings
             // in force at its last scan.
             data.WorkOrderId = WorkOrderId;
-            data.WorkOrderNo = WorkOrder?.No;
+            data.LoadProperty(WOSecurity.WorkOrderNoProperty, WorkOrder?.No);
             data.MachineConfig = MachineConfig;
             data.DepartMentName = WorkOrder?.Resource?.SecurityDepartment;
             data.LanguageTypeName = LangType.ToLabel();
@@ -1451,7 +1451,7 @@ namespace CYVIVO.Wpf.MES.Security
             // to ToBeUploaded, which is why Submit reads the old status first.
             var workcell = GetWorkcell();
             data.WorkOrderId = WorkOrderId;
-            data.WorkOrderNo = WorkOrder?.No;
+            data.LoadProperty(WOSecurity.WorkOrderNoProperty, WorkOrder?.No);
             data.MachineConfig = MachineConfig;
             data.DepartMentName = WorkOrder?.Resource?.SecurityDepartment;
             data.LanguageTypeName = LangType.ToLabel();
@@ -1919,12 +1919,12 @@ namespace CYVIVO.Wpf.MES.Security
                         };
                         viewModel.ParamList.AddRange(t.Select(x => new CYVIVO.MES.ProcessEquipParams.ProcessEquipParamDtlViewModel()
                         {
-                            EquipAccountId = x.EquipAccountId,
+                            EquipAccountId = x.EquipAccountId ?? 0,
                             EquipAccount = x.EquipAccount,
                             ProcessStepId = x.ProcessStepId,
                             ResourceId = workCellResourceId,
                             WipResourceId = x.ResourceId,
-                            EquipModelId = x.EquipModelId,
+                            EquipModelId = x.EquipModelId ?? 0,
                             EquipModelParamId = x.EquipModelParamId,
                             IsShow = x.EquipModelParam?.IsShow ?? false,
                             EquipModelParamName = x.EquipModelParam?.Name,

@@ -107,6 +107,14 @@ namespace CYVIVO.MES.FailProcess
 
 
         /// <summary>
+        /// 工单在指定工序的不良记录
+        /// </summary>
+        public virtual EntityList<FailProcessRecord> GetWoFailProcessRecordByProcessId(double workOrderId, double processId)
+        {
+            return this.Query<FailProcessRecord>().Where(p => p.FailProcessBill.WorkOrderId == workOrderId && p.ProcessId == processId).ToList();
+        }
+
+        /// <summary>
         /// 所有记录行审核通过
         /// </summary>
         /// <returns></returns>

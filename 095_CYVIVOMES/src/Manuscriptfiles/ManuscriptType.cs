@@ -23,6 +23,11 @@ namespace CYVIVO.MES.Manuscriptfiles
         /// 合格证
         /// </summary>
         [Label("合格证")]
-        Certificate = 3
+        Certificate = 3,
+
+        // 调用方使用的其他名称
+        底座 = BaseLabel,
+        外包装箱体 = ColorBoxLabel,
+        ProductionCertificate = Certificate,
     }
 }

@@ -11,6 +11,14 @@ namespace CYVIVO.MES.RegisterInfos
 	public class RegisterInfoController : DomainController
 	{
 		/// <summary>
+		/// 按Id取注册信息，没有时返回 null
+		/// </summary>
+		public virtual RegisterInfo GetById(double id)
+		{
+			return GetById<RegisterInfo>(id);
+		}
+
+		/// <summary>
 		/// 获取注册
 		/// </summary>
 		/// <param name="productId">料号ID</param>

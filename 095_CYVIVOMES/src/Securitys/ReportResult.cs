@@ -23,5 +23,17 @@ namespace CYVIVO.MES.Securitys
         /// </summary>
         [Label("报工失败，上传防伪成功")]
         AddSecuritySuccess = 2,
+        /// <summary>
+        /// 待上传
+        /// </summary>
+        [Label("待上传")]
+        ToBeUploaded = 3,
+        // 调用方使用的其他名称
+        Successful = Success,
+        成功 = Success,
+        Default = Success,
+        Failed = Fail,
+        失败 = Fail,
+        ToSuccess = AddSecuritySuccess,
     }
 }

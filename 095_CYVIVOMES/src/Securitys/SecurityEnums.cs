@@ -13,6 +13,10 @@ namespace CYVIVO.MES.Securitys
         Fail = 1,
         // 调用方使用的值
         Error = 2,
+        [Label("编制")]
+        None = 3,
+        编制 = None,
+        Failue = Fail,
     }
 
     public enum MachineConfig

@@ -411,6 +411,28 @@ namespace CYVIVO.MES.Securitys
         }
 
         /// <summary>
+        /// 采集报工：记下选定的生产日期，经上面的报工做条码报工与 UDI 编码，返回生成的 UDI 编码
+        /// </summary>
+        public virtual string SecurityTaskReport(WOSecurity data, DateTime? manufactureDate, String barcode, String workOrderNo, double processId, double employeeId, double stationId,
+            Boolean isInTrans, decimal defectQty, List<ProcessEquipParamViewModel> models, bool isSubmit, decimal okQty = 1, bool isAssembly = false)
+        {
+            if (manufactureDate.HasValue)
+                data.ProduceDate = manufactureDate;
+            SecurityTaskReport(data, barcode, workOrderNo, processId, employeeId, stationId, isInTrans, defectQty, models, okQty);
+            return data.Udi;
+        }
+
+        /// <summary>
+        /// 上传一条采集记录到防伪系统（失败时抛出异常）
+        /// </summary>
+        public virtual bool UploadSecurity(WOSecurity data)
+        {
+            Resolve<ISecurityUpload>().AddSecutity(new List<WOSecurity> { data });
+            data.RequestResult = CYVIVO.MES.Securitys.RequestResult.Success;
+            return true;
+        }
+
+        /// <summary>
         /// 更新工单防伪标生产日期为当前日期
         /// </summary>
         /// <param name="data"></param>

@@ -23,7 +23,7 @@ namespace CYVIVO.MES.WorkOrders
         /// <param name="workOrderId">工单Id</param>
         /// <param name="processId">工序Id，为空不限</param>
         /// <param name="resourceId">资源Id，为空不限</param>
-        public virtual EntityList<WorkOrderProcessStepRelation> GetWorkOrderProcessStepRelations(double workOrderId, double? processId, double? resourceId)
+        public virtual EntityList<WorkOrderProcessStepRelation> GetWorkOrderProcessStepRelations(double workOrderId, double? processId, double? resourceId = null)
         {
             return Query<WorkOrderProcessStepRelation>().Where(p => p.WorkOrderId == workOrderId)
                 .WhereIf(processId.HasValue, p => p.ProcessId == processId.Value)

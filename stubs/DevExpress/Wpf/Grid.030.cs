@@ -1,5 +1,5 @@
 // Stand-in for DevExpress WPF grid (DevExpress.Xpf.Grid, not served): conditional formats held by the table view, its
-// visible columns, selected rows and row deletion over the WPF DataGrid, and the showing-editor event arguments. Only the
+// visible columns, selected rows, focused row and column and row deletion over the WPF DataGrid, the visible row count, and the showing-editor event arguments. Only the
 // members the parts call; conditional formats are kept, not drawn.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -54,6 +54,20 @@ namespace DevExpress.Xpf.Grid
         public IList<GridRowInfo> GetSelectedRows() => this.Grid == null ? new List<GridRowInfo>()
             : this.Grid.SelectedItems.Cast<object>().Select(i => new GridRowInfo { Row = i, RowHandle = this.Grid.Items.IndexOf(i) }).OrderBy(r => r.RowHandle).ToList();
 
+        /// <summary>The focused row's handle: the index of the grid's current row.</summary>
+        public int FocusedRowHandle
+        {
+            get => this.Grid == null ? DataControlBase.InvalidRowHandle : this.Grid.Items.IndexOf(this.Grid.CurrentItem);
+            set { if (this.Grid != null && value >= 0 && value < this.Grid.Items.Count) this.Grid.CurrentItem = this.Grid.Items[value]; }
+        }
+
+        /// <summary>The focused column: the grid's current column.</summary>
+        public GridColumn FocusedColumn
+        {
+            get => this.Grid?.CurrentColumn as GridColumn;
+            set { if (this.Grid != null) this.Grid.CurrentColumn = value; }
+        }
+
         /// <summary>Removes the row from the grid's source list.</summary>
         public void DeleteRow(int rowHandle)
         {
@@ -61,6 +75,12 @@ namespace DevExpress.Xpf.Grid
             var item = this.Grid.Items[rowHandle];
             (this.Grid.ItemsSource as System.Collections.IList)?.Remove(item);
         }
+    }
+
+    public abstract partial class DataControlBase
+    {
+        /// <summary>The number of rows shown (the stand-in shows every row).</summary>
+        public int VisibleRowCount => this.Items.Count;
     }
 
     /// <summary>Arguments of the event raised before a cell editor is shown (Cancel keeps it closed).</summary>

@@ -9,7 +9,7 @@ using System.Windows.Media;
 namespace DevExpress.Xpf.Grid
 {
     /// <summary>The data controls' base (the grid's): a WPF DataGrid, and its constants.</summary>
-    public abstract class DataControlBase : DataGrid
+    public abstract partial class DataControlBase : DataGrid
     {
         /// <summary>The handle of no row.</summary>
         public const int InvalidRowHandle = int.MinValue + 1;

@@ -17,7 +17,7 @@ namespace CYVIVO.Wpf.MES.Security.V2;
 /// 在基类缺陷代码面板和列表配置的基础上，
 /// 增加采集记录、设备参数、不良记录、上料信息明细区。
 /// </summary>
-public class SecurityV2UITemplate : WIP.CollectionUITemplate
+public class SecurityV2UITemplate : TaskManagement.Reports.CollectionUITemplate
 {
     public SecurityV2UITemplate() :
         base(typeof(SecurityV2ViewModel))
@@ -44,7 +44,7 @@ public class SecurityV2UITemplate : WIP.CollectionUITemplate
 
         // Assumes the generated control is a DockLayout; the operation panel goes in before the
         // tab control.
-        var layout = ui.Control as DockLayout;
+        var layout = ui.Control as TaskManagement.Reports.DockLayout;
         layout.Children.Add(CreateOperationControl(data.Workstation));
         layout.Children.Add(tabControl);
 

@@ -1470,12 +1470,12 @@ namespace CYVIVO.Wpf.MES.Security.V2
                     };
                     model.ParamList.AddRange(t.Select(x => new ProcessEquipParamDtlViewModel
                     {
-                        EquipAccountId = x.EquipAccountId,
+                        EquipAccountId = x.EquipAccountId ?? 0,
                         EquipAccount = x.EquipAccount,
                         ProcessStepId = x.ProcessStepId,
                         ResourceId = workCellResourceId,
                         WipResourceId = x.ResourceId,
-                        EquipModelId = x.EquipModelId,
+                        EquipModelId = x.EquipModelId ?? 0,
                         EquipModelParamId = x.EquipModelParamId,
                         IsShow = x.EquipModelParam?.IsShow ?? false,
                         EquipModelParamName = x.EquipModelParam?.Name,

@@ -12,6 +12,7 @@ namespace CYVIVO.Wpf.MES.Security.V2 {
     using CYVIVO.Wpf.MES.Security.V2;
     using CYVIVO.Wpf.MES.Security.V2.Commands;
     using CYVIVO.Wpf.MES.WIP;
+    using CYVIVO.Wpf.MES.TaskManagement.Reports.Commands;
     using System.Windows;
 
     /// <summary>

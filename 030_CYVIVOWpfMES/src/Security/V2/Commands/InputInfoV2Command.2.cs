@@ -33,7 +33,7 @@ namespace CYVIVO.Wpf.MES.Security.V2.Commands
             }
 
             var uiTemplate = new DetailsUITemplate(typeof(InputInfoViewModel),
-                UIViewType.DetailsView, view.ModuleKey);
+                CYVIVO.MetaModel.View.ViewConfig.DetailsViewGroup, view.ModuleKey);
             var input = new InputInfoViewModel();
             // The dialog edits a copy, so Cancel leaves vm.InputInfo untouched.
             input.Clone(vm.InputInfo);

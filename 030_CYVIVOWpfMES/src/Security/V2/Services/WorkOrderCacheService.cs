@@ -95,7 +95,7 @@ namespace CYVIVO.Wpf.MES.Security.V2.Services
 
             // 设置工单和设备数据（从快照读取，避免实时UI访问）
             data.WorkOrderId = _snapshot.WorkOrderId;
-            data.WorkOrderNo = _snapshot.WorkOrderNo;
+            data.LoadProperty(WOSecurity.WorkOrderNoProperty, _snapshot.WorkOrderNo);
             data.MachineConfig = _snapshot.MachineConfig;
             data.DepartMentName = _snapshot.DepartMentName;
             data.LanguageTypeName = _snapshot.LanguageTypeName;
@@ -106,7 +106,7 @@ namespace CYVIVO.Wpf.MES.Security.V2.Services
             data.ProdName = _snapshot.ProdName;
             data.ProdNameEn = _snapshot.ProdNameEn;
             data.ModelTypeName = _snapshot.ModelTypeName;
-            data.UdiModel = _snapshot.UdiModel;
+            data.ModelTypeName = _snapshot.UdiModel;
             data.MadeInChina = _snapshot.MadeInChina;
             data.MadeInChinaForBox = _snapshot.MadeInChinaForBox;
             data.MadeInChinaForQualified = _snapshot.MadeInChinaForQualified;

@@ -45,7 +45,7 @@ namespace CYVIVO.Domain
 
         // 调用方使用的同义名
         /// <summary>同 Composition：子列表完全由父实体管理（随父保存、删除）</summary>
-        Components = Composition, FullManaged = Composition, Root = Composition, LogicalParent = Composition,
+        Components = Composition, FullManaged = Composition, Root = Composition, LogicalParent = Composition, AggregateRoot = Composition, AggregationChildren = Composition,
         /// <summary>同 ExclusiveAssociation</summary>
         ExclusiveAssociated = ExclusiveAssociation,
         /// <summary>一对多：父实体只引用子列表，子实体不随父保存（同 Aggregation）</summary>
