@@ -68,7 +68,7 @@ namespace CYVIVO.Wpf.MES.WIP
             {
                 if (i == 0)
                     continue;
-                var formpanel = content[i].GetLogicalChild<Controls.FormPanel>();
+                var formpanel = content[i].GetLogicalChild<Wpf.Controls.FormPanel>();
                 if (formpanel != null)
                 {
                     formpanel.Margin = new System.Windows.Thickness(0, -5, 0, -5);

@@ -1,5 +1,8 @@
 using CYVIVO.Common.Catalogs;
 using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
+using CYVIVO.LES.Interfaces.Datas;
+using CYVIVO.Packages.ItemLabels;
 
 namespace CYVIVO.LES.RetreatItemManage
 {
@@ -19,6 +22,25 @@ namespace CYVIVO.LES.RetreatItemManage
         public virtual EntityList<Catalog> GetReturnReasons()
         {
             return Resolve<CatalogController>().GetCatalogList(ReturnReasonCatalogType);
+        }
+
+        /// <summary>
+        /// 退料扫描的物料标签：标签号、剩余数量、所在仓库库位、是否不良与工单
+        /// </summary>
+        public virtual ReturnSnData GetScanItemLabelInfo(string labelNo)
+        {
+            var label = Resolve<ItemLabelController>().GetItemLabel(labelNo)
+                ?? throw new ValidationException("物料标签[{0}]不存在".L10nFormat(labelNo));
+            return new ReturnSnData
+            {
+                Sn = label.Label,
+                Qty = label.RemainQty,
+                SourceWarehouseId = label.WarehouseId,
+                SourceStorageLocationId = label.StorageLocationId,
+                IsFail = !label.IsQualified,
+                WoId = label.WorkOrderId,
+                WoNo = label.WorkOrder?.No
+            };
         }
     }
 }

@@ -18,7 +18,6 @@ using CYVIVO.Wpf.MES.WIP.RepairCollections.Behavoirs;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using static CYVIVO.Common.EnumMetaExtensions;
 
 namespace CYVIVO.Wpf.MES.WIP.RepairCollections
 {
@@ -42,7 +41,7 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections
         private void BtnKeyItem_Click(object sender, System.Windows.RoutedEventArgs e)
         {
             // Clicks only toggle unbinding in VerifyAll mode; in every other mode they do nothing.
-            if (_model.RepairCollectionOperate == RepairCollectionOperate.VerifyAll)
+            if (_model.RepairCollectionOperate == RepairCollectionOperate.Unbound)
             {
                 var btn = sender as SimpleButton;
                 // The Tag holds the bound key item, so the click changes the shared item in

@@ -6,6 +6,7 @@ using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.MES.ProductStorage;
 using CYVIVO.EventMessages.WMS.Inventory;
+using CYVIVO.LES.Interfaces.Datas;
 using CYVIVO.LES.RetreatItemManage;
 using CYVIVO.MES.Configs;
 using CYVIVO.MES.LoadItems;
@@ -63,7 +64,7 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections
         public RepairCollectionViewModel()
         {
             // Starts in unbind mode, waiting for a serial scan.
-            this.RepairCollectionOperate = RepairCollectionOperate.解绑登记;
+            this.RepairCollectionOperate = RepairCollectionOperate.Unbound;
             this.WipKeyItems.Clear();
             this.IsScanSn = true;
         }
@@ -90,7 +91,7 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections
         private ReturnData returnData = null;
 
         /// <summary> 关键件标签列表 </summary>
-        private List<ScanItemLabelInfo> infos = null;
+        private List<ReturnSnData> infos = null;
 
         private void OnRepairCollectionOperateChange(ManagedPropertyChangedEventArgs e)
         {
@@ -149,11 +150,11 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections
 
         private void SetRepairCollectionTips(RepairCollectionOperate curRwkOpt)
         {
-            if (curRwkOpt == RepairCollectionOperate.解绑登记)
+            if (curRwkOpt == RepairCollectionOperate.Unbound)
             {
                 this.ShowTips("请扫描工单条码".L10N());
             }
-            else if (curRwkOpt == RepairCollectionOperate.绑定补料)
+            else if (curRwkOpt == RepairCollectionOperate.Binding)
             {
                 this.ShowTips("请扫描工单条码".L10N());
             }
@@ -179,12 +180,12 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections
             try
             {
                 this.ClearInfos();
-                if (RepairCollectionOperate == RepairCollectionOperate.解绑登记)
+                if (RepairCollectionOperate == RepairCollectionOperate.Unbound)
                 {
                     RepairCollectionReset();
                     GetUnboundKeyItem(Barcode);
                 }
-                else if (RepairCollectionOperate == RepairCollectionOperate.绑定补料)
+                else if (RepairCollectionOperate == RepairCollectionOperate.Binding)
                 {
                     if(IsScanSn)
                     {
@@ -212,7 +213,7 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections
         {
             try
             {
-                if (RepairCollectionOperate == RepairCollectionOperate.解绑登记)
+                if (RepairCollectionOperate == RepairCollectionOperate.Unbound)
                 {
                     SubmitUnboundKeyItem();
                 }
@@ -443,9 +444,9 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections
 
         /// <summary> 获取退料标签信息 </summary>
         /// <returns></returns>
-        private List<ScanItemLabelInfo> GetReturnLabelInfo()
+        private List<ReturnSnData> GetReturnLabelInfo()
         {
-            var list = new List<ScanItemLabelInfo>();
+            var list = new List<ReturnSnData>();
             // Built from UnBindLogs, not from the selected key items.
             foreach (var unBind in UnBindLogs)
             {
@@ -488,9 +489,9 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections
             if (qty <= 0) throw new ValidationException("物料标签[{0}]可绑定数量为0".L10nFormat(labelNo));
             // Checked after the quantity, so a bound log with nothing left reports the quantity
             // message instead.
-            if (unBindLog.UnbindState == UnbindState.已绑定) throw new ValidationException("物料标签[{0}]已绑定，不允许绑定".L10nFormat(labelNo));
+            if (unBindLog.UnbindState == UnbindState.Binding) throw new ValidationException("物料标签[{0}]已绑定，不允许绑定".L10nFormat(labelNo));
 
-            LabelStatus status = LabelStatus.绑定;
+            LabelStatus status = LabelStatus.Used;
             decimal oldBindingQty = 0;
             decimal newBindingQty = 0;
             bool isBinding = false;
@@ -510,7 +511,7 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections
             {
                 // A larger label (5 against 3) binds only 3, and oldBindingQty keeps the 2 that
                 // stay on the label.
-                status = LabelStatus.部分绑定;
+                status = LabelStatus.Normal;
                 oldBindingQty = label.RemainQty - qty;
                 newBindingQty = qty;
                 isBinding = true;
@@ -521,7 +522,7 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections
             unBindLog.BindingQty += newBindingQty;
             // Only a fully covered need marks the log as bound; a short label leaves it open for
             // the next scan.
-            if (isBinding) { unBindLog.UnbindState = UnbindState.已绑定; }
+            if (isBinding) { unBindLog.UnbindState = UnbindState.Binding; }
             ShowTips("绑定成功，请扫描物料标签");
         }
 

@@ -13,7 +13,6 @@ using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.MES.WIP.RepairCollections.Behavoirs;
 using System.Collections.Generic;
 using System.Linq;
-using static CYVIVO.Common.EnumMetaExtensions;
 
 namespace CYVIVO.Wpf.MES.WIP.RepairCollections
 {

@@ -81,11 +81,11 @@ namespace CYVIVO.Wpf.MES.WIP.ViewBehaviors
 
             List<string> visibleTabItems = new List<string>();
             // Operate values other than Unbundle and Bundle leave no tab visible.
-            if (current.RepairCollectionOperate == CYVIVO.MES.WIP.RepairCollections.RepairCollectionOperate.RepairCollectionUnbundle)
+            if (current.RepairCollectionOperate == CYVIVO.MES.WIP.RepairCollections.RepairCollectionOperate.Unbound)
             {
                 visibleTabItems.Add("关键件解绑");
             }
-            else if (current.RepairCollectionOperate == CYVIVO.MES.WIP.RepairCollections.RepairCollectionOperate.RepairCollectionBundle)
+            else if (current.RepairCollectionOperate == CYVIVO.MES.WIP.RepairCollections.RepairCollectionOperate.Binding)
             {
                 visibleTabItems.Add("关键件绑定采集记录");
             }

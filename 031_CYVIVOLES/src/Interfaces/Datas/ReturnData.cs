@@ -24,10 +24,26 @@ namespace CYVIVO.LES.Interfaces.Datas
         /// <summary>
         /// 事务Id
         /// </summary>
-        public double TransactionId { get; set; }
+        public double? TransactionId { get; set; }
         /// <summary>
         /// 退料仓库Id
         /// </summary>
         public double? WarehouseId { get; set; }
+        /// <summary>
+        /// 补料原因编码
+        /// </summary>
+        public string RepItemCode { get; set; }
+        /// <summary>
+        /// 退往的ERP仓库Id
+        /// </summary>
+        public double? ToErpWarehouseId { get; set; }
+        /// <summary>
+        /// 责任部门Id
+        /// </summary>
+        public double? RepDepartId { get; set; }
+        /// <summary>
+        /// 责任人Id
+        /// </summary>
+        public double? RepPersonId { get; set; }
     }
 }
