@@ -18,7 +18,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
 
         protected override void ConfigView()
         {
-            DeclareExtendViewGroup(SubLotRecordSnView);
+            View.DeclareExtendViewGroup(SubLotRecordSnView);
             // ConfigSubLotRecordSnView runs only when this view group is the one being configured,
             // so the default list view is left untouched.
             if (ViewGroup == SubLotRecordSnView)
@@ -33,9 +33,9 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
         protected override void ConfigListView()
         {
             //按报工界面授权
-            AssignAuthorize(typeof(TaskReportViewModel));
+            View.AssignAuthorize(typeof(TaskReportViewModel));
             //属性按声明顺序排列
-            using (this.OrderProperties())
+            using (this.View.OrderProperties())
             {
                 this.View.Property(p => p.Sn);
             }
@@ -47,13 +47,13 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
         protected void ConfigSubLotRecordSnView()
         {
             //按报工界面授权
-            AssignAuthorize(typeof(TaskReportViewModel));
+            View.AssignAuthorize(typeof(TaskReportViewModel));
 
             // Commands are cleared so this view only displays the recorded serial numbers and
             // offers no actions on them.
-            this.ClearCommands();
+            this.View.ClearCommands();
 
-            using (this.OrderProperties())
+            using (this.View.OrderProperties())
             {
                 this.View.Property(p => p.Sn).Show(ShowInWhere.All);
                 // The creation fields double as the operation time and operator, so they are

@@ -66,6 +66,44 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
             get { return GetLazyList(FailProcessRecordListProperty); }
         }
 
+        [Label("追溯子批号")]
+        public static readonly Property<string> RetrospectNoProperty = P<TaskReportViewModel>.Register(e => e.RetrospectNo);
+        public string RetrospectNo
+        {
+            get { return GetProperty(RetrospectNoProperty); }
+            set { SetProperty(RetrospectNoProperty, value); }
+        }
+
+        [Label("物料")]
+        public static readonly IRefIdProperty ItemIdProperty = P<TaskReportViewModel>.RegisterRefId(e => e.ItemId, ReferenceType.Normal);
+        public double? ItemId
+        {
+            get { return (double?)GetRefNullableId(ItemIdProperty); }
+            set { SetRefNullableId(ItemIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Items.Item> ItemProperty = P<TaskReportViewModel>.RegisterRef(e => e.Item, ItemIdProperty);
+        public CYVIVO.Items.Item Item
+        {
+            get { return GetRefEntity(ItemProperty); }
+            set { SetRefEntity(ItemProperty, value); }
+        }
+
+        [Label("物料批次")]
+        public static readonly Property<string> ItemLotNoProperty = P<TaskReportViewModel>.Register(e => e.ItemLotNo);
+        public string ItemLotNo
+        {
+            get { return GetProperty(ItemLotNoProperty); }
+            set { SetProperty(ItemLotNoProperty, value); }
+        }
+
+        [Label("子批序列号")]
+        public static readonly ListProperty<EntityList<SubLotRecordSn>> SubLotRecordSnListProperty = P<TaskReportViewModel>.RegisterList(e => e.SubLotRecordSnList,
+            new ListPropertyMeta { HasManyType = HasManyType.Composition, DataProvider = new ListLoaderProvider(e => new EntityList<SubLotRecordSn>()) });
+        public EntityList<SubLotRecordSn> SubLotRecordSnList
+        {
+            get { return GetLazyList(SubLotRecordSnListProperty); }
+        }
+
         /// <summary>
         /// 当前工序（工位的工序）
         /// </summary>
@@ -213,6 +251,25 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
                 w.Width = 1000;
                 w.Height = 700;
             });
+        }
+
+        /// <summary>
+        /// 创建追溯子批：当前任务单下，以录入的追溯子批号、物料、批次与序列号保存子批记录
+        /// </summary>
+        /// <param name="employeeId">登录的工程师</param>
+        public virtual void CreateSubLotRecord(double? employeeId)
+        {
+            try
+            {
+                var record = new SubLotRecord { RetrospectNo = RetrospectNo, DispatchTaskId = DispatchTaskId, ItemId = ItemId, ItemLotNo = ItemLotNo, OperateById = employeeId };
+                foreach (var sn in SubLotRecordSnList) record.SubLotRecordSnList.Add(new SubLotRecordSn { Sn = sn.Sn });
+                RF.Save(record);
+                ShowTips("追溯子批【{0}】创建成功!".L10nFormat(RetrospectNo));
+            }
+            catch (Exception ex)
+            {
+                ShowError(ex.Message);
+            }
         }
 
         /// <summary>

@@ -17,5 +17,10 @@ namespace CYVIVO.EventMessages
         /// 设置物料的呆滞时间
         /// </summary>
         void SetDullTimeInfo(List<CYVIVO.EventMessages.WMS.Inventory.SetDullTimeInfoData> datas);
+
+        /// <summary>
+        /// 取物料的库存资料（序列号管理、ERP 批次管理），没有时返回 null
+        /// </summary>
+        ItemStockDataModel GetItemStockDataModel(double itemId);
     }
 }

@@ -129,6 +129,52 @@ namespace CYVIVO.Barcodes
             set { SetProperty(UdiCodeProperty, value); }
         }
 
+        [Label("箱数")]
+        public static readonly Property<decimal> BoxesQtyProperty = P<Barcode>.Register(e => e.BoxesQty);
+        public decimal BoxesQty
+        {
+            get { return GetProperty(BoxesQtyProperty); }
+            set { SetProperty(BoxesQtyProperty, value); }
+        }
+
+        [Label("是否尾数")]
+        public static readonly Property<bool> IsMantissaProperty = P<Barcode>.Register(e => e.IsMantissa);
+        public bool IsMantissa
+        {
+            get { return GetProperty(IsMantissaProperty); }
+            set { SetProperty(IsMantissaProperty, value); }
+        }
+
+        [Label("打印状态")]
+        public static readonly Property<BarcodeState> PrintedStateProperty = P<Barcode>.Register(e => e.PrintedState);
+        public BarcodeState PrintedState
+        {
+            get { return GetProperty(PrintedStateProperty); }
+            set { SetProperty(PrintedStateProperty, value); }
+        }
+
+        [Label("条码段")]
+        public static readonly IRefIdProperty RangeIdProperty = P<Barcode>.RegisterRefId(e => e.RangeId, ReferenceType.Normal);
+        public double? RangeId
+        {
+            get { return (double?)GetRefNullableId(RangeIdProperty); }
+            set { SetRefNullableId(RangeIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<BarcodeRange> RangeProperty = P<Barcode>.RegisterRef(e => e.Range, RangeIdProperty);
+        public BarcodeRange Range
+        {
+            get { return GetRefEntity(RangeProperty); }
+            set { SetRefEntity(RangeProperty, value); }
+        }
+
+        [Label("生产批次")]
+        public static readonly Property<string> ProductBatchProperty = P<Barcode>.Register(e => e.ProductBatch);
+        public string ProductBatch
+        {
+            get { return GetProperty(ProductBatchProperty); }
+            set { SetProperty(ProductBatchProperty, value); }
+        }
+
         #endregion
 
         #region 视图属性

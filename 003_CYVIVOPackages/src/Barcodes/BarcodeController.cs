@@ -44,5 +44,21 @@ namespace CYVIVO.Barcodes
             if (sns == null || sns.Count == 0) return new EntityList<Barcode>();
             return sns.SplitContains((List<string> batch) => Query<Barcode>().Where(p => batch.Contains(p.Sn)).ToList());
         }
+
+        /// <summary>
+        /// 取工单的条码，按排序信息排序、分页
+        /// </summary>
+        public virtual EntityList<Barcode> GetBarcodes(double workOrderId, IList<OrderInfo> orders = null, PagingInfo pagingInfo = null)
+        {
+            return Query<Barcode>().Where(p => p.WorkOrderId == workOrderId).OrderBy(orders).ToList(pagingInfo);
+        }
+
+        /// <summary>
+        /// 删除条码（报工失败时撤回本次生成的条码）
+        /// </summary>
+        public virtual void RemoveBarcodeById(double id)
+        {
+            DB.Delete<Barcode>().Where(p => p.Id == id).Execute();
+        }
     }
 }

@@ -78,5 +78,14 @@ namespace CYVIVO.Tech.Processs
         /// </summary>
         [Label("测试工序")]
         测试工序 = 9,
+
+        /// <summary>
+        /// 任务工序（030 的打印采集按任务单报工的工序）
+        /// </summary>
+        [Label("任务工序")]
+        Task = 10,
+
+        // 030 的打印采集的写法
+        Packaing = PackingProcess,
     }
 }

@@ -46,11 +46,21 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
         /// 操作人Id
         /// </summary>
         [Label("操作人")]
-        public static readonly Property<double> OperateByIdProperty = P<StartJobRecord>.Register(e => e.OperateById);
+        public static readonly IRefIdProperty OperateByIdProperty = P<StartJobRecord>.RegisterRefId<double>(e => e.OperateById, ReferenceType.Normal);
         public double OperateById
         {
-            get { return GetProperty(OperateByIdProperty); }
-            set { SetProperty(OperateByIdProperty, value); }
+            get { return (double)GetRefId(OperateByIdProperty); }
+            set { SetRefId(OperateByIdProperty, value); }
+        }
+
+        public static readonly RefEntityProperty<CYVIVO.Resources.Employees.Employee> OperateByProperty = P<StartJobRecord>.RegisterRef(e => e.OperateBy, OperateByIdProperty);
+        /// <summary>
+        /// 操作人
+        /// </summary>
+        public CYVIVO.Resources.Employees.Employee OperateBy
+        {
+            get { return GetRefEntity(OperateByProperty); }
+            set { SetRefEntity(OperateByProperty, value); }
         }
 
         /// <summary>

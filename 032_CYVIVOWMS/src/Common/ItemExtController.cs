@@ -116,6 +116,26 @@ namespace CYVIVO.WMS.Common
         }
 
         /// <summary>
+        /// 取物料的库存资料模型，没有库存资料时返回 null
+        /// </summary>
+        public virtual ItemStockDataModel GetItemStockDataModel(double itemId)
+        {
+            var stockData = GetItemStockData(itemId);
+            return stockData == null ? null : new ItemStockDataModel { IsSnManage = stockData.IsSnManage, IsErpBatch = stockData.IsErpBatch };
+        }
+
+        /// <summary>
+        /// 设置物料是否序列号管理
+        /// </summary>
+        public virtual void SetItemSnManage(double itemId, bool isSnManage)
+        {
+            var stockData = GetItemStockData(itemId);
+            if (stockData == null) throw new ValidationException("物料没有库存资料".L10N());
+            stockData.IsSnManage = isSnManage;
+            RF.Save(stockData);
+        }
+
+        /// <summary>
         /// The elo parameter is ignored, because a count loads no entities.
         /// </summary>
         public virtual int GetItemStockDataCount(double itemId, EagerLoadOptions elo = null)

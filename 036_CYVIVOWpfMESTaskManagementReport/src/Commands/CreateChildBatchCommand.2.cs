@@ -8,6 +8,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
     using CYVIVO.Wpf.Command;
     using CYVIVO.Wpf.MES.TaskManagement.Reports;
     using CYVIVO.Wpf.MES.WIP;
+    using CYVIVO.View.Workbench;
     using System;
     using System.ComponentModel;
     using System.Runtime.CompilerServices;
@@ -19,7 +20,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
         {
             TaskReportViewModel current = view.Current as TaskReportViewModel;
             // Sub-lots can only be created while the dispatch task is in process.
-            return (base.CanExecute(view) && (((current != null) && (current.DispatchTask != null)) && (current.DispatchTask.TaskStatus == DispatchTaskStatus.InProcess)));
+            return (base.CanExecute(view) && (((current != null) && (current.DispatchTask != null)) && (current.DispatchTask.TaskStatus == DispatchTaskStatus.Executing)));
         }
 
         public override void Execute(DetailLogicalView view)

@@ -4,19 +4,12 @@ using DevExpress.Xpf.Core;
 using CYVIVO.MES.WIP;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.Tech.Processs;
-using CYVIVO.MES.ProductionOrders;
-using CYVIVO.MES.Resources;
-using CYVIVO.Wpf.MES.Operations;
 using CYVIVO.Wpf.MES.WIP;
 using System.Windows;
 using CYVIVO.MES.WIP.Assemblys;
 using CYVIVO.Barcodes;
 using CYVIVO.Wpf;
-using CYVIVO.Wpf.LoadItems;
-using CYVIVO.LoadItems;
-using CYVIVO.Core.Types;
 using CYVIVO.EventMessages;
-using CYVIVO.Core.WipTypes;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
 {

@@ -15,6 +15,16 @@ namespace CYVIVO.Core.Common
     public class NumberRuleExtController : DomainController
     {
         /// <summary>
+        /// 取某类型的编码规则，按名称或编码模糊查询、分页
+        /// </summary>
+        public virtual EntityList<NumberRule> GetByType(RuleType type, PagingInfo page, string condition, EagerLoadOptions elo = null)
+        {
+            return Query<NumberRule>().Where(p => p.Type == type)
+                .WhereIf(!condition.IsNullOrEmpty(), p => p.Name.Contains(condition) || p.Code.Contains(condition))
+                .ToList(page, elo);
+        }
+
+        /// <summary>
         /// 创建单据编码规则：固定前缀 code，无日期
         /// </summary>
         public virtual NumberRule CreateFormNoNumberRule(string name, string code, int serialLen)

@@ -21,5 +21,17 @@ namespace CYVIVO.Core.EvtatroTemplates
             .Where((a, b) => b.RuleId == ruleNumberId)
             .ToList(page, new EagerLoadOptions().LoadWithViewProperty());
         }
+
+        /// <summary>
+        /// 取有效的序列号标签模板：实体类型为空时不按它筛选，按文件名模糊查询、分页
+        /// </summary>
+        public virtual EntityList<EvtatroPrintTemplate> GetSnPrintTemplates(string entityType, PagingInfo page, string condition)
+        {
+            return Query<EvtatroPrintTemplate>()
+            .Where(e => e.State == State.Valid)
+            .WhereIf(!entityType.IsNullOrEmpty(), t => t.EntityType == entityType)
+            .WhereIf(!condition.IsNullOrEmpty(), t => t.FileName.Contains(condition))
+            .ToList(page, new EagerLoadOptions().LoadWithViewProperty());
+        }
     }
 }

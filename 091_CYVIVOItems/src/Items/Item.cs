@@ -253,6 +253,40 @@ namespace CYVIVO.Items
             set { SetProperty(IsRegisterProperty, value); }
         }
 
+        [Label("产品编码规则")]
+        public static readonly IRefIdProperty ProductNumberRuleIdProperty = P<Item>.RegisterRefId(e => e.ProductNumberRuleId, ReferenceType.Normal);
+        public double? ProductNumberRuleId
+        {
+            get { return (double?)GetRefNullableId(ProductNumberRuleIdProperty); }
+            set { SetRefNullableId(ProductNumberRuleIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Common.NumberRules.NumberRule> ProductNumberRuleProperty = P<Item>.RegisterRef(e => e.ProductNumberRule, ProductNumberRuleIdProperty);
+        /// <summary>
+        /// 产品编码规则：打印采集生成产品序列号的规则
+        /// </summary>
+        public CYVIVO.Common.NumberRules.NumberRule ProductNumberRule
+        {
+            get { return GetRefEntity(ProductNumberRuleProperty); }
+            set { SetRefEntity(ProductNumberRuleProperty, value); }
+        }
+
+        [Label("产品标签模板")]
+        public static readonly IRefIdProperty ProductPrintTemplateIdProperty = P<Item>.RegisterRefId(e => e.ProductPrintTemplateId, ReferenceType.Normal);
+        public double? ProductPrintTemplateId
+        {
+            get { return (double?)GetRefNullableId(ProductPrintTemplateIdProperty); }
+            set { SetRefNullableId(ProductPrintTemplateIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Common.Prints.PrintTemplate> ProductPrintTemplateProperty = P<Item>.RegisterRef(e => e.ProductPrintTemplate, ProductPrintTemplateIdProperty);
+        /// <summary>
+        /// 产品标签模板：打印采集默认的标签模板
+        /// </summary>
+        public CYVIVO.Common.Prints.PrintTemplate ProductPrintTemplate
+        {
+            get { return GetRefEntity(ProductPrintTemplateProperty); }
+            set { SetRefEntity(ProductPrintTemplateProperty, value); }
+        }
+
         /// <summary>
         ///  是否堆叠 Property
         /// </summary>

@@ -2,13 +2,16 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Common;
 using CYVIVO.Domain;
+using CYVIVO.EventMessages;
+using CYVIVO.MES.LoadItems.ViewModels;
 using CYVIVO.MES.UnBindLogs;
+using CYVIVO.MES.WorkOrders;
 using CYVIVO.Packages.ItemLabels;
 
 namespace CYVIVO.MES.LoadItems
 {
     /// <summary>
-    /// 扣料记录与关键件解绑、补料绑定
+    /// 上料控制器：上料信息与记录，扣料记录与关键件解绑、补料绑定
     /// </summary>
     public class LoadItemController : DomainController
     {
@@ -48,6 +51,50 @@ namespace CYVIVO.MES.LoadItems
                 RF.Save(itemLabel);
                 tran.Complete();
             }
+        }
+
+        /// <summary>
+        /// 取工位在工单下的上料信息：工单 BOM 的每个物料（单位用量、需求数、是否序列号管理），
+        /// 及本资源、工位、工序已上的数量与剩余数量
+        /// </summary>
+        public virtual EntityList<LoadItemViewModel> GetLoadItemViewModelList(double resourceId, double stationId, double processId, double workOrderId)
+        {
+            var boms = Query<WorkOrderBom>().Where(p => p.WorkOrderId == workOrderId && p.IsDelete == false).ToList();
+            var loads = GetLoadItemRecordList(workOrderId, resourceId, stationId, processId);
+            var result = new EntityList<LoadItemViewModel>();
+            foreach (var bom in boms)
+            {
+                var itemLoads = loads.Where(l => l.ItemId == bom.ItemId).ToList();
+                var stock = AppRuntime.Service.Resolve<IItemStockData>().GetItemStockDataModel(bom.ItemId);
+                result.Add(new LoadItemViewModel
+                {
+                    WorkOrderId = workOrderId,
+                    ItemId = bom.ItemId,
+                    ItemCode = bom.Item?.Code,
+                    ItemName = bom.Item?.Name,
+                    ItemSpecificationModel = bom.Item?.SpecificationModel,
+                    UnitUsage = bom.SingleQty,
+                    RequireQty = bom.RequireQty,
+                    LoadQty = itemLoads.Sum(l => l.LoadQty),
+                    Qty = itemLoads.Sum(l => l.Qty),
+                    RemindQty = itemLoads.Sum(l => l.Qty),
+                    IsSnManage = stock?.IsSnManage ?? false,
+                });
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 取工单在资源、工位、工序的上料记录；工位、工序、物料为空时不按它筛选
+        /// </summary>
+        public virtual EntityList<LoadItem> GetLoadItemRecordList(double workOrderId, double? resourceId, double? stationId, double? processId, double? itemId = null)
+        {
+            var query = Query<LoadItem>().Where(p => p.WorkOrderId == workOrderId);
+            if (resourceId != null) query = query.Where(p => p.ResourceId == resourceId.Value);
+            if (stationId != null) query = query.Where(p => p.StationId == stationId.Value);
+            if (processId != null) query = query.Where(p => p.ProcessId == processId);
+            if (itemId != null) query = query.Where(p => p.ItemId == itemId.Value);
+            return query.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using CYVIVO.MES.LoadItems.ViewModels;
+using CYVIVO.Wpf.MES.TaskManagement.Reports;
 using CYVIVO.Wpf.MES.TaskManagement.Reports.Prints;
 
 namespace CYVIVO.Wpf.MES.WIP.Prints

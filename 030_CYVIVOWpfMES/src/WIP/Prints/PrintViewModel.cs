@@ -21,6 +21,7 @@ using CYVIVO.Wpf.Common;
 using CYVIVO.Wpf.Editors;
 using CYVIVO.Wpf.MES.Editors;
 using CYVIVO.Wpf.MES.Security;
+using CYVIVO.Wpf.MES.TaskManagement.Reports.Commands;
 using CYVIVO.Wpf.MES.TaskManagement.Reports.Prints;
 
 namespace CYVIVO.Wpf.MES.WIP.Prints
@@ -265,7 +266,7 @@ namespace CYVIVO.Wpf.MES.WIP.Prints
             this.View.UseDetail(6);
             using (this.View.OrderProperties(1))
             {
-                using (this.View.DeclareGroup())
+                using (this.View.DeclareGroup(string.Empty))
                 {
                     this.View.Property(p => p.Tips).UseEditor("TipsEditor").ShowInDetail(0, 6, null, true);
                     this.View.Property(p => p.Error).UseEditor("ErrorEditor").ShowInDetail(0, 6, null, true);
@@ -318,7 +319,7 @@ namespace CYVIVO.Wpf.MES.WIP.Prints
         {
             var viewModel = ((LogicalView)view).Current as PrintViewModel;
             // The command is enabled only while the dispatch task is still Pending.
-            return base.CanExecute(view) && viewModel != null && viewModel.DispatchTask != null && viewModel.DispatchTask.TaskStatus == DispatchTaskStatus.Pending;
+            return base.CanExecute(view) && viewModel != null && viewModel.DispatchTask != null && viewModel.DispatchTask.TaskStatus == DispatchTaskStatus.Executing;
         }
 
         public override void Execute(DetailLogicalView view)

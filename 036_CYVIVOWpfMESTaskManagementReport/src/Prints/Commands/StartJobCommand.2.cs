@@ -1,31 +1,20 @@
+using System;
 using System.Windows;
 using CYVIVO;
-using CYVIVO.MetaModel.CommonModel;
-using CYVIVO.HumanResources;
 using System.Security;
 using CYVIVO.Domain;
 using CYVIVO.Wpf;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Services;
 using CYVIVO.Domain.Validation;
-using CYVIVO.Domain.Constraints;
 using System.Windows.Controls;
-using CYVIVO.Common.Basic;
-using CYVIVO.MaterialControl;
 using CYVIVO.MES.WorkOrders;
 using CYVIVO.MES.WIP;
-using CYVIVO.View.Forms;
-using CYVIVO.Tech.Resources;
-using CYVIVO.View.Interfaces;
 using CYVIVO.MES.TaskManagement.Dispatchs;
-using CYVIVO.Core.Organizations.Employees;
-using CYVIVO.Wpf.PickingNotice;
 using CYVIVO.Wpf.MES.WIP;
-using CYVIVO.Workflow.WorkOrders;
 using CYVIVO.MES.TaskManagement.Reports;
 using CYVIVO.MetaModel;
 using CYVIVO.Wpf.MES.TaskManagement.Reports;
-using CYVIVO.Wpf.MES.WorkOrders.Service;
 
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints.Commands

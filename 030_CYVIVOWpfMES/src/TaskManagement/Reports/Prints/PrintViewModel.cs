@@ -386,7 +386,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
             // Otherwise the range runs from the newest saved barcode's serial to the new one.
             var startSn = lastBarcode?.Sn ?? lastSn;
             var endSn = lastSn;
-            var range = new BarcodeRange
+            var range = new CYVIVO.MES.WoBarcodes.WoBarcodeRange
             {
                 PrintQty = 1,
                 StartSn = startSn,
@@ -724,7 +724,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
             // new WorkOrder. The batch is cleared first so it does not carry over to the next work
             // order.
             base.ChangeWorkStationWorkOrder(workcell, workOrderId);
-            DispatchTask = Resolve<DispatchController>().GetDispatchTaskByWorkOrderId(WorkOrder.Id, workcell.ProcessId);
+            DispatchTask = Resolve<DispatchController>().GetDispatchTaskByWorkOrderId(WorkOrder.Id, workcell.ProcessId, null);
             SetDefaultValue();
             RefreshLoadItem();
         }
@@ -814,7 +814,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
                 //校验任务单报工数量
                 dispatchController.ValidateTaskQty(DispatchTask);
                 var jobRecord =
-                    dispatchController.GetStartJobRecord(DispatchTask, workcell.StationId);
+                    dispatchController.GetStartJobRecord(DispatchTask, workcell.StationId, YesNo.No);
                 if (jobRecord != null)
                 {
                     // The same operator cannot start twice. For another operator, answering yes
@@ -856,7 +856,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
                 reportController.StartWork(DispatchTask);
                 // The local status is set only after the server call succeeds, so a failed start
                 // leaves it unchanged.
-                DispatchTask.TaskStatus = DispatchTaskStatus.WorkStarted;
+                DispatchTask.TaskStatus = DispatchTaskStatus.Executing;
                 ShowTips("任务单【{0}】开工成功!".L10nFormat(DispatchTask.No));
             }
             catch (Exception e)

@@ -260,7 +260,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
             if (_tableView == null || rowHandle < 0 || rowHandle >= _snList.Count)
                 return;
 
-            GridColumn snColumn = _gridControl.Columns.FirstOrDefault(c => c.FieldName == "Sn");
+            GridColumn snColumn = _gridControl.Columns.OfType<GridColumn>().FirstOrDefault(c => c.FieldName == "Sn");
             if (snColumn == null) return;
 
             ClientRuntime.MainThread.InvokeAsync(() =>

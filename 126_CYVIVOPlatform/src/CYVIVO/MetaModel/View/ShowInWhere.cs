@@ -91,5 +91,7 @@ namespace CYVIVO.Domain
         OnlyCondition = SearchBox, ReferenceSelector = List,
         // 030 的打印机配置：明细视图的编辑与新增
         DetailView_Edit = Edit, DetailView_New = Add,
+        // 036 的打印采集：查询面板是查询框，新增、编辑面板是新增、编辑
+        QueryPanel = SearchBox, NewPanel = Add, EditPanel = Edit,
     }
 }
