@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
+using CYVIVO.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -28,7 +29,7 @@ namespace CYVIVO.Wpf.MES.BurnRecords
 {
     [Serializable, RootEntity]
     [Label("烧录报工")]
-    public partial class BurnReportViewModel : ViewModel
+    public class BurnReportViewModel : ViewModel
     {
         /// <summary>
         /// The FkgBrand and FkgAllowedModel pair is enforced only by IsModelMatchBrand.

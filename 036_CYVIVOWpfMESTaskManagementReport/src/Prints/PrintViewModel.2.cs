@@ -7,10 +7,13 @@ using CYVIVO.Common.NumberRules;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
+using CYVIVO.View.Forms.Datas;
 using CYVIVO.Core.Items;
+using CYVIVO.Common.Basic;
 using CYVIVO.MES.TaskManagement.Dispatchs;
 using CYVIVO.Common.Organizations;
 using CYVIVO.Wpf.MES.Editors;
+using CYVIVO.Tech.Resources;
 using CYVIVO.Warehouses;
 using CYVIVO.Services;
 using CYVIVO.Barcodes;
@@ -18,8 +21,12 @@ using CYVIVO.Core.Prints;
 using CYVIVO.Core.EvtatroTemplates;
 using CYVIVO.Common.Prints;
 using CYVIVO.Wpf.MES.TaskManagement.Reports;
-using CYVIVO.Wpf.MES.TaskManagement.Reports.Commands;
+using CYVIVO.Tech.ExceptionTypes;
+using CYVIVO.Wpf.Util;
+using CYVIVO.Extension;
+using CYVIVO.Tech.EquipmentAbnormalReasonDefinitions;
 using CYVIVO.Wpf.MES.WIP;
+using CYVIVO.View.Forms;
 using CYVIVO.MES;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
@@ -142,5 +149,38 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
 
     }
 
+    /// <summary>
+    /// Shows every listed template field with default settings; display order follows the
+    /// declaration order below.
+    /// </summary>
+    public class EvtatroPrintTemplateViewConfig : WPFViewConfig<EvtatroPrintTemplate>
+    {
+        protected override void ConfigView()
+        {
+            this.View.Property(p => p.FileName)
+                .Show();
+
+            this.View.Property(p => p.Type)
+                .Show();
+
+            this.View.Property(p => p.PrintType)
+                .Show();
+
+            this.View.Property(p => p.State)
+                .Show();
+
+            this.View.Property(p => p.Size)
+                .Show();
+
+            this.View.Property(p => p.FilePath)
+                .Show();
+
+            this.View.Property(p => p.EntityName)
+                .Show();
+
+            this.View.Property(p => p.EntityType)
+                .Show();
+        }
+    }
 
 }
