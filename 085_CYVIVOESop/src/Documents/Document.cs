@@ -56,6 +56,41 @@ namespace CYVIVO.ESop.Documents
         [Label("文件路径")]
         public static readonly Property<string> FilePathProperty = P<Document>.Register(e => e.FilePath);
         public string FilePath { get => GetProperty(FilePathProperty); set => SetProperty(FilePathProperty, value); }
+
+        /// <summary>
+        /// 文件名
+        /// </summary>
+        [Label("文件名")]
+        public static readonly Property<string> FileNameProperty = P<Document>.Register(e => e.FileName);
+        public string FileName { get => GetProperty(FileNameProperty); set => SetProperty(FileNameProperty, value); }
+
+        /// <summary>
+        /// 文件扩展名
+        /// </summary>
+        [Label("文件扩展名")]
+        public static readonly Property<string> FileExtesionProperty = P<Document>.Register(e => e.FileExtesion);
+        public string FileExtesion { get => GetProperty(FileExtesionProperty); set => SetProperty(FileExtesionProperty, value); }
+
+        /// <summary>
+        /// 文档类型
+        /// </summary>
+        [Label("文档类型")]
+        public static readonly Property<DocumentType> DocumentTypeProperty = P<Document>.Register(e => e.DocumentType);
+        public DocumentType DocumentType { get => GetProperty(DocumentTypeProperty); set => SetProperty(DocumentTypeProperty, value); }
+
+        /// <summary>
+        /// 文件 MD5（查看时与本地缓存的文件比较）
+        /// </summary>
+        [Label("MD5")]
+        public static readonly Property<string> Md5Property = P<Document>.Register(e => e.Md5);
+        public string Md5 { get => GetProperty(Md5Property); set => SetProperty(Md5Property, value); }
+
+        /// <summary>
+        /// 上传：选择的本地文件（不存库，见 DocumentPropertyChanged）
+        /// </summary>
+        [Label("上传")]
+        public static readonly Property<string> UploadFilePathProperty = P<Document>.Register(e => e.UploadFilePath);
+        public string UploadFilePath { get => GetProperty(UploadFilePathProperty); set => SetProperty(UploadFilePathProperty, value); }
     }
 
     internal class DocumentConfig : EntityConfig<Document>
@@ -63,6 +98,7 @@ namespace CYVIVO.ESop.Documents
         protected override void ConfigMeta()
         {
             Meta.MapTable("DOC_DOCUMENT").MapAllProperties();
+            Meta.Property(Document.UploadFilePathProperty).DontMapColumn();
             Meta.EnablePhantoms();
         }
     }

@@ -110,6 +110,10 @@ namespace CYVIVO.MetaModel
     /// </summary>
     public class WPFParameterModuleMeta : WPFModuleMeta
     {
+        /// <summary>
+        /// 模块的参数（自定义界面按模块的键找到模块，取它的参数，如看板菜单的 "Module"）
+        /// </summary>
+        public Dictionary<string, object> Parameters { get; } = new Dictionary<string, object>();
     }
 
     /// <summary>
