@@ -79,6 +79,17 @@ namespace CYVIVO.Resources.Enterprises
         }
 
         /// <summary>
+        /// 当前库存组织中按编码取节点，可限定层级类型；isProcess 时只取生产单位（车间、线体）
+        /// </summary>
+        public virtual Enterprise GetEnterprises(string code, EnterpriseType? type = null, bool isProcess = false)
+        {
+            var query = CurrentInvOrg().Where(p => p.Code == code);
+            if (type.HasValue) query = query.Where(p => p.Level.Type == type.Value);
+            if (isProcess) query = query.Where(p => p.Level.Type == EnterpriseType.WorkShop || p.Level.Type == EnterpriseType.Line);
+            return query.FirstOrDefault();
+        }
+
+        /// <summary>
         /// 当前库存组织中按一组编码与层级类型取节点
         /// </summary>
         public virtual EntityList<Enterprise> GetEnterprisesByCodes(List<string> codes, EnterpriseType type)

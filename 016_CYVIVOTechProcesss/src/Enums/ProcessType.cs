@@ -85,6 +85,18 @@ namespace CYVIVO.Tech.Processs
         [Label("任务工序")]
         Task = 10,
 
+        /// <summary>
+        /// 在制工序（030 的防伪信息采集）
+        /// </summary>
+        [Label("在制工序")]
+        WipProcess = 11,
+
+        /// <summary>
+        /// 综合工序（030 的防伪信息采集 V2）
+        /// </summary>
+        [Label("综合工序")]
+        Multi = 12,
+
         // 030 的打印采集的写法
         Packaing = PackingProcess,
     }

@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using CYVIVO;
 using CYVIVO.Domain;
 using CYVIVO.ObjectModel;
-using CYVIVO.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -29,7 +28,7 @@ namespace CYVIVO.Wpf.MES.BurnRecords
 {
     [Serializable, RootEntity]
     [Label("烧录报工")]
-    public class BurnReportViewModel : ViewModel
+    public partial class BurnReportViewModel : ViewModel
     {
         /// <summary>
         /// The FkgBrand and FkgAllowedModel pair is enforced only by IsModelMatchBrand.
@@ -55,20 +54,6 @@ namespace CYVIVO.Wpf.MES.BurnRecords
         public double? ItemId { get; set; }
 
         private BurnMachineSetting _setting;
-
-        /// <summary>
-        /// 读取缓存的烧录机地址，本机端口取监听实际绑定的端口
-        /// </summary>
-        public BurnReportViewModel()
-        {
-            LoadMachineAddressFromCache();
-            CallbackIp = LocalEndPointHelper.GetLocalIp();
-            // 端口以监听实际绑定结果为准，监听未运行时取默认端口
-            CallbackPort = BurnListenerHost.IsRunning ? BurnListenerHost.CurrentPort : 9999;
-            // This is a static event, so it keeps this view model alive and delivering results
-            // until Disconnect is called.
-            BurnResultNotifier.Processed += OnBurnResultProcessed;
-        }
 
         #region 属性
 
@@ -593,16 +578,6 @@ namespace CYVIVO.Wpf.MES.BurnRecords
             {
                 SetErrorMessage(string.Format(StringExtension.L10N("SN [{0}] 等待烧写结果超过 {1} 分钟，已放开扫码；结果稍后到达仍会自动入库报工"), sn, timeoutMinutes));
             }
-        }
-
-        /// <summary>
-        /// 退订烧录结果通知
-        /// </summary>
-        public void Disconnect()
-        {
-            // Must be called when the screen closes. Otherwise results keep reaching this
-            // instance.
-            BurnResultNotifier.Processed -= OnBurnResultProcessed;
         }
 
         /// <summary>

@@ -12,6 +12,7 @@ using CYVIVO.Packages;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Common.Prints;
 using CYVIVO.Wpf.MES.Security.V2;
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -55,7 +56,7 @@ namespace CYVIVO.Wpf.MES.Security
             UdiItemPackageRuleDetail uipr = null;
             if (!usedLocal)
             {
-                uipr = Service.Resolve<PackageController>().GetUdiItemPackageRuleDetailByWoId(woId.Value);
+                uipr = AppRuntime.Service.Resolve<PackageController>().GetUdiItemPackageRuleDetailByWoId(woId.Value);
                 // With no rule, no certificate template or a disabled template, this returns
                 // without error: nothing prints and nothing is marked printed.
                 if (uipr is null || uipr.ProdCertTemplate is null || uipr.ProdCertTemplate?.State == CYVIVO.Domain.State.Disabled)
@@ -89,7 +90,7 @@ namespace CYVIVO.Wpf.MES.Security
             string manuscriptFilePath = null)
         {
             var usingLocal = manuscriptFilePath.IsNotEmpty();
-            var template_file_path = usingLocal ? manuscriptFilePath! : Service.Resolve<PrintsController>().DownloadPrintTemplate(template!.Id);
+            var template_file_path = usingLocal ? manuscriptFilePath! : AppRuntime.Service.Resolve<PrintsController>().DownloadPrintTemplate(template!.Id);
 
             var printable = new ProductCertPrintable();
             var isUpdate = PrintTemplateHelper.SupplementPrintTemplate(template_file_path, printable.Separator);

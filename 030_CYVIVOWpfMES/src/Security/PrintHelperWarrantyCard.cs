@@ -43,7 +43,7 @@ namespace CYVIVO.Wpf.MES.Security
 
             // One warranty template is fetched regardless of work order. If none is found, this
             // throws, whereas the certificate path returns quietly when its template is missing.
-            var template = Service.Resolve<SecurityController>().GetWarrantyCardPrintTemplate();
+            var template = AppRuntime.Service.Resolve<SecurityController>().GetWarrantyCardPrintTemplate();
             if (template == null)
                 throw new ValidationException("未找到可用的保修卡打印模板".L10N());
 
@@ -59,7 +59,7 @@ namespace CYVIVO.Wpf.MES.Security
         {
             // template must be non-null. Print checks this before calling, and other callers must
             // too.
-            var template_file_path = Service.Resolve<PrintsController>().DownloadPrintTemplate(template!.Id);
+            var template_file_path = AppRuntime.Service.Resolve<PrintsController>().DownloadPrintTemplate(template!.Id);
 
             var printable = new WarrantyCardPrintable();
             var isUpdate = PrintTemplateHelper.SupplementPrintTemplate(template_file_path, printable.Separator);

@@ -9,7 +9,7 @@ namespace CYVIVO.Wpf.MES.Security;
 /// <summary>
 /// Helpers that prepare label templates and fill BarTender labels from pipe-separated data.
 /// </summary>
-public class PrintTemplateHelper
+public partial class PrintTemplateHelper
 {
     /// <summary>
     ///补充模板打印字段
@@ -55,27 +55,6 @@ public class PrintTemplateHelper
             databasesElement.SetAttributeValue("count", "1");
             // The template file is rewritten in place.
             document.Save(filePath);
-        }
-    }
-
-    /// <summary>
-    /// Opens the label, sets the printer, fills variables from the data file and prints, closing
-    /// without saving so the template on disk stays unchanged.
-    /// </summary>
-    public static void PrintByBarTender(string filePath, string dataPath, string printerName)
-    {
-        using (var btApp = new Seagull.BarTender.Print.Engine(true))
-        {
-            btApp.Start();
-            // 打印样本
-            var format = btApp.Documents.Open(filePath);
-
-            format.PrintSetup.PrinterName = printerName;
-            // 插入变量
-            PullDataFromCsv(dataPath, format);
-            var btFormat = format.Print("BarTender打印作业", 0);
-            format.Close(Seagull.BarTender.Print.SaveOptions.DoNotSaveChanges);
-            btApp.Stop();
         }
     }
 

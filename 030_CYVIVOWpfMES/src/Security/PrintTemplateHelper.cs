@@ -1,57 +1,18 @@
 using Seagull.BarTender.Print;
-using CYVIVO.AppRuntime;
+using static CYVIVO.AppRuntime;
 using CYVIVO.Domain;
 using CYVIVO.MES.Securitys;
-using CYVIVO.MES.Statistics.QualityStatistics;
 using CYVIVO.MES.WOSecuritys;
-using CYVIVO.Wpf.MES.Statistics.Controls;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using System.Xml.Linq;
 
 namespace CYVIVO.Wpf.MES.Security
 {
-    public class PrintTemplateHelper
+    public partial class PrintTemplateHelper
     {
-        /// <summary>
-        /// Files other than .btw are treated as Stimulsoft XML and may be rewritten in place. The
-        /// result is always false.
-        /// </summary>
-        public static bool SupplementPrintTemplate(string filePath, char separator = '|')
-        {
-            var isUpdate = false;
-            if (!Path.GetExtension(filePath).Equals(".btw", StringComparison.OrdinalIgnoreCase))
-            {
-                PrintByXml(filePath, separator);
-            }
-            return isUpdate;
-        }
-
-        private static void PrintByXml(string filePath, char separator = '|')
-        {
-            var doc = XDocument.Load(filePath);
-            // A data source is added only when the first Databases element exists and is empty.
-            // Templates that already define one are left untouched, so repeat calls write the file
-            // at most once.
-            var databaseElement = doc.Descendants("Databases").FirstOrDefault();
-            if (databaseElement != null && databaseElement.Elements().Count() == 0)
-            {
-                // The added source is a Stimulsoft CSV database named data that uses the caller's
-                // separator. The data file must be split with the same character.
-                var data = new XElement("data", new XAttribute("Ref", "-1"), new XAttribute("type", "Stimulsoft.Report.Dictionary.StiCsvDatabase"), new XAttribute("isKey", "true"), new XElement("Alias", "data"), new XElement("Key"), new XElement("Name", "data"),
-                    new XElement("PathData", @"E:\...\Templates"),
-                    new XElement("Separator", separator));
-
-                databaseElement.Add(data);
-                // count is kept at 1 to match the single child just added.
-                databaseElement.SetAttributeValue("count", "1");
-                doc.Save(filePath);
-            }
-        }
-
         public static bool PrintByBarTender(string filePath, string dataPath, string printerName)
         {
             // Starts and stops an engine on every call. If printing throws, Stop is skipped, but
@@ -110,7 +71,7 @@ namespace CYVIVO.Wpf.MES.Security
 
                 // Substrings are also filled directly from the CSV by header name.
                 btFormat = PullDataFromCsv(dataPath, btFormat);
-                Messages messages;
+                Seagull.BarTender.Print.Messages messages;
                 var result = btFormat.Print("BarTender打印作业", out messages);
                 // Result.Success == 0
                 if (result != Result.Success)
@@ -144,33 +105,5 @@ namespace CYVIVO.Wpf.MES.Security
             }
         }
 
-        /// <summary>
-        /// 从csv数据文件取数，按表头名填充模板中同名的子字符串
-        /// </summary>
-        private static LabelFormatDocument PullDataFromCsv(string dataPath, LabelFormatDocument format)
-        {
-            var lines = File.ReadAllLines(dataPath);
-            var header = lines[0].Split('|');
-            var hashtable = new System.Collections.Generic.Dictionary<string, string>();
-            for (int i = 1; i < lines.Length; i++)
-            {
-                var values = lines[i].Split('|');
-                // Short rows set only the columns they have. Values beyond the header length are
-                // ignored.
-                for (int j = 0; j < header.Length && j < values.Length; j++)
-                {
-                    hashtable[header[j]] = values[j];
-                }
-            }
-            foreach (SubString subString in format.SubStrings)
-            {
-                // Substrings with no matching header keep the template's own value.
-                if (subString != null && hashtable.TryGetValue(subString.Name, out var value))
-                {
-                    subString.Value = value;
-                }
-            }
-            return format;
-        }
     }
 }

@@ -1419,7 +1419,7 @@ namespace CYVIVO.Wpf.MES.Security
             // order the lookup runs for product id 0.
             var registerInfo = CYVIVO.AppRuntime.Service.Resolve<CYVIVO.MES.RegisterInfos.RegisterInfoController>().GetRegisterInfos(WorkOrder?.ProductId ?? 0).FirstOrDefault();
             data.ModelTypeName = string.IsNullOrEmpty(registerInfo?.UdiModel) ? WorkOrder?.Product?.UdiModel : registerInfo?.UdiModel;
-            data.UdiModel = data.ModelTypeName;
+            data.ModelTypeName = data.ModelTypeName;
             data.MadeInChina = MadeInChina;
             data.MadeInChinaForBox = MadeInChinaForBox;
             data.MadeInChinaForQualified = MadeInChinaForQualified;
@@ -1464,7 +1464,7 @@ namespace CYVIVO.Wpf.MES.Security
             data.ProdNameEn = WorkOrder?.Product?.EnName;
             var registerInfo = CYVIVO.AppRuntime.Service.Resolve<CYVIVO.MES.RegisterInfos.RegisterInfoController>().GetRegisterInfos(WorkOrder?.ProductId ?? 0).FirstOrDefault();
             data.ModelTypeName = string.IsNullOrEmpty(registerInfo?.UdiModel) ? WorkOrder?.Product?.UdiModel : registerInfo?.UdiModel;
-            data.UdiModel = data.ModelTypeName;
+            data.ModelTypeName = data.ModelTypeName;
             data.MadeInChina = MadeInChina;
             data.MadeInChinaForBox = MadeInChinaForBox;
             data.MadeInChinaForQualified = MadeInChinaForQualified;
@@ -1603,7 +1603,9 @@ namespace CYVIVO.Wpf.MES.Security
 
                 // Rows still ToBeUploaded are left out of SubmitCollect; they are reported below
                 // with uploaded false.
-                var errorMsg = AppRuntime.Service.Resolve<WOSecurityController>().SubmitCollect(dataList.Where(t => !(t.ReportResult == ReportResult.ToBeUploaded)).AsEntityList(), InputInfo);
+                var errorMsg = string.Empty;
+                try { AppRuntime.Service.Resolve<WOSecurityController>().SubmitCollect(dataList.Where(t => !(t.ReportResult == ReportResult.ToBeUploaded)).AsEntityList(), InputInfo); }
+                catch (Exception ex) { errorMsg = ex.Message; }
 
                 if (StringExtension.IsNotEmpty(errorMsg))
                 {

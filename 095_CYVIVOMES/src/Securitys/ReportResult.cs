@@ -34,6 +34,8 @@ namespace CYVIVO.MES.Securitys
         Default = Success,
         Failed = Fail,
         失败 = Fail,
+        UploadOk = Success,
+        UploadFail = Fail,
         ToSuccess = AddSecuritySuccess,
     }
 }

@@ -386,6 +386,33 @@ namespace CYVIVO.MES.Securitys
         }
 
         /// <summary>
+        /// 主机号的最新采集记录；没有时 createNew 按该主机号的条码新建一条（不保存），条码也没有时为 null
+        /// </summary>
+        public virtual WOSecurity GetByHostCodeStr(string hostCodeStr, bool createNew)
+        {
+            var data = Query<WOSecurity>().Where(p => p.HostCodeStr == hostCodeStr).OrderByDescending(p => p.Id).FirstOrDefault();
+            if (data != null || !createNew) return data;
+            var barcode = Query<Barcode>().Where(p => p.Sn == hostCodeStr).FirstOrDefault();
+            return barcode == null ? null : new WOSecurity { HostCodeStr = hostCodeStr, WorkOrderId = barcode.WorkOrderId };
+        }
+
+        /// <summary>
+        /// 采集报工后的校验：主机号须是该工单的条码，该工单已提交的采集记录数加上已报工未提交的 scQty 条不超过工单计划数
+        /// </summary>
+        public virtual void ValidaReport(string hostCodeStr, string workOrderNo, double processId, double employeeId, double stationId,
+            int scQty, decimal defectQty, List<ProcessEquipParamViewModel> models)
+        {
+            var workOrder = Query<WorkOrder>().Where(p => p.No == workOrderNo).FirstOrDefault();
+            if (workOrder == null) throw new ValidationException("工单[{0}]不存在".L10nFormat(workOrderNo));
+            var barcode = Query<Barcode>().Where(p => p.Sn == hostCodeStr).FirstOrDefault();
+            if (barcode != null && barcode.WorkOrderId != workOrder.Id)
+                throw new ValidationException("主机号{0}不属于当前工单[{1}]".L10nFormat(hostCodeStr, workOrderNo));
+            var count = Query<WOSecurity>().Where(p => p.WorkOrderId == workOrder.Id && p.ReportResult == ReportResult.Successful).Count();
+            if (workOrder.PlanQty > 0 && count + scQty > workOrder.PlanQty)
+                throw new ValidationException("工单[{0}]采集数量已超过计划数{1}".L10nFormat(workOrderNo, workOrder.PlanQty));
+        }
+
+        /// <summary>
         /// The production date is set first, so the date-based UDI parts are available; the barcode
         /// booking, the UDI on the record, and the Barcode UdiCode update then commit or roll back
         /// together.

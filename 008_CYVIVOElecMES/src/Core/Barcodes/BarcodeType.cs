@@ -48,5 +48,10 @@ namespace CYVIVO.Core.Barcodes
         /// 同 Sn
         /// </summary>
         ProductSN = Sn,
+
+        /// <summary>
+        /// 同 Sn（030 的防伪信息采集的写法）
+        /// </summary>
+        Type35 = Sn,
     }
 }

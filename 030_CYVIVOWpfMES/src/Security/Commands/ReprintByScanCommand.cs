@@ -6,6 +6,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.MES.Securitys;
 using CYVIVO.MES.WOSecuritys;
 using CYVIVO.Services;
+using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.MES.Security.V2;
 

@@ -1,5 +1,6 @@
 using CYVIVO.MES.WOSecuritys;
 using CYVIVO.Services;
+using CYVIVO.View.Workbench;
 using CYVIVO.Wpf.Command;
 using System;
 using System.Collections.Generic;

@@ -1100,13 +1100,6 @@ namespace CYVIVO.Wpf.MES.Security.V2
             // 不清列表、不重置光标
         }
 
-        /// <summary>报工收尾：清空列表继续下一轮。</summary>
-        private void ClearForNextBatch()
-        {
-            Reset();
-            Debug.WriteLine("[报工收尾] 已清空列表，开始下一轮");
-        }
-
         private void ResetBatchCounters()
         {
             _inFlight.Clear();
@@ -1152,34 +1145,6 @@ namespace CYVIVO.Wpf.MES.Security.V2
             catch (Exception ex)
             {
                 Debug.WriteLine($"套用报工结果样式失败: {ex.Message}");
-            }
-        }
-
-        /// <summary>
-        /// 处理报工结果
-        /// </summary>
-        private void HandleReportResult(ReportTaskResult result)
-        {
-            if (result.Success)
-            {
-                // 报工成功
-                result.Data.Udi = result.Udi;
-                result.Data.ReportResult = ReportResult.成功;
-                // Counts one per successful result; Reset sets it to 0 and LoadWorkOrderInfo
-                // reloads it from the server.
-                ReportQty++;
-
-                Debug.WriteLine($"[报工] 成功: {result.Data.HostCodeStr}, 耗时 {result.ElapsedMs}ms");
-            }
-            else
-            {
-                // 报工失败
-                result.Data.ReportResult = ReportResult.失败;
-                result.Data.FailReason = result.ErrorMessage;
-                // The reason stays on the row until Submit clears it.
-                ShowError("报工失败: " + result.ErrorMessage);
-
-                Debug.WriteLine($"[报工] 失败: {result.Data.HostCodeStr}, 错误: {result.ErrorMessage}");
             }
         }
 
@@ -1328,68 +1293,6 @@ namespace CYVIVO.Wpf.MES.Security.V2
         #endregion
 
         #region 工作站与工单数据加载
-
-        protected override void LoadWorkstationData()
-        {
-            base.LoadWorkstationData();
-
-            try
-            {
-                // Without resource, process and station ids, nothing is loaded.
-                if (!Workstation.ResourceId.HasValue || !Workstation.ProcessId.HasValue || !Workstation.StationId.HasValue)
-                    return;
-
-                var workcell = GetWorkcell();
-                ProcessId = workcell.ProcessId;
-                Process = RF.GetById<Process>(workcell.ProcessId);
-                var wipResource = RF.GetById<WipResource>(workcell.ResourceId);
-
-                var enterprise = Service.Resolve<EnterpriseController>().GetEnterprises(wipResource.Code, null, true);
-                // ResourceId becomes the enterprise found by the resource code, or 0 when none is
-                // found.
-                ResourceId = enterprise?.Id ?? 0;
-
-                Debug.WriteLine($"[LoadWorkstationData] ProcessId={ProcessId}, ResourceId={ResourceId}");
-
-                // The try covers only the scheduling; exceptions from these loads are raised on
-                // the main thread and are not caught here.
-                ClientRuntime.MainThread.InvokeAsync(() =>
-                {
-                    LoadWorkOrderInfo();
-                    LoadEquipParamList();
-                    LoadFailProcessRecordList();
-                    RefreshLoadItem();
-                    ResetDataWhenWorkOrderChange();
-                    LoadHandleRule();
-                });
-            }
-            catch (Exception ex)
-            {
-                Logger.Error("加载工位数据失败", ex);
-                Debug.WriteLine($"[LoadWorkstationData] 异常: {ex.Message}");
-            }
-        }
-
-        public override void ChangeWorkStationWorkOrder(Workcell workcell, double workOrderId)
-        {
-            // 清空工单缓存
-            _workOrderCache.InvalidateCache();
-
-            base.ChangeWorkStationWorkOrder(workcell, workOrderId);
-
-            LoadWorkOrderInfo();
-            LoadEquipParamList();
-            LoadFailProcessRecordList();
-            RefreshLoadItem();
-            ResetDataWhenWorkOrderChange();
-            // The rule is copied after the header reset; validation uses that copy until the next
-            // load.
-            LoadHandleRule();
-            // Rebuilt last, once restored header values, lists and the rule are in place.
-            RebuildWorkOrderSnapshot();
-
-            Debug.WriteLine($"[工单切换] 工单ID={workOrderId}");
-        }
 
         public virtual void LoadWorkOrderInfo()
         {
@@ -2123,19 +2026,6 @@ namespace CYVIVO.Wpf.MES.Security.V2
         #endregion
 
         #region 诊断工具
-
-        /// <summary>
-        /// 获取性能统计信息
-        /// </summary>
-        public string GetPerformanceStats()
-        {
-            var stats = $"报工队列积压: {_reportPipeline.GetQueueCount()} 条\n" +
-                        $"工单快照: {(_workOrderCache.GetSnapshot() != null ? "已构建" : "未构建")}\n" +
-                        $"当前位置: 行{_cellMapping.CurrentRow} 列{_cellMapping.CurrentColumn}\n" +
-                        $"累计报工: {ReportQty} 条";
-
-            return stats;
-        }
 
         #endregion
 

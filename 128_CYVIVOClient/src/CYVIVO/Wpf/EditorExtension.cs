@@ -39,6 +39,28 @@ namespace CYVIVO.Wpf
         public static WPFEntityPropertyViewMeta<T> UseCheckEditor<T>(this WPFEntityPropertyViewMeta<T> meta, Action<BaseEditorConfig> action = null)
             => Use(meta, PlatformEditorNames.Boolean, action);
 
+        /// <summary>是否，以开关显示两种状态的文字（DisplayName：选中、未选中）</summary>
+        public static WPFEntityPropertyViewMeta<T> UseBoolSwitchEditor<T>(this WPFEntityPropertyViewMeta<T> meta, Action<CheckEditorConfig> action = null)
+            => Use(meta, PlatformEditorNames.Boolean, action);
+
+        /// <summary>是否，给定大小的紧凑勾选框；不可用时只显示</summary>
+        public static WPFEntityPropertyViewMeta<T> UseCompactCheckBox<T>(this WPFEntityPropertyViewMeta<T> meta, double? size = null, bool isEnabled = true, bool focusable = true)
+        {
+            meta.ViewMeta.Focusable = focusable;
+            return Use<T, CheckEditorConfig>(meta, PlatformEditorNames.Boolean, c => { c.Size = size; c.IsEnabled = isEnabled; });
+        }
+
+        /// <summary>在明细视图中显示，跨 <paramref name="detailColSpan"/> 列</summary>
+        public static WPFEntityPropertyViewMeta<T> ShowInDetail<T>(this WPFEntityPropertyViewMeta<T> meta, int? detailColSpan)
+            => meta.ShowInDetail(colSpan: detailColSpan);
+
+        /// <summary>明细视图的内边距</summary>
+        public static WPFEntityViewMeta<T> UseDetail<T>(this WPFEntityViewMeta<T> meta, double? detailPadding)
+        {
+            meta.DetailPadding = detailPadding;
+            return meta;
+        }
+
         /// <summary>枚举</summary>
         public static WPFEntityPropertyViewMeta<T> UseEnumEditor<T>(this WPFEntityPropertyViewMeta<T> meta, Action<BaseEditorConfig> action = null)
             => Use(meta, PlatformEditorNames.Enum, action);

@@ -38,6 +38,7 @@ namespace CYVIVO.Wpf
         {
             columns = Math.Max(1, columns <= 0 ? 2 : columns);
             var grid = new Controls.FormPanel();
+            if (view.Meta.DetailPadding.HasValue) grid.Margin = new Thickness(view.Meta.DetailPadding.Value);
             for (int i = 0; i < columns; i++)
             {
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });

@@ -33,7 +33,7 @@ namespace CYVIVO.MetaModel.View
             public EditMode EditMode;
             public bool NotAllowEdit;
             public int DetailColumnsCount;
-            public double? DetailColumnMaxWidth, DetailColumnMinWidth, DetailWidth, DetailHeight, DetailMaxHeight;
+            public double? DetailColumnMaxWidth, DetailColumnMinWidth, DetailWidth, DetailHeight, DetailMaxHeight, DetailPadding;
             public bool IsLayoutChildrenHorizonal;
             public IManagedProperty DelegateProperty;
             public WPFDetailPropertyGroup CurrentGroup;
@@ -90,6 +90,9 @@ namespace CYVIVO.MetaModel.View
 
         /// <summary>明细视图（对话框）的最大高度</summary>
         public double? DetailMaxHeight { get => _wpf.DetailMaxHeight; set => _wpf.DetailMaxHeight = value; }
+
+        /// <summary>明细视图的内边距</summary>
+        public double? DetailPadding { get => _wpf.DetailPadding; set => _wpf.DetailPadding = value; }
 
         /// <summary>子列表是否横向排放</summary>
         public bool IsLayoutChildrenHorizonal { get => _wpf.IsLayoutChildrenHorizonal; set => _wpf.IsLayoutChildrenHorizonal = value; }

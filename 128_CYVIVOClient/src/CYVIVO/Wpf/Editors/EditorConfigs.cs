@@ -28,6 +28,15 @@ namespace CYVIVO.Wpf.Editors
         public string Text { get; set; }
     }
 
+    /// <summary>是否编辑器的设置：开关两种状态的文字（选中、未选中），勾选框的大小</summary>
+    [Serializable]
+    public class CheckEditorConfig : BaseEditorConfig
+    {
+        public string[] DisplayName { get; set; }
+
+        public double? Size { get; set; }
+    }
+
     /// <summary>数值编辑器的设置</summary>
     [Serializable]
     public partial class SpinEditorConfig : BaseEditorConfig

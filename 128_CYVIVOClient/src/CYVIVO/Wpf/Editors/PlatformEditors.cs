@@ -96,6 +96,19 @@ namespace CYVIVO.Wpf.Editors
         {
             this.RaisePropertyChangeEvents = true;
             var checkBox = new CheckBox { VerticalAlignment = VerticalAlignment.Center };
+            if (this.Config is CheckEditorConfig config)
+            {
+                if (config.Size.HasValue) checkBox.Width = checkBox.Height = config.Size.Value;
+                checkBox.IsEnabled = config.IsEnabled;
+                // 两种状态的文字：选中时取第一个，未选中时取第二个
+                if (config.DisplayName != null && config.DisplayName.Length == 2)
+                {
+                    RoutedEventHandler showState = (o, e) => checkBox.Content = checkBox.IsChecked == true ? config.DisplayName[0] : config.DisplayName[1];
+                    checkBox.Checked += showState;
+                    checkBox.Unchecked += showState;
+                    checkBox.Loaded += showState;
+                }
+            }
             this.ResetBinding(checkBox);
             this.SetAutomationElement(checkBox);
             return checkBox;
