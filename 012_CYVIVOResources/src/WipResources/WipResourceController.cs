@@ -86,6 +86,17 @@ namespace CYVIVO.Resources.WipResources
         }
 
         /// <summary>
+        /// 员工有权限的资源，按关键字（编码或名称包含）分页
+        /// </summary>
+        public virtual EntityList<WipResource> GetWipResources(double employeeId, PagingInfo pagingInfo, string keyword)
+        {
+            var query = Query<WipResource>()
+                .Exists<EmployeeResource>((r, q) => q.Where(er => er.ResourceId == r.Id && er.EmployeeId == employeeId));
+            if (!string.IsNullOrWhiteSpace(keyword)) query = query.Where(p => p.Code.Contains(keyword) || p.Name.Contains(keyword));
+            return query.OrderBy(p => p.Code).ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+        }
+
+        /// <summary>
         /// 指定状态与来源的资源（列表为空时不按它过滤），按关键字（编码或名称包含）分页
         /// </summary>
         public virtual EntityList<WipResource> GetWipResources(List<ResourceState> states, List<SyncSourceType> sourceTypes, PagingInfo pagingInfo, string keyword)

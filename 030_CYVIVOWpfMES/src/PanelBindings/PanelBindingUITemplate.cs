@@ -5,6 +5,7 @@ using CYVIVO.MES;
 using CYVIVO.Resources;
 using CYVIVO.Services;
 using CYVIVO.Wpf.MES.WIP;
+using CYVIVO.Wpf.MES.TaskManagement.Reports;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -21,7 +22,7 @@ namespace CYVIVO.Wpf.MES.PanelBindings
             // Both tab lists are bound to the lists of this one instance, which later becomes the
             // main view's Data.
             var panelBindingVM = new PanelBindingViewModel();
-            var layout = ui.Control as WIP.DockLayout;
+            var layout = ui.Control as DockLayout;
 
             DXTabControl tabCtrlPanel = new DXTabControl();
 

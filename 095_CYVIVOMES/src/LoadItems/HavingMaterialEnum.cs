@@ -45,6 +45,8 @@ namespace CYVIVO.MES.LoadItems
     {
         [Label("待确认")]
         UnConfirm = 0,
+        /// <summary>正常（刚下料、待确认，可重新上料）</summary>
+        正常 = UnConfirm,
 
         [Label("已确认")]
         Confirmed = 1,

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Common;
 using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.MES.LoadItems.ViewModels;
 using CYVIVO.MES.UnBindLogs;
@@ -49,6 +50,59 @@ namespace CYVIVO.MES.LoadItems
             {
                 RF.Save(log);
                 RF.Save(itemLabel);
+                tran.Complete();
+            }
+        }
+
+        /// <summary>
+        /// 正常下料：从上料记录的剩余数量中下料，记一条下料记录
+        /// </summary>
+        public virtual void UnloadItem(double loadItemId, decimal qty)
+        {
+            Unload(loadItemId, qty, false);
+        }
+
+        /// <summary>
+        /// 不良下料：按各不良的数量合计下料，下料记录记为不良
+        /// </summary>
+        public virtual void UnloadItem(double loadItemId, List<CYVIVO.MES.WIP.DefectData> defects)
+        {
+            Unload(loadItemId, defects.Sum(p => p.Qty), true);
+        }
+
+        private void Unload(double loadItemId, decimal qty, bool isNg)
+        {
+            var load = RF.GetById<LoadItem>(loadItemId) ?? throw new ValidationException("上料记录不存在".L10N());
+            if (qty > load.Qty) throw new ValidationException("下料数量[{0}]大于剩余数量[{1}]".L10nFormat(qty, load.Qty));
+            load.Qty -= qty;
+            var unload = new UnloadItem
+            {
+                ResourceId = load.ResourceId, StationId = load.StationId, ItemId = load.ItemId, WorkOrderId = load.WorkOrderId, ProcessId = load.ProcessId,
+                SourceType = load.SourceType, SourceCode = load.SourceCode, SourceId = load.SourceId, Qty = qty, IsNg = isNg, State = UnloadState.正常
+            };
+            using (var tran = CYVIVO.Data.DbAccesserFactory.TransactionScope("MES"))
+            {
+                RF.Save(load);
+                RF.Save(unload);
+                tran.Complete();
+            }
+        }
+
+        /// <summary>
+        /// 重新上料：正常状态的良品下料记录的数量回到同一来源的上料记录，下料记录置为重新上料
+        /// </summary>
+        public virtual void ReloadItem(double unloadItemId)
+        {
+            var unload = RF.GetById<UnloadItem>(unloadItemId) ?? throw new ValidationException("下料记录不存在".L10N());
+            if (unload.IsNg || unload.State != UnloadState.正常) throw new ValidationException("只有正常状态的良品下料才能重新上料".L10N());
+            var load = Query<LoadItem>().Where(p => p.StationId == unload.StationId && p.ItemId == unload.ItemId && p.WorkOrderId == unload.WorkOrderId && p.SourceId == unload.SourceId)
+                .FirstOrDefault() ?? throw new ValidationException("上料记录不存在".L10N());
+            load.Qty += unload.Qty;
+            unload.State = UnloadState.ReloadItem;
+            using (var tran = CYVIVO.Data.DbAccesserFactory.TransactionScope("MES"))
+            {
+                RF.Save(load);
+                RF.Save(unload);
                 tran.Complete();
             }
         }

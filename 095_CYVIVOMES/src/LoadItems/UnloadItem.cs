@@ -120,6 +120,22 @@ namespace CYVIVO.MES.LoadItems
             set { SetProperty(QtyProperty, value); }
         }
 
+        [Label("是否不良")]
+        public static readonly Property<bool> IsNgProperty = P<UnloadItem>.Register(e => e.IsNg);
+        public bool IsNg
+        {
+            get { return GetProperty(IsNgProperty); }
+            set { SetProperty(IsNgProperty, value); }
+        }
+
+        [Label("状态")]
+        public static readonly Property<UnloadState> StateProperty = P<UnloadItem>.Register(e => e.State);
+        public UnloadState State
+        {
+            get { return GetProperty(StateProperty); }
+            set { SetProperty(StateProperty, value); }
+        }
+
         [Label("物料编码")]
         public static readonly Property<string> ItemCodeProperty = P<UnloadItem>.RegisterView(e => e.ItemCode, p => p.Item.Code);
         public string ItemCode

@@ -152,7 +152,7 @@ namespace CYVIVO.Wpf.MES.LoadItems.Commands
                             var targetId = view.Current.GetId().ConvertTo<double>();
                             // Each selection becomes one DefectData carrying its quantity and
                             // defect id.
-                            var defects = editor.SelectedValue.Select(p => new CYVIVO.Defects.DefectData { Qty = p.Qty, DefectId = p.Defect.Id }).ToList();
+                            var defects = editor.SelectedValue.Select(p => new CYVIVO.MES.WIP.DefectData { Qty = p.Qty, DefectId = p.Defect.Id }).ToList();
 
                             AppRuntime.Service.Resolve<LoadItemController>().UnloadItem(targetId, defects);
 

@@ -4,6 +4,7 @@ using CYVIVO.Wpf;
 
 using CYVIVO.Domain;
 using DevExpress.Xpf.Core;
+using CYVIVO.Wpf.MES.TaskManagement.Reports;
 
 namespace CYVIVO.Wpf.MES.WIP.RepairCollections
 {

@@ -43,7 +43,7 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections
                     var model = e as RepairRetViewModel;
 
                     // Only repair-type transactions are offered.
-                    return AppRuntime.Service.Resolve<CYVIVO.Inventory.Transactions.TransactionController>().GetTransactions(OrderType.Repair);
+                    return AppRuntime.Service.Resolve<CYVIVO.Inventory.Transactions.TransactionController>().GetTransactions(OrderType.AbnormalMaterialReturn);
                 }).UsePagingLookUpEditor(e =>
                 {
                     e.ReloadDataOnPopping = true;

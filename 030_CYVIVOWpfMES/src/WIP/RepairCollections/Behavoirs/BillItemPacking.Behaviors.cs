@@ -1,4 +1,5 @@
 using DevExpress.Xpf.Editors;
+using DevExpress.Xpf.LayoutControl;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Wpf.Controls;
 using System.Windows;
@@ -18,7 +19,7 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections.Behavoirs
             // throws.
             var layoutControl = View.Control as LayoutControl;
             var formPanel = layoutControl.GetLogicalChild<FormPanel>();
-            foreach (var item in formPanel.Children)
+            foreach (FrameworkElement item in formPanel.Children)
             {
                 var currentName = AutomationProperties.GetName(item);
                 // Fields are matched by their automation name, so these labels must match the
@@ -41,7 +42,7 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections.Behavoirs
             // Clearing the selection leaves the visibility as it was.
             if (transaction == null) return;
             var formPanel = control.GetLogicalParent<FormPanel>();
-            foreach (var item in formPanel.Children)
+            foreach (FrameworkElement item in formPanel.Children)
             {
                 var currentName = AutomationProperties.GetName(item);
                 // Defective returns hide the warehouse and show the reason, department and person

@@ -198,7 +198,7 @@ namespace CYVIVO.Wpf.Editors
             var selection = this.Meta.GetSelectionViewMeta();
             var refType = selection?.SelectionEntityType ?? (this.Meta.ManagedProperty as IRefIdProperty)?.RefEntityType
                 ?? (this.Meta.ManagedProperty as IRefEntityProperty)?.RefEntityType;
-            var comboBox = new ComboBox
+            var comboBox = new Controls.PagingLookUpControl
             {
                 SelectedValuePath = this.Config.ValueMember ?? selection?.SelectedValuePath?.Name ?? "Id",
                 DisplayMemberPath = this.Config.DisplayMember ?? selection?.DisplayMemberPath?.Name ?? (refType != null ? CommonModel.Entities.Find(refType)?.DisplayMember : null)
