@@ -110,6 +110,23 @@ namespace CYVIVO.Tech.Processs
         }
 
         /// <summary>
+        /// 默认成本中心
+        /// </summary>
+        [Label("成本中心")]
+        public static readonly IRefIdProperty CostCenterIdProperty = P<Process>.RegisterRefId(e => e.CostCenterId, ReferenceType.Normal);
+        public double? CostCenterId
+        {
+            get { return (double?)GetRefNullableId(CostCenterIdProperty); }
+            set { SetRefNullableId(CostCenterIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.ZENNOTIA.BaseData.CostCenters.CostCenter> CostCenterProperty = P<Process>.RegisterRef(e => e.CostCenter, CostCenterIdProperty);
+        public CYVIVO.ZENNOTIA.BaseData.CostCenters.CostCenter CostCenter
+        {
+            get { return GetRefEntity(CostCenterProperty); }
+            set { SetRefEntity(CostCenterProperty, value); }
+        }
+
+        /// <summary>
         /// 是否生成检验任务
         /// </summary>
         [Label("生成检验任务")]

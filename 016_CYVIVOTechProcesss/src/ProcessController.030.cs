@@ -4,6 +4,7 @@ using CYVIVO.Core.Barcodes;
 using CYVIVO.Domain;
 using CYVIVO.Resources.Skills;
 using CYVIVO.Common.Prints;
+using CYVIVO.ZENNOTIA.BaseData.CostCenters;
 using CYVIVO.Tech.Processs.Enums;
 
 namespace CYVIVO.Tech.Processs
@@ -53,6 +54,16 @@ namespace CYVIVO.Tech.Processs
         {
             return Query<ProcessPrintTemplate>().Where(p => p.ProcessId == processId && p.ProcessPrintType == processPrintType)
                 .FirstOrDefault(new EagerLoadOptions().LoadWith(ProcessPrintTemplate.PrintTemplateProperty));
+        }
+
+        /// <summary>
+        /// 工序的成本中心（工序成本中心配置），可分页（pagingInfo 为 null 时取全部）
+        /// </summary>
+        public virtual EntityList<CostCenter> GetCostCenters(double processId, PagingInfo pagingInfo = null)
+        {
+            var ids = Query<ProcessCostCenter>().Where(p => p.ProcessId == processId).ToList().Select(p => p.CostCenterId).Distinct().ToList();
+            if (ids.Count == 0) return new EntityList<CostCenter>();
+            return Query<CostCenter>().Where(p => ids.Contains(p.Id)).OrderBy(p => p.Code).ToList(pagingInfo);
         }
 
         /// <summary>

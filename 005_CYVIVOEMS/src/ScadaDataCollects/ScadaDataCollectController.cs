@@ -17,5 +17,13 @@ namespace CYVIVO.EMS.ScadaDataCollects
         {
             return this.Query<ScadaDataCollect>().Where(p => p.AppMethod == appMethod && p.ScadaTableName == scadaTableName).FirstOrDefault();
         }
+
+        /// <summary>
+        /// 按应用方式取数采点位，可分页（pagingInfo 为 null 时取全部）
+        /// </summary>
+        public virtual EntityList<ScadaDataCollect> GetScadaDataCollectt(AppMethod appMethod, PagingInfo pagingInfo)
+        {
+            return this.Query<ScadaDataCollect>().Where(p => p.AppMethod == appMethod).OrderBy(p => p.ScadaTableName).ToList(pagingInfo);
+        }
     }
 }

@@ -266,6 +266,49 @@ namespace CYVIVO.MES.SilkWorkOrders
 
             return (itemLabel, vsumQty);
         }
+
+        /// <summary>
+        /// 开台辅料申请标签退回切丝、细丝投料工序的称重：这类标签没有生产通知单，不扣水，
+        /// 净重为毛重减皮重，称重后按生产退料入退料工序的线边仓
+        /// </summary>
+        public virtual (ItemLabel itemLabel, string VolumeSumQty) CRProduceWeigh(ItemLabel itemLabel, SubmitLabelData data, double? StorageWarehouseId)
+        {
+            decimal reportQty = data.ReportQty;
+            using (var ts = DbAccesserFactory.TransactionScope("MES", IsolationLevel.Unspecified))
+            {
+                // Locks the label row first, as ProduceWeigh does, so a second submit waits.
+                DB.Update<ItemLabel>().Where(p => p.Id == itemLabel.Id).Set(p => p.UpdateDate, DateTime.Now).Execute();
+                itemLabel = RF.GetById<ItemLabel>(itemLabel.Id, new EagerLoadOptions().LoadWithViewProperty());
+                if (itemLabel.LabelStatus == LabelStatus.Canceled)
+                    throw new ValidationException("物料标签[{0}]已作废，重新扫描新标签。".L10nFormat(itemLabel.Label));
+
+                var netWeight = Math.Round(reportQty - (itemLabel.TareWeight ?? 0));
+                if (netWeight <= 0)
+                    throw new ValidationException("称重数据错误，请重新称重确认。".L10N());
+
+                var upd = DB.Update<ItemLabel>()
+                    .Where(p => p.Id == itemLabel.Id)
+                    .Set(p => p.GrossWeight, reportQty)
+                    .Set(p => p.NetWeight, netWeight)
+                    .Set(p => p.IsAutoWeight, data.IsAutoWeight)
+                    .Set(p => p.BuckleWaterWeight, 0m)
+                    .Set(p => p.Qty, netWeight);
+                if (StorageWarehouseId.HasValue)
+                    upd.Set(p => p.WarehouseId, StorageWarehouseId);
+                upd.Execute();
+
+                itemLabel.GrossWeight = reportQty;
+                itemLabel.NetWeight = netWeight;
+                itemLabel.Qty = netWeight;
+                itemLabel.IsAutoWeight = data.IsAutoWeight;
+                itemLabel.WarehouseId = StorageWarehouseId.HasValue ? StorageWarehouseId : itemLabel.WarehouseId;
+                itemLabel.MarkSaved();
+
+                ProduceWeighMaterialReturn(itemLabel, null, netWeight);
+                ts.Complete();
+            }
+            return (itemLabel, string.Empty);
+        }
         #endregion
     }
 }

@@ -151,7 +151,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.ByProductIns
         }
         private void fixtureBtn_Click(object sender, RoutedEventArgs e)
         {
-            ShowSelAssistsWin(AssistType.工装, (uiModel, selectedAssistModel) =>
+            ShowSelAssistsWin(AssistType.Fixture, (uiModel, selectedAssistModel) =>
             {
                 uiModel.FixtureType = selectedAssistModel.SelAssistWeight;
                 // Changing the fixture does not redistribute the shares. They are only recomputed

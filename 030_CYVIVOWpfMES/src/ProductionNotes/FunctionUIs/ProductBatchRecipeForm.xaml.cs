@@ -13,6 +13,7 @@ using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls;
 using CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels;
 using CYVIVO.Wpf.Workbench;
 using CYVIVO.MES.ProductionNotes.ProductBatchRecipes;
+using ProductBatchRecipeViewModel = CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels.ProductBatchRecipeViewModel;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs
 {

@@ -113,7 +113,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.MainUIs
             // The report engine is chosen by the template's type, and output goes to the printer
             // named in local settings.
             var reportByExtension = ReportFactory.Current.GetReportByExtension(printTemplate.Type);
-            reportByExtension.Print(input: printable, file: template, printerName: CYVIVO.Common.Properties.Settings.Default.PrinterName, getDataFun: (() => datas), hasPrint: delegate
+            reportByExtension.Print(printable: printable, filePath: template, printerName: CYVIVO.Common.Properties.Settings.Default.PrinterName, datas: (() => datas), completeCallBack: delegate
             {
             }, copies: (short)page);
         }

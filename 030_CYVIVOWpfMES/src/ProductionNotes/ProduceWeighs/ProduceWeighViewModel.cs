@@ -322,7 +322,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceWeighs
             {
                 return new CommandBase((param) =>
                 {                    
-                    SelScadaDataCollect = DataEntitySelector.SelectOperation(SelScadaDataCollect, "选择地磅".L10N(), true, () => AppRuntime.Service.Resolve<ScadaDataCollectController>().GetScadaDataCollectt(AppMethod.写入实时数据, null),
+                    SelScadaDataCollect = DataEntitySelector.SelectOperation(SelScadaDataCollect, "选择地磅".L10N(), true, () => AppRuntime.Service.Resolve<ScadaDataCollectController>().GetScadaDataCollectt(AppMethod.写入实时数据, (PagingInfo)null),
                             (pagingInfo) => AppRuntime.Service.Resolve<ScadaDataCollectController>().GetScadaDataCollectt(AppMethod.写入实时数据, pagingInfo), 
                             ScadaDataCollect.ParamNameProperty, ScadaDataCollect.ScadaTableNameProperty);
                     // 设置地磅编码
@@ -500,7 +500,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceWeighs
 
                     if (ItemLabel.BusinessType == ItemLabelBusinessType.投料申请)
                     {
-                        var linesideWarehouse = controller.GetLinesideWarehouseData(ItemLabel.ProcessId ?? 0, BusinessType.调拨入库);
+                        var linesideWarehouse = controller.GetLinesideWarehouseData(ItemLabel.ProcessId ?? 0, BusinessType.OutWorkFeedSO);
                         StorageWarehouse = linesideWarehouse?.Warehouse;
                     }
                     else if(ItemLabel.BusinessType == ItemLabelBusinessType.辅料申请 && ItemLabel.ReturnProcess?.PrimaryName == ProcessNameEnum.切丝 && ItemLabel.SampleLabelNo == "")

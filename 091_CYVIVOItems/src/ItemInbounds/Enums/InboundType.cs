@@ -28,7 +28,12 @@ namespace CYVIVO.Items.ItemInbounds.Enums
 		/// 杂料入库
 		/// </summary>
 		[Label("杂料入库")]
-		Miscellaneous=40
+		Miscellaneous=40,
+		/// <summary>
+		/// 关键件入库
+		/// </summary>
+		[Label("关键件入库")]
+		Key
 	}
 
 }

@@ -30,6 +30,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using CYVIVO.MES.ProductionNotes.ProductBatchRecipes;
+using ProductBatchRecipeViewModel = CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels.ProductBatchRecipeViewModel;
 
 namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.Commands
 {

@@ -1,4 +1,5 @@
 using CYVIVO.Domain.Validation;
+using CYVIVO.ESop.Displays;
 using CYVIVO.MES.SilkWorkOrders;
 using CYVIVO.MetaModel;
 using CYVIVO.Rbac;

@@ -4,10 +4,12 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
     using CYVIVO.ZENNOTIA.BaseData;
     using CYVIVO.ZENNOTIA.BaseData.Enums;
     using CYVIVO.Core.Enums;
+    using CYVIVO.Core.Processs.Enums;
     using CYVIVO.Domain.Validation;
     using CYVIVO.Items.AssistWeights;
     using CYVIVO.Items.AuxWeights;
     using CYVIVO.MES.ProductionNotes.ProductLots;
+    using CYVIVO.MES.SilkWorkOrders.Datas;
     using CYVIVO.MetaModel;
     using CYVIVO.Packages;
     using CYVIVO.Packages.ItemLabels;
@@ -68,7 +70,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
 
         private void fixtureBtn_Click(object sender,RoutedEventArgs e)
         {
-            this.ShowSelAssistsWin(AssistType.托盘,
+            this.ShowSelAssistsWin(AssistType.Tray,
                                   (uiModel, selModel) =>
                                   {
                                       // Pallet and separator also copy the weight into the report
@@ -82,7 +84,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
 
         private void ingotCylinderBtn_Click(object sender, RoutedEventArgs e)
         {
-            this.ShowSelAssistsWin(AssistType.铁芯,
+            this.ShowSelAssistsWin(AssistType.IngotCylinder,
                                   (uiModel, selModel) =>
                                   {
                                       uiModel.IngotCylinderType = selModel.SelAssistWeight;
@@ -92,7 +94,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
 
         private void partitionBtn_Click(object sender, RoutedEventArgs e)
         {
-            this.ShowSelAssistsWin(AssistType.隔离层,
+            this.ShowSelAssistsWin(AssistType.Partition,
                                   (uiModel, selModel) =>
                                   {
                                       uiModel.PartitionType = selModel.SelAssistWeight;
@@ -104,7 +106,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
 
         private void stretchFilmBtn_Click(object sender, RoutedEventArgs e)
         {
-            this.ShowSelAssistsWin(AssistType.缠绕膜,
+            this.ShowSelAssistsWin(AssistType.StretchFilm,
                                   (uiModel, selModel) =>
                                   {
                                       uiModel.StretchFilmType = selModel.SelAssistWeight;

@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 
 using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
 using CYVIVO.Services;
 using static CYVIVO.AppRuntime;
 using CYVIVO.ZENNOTIA.BaseData;
@@ -330,6 +331,17 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
         #endregion
 
         #region 方法
+        /// <summary>
+        /// 验证报工数据
+        /// </summary>
+        private void ValidationReport()
+        {
+            if (EnterQty <= 0)
+                throw new ValidationException("报工数量必须大于0。".L10N());
+            if (DataContext.SilkWOProdNote.ProductionNote.Process.PrimaryName == ProcessNameEnum.MixFead && BlLinesideWarehouse == null)
+                throw new ValidationException("拌料线边仓不能为空。".L10N());
+        }
+
         /// <summary>
         /// 初始化生产通知单属性列表
         /// </summary>
