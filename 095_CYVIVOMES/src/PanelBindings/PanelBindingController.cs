@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Barcodes;
 using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.MES.Barcodes;
 using CYVIVO.EventMessages.MES.Panels;
 
@@ -33,6 +34,25 @@ namespace CYVIVO.MES.PanelBindings
             if (codes.Count == 0) return;
             var bindings = codes.SplitContains((List<string> batch) => Query<PanelAndBarcode>().Where(p => batch.Contains(p.PanelCode)).ToList());
             ScrapBoundBarcodes(bindings);
+        }
+
+        /// <summary>
+        /// 拼板绑定：把扫描的产品条码绑定到拼板码（拼板码已绑定、条码已绑定到拼板时不保存）
+        /// </summary>
+        public virtual EntityList<PanelAndBarcode> BindPanelBarcodes(string panelCode, double workOrderId, List<string> sns)
+        {
+            if (string.IsNullOrWhiteSpace(panelCode)) throw new ValidationException("拼板码不能为空".L10N());
+            var codes = (sns ?? new List<string>()).Where(p => !string.IsNullOrWhiteSpace(p)).Distinct().ToList();
+            if (codes.Count == 0) throw new ValidationException("拼板[{0}]没有扫描条码".L10nFormat(panelCode));
+            if (Query<PanelAndBarcode>().Where(p => p.PanelCode == panelCode).Count() > 0)
+                throw new ValidationException("拼板[{0}]已绑定".L10nFormat(panelCode));
+            var bound = codes.SplitContains((List<string> batch) => Query<PanelAndBarcode>().Where(p => batch.Contains(p.SN)).ToList()).FirstOrDefault();
+            if (bound != null) throw new ValidationException("条码[{0}]已绑定拼板[{1}]".L10nFormat(bound.SN, bound.PanelCode));
+            var bindings = new EntityList<PanelAndBarcode>();
+            foreach (var sn in codes)
+                bindings.Add(new PanelAndBarcode { PanelCode = panelCode, SN = sn, WorkOrderId = workOrderId, Qty = 1 });
+            RepositoryFactory.Save(bindings);
+            return bindings;
         }
 
         /// <summary>
