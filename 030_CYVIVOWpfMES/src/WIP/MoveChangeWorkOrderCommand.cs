@@ -4,6 +4,7 @@ using CYVIVO.View;
 using CYVIVO.MetaModel;
 using CYVIVO.View.Workbench;
 using CYVIVO.CSM;
+using CYVIVO.Wpf.MES.TaskManagement.Reports;
 using System;
 namespace CYVIVO.Wpf.MES.WIP
 {
@@ -43,7 +44,7 @@ namespace CYVIVO.Wpf.MES.WIP
                 {
                     // Only OK applies a change. No selection, or the order already active, leaves
                     // everything as is.
-                    if (w.Result == CYVIVO.View.Workbench.DialogResult.Ok)
+                    if (w.Result == CYVIVO.Wpf.DialogResult.Ok)
                     {
                         if (changeWorkOrderView.WorkOrder == null || changeWorkOrderView.WorkOrder.Id == viewModel.WorkOrderId)
                         {

@@ -7,13 +7,10 @@ using CYVIVO.Common.NumberRules;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using CYVIVO.View.Forms.Datas;
 using CYVIVO.Core.Items;
-using CYVIVO.Common.Basic;
 using CYVIVO.MES.TaskManagement.Dispatchs;
 using CYVIVO.Common.Organizations;
 using CYVIVO.Wpf.MES.Editors;
-using CYVIVO.Tech.Resources;
 using CYVIVO.Warehouses;
 using CYVIVO.Services;
 using CYVIVO.Barcodes;
@@ -21,12 +18,7 @@ using CYVIVO.Core.Prints;
 using CYVIVO.Core.EvtatroTemplates;
 using CYVIVO.Common.Prints;
 using CYVIVO.Wpf.MES.TaskManagement.Reports;
-using CYVIVO.Tech.ExceptionTypes;
-using CYVIVO.Wpf.Util;
-using CYVIVO.Extension;
-using CYVIVO.Tech.EquipmentAbnormalReasonDefinitions;
 using CYVIVO.Wpf.MES.WIP;
-using CYVIVO.View.Forms;
 using CYVIVO.MES;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
@@ -62,7 +54,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
                 .UseCommands(typeof(Commands.StartTaskReportCommand),
                              typeof(Commands.StartJobCommand),
                              typeof(CollectRestartCommand),
-                             typeof(ChangeWorkOrderCommand)
+                             typeof(Reports.Commands.ChangeWorkOrderCommand)
                             )
                 .UseDetail(6);
 

@@ -45,6 +45,7 @@ using CYVIVO.Wpf.MES.Editors;
 using CYVIVO.Wpf.MES.Security;
 using CYVIVO.Wpf.MES.WIP;
 using CYVIVO.Wpf.MES.WIP.Prints;
+using CYVIVO.Wpf.MES.WIP.Moves;
 using Barcode = CYVIVO.Barcodes.Barcode;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
