@@ -88,25 +88,26 @@ namespace CYVIVO.Wpf.MES.WIP
         {
         }
 
+        // Set by name: a screen that registers its own Tips/Error (the print screens) shows those.
         public virtual void ShowTips(string tips)
         {
-            Error = null;
-            Tips = tips;
+            SetProperty(nameof(Error), null);
+            SetProperty(nameof(Tips), tips);
         }
 
         public override void ShowError(string error)
         {
             if (error == null)
                 return;
-            Tips = null;
-            Error = error;
+            SetProperty(nameof(Tips), null);
+            SetProperty(nameof(Error), error);
             base.ShowError(error);
         }
 
         public void ClearInfos()
         {
-            Tips = null;
-            Error = null;
+            SetProperty(nameof(Tips), null);
+            SetProperty(nameof(Error), null);
         }
 
         public override void Onload()
