@@ -57,6 +57,12 @@ namespace CYVIVO.ESop.Documents
         /// </summary>
         public static readonly ListProperty<EntityList<DocumentCollectionItem>> ItemListProperty = P<DocumentCollection>.RegisterList(e => e.ItemList);
         public EntityList<DocumentCollectionItem> ItemList => GetLazyList(ItemListProperty);
+
+        /// <summary>
+        /// 文档
+        /// </summary>
+        public static readonly ListProperty<EntityList<Document>> DocumentListProperty = P<DocumentCollection>.RegisterList(e => e.DocumentList);
+        public EntityList<Document> DocumentList => GetLazyList(DocumentListProperty);
     }
 
     internal class DocumentCollectionConfig : EntityConfig<DocumentCollection>

@@ -88,5 +88,16 @@ namespace CYVIVO.Tests.DesktopClient
                 WPFCommandNames.QueryCommands.Remove(typeof(QueryCommand));
             }
         }
+
+        [Fact]
+        public void A_wpf_view_shows_the_entitys_child_lists_without_a_config_declaring_them()
+        {
+            // The dashboard definition's settings list, which 114's AddSettingCommand runs on; no config declares it.
+            var view = (WPFEntityViewMeta)UIModel.Views.Create(typeof(CYVIVO.Dashboard.Definitions.DashboardDefinition), ViewConfig.ListViewGroup, ViewPlatform.WPF);
+
+            var child = Assert.Single(view.ChildrenProperties.OfType<WPFChildrenPropertyViewMeta>(), c => c.Name == "DashboardSettingsList");
+            Assert.True(child.IsVisible);
+            Assert.Equal(typeof(CYVIVO.Dashboard.Definitions.DashboardSettings), child.ChildType);
+        }
     }
 }

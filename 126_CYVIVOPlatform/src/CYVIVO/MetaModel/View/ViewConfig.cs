@@ -144,6 +144,10 @@ namespace CYVIVO.MetaModel.View
             var view = platform == ViewPlatform.WPF
                 ? new WPFEntityViewMeta(entityType, viewGroup)
                 : (EntityViewMeta)Activator.CreateInstance(typeof(EntityViewMeta<>).MakeGenericType(entityType), viewGroup);
+            // 桌面客户端的视图默认显示实体的每个子列表（配置可用 ChildrenProperty(...).IsVisible = false 隐藏）
+            if (view is WPFEntityViewMeta wpf && wpf.EntityMeta != null)
+                foreach (var list in wpf.EntityMeta.EntityProperties.Where(p => p.ManagedProperty is CYVIVO.Domain.IListProperty).ToList())
+                    wpf.ChildrenProperty(list.Name);
             foreach (var config in this.FindConfigs(entityType, platform))
                 config.Configure(view);
             EntityViewMetaFactory.OnCreated(view);

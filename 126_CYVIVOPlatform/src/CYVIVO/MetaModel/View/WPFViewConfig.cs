@@ -7,7 +7,7 @@ namespace CYVIVO
     /// 桌面客户端的视图配置（元数据在本库中，不依赖 WPF）：在 ConfigView 与各视图组的 ConfigXxxView 中
     /// 用 View.Property(p =&gt; p.Xxx).Show(...)/HasLabel(...)/Readonly() 声明实体 <typeparamref name="T"/> 在视图中的属性，
     /// 用 View.UseCommands/ClearCommands/AddBehavior/InlineEdit/ChildrenProperty... 声明视图的命令、行为、编辑方式与子列表。
-    /// 只有声明过的属性出现在视图中；实体类型没有自己的配置时使用基类的配置。
+    /// 只有声明过的属性出现在视图中，子列表默认都显示；实体类型没有自己的配置时使用基类的配置。
     /// </summary>
     public abstract class WPFViewConfig<T> : ViewConfig
     {

@@ -14,6 +14,7 @@ namespace CYVIVO.Wpf.Command
         public override void Execute(ListLogicalView view)
         {
             var item = this.CreateNewItem();
+            this.OnItemCreated(item);
             if (view.Meta.EditMode == EditMode.Directly)
             {
                 view.Data.Add(item);
