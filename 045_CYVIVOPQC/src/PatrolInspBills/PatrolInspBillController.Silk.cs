@@ -34,14 +34,21 @@ namespace CYVIVO.PQC.PatrolInspBills
                 ItemId = workOrder.ProductId,
                 Qty = workOrder.PlanQty,
                 FactoryId = workOrder.FactoryId,
+                WorkShopId = workOrder.WorkShopId,
                 WorkGroupId = RF.GetById<Employee>(AppRuntime.IdentityId)?.WorkGroupId,
+                InspectionModeId = GetInspectionMode("正常")?.Id ?? 0,
                 InspectionStatus = InspectionStatus.待检验,
                 Memo = colorMotherChanged
             };
-            RepositoryFactory.Save(bill);
-            SaveWoNoInPatrolInspBill(bill.WorkOrderNo, bill.Id);
-            SaveProcessInPatrolInspBill(bill.Process, bill.Id);
-            return GetPatrolInspBillDetails(bill);
+            using (var tran = CYVIVO.Data.DbAccesserFactory.TransactionScope(PqcEntityDataProvider.ConnectionStringName))
+            {
+                RepositoryFactory.Save(bill);
+                SaveWoNoInPatrolInspBill(bill.WorkOrderNo, bill.Id);
+                SaveProcessInPatrolInspBill(bill.Process, bill.Id);
+                var result = GetPatrolInspBillDetails(bill);
+                tran.Complete();
+                return result;
+            }
         }
     }
 }

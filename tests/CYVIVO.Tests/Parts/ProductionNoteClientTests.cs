@@ -97,6 +97,55 @@ namespace CYVIVO.Tests
         }
 
         [Fact]
+        public void A_silk_patrol_bill_is_filled_from_the_note_and_work_order_and_is_not_left_behind_when_its_details_fail()
+        {
+            PartTables.Migrate(typeof(SilkWorkOrder), typeof(CYVIVO.MES.ProductionSchedulings.SchedulingBase), typeof(CYVIVO.MES.WorkOrders.WorkOrderRoutingProcess), typeof(WoNoInPatrolInspBill), typeof(ProcessInPatrolInspBill),
+                typeof(CYVIVO.Common.Configs.ConfigDetail), typeof(CYVIVO.Common.NumberRules.NumberRule), typeof(CYVIVO.Common.NumberRules.NumberRuleDetail),
+                typeof(CYVIVO.Common.NumberRules.NumberSegment), typeof(CYVIVO.Common.Algorithm.Sequence), typeof(CYVIVO.Resources.Employees.Employee),
+                typeof(CYVIVO.Defects.InspectionItems.InspectionMode), typeof(CYVIVO.Items.ItemCategoryRelation), typeof(CYVIVO.Items.ItemCategory), typeof(CYVIVO.Items.Item),
+                typeof(CYVIVO.Items.Unit), typeof(CYVIVO.Elec.Core.Electronics.ItemElectronics), typeof(CYVIVO.Elec.Core.Items.PcbItemProperty),
+                typeof(CYVIVO.WMS.Common.ItemStorage), typeof(CYVIVO.WMS.Common.ItemStockData), typeof(CYVIVO.WMS.ItemBatchProgram));
+            var key = Key();
+            var (oldPrincipal, oldApp) = (AppRuntime.Principal, AppRuntime.App);
+            try
+            {
+                // 单号规则经应用模块的程序集找编码算法
+                if (AppRuntime.App == null) { var app = new Plat6.P6App(); app.Modules.Add(new CYVIVO.WCS.Module()); AppRuntime.App = app; }
+                var rule = AppRuntime.Service.Resolve<CYVIVO.Core.Common.NumberRuleExtController>().CreateFormNoNumberRule("XJ" + key, "XJ" + key, 4);
+                var configs = AppRuntime.Service.Resolve<CYVIVO.Common.Configs.ConfigController>();
+                var config = configs.Get(typeof(CYVIVO.Common.Configs.CommonConfigs.NoConfig).GetQualifiedName(), typeof(PatrolInspBill).GetQualifiedName())
+                    ?? new CYVIVO.Common.Configs.Config { TypeName = typeof(CYVIVO.Common.Configs.CommonConfigs.NoConfig).GetQualifiedName(), EntityType = typeof(PatrolInspBill).GetQualifiedName() };
+                var detail = config.ConfigDetailList.FirstOrDefault() ?? new CYVIVO.Common.Configs.ConfigDetail { Category = CYVIVO.Common.Configs.DefaultCategory.Default.Id };
+                if (detail.IsNew) config.ConfigDetailList.Add(detail);
+                detail.Value = CYVIVO.Domain.Serialization.Json.DomainJsonConvert.SerializeObject(new CYVIVO.Common.Configs.CommonConfigs.NoConfigValue { NumberRuleId = rule.Id }, CYVIVO.Common.Configs.ConfigValueSerializerSettings.Settings);
+                RF.Save(config);
+                if (RF.Query<CYVIVO.Defects.InspectionItems.InspectionMode>().Where(p => p.Name == "正常").Count() == 0)
+                    RF.Save(new CYVIVO.Defects.InspectionItems.InspectionMode { Code = "N" + key, Name = "正常" });
+
+                AppRuntime.Principal = new CYVIVO.DataPortal.DataPortalPrincipal(11, 22, "tester");
+                var unit = new CYVIVO.Items.Unit { Code = "U" + key, Name = "米" + key, Precision = 0 };
+                RF.Save(unit);
+                var product = new CYVIVO.Items.Item { Code = "M" + key, Name = "草丝" + key, UnitId = unit.Id, Type = CYVIVO.Items.ItemType.RawMaterial };
+                RF.Save(product);
+                var workOrder = new SilkWorkOrder { No = "W" + key, OrderQty = 3, PlanQty = 3, FactoryId = 11, WorkShopId = 12, ProductId = product.Id };
+                RF.Save(workOrder);
+                var note = new ProductionNote { No = "PN-" + key, MachineId = 21 };
+                RF.Save(note);
+                RF.Save(new SilkWOProdNote { ProductionNoteId = note.Id, WorkOrderId = workOrder.Id });
+                var inspector = new CYVIVO.Resources.Employees.Employee { Code = "E" + key, Name = "巡检员", WorkGroupId = 31 };
+                RF.Save(inspector);
+                AppRuntime.Principal = new CYVIVO.DataPortal.DataPortalPrincipal(inspector.Id, 1, "tester");
+
+                // 单据齐全（车间、检验方式取自工单与“正常”检验方式）才会到生成检验明细；产品没有质量分类时明细生成失败，单据与关联一并回滚
+                var error = Assert.Throws<ValidationException>(() => AppRuntime.Service.Resolve<PatrolInspBillController>().GenerateSilkPatrolInspBill(note.Id, "是"));
+                Assert.Contains("质量分类", error.Message);
+                Assert.Equal(0, RF.Query<PatrolInspBill>().Where(p => p.ProductionNoteId == note.Id).Count());
+                Assert.Equal(0, RF.Query<WoNoInPatrolInspBill>().Where(p => p.WorkOrderId == workOrder.Id).Count());
+            }
+            finally { (AppRuntime.Principal, AppRuntime.App) = (oldPrincipal, oldApp); }
+        }
+
+        [Fact]
         public void Weighing_an_opening_label_at_or_below_its_tare_is_refused_and_writes_nothing()
         {
             var label = new ItemLabel { Label = "L" + Key(), TareWeight = 10m };
