@@ -1419,7 +1419,7 @@ namespace CYVIVO.Wpf.MES.Security
             // order the lookup runs for product id 0.
             var registerInfo = CYVIVO.AppRuntime.Service.Resolve<CYVIVO.MES.RegisterInfos.RegisterInfoController>().GetRegisterInfos(WorkOrder?.ProductId ?? 0).FirstOrDefault();
             data.ModelTypeName = string.IsNullOrEmpty(registerInfo?.UdiModel) ? WorkOrder?.Product?.UdiModel : registerInfo?.UdiModel;
-            data.ModelTypeName = data.ModelTypeName;
+            data.UdiModel = AppRuntime.Service.Resolve<WOSecurityController>().GetUdiModelByCode(data.ModelTypeName);
             data.MadeInChina = MadeInChina;
             data.MadeInChinaForBox = MadeInChinaForBox;
             data.MadeInChinaForQualified = MadeInChinaForQualified;
@@ -1464,7 +1464,7 @@ namespace CYVIVO.Wpf.MES.Security
             data.ProdNameEn = WorkOrder?.Product?.EnName;
             var registerInfo = CYVIVO.AppRuntime.Service.Resolve<CYVIVO.MES.RegisterInfos.RegisterInfoController>().GetRegisterInfos(WorkOrder?.ProductId ?? 0).FirstOrDefault();
             data.ModelTypeName = string.IsNullOrEmpty(registerInfo?.UdiModel) ? WorkOrder?.Product?.UdiModel : registerInfo?.UdiModel;
-            data.ModelTypeName = data.ModelTypeName;
+            data.UdiModel = AppRuntime.Service.Resolve<WOSecurityController>().GetUdiModelByCode(data.ModelTypeName);
             data.MadeInChina = MadeInChina;
             data.MadeInChinaForBox = MadeInChinaForBox;
             data.MadeInChinaForQualified = MadeInChinaForQualified;

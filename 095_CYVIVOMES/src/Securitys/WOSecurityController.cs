@@ -546,11 +546,19 @@ namespace CYVIVO.MES.Securitys
         }
 
         /// <summary>
+        /// 按编码取UDI型号（防伪记录的 UdiModel 由客户端按型号编码设置）；没有时为 null
+        /// </summary>
+        public virtual UdiModel GetUdiModelByCode(string udiModelCode)
+        {
+            return Query<UdiModel>().Where(p => p.Code == udiModelCode).FirstOrDefault();
+        }
+
+        /// <summary>
         /// 按UDI型号编码取型号后计算有效期；型号不存在时无有效期（DateTime.MaxValue）
         /// </summary>
         public virtual DateTime ComputeEndDateByUdiModel(DateTime startDate, string udiModelCode)
         {
-            var udiModel = Query<UdiModel>().Where(p => p.Code == udiModelCode).FirstOrDefault();
+            var udiModel = GetUdiModelByCode(udiModelCode);
             return udiModel == null ? DateTime.MaxValue : ComputeEndDateByUdiModel(startDate, udiModel);
         }
 

@@ -49,6 +49,17 @@ namespace CYVIVO.Tests
         }
 
         [Fact]
+        public void A_security_record_gets_its_udi_model_by_the_models_code()
+        {
+            PartTables.Migrate(typeof(CYVIVO.Items.UdiModel));
+            var model = new CYVIVO.Items.UdiModel { Code = "U" + Tag(), Name = "M" };
+            RF.Save(model);
+            var controller = AppRuntime.Service.Resolve<WOSecurityController>();
+            Assert.Equal(model.Id, controller.GetUdiModelByCode(model.Code).Id);
+            Assert.Null(controller.GetUdiModelByCode("U" + Tag()));
+        }
+
+        [Fact]
         public void The_equipment_parameters_are_chosen_by_the_employee_only_where_the_employee_holds_the_enterprise()
         {
             var held = SaveEnterprise("E" + Tag(), EnterpriseType.Line);

@@ -111,7 +111,7 @@ namespace CYVIVO.Wpf.MES.Security.Commands
                     if (detailView.CreateNewItem() is WOSecurity woSecurity)
                     {
                         woSecurity.CreateDate = DateTime.Now;
-                        woSecurity.ModelTypeName = string.IsNullOrEmpty(registerInfo?.UdiModel) ? vm.WorkOrder?.Product?.UdiModel : registerInfo?.UdiModel;
+                        woSecurity.UdiModel = AppRuntime.Service.Resolve<WOSecurityController>().GetUdiModelByCode(string.IsNullOrEmpty(registerInfo?.UdiModel) ? vm.WorkOrder?.Product?.UdiModel : registerInfo?.UdiModel);
                         woSecurity.ModelTypeName = string.IsNullOrEmpty(registerInfo?.UdiModel) ? vm.WorkOrder?.Product?.UdiModel : registerInfo?.UdiModel;
                         woSecurity.ProcessId = vm.Workstation.ProcessId.GetValueOrDefault();
                         woSecurity.StationId = vm.Workstation.StationId.GetValueOrDefault();

@@ -110,7 +110,7 @@ namespace CYVIVO.Wpf.MES.Security.V2.Commands
                     if (detailView.CreateNewItem() is WOSecurity wo)
                     {
                         wo.CreateDate = DateTime.Now;
-                        wo.ModelTypeName = udiModel;
+                        wo.UdiModel = AppRuntime.Service.Resolve<WOSecurityController>().GetUdiModelByCode(udiModel);
                         wo.ModelTypeName = udiModel;
                         wo.ProdName = vm.WorkOrder?.Product?.Name;
                         // A missing process or station id becomes 0.
