@@ -86,7 +86,7 @@ namespace CYVIVO.WMS.Receipt
                             rst = string.Format("ASN单:{0}明细行状态为已报检，IQC报检单不能再报检".L10nFormat(asnDtl.Asn.No));
                             return rst;
                         }
-                        if (asnDtl.QuaInspectionState == QuaInspectionState.Inspection)
+                        if (asnDtl.QuaInspectionState == QuaInspectionState.QuaInspection)
                         {
                             rst = string.Format("ASN单:{0}明细行状态为已质检，IQC报检单不能再报检".L10nFormat(asnDtl.Asn.No));
                             return rst;
@@ -180,7 +180,7 @@ namespace CYVIVO.WMS.Receipt
                     {
                         throw new ValidationException("ASN单:{0}明细行状态为已报检，IQC报检单不能再报检".L10nFormat(asnDtl.Asn.No));
                     }
-                    if (asnDtl.QuaInspectionState == QuaInspectionState.Inspection)
+                    if (asnDtl.QuaInspectionState == QuaInspectionState.QuaInspection)
                     {
                         throw new ValidationException("ASN单:{0}明细行状态为已质检，IQC报检单不能再报检".L10nFormat(asnDtl.Asn.No));
                     }
@@ -869,7 +869,7 @@ namespace CYVIVO.WMS.Receipt
             // positive total is Partial, and zero or an overshoot leaves the state unchanged.
             if (qty == asnIqc.InspectionQty)
             {
-                asnIqc.QuaInspectionState = QuaInspectionState.Inspection;
+                asnIqc.QuaInspectionState = QuaInspectionState.QuaInspection;
                 asnDtl.QuaInspectionState = asnIqc.QuaInspectionState;
             }
             else if (qty > 0 && qty < asnIqc.InspectionQty)
@@ -884,7 +884,7 @@ namespace CYVIVO.WMS.Receipt
             var oldAsnIqc = RF.GetById<AsnIqcInspection>(asnIqc.Id, null);
             // An order already fully inspected cannot be inspected again. Partial orders can
             // receive further results.
-            if (oldAsnIqc.QuaInspectionState == QuaInspectionState.Inspection)
+            if (oldAsnIqc.QuaInspectionState == QuaInspectionState.QuaInspection)
             {
                 throw new ValidationException("IQC检验单已质检,不能再质检!".L10N());
             }

@@ -163,6 +163,8 @@ namespace OutsideServers
                         if (!string.IsNullOrEmpty(replaced) && _codes.All(c => (string)c["HostCodeStr"] != replaced)) { result = "1"; host = replaced; break; }
                         if (_codes.Any(c => (string)c["HostCodeStr"] == host && (string)c["PutCodeNum"] != (string)body["PutCode"])) { result = "2"; break; }
                     }
+                    var department = Program.Objects(_config.GetSection("Security:Departments")).FirstOrDefault(d => (string)d["DepartMentID"] == (string)body["DepartMent"])?["DepartMentName"];
+                    var model = Program.Objects(_config.GetSection("Security:Models")).FirstOrDefault(m => (string)m["ModelTypeID"] == (string)body["ModelType"])?["ModelTypeName"];
                     if (result == "0")
                         foreach (var code in codes)
                         {
@@ -172,7 +174,7 @@ namespace OutsideServers
                                 ["DataUnionID"] = Guid.NewGuid().ToString("N"), ["HostCodeStr"] = code["HostCodeStr"], ["HandleCodeStr"] = code["HandleCodeStr"],
                                 ["HandleCodeStrB"] = code["HandleCodeStrB"], ["HideCode"] = code["HideCode"], ["UnionCodeA"] = code["UnionCodeA"],
                                 ["UnionCodeB"] = code["UnionCodeB"], ["UnionCodeC"] = code["UnionCodeC"], ["PutCodeNum"] = body["PutCode"],
-                                ["UnionTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ["DepartMentName"] = body["DepartMent"], ["ModelTypeName"] = body["ModelType"],
+                                ["UnionTime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ["DepartMentName"] = department, ["ModelTypeName"] = model,
                             });
                         }
                 }

@@ -21,7 +21,9 @@ namespace CYVIVO.WMS.Inspections
         Duty = 5,
         MateriaRlNeedsInspection = Duty,
         NoDeal = UnInspection, Default = UnInspection, 检验完成 = QuaInspection, None = UnInspection, NoInspection = UnInspection, NoInspect = UnInspection, NoBeSubmmit = UnInspection, Not = UnInspection, NoPlan = UnInspection,
-        BeSubmmited = Inspection, Created = Inspection, Pending = Inspection, Prepared = Inspection,
+        BeSubmmited = Inspection, Created = Inspection, Prepared = Inspection,
+        // 046 DiskCollectService：不需要 IQC 检验、直接落地的收货明细（之后生成入库转储单）
+        Pending = QuaInspection,
         Complete = QuaInspection, Completed = QuaInspection, Finished = QuaInspection, Executed = QuaInspection, Inspected = QuaInspection, QuaInspectionClose = QuaInspection, PassAudit = QuaInspection,
         Qualified = QuaInspection, Qualifed = QuaInspection, QualityCheckMerits = QuaInspection, QualityCheck = QuaInspection, Yes = QuaInspection,
         NoNeed = QuaInspection, NotRequired = QuaInspection, Exemption = QuaInspection, WaitGrounding = QuaInspection,

@@ -1,17 +1,23 @@
 using System;
 using CYVIVO.APS.Common.Schedulings;
+using CYVIVO.APS.ProcessTechOrders;
+using CYVIVO.APS.ProductionOrders;
+using CYVIVO.APS.SubResources;
 using CYVIVO.Core.WorkOrders;
 using CYVIVO.Domain;
+using CYVIVO.Items;
 using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Resources.ProcessTechTypes;
+using CYVIVO.Resources.ProcessTechs;
+using CYVIVO.Resources.WipResources;
 
 namespace CYVIVO.APS.Scheduling.PlanTasks
 {
     /// <summary>
-    /// 任务计划临时数据：排程结果按物料存放的任务列；与生产订单按物料连接后即任务视图（TaskPlanViewModel）的数据，
-    /// 所以列名与 TaskPlanViewModel 的属性一致，生产订单已有的列不重复。
+    /// 任务计划临时数据：已保存的计划任务与其明细，一个明细一行，带出制程单、生产订单、资源与物料的列；与生产订单按物料连接后即任务视图
+    /// （TaskPlanViewModel）的数据，所以列名与 TaskPlanViewModel 的属性一致，与生产订单同名的列（Id、IsLocked）取这里的。
     /// </summary>
     [Serializable]
     [RootEntity]
@@ -38,6 +44,10 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
         [Label("时长")]
         public static readonly Property<double> DurationProperty = P<TaskPlanEntity_Temp>.Register(e => e.Duration);
         public double Duration { get => GetProperty(DurationProperty); set => SetProperty(DurationProperty, value); }
+
+        [Label("是否锁定")]
+        public static readonly Property<bool> IsLockedProperty = P<TaskPlanEntity_Temp>.Register(e => e.IsLocked);
+        public bool IsLocked { get => GetProperty(IsLockedProperty); set => SetProperty(IsLockedProperty, value); }
 
         [Label("试模描述")]
         public static readonly Property<string> DescriptionProperty = P<TaskPlanEntity_Temp>.Register(e => e.Description);
@@ -305,7 +315,35 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
     {
         protected override void ConfigMeta()
         {
-            Meta.MapTable().MapAllProperties();
+            Meta.MapView(() => DB.Query<PlanTaskDetail>("d")
+                .Join<PlanTask>((d, m) => d.PlanTaskId == m.Id)
+                .Join<PlanTaskDetail, ProcessTechOrder>((d, pt) => d.ProcessTechTaskId == pt.Id)
+                .Join<ProcessTechOrder, ProductOrder>((pt, prd) => pt.ProductOrderId == prd.Id)
+                .LeftJoin<PlanTask, WipResource>((m, res) => m.ResourceId == res.Id)
+                .LeftJoin<PlanTask, SubResourceBar>((m, bar) => m.MouldBarId == bar.Id)
+                .LeftJoin<ProductOrder, Item>("item", (prd, item) => prd.ItemId == item.Id)
+                .LeftJoin<ProductOrder, Item>("ci", (prd, ci) => prd.CombinedItemId == ci.Id)
+                .LeftJoin<ProcessTechOrder, Item>("pti", (pt, pti) => pt.ProcessTechItemId == pti.Id)
+                .LeftJoin<ProcessTechOrder, ProcessTech>((pt, tech) => pt.ProcessTechId == tech.Id)
+                .Select((d, m, pt, prd, res, bar, item, ci, pti, tech) => new
+                {
+                    Id = d.Id, TreePId = d.TreePId, TreeIndex = d.TreeIndex, Did = d.Id, PlanTaskId = d.PlanTaskId, ProcessTechTaskId = d.ProcessTechTaskId,
+                    PlanAmount = d.PlanAmount, OrderQty = d.OrderQty, SAM = d.SAM, Eff = d.Eff, UnitQty = d.UnitQty, IsMainItem = d.IsMainItem,
+                    WorkOrder = d.WorkOrder, WorkOrderType = d.WorkOrderType, CombinedWrokCode = d.CombinedWrokCode, CriticalEventFlowId = d.CriticalEventFlowId,
+                    ReleaseStartTime = d.ReleaseStartTime, ReleaseEndTime = d.ReleaseEndTime, CruxCompleteDate = d.CruxCompleteDate, PlanRawMaterialDate = d.PlanRawMaterialDate,
+                    Mid = m.Id, StartTime = m.StartTime, EndTime = m.EndTime, Duration = m.Duration, IsLocked = m.IsLocked, Description = m.Description,
+                    IsSameMode = m.IsSameMode, IsProgressComplete = m.IsProgressComplete, IsAlert = m.IsAlert, ProductionStartTime = m.ProductionStartTime,
+                    FrontSetTimeValue = m.FrontSetTimeValue, ProductionEndTime = m.ProductionEndTime, BehindSetTimeValue = m.BehindSetTimeValue, PlanNo = m.PlanNo,
+                    Status = m.Status, ResourceId = m.ResourceId, MouldId = m.MouldId, MouldBarId = m.MouldBarId, MouldMainItemId = m.MouldMainItemId,
+                    SubResStrategysId = m.SubResStrategysId, IsCombination = m.IsCombination, ResourceCode = res.Code, ResourceName = res.Name, MouldBarCode = bar.Code,
+                    ProcessTechTaskCode = pt.Code, ProductRelation = pt.ProductRelation, NextProceTechTaskId = pt.NextProcessTechOrderId, ProductOrderId = pt.ProductOrderId,
+                    TransferBatch = pt.TransferBatch, BatchRatio = pt.BatchRatio, TransportTime = pt.TransportTime, ResourceGroupId = pt.ResourceGroupId,
+                    IsStartNode = pt.IsStartNode, IsEndNode = pt.IsEndNode, MergeOrderAttr = pt.MergeOrderAttr, ProcessTechId = pt.ProcessTechId,
+                    ProcessTechCode = tech.Code, ProcessTechName = tech.Name, ProcessTechTypeId = tech.ProcessTechTypeId, AlgorithmMarking = tech.AlgorithmMarking,
+                    ProcessTechItemId = pt.ProcessTechItemId, ProcessTechItemCode = pti.Code, ProcessTechItemName = pti.Name, PtSpecificationModel = pti.SpecificationModel,
+                    ProductOrderCode = prd.Code, ProductOrderState = prd.OrderState, ItemId = prd.ItemId, ItemCode = item.Code, SpecificationModel = item.SpecificationModel,
+                    ModelId = item.ModelId, ComSpecificationModel = ci.SpecificationModel, FinishedAmount = (decimal?)null, TechParamCategory = (string)null, InsertProperties = (string)null
+                })).MapAllProperties();
         }
     }
 }

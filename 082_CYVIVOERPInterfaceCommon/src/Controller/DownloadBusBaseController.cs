@@ -83,6 +83,7 @@ namespace CYVIVO.ERPInterface.Common.Controller
             }
             else
             {
+                result.FailCount = errors.Count;
                 foreach (var error in errors) result.AddFailMsg(error.ErrMsg);
             }
 

@@ -65,6 +65,7 @@ namespace CYVIVO.ERPInterface.Common.Controller
 
             if (erpResult == null || !erpResult.IsSuccess)
             {
+                result.FailCount++;
                 result.AddFailMsg(erpResult?.Message ?? "ERP没有返回数据");
             }
             else
@@ -83,6 +84,7 @@ namespace CYVIVO.ERPInterface.Common.Controller
                     }
                     catch (Exception ex)
                     {
+                        result.FailCount++;
                         result.AddFailMsg(ex.Message);
                     }
                 }

@@ -41,12 +41,11 @@ namespace CYVIVO.ERPInterface.Common.Datas
         public bool IsSuccess => this.FailCount == 0 && this.FailMsgs.Count == 0;
 
         /// <summary>
-        /// 记一条失败信息，失败条数加一
+        /// 有失败时把信息加到失败信息中（不计条数）
         /// </summary>
         public void AddFailMsg(string msg)
         {
-            this.FailCount++;
-            this.FailMsgs.Add(msg);
+            if (this.FailCount > 0) this.FailMsgs.Add(msg);
         }
     }
 }

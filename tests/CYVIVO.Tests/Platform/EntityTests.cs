@@ -298,7 +298,8 @@ namespace CYVIVO.Tests
 
             var empty = new EntTestOrder { Kind = EntTestKind.Urgent, Qty = 500 };
             broken = empty.Validate();
-            Assert.Contains(broken, b => b.Property == EntTestOrder.NoProperty && b.Description.Contains("单号"));
+            // [Required] 不成为保存规则（要校验的实体显式声明 RequiredRule）
+            Assert.DoesNotContain(broken, b => b.Property == EntTestOrder.NoProperty);
             Assert.Contains(broken, b => b.Description == "加急订单数量不能超过100");
             var ex = Assert.Throws<ValidationException>(() => empty.ValidateAndThrow());
             Assert.Equal(broken.Count, ex.BrokenRules.Count);

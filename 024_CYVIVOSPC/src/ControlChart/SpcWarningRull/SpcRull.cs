@@ -48,7 +48,7 @@ namespace CYVIVO.ControlChart.SpcWarningRull
     }
 
     /// <summary>
-    /// 连续 K 点超出控制限
+    /// 1 个点距离中心线大于 K 个 σ
     /// </summary>
     [Serializable]
     public class SpcOverValueRull : SpcRull
@@ -58,15 +58,12 @@ namespace CYVIVO.ControlChart.SpcWarningRull
         public SpcOverValueRull(int k)
         {
             K = Math.Max(1, k);
-            RullDescription = string.Format("连续{0}点超出控制限", K);
+            RullDescription = string.Format("1个点，距离中心线距离大于{0}个标准差", K);
         }
 
         public override bool IsViolated(IList<double> values, int index, ControlLine line)
         {
-            if (!HasPoints(index, K)) return false;
-            for (int i = index - K + 1; i <= index; i++)
-                if (values[i] <= line.Ucl && values[i] >= line.Lcl) return false;
-            return true;
+            return Math.Abs(Sigmas(values[index], line)) > K;
         }
     }
 
@@ -88,7 +85,7 @@ namespace CYVIVO.ControlChart.SpcWarningRull
         {
             if (!HasPoints(index, K)) return false;
             for (int i = index - K + 1; i <= index; i++)
-                if (Math.Abs(Sigmas(values[i], line)) >= 1) return false;
+                if (Math.Abs(Sigmas(values[i], line)) > 1) return false;
             return true;
         }
     }
@@ -111,7 +108,7 @@ namespace CYVIVO.ControlChart.SpcWarningRull
         {
             if (!HasPoints(index, K)) return false;
             for (int i = index - K + 1; i <= index; i++)
-                if (Math.Abs(Sigmas(values[i], line)) < 1) return false;
+                if (Math.Abs(Sigmas(values[i], line)) <= 1) return false;
             return true;
         }
     }
@@ -287,12 +284,13 @@ namespace CYVIVO.ControlChart.SpcWarningRull
     {
         internal static bool Violated(IList<double> values, int index, ControlLine line, int m, int n, double z)
         {
-            if (m <= 0 || n <= 0 || index + 1 < m) return false;
+            if (m <= 0 || n <= 0 || values.Count < m) return false;
             // 规则在第 index 个点本身越界时才判定，避免同一段点重复告警
             var own = SigmasOf(values[index], line);
             if (Math.Abs(own) <= z) return false;
             int up = 0, down = 0;
-            for (int i = index - m + 1; i <= index; i++)
+            // 开头不足 M 点时数已有的点：它们都在序列的前 M 点中
+            for (int i = Math.Max(0, index - m + 1); i <= index; i++)
             {
                 var s = SigmasOf(values[i], line);
                 if (s > z) up++;

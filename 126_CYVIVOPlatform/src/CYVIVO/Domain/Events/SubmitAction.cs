@@ -8,16 +8,19 @@ namespace CYVIVO.Domain
         /// <summary>
         /// 新增
         /// </summary>
+        [CYVIVO.ObjectModel.Label("插入实体")]
         Insert = 1,
 
         /// <summary>
         /// 修改
         /// </summary>
+        [CYVIVO.ObjectModel.Label("更新实体")]
         Update = 2,
 
         /// <summary>
         /// 删除
         /// </summary>
+        [CYVIVO.ObjectModel.Label("删除实体")]
         Delete = 3,
 
         // 调用方使用的同义名：与上面三个值相同

@@ -239,8 +239,7 @@ namespace CYVIVO.Domain.ORM
             else
             {
                 var len = pm.ColumnMeta.DataTypeLength;
-                if (len == null) sql = "VARCHAR(255)";
-                else if (len < 0 || len > 16000) sql = "LONGTEXT";
+                if (len == null || len < 0 || len > 16000) sql = "LONGTEXT";
                 else if (len > 4000) sql = "TEXT";
                 else sql = "VARCHAR(" + Math.Max(len.Value, 1) + ")";
             }

@@ -14,7 +14,7 @@ namespace CYVIVO.Domain
     {
         /// <summary>两个表的所有列；后一个表中与前一个表同名的列以“别名_列名”为名</summary>
         All,
-        /// <summary>两个表的列，同名的列只取一次（取前一个表的）</summary>
+        /// <summary>两个表的列，同名的列只取一次（取后一个表的）</summary>
         NotAll
     }
 
@@ -100,8 +100,8 @@ namespace CYVIVO.Domain
                 var name = c.Name;
                 if (names.Contains(name))
                 {
-                    if (_select == SelectUnion.NotAll) continue;
-                    name = right.Alias + "_" + c.Name;
+                    if (_select == SelectUnion.NotAll) projection.RemoveAll(p => string.Equals(p.Value, name, StringComparison.OrdinalIgnoreCase));
+                    else name = right.Alias + "_" + c.Name;
                 }
                 names.Add(name);
                 projection.Add(new KeyValuePair<string, string>(right.Alias + "." + DbTable.Quote(c.Name), name));

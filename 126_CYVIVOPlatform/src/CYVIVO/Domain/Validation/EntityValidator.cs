@@ -173,7 +173,7 @@ namespace CYVIVO.Domain.Validation
                 if (length != null && length.Length > 0) declarer.AddRule(p, new StringLengthRangeRule { Max = length.Length });
                 var field = GetField(p);
                 if (field == null) continue;
-                if (field.IsDefined(typeof(RequiredAttribute), true)) declarer.AddRule(p, new RequiredRule());
+                // [Required] 只标出必填（094 的 MdaTool 据它生成待启用的动态规则），不成为保存规则：要校验的实体显式声明 RequiredRule
                 var max = (MaxLengthAttribute)Attribute.GetCustomAttributes(field, typeof(MaxLengthAttribute), true).FirstOrDefault();
                 if (max != null && max.Length > 0) declarer.AddRule(p, new StringLengthRangeRule { Max = max.Length });
                 var minV = (MinValueAttribute)Attribute.GetCustomAttributes(field, typeof(MinValueAttribute), true).FirstOrDefault();
