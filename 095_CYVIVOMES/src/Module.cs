@@ -7,7 +7,7 @@ using CYVIVO.MES.PanelBindings.Listeners;
 namespace CYVIVO.MES
 {
     /// <summary>
-    /// MES 模块：注册条码信息服务与巡检取工单工序服务；启动完成后开始监听条码报废与面板报废事件、在制品采集与完工（检验）及工单与条码消息（边缘端）
+    /// MES 模块：注册条码信息服务与巡检取工单工序服务；服务端启动完成后开始监听条码报废与面板报废事件、在制品采集与完工（检验）及工单与条码消息（边缘端）
     /// </summary>
     public class Module : DomainModule
     {
@@ -20,6 +20,7 @@ namespace CYVIVO.MES
 
         void App_StartupCompleted(object sender, EventArgs e)
         {
+            if (AppRuntime.IsOnClient()) return;
             BarcodeEventListener.Instance.Start();
             PanelScrapListener.Instance.Start();
             InspEventListener.Instance.Start();

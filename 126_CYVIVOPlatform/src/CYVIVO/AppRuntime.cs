@@ -68,7 +68,8 @@ namespace CYVIVO
             }
         }
 
-        private static IPrincipal _uiPrincipal;
+        // 界面程序登录之前（与注销之后）是匿名用户
+        private static IPrincipal _uiPrincipal = new AnonymousPrincipal();
         private static int? _uiInvOrg;
 
         /// <summary>

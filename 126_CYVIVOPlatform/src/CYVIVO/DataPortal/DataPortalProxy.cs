@@ -43,13 +43,13 @@ namespace CYVIVO.DataPortal
         }
 
         /// <summary>
-        /// 只拦截公开的方法（不含 object 的方法）：受保护的查询方法等在代理所在的一端执行
+        /// 只拦截公开的方法（不含 object 的方法与属性的读写，如仓库的 EntityType）：受保护的查询方法等在代理所在的一端执行
         /// </summary>
         [Serializable]
         private sealed class PublicMethodsHook : AllMethodsHook
         {
             public override bool ShouldInterceptMethod(Type type, MethodInfo methodInfo)
-                => methodInfo.IsPublic && methodInfo.DeclaringType != typeof(object) && base.ShouldInterceptMethod(type, methodInfo);
+                => methodInfo.IsPublic && !methodInfo.IsSpecialName && methodInfo.DeclaringType != typeof(object) && base.ShouldInterceptMethod(type, methodInfo);
         }
     }
 }

@@ -182,5 +182,7 @@ namespace CYVIVO.DataPortal
         }
 
         public string ExceptionType { get; }
+
+        protected WrappedException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
     }
 }

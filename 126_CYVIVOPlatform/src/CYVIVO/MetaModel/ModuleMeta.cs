@@ -16,7 +16,7 @@ namespace CYVIVO.MetaModel
         /// </summary>
         public string Key
         {
-            get => _key ?? (this.EntityType != null ? this.EntityType.FullName : this.Label);
+            get => _key ?? (this.EntityType != null ? this.EntityType.GetQualifiedName() : this.Label);
             set => _key = value;
         }
 
@@ -90,9 +90,9 @@ namespace CYVIVO.MetaModel
         public bool IsFullScreen { get; set; }
 
         /// <summary>
-        /// 打开时是否自动加载数据
+        /// 打开时是否自动加载数据（默认加载）
         /// </summary>
-        public bool TryAutoLoadData { get; set; }
+        public bool TryAutoLoadData { get; set; } = true;
 
         /// <summary>
         /// 使用的视图组

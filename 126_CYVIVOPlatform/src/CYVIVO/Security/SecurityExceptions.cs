@@ -48,6 +48,8 @@ namespace CYVIVO.Security
         }
 
         public AuthenticationErrorCode ErrorCode { get; }
+
+        protected AuthenticationException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
     }
 
     /// <summary>
@@ -57,5 +59,7 @@ namespace CYVIVO.Security
     public class SecurityException : PlatformException
     {
         public SecurityException(string message) : base(message) { }
+
+        protected SecurityException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
     }
 }

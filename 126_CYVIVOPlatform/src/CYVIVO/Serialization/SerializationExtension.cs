@@ -1,6 +1,11 @@
+using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace CYVIVO.Serialization
 {
@@ -12,8 +17,30 @@ namespace CYVIVO.Serialization
         private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
         {
             TypeNameHandling = TypeNameHandling.All,
-            ReferenceLoopHandling = ReferenceLoopHandling.Ignore
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+            SerializationBinder = new FrameworkNamesBinder()
         };
+
+        /// <summary>
+        /// 类型名写成 .NET Framework 的程序集名（类型上的 TypeForwardedFrom，如 mscorlib、System）：
+        /// .NET 10 的服务器写出的应答 net48 的客户端能读，.NET 10 经同名的门面程序集也能读
+        /// </summary>
+        private sealed class FrameworkNamesBinder : DefaultSerializationBinder
+        {
+            public override void BindToName(Type serializedType, out string assemblyName, out string typeName)
+            {
+                var type = serializedType;
+                while (type.HasElementType) type = type.GetElementType();
+                assemblyName = type.GetCustomAttribute<TypeForwardedFromAttribute>()?.AssemblyFullName ?? type.Assembly.FullName;
+                typeName = (type.IsGenericType && !type.IsGenericTypeDefinition
+                    ? type.GetGenericTypeDefinition().FullName + "[" + string.Join(",", type.GetGenericArguments().Select(a =>
+                    {
+                        this.BindToName(a, out var argumentAssembly, out var argumentName);
+                        return "[" + argumentName + ", " + argumentAssembly + "]";
+                    })) + "]"
+                    : type.FullName) + serializedType.FullName.Substring(type.FullName.Length);
+            }
+        }
 
         public static byte[] Serialize(this object value)
         {

@@ -29,6 +29,8 @@ namespace CYVIVO.Domain
         /// <summary>找不到的主键</summary>
         public object EntityId { get; }
 
+        protected EntityNotFoundException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
+
         private static string BuildMessage(Type entityType, object id)
         {
             var name = entityType == null ? "实体" : DisplayName(entityType);

@@ -24,7 +24,8 @@ namespace CYVIVO.Domain
                 : entityOrList is IEnumerable en ? en.OfType<Entity>().ToList()
                 : throw new ArgumentException("只能保存实体或实体列表。", nameof(entityOrList));
             if (entities.Count == 0) return;
-            if (validate)
+            // 桌面客户端没有数据库（验证重复等规则要查询）：实体在服务器保存时验证
+            if (validate && !CYVIVO.DataPortal.DataPortalProxy.IsRemote)
             {
                 foreach (var e in entities.Where(e => e.PersistenceStatus != PersistenceStatus.Deleted && e.IsDirty))
                     e.ValidateAndThrow();
@@ -32,8 +33,9 @@ namespace CYVIVO.Domain
             var repo = RepositoryFactory.Find(entities[0].GetType());
             if (CYVIVO.DataPortal.DataPortalProxy.IsRemote)
             {
-                // 桌面客户端：仓库是数据门户的代理，实体在服务器保存
-                repo.Save(entityOrList);
+                // 桌面客户端：仓库是数据门户的代理，实体在服务器保存，服务器保存后的实体（主键、值与状态）写回
+                var answer = repo.Save(entityOrList);
+                foreach (var pair in entities.Zip((answer as IEnumerable ?? new[] { answer }).Cast<Entity>(), (e, s) => new { e, s })) Merge(pair.e, pair.s);
                 foreach (var e in entities) e.MarkSaved();
                 if (entityOrList is EntityList saved) saved.MarkSaved();
                 return;
@@ -46,6 +48,14 @@ namespace CYVIVO.Domain
             if (!withChildren) { foreach (var e in entities) e.MarkSelfSaved(); return; }
             foreach (var e in entities) e.MarkSaved();
             if (entityOrList is EntityList l) l.MarkSaved();
+        }
+
+        /// <summary>服务器保存后的实体写回客户端的实体，已加载的子列表逐项写回</summary>
+        private static void Merge(Entity entity, Entity saved)
+        {
+            entity.Clone(saved, CloneOptions.ReadDbRow());
+            foreach (var lp in ManagedPropertyRepository.GetProperties(entity.GetType()).OfType<IListProperty>().Where(lp => entity.IsListLoaded(lp) && saved.IsListLoaded(lp)))
+                foreach (var pair in entity.GetList(lp).Cast<Entity>().Zip(saved.GetList(lp).Cast<Entity>(), (e, s) => new { e, s })) Merge(pair.e, pair.s);
         }
 
         private static void SaveCore(Entity entity, bool withChildren = true)

@@ -24,8 +24,8 @@ namespace CYVIVO.Domain
         Entity GetById(object id, EagerLoadOptions eagerLoad = null);
         /// <summary>取所有实体</summary>
         EntityList GetAll(PagingInfo paging = null, EagerLoadOptions eagerLoad = null);
-        /// <summary>保存实体或列表</summary>
-        void Save(object entityOrList);
+        /// <summary>保存实体或列表，返回所保存的</summary>
+        object Save(object entityOrList);
         /// <summary>数据库的当前时间</summary>
         DateTime GetDbTime();
     }
@@ -245,8 +245,8 @@ namespace CYVIVO.Domain
         /// <summary>新建空列表</summary>
         public virtual EntityList NewList() => EntityList.CreateList(this.EntityType);
 
-        /// <summary>保存实体或列表</summary>
-        public virtual void Save(object entityOrList) => EntitySaver.Save(entityOrList, true);
+        /// <summary>保存实体或列表，返回所保存的（桌面客户端经数据门户取回服务器保存后的实体）</summary>
+        public virtual object Save(object entityOrList) { EntitySaver.Save(entityOrList, true); return entityOrList; }
 
         /// <summary>插入一个新实体的行</summary>
         protected virtual void Insert(Entity entity) => EntitySaver.InsertRow(entity, this);
@@ -419,9 +419,9 @@ namespace CYVIVO.Domain
     /// </summary>
     public enum ExecuteType
     {
-        [CYVIVO.ObjectModel.Label("更新")]
+        [CYVIVO.ObjectModel.Label("批量更新")]
         Update,
-        [CYVIVO.ObjectModel.Label("删除")]
+        [CYVIVO.ObjectModel.Label("批量删除")]
         Delete,
     }
 

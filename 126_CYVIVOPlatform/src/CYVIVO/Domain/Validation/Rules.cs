@@ -579,5 +579,7 @@ namespace CYVIVO.Domain.Validation
 
         /// <summary>违反的规则</summary>
         public BrokenRulesCollection BrokenRules { get; private set; }
+
+        protected ValidationException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) { }
     }
 }
