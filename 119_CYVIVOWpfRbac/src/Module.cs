@@ -39,6 +39,8 @@ namespace CYVIVO.Wpf.Rbac
 
             AppRuntime.Service.Register<CYVIVO.Wpf.Security.IIdentityService, CYVIVO.Wpf.Rbac.Security.RBACIdentityService>(ServiceLifeStyle.Singleton);
             AppRuntime.Service.Register<View.IMenuService, CYVIVO.Wpf.Rbac.Menus.MenuService>(ServiceLifeStyle.Singleton);
+            // 菜单栏、收藏栏与菜单页共用一份菜单与收藏（刷新、收藏改变的事件）
+            AppRuntime.Service.Register<CYVIVO.Wpf.Rbac.Menus.MenuBuilder>(ServiceLifeStyle.Singleton);
             // Any menu reload notification discards the cached menus so the next build reflects
             // the change.
             Common.Menus.MenuNotifyer.ReloadMenuHandler += (o, e) => AppRuntime.Service.Resolve<CYVIVO.Wpf.Rbac.Menus.MenuBuilder>().Reset();

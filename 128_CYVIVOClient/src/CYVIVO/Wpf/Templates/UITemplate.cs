@@ -101,13 +101,17 @@ namespace CYVIVO.Wpf
                 blocks.Children.Add(new Block(child.ChildType, child.ViewGroup ?? ViewConfig.ListViewGroup) { ChildrenProperty = child, BlockType = child.IsDetail ? BlockType.Detail : BlockType.List });
         }
 
-        /// <summary>查询块：列表块的实体在查询视图中有属性时，它的查询条件块</summary>
+        /// <summary>
+        /// 查询块：列表块的实体声明的查询条件类型（[ConditionQueryType]，它的 Fetch 在服务器查询），没有声明时为实体自己；
+        /// 它在查询视图中有属性时，为它的查询条件块
+        /// </summary>
         protected virtual void DefineQueryBlocks(EntityMeta entityMeta, AggtBlocks blocks)
         {
             var main = blocks.MainBlock;
             if (main.BlockType != BlockType.List) return;
-            if (CreateViewMeta(main.EntityType, WPFEntityViewMeta.QueryViewGroup).EntityProperties.Count > 0)
-                blocks.Surrounders.Add(new ConditionBlock(main.EntityType, WPFEntityViewMeta.QueryViewGroup));
+            var queryType = main.EntityType.GetCustomAttributes(typeof(CYVIVO.MetaModel.ConditionQueryTypeAttribute), true).Cast<CYVIVO.MetaModel.ConditionQueryTypeAttribute>().FirstOrDefault()?.QueryType ?? main.EntityType;
+            if (CreateViewMeta(queryType, WPFEntityViewMeta.QueryViewGroup).EntityProperties.Count > 0)
+                blocks.Surrounders.Add(new ConditionBlock(queryType, WPFEntityViewMeta.QueryViewGroup));
         }
 
         /// <summary>
