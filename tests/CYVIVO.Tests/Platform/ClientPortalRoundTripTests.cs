@@ -27,6 +27,7 @@ using CYVIVO.Rbac.Users;
 using CYVIVO.Security;
 using CYVIVO.Security.Authentications;
 using CYVIVO.Serialization;
+using CYVIVO.WorkBenchCommon.Workbench.KPI;
 
 namespace CYVIVO.Tests
 {
@@ -180,6 +181,28 @@ namespace CYVIVO.Tests
             RF.Save(employee);
 
             Assert.Equal("改了名", RF.GetById<Employee>(employee.Id).Name);
+        }
+
+        [Fact]
+        public void Rows_removed_on_the_client_from_a_list_or_from_an_aggregates_child_list_are_deleted_by_the_save()
+        {
+            var kept = new QuotaTargetSetting { Code = "K" + _server.Key, Name = "留下" };
+            kept.QuotaTargetDetailList.Add(new QuotaTargetDetail { Year = 2024, Month = 1, Target = 90 });
+            kept.QuotaTargetDetailList.Add(new QuotaTargetDetail { Year = 2024, Month = 2, Target = 95 });
+            var removed = new QuotaTargetSetting { Code = "R" + _server.Key, Name = "删掉" };
+            RF.Save(kept);
+            RF.Save(removed);
+
+            var list = RepositoryFactory.Find(typeof(QuotaTargetSetting)).GetByIdList(kept.Id, removed.Id);
+            list.Remove(list.Cast<QuotaTargetSetting>().Single(p => p.Id == removed.Id));
+            RepositoryFactory.Save(list);
+            var removedDetail = kept.QuotaTargetDetailList[0];
+            kept.QuotaTargetDetailList.Remove(removedDetail);
+            RF.Save(kept);
+
+            Assert.Equal(new[] { kept.Id }, RepositoryFactory.Find(typeof(QuotaTargetSetting)).GetByIdList(kept.Id, removed.Id).Cast<QuotaTargetSetting>().Select(p => p.Id));
+            var keptDetail = kept.QuotaTargetDetailList.Single();
+            Assert.Equal(new[] { keptDetail.Id }, RepositoryFactory.Find(typeof(QuotaTargetDetail)).GetByIdList(removedDetail.Id, keptDetail.Id).Cast<QuotaTargetDetail>().Select(d => d.Id));
         }
 
         [Fact]

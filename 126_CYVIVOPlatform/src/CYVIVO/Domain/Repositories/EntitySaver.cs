@@ -33,9 +33,11 @@ namespace CYVIVO.Domain
             var repo = RepositoryFactory.Find(entities[0].GetType());
             if (CYVIVO.DataPortal.DataPortalProxy.IsRemote)
             {
-                // 桌面客户端：仓库是数据门户的代理，实体在服务器保存，服务器保存后的实体（主键、值与状态）写回
-                var answer = repo.Save(entityOrList);
-                foreach (var pair in entities.Zip((answer as IEnumerable ?? new[] { answer }).Cast<Entity>(), (e, s) => new { e, s })) Merge(pair.e, pair.s);
+                // 桌面客户端：仓库是数据门户的代理，实体在服务器保存，服务器保存后的实体（主键、值与状态）写回；
+                // 列表序列化时只含其中的实体：列表与已加载的子列表中移除的实体以删除状态一并发送（子列表中的先删除，同 SaveChildren）
+                var deleted = entities.SelectMany(DeletedChildren).ToList();
+                var answer = repo.Save(deleted.Concat(entities).ToArray());
+                foreach (var pair in entities.Zip(((IEnumerable)answer).Cast<Entity>().Skip(deleted.Count), (e, s) => new { e, s })) Merge(pair.e, pair.s);
                 foreach (var e in entities) e.MarkSaved();
                 if (entityOrList is EntityList saved) saved.MarkSaved();
                 return;
@@ -57,6 +59,11 @@ namespace CYVIVO.Domain
             foreach (var lp in ManagedPropertyRepository.GetProperties(entity.GetType()).OfType<IListProperty>().Where(lp => entity.IsListLoaded(lp) && saved.IsListLoaded(lp)))
                 foreach (var pair in entity.GetList(lp).Cast<Entity>().Zip(saved.GetList(lp).Cast<Entity>(), (e, s) => new { e, s })) Merge(pair.e, pair.s);
         }
+
+        /// <summary>实体已加载的子列表（逐级）中移除的实体</summary>
+        private static IEnumerable<Entity> DeletedChildren(Entity entity)
+            => ManagedPropertyRepository.GetProperties(entity.GetType()).OfType<IListProperty>().Where(entity.IsListLoaded).Select(entity.GetList)
+                .SelectMany(list => list.DeletedList.Concat(list.Cast<Entity>().SelectMany(DeletedChildren)));
 
         private static void SaveCore(Entity entity, bool withChildren = true)
         {
