@@ -16,6 +16,7 @@ using Microsoft.Extensions.Configuration;
 using Newtonsoft.Json;
 using Xunit;
 using CYVIVO.Common.Employees;
+using CYVIVO.Common.Schdules;
 using CYVIVO.Configuration;
 using CYVIVO.Data;
 using CYVIVO.Data.DbMigration;
@@ -76,6 +77,8 @@ namespace CYVIVO.Tests
         /// <summary>服务器一侧的 /DataPortal（在服务器的加载上下文中）：解出请求，执行，压缩应答（服务器程序自己的 Unzip/Zip）</summary>
         public static string Answer(string body)
         {
+            // 类型名中框架泛型的参数（如 List<IManagedProperty>）由框架程序集解析：在服务器的加载上下文中解析，如同在服务器进程中
+            using var serverContext = AssemblyLoadContext.GetLoadContext(typeof(InProcessDataPortalServer).Assembly).EnterContextualReflection();
             var request = (DataPortalRequest)((byte[])Unzip.Invoke(null, new object[] { JsonConvert.DeserializeObject<string>(body) })).Deserialize();
             return (string)Zip.Invoke(null, new object[] { DataPortalInvoker.ExecuteWithTimeout(request).Serialize() });
         }
@@ -205,6 +208,69 @@ namespace CYVIVO.Tests
             Assert.Equal(new[] { keptDetail.Id }, RepositoryFactory.Find(typeof(QuotaTargetDetail)).GetByIdList(removedDetail.Id, keptDetail.Id).Cast<QuotaTargetDetail>().Select(d => d.Id));
         }
 
+        private QuotaTargetSetting SavedQuota(string prefix, string name = "指标")
+        {
+            var setting = new QuotaTargetSetting { Code = prefix + _server.Key, Name = name };
+            setting.QuotaTargetDetailList.Add(new QuotaTargetDetail { Year = DateTime.Now.Year, Month = 1, Target = 90 });
+            setting.QuotaTargetDetailList.Add(new QuotaTargetDetail { Year = DateTime.Now.Year, Month = 2, Target = 95 });
+            RF.Save(setting);
+            return setting;
+        }
+
+        [Fact]
+        public void Arguments_reach_the_server_and_results_the_client_in_their_own_types()
+        {
+            // 名称的样子像日期：仍是字符串
+            var setting = SavedQuota("I", "2024-01-05T00:00:00");
+            var jobs = AppRuntime.Service.Resolve<JobLockerController>();
+
+            var february = AppRuntime.Service.Resolve<QuotaTargetSettingController>().GetQuotaMonthTargetSetting(setting.Code, setting.Name, 2);
+            jobs.Lock(typeof(QuotaTargetSetting), 7, 30);
+
+            Assert.Equal(95, february.Target);
+            Assert.True(jobs.GetLocker(typeof(QuotaTargetSetting), 7).UnLockTime > DateTime.Now);
+            Assert.True(RepositoryFactory.Find(typeof(QuotaTargetDetail)).CountAll() >= 2);
+        }
+
+        [Fact]
+        public void A_child_list_comes_with_its_parent_when_asked_for_and_from_the_server_when_first_read()
+        {
+            var setting = SavedQuota("L");
+
+            var eager = RF.GetById<QuotaTargetSetting>(setting.Id, new EagerLoadOptions().LoadWith(QuotaTargetSetting.QuotaTargetDetailListProperty));
+            var lazy = RF.GetById<QuotaTargetSetting>(setting.Id);
+
+            Assert.True(eager.IsListLoaded(QuotaTargetSetting.QuotaTargetDetailListProperty));
+            Assert.Equal(new[] { 90d, 95d }, eager.QuotaTargetDetailList.Select(d => d.Target).OrderBy(t => t));
+            Assert.False(lazy.IsListLoaded(QuotaTargetSetting.QuotaTargetDetailListProperty));
+            Assert.Equal(new[] { 90d, 95d }, lazy.QuotaTargetDetailList.Select(d => d.Target).OrderBy(t => t));
+        }
+
+        [Fact]
+        public void Saving_an_edited_parent_leaves_its_unchanged_children_unchanged()
+        {
+            var setting = SavedQuota("U");
+            var loaded = RF.GetById<QuotaTargetSetting>(setting.Id, new EagerLoadOptions().LoadWith(QuotaTargetSetting.QuotaTargetDetailListProperty));
+            var details = loaded.QuotaTargetDetailList.ToList();
+
+            loaded.Name = "改了名";
+            RF.Save(loaded);
+
+            var saved = RepositoryFactory.Find(typeof(QuotaTargetDetail)).GetByIdList(details.Select(d => d.Id).Cast<object>().ToArray()).Cast<QuotaTargetDetail>();
+            Assert.Equal(details.Select(d => d.UpdateDate).OrderBy(t => t), saved.Select(d => d.UpdateDate).OrderBy(t => t));
+        }
+
+        [Fact]
+        public void Deleting_a_parent_whose_children_the_client_never_read_deletes_them_too()
+        {
+            var setting = SavedQuota("D");
+            var details = setting.QuotaTargetDetailList.Select(d => d.Id).Cast<object>().ToArray();
+
+            RF.Delete(RF.GetById<QuotaTargetSetting>(setting.Id));
+
+            Assert.Empty(RepositoryFactory.Find(typeof(QuotaTargetDetail)).GetByIdList(details));
+        }
+
         [Fact]
         public void The_servers_answer_names_framework_types_by_the_assemblies_a_net48_client_loads()
         {
@@ -212,6 +278,7 @@ namespace CYVIVO.Tests
 
             Assert.Contains("\"System.Collections.Generic.List`1[[System.Nullable`1[[System.Double, mscorlib]], mscorlib]], mscorlib\"", answer);
             Assert.Contains("\"System.Collections.Specialized.HybridDictionary, System\"", answer);
+            Assert.Contains("\"System.TimeSpan, mscorlib\"", Encoding.UTF8.GetString(new DataPortalResponse { Success = true, Data = TimeSpan.Zero }.Serialize()));
         }
 
         [Fact]

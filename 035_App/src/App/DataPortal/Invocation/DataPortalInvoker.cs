@@ -49,9 +49,12 @@ namespace App.DataPortal.Invocation
                 .FirstOrDefault(m => m.GetParameters().Select(p => p.ParameterType).SequenceEqual(declareTypes))
                 ?? throw new PlatformException("服务 {0} 没有方法 {1}".FormatArgs(request.ServiceName, request.Method));
 
+            // 类型参数由客户端以类型名发送（DataPortalClient.RemoteExecute）
+            var arguments = (request.Arguments ?? new object[0]).Select((a, i) => declareTypes[i] == typeof(Type) && a is string name ? Type.GetType(name, true) : a).ToArray();
+
             // 每次调用一个服务范围：调用内 Scoped 的服务共用一个实例，调用结束时释放
             using (AppRuntime.Service.BeginScope())
-                return method.Invoke(AppRuntime.Service.Resolve(type), request.Arguments ?? new object[0]);
+                return method.Invoke(AppRuntime.Service.Resolve(type), arguments);
         }
     }
 }

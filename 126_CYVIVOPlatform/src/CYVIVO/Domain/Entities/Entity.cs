@@ -710,7 +710,8 @@ namespace CYVIVO.Domain
                 {
                     object id;
                     this.Values.TryGetValue(p, out id);
-                    if (parent.HasId && object.Equals(id, NormalizeId(parent.GetId())))
+                    // 反序列化父实体时它的 Id 可能尚未读入：子实体保留读入的引用 Id（不因此成为已修改）
+                    if (parent._serializationState == 2 || parent.HasId && object.Equals(id, NormalizeId(parent.GetId())))
                         this.RefEntities[p.RefEntityProperty] = parent;
                     else
                         this.SetRefEntity(p.RefEntityProperty, parent);

@@ -334,6 +334,9 @@ namespace CYVIVO.Domain.Query
             var result = new Dictionary<object, List<Entity>>();
             if (parentIds.Count == 0) return result;
             var repo = RepositoryFactory.Find(childType);
+            // 桌面客户端没有数据库：子实体经数据门户按父实体的 Id 取
+            if (CYVIVO.DataPortal.DataPortalProxy.IsRemote)
+                return parentIds.ToDictionary(Key, id => repo.GetByParentId(id, null, eager).Cast<Entity>().ToList());
             foreach (var chunk in Chunk(parentIds, 1000))
             {
                 var query = new SqlQuery(childType);

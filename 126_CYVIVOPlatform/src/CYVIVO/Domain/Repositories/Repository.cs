@@ -159,7 +159,9 @@ namespace CYVIVO.Domain
         public virtual EntityList GetByParentId(object parentId, PagingInfo paging = null, EagerLoadOptions eagerLoad = null)
         {
             var list = EntityList.CreateList(this.EntityType);
-            var parentProp = ManagedProperty.ManagedPropertyRepository.GetProperties(this.EntityType).OfType<IRefIdProperty>().FirstOrDefault(p => p.IsParentReference);
+            // 父引用：父实体的列表属性所对应的引用（同子列表的加载），不是第一个父引用（如树的上级 TreePId）
+            var parentProp = ManagedProperty.ManagedPropertyRepository.GetProperties(this.EntityType).OfType<IRefIdProperty>().FirstOrDefault(p => p.RefEntityType != null &&
+                ManagedProperty.ManagedPropertyRepository.GetProperties(p.RefEntityType).OfType<IListProperty>().Any(lp => lp.ItemType.IsAssignableFrom(this.EntityType) && EntityLoader.ParentRefOf(this.EntityType, p.RefEntityType) == p));
             if (parentProp == null) return list;
             var query = new SqlQuery(this.EntityType);
             var col = this.TableInfo.FindColumn(parentProp);
