@@ -308,7 +308,7 @@ namespace CYVIVO.Elec.Items.ProductBoms
                else if (item.PropertyName == ProductBomDetail.ItemNameProperty.Name)
                   staffImportViewModel.ItemName = cellval;
                else if (item.PropertyName == ProductBomDetail.UnitQtyProperty.Name)
-                  staffImportViewModel.UnitQty = Convert.ToDecimal(cellval);
+                  staffImportViewModel.UnitQty = string.IsNullOrEmpty(cellval) ? 0 : Convert.ToDecimal(cellval);
                else if (item.PropertyName == ProductBomDetailExtension.GsspProperty.Name)
                {
                   if (!string.IsNullOrEmpty(cellval))
@@ -356,7 +356,7 @@ namespace CYVIVO.Elec.Items.ProductBoms
                else if (item.PropertyName == ProductBomDetail.ItemNameProperty.Name)
                   model.ItemName = cellval;
                else if (item.PropertyName == ProductBomDetail.UnitQtyProperty.Name)
-                  model.UnitQty = Convert.ToDecimal(cellval);
+                  model.UnitQty = string.IsNullOrEmpty(cellval) ? 0 : Convert.ToDecimal(cellval);
                else if (item.PropertyName ==ProductBomDetailExtension.GsspProperty.Name)
                {
                   if (!string.IsNullOrEmpty(cellval))
@@ -690,7 +690,7 @@ namespace CYVIVO.Elec.Items.ProductBoms
                            tempUnitQty = Math.Round(saveBo.UnitQty, saveBo.Precision.Value);
                         else
                            tempUnitQty = saveBo.UnitQty;
-                        tempGsspString = saveBo.Point.Replace("，", ",");
+                        tempGsspString = (saveBo.Point ?? string.Empty).Replace("，", ",");
                      }
                      entity.SetGssp(tempGsspString);
                      entity.UnitQty = tempUnitQty;
