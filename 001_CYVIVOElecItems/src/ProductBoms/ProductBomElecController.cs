@@ -45,7 +45,8 @@ namespace CYVIVO.Elec.Items.ProductBoms
                 foreach (var replate in olddata)
                 {
                     // Rows already in the submitted list take precedence over their stored copies.
-                    var count = combindlist.Where(x => x.Id == replate.Id).ToList().Count;
+                    var count = combindlist.Where(x => x.Id == replate.Id).ToList().Count
+                        + task.CombinationReplateList.Deleted.Count(x => x.Id == replate.Id);
                     if (count <= 0)
                     {
                         combindlist.Add(replate);
