@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
+using System.Threading.Tasks;
 
 using CYVIVO.Logging;
 using CYVIVO.Services;
@@ -21,6 +22,7 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_Improvement
     {
         #region 属性
         public DispatcherTimer timer { get; set; } = new DispatcherTimer();
+        private bool isRunning;
         #endregion
 
         public ImprovementReportChart()
@@ -54,7 +56,8 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_Improvement
             networkChangeMonitor.NetworkAvailableEvent += (s, e) =>
             {
                 log.Debug($"module NetworkAvailableEvent");
-                this.timer.Start();
+                if (this.isRunning)
+                    this.timer.Start();
             };
 
             networkChangeMonitor.NetworkNotAvailableEvent += (s, e) =>
@@ -67,6 +70,7 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_Improvement
 
         protected override void OnRun()
         {
+            this.isRunning = true;
             this.Refresh();
             this.timer.Start();
         }
@@ -82,19 +86,23 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_Improvement
         protected override void OnClose()
         {
             base.OnClose();
+            this.isRunning = false;
             this.timer.Stop();
         }
 
         public override void Refresh()
         {
-            // The body runs on the application dispatcher, so the label and series-point updates
+            // The remote call runs on a worker thread; the label and series-point updates
             // happen on the UI thread.
-            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            var fetch = Task.Run(() => AppRuntime.Service.Resolve<ImprovementReportController>().GetClosedRate());
+            fetch.ContinueWith(t => System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
+              ExceptionHelper.CatchRemoteException(() =>
+              {
                 var total = 0d;
                 var closed = 0d;
                 var rate = 0d;
-                var report = AppRuntime.Service.Resolve<ImprovementReportController>().GetClosedRate();
+                var report = t.GetAwaiter().GetResult();
                 // With no report, every figure stays at 0 and the donut shows two empty slices.
                 if (report != null)
                 {
@@ -111,7 +119,8 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_Improvement
                 // part.
                 this.series2.Value = total - closed;
                 this.lbRate.Content = rate.ToString() + "%";
-            }));
+              });
+            })));
         }
     }
 
