@@ -100,6 +100,7 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.FirstInspBillBench
             }
             else
             {
+                this.areaSeries2D.Points.Clear();
                 this._diagram.AxisY.VisualRange = new Range
                 {
                     MaxValue = 100,

@@ -83,6 +83,7 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_IqcBill
             }
             else
             {
+                areaSeries2D.Points.Clear();
                 // With no data, the full 0-100% scale is shown.
                 _diagram.AxisY.VisualRange = new Range() { MaxValue = 100, MinValue = 0 };
                 _diagram.AxisY.WholeRange = new Range { MaxValue = 100, MinValue = 0 };

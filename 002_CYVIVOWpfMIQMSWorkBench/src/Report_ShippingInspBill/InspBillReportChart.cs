@@ -123,6 +123,7 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_ShippingInspBill
             }
             else
             {
+                areaSeries2D.Points.Clear();
                 // With no data, the axis shows the full 0-100%.
                 _diagram.AxisY.VisualRange = new Range() { MaxValue = 100, MinValue = 0 };
                 _diagram.AxisY.WholeRange = new Range() { MaxValue = 100, MinValue = 0 };
