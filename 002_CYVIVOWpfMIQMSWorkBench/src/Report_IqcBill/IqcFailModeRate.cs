@@ -26,8 +26,8 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_IqcBill
 
         private void GetDatas()
         {
-            // Colors are assigned by position, one per slice. The list has five entries, so the
-            // loop below covers at most five processing modes.
+            // Colors are assigned by position, one per slice. The list has five entries; with more
+            // processing modes the colors repeat.
             var colors = new List<Color>();
             colors.Add(Color.FromArgb(255, Convert.ToByte("12", 16), Convert.ToByte("8B", 16), Convert.ToByte("EF", 16)));
             colors.Add(Color.FromArgb(255, Convert.ToByte("FF", 16), Convert.ToByte("72", 16), Convert.ToByte("00", 16)));
@@ -62,8 +62,8 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_IqcBill
 
                 item.Text = p.Argument;
 
-                item.MarkerBrush = new SolidColorBrush(colors[count]);
-                p.Brush = new SolidColorBrush(colors[count]);
+                item.MarkerBrush = new SolidColorBrush(colors[count % colors.Count]);
+                p.Brush = new SolidColorBrush(colors[count % colors.Count]);
                 count++;
             }
 

@@ -36,7 +36,7 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_ShippingInspBill
         {
 
             // Slice colours are assigned in point order. With more than five handling modes,
-            // colors[i] throws ArgumentOutOfRangeException.
+            // the colours repeat.
             List<Color> colors = new List<Color>();
             colors.Add(System.Windows.Media.Color.FromArgb(255, Convert.ToByte("12", 16), Convert.ToByte("8B", 16), Convert.ToByte("EF", 16)));
             colors.Add(System.Windows.Media.Color.FromArgb(255, Convert.ToByte("FF", 16), Convert.ToByte("72", 16), Convert.ToByte("00", 16)));
@@ -67,8 +67,8 @@ namespace CYVIVO.Wpf.MI.QMS.WorkBench.Report_ShippingInspBill
                 legendItem.Text = seriesPoint.Argument;
                 // The legend marker and the slice share one colour so the custom legend matches
                 // the ring.
-                legendItem.MarkerBrush = new SolidColorBrush(colors[i]);
-                seriesPoint.Brush = new SolidColorBrush(colors[i]);
+                legendItem.MarkerBrush = new SolidColorBrush(colors[i % colors.Count]);
+                seriesPoint.Brush = new SolidColorBrush(colors[i % colors.Count]);
                 i++;
             }
 
