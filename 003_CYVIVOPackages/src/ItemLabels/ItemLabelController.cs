@@ -228,13 +228,13 @@ namespace CYVIVO.Packages.ItemLabels
 						.LeftJoin<StockOrderSnEx>((a, b) => b.Id == a.StockOrderSnId)
 						.LeftJoin<StockOrderSnEx, StockOrderDetailEx>((b, c) => c.Id == b.StockOrderDetailId)
 						.LeftJoin<StockOrderDetailEx, WorkOrderBom>((c, d) => c.ErpKey == d.ErpKey)
-						.Where(p => ids.Contains(p.Id))
+						.Where(p => tmp.Contains(p.Id))
 						.Select<StockOrderSnEx, StockOrderDetailEx, WorkOrderBom>((label, sn, dtl, bom) => new
 						{
 							Id = label.Id,
 							Qty = bom.RequireQty
 						}).Distinct().ToList<ItemLabelBomData>(null);
-					foreach (var item in result)
+					foreach (var item in result.Where(p => tmp.Contains(p.Id)))
 					{
 						// When a label still maps to several different quantities, the first one
 						// found is used. A label with no BOM match gets null.
