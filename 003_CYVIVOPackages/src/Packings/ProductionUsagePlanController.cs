@@ -40,7 +40,8 @@ namespace CYVIVO.Packages.Packings
             // every other organisation, or none, gets all plans unfiltered.
             if (invOrg == "1010") query = query.Where(p => p.InspectionType == inspectionType);
 
-            // The keyword parameter is not used in the query, so it never narrows the result.
+            // A non-empty keyword narrows the result to plans whose code or name contains it.
+            if (!string.IsNullOrWhiteSpace(keyword)) query = query.Where(p => p.Code.Contains(keyword) || p.Name.Contains(keyword));
             return query.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
     }
