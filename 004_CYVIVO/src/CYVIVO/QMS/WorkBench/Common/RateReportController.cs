@@ -106,7 +106,7 @@ namespace CYVIVO.QMS.WorkBench.Common
             DateTime dtPrevMonth = DateTime.Now.AddMonths(-1);
 
             var list = Query<PrepareDataForRateReport>()
-                .Where(r => r.RateReportType == RateReportType.RisMaintRate && r.Year == dtPrevMonth.Year)
+                .Where(r => r.RateReportType == RateReportType.RisMaintRate && r.Year == dtPrevMonth.Year && r.Month == dtPrevMonth.Month)
                 .ToList();
             total = list.Sum(r => r.Total.Value);
             qty = list.Sum(r => r.Qty.Value);
