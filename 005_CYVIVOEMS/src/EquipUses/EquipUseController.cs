@@ -77,8 +77,6 @@ namespace CYVIVO.EMS.EquipUses
             var query = this.Query<EquipAccount>();
             if (!keyword.IsNullOrWhiteSpace())
             {
-                // Where returns a new query and its result is not assigned back, so this and the
-                // later Where calls do not narrow the query that is returned.
                 query.Where(p => p.Code.Contains(keyword) || p.Name.Contains(keyword)); ;
             }
             if (manageId != null)
