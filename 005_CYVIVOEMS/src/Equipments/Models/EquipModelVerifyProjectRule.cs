@@ -22,12 +22,12 @@ namespace CYVIVO.EMS.Equipments.Models
         {
             EquipModel model = entity as EquipModel;
             EquipController equipAccountController = AppRuntime.Service.Resolve<EquipController>();
-            // Saved items are counted first. The in-memory list is counted only when none are
-            // saved. Example: 3 saved and 3 marked deleted gives 0.
+            // Saved items are counted first. The in-memory list is used when it holds more items
+            // than remain saved. Example: 3 saved, 3 marked deleted and none added gives 0.
             int NoDelCount = equipAccountController.GetEquipModelVerifyProjects(model.Id).Count();
-            if (NoDelCount == 0)
-                NoDelCount = model.VerifyProjectList.Count();
             int DelCount = model.VerifyProjectList.DeletedList.Count;
+            if (model.VerifyProjectList.Count() > NoDelCount - DelCount)
+                NoDelCount = model.VerifyProjectList.Count() + DelCount;
             //当检验类别为 内校 时，校验项目页签的数据不能为空
             if (model.EquipType.CheckCategory == CheckCategory.Self && (NoDelCount - DelCount) == 0)
                 e.BrokenDescription = "检验类别为内校时，校验项目页签内容必填\n".L10nFormat(model.Name);
