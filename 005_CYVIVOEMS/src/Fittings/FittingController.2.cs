@@ -110,7 +110,7 @@ namespace CYVIVO.EMS.Fittings
                     var db = new EquipAccountUnitItem()
                     {
                         ItemId = e.Key.ItemId,
-                        Unit = equipAccountBOM.FirstOrDefault(p => p.EquipAccountId == e.Key.AccountId)
+                        Unit = equipAccountBOM.FirstOrDefault(p => p.EquipAccountId == e.Key.AccountId && p.Id == e.Key.UnitId)
                     };
                     itembomList.Add(db);
                 }
@@ -250,9 +250,9 @@ namespace CYVIVO.EMS.Fittings
             // Setting the remove time closes the record, so the same part cannot be found for
             // dismantling again.
             record.RemoveTime = DateTime.Now;
-            // Stores only the hours component of the elapsed time, as text; a span of 1 day 3
-            // hours gives "3", not "27".
-            record.TimeLeng = (record.RemoveTime - record.InstallTime).Value.Hours.ToString();
+            // Stores the whole hours of the elapsed time, as text; a span of 1 day 3
+            // hours gives "27".
+            record.TimeLeng = ((int)(record.RemoveTime - record.InstallTime).Value.TotalHours).ToString();
             var fittingmanage = this.Query<FittingManage>().Where(p => p.FittingNo == fittingNo).FirstOrDefault();
             if (fittingmanage == null)
             {
