@@ -193,6 +193,9 @@ namespace CYVIVO.EMS.Fittings
             // below reach the database; rows already loaded into the lists are never saved through
             // the parent.
             fittingMain.FittingScrapDetailList.Clear();
+            // Clearing a loaded list marks the stored details deleted; saving the parent would then
+            // delete them, so the detail rows are left to the save below.
+            fittingMain.FittingScrapDetailList.MarkSaved();
             fittingMain.FittingScrapFlowList.Clear();
             // An Id above zero only marks the save as an update when a stored scrap document with
             // that Id is found; otherwise the caller's persistence status stays as it is.
@@ -220,28 +223,35 @@ namespace CYVIVO.EMS.Fittings
                     // deleted, so the incoming list is taken as the full set of details. An
                     // incoming row with an Id that is not stored under this document is neither
                     // inserted nor updated.
-                    exitDetails.AddRange(GetScrapDetailList(p => p.FittingScrapId == fittingMain.Id));
-                    exitDetails.ForEach(p =>
+                    var storedDetails = GetScrapDetailList(p => p.FittingScrapId == fittingMain.Id);
+                    storedDetails.ForEach(p =>
                     {
                         if (exitsIds.Contains(p.Id))
-                            p.PersistenceStatus = PersistenceStatus.Modified;
+                        {
+                            var incoming = details.First(d => d.Id == p.Id);
+                            incoming.PersistenceStatus = PersistenceStatus.Modified;
+                            exitDetails.Add(incoming);
+                        }
                         else
+                        {
                             p.PersistenceStatus = PersistenceStatus.Deleted;
+                            exitDetails.Add(p);
+                        }
                     });
                 }
 
                 var freshDetails = details.Where(p => p.Id == 0).ToList();
                 if (freshDetails.Count > 0)
                 {
-                    // New rows take the parent's current Id. When the parent is new and its Id is
-                    // still zero, the rows get zero here.
-                    freshDetails.ForEach(p => p.FittingScrapId = fittingMain.Id);
+                    // New rows take the parent's Id once the parent has been saved below, so a
+                    // new parent's assigned Id is used.
                     exitDetails.AddRange(freshDetails);
                 }
 
                 // The parent is saved before the detail rows, inside the same transaction. A
                 // failure in either save leaves both unsaved because the scope is not completed.
                 RepositoryFactory.Save(fittingMain);
+                freshDetails.ForEach(p => p.FittingScrapId = fittingMain.Id);
                 RepositoryFactory.Save(exitDetails);
 
                 tx.Complete();
