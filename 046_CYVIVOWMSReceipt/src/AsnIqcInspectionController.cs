@@ -102,8 +102,8 @@ namespace CYVIVO.WMS.Receipt
                 catch (Exception ex)
                 {
                     // When connected directly to data the exception's own message is returned.
-                    // Otherwise the inner exception's message is used, which assumes one exists.
-                    rst = AppRuntime.Location.ConnectDataDirectly ? ex.Message : ex.InnerException.Message;
+                    // Otherwise the inner exception's message is used, or its own when it has none.
+                    rst = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
                 }
                 // Complete is reached only after the loop ends or an exception is caught. An early
                 // return from a validation check leaves the scope without Complete, so its writes

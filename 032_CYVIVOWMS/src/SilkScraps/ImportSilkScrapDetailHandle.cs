@@ -358,9 +358,8 @@ namespace CYVIVO.WMS.SilkScraps
                         catch (Exception ex)
                         {
                             // Outside direct database mode the service error is wrapped, so the
-                            // inner message is shown; if that exception has no inner exception,
-                            // this line throws inside the catch.
-                            string msg = AppRuntime.Location.ConnectDataDirectly ? ex.Message : ex.InnerException.Message;
+                            // inner message is shown, or its own when it has no inner exception.
+                            string msg = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
                             AppendErrorMsg(drs[i - 1], ImportDataHandle.MessageColumnName, msg);
                         }
                     }

@@ -277,7 +277,7 @@ namespace CYVIVO.WMS.Shipment.ImportHandles
         catch (Exception ex)
         {
           // Outside direct data connections the useful message is on the inner exception.
-          string msg = AppRuntime.Location.ConnectDataDirectly ? ex.Message : ex.InnerException.Message;
+          string msg = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
           AppendErrorMsg(item.DetailInfo, ImportDataHandle.MessageColumnName, msg);
         }
       }

@@ -264,7 +264,7 @@ namespace CYVIVO.WMS.Shipment.ImportHandles
                 }
                 catch (Exception e)
                 {
-                    var message = AppRuntime.Location.ConnectDataDirectly ? e.Message : e.InnerException.Message;
+                    var message = AppRuntime.Location.ConnectDataDirectly ? e.Message : (e.InnerException ?? e).Message;
                     AppendErrorMsg(col.DetailInfo, ImportDataHandle.MessageColumnName, message);
                 }
             }

@@ -160,7 +160,7 @@ namespace CYVIVO.WMS.Shipment.ImportHandles
       }
       catch (Exception ex)
       {
-        string msg = AppRuntime.Location.ConnectDataDirectly ? ex.Message : ex.InnerException.Message;
+        string msg = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
         // The error is shown only on the first row, since the batch fails as one unit.
         AppendErrorMsg(drs[0], ImportDataHandle.MessageColumnName, msg);
       }

@@ -252,7 +252,7 @@ namespace CYVIVO.WMS.Shipment.ImportHandles
                 {
                     // When not connected to the data source directly, the useful message is taken
                     // from the inner exception.
-                    var message = AppRuntime.Location.ConnectDataDirectly ? e.Message : e.InnerException.Message;
+                    var message = AppRuntime.Location.ConnectDataDirectly ? e.Message : (e.InnerException ?? e).Message;
                     AppendErrorMsg(col.DetailInfo, ImportDataHandle.MessageColumnName, message);
                 }
             }

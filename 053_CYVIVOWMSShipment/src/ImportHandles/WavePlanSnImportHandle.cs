@@ -342,7 +342,7 @@ namespace CYVIVO.WMS.Shipment.ImportHandles
                 {
                     // Direct database connections surface the message on the exception itself.
                     // Other connection modes wrap it, so the inner message is used.
-                    string sErr = AppRuntime.Location.ConnectDataDirectly ? ex.Message : ex.InnerException.Message;
+                    string sErr = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
                     // A failed save is written onto that row only, and the loop goes on with the
                     // rest.
                     AppendErrorMsg(item.DetailInfo, ImportDataHandle.MessageColumnName, sErr);

@@ -281,7 +281,7 @@ namespace CYVIVO.WMS.INV.Count.ImportHandles
                     {
                         // The outer message is used on direct data connections, and the inner
                         // message otherwise.
-                        var msg = AppRuntime.Location.ConnectDataDirectly ? ex.Message : ex.InnerException.Message;
+                        var msg = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
                         AppendErrorMsg(item.DetailInfo, ImportDataHandle.MessageColumnName, msg);
                     }
                 }

@@ -147,7 +147,7 @@ namespace CYVIVO.WMS.Common.ImportHandles
 					// Outside direct data connection the real error is carried as the inner
 					// exception, so its message is shown; the error is written on the first row
 					// only.
-					string errorMsg = AppRuntime.Location.ConnectDataDirectly ? ex.Message : ex.InnerException.Message;
+					string errorMsg = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
                     AppendErrorMsg(drs[0], ImportDataHandle.MessageColumnName, errorMsg);
                 }
 

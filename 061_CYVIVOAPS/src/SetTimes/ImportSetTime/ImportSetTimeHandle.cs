@@ -480,7 +480,7 @@ namespace CYVIVO.APS.SetTimes.ImportSetTime
                     {
                         // The exception text source depends on the connection mode; the message is
                         // appended to any text already on the row.
-                        var exStr = AppRuntime.Location.ConnectDataDirectly ? ex.Message : ex.InnerException.Message;
+                        var exStr = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
                         dr[ImportDataHandle.MessageColumnName] = dr[ImportDataHandle.MessageColumnName]?.ToString() + exStr;
                         continue;
                     }

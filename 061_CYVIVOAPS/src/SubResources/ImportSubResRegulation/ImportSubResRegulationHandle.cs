@@ -206,7 +206,7 @@ namespace CYVIVO.APS.SubResources.ImportSubResRegulation
                     {
                         // The error text is appended to any message already on the row, so
                         // validation and processing messages accumulate.
-                        string errorMessage = AppRuntime.Location.ConnectDataDirectly ? ex.Message : ex.InnerException.Message;
+                        string errorMessage = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
                         dr[ImportDataHandle.MessageColumnName] = dr[ImportDataHandle.MessageColumnName]?.ToString() + errorMessage;
                         continue;
                     }

@@ -139,7 +139,7 @@ namespace CYVIVO.APS.SubResources.ImportSubResourceBar
                     }
                     catch (Exception ex)
                     {
-                        string errorMessage = AppRuntime.Location.ConnectDataDirectly ? ex.Message : ex.InnerException.Message;
+                        string errorMessage = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
                         dr[ImportDataHandle.MessageColumnName] = dr[ImportDataHandle.MessageColumnName]?.ToString() + errorMessage;
                         continue;
                     }

@@ -137,7 +137,7 @@ namespace CYVIVO.APS.AdvancePlan.ApDailySchedules.ImportApDailySchedule
 
                         // On a direct data connection the exception's own message is used;
                         // otherwise its inner exception carries the text.
-                        string msg = AppRuntime.Location.ConnectDataDirectly ? e.Message : e.InnerException.Message;
+                        string msg = AppRuntime.Location.ConnectDataDirectly ? e.Message : (e.InnerException ?? e).Message;
                         // Appends to any message already on the row instead of replacing it.
                         item[ImportDataHandle.MessageColumnName] = item[ImportDataHandle.MessageColumnName]?.ToString() + msg;
                     }

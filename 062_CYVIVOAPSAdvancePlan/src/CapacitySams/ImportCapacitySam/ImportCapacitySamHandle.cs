@@ -155,7 +155,7 @@ namespace CYVIVO.APS.AdvancePlan.CapacitySams.ImportCapacitySam
 					{
 						// With a direct data connection the exception message itself is shown;
 						// otherwise the inner exception carries the server message.
-						var context = AppRuntime.Location.ConnectDataDirectly ? ex.Message : ex.InnerException.Message;
+						var context = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
 						// The error text is appended to the row's message column rather than
 						// replacing earlier validation messages.
 						dataRow[ImportDataHandle.MessageColumnName] = dataRow[ImportDataHandle.MessageColumnName]?.ToString() + context;

@@ -165,7 +165,7 @@ namespace CYVIVO.APS.AdvancePlan.CapacityUtilizationRates.ImportCapacityUtilizat
                     {
                         // Off a direct connection the useful message is the inner exception's; the
                         // message is appended to any text already in the row's message column.
-                        string mgs = AppRuntime.Location.ConnectDataDirectly ? ex.Message : ex.InnerException.Message;
+                        string mgs = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
                         dr[ImportDataHandle.MessageColumnName] = dr[ImportDataHandle.MessageColumnName]?.ToString() + mgs;
                         continue;
                     }

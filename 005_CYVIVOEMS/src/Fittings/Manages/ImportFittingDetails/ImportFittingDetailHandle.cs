@@ -143,7 +143,7 @@ namespace CYVIVO.EMS.Fittings.Manages.ImportFittingDetails
                         // The message is appended to whatever is already in the row's message
                         // column. continue skips Complete, so the row's transaction is disposed
                         // without committing.
-                        var msg = AppRuntime.Location.ConnectDataDirectly ? ex.Message : ex.InnerException.Message;
+                        var msg = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
                         dr[ImportDataHandle.MessageColumnName] = dr[ImportDataHandle.MessageColumnName]?.ToString() + msg;
                         continue;
                     }

@@ -214,7 +214,7 @@ namespace CYVIVO.APS.MRP.DemandManagements.ImportDemandManagement
                     {
                         // In a direct connection the outer exception message is shown. Otherwise
                         // the inner exception's message is used.
-                        string messageTip = AppRuntime.Location.ConnectDataDirectly ? e.Message : e.InnerException.Message;
+                        string messageTip = AppRuntime.Location.ConnectDataDirectly ? e.Message : (e.InnerException ?? e).Message;
                         // The error is appended to any message already on the row. A null cell
                         // becomes an empty string first, so nothing is lost.
                         dr[ImportDataHandle.MessageColumnName] = dr[ImportDataHandle.MessageColumnName]?.ToString() + messageTip;
