@@ -13,7 +13,7 @@ namespace CYVIVO.EMS.Fittings.Repairs
     /// </summary>
     [Serializable]
     [Label("明细")]
-    [RootEntity]
+    [ChildEntity]
     public class FittingRepairDetail : global::CYVIVO.Domain.DataEntity
     {
         #region 属性 Property
