@@ -448,7 +448,8 @@ namespace CYVIVO.EMS.Fixtures
                 DB.Update<FixtureRecord>().Set(f => f.ExtractorId, fixtureBill.OperatorId).Set(f => f.ExtractDate,DateTime.Now).Where(w => fixtureIds.Contains(w.FixtureId) && w.ExtractorId == null && !w.IsSpecial).Execute();
                 DB.Update<FixtureInVehicle>().Set(f => f.State, VehicleState.Used).Set(f => f.UpdateBy, fixtureBill.PeopleId).Set(f => f.UpdateDate, DateTime.Now).Where(w => fixtureInVehicleIdList.Contains(w.Id)).Execute();
                 equipApp.UpdateEquipAccount(AccountUseState.Use, fixtureBill.PeopleId, fixtureIds);
-                AppRuntime.Service.Resolve<BoxController>().SaveTurnoverBoxsState(new List<double> { vehicleItem.Id }, BoxState.Unused);
+                if (fixtureInVehicleIdList.Count >= vehicleEntityList.Count)
+                    AppRuntime.Service.Resolve<BoxController>().SaveTurnoverBoxsState(new List<double> { vehicleItem.Id }, BoxState.Unused);
                 transaction.Complete();
             }
         }
