@@ -70,7 +70,7 @@ namespace CYVIVO.EMS.Fixtures
             P<FixtureTaskCriteria>.RegisterRef<Resources.WipResources.WipResource>(e => e.Resource, ResourceIdProperty);
         public double? ResourceId
         {
-            get { return (double)GetRefId(ResourceIdProperty); }
+            get { return GetRefNullableId(ResourceIdProperty); }
             set { SetRefId(ResourceIdProperty, value); }
         }
         public Resources.WipResources.WipResource Resource
