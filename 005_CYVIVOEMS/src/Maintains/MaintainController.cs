@@ -99,8 +99,8 @@ namespace CYVIVO.EMS.Maintains
 
             // The most recent performed item for this equipment, ordered by update date, drives
             // the day count shown as LastTime.
-            MaintainProject lastMaintain = GetMaintainProject(p => p.MaintainPlan.EquipAccountId == detail[0].MaintainPlan.EquipAccountId &&
-                                                                   p.ExeState == ExeState.Performed, p => p.UpdateDate);
+            MaintainProject lastMaintain = GetMaintainProjects(p => p.MaintainPlan.EquipAccountId == detail[0].MaintainPlan.EquipAccountId &&
+                                                                   p.ExeState == ExeState.Performed).OrderByDescending(p => p.UpdateDate).FirstOrDefault();
             List<MaintainProjectInfo> maintainProjectList = new List<MaintainProjectInfo>();
             projects.ForEach(e =>
             {
@@ -893,8 +893,8 @@ namespace CYVIVO.EMS.Maintains
             var query = this.Query<MaintainPlan>().Where(p => p.ExeState != ExeState.Performed);
             if (state.HasValue)
             {
-                // Despite the parameter, the state given is excluded rather than matched.
-                query.Where(p => p.ExeState != state);
+                // Only plans in the given state are kept.
+                query.Where(p => p.ExeState == state);
             }
             if (keyword.IsNotEmpty()) query.Where(p => p.MaintainNo.Contains(keyword));
             return query.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
