@@ -157,6 +157,7 @@ namespace CYVIVO.EMS.Repairs
             {
                 RepositoryFactory.Save(repair); //维修单
                 RepositoryFactory.Save(repairLogs); //日志记录
+                RepositoryFactory.Save(equipAccount); //设备状态
                 if (repairApplyAttachments.Count > 0)
                 {
                     RepositoryFactory.Save(repairApplyAttachments);    //附件
@@ -521,7 +522,7 @@ namespace CYVIVO.EMS.Repairs
                 {
                     repair.TakeById = AppRuntime.IdentityId;
                     repair.TakeTime = RepositoryFactory.Find<Repair>().GetDbTime();
-                    repair.ArrivalTime = (int?)(repair.TakeTime - repair.ApplyTime)?.Minutes;
+                    repair.ArrivalTime = (int?)(repair.TakeTime - repair.ApplyTime)?.TotalMinutes;
                     repair.State = RepairState.Repairing;
                     //修改设备状态
                     EquipAccount equipAccount = repair.Equipment;
@@ -2711,6 +2712,7 @@ namespace CYVIVO.EMS.Repairs
             if (IsPass)
             {
                 //如果审核通过，需要修改设备台账状态
+                repairQuality.RepareQualityState = QualityRepairs.RepareQualityState.Repaired;
                 this.AuditRepairBill(repairQuality);
             }
             else
