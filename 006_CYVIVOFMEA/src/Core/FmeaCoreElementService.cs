@@ -28,7 +28,7 @@ namespace CYVIVO.FMEA.Core
             T parentMainFmeaElement = relationList.FirstOrDefault(c => c.Id == mainFmeaElement.TreePId);
             EntityList<T> childMainFmes = relationList.Where(c => c.TreePId == mainFmeaElement.Id).AsEntityList();
             EntityList<T> otherRelationLink = relationList.Where(c => (c.ElementUpdateStatus == ElementUpdateStatus.Updating
-                || c.ElementUpdateStatus == ElementUpdateStatus.Updated) && c.UpdateByFocusElementId == mainFmeaElement.Id && c.UpdateStage == stage || c.UpdateStage == stage + 1).AsEntityList();
+                || c.ElementUpdateStatus == ElementUpdateStatus.Updated) && c.UpdateByFocusElementId == mainFmeaElement.Id && (c.UpdateStage == stage || c.UpdateStage == stage + 1)).AsEntityList();
             var checkErrorMsg = string.Empty;
             if (!this.SubmitValidation(parentMainFmeaElement, mainFmeaElement, childMainFmes, out checkErrorMsg))
                 throw new ValidationException(checkErrorMsg);
