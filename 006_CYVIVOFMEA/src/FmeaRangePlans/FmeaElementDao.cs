@@ -57,11 +57,13 @@ namespace CYVIVO.FMEA.FmeaRangePlans
             if (criteria.ItemId.HasValue) q.Where<FmeaRangePlan>((fe, frp) => frp.ItemId == criteria.ItemId);
             if (criteria.ResponsiblePersonId.HasValue) q.Where<FmeaRangePlan>((fe, frp) => frp.ResponsiblePersonId == criteria.ResponsiblePersonId);
 
-            // Both bounds go into one join, so a range with only one bound compares the stage
-            // update date against a null value for the other.
+            // Each bound that is set filters the stage update date; a missing bound leaves that
+            // side of the range open.
             if (criteria.UpdateTime.BeginValue.HasValue || criteria.UpdateTime.EndValue.HasValue)
             {
-                q.Join<FmeaElementStagePlan>((fe, fesp) => fe.Id == fesp.FmeaElementId && fesp.Stage == criteria.Stage && fesp.FmeaStageStatus!=null && fesp.UpdateDate>= criteria.UpdateTime.BeginValue && fesp.UpdateDate<= criteria.UpdateTime.EndValue);
+                q.Join<FmeaElementStagePlan>((fe, fesp) => fe.Id == fesp.FmeaElementId && fesp.Stage == criteria.Stage && fesp.FmeaStageStatus!=null);
+                if (criteria.UpdateTime.BeginValue.HasValue) q.Where<FmeaElementStagePlan>((fe, fesp) => fesp.UpdateDate >= criteria.UpdateTime.BeginValue);
+                if (criteria.UpdateTime.EndValue.HasValue) q.Where<FmeaElementStagePlan>((fe, fesp) => fesp.UpdateDate <= criteria.UpdateTime.EndValue);
             }
             else
             {
