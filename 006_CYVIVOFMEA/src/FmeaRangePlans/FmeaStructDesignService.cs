@@ -97,17 +97,18 @@ namespace CYVIVO.FMEA.FmeaRangePlans
             {
                 EntityList<FmeaElementAnalyseBase> childs = new EntityList<FmeaElementAnalyseBase>();
                 this.GetAllChildNode(nodeId, childs, list);
-                // Zero ids are skipped for children, but the current node's FmeaElementId is added
-                // without that check.
-                var fmeaids = childs.Where(c => c.FmeaElementId != 0).Select(c => c.FmeaElementId).ToList();
-                fmeaids.Add(current.FmeaElementId);
+                // Children without a focus element are skipped; the current node's FmeaElementId is
+                // added only when the node itself is removed.
+                var fmeaids = childs.Where(c => c.FmeaElementId.HasValue && c.FmeaElementId != 0).Select(c => c.FmeaElementId).ToList();
+                if (!removechild)
+                    fmeaids.Add(current.FmeaElementId);
                 var fmeas = _fmeaElementService.GetList(fmeaids);
                 // A single focus element outside RangePlan blocks the whole removal, including
                 // nodes that would otherwise qualify.
                 var statusE = fmeas.FirstOrDefault(c => c.ElementStatus != FmeaElementStatus.RangePlan);
                 if (statusE != null) throw new ValidationException("子集聚焦元素[{0}],Fmea状态为[{1}],不能删除!".L10nFormat(statusE.Name, statusE.ElementStatus.ToLabel()));
-                // The current node joins the deletion list only after the focus-element ids were
-                // gathered, so its own focus element is deleted in both modes.
+                // The current node joins the deletion list only when it is removed itself, and
+                // its own focus element is deleted only in that case.
                 if (!removechild)
                     childs.Add(current);
                 // Focus elements and tree nodes are deleted in one transaction, so a failure part
@@ -126,13 +127,13 @@ namespace CYVIVO.FMEA.FmeaRangePlans
         }
 
         /// <summary>
-        /// Only children that carry a FmeaElementId are collected and descended into, so a branch
-        /// under a child without one is neither checked nor deleted. With children A(has id) and
-        /// B(no id) of the root, only A and its qualifying descendants are returned.
+        /// Every child is collected and descended into, whether or not it carries a FmeaElementId.
+        /// With children A(has id) and B(no id) of the root, both and all their descendants are
+        /// returned.
         /// </summary>
         private void GetAllChildNode(double fmeaId, EntityList<FmeaElementAnalyseBase> childs, EntityList<FmeaElementAnalyseBase> nodes)
         {
-            var childList = nodes.Where(c => c.TreePId == fmeaId && c.FmeaElementId.HasValue).ToList();
+            var childList = nodes.Where(c => c.TreePId == fmeaId).ToList();
             if (childList.Count > 0)
             {
                 childs.AddRange(childList);
