@@ -474,7 +474,7 @@ namespace CYVIVO.FMEA.Optimizations
                 && c.ChildElement == childrenFmeaElement?.Name);
             // The version is computed for every measure even when an existing group is reused;
             // only a new group takes it.
-            double version = GetExperienceVeson(fmeaExperience.Id, focusFmeaElement.Name, parentFmeaElement?.Name);
+            double version = GetExperienceVeson(fmeaExperience.Id, focusFmeaElement?.Name, parentFmeaElement?.Name);
             if (fmeaExpElement == null)
             {
                 fmeaExpElement = new FmeaExpElement();
