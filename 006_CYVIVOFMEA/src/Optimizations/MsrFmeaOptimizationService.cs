@@ -432,9 +432,8 @@ namespace CYVIVO.FMEA.Optimizations
             var experienceElement = fmeaExpElements.Find(c =>
             c.ParentElement == parentFmeaElement?.Name && c.FocusElement == focusFmeaElement?.Name && c.ChildElement == childrenFmeaElement?.Name);
             // The version is computed before knowing whether the element already exists in the
-            // local list, and focusFmeaElement is dereferenced without a null check, so a failure
-            // without a focus element stops the whole save.
-            var version = GetExperienceVeson(fmeaExperience.Id, focusFmeaElement.Name, parentFmeaElement?.Name);
+            // local list; a failure without a focus element passes a null focus name.
+            var version = GetExperienceVeson(fmeaExperience.Id, focusFmeaElement?.Name, parentFmeaElement?.Name);
             if (experienceElement == null)
             {
                 experienceElement = new FmeaExpElement();
