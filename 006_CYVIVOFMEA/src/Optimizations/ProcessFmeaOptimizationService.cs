@@ -139,9 +139,9 @@ namespace CYVIVO.FMEA.Optimizations
                 //4,控制计划动态数据同步 断链  
                 var fme = _processFmeaElementDao.GetById(element.Id, new EagerLoadOptions().LoadWithViewProperty());
                 _qualityControlPlanService.SyncQualityControlPlan(fme);
+                _processFmeaElementDao.Save(element);
                 //5, 创建Fmea知识天空
                 BuildFmeaExperience(element);
-                _processFmeaElementDao.Save(element);
                 //更新同层所有过程项目/要素的编辑状态
                 analyseList.ForEach(item =>
                 {
@@ -502,9 +502,8 @@ namespace CYVIVO.FMEA.Optimizations
             var parentFmeaElement = dataBaseFmeaElementList.FirstOrDefault(c => c.Id == parentFailure?.ProcessFmeaElementId);
             //获取知识天空的过程项目/要素
             var fmeaExpElement = fmeaExpElements.Find(c =>c.ParentElement==parentFmeaElement?.Name &&c.FocusElement ==focusFmeaElement?.Name &&c.ChildElement ==childrenFmeaElement?.Name);
-            // focusFmeaElement is dereferenced without a null check, so every recorded measure
-            // must sit on a failure that has a parent failure.
-            var version = GetExperienceVeson(fmeaExperience.Id, focusFmeaElement.Name, parentFmeaElement?.Name);
+            // A failure without a parent failure has no focus element and passes a null focus name.
+            var version = GetExperienceVeson(fmeaExperience.Id, focusFmeaElement?.Name, parentFmeaElement?.Name);
             //过程项目/要素       
             if (fmeaExpElement == null)
             {
