@@ -74,10 +74,10 @@ namespace CYVIVO.FMEA.RiskAnalysis
 					sever.PersistenceStatus = PersistenceStatus.Modified;
 					sever.ActionList.ForEach(action =>
 					{
-						// An action whose failure no longer exists is marked deleted even when its
-						// severity is kept.
+						// An action whose failure no longer exists, or no longer has this severity's
+						// failure as its parent, is marked deleted even when its severity is kept.
 						DesignFmeaFailure actionFailureDomain = failures.FirstOrDefault(c => c.Id == action.FailureId);
-						if (actionFailureDomain == null)
+						if (actionFailureDomain == null || actionFailureDomain.ParentFailureId != sever.FailureId)
 						{
 							action.PersistenceStatus = PersistenceStatus.Deleted;
 						}

@@ -68,10 +68,11 @@ namespace CYVIVO.FMEA.RiskAnalysis
                     sever.PersistenceStatus = PersistenceStatus.Modified;
                     sever.ActionList.ForEach(action =>
                     {
-                        // Action rows whose failure is gone are deleted, but the severity row
-                        // itself is kept and marked Modified.
+                        // Action rows whose failure is gone, or no longer has this severity's
+                        // failure as its parent, are deleted, but the severity row itself is kept
+                        // and marked Modified.
                         var lastFailure = failures.FirstOrDefault(c => c.Id == action.FailureId);
-                        if (lastFailure == null) action.PersistenceStatus = PersistenceStatus.Deleted;
+                        if (lastFailure == null || lastFailure.ParentFailureId != sever.FailureId) action.PersistenceStatus = PersistenceStatus.Deleted;
                     });
                     // Each child failure of this severity's failure needs an action row. Missing
                     // ones are created here, and existing rows are left as they are.

@@ -82,7 +82,7 @@ namespace CYVIVO.FMEA.RiskAnalysis
                     sever.ActionList.ForEach(action =>
                     {
                         var f = failures.FirstOrDefault(c => c.Id == action.FailureId);
-                        if (f == null)
+                        if (f == null || f.ParentFailureId != sever.FailureId)
                             action.PersistenceStatus = PersistenceStatus.Deleted;
                     });
 
