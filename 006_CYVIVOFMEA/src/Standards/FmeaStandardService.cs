@@ -117,8 +117,8 @@ namespace CYVIVO.FMEA.Standards
             EntityList<DesignActionPriorityStandard> designApListFromDataBase = new EntityList<DesignActionPriorityStandard>();
             EntityList<ProcessActionPriorityStandard> processApListFromDataBase = new EntityList<ProcessActionPriorityStandard>();
             EntityList<MsrActionPriorityStandard> msrApListFromDataBase = new EntityList<MsrActionPriorityStandard>();
-            // Only standards whose AP list has current or deleted rows are queried, so a standard
-            // sent without AP changes is not checked against stored rows.
+            // Stored rows are queried for every standard of a handled type, so a standard sent
+            // without AP changes is still checked against its stored rows.
             GetApDataFromDataBaseByChangeAp(fmeaStandardList, out designApListFromDataBase, out processApListFromDataBase, out msrApListFromDataBase);
 
             //与数据库中拉出来的Ap数据list重新构建修改更改的Ap集合
@@ -268,15 +268,15 @@ namespace CYVIVO.FMEA.Standards
             List<double> msrSIdList = new List<double>();
             foreach (var fmeaStandard in fmeaStandardList)
             {
-                // DeletedList is included so that a standard whose only change is deleting rows
-                // still loads its stored rows, and the remaining table is still checked.
-                if (fmeaStandard.FmeaType == FmeaType.DFMEA && (fmeaStandard.DesignApList.IsNotEmpty() || fmeaStandard.DesignApList.DeletedList.IsNotEmpty()))
+                // Every standard loads its stored rows, so a standard whose only change is deleting
+                // rows, or which has no AP changes at all, is still checked as a whole table.
+                if (fmeaStandard.FmeaType == FmeaType.DFMEA)
                     designSIdList.Add(fmeaStandard.Id);
 
-                if (fmeaStandard.FmeaType == FmeaType.PFMEA && (fmeaStandard.ProcessApList.IsNotEmpty() || fmeaStandard.ProcessApList.DeletedList.IsNotEmpty()))
+                if (fmeaStandard.FmeaType == FmeaType.PFMEA)
                     processSIdList.Add(fmeaStandard.Id);
 
-                if (fmeaStandard.FmeaType == FmeaType.MSR && (fmeaStandard.MsrApList.IsNotEmpty() || fmeaStandard.MsrApList.DeletedList.IsNotEmpty()))
+                if (fmeaStandard.FmeaType == FmeaType.MSR)
                     msrSIdList.Add(fmeaStandard.Id);
             }
             // An id list may be empty here. The merge then skips that type because the result
