@@ -145,7 +145,7 @@ namespace CYVIVO.FMEA.StructAnalysis
 
             // Only the current element and its tree parent load their feature lists here; the
             // other submitted elements load theirs in the loop below.
-            parentElement.GetAllChildData<DesignFmeaElement, DesignFmeaFeature>();
+            parentElement?.GetAllChildData<DesignFmeaElement, DesignFmeaFeature>();
             focusElement.GetAllChildData<DesignFmeaElement, DesignFmeaFeature>();
 
             ValidationFeatureForElement(parentElement, errorMsgBuilder);
@@ -234,7 +234,7 @@ namespace CYVIVO.FMEA.StructAnalysis
             //当前中选中经验节点
             var curPNode = data.FirstOrDefault(c => c.Id == fmeaElement.TreePId);
             //当前结构树引用节点
-            var curSameParent = refeRelations.FirstOrDefault(c => c.Id == refeFourcsFmea.TreePId && c.Name == curPNode.Name);
+            var curSameParent = refeRelations.FirstOrDefault(c => curPNode != null && c.Id == refeFourcsFmea.TreePId && c.Name == curPNode.Name);
 
             //当前节点的四阶段
             var fourcsFmea = data.FirstOrDefault(c => c.Id == fmeaElement.Id);
@@ -246,7 +246,7 @@ namespace CYVIVO.FMEA.StructAnalysis
                 // parent with that name exists, SyncFeature returns and nothing changes for the
                 // parent.
                 this.SyncFeature(curPNode, null, curSameParent, null);
-                if (curPNode.ElementUpdateStatus == ElementUpdateStatus.Updating)
+                if (curPNode != null && curPNode.ElementUpdateStatus == ElementUpdateStatus.Updating)
                 {
                     curPNode.UpdateByFocusElementId = fourcsFmea.Id;
                     curPNode.UpdateByFocusElementName = fourcsFmea.Name;
@@ -260,8 +260,8 @@ namespace CYVIVO.FMEA.StructAnalysis
                     fourcsFmea.UpdateByFocusElementName = fourcsFmea.Name;
                 }
                 //筛选当前节点的下一级节点
-                var childrens = refeRelations.Where(c => c.TreePId == fmeaElement.Id).AsEntityList();
-                // The children are taken from the reference tree under fmeaElement.Id, and each is
+                var childrens = data.Where(c => c.TreePId == fmeaElement.Id).AsEntityList();
+                // The children are taken from the current tree under fmeaElement.Id, and each is
                 // matched by name to a child of the reference root.
                 childrens.ForEach(child =>
                 {
@@ -414,7 +414,7 @@ namespace CYVIVO.FMEA.StructAnalysis
         protected virtual void SyncRiskModel(DesignFmeaElement curFmea, DesignFmeaElement curParentFmea, DesignFmeaFailure failure, EntityList<DesignFmeaElement> childFmeas, DesignFmeaElement refeFmea)
         {
             var curServer = curFmea.SeverityList.FirstOrDefault(c => c.FailureId == failure.Id);
-            var curParentFauil = curParentFmea.FailureList.FirstOrDefault(c => c.Id == failure.ParentFailureId);
+            var curParentFauil = curParentFmea?.FailureList.FirstOrDefault(c => c.Id == failure.ParentFailureId);
             // The reference rating is found by failure description plus parent failure
             // description, not by id, because ids differ between the two trees.
             var refeSever = refeFmea.SeverityList.FirstOrDefault(c => c.Description == failure.Description && c.ParentFailure == curParentFauil?.Description);
@@ -447,9 +447,11 @@ namespace CYVIVO.FMEA.StructAnalysis
                     var curAction = curServer.ActionList.FirstOrDefault(c => c.Description == refeAction.Description);
                     if (curAction == null)
                     {
-                        // A newly created action is never added to curServer.ActionList here.
+                        // A newly created action is added to curServer.ActionList here.
                         curAction = new DesignFmeaRiskAction();
+                        curAction.GenerateId();
                         curAction.SeverityId = curServer.Id;
+                        curServer.ActionList.Add(curAction);
                     }
                     curAction.FailureId = ch.FailureList.FirstOrDefault(c => c.Description == refeAction.Description).Id;
                     // Ratings and control texts that are already set stay; only empty ones take
