@@ -187,7 +187,7 @@ namespace CYVIVO.FMEA.StructAnalysis
             // reloads their features from storage instead of working on the incoming in-memory
             // state; the saved statuses are put back afterwards so the later save still sees each
             // element's real change state.
-            parentElement.GetAllChildData<MsrFmeaElement, MsrFmeaFeature>(true);
+            parentElement?.GetAllChildData<MsrFmeaElement, MsrFmeaFeature>(true);
             focusElement.GetAllChildData<MsrFmeaElement, MsrFmeaFeature>(true);
 
             //一需要校验父节点至少一个特性
@@ -271,7 +271,7 @@ namespace CYVIVO.FMEA.StructAnalysis
             // The reference parent must be the reference focus's parent and carry the same name as
             // the current parent, so a renamed parent finds no match and SyncFeature then returns
             // at once.
-            MsrFmeaElement refePNode = refeRelations.FirstOrDefault(c => c.Id == refeFourcsFmea.TreePId && c.Name == curPNode.Name);
+            MsrFmeaElement refePNode = refeRelations.FirstOrDefault(c => curPNode != null && c.Id == refeFourcsFmea.TreePId && c.Name == curPNode.Name);
             MsrFmeaElement fourcsFmea = curNodes.FirstOrDefault(c => c.Id == fmeaElement.Id);
 
             // All feature, function, failure and risk copies, and the final save of the current
@@ -280,7 +280,7 @@ namespace CYVIVO.FMEA.StructAnalysis
             {
                 //syncParentData
                 this.SyncFeature(curPNode, null, refePNode, null);
-                if (curPNode.ElementUpdateStatus == ElementUpdateStatus.Updating)
+                if (curPNode != null && curPNode.ElementUpdateStatus == ElementUpdateStatus.Updating)
                 {
                     curPNode.UpdateByFocusElementId = fourcsFmea.Id;
                     curPNode.UpdateByFocusElementName = fourcsFmea.Name;
@@ -293,7 +293,7 @@ namespace CYVIVO.FMEA.StructAnalysis
                     fourcsFmea.UpdateByFocusElementName = fourcsFmea.Name;
                 }
                 //syncChildData
-                EntityList<MsrFmeaElement> childNodes = refeRelations.Where(c => c.TreePId == fmeaElement.Id).AsEntityList();
+                EntityList<MsrFmeaElement> childNodes = curNodes.Where(c => c.TreePId == fmeaElement.Id).AsEntityList();
                 childNodes.ForEach(child =>
                 {
                     MsrFmeaElement refeChild = refeRelations.FirstOrDefault(c => c.TreePId == refeFourcsFmea.Id && c.Name == child.Name);
@@ -429,10 +429,10 @@ namespace CYVIVO.FMEA.StructAnalysis
         protected virtual void SyncRiskModel(MsrFmeaElement curFmea, MsrFmeaElement curParentFmea, MsrFmeaFailure failure, EntityList<MsrFmeaElement> childFmeas, MsrFmeaElement refeFmea)
         {
             MsrFmeaRiskSeverity curServer = curFmea.SeverityList.FirstOrDefault(c => c.FailureId == failure.Id);
-            MsrFmeaFailure curParentFauil = curParentFmea.FailureList.FirstOrDefault(c => c.Id == failure.Id);
+            MsrFmeaFailure curParentFauil = curParentFmea?.FailureList.FirstOrDefault(c => c.Id == failure.ParentFailureId);
             // The reference rating is matched by failure description plus the description of the
             // parent failure; when no reference rating matches, nothing is copied.
-            MsrFmeaRiskSeverity refeSever = refeFmea.SeverityList.FirstOrDefault(c => c.Description == failure.Description && c.ParentFailure == curParentFauil.Description);
+            MsrFmeaRiskSeverity refeSever = refeFmea.SeverityList.FirstOrDefault(c => c.Description == failure.Description && c.ParentFailure == curParentFauil?.Description);
             if (refeSever == null) return;
             if (curServer != null)
             {
@@ -460,7 +460,9 @@ namespace CYVIVO.FMEA.StructAnalysis
                     if (action == null)
                     {
                         action = new MsrFmeaRiskAction();
+                        action.GenerateId();
                         action.SeverityId = curServer.Id;
+                        curServer.ActionList.Add(action);
                     }
                     action.FailureId = fmea.FailureList.FirstOrDefault(c => c.Description == refeAction.Description).Id;
                     // Each action field is filled from the reference only when it is still empty,
