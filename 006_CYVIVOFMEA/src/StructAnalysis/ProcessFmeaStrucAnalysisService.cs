@@ -179,7 +179,7 @@ namespace CYVIVO.FMEA.StructAnalysis
             // Both elements are reloaded as Unchanged so their stored features are read back with
             // the tree. The statuses saved above are put back afterwards, so the later submit
             // still persists the page's edits.
-            parentElement.GetAllChildData<ProcessFmeaElement, ProcessFmeaFeature>(true);
+            parentElement?.GetAllChildData<ProcessFmeaElement, ProcessFmeaFeature>(true);
             focusElement.GetAllChildData<ProcessFmeaElement, ProcessFmeaFeature>(true);
 
             ValidationFeatureForElement(parentElement, strBuilder);
@@ -265,7 +265,7 @@ namespace CYVIVO.FMEA.StructAnalysis
             //父节点
             ProcessFmeaElement curPNode = fmeas.FirstOrDefault(c => c.Id == fmeaElement.TreePId);
             //引用父节点（过程步骤，非父节点）
-            ProcessFmeaElement refePNode = refeRelations.FirstOrDefault(c => c.Id == refeFourcsFmea.TreePId && c.Name == curPNode.Name);
+            ProcessFmeaElement refePNode = refeRelations.FirstOrDefault(c => curPNode != null && c.Id == refeFourcsFmea.TreePId && c.Name == curPNode.Name);
 
 
 
@@ -293,9 +293,9 @@ namespace CYVIVO.FMEA.StructAnalysis
                     fourcsFmea.UpdateByFocusElementId = fourcsFmea.Id;
                     fourcsFmea.UpdateByFocusElementName = fourcsFmea.Name;
                 }
-                // Children are taken from the referenced relations whose parent id equals the
+                // Children are taken from the current relations whose parent id equals the
                 // current element's id. They are matched to referenced children by name.
-                EntityList<ProcessFmeaElement> childNodes = refeRelations.Where(c => c.TreePId == fmeaElement.Id).AsEntityList();
+                EntityList<ProcessFmeaElement> childNodes = fmeas.Where(c => c.TreePId == fmeaElement.Id).AsEntityList();
                 childNodes.ForEach(child =>
                 {
                     // A child with no referenced match gets null here, and the sync does nothing
@@ -452,12 +452,12 @@ namespace CYVIVO.FMEA.StructAnalysis
             //影响
             ProcessFmeaRiskSeverity curServer =
                 curFmea.SeverityList.FirstOrDefault(c => c.FailureId == failure.Id);
-            // The failure is looked up in the parent element by its own id, so the severity match
-            // below pairs on the parent failure's description.
-            ProcessFmeaFailure curParentFauil = curParentFmea?.FailureList.FirstOrDefault(c => c.Id == failure.Id);
+            // The parent failure is looked up in the parent element by the failure's parent id, so
+            // the severity match below pairs on the parent failure's description.
+            ProcessFmeaFailure curParentFauil = curParentFmea?.FailureList.FirstOrDefault(c => c.Id == failure.ParentFailureId);
 
             ProcessFmeaRiskSeverity refeServer =
-                refeFmea.SeverityList.FirstOrDefault(c => c.Description == failure.Description && c.ParentFailure == curParentFauil.Description);
+                refeFmea.SeverityList.FirstOrDefault(c => c.Description == failure.Description && c.ParentFailure == curParentFauil?.Description);
 
             // Without a matching severity in the referenced analysis, neither a severity nor any
             // risk actions are added for this failure.
@@ -492,7 +492,9 @@ namespace CYVIVO.FMEA.StructAnalysis
                     if (curRiskPrediction == null)
                     {
                         curRiskPrediction = new ProcessFmeaRiskAction();
+                        curRiskPrediction.GenerateId();
                         curRiskPrediction.SeverityId = curServer.Id;
+                        curServer.ActionList.Add(curRiskPrediction);
                     }
                     // The failure link is always refreshed to the matching child failure. The
                     // ratings and controls below are filled only where they are still empty, so
