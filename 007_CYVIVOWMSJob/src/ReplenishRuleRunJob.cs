@@ -24,6 +24,11 @@ namespace CYVIVO.WMS.Job
 				{
                     //1.补货设置运行时间处理
                     var setting = settings.FirstOrDefault(p => p.ReplenishRuleId == rule.Id);
+                    if (setting == null)
+                    {
+                        AddLog("补货规则[" + rule.Name + "]没有运行设置，跳过!");
+                        continue;
+                    }
                     var d = DateTime.Now;//当前日期
                     // The window is rebuilt as today's date plus the settings' short times, so
                     // only the time of day counts; a window whose end is before its start never
@@ -60,8 +65,6 @@ namespace CYVIVO.WMS.Job
 
                     try
 					{
-						// A rule with no matching settings entry throws at the window check,
-						// outside this try, ending the whole job.
 						AppRuntime.Service.Resolve<ReplenishRuleController>().ReplenishRuleRun(rule);
 						AddLog("补货规则[" + rule.Name + "]执行成功 !");
 					}
