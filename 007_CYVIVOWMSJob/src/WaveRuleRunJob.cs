@@ -25,6 +25,10 @@ namespace CYVIVO.WMS.Job
                 {
                     //1.波次设置运行时间处理
                     var setting = settings.FirstOrDefault(p => p.WaveRuleId == rule.Id);
+                    if (setting == null)
+                    {
+                        continue;
+                    }
                     var d = DateTime.Now;//当前日期
                     // The window comes from the time of day only, on today's date; the seconds are
                     // dropped, so an end of 18:00 still admits 18:00:59.
