@@ -67,6 +67,9 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
 
         public IBusinessImport CreaetColumnValid()
         {
+            // The handler is a singleton and this runs at the start of each import, so the caches
+            // left by an earlier import are cleared here.
+            Dispose();
             //如果需要校验列
             ColumnValidList = new Dictionary<string, ValidColumn>
             {
@@ -100,6 +103,13 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
             _segmentDict.Clear();
             _productDict.Clear();
             _versionDict.Clear();
+            _itemDict.Clear();
+            _processDict.Clear();
+            _workStepDict.Clear();
+            _pdRoutingVersionDict.Clear();
+            _bomDetailDict.Clear();
+            _pointDict.Clear();
+            _amountDict.Clear();
         }
 
 
@@ -107,10 +117,8 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         {
             if (rows == null || !rows.Any())
                 return;
-            // The error written back after a failure goes to this full-table array at the loop
-            // index, which refers to the same row only when the rows passed in start at the
-            // table's first row and keep its order.
-            var drList = rows[0].Table.AsEnumerable().ToArray();
+            // The error written back after a failure goes to the passed row at the loop index.
+            var drList = rows;
             var index = 0;
             double attachmentId = 0.0;
             List<ProductRoutingBom> prbList = new List<ProductRoutingBom>();
@@ -317,9 +325,8 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         private bool ValidateRouting(object obj, out string messageTip, DataRow row)
         {
             bool isVaild = true;
-            // Unlike most validators the text is not trimmed here, yet the row handler and the
-            // later lookups use trimmed text, so padded names fail those cache lookups.
-            string routingText = obj.ToString();
+            // The text is trimmed here, as the row handler and the later lookups use trimmed text.
+            string routingText = obj.ToString().Trim();
             messageTip = string.Empty;
             if (ValidateIsNull(ref messageTip, routingText, "工艺路线")) return false;
             if (!_routingDict.ContainsKey(routingText))
@@ -375,7 +382,7 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         private bool ValidateSegment(object obj, out string messageTip, DataRow row)
         {
             var isValid = true;
-            var segmentText = obj.ToString();
+            var segmentText = obj.ToString().Trim();
             messageTip = string.Empty;
             // A blank segment is allowed and is valid. Only non-blank text that is not cached
             // causes a lookup.
@@ -457,34 +464,18 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         private bool ValidateProcess(object obj, out string messageTip, DataRow row)
         {
             var isValid = true;
-            var processText = obj.ToString();
+            var processText = obj.ToString().Trim();
             messageTip = string.Empty;
             if (ValidateIsNull(ref messageTip, processText, "工序")) return false;
-            // A process is cached at its first match, so checking whether it belongs to the
-            // routing happens only for the first row naming it. Later rows under other routings
-            // skip that check.
-            if (!_processDict.ContainsKey(processText))
+            // A process id is cached at its first match, and every row is still checked against
+            // its own routing.
+            double processId = 0.0;
+            if (!_processDict.TryGetValue(processText, out processId))
             {
                 var process = AppRuntime.Service.Resolve<ProcessController>().GetProcess(processText);
                 if (process != null)
                 {
-                    //验证当前工序是否在已经关联的工艺路线中
-                    double prvid;
-                    if (TryGetRoutingVersionId(row, out prvid))
-                    {
-                        var prv = RF.GetById<ProductRoutingVersion>(prvid);
-                        if (prv != null)
-                        {
-                            var processes = AppRuntime.Service.Resolve<ElecRoutingController>().GetProductRoutingVersionProcesses(prvid, prv.RoutingVersionId);
-                            if (processes.Count == 0 || processes.FirstOrDefault(m => m.Id == process.Id) == null)
-                            {
-                                messageTip = "[{0}] 和主表工艺路线中的工序不一致。".L10nFormat(processText);
-                                isValid = false;
-                            }
-                        }
-                    }
-                    // The id is cached even when the routing check failed, so later rows with the
-                    // same process pass.
+                    processId = process.Id;
                     _processDict.Add(processText, process.Id);
 
                 }
@@ -492,6 +483,24 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
                 {
                     messageTip = "[{0}]不存在".L10nFormat(processText);
                     isValid = false;
+                }
+            }
+            if (isValid)
+            {
+                //验证当前工序是否在已经关联的工艺路线中
+                double prvid;
+                if (TryGetRoutingVersionId(row, out prvid))
+                {
+                    var prv = RF.GetById<ProductRoutingVersion>(prvid);
+                    if (prv != null)
+                    {
+                        var processes = AppRuntime.Service.Resolve<ElecRoutingController>().GetProductRoutingVersionProcesses(prvid, prv.RoutingVersionId);
+                        if (processes.Count == 0 || processes.FirstOrDefault(m => m.Id == processId) == null)
+                        {
+                            messageTip = "[{0}] 和主表工艺路线中的工序不一致。".L10nFormat(processText);
+                            isValid = false;
+                        }
+                    }
                 }
             }
             return isValid;
@@ -578,13 +587,14 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
                 double mainId;
                 if (!GetMainId(row, out mainId))
                     return isValid;
-                // The running total is kept per material code across the whole file, not per
-                // product or routing. Example: BOM quantity 2 and rows with 1.5 and 1 give 2.5,
+                // The running total is kept per product routing version and material code.
+                // Example: BOM quantity 2 and rows with 1.5 and 1 give 2.5,
                 // and the second row fails.
-                if (!_amountDict.TryGetValue(itemText, out oldQty))
+                var amountKey = mainId + "," + itemText;
+                if (!_amountDict.TryGetValue(amountKey, out oldQty))
                 {
                     oldQty = 0.0m;
-                    _amountDict.Add(itemText, oldQty);
+                    _amountDict.Add(amountKey, oldQty);
                 }
                 
                 oldQty += unitQty;
@@ -595,7 +605,7 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
                     messageTip = "，当前物料的单位用量总和[{0}]超过了产品bom的定义[{1}]。".L10nFormat(oldQty,qty);
                     return false;
                 }
-                _amountDict[itemText] = oldQty;
+                _amountDict[amountKey] = oldQty;
             }
             return isValid;
 
@@ -673,12 +683,13 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
                 return isValid;
             }
             List<string> positionList = null;
-            // Positions already used are tracked per material code across the file, and a position
-            // can be used only once for each material.
-            if (!_pointDict.TryGetValue(itemText, out positionList))
+            // Positions already used are tracked per product routing version and material code,
+            // and a position can be used only once for each material there.
+            var positionKey = mainId + "," + itemText;
+            if (!_pointDict.TryGetValue(positionKey, out positionList))
             {
                 positionList = new List<string>();
-                _pointDict.Add(itemText, positionList);
+                _pointDict.Add(positionKey, positionList);
             }
             List<string> tempPositionList = new List<string>();
 
