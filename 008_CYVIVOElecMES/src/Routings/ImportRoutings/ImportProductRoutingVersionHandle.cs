@@ -83,9 +83,9 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         {
             if (rows == null || !rows.Any()) return;
 
-            // Takes all rows of the table so the error is written into the row position counted
+            // Takes the passed rows so the error is written into the row position counted
             // within the passed array.
-            var rowList=rows[0].Table.AsEnumerable().ToArray(); // 用于插入Message列数据
+            var rowList=rows; // 用于插入Message列数据
 
             using (SingleTransactionScope transactionscope = DbAccesserFactory.TransactionScope(TechEntityDataProvider.ConnectionStringName, System.Data.IsolationLevel.Unspecified))
             {
@@ -97,20 +97,18 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
                     {
                         DataRow row = rows[rowNumber];
 
-                        // Keys are trimmed here, so a cell with surrounding spaces must match a
-                        // key stored untrimmed by the validator or the lookup throws.
+                        // Keys are trimmed here, matching the trimmed keys stored by the validators.
                         string productCode = row.Field<string>(ColIndex("产品编码")).Trim();
                         string routing= row.Field<string>(ColIndex("工艺路线")).Trim();
                         string strVersion = row.Field<string>(ColIndex("工艺路线版本")).Trim();
-                        // Segment is left untrimmed; the ContainsKey check uses the raw value
-                        // while the lookup uses the trimmed one, so "A " with a cache key of "A "
-                        // then fails on "A".
-                        string strSegment = row.Field<string>(ColIndex("工段"));
+                        // Segment is trimmed as well, so the ContainsKey check and the lookup use
+                        // the same key.
+                        string strSegment = row.Field<string>(ColIndex("工段"))?.Trim();
                         ProductRoutingVersion productRoutingVersion=new ProductRoutingVersion();
 
                         var productId = _productDict[productCode];
                         var routingId = _routingDict[routing];
-                        var versionId = _versionDict[strVersion];
+                        var versionId = _versionDict[routing + "\u0001" + strVersion];
 
                         productRoutingVersion.ProductId = productId;
                         productRoutingVersion.RoutingId = routingId;
@@ -205,7 +203,7 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
 
         private bool ValidateProduct(object obj, out string messageTip, DataRow row)
         {
-            string productCode=obj.ToString();
+            string productCode=obj.ToString().Trim();
             messageTip = string.Empty;
 
             if (ValidateIsNull(ref messageTip, productCode, "产品编码")) return false;
@@ -242,7 +240,7 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         {
             bool valdate = true;
 
-            string routing = obj.ToString();
+            string routing = obj.ToString().Trim();
             messageTip = string.Empty;
 
             if (ValidateIsNull(ref messageTip, routing, "工艺路线")) return false;
@@ -266,18 +264,19 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         {
             bool valdate = true;
 
-            var version = obj.ToString();
+            var version = obj.ToString().Trim();
             messageTip = string.Empty;
 
             if (ValidateIsNull(ref messageTip, version, "工艺路线版本")) return false;
 
-            // Version cache is keyed by version text alone, so the same version under a second
-            // routing reuses the first routing's version id.
-            if (!_versionDict.ContainsKey(version))
+            var routing=row.Field<string>(ColIndex("工艺路线"))?.Trim();
+            var versionKey = routing + "\u0001" + version;
+            // Version cache is keyed by routing and version text together, so the same version
+            // under a second routing is looked up separately.
+            if (!_versionDict.ContainsKey(versionKey))
             {
                 // Depends on the routing column having been validated first so its id is already
                 // cached.
-                var routing=row.Field<string>(ColIndex("工艺路线"));
                 var routingId = GetRouting(routing);
 
                 if(routingId!=null)
@@ -285,7 +284,7 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
                     var routingVerion = AppRuntime.Service.Resolve<RoutingController>().GetRoutingVersion(routingId.Value, version);
                     if (routingVerion != null)
                     {
-                        _versionDict.Add(version, routingVerion.Id);
+                        _versionDict.Add(versionKey, routingVerion.Id);
                     }
                     else
                     {
@@ -307,7 +306,7 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         {
             bool valdate = true;
 
-            string segment = obj.ToString();
+            string segment = obj.ToString().Trim();
             messageTip = string.Empty;
 
             // Returning true on empty makes the segment optional.
