@@ -145,9 +145,9 @@ namespace CYVIVO.Elec.MES.Wip.AgeingManages
                     p.FailList.AddRange(failModels);
                 });
 
-                // Both quantities passed are the count of all scanned items. The report runs
+                // Both quantities passed are the count of closed records. The report runs
                 // inside the scope, so its failure also rolls back the records.
-                AppRuntime.Service.Resolve<IWipTaskReport>().BarocdeTaskReport("", wipQueryInfos[0].WoNo, wipQueryInfos[0].ProcessId, wipQueryInfos[0].EmployeeId, wipQueryInfos[0].StationId, true, wipQueryInfos.Count(), processEquipParams.ToList(), wipQueryInfos.Count());
+                AppRuntime.Service.Resolve<IWipTaskReport>().BarocdeTaskReport("", wipQueryInfos[0].WoNo, wipQueryInfos[0].ProcessId, wipQueryInfos[0].EmployeeId, wipQueryInfos[0].StationId, true, records.Count(), processEquipParams.ToList(), records.Count());
                 scope.Complete();
             }
 
