@@ -117,6 +117,13 @@ namespace CYVIVO.IQC.IqcBills
                 detailInfo.Where(p => p.Year == year && p.Month == date.Month);
                 detailLastInfo.Where(p => p.Year == lastyear && p.Month == date.Month);
             }
+            else if (date.Type == AnalysisTimeType.Day)
+            {
+                if (!date.Day.HasValue || !date.Month.HasValue)
+                    throw new ValidationException(messageTip_NoChooseAnalyseMonthDay.L10N());
+                detailInfo.Where(p => p.Year == year && p.Month == date.Month && p.Day == date.Day);
+                detailLastInfo.Where(p => p.Year == lastyear && p.Month == date.Month && p.Day == date.Day);
+            }
 
             // Year mode groups by month and other modes by day. The rate is passed divided by
             // total as a double, so 45 passed of 50 gives 0.9. A group whose total is zero divides
