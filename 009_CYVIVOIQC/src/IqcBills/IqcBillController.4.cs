@@ -169,8 +169,8 @@ namespace CYVIVO.IQC.IqcBills
             {
                 var inspCharacteristics = AppRuntime.Service.Resolve<ItemInspCharacteristicsController>()
                     .GetInspCharacteristics(bill.SupplierId, bill.ItemId);
-                if ((inspCharacteristics.SkipBatches <= inspCharacteristics.IntervalPeriod) || (inspCharacteristics.InspectDateBegin != null &&
-                    DateTime.Now <= inspCharacteristics.InspectDateBegin.Value.AddDays(inspCharacteristics.IntervalPeriod.Value)))
+                if (inspCharacteristics != null && ((inspCharacteristics.SkipBatches <= inspCharacteristics.IntervalPeriod) || (inspCharacteristics.InspectDateBegin != null &&
+                    inspCharacteristics.IntervalPeriod != null && DateTime.Now <= inspCharacteristics.InspectDateBegin.Value.AddDays(inspCharacteristics.IntervalPeriod.Value))))
                     return;
             }
 
@@ -470,10 +470,11 @@ namespace CYVIVO.IQC.IqcBills
                     if (det.InspectionResult == InspectionResult.NoPass)
                     {
                         var item = q.FirstOrDefault();
-                        // This decrement changes only the loaded entity and it is never saved
-                        // here. Execution then falls through, so a new key item row is saved even
-                        // when one already exists.
+                        // The decremented counter is saved on the existing row, and no new key
+                        // item row is added for it.
                         item.CumulativeQty -= 1;
+                        Domain.RepositoryFactory.Save(item);
+                        continue;
                     }
                     else
                     {
