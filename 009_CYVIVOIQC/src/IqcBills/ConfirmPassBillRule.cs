@@ -144,10 +144,9 @@ namespace CYVIVO.IQC.IqcBills
 
                 // Recurring inspection is exempt while SkipBatches has not passed IntervalPeriod,
                 // or while today is within IntervalPeriod days of InspectDateBegin.
-                // IntervalPeriod.Value throws if the period is null but a begin date is set.
-                if (ItemInspCharacteristics.SkipBatches <= ItemInspCharacteristics.IntervalPeriod ||
-                        (ItemInspCharacteristics.InspectDateBegin != null
-                            && DateTime.Now <= ItemInspCharacteristics.InspectDateBegin.Value.AddDays(ItemInspCharacteristics.IntervalPeriod.Value)))
+                if (ItemInspCharacteristics != null && (ItemInspCharacteristics.SkipBatches <= ItemInspCharacteristics.IntervalPeriod ||
+                        (ItemInspCharacteristics.InspectDateBegin != null && ItemInspCharacteristics.IntervalPeriod != null
+                            && DateTime.Now <= ItemInspCharacteristics.InspectDateBegin.Value.AddDays(ItemInspCharacteristics.IntervalPeriod.Value))))
                     return;
             }
 
@@ -160,7 +159,7 @@ namespace CYVIVO.IQC.IqcBills
             // storage counts once. Because the comparer also requires the first row not to be
             // Deleted, a row marked Deleted in the current list is not merged with its stored
             // copy.
-            var unionValueList = detail.ValueList.Union(originDetail.ValueList).Distinct((x, y) => x.Id == y.Id && x.PersistenceStatus != PersistenceStatus.Deleted).ToList();
+            var unionValueList = detail.ValueList.Union(originDetail?.ValueList ?? detail.ValueList).Distinct((x, y) => x.Id == y.Id && x.PersistenceStatus != PersistenceStatus.Deleted).ToList();
             // Applies only when the sample count reaches the configured default (for example
             // default 5, sampling 8, needs at least 5 merged values). Smaller sample counts are
             // handled by IqcBillValueQtyRule, so the two rules split on SamplingQty >=
@@ -238,9 +237,9 @@ namespace CYVIVO.IQC.IqcBills
                 // Same recurring-inspection exemption as IqcBillDetailValueQtyRule; keep the two
                 // conditions identical or the two rules will disagree about which bills are
                 // checked.
-                if (ItemInspCharacteristics.SkipBatches <= ItemInspCharacteristics.IntervalPeriod ||
-                        (ItemInspCharacteristics.InspectDateBegin != null 
-                            && DateTime.Now <= ItemInspCharacteristics.InspectDateBegin.Value.AddDays(ItemInspCharacteristics.IntervalPeriod.Value)))
+                if (ItemInspCharacteristics != null && (ItemInspCharacteristics.SkipBatches <= ItemInspCharacteristics.IntervalPeriod ||
+                        (ItemInspCharacteristics.InspectDateBegin != null && ItemInspCharacteristics.IntervalPeriod != null
+                            && DateTime.Now <= ItemInspCharacteristics.InspectDateBegin.Value.AddDays(ItemInspCharacteristics.IntervalPeriod.Value))))
                     return;
             }
 
@@ -249,7 +248,7 @@ namespace CYVIVO.IQC.IqcBills
             // Reloads the stored detail so values already persisted but not loaded into
             // detail.ValueList still count toward the total.
             var originDetail = RF.GetById<IqcBillDetail>(detail.Id);
-            var unionValueList = detail.ValueList.Union(originDetail.ValueList).Distinct((x, y) => x.Id == y.Id && x.PersistenceStatus != PersistenceStatus.Deleted).ToList();
+            var unionValueList = detail.ValueList.Union(originDetail?.ValueList ?? detail.ValueList).Distinct((x, y) => x.Id == y.Id && x.PersistenceStatus != PersistenceStatus.Deleted).ToList();
             // Counterpart of IqcBillDetailValueQtyRule: when sampling is below the configured
             // default, the merged value count must reach SamplingQty itself (for example default
             // 5, sampling 3, needs at least 3 values).

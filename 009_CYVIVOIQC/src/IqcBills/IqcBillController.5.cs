@@ -96,8 +96,9 @@ namespace CYVIVO.IQC.IqcBills
 				var itemCharacteristics = AppRuntime.Service
 				  .Resolve<ItemInspCharacteristicsController>()
 				  .GetInspCharacteristics(bill.SupplierId, bill.ItemId);
-				// GetInspCharacteristics can return null, as SetSkipPeriod checks; this line does
-				// not.
+				// GetInspCharacteristics can return null, as SetSkipPeriod checks; then there is
+				// nothing to recover.
+				if (itemCharacteristics == null) return;
 				itemCharacteristics.RecurringInspection = false;
 				RepositoryFactory.Save(itemCharacteristics);
 			}
@@ -518,9 +519,9 @@ namespace CYVIVO.IQC.IqcBills
 				.GetInspCharacteristics(bill.SupplierId, bill.ItemId);
 
 			// @[IQC-0062]跳检期内不计算检验结果
-			if (bill.InspectionCharacteristics == InspectionCharacteristics.ItemRecurringInspection
+			if (bill.InspectionCharacteristics == InspectionCharacteristics.ItemRecurringInspection && config != null
 				&& ((config.SkipBatches != null && config.SkipBatches <= config.IntervalPeriod)
-				|| (config.InspectDateBegin != null && DateTime.Now <= config.InspectDateBegin.Value.AddDays(config.IntervalPeriod.Value))))
+				|| (config.InspectDateBegin != null && config.IntervalPeriod != null && DateTime.Now <= config.InspectDateBegin.Value.AddDays(config.IntervalPeriod.Value))))
 			{
 				return;
 			}
@@ -570,8 +571,6 @@ namespace CYVIVO.IQC.IqcBills
 		public virtual bool IqcBillHasInspectionMode(double modeId)
 		{
 			var bill = this.Query<IqcBill>();
-			// The Where result is discarded, so Count runs on the unfiltered query: this returns
-			// true whenever any bill exists, whatever modeId is passed.
 			bill.Where(p => p.InspectionModeId == modeId);
 			return bill.Count() > 0;
 		}

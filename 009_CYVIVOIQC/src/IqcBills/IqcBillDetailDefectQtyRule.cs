@@ -52,7 +52,7 @@ namespace CYVIVO.IQC.IqcBills
             {
                 var user = AppRuntime.Service.Resolve<ItemInspCharacteristicsController>();
                 var itemInspCharacteristics = user.GetInspCharacteristics(iqcbill.SupplierId, iqcbill.ItemId);
-                if ((itemInspCharacteristics.SkipBatches != null && itemInspCharacteristics.SkipBatches <= itemInspCharacteristics.IntervalPeriod) || (itemInspCharacteristics.InspectDateBegin != null && DateTime.Now <= itemInspCharacteristics.InspectDateBegin.Value.AddDays((double)itemInspCharacteristics.IntervalPeriod))) return;
+                if (itemInspCharacteristics != null && ((itemInspCharacteristics.SkipBatches != null && itemInspCharacteristics.SkipBatches <= itemInspCharacteristics.IntervalPeriod) || (itemInspCharacteristics.InspectDateBegin != null && itemInspCharacteristics.IntervalPeriod != null && DateTime.Now <= itemInspCharacteristics.InspectDateBegin.Value.AddDays((double)itemInspCharacteristics.IntervalPeriod)))) return;
             }
             // A missing defect count breaks the rule, while zero passes.
             if (iqcBillDetail.DefectQty == null) e.BrokenDescription = MessageBuilder(iqcBillDetail); ;

@@ -56,7 +56,7 @@ namespace CYVIVO.IQC.IqcBills
             {
                 var user = AppRuntime.Service.Resolve<ItemInspCharacteristicsController>();
                 var itemInspCharacteristics = user.GetInspCharacteristics(iqcbill.SupplierId, iqcbill.ItemId);
-                if ((itemInspCharacteristics.SkipBatches != null && itemInspCharacteristics.SkipBatches <= itemInspCharacteristics.IntervalPeriod) || (itemInspCharacteristics.InspectDateBegin != null && DateTime.Now <= itemInspCharacteristics.InspectDateBegin.Value.AddDays((double)itemInspCharacteristics.IntervalPeriod))) return;
+                if (itemInspCharacteristics != null && ((itemInspCharacteristics.SkipBatches != null && itemInspCharacteristics.SkipBatches <= itemInspCharacteristics.IntervalPeriod) || (itemInspCharacteristics.InspectDateBegin != null && itemInspCharacteristics.IntervalPeriod != null && DateTime.Now <= itemInspCharacteristics.InspectDateBegin.Value.AddDays((double)itemInspCharacteristics.IntervalPeriod)))) return;
             }
             // Only a missing result breaks the rule; NG counts as a result.
             if (iqcBillDetail.InspectionResult == null )

@@ -61,11 +61,10 @@ namespace CYVIVO.Packages
                 // Inspection-free bills always qualify. Factory inspection needs a characteristics
                 // record. Recurring inspection also needs SkipBatches no greater than
                 // IntervalPeriod, or today still within IntervalPeriod days of InspectDateBegin.
-                // IntervalPeriod.Value throws if it is null on that path.
                 if (entity.InspectionCharacteristics == InspectionCharacteristics.InspectionFree || qmsItemInspCharacteristicse != null &&
                     (entity.InspectionCharacteristics == InspectionCharacteristics.FactoryInspection ||
                      (entity.InspectionCharacteristics == InspectionCharacteristics.ItemRecurringInspection && (qmsItemInspCharacteristicse.SkipBatches <= qmsItemInspCharacteristicse.IntervalPeriod ||
-                          qmsItemInspCharacteristicse.InspectDateBegin.HasValue && DateTime.Now <= qmsItemInspCharacteristicse.InspectDateBegin.Value.AddDays(qmsItemInspCharacteristicse.IntervalPeriod.Value)))))
+                          qmsItemInspCharacteristicse.InspectDateBegin.HasValue && qmsItemInspCharacteristicse.IntervalPeriod != null && DateTime.Now <= qmsItemInspCharacteristicse.InspectDateBegin.Value.AddDays(qmsItemInspCharacteristicse.IntervalPeriod.Value)))))
                 {
                     var qmsEmployee = AppRuntime.Service.Resolve<IqcBillController>().GetAutomaticPassInspector();
 
