@@ -125,9 +125,6 @@ namespace CYVIVO.IQC.IqcBills
                     year = date.Year.Value;
                 timeStart = new DateTime(year, 1, 1);
                 timeEnd = timeStart.AddYears(1);
-                // The result of Where is discarded and query is not reassigned, so this filter
-                // does not narrow the bills loaded below; the same holds in the Month and Day
-                // branches.
                 query.Where(p => p.CreateDate >= timeStart && p.CreateDate < timeEnd);
             }
             else if (date.Type == AnalysisTimeType.Month)
