@@ -456,9 +456,9 @@ namespace CYVIVO.IQC.IqcBills
             {
                 Do = new InspBillRateInfo();
                 Do.Rate = a.rate;
-                // A null Month means a yearly result, so the key is a month and the date is the
-                // 1st of that month. Otherwise the key is the day within the chosen month.
-                if (date.Month == null)
+                // In Year mode the key is a month and the date is the 1st of that month.
+                // Otherwise the key is the day within the chosen month.
+                if (date.Type == AnalysisTimeType.Year)
                     Do.AdmittedDate = new DateTime(date.Year.Value, a.key, 1);
                 else
                     Do.AdmittedDate = new DateTime(year, date.Month.Value, a.key);

@@ -434,11 +434,9 @@ namespace CYVIVO.OQC.ShippingInspBills
             {
                 var rateInfo = new InspBillRateInfo();
                 rateInfo.Rate = group.rate;
-                // The date shape is chosen by whether Month is set, not by the analysis type. A
-                // year request that also carries a month is built as days of that month. A
-                // month-mode bucket becomes nowYear/Month/Key, and a year-mode bucket becomes
-                // Year/Key/1.
-                if (date.Month == null)
+                // The date shape is chosen by the analysis type. A month-mode bucket becomes
+                // nowYear/Month/Key, and a year-mode bucket becomes Year/Key/1.
+                if (date.Type == AnalysisTimeType.Year)
                     rateInfo.AdmittedDate = new DateTime((int)date.Year, (int)group.Key, 1);
                 else
                     rateInfo.AdmittedDate = new DateTime(nowYear, (int)date.Month, group.Key);
