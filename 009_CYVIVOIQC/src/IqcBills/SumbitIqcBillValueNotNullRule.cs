@@ -56,14 +56,14 @@ namespace CYVIVO.IQC.IqcBills
                 // within the interval, or when the current time is within IntervalPeriod days of
                 // InspectDateBegin.
                 ItemInspCharacteristics inspeChara = AppRuntime.Service.Resolve<ItemInspCharacteristicsController>().GetInspCharacteristics(iqcBill.SupplierId, iqcBill.ItemId);
-                if ((inspeChara.SkipBatches != null && inspeChara.SkipBatches <= inspeChara.IntervalPeriod) || (inspeChara.InspectDateBegin != null && DateTime.Now <= inspeChara.InspectDateBegin.Value.AddDays((double)inspeChara.IntervalPeriod))) return;
+                if (inspeChara != null && ((inspeChara.SkipBatches != null && inspeChara.SkipBatches <= inspeChara.IntervalPeriod) || (inspeChara.InspectDateBegin != null && inspeChara.IntervalPeriod != null && DateTime.Now <= inspeChara.InspectDateBegin.Value.AddDays((double)inspeChara.IntervalPeriod)))) return;
             }
             // The stored copy of the detail is loaded so its values can be merged with the unsaved
             // values held in memory.
             var existInspectDetail = RF.GetById<IqcBillDetail>(inspectDetail.Id);
 
             //已删除的不验证
-            if (inspectDetail.ValueList.DeletedList.Count > 0)
+            if (existInspectDetail != null && inspectDetail.ValueList.DeletedList.Count > 0)
             {
                 foreach (IqcValue deleted in inspectDetail.ValueList.DeletedList)
                 {
@@ -75,7 +75,7 @@ namespace CYVIVO.IQC.IqcBills
             }
             //sampleList 所有样本集合（数据库+实体）
             //sampledValueList 所有样本集合（数据库+实体）是否是有效样本且检验值不为空
-            var sampleList = inspectDetail.ValueList.Union(existInspectDetail.ValueList).Distinct((x, y) => x.Id == y.Id && x.PersistenceStatus != PersistenceStatus.Update).Where(p => p.PersistenceStatus != PersistenceStatus.Delete).ToList();
+            var sampleList = inspectDetail.ValueList.Union(existInspectDetail?.ValueList ?? inspectDetail.ValueList).Distinct((x, y) => x.Id == y.Id && x.PersistenceStatus != PersistenceStatus.Update).Where(p => p.PersistenceStatus != PersistenceStatus.Delete).ToList();
             var sampledValueList = sampleList.Where(p => p.CheckValue != null);
             var sampledQty = sampledValueList.Count();
             // Fails only when some sample is missing a value and fewer than SamplingQty samples
