@@ -46,6 +46,8 @@ namespace CYVIVO.WMS.Portal.Receipt
         public System.Collections.Generic.Dictionary<string, PurchaseOrder> PoDic { get; set; }
         public System.Collections.Generic.Dictionary<string, PurchaseOrderDetail> PoDetailDic { get; set; }
         public System.Collections.Generic.Dictionary<double, PtAsn> PtAsnDic { get; set; }
+        private string validItemExtPropName = string.Empty;
+        private string validItemExtProp = string.Empty;
         #region  导入主体处理
         /// <summary>
         /// 创建列的验证规则
@@ -389,6 +391,8 @@ namespace CYVIVO.WMS.Portal.Receipt
                     var item = items.FirstOrDefault(p => p.Code == mainDataItem.ItemCode);
                     //验证正确性
                     ValidImportData(item, itemExtProps, mainDataItem.ItemCode, itemExtProp, itemExtPropName, itemPackRuleDtldics);
+                    itemExtPropName = validItemExtPropName;
+                    itemExtProp = validItemExtProp;
                     //相应的包装规则
                     var itemPackRuleDtldic = itemPackRuleDtldics.FirstOrDefault(a => a.Key == item.Id).Value;
                     // ExpectQty uses decimal.Parse, which relies on VaildQty having accepted the
@@ -465,9 +469,10 @@ namespace CYVIVO.WMS.Portal.Receipt
                 var itemProps = itemExtProps.Where(a => a.RelationId == item.Id).ToList();
                 // Definitions are grouped by name after ordering by id, so properties are handled
                 // in definition id order.
+                var item1 = itemExtPropName.Split(';');
+                itemExtPropName = string.Empty;
                 itemProps.OrderBy(a=>a.DefinitionId).GroupBy(a => a.DefinitionName).ForEach(p =>
                 {
-                    var item1 = itemExtPropName.Split(';');
                     // IndexOf matches "name:" anywhere in a part, not only at its start.
                     var items2 = item1.Where(a => a.IndexOf(p.Key+":")>=0).ToList();
                     if (items2.Count == 0)
@@ -504,6 +509,8 @@ namespace CYVIVO.WMS.Portal.Receipt
             {
                 itemExtPropName = string.Empty;
             }
+            validItemExtPropName = itemExtPropName;
+            validItemExtProp = itemExtProp;
 
             //验证物料包装规则
             if (!itemPackRuleDtldics.ContainsKey(item.Id))
