@@ -22,7 +22,8 @@ namespace CYVIVO.WMS.Portal.Receipt
         /// <summary>
         /// Only production-in orders need a shipper and a supplier-item relation for every line.
         /// Each missing relation overwrites the message, so only the last offending item is
-        /// reported. SupplierId.Value assumes a supplier is set.
+        /// reported. Without a supplier the relation check is skipped; AsnSupplierNotNullRule
+        /// reports the missing supplier.
         /// </summary>
         protected override void Validate(IEntity entity, RuleArgs e)
         {
@@ -32,7 +33,7 @@ namespace CYVIVO.WMS.Portal.Receipt
                 if (asn.ShipperId == null || asn.ShipperId == 0)
                     e.BrokenDescription = "货主不能为空！".L10N();
 
-                if (asn.AsnDetailList != null && asn.AsnDetailList.Count > 0)
+                if (asn.SupplierId != null && asn.AsnDetailList != null && asn.AsnDetailList.Count > 0)
                 {
                     asn.AsnDetailList.ForEach(p =>
                     {
