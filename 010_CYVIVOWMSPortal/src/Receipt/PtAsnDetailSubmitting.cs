@@ -41,12 +41,13 @@ namespace CYVIVO.WMS.Portal.Receipt
                 if (e.Action == SubmitAction.Insert)//前台通过SubmitObject来判断
                 {
                     var oldEntity = RF.GetById<AsnDetail>(entity.Id);
-                    var itembatchprogram = AppRuntime.Service.Resolve<ItemBatchProgramController>().GetItemBatchProgram(oldEntity.ItemId);
+                    var itembatchprogram = AppRuntime.Service.Resolve<ItemBatchProgramController>().GetItemBatchProgram(entity.ItemId);
                     // Applies only to items whose batch program has IsProductLot set, and only
-                    // when LotAtt04 differs from the stored row. A non-empty LotAtt04 becomes the
-                    // lot; an empty one gets a generated code.
+                    // when LotAtt04 differs from the stored row (a new row has none, so it applies
+                    // when LotAtt04 is set). A non-empty LotAtt04 becomes the lot; an empty one gets
+                    // a generated code.
                     if (itembatchprogram != null && itembatchprogram.IsProductLot
-                     && entity.LotAtt04 != oldEntity.LotAtt04)
+                     && entity.LotAtt04 != oldEntity?.LotAtt04)
                     {
                         if (entity.LotAtt04.IsNotEmpty())
                             entity.Lot = entity.LotAtt04;
