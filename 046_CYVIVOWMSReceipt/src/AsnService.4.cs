@@ -311,7 +311,7 @@ namespace CYVIVO.WMS.Receipt
             if (itemExtController.CheckIsBatch(itemStockData))
             {
                 EntityList<ItemBatchProgramDetail> itemBatchProgramDetails = Resolve<ItemBatchProgramController>().GetItemBatchProgramDetail(asnDtl.ItemId);
-                if (itemBatchProgramDetails.Count < 0)
+                if (itemBatchProgramDetails.Count == 0)
                     throw new ValidationException("物料编号[{0}]有设置批次管理属性,未维护批次方案!".L10nFormat(asnDtl.Item.Code));
 
                 // Each listed attribute on the detail is validated against the item's batch

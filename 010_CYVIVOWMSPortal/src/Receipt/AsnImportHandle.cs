@@ -689,7 +689,7 @@ namespace CYVIVO.WMS.Portal.Receipt
                 asnDtl.Lot = BaseAsnDetail.LotProperty.Name;
                 //获取批次方案明细
                 EntityList<ItemBatchProgramDetail> iblds = AppRuntime.Service.Resolve<ItemBatchProgramController>().GetItemBatchProgramDetail(asnDtl.ItemId);
-                if (iblds.Count < 0)
+                if (iblds.Count == 0)
                 {
                     throw new Domain.Validation.ValidationException("物料编号[{0}]有设置批次管理属性,未维护批次方案!".L10nFormat(item.Code));
                 }

@@ -88,7 +88,7 @@ namespace CYVIVO.WMS.Portal.Receipt
         /// </summary>
         private void ValidateLotAttData(object attribute, EntityList<ItemBatchProgramDetail> itemBatchProgramDetailList, string lot, string itemCode)
         {
-            if (itemBatchProgramDetailList.Count < 0)
+            if (itemBatchProgramDetailList.Count == 0)
             {
                 throw new ValidationException("物料编号[{0}]有设置批次管理属性,未维护批次方案!".L10nFormat(itemCode));
             }
@@ -108,6 +108,8 @@ namespace CYVIVO.WMS.Portal.Receipt
                 // them never fail here.
                 asn.AsnDetailList.Where(p => p.AsnState == AsnState.PendingReceipt).ForEach(p => {
                    var itembatchprogram = AppRuntime.Service.Resolve<ItemBatchProgramController>().GetItemBatchProgramDetail(p.ItemId);
+                    // The list is also empty for items not batch managed; they have nothing to check.
+                    if (itembatchprogram.Count == 0 && AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(p.ItemId)?.IsBatch != true) return;
                     ValidateLotAttDatas(p, itembatchprogram);
                 });
             }
