@@ -41,7 +41,7 @@ namespace CYVIVO.WMS.Portal.Shipment.Events
                     // matches decides the line state.
                     if (entity.OrderState == ShippingOrderState.PartialShipped || entity.OrderState == ShippingOrderState.Shipped)
                     {
-                        old.LineState = LineState.PartialShipped;
+                        old.LineState = entity.OrderState == ShippingOrderState.Shipped ? LineState.Shipped : LineState.PartialShipped;
                     }
                     if (entity.OrderState == ShippingOrderState.Closed)
                     {
