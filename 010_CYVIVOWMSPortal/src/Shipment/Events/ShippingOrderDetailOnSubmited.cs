@@ -34,7 +34,8 @@ namespace CYVIVO.WMS.Portal.Shipment.Events
         private void SetState(ShippingNotice notice)
         {
             var details = notice.ShippingNoticeDetailList.Where(x => x.LineState != LineState.Cancel);
-            if (details.Any(t => t.LineState == LineState.PartialShipped))
+            if (details.Any(t => t.LineState == LineState.PartialShipped)
+                || (details.Any(t => t.LineState == LineState.Shipped) && !details.All(t => t.LineState == LineState.Shipped)))
             {
                 notice.ShippingState = ShippingState.PartialShipment;
             }
