@@ -102,8 +102,8 @@ namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards
         private void Dispatch()
         {
             // Rows per page assume a 48-pixel row, e.g. a 500-pixel grid shows 10 rows; a grid
-            // under 48 pixels gives 0 and the page division fails.
-            var scrollNum = (int)(ActualHeight / 48);
+            // under 48 pixels still gives a page of one row.
+            var scrollNum = Math.Max(1, (int)(ActualHeight / 48));
 
             // MinValue makes the first TimerEvent after reconnect reload immediately.
             _lastDispatchTime = DateTime.MinValue;

@@ -52,8 +52,8 @@ namespace CYVIVO.Wpf.PQC.FirstInspBills.WaittingInspDashBoards
         {
 
             // Page size is fixed here from the height at run time, assuming rows of about 48
-            // units; a height under 48 gives zero and the page count divides by it.
-            int scrollNum = (int)(ActualHeight / 48);
+            // units; a height under 48 still gives a page of one row.
+            int scrollNum = Math.Max(1, (int)(ActualHeight / 48));
             AppRuntime.EventBus.Subscribe<TimerEvent>(this, (ev) =>
             {
                 DateTime now = DateTime.Now;

@@ -63,7 +63,7 @@ namespace CYVIVO.Wpf.OQC.ShippingInspBills.WaittingInspDashBoards
         {
             // Rows per page, from the fixed 48-pixel row height. For example, an ActualHeight of
             // 480 gives 10 rows. It is read once, so later resizing does not change the page size.
-            var scrollNum = (int)(this.ActualHeight / 48);
+            var scrollNum = Math.Max(1, (int)(this.ActualHeight / 48));
 
             // Every timer event reaches this handler, but the list is only reloaded once the
             // throttle window has passed. _lastDispatchTime starts at DateTime.MinValue, so the
