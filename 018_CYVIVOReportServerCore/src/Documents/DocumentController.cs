@@ -247,22 +247,28 @@ namespace CYVIVO.ReportServerCore.Documents
         public virtual string GetUserName(double id)
         {
             string userName;
-            if (userNames.TryGetValue(id, out userName))
+            lock (userNames)
             {
-                return userName;
+                if (userNames.TryGetValue(id, out userName))
+                {
+                    return userName;
+                }
             }
             var user = AppRuntime.Service.Resolve<IUserService>().GetById(id);
             if (user != null)
             {
                 userName = "{0}({1})".FormatArgs(user.Name, user.Code);
-                userNames[id] = userName;
+                lock (userNames)
+                {
+                    userNames[id] = userName;
+                }
             }
             return userName;
         }
 
         public virtual DocumentBase GetDocBaseByInvIdAndDocId(int invId, double docId)
         {
-            return Query<DocumentBase>().Where(p => p.SourceDocId == docId).ToList().FirstOrDefault();
+            return Query<DocumentBase>().Where(p => p.SourceDocId == docId).ToList().FirstOrDefault(p => p.InvOrgId == invId);
         }
 
 
