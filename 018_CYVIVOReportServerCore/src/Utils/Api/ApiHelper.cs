@@ -60,9 +60,9 @@ namespace CYVIVO.ReportServerCore.Utils.Api
             }
             string apiType = apiRequest.ApiType;
             string method = apiRequest.Method;
-            // The Parameters array binds directly to the params argument, so each of its elements
-            // becomes the Value of a new WebApiMethodParameter.
-            WebApiResponse webApiResponse = Post<T>(apiType, method, GetParams(apiRequest.Parameters), apiRequest.Context);
+            // Parameters that are already WebApiMethodParameter are passed on as they are; any
+            // other element is copied, name and value, into a new WebApiMethodParameter.
+            WebApiResponse webApiResponse = Post<T>(apiType, method, Array.ConvertAll(apiRequest.Parameters, p => p as WebApiMethodParameter ?? new WebApiMethodParameter { Name = p?.Name, Value = p?.Value }), apiRequest.Context);
             // A failed call surfaces as PlatformException with the remote or transport message,
             // and Context is left unchanged.
             if (!webApiResponse.Success)
