@@ -24,6 +24,7 @@ namespace CYVIVO.Util.Auth
         }
 
     }
+    [Serializable]
     public class OutputIdentity : IIdentity, IPlatformIdentity
     {
         public OutputIdentity(string name, double id, double userId,
