@@ -120,26 +120,35 @@ namespace CYVIVO.Util
         public static string BatchUpdateValues(string header, string values, Dictionary<string, string> updates)
         {
             string[] keys = header.Trim().Split('|');
-            string[] items = values.Trim().Split('|');
+            string[] rows = values.Trim().Split('\n');
 
-            foreach (var update in updates)
+            for (int r = 0; r < rows.Length; r++)
             {
-                int index = -1;
-                for (int i = 0; i < keys.Length; i++)
+                string[] items = rows[r].Split('|');
+                foreach (var update in updates)
                 {
-                    if (keys[i].Equals(update.Key, StringComparison.OrdinalIgnoreCase))
+                    int index = -1;
+                    for (int i = 0; i < keys.Length; i++)
                     {
-                        index = i;
-                        break;
+                        if (keys[i].Equals(update.Key, StringComparison.OrdinalIgnoreCase))
+                        {
+                            index = i;
+                            break;
+                        }
+                    }
+                    if (index != -1)
+                    {
+                        if (index >= items.Length)
+                        {
+                            Array.Resize(ref items, index + 1);
+                        }
+                        items[index] = update.Value;
                     }
                 }
-                if (index != -1)
-                {
-                    items[index] = update.Value;
-                }
+                rows[r] = string.Join("|", items);
             }
 
-            return string.Join("|", items);
+            return string.Join("\n", rows);
         }
     }
 }
