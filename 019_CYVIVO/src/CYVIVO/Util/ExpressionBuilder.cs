@@ -68,7 +68,7 @@ namespace CYVIVO.Util
                         var containsMethod = typeof(string)
                             .GetMethod("Contains", new[] { typeof(string) });
                         var valueConstantLike = Expression.Constant(
-                            $"%{propertyValue}%"
+                            $"{propertyValue}"
                             , typeof(string));
                         equalExpression = Expression.Call(propertyAccess, containsMethod!, valueConstantLike);
                     }
