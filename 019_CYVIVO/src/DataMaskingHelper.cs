@@ -124,7 +124,7 @@ public static class DataMaskingHelper
         try
         {
             // 匹配地址
-            string addrPattern = @"(?:[^\d\w]{0,2}[省市区县乡镇街道村])+[^\d\w]{0,2}[路街巷道弄号甲乙丙丁一二三四五六七八九零]+(?:[^\d\w]*[\d一二三四五六七八九零]+[号栋单元室楼层]{0,2})*";
+            string addrPattern = @"(?:[^\d\w]{0,2}[\u4e00-\u9fa5-[省市区县乡镇街道村]]*[省市区县乡镇街道村])+[^\d\w]{0,2}[\u4e00-\u9fa5-[省市区县乡镇街道村路街巷道弄号甲乙丙丁一二三四五六七八九零]]*[路街巷道弄号甲乙丙丁一二三四五六七八九零]+(?:[^\d\w]*[\d一二三四五六七八九零]+[号栋单元室楼层]{0,2})*";
             // Each matched address is cut after its last 路/街/巷/道/弄. Without one it keeps 6
             // characters, and a shorter match is left as it is.
             return Regex.Replace(text, addrPattern, match =>
