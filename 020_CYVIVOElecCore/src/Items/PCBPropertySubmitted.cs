@@ -76,7 +76,7 @@ namespace CYVIVO.Elec.Core.Items
                         (pcbItemProperty.IsUsePCBA && pcbItemProperty.ProCombineType == ProCombineType.Combine))
                     {
                         //校验物料明细行数不足时，不允许保存
-                        if (oldDtlIds.Count + addList.Count < 2)
+                        if (existing.Count + addList.Count < 2)
                         {
                             throw new ValidationException("PCB物料明细必须要有两种或两种以上子产品".L10N());
                         }
