@@ -249,7 +249,6 @@ namespace CYVIVO.Elec.Core.ProductBoms
 		public virtual EntityList<ProductBomDetail> GetProductBomDetailList(double bomId, double? processSegmentId)
 		{
 			var query = Query<ProductBomDetail>().Where(w => w.ProductBomId == bomId);
-			// The result of Where is not assigned back to query.
 			if (processSegmentId != null) query.Where(w => w.ProcessSegmentId == processSegmentId);
 			return query.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
 		}
