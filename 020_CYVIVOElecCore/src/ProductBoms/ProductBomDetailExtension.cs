@@ -30,7 +30,7 @@ namespace CYVIVO.Elec.Core.ProductBoms
     }
 
     //明细板
-    public static readonly ListProperty<EntityList<ProductBomDeck>> DeckListProperty = P<ProductBomDetail>.RegisterExtensionList<EntityList<ProductBomDeck>>(" DeckList", typeof(ProductBomDetailExtension));
+    public static readonly ListProperty<EntityList<ProductBomDeck>> DeckListProperty = P<ProductBomDetail>.RegisterExtensionList<EntityList<ProductBomDeck>>("DeckList", typeof(ProductBomDetailExtension));
     public static EntityList<ProductBomDeck> GetDeckList(ProductBomDetail me)
     {
       return me.GetProperty<EntityList<ProductBomDeck>>(DeckListProperty);
