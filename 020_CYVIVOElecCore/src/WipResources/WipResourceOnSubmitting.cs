@@ -77,7 +77,7 @@ namespace CYVIVO.Elec.Core.WipResources
                         }
                         else///"当设备标记为双轨生产模式时，启用标记为双轨生产模式且未使用的设备"
                         {
-                            resourceController.EnableWipResource(childWipRessource, false);
+                            resourceController.EnableWipResource(childWipRessource, true);
                         }
                     }
                     else if (parentWipResource != null && parentWipResource.GetOrbitType() == OrbitType.DoubleRail)///"当设备标记为单轨生产模式时，禁用标记为双轨生产模式且未使用的设备"
@@ -97,11 +97,11 @@ namespace CYVIVO.Elec.Core.WipResources
                     ///【必做】001007 - 双轨可用状态同步
                     if (parentWipResource.ResourceState != entity.ResourceState && orbitType == OrbitType.DoubleRail)
                     {
-                        // An unavailable state goes through EnableWipResource rather than copying
+                        // An unavailable state goes through DisableWipResource rather than copying
                         // the state; an available state is copied onto the children directly.
                         if (entity.ResourceState == ResourceState.Unavailable)///单轨被标记为不可用时
                         {
-                            resourceController.EnableWipResource(childWipRessource, false);
+                            resourceController.DisableWipResource(childWipRessource, true);
                         }
                         else///单轨被标记为可用时
                         {
