@@ -332,6 +332,11 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
                 dispatchTaskDetail = GetDispatchTaskDetail(dispatchTask, adoInfo, AdoType.Employee);
             }
 
+            if (dispatchTaskDetail == null)
+            {
+                return;
+            }
+
             // taskDetails was read before this save, so it still holds the detail being removed.
             // If it holds no other detail, the task has nobody left and returns to Created.
             if (dispatchTaskDetail.PersistenceStatus == PersistenceStatus.Delete && !taskDetails.Any(p => p.Id != dispatchTaskDetail.Id))
@@ -364,7 +369,10 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
             if (adoInfo.Status)
             {
                 dispatchTaskDetail = GetDispatchTaskDetail(dispatchTask.Id, adoInfo.AdoId, adoType);
-                dispatchTaskDetail.PersistenceStatus = PersistenceStatus.Delete;
+                if (dispatchTaskDetail != null)
+                {
+                    dispatchTaskDetail.PersistenceStatus = PersistenceStatus.Delete;
+                }
             }
             else
             {
