@@ -415,6 +415,10 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
             {
                 lstDispatchTaskId.Add(dispatchTaskId);
                 DispatchTask dispatchTask = GetDispatchTaskList(lstDispatchTaskId).FirstOrDefault();
+                if (splitQty <= 0 || splitQty >= dispatchTask.DispatchQty)
+                {
+                    throw new ValidationException(StringExtension.L10N("拆分数量必须大于0且小于任务单派工数量"));
+                }
                 // ReportMode of the new task comes from the product's report rule, not from the
                 // original task.
                 var toReportConfig = AppRuntime.Service.Resolve<ReportController>().GetReportRuleConfigByProduct(dispatchTask.ProductId);
