@@ -578,7 +578,7 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
 
 			return Query<DispatchTask>()
 				.Join<AssociatedTask>((a, b) => a.Id == b.TaskId && b.MergedStatus == DispatchMergedState.MergedChild)
-				.Where(p => p.Id == dispatchTaskId)
+				.Where<AssociatedTask>((a, b) => b.DispatchTaskId == dispatchTaskId)
 				.Select(t => new
 				{
 					Dispatch_Qty = t.DispatchQty,
