@@ -148,9 +148,8 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
         /// <returns></returns>
         private EntityList<DispatchTask> GetDispatchTasksByAdoType(double adoId, AdoType adoType)
         {
-            // Tasks are not de-duplicated. A task found both through the group and through one of
-            // the group's employees appears twice, and CreateTaskDetailViewModels then builds two
-            // rows for it.
+            // A task found both through the group and through one of the group's employees is
+            // added only once.
             EntityList<DispatchTask> taskList = new EntityList<DispatchTask>();
 
             var employeeController = ServiceResolver.Resolve<EmployeeController>();
@@ -162,14 +161,18 @@ namespace CYVIVO.MES.TaskManagement.Dispatchs
                 var employees = employeeController.GetEmployeeListByWorkGroup(new List<double?>() { adoId });
                 var employeeIds = employees.Select(p => p.Id).Distinct().ToList();
                 taskList.AddRange(GetDispatchTasksByAdoType(new List<double>() { adoId }, adoType));
-                taskList.AddRange(GetDispatchTasksByAdoType(employeeIds, AdoType.Employee));
+                foreach (var task in GetDispatchTasksByAdoType(employeeIds, AdoType.Employee))
+                    if (!taskList.Any(t => t.Id == task.Id))
+                        taskList.Add(task);
             }
             else if (adoType == AdoType.EmployeeGroup)
             {
                 var employees = employeeController.GetEmployeeListByEmployeeGroup(new List<double?>() { adoId });
                 var employeeIds = employees.Select(p => p.Id).Distinct().ToList();
                 taskList.AddRange(GetDispatchTasksByAdoType(new List<double>() { adoId }, adoType));
-                taskList.AddRange(GetDispatchTasksByAdoType(employeeIds, AdoType.Employee));
+                foreach (var task in GetDispatchTasksByAdoType(employeeIds, AdoType.Employee))
+                    if (!taskList.Any(t => t.Id == task.Id))
+                        taskList.Add(task);
             }
             else
             {
