@@ -86,7 +86,7 @@ namespace CYVIVO.MES.TaskManagement.Proofs.Controllers
                     Remark = item.Remark,
                     HasModify = item.HasModify?.Trim() == "是",
                     ModifyReason = item.ModifyReason,
-                    IsSupplyMat = item.IsSupplyMat.Trim() == "是",
+                    IsSupplyMat = item.IsSupplyMat?.Trim() == "是",
                     ItemCode = item.ItemCode,
                     ItemName = item.ItemName,
                     Version = item.Version,
@@ -197,6 +197,8 @@ namespace CYVIVO.MES.TaskManagement.Proofs.Controllers
         [ApiService("打样任务提交")]
         public virtual void Submit([ApiParameter("任务列表")]ProofTask[] tasks)
         {
+            var ids = tasks.Select(t => t.Id).ToArray();
+            tasks = Query<ProofTask>().Where(t => ids.Contains(t.Id)).ToList().ToArray();
             if (tasks.Any(t => t.Status != ProofTaskStatus.Executing)) throw new ValidationException($"存在打样任务状态不是【{ProofTaskStatus.Executing.ToLabel()}】单据,不能提交".L10N());
             if (tasks.Any(t => t.SnatchOrderEmpId != AppRuntime.IdentityId)) throw new ValidationException($"存在打样任务抢单人不是您,不能提交".L10N());
             TaskSubmitValidation(tasks);
