@@ -136,7 +136,7 @@ namespace CYVIVO.MES.TaskManagement.Repairs
                 {
                     RepairCategory = category,
                     RepairReason = reason,
-                    ResponsibleProcess = repairRecord.ResponProcess.Name,
+                    ResponsibleProcess = repairRecord.ResponProcess?.Name,
                     InitiatingProcess = repairRecord.Process.Name,
                     RepairType = RepairType.ProductRepair.ToLabel()
                 };
