@@ -181,7 +181,7 @@ namespace CYVIVO.MES.TaskManagement.Reports
                     //工时需要累计
                     foreach (var i in summaryReportList)
                     {
-                        if (i.DispatchTask.Process.Code == "CSC-CQ" && i.IsSummary == "否")
+                        if (i.DispatchTask.Process.Code == "CSC-CQ" && i.IsSummary == "否" && !summaryList.Any(s => s.Id == i.Id))
                         {
                             decimal summaryWorkHour = i.WorkingHours ?? 0;
                             workHour = summaryWorkHour + workHour;
@@ -418,42 +418,36 @@ namespace CYVIVO.MES.TaskManagement.Reports
             // Rows marked 是 are the automatic loss rows and are left out of these totals. A null
             // IsLast is counted as a normal row.
             var reportDetailList = this.Query<ReportingDetail>().Where(p => dispatchTaskIdList.Contains(p.DispatchTaskId) && (p.IsLast != "是" || p.IsLast == null)).ToList();
-            if (reportDetailList.Count > 0)
+            foreach (double dispatchTaskId in dispatchTaskIdList)
             {
-                foreach (double dispatchTaskId in dispatchTaskIdList)
+                var reportDetail = reportDetailList.Where(p => p.DispatchTaskId == dispatchTaskId).ToList();
+                decimal reportingQty = 0;//报工数量
+                decimal scrappedQty = 0;//报废数量
+                decimal finishArea = 0;//合格数量
+                decimal reworkArea = 0;//不合格数量
+                foreach (var rd in reportDetail)
                 {
-                    var reportDetail = reportDetailList.Where(p => p.DispatchTaskId == dispatchTaskId).ToList();
-                    if (reportDetail.Count > 0)
+                    reportingQty = reportingQty + rd.ReportingQty;
+                    decimal scrap = rd.ScrappedQty ?? 0;
+                    scrappedQty = scrappedQty + scrap;
+                    if (rd.InspectionResult != null)
                     {
-                        decimal reportingQty = 0;//报工数量
-                        decimal scrappedQty = 0;//报废数量
-                        decimal finishArea = 0;//合格数量
-                        decimal reworkArea = 0;//不合格数量
-                        foreach (var rd in reportDetail)
+                        if (rd.InspectionResult == InspectionResult.Finish)
                         {
-                            reportingQty = reportingQty + rd.ReportingQty;
-                            decimal scrap = rd.ScrappedQty ?? 0;
-                            scrappedQty = scrappedQty + scrap;
-                            if (rd.InspectionResult != null)
-                            {
-                                if (rd.InspectionResult == InspectionResult.Finish)
-                                {
-                                    finishArea = finishArea + rd.ReportingQty;
-                                }
-                                else if (rd.InspectionResult == InspectionResult.Rework)
-                                {
-                                    reworkArea = reworkArea + rd.ReportingQty;
-                                }
-                            }
-
+                            finishArea = finishArea + rd.ReportingQty;
                         }
-                        // All four totals are overwritten from the remaining rows, not
-                        // incremented, so calling this again for the same tasks gives the same
-                        // result. Rows with no inspection result count toward the reported
-                        // quantity but toward neither OK nor NG.
-                        this.Update<DispatchTask>().Set(p => p.ReportQty, reportingQty).Set(p => p.ScrappedQty, scrappedQty).Set(p => p.OkQty, finishArea).Set(p => p.NgQty, reworkArea).Where(p => p.Id == dispatchTaskId).Execute();
+                        else if (rd.InspectionResult == InspectionResult.Rework)
+                        {
+                            reworkArea = reworkArea + rd.ReportingQty;
+                        }
                     }
+
                 }
+                // All four totals are overwritten from the remaining rows, not incremented, so
+                // calling this again for the same tasks gives the same result, and a task with no
+                // rows left gets 0. Rows with no inspection result count toward the reported
+                // quantity but toward neither OK nor NG.
+                this.Update<DispatchTask>().Set(p => p.ReportQty, reportingQty).Set(p => p.ScrappedQty, scrappedQty).Set(p => p.OkQty, finishArea).Set(p => p.NgQty, reworkArea).Where(p => p.Id == dispatchTaskId).Execute();
             }
         }
 
@@ -568,14 +562,9 @@ namespace CYVIVO.MES.TaskManagement.Reports
             using (var trans = DbAccesserFactory.TransactionScope("MES"))
             {
                 this.Delete<ReportingDetail>().Where(p => detailIds.Contains(p.Id)).Execute();
-                // Task reported quantities are recomputed from what remains after the delete, so a
-                // task whose rows were all removed gets 0.
-                var reportingDetailsAfter = this.Query<ReportingDetail>().Where(p => dispatchTaskIds.Contains(p.DispatchTaskId)).ToList();
-                foreach (var taskId in dispatchTaskIds)
-                {
-                    decimal reportingQty = reportingDetailsAfter.Where(p => p.DispatchTaskId == taskId).Sum(p => p.ReportingQty);//报工数量
-                    this.Update<DispatchTask>().Set(p => p.ReportQty, reportingQty).Where(p => p.Id == taskId).Execute();
-                }
+                // Task totals are recomputed from what remains after the delete, so a task whose
+                // rows were all removed gets 0.
+                UpdateDispatchTasks(dispatchTaskIds);
 
                 trans.Complete();
             }
@@ -656,7 +645,7 @@ namespace CYVIVO.MES.TaskManagement.Reports
                 decimal checkActualReportQty = 0;
                 decimal okQty = 0;
                 decimal ngQty = 0;
-                EntityList<LawnWorkReportDetail> lawnWorkReportDetailsVolume = AppRuntime.Service.Resolve<TuftingProdNoteController>().GetLawnWorkReportDetails(productionNote.Id, productNoteVolume.Id);
+                EntityList<LawnWorkReportDetail> lawnWorkReportDetailsVolume = productNoteVolume == null ? new EntityList<LawnWorkReportDetail>() : AppRuntime.Service.Resolve<TuftingProdNoteController>().GetLawnWorkReportDetails(productionNote.Id, productNoteVolume.Id);
                 if (lawnWorkReportDetailsVolume.Count > 0)
                 {
                     reportQty = lawnWorkReportDetailsVolume.Sum(p => p.TheoryReportQty);
@@ -681,7 +670,8 @@ namespace CYVIVO.MES.TaskManagement.Reports
                 // The meters and volume count are subtracted using the deleted detail's values
                 // captured earlier. Theory, area and pass/NG totals are recomputed from the
                 // remaining details of this volume.
-                this.Update<ProductNoteVolume>().Set(p => p.TotalWorkMeter, p => p.TotalWorkMeter - meters).Set(p => p.WorkQty, p => p.WorkQty - workQty).Set(p => p.TotalTheoryMeter, reportQty).Set(p => p.TotalTheoryArea, checkPassQty).Set(p => p.TotalActualArea, checkActualReportQty).Set(p => p.PassQty, okQty).Set(p => p.NgQty, ngQty).Where(p => p.Id == productNoteVolume.Id).Execute();
+                if (productNoteVolume != null)
+                    this.Update<ProductNoteVolume>().Set(p => p.TotalWorkMeter, p => p.TotalWorkMeter - meters).Set(p => p.WorkQty, p => p.WorkQty - workQty).Set(p => p.TotalTheoryMeter, reportQty).Set(p => p.TotalTheoryArea, checkPassQty).Set(p => p.TotalActualArea, checkActualReportQty).Set(p => p.PassQty, okQty).Set(p => p.NgQty, ngQty).Where(p => p.Id == productNoteVolume.Id).Execute();
 
                 List<ProductNoteVolume> productNoteVolumes = this.Query<ProductNoteVolume>().Where(p => p.ProdNoteId == productionNote.Id).ToList();
                 decimal qty = 0;
@@ -711,7 +701,7 @@ namespace CYVIVO.MES.TaskManagement.Reports
                     // The machine's cumulative output is reduced by single-roll area times the
                     // deleted roll count. For example, 50 × 2 removes 100. A null total is treated
                     // as 0 first.
-                    equipInfo.ProductSum = equipInfo.ProductSum - (productNoteVolume.SingleRollArea * NoteReportDetail.ReportVolumeQty);
+                    equipInfo.ProductSum = equipInfo.ProductSum - ((productNoteVolume?.SingleRollArea ?? 0) * NoteReportDetail.ReportVolumeQty);
                     RepositoryFactory.Save(equipInfo);
                 }
                 trans.Complete();
