@@ -34,7 +34,7 @@ namespace CYVIVO.SPC.Common.ControlChartSampling
 
         public override int GetHashCode()
         {
-            return OtherFields.GetHashCode() + SamplingTime.GetHashCode();
+            return SamplingTime.GetHashCode();
         }
     }
 }
