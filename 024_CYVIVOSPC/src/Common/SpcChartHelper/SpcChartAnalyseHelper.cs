@@ -325,9 +325,9 @@ namespace CYVIVO.SPC.Common.SpcChartHelper
                 if (ChartDefinition.GroupFieldList.Count == 0)
                     throw new ValidationException("控制图定义的分组维度没有选择分组字段。".L10N());
 
-                // For real-time monitoring, exactly one non-time group field is allowed. This is
+                // For real-time monitoring, exactly one time group field is allowed. This is
                 // checked only for database sources.
-                if(ChartDefinition.GroupFieldList.Where(p=>p.IsTimeField==false).Count()!=1 && ChartDefinition.RealTimeAnalyzer == YesNo.Yes)
+                if(ChartDefinition.GroupFieldList.Where(p=>p.IsTimeField==true).Count()!=1 && ChartDefinition.RealTimeAnalyzer == YesNo.Yes)
                     throw new ValidationException("当控制图为实时监控时，控制图定义中分组维度只能选择一个时间维度分组字段。".L10N());
 
                 var fields = AppRuntime.Service
