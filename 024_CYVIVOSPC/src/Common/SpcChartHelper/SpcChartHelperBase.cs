@@ -672,7 +672,7 @@ namespace CYVIVO.SPC.Common.SpcChartHelper
                     // The real-time group key is the slot end time text followed by each non-time
                     // group field value with a "_" after it. With fields A and B this looks like
                     // "<slot time>A_B_". Rows that share this key share a group.
-                    d["RTA_GROUP"] = sb;
+                    d["RTA_GROUP"] = sb.ToString();
                 });
             }
             processData = spcController.SampleForAutoMode(datas, chartDef);
