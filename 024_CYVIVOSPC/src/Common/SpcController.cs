@@ -194,20 +194,20 @@ namespace CYVIVO.SPC.Common
                         //筛选条件拼接处理 
                         List<string> conditions = value.ToString().Split(',').ToList();
                         if (value.ToString().IndexOf("%") != -1 && conditions.Count <= 1)
-                            strWhere.Append(where_and + column.Name + " like N'" + value.ToString().Replace("'", "''") + "'");
+                            strWhere.Append(where_and + column.Name + " like N'" + EscapeSqlValue(value.ToString(), controlChartDefinition) + "'");
                         else
                         {
                             if (conditions.Count > 1)
                             {
                                 for (int i = 0; i < conditions.Count; i++)
                                 {
-                                    conditions[i] = "'" + conditions[i].Replace("'", "''") + "'";
+                                    conditions[i] = "'" + EscapeSqlValue(conditions[i], controlChartDefinition) + "'";
                                 }
                                 strWhere.Append(where_and + column.Name + " IN (" + string.Join(",", conditions) + ")");
                             }
                             else
                             {
-                                strWhere.Append(where_and + column.Name + " =N'" + value.ToString().Replace("'", "''") + "'");
+                                strWhere.Append(where_and + column.Name + " =N'" + EscapeSqlValue(value.ToString(), controlChartDefinition) + "'");
                             }
                         }
                     }
@@ -263,6 +263,13 @@ namespace CYVIVO.SPC.Common
                 MakeRealTimeAnalyzerWhereCondition(strWhere, controlChartDefinition, start, end);
             }
             return strWhere.ToString();
+        }
+
+        private static string EscapeSqlValue(string value, ControlChartDefinition controlChartDefinition)
+        {
+            if (controlChartDefinition.DataSource.Database.DatabaseType == MySqlType)
+                value = value.Replace("\\", "\\\\");
+            return value.Replace("'", "''");
         }
 
         private void MakeRealTimeAnalyzerWhereCondition(StringBuilder strWhere, ControlChartDefinition controlChartDefinition, DateTime? start, DateTime? end)
@@ -323,7 +330,7 @@ namespace CYVIVO.SPC.Common
         public virtual List<Dictionary<Object, Object>> SamplingRta(ControlChartDefinition controlChartDefinition, Dictionary<Object, Object> hsValue, DateTime start, DateTime end)
         {
             List<Dictionary<Object, Object>> sampleList = null;
-            DataTable dt = QuerySamplingData(controlChartDefinition, hsValue, null, null);
+            DataTable dt = QuerySamplingData(controlChartDefinition, hsValue, start, end);
             sampleList = ConvertToHashtable(dt, controlChartDefinition);
             return sampleList;
         }
@@ -574,7 +581,7 @@ namespace CYVIVO.SPC.Common
                     if (value != null && value.ToString() != "")
                     {
                         if (column.DataType != typeof(DateTime).FullName)
-                            strSQL = strSQL + where_and + f.StandardField + "=N'" + value?.ToString().Replace("'", "''") + "'";
+                            strSQL = strSQL + where_and + f.StandardField + "=N'" + EscapeSqlValue(value.ToString(), def) + "'";
                         else
                         {
                             if (def.DataSource.Database.DatabaseType == OracleType)
