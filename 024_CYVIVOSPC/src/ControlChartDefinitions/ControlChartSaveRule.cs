@@ -472,8 +472,8 @@ namespace CYVIVO.SPC.ControlChartDefinitions
             ControlChartDefinition controlChartDefinition = entity as ControlChartDefinition;
             if (controlChartDefinition != null)
             {
-                // Rule is dereferenced without a null check.
-                if (!SpcChartType.IsContinuousCharType(controlChartDefinition.Rule.Type))
+                // A definition with no rule chosen skips this check.
+                if (controlChartDefinition.Rule == null || !SpcChartType.IsContinuousCharType(controlChartDefinition.Rule.Type))
                     return;
                 if (controlChartDefinition.OtherConfig.SpecLimitLow != null && controlChartDefinition.OtherConfig.SpecLimitMax != null
                    && controlChartDefinition.OtherConfig.SpecLimitLow >= controlChartDefinition.OtherConfig.SpecLimitMax)
@@ -497,7 +497,7 @@ namespace CYVIVO.SPC.ControlChartDefinitions
             ControlChartDefinition controlChartDefinition = entity as ControlChartDefinition;
             if (controlChartDefinition != null)
             {
-                if (!SpcChartType.IsContinuousCharType(controlChartDefinition.Rule.Type))
+                if (controlChartDefinition.Rule == null || !SpcChartType.IsContinuousCharType(controlChartDefinition.Rule.Type))
                     return;
                 if (controlChartDefinition.OtherConfig.Digits == null)
                 {
