@@ -103,7 +103,16 @@ namespace CYVIVO.SPC.CpkReport.Settings
             CpkReportQueueInfoValidation(setting);
             WriteCpkReportRecord($"开始分析CPK报表。Id：{setting.Id}，Name：{setting.ControlChartDefinition.Name}");
             UpdateSettingDoing(setting);
-            AnalysisCpkReport(setting);
+            try
+            {
+                AnalysisCpkReport(setting);
+            }
+            catch
+            {
+                setting.Status = CpkReportStatus.ToDo;
+                _cpkReportSettingDao.Save(setting);
+                throw;
+            }
             FinishCpkReportAnalysis(setting);
             WriteCpkReportRecord($"分析CPK报表完成。Id：{setting.Id}，Name：{setting.ControlChartDefinition.Name}");
         }
@@ -239,7 +248,7 @@ namespace CYVIVO.SPC.CpkReport.Settings
             List<SpcQueryInfo> result = new List<SpcQueryInfo>();
             var fieldNames = fieldList.Where(p=>p.IsExpand).Select(p => p.FieldName).ToList();
             string sFieldName = string.Join(",", fieldNames);
-            List<QueryFieldInfo> notExpandFieldList = fieldList.Where(p => p.Value != null).ToList();
+            List<QueryFieldInfo> notExpandFieldList = fieldList.Where(p => p.Value != null || p.Value2 != null).ToList();
 
             string strSql = "select distinct " + sFieldName + " from " + setting.ControlChartDefinition.DataSource.DataTable+ " ";
 
