@@ -24,6 +24,8 @@ namespace CYVIVO.SPC.DataBases
 
         private static Dictionary<string, bool> SpcConnCreated = new Dictionary<string, bool>();
 
+        private static Dictionary<string, string> SpcConnSignature = new Dictionary<string, string>();
+
         /// <summary>
         /// SPC加密key
         /// </summary>
@@ -57,7 +59,9 @@ namespace CYVIVO.SPC.DataBases
         private IDbAccesser CreateDbAccesser(Database db)
         {
             var connName = $"SpcDataConnection_{db.Id}";
-            if (!SpcConnCreated.ContainsKey(connName) || !SpcConnCreated[connName])
+            var signature = $"{db.DatabaseType}|{db.Host}|{db.Port}|{db.Instance}|{db.UserName}|{db.Password}";
+            if (!SpcConnCreated.ContainsKey(connName) || !SpcConnCreated[connName]
+                || !SpcConnSignature.TryGetValue(connName, out var cachedSignature) || cachedSignature != signature)
             {
                 var key = SpcKey;
                 if (key.IsNullOrWhiteSpace())
@@ -65,6 +69,7 @@ namespace CYVIVO.SPC.DataBases
                 string pwd = Encoding.ASCII.GetString(CryptographyHelper.Decrypt(db.Password, key, IV));
 
                 InitDbConnection(db, connName, pwd);
+                SpcConnSignature[connName] = signature;
                 if (!SpcConnCreated.ContainsKey(connName))
                     SpcConnCreated.Add(connName, true);
                 else
