@@ -67,7 +67,9 @@ namespace CYVIVO.SPC.InputDatas
 
             using (FileStream file = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
             {
-                IWorkbook book = WorkbookFactory.Create(file);
+                IWorkbook book = file.Length == 0
+                    ? (Path.GetExtension(fileName).Equals(".xls", StringComparison.OrdinalIgnoreCase) ? (IWorkbook)new HSSFWorkbook() : new XSSFWorkbook())
+                    : WorkbookFactory.Create(file);
                 if (book != null)
                 {
                     // CreateSheet adds a new sheet to the workbook read from the file; existing
@@ -150,18 +152,22 @@ namespace CYVIVO.SPC.InputDatas
 
                     if (isFirstRowColumn)
                     {
-                        for (int i = firstRow.FirstCellNum; i < firstRow.LastCellNum; ++i)
+                        for (int i = 0; i < firstRow.LastCellNum; ++i)
                         {
                             ICell cell = firstRow.GetCell(i);
-                            if (cell == null) continue;
+                            if (cell == null) { data.Columns.Add(); continue; }
                             // Reading StringCellValue on a non-text header cell may throw in NPOI,
                             // so header cells are expected to hold text.
                             string cellValue = cell.StringCellValue;
-                            if (cellValue == null) continue;
+                            if (cellValue == null) { data.Columns.Add(); continue; }
                             DataColumn column = new DataColumn(cellValue) { Caption = cellValue };
                             data.Columns.Add(column);
                         }
                         startRow++;
+                    }
+                    else
+                    {
+                        for (int i = 0; i < firstRow.LastCellNum; ++i) data.Columns.Add();
                     }
                 }
 
@@ -242,9 +248,10 @@ namespace CYVIVO.SPC.InputDatas
                         for (int i = startRowNum - 1; i < (endRowNum ?? (sheet.LastRowNum + 1)); i++)
                         {
                             IRow row = sheet.GetRow(i);
+                            if (row == null) continue;
                             // Cells are taken from row.Cells by position, which lists only
                             // existing cells, so a gap in a row shifts later columns.
-                            for (int j = startColNum - 1; j < (endColNum ?? (row.LastCellNum + 1)); j++)
+                            for (int j = startColNum - 1; j < (endColNum ?? row.Cells.Count); j++)
                             {
                                 // Only text and numeric cells are added; other cell types add
                                 // nothing, so the list can be shorter than the range.

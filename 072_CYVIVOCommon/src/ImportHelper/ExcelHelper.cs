@@ -309,7 +309,7 @@ namespace CYVIVO.Common.ImportHelper
 
             if (isFirstRowColumn == true) //第一行为列名行或第一行数据
             {
-                for (int j = row.FirstCellNum; j < row.LastCellNum; j++)
+                for (int j = 0; j < row.LastCellNum; j++)
                 {
                     ICell cell = row.GetCell(j);
                     if (cell != null)
@@ -321,7 +321,9 @@ namespace CYVIVO.Common.ImportHelper
                             DataColumn column = new DataColumn(cellValue);
                             data.Columns.Add(column);
                         }
+                        else data.Columns.Add();
                     }
+                    else data.Columns.Add();
                 }
                 rowIndex++;
             }
@@ -408,11 +410,11 @@ namespace CYVIVO.Common.ImportHelper
                         // zero-based here; a null end means through the last row or cell.
                         for (int rowNum = startRowNum - 1; rowNum < (endRowNum ?? (sheet.LastRowNum + 1)); rowNum++)
                         {
-                            // A missing row returns null and throws on the next line.
                             IRow dataRow = sheet.GetRow(rowNum);
+                            if (dataRow == null) continue;
                             // Cells is indexed by position in the row's stored cells, not by
                             // column number, so gaps shift the columns read.
-                            for (int j = startColNum - 1; j < (endColNum == null ? dataRow.LastCellNum : endColNum); j++)
+                            for (int j = startColNum - 1; j < (endColNum == null ? dataRow.Cells.Count : endColNum); j++)
                             {
                                 //如果为无格式文本时
                                 if (dataRow.Cells[j].CellType == CellType.String) datas.Add(dataRow.Cells[j].StringCellValue);
