@@ -114,6 +114,7 @@ namespace CYVIVO.SPC.InputDatas.Import
 				sampleValue.ManuallyInputTimeId = timeList.Id;
 
 				sampleValue.State = SubmitState.ToSubmit;
+				string rowError = null;
 
 				// Column 0 is always the sampling time; the other columns are matched by name, and
 				// unknown names are ignored.
@@ -121,26 +122,29 @@ namespace CYVIVO.SPC.InputDatas.Import
 				{
 					if (j == 0)
 					{
-						TransferDate(dataRows[i].Field<string>(j), out DateTime dt);
+						if (!TransferDate(dataRows[i].Field<string>(j), out DateTime dt))
+							rowError = "抽样时间格式不正确。";
 						timeList.InputTime = dt;
 					}
 					else
 					{
 						if (dataRows[i].Table.Columns[j].ColumnName == ManualInputConstant.SamplQty)
 						{
-							// A conversion that fails leaves the quantity at 0; the return value
-							// is not checked.
-							TransferPositiveInteger(dataRows[i].Field<string>(j), out int num);
+							// A conversion that fails marks the row as failed.
+							if (!TransferPositiveInteger(dataRows[i].Field<string>(j), out int num))
+								rowError = "数量必须为非负整数。";
 							sampleValue.SamplQty = num;
 						}
 						else if (dataRows[i].Table.Columns[j].ColumnName == ManualInputConstant.FailQty)
 						{
-							TransferPositiveInteger(dataRows[i].Field<string>(j), out int num);
+							if (!TransferPositiveInteger(dataRows[i].Field<string>(j), out int num))
+								rowError = "数量必须为非负整数。";
 							sampleValue.FailQty = num;
 						}
 						else if (dataRows[i].Table.Columns[j].ColumnName == ManualInputConstant.DefectQty)
 						{
-							TransferPositiveInteger(dataRows[i].Field<string>(j), out int num);
+							if (!TransferPositiveInteger(dataRows[i].Field<string>(j), out int num))
+								rowError = "数量必须为非负整数。";
 							sampleValue.DefectQty = num;
 						}
 					}
@@ -150,8 +154,11 @@ namespace CYVIVO.SPC.InputDatas.Import
 				// the rest from importing.
 				try
 				{
+					if (rowError != null)
+						throw new ValidationException(rowError);
 					CheckInputTimeEntity(timeList, inputData);
 					RepositoryFactory.Save(timeList);
+					inputData.InputTimeList.Add(timeList);
 				}
 				catch (Exception ex)
 				{
@@ -172,20 +179,23 @@ namespace CYVIVO.SPC.InputDatas.Import
 				var timeList = new ManuallyInputTime();
 				timeList.GenerateId();
 				timeList.ManuallyInputDataId = manuallyInputDataId;
+				string rowError = null;
 
 				for (int j = 0; j < dataRows[0].Table.Columns.Count; j++)
 				{
 					if (j == 0)
 					{
-						TransferDate(dataRows[i].Field<string>(j), out DateTime dt);
+						if (!TransferDate(dataRows[i].Field<string>(j), out DateTime dt))
+							rowError = "抽样时间格式不正确。";
 						timeList.InputTime = dt;
 					}
 					else if (j + 1 <= continuousColumnNameList.Count() + rule.SubGroupSize.Value)
 					{
 						var sampleValue = new SampleValue();
 						sampleValue.GenerateId();
-						// A cell that does not parse is stored as 0.
-						TransferDecimal(dataRows[i].Field<string>(j), out decimal dec);
+						// A cell that does not parse marks the row as failed.
+						if (!TransferDecimal(dataRows[i].Field<string>(j), out decimal dec))
+							rowError = "样本值必须为数字。";
 						sampleValue.State = SubmitState.ToSubmit;
 						sampleValue.SamplVal = dec;
 						sampleValue.ManuallyInputTimeId = timeList.Id;
@@ -194,8 +204,11 @@ namespace CYVIVO.SPC.InputDatas.Import
 				}
 				try
 				{
+					if (rowError != null)
+						throw new ValidationException(rowError);
 					CheckInputTimeEntity(timeList, inputData);
 					RepositoryFactory.Save(timeList);
+					inputData.InputTimeList.Add(timeList);
 				}
 				catch (Exception ex)
 				{
@@ -218,12 +231,12 @@ namespace CYVIVO.SPC.InputDatas.Import
 			// quantity.
 			if (data.ControlChartRule.Type != "np" && data.ControlChartRule.Type != "C")
 				return;
-			// The list starts empty for each call, so hasDifferentQty is always false here.
+			// The item is compared against the entry's existing active times.
 			var checkTimeList = new EntityList<ManuallyInputTime>();
 			var activeTimeList = data.InputTimeList.Where(p => p.PersistenceStatus != PersistenceStatus.Deleted).ToList();
 			var firstTime = activeTimeList.FirstOrDefault();
 			var samplQty = firstTime?.SampleValueList?.FirstOrDefault()?.SamplQty;
-			var hasDifferentQty = checkTimeList.Any(p => p.SampleValueList.Select(a => a.SamplQty).FirstOrDefault() != item.SampleValueList.Select(b => b.SamplQty).FirstOrDefault());
+			var hasDifferentQty = activeTimeList.Any(p => p.SampleValueList.Select(a => a.SamplQty).FirstOrDefault() != item.SampleValueList.Select(b => b.SamplQty).FirstOrDefault());
 			if (!checkTimeList.Contains(item) && !hasDifferentQty)
 				checkTimeList.Add(item);
 			else
