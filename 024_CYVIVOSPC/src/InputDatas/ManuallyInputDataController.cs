@@ -136,10 +136,10 @@ namespace CYVIVO.SPC.InputDatas
                 .ToList();
 
             var df = total.Count();
-            // Paging is done in memory, so pagingInfo must not be null here; e.g. page 3 with size
+            // Paging is done in memory, and a null pagingInfo keeps every time; e.g. page 3 with size
             // 20 skips 40 times and takes the next 20.
-            var ids = total.Skip((pagingInfo.PageNumber - 1) * pagingInfo.PageSize)
-                .Take(pagingInfo.PageSize).Select(c => c.Id).ToList();
+            var ids = (pagingInfo == null ? total.AsEnumerable() : total.Skip((pagingInfo.PageNumber - 1) * pagingInfo.PageSize)
+                .Take(pagingInfo.PageSize)).Select(c => c.Id).ToList();
             var query = this.Query<ManuallyInputTime>().Where(p => ids.Contains(p.Id));
             if (sortInfo != null)
                 query.OrderBy(sortInfo);
@@ -302,7 +302,7 @@ namespace CYVIVO.SPC.InputDatas
 
                             manuallyInputTime.InputTime = tempdate;
                         }
-                        else
+                        else if (dataRows[i].Table.Columns[j].ColumnName != "_MessageTip")
                         {
                             // Each value column after the time becomes one sample of this input
                             // time.
