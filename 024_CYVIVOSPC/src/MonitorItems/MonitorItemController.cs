@@ -59,10 +59,9 @@ namespace CYVIVO.SPC.MonitorItems
             else
                 query.Where(p => p.DataType != criteria.DataType);
 
-            // The range bounds filter on CreateDate, although the criteria property is named
-            // UpdateDate.
-            if (criteria.UpdateDate.BeginValue != null) query.Where(p => p.CreateDate >= criteria.UpdateDate.BeginValue);
-            if (criteria.UpdateDate.EndValue != null) query.Where(p => p.CreateDate <= criteria.UpdateDate.EndValue);
+            // The range bounds filter on UpdateDate, matching the criteria property.
+            if (criteria.UpdateDate.BeginValue != null) query.Where(p => p.UpdateDate >= criteria.UpdateDate.BeginValue);
+            if (criteria.UpdateDate.EndValue != null) query.Where(p => p.UpdateDate <= criteria.UpdateDate.EndValue);
 
             // Newest updates come first; paging applies after this ordering.
             query.OrderByDescending(p => p.UpdateDate);
