@@ -11,6 +11,8 @@ namespace CYVIVO.Wpf.QMS.Common.Converters
     ///<summary>
     public class WaitInspAlertcolorConverter : IValueConverter
     {
+        private static TimeSpan dbTimeOffset;
+        private static bool networkHandlerAttached;
         /// <summary>
         /// Returns 0 (none), 1 (warning) or 2 (overdue). parameter must be a double[] of at least
         /// two hour thresholds; a non-positive entry counts as unset, and both unset always gives
@@ -20,16 +22,20 @@ namespace CYVIVO.Wpf.QMS.Common.Converters
         {
             var tparameter = parameter as double[];
             var eventDate = (DateTime)value;
-            var okDateTime = eventDate;
+            var okDateTime = DateTime.Now + dbTimeOffset;
             //以前阻塞调用获取数据库时间，入库后电脑时间小于数据库时间的话，下面小于入库后数据库时间判断失效，弹窗本应该变化而没变化，改为监控网络异步
             var logger = LogManager.Logger;
             var networkChange = AppRuntime.Service.Resolve<CYVIVO.Wpf.Services.INetworkChangeMonitor>();
-            // The handler only runs on a later network event, after this method has returned, so
-            // the result is always computed with okDateTime equal to eventDate.
-            networkChange.NetworkAvailableEvent += delegate(object sender, System.EventArgs e) {
-                logger.Debug("module NetworkAvailableEvent"); 
-                okDateTime = Domain.RepositoryFactory.Find<CYVIVO.QMS.SamplingPlans.SamplingStep>().GetDbTime();
-            };
+            // The handler is attached once and runs on a later network event; it updates the
+            // offset between database time and local time used for later conversions.
+            if (!networkHandlerAttached)
+            {
+                networkHandlerAttached = true;
+                networkChange.NetworkAvailableEvent += delegate(object sender, System.EventArgs e) {
+                    logger.Debug("module NetworkAvailableEvent"); 
+                    dbTimeOffset = Domain.RepositoryFactory.Find<CYVIVO.QMS.SamplingPlans.SamplingStep>().GetDbTime() - DateTime.Now;
+                };
+            }
             // Only one threshold set: reaching it gives a warning, never overdue.
             if (tparameter[0] <= 0 && tparameter[1] > 0 && okDateTime >= eventDate.AddHours(tparameter[1]))
             {
