@@ -601,6 +601,7 @@ namespace CYVIVO.WMS.INV.Adjust.ImportHandles
                 if (!labelRule.IsSeq)
                 {
                     messageTip = "序列号包装单位对应包装规则明细“是否序列”没有勾选!".L10N();
+                    AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, messageTip);
                 }
                 else
                 {
@@ -610,6 +611,7 @@ namespace CYVIVO.WMS.INV.Adjust.ImportHandles
                         labelData.Lot != detail.LotCode)
                     {
                         messageTip = "序列号跟对应明细的物料、物料扩展属性、批次不一致!".L10N();
+                        AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, messageTip);
                     }
                 }
                 dicPackingLabel.Add(sn, labelData);
@@ -810,20 +812,20 @@ namespace CYVIVO.WMS.INV.Adjust.ImportHandles
 
                 if (qty < 0)
                 {
-                    return true;
+                    continue;
                 }
 
                 //是否存在相同的序列号
                 if (dicPackingLabel.ContainsKey(sn))
                 {
-                    return true;
+                    continue;
                 }
 
                 //如果没有，认为是非跟踪序列号
                 if (!allLabels.ContainsKey(sn))
                 {
                     dicPackingLabel.Add(sn, null);
-                    return true;
+                    continue;
                 }
                 PackingLabelEx labelData = allLabels.FirstOrDefault(a => a.Key == sn).Value;
 
@@ -831,7 +833,7 @@ namespace CYVIVO.WMS.INV.Adjust.ImportHandles
                 InventoryAdjustDetail detail = dicInvAdjustDetail.GetValue(lineNo);
                 if (detail == null)
                 {
-                    return true;
+                    continue;
                 }
 
                 //是否跟踪序列号
@@ -845,14 +847,14 @@ namespace CYVIVO.WMS.INV.Adjust.ImportHandles
                     if (labelData.IsScrapped)
                     {
                         //非跟踪序列号报废，不允许导入
-                        return true;
+                        continue;
                     }
 
                     //序列号Ent_Code ，取查看是否有children, 不管是跟踪和非跟踪不能有children
                     if (this.hasSonSns.Contains(sn))
                     {
                         //序列号不能有下级包装!
-                        return true;
+                        continue;
                     }
                     LabelRuleData labelRule = LabelRules.FirstOrDefault(f => f.PackingTypeId == labelData.PackingTypeId.Value &&
                                                                              f.PackRuleId == labelData.ItemPackageRuleId.Value);
