@@ -265,7 +265,7 @@ namespace CYVIVO.WMS.INV.Adjust.ImportHandles
             if (nos.Any())
             {
                 labelRoots = packingService.GetPackingLabelRoots(labels);
-                var locationItemIds = dicItemStock.Where(p => p.Value.SerialModel == SerialModel.AllyByLocation).Select(p => p.Key).Distinct().ToList();
+                var locationItemIds = dicItemStock.Where(p => p.Value != null && p.Value.SerialModel == SerialModel.AllyByLocation).Select(p => p.Key).Distinct().ToList();
                 if (locationItemIds.Any())
                 {
                     var locationLabels = dicPackingLabel.Where(p => locationItemIds.Contains(p.Value.ItemId.Value)).Select(p => p.Key).Distinct().ToList();
@@ -387,11 +387,10 @@ namespace CYVIVO.WMS.INV.Adjust.ImportHandles
                 if(snLabels.Any())
                 {
                     var snNos = snLabels.Select(p => p.No).Distinct().ToList();
-                    // This depends on labelRoots having been loaded in VaildData. That load
-                    // happens only when some label carried a package number; otherwise the list is
-                    // empty and nothing is claimed here.
+                    // labelRoots is loaded in VaildData only when some label carried a package
+                    // number, so serials without a package are claimed by their own number.
                     var snNoLabels = labelRoots.Where(p => snNos.Contains(p.LowestNo)).ToList();
-                    var uppderNos = snNoLabels.Select(p => p.No).Distinct().ToList();
+                    var uppderNos = snNoLabels.Select(p => p.No).Concat(snLabels.Where(p => !p.PackageNo.IsNotEmpty()).Select(p => p.No)).Distinct().ToList();
                     labelAssignService.UpdateHigestLabelAssignsByRoots(uppderNos, onhandAdjust.No, typeof(CYVIVO.WMS.INV.Adjust.OnhandAdjust).FullName);
 
                 }
