@@ -266,9 +266,9 @@ namespace CYVIVO.WMS.INV.Allocate.ImportHandles
                 AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, messageTip);
                 return true;
             }
-            // The label's lot code must equal the detail's lot code; a detail with no lot would
-            // throw here.
-            if (scanResult.ItemId != dicBillDtl[lineNo].ItemId || scanResult.ItemExtProp != dicBillDtl[lineNo].ItemExtProp || scanResult.Lot != dicBillDtl[lineNo].Lot.Code)
+            // The label's lot code must equal the detail's lot code; a detail with no lot is
+            // compared as having no lot code.
+            if (scanResult.ItemId != dicBillDtl[lineNo].ItemId || scanResult.ItemExtProp != dicBillDtl[lineNo].ItemExtProp || scanResult.Lot != dicBillDtl[lineNo].Lot?.Code)
             {
                 messageTip = "序列号与明细行的物料、物料扩展属性或批次不一致;".L10N();
                 AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, messageTip);
@@ -305,7 +305,7 @@ namespace CYVIVO.WMS.INV.Allocate.ImportHandles
                 // the rows below are matched back through LowestNo.
                 labelRoots = labelStoreSrv.GetPackingLabelRoots(sns);
 
-                List<double> locationItemIds = dicItemStock.Where(p => p.Value.SerialModel == SerialModel.Custom).Select(p => p.Key).Distinct().ToList();
+                List<double> locationItemIds = dicItemStock.Where(p => p.Value != null && p.Value.SerialModel == SerialModel.Custom).Select(p => p.Key).Distinct().ToList();
                 if (locationItemIds.Any())
                 {
                     List<string> locationLabels = dicPackingLabel.Where(p => locationItemIds.Contains(p.Value.ItemId.Value)).Select(p => p.Key).Distinct().ToList();
@@ -353,7 +353,7 @@ namespace CYVIVO.WMS.INV.Allocate.ImportHandles
                     drs.Where(q => tempHighestNos.Contains(q[1].ToString())).ForEach(d => AppendErrorMsg(d, ImportDataHandle.MessageColumnName, "序列号已经分配;".L10N()));
                 }
 
-                List<double> locationItemIds = dicItemStock.Where(p => p.Value.SerialModel == SerialModel.Custom).Select(p => p.Key).Distinct().ToList();
+                List<double> locationItemIds = dicItemStock.Where(p => p.Value != null && p.Value.SerialModel == SerialModel.Custom).Select(p => p.Key).Distinct().ToList();
                 if (locationItemIds.Any())
                 {
                     var locationLabels = dicPackingLabel.Where(p => locationItemIds.Contains(p.Value.ItemId.Value)).Select(p => p.Key).Distinct().ToList();
@@ -430,11 +430,11 @@ namespace CYVIVO.WMS.INV.Allocate.ImportHandles
                     if (serialPacks.Any())
                     {
                         List<string> locationLabels = serialPacks.Select(p => p.No).Distinct().ToList();
-                        // labelRoots is filled only when some label has a package number;
-                        // otherwise it stays the empty list set in VaildData, and no roots match
-                        // here.
+                        // labelRoots is filled only when some label has a package number, so
+                        // serials without a package are assigned by their own number.
                         var locationLabelRoots = labelRoots.Where(p => locationLabels.Contains(p.LowestNo)).Distinct().ToList();
-                        assignService.UpdateHigestLabelAssignsByRoots(locationLabelRoots.Select(f => f.No).Distinct().ToList(), bill.No, typeof(InventoryAllocate).FullName);
+                        var highestNos = locationLabelRoots.Select(f => f.No).Concat(serialPacks.Where(p => !p.PackageNo.IsNotEmpty()).Select(p => p.No)).Distinct().ToList();
+                        assignService.UpdateHigestLabelAssignsByRoots(highestNos, bill.No, typeof(InventoryAllocate).FullName);
                     }
 
                     tran.Complete();

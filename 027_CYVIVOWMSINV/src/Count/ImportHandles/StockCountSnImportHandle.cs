@@ -209,7 +209,7 @@ namespace CYVIVO.WMS.INV.Count.ImportHandles
                 // storage location and LPN.
                 if (packingLabel.ItemId == dicBillDtl[lineNo].ItemId
                     && packingLabel.ItemExtProp == dicBillDtl[lineNo].ItemExtProp
-                    && packingLabel.Lot == dicBillDtl[lineNo].Lot.Code
+                    && packingLabel.Lot == dicBillDtl[lineNo].Lot?.Code
                     && labelSnLocation.StorageLocationId == dicBillDtl[lineNo].StorageLocationId
                     && labelSnLocation.Lpn == dicBillDtl[lineNo].Lpn)
                 {
