@@ -85,11 +85,10 @@ namespace CYVIVO.WMS.INV.Allocate.ImportHandles
             string itemCode = obj.ToString();
             string itemExtProp = dr[ColIndex(ColumnNameList[1])].ToString();
             //物料存在性
-            if (!dicItem.ContainsKey(itemCode))
             {
                 // A code that fails a check is never cached, so every row with that code is looked
                 // up and reported again.
-                Item item = AppRuntime.Service.Resolve<ItemController>().GetItemFromCode(itemCode);
+                Item item = dicItem.ContainsKey(itemCode) ? dicItem[itemCode] : AppRuntime.Service.Resolve<ItemController>().GetItemFromCode(itemCode);
                 if (item == null)
                 {
                     messageTip = "物料编码在物料模块不存在;".L10N();
@@ -142,7 +141,7 @@ namespace CYVIVO.WMS.INV.Allocate.ImportHandles
                         }
                     }
                     // Cached only after all checks pass.
-                    dicItem.Add(itemCode, item);
+                    dicItem[itemCode] = item;
                 }
 
             }
