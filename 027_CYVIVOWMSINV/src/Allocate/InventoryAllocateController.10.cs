@@ -244,7 +244,7 @@ namespace CYVIVO.WMS.INV.Allocate
 																										  && p.Lpn == q.Lpn
 																										  && (p.ProjectNo == q.Project || q.Project == null && p.ProjectNo == "*")
 																										  && (p.StorerCode == q.ShipperCode || q.ShipperCode == null && (p.StorerCode == "*"))
-																										  && (p.TaskNo == q.TaskNo || p.TaskNo == null && q.TaskNo == "*")
+																										  && (p.TaskNo == q.TaskNo || q.TaskNo == null && p.TaskNo == "*")
 																										  && p.ItemId == q.ItemId
 																										  && p.StorageLocationId == q.FromStorageLocationId
 																										  && p.ItemExtPropName ==q.ItemExtProp).ToList();
@@ -311,7 +311,7 @@ namespace CYVIVO.WMS.INV.Allocate
 												 && p.Lpn == o.Lpn
 												 && ( p.ProjectNo == o.Project || o.Project == null && p.ProjectNo == "*")
 												 && (p.StorerCode == o.ShipperCode || o.ShipperCode == null && (p.StorerCode == "*"))
-												 && (p.TaskNo == o.TaskNo || p.TaskNo == null && o.TaskNo == "*")
+												 && (p.TaskNo == o.TaskNo || o.TaskNo == null && p.TaskNo == "*")
 												 && p.ItemId == o.ItemId
 												 && p.StorageLocationId == o.FromStorageLocationId
 												 && p.ItemExtPropName ==o.ItemExtProp).OrderBy(o => o.AssignQty).ToList();
