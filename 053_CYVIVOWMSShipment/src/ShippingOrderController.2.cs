@@ -90,7 +90,8 @@ namespace CYVIVO.WMS.Shipment
                     needToConfirmDtlIds.AddRange(assignData.NeedToConfirmDtlIds.Distinct().ToList());
                 }
                 // Unless partial allocation is allowed, every line that received packages must be
-                // fully covered by them; lines that received none are not checked here.
+                // fully covered by them together with its assigned quantity; lines that received
+                // none are not checked here.
                 if (assignPackageDic.Any() && !allowLess)
                 {
                     foreach (var dtl in serialDtls)
@@ -98,7 +99,7 @@ namespace CYVIVO.WMS.Shipment
                         if (assignPackageDic.ContainsKey(dtl.Id))
                         {
                             var detAssignQty = assignPackageDic[dtl.Id].Sum(p => p.AssignQty);
-                            if (detAssignQty < dtl.ExpectQty)
+                            if (detAssignQty + dtl.AssignQty < dtl.ExpectQty)
                                 throw new ValidationException("包装库存不足，不允许部分分配".L10N());
                         }
                     }

@@ -195,13 +195,13 @@ namespace CYVIVO.WMS.Shipment
             }
             else
             {
-                // On failure, one entry for this package is dropped from each line it was recorded
-                // against, so its quantity no longer counts toward those lines. Assign records
-                // already created for the order are not removed here.
+                // On failure, every entry for this package is dropped from each line it was
+                // recorded against, so its quantity no longer counts toward those lines. Assign
+                // records already created for the order are not removed here.
                 packingAssignData.DtlAssignDataDic.Keys.ForEach(p =>
                 {
                     if (packingAssignData.DtlAssignDataDic[p].Any(t => t.PackageNo == assignPackageNo))
-                        packingAssignData.DtlAssignDataDic[p].Remove(packingAssignData.DtlAssignDataDic[p].FirstOrDefault(t => t.PackageNo == assignPackageNo));
+                        packingAssignData.DtlAssignDataDic[p].RemoveAll(t => t.PackageNo == assignPackageNo);
                 });
             }
 
@@ -251,6 +251,7 @@ namespace CYVIVO.WMS.Shipment
             bool right = false;
             var cur = 0;
             int total = pkgOnhands.Count;
+            var restores = new List<Action>();
 
             foreach (var pkgOnhand in pkgOnhands)
             {
@@ -261,8 +262,6 @@ namespace CYVIVO.WMS.Shipment
                 {
                     break;
                 }
-
-                cur++;
 
                 // Candidate lines must match both item and extended property, taken in line-number
                 // order.
@@ -305,10 +304,12 @@ namespace CYVIVO.WMS.Shipment
                     // Reserve the package quantity on the shared onhand record before the next
                     // package is checked, so later packages see the reduced availability.
                     onhand.AvailableQty -= pkgOnhand.Qty;
+                    restores.Add(() => onhand.AvailableQty += pkgOnhand.Qty);
                     var soAssign = this.HandlePkgOnhandAssign(so, dtl, onhand, assignPackageData, soAssignList);
 
-                    // Only becomes true when the last package in the list is placed; an earlier
-                    // break or a last package that fits no line leaves it false.
+                    // Only becomes true when every package row in the list is placed; an earlier
+                    // break or a row that fits no line leaves it false.
+                    cur++;
                     if (cur == total)
                     {
                         right = true;
@@ -329,6 +330,9 @@ namespace CYVIVO.WMS.Shipment
                 }
             }
 
+            // A package not placed in full gives back the availability its placed rows took.
+            if (!right)
+                restores.ForEach(r => r());
             return right;
         }
 

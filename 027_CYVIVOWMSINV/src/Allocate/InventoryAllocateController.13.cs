@@ -44,6 +44,7 @@ namespace CYVIVO.WMS.INV.Allocate
             // placed for the package to count as assigned.
             var pkgOnhands = packingAssignData.PackageOnhands.Where(l => l.PackageNo == assignPackageNo).ToList();
             var breakLoop = false;
+            var restores = new List<Action>();
             var count = 0;
             var pkgOnhandsTotal = pkgOnhands.Count();
             foreach(var pkgOnhand in pkgOnhands)
@@ -53,7 +54,6 @@ namespace CYVIVO.WMS.INV.Allocate
                 // breakLoop stays false and this package is rolled back below.
                 if(lotLpnOnhand == null || lotLpnOnhand.AvailableQty < pkgOnhand.Qty)
                     break;
-                count += 1;
 
                 // A package row may match several requirement lines of the same item; they are
                 // tried in order.
@@ -93,10 +93,12 @@ namespace CYVIVO.WMS.INV.Allocate
                     // Availability is reduced before the detail is created; available keeps the
                     // value from before the reduction.
                     lotLpnOnhand.AvailableQty -= pkgOnhand.Qty;
+                    restores.Add(() => lotLpnOnhand.AvailableQty += pkgOnhand.Qty);
                     var detail = CreateAssignDetails(bill, requireDtl, lotLpnOnhand, assignPackageData, available, detailLists);
 
                     // breakLoop is set only when the last row of the package was placed, meaning
                     // the whole package was assigned.
+                    count += 1;
                     if(count == pkgOnhandsTotal)
                         breakLoop = true;
 
@@ -112,6 +114,7 @@ namespace CYVIVO.WMS.INV.Allocate
                             assignPackageData
                         });
                     }
+                    break;
                 }
             }
 
@@ -123,11 +126,12 @@ namespace CYVIVO.WMS.INV.Allocate
                 bill.InventoryAllocateDetailList.AddRange(detailLists);
             }else
             {
+                restores.ForEach(r => r());
                 packingAssignData.DtlAssignDataDic.Keys.ForEach(p => {
                     if(packingAssignData.DtlAssignDataDic[p].Any(t => t.PackageNo == assignPackageNo))
                     {
-                        // Removes only the first assignment of this package per line.
-                        packingAssignData.DtlAssignDataDic[p].Remove(packingAssignData.DtlAssignDataDic[p].FirstOrDefault(t => t.PackageNo == assignPackageNo));
+                        // Removes every assignment of this package from the line.
+                        packingAssignData.DtlAssignDataDic[p].RemoveAll(t => t.PackageNo == assignPackageNo);
                     }
                 }
                 );
@@ -242,7 +246,7 @@ namespace CYVIVO.WMS.INV.Allocate
                              if(dtlAssignDataDic.ContainsKey(dtl.Id))
                              {
                                 var assginQty = dtlAssignDataDic[dtl.Id].Sum(p => p.AssignQty);
-                                 if(assginQty < dtl.RequireQty)
+                                 if(assginQty + dtl.AllottedQty < dtl.RequireQty)
                                      throw new ValidationException("包装库存不足，不允许部分分配".L10N());
                              }
                          }
