@@ -135,7 +135,7 @@ namespace CYVIVO.WMS.INV.Allocate
                 // The no-op update of CreateBy takes a row lock on the order inside the
                 // transaction, so two concurrent audits serialize and the state re-read below sees
                 // the committed value.
-                DB.Update<InventoryAllocate>().Set(p => p.CreateBy, p => p.CreateBy).Where(l => l.Id == invallocate.Id);
+                DB.Update<InventoryAllocate>().Set(p => p.CreateBy, p => p.CreateBy).Where(l => l.Id == invallocate.Id).Execute();
                 var state = GetAllocateState(invallocate.Id);
                 // Only orders still in Create can be audited; a second audit of the same order
                 // throws instead of resetting requirement quantities.
@@ -296,7 +296,7 @@ namespace CYVIVO.WMS.INV.Allocate
                     eloQuery => eloQuery.Where(p => taskSourceIds.Contains(p.TaskSourceId) && (p.OperationType == OperationType.移库计划确认 || p.OperationType == OperationType.出库计划确认) && (p.State == TaskState.新建 || p.State == TaskState.开始)));
                 var hasLpnInstruct = assignLpnController.HandleAssignLpnInstruct(taskMgs, assignLpnDatas); // 创建指令
                 //修改是否已创建指令
-                invAllocates.ForEach(p => p.InventoryAllocateDetailList.Where(t => hasLpnInstruct.ContainsKey(t.Lpn)).ForEach(q => q.IsCarrying = true));
+                invAllocates.ForEach(p => p.InventoryAllocateDetailList.Where(t => t.Lpn != null && hasLpnInstruct.ContainsKey(t.Lpn)).ForEach(q => q.IsCarrying = true));
             }
 
             // Stock movements are posted after all details are processed, in one call for the
