@@ -74,9 +74,7 @@ namespace CYVIVO.WMS.INV.Allocate
                 }
                 else
                 {
-                    // RequirementId.Value throws when a Create line has no requirement. In this
-                    // branch every line being confirmed must carry one.
-                    invAllocateDtls = invallocate.InventoryAllocateDetailList.Where(p => reqDtlIds.Contains(p.RequirementId.Value) && p.AllocateState == AllocateState.Create).ToList();
+                    invAllocateDtls = invallocate.InventoryAllocateDetailList.Where(p => p.RequirementId.HasValue && reqDtlIds.Contains(p.RequirementId.Value) && p.AllocateState == AllocateState.Create).ToList();
                 }
 
                 // LPN assignment data is collected only for the order's source warehouse.
@@ -99,7 +97,7 @@ namespace CYVIVO.WMS.INV.Allocate
                     var tasks = AppRuntime.Service.Resolve<CYVIVO.Inventory.Task.TaskController>().GetTaskManagements(invallocate.OrderType, invallocateDtlIds);
                     Dictionary<string, string> hasLpnInstruct = wmsCommonAssignCtl.HandleAssignLpnInstruct(tasks, assignLpnDatas);
                     //扩散托盘指令
-                    invallocate.InventoryAllocateDetailList.Where(p => hasLpnInstruct.ContainsKey(p.Lpn)).ForEach(p => p.IsCarrying = true);
+                    invallocate.InventoryAllocateDetailList.Where(p => p.Lpn != null && hasLpnInstruct.ContainsKey(p.Lpn)).ForEach(p => p.IsCarrying = true);
                 }
 
                 //调用库存交易确认分配
@@ -267,7 +265,7 @@ namespace CYVIVO.WMS.INV.Allocate
                 }
                 else
                 {
-                    invAllocateDtls = invallocate.InventoryAllocateDetailList.Where(p => reqDtlIds.Contains(p.RequirementId.Value) && p.AllocateState == AllocateState.Confirm && p.IsUnconfirmAssigning == false).ToList();
+                    invAllocateDtls = invallocate.InventoryAllocateDetailList.Where(p => p.RequirementId.HasValue && reqDtlIds.Contains(p.RequirementId.Value) && p.AllocateState == AllocateState.Confirm && p.IsUnconfirmAssigning == false).ToList();
                 }
                 if (!invAllocateDtls.Any())
                 {
