@@ -71,9 +71,7 @@ namespace CYVIVO.WMS.INV.Allocate
                     }
                     else
                     {
-                        // RequirementId.Value throws if a line has no requirement id, so every
-                        // line in the list must carry one.
-                        dtlLists = bill.InventoryAllocateDetailList.Where(p => (assignDtlIds.Contains(p.RequirementId.Value) && p.AllocateState == AllocateState.Create)).ToList();
+                        dtlLists = bill.InventoryAllocateDetailList.Where(p => (p.RequirementId.HasValue && assignDtlIds.Contains(p.RequirementId.Value) && p.AllocateState == AllocateState.Create)).ToList();
 
                     }
 

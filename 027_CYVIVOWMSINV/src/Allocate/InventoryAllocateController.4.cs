@@ -207,9 +207,7 @@ namespace CYVIVO.WMS.INV.Allocate
                 }
                 else
                 {
-                    // RequirementId.Value throws if a confirmed line has no requirement while
-                    // requirement ids are given.
-                    invDtls = invallocate.InventoryAllocateDetailList.Where(p => reqDtlIds.Contains(p.RequirementId.Value) && p.AllocateState == AllocateState.Confirm).ToList();
+                    invDtls = invallocate.InventoryAllocateDetailList.Where(p => p.AllocateState == AllocateState.Confirm && p.RequirementId.HasValue && reqDtlIds.Contains(p.RequirementId.Value)).ToList();
                 }
 
                 if (!invDtls.Any(p => p.AllocateState == AllocateState.Confirm))
@@ -286,10 +284,10 @@ namespace CYVIVO.WMS.INV.Allocate
                 UpdateInvAllocateLpnPileData(invDtls, invallocate, tasks);
 
                 tsBlock.Complete();
-                // Runs only after the scope completes, so the ERP upload never sees uncommitted
-                // data; InvokeSafe keeps an upload failure from reaching the caller.
-                AsyncHelper.InvokeSafe(() => AppRuntime.Service.Resolve<InvAllocateController>().InventoryAllocateUploadErp(invallocate.Id), null);
             }
+            // Runs only after the scope is disposed and committed, so the ERP upload never sees uncommitted
+            // data; InvokeSafe keeps an upload failure from reaching the caller.
+            AsyncHelper.InvokeSafe(() => AppRuntime.Service.Resolve<InvAllocateController>().InventoryAllocateUploadErp(invallocate.Id), null);
         }
 
         /// <summary>
