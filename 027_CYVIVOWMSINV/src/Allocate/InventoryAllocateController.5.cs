@@ -48,9 +48,9 @@ namespace CYVIVO.WMS.INV.Allocate
         /// <param name="isClose">是否关闭进行分配回滚</param>
         public virtual void UpdateAllotReqDtlData(InventoryAllocate invallocate, List<double> reqDtlIds, bool isClose = false)
         {
-            // Only requirement lines whose LineNo is in the selected list take part; the ids
-            // passed in are compared as line numbers, not entity ids.
-            var reqList = invallocate.RequirementList.Where(p => reqDtlIds.Contains(p.LineNo)).ToList();
+            // Only the selected requirement lines take part; their line numbers then pick the
+            // require details.
+            var reqList = invallocate.RequirementList.Where(p => reqDtlIds.Contains(p.Id)).ToList();
             var reqIds = reqList.Select(p => p.LineNo.ToString()).Distinct().ToList();
             var invAllotReqDtlList = GetInventoryAllocateRequireDetails(new List<double>() { invallocate.Id });
             if (invAllotReqDtlList.Any())
@@ -117,6 +117,7 @@ namespace CYVIVO.WMS.INV.Allocate
                             p.CancelQty += qty2;
                             cancelQty -= qty2;
                         }
+                        fg = allotQty <= decimal.Zero && cancelQty <= decimal.Zero;
                     }
                 }
                 // All loaded details are saved, including those outside the selection; only the
@@ -461,22 +462,21 @@ namespace CYVIVO.WMS.INV.Allocate
                         UpdateRequirementState(require);
                         reqDtlIds.Add(require.Id);
                     });
-                    // These are entity ids, while UpdateAllotReqDtlData matches the list against
-                    // LineNo. isClose is true, so affected plans and outbound lines are closed.
+                    // isClose is true, so affected plans and outbound lines are closed.
                     UpdateAllotReqDtlData(invallocate, reqDtlIds, true);
                 }
                 // The header state is recalculated from the updated lines before it is saved.
                 invallocate.AllocateState = UpdateInvAllocateState(invallocate);
                 RepositoryFactory.Save(invallocate);
                 scope.Complete();
-                // The stocktake upload to the ERP is started only after Complete, and only for
-                // 盘点分配 bills whose source is 盘点.
-                AsyncHelper.InvokeSafe(() =>
-                {
-                    if (invallocate.OrderType == OrderType.盘点分配 && invallocate.SourceType == CYVIVO.Inventory.Task.SourceType.盘点)
-                        Service.Resolve<InventoryAllocateUploadController>().ExtinterFaceDirectInvUploadErp(invallocate, 8, null, null);
-                });
             }
+            // The stocktake upload to the ERP is started only after the scope is disposed and
+            // committed, and only for 盘点分配 bills whose source is 盘点.
+            AsyncHelper.InvokeSafe(() =>
+            {
+                if (invallocate.OrderType == OrderType.盘点分配 && invallocate.SourceType == CYVIVO.Inventory.Task.SourceType.盘点)
+                    Service.Resolve<InventoryAllocateUploadController>().ExtinterFaceDirectInvUploadErp(invallocate, 8, null, null);
+            });
         }
 
         private void ValidateAllotInstructSended(InventoryAllocate invallocate, List<double> invDtlIds)
