@@ -337,7 +337,7 @@ namespace CYVIVO.WMS.INV.Allocate
         // Open confirmed allocation details are first cancelled through CancelRequirments, which
         // opens its own transaction scope inside this one. The bill is then reloaded so that the
         // checks below see the cancelled state.
-        if (invallocate.InventoryAllocateDetailList.Any(p => p.AllocateState == AllocateState.Confirm))
+        if (invallocate.InventoryAllocateDetailList.Any(p => p.AllocateState == AllocateState.Confirm && p.RequirementId.HasValue && reqidList.Contains(p.RequirementId.Value)))
         {
           CancelRequirments(invallocate.Id, reqidList);
         }
