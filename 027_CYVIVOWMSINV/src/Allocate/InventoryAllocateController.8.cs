@@ -325,9 +325,9 @@ namespace CYVIVO.WMS.INV.Allocate
             //货位不能是禁止人工上架的实体库位
             var ids = invdtlList.Select(p => p.SourceStorageLocationId).Distinct().ToList();
             var storageLocations=warehouseController.GetStorageLocations(ids, new EagerLoadOptions().LoadWithViewProperty());
-            // A source location fails this check only when it is not a physical position and also
+            // A source location fails this check only when it is a physical position and also
             // forbids manual grounding.
-            if (storageLocations.Any(p => p.LibraryType != LibraryType.PhysicalPosition && p.IsAllowManualGrounding == false))
+            if (storageLocations.Any(p => p.LibraryType == LibraryType.PhysicalPosition && p.IsAllowManualGrounding == false))
             {
                 throw new ValidationException("来源库位不能是禁止人工上架的实体库位".L10N());
             }
