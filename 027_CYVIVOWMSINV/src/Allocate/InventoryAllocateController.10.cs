@@ -247,7 +247,7 @@ namespace CYVIVO.WMS.INV.Allocate
 																										  && (p.TaskNo == q.TaskNo || q.TaskNo == null && p.TaskNo == "*")
 																										  && p.ItemId == q.ItemId
 																										  && p.StorageLocationId == q.FromStorageLocationId
-																										  && p.ItemExtPropName ==q.ItemExtProp).ToList();
+																										  && p.ItemExtPropName ==q.ItemExtPropName).ToList();
 				// p.Qty was negated above, so its absolute value is compared with the summed
 				// assigned quantity of the matching details.
 				if (Math.Abs(p.Qty) > requireList.Sum(a => a.AssignQty))
@@ -314,7 +314,7 @@ namespace CYVIVO.WMS.INV.Allocate
 												 && (p.TaskNo == o.TaskNo || o.TaskNo == null && p.TaskNo == "*")
 												 && p.ItemId == o.ItemId
 												 && p.StorageLocationId == o.FromStorageLocationId
-												 && p.ItemExtPropName ==o.ItemExtProp).OrderBy(o => o.AssignQty).ToList();
+												 && p.ItemExtPropName ==o.ItemExtPropName).OrderBy(o => o.AssignQty).ToList();
 				var relQty = Math.Abs(p.Qty);
 				foreach (var t in assigns)
 				{

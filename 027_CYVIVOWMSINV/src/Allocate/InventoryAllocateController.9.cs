@@ -540,7 +540,7 @@ namespace CYVIVO.WMS.INV.Allocate
                 {
                     var req = bill.RequirementList.Where(dtl =>
                     {
-                        return ValidateRequirement(dtl, pkgOnhand.ItemExtPropName, pkgOnhand.StorageLocationId, pkgOnhand.Lot, pkgOnhand.Lpn, pkgOnhand.ProjectNo, pkgOnhand.TaskNo);
+                        return ValidateRequirement(dtl, pkgOnhand.ItemExtProp, pkgOnhand.StorageLocationId, pkgOnhand.Lot, pkgOnhand.Lpn, pkgOnhand.ProjectNo, pkgOnhand.TaskNo);
                     }).ToList();
                     // The first requirement is added to the end of the list, so req[Count - 2] is
                     // the last matching requirement, or the first requirement itself when only one
