@@ -285,7 +285,7 @@ using SourceType = CYVIVO.Inventory.Task.SourceType;
                     DB.Update<InventoryAllocate>().Set(TempN => TempN.ErpKey, ResponseCode).Set(TempN => TempN.ErpNo, dirLst.First().FBillNo).Where(TempN => TempN.Id == inv.Id).Execute();
 
                     List<string> ErpKeys = new List<string>();
-                    foreach (var deliv in inv.InventoryAllocateDetailList)
+                    foreach (var deliv in inv.InventoryAllocateDetailList.Where(s => s.AllocateState == AllocateState.Finish))
                     {
                         // Several WMS lines can come from the same request entry. The ErpKeys list
                         // stops two of them from being matched to the same ERP entry. Example: two
