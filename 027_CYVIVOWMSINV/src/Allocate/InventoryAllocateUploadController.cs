@@ -65,6 +65,7 @@ namespace CYVIVO.WMS.INV.Allocate
                         //判断是从“调拨申请单-直接调拨单”下推过来的，还是自建的
                         if (invSource.SourceType == SourceType.InventoryAllocateCreate)
                         {
+                            dtlIds = dtlIds ?? inv.InventoryAllocateDetailList.Where(p => p.AllocateState == AllocateState.Finish && !p.IsUploadErpSave).Select(p => p.Id).ToList();
                             var Rs = EditErpDirect(inv, dtlIds, ErpBatchId);
                             var result = JsonConvert.DeserializeObject<ErpResult>(Rs.ResponseStr);
                             // DirectSetIsUploadSaveErp sets the flag only when GetReceiveBillRes
