@@ -265,7 +265,7 @@ namespace CYVIVO.WMS.INV.BorrowLend
                     // Each label must match the line's item and lot, carry "*" for storer, project
                     // and task, and be in the Well on-hand state. These are the same "*" values
                     // that the stock posting writes.
-                    if (snLabels.Any(q => !(q.ItemId == dtl.ItemId && q.Lot == dtl.Lot.Code &&
+                    if (snLabels.Any(q => !(q.ItemId == dtl.ItemId && q.Lot == dtl.Lot?.Code &&
                                             q.StorerCode == "*" && q.ProjectNo == "*" &&
                                             q.TaskNo == "*") || q.OnhandState != OnhandState.Well))
                         throw new ValidationException("序列号与明细行号:[{0}]的批次:[{1}]不一致".L10nFormat(dtl.LineNo, dtl.LotCode));
@@ -309,9 +309,9 @@ namespace CYVIVO.WMS.INV.BorrowLend
                 });
                 var snList=invReturn.InventoryReturnSnList.Where(t => t.DetailId == dtl.Id).ToList();
                 var sns = snList.Select(t =>  t.SN).Distinct().ToList();
-                // The serial quantities of a line must add up to exactly the line quantity, e.g.
-                // serials of 1+1+1 need a line quantity of 3.
-                if (snList.Sum(t => t.Qty) != dtl.Qty)
+                // When a line has serials, their quantities must add up to exactly the line
+                // quantity, e.g. serials of 1+1+1 need a line quantity of 3.
+                if (snList.Count > 0 && snList.Sum(t => t.Qty) != dtl.Qty)
                 {
                     throw new ValidationException(
                         "序列号汇总数量:[{0}]与明细行:[{1}]数量:[{2}]不相等".L10nFormat(snList.Sum(t => t.Qty),dtl.LendLineNo,dtl.Qty));
@@ -330,6 +330,10 @@ namespace CYVIVO.WMS.INV.BorrowLend
                 if (!dicInvLendDtls.ContainsKey(dtl.LendDetailId))
                 {
                     dicInvLendDtls.Add(dtl.LendDetailId, dtl.Qty);
+                }
+                else
+                {
+                    dicInvLendDtls[dtl.LendDetailId] += dtl.Qty;
                 }
                 dtl.IsNewReturn = true;
             });
@@ -407,6 +411,10 @@ namespace CYVIVO.WMS.INV.BorrowLend
                         if (!dicInvLendDtls.ContainsKey(dtl.LendDetailId))
                         {
                             dicInvLendDtls.Add(dtl.LendDetailId, dtl.Qty);
+                        }
+                        else
+                        {
+                            dicInvLendDtls[dtl.LendDetailId] += dtl.Qty;
                         }
                         // A line is marked as a new return when its lot code differs from the
                         // source lot.
@@ -498,20 +506,20 @@ namespace CYVIVO.WMS.INV.BorrowLend
         private void ValidateReturnSnData(Dictionary<double, ItemStockData> itemStockDataDicts,
             InventoryReturnDetail dtl, InventoryReturn inventoryReturn)
         {
-            // This checks the serials of the whole order, not of this line: a serial-managed item
-            // passes as long as the order has any serial at all.
+            // The serials of this line are checked: a serial-managed item needs some, other items
+            // must have none.
             if (itemStockDataDicts.TryGetValue(dtl.ItemId, out var stockData))
             {
                 if (stockData?.IsSerialNumber != null && stockData.IsSerialNumber.Value)
                 {
-                    if (inventoryReturn.InventoryReturnSnList.Count == 0)
+                    if (!inventoryReturn.InventoryReturnSnList.Any(s => s.DetailId == dtl.Id))
                     {
                         throw new ValidationException("物料是序列号管理,序列号数据必须数量".L10N());
                     }
                 }
                 else
                 {
-                    if (inventoryReturn.InventoryReturnSnList.Count > 0)
+                    if (inventoryReturn.InventoryReturnSnList.Any(s => s.DetailId == dtl.Id))
                     {
                         throw new ValidationException(NoSerialNoDataRequireMsg.L10N());
                     }
@@ -519,7 +527,7 @@ namespace CYVIVO.WMS.INV.BorrowLend
             }
             else
             {
-                if (inventoryReturn.InventoryReturnSnList.Count > 0)
+                if (inventoryReturn.InventoryReturnSnList.Any(s => s.DetailId == dtl.Id))
                 {
                     throw new ValidationException(NoSerialNoDataRequireMsg.L10N());
                 }
