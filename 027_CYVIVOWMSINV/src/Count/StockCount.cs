@@ -52,11 +52,13 @@ namespace CYVIVO.WMS.INV.Count
         protected virtual void OnOrderTypeChanged(ManagedPropertyChangedEventArgs e)
         {
             if (e.Source == ManagedPropertyChangedSource.FromUIOperating && (OrderType)e.NewValue == OrderType.Staking)
+            {
                 OrderType = OrderType.TemporaryQuancePositionAdjust;
+                return;
+            }
             // Every count range is set to e.NewValue. After the Staking replacement the outer call
-            // still carries Staking and runs after the nested call, so ranges can end up with
-            // Staking while the order holds TemporaryQuancePositionAdjust. Reordering these two
-            // steps changes which value the ranges keep.
+            // returns, so the nested call leaves the ranges with TemporaryQuancePositionAdjust,
+            // matching the order.
             if (StockCountRangeList.Count > 0)
             {
                 // Reading StockCountRangeList goes through GetLazyList, so this check may load the
