@@ -317,13 +317,10 @@ namespace CYVIVO.WMS.INV.Count
                     Count = f.Count(),
                 },
                 new StockCountDetailComparer());
-            // The check compares two counts of duplicate groups under the same location-plus-lot
-            // key: groups with more than one line among all lines, and groups with more than one
-            // line among newly added surplus lines only. Any difference throws. For example, if
-            // lines 2 and 5 share a key and only line 5 is new, the all-lines count is 1 and the
-            // new-only count is 0, so the bill is rejected.
-            if (assignMentStockCountDetailComparerFunc.Count(p => p.Count > 1) -
-                stockCountDetailList.Count(p => p.Count > 1) != 0)
+            // A location-plus-lot key that occurs more than once among all lines throws unless
+            // every one of its lines is a newly added surplus line. For example, if lines 2 and 5
+            // share a key and only line 5 is new, the bill is rejected.
+            if (assignMentStockCountDetailComparerFunc.Any(o => o.Count > 1 && o.Count != stockCountDetailList.Where(n => new StockCountDetailComparer().Equals(n.StockCountDetail, o.StockCountDetail)).Sum(n => n.Count)))
             {
                 throw new ValidationException("新增盘盈数据存在库位批次盘点细度的相同明细行".L10N());
             }
@@ -376,11 +373,10 @@ namespace CYVIVO.WMS.INV.Count
                     Count = f.Count(),
                 },
                 new StockCountDetailComparer());
-            // This is the same count-difference rule as the location-lot check, keyed on warehouse
+            // This is the same duplicate rule as the location-lot check, keyed on warehouse
             // plus lot. Area and location are nulled here, so lines in different areas of one
             // warehouse with the same item and lot collide.
-            if (assignMentStockCountDetailComparerFunc.Count(p => p.Count > 1) -
-                stockCountDetailList.Count(p => p.Count > 1) != 0)
+            if (assignMentStockCountDetailComparerFunc.Any(o => o.Count > 1 && o.Count != stockCountDetailList.Where(n => new StockCountDetailComparer().Equals(n.StockCountDetail, o.StockCountDetail)).Sum(n => n.Count)))
             {
                 throw new ValidationException("新增盘盈数据存在仓库批次盘点细度的相同明细行".L10N());
             }
@@ -433,10 +429,9 @@ namespace CYVIVO.WMS.INV.Count
                     Count = f.Count(),
                 },
                 new StockCountDetailComparer());
-            // This is the same count-difference rule, keyed on item, warehouse, area and location.
+            // This is the same duplicate rule, keyed on item, warehouse, area and location.
             // The lot is ignored, so two lots on one location count as duplicates.
-            if (assignMentStockCountDetailComparerFunc.Count(p => p.Count > 1) -
-                stockCountDetailList.Count(p => p.Count > 1) != 0)
+            if (assignMentStockCountDetailComparerFunc.Any(o => o.Count > 1 && o.Count != stockCountDetailList.Where(n => new StockCountDetailComparer().Equals(n.StockCountDetail, o.StockCountDetail)).Sum(n => n.Count)))
             {
                 throw new ValidationException("新增盘盈数据存在库位盘点细度的相同明细行".L10N());
             }
@@ -490,10 +485,9 @@ namespace CYVIVO.WMS.INV.Count
                 },
                 new StockCountDetailComparer());
 
-            // This is the same count-difference rule, keyed on item, warehouse and area. Location
+            // This is the same duplicate rule, keyed on item, warehouse and area. Location
             // and lot are ignored.
-            if (assignMentStockCountDetailComparerFunc.Count(p => p.Count > 1) -
-                stockCountDetailList.Count(p => p.Count > 1) != 0)
+            if (assignMentStockCountDetailComparerFunc.Any(o => o.Count > 1 && o.Count != stockCountDetailList.Where(n => new StockCountDetailComparer().Equals(n.StockCountDetail, o.StockCountDetail)).Sum(n => n.Count)))
             {
                 throw new ValidationException("新增盘盈数据存在库区盘点细度的相同明细行".L10N());
             }
