@@ -66,12 +66,11 @@ namespace CYVIVO.WMS.INV.Count
                                       ItemExtProp = null
                                   },
                               (m, f) => new { g = m, max = f.Max(p => p.LineNo), count = f.Count() }, new StockCountDetailComparer()).ToList();
-            // Compares how many keys occur more than once in all lines with how many occur more
-            // than once in new lines only. A mismatch throws. Example: one new line and one
-            // existing line share item and warehouse. All lines then have 1 duplicated key and new
-            // lines have 0, so 1 - 0 = 1 and it throws. Two new lines sharing a key give 1 - 1 = 0
-            // and pass.
-            if (comparerOldList.Count(p => p.count > 1) - comparerNewList.Count(p => p.count > 1) != 0)
+            // A key that occurs more than once in all lines throws unless every one of its lines
+            // is new. Example: one new line and one existing line share item and warehouse. The
+            // key then has 2 lines but only 1 new line, so it throws. Two new lines sharing a key
+            // give 2 and 2 and pass.
+            if (comparerOldList.Any(o => o.count > 1 && o.count != comparerNewList.Where(n => new StockCountDetailComparer().Equals(n.g, o.g)).Sum(n => n.count)))
             {
                 throw new ValidationException("新增盘盈数据存在仓库盘点细度的相同明细行".L10N());
             }
@@ -118,9 +117,9 @@ namespace CYVIVO.WMS.INV.Count
                                       ItemExtProp = p.ItemExtProp
                                   },
                               (m, f) => new { g = m, max = f.Max(p => p.LineNo), count = f.Count() }, new StockCountDetailComparer()).ToList();
-            // Same counting rule as the warehouse check. A mismatch in the number of duplicated
-            // keys between all lines and new lines only is rejected.
-            if (comparerOldList.Count(p => p.count > 1) - comparerNewList.Count(p => p.count > 1) != 0)
+            // Same counting rule as the warehouse check. A duplicated key whose lines are not all
+            // new is rejected.
+            if (comparerOldList.Any(o => o.count > 1 && o.count != comparerNewList.Where(n => new StockCountDetailComparer().Equals(n.g, o.g)).Sum(n => n.count)))
             {
                 throw new ValidationException("新增盘盈数据存在默认盘点细度的相同明细行".L10N());
             }
