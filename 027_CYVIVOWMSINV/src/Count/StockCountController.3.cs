@@ -33,11 +33,11 @@ namespace CYVIVO.WMS.INV.Count
             if (bill.StockDate.HasValue)
             {
                 var firstDayOfMonth = new DateTime(bill.StockDate.Value.Year, bill.StockDate.Value.Month, 1);
-                // The upper bound is the first day of the next month, and the comparison includes
-                // it. A bill dated the 15th therefore searches from the 1st of its month up to and
-                // including the 1st of the following month.
+                // The upper bound is the first day of the next month, and the comparison excludes
+                // it. A bill dated the 15th therefore searches from the 1st of its month up to, but
+                // not including, the 1st of the following month.
                 var lastDayOfMonth = new DateTime(bill.StockDate.Value.Year, bill.StockDate.Value.Month, 1).AddMonths(1);
-                stockDiff = Query<StockDiff>().Where(p => p.StockDate >= firstDayOfMonth && p.StockDate <= lastDayOfMonth).FirstOrDefault();
+                stockDiff = Query<StockDiff>().Where(p => p.StockDate >= firstDayOfMonth && p.StockDate < lastDayOfMonth).FirstOrDefault();
             }
             else
                 stockDiff = Query<StockDiff>().Where(p => p.StockDate == bill.StockDate).FirstOrDefault();
@@ -362,6 +362,7 @@ namespace CYVIVO.WMS.INV.Count
             {
                 var sns = bill.StockCountSnList.Where(f => f.StockCountDetailId == p.Id);
                 var wrongSn = sns.Where(t => t.StockCountDetailId == p.Id).ToList();
+                if (wrongSn.Any(t => !t.Abnormality.IsNullOrEmpty())) abnormityDic[p.Id] = true;
                 // A serial-number line also needs every serial to have an empty abnormality. A
                 // line with no serials passes that part, because All is true on an empty set.
                 if (p.DiffCountQty == 0 && wrongSn.All(t => t.Abnormality.IsNullOrEmpty()))
