@@ -90,7 +90,7 @@ namespace CYVIVO.WMS.INV.Count
         /// <returns></returns>
         public virtual EntityList<ErpWarehouse> GetErpWarehouse()
         {
-            return Query<ErpWarehouse>().Where(p => p.WarehouseCode != null || p.WarehouseCode != string.Empty).ToList();
+            return Query<ErpWarehouse>().Where(p => p.WarehouseCode != null && p.WarehouseCode != string.Empty).ToList();
         }
     }
 }
