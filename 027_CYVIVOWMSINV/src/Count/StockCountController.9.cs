@@ -87,6 +87,7 @@ namespace CYVIVO.WMS.INV.Count
             var range = stockCount.StockCountRangeList.FirstOrDefault();
             if (range == null) throw new ValidationException("盘点范围未维护，无法保存盘点方案".L10N());
 
+            scheme.ErpWarehouses = range.ErpWarehouses;
             scheme.WarehousesIds = range.WarehousesIds;
             scheme.Warehouses = range.Warehouses;
             scheme.Areas = range.Areas;
