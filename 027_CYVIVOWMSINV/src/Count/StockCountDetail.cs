@@ -741,14 +741,14 @@ namespace CYVIVO.WMS.INV.Count
                 else if (e.Property.Name == WarehouseIdProperty.Name)
                 {
                     // A storage area belongs to a warehouse, so changing the warehouse drops the
-                    // area. Setting the reference to null through the UI path in turn raises a
-                    // change on the area id, which clears the location as well.
+                    // area. The location is cleared here as well, since clearing the area by code
+                    // does not reach the area branch below.
                     StorageArea = null;
+                    StorageLocation = null;
                 }
                 else if (e.Property.Name == StorageAreaIdProperty.Name)
                 {
-                    // A location belongs to an area, so changing the area drops the location. This
-                    // also runs as the second step of a warehouse change.
+                    // A location belongs to an area, so changing the area drops the location.
                     StorageLocation = null;
                 }
                 else if (e.Property.Name == ItemIdProperty.Name)
