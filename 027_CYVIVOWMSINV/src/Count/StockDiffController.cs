@@ -66,8 +66,8 @@ namespace CYVIVO.WMS.INV.Count
                 //存储参数
                 string single_file1_title = "SMOM推送流程{0}".L10nFormat(attachment.FileName);
                 //拼接请求参数
-                string requestParameter = "?creator=" + creator +
-                    "&single_line_input=" + single_file1_title;
+                string requestParameter = "?creator=" + Uri.EscapeDataString(creator ?? string.Empty) +
+                    "&single_line_input=" + Uri.EscapeDataString(single_file1_title ?? string.Empty);
                 // The file is sent with the record number and its raw content. The response text
                 // is returned to the caller unchanged.
                 string responseMessage = AppRuntime.Service.Resolve<IErpUpload>().HttpSendOA(requestParameter, stockDiff.No, attachment.Content, attachment.FileName);
