@@ -62,7 +62,7 @@ namespace CYVIVO.WMS.INV.Frozen.ImportHandles
             ColumnValidList = new Dictionary<string, ValidColumn>();
 
             ColumnValidList.Add(ColumnNameList[0], new ValidColumn(ImportDataType.DATA_STRING, true, new Validation(VaildLineNo), true));
-            ColumnValidList.Add(ColumnNameList[1], new ValidColumn(ImportDataType.DATA_DOUBLE, true, new Validation(VaildSn), true));
+            ColumnValidList.Add(ColumnNameList[1], new ValidColumn(ImportDataType.DATA_STRING, true, new Validation(VaildSn), true));
 
             return this;
         }
