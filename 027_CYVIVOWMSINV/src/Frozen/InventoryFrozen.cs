@@ -76,9 +76,9 @@ namespace CYVIVO.WMS.INV.Frozen
         public static readonly IRefIdProperty ReasonIdProperty = P<InventoryFrozen>.RegisterRefId(e => e.ReasonId);
         public double ReasonId
         {
-            // ReasonId is registered as nullable but exposed as double; the cast throws
-            // InvalidOperationException when no reason is set.
-            get { return (double)GetRefNullableId<double>(ReasonIdProperty); }
+            // ReasonId is registered as nullable but exposed as double; it reads 0 when no
+            // reason is set.
+            get { return GetRefNullableId<double>(ReasonIdProperty).GetValueOrDefault(); }
             set { SetRefNullableId(ReasonIdProperty, value); }
         }
 
