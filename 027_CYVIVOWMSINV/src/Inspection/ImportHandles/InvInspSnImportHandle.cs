@@ -266,7 +266,7 @@ namespace CYVIVO.WMS.INV.Inspection.ImportHandles
             {
                 labelRoots = packingLabelExSvc.GetPackingLabelRoots(labelNos);
 
-                var locationItemIds = dicItemStock.Where(p => p.Value.SerialModel == SerialModel.InLocation).Select(p => p.Key).Distinct().ToList();
+                var locationItemIds = dicItemStock.Where(p => p.Value != null && p.Value.SerialModel == SerialModel.InLocation).Select(p => p.Key).Distinct().ToList();
                 if (locationItemIds.Any())
                 {
                     var locationLabels = dicPackingLabel.Where(p => locationItemIds.Contains(p.Value.ItemId.Value)).Select(p => p.Key).Distinct().ToList();
@@ -320,7 +320,7 @@ namespace CYVIVO.WMS.INV.Inspection.ImportHandles
                     });
                 }
 
-                var locationItemIds = dicItemStock.Where(p => p.Value.SerialModel == SerialModel.InLocation).Select(p => p.Key).Distinct().ToList();
+                var locationItemIds = dicItemStock.Where(p => p.Value != null && p.Value.SerialModel == SerialModel.InLocation).Select(p => p.Key).Distinct().ToList();
 
                 if (locationItemIds.Any())
                 {
@@ -418,11 +418,11 @@ namespace CYVIVO.WMS.INV.Inspection.ImportHandles
                 if (labels.Any())
                 {
                     var locationLabels = labels.Select(p => p.No).Distinct().ToList();
-                    // This relies on labelRoots having been filled by VaildData. When no serial
-                    // carried a package number, labelRoots stays as an empty list, so no roots
-                    // match and the allocation update receives an empty list.
+                    // This relies on labelRoots having been filled by VaildData. Serials without a
+                    // package are assigned by their own number.
                     var tempLabelRoots = this.labelRoots.Where(p => locationLabels.Contains(p.LowestNo)).Distinct().ToList();
-                    packingLabelAssignController.UpdateHigestLabelAssignsByRoots(tempLabelRoots.Select(f => f.No).Distinct().ToList(), inventoryInspection.No, typeof(InventoryInspection).FullName);
+                    var highestNos = tempLabelRoots.Select(f => f.No).Concat(labels.Where(p => !p.PackageNo.IsNotEmpty()).Select(p => p.No)).Distinct().ToList();
+                    packingLabelAssignController.UpdateHigestLabelAssignsByRoots(highestNos, inventoryInspection.No, typeof(InventoryInspection).FullName);
                 }
 
                 tc.Complete();
