@@ -254,7 +254,7 @@ namespace CYVIVO.WMS.INV.Inspection
 
         /// <summary>
         /// Returns unlocked stock rows with available quantity in the warehouse that match the
-        /// labels' items and lots. The type argument of 1 is meant to exclude the default lot.
+        /// labels' items and lots. The type argument of 1 excludes the default lot.
         /// </summary>
         private EntityList<LotLpnOnhand> GetInspLotLpnOnhands(List<LabelEagerData> lowLabels, IList<LabelSnLocationData> labelSns,
             EntityList<ItemStockData> itemStockDatas,double warehouseId, List<double> itemIds, double locId,
