@@ -173,12 +173,12 @@ namespace CYVIVO.WMS.INV.Inspection
                     inv.InventoryInspectionDetailList.ForEach(dtl =>
                     {
                         // Item code and name come from the first label with the same item; if no
-                        // label has that item, lowLabel is null and this throws.
+                        // label has that item, they come from the detail's item.
                         var lowLabel = lowLabels.FirstOrDefault(p => p.ItemId == dtl.ItemId);
                         var rtn = new ScanReturnData();
                         rtn.ItemId = dtl.ItemId;
-                        rtn.ItemCode = lowLabel.ItemCode;
-                        rtn.ItemName = lowLabel.ItemName;
+                        rtn.ItemCode = lowLabel?.ItemCode ?? dtl.ItemCode;
+                        rtn.ItemName = lowLabel?.ItemName ?? dtl.ItemName;
                         rtn.LotCode = dtl.LotLpnOnhand.LotCode;
                         rtn.InvalidDate = dtl.OldLotAtt02;
                         // Both dates are cut to their date part before subtracting, so the time of
