@@ -143,9 +143,12 @@ namespace CYVIVO.WMS.INV.Interfaces
                         addpackinglabel.ItemId = sn.ItemId;
                         addpackinglabel.WarehouseId = invallocate.TargetWHId;
                         addpackinglabel.StorageLocationId = toLocId;
-                        addpackinglabel.Lot = plEx.Lot;
-                        addpackinglabel.ReceiveDate = plEx.CollectTime;
-                        addpackinglabel.ProductBatch = plEx.ProductBatch;
+                        if (plEx != null)
+                        {
+                            addpackinglabel.Lot = plEx.Lot;
+                            addpackinglabel.ReceiveDate = plEx.CollectTime;
+                            addpackinglabel.ProductBatch = plEx.ProductBatch;
+                        }
                         addpackinglabel.Qty = sn.Qty;
                         addpackinglabel.RemainQty = sn.Qty;
                         addpackinglabel.Specification = sn.Item.SpecificationModel;
@@ -164,9 +167,12 @@ namespace CYVIVO.WMS.INV.Interfaces
                         pl.ItemId = sn.ItemId;
                         pl.WarehouseId = invallocate.TargetWHId;
                         pl.StorageLocationId = toLocId;
-                        pl.Lot = plEx.Lot;
-                        pl.ReceiveDate = plEx.CollectTime;
-                        pl.ProductBatch = plEx.ProductBatch;
+                        if (plEx != null)
+                        {
+                            pl.Lot = plEx.Lot;
+                            pl.ReceiveDate = plEx.CollectTime;
+                            pl.ProductBatch = plEx.ProductBatch;
+                        }
                         // A reused label is detached from any work order and reset to full
                         // quantity and Usable.
                         pl.WorkOrderId = null;
