@@ -83,7 +83,9 @@ namespace CYVIVO.WMS.INV.Interfaces
             var transactionController = AppRuntime.Service.Resolve<TransactionController>();
             var transDate =  AppRuntime.Service.Resolve<ToolController>().GetCurrentTime();
             // ToDictionary throws if two lots share a code.
-            var lotCodes = allotParams.Select(l => l.LotCode).Distinct().ToList();
+            var lotCodes = allotParams.Select(l => l.LotCode)
+                .Concat(allotParams.SelectMany(l => l.InvAllotReqDtlParams).Select(d => d.LotCode))
+                .Distinct().ToList();
             EntityList<Lot> lotLst = AppRuntime.Service.Resolve<LotController>().GetLot(lotCodes);
             var lotDict = lotLst.ToDictionary(p => p.Code, p => p);
             EntityList<InventoryAllocate> invAllocates = new EntityList<InventoryAllocate>();
@@ -435,8 +437,8 @@ namespace CYVIVO.WMS.INV.Interfaces
                 return;
             var soDtls = Query<ShippingOrderDetail>().Where(s => s.AsnDeliveryDetailId == asnDeliveryDtlId).Select(p => new 
             {
-                Picking_Qty = p.PickingQty,
-                Sample_Destruct_Qty = p.SampleDestructQty,
+                PickingQty = p.PickingQty,
+                SampleDestructQty = p.SampleDestructQty,
                 p.Id
             }).ToList();
             if (soDtls.Count <= 0)
@@ -535,12 +537,13 @@ namespace CYVIVO.WMS.INV.Interfaces
             foreach (var shippingOrder in sos)
             {
                 //分配已被调整完成的行需要解绑
-                var dtls = soDtls.Where(p => p.ShippingOrderId == shippingOrder.Id && cancelDetailIds.Contains(p.Id))
+                var dtls = shippingOrder.ShippingOrderDetailList.Where(p => cancelDetailIds.Contains(p.Id))
                     .ToList();
                 // Only lines that picked nothing (cancelDetailIds) have their allocations
                 // released. For every other order the list is empty, and only the state
                 // recalculation and save apply.
-                CancelDtlConfirmAssign(shippingOrder, dtls);
+                if (dtls.Any())
+                    CancelDtlConfirmAssign(shippingOrder, dtls);
             }
             AppRuntime.Service.Resolve<ShippingOrderService>().UpdateShippingOrderState(sos.ToList());
             RepositoryFactory.Save(sos);
