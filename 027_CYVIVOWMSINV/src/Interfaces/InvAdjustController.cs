@@ -251,9 +251,10 @@ namespace CYVIVO.WMS.INV.Interfaces
                     throw new ValidationException("最下级条码汇总数量与变更数量不一致".L10N());
                 }
 
-                // Only the counts are compared, so the client's lowest-level list must have the
-                // same length as the server's list.
-                if (resultLowestLabelBaseDataExts.Count != data.LowSnList.Count)
+                // The client's lowest-level list must have the same length as the server's list
+                // and hold the same serials.
+                if (resultLowestLabelBaseDataExts.Count != data.LowSnList.Count
+                    || !new HashSet<string>(data.LowSnList).SetEquals(resultLowestLabelBaseDataExts.Select(f => f.No)))
                 {
                     throw new ValidationException("最下级条码清单不等于前端提交的最下级条码清单".L10N());
                 }

@@ -88,9 +88,9 @@ namespace CYVIVO.WMS.INV.Interfaces
                 // package is refused.
                 if (hasPackage > 0) throw new ValidationException("扫描的条码不能有上级条码".L10N());
                 var lowestLabelBaseDataExtList = AppRuntime.Service.Resolve<PackingLabelExService>().GetLowestLabelBaseDataExts(data.ScanNoList);
-                // The lowest labels found from the scan numbers must be as many as the barcodes
-                // sent by the handheld; this is a count check only, not a match of the two sets.
-                if (lowestLabelBaseDataExtList.Count != data.BarcodeList.Count) throw new ValidationException("最下级条码清单不等于前端提交的最下级条码清单".L10N());
+                // The lowest labels found from the scan numbers must be the barcodes sent by the
+                // handheld, as many and the same serials.
+                if (lowestLabelBaseDataExtList.Count != data.BarcodeList.Count || !new HashSet<string>(data.BarcodeList).SetEquals(lowestLabelBaseDataExtList.Select(f => f.No))) throw new ValidationException("最下级条码清单不等于前端提交的最下级条码清单".L10N());
                 //包装分配表：库存移动不能转入已关闭的箱条码（存在转入条码记录）
                 var packLableAssigns = AppRuntime.Service.Resolve<Common.PackingLabelAssignController>().GetPackingLabelAssigns(data.ScanNoList, null);
                 // Any packing assignment record for the scans blocks the move, because stock
