@@ -179,9 +179,9 @@ namespace CYVIVO.WMS.INV.Interfaces
                         if (oldOnhand == null)
                             throw new ValidationException("库存不存在".L10N());
 
-                        // Checked per line against the onhand loaded before the loop, so two lines
-                        // sharing one onhand are each compared with the full available quantity.
-                        if (data.Qty > oldOnhand.AvailableQty)
+                        // Checked against the onhand loaded before the loop, using the total of all
+                        // lines that share this onhand.
+                        if (datas.Where(p => p.LotLpnOnhandId == data.LotLpnOnhandId).Sum(p => p.Qty) > oldOnhand.AvailableQty)
                             throw new ValidationException("调拨数量大于库存可用数".L10N());
 
                         if (data.BarcodeList.Count == 0 || data.ScanNoList.Count == 0)
