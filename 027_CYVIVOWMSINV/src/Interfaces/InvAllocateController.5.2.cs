@@ -64,7 +64,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             var details = new List<InventoryAllocateDetail>();
             // The branches are tested in order and at most one runs. An empty lotLpnhands
             // satisfies All, so it reaches this branch when the submitted quantity exceeds
-            // allocateQty, and otherwise the next one.
+            // allocateQty, and otherwise the last one.
             if (lotLpnhands.All(p => p.Id == dtl.LotLpnOnhandId) && data.Qty > allocateQty)
             {
                 // Only the excess over the allocated quantity is posted here. Example: allocateQty
@@ -85,13 +85,13 @@ namespace CYVIVO.WMS.INV.Interfaces
                 });
                 details.Add(dtl);
             }
-            else if (!lotLpnhands.Any(p => p.Id == dtl.LotLpnOnhandId))
+            else if (lotLpnhands.Count > 0 && !lotLpnhands.Any(p => p.Id == dtl.LotLpnOnhandId))
             {
                 // The line's original on-hand was not scanned, so its whole allocated quantity is
                 // reversed as a negative AllotAdd before the line is moved to a scanned lot.
                 invCollectDatas.Add(AddAllotInvCollectData(invallocate, dtl, -allocateQty, TransactionType.AllotAdd, employeeCode));
-                // First throws when lotLpnhands is empty, so an empty scan that reaches this
-                // branch fails here.
+                // This branch runs only when lotLpnhands holds at least one on-hand, so First
+                // always finds one.
                 var onhand = lotLpnhands.First();
                 // A lot's quantity is the sum of scanned serial labels with the same storage
                 // location, warehouse and lot code, not the quantity the worker submitted.
@@ -125,6 +125,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                     t.OnhandState = onhand.State;
                     t.LotId = onhand.LotId;
                     t.Lot = onhand.Lot;
+                    t.LotCode = onhand.LotCode;
                     t.ItemExtProp = onhand.ItemExtProp;
                     t.ItemExtPropName = onhand.ItemExtPropName;
                     t.StorerCode = onhand.StorerCode;
@@ -190,9 +191,9 @@ namespace CYVIVO.WMS.INV.Interfaces
                         newInvDtl.AssignQty = labelSnsQty;
                         newInvDtl.TargetLpn = data.ToLpn;
                         newInvDtl.TargetLocationId = toLocId;
-                        newInvDtl.SourceErpWarehouseId = dtl.SourceErpWarehouseId;
+                        newInvDtl.SourceErpWarehouseId = RF.GetById<StorageLocation>(hand.StorageLocationId)?.ErpWarehouseId;
                         // The target warehouse is looked up again per lot. The source warehouse is
-                        // copied from dtl, not from this lot's location.
+                        // taken from this lot's location.
                         newInvDtl.ToErpWarehouseId = RF.GetById<StorageLocation>(toLocId)?.ErpWarehouseId;
                         invallocate.InventoryAllocateDetailList.Where(t => t.Id == newInvDtl.Id).ForEach(t =>
                         {
@@ -214,7 +215,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                             invCollectDatas.Add(AddAllotInvCollectData(invallocate, newInvDtl, newInvDtl.AssignQty, TransactionType.Allot, employeeCode));
                             t.TargetLpn = data.ToLpn;
                             t.TargetLocationId = toLocId;
-                            t.SourceErpWarehouseId = dtl.SourceErpWarehouseId;
+                            t.SourceErpWarehouseId = newInvDtl.SourceErpWarehouseId;
                             t.ToErpWarehouseId = dtl.ToErpWarehouseId;
                         });
                         details.Add(newInvDtl);
@@ -284,7 +285,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                     newInvDtl.AssignQty = labelSnsQty;
                     newInvDtl.TargetLocationId = toLocId;
                     newInvDtl.TargetLpn = data.ToLpn;
-                    newInvDtl.SourceErpWarehouseId = dtl.SourceErpWarehouseId;
+                    newInvDtl.SourceErpWarehouseId = RF.GetById<StorageLocation>(hand.StorageLocationId)?.ErpWarehouseId;
                     newInvDtl.ToErpWarehouseId = RF.GetById<StorageLocation>(toLocId)?.ErpWarehouseId;
                     invallocate.InventoryAllocateDetailList.Where(t => t.Id == newInvDtl.Id).ForEach(t =>
                     {
@@ -304,7 +305,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                         invCollectDatas.Add(AddAllotInvCollectData(invallocate, newInvDtl, newInvDtl.AssignQty, TransactionType.Allot, employeeCode));
                         t.TargetLpn = data.ToLpn;
                         t.TargetLocationId = toLocId;
-                        t.SourceErpWarehouseId = dtl.SourceErpWarehouseId;
+                        t.SourceErpWarehouseId = newInvDtl.SourceErpWarehouseId;
                         t.ToErpWarehouseId = dtl.ToErpWarehouseId;
                     });
                     details.Add(newInvDtl);
