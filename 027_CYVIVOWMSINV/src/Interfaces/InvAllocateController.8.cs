@@ -32,10 +32,10 @@ namespace CYVIVO.WMS.INV.Interfaces
                     throw new Domain.Validation.ValidationException("调拨数量不能大于可用量");
                 }
             }
-            // Keeps labels only up to the one whose running remainder reaches the quantity. Labels
-            // are then ordered oldest first, and the last one in that order absorbs whatever
+            // Orders labels oldest first, then keeps only up to the one whose running remainder
+            // reaches the quantity. The last one in that order absorbs whatever
             // quantity is still left.
-            var filterList = ReduceList(todoList, input.Qty).OrderBy(t => t.CreateDate).ToList();
+            var filterList = ReduceList(todoList.OrderBy(t => t.CreateDate).ToList(), input.Qty);
             var newDatas = new List<SubmitInvAllocateData>();
             for (var i = 0; i < filterList.Count; i++)
             {
