@@ -304,7 +304,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             // A detail without an on-hand state reports 0.
             result.OnhandState = billDtl.OnhandState.HasValue ? (int)billDtl.OnhandState : 0;
             result.OnhandStateShow = billDtl.OnhandState.ToLabel();
-            result.ItemExtProp = task.ItemExtPropName;
+            result.ItemExtProp = task.ItemExtProp;
             result.ItemExtPropName = task.ItemExtPropName;
             result.CountTaskNo = billDtl.TaskNo;
             return result;

@@ -189,7 +189,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 {
                     p.Where(a => a.State == TaskState.Assigned
                     || a.State == TaskState.Doing
-                    || (a.State == TaskState.Review && a.GetById == AppRuntime.IdentityId));
+                    || (a.State == TaskState.WaitReview && a.GetById == AppRuntime.IdentityId));
                 }
             });
 
@@ -433,7 +433,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             // A detail without an on-hand state is sent as 0.
             data.OnhandState = dtl.OnhandState == null ? 0 : (Int32)dtl.OnhandState;
             data.OnhandStateShow = dtl.OnhandState.ToLabel();
-            data.ItemExtProp = task.ItemExtPropName;
+            data.ItemExtProp = task.ItemExtProp;
             data.ItemExtPropName = task.ItemExtPropName;
             data.CountTaskNo = dtl.TaskNo;
         }
