@@ -160,9 +160,8 @@ namespace CYVIVO.WMS.INV.Interfaces
             //位置跟踪序列号管理的物料ID
             var snItemIds = itemStockDatas.Where(p => p.IsSerialNumber.GetValueOrDefault() && p.SerialModel == SerialModel.Location).Select(p => p.ItemId).Distinct().ToList();
             // Tasks with no ItemId are never matched here, because snItemIds only holds item ids.
-            // p.ItemId.Value is still evaluated for them, so that case relies on the earlier
-            // HasValue filter holding true in practice.
-            return taskManagements.Where(p => snItemIds.Contains(p.ItemId.Value)).ToList();
+            // Such tasks are dropped before p.ItemId.Value is read.
+            return taskManagements.Where(p => p.ItemId.HasValue && snItemIds.Contains(p.ItemId.Value)).ToList();
         }
 
         /// <summary>
