@@ -101,9 +101,8 @@ namespace CYVIVO.WMS.INV.Interfaces
             var taskManagements = Resolve<TaskController>().GetTaskManagements(taskGroupId, OperationType.WMS_CYCLE_COUNT_SCAN, TaskState.IN_PROGRESS, AppRuntime.IdentityId);
             if (taskManagements.Count() > 0)
             {
-                // ItemId.Value throws if any in-progress task has no item. The submit path filters
-                // such tasks out first.
-                var ids = taskManagements.Select(p => p.ItemId.Value).ToList();
+                // In-progress tasks with no item are filtered out first, as in the submit path.
+                var ids = taskManagements.Where(p => p.ItemId != null).Select(p => p.ItemId.Value).ToList();
                 var itemStockData = Resolve<ItemExtController>().GetItemStockData(ids);
                 var locationItemIds = itemStockData.Where(p => p.IsSerialNumber.GetValueOrDefault() && p.SerialModel == SerialModel.LOCATION_TRACK_SN).Select(p => p.ItemId).ToList();
                 var countData = Resolve<StockCountController>().GetStockCount(billNo);
