@@ -309,7 +309,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                             // serialized items that came with at least one barcode.
                             p.IsImportSn = true;
                         }
-                        p.ActualCountQty = data.ActualCountQty.Value;
+                        p.ActualCountQty = data.ActualCountQty;
                         p.State = CountState.FinishCount;
                         if (range.IsDynamicOnhand)
                         {
