@@ -108,11 +108,10 @@ namespace CYVIVO.WMS.INV.Interfaces
                 // waiting.
                 res.NoCountQty = res.CountQty - countQtyTasks.Count();//未盘点数 = 总数 - 已盘点数
                 // The dictionary only holds bills reached through tasks in this warehouse. A group
-                // whose bill has no such task has no entry here, so the whole request fails
-                // instead of skipping that group.
+                // whose bill has no such task has no entry here, so that group is skipped.
                 countDataDict.TryGetValue(data.BillNo, out var countData);
                 if (countData == null)
-                    throw new ValidationException("盘点单[{0}]不存在".L10nFormat(data.BillNo));
+                    return;
 
                 //取出已经完结的或者已盘点数为0的数据
                 if (countData.State != CountState.Finished
