@@ -260,8 +260,8 @@ namespace CYVIVO.WMS.INV.Interfaces
                 // A missing onhand state is sent as 0.
                 taskData.OnhandState = detail.OnhandState.HasValue ? (int)detail.OnhandState.Value : 0;
                 taskData.OnhandStateShow = detail.OnhandState.ToLabel();
-                // Both fields take the extension property name from the task.
-                taskData.ItemExtProp = task.ItemExtPropName;
+                // The extension property value and name are both taken from the task.
+                taskData.ItemExtProp = task.ItemExtProp;
                 taskData.ItemExtPropName = task.ItemExtPropName;
                 taskData.CountTaskNo = detail.TaskNo;
                 countDatas.Add(taskData);
