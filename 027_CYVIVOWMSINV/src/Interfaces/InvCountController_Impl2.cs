@@ -94,8 +94,9 @@ namespace CYVIVO.WMS.INV.Interfaces
                 stockCountDetail = stockCount.StockCountDetailList.FirstOrDefault(p =>
                     p.ItemCode == taskdata.ItemCode && p.WarehouseId == taskdata.WarehouseId &&
                     p.StorageAreaCode == taskdata.AreaCode && p.StorageLocationCode == taskdata.LocationCode &&
-                    p.LotCode == taskdata.LotCode && p.Lpn == taskdata.Lpn && p.StorerCode == taskdata.StorerCode &&
-                    p.ProjectNo == taskdata.ProjectNo && p.IsNewInventory);
+                    p.LotCode == taskdata.LotCode && p.Lpn == (taskdata.Lpn.IsNotEmpty() ? taskdata.Lpn : "*") &&
+                    p.StorerCode == (taskdata.StorerCode.IsNotEmpty() ? taskdata.StorerCode : "*") &&
+                    p.ProjectNo == (taskdata.ProjectNo.IsNotEmpty() ? taskdata.ProjectNo : "*") && p.IsNewInventory);
                 if (stockCountDetail == null)
                 {
                     var count = 0;
@@ -196,11 +197,14 @@ namespace CYVIVO.WMS.INV.Interfaces
                 }
                 else
                 {
-                    // For an existing line only the second count and its counter and date change.
+                    // For an existing line only the second count, its counter and date, and the difference change.
                     // A null SecondCountQty clears the earlier value.
                     stockCountDetail.SecondCountQty = taskdata.SecondCountQty;
                     stockCountDetail.SecondCountById = AppRuntime.IdentityId;
                     stockCountDetail.SecondCountDate = DateTime.Now;
+                    stockCountDetail.DiffCountQty = stockCountDetail.SecondCountQty.HasValue
+                        ? stockCountDetail.SecondCountQty - stockCountDetail.Qty
+                        : stockCountDetail.ActualCountQty - stockCountDetail.Qty;
                 }
 
                 // The line is saved before the order state is recalculated, so the state update
