@@ -29,6 +29,9 @@ namespace CYVIVO.WMS.INV.Interfaces
     /// </summary>
     public partial class InvMoveController : DomainController, IInvMove
     {
+        [ThreadStatic]
+        private static EntityList<TaskManagement> _pendingAllotTasks;
+
         /// <summary>
         /// 验证：任务详情传递的条码计数器的数据准确性
         /// </summary>
@@ -160,11 +163,30 @@ namespace CYVIVO.WMS.INV.Interfaces
                     throw new ValidationException("移动数量 - 任务数:[{0}]大于来源库存的可用数:[{1}]".L10nFormat(data.Qty - task.Qty, lotLpnOnhand.AvailableQty));
             }
             // 5. 执行事务
+            _pendingAllotTasks = null;
             using (SingleTransactionScope ctx = DbAccesserFactory.TransactionScope("WMS"))
             {
                 HandleMoveInvTaskData(data, task, invMove, dtl, lotLpnOnhand, itemStockData, effectiveLocationDirs[data.ToLocCode].Id, isPcHasSn);
                 inventoryMoveController.ExecuteInventoryMoveDetail(new List<InventoryMoveDetail> { dtl });
                 ctx.Complete();
+            }
+            RunPendingAllotRules();
+        }
+
+        /// <summary>
+        /// Runs, in the background, the allocation rules of the tasks that HandleMoveInvTaskData
+        /// created; called after the caller's transaction has committed.
+        /// </summary>
+        private void RunPendingAllotRules()
+        {
+            EntityList<TaskManagement> allotTasks = _pendingAllotTasks;
+            _pendingAllotTasks = null;
+            if (allotTasks != null)
+            {
+                AsyncHelper.InvokeSafe((Action)(() =>
+                {
+                    Service.Resolve<TaskController>().ExecuteTaskAllotRule(allotTasks);
+                }), null);
             }
         }
 
@@ -220,12 +242,9 @@ namespace CYVIVO.WMS.INV.Interfaces
                 taskCollectData.ItemExtPropName = newInvDtl.ItemExtPropName;
                 //1.2创建新任务
                 EntityList<TaskManagement> tasks = taskController.CreateTask(taskCollectData);
-                // Allocation rules for the new tasks run in the background and do not run inside
-                // the surrounding transaction.
-                AsyncHelper.InvokeSafe((Action)(() =>
-                {
-                    Service.Resolve<TaskController>().ExecuteTaskAllotRule(tasks);
-                }), null);
+                // Allocation rules for the new tasks run in the background after the surrounding
+                // transaction commits, and do not run inside it.
+                (_pendingAllotTasks ??= new EntityList<TaskManagement>()).AddRange(tasks);
             }
 
             //2. 用户改变了库存

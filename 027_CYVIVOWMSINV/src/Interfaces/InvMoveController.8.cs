@@ -184,6 +184,7 @@ namespace CYVIVO.WMS.INV.Interfaces
             var invSnList = invMoveControllerr.GetInventoryMoveSns(billId);
             // Every update, including executing the move details, runs in one transaction. Any
             // exception before Complete rolls all of it back.
+            _pendingAllotTasks = null;
             using (var trans = DbAccesserFactory.TransactionScope("WMS"))
             {
                 datas.ForEach(data =>
@@ -239,6 +240,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 // together with the task updates.
                 trans.Complete();
             }
+            RunPendingAllotRules();
             return;
 		}
 
