@@ -73,23 +73,27 @@ namespace CYVIVO.WMS.INV.Interfaces
             string errorMsg;
             // With a target location id, each label must be in the same ERP sub-warehouse as that
             // location. The first mismatch stops the scan.
-            if (storeName != null)
+            if (storeName > 0)
             {
                 StorageLocation StorageLocations = Db.Context().Query<StorageLocation>().Where(s => s.Id == storeName).FirstOrDefault();
+                if (StorageLocations == null)
+                {
+                    throw new ValidationException("未找到库位".L10nFormat(storeName));
+                }
 
                 labels.ForEach(f =>
                 {
 
                     StorageLocation wLoc = new StorageLocation();
                     var labelSn = labelSns.FirstOrDefault(a => a.Sn == f.No);
-                    if (labelSn != null)
+                    if (labelSn != null && labelSn.StorageLocationId != null)
                     {
                         locDic.TryGetValue(labelSn.StorageLocationId.Value, out wLoc);
                     }
                     // ERP sub-warehouses are compared by name, not by code or id.
-                    if (wLoc.ErpWarehouseName!= StorageLocations.ErpWarehouseName)
+                    if (wLoc == null || wLoc.ErpWarehouseName!= StorageLocations.ErpWarehouseName)
                     {
-                        throw new ValidationException($"扫描的标签为{wLoc.ErpWarehouseName}，不是{StorageLocations.ErpWarehouseName}的库存");
+                        throw new ValidationException($"扫描的标签为{wLoc?.ErpWarehouseName}，不是{StorageLocations.ErpWarehouseName}的库存");
                     }
                    
                     rst.SnDatas.Add(new SnDataBaseContainsPro
@@ -130,19 +134,23 @@ namespace CYVIVO.WMS.INV.Interfaces
                 // location with that code is used.
                 StorageLocation StorageLocations = Db.Context().Query<StorageLocation>().Where(s => s.Code == targetSourceLocCode)
                .FirstOrDefault();
+                if (StorageLocations == null)
+                {
+                    throw new ValidationException("未找到库位".L10N());
+                }
 
                 foreach (var f in labels)
                 {
 
                     StorageLocation wLoc = new StorageLocation();
                     var labelSn = labelSns.FirstOrDefault(a => a.Sn == f.No);
-                    if (labelSn != null)
+                    if (labelSn != null && labelSn.StorageLocationId != null)
                     {
                         locDic.TryGetValue(labelSn.StorageLocationId.Value, out wLoc);
                     }
-                    if (wLoc.ErpWarehouseName != StorageLocations.ErpWarehouseName)
+                    if (wLoc == null || wLoc.ErpWarehouseName != StorageLocations.ErpWarehouseName)
                     {
-                        throw new ValidationException($"扫描的标签为{wLoc.ErpWarehouseName}，不是{StorageLocations.ErpWarehouseName}的库存");
+                        throw new ValidationException($"扫描的标签为{wLoc?.ErpWarehouseName}，不是{StorageLocations.ErpWarehouseName}的库存");
                     }
 
                     rst.SnDatas.Add(new SnDataBaseContainsPro
@@ -183,7 +191,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 
                 StorageLocation wLoc = new StorageLocation();
                 var labelSn = labelSns.FirstOrDefault(a => a.Sn == f.No);
-                if (labelSn != null)
+                if (labelSn != null && labelSn.StorageLocationId != null)
                 {
                     locDic.TryGetValue(labelSn.StorageLocationId.Value, out wLoc);
                 }
@@ -390,7 +398,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 
                 StorageLocation wLoc = new StorageLocation();
                 var labelSn = labelSns.FirstOrDefault(a => a.Sn == f.No);
-                if (labelSn != null)
+                if (labelSn != null && labelSn.StorageLocationId != null)
                 {
                     locDic.TryGetValue(labelSn.StorageLocationId.Value, out wLoc);
                 }
@@ -724,9 +732,8 @@ namespace CYVIVO.WMS.INV.Interfaces
                 if(_Location==null) throw new ValidationException($"当前库位不存在，请确认");
                     //判断当前是否是虚拟库位
                 if(_Location.IsUnAllowedPick==true) throw new ValidationException($"当前库位【{_Location.Code}】为虚拟库位，请确认");
-                // The location type check below uses the record found by the target location's
-                // WarehouseId.
-                var location = Db.Context().Query<StorageLocation>().ById(_Location.WarehouseId);
+                // The location type check below uses the target location itself.
+                var location = _Location;
                 // Only online or storage types, or a NonOnLine type type, may be converted by
                 // scan.
                 if (location.WarehouseType != StorageLocationType.OnLine && location.WarehouseType != StorageLocationType.Storage && location.WarehouseTypeType != WarehouseTypeType.NonOnLine)
@@ -1080,7 +1087,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 }
                 if (isMulNew)
                 {
-                    if (!itemids.Contains((double)list.ItemPrimaryUnitId))
+                    if (!itemids.Contains((double)list.ItemId))
                     {
                         throw new ValidationException(
                             $"条码:{list.Sn}的标签物料不是分配单明细中的物料之一，无法分配".L10nFormat());
@@ -1091,7 +1098,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                     Qty = list.Qty,
                     Lot = list.Lot,
                     ItemPkgReDefineId = list.ItemPkgReDefineId,
-                    ItemId = (double)list.ItemPrimaryUnitId,
+                    ItemId = (double)list.ItemId,
                     Name = list.ItemName,
                     StorageLocationId = list.StorageLocationId,
                     Sn = isMixPackage ? null : list.Sn,
