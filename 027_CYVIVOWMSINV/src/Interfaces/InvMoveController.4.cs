@@ -197,9 +197,9 @@ namespace CYVIVO.WMS.INV.Interfaces
                     var asnDisk = dic.GetValue(p);
                     if (asnDisk != null)
                     {
-                        asnDisk.Lpn = p;
+                        asnDisk.Lpn = newLpn;
                         if (asnDisk.GroudingLpn.IsNotEmpty())
-                            asnDisk.GroudingLpn = p;
+                            asnDisk.GroudingLpn = newLpn;
                         var location = locDic.GetValue(data.TargetLocCode);
                         // If the location is not found in the cache, the receiving record keeps
                         // its old location fields and only the LPN fields are rewritten.
@@ -212,7 +212,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                             {
                                 asnDisk.IsGrounding = true;
                                 asnDisk.GroundingStorageLocationId = location.Id;
-                                asnDisk.GroudingLpn = p;
+                                asnDisk.GroudingLpn = newLpn;
                             }
                             else
                             {
