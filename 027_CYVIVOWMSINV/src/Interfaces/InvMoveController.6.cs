@@ -186,6 +186,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 var ou = datas.FirstOrDefault().WarehouseId;
                 var invmove = CreateBill(ou);
                 double targetLocId = 0;
+                var locBarcodes = new Dictionary<double, List<string>>();
                 string targetLpn = string.Empty;
                 int lineNo = 1;
                 var targetLocCodeList = datas.Select(p => p.TargetLocCode).ToList();
@@ -210,10 +211,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                         throw new ValidationException(@"移动数量大于库存可用数".L10N());
 
                     var data = g.First();
-                    // Only the first group sets the target location and lpn; later groups reuse
-                    // targetLocId, so every line of the bill goes to the same location even when
-                    // their TargetLocCode differs.
-                    if (targetLocId == 0)
+                    // Each group sets its own target location and lpn from its first row.
                     {
                         targetLocDic.TryGetValue(data.TargetLocCode, out var targetLoc);
                         whCtl.ValidateTargetLocationNotNull(targetLoc, data.TargetLocCode);
@@ -230,6 +228,9 @@ namespace CYVIVO.WMS.INV.Interfaces
                             throw new ValidationException(@"库存移动必须是相同ERP子库【标签的ERP子库-{0}】间不同库位移动".L10nFormat(onhand.StorageLocation?.ErpWarehouse?.Name));
                     }
                     var barCodes = g.SelectMany(p => p.BarcodeList).ToList();
+                    if (!locBarcodes.ContainsKey(targetLocId))
+                        locBarcodes[targetLocId] = new List<string>();
+                    locBarcodes[targetLocId].AddRange(barCodes);
                     var moveDetail = CreateMoveDetail(invmove, onhand, moveQty, targetLocId, data.TargetLpn, lineNo);
                     var itemInfo = Service.Resolve<ItemExtController>().GetItemStockData(moveDetail.ItemId);
                     // For CTM serial items the serial numbers are created before the bill is saved
@@ -248,7 +249,8 @@ namespace CYVIVO.WMS.INV.Interfaces
                 psls.UpdatePackingLabelSnState(scanSns, SNState.Moving);
                 Service.Resolve<InventoryMoveController>().ExecuteInventoryMove(invmove, null, isAutoUnBind);
                 //更新位置
-                UpdateItemLabelLocation(scanSns, targetLocId);
+                foreach (var locId in locBarcodes.Keys)
+                    UpdateItemLabelLocation(scanSns.Where(s => locBarcodes[locId].Contains(s)).ToList(), locId);
                 ts.Complete();
             }
         }
