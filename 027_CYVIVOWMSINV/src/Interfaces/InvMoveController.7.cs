@@ -201,7 +201,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 move.SpecificationModel = e.ItemSpecificationModel;
                 move.UnitCode = e.ItemUnitName;
                 move.Qty = e.Qty;
-                move.Lot = e.SuggestLot.Code;
+                move.Lot = e.SuggestLot?.Code;
                 move.FromLocCode = e.SuggestFromLocCode;
                 move.FromLpn = e.SuggestFromLpn;
                 move.ToLocCode = e.SuggestToLocCode;
@@ -231,7 +231,9 @@ namespace CYVIVO.WMS.INV.Interfaces
                 {
                     move.IsSerialNumber = false;
                 }
-                var onhandId = billDtls.FirstOrDefault(t => t.Id == e.BillDtlId).LotLpnOnhandId;
+                var billDtl = billDtls.FirstOrDefault(t => t.Id == e.BillDtlId);
+                if (billDtl == null) return;
+                var onhandId = billDtl.LotLpnOnhandId;
                 move.LotLpnOnhandId = onhandId;
                 results.Add(move);
             });
