@@ -210,7 +210,7 @@ namespace CYVIVO.WMS.INV.Move.ImportHandles
                 return true;
             }
             //校验Sn
-            if (label.ItemId != dicBillDtl[lineNo].ItemId || label.Lot != dicBillDtl[lineNo].Lot.Code)
+            if (label.ItemId != dicBillDtl[lineNo].ItemId || label.Lot != dicBillDtl[lineNo].Lot?.Code)
             {
                 messageTip = "序列号与明细行的物料或批次不一致;".L10N();
                 AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, messageTip);
@@ -243,10 +243,10 @@ namespace CYVIVO.WMS.INV.Move.ImportHandles
             if (packageNos.Any())
             {
                 // labelRoots is loaded only in this branch; in the other branch it stays empty,
-                // and the save step then updates no package assignments.
+                // and the save step then assigns serials without a package by their own number.
                 labelRoots = service.GetPackingLabelRoots(sns);
 
-                var locationItemIds = dicItemStock.Where(p => p.Value.SerialModel == SerialModel.PositionTracking).Select(p => p.Key).Distinct().ToList();
+                var locationItemIds = dicItemStock.Where(p => p.Value != null && p.Value.SerialModel == SerialModel.PositionTracking).Select(p => p.Key).Distinct().ToList();
                 if (locationItemIds.Any())
                 {
                     // ItemId.Value throws if a label has no item id; labels reaching here already
@@ -293,7 +293,7 @@ namespace CYVIVO.WMS.INV.Move.ImportHandles
                 }
 
 
-                var locationItemIds = dicItemStock.Where(p => p.Value.SerialModel == SerialModel.PositionTracking).Select(p => p.Key).Distinct().ToList();
+                var locationItemIds = dicItemStock.Where(p => p.Value != null && p.Value.SerialModel == SerialModel.PositionTracking).Select(p => p.Key).Distinct().ToList();
                 if (locationItemIds.Any())
                 {
                     var locationLabels = dicPackingLabel.Where(p => locationItemIds.Contains(p.Value.ItemId.Value)).Select(p => p.Key).Distinct().ToList();
@@ -365,9 +365,10 @@ namespace CYVIVO.WMS.INV.Move.ImportHandles
                     {
                         var locationLabelNos = locationLabels.Select(p => p.No).Distinct().ToList();
                         var tempLabelRoot = labelRoots.Where(p => locationLabelNos.Contains(p.LowestNo)).Distinct().ToList();
-                        // Top-level packages are assigned to this bill number and type so that
-                        // other orders see them as allocated in the check above.
-                        service.UpdateHigestLabelAssignsByRoots(tempLabelRoot.Select(f => f.No).Distinct().ToList(), bill.No, typeof(InventoryMove).FullName);
+                        // Top-level packages, and serials without a package, are assigned to this
+                        // bill number and type so that other orders see them as allocated in the check above.
+                        var highestNos = tempLabelRoot.Select(f => f.No).Concat(locationLabels.Where(p => !p.PackageNo.IsNotEmpty()).Select(p => p.No)).Distinct().ToList();
+                        service.UpdateHigestLabelAssignsByRoots(highestNos, bill.No, typeof(InventoryMove).FullName);
                     }
                     tran.Complete();
                 }
