@@ -167,7 +167,7 @@ namespace CYVIVO.WMS.INV.Move
             // One LPN may go to only one target location: pairs are deduplicated first so several
             // lines sending the same LPN to the same location count once.
             var validSnLpnGroup = detailList
-                .Where(p => p.TargetLpn.IsNotEmpty())
+                .Where(p => p.TargetLpn.IsNotEmpty() && p.TargetLpn != "*")
                 .Select(p => new LotLpnOnhand { Lpn = p.TargetLpn, StorageLocationId = p.TargetLocationId.Value })
                 .Distinct(new LotLpnOnhandComparer())
                 .GroupBy(p => p.Lpn, (m, f) => new { Lpn = m, Count = f.Count() });
