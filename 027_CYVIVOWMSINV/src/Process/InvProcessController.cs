@@ -1077,6 +1077,7 @@ namespace CYVIVO.WMS.INV.Process
 
             using (var tran = DbAccesserFactory.TransactionScope(TransConstant.WMS))
             {
+                var closeIds = GetInventoryProcesses(processIds).Where(f => f.ProcessState == ProcessState.Audit).Select(f => f.Id).ToList();
                 // Only audited orders are closed; ids in any other state are silently skipped.
                 DB.Update<InventoryProcess>()
                     .Where(f => processIds.Contains(f.Id) && f.ProcessState == ProcessState.Audit)
@@ -1088,7 +1089,7 @@ namespace CYVIVO.WMS.INV.Process
                     .Set(f => f.UpdateDate, DateTime.Now).Execute();
                 // Serials attached to unfinished input lines are released back to Unused; the
                 // InputSn rows themselves are kept because isFromDelete is false.
-                var notFinishInputSns = GetNotFinishInputSns(processIds);
+                var notFinishInputSns = GetNotFinishInputSns(closeIds);
                 if (notFinishInputSns.Count > 0)
                     DeleteInputSn(notFinishInputSns.Select(a => a.Id).ToList(), false);
                 tran.Complete();
@@ -1102,6 +1103,7 @@ namespace CYVIVO.WMS.INV.Process
         {
             using (var tran = DbAccesserFactory.TransactionScope(TransConstant.WMS))
             {
+                var finishIds = GetInventoryProcesses(processIds).Where(f => f.ProcessState == ProcessState.PartProcess || f.ProcessState == ProcessState.Processed).Select(f => f.Id).ToList();
                 // Only partly or fully processed orders can be finished; others in the list are
                 // silently skipped.
                 DB.Update<InventoryProcess>()
@@ -1110,7 +1112,7 @@ namespace CYVIVO.WMS.INV.Process
                     .Set(f => f.IsProcess, false)
                     .Set(f => f.UpdateBy, AppRuntime.IdentityId)
                     .Set(f => f.UpdateDate, DateTime.Now).Execute();
-                var notFinishInputSns = GetNotFinishInputSns(processIds);
+                var notFinishInputSns = GetNotFinishInputSns(finishIds);
                 if (notFinishInputSns.Count > 0)
                     DeleteInputSn(notFinishInputSns.Select(a => a.Id).ToList(), false);
                 tran.Complete();
