@@ -70,6 +70,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.HistoricalInfo
             // The bill is fetched synchronously inside the change handler, and only its item and
             // supplier ids are passed on.
             IqcBill bill = ClientRuntime.Service.Resolve<IqcBillController>().GetIqcBillById(_sourceBillId);
+            if (bill == null) return;
             
             //load数据
             Dispatcher.BeginInvoke(new Action(() => { this.LoadData(bill.ItemId, bill.SupplierId); }));

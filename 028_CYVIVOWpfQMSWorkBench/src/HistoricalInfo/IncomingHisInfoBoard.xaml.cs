@@ -78,6 +78,8 @@ namespace CYVIVO.Wpf.QMS.WorkBench.HistoricalInfo
             if (value == 0)
                 return;
             IqcBill bill = AppRuntime.Service.Resolve<IqcBillController>().GetIqcBillById(value);
+            if (bill == null)
+                return;
             // The bill is fetched here; the list work is queued onto the widget's dispatcher
             // thread.
             Dispatcher.BeginInvoke(new Action(() =>
