@@ -35,8 +35,9 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
         private void Input_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             var taskInput = sender as BusinessButtonInput;
-            // When the task is cleared or switches to a non-inspection task, sourceBillId keeps
-            // the last bill. The buttons then still act on that earlier bill.
+            // When the task is cleared or switches to a non-inspection task, sourceBillId is reset
+            // to 0. The buttons then do nothing.
+            sourceBillId = 0;
             if (taskInput.TaskInfo == null)
                 return;
             if (taskInput.TaskInfo.TaskType.Name != "检验任务")
@@ -48,8 +49,8 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
             if (bo.IsNullOrEmpty() || bo.IsNullOrWhiteSpace())
                 throw new ValidationException("请检查工作任务：{0} 的参数".L10nFormat(taskInput.TaskInfo.Title));
             var npi = bo.ConvertTo<double>();
-            // A Parameter that converts to 0 leaves the previous id in place. Zero is the "no
-            // bill" value the button handlers check for.
+            // A Parameter that converts to 0 leaves no bill selected. Zero is the "no bill" value
+            // the button handlers check for.
             if (npi == 0)
                 return;
             sourceBillId = npi;
