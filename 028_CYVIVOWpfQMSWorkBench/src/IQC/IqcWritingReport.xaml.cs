@@ -103,7 +103,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
             IqcBill bill = AppRuntime.Service.Resolve<IqcBillController>().GetIqcBillById(sourceBillId);
             // Sorting by CheckTag descending keeps items of the same check type together in the
             // panel, so both kinds are not interleaved.
-            var detaillist = bill.DetailList.OrderByDescending(p => p.CheckTag).ToList();
+            var detaillist = bill?.DetailList.OrderByDescending(p => p.CheckTag).ToList() ?? new List<IqcBillDetail>();
             InspItemList.Clear();
             foreach (var detail in detaillist)
             {
@@ -167,6 +167,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
                 selected.IsSelected = true;
                 this.gridQuantative.Visibility = Visibility.Hidden;
                 this.gridQualitive.Visibility = Visibility.Visible;
+                this.qualitiveDefectQty.KeyUp -= QualitiveDefectQty_KeyUp;
                 this.qualitiveDefectQty.KeyUp += QualitiveDefectQty_KeyUp;
 
             }
@@ -191,6 +192,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
                 selected.IsSelected = true;
                 this.gridQualitive.Visibility = Visibility.Hidden;
                 this.gridQuantative.Visibility = Visibility.Visible;
+                this.value.KeyUp -= Value_KeyUp;
                 this.value.KeyUp += Value_KeyUp;
 
             }
@@ -200,6 +202,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
         {
             if (value.EditValue != null)
             {
+                DefectCode = null;
                 CompareType lowCompare, maxCompare;
                 // value.Text must parse as a decimal; any other text makes decimal.Parse throw a
                 // FormatException here.
@@ -332,8 +335,8 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
                     // recordedQty is 1-based, so entry 3 writes ValueList[2].
                     IqcValue value = detail.ValueList[recordedQty - 1];
                     value.CheckValue = checkvalue;
-                    // DefectCode is whatever defect was last picked, so a passing value can carry
-                    // the previously chosen defect.
+                    // DefectCode holds the defect picked for this entry, or null for a passing
+                    // value.
                     value.Defect = DefectCode;
                     RepositoryFactory.Save(value);
                 }
@@ -729,6 +732,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
                 // The qualitative path saves the count typed in the box and moves to the next
                 // item.
                 SaveBillDetail(selectDetail, int.Parse(this.qualitiveDefectQty.Text));
+                this.gridDefect.Visibility = Visibility.Hidden;
                 SkipToNextInspItem();
             }
             else
