@@ -68,11 +68,16 @@ namespace CYVIVO.Wpf.QMS.WorkBench.PQC
                 double max = seriesPoints.Max(p => Convert.ToDouble(p.Value));
 
                 // Pads the range by 10 percent. Max is padded from the already lowered min, e.g.
-                // 2..12 becomes 1..13.1. Equal values give no padding at all.
+                // 2..12 becomes 1..13.1. Equal values start from zero instead.
                 min -= (max - min) * 0.1;
                 max += (max - min) * 0.1;
                 min = Math.Round(min, 1);
                 max = Math.Round(max, 1);
+                if (min >= max)
+                {
+                    min = 0;
+                    max = Math.Max(max, 1);
+                }
 
                 // Setting both ranges to the same bounds keeps the view from zooming or scrolling
                 // outside the padded span.

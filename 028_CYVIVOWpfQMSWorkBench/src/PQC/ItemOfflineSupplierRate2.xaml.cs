@@ -78,6 +78,12 @@ namespace CYVIVO.Wpf.QMS.WorkBench.PQC
                 // Max is padded from the already lowered min, e.g. 2..12 becomes 1..13.1.
                 min -= (max - min) * 0.1;
                 max += (max - min) * 0.1;
+                // Equal values start the bars from zero so the range keeps a height.
+                if (min >= max)
+                {
+                    min = 0;
+                    max = Math.Max(max, 1);
+                }
 
                 diagram.AxisY.VisualRange = new Range()
                 {

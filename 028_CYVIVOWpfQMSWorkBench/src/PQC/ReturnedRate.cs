@@ -63,12 +63,18 @@ namespace CYVIVO.Wpf.QMS.WorkBench.PQC
                 var maxY = barDatas.Max(d => Convert.ToDouble(d.Value));
 
                 // The lower bound is pushed down by a tenth of the spread so the shortest bar
-                // keeps visible height. Totals 20..80 give 20 - 6 = 14. When every month has the
-                // same total, the spread is zero and the range collapses to one value.
+                // keeps visible height. Totals 20..80 give 20 - 6 = 14.
                 minY = minY - (maxY - minY) * 0.1;
 
                 // Rounded to a whole batch count; a padded minimum of 13.6 becomes 14.
                 minY = Math.Round(minY, 0);
+
+                // With a zero spread the bars start from zero so the range keeps a height.
+                if (minY >= maxY)
+                {
+                    minY = 0;
+                    maxY = Math.Max(maxY, 1);
+                }
 
                 // Visual and whole range are set to the same bounds so the user cannot scroll or
                 // zoom past the data.
@@ -89,6 +95,12 @@ namespace CYVIVO.Wpf.QMS.WorkBench.PQC
                 minYY = minYY - (maxYY - minYY) * 0.1;
 
                 minYY = Math.Round(minYY, 1);
+
+                if (minYY >= maxYY)
+                {
+                    minYY = 0;
+                    maxYY = Math.Max(maxYY, 1);
+                }
 
                 // Index 0 is the single secondary axis returned by CreateSecondarAxisY, which
                 // rateSeries is bound to.
