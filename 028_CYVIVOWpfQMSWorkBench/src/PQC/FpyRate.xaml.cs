@@ -80,7 +80,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.PQC
         {
             // Queued on the UI dispatcher because the labels can only be touched from the UI
             // thread.
-            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => ExceptionHelper.CatchRemoteException(() =>
             {             
                 var controller = AppRuntime.Service.Resolve<RateReportController>();
                 // Expects at least three entries: [0] target, [1] previous month, [2] this month.
@@ -89,7 +89,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.PQC
                 lbTarget.Content = rateArry[0].ToString() + "%";
                 lbPreMonth.Content = rateArry[1].ToString() + "%";
                 lbThisMonth.Content = rateArry[2];
-            }));
+            })));
 
         }
     }

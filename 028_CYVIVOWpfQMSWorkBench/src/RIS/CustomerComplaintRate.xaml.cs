@@ -66,8 +66,8 @@ namespace CYVIVO.Wpf.QMS.WorkBench.RIS
 
         private void Timer_Tick(object sender, EventArgs e)
         {
-            // Only tick-driven refreshes go through this wrapper; the initial Refresh in OnRun
-            // does not.
+            // The queued work in Refresh has its own wrapper, since it runs after this one has
+            // returned.
             ExceptionHelper.CatchRemoteException(() =>
             {
                 Refresh();
@@ -86,7 +86,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.RIS
         /// </summary>
         public override void Refresh()
         {
-            Application.Current.Dispatcher.BeginInvoke(new Action(() => 
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => ExceptionHelper.CatchRemoteException(() =>
             {
                 var data = AppRuntime.Service.Resolve<RateReportController>().GetCustomerComplaintRate();
                 // Expects at least three values in the order total, previous month, this month; a
@@ -94,7 +94,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.RIS
                 this.lbTotal.Content = data[0].ToString();
                 this.lbPreMonth.Content = data[1].ToString();
                 this.lbThisMonth.Content = data[2].ToString();
-            }));
+            })));
         }
 
 

@@ -84,7 +84,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.RIS
 
         public override void Refresh()
         {
-            Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+            Application.Current.Dispatcher.BeginInvoke(new Action(() => ExceptionHelper.CatchRemoteException(() =>
             {
                 string tips = "";
                 var data = AppRuntime.Service.Resolve<RateReportController>().GetMaintRate();
@@ -99,7 +99,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.RIS
                 tips = tips + "当前维修率：".L10N()+ data[1].ToString() + "%\r\n";
                 this.img.ToolTip = tips;
                 Draw(passRate, currentRate);
-            }));
+            })));
 
         }
 
