@@ -61,5 +61,39 @@ namespace CYVIVO.Tests
             RF.Save(good);
             Assert.Equal(5, RF.GetById<InventoryAllocate>(good.Id).InventoryAllocateDetailList.Single().AssignQty);
         }
+
+        [Fact]
+        public void A_requirement_line_spreads_its_shipped_then_its_cancelled_quantity_over_its_require_details_once()
+        {
+            PartTables.Migrate(typeof(InventoryAllocateRequireDetail));
+            var unit = new Unit { Code = "PCS", Name = "个", Precision = 0 };
+            RF.Save(unit);
+            var item = new Item { Code = "A-002", Name = "草丝", UnitId = unit.Id, Type = ItemType.RawMaterial };
+            RF.Save(item);
+            var from = new Warehouse { Code = "W1", Name = "原料仓" };
+            var to = new Warehouse { Code = "W2", Name = "成品仓" };
+            RF.Save(from);
+            RF.Save(to);
+            var bill = new InventoryAllocate { No = "DB" + Guid.NewGuid().ToString("N").Substring(0, 8), SourceWHId = from.Id, TargetWHId = to.Id, TransDate = DateTime.Today };
+            var req = new Requirement { LineNo = 10, ItemId = item.Id, RequireQty = 10, AllottedQty = 6, CancelQty = 4 };
+            bill.RequirementList.Add(req);
+            RF.Save(bill);
+            InventoryAllocateRequireDetail Detail(decimal qty)
+            {
+                var d = new InventoryAllocateRequireDetail { InventoryAllocateId = bill.Id, LineNo = "10", ItemId = item.Id, RequireQty = qty };
+                RF.Save(d);
+                return d;
+            }
+            var first = Detail(6);
+            var second = Detail(8);
+
+            // 需求行以 Id 选中：已分配 6 填满第一行，取消 4 落到第二行，已分配不再记第二次
+            AppRuntime.Service.Resolve<InventoryAllocateController>().UpdateAllotReqDtlData(bill, new System.Collections.Generic.List<double> { req.Id });
+
+            var d1 = RF.GetById<InventoryAllocateRequireDetail>(first.Id);
+            var d2 = RF.GetById<InventoryAllocateRequireDetail>(second.Id);
+            Assert.Equal((6m, 0m), (d1.ShippingQty, d1.CancelQty));
+            Assert.Equal((0m, 4m), (d2.ShippingQty, d2.CancelQty));
+        }
     }
 }

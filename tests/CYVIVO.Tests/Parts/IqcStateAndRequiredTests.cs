@@ -16,10 +16,12 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages;
 using CYVIVO.EventMessages.WorkFlows.QMS.UnqualifiedAudit;
 using CYVIVO.IQC.IqcBills;
+using CYVIVO.IQC.Reports;
 using CYVIVO.Items;
 using CYVIVO.Items.Items;
 using CYVIVO.MES.ProductFeedRecords;
 using CYVIVO.QMS.ApiModel;
+using CYVIVO.QMS.ApiModel.DataAnalysis;
 using CYVIVO.QMS.WorkFlow.Activities.FinishAudit;
 using CYVIVO.QMS.WorkFlow.Activities.InitAudit;
 using CYVIVO.QMS.WorkFlow.Activities.ProcessingOpinion;
@@ -245,6 +247,41 @@ namespace CYVIVO.Tests
                 Assert.Equal(ProcessMode.Receipt, line.QuaInspectionProcess);
             }
             finally { AppRuntime.App = previous; AppRuntime.Principal = principal; }
+        }
+
+        [Fact]
+        public void Iqc_pass_rate_analysis_keeps_to_the_chosen_day_and_dates_a_year_by_its_months()
+        {
+            void Row(int year, int month, int day, int pass, int total)
+                => RF.Save(new PrepareDataForIqcBillReport { Year = year, Month = month, Day = day, InspectionDate = new DateTime(year, month, day), PassQty = pass, FailQty = total - pass, TotalQty = total });
+            Row(1991, 3, 5, 9, 10);
+            Row(1991, 3, 6, 1, 10);
+            Row(1992, 11, 2, 4, 5);
+            var iqc = AppRuntime.Service.Resolve<IqcBillController>();
+
+            // 按日同比：只取所选那一天
+            var day = Assert.Single(iqc.GetInspBillRateCompareInfo(new InspBillRateDateType { Type = AnalysisTimeType.Day, Year = 1991, Month = 3, Day = 5 }).RateComplareList);
+            Assert.Equal(new DateTime(1991, 3, 5), day.Date);
+            Assert.Equal(0.9, day.Rate, 3);
+
+            // 按年的合格率趋势，界面上还留着先前选的月份：点仍按月
+            var month = Assert.Single(iqc.GetInspBillRate(new InspBillRateDateType { Type = AnalysisTimeType.Year, Year = 1992, Month = 2 }).RateInfoList);
+            Assert.Equal(new DateTime(1992, 11, 1), month.AdmittedDate);
+        }
+
+        [Fact]
+        public void A_key_inspection_item_failing_again_keeps_its_one_record_and_saves_the_count()
+        {
+            var unit = Saved(new Unit { Code = "U" + _key, Name = "U" + _key, Precision = 0 });
+            var item = Saved(new Item { Code = "I" + _key, Name = "I" + _key, UnitId = unit.Id, Type = ItemType.RawMaterial });
+            RF.Save(new IqcBillKeyInspItem { ItemId = item.Id, InspectionModeId = 1, InspectionItemId = 7, CumulativeQty = 2 });
+            var bill = new IqcBill { ItemId = item.Id, InspectionModeId = 1 };
+            bill.DetailList.Add(new IqcBillDetail { StandardInspectItemId = 7, InspectionResult = InspectionResult.Fail });
+
+            AppRuntime.Service.Resolve<IqcBillController>().KeyInspItemWarning(bill);
+
+            var record = Assert.Single(RF.Query<IqcBillKeyInspItem>().Where(p => p.ItemId == item.Id).ToList());
+            Assert.Equal(1, record.CumulativeQty);
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using CYVIVO.Common;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Algorithm;
 using CYVIVO.Common.NumberRules;
+using CYVIVO.Common.Schdules;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Enums;
 using CYVIVO.Core.Inspections;
@@ -132,6 +133,30 @@ namespace CYVIVO.Tests
 
             var log = RF.Query<StageRecordLog>().Where(p => p.BillId == bill.Id).ToList().Single();
             Assert.Equal(((double?)supplier.Id, (double?)null), (log.SupplierId, log.CustomerId));
+        }
+
+        [Fact]
+        public void The_wave_and_replenish_jobs_pass_over_an_enabled_rule_that_has_no_run_setting()
+        {
+            PartTables.Migrate(typeof(JobConfig), typeof(JobLog), typeof(JobLocker), typeof(CYVIVO.WMS.Shipment.WaveRule), typeof(CYVIVO.WMS.Shipment.WaveRuleRunSetting),
+                typeof(CYVIVO.WMS.Shipment.ReplenishRule), typeof(CYVIVO.WMS.Shipment.ReplenishRunSetting), typeof(CYVIVO.WMS.Shipment.ReplenishSetting));
+            // 启用了、没有运行设置的规则（补货规则保存时写入的运行设置随后删掉）
+            RF.Save(new CYVIVO.WMS.Shipment.WaveRule { Code = "WR" + _tag, Name = "波次" + _tag, Priority = 1 });
+            var replenish = new CYVIVO.WMS.Shipment.ReplenishRule { Code = "RR" + _tag, Name = "补货" + _tag, Priority = 1 };
+            replenish.SetProperty(CYVIVO.WMS.Shipment.ReplenishSettingExt.AttacReplenishSettingProperty, new CYVIVO.WMS.Shipment.ReplenishSetting { PickLocType = PickLocType.Dynamic, ReplenishBasis = ReplenishBasis.BaseOrder });
+            RF.Save(replenish);
+            var runSetting = RF.Query<CYVIVO.WMS.Shipment.ReplenishRunSetting>().Where(p => p.ReplenishRuleId == replenish.Id).ToList().Single();
+            runSetting.PersistenceStatus = PersistenceStatus.Deleted;
+            RF.Save(runSetting);
+
+            JobState Run(JobBase job)
+            {
+                var key = job.GetType().Name + _tag;
+                job.Execute(new JobContext { Key = key, JobClass = job.GetType().AssemblyQualifiedName, InvOrg = 1, IdentityId = 2 });
+                return RF.Query<JobLog>().Where(p => p.Key == key).ToList().Single().State;
+            }
+
+            Assert.Equal((JobState.Success, JobState.Success), (Run(new CYVIVO.WMS.Job.WaveRuleRunJob()), Run(new CYVIVO.WMS.Job.ReplenishRuleRunJob())));
         }
     }
 }

@@ -9,6 +9,7 @@ using CYVIVO.EventMessages.Common.Udis.Models;
 using CYVIVO.Items;
 using CYVIVO.Packages;
 using CYVIVO.Packages.Packages.Controllers;
+using CYVIVO.Packages.Packings;
 using Xunit;
 
 namespace CYVIVO.Tests
@@ -58,6 +59,20 @@ namespace CYVIVO.Tests
             Assert.Throws<ValidationException>(() => controller.InsertUdiItemProducts(
                 new List<UdiItemProductlViewModel> { new UdiItemProductlViewModel { UdiItemId = udi.Id, ItemCode = "NO-SUCH" } }));
             Assert.Single(controller.GetByUdiItemIds(new List<double> { udi.Id }));
+        }
+
+        [Fact]
+        public void Production_usage_plans_are_narrowed_by_the_keyword()
+        {
+            using (var db = DbAccesserFactory.Create("master"))
+                db.ExecuteNonQuery("DROP TABLE IF EXISTS PRODUCTION_USAGE_PLAN");
+            DbMigrationRunner.MigrateTables("master", new[] { typeof(ProductionUsagePlan) });
+            RF.Save(new ProductionUsagePlan { Code = "PU-01", Name = "草丝回用" });
+            RF.Save(new ProductionUsagePlan { Code = "PU-02", Name = "硬块回用" });
+
+            var plans = AppRuntime.Service.Resolve<ProductionUsagePlanController>().GetProductionUsagePlans("草丝", new PagingInfo(1, 10), default);
+
+            Assert.Equal("PU-01", Assert.Single(plans).Code);
         }
     }
 }

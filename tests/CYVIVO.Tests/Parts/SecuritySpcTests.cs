@@ -14,6 +14,7 @@ using CYVIVO.SPC.Common;
 using CYVIVO.SPC.Common.SpcChartHelper;
 using CYVIVO.SPC.ControlChartRules;
 using CYVIVO.SPC.InputDatas;
+using CYVIVO.SPC.InputDatas.Import;
 using CYVIVO.SPC.InspectionStations;
 using CYVIVO.SPC.MonitorItems;
 using CYVIVO.SPC.SpcCharts.ViewModels;
@@ -127,6 +128,74 @@ namespace CYVIVO.Tests
             }, sigmas.Select(s => 10 + s).ToArray());
 
             Assert.Equal(expected, points);
+        }
+
+        /// <summary>
+        /// 按规则建手工录入数据源并导入各行（末列 _MessageTip 为出错说明），返回各行的出错说明；仅一行应保存
+        /// </summary>
+        private string[] Import(ControlChartRule rule, bool isMeasureType, string[] columns, params string[][] rows)
+        {
+            PartTables.Migrate(typeof(ManuallyInputData), typeof(ManuallyInputTime), typeof(SampleValue), typeof(CYVIVO.Common.Configs.ConfigDetail));
+            RF.Save(rule);
+            var item = new MonitorItem { Code = "I" + _tag, Name = "尺寸" + _tag, MonitorItemName = "尺寸", DataType = DataType.MeasureType, LimitMax = 100 };
+            RF.Save(item);
+            var station = new InspectionStation { Code = "S" + _tag, InspStation = "站台" + _tag };
+            RF.Save(station);
+            var data = new ManuallyInputData
+            {
+                Code = "D" + _tag, Name = "数据源" + _tag, Type = MonitorType.Process, MonitorItemId = item.Id, ControlChartRuleId = rule.Id, InspectionStationId = station.Id,
+            };
+            RF.Save(data);
+            var table = new System.Data.DataTable();
+            foreach (var column in columns.Append("_MessageTip")) table.Columns.Add(column);
+            foreach (var row in rows) table.Rows.Add(row);
+
+            AppRuntime.Service.Resolve<ImportInputDataHandler>().SaveManuallyInputTimeList(table, isMeasureType, data.Id, rule);
+
+            Assert.Single(RF.Query<ManuallyInputTime>().Where(p => p.ManuallyInputDataId == data.Id).ToList());
+            return table.Rows.Cast<System.Data.DataRow>().Select(r => r["_MessageTip"] as string).ToArray();
+        }
+
+        [Fact]
+        public void Importing_np_rows_reports_a_repeated_time_a_non_numeric_count_and_a_differing_sample_size()
+        {
+            var rule = new ControlChartRule { Code = "R" + _tag, Name = "规则" + _tag, Type = "np", SubGroupCount = 25, SamplMode = SamplingMode.OneDataOneGroup, Mode = GetDataMode.Manual };
+
+            var messages = Import(rule, false, new[] { ManualInputConstant.InputTime, ManualInputConstant.SamplQty, ManualInputConstant.FailQty },
+                new[] { "2024-01-01 08:00:00", "50", "2" },
+                new[] { "2024-01-01 08:00:00", "50", "1" },
+                new[] { "2024-01-01 09:00:00", "50", "abc" },
+                new[] { "2024-01-01 10:00:00", "40", "1" });
+
+            Assert.Null(messages[0]);
+            Assert.All(messages.Skip(1), m => Assert.False(string.IsNullOrEmpty(m)));
+        }
+
+        [Fact]
+        public void Importing_measured_rows_reports_an_empty_value_a_time_that_is_no_date_and_a_repeated_time()
+        {
+            var rule = new ControlChartRule { Code = "R" + _tag, Name = "规则" + _tag, Type = "I-MR", SubGroupSize = 1, SubGroupCount = 25, Mode = GetDataMode.Manual };
+
+            var messages = Import(rule, true, new[] { ManualInputConstant.InputTime, ManualInputConstant.Sample + "1" },
+                new[] { "2024-01-02 08:00:00", "10.1" },
+                new[] { "2024-01-02 09:00:00", "" },
+                new[] { "第一班", "10.2" },
+                new[] { "2024-01-02 08:00:00", "10.3" });
+
+            Assert.Null(messages[0]);
+            Assert.All(messages.Skip(1), m => Assert.False(string.IsNullOrEmpty(m)));
+        }
+
+        [Fact]
+        public void The_default_monitor_item_search_finds_an_item_created_a_month_ago_and_updated_today()
+        {
+            PartTables.Migrate(typeof(MonitorItem));
+            var item = new MonitorItem { Code = "I" + _tag, Name = "尺寸" + _tag, MonitorItemName = "尺寸", DataType = DataType.MeasureType, LimitMax = 100, CreateDate = DateTime.Now.AddMonths(-1) };
+            RF.Save(item);
+
+            var found = AppRuntime.Service.Resolve<MonitorItemController>().GetMonitorItemConfigs(new MonitorItemCriteria { Code = "I" + _tag, DataType = DataType.MeasureType });
+
+            Assert.Equal(new[] { item.Id }, found.Select(p => p.Id).ToArray());
         }
     }
 }

@@ -52,5 +52,36 @@ namespace CYVIVO.Tests
             Assert.Equal(CountState.Finished, finished.State);
             Assert.Equal(StockCountResult.Normal, finished.StockCountResult);
         }
+
+        [Fact]
+        public void Two_surplus_lines_added_beside_a_counted_line_of_the_same_key_are_rejected_when_saving()
+        {
+            var ctl = AppRuntime.Service.Resolve<StockCountController>();
+            StockCount Bill(CountDimension dimension)
+            {
+                var bill = new StockCount { No = "PD-" + Guid.NewGuid().ToString("N").Substring(0, 8), State = CountState.PartCount, TransactionDate = DateTime.Now };
+                bill.StockCountRangeList.Add(new StockCountRange { Warehouses = "W7", ErpWarehouses = "E7", CountDimension = dimension });
+                foreach (var isNew in new[] { false, true, true })
+                    bill.StockCountDetailList.Add(new StockCountDetail { LineNo = (bill.StockCountDetailList.Count + 1).ToString(), WarehouseId = 7, StorageLocationId = 5, ItemId = 1, Qty = 0, IsNewInventory = isNew });
+                return bill;
+            }
+
+            Assert.Contains("仓库盘点细度", Assert.Throws<ValidationException>(() => ctl.SaveStockCount(Bill(CountDimension.Warehouse))).Message);
+            Assert.Contains("库位盘点细度", Assert.Throws<ValidationException>(() => ctl.SaveStockCount(Bill(CountDimension.Location))).Message);
+        }
+
+        [Fact]
+        public void A_serial_line_with_a_serial_marked_abnormal_is_returned_with_its_serial_abnormality()
+        {
+            var bill = SaveBill((1m, 1m, CountState.FinishCount));
+            var line = bill.StockCountDetailList.Single();
+            line.IsImportSn = true;
+            bill.StockCountSnList.Add(new StockCountSn { StockCountId = bill.Id, StockCountDetailId = line.Id, LineNo = "1", SN = "SN-" + Guid.NewGuid().ToString("N").Substring(0, 8), Qty = 1, Abnormality = "盘亏" });
+            RF.Save(bill);
+
+            var only = Assert.Single(AppRuntime.Service.Resolve<StockCountController>().FinishedStockCount(bill.Id));
+            Assert.Equal(StockCountDetailResult.Abnormal, only.StockCountDetailResult);
+            Assert.True(only.SnAbnormity);
+        }
     }
 }
