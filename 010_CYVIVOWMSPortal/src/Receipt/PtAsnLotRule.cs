@@ -109,7 +109,8 @@ namespace CYVIVO.WMS.Portal.Receipt
                 asn.AsnDetailList.Where(p => p.AsnState == AsnState.PendingReceipt).ForEach(p => {
                    var itembatchprogram = AppRuntime.Service.Resolve<ItemBatchProgramController>().GetItemBatchProgramDetail(p.ItemId);
                     // The list is also empty for items not batch managed; they have nothing to check.
-                    if (itembatchprogram.Count == 0 && AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(p.ItemId)?.IsBatch != true) return;
+                    var itemExt = AppRuntime.Service.Resolve<ItemExtController>();
+                    if (itembatchprogram.Count == 0 && !itemExt.CheckIsBatch(itemExt.GetItemStockData(p.ItemId))) return;
                     ValidateLotAttDatas(p, itembatchprogram);
                 });
             }

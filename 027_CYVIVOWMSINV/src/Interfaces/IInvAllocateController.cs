@@ -437,8 +437,8 @@ namespace CYVIVO.WMS.INV.Interfaces
                 return;
             var soDtls = Query<ShippingOrderDetail>().Where(s => s.AsnDeliveryDetailId == asnDeliveryDtlId).Select(p => new 
             {
-                PickingQty = p.PickingQty,
-                SampleDestructQty = p.SampleDestructQty,
+                Picking_Qty = p.PickingQty,
+                Sample_Destruct_Qty = p.SampleDestructQty,
                 p.Id
             }).ToList();
             if (soDtls.Count <= 0)

@@ -78,7 +78,7 @@ namespace CYVIVO.WMS.INV.Interfaces
                 StorageLocation StorageLocations = Db.Context().Query<StorageLocation>().Where(s => s.Id == storeName).FirstOrDefault();
                 if (StorageLocations == null)
                 {
-                    throw new ValidationException("未找到库位".L10nFormat(storeName));
+                    throw new ValidationException("未找到库位".L10N());
                 }
 
                 labels.ForEach(f =>
