@@ -62,11 +62,12 @@ namespace CYVIVO.WCS.Devices
                 throw new ValidationException("当前无法呼叫AGV或RGV[设备搬运地址中设备的地址是当前库位]");
             }
             var rst = new List<HandlingAddress>();
-            // addrs is declared outside the loop, so it keeps collecting across records. A later
-            // record is tested against the earlier records' addresses as well as its own.
+            // addrs is declared outside the loop and cleared for each record, so a record is
+            // tested against its own addresses only.
             var addrs = new List<string>();
             ha.ForEach((p) =>
             {
+                addrs.Clear();
                 // Only address segments that contain the shelf text are kept, from the in, move
                 // and out lists alike.
                 p.InInstructAddrs
