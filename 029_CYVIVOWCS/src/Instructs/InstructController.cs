@@ -81,9 +81,8 @@ namespace CYVIVO.WCS.Instructs {
                 q.Where<InstructOperate>((p, i) => i.WmsStatus == wmsStatus);
             }
             if (taskState.HasValue) {
-                // The filter uses fixed state 7, not the taskState value; taskState only switches
-                // the join on.
-                q.Join<TaskManagement>((p, t) => p.TaskManagementId == t.Id && t.State == (TaskState)7);
+                // The join keeps only instructs whose task is in the given taskState.
+                q.Join<TaskManagement>((p, t) => p.TaskManagementId == t.Id && t.State == taskState.Value);
             }
             return q.ToList(null, elo);
         }
