@@ -76,13 +76,12 @@ namespace CYVIVO.WCS.Move
                 if (type == 1 || type == 2)
                 {
                     // A station group with a matching area is preferred over a catch-all one;
-                    // ordering by StorageAreaId puts null first only if the comparer sorts null
-                    // low, so which wins depends on that ordering.
+                    // groups with a null StorageAreaId are ordered after those with an area.
                     var station = groupStations.Where(f => f.TurnoverBoxModelCode == pile.Model
                     && ((f.StationGroupType == StationGroupType.Out && type == 1)
                     || (f.StationGroupType == StationGroupType.In && type == 2))
                     && (f.StorageAreaId == targetLoc.AreaId || f.StorageAreaId == null))
-                        .OrderBy(a => a.StorageAreaId).FirstOrDefault();
+                        .OrderBy(a => a.StorageAreaId == null).FirstOrDefault();
                     toAddr = station?.Code;
                 }
                 else if (type == 3)
