@@ -220,8 +220,8 @@ namespace CYVIVO.WCS.Move
 
 
                 // Only pallets that are fully available (Qty equals AvailableQty) and not frozen
-                // are loaded. A model whose Lpn is not in this list gets a null item below, and
-                // reading item.ItemId then throws.
+                // are loaded. A model whose Lpn is not in this list is rejected below with a
+                // validation message.
                 var onhandList = Query<LotLpnOnhand>().Where(p => p.AvailableQty > 0 && p.Qty == p.AvailableQty && lpns.Contains(p.Lpn) && p.WarehouseId == warehouseId && p.State != OnhandState.Frozen).ToList();
 
                 var inventoryMoveDtls = new EntityList<InventoryMoveDetail>();
@@ -249,13 +249,16 @@ namespace CYVIVO.WCS.Move
                     if (targetLocationIds.Any(f => tarDics.ContainsKey(f.Value)))
                         throw new ValidationException("目标库位已有数据，不能将2个或以上LPN移动到到同一个非虚拟的目标库位".L10N());
                 }
-                // One detail line is written per selected pallet. Its quantity is the AvailableQty
-                // of the first matching onhand row only, not a sum over several items on the
-                // pallet.
+                // One detail line is written per onhand row of each selected pallet, with that
+                // row's AvailableQty as its quantity.
                 models.ForEach(p =>
                 {
+                    var items = onhandList.Where(x => x.Lpn == p.Lpn).ToList();
+                    if (items.Count == 0)
+                        throw new ValidationException("[{0}]没有可移动的库存".L10nFormat(p.Lpn));
+                    items.ForEach(item =>
+                    {
                     lineNo++;
-                    var item = onhandList.FirstOrDefault(x => x.Lpn == p.Lpn);
 
                     var inventoryMoveDtl = new InventoryMoveDetail();
                     inventoryMoveDtl.ItemId = item.ItemId;
@@ -279,6 +282,7 @@ namespace CYVIVO.WCS.Move
                     inventoryMoveDtl.InventoryMoveId = billId;
 
                     inventoryMoveDtls.Add(inventoryMoveDtl);
+                    });
                 });
 
                 // All new lines are saved in one call after every check has passed, so a
