@@ -106,11 +106,10 @@ namespace CYVIVO.WCS.ProcessInstructs.FinishInstructs
                             }
                             allQty += assign.AssignQty;
                         });
-                        // The detail's assigned and picked quantities are overwritten with the sum
-                        // of the assignments picked in this call, not added to earlier values.
-                        // With assignments of 3 and 5, both become 8.
-                        q.AssignQty = allQty;
-                        q.PickingQty = allQty;
+                        // The detail's assigned quantity is the sum of all its assignments, and
+                        // the quantity picked in this call is added to the earlier picked value.
+                        q.AssignQty = so.ShippingOrderAssignList.Where(p => p.ShippingOrderDetailId == q.Id).Sum(p => p.AssignQty);
+                        q.PickingQty += allQty;
                         AppRuntime.Service.Resolve<ShippingOrderService>().UpdateSoDtlState(q);
 
                         // Outbound inspection is queued only for details that reach pickOver,
@@ -122,6 +121,7 @@ namespace CYVIVO.WCS.ProcessInstructs.FinishInstructs
                     });
 
                     Inventory.Transactions.Function function;
+                    AppRuntime.Service.Resolve<ShippingOrderService>().UpdateShippingOrderState(new List<ShippingOrder>() { so });
                     // Auto shipping needs the order type's transaction function to allow auto
                     // delivery. A partial-shipping order always qualifies; any other order must be
                     // fully pickOver.
