@@ -184,6 +184,7 @@ namespace CYVIVO.WCS.ProcessInstructs
                     CreateAllotPickOutInstruct(lpn, startAddr, pile, billNos[0]);
                     return;
                 }
+                tasks = soTasks;
             }
 
             // All tasks found for the pile must share one operation type, because the instruction
@@ -1488,7 +1489,7 @@ namespace CYVIVO.WCS.ProcessInstructs
                     {
                         //汇总作业数
                         var invallocateDetails = invallocate.InventoryAllocateDetailList.Where(p => (p.AllocateState == AllocateState.已配货
-                        || p.AllocateState == AllocateState.已质检) && p.RequirementId == require.Id && closeDtid.Contains(p.Id)).ToList();
+                        || p.AllocateState == AllocateState.已质检) && p.RequirementId == require.Id && !closeDtid.Contains(p.Id)).ToList();
                         var requireQty = invallocateDetails.Sum(c => c.AssignQty);
                         require.AllottedQty = requireQty;
                         iaCtl.UpdateRequirementState(require);
