@@ -137,9 +137,8 @@ namespace CYVIVO.WCS.Statistics
                     rst.Add(equipAccount);
                 });
 
-                // The total is the number of rows built here, not the number of matching devices
-                // in the database.
-                rst.SetTotalCount(rst.Count);
+                // The total is the number of matching devices reported by the paged device query.
+                rst.SetTotalCount(devices.TotalCount);
                 return rst;
             }
         }
