@@ -789,7 +789,16 @@ namespace CYVIVO.Wpf.MES.BurnRecords
             {
                 // 下发成功：缓存待烧录记录
                 BurningSn = sn;
-                CachePendingRecord(sn, item);
+                try
+                {
+                    CachePendingRecord(sn, item);
+                }
+                catch (Exception ex)
+                {
+                    EndWaitResult();
+                    SetErrorMessage(string.Format(StringExtension.L10N("待烧录记录保存失败：{0}"), ex.Message));
+                    return false;
+                }
                 SetSuccessMessage(string.Format(StringExtension.L10N("SN [{0}] 配置已下发，等待烧录机回传结果"), sn));
 
                 // 模态等待烧录结果（完成/超时自动关闭）
