@@ -23,7 +23,8 @@ namespace CYVIVO.Wpf.MES.ProduceConfirms
             IViewContent content= ClientRuntime.Workbench.GetViewContent(mouduleMeta?.Key);
             // The open production-notes view is closed before ShowView so that the main view is
             // rebuilt from a new MainUIForm.
-            ClientRuntime.Workbench.Close(content.ViewId);
+            if (content != null)
+                ClientRuntime.Workbench.Close(content.ViewId);
             ClientRuntime.Workbench.ShowView(mouduleMeta?.Key, (v) =>
             {
                 // The tab title comes from the module's label, translated through L10N.
