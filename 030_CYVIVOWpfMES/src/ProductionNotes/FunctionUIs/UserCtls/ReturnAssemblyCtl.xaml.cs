@@ -154,7 +154,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
 
         /// <summary>
         /// Opens the feed-record picker for the current note. The action runs only on result 0 with
-        /// a lot detail selected; any other result closes without prompting.
+        /// a component and a lot detail selected; any other result closes without prompting.
         /// </summary>
         private void ShowSelAssemblysWin(Action<MaterialReturnViewModel, SelPrdFeedRecordViewModel> action)
         {
@@ -193,7 +193,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.UserCtls
                             ClientRuntime.MessageService.ShowError("请选择批次。".L10N());
                             ve.Cancel = true;
                         }
-                        else
+                        else if (selFeedRecordViewModel.SelProdFeedRecordData != null)
                         {
                             action(uiModel, selFeedRecordViewModel);
                         }
