@@ -573,11 +573,11 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs.ViewModels
         private void ValidationConfirmValue()
         {
             // This check applies only when the customer short name contains the given text. Each
-            // quantitative row in QuantitativeFirstArticleList must then have a value above zero;
+            // quantitative row of the sheet, on every page, must then have a value above zero;
             // a missing value or zero throws and stops the operation.
             if (this.DataContext.SilkWOProdNote.ProductionNote.CustShortName.Contains("日本住友"))
             {
-                foreach (var Quantitative in QuantitativeFirstArticleList)
+                foreach (var Quantitative in this.ProduceConfirm.ProdConfirmDetailList.Where(p => p.ConfirmType == ConnfirmTypeEnum.Quantitative))
                 {
                     if (!Quantitative.ConfirmValue.HasValue || Quantitative.ConfirmValue.Value <= decimal.Zero)
                         throw new ValidationException("转速值不能为空。".L10N());
