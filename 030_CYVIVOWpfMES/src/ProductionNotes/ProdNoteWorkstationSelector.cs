@@ -61,11 +61,13 @@ namespace CYVIVO.Wpf.MES.ProductionNotes
                             isError = true;
                             sb.Append("工序不能为空;".L10N());
                         }
-                        // These are assigned before the error check, so a rejected OK still writes
-                        // the current choices, nulls included, into workstation. A later cancel
-                        // keeps them.
-                        workstation.Resource = sp.SelResource;
-                        workstation.Process = sp.SelProcess;
+                        // These are assigned only when both choices are present, so a rejected OK
+                        // leaves workstation untouched.
+                        if (!isError)
+                        {
+                            workstation.Resource = sp.SelResource;
+                            workstation.Process = sp.SelProcess;
+                        }
 
                         if (isError)
                         {
