@@ -431,6 +431,7 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceWeighs
                         ItemLabel = null;
                         IsError = false;
                         IsStorage = YesNo.是;
+                        WeighbridgeValue = 0;
                         Tips = "提交成功。{0}请继续扫描标签条码。".L10nFormat(tipMsg);
                     }
                     catch (Exception ex)
