@@ -32,7 +32,7 @@ public static class PrintHelperProductCert
             throw new ValidationException("条码不能为空".L10N());
         }
         var workOrderId = wo.WorkOrderId;
-        if (workOrderId <= 0)
+        if (workOrderId == null || workOrderId <= 0)
         {
             throw new ValidationException("工单不能为空".L10N());
         }
