@@ -671,7 +671,15 @@ namespace CYVIVO.Wpf.MES.Security
                 {
                     foreach (var woSecurity in currentBatch)
                     {
-                        Submit(true, woSecurity);
+                        try
+                        {
+                            Submit(true, woSecurity);
+                        }
+                        catch (Exception ex)
+                        {
+                            AppRuntime.Logger.Error($"防伪采集报工失败：{woSecurity?.HostCodeStr}", ex);
+                            ShowError(ex.InnerException?.Message ?? ex.Message);
+                        }
                     }
                 }
                 finally
@@ -957,6 +965,7 @@ namespace CYVIVO.Wpf.MES.Security
                 {
                     // Writes the cell again with null and clears the scan count before rethrowing,
                     // so the next scan of this cell counts as the first.
+                    ScanDict[curColumnIndex] = 1;
                     SetDataValue(data, curColumnIndex, null, input);
                     ScanDict.Clear();
                     throw ex;
