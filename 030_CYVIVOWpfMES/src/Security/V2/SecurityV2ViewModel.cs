@@ -1837,6 +1837,7 @@ namespace CYVIVO.Wpf.MES.Security.V2
             {
                 Logger.Error($"打印失败: {data.HostCodeStr}", ex);
                 Debug.WriteLine($"[打印] 失败: {data.HostCodeStr}\n{ex}");
+                throw;
             }
         }
 
