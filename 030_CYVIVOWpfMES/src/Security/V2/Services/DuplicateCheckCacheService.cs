@@ -26,6 +26,10 @@ namespace CYVIVO.Wpf.MES.Security.V2.Services
         private HashSet<string> _existingHandles;
         private HashSet<string> _existingHandlesB;
 
+        private readonly object _addLock = new object();
+        // Codes saved while a load is running; non-null only during a load.
+        private List<string[]> _pendingAdds;
+
         public bool IsCacheLoaded { get; private set; }
 
         /// <summary>
@@ -36,6 +40,7 @@ namespace CYVIVO.Wpf.MES.Security.V2.Services
         {
             // The database load runs off the calling thread; until it finishes, the Exists checks
             // query the database.
+            lock (_addLock) { _pendingAdds = new List<string[]>(); }
             await Task.Run(() =>
             {
                 try
@@ -56,7 +61,17 @@ namespace CYVIVO.Wpf.MES.Security.V2.Services
 
                     // Set only after all three sets are built, so a partial load never counts as
                     // loaded.
-                    IsCacheLoaded = true;
+                    lock (_addLock)
+                    {
+                        foreach (var p in _pendingAdds ?? new List<string[]>())
+                        {
+                            if (!string.IsNullOrEmpty(p[0])) _existingSecurityCodes.Add(p[0]);
+                            if (!string.IsNullOrEmpty(p[1])) _existingHandles.Add(p[1]);
+                            if (!string.IsNullOrEmpty(p[2])) _existingHandlesB.Add(p[2]);
+                        }
+                        _pendingAdds = null;
+                        IsCacheLoaded = true;
+                    }
 
                     System.Diagnostics.Debug.WriteLine(
                         $"[缓存] 重复校验缓存加载完成: 防伪码 {_existingSecurityCodes.Count} 条, " +
@@ -65,6 +80,7 @@ namespace CYVIVO.Wpf.MES.Security.V2.Services
                 catch (Exception ex)
                 {
                     AppRuntime.Logger.Error("加载重复校验缓存失败", ex);
+                    lock (_addLock) { _pendingAdds = null; }
                     // On failure any sets already built stay assigned, but the flag keeps them
                     // unused.
                     IsCacheLoaded = false;
@@ -127,9 +143,14 @@ namespace CYVIVO.Wpf.MES.Security.V2.Services
         /// </summary>
         public void AddToCache(string securityCode, string handle, string handleB)
         {
-            // Skipped before the load finishes; a later load re-reads every code from the
-            // database.
-            if (!IsCacheLoaded) return;
+            // Also held for a running load (a reload too), which adds it once its sets are built;
+            // with no load running, a later load re-reads every code from the database.
+            lock (_addLock)
+            {
+                _pendingAdds?.Add(new[] { securityCode, handle, handleB });
+                if (!IsCacheLoaded)
+                    return;
+            }
 
             if (!string.IsNullOrEmpty(securityCode))
                 _existingSecurityCodes?.Add(securityCode);
