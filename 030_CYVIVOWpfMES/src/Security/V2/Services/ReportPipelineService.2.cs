@@ -22,7 +22,7 @@ namespace CYVIVO.Wpf.MES.Security.V2.Services
         /// Capacity is bounded at 100 tasks, so a stalled consumer makes EnqueueTask fail rather
         /// than let memory grow without limit.
         /// </summary>
-        private readonly BlockingCollection<ReportTask> _taskQueue = new BlockingCollection<ReportTask>(100);
+        private BlockingCollection<ReportTask> _taskQueue = new BlockingCollection<ReportTask>(100);
         /// <summary>
         /// Unbounded, and filled only by the consumer thread; the UI thread drains it through
         /// DequeueResults.
@@ -46,6 +46,8 @@ namespace CYVIVO.Wpf.MES.Security.V2.Services
         {
             // A second Start is ignored, so only one consumer thread ever runs.
             if (_isRunning) return;
+            if (_taskQueue.IsAddingCompleted)
+                _taskQueue = new BlockingCollection<ReportTask>(100);
             _isRunning = true;
 
             // A background thread does not keep the process alive if Stop is never called.
