@@ -24,7 +24,7 @@ namespace CYVIVO.Wpf.MES.Security.V2.Services
         /// Holds at most 100 pending tasks. EnqueueTask waits up to 100 ms for room, then drops the
         /// task.
         /// </summary>
-        private readonly BlockingCollection<ReportTask> _taskQueue = new BlockingCollection<ReportTask>(100);
+        private BlockingCollection<ReportTask> _taskQueue = new BlockingCollection<ReportTask>(100);
         // 消费线程向UI线程发送结果的队列（异步解耦，不阻塞打印）
         private readonly ConcurrentQueue<ReportTaskResult> _resultQueue = new ConcurrentQueue<ReportTaskResult>();
         private Thread _consumerThread;
@@ -38,6 +38,8 @@ namespace CYVIVO.Wpf.MES.Security.V2.Services
         public void Start()
         {
             if (_isRunning) return;
+            if (_taskQueue.IsAddingCompleted)
+                _taskQueue = new BlockingCollection<ReportTask>(100);
             _isRunning = true;
 
             // Runs as a background thread, so it does not keep the process alive on exit.
