@@ -347,7 +347,8 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
             }
             else
             {
-                DoTaskReport(workcell, null);
+                var barcode = DoTaskReport(workcell, null);
+                EnqueuePrintBatch(new List<Barcode> { barcode }, workcell);
             }
         }
 
@@ -374,18 +375,11 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
         {
             Barcode barcode = null;
             var barcodeController = Resolve<BarcodeController>();
-            //获取最后一个序列号
-            var lastBarcode = barcodeController.GetBarcodes(
-                WorkOrder.Id,
-                new List<OrderInfo>
-                {
-                    new OrderInfo { Property = "CreateDate", SortOrder = ListSortDirection.Descending, SortIndex = 1 }
-                }, new PagingInfo(1, 1)).FirstOrDefault();
             // Draws exactly one new serial from the selected rule for this work order.
             var lastSn = Resolve<NumberRuleController>().GenerateSegment(NumberRule.Id, 1, WorkOrder).First();
-            // If the work order has no barcode yet, start and end are the same new serial.
-            // Otherwise the range runs from the newest saved barcode's serial to the new one.
-            var startSn = lastBarcode?.Sn ?? lastSn;
+            // The range holds only the new serial, whether or not the work order already has
+            // earlier barcodes.
+            var startSn = lastSn;
             var endSn = lastSn;
             var range = new CYVIVO.MES.WoBarcodes.WoBarcodeRange
             {
@@ -415,6 +409,10 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
             RepositoryFactory.Save(barcode);
             try
             {
+                if (IsMedicalDevice)
+                {
+                    GenerateBarcodeUdi(barcode);
+                }
                 Resolve<IWipTaskReport>().BarocdeTaskReport(endSn, WorkOrder.No, workcell.ProcessId, AppRuntime.IdentityId, workcell.StationId, false, 0, null, 1);
                 if (snInputList != null && snInputList.Count() > 0)
                 {
