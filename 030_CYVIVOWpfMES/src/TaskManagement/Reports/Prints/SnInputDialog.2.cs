@@ -155,9 +155,10 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
             // 先提交当前编辑中的值
             _tableView.CommitEditing();
 
-            // The row handle is used directly as a list index, which assumes the grid is neither
-            // sorted nor filtered.
-            var currentRow = _snList[rowHandle];
+            // The row handle is mapped to its list index, so sorting or filtering the grid does
+            // not shift rows.
+            var listIndex = _gridControl.GetListIndexByRowHandle(rowHandle);
+            var currentRow = _snList[listIndex];
 
             // 空值校验
             if (string.IsNullOrWhiteSpace(currentRow.Sn?.Trim()))
@@ -172,7 +173,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
             // 校验物料标签是否允许录入（必须属于当前工单且物料匹配）
             try
             {
-                ValidateSn(currentRow.Sn, rowHandle, currentRow.ItemId);
+                ValidateSn(currentRow.Sn, listIndex, currentRow.ItemId);
             }
             catch (Exception ex)
             {
@@ -185,13 +186,13 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
             }
 
             // 判断是否需要跳到下一个空行
-            var nextEmptyRow = FindNextEmptyRow(rowHandle);
+            var nextEmptyRow = FindNextEmptyRow(listIndex);
 
             // A negative result means every row holds an Sn, so the last scan triggers submit.
             if (nextEmptyRow >= 0)
             {
                 // 还有空行 → 定位到下一个空行
-                FocusSnCell(nextEmptyRow);
+                FocusSnCell(_gridControl.GetRowHandleByListIndex(nextEmptyRow));
             }
             else
             {
