@@ -19,8 +19,8 @@ namespace CYVIVO.Wpf.MES.WIP.Prints
             var viewModel = new PrintViewModel();
             var layout = ui.Control as DockLayout;
             var tabControl = new DXTabControl();
-            tabControl.Items.Add(CreateTabItem("上料记录", CreateDetailListControl(ui.MainView, viewModel.LoadItemList, null, false)));
-            tabControl.Items.Add(CreateTabItem("上料信息", CreateDetailListControl(ui.MainView, viewModel.LoadItemRecordList, null, false)));
+            tabControl.Items.Add(CreateTabItem("上料记录", CreateDetailListControl(ui.MainView, viewModel.LoadItemRecordList, null, false)));
+            tabControl.Items.Add(CreateTabItem("上料信息", CreateDetailListControl(ui.MainView, viewModel.LoadItemList, null, false)));
             // Order matters in the DockLayout: the operation panel goes in before the tab control.
             layout.Children.Add(CreateOperationControl(viewModel.Workstation));
             layout.Children.Add(tabControl);
