@@ -341,12 +341,14 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections
                             if (list.Count > 1)
                             {
                                 //打开下一个窗口
+                                returnData.RepDepartId = viewData.RepDepartId;
+                                returnData.RepPersonId = viewData.RepEmployeeId;
                                 _openSelectionLoc = true;
                                 return;
                             }
                             returnData.LocCode = list[0].Code;
                             returnData.ToErpWarehouseId = list[0].ToErpWarehouseId;
-                            // Department and person are carried only on this path; good returns
+                            // Department and person are carried here and by the picker; good returns
                             // submit without them.
                             returnData.RepDepartId = viewData.RepDepartId;
                             returnData.RepPersonId = viewData.RepEmployeeId;
@@ -412,6 +414,8 @@ namespace CYVIVO.Wpf.MES.WIP.RepairCollections
                                 returnData.LocCode = viewDataLoc.LocationViewModel.Code;
                                 try
                                 {
+                                    var loc = AppRuntime.Service.Resolve<RetreatItemManageController>().GetReturnLocList(this.WorkOrder.Id, returnData.TransactionId.Value).FirstOrDefault(l => l.Code == returnData.LocCode);
+                                    if (loc != null) returnData.ToErpWarehouseId = loc.ToErpWarehouseId;
                                     AppRuntime.Service.Resolve<RetreatItemManageController>().SubmitWithdrawalableItemLabelInfos(infos, returnData);
                                 }
                                 catch (Exception ex)
