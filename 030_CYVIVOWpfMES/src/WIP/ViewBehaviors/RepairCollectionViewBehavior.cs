@@ -24,6 +24,7 @@ namespace CYVIVO.Wpf.MES.WIP.ViewBehaviors
             View.CurrentChanged += (o, e) =>
             {
                 var current = View.Current as RepairCollectionViewModel;
+                if (current == null) return;
                 SetCommandVisible(current);
                 SetPageVisible(current);
                 current.PropertyChanged += RewkWml_PropertyChanged;
