@@ -70,7 +70,14 @@ namespace CYVIVO.Wpf.MES.WIP
                         // make sure invoke in property thread
                         ClientRuntime.MainThread.InvokeAsync(() =>
                         {
-                            action();
+                            try
+                            {
+                                action();
+                            }
+                            catch (Exception ex)
+                            {
+                                ShowError(ex);
+                            }
                         });
 
                     }
