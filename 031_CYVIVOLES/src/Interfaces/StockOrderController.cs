@@ -248,9 +248,8 @@ namespace CYVIVO.LES.Interfaces
             var stockOrderDetailIds = stockSns.Select(p => p.StockOrderDetailId).Distinct().ToList();
 
             var dtls = AppRuntime.Service.Resolve<StockOrderDetailService>().GetStockOrderDetails(stockOrderDetailIds);
-            // Source details must be updated before the target order is built, because
-            // CreateStockOrder sums each label's ReturnQty, which only holds the moved quantity
-            // after UpdateReturnDataTwo has run.
+            // Source details are updated before the target order is built, which sums each
+            // label's moved quantity.
             UpdateReturnDataTwo(moveSnData.ReturnSnDatas, dtls, stockSns);//修改源工单备料单
             var stockOrder = CreateStockOrder(moveSnData, dtls, stockSns);//修改目标工单备料单
             asnIds = ReturnCreateAsn(returnSnDatas, stockSns, returnData);
@@ -297,12 +296,14 @@ namespace CYVIVO.LES.Interfaces
             }
             // Line numbers start at 1 and go up once per item group, not once per label.
             var lineNo = 1; //重置，分组里单独处理
+            var movedSnDic = AppRuntime.Service.Resolve<StockOrderSnService>().GetSnsForReturn(moveSnData.ReturnSnDatas.Select(f => f.Sn).ToList());
+            Func<StockOrderSn, decimal> movedQty = a => movedSnDic.TryGetValue(a.Sn, out var movedSn) ? moveSnData.ReturnSnDatas.First(q => q.Sn == movedSn).Qty : a.ReturnQty.Value;
             stockSns.GroupBy(p => p.ItemId).ForEach(p =>
             {
                 var bomInfo = bomList.FirstOrDefault(f => f.ItemId == p.Key);
-                // One target line per item, holding the sum of its labels' returned quantities.
+                // One target line per item, holding the sum of its labels' moved quantities.
                 // Labels of 3 and 2 give Qty 5 and ShipQty 5.
-                var returnQty = p.Sum(a => a.ReturnQty.Value);
+                var returnQty = p.Sum(a => movedQty(a));
                 // bomInfo is dereferenced, so every moved item must be on the target work order's
                 // BOM.
                 var prepareItemPush = GetPrepareItemPushWoInfo(bomInfo.ItemId, prepareItemPushs);
@@ -329,12 +330,12 @@ namespace CYVIVO.LES.Interfaces
                         Sn = f.Sn,
                         LotNo = f.LotNo,
                         PackageNo = f.PackageNo,
-                        Qty = prepareItemPush.IsManualReception ? 0 : f.ReturnQty.Value,
+                        Qty = prepareItemPush.IsManualReception ? 0 : movedQty(f),
                         StockOrderDetailId = stockOrderDetail.Id,
                         StockOrderId = stockOrder.Id,
                         ReceiveById = AppRuntime.IdentityId,
                         ReceiveTime = DateTime.Now,
-                        ShipQty = f.ReturnQty.Value,
+                        ShipQty = movedQty(f),
                         State = prepareItemPush.IsManualReception ? ReceiveState.Open : ReceiveState.ManualReceived
                     };
                     // Labels left for manual pickup have no receiver; others are recorded as
