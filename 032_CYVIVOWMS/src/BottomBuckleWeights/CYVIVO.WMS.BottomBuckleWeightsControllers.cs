@@ -346,11 +346,18 @@ namespace CYVIVO.WMS.BottomBuckleWeights
                     tmpBottomBuckle.AssistType = (AssistTypeEnum?)dicAssistType[mainDataItem.AssistType];
                 }
                 else { throw new ValidationException("辅料大类:[{0}]不存在".L10nFormat(mainDataItem.AssistType)); }
-                // Unparsable text becomes -1 through ToDecimal's default; a conversion exception
-                // leaves the existing value unchanged.
-                try { tmpBottomBuckle.StandWeight = mainDataItem.StandWeight.ToDecimal(-1); } catch { }
-                try { tmpBottomBuckle.MaxValue = mainDataItem.MaxValue.ToDecimal(-1); } catch { }
-                try { tmpBottomBuckle.MinValue = mainDataItem.MinValue.ToDecimal(-1); } catch { }
+                // Unparsable text is reported on the group's rows and the record is not saved.
+                var standWeight = mainDataItem.StandWeight.ToNullDecimal();
+                var maxValue = mainDataItem.MaxValue.ToNullDecimal();
+                var minValue = mainDataItem.MinValue.ToNullDecimal();
+                if (standWeight == null || maxValue == null || minValue == null)
+                {
+                    mainDataItem.DetailInfo.ToList().BatchAppendText(ImportDataHandle.MessageColumnName, "标准重量、最大值、最小值必须为数字".L10N());
+                    continue;
+                }
+                tmpBottomBuckle.StandWeight = standWeight;
+                tmpBottomBuckle.MaxValue = maxValue;
+                tmpBottomBuckle.MinValue = minValue;
                 tmpBottomBuckle.Remark = mainDataItem.Remark;
 
                 // Each record saves in its own transaction, so one failure does not undo earlier
