@@ -61,6 +61,7 @@ namespace CYVIVO.WMS.BtCmdPrints
             // Read once from stored data before the loop, so it reflects the saved default rather
             // than the edits in btCmdPts.
             BtCmdPrint defaultData = this.Query<BtCmdPrint>().Where(p => p.IsDefault).FirstOrDefault();
+            BtCmdPrint savingDefault = null;
             btCmdPts.ForEach(pt =>
             {
                 // Only an Enabled row may be flagged as the default.
@@ -71,6 +72,13 @@ namespace CYVIVO.WMS.BtCmdPrints
                 // 5 passes.
                 if (defaultData != null && defaultData.Id != pt.Id && pt.IsDefault)
                     throw new ValidationException("缺省状态的数据有且只能有一条！".L10N());
+                // Within one save, at most one row may be flagged default.
+                if (pt.IsDefault)
+                {
+                    if (savingDefault != null && !ReferenceEquals(savingDefault, pt))
+                        throw new ValidationException("缺省状态的数据有且只能有一条！".L10N());
+                    savingDefault = pt;
+                }
             }
             );
             
