@@ -972,14 +972,14 @@ namespace CYVIVO.WMS.Common
             if (itemStockData == null) return;
             if (productTime.HasValue && invalidTime.HasValue && productTime.Value > invalidTime.Value)
                 throw new ValidationException("失效日期不允许小于生产日期".L10N());
-            // IsBatch.Value throws if IsBatch is null here, unlike the HasValue guard used for the
+            // A null IsBatch skips these checks, like the HasValue guard used for the
             // production batch check further down.
-            if (itemStockData.IsBatch.Value && itemStockData.ShelfLife != null)
+            if (itemStockData.IsBatch == true && itemStockData.ShelfLife != null)
             {
                 if (!productTime.HasValue || !invalidTime.HasValue)
                     throw new ValidationException("物料已启用批次管理且保质期已维护，生产日期和失效日期必输".L10N());
             }
-            if (itemStockData.IsBatch.Value && itemStockData.ItemBatchProgramId != null)
+            if (itemStockData.IsBatch == true && itemStockData.ItemBatchProgramId != null)
             {
                 // ItemBatchProgram is read without a null check. This relies on the program being
                 // loaded whenever ItemBatchProgramId is set, which LoadWithViewProperty is
