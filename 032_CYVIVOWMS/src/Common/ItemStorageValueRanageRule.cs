@@ -41,7 +41,7 @@ namespace CYVIVO.WMS.Common
         /// </summary>
         [DisplayName("物料删除规则")]
         [Description("物料库存资料关联批次方案不能删除")]
-        public class ItemStockDataNoReferenceRoutingRule : NoReferencedRule<ItemStockData>
+        public class ItemStockDataNoReferenceRoutingRule : NoReferencedRule<ItemBatchProgram>
         {
             /// <summary>
             /// Blocks deleting a batch scheme while any stock data row still points at it through
