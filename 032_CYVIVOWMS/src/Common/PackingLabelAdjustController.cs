@@ -203,10 +203,10 @@ namespace CYVIVO.WMS.Common
                 {
                     var itemPkgRule = itemPkgRules.FirstOrDefault(q => q.ItemId == p.ItemId);
                     if (itemPkgRule == null) throw new ValidationException("物料:[{0}]未维护物料包装规则".L10nFormat(p.ItemCode));
-                    // The lookup takes the first detail of the default rule that is not flagged as
+                    // The lookup takes the first detail of the default rule that is flagged as
                     // master unit. Its PackageUnitId and Qty become the packing type and quantity
                     // of every new label for this item.
-                    var itemPkgRuleDtl = itemPkgRuleDtls.FirstOrDefault(q => q.ItemPackageRuleId == itemPkgRule.Id && !q.IsMasterUnit);
+                    var itemPkgRuleDtl = itemPkgRuleDtls.FirstOrDefault(q => q.ItemPackageRuleId == itemPkgRule.Id && q.IsMasterUnit);
                     if (itemPkgRuleDtl == null) throw new ValidationException("物料:[{0}]未维护物料包装规则明细主单位".L10nFormat(p.ItemCode));
 
                     var snList = new List<string>();
