@@ -277,9 +277,13 @@ namespace CYVIVO.WMS.Common
                 var key = item.Key;
                 labelDataDic.TryGetValue(key, out LabelCollectData rootData);
                 labelDataDic.TryGetValue(item.Value, out LabelCollectData highestData);
-                // Both keys of the pair must be in labelDataDic, and the bound package's number
-                // must have a reservation among rootNos, or the lookups below come back null.
+                // Both keys of the pair must be in labelDataDic. A bound package with no
+                // reservation among rootNos has nothing to update, so the pair is skipped.
                 higestPkgNoAssignDic.TryGetValue(highestData.No, out PackingLabelAssign packingLabelAssign);
+                if (packingLabelAssign == null)
+                {
+                    return;
+                }
 
 
                 //三个状态:分配中,解绑绑定中,绑定中
