@@ -77,9 +77,9 @@ namespace CYVIVO.WMS.Common
                         query.Where<PackingLabelEx>(p => workCenters.Contains(p.WorkCenter));
                     }
                 }
-                // The test is on Lpn, but the values come from AppointLpn. If no request has an
-                // AppointLpn, lpns is empty and the filter matches no rows.
-                if (assignParams.Any(p => !string.IsNullOrEmpty(p.Lpn)))
+                // Both the test and the values use AppointLpn. If no request has an AppointLpn,
+                // no lpn filter is added.
+                if (assignParams.Any(p => !string.IsNullOrEmpty(p.AppointLpn)))
                 {
                     query.Where<PackingLabelSn>(p => lpns.Contains(p.Lpn));
                 }
