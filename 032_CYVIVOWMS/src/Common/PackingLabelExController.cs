@@ -312,7 +312,7 @@ namespace CYVIVO.WMS.Common
         }
         public virtual PackingLabelEx GetPackingLabelExByNo(string no)
         {
-            return this.Query<PackingLabelEx>().Where(p => no.Contains(p.No))
+            return this.Query<PackingLabelEx>().Where(p => p.No == no)
                  .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
         }
         public virtual EntityList<PackingLabelEx> GetPackingLabelExByItems(List<double> Items)
