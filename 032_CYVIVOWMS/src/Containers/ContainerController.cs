@@ -31,22 +31,21 @@ namespace CYVIVO.WMS.Containers
             return AppRuntime.Service.Resolve<NumberRuleController>().GenerateSegment(config.BacodeRule.Id,1).FirstOrDefault();
         }
         /// <summary>
-        /// Matches by substring, not equality, so a short code can return whichever container
-        /// matches first.
+        /// Matches by code equality, so only the container with exactly this code is returned.
         /// </summary>
         public virtual Container GetContainer(string code)
         {
             //根据编码查询容器
-            return this.Query<Container>().Where(p => p.Code.Contains(code)).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
+            return this.Query<Container>().Where(p => p.Code == code).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
         }
         /// <summary>
-        /// Same substring match as GetContainer, but only idle or in-use containers qualify;
+        /// Same exact match as GetContainer, but only idle or in-use containers qualify;
         /// returns null otherwise.
         /// </summary>
         public virtual Container GetContainerData(string code)
         {
             //根据编码查询容器,容器状态只能为闲置、使用中
-            return this.Query<Container>().Where(p => p.Code.Contains(code) && (p.State == ContainerState.BeUsed || p.State == ContainerState.UnUsed)).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
+            return this.Query<Container>().Where(p => p.Code == code && (p.State == ContainerState.BeUsed || p.State == ContainerState.UnUsed)).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
         }
         public virtual EntityList<Container> GetContainers(List<double> idList)
         {
@@ -65,7 +64,7 @@ namespace CYVIVO.WMS.Containers
         public virtual EntityList<Container> GetContainerDatas(List<string> codeList)
         {
             EntityList<Container> containerList = new EntityList<Container>();
-            // Batches codes by 1000; exact code match here, unlike the single-code lookups.
+            // Batches codes by 1000; exact code match here, as in the single-code lookups.
             for (var i = 0; i < Math.Ceiling(codeList.Count / 1000.0); i++)
             {
                 var resultData = this.Query<Container>().Where(p => codeList.Skip(i * 1000).Take(1000).Contains(p.Code) && (p.State == ContainerState.BeUsed || p.State == ContainerState.UnUsed)).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
