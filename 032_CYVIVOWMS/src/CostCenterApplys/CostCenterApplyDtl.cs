@@ -183,10 +183,9 @@ namespace CYVIVO.WMS.CostCenterApplys
         public double ItemPackageRuleId
         {
             // The registration calls this property a ref id, yet it is read through the nullable
-            // accessor and cast straight to double. An unset package rule comes back as null, and
-            // the explicit cast then throws InvalidOperationException, so read this property only
-            // on rows that have a rule.
-            get { return (double)this.GetRefNullableId(ItemPackageRuleIdProperty); }
+            // accessor and cast to double. An unset package rule comes back as null and is read
+            // as the default double value.
+            get { return (double)(this.GetRefNullableId(ItemPackageRuleIdProperty) ?? default(double)); }
             // The double value is boxed into the nullable setter, so through this property the id
             // can only be set to a number and never cleared back to null.
             set { this.SetRefNullableId(ItemPackageRuleIdProperty, value); }
