@@ -243,13 +243,13 @@ namespace CYVIVO.WMS.CurvedSluggish
                 Func<IQuery> query = () =>
                 {
                     // Only stock with a positive quantity is listed. The item join keeps only
-                    // items with MRP person "B01", so other items give null item columns and are
-                    // not removed. The rule join matches by substring on code and specification
+                    // items with MRP person "B01", so stock of other items is not listed.
+                    // The rule join matches by substring on code and specification
                     // plus equal gram weight, so one item can match several rules and give several
                     // rows. Distinct only removes rows that are identical in every column.
                     return DB.Query<CYVIVO.Inventory.Onhands.LotOnhand>("p")
                      .Where(p => p.Qty > 0M)
-                     .LeftJoin<Item>((p, i) => p.ItemId == i.Id && i.MrpPerson == "B01")
+                     .Join<Item>((p, i) => p.ItemId == i.Id && i.MrpPerson == "B01")
                      .LeftJoin<Item, CurvedPlacementDate>((i, c) => i.Code.Contains(c.ItemCode) && i.SpecificationModel.Contains(c.SpecificationModel) && i.GramWeight == c.GramWeight)
                      .LeftJoin<PackingLabelEx>((p, l) => p.ItemId == l.ItemId && p.LotCode == l.Lot)
                      .Select<Item, CurvedPlacementDate, PackingLabelEx>((p, i, c, l) => new
