@@ -45,6 +45,7 @@ namespace CYVIVO.WMS
 
 				List<double> locIds = mesUpdateOnhandData.LabelDatas.Select(f => f.StorageLocationId.Value).Distinct().ToList();
 				var locs =AppRuntime.Service.Resolve<WarehouseController>().GetStorageLocations(locIds);
+				if (locs.Count != locIds.Count) throw new ValidationException("库位不存在".L10N());
 
 				List<string> labelNos = mesUpdateOnhandData.LabelDatas.Select(f => f.LabelNo).ToList();
 				if (labelNos.Count == 0) throw new ValidationException("没有传入标签".L10N());
