@@ -1963,7 +1963,7 @@ namespace CYVIVO.WMS.Interfaces
             {
                 // OrderType is filled from the ASN before the labels are split into groups, so
                 // this loop has to run before the two Where calls below.
-                if (AsnDic.TryGetValue(packingLabel.AsnNo, out RetAsnData labelAsnData))
+                if (packingLabel.AsnNo != null && AsnDic.TryGetValue(packingLabel.AsnNo, out RetAsnData labelAsnData))
                 {
                     packingLabel.OrderType = (Core.Enums.OrderType?)labelAsnData.OrderType;
                 }
@@ -2230,13 +2230,13 @@ namespace CYVIVO.WMS.Interfaces
                         // fails the checks below.
                         var btCmdPrints = labelErpWhDic.Where(x => x.Value != null).Select(x => x.Value)
                             .Select(x => x.BtCmdPrint).Distinct().ToList();
-                        btCmdPrint = btCmdPrints.Where(w => w.Id == erpWh.BtCmdPrintId).FirstOrDefault();
+                        btCmdPrint = btCmdPrints.Where(w => w != null && w.Id == erpWh.BtCmdPrintId).FirstOrDefault();
                     }
                     else
                     {
                         var splitBtCmdPrints = labelErpWhDic.Where(x => x.Value != null).Select(x => x.Value)
                             .Select(x => x.SplitBtCmdPrint).Distinct().ToList();
-                        btCmdPrint = splitBtCmdPrints.Where(w => w.Id == erpWh.SplitBtCmdPrintId).FirstOrDefault();
+                        btCmdPrint = splitBtCmdPrints.Where(w => w != null && w.Id == erpWh.SplitBtCmdPrintId).FirstOrDefault();
                         // For split printing, a missing template entity falls back to the default.
                         // For standard printing the same case throws below.
                         if (btCmdPrint == null)
