@@ -330,13 +330,14 @@ namespace CYVIVO.WMS.Interfaces
                     // The serial record is looked up by the label number, with its location loaded
                     // for the virtual-location check.
                     PackingLabelSn packingLabelSns = labelSnServices.GetPackingLabelSn(label.No, labelSnService);
+                    if (packingLabelSns == null) return data;
 
                     // The label is rejected only when its serial record's location is Virtual; a
                     // record with no location passes this check.
                     if (packingLabelSns.StorageLocation?.LibraryType == LibraryType.Virtual)
                         throw new ValidationException("禁止扫描虚拟库位的标签！".L10N());
 
-                    // The label is accepted only when its serial record is in the InStorage state.
+                    // A label with a serial record is accepted only when that record is in the InStorage state.
                     if (packingLabelSns.SNState != CYVIVO.WMS.Common.SNState.InStorage )
                     {
                         throw new ValidationException("标签状态不是入库状态！".L10N());
