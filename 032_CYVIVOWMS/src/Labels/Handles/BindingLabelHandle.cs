@@ -406,8 +406,8 @@ namespace CYVIVO.WMS.Labels.Handles
                 //把修改的数据更新回来
                 bingdingToParentLabelDic.ForEach(p =>
                 {
-                    // Add throws if a key is already present in LabelTreeDic.
-                    LabelTreeDic.Add(p.Key, p.Value);
+                    // Replaces the entry with the same number in LabelTreeDic.
+                    LabelTreeDic[p.Key] = p.Value;
                 });
             }
         }
