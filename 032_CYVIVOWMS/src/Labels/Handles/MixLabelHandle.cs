@@ -100,8 +100,8 @@ namespace CYVIVO.WMS.Labels.Handles
         {
             var firstLabel = lowLabelList.FirstOrDefault();
 
-            // A single child always matches itself; this also skips the SN lookup.
-            if (lowLabelList.Count == 1)
+            // A single non-mixed child always matches itself; this also skips the SN lookup.
+            if (lowLabelList.Count == 1 && !firstLabel.IsMixPacking)
             {
                 return true;
             }
