@@ -210,7 +210,7 @@ namespace CYVIVO.WMS.Labels
 					{
 						sqlWhere.Append(" OR ");
 					}
-					sqlWhere.Append($"PackageNo IN ('{idStr}')");
+					sqlWhere.Append($"PACKAGE_NO IN ('{idStr}')");
 				}
 				// An empty note is passed on this path, not null as in the other overloads.
 				_packingLabelLogDao.InsertPackingLabelLogs(sqlWhere.ToString(), operateType, "");
