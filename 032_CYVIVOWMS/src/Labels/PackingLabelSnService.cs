@@ -125,9 +125,8 @@ namespace CYVIVO.WMS.Labels
 
 		public virtual List<LabelSnLocationData> GetLabelSnLocationDatas(List<string> noList, List<SNState> states = null)
 		{
-			// The states argument is not passed on; null is always sent, so results are not
-			// filtered by state.
-			return _packingLabelSnDao.GetLabelSnLocationDatas(noList, null);
+			// The states argument is passed on, so results are filtered by state when given.
+			return _packingLabelSnDao.GetLabelSnLocationDatas(noList, states);
 		}
 
 		public virtual IList<LabelSnLocationData> GetLabelSnLocationDatas(double warehouseId, double itemId, string lotCode, double? locId, string lpn, string storerCode, string projectNo, string taskNo, string itemExtProp, SNState? snState = null, OnhandState? onhandState = null, bool? isAllow = null)
