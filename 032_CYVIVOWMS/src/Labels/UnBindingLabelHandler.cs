@@ -362,6 +362,8 @@ namespace CYVIVO.WMS.Labels
             // A missing key leaves historyChildren null, which ends the recursion at leaf labels.
             packageNoDataDic.TryGetValue(no, out var historyChildren);
             if (historyChildren == null) return;
+            // Children already unbound in this batch no longer point at this label and are skipped.
+            historyChildren = historyChildren.Where(p => p.PackageNo == no).ToList();
             // Direct children are added before their own descendants, depth first.
             var ids = historyChildren.Select(p => p.Id);
             childrenIds.AddRange(ids);
