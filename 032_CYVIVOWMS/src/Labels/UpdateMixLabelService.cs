@@ -28,8 +28,8 @@ namespace CYVIVO.WMS.Labels
             executor.LabelSnDic = labelSnDic;
             executor.ruleDetailDic = ruleDetailDic;
             executor.IsMixItemPacking = IsMixItemPacking;
-            // isFromUnBind is not passed to the handler, and the second argument is always false.
-            executor.Execute(parentNos, false);
+            // isFromUnBind is passed to the handler as the second argument.
+            executor.Execute(parentNos, isFromUnBind);
         }
     }
 }
