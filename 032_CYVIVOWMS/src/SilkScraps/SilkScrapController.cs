@@ -164,10 +164,13 @@ namespace CYVIVO.WMS.SilkScraps
             var SilkScrapList = query.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
             using (var tran = DbAccesserFactory.TransactionScope("WMS"))
             {
-                // Puts header and details back to Create. The current state is not checked, so
-                // finished orders are reset as well.
+                // Puts header and details back to Create. Finished orders cannot be reset.
                 SilkScrapList.ForEach(res =>
                 {
+                    if (res.SilkScrapOrderState == SilkScrapOrderState.Finish)
+                    {
+                        throw new ValidationException("已完成的报废单不能撤销提交".L10N());
+                    }
                     res.SilkScrapOrderState = SilkScrapOrderState.Create;
                     foreach (var item in res.SilkScrapDetailList)
                     {
@@ -189,10 +192,14 @@ namespace CYVIVO.WMS.SilkScraps
             var SilkScrapList = query.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
             using (var tran = DbAccesserFactory.TransactionScope("WMS"))
             {
-                // Finishing repeats the submit checks. It does not require the order to be in
-                // Submit first.
+                // Finishing repeats the submit checks. It requires the order to be in Submit
+                // first.
                 SilkScrapList.ForEach(res =>
                 {
+                    if (res.SilkScrapOrderState != SilkScrapOrderState.Submit)
+                    {
+                        throw new ValidationException("只有已提交的报废单才能处理".L10N());
+                    }
                     res.SilkScrapOrderState = SilkScrapOrderState.Finish;
                     foreach (var item in res.SilkScrapDetailList)
                     {
