@@ -212,16 +212,16 @@ namespace CYVIVO.WMS.SilkScraps
 
 
         /// <summary>
-        /// Marked required, but unlike the other nullable references it uses GetRefId and SetRefId,
-        /// not the nullable variants.
+        /// Marked required; the getter reads through GetRefNullableId while the setter uses
+        /// SetRefId.
         /// </summary>
         [Label("成本中心")]
         [Required]
         public static readonly IRefIdProperty CostCenterIdProperty = P<SilkScrapDetail>.RegisterRefId<double>(e => e.CostCenterId);
         public double? CostCenterId
         {
-            // Casts the raw id to double before wrapping it, so this getter can never return null.
-            get => new double?((double)base.GetRefId(CostCenterIdProperty));
+            // Reads the id through the nullable variant, so an unset cost center returns null.
+            get => (double?)base.GetRefNullableId(CostCenterIdProperty);
             set => base.SetRefId(CostCenterIdProperty, value);
         }
         public static readonly RefEntityProperty<CostCenter> CostCenterProperty = P<SilkScrapDetail>.RegisterRef(e => e.CostCenter, CostCenterIdProperty);
