@@ -63,9 +63,8 @@ namespace CYVIVO.WMS.SpareParts
         public static readonly RefEntityProperty<Supplier> SupplierProperty = P<SparePartsOutInit>.RegisterRef<Supplier>(e => e.Supplier, SupplierIdProperty);
         public double SupplierId
         {
-            // Takes .Value of the nullable id, so reading this on a row with no supplier throws
-            // InvalidOperationException.
-            get { return GetRefNullableId<double>(SupplierIdProperty).Value; }
+            // Takes the nullable id or its default, so a row with no supplier reads as 0.
+            get { return GetRefNullableId<double>(SupplierIdProperty).GetValueOrDefault(); }
             set { SetRefNullableId<double>(SupplierIdProperty, value); }
         }
 
