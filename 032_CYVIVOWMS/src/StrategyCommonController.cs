@@ -26,7 +26,7 @@ namespace CYVIVO.WMS
         {
             // The rule is chosen in this order: the rule on the item's in/out limit if it is
             // enabled, then the first filtered rule, then the rule GetAssignRuleData returns for
-            // an empty code and true.
+            // an empty code and true, if it is enabled.
             AssignRule batch = null;
             RuleController ruleCont = AppRuntime.Service.Resolve<RuleController>();
             ItemExtController itemExtController = AppRuntime.Service.Resolve<ItemExtController>();
@@ -50,7 +50,7 @@ namespace CYVIVO.WMS
             batch = ruleCont.GetAssignRuleData(string.Empty, true);
             if (batch != null && batch.State == State.Enable)
                 return batch;
-            return batch;
+            return null;
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace CYVIVO.WMS
         public virtual TurnOverRule GetEnabelTurnOverRuleData(double itemId, double? warehouseId, OrderType? ordertype, double? customerId = null)
         {
             // The order is the same as for the putaway rule: the enabled limit rule, then the
-            // first filtered rule, then the rule looked up with an empty code.
+            // first filtered rule, then the rule looked up with an empty code, if it is enabled.
             TurnOverRule batch = null;
             RuleController ruleCont = AppRuntime.Service.Resolve<RuleController>();
             ItemExtController itemExtController = AppRuntime.Service.Resolve<ItemExtController>();
@@ -83,7 +83,7 @@ namespace CYVIVO.WMS
             batch = ruleCont.GetTurnOverRuleData(string.Empty, true);
             if (batch != null && batch.State == State.Enable)
                 return batch;
-            return batch;
+            return null;
         }
 
         /// <summary>
