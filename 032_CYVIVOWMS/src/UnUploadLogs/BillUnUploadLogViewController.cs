@@ -43,7 +43,7 @@ namespace CYVIVO.WMS.UnUploadLogs
                 ON A.NO = B.BILL_NO 
                 LEFT JOIN TRANS_TRANSACTION C
                 ON A.Transaction_Id = C.ID
-                WHERE A.IS_PHANTOM = '0' AND A.ASN_STATE = 10 AND C.CODE <> 'TLYY03_SYS' AND C.CODE <> '库存初始化'
+                WHERE A.IS_PHANTOM = '0' AND A.ASN_STATE = 10 AND A.INV_ORG_ID = :InvOrg AND C.CODE <> 'TLYY03_SYS' AND C.CODE <> '库存初始化'
                 AND B.ID IS NULL";
             }
 
@@ -71,7 +71,8 @@ namespace CYVIVO.WMS.UnUploadLogs
                 sql = $"{sql} AND A.NO LIKE '%{billNo}%'";
             }
             // Runs against the "WMS" connection.
-            var dthead = DbAccesserFactory.Create("WMS").ExecuteDataTable(sql, CommandType.Text);
+            var dba = DbAccesserFactory.Create("WMS");
+            var dthead = dba.ExecuteDataTable(sql, CommandType.Text, dba.ParameterFactory.CreateParameter(":InvOrg", AppRuntime.InvOrg));
 
             var result = new EntityList<BillUnUploadLogView>();
 
