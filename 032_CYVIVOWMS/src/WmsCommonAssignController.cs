@@ -204,6 +204,8 @@ namespace CYVIVO.WMS
                 else
                 {
                     confirmLpnData.ToStation = GetConfirmAssignLpnPickToStation(confirmLpnData.Lpn, confirmLpnData.StorageAreaId, isAllowManualGrounding, pStationGroups, hasPickStationDict, pickStationDict, sortPickStationDict);
+                    if (confirmLpnData.ToStation.IsNullOrEmpty())
+                        return;  //未找到拣选台
                     confirmLpnData.IsPick = true;
 
                     if (hasPickStationDict != null && !hasPickStationDict.ContainsKey(confirmLpnData.BillNo))
@@ -283,6 +285,8 @@ namespace CYVIVO.WMS
                 else
                 {
                     confirmLpnData.ToStation = GetConfirmAssignLpnPickToStation(confirmLpnData.Lpn, confirmLpnData.StorageAreaId, isAllowManualGrounding, pickStationGroups, hasPickStationDict, pickStationDict, sortPickStationDict);
+                    if (confirmLpnData.ToStation.IsNullOrEmpty())
+                        return;  //未找到拣选台
                     confirmLpnData.IsPick = true;
                     if (hasPickStationDict != null && !hasPickStationDict.ContainsKey(confirmLpnData.BillNo))
                         hasPickStationDict.Add(confirmLpnData.BillNo, confirmLpnData.ToStation);
