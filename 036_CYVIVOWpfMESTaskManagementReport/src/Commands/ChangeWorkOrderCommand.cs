@@ -61,7 +61,11 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
                             return;
                         }
 
-                        if(!AppRuntime.Service.Resolve<WipController>().ValidateWipResourceWorkOrder(changeWorkOrderView.WorkOrder.Id, workcell)) model.ShowError("员工不拥有机型技能所要求的技能".L10N());
+                        if(!AppRuntime.Service.Resolve<WipController>().ValidateWipResourceWorkOrder(changeWorkOrderView.WorkOrder.Id, workcell))
+                        {
+                            model.ShowError("员工不拥有机型技能所要求的技能".L10N());
+                            return;
+                        }
                         model.ChangeWorkStationWorkOrder(workcell,changeWorkOrderView.WorkOrder.Id);
                     }
                 }; 
