@@ -377,6 +377,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
                     // 产品SN尚未完成绑定，继续保持锁定
                     UpdateCurrentComponentTypeName();
                     this.Tips = $"✓ 关重件SN【{sn}】绑定成功，请继续扫描【{CurrentComponentTypeName}】。";
+                    SetFocus("ComponentSn");
                 }
             }
             catch (Exception ex)
