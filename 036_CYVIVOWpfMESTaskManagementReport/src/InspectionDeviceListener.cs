@@ -187,8 +187,15 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
             // Local copy because Stop may null the field on another thread.
             if (idle != null)
             {
-                idle.Stop();
-                idle.Start();
+                try
+                {
+                    idle.Stop();
+                    idle.Start();
+                }
+                catch (ObjectDisposedException)
+                {
+                    // 监听已停止，计时器已释放
+                }
             }
 
             // Raised after the lock is released so slow handlers do not hold up buffering or Stop.
