@@ -417,7 +417,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
                 if (NotCheckSn)
                 {
                     //序列号条目已达工单计划数时不能勾选非序列号检验
-                    if (AppRuntime.Service.Resolve<CYVIVO.MES.TaskManagement.Reports.ReportController>().ValidateWorkOrderInspectionSnExceedPlanQty(WorkOrderId.Value))
+                    if (WorkOrderId.HasValue && AppRuntime.Service.Resolve<CYVIVO.MES.TaskManagement.Reports.ReportController>().ValidateWorkOrderInspectionSnExceedPlanQty(WorkOrderId.Value))
                     {
                         // Setting false re-enters OnPropertyChanged, but the NotCheckSn branch
                         // then does nothing, so there is no loop.
