@@ -175,7 +175,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports
             {
                 var markSnInspectionSnViewModel = new MarkSnInspectionSnViewModel()
                 {
-                    Index = MarkSnInspectionSnViewModelList.Count + 1,
+                    Index = MarkSnInspectionSnViewModelList.Select(p => p.Index).DefaultIfEmpty(0).Max() + 1,
                     Sn = barcode
                 };
                 // Removing the handler before adding it keeps one subscription per row.
