@@ -181,19 +181,13 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
                     throw new ValidationException("该产品已启用序列号管理，请用包装采集功能报工"); ;
 
                 var barcodeController = AppRuntime.Service.Resolve<BarcodeController>();
-                var barcodes = barcodeController.GetBarcodes(WorkOrder.Id);
                 // Exactly one number is drawn from the rule per click, so each label carries a
                 // single new serial.
                 var printNo = AppRuntime.Service.Resolve<NumberRuleController>().GenerateSegment(NumberRule.Id, 1, WorkOrder).First();
                 var startSn = printNo;
                 var endSn = printNo;
-                // With earlier barcodes on the work order, the range starts at the newest existing
-                // serial and ends at the new one; with none, start and end are both the new
-                // serial.
-                if (barcodes.Any())
-                {
-                    startSn = barcodes.OrderByDescending(t => t.CreateDate).First().Sn;
-                }
+                // The range holds only the new serial, whether or not the work order already has
+                // earlier barcodes.
 
                 var range = new BarcodeRange
                 {
