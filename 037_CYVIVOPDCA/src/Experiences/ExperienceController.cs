@@ -236,10 +236,11 @@ namespace CYVIVO.PDCA.Experiences
         /// <param name="qualityType"></param>
         public virtual EntityList<Defect> GetDefects(PagingInfo pagingInfo, string keyword, QualityType qualityType)
         {
-            // The keyword argument is not applied to the query. Only the quality type filters the
-            // defects.
+            // The quality type always filters the defects. A non-empty keyword also matches the
+            // code or the description.
             IEntityQueryer<Defect> query = Query<Defect>();
             query.Where(p => p.QualityType == qualityType);
+            if (keyword.IsNotEmpty()) query.Where(p => p.Code.Contains(keyword) || p.Description.Contains(keyword));
             return query.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
 
