@@ -155,7 +155,7 @@ namespace CYVIVO.PDCA.Report
                 // between calls for the same data.
                 var now = DateTime.Now;
                 var startDate = p.InitiateDate ?? now;
-                if (startDate < now && startDate.AddDays(3) >= now)
+                if (startDate.AddDays(3) < now && startDate.AddDays(7) >= now)
                     pqcThreeToSevenQty++;
                 else if (startDate.AddDays(7) < now && startDate.AddDays(15) >= now)
                     pqcSevenToFifteenQty++;
@@ -226,7 +226,7 @@ namespace CYVIVO.PDCA.Report
             {
                 var now = DateTime.Now;
                 var startDate = p.InitiateDate ?? now;
-                if (startDate < now && startDate.AddDays(3) >= now)
+                if (startDate.AddDays(3) < now && startDate.AddDays(7) >= now)
                     iqcThreeToSevenQty++;
                 else if (startDate.AddDays(7) < now && startDate.AddDays(15) >= now)
                     iqcSevenToFifteenQty++;
@@ -295,7 +295,7 @@ namespace CYVIVO.PDCA.Report
             {
                 var now = DateTime.Now;
                 var startDate = p.InitiateDate ?? now;
-                if (startDate < now && startDate.AddDays(3) >= now)
+                if (startDate.AddDays(3) < now && startDate.AddDays(7) >= now)
                     oqcThreeToSevenQty++;
                 else if (startDate.AddDays(7) < now && startDate.AddDays(15) >= now)
                     oqcSevenToFifteenQty++;
@@ -516,10 +516,10 @@ namespace CYVIVO.PDCA.Report
                 List<double> problemList = this.Query<Problem>().Where(p => p.ImprovementId == improvementId).ToList().Select(p => p.Id).ToList();
                 //获取改善概要下的所有对策
                 var queryMeasure = this.Query<ImproveMeasures>();
-                // With no problems no filter is added and every measure in the table is loaded.
+                // With no problems no measures are loaded.
                 if (problemList.Count > 0)
                     queryMeasure.Where(problemList.CreateContainsExpression<ImproveMeasures>("x", "ImproveProblemListId"));
-                var measureData = queryMeasure.ToList();
+                var measureData = problemList.Count > 0 ? queryMeasure.ToList().ToList() : new List<ImproveMeasures>();
                 //是否不存在确认人为当前登录人且没有执行的永久对策
                 bool isAllConfirmSelf = !measureData.ToList().Exists(m => ((m.MeasureType == MeasureType.Permanent || m.MeasureType == 0) && m.IsExcuted == null && m.VerifierId == AppRuntime.IdentityId));
                 //获取未确认的永久对策
@@ -593,11 +593,10 @@ namespace CYVIVO.PDCA.Report
                 var problemdata = Query<Problem>().Where(p => p.ImprovementId == improvementid).ToList().Select(p => p.Id).ToList();
                 //获取改善概要下的所有对策
                 var measuredata = Query<ImproveMeasures>();
-                // With no problems no filter is added and all measures in the table are read,
-                // which changes the set of principals.
+                // With no problems no measures are read, so there are no principals.
                 if (problemdata.Count > 0)
                     measuredata.Where(problemdata.CreateContainsExpression<ImproveMeasures>("x", "ImproveProblemListId"));
-                var measuresList = measuredata.ToList();
+                var measuresList = problemdata.Count > 0 ? measuredata.ToList().ToList() : new List<ImproveMeasures>();
                 //获取所有对策负责人
                 List<double> measurePrincipal = measuresList.Where(p => p.PrincipalId != null).Select(m => m.PrincipalId.Value).Distinct().ToList();
                 var signatureData = Query<SignatureInfo>().Where(s => s.ImprovementId == improvementid && s.Conclusion == SignatureConclusion.Pass);
