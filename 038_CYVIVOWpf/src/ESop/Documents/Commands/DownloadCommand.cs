@@ -79,7 +79,7 @@ namespace CYVIVO.Wpf.ESop.Documents.Commands
                         var fileName = Path.GetFileName(filePath);
                         var fileBytyes = AppRuntime.Service.Resolve<AttachmentController>().FileDownload(filePath, fileName);
                         var localFile = saveFileDialog.FileName;
-                        using (var fs = new FileStream(localFile, FileMode.OpenOrCreate))
+                        using (var fs = new FileStream(localFile, FileMode.Create))
                         {
                             fs.Write(fileBytyes, 0, fileBytyes.Length);
                         }
