@@ -172,7 +172,7 @@ namespace CYVIVO.OQC.CustomerBills
                     // non-numeric pile height or stitch rate, which rolls back the whole rebuild.
                     if (detail.CheckItem == "草高")
                     {
-                        if (bill.Item.Pileheight.IsNotEmpty())
+                        if (bill.Item != null && bill.Item.Pileheight.IsNotEmpty())
                             detail.SpecificationVal = decimal.Parse(bill.Item.Pileheight);
                     }
                     if (detail.CheckItem == "卷长" && pVolume != null)
