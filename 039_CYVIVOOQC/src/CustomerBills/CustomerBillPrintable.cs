@@ -257,11 +257,11 @@ namespace CYVIVO.OQC.CustomerBills
                         str = str + "2. Gauge（" + maxQtyRollNo?.Item?.StitchRate + "）±1%" + Separator;
 
                         // The diameter range is looked up by the roll item's product type.
-                        var diameter = AppRuntime.Service.Resolve<DiameterStandardController>().GetDiameterStandard(maxQtyRollNo?.Item.ProductType);
+                        var diameter = maxQtyRollNo?.Item == null ? null : AppRuntime.Service.Resolve<DiameterStandardController>().GetDiameterStandard(maxQtyRollNo?.Item?.ProductType);
 
                         // "0.###" keeps at most three decimals and drops trailing zeros, e.g.
                         // 1.2500 prints as "1.25".
-                        str = str + "Roll diameter（" + diameter.MinLimit.ToString("0.###") + " — " + diameter.MaxLimit.ToString("0.###") + "）" + Separator;
+                        str = str + "Roll diameter（" + diameter?.MinLimit.ToString("0.###") + " — " + diameter?.MaxLimit.ToString("0.###") + "）" + Separator;
 
                         str = str + "Roll Width（" + maxQtyRollNo?.DesignWidth?.ToString("0.###") + "）m" + Separator;
 
@@ -310,7 +310,7 @@ namespace CYVIVO.OQC.CustomerBills
 
                     str = str + WriteCheckItemResult("孔距", entity);
 
-                    str = str + WriteCheckItemResult("孔径", entity);
+                    str = str + WriteCheckItemResult("卷径", entity);
 
                     str = str + WriteCheckItemResult("草坪卷长", entity);
 
