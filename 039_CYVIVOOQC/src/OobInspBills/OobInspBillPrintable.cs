@@ -103,12 +103,12 @@ namespace CYVIVO.OQC.OobInspBills
             string temp = detail.InspectionResult == InspectionResult.Pass ? "合格".L10N() : "不合格".L10N();
             content.Append((detail.InspectionResult == null ? null : temp) + Separator);
 
-            // Only quantitative items put a separator after the sampling plan code, so for other
-            // items the plan code runs straight into the first test value.
+            // Every item puts a separator after the sampling plan code, so the plan code keeps
+            // its own column before the first test value.
             if (detail.CheckTag == CheckTag.Quantitative)
                 content.Append(detail.SamplingStep?.SamplingPlan?.Code + Separator);
             else
-                content.Append(detail.SamplingStep?.SamplingPlan?.Code);
+                content.Append(detail.SamplingStep?.SamplingPlan?.Code + Separator);
 
             StringBuilder defectValByquan = new StringBuilder();
             for (int i = 0; i < detail.ValueList.Count; i++)
