@@ -90,9 +90,9 @@ namespace CYVIVO.OQC.OobInspBills
             this.MessageBuilder = (e) =>
             {
                 var detail = e as OobInspBillDetail;
-                // The message reloads the bill by id to find the row position among its details
+                // The message uses the detail's owning bill to find the row position among its details
                 // for this check type.
-                var bill = RF.GetById<OobInspBill>(detail.OobInspBillId);
+                var bill = detail.OobInspBill;
                 var index = AppRuntime.Service.Resolve<BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 return "行号:{0},项目:{1} 缺少缺陷数".L10nFormat(index, detail.InspectItemName);
             };
@@ -135,7 +135,7 @@ namespace CYVIVO.OQC.OobInspBills
             this.MessageBuilder = (e) =>
             {
                 var detail = e as OobInspBillDetail;
-                var bill = RF.GetById<OobInspBill>(detail.OobInspBillId);
+                var bill = detail.OobInspBill;
                 var index = AppRuntime.Service.Resolve<BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 return "行号:{0},项目:{1} 无检验结果".L10nFormat(index, detail.InspectItemName);
             };
@@ -214,7 +214,7 @@ namespace CYVIVO.OQC.OobInspBills
             this.MessageBuilder = (e) =>
             {
                 var detail = e as OobInspBillDetail;
-                var bill = RF.GetById<OobInspBill>(detail.OobInspBillId);
+                var bill = detail.OobInspBill;
                 var index = AppRuntime.Service.Resolve<BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 return "行号:{0},项目:{1} 样本测试数量须大于等于配置项里配置的默认“生成检验值样本数量”".L10nFormat(index, detail.InspectItemName);
             };
