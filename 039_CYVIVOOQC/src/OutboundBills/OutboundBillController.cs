@@ -630,6 +630,7 @@ namespace CYVIVO.OQC.OutboundBills
                 RepositoryFactory.Save(bill);
                 if (bill.OutboundBillType == OutboundBillType.WaitExtraDraw)
                 {
+                    transaction.Complete();
                     return;
                 }
                 else
