@@ -43,8 +43,8 @@ namespace CYVIVO.OQC.OutboundBills
 
         /// <summary>
         /// Returns null with no details. Any abnormal detail without a re-inspection makes the bill
-        /// abnormal. Otherwise a single abnormal detail that passed re-inspection, or no abnormal
-        /// detail at all, makes it pass.
+        /// abnormal. Otherwise the bill passes when every abnormal detail passed re-inspection, or
+        /// when there is no abnormal detail at all.
         /// </summary>
         private InspectionResult? GetInspectionResult(EntityList<OutboundBillDetail> outboundBillDetailList){
             //批次检验结论：判定完成后，
@@ -54,7 +54,7 @@ namespace CYVIVO.OQC.OutboundBills
                 return null;
             else if(outboundBillDetailList.Any(p => p.InspectionResult==InspectionResult.OutLine && !p.ReInspectionResult.HasValue))//如果存在检验结果为“异常”且复检结论为空的明细，则“批次检验结论”更新为“不合格”
                 return InspectionResult.OutLine;
-            else if(outboundBillDetailList.Any(p => p.InspectionResult==InspectionResult.OutLine && p.ReInspectionResult==InspectionResult.Found))//如果存在检验结果为“异常”且复检结论为“合格”的明细，则“批次检验结论”更新为“合格”
+            else if(outboundBillDetailList.Where(p => p.InspectionResult==InspectionResult.OutLine).All(p => p.ReInspectionResult==InspectionResult.Found))//如果所有检验结果为“异常”的明细复检结论均为“合格”，则“批次检验结论”更新为“合格”
                 return InspectionResult.Found;
             else if(!outboundBillDetailList.Any(p => p.InspectionResult==InspectionResult.OutLine))//如果不存在检验结果为“异常”的明细，则“批次检验结论”更新为“合格”
                 return InspectionResult.Found;
