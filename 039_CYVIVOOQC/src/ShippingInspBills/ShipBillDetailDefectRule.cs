@@ -40,9 +40,9 @@ namespace CYVIVO.OQC.ShippingInspBills
             if (!billDtl.IsEnable)
                 return;
 
-            // This rule does not check ShippingInspBill for null before reading its status, unlike
+            // This rule checks ShippingInspBill for null before reading its status, like
             // the description rule.
-            if (!(((BillBase)billDtl.ShippingInspBill).InspectionStatus == InspectionStatus.Editing))
+            if (billDtl.ShippingInspBill == null || !(((BillBase)billDtl.ShippingInspBill).InspectionStatus == InspectionStatus.Editing))
                 return;
 
             // 不良代码信息为空
