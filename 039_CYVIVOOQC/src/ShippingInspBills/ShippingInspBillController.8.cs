@@ -292,7 +292,7 @@ namespace CYVIVO.OQC.ShippingInspBills
                     recurDetail.BatchNo = bill.BatchNo;
                     recurDetail.InspTime = bill.InspectDateEnd;
                     recurDetail.InspCount++;
-                    recurDetail.InspectionResult = bill.InspectionResult;
+                    recurDetail.InspectionResult = detail.InspectionResult;
                     recurDetail.ItemId = bill.ItemId; //从入库时记录的物料id获取物料信息
                     recurDetail.InspectorId = bill.InspectorId;
                 }
