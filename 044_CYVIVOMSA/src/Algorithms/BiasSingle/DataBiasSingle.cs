@@ -103,7 +103,7 @@ namespace CYVIVO.MSA.Algorithms.BiasSingle
             //计算重复分析结果
             RepeatAnalysisResult = MsaUtils.CalRepeatAnalysisResult(RepeatRuleList, EVPercent);
             //计算
-            Alpha = 1 - ConfidenceDegree;
+            Alpha = 1 - ConfidenceDegree / 100d;
             SignificantT = CalSignificantT(ConstTList, ConfidenceDegree, Df.ToFixed(0).ToInt());
             ConfidenceIntervalMin = AvgBias - SignificantT * StdDevError;
             ConfidenceIntervalMax = AvgBias + SignificantT * StdDevError;
