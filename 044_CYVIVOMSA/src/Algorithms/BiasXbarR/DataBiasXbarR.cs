@@ -144,7 +144,7 @@ namespace CYVIVO.MSA.Algorithms.BiasXbarR
             //计算重复分析结果
             RepeatAnalysisResult = MsaUtils.CalRepeatAnalysisResult(RepeatRuleList, EVPercent);
             //计算
-            Alpha = 1 - ConfidenceDegree;
+            Alpha = 1 - ConfidenceDegree / 100d;
             // Df is rounded to a whole number so it can match the integer Df keys of the t-table.
             SignificantT = CalSignificantT(ConstTList, ConfidenceDegree, Df.ToFixed(0).ToInt());
             ConfidenceIntervalMin = AvgBias - SignificantT * StdDevError;
