@@ -111,7 +111,7 @@ namespace CYVIVO.MSA.Algorithms.Linear
             // Degrees of freedom for a two-parameter fit; for example, 10 groups of 5 readings
             // give 48.
             Df = SubGroupCount * SubGroupSize - 2;
-            Alpha = 1 - ConfidenceDegree;
+            Alpha = 1 - ConfidenceDegree / 100d;
             // Df is rounded to an integer because the t table is keyed by whole degrees of
             // freedom.
             this.T = CalSignificantT(ConstTList, ConfidenceDegree, Df.ToFixed(0).ToInt());
@@ -165,14 +165,14 @@ namespace CYVIVO.MSA.Algorithms.Linear
                 var maxValue = GetConfidenceSpanMax(refValue);
                 var minValue = GetConfidenceSpanMin(refValue);
                 var biasValue = Gradienet * refValue + Increment;
-                // Any sampled point of the fitted line falling outside its own confidence band
+                // Any sampled point where the zero-bias line falls outside the confidence band
                 // fails the study.
-                if (biasValue > maxValue || biasValue < minValue)
+                if (0 > maxValue || 0 < minValue)
                 {
                     inRefSpan = true;
                 }
-                // Records whether the zero-bias line leaves the band anywhere; this sets
-                // IsOverConfidenceSpan but does not affect the pass or fail result.
+                // Records whether the zero-bias line leaves the band anywhere, for
+                // IsOverConfidenceSpan.
                 if (0 > maxValue || 0 < minValue)
                 {
                     inSpan = true;
