@@ -184,7 +184,7 @@ namespace CYVIVO.MSA.ControlCharts.Histogram
             {
                 HistogramData data = new HistogramData();
                 data.Min = iniPos + Step * i;
-                if (i == _GroupNum - 1 && needIncrease)
+                if (i == _GroupNum - 1 && (needIncrease || iniPos + Step * (i + 1) < Max))
                     data.Max = iniPos + Step * (i + 1) + minD / 2;
                 else
                     data.Max = iniPos + Step * (i + 1);
