@@ -460,10 +460,10 @@ namespace CYVIVO.MSA.GrrAnalysis
                 // outliers.
                 var extremeLow = data.Q1 - 3 * quanRange;
                 var extremeHigh = data.Q3 + 3 * quanRange;
-                // Points lying on a whisker count as mild outliers because the comparisons are
-                // inclusive; a value at or beyond 3 times the interquartile range goes only to the
+                // Points lying on a whisker are not mild outliers because the comparisons are
+                // strict; a value at or beyond 3 times the interquartile range goes only to the
                 // extreme list, so no value is in both lists.
-                data.MildOutlierDatas.AddRange(values.Where(p => (p >= data.High && p < extremeHigh) || (p <= data.Low && p > extremeLow)));
+                data.MildOutlierDatas.AddRange(values.Where(p => (p > data.High && p < extremeHigh) || (p < data.Low && p > extremeLow)));
                 data.ExtremeOutlierDatas.AddRange(values.Where(p => p >= extremeHigh || p <= extremeLow));
                 data.Average = values.Average();
                 boxChart.Datas.Add(data);
@@ -501,7 +501,7 @@ namespace CYVIVO.MSA.GrrAnalysis
                 data.High = Math.Min(data.Q3 + 1.5 * quanRange, maxData);
                 var extremeLow = data.Q1 - 3 * quanRange;
                 var extremeHigh = data.Q3 + 3 * quanRange;
-                data.MildOutlierDatas.AddRange(values.Where(p => (p >= data.High && p < extremeHigh) || (p <= data.Low && p > extremeLow)));
+                data.MildOutlierDatas.AddRange(values.Where(p => (p > data.High && p < extremeHigh) || (p < data.Low && p > extremeLow)));
                 data.ExtremeOutlierDatas.AddRange(values.Where(p => p >= extremeHigh || p <= extremeLow));
                 data.Average = values.Average();
                 boxChart.Datas.Add(data);
@@ -514,9 +514,9 @@ namespace CYVIVO.MSA.GrrAnalysis
             int index = 0;
             if (quanType == QuanType.One)
             {
-                // Quartile positions use integer division on count+1 and are then used as
-                // zero-based indexes, so for 7 sorted values Q1 = 8/4 = 2, median = 8/2 = 4, Q3 =
-                // 24/4 = 6, meaning the third, fifth and seventh values.
+                // Quartile positions use integer division on count+1 as one-based ranks and are
+                // then turned into zero-based indexes, so for 7 sorted values Q1 = 8/4 = 2, median = 8/2 = 4, Q3 =
+                // 24/4 = 6, meaning the second, fourth and sixth values.
                 index = (count + 1) / 4;
             }
             else if (quanType == QuanType.Two)
@@ -527,7 +527,8 @@ namespace CYVIVO.MSA.GrrAnalysis
             {
                 index = (count + 1) * 3 / 4;
             }
-            // A single value gives Q1 index 2/4 = 0; the clamp here and below keeps every index
+            index -= 1;
+            // A single value gives Q1 index 2/4 - 1 = -1; the clamp here and below keeps every index
             // within 0..count-1, so one value yields Q1, median and Q3 all equal to it.
             if (index <= 0)
             {
