@@ -83,9 +83,9 @@ namespace CYVIVO.MSA.Plans
             // One plan can own bills of several analysis types, so its id may be collected more
             // than once.
             var ids = msaBillIds.Distinct().ToList();
-            // A bill number that matches no bill means no plan can match, so an empty list is
-            // returned without querying plans.
-            if (ids.IsNullOrEmpty() && criteria.No.IsNotEmpty())
+            // A bill number or complete planned period that matches no bill means no plan can match,
+            // so an empty list is returned without querying plans.
+            if (ids.IsNullOrEmpty() && (criteria.No.IsNotEmpty() || (criteria.PlanStartTime.BeginValue != null && criteria.PlanStartTime.EndValue != null)))
                 return new EntityList<MsaPlan>();
 
             var plans = DB.Query<MsaPlan>()
