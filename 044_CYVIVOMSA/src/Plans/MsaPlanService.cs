@@ -444,7 +444,7 @@ namespace CYVIVO.MSA.Plans
                             c.MsaConstId = msaPlan.MsaConstId;
                             c.MsaJudgeRuleId = msaPlan.MsaJudgeRuleId;
                             c.EquipAccountId = msaPlan.EquipAccountId;
-                            c.AnalysisStatus = AnalysisStatus.ToDo;
+                            if (c.AnalysisStatus != AnalysisStatus.Doing) c.AnalysisStatus = AnalysisStatus.ToDo;
                             c.UnitId = msaPlan.UnitId;
                             c.Precision = msaPlan.Precision;
                         });
@@ -468,7 +468,7 @@ namespace CYVIVO.MSA.Plans
                             c.MsaConstId = msaPlan.MsaConstId;
                             c.MsaJudgeRuleId = msaPlan.MsaJudgeRuleId;
                             c.EquipAccountId = msaPlan.EquipAccountId;
-                            c.AnalysisStatus = AnalysisStatus.ToDo;
+                            if (c.AnalysisStatus != AnalysisStatus.Doing) c.AnalysisStatus = AnalysisStatus.ToDo;
                             c.UnitId = msaPlan.UnitId;
                             c.Precision = msaPlan.Precision;
                             // JudgeQty is copied only to GRR bills.
