@@ -3,6 +3,7 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.MetaModel;
 using System;
 using System.ComponentModel;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using CYVIVO.Domain;
 
@@ -42,7 +43,7 @@ namespace CYVIVO.MSA.Plans
                             // The sign is dropped so that the decimal-place pattern only has to
                             // match an unsigned number.
                             result = Math.Abs(result);
-                            if (!Regex.IsMatch(result.ToString(), "^\\d+(\\.\\d{1,4})$"))
+                            if (!Regex.IsMatch(result.ToString(CultureInfo.InvariantCulture), "^\\d+(\\.\\d{1,4})?$"))
                             {
                                 e.BrokenDescription = "规格格式不符合条件(保留4位小数)。".L10nFormat();
                             }
