@@ -24,7 +24,7 @@ namespace CYVIVO.MSA.Plans
             // The start must be strictly earlier than the end; equal start and end times also
             // break the rule.
             MsaPlan msaPlan = entity as MsaPlan;
-            if (DateTime.Compare(msaPlan.PlanStartTime, msaPlan.PlanEndTime.Value) >= 0)
+            if (msaPlan.PlanEndTime.HasValue && DateTime.Compare(msaPlan.PlanStartTime, msaPlan.PlanEndTime.Value) >= 0)
             {
                 e.BrokenDescription = "计划开始日期不能小于计划结束时间";
             }
