@@ -126,6 +126,7 @@ namespace CYVIVO.MSA.StabilityAnalysis
         {
             StabilityAnalysisRangeChartsViewModel chartVm = null;
             var bill = _stabilityAnalysisBillDao.GetById(billId);
+            if (bill.Result == null) return new EntityList<StabilityAnalysisBillValue>();
             // History comes from the chart JSON stored on the result, not from the value table.
             chartVm = JsonConvert.DeserializeObject<StabilityAnalysisRangeChartsViewModel>(bill.Result.ChartInfo);
             var valueList = JsonConvert.DeserializeObject<EntityList<StabilityAnalysisBillValue>>(chartVm.ValueData);
