@@ -262,7 +262,7 @@ namespace CYVIVO.PQC.FirstInspBills
         protected override void Validate(IEntity entity, RuleArgs e)
         {
             var bill = entity as FirstInspBill;
-            if (bill.Item.State == State.Disable)
+            if (bill.Item != null && bill.Item.State == State.Disable)
                 e.BrokenDescription = this.MessageBuilder(bill);
         }
     }
