@@ -393,6 +393,7 @@ namespace CYVIVO.PQC.GrassSilkBills
         {
             var lsSelectException = Query<ItemLabel>().Where(pi => itemLabelIds.Contains(pi.Id))
                         .ToList(eager: new EagerLoadOptions().LoadWithViewProperty());
+            isErrorItemLabel = false;
             //循环ItemLabel集合，
             foreach (var item in lsSelectException)
             {
