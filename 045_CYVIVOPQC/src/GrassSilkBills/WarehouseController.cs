@@ -31,7 +31,7 @@ namespace CYVIVO.PQC.GrassSilkBills
                 .WhereIf(!criteria.ContractNo.IsNullOrEmpty(), p => p.ContractNo.Contains(criteria.ContractNo.ToFuzzyQuery()))
                 .WhereIf(!criteria.ProductionNoteNo.IsNullOrEmpty(), p => p.ProductionNoteNo.Contains(criteria.ProductionNoteNo.ToFuzzyQuery()))
                 .WhereIf(!criteria.ProcessCode.IsNullOrEmpty(), p => p.Process.Code.Contains(criteria.ProcessCode.ToFuzzyQuery()))
-                .WhereIf(!criteria.Lot.IsNullOrEmpty(), p => p.ProductBatch.Contains(criteria.Lot.ToFuzzyQuery()))
+                .WhereIf(!criteria.Lot.IsNullOrEmpty(), p => p.Lot.Contains(criteria.Lot.ToFuzzyQuery()))
                 .WhereIf(!criteria.MachineId.IsNullOrEmpty(), p => p.MachineId == criteria.MachineId)
                 .WhereIf(!criteria.MixedBatchNo.IsNullOrEmpty(), p => p.MixedBatchNo.Contains(criteria.MixedBatchNo.ToFuzzyQuery()))
                 .WhereIf(criteria.CreateDate.BeginValue.HasValue, p => p.CreateDate >= criteria.CreateDate.BeginValue)
