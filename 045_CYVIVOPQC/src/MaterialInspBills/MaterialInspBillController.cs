@@ -204,9 +204,9 @@ namespace CYVIVO.PQC.MaterialInspBills
                 {
                     throw new ValidationException("数据库获取数据失败！".L10N());
                 }
-                // This check looks at the incoming state, but the message shows the state read
-                // from the database.
-                if (bill.InspectionState == InspectionState.Inspectioned)
+                // This check looks at the state read from the database, which the message also
+                // shows.
+                if (haveBill.InspectionState == InspectionState.Inspectioned)
                 {
                     throw new ValidationException("该检验单的【检验状态】是【{0}】，不能进行修改，请刷新".L10nFormat(haveBill.InspectionState.ToLabel()));
                 }
