@@ -49,8 +49,8 @@ namespace CYVIVO.PQC.PatrolInspBills.Glue
                 GluePatrolInspDetail gluePatrolInspDetail = data as GluePatrolInspDetail;
                 if (gluePatrolInspDetail != null)
                 {
-                    // A null inspect date or shift prints as an empty field. GluePatrolInsp and
-                    // Item are not null-checked, so a detail without them throws here.
+                    // A null inspect date, shift or item prints as an empty field. GluePatrolInsp
+                    // is not null-checked, so a detail without it throws here.
                     stringBuilder.Append(
                         $"{gluePatrolInspDetail.InspectDate?.ToString("yyyy-MM-dd HH:mm:ss")}" +
                         $"{this.Separator}" +
@@ -62,7 +62,7 @@ namespace CYVIVO.PQC.PatrolInspBills.Glue
                         $"{this.Separator}" +
                         $"{gluePatrolInspDetail.GluePatrolInsp.CustomerName}" +
                         $"{this.Separator}" +
-                        $"{gluePatrolInspDetail.Item.Name}" +
+                        $"{gluePatrolInspDetail.Item?.Name}" +
                         $"{this.Separator}" +
                         $"{gluePatrolInspDetail.VolumeNoSortie}" +
                         $"{this.Separator}"
