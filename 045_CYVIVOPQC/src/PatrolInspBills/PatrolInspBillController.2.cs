@@ -343,8 +343,8 @@ namespace CYVIVO.PQC.PatrolInspBills
             }
             // This join reuses the ItemCategoryRelation joined either by QueryByInspectionGroup or
             // by the branch above, so one of the two must already be in the query. A bill whose
-            // item has several categories with times yields one row per match and can be counted
-            // more than once.
+            // item has several categories with times yields one row per match but is counted
+            // only once, as rows are reduced to distinct bills when counting.
             patrolQuery.Join<ItemCategoryRelation, StandardInspectionTime>(
                 (itemRelation, inspTime) => itemRelation.ItemCategoryId == inspTime.QualityCategoryId);
             if (dateStart != null)
@@ -357,7 +357,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             // standard of 2 hours is overdue at any time after 10:00. A missing standard counts as
             // 0 hours, so such a bill is overdue as soon as its creation time has passed.
             var waterItem = bills.Where(p => p.CreateTime.AddHours((double)p.InspStdTime.GetValueOrDefault()) < nowTime);
-            otCount = waterItem.Count();
+            otCount = waterItem.Select(p => p.BillId).Distinct().Count();
             return otCount;
         }
         /// <summary>
