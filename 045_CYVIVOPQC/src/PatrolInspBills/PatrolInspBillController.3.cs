@@ -248,7 +248,7 @@ namespace CYVIVO.PQC.PatrolInspBills
 
             // Process names are matched exactly against each comma-separated entry. Empty entries
             // are dropped, so "A,,B" means A and B.
-            if (bill.Process.Contains(','))
+            if (!bill.Process.IsNullOrEmpty() && bill.Process.Contains(','))
             {
                 bill.DetailList.Clear();
                 var processes = bill.Process.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -269,7 +269,7 @@ namespace CYVIVO.PQC.PatrolInspBills
                 if (detail.IsSuitable) detail.IsEnable = true;
                 if (!detail.IsSuitable) detail.IsEnable = false;
                 if (detail.CheckTag == CheckTag.属性) continue;
-                detail.ValueList.AddRange(this.BuildPqcValues(cvv.Qty.Value));
+                if (detail.ValueList.Count == 0) detail.ValueList.AddRange(this.BuildPqcValues(cvv.Qty.Value));
                 detail.ValueList.ForEach(a => a.Index = index++);
             }
             return bill;
