@@ -184,9 +184,11 @@ namespace CYVIVO.PQC.PatrolInspBills
 
         public virtual PatrolInspBill SaveInPatrolInspBill(PatrolInspBill bill)
         {
-            // This task is not awaited and runs alongside the save below. An exception rethrown
-            // here reaches only the discarded task, not the caller.
-            _ = Task.Run(() =>
+            SavePatrolInspBill(bill);
+
+            // This task runs after the save above and is waited on, so an exception rethrown
+            // here reaches the caller.
+            Task.Run(() =>
             {
                 try
                 {
@@ -198,9 +200,7 @@ namespace CYVIVO.PQC.PatrolInspBills
                     Debug.WriteLine(e);
                     throw;
                 }
-            });
-
-            SavePatrolInspBill(bill);
+            }).GetAwaiter().GetResult();
 
             var model = GetPatrolInspBillDetails(bill);
 
