@@ -330,10 +330,9 @@ namespace CYVIVO.PQC.PatrolInspBills
             if (billInfo.WoNoList?.Count > 0)
             {
                 // The text starts from the existing WorkOrderNo and appends the work order ids,
-                // not their numbers; for example "WO1" with ids 5 and 6 gives "WO15,6", because no
-                // separator is added after the first value. This joined value is set after the
-                // save, so it is not persisted by this method.
-                StringBuilder sb = new StringBuilder(bill.WorkOrderNo);
+                // not their numbers; for example "WO1" with ids 5 and 6 gives "WO1,5,6". This
+                // joined value is persisted by the second save below.
+                StringBuilder sb = new StringBuilder(bill.WorkOrderNo + ",");
                 foreach (var vv in billInfo.WoNoList)
                 {
                     WoNoInPatrolInspBill wo = new WoNoInPatrolInspBill();
@@ -361,6 +360,7 @@ namespace CYVIVO.PQC.PatrolInspBills
                 }
                 bill.Process = sb.ToString().Trim(',');
             }
+            RF.Save(bill);
             // Details are reloaded from the saved bill so the response includes the generated
             // inspection items and values.
             var retbill = GetPatrolInspBillDetails(bill);
