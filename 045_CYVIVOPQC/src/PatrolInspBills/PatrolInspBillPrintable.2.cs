@@ -92,11 +92,10 @@ namespace CYVIVO.PQC.PatrolInspBills
                 string result = tdata.InspectionResult == InspectionResult.InspReqFinish_Acceptable
                     ? "合格".L10N() : "不合格".L10N();
                 sb.Append((tdata.InspectionResult == null ? null : result) + this.Separator);
-                // Only AQL/RE rows close the plan code with a separator; for other tags it runs
-                // straight into the next value.
+                // The plan code is closed with a separator for every check tag.
                 if (tdata.CheckTag == CheckTag.CheckAQLRE)
                     sb.Append($"{ tdata.SamplingStep?.SamplingPlan?.Code}" + this.Separator);
-                else sb.Append(tdata.SamplingStep?.SamplingPlan?.Code);
+                else sb.Append(tdata.SamplingStep?.SamplingPlan?.Code + this.Separator);
 
                 StringBuilder check = new StringBuilder();
                 // The first five values each fill their own column; values from the sixth on are
