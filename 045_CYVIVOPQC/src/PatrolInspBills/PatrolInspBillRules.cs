@@ -24,15 +24,15 @@ namespace CYVIVO.PQC.PatrolInspBills
     public class PatrolInspBillDetailDescriptionRule : PropertyRule<PatrolInspBillDetail>
     {
         /// <summary>
-        /// Message for a missing defect description: reloads the parent bill to find the line
-        /// number among lines of the same check tag, so it costs a fetch each time it is built.
+        /// Message for a missing defect description: uses the parent bill to find the line
+        /// number among lines of the same check tag.
         /// </summary>
         public PatrolInspBillDetailDescriptionRule()
         {
             this.MessageBuilder = e =>
             {
                 var detail = e as PatrolInspBillDetail;
-                var info = RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
+                var info = detail.PatrolInspBill ?? RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
                 var lineNo = AppRuntime.Service.Resolve<BillBaseController>().IndexOfDetails(detail, info.DetailList,
                     detail.CheckTag);
                 return "{0} 行号:{1},工序:{2},项目:{3} 缺少缺陷描述".L10nFormat(
@@ -84,7 +84,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             this.MessageBuilder = e =>
             {
                 var detail = e as PatrolInspBillDetail;
-                var info = RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
+                var info = detail.PatrolInspBill ?? RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
                 var lineNo = AppRuntime.Service.Resolve<BillBaseController>().IndexOfDetails(detail, info.DetailList,
                     detail.CheckTag);
                 return "{0} 行号:{1},工序:{2},项目:{3} 缺少缺陷代码".L10nFormat(
