@@ -214,7 +214,7 @@ namespace CYVIVO.PQC.PatrolInspBills.Tufting
             if (productionNote == null) throw new ValidationException("没有找到巡检单".L10N());
 
             //查找卷号
-            var volumeNoSortie = Query<VolumeNoSortie>().Where(p => p.ProductionNoteId == productionNote.SourceId && (p.No.Contains(detail.VolumeNoSortie) || p.BoxNo.Contains(detail.VolumeNoSortie)))
+            var volumeNoSortie = Query<VolumeNoSortie>().Where(p => p.ProductionNoteId == productionNote.SourceId && (p.No == detail.VolumeNoSortie || p.BoxNo == detail.VolumeNoSortie))
                 .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());//查找卷号
 
             if (volumeNoSortie == null)
@@ -294,7 +294,7 @@ namespace CYVIVO.PQC.PatrolInspBills.Tufting
             if (productionNote == null) throw new ValidationException("没有找到巡检单".L10N());
 
             //查找卷号
-            var volumeNoSortie = Query<VolumeNoSortie>().Where(p => p.ProductionNoteId == productionNote.SourceId && (p.No.Contains(detail.VolumeNoSortie) || p.BoxNo.Contains(detail.VolumeNoSortie)))
+            var volumeNoSortie = Query<VolumeNoSortie>().Where(p => p.ProductionNoteId == productionNote.SourceId && (p.No == detail.VolumeNoSortie || p.BoxNo == detail.VolumeNoSortie))
                 .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());//查找卷号
 
             if (volumeNoSortie == null)
