@@ -420,9 +420,9 @@ namespace CYVIVO.PQC.PatrolInspBills.ViewModels
                     // number copied from LawnDebugNotice above.
                     var Notice = AppRuntime.Service.Resolve<QMS.SilkDebugNotices.SilkDebugNoticeController>().GetSilkDebugNotice(x.LawnDebugNoticeId);
                     temp.DebugNo = Notice?.DebugNo;
-                    // Item is read without a null check here, although SilkColor above uses ?. to
-                    // read it. A silk bill with no item would throw at this line.
-                    temp.Model = x.Item.ProductType;
+                    // Item is read with ?. here, as SilkColor above reads it. A silk bill with no
+                    // item leaves Model null.
+                    temp.Model = x.Item?.ProductType;
                     temp.SourceType = x.SourceType;
 
                 }
