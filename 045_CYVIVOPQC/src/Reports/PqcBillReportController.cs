@@ -136,7 +136,7 @@ itemCategoryCondition);
 				// When the lookup returns no ids, no category restriction is added.
 				if (menuIds.Count > 0)
 				{
-					query.Where(ExpressionEx.CreateContainsExpression<PrepareDataForFirstBillReport>(menuIds, "x", "Id")).ToList();
+					query.Where(ExpressionEx.CreateContainsExpression<PrepareDataForFirstBillReport>(menuIds, "x", "ItemCategoryId")).ToList();
 				}
 			}
 
@@ -209,7 +209,7 @@ itemCategoryCondition);
 				}
 				if (menuIds.Count > 0)
 				{
-					query.Where(ExpressionEx.CreateContainsExpression<PrepareDataForSamplBillReport>(menuIds, "x", "Id")).ToList();
+					query.Where(ExpressionEx.CreateContainsExpression<PrepareDataForSamplBillReport>(menuIds, "x", "ItemCategoryId")).ToList();
 				}
 			}
 
