@@ -294,7 +294,7 @@ namespace CYVIVO.PQC.SamplingInspBills
         {
             ItemCategoryRelation category = AppRuntime.Service.Resolve<ItemController>().GetQualityCategory(bill.ItemId, CategoryType.QualityCategory);
 
-            if (!bill.WorkShopId.HasValue || !bill.LineId.HasValue || !bill.WorkGroupId.HasValue) { return; }
+            if (category == null || !category.ItemCategoryId.HasValue || !bill.WorkShopId.HasValue || !bill.LineId.HasValue || !bill.WorkGroupId.HasValue) { return; }
 
             PrepareDataForSamplBillReport result = AppRuntime.Service.Resolve<PqcBillReportController>().GetReportRecord(bill, category.ItemCategoryId.Value, DateTime.Today);
             if (result == null)
