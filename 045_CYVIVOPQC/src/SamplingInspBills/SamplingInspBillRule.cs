@@ -302,11 +302,11 @@ namespace CYVIVO.PQC.SamplingInspBills
                 // The default sample count comes from configuration scoped to SamplingInspBill.
                 // ResBillValueQtyRule reads the same value.
                 var cfg = ConfigService.GetConfig<SamplingInspValueConfigValue>(new SamplingInspValueConfig(), typeof(SamplingInspBill));
-                // This applies only when the sample count exceeds the configured default. For
+                // This applies only when the sample count is at least the configured default. For
                 // example, with cfg.Qty 5 and SamplingQty 20, three entered values break the rule
-                // and five pass. When SamplingQty equals cfg.Qty, neither this rule nor
-                // ResBillValueQtyRule applies.
-                if (spl.CheckTag == CheckTag.定量 && spl.SamplingQty > cfg.Qty && spl.ValueList.Count < cfg.Qty)
+                // and five pass. When SamplingQty equals cfg.Qty, this rule applies and
+                // ResBillValueQtyRule does not.
+                if (spl.CheckTag == CheckTag.定量 && spl.SamplingQty >= cfg.Qty && spl.ValueList.Count < cfg.Qty)
                 {
                     e.BrokenDescription = MessageBuilder(spl);
                 }
