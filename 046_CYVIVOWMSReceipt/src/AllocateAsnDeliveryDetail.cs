@@ -23,7 +23,7 @@ namespace CYVIVO.WMS.Receipt
         /// <summary>
         /// ASN外键
         /// </summary>
-        public static readonly IRefIdProperty AsnIdProperty = P<RetAsnDeliveryDetail>.RegisterRefId<double>(e => e.AsnId, ReferenceType.ManyToOne);
+        public static readonly IRefIdProperty AsnIdProperty = P<AllocateAsnDeliveryDetail>.RegisterRefId<double>(e => e.AsnId, ReferenceType.ManyToOne);
 
         /// <summary>
         /// ASN
@@ -33,13 +33,13 @@ namespace CYVIVO.WMS.Receipt
         /// ASN状态
         /// </summary>
         [Label("状态")]
-        public static readonly Property<AsnState> AsnStateProperty = P<OutRetAsnDeliveryDetail>.RegisterView<AsnState>(e => e.AsnState, p => p.Asn.AsnState);
+        public static readonly Property<AsnState> AsnStateProperty = P<AllocateAsnDeliveryDetail>.RegisterView<AsnState>(e => e.AsnState, p => p.Asn.AsnState);
 
         /// <summary>
         /// ASN备货进度
         /// </summary>
         [Label("备货进度")]
-        public static readonly Property<GoodsPrepareState?> AsnPrepareStateProperty = P<OutRetAsnDeliveryDetail>.RegisterView<GoodsPrepareState?>(e => e.AsnPrepareState, p => p.Asn.PrepareState);
+        public static readonly Property<GoodsPrepareState?> AsnPrepareStateProperty = P<AllocateAsnDeliveryDetail>.RegisterView<GoodsPrepareState?>(e => e.AsnPrepareState, p => p.Asn.PrepareState);
 
         #endregion Parent Refs
 
@@ -93,7 +93,7 @@ namespace CYVIVO.WMS.Receipt
     /// <summary>
     /// 配置
     /// </summary>
-    internal class AllocateAsnDeliveryDetailConfig : EntityConfig<OutRetAsnDeliveryDetail>
+    internal class AllocateAsnDeliveryDetailConfig : EntityConfig<AllocateAsnDeliveryDetail>
     {
         /// <summary>
         /// 配置实体元数据
