@@ -103,12 +103,12 @@ namespace CYVIVO.WMS.Receipt
                     var itemPackageRuleDetail = itemPackageRuleDetails.FirstOrDefault(p => p.ItemPackageRuleId == itemPackageRule.Id);
                     if (itemPackageRuleDetail == null)
                         throw new ValidationException(ItemNeedPackingRuleMsg.L10nFormat(item.Code));
-                    var asnDetail = new AsnDetail();
+                    var asnDetail = new AsnDetail { ExpectQty = asnDetailTemp.ExpectQty };
                     CreateAsnDetailSetDetailData(asn, asnDetail, stageLocation, itemPackageRule, itemPackageRuleDetail,
                         asnDTLLineNo.ToString(), item, asnDetailTemp.Lot, lotDics); //进料检位置取自asn的暂存区
                     asnDetail.ExpectQty = asnDetailTemp.ExpectQty;
                     asnDetail.OrderNo = asnDetailTemp.WorkNo;
-                    asnDetail.ItemId = asnDetailTemp.ItemId;
+                    asnDetail.ItemId = item.Id;
                     asnDetail.Lpn = asnDetailTemp.Lpn;
                     // These event lot attributes are set after CreateAsnDetailSetDetailData, so
                     // they replace the values copied from the Lot record there. Keep this order if
