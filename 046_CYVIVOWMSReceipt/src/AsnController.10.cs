@@ -156,8 +156,8 @@ namespace CYVIVO.WMS.Receipt
             }
 
             // Details whose SN matched an item label were handled by UpdatePcbPackingLabel. Only
-            // the rest go through the existing-label lookup below.
-            var remoteAsnDtls = detailList.Where(p => !itemLabelDic.ContainsKey(p.SN)).ToList();
+            // the rest that carry an SN go through the existing-label lookup below.
+            var remoteAsnDtls = detailList.Where(p => p.SN != null && !itemLabelDic.ContainsKey(p.SN)).ToList();
 
             var noArray = remoteAsnDtls.Select(f => f.SN).ToList();
             var exsitPackingLabel = this.Service.Resolve<PackingLabelExService>().GetPackingLabels(noArray, null);
