@@ -164,21 +164,20 @@ namespace CYVIVO.WMS.Receipt
 
                         // The lot code comes from the item's batch program, using the supplier
                         // code (empty when the ASN has no supplier) and the production batch.
-                        asnDetail.Lot = Service.Resolve<ItemBatchProgramController>().GetBatchProgramCode(asnDetail.ItemId, supplierCode, asnDetail.Item.Code, asnDetail.LotAtt04, itemstocKData);
+                        asnDetail.Lot = Service.Resolve<ItemBatchProgramController>().GetBatchProgramCode(asnDetail.ItemId, supplierCode, asnDetail.Item.Code, asnDetailTemp.LotAtt04, itemstocKData);
                         // Only the date part of the production date is kept, so the time of day
                         // does not split lots.
                         asnDetail.LotAtt01 = (asnDetailTemp.LotAtt01 == null) ? (DateTime?)null : asnDetailTemp.LotAtt01.Value.Date;
 
-                        if (itemstocKData?.ShelfLife != null)
+                        if (itemstocKData?.ShelfLife != null && asnDetail.LotAtt01.HasValue)
                         {
-                            // This branch is reached when the first line has no production date
-                            // but LotAtt04 is set. In that case LotAtt01 is null and .Value throws
-                            // when the item has a shelf life.
+                            // The expiry date is computed from the production date and the
+                            // item's shelf life.
                             asnDetail.LotAtt02 = Service.Resolve<ItemExtController>().ComputeEndDate(itemstocKData, asnDetail.LotAtt01.Value);
                         }
                         else
                         {
-                            // With no shelf life, the expiry date is set to DateTime.MaxValue,
+                            // With no shelf life or no production date, the expiry date is set to DateTime.MaxValue,
                             // which means the lot never expires.
                             asnDetail.LotAtt02 = DateTime.MaxValue;
                         }
