@@ -100,8 +100,8 @@ namespace CYVIVO.WMS.Receipt
         /// <summary>虚仓收货</summary>
         public virtual void VirtualCollectAsn(List<double> asnIdList, List<double> detailIds = null)
         {
-            // Notices are loaded before the transaction opens; the state checks that follow read
-            // this snapshot, not values reread after the row update.
+            // Notices are loaded before the transaction opens and reloaded after the row update,
+            // so the state checks that follow read values reread under the row locks.
             EntityList<Asn> asnList = AppRuntime.Service.Resolve<AsnService>().GetAsnList(asnIdList, null);
             // A null detail list means every audited line of every notice is received; a non-null
             // list restricts all later filters to those line ids, and an empty list receives
@@ -116,6 +116,7 @@ namespace CYVIVO.WMS.Receipt
                     // runs, so two receipts of the same notices serialize on these rows and the
                     // second sees the first's Collect state.
                     DB.Update<Asn>().Where(l => asnIdList.Contains(l.Id)).Execute();
+                    asnList = AppRuntime.Service.Resolve<AsnService>().GetAsnList(asnIdList, null);
                     VirtualCollectCheck(asnList, asnIdList, detailIds);
                     var orderList = GetValidatedPos(asnList, isAll, lotCodeList, detailIds);
                     var lotList = AppRuntime.Service.Resolve<CYVIVO.Inventory.Commom.LotController>().GetLot(lotCodeList);
