@@ -152,7 +152,7 @@ namespace CYVIVO.WMS.Receipt
             asnDtl.GroudingStorageLocationId = p.LocationId;
 
             //Lot信息
-            asnDtl.Lot = BaseAsnDetail.LotProperty.Name;
+            asnDtl.Lot = p.SourceLotCode;
             Lot lot;
             // Lot attributes are copied only for a found lot that is not the default one;
             // otherwise they stay unset.
