@@ -61,6 +61,7 @@ namespace CYVIVO.WMS.Receipt
             // The transaction function for the order type decides whether new lines need incoming
             // inspection; with no function they do not.
             var fun = AppRuntime.Service.Resolve<TransactionController>().GetFunctionByType(asn.OrderType);
+            var newDetails = new List<AsnDetail>();
             models.ForEach(p =>
             {
                 AsnDetail detail = new AsnDetail
@@ -95,6 +96,7 @@ namespace CYVIVO.WMS.Receipt
                     LineNo = lineNo.ToString(),
                 };
                 asn.AsnDetailList.Add(detail);
+                newDetails.Add(detail);
                 lineNo++;
             });
             if (asn.AsnDetailList.Count > 0)
@@ -134,6 +136,7 @@ namespace CYVIVO.WMS.Receipt
                         // never counts its own quantity against itself. New lines still carry
                         // their default Id here.
                         decimal usedQty = AppRuntime.Service.Resolve<AsnController>().GetBomUsedItemQty(workOrder.Id, asnDtl.ItemId, asnDtl.Id);
+                        usedQty += newDetails.Where(d => d != asnDtl && d.ItemId == asnDtl.ItemId).Sum(d => d.ExpectQty);
 
 
 
@@ -159,13 +162,11 @@ namespace CYVIVO.WMS.Receipt
 
         public virtual EntityList<AsnDeliveryDetail> GetAsnDeliveryDetailDataSourceKeys(List<string> SourceKeyList)
         {
-            var query = Query<AsnDeliveryDetail>();
             return SourceKeyList.SplitContains(nos =>
             {
-                // The filtered list is built but the lambda returns the full unfiltered query, so
-                // each chunk yields every delivery detail.
-                var list = query.Where(p => SourceKeyList.Contains(p.SourceKey)).ToList();
-                return query.ToList(elo: new EagerLoadOptions().LoadWithViewProperty());
+                // Each chunk yields only the delivery details whose source key is in that chunk.
+                var list = Query<AsnDeliveryDetail>().Where(p => nos.Contains(p.SourceKey)).ToList(elo: new EagerLoadOptions().LoadWithViewProperty());
+                return list;
             });
         }
 
