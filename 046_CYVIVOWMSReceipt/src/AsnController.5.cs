@@ -310,9 +310,9 @@ namespace CYVIVO.WMS.Receipt
                         osItemBill.PoLineNo = poDtl.LineNo;
                         osItemBill.PoFullNo = poDtl.PurchaseOrderNo + "-" + poDtl.LineNo;
                         osItemBill.PurchaseOrderDetailId = poDtl.Id;
-                        // Min on an empty sequence throws. Every linked outsourcing bill must
-                        // therefore have at least one backflush detail.
-                        decimal setQty = osItemBillDtls.Where(q => q.OutSourceItemBillId == osItemBill.Id).Min(q => q.SetQty);
+                        // A linked outsourcing bill without backflush details gives no set
+                        // quantity and records no pull.
+                        decimal? setQty = osItemBillDtls.Where(q => q.OutSourceItemBillId == osItemBill.Id).Min(q => (decimal?)q.SetQty);
                         // Cumulative delivered is Quantity minus UnDeliveredQty after this line.
                         // For example, Quantity 100 and 30 undelivered gives 70. A pull is
                         // recorded only when that exceeds the smallest set quantity, e.g. 50.
@@ -411,20 +411,20 @@ namespace CYVIVO.WMS.Receipt
                         osItemBill.PoLineNo = poDtl.LineNo;
                         osItemBill.PoFullNo = poDtl.PurchaseOrderNo + "-" + poDtl.LineNo;
                         osItemBill.PurchaseOrderDetailId = poDtl.Id;
-                        decimal setQty = osItemBillDtls.Where(q => q.OutSourceItemBillId == osItemBill.Id).Min(q => q.SetQty);
+                        decimal? setQty = osItemBillDtls.Where(q => q.OutSourceItemBillId == osItemBill.Id).Min(q => (decimal?)q.SetQty);
                         if (setQty < poDtl.Quantity - poDtl.UnDeliveredQty)
                             osItemBillPullQtyDic.Add(osItemBill, poDtl.Quantity - poDtl.UnDeliveredQty);
                     }
                 }
             });
-            // The pull job is created before the kitting check and outside the transaction below,
-            // so it is not part of the ASN commit.
-            if (isOutSourcePull) AppRuntime.Service.Resolve<ShippingOrderController>().CreateAsnOutSourceItemBillPullJob(osItemBillPullQtyDic);
-
             // The kitting check runs only after every line has been merged and the PO quantities
             // adjusted in memory, and before anything is saved. A validation exception here leaves
             // this method with nothing persisted.
             ValidationPOKitting(createAsnData);
+
+            // The pull job is created after the kitting check and outside the transaction below,
+            // so it is not part of the ASN commit.
+            if (isOutSourcePull) AppRuntime.Service.Resolve<ShippingOrderController>().CreateAsnOutSourceItemBillPullJob(osItemBillPullQtyDic);
 
             // ASN, PO lines and PO status are saved together. If Complete is not reached, the
             // scope rolls back all three.
