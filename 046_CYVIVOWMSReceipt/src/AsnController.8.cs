@@ -351,6 +351,7 @@ namespace CYVIVO.WMS.Receipt
                 deductItems.ForEach(p =>
                 {
                     p.AsnId = asns.First(r => r.WorkOrderId == p.WorkOrderId).Id;
+                    RF.Save(p);
                 });
 
                 //获取物料替代件号
