@@ -160,7 +160,7 @@ namespace CYVIVO.WMS.Receipt
 				var remoteAsnDTLs = deliveryDtl.DetailList.Where(p => !string.IsNullOrEmpty(p.LPN)).ToList();
 				if (!remoteAsnDTLs.Any())
 				{
-					break;
+					continue;
 				}
 				// A group may not mix lines with and without an LPN. Either all lines carry one or
 				// the whole receipt fails.
@@ -215,17 +215,17 @@ namespace CYVIVO.WMS.Receipt
 					}
 					// When barcode info exists for the group's first SN, its
 					// LPNPackageRuleDetailId picks the rule detail. Otherwise the first line's
-					// LPNPackageRuleId is used, and .Value requires it to be set.
+					// LPNPackageRuleId is used, and no detail matches when it is not set.
 					var packItemRuleDetails = barcodes.Where(s => s.SN == p.FirstOrDefault().SN).Select(s => new { s.BarcodeNo, s.LPNPackageRuleDetailId }).FirstOrDefault() == null ? 
-											  itemPackageRuleDetails.FirstOrDefault(s => s.ItemPackageRuleId == p.FirstOrDefault().LPNPackageRuleId.Value) : 
+											  itemPackageRuleDetails.FirstOrDefault(s => s.ItemPackageRuleId == p.FirstOrDefault().LPNPackageRuleId) : 
 											  itemPackageRuleDetails.FirstOrDefault(s => s.ItemPackageRuleId == s.ItemPackageRuleId && s.Id == barcodes.Where(q => q.SN == p.FirstOrDefault().SN).FirstOrDefault().LPNPackageRuleDetailId);
 					// A container label is added only when the LPN has no label in the list yet,
 					// which avoids duplicate container labels. The stub detail carries the group's
 					// extension property into LotAtt10 and its name into LotAtt09.
 					if (!string.IsNullOrEmpty(p.Key.LPN) && !packingLabels.Any(q => q.No == p.Key.LPN))
 					{
-						AddPackingLabelList(p.Key.LPN, p.Sum(s => s.ExpectQty), new AsnDetail { LotAtt10 = p.FirstOrDefault().ItemExtProp,LotAtt09=p.FirstOrDefault().ItemExtPropName }, asn,
-											packingLabelList, msUnit, null, null, null);
+						AddPackingLabelList(p.Key.LPN, p.Sum(s => s.ExpectQty), new AsnDetail { ItemId = (double)p.Key.ItemId, ItemExtProp = p.FirstOrDefault().ItemExtProp, ItemExtPropName = p.FirstOrDefault().ItemExtPropName, LotAtt10 = p.FirstOrDefault().ItemExtProp,LotAtt09=p.FirstOrDefault().ItemExtPropName }, asn,
+											packingLabelList, msUnit, null, null, p.FirstOrDefault().ItemExtPropName);
 					}
 
 					packingRelations.Add(packingRelation);
