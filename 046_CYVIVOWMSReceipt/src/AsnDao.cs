@@ -296,7 +296,7 @@ namespace CYVIVO.WMS.Receipt
             return SourceKeyList.SplitContains<Asn, string>(nos =>
             {
                 IEntityQueryer<Asn> query = Query();
-                query.LeftJoin<Asn, AsnDeliveryDetail>((a, d) => a.Id == d.AsnId)
+                query.LeftJoin<Asn, AsnDetail>((a, d) => a.Id == d.AsnId)
                      .Where<AsnDetail>((a, p) => nos.Contains(p.SourceKey));
                 var asnList = query.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
                 return asnList;
