@@ -46,7 +46,7 @@ namespace CYVIVO.WMS.Receipt
                     p.ReceiveQty,
                     p.ExpectQty,
                     p.CancelQty,
-                    PrepareState = a.PrepareState,
+                    AsnPrepareState = a.PrepareState,
                     p.IsGift
                 }).Where(p => ids.Contains(p.PurchaseOrderDetailId.Value)).ToList<AsnDeliveryPoData>();
                 return list.ToList();
