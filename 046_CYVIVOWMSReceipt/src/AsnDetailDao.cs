@@ -342,11 +342,11 @@ namespace CYVIVO.WMS.Receipt
             // Only notices in the given warehouse that are released are considered.
             var db = Query().Join<Asn>((a, b) => a.AsnId == b.Id && b.WarehouseId == warehouseId && b.IsRelease);
 
-            // && binds tighter than ||, so the delivery branch (IsDelivery with Save state) stands
-            // apart from the !IsFrozen test. Frozen lines in that branch are still returned. The
+            // The !IsFrozen test covers both the audit branch and the delivery branch (IsDelivery
+            // with Save state), so frozen lines are not returned. The
             // isDisk branch differs only in leaving out the IsEncodingDisk filter.
-            if (isDisk) db = db.Where(p => !p.IsFrozen && ((p.AsnState == AsnState.Audit || p.AsnState == AsnState.PartCollect) && !p.Asn.IsEnableDelivery) || (p.Asn.IsDelivery && p.AsnState == AsnState.Save));
-            else db = db.Where(p => !p.IsFrozen && (!p.IsEncodingDisk && (p.AsnState == AsnState.Audit || p.AsnState == AsnState.PartCollect) && !p.Asn.IsEnableDelivery) || (p.Asn.IsDelivery && p.AsnState == AsnState.Save));
+            if (isDisk) db = db.Where(p => !p.IsFrozen && (((p.AsnState == AsnState.Audit || p.AsnState == AsnState.PartCollect) && !p.Asn.IsEnableDelivery) || (p.Asn.IsDelivery && p.AsnState == AsnState.Save)));
+            else db = db.Where(p => !p.IsFrozen && ((!p.IsEncodingDisk && (p.AsnState == AsnState.Audit || p.AsnState == AsnState.PartCollect) && !p.Asn.IsEnableDelivery) || (p.Asn.IsDelivery && p.AsnState == AsnState.Save)));
 
             if (keyword.IsNotEmpty())
             {
@@ -485,9 +485,10 @@ namespace CYVIVO.WMS.Receipt
         public virtual EntityList<AsnDetail> GetAsnDetailByCollectDate(double wareHouseId, DateTime? dtFrom = null, DateTime? dtTo = null)
         {
             var db = Query();
-            // A null dtFrom or dtTo makes its comparison false, so with either bound missing no
-            // rows are returned.
-            db.Where(p => p.Asn.WarehouseId == wareHouseId && p.CollectDate >= dtFrom && p.CollectDate <= dtTo);
+            // A null dtFrom or dtTo leaves that side of the range unbounded.
+            db.Where(p => p.Asn.WarehouseId == wareHouseId);
+            if (dtFrom != null) db.Where(p => p.CollectDate >= dtFrom);
+            if (dtTo != null) db.Where(p => p.CollectDate <= dtTo);
             return db.ToList(null, new EagerLoadOptions().LoadWithViewProperty());
         }
 
