@@ -283,9 +283,8 @@ namespace CYVIVO.WMS.Receipt
                     soDetailModel.CanReturnQty = dtl.ShippingQty - (amendQty + unfinishQty + receivedQty);
                     // In edit mode this ASN's own expected quantity is already inside the delivery
                     // sum, so it is added back so the line is not counted against itself. This
-                    // reads model.ExpectQty without a null check, so it needs a matching delivery
-                    // line on this ASN.
-                    if (isEdit) soDetailModel.CanReturnQty += model.ExpectQty;
+                    // applies only when this ASN has a matching delivery line.
+                    if (isEdit && model != null) soDetailModel.CanReturnQty += model.ExpectQty;
                     // Lines with nothing left to return are dropped from the result, including the
                     // case where cancellations bring the quantity down to exactly zero.
                     if (soDetailModel.CanReturnQty <= 0) continue; //等于0出现作废的情况要跳过
@@ -341,10 +340,9 @@ namespace CYVIVO.WMS.Receipt
             var soNos = models.Select(a => a.SoNos).Distinct().ToList();
             EntityList<AsnDetail> asnDtls = _asnDetailDao.GetAsnDetailsBySoNo(soNos);
 
-            // New line numbers carry on from the highest existing line on this ASN. Max over an
-            // empty list of reference type gives null, and Convert.ToInt32(null) gives 0, so the
-            // first line is numbered 1.
-            int lineNo = Convert.ToInt32(deliveryCollection.Max(a => a.LineNo));
+            // New line numbers carry on from the highest existing line on this ASN, compared as
+            // numbers. With no lines yet the highest is 0, so the first line is numbered 1.
+            int lineNo = deliveryCollection.Select(a => Convert.ToInt32(a.LineNo)).DefaultIfEmpty(0).Max();
             //插入或者更新明细值
             EntityList<AsnDeliveryDetail> asnDeliveryDetails = new EntityList<AsnDeliveryDetail>();
             // All inserts and updates are made in one WMS transaction, so they are saved together
@@ -356,12 +354,14 @@ namespace CYVIVO.WMS.Receipt
                     // Rows with no expected quantity, or with zero or less, are not selected and
                     // are skipped before any check.
                     if (p.ExpectQty == null || p.ExpectQty <= 0) return; //跳过
+                    var editDetail = isEdit ? deliveryCollection.FirstOrDefault(w => w.LineNo == editLineNo && w.SoDetailId == p.SoDetailId) : null;
+                    if (isEdit && editDetail == null) return;
                     decimal send = allDeliverys.Where(a => a.SoDetailId == p.SoDetailId).Sum(a => a.ExpectQty - a.CancelQty);//发运通知总数
                     decimal asnNoQty = asnDtls.Where(b => (b.AsnState == AsnState.Save || b.AsnState == AsnState.Audit || b.AsnState == AsnState.PartCollect) && b.SoNo == p.SoNos && b.SoDtlLineNo == p.SoLineNo).Sum(b => b.ExpectQty);//保存、审核、部分收货
                     decimal asnQty = asnDtls.Where(b => (b.AsnState == AsnState.Collect || b.AsnState == AsnState.Inspection || b.AsnState == AsnState.PartQuaInspection || b.AsnState == AsnState.QuaInspection || b.AsnState == AsnState.PartGrounding || b.AsnState == AsnState.Grounding) && b.SoNo == p.SoNos && b.SoDtlLineNo == p.SoLineNo).Sum(b => b.ExpectQty);//收货、检验、部分检验、检验完毕、部分上架、上架完成(增加上架完成判断)
                     // The same returnable formula as the select screen, worked out again at save
                     // time so that changes made by others since the list was loaded are caught.
-                    var canMax = p.ShippingQty - (send + asnNoQty + asnQty);
+                    var canMax = p.ShippingQty - (send + asnNoQty + asnQty) + (editDetail?.ExpectQty ?? 0);
                     // Any quantity above what can still be returned stops the whole save. Nothing
                     // is written, because the transaction scope is left without Complete.
                     if (p.ExpectQty > canMax) throw new ValidationException("发运单{0}行号{1}可退数已更新，预期数不能大于可退数[{2}]".L10nFormat(p.SoNos, p.SoLineNo, canMax));
@@ -371,11 +371,9 @@ namespace CYVIVO.WMS.Receipt
                     lineNo = lineNo + 1;
                     if (isEdit)
                     {
-                        // In edit mode only the line matching editLineNo is changed, and it is
-                        // taken from every ASN's delivery lines for these shipping details, not
-                        // only this ASN's. FirstOrDefault returns null when nothing matches, and
-                        // the next line would then throw.
-                        asnDetail = allDeliverys.Where(w => w.LineNo == editLineNo).FirstOrDefault();
+                        // In edit mode only the line matching editLineNo and this shipping detail
+                        // on this ASN is changed; models without such a line are skipped above.
+                        asnDetail = editDetail;
                         asnDetail.ExpectQty = p.ExpectQty.Value;
                     }
                     else
