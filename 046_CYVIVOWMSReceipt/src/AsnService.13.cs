@@ -106,7 +106,7 @@ namespace CYVIVO.WMS.Receipt
             for (int i = 0; i < asnDeliveryDetails.Count; i++)
             {
                 // The loop stops as soon as the palletising quantity is fully given out.
-                if (equalgroupQty <= 0) return;
+                if (equalgroupQty <= 0) break;
                 var asnDeliveryDetailTemp = asnDeliveryDetails[i];
                 //关联绑定入库仓库
                 asnDeliveryDetailTemp.ToErpWarehouseId = asnDtl.ToErpWarehouseId;
@@ -163,6 +163,8 @@ namespace CYVIVO.WMS.Receipt
                     {
                         if (asnDtl.ItemId == asnDeliveryDetailTemp.ItemId)
                             equalgroupQty = asnDtl.GroundingQty;
+                        else
+                            equalgroupQty = 0;
                     }
                     else
                         equalgroupQty = dic[asnDeliveryDetailTemp.ItemId];
@@ -356,7 +358,7 @@ namespace CYVIVO.WMS.Receipt
 
             // The total count is always the item query's count, even when the rows come from
             // grouped delivery lines.
-            rst.SetTotalCount(rowManage.Count);
+            rst.SetTotalCount(rowManage.TotalCount);
             return rst;
         }
 
