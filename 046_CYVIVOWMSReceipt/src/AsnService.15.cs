@@ -228,6 +228,7 @@ namespace CYVIVO.WMS.Receipt
             EntityList<ItemPackageRuleDetail> ruleDetailList = DB.Query<ItemPackageRuleDetail>()
                                                                  .Where(f => ruleIds.Contains(f.ItemPackageRuleId))
                                                                  .ToList();
+            if (ruleList.Count == 0) return new EntityList<PackingUnit>();
             //第一个规则的装箱单位
             double firstRuleId = ruleList.First().Id;
             //先拿第一个码盘规则的装箱单位，然后再将其它码盘规则未包含的装箱单位过滤掉
