@@ -374,6 +374,7 @@ namespace CYVIVO.WMS.Receipt
                     // share a lot.
                     var asnDetailtemp = asnDetails.FirstOrDefault(f =>
                                                                   f.Id != asnDetail.Id
+                                                                  && !string.IsNullOrEmpty(f.Lot)
                                                                   && f.Lot != BaseAsnDetail.LotProperty.Name
                                                                   && f.ItemId == asnDetail.ItemId
                                                                   && f.ItemExtProp == asnDetail.ItemExtProp
