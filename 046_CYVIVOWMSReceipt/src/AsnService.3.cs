@@ -270,7 +270,7 @@ namespace CYVIVO.WMS.Receipt
                                 AppRuntime.Service.Resolve<AsnService>().InsertLot(q, true);
                             }
                         }
-                        else if (lot.ItemId != null && lot.ItemId != q.ItemId && lot.ItemExtProp != q.ItemExtProp)
+                        else if (lot.ItemId != null && (lot.ItemId != q.ItemId || lot.ItemExtProp != q.ItemExtProp))
                         {
                             throw new ValidationException("物料生产批次[{0}]已经被其他物料+物料扩展属性占用".L10nFormat(lot.Code));
                         }
