@@ -171,6 +171,10 @@ namespace CYVIVO.WMS.Receipt
                 bill.AsnDetailList.Where(a => asnDtlIds.Contains(a.Id)).ForEach(p =>
                 {
                     var lot = lots.FirstOrDefault(a => a.Code == p.Lot);
+                    // Inspection moved a disk line's disks into one state: reject on a failed result
+                    // not passed as a whole, qualified otherwise.
+                    var diskState = p.InspectionResult == CYVIVO.Common.InspectionResult.UnPass && p.QuaInspectionProcess != CYVIVO.EventMessages.ProcessMode.CompletePass
+                        ? OnhandState.Disqualification : OnhandState.Qualified;
                     p.AsnState = AsnState.Collect;
                     p.InspectionResult = null;
                     p.QuaInspectionState = QuaInspectionState.NoInspection;
@@ -178,11 +182,9 @@ namespace CYVIVO.WMS.Receipt
                     if (p.IsEncodingDisk)
                     {
                         // Lines received per disk post one reversal per disk with stock, using
-                        // that disk's quantity and LPN. The source state is Qualified whenever the
-                        // line has any qualified quantity, so a disk line is never split between
-                        // both states.
+                        // that disk's quantity and LPN, from the state inspection moved them into.
                         disks.Where(f => f.AsnDetailId == p.Id).Where(f => f.ReceiveQty > 0)
-                            .ForEach(f => CancelQuanTransfer(datas, bill, p, lot, p.QualifiedQty > 0 ? OnhandState.Qualified : OnhandState.Disqualification, f.ReceiveQty.Value, employeeCode, f.Lpn));
+                            .ForEach(f => CancelQuanTransfer(datas, bill, p, lot, diskState, f.ReceiveQty.Value, employeeCode, f.Lpn));
                     }
                     else
                     {
