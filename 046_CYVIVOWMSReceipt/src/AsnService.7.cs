@@ -154,8 +154,8 @@ namespace CYVIVO.WMS.Receipt
 				throw new ValidationException("收货明细状态不是审核".L10N());
 			}
             // The split amount must stay below the expected quantity so the original line keeps a
-            // positive remainder; a zero or negative amount is not caught here.
-            if (asnDtl.ExpectQty <= qty)
+            // positive remainder, and above zero so the new line expects a positive quantity.
+            if (qty <= 0 || asnDtl.ExpectQty <= qty)
             {
                 throw new ValidationException("拆分数量必须大于0小于预期数{0}".L10nFormat(asnDtl.ExpectQty));
             }
