@@ -91,10 +91,10 @@ namespace CYVIVO.WMS.Receipt
             var asnIsEnabelConfig = ConfigService.GetConfig<AsnIsEnabelConfigValue>(new AsnIsEnabelConfig(), typeof(Asn));
             if (null != asnIsEnabelConfig)
             {
-                // The time limit is checked only against the first notice's creation date, and
-                // every notice is cancelled on that basis. An empty id list makes FirstOrDefault
-                // return null, so this line throws when the config is present.
-                var createDate = asnList.FirstOrDefault().CreateDate;
+                // The time limit is checked against the earliest creation date among the notices,
+                // so every notice is within the limit. An empty id list makes Min throw, so this
+                // line throws when the config is present.
+                var createDate = asnList.Min(a => a.CreateDate);
                 // The elapsed time is measured in hours. For example, a limit of 24 with a notice
                 // created 30 hours ago gives 30 >= 24, so the cancel is rejected.
                 if ((DateTime.Now - createDate).TotalHours >= asnIsEnabelConfig.CancelTimeLimit)
@@ -158,7 +158,7 @@ namespace CYVIVO.WMS.Receipt
             var asnIsEnabelConfig = ConfigService.GetConfig<AsnIsEnabelConfigValue>(new AsnIsEnabelConfig(), typeof(Asn));
             if (null != asnIsEnabelConfig)
             {
-                var createDate = asnList.FirstOrDefault().CreateDate;
+                var createDate = asnList.Min(a => a.CreateDate);
                 if ((DateTime.Now - createDate).TotalHours >= asnIsEnabelConfig.CancelTimeLimit)
                 {
                     throw new ValidationException(OverCancelTimeLimitStr);
