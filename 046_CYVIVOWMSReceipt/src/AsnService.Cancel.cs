@@ -71,10 +71,9 @@ namespace CYVIVO.WMS.Receipt
                 var addnMs = ConfigService.GetConfig(new AsnIsEnabelConfig(), typeof(Asn));
                 if (addnMs != null)
                 {
-                    // The time limit is measured from the first ASN in the list only. If the
-                    // selected details span several ASNs, the others' create dates are not
-                    // checked.
-                    var createDate = asnList.FirstOrDefault().CreateDate;
+                    // The time limit is measured from the earliest create date among the ASNs of
+                    // the selected details.
+                    var createDate = asnList.Min(a => a.CreateDate);
                     // The cast truncates toward zero. For example, 5 hours 59 minutes gives 5, so
                     // with a CancelTimeLimit of 6 the cancel is still allowed. Cancelling is
                     // refused once the whole hours reach the limit.
@@ -138,7 +137,7 @@ namespace CYVIVO.WMS.Receipt
                 var addnMs = ConfigService.GetConfig(new AsnIsEnabelConfig(), typeof(Asn));
                 if (addnMs != null)
                 {
-                    var createDate = asnList.FirstOrDefault().CreateDate;
+                    var createDate = asnList.Min(a => a.CreateDate);
                     int hours = (int)(DateTime.Now - createDate).TotalHours;
                     if (!(hours < addnMs.CancelTimeLimit))
                         throw new ValidationException(OverCancelTimeLimitStr);
@@ -313,9 +312,13 @@ namespace CYVIVO.WMS.Receipt
             //修改上架分盘状态
             asnDiskList.GroupBy(p => p.Lpn).ForEach(p =>
             {
-                // Every disk record is marked modified so the save below writes it, including the
-                // ReceiveQty and IsReceive values read above.
-                p.ForEach(a => a.PersistenceStatus = PersistenceStatus.Modified);
+                // Every disk record is marked modified so the save below writes it; disks of the
+                // details whose receipt was reversed are reset to not received.
+                p.ForEach(a =>
+                {
+                    if (collectDetailIdList.Contains(a.AsnDetailId)) a.IsReceive = false;
+                    a.PersistenceStatus = PersistenceStatus.Modified;
+                });
             });
             RepositoryFactory.Save(asnDiskList);
 
