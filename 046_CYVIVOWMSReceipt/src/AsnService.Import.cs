@@ -62,6 +62,7 @@ namespace CYVIVO.WMS.Receipt
 
                 throw new ValidationException("ASN单业务类型不为【委外挪料】，不允许一键挪料！".L10N());
 
+            double shippingOrderId;
             using (var scope =
                 DbAccesserFactory.TransactionScope("WMS", System.Data.IsolationLevel.Unspecified))
             {
@@ -534,20 +535,21 @@ namespace CYVIVO.WMS.Receipt
                     new List<ShippingOrder>() { shippingOrder }, shippingOrderDetails.Select(p => p.Id).ToList(),
                     shippingOrderSns.Select(p => p.SN).ToList());
                 scope.Complete();
-                LogManager.Logger.Info(
-                    "委外退料一键挪料上传ERP:ASN{0}".L10nFormat(asn.No));
-
-                // ERP uploads happen after Complete, so a failed upload does not undo the booked
-                // move. The ASN upload is synchronous, and the shipment posting is started through
-                // AsyncHelper.InvokeSafe.
-                AppRuntime.Service.Resolve<AsnController>()
-                    .UploadAsnToErp(new List<double> { asn.Id });
-                //调用过账上传ERP
-                AsyncHelper.InvokeSafe(() =>
-                {
-                    AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Interfaces.ShipmentController>().ShippingOrderUploadErp(new List<double> { shippingOrder.Id }, new List<double>());
-                }, null);
+                shippingOrderId = shippingOrder.Id;
             }
+            LogManager.Logger.Info(
+                "委外退料一键挪料上传ERP:ASN{0}".L10nFormat(asn.No));
+
+            // ERP uploads happen after Complete, so a failed upload does not undo the booked
+            // move. The ASN upload is synchronous, and the shipment posting is started through
+            // AsyncHelper.InvokeSafe.
+            AppRuntime.Service.Resolve<AsnController>()
+                .UploadAsnToErp(new List<double> { asn.Id });
+            //调用过账上传ERP
+            AsyncHelper.InvokeSafe(() =>
+            {
+                AppRuntime.Service.Resolve<CYVIVO.WMS.Shipment.Interfaces.ShipmentController>().ShippingOrderUploadErp(new List<double> { shippingOrderId }, new List<double>());
+            }, null);
 
 
 
