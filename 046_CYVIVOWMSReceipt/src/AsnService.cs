@@ -191,8 +191,9 @@ namespace CYVIVO.WMS.Receipt
                 {
                     var onshelvesAsnDetail = asnDtl;
                     bool IsSingleOnhand = true;
-                    sameLpnDtlIds = sameLpnAsnDisks.Select(p => p.AsnDetailId).Distinct().ToList();
-                    if (sameLpnDtlIds.Count > 1)
+                    if (asnDisk.Lpn.IsNotEmpty())
+                        sameLpnDtlIds = sameLpnAsnDisks.Select(p => p.AsnDetailId).Distinct().ToList();
+                    if (sameLpnDtlIds != null && sameLpnDtlIds.Count > 1)
                     {
                         IsSingleOnhand = false;
                         onshelvesAsnDetail = asn.AsnDetailList.Where(p => sameLpnDtlIds.Contains(p.Id)).OrderBy(p => p.Item.Code).FirstOrDefault();
@@ -552,12 +553,12 @@ namespace CYVIVO.WMS.Receipt
                 select sum(t.actual_qty) as qty from {2} t
                 where t.order_no = '{0}' and t.order_line_no = '{1}' and t.asn_state in (4, 6, 8, 9, 10)
                 and t.IS_PHANTOM = 0 and t.inv_org_id={4}
-                union
+                union all
                 select sum(t.expect_qty)  from {2} t
                 where t.order_no = '{0}' and t.order_line_no = '{1}' and t.asn_state in (0, 1, 3)
                 and exists(select 1 from asn b where b.id = t.asn_id and b.is_enable_delivery = '0' and b.IS_PHANTOM = 0 and b.inv_org_id={4})
                 and t.IS_PHANTOM = 0 and t.inv_org_id={4}
-                union
+                union all
                 select sum(t.expect_qty - t.CANCEL_QTY) from {3} t
                 where t.SHIPPING_ORDER_NO = '{0}' and t.SO_DETAIL_LINE_NO = '{1}'
                 and exists(select 1 from asn b where b.id = t.asn_id and b.is_enable_delivery = '1' and b.asn_state != 2 and b.IS_PHANTOM = 0 and b.inv_org_id={4})
