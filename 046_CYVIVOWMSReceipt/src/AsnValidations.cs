@@ -210,9 +210,9 @@ namespace CYVIVO.WMS.Receipt
                 // when both owner and supplier are missing only the supplier message is reported.
                 if (asn.SupplierId == null || asn.SupplierId == 0) { e.BrokenDescription = "VMI入库,货主不为空时,供应商也不能为空!".L10N(); }
 
-                // SupplierId is already known non-null here, but it can still be 0, so the lookup
-                // may run with id 0 and report every item as missing.
-                if (asn.SupplierId != null && asn.AsnDetailList != null && asn.AsnDetailList.Count > 0)
+                // The lookup runs only when a supplier id other than 0 is set, so a missing
+                // supplier is reported by the check above alone.
+                if (asn.SupplierId != null && asn.SupplierId != 0 && asn.AsnDetailList != null && asn.AsnDetailList.Count > 0)
                 {
                     asn.AsnDetailList.ForEach(p =>
                     {
