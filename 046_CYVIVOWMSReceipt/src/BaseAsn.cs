@@ -1149,7 +1149,7 @@ namespace CYVIVO.WMS.Receipt
         /// 委外订单号
         /// </summary>
         [Label("目标委外订单")]
-        public static readonly Property<string> OSBillFullNoProperty = P<OutRetAsn>.Register<string>(e => e.OSBillFullNo);
+        public static readonly Property<string> OSBillFullNoProperty = P<BaseAsn>.Register<string>(e => e.OSBillFullNo);
         /// <summary>
         /// This is stored text for the target outsourcing order number, separate from the
         /// OutSourceItemBill link.
