@@ -340,10 +340,8 @@ namespace CYVIVO.WMS.Receipt
         {
             var asnDetail = new AsnDetail();
             asnDetail.GenerateId();
-            // Max throws on an empty sequence. This assumes the order already holds at least one
-            // detail line, or that Max over LineNo returns null, which converts to 0 and gives
-            // line "1".
-            asnDetail.LineNo = (Convert.ToInt32(asn.AsnDetailList.Max(p => p.LineNo)) + 1).ToString();
+            // Line numbers are compared as numbers. An order without detail lines gets line "1".
+            asnDetail.LineNo = ((asn.AsnDetailList.Max(p => (int?)Convert.ToInt32(p.LineNo)) ?? 0) + 1).ToString();
             asnDetail.AsnId = asn.Id;
             asnDetail.ExpectQty = submitData.RecvQty;
             asnDetail.ActualQty = submitData.RecvQty;
