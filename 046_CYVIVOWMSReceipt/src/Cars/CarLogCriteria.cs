@@ -14,6 +14,12 @@ namespace CYVIVO.WMS.Receipt.Cars
     [QueryEntity]
     public class CarLogCriteria : Criteria
     {
+        public CarLogCriteria()
+        {
+            this.EnteringTime = new DateRange();
+            this.LeavingTime = new DateRange();
+        }
+
         [Label("车牌号")]
         public static readonly Property<string> CarNumberProperty = P<CarLogCriteria>.Register(e => e.CarNumber);
         public string CarNumber
