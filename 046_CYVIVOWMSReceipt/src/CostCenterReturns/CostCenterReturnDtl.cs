@@ -197,7 +197,7 @@ namespace CYVIVO.WMS.Receipt.CostCenterReturns
         /// through this reference.
         /// </summary>
         [Label("成本中心退料")]
-        public static readonly IRefIdProperty CostCenterReturnIdProperty = P<CostCenterReturnDtl>.RegisterRefId(e => e.CostCenterReturnId);
+        public static readonly IRefIdProperty CostCenterReturnIdProperty = P<CostCenterReturnDtl>.RegisterRefId(e => e.CostCenterReturnId, referenceType: ReferenceType.Parent);
         public double CostCenterReturnId
         {
             get { return GetRefId(CostCenterReturnIdProperty); }
