@@ -66,6 +66,7 @@ namespace CYVIVO.WMS.Receipt.FinReceipt
             catch (Exception ex)
             {
                 AppRuntime.Logger.Error($"FTP上传文件失败！文件名：{fileName}，路径：{filePath}", ex);
+                throw;
             }
         }
 
