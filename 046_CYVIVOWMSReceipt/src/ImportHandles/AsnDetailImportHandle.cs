@@ -425,6 +425,7 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                     }
                     else if (pitems.Count > 1)
                     {
+                        flag = false;
                         var msg = "物料扩展属性[{1}]重复录入；".L10nFormat(item.Code, p.Key);
                         AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, msg);
                     }
@@ -436,6 +437,7 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                         var propInfo = p.FirstOrDefault(a => a.Value == values);
                         if (propInfo == null)
                         {
+                            flag = false;
                             var msg = "物料扩展属性[{1}]没有值[{2}]；".L10nFormat(item.Code, p.Key, values);
                             AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, msg);
                         }
@@ -491,7 +493,8 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                     var i = 1;
                     programDtls.OrderBy(f => f.OrderIndex).ForEach(p =>
                     {
-                        flag = CheckLotAttr(dr, i, p);
+                        if (!CheckLotAttr(dr, i, p))
+                            flag = false;
                         i++;
                     });
                 }
@@ -615,12 +618,13 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                     throw new ValidationException("物料【{0}】需要配置包装规则".L10nFormat(itemCode));
 
                 itemPackageRule = itemPackageRuleList.FirstOrDefault();
+                itemPkgRuleDtls = AppRuntime.Service.Resolve<PackageController>().GetMasterUnitItemPackageRuleDetails(new List<double> { itemPackageRule.Id });
             }
 
             //明细规则
             ItemPackageRuleDetail itemPackageRuleDetail = null;
-            // The detail must come from the master-unit details loaded in bulk. A rule found by
-            // the fallback query has no detail in that list unless it was also among the defaults.
+            // The detail comes from the master-unit details loaded in bulk, or, for a rule found
+            // by the fallback query, from the master-unit details loaded for that rule.
             itemPackageRuleDetail = itemPkgRuleDtls.FirstOrDefault(p => p.ItemPackageRuleId == itemPackageRule.Id);
             if (itemPackageRuleDetail == null)
                 throw new ValidationException("物料【{0}】需要配置包装规则明细".L10nFormat(itemCode));
@@ -652,9 +656,9 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
             else if (itemStockData.IsBatch.HasValue && itemStockData.IsBatch.Value)
             {
                 // A row with a batch code takes every attribute from the existing lot, so
-                // attributes entered in the row are ignored. This relies on SetValue having found
-                // a lot with that code.
-                if (mainDataItem.LocCode.IsNotEmpty())
+                // attributes entered in the row are ignored. A batch code that matches no stored
+                // lot is kept as a new batch, with the attributes entered in the row.
+                if (mainDataItem.LocCode.IsNotEmpty() && lot != null)
                 {
                     asnDtl.Lot = mainDataItem.LocCode;
                     //返回源批次信息
@@ -675,7 +679,7 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                 }
                 else
                 {
-                    asnDtl.Lot = AsnDetail.LotProperty.Name;
+                    asnDtl.Lot = mainDataItem.LocCode.IsNotEmpty() ? mainDataItem.LocCode : AsnDetail.LotProperty.Name;
                     // Without a production date, the expiry date alone fills LotAtt02.
                     if (mainDataItem.ProductDate.IsNullOrEmpty())
                     {
