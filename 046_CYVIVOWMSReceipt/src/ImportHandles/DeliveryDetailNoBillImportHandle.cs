@@ -197,6 +197,8 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                             continue;
                         }
                         SetValue(mainDataItem.DetailInfo, item, itemExtProps, itemPackRuleDtldics, originDeliveryDetails, asnId, rstDeliverys);
+                        if (!string.IsNullOrEmpty(mainDataItem.DetailInfo[ImportDataHandle.MessageColumnName].ToString()))
+                            isError = 2;
                     }
                 }
                 catch (Exception ex)
