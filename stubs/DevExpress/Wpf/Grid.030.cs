@@ -1,5 +1,5 @@
 // Stand-in for DevExpress WPF grid (DevExpress.Xpf.Grid, not served): conditional formats held by the table view, its
-// visible columns, selected rows, focused row and column and row deletion over the WPF DataGrid, the visible row count, and the showing-editor event arguments. Only the
+// visible columns, selected rows, focused row and column and row deletion over the WPF DataGrid, the visible row count, row handles mapped to source-list indexes, and the showing-editor event arguments. Only the
 // members the parts call; conditional formats are kept, not drawn.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -81,6 +81,14 @@ namespace DevExpress.Xpf.Grid
     {
         /// <summary>The number of rows shown (the stand-in shows every row).</summary>
         public int VisibleRowCount => this.Items.Count;
+
+        /// <summary>The index in the source list of the row with this handle (rows show in the grid's sort order).</summary>
+        public int GetListIndexByRowHandle(int rowHandle) => rowHandle < 0 || rowHandle >= this.Items.Count ? -1
+            : (this.ItemsSource as System.Collections.IList)?.IndexOf(this.Items[rowHandle]) ?? rowHandle;
+
+        /// <summary>The handle of the row that shows the source list's item at this index.</summary>
+        public int GetRowHandleByListIndex(int listIndex) => this.ItemsSource is System.Collections.IList list && listIndex >= 0 && listIndex < list.Count
+            ? this.Items.IndexOf(list[listIndex]) : InvalidRowHandle;
     }
 
     /// <summary>Arguments of the event raised before a cell editor is shown (Cancel keeps it closed).</summary>

@@ -145,17 +145,18 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
         {
             if (e.Key != Key.Return && e.Key != Key.Return) return;
 
-            // Row handles are used directly as indexes into _snList, so the grid must show rows in
-            // list order with no grouping, sorting or filtering.
-            int currentRow = _tableView.FocusedRowHandle;
+            int rowHandle = _tableView.FocusedRowHandle;
             // Negative handles and out-of-range handles leave the key unhandled.
-            if (currentRow < 0 || currentRow >= _snList.Count) return;
+            if (rowHandle < 0 || rowHandle >= _snList.Count) return;
 
             e.Handled = true; // 拦截回车，防止 DevExpress 默认换行
 
             // 将编辑器内容提交到数据源
             _tableView.CommitEditing();
 
+            // The row handle is mapped to its list index, so sorting or filtering the grid does
+            // not shift rows.
+            int currentRow = _gridControl.GetListIndexByRowHandle(rowHandle);
             // This reads the row only after CommitEditing, because otherwise the scanned text is
             // still sitting in the editor.
             SnInputViewModel row = _snList[currentRow];
@@ -181,7 +182,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
                 // Clearing the Sn lets FindNextEmptyRow treat the row as empty again and keeps a
                 // rejected value out of later duplicate checks.
                 row.Sn = string.Empty;      // 清空该行 Sn，留在当前行重扫
-                FocusSnCell(currentRow);
+                FocusSnCell(rowHandle);
                 return;
             }
 
@@ -189,7 +190,7 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
             int nextRow = FindNextEmptyRow(currentRow);
             if (nextRow >= 0)
             {
-                FocusSnCell(nextRow);
+                FocusSnCell(_gridControl.GetRowHandleByListIndex(nextRow));
             }
             else
             {
