@@ -288,9 +288,9 @@ namespace CYVIVO.WMS.Receipt
             asnDetail.GenerateId();
             // The line number is one more than the highest existing line number. Each new detail
             // is added to AsnDetailList before the next one is built, so lines in a single submit
-            // count up, for example 3 then 4 then 5. Max throws on an empty list and
+            // count up, for example 3 then 4 then 5. Line numbers are compared as numbers, and
             // Convert.ToInt32 throws on a non-numeric LineNo.
-            asnDetail.LineNo = (Convert.ToInt32(asn.AsnDetailList.Max(f => f.LineNo)) + 1).ToString();
+            asnDetail.LineNo = ((asn.AsnDetailList.Max(f => (int?)Convert.ToInt32(f.LineNo)) ?? 0) + 1).ToString();
             asnDetail.AsnId = asn.Id;
             asnDetail.ExpectQty = p.RecvQty;
             asnDetail.ActualQty = p.RecvQty;
