@@ -205,14 +205,14 @@ namespace CYVIVO.WMS.Interfaces
 
             var ctls = Service.Resolve<IReceipt>().GetAsnDatas(asnNos);
 
-            // ToDictionary throws if two ASN records share an AsnNo. TryGetValue below throws if a
-            // label's AsnNo is null.
+            // ToDictionary throws if two ASN records share an AsnNo. A label with no AsnNo keeps
+            // its order type.
             var AsnDic = ctls.ToDictionary(p => p.AsnNo);
 
             foreach (var item in labels)
             {
                 RetAsnData rad;
-                if (AsnDic.TryGetValue(item.AsnNo, out rad))
+                if (item.AsnNo != null && AsnDic.TryGetValue(item.AsnNo, out rad))
                     item.OrderType = rad.OrderType;
             }
 
@@ -298,7 +298,7 @@ namespace CYVIVO.WMS.Interfaces
                         }
                         else
                         {
-                            var btCmdPrint = prints.Where(w => w.Id == erpWh.BtCmdPrintId).FirstOrDefault();
+                            var btCmdPrint = prints.Where(w => w != null && w.Id == erpWh.BtCmdPrintId).FirstOrDefault();
 
                             if (btCmdPrint == null)
                             {
