@@ -700,9 +700,9 @@ namespace CYVIVO.PQC.FinInspBills
         {
             var qualityCategory = AppRuntime.Service.Resolve<ItemController>().GetQualityCategory(bill.ItemId, CategoryType.Quality);
 
-            // No report figures are kept for bills missing a workshop, line or work group. The
-            // item must have a quality category, because its id is read with .Value.
-            if (bill.WorkShopId == null || bill.LineId == null || bill.WorkGroupId == null)
+            // No report figures are kept for bills missing a workshop, line, work group or an
+            // item quality category.
+            if (qualityCategory == null || !qualityCategory.ItemCategoryId.HasValue || bill.WorkShopId == null || bill.LineId == null || bill.WorkGroupId == null)
                 return;
             // The report record is keyed on today's date. A new record is saved first and then
             // filled with counters and date fields from InspectDateEnd.

@@ -51,9 +51,8 @@ namespace CYVIVO.PQC.PatrolInspBills
         protected override void Validate(IEntity entity, RuleArgs e)
         {
             PatrolInspBill me = entity as PatrolInspBill;
-            // Assumes the item is set; a null item would throw here rather than report a rule
-            // message.
-            if (me.Item.State == CYVIVO.Domain.State.Unused)
+            // A bill without an item is left to other rules.
+            if (me.Item != null && me.Item.State == CYVIVO.Domain.State.Unused)
                 e.BrokenDescription = this.MessageBuilder(me);
         }
     }
@@ -70,9 +69,9 @@ namespace CYVIVO.PQC.PatrolInspBills
             MessageBuilder = e =>
             {
                 var detail = e as PatrolInspBillDetail;
-                // The message reloads the bill by id to number the row among details with the same
+                // The message uses the parent bill to number the row among details with the same
                 // check tag.
-                PatrolInspBill bill = RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
+                PatrolInspBill bill = detail.PatrolInspBill ?? RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
                 int index = AppRuntime.Service.Resolve<QMS.Common.BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 return "{0} 行号:{1},项目:{2} 无检验结果".L10nFormat(EnumViewModel.EnumToLabel(detail.CheckTag), index, detail.InspectItemName);
             };
@@ -113,7 +112,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             MessageBuilder = e =>
             {
                 var detail = e as PatrolInspBillDetail;
-                PatrolInspBill bill = RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
+                PatrolInspBill bill = detail.PatrolInspBill ?? RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
                 int index = AppRuntime.Service.Resolve<QMS.Common.BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 return "{0} 行号:{1},项目:{2} 至少录入一个样本值".L10nFormat(EnumViewModel.EnumToLabel(detail.CheckTag), index, detail.InspectItemName);
             };
@@ -169,7 +168,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             MessageBuilder = e =>
             {
                 var detail = e as PatrolInspBillDetail;
-                PatrolInspBill bill = RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
+                PatrolInspBill bill = detail.PatrolInspBill ?? RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
                 int index = AppRuntime.Service.Resolve<QMS.Common.BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 return "{0} 行号:{1},项目:{2} 缺陷数不能大于报检数量".L10nFormat(EnumViewModel.EnumToLabel(detail.CheckTag), index, detail.InspectItemName);
             };
@@ -207,7 +206,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             MessageBuilder = e =>
             {
                 var detail = e as PatrolInspBillDetail;
-                PatrolInspBill bill = RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
+                PatrolInspBill bill = detail.PatrolInspBill ?? RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
                 int index = AppRuntime.Service.Resolve<QMS.Common.BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 // This message also shows the process name, so the row's process must be set for
                 // it to build.

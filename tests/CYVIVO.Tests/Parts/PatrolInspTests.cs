@@ -7,6 +7,8 @@ using CYVIVO.Domain.Validation;
 using CYVIVO.Items;
 using CYVIVO.PQC.PatrolInspBills;
 using CYVIVO.QMS.ApiModel;
+using CYVIVO.QMS.ApiModel.Process;
+using CYVIVO.QMS.ApiModel.WorkOrder;
 using CYVIVO.QMS.Common;
 using Xunit;
 using InspectionType = CYVIVO.Core.Inspections.InspectionType;
@@ -79,6 +81,31 @@ namespace CYVIVO.Tests
 
             // 客户端仍以新建状态保存：已被他人保存过，拒绝
             Assert.Contains("已由其他人员操作并保存", Assert.Throws<ValidationException>(() => ctl.SavePatrolInspBill(Info())).Message);
+        }
+
+        [Fact]
+        public void Saving_a_new_bill_stores_its_chosen_work_orders_and_processes()
+        {
+            PartTables.Migrate(typeof(WoNoInPatrolInspBill));
+            var no = "PN-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var unit = new Unit { Code = no, Name = "个", Precision = 0 };
+            RF.Save(unit);
+            var item = new Item { Code = no, Name = "草坪", UnitId = unit.Id, Type = ItemType.RawMaterial };
+            RF.Save(item);
+            var process = new CYVIVO.QMS.Processes.Process { Code = no, Name = "工序" + no };
+            RF.Save(process);
+            var id = new PatrolInspBill();
+            id.GenerateId();
+            var ctl = AppRuntime.Service.Resolve<PatrolInspBillController>();
+
+            ctl.SaveNewPatrolInspBill(new InspBillInfo { Id = id.Id, No = no, InspBillType = InspectionType.PatrolInspection, InspectionStatus = InspectionStatus.Inspecting, ItemStandardId = 1,
+                ItemId = item.Id, Qty = 10, WorkShopId = 1, LineId = 1, WorkGroupId = 1, InspectionModeId = 1,
+                WoNoList = new List<WorkOrderInfo> { new WorkOrderInfo { Id = 5 }, new WorkOrderInfo { Id = 6 } },
+                ProcessList = new List<ProcessInfo> { new ProcessInfo { Id = process.Id } } });
+
+            var saved = RF.GetById<PatrolInspBill>(id.Id);
+            Assert.Equal("5,6", saved.WorkOrderNo);
+            Assert.Equal(process.Id.ToString(), saved.Process);
         }
     }
 }
