@@ -115,9 +115,14 @@ namespace CYVIVO.WMS.SilkScraps
             String strData = obj.ToString();
             if (!strData.IsNullOrEmpty())
             {
-                // A label already cached is not checked again, so a second row with the same label
-                // passes even if its quantity or lot differ.
-                if (!dicPackingLabelSn.ContainsKey(strData))
+                // A label already cached was taken by an earlier row, so a second row with the same
+                // label is reported as a duplicate.
+                if (dicPackingLabelSn.ContainsKey(strData))
+                {
+                    messageTip = "序列号标签:[{0}]重复!".L10nFormat(strData);
+                    AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, messageTip);
+                }
+                else
                 {
                     var entity = AppRuntime.Service.Resolve<PackingLabelSnService>().GetPackingLabelSn(strData, new EagerLoadOptions().LoadWithViewProperty());
                     if (entity != null)
@@ -215,6 +220,7 @@ namespace CYVIVO.WMS.SilkScraps
                     // Line numbers start at 1 and advance only after a row saves, so i - 1 in the
                     // catch points at the row that failed as long as no earlier row failed.
                     int i = 1;
+                    bool hasRowError = false;
                     foreach (var gr in group)
                     {
                         try
@@ -361,11 +367,12 @@ namespace CYVIVO.WMS.SilkScraps
                             // inner message is shown, or its own when it has no inner exception.
                             string msg = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
                             AppendErrorMsg(drs[i - 1], ImportDataHandle.MessageColumnName, msg);
+                            hasRowError = true;
                         }
                     }
-                    // Completes even when some rows failed, so the rows that saved are committed
-                    // and the failed rows carry only their messages.
-                    transaction.Complete();
+                    // Completes only when every row saved; otherwise nothing is committed and the
+                    // failed rows carry their messages.
+                    if (!hasRowError) transaction.Complete();
                 }
             }
             catch (Exception ex)

@@ -31,9 +31,8 @@ namespace CYVIVO.WMS.ViewModels
 
         public double StorageLocationId
         {
-            // Reads the nullable id and takes .Value, so reading this before a location is set
-            // throws InvalidOperationException.
-            get { return GetRefNullableId<double>(StorageLocationIdProperty).Value; }
+            // Reads the nullable id or its default, so a row with no location reads as 0.
+            get { return GetRefNullableId<double>(StorageLocationIdProperty).GetValueOrDefault(); }
             set { SetRefNullableId<double>(StorageLocationIdProperty, value); }
         }
 
@@ -58,9 +57,8 @@ namespace CYVIVO.WMS.ViewModels
 
         public double WarehouseId
         {
-            // Same as StorageLocationId: reading this with no warehouse set throws, since the
-            // nullable id has no value.
-            get { return GetRefNullableId<double>(WarehouseIdProperty).Value; }
+            // Same as StorageLocationId: a row with no warehouse reads as 0.
+            get { return GetRefNullableId<double>(WarehouseIdProperty).GetValueOrDefault(); }
             set { SetRefNullableId<double>(WarehouseIdProperty, value); }
         }
 
