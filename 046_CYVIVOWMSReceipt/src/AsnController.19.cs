@@ -218,7 +218,7 @@ namespace CYVIVO.WMS.Receipt
                 var ruleDt = context.itemPackageRuleDetails.FirstOrDefault(p => p.ItemPackageRuleId == rule.Id);
                 if (ruleDt == null) throw new ValidationException(ItemNeedPackingRuleMsg.L10nFormat(item.Code));
                 context.itemStockDataDic.TryGetValue(item.Id, out ItemStockData itemStockData);
-                AsnDetail asnDetail = new AsnDetail();
+                AsnDetail asnDetail = new AsnDetail { ExpectQty = asnDetailTemp.ExpectQty };
                 CreateAsnDetailSetDetailData(context.asn, asnDetail, context.stageLocation, rule, ruleDt, context.lineNo.ToString(), item, asnDetailTemp.Lot, lots);
                 asnDetail.ExpectQty = asnDetailTemp.ExpectQty;
                 asnDetail.OrderNo = asnDetailTemp.WorkNo;

@@ -104,8 +104,9 @@ namespace CYVIVO.WMS.Receipt
                     // When connected directly to data the exception's own message is returned.
                     // Otherwise the inner exception's message is used, or its own when it has none.
                     rst = AppRuntime.Location.ConnectDataDirectly ? ex.Message : (ex.InnerException ?? ex).Message;
+                    return rst;
                 }
-                // Complete is reached only after the loop ends or an exception is caught. An early
+                // Complete is reached only after the loop ends. An exception or an early
                 // return from a validation check leaves the scope without Complete, so its writes
                 // are not committed.
                 ts.Complete();
@@ -163,12 +164,12 @@ namespace CYVIVO.WMS.Receipt
 
             if (asnDtls.Any(p => p.AsnState != AsnState.Collect))
                 throw new ValidationException("ASN明细状态不是收货状态".L10N());
-            // Updates the detail rows before the transaction scope opens, ahead of the per-line
-            // checks.
-            DB.Update<AsnDetail>().Where(p => asnDtllist.Contains(p.Id)).Execute();
-
             using (SingleTransactionScope ts = DbAccesserFactory.TransactionScope("WMS"))
             {
+                // Updates the detail rows inside the transaction scope, then reads them back ahead
+                // of the per-line checks.
+                DB.Update<AsnDetail>().Where(p => asnDtllist.Contains(p.Id)).Execute();
+                asnDtls = ResolverService.Resolve<AsnService>().GetAsnDetailList(asnDtllist, null);
                 foreach (var asnDtl in asnDtls)
                 {
                     //如果明细冻结，不能报检
@@ -758,10 +759,10 @@ namespace CYVIVO.WMS.Receipt
                         asnDtl.UnQualifiedQty = 0;
                     }
                     // When both counts are positive this block runs last, so the line ends with
-                    // QualifiedQty 0 and only the unqualified count.
+                    // the order's qualified count and the unqualified count.
                     if (asnIqc.UnQualifiedQty > 0)
                     {
-                        asnDtl.QualifiedQty = 0;
+                        asnDtl.QualifiedQty = asnIqc.QualifiedQty ?? 0;
                         asnDtl.UnQualifiedQty = asnIqc.UnQualifiedQty;
                     }
 
@@ -1045,9 +1046,8 @@ namespace CYVIVO.WMS.Receipt
         }
         public virtual EntityList<AsnIqcInspection> GetAsnIqcInspections(List<string> SourceKeys)
         {
-            var query  = Query<AsnIqcInspection>();
             return SourceKeys.Distinct().SplitContains(
-                pAsnDtlIds => query.Where(p => pAsnDtlIds.Contains(p.FSrcEntryId) && p.QuaInspectionState == QuaInspectionState.BeSubmmited).ToList(null, new EagerLoadOptions().LoadWithViewProperty())
+                pAsnDtlIds => Query<AsnIqcInspection>().Where(p => pAsnDtlIds.Contains(p.FSrcEntryId) && p.QuaInspectionState == QuaInspectionState.BeSubmmited).ToList(null, new EagerLoadOptions().LoadWithViewProperty())
             );
         }
 

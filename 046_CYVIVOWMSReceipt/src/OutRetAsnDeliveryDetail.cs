@@ -15,7 +15,7 @@ namespace CYVIVO.WMS.Receipt
     [Label("送货明细（外协退料）")]
     public class OutRetAsnDeliveryDetail : BaseAsnDeliveryDetail
     {
-        public static readonly IRefIdProperty AsnIdProperty = P<RetAsnDeliveryDetail>.RegisterRefId(e => e.AsnId, ReferenceType.Parent);
+        public static readonly IRefIdProperty AsnIdProperty = P<OutRetAsnDeliveryDetail>.RegisterRefId(e => e.AsnId, ReferenceType.Parent);
         /// <summary>
         /// 关联的ASN
         /// </summary>
