@@ -440,10 +440,10 @@ namespace CYVIVO.MSA.LinearAnalysis
         public virtual EntityList<LinearAnalysisBillValue> GetHistoryValues(double billId)
         {
             // Rebuilds the values from the chart JSON saved at the last analysis, not from the
-            // value table, so the result reflects the data as it was then. A bill with no result
-            // fails here.
+            // value table, so the result reflects the data as it was then.
             LinearViewChartModel viewChaitModel = null;
             var bill = _linearAnalysisBillDao.GetById(billId);
+            if (bill.Result == null) return new EntityList<LinearAnalysisBillValue>();
             viewChaitModel = JsonConvert.DeserializeObject<LinearViewChartModel>(bill.Result.ChartInfo);
             var valueList = JsonConvert.DeserializeObject<EntityList<LinearAnalysisBillValue>>(viewChaitModel.ValueData);
             return valueList;

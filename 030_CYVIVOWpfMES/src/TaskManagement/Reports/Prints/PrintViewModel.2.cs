@@ -265,22 +265,14 @@ namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
             Barcode barcode = null;
             // 1.序列号管理
             var controller = AppRuntime.Service.Resolve<BarcodeController>();
-            var barcodeList = controller.GetBarcodes(WorkOrder.Id);
             // A single serial is generated from the selected number rule; it becomes the new
             // product barcode and the end of the range.
             var firstSn = AppRuntime.Service.Resolve<NumberRuleController>().GenerateSegment(this.NumberRule.Id, 1, this.WorkOrder).First();
 
             var startSn = firstSn;
             var endSn = firstSn;
-            // For a work order with earlier barcodes, the range starts at the Sn of the most
-            // recently created one. For example, if the last barcode was A0005 and the rule yields
-            // A0006, the range runs A0005 to A0006. With no earlier barcodes, start and end are
-            // the same new serial.
-            if (barcodeList.Any())
-            {
-                var thisBarcodes = barcodeList.OrderByDescending(t => t.CreateDate);
-                startSn = thisBarcodes.First().Sn;
-            }
+            // The range holds only the new serial, whether or not the work order already has
+            // earlier barcodes.
             var barcodeRange = new BarcodeRange()
             {
                 PrintQty = 1,
