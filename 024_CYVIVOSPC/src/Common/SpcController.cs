@@ -11,6 +11,7 @@ using CYVIVO.SPC.ControlChartDefinitions;
 using CYVIVO.SPC.ControlChartRules;
 using CYVIVO.SPC.InputDatas;
 using CYVIVO.SPC.Common.ControlChartSampling;
+using CYVIVO.SPC.CpkReport.Settings;
 using CYVIVO.Domain.Validation;
 
 namespace CYVIVO.SPC.Common
@@ -194,20 +195,20 @@ namespace CYVIVO.SPC.Common
                         //筛选条件拼接处理 
                         List<string> conditions = value.ToString().Split(',').ToList();
                         if (value.ToString().IndexOf("%") != -1 && conditions.Count <= 1)
-                            strWhere.Append(where_and + column.Name + " like N'" + EscapeSqlValue(value.ToString(), controlChartDefinition) + "'");
+                            strWhere.Append(where_and + column.Name + " like N'" + CpkReportController.EscapeSqlValue(value, controlChartDefinition.DataSource.Database.DatabaseType) + "'");
                         else
                         {
                             if (conditions.Count > 1)
                             {
                                 for (int i = 0; i < conditions.Count; i++)
                                 {
-                                    conditions[i] = "'" + EscapeSqlValue(conditions[i], controlChartDefinition) + "'";
+                                    conditions[i] = "'" + CpkReportController.EscapeSqlValue(conditions[i], controlChartDefinition.DataSource.Database.DatabaseType) + "'";
                                 }
                                 strWhere.Append(where_and + column.Name + " IN (" + string.Join(",", conditions) + ")");
                             }
                             else
                             {
-                                strWhere.Append(where_and + column.Name + " =N'" + EscapeSqlValue(value.ToString(), controlChartDefinition) + "'");
+                                strWhere.Append(where_and + column.Name + " =N'" + CpkReportController.EscapeSqlValue(value, controlChartDefinition.DataSource.Database.DatabaseType) + "'");
                             }
                         }
                     }
@@ -263,13 +264,6 @@ namespace CYVIVO.SPC.Common
                 MakeRealTimeAnalyzerWhereCondition(strWhere, controlChartDefinition, start, end);
             }
             return strWhere.ToString();
-        }
-
-        private static string EscapeSqlValue(string value, ControlChartDefinition controlChartDefinition)
-        {
-            if (controlChartDefinition.DataSource.Database.DatabaseType == MySqlType)
-                value = value.Replace("\\", "\\\\");
-            return value.Replace("'", "''");
         }
 
         private void MakeRealTimeAnalyzerWhereCondition(StringBuilder strWhere, ControlChartDefinition controlChartDefinition, DateTime? start, DateTime? end)
@@ -581,7 +575,7 @@ namespace CYVIVO.SPC.Common
                     if (value != null && value.ToString() != "")
                     {
                         if (column.DataType != typeof(DateTime).FullName)
-                            strSQL = strSQL + where_and + f.StandardField + "=N'" + EscapeSqlValue(value.ToString(), def) + "'";
+                            strSQL = strSQL + where_and + f.StandardField + "=N'" + CpkReportController.EscapeSqlValue(value, def.DataSource.Database.DatabaseType) + "'";
                         else
                         {
                             if (def.DataSource.Database.DatabaseType == OracleType)

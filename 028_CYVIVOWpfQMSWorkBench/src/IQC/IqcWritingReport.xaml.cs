@@ -103,7 +103,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
             IqcBill bill = AppRuntime.Service.Resolve<IqcBillController>().GetIqcBillById(sourceBillId);
             // Sorting by CheckTag descending keeps items of the same check type together in the
             // panel, so both kinds are not interleaved.
-            var detaillist = bill?.DetailList.OrderByDescending(p => p.CheckTag).ToList() ?? new List<IqcBillDetail>();
+            var detaillist = bill.DetailList.OrderByDescending(p => p.CheckTag).ToList();
             InspItemList.Clear();
             foreach (var detail in detaillist)
             {
@@ -202,7 +202,6 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
         {
             if (value.EditValue != null)
             {
-                DefectCode = null;
                 CompareType lowCompare, maxCompare;
                 // value.Text must parse as a decimal; any other text makes decimal.Parse throw a
                 // FormatException here.
@@ -335,8 +334,8 @@ namespace CYVIVO.Wpf.QMS.WorkBench.IQC
                     // recordedQty is 1-based, so entry 3 writes ValueList[2].
                     IqcValue value = detail.ValueList[recordedQty - 1];
                     value.CheckValue = checkvalue;
-                    // DefectCode holds the defect picked for this entry, or null for a passing
-                    // value.
+                    // DefectCode is whatever defect was last picked, so a passing value can carry
+                    // the previously chosen defect.
                     value.Defect = DefectCode;
                     RepositoryFactory.Save(value);
                 }

@@ -71,7 +71,7 @@ namespace CYVIVO.PQC.PatrolInspBills
                 var detail = e as PatrolInspBillDetail;
                 // The message uses the parent bill to number the row among details with the same
                 // check tag.
-                PatrolInspBill bill = detail.PatrolInspBill ?? RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
+                PatrolInspBill bill = detail.PatrolInspBill;
                 int index = AppRuntime.Service.Resolve<QMS.Common.BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 return "{0} 行号:{1},项目:{2} 无检验结果".L10nFormat(EnumViewModel.EnumToLabel(detail.CheckTag), index, detail.InspectItemName);
             };
@@ -112,7 +112,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             MessageBuilder = e =>
             {
                 var detail = e as PatrolInspBillDetail;
-                PatrolInspBill bill = detail.PatrolInspBill ?? RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
+                PatrolInspBill bill = detail.PatrolInspBill;
                 int index = AppRuntime.Service.Resolve<QMS.Common.BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 return "{0} 行号:{1},项目:{2} 至少录入一个样本值".L10nFormat(EnumViewModel.EnumToLabel(detail.CheckTag), index, detail.InspectItemName);
             };
@@ -168,7 +168,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             MessageBuilder = e =>
             {
                 var detail = e as PatrolInspBillDetail;
-                PatrolInspBill bill = detail.PatrolInspBill ?? RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
+                PatrolInspBill bill = detail.PatrolInspBill;
                 int index = AppRuntime.Service.Resolve<QMS.Common.BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 return "{0} 行号:{1},项目:{2} 缺陷数不能大于报检数量".L10nFormat(EnumViewModel.EnumToLabel(detail.CheckTag), index, detail.InspectItemName);
             };
@@ -206,7 +206,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             MessageBuilder = e =>
             {
                 var detail = e as PatrolInspBillDetail;
-                PatrolInspBill bill = detail.PatrolInspBill ?? RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
+                PatrolInspBill bill = detail.PatrolInspBill;
                 int index = AppRuntime.Service.Resolve<QMS.Common.BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 // This message also shows the process name, so the row's process must be set for
                 // it to build.

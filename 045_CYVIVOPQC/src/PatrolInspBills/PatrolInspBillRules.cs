@@ -32,7 +32,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             this.MessageBuilder = e =>
             {
                 var detail = e as PatrolInspBillDetail;
-                var info = detail.PatrolInspBill ?? RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
+                var info = detail.PatrolInspBill;
                 var lineNo = AppRuntime.Service.Resolve<BillBaseController>().IndexOfDetails(detail, info.DetailList,
                     detail.CheckTag);
                 return "{0} 行号:{1},工序:{2},项目:{3} 缺少缺陷描述".L10nFormat(
@@ -84,7 +84,7 @@ namespace CYVIVO.PQC.PatrolInspBills
             this.MessageBuilder = e =>
             {
                 var detail = e as PatrolInspBillDetail;
-                var info = detail.PatrolInspBill ?? RF.GetById<PatrolInspBill>(detail.PatrolInspBillId);
+                var info = detail.PatrolInspBill;
                 var lineNo = AppRuntime.Service.Resolve<BillBaseController>().IndexOfDetails(detail, info.DetailList,
                     detail.CheckTag);
                 return "{0} 行号:{1},工序:{2},项目:{3} 缺少缺陷代码".L10nFormat(

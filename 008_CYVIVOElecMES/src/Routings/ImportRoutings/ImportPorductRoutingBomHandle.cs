@@ -325,8 +325,7 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         private bool ValidateRouting(object obj, out string messageTip, DataRow row)
         {
             bool isVaild = true;
-            // The text is trimmed here, as the row handler and the later lookups use trimmed text.
-            string routingText = obj.ToString().Trim();
+            string routingText = obj.ToString();
             messageTip = string.Empty;
             if (ValidateIsNull(ref messageTip, routingText, "工艺路线")) return false;
             if (!_routingDict.ContainsKey(routingText))
@@ -382,7 +381,7 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         private bool ValidateSegment(object obj, out string messageTip, DataRow row)
         {
             var isValid = true;
-            var segmentText = obj.ToString().Trim();
+            var segmentText = obj.ToString();
             messageTip = string.Empty;
             // A blank segment is allowed and is valid. Only non-blank text that is not cached
             // causes a lookup.
@@ -464,7 +463,7 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         private bool ValidateProcess(object obj, out string messageTip, DataRow row)
         {
             var isValid = true;
-            var processText = obj.ToString().Trim();
+            var processText = obj.ToString();
             messageTip = string.Empty;
             if (ValidateIsNull(ref messageTip, processText, "工序")) return false;
             // A process id is cached at its first match, and every row is still checked against

@@ -101,9 +101,7 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
                         string productCode = row.Field<string>(ColIndex("产品编码")).Trim();
                         string routing= row.Field<string>(ColIndex("工艺路线")).Trim();
                         string strVersion = row.Field<string>(ColIndex("工艺路线版本")).Trim();
-                        // Segment is trimmed as well, so the ContainsKey check and the lookup use
-                        // the same key.
-                        string strSegment = row.Field<string>(ColIndex("工段"))?.Trim();
+                        string strSegment = row.Field<string>(ColIndex("工段"));
                         ProductRoutingVersion productRoutingVersion=new ProductRoutingVersion();
 
                         var productId = _productDict[productCode];
@@ -203,7 +201,7 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
 
         private bool ValidateProduct(object obj, out string messageTip, DataRow row)
         {
-            string productCode=obj.ToString().Trim();
+            string productCode=obj.ToString();
             messageTip = string.Empty;
 
             if (ValidateIsNull(ref messageTip, productCode, "产品编码")) return false;
@@ -240,7 +238,7 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         {
             bool valdate = true;
 
-            string routing = obj.ToString().Trim();
+            string routing = obj.ToString();
             messageTip = string.Empty;
 
             if (ValidateIsNull(ref messageTip, routing, "工艺路线")) return false;
@@ -264,12 +262,12 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         {
             bool valdate = true;
 
-            var version = obj.ToString().Trim();
+            var version = obj.ToString();
             messageTip = string.Empty;
 
             if (ValidateIsNull(ref messageTip, version, "工艺路线版本")) return false;
 
-            var routing=row.Field<string>(ColIndex("工艺路线"))?.Trim();
+            var routing=row.Field<string>(ColIndex("工艺路线"));
             var versionKey = routing + "\u0001" + version;
             // Version cache is keyed by routing and version text together, so the same version
             // under a second routing is looked up separately.
@@ -306,7 +304,7 @@ namespace CYVIVO.Elec.MES.Routings.ImportRoutings
         {
             bool valdate = true;
 
-            string segment = obj.ToString().Trim();
+            string segment = obj.ToString();
             messageTip = string.Empty;
 
             // Returning true on empty makes the segment optional.

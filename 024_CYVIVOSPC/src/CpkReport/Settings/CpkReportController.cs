@@ -307,7 +307,7 @@ namespace CYVIVO.SPC.CpkReport.Settings
         /// <summary>
         /// 转义SQL字符串值
         /// </summary>
-        private string EscapeSqlValue(object value, string databaseType)
+        internal static string EscapeSqlValue(object value, string databaseType)
         {
             string text = Convert.ToString(value) ?? string.Empty;
             if (databaseType == "MySql")

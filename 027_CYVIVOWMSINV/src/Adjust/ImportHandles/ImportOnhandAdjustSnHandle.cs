@@ -387,11 +387,9 @@ namespace CYVIVO.WMS.INV.Adjust.ImportHandles
                 if(snLabels.Any())
                 {
                     var snNos = snLabels.Select(p => p.No).Distinct().ToList();
-                    // labelRoots is loaded in VaildData only when some label carried a package
-                    // number, so serials without a package are claimed by their own number.
-                    var snNoLabels = labelRoots.Where(p => snNos.Contains(p.LowestNo)).ToList();
-                    var uppderNos = snNoLabels.Select(p => p.No).Concat(snLabels.Where(p => !p.PackageNo.IsNotEmpty()).Select(p => p.No)).Distinct().ToList();
-                    labelAssignService.UpdateHigestLabelAssignsByRoots(uppderNos, onhandAdjust.No, typeof(CYVIVO.WMS.INV.Adjust.OnhandAdjust).FullName);
+                    // The top-level label of each serial is claimed; a serial without a package is
+                    // its own top level.
+                    labelAssignService.UpdateHigestLabelAssigns(snNos, onhandAdjust.No, typeof(CYVIVO.WMS.INV.Adjust.OnhandAdjust).FullName);
 
                 }
 

@@ -430,11 +430,9 @@ namespace CYVIVO.WMS.INV.Allocate.ImportHandles
                     if (serialPacks.Any())
                     {
                         List<string> locationLabels = serialPacks.Select(p => p.No).Distinct().ToList();
-                        // labelRoots is filled only when some label has a package number, so
-                        // serials without a package are assigned by their own number.
-                        var locationLabelRoots = labelRoots.Where(p => locationLabels.Contains(p.LowestNo)).Distinct().ToList();
-                        var highestNos = locationLabelRoots.Select(f => f.No).Concat(serialPacks.Where(p => !p.PackageNo.IsNotEmpty()).Select(p => p.No)).Distinct().ToList();
-                        assignService.UpdateHigestLabelAssignsByRoots(highestNos, bill.No, typeof(InventoryAllocate).FullName);
+                        // The top-level label of each serial is assigned; a serial without a
+                        // package is its own top level.
+                        assignService.UpdateHigestLabelAssigns(locationLabels, bill.No, typeof(InventoryAllocate).FullName);
                     }
 
                     tran.Complete();

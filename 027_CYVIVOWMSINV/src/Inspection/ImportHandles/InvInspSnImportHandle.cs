@@ -418,11 +418,9 @@ namespace CYVIVO.WMS.INV.Inspection.ImportHandles
                 if (labels.Any())
                 {
                     var locationLabels = labels.Select(p => p.No).Distinct().ToList();
-                    // This relies on labelRoots having been filled by VaildData. Serials without a
-                    // package are assigned by their own number.
-                    var tempLabelRoots = this.labelRoots.Where(p => locationLabels.Contains(p.LowestNo)).Distinct().ToList();
-                    var highestNos = tempLabelRoots.Select(f => f.No).Concat(labels.Where(p => !p.PackageNo.IsNotEmpty()).Select(p => p.No)).Distinct().ToList();
-                    packingLabelAssignController.UpdateHigestLabelAssignsByRoots(highestNos, inventoryInspection.No, typeof(InventoryInspection).FullName);
+                    // The top-level label of each serial is assigned; a serial without a package is
+                    // its own top level.
+                    packingLabelAssignController.UpdateHigestLabelAssigns(locationLabels, inventoryInspection.No, typeof(InventoryInspection).FullName);
                 }
 
                 tc.Complete();

@@ -242,8 +242,7 @@ namespace CYVIVO.WMS.INV.Move.ImportHandles
             // package number. Otherwise they are looked up by the serial itself.
             if (packageNos.Any())
             {
-                // labelRoots is loaded only in this branch; in the other branch it stays empty,
-                // and the save step then assigns serials without a package by their own number.
+                // labelRoots is loaded only in this branch; in the other branch it stays empty.
                 labelRoots = service.GetPackingLabelRoots(sns);
 
                 var locationItemIds = dicItemStock.Where(p => p.Value != null && p.Value.SerialModel == SerialModel.PositionTracking).Select(p => p.Key).Distinct().ToList();
@@ -364,11 +363,9 @@ namespace CYVIVO.WMS.INV.Move.ImportHandles
                     if (locationLabels.Any())
                     {
                         var locationLabelNos = locationLabels.Select(p => p.No).Distinct().ToList();
-                        var tempLabelRoot = labelRoots.Where(p => locationLabelNos.Contains(p.LowestNo)).Distinct().ToList();
                         // Top-level packages, and serials without a package, are assigned to this
                         // bill number and type so that other orders see them as allocated in the check above.
-                        var highestNos = tempLabelRoot.Select(f => f.No).Concat(locationLabels.Where(p => !p.PackageNo.IsNotEmpty()).Select(p => p.No)).Distinct().ToList();
-                        service.UpdateHigestLabelAssignsByRoots(highestNos, bill.No, typeof(InventoryMove).FullName);
+                        service.UpdateHigestLabelAssigns(locationLabelNos, bill.No, typeof(InventoryMove).FullName);
                     }
                     tran.Complete();
                 }
