@@ -174,9 +174,12 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
             var lpn = dr[ColIndex(ColumnNameList[5])].ToString();
 
             // Once a line number is cached, later rows with the same line number return here
-            // without any of the checks below.
+            // after only their own LPN is checked.
             if (dicAsnDetail.ContainsKey(value))
             {
+                messageTip = ValidLpn(dicAsnDetail[value], lpn);
+                if (!StringExtension.IsNullOrEmpty(messageTip))
+                    AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, messageTip);
                 return true;
             }
 
@@ -505,7 +508,7 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                     }
                 }
 
-                // Add throws on a key already present, which a duplicated serial number produces.
+                // labelDic has one entry per serial number, so each number is added once.
                 dicSn.Add(p.No, sn);
 
                 dicSnLabel.Add(p.No, p);
@@ -513,7 +516,7 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
 
             // Second pass: new serial numbers with no label. Both maps get null so the save step
             // creates a new label and serial record for them.
-            sns.Where(p => !labelDic.ContainsKey(p)).ForEach(p =>
+            sns.Where(p => !labelDic.ContainsKey(p)).Distinct().ForEach(p =>
             {
                 var dr = drs.FirstOrDefault(a => a[2].ToString() == p);
                 if (sns.Count(a => a == p) > 1)
@@ -599,6 +602,7 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
             dicAsnDetail.Values.ForEach(asnDtl =>
             {
                 var dtlAsnSns = newAsnSns.Where(p => p.AsnDetailId == asnDtl.Id).ToList();
+                updateLabelIdDic.Clear();
 
                 ItemStockData itemStockData;
                 dicItemStockData.TryGetValue(asnDtl.ItemId, out itemStockData);
