@@ -273,16 +273,19 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 }
 
                 //创建收货入库接收暂存库位
-                if (locId == null)
+                var stageLocId = locId;
+                if (stageLocId == null)
                 {
                     var wareHouseExt =
                         Service.Resolve<CYVIVO.Warehouses.WarehouseController>()
                             .GetStageStorageLocation(asn.WarehouseId);
-                    locId = wareHouseExt.Id;
+                    stageLocId = wareHouseExt.Id;
                 }
 
                 //创建入库单明细
-                var asnDetails = CreateAsnDetail2(itemids, asn, p.ToList(), locId.Value, invCollectDatas, false,
+                var asnDetails = isRecive
+                    ? CreateAsnDetail(itemids, asn, p.ToList(), stageLocId.Value, true, invCollectDatas, StockOrderDetailId)
+                    : CreateAsnDetail2(itemids, asn, p.ToList(), stageLocId.Value, invCollectDatas, false,
                     StockOrderDetailId, "");
 
                 //创建入库单
@@ -300,7 +303,10 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 collectAsnIds.Add(asn.Id);
             });
             //汇总更新入库单
-            Service.Resolve<AsnController>().CollectAsn(collectAsnIds, false);
+            // A received notice has no audited line left to collect; the caller posts the
+            // returned inventory data instead.
+            if (!isRecive)
+                Service.Resolve<AsnController>().CollectAsn(collectAsnIds, false);
 
             return invCollectDatas;
         }
@@ -415,7 +421,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 // warehouse's stage location instead.
                 if (isTransfer || transaction.Name != "良品退料")
                 {
-                    // As above, locId is fixed by the first group and reused for the rest.
+                    // Here locId is fixed by the first group and reused for the rest.
                     if (locId == null)
                     {
                         var loc = Service.Resolve<CYVIVO.Warehouses.WarehouseController>().GetLocByCode(returnData.LocCode);
@@ -550,16 +556,17 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 }
 
                 //创建收货入库接收暂存库位
-                if (locId == null)
+                var stageLocId = locId;
+                if (stageLocId == null)
                 {
                     var wareHouseExt =
                         Service.Resolve<CYVIVO.Warehouses.WarehouseController>()
                             .GetStageStorageLocation(asn.WarehouseId);
-                    locId = wareHouseExt.Id;
+                    stageLocId = wareHouseExt.Id;
                 }
 
                 //创建入库单明细
-                var asnDetails = CreateAsnDetail(itemids, asn, p.ToList(), locId.Value, isRecive, invCollectDatas, StockOrderDetailId);
+                var asnDetails = CreateAsnDetail(itemids, asn, p.ToList(), stageLocId.Value, isRecive, invCollectDatas, StockOrderDetailId);
 
                 //创建入库单
                 RepositoryFactory.Save(asn);
