@@ -138,9 +138,9 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                     effectTasks.AddRange(taskData.Where(p => effectTaskIds2.Contains(p.Id)).ToList());
                 }
             }
-            // ItemId.Value throws if any kept task has no item, even though the loop below allows
+            // Tasks without an item are skipped here, and the loop below allows
             // for a null ItemId.
-            var itemIds = effectTasks.Select(p => p.ItemId.Value).Distinct().ToList();
+            var itemIds = effectTasks.Where(p => p.ItemId.HasValue).Select(p => p.ItemId.Value).Distinct().ToList();
             var items = itemCtl.GetItemStockData(itemIds).ToDictionary(p => p.ItemId);
             // The suggested location shown to the user comes from ASN receive transactions into
             // locations whose ERP warehouse joins picking, not from the task's own suggested
