@@ -78,6 +78,8 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 task = RF.GetById<TaskManagement>(taskId.Value);
             else if (isGetTask)
             {
+                if (lowLabel == null)
+                    throw new ValidationException("扫描标签:[{0}]没有最下级包装".L10nFormat(sn));
                 task = AppRuntime.Service.Resolve<TaskController>().GetTaskManagement(lowLabel.AsnNo, lowLabel.SourceData);
             }
             else
