@@ -64,8 +64,8 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
             // label is a package level above them.
             var lowLabels = allLabels.Where(f => lowerSnDic.ContainsKey(f.No)).ToList(); //是ScanSn集合
             var packageNoLabels = allLabels.Where(f => !lowerSnDic.ContainsKey(f.No)).ToList(); //不是ScanSn集合
-            // This list is read before the collect steps below run, so labels flagged IsSequence
-            // later in CreateAsnDiskCollectSn are not added to it.
+            // This list is read again after the collect steps below run, so labels flagged
+            // IsSequence later in CreateAsnDiskCollectSn are added to it.
             var noStrs = lowLabels.Where(f => f.IsSequence).Select(f => f.No).ToList();
 
             Dictionary<string, double> dicDtlSn = new Dictionary<string, double>();
@@ -196,6 +196,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
                 {
                     onhandState = OnhandState.NG;
                 }
+                noStrs = lowLabels.Where(f => f.IsSequence).Select(f => f.No).ToList();
                 // The label state update is skipped when no scanned lowest-level label was a
                 // sequence label.
                 if (noStrs.Count > 0)
