@@ -105,10 +105,14 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 throw new ValidationException("最下级标签存在空标签".L10N());
             }
             var labelIds = lowLabels.Select(p => p.Id).Distinct().ToList();
-            // FirstOrDefault returns null when no lowest labels come back, and the next line then
-            // fails on firstLabel.ItemId. The item of the first label is taken to stand for the
-            // whole scan.
+            // FirstOrDefault returns null when no lowest labels come back; that case and a first
+            // label without an item are refused here. The item of the first label is taken to
+            // stand for the whole scan.
             var firstLabel = lowLabels.FirstOrDefault();
+            if (firstLabel?.ItemId == null)
+            {
+                throw new ValidationException("扫描标签:[{0}]的最下级标签没有物料".L10nFormat(scanNo));
+            }
             var item = AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(firstLabel.ItemId.Value);
 
             var isSn = AppRuntime.Service.Resolve<ItemExtController>().CheckIsSerialNumber(item);
