@@ -157,7 +157,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces {
 				// This inner loop runs once per receipt line over all labels. It skips labels
 				// whose source is a different line.
 				foreach (var label in lowLabels) {
-					var asnDtl = asnDtls.FirstOrDefault(f => f.Id == label.SourceId. Value);
+					var asnDtl = asnDtls.FirstOrDefault(f => f.Id == label.SourceId. Value && f.Id == p.Id);
 					if (asnDtl == null) continue;
 					var collectQty = (decimal)label.Qty;
 					var containerChildTotalQty = lowLabels.Sum(f => f.Qty);
