@@ -65,7 +65,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces{
 			var pageInfo = new PagingInfo();
 			pageInfo.PageNumber = pageNumber;
 			pageInfo.PageSize = pageSize;
-			return query.OrderByDescending(p => p.CreateDate).ToList(null, elo.LoadWithViewProperty());
+			return query.OrderByDescending(p => p.CreateDate).ToList(pageInfo, elo.LoadWithViewProperty());
 		}
 		private void UpdateBill(AsnDetail asnDtl)
 		{
