@@ -65,45 +65,41 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 //资源界面要求，采集模式需要将审核状态的明细加载出来供选择
                 dtlList.OrderBy(f => f.LineNo).ForEach(p =>
                 {
-                    // Only the first detail, by line number, for a given item, extended property
-                    // and lot is kept, so later lines with the same key add neither a row nor
-                    // quantity.
-                    if (!rst.Any(f => f.ItemId == p.ItemId && f.ItemExtPropName == p.ItemExtPropName && f.LotCode == p.Lot))
+                    // Each detail gives its own row, with its own id and receivable quantity,
+                    // because the submit receives against the one detail id it is given.
+                    decimal actualQty = 0.0M;
+                    //若为部分收货状态  则已收货数量为实收数量 超收数量  未收对应部分 若审核状态 实收与超收为0
+                    if (p.AsnState == AsnState.PartCollect)
+                    { actualQty = (p.ActualQty > 0.0m ? p.ActualQty.Value : 0.0m); }
+
+                    var obj = new StandardCollectDetailData
                     {
-                        decimal actualQty = 0.0M;
-                        //若为部分收货状态  则已收货数量为实收数量 超收数量  未收对应部分 若审核状态 实收与超收为0
-                        if (p.AsnState == AsnState.PartCollect)
-                        { actualQty = (p.ActualQty > 0.0m ? p.ActualQty.Value : 0.0m); }
+                        AsnDetailId = p.Id,
+                        ItemId = p.ItemId,
+                        ItemCode = p.ItemCode,
+                        ItemName = p.ItemName,
+                        ItemUnitName = p.ItemUnitName,
+                        ItemExtPropName = p.ItemExtPropName,
+                        CanRecQty = p.ExpectQty - actualQty,
 
-                        var obj = new StandardCollectDetailData
-                        {
-                            AsnDetailId = p.Id,
-                            ItemId = p.ItemId,
-                            ItemCode = p.ItemCode,
-                            ItemName = p.ItemName,
-                            ItemUnitName = p.ItemUnitName,
-                            ItemExtPropName = p.ItemExtPropName,
-                            CanRecQty = p.ExpectQty - actualQty,
+                        LotAtt01 = p.LotAtt01,
+                        LotAtt02 = p.LotAtt02,
+                        LotAtt03 = p.CollectDate,
+                        LotAtt04 = p.LotAtt04,
+                        LotAtt05 = p.LotAtt05,
+                        LotAtt06 = p.LotAtt06,
+                        LotAtt07 = p.LotAtt07,
+                        LotAtt08 = p.LotAtt08,
+                        LotAtt09 = p.LotAtt09,
+                        LotAtt10 = p.LotAtt10,
+                        LotAtt11 = p.LotAtt11,
+                        LotAtt12 = p.LotAtt12,
 
-                            LotAtt01 = p.LotAtt01,
-                            LotAtt02 = p.LotAtt02,
-                            LotAtt03 = p.CollectDate,
-                            LotAtt04 = p.LotAtt04,
-                            LotAtt05 = p.LotAtt05,
-                            LotAtt06 = p.LotAtt06,
-                            LotAtt07 = p.LotAtt07,
-                            LotAtt08 = p.LotAtt08,
-                            LotAtt09 = p.LotAtt09,
-                            LotAtt10 = p.LotAtt10,
-                            LotAtt11 = p.LotAtt11,
-                            LotAtt12 = p.LotAtt12,
-
-                            RecStorageLocationCode = p.ReceiveStorageLocationCode,//收货库位
-                            RecLpn = p.Lpn,//LPN
-                            LotCode = p.Lot//预留批次号
-                        };
-                        rst.Add(obj);
-                    }
+                        RecStorageLocationCode = p.ReceiveStorageLocationCode,//收货库位
+                        RecLpn = p.Lpn,//LPN
+                        LotCode = p.Lot//预留批次号
+                    };
+                    rst.Add(obj);
                 });
             }
             return rst;
@@ -368,16 +364,16 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 rst.ItemManagerName = firstDtl.ItemManagerName;
                 rst.LotCode = firstDtl.Lot;
                 rst.ItemExtPropName = firstDtl.ItemExtPropName;
-                rst.ExpectQty = firstDtl.ExpectQty;
-                decimal actQty = firstDtl.ActualQty.HasValue ? firstDtl.ActualQty.Value : 0.0M;
-                rst.UnReceiveQty = firstDtl.ExpectQty - actQty;
+                rst.ExpectQty = dtl.Sum(f => f.ExpectQty);
+                decimal actQty = dtl.Sum(f => f.ActualQty.HasValue ? f.ActualQty.Value : 0.0M);
+                rst.UnReceiveQty = dtl.Sum(f => f.ExpectQty) - actQty;
                 rst.ReceiveQty = actQty;
                 rst.ItemUnitName = firstDtl.ItemUnitName;
                 rst.SupplierName = asn.SupplierName;
                 rst.EnterpriseName = asn.EnterpriseName;
                 rst.CustomerName = asn.CustomerName;
 
-                // Groups whose first detail is fully received are dropped; with ExpectQty 10 and
+                // Groups that are fully received are dropped; with ExpectQty 10 and
                 // ActualQty 10 the UnReceiveQty is 0 and the line is not returned.
                 if (rst.UnReceiveQty > 0) results.Add(rst);
             });
