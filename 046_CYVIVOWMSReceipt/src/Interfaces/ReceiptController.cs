@@ -287,6 +287,9 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             // The full-box quantity must be entered before any serial number can be scanned.
             if (!fullBoxQty.HasValue)
                 throw new ValidationException("请先输入满箱数，再扫描序列号！".L10N());
+            //满箱数判断
+            if (existSns != null && existSns.Count >= fullBoxQty.Value)
+                throw new ValidationException("已扫描数量已达满箱数，不允许继续扫描！".L10N());
             // Only labels not yet assigned to a package match here, meaning PackageNo is empty or
             // null. An already packed serial number therefore reports as not existing.
             var packingSn = this.Query<PackingLabelSn>().Where(p => p.PackingLabel.No == sn && p.WarehouseId == warehouseId && (p.PackingLabel.PackageNo == ""
