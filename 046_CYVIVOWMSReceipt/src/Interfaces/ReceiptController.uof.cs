@@ -87,11 +87,10 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 detailsData = detailsData.Where(p => p.IsFrozen == false).ToList();
                 //0可以正常收货明细：item1.无序列号 item2. 采购或客供退库且启用序
                 var packlabels = AppRuntime.Service.Resolve<PackingLabelExService>().GetPackingLabelsByAsnNo(asnNo, detailsData.Select(p => p.ItemId).ToList());
-                // Lines are merged by item, lot and extended property, and the first line of each
-                // group supplies the row. For example, two lines of the same item and lot with
-                // expected quantities 10 and 5 give one row showing 10, not 15, and the second
-                // line's id is not returned.
-                detailsData.GroupBy(p => new { p.ItemId, p.Lot, p.ItemExtPropName }).ForEach(dtl =>
+                // Each line gives its own row. For example, two lines of the same item and lot with
+                // expected quantities 10 and 5 give two rows showing 10 and 5, each with its own
+                // line id.
+                detailsData.GroupBy(p => new { p.ItemId, p.Lot, p.ItemExtPropName, p.Id }).ForEach(dtl =>
                 {
                     var asnDetail = dtl.First();
                     var collectData = new CollectDetailData();
@@ -109,8 +108,8 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                     collectData.ItemSpecificationModel = asnDetail.ItemSpecificationModel;
                     collectData.ItemManagerName = asnDetail.ItemManagerName;
                     collectData.ExpectQty = asnDetail.ExpectQty;
-                    // The not-yet-received quantity starts at the full expected quantity, taken
-                    // from the first line of the group.
+                    // The not-yet-received quantity starts at the full expected quantity of the
+                    // line.
                     collectData.UnReceiveQty = asnDetail.ExpectQty;
                     collectData.LotCode = asnDetail.Lot;
                     collectData.IsDelivery = asn.IsDelivery;
