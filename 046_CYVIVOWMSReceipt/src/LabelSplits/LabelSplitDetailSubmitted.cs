@@ -16,13 +16,13 @@ namespace CYVIVO.WMS.Receipt.LabelSplits
     {
         protected override void Invoke(LabelSplitDetail entity, EntitySubmittedEventArgs e)
         {
-            // Deletes do not trigger the recompute, so the parent keeps its old remaining quantity
-            // after a detail is removed.
+            // Creates, updates and deletes all trigger the recompute, so the parent's remaining quantity
+            // stays current after a detail is removed.
             if (e == null)
                 return;
             if (entity != null)
             {
-                if (e.Action == SubmitAction.Create || e.Action == SubmitAction.Update)
+                if (e.Action == SubmitAction.Create || e.Action == SubmitAction.Update || e.Action == SubmitAction.Delete)
                 {
                     // Runs once per saved detail row, so saving several rows recomputes the same
                     // parent several times.
