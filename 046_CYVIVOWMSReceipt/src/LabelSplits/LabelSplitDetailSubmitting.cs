@@ -8,7 +8,7 @@ using System.ComponentModel;
 namespace CYVIVO.WMS.Receipt.LabelSplits
 {
     /// <summary>
-    /// Validates a detail before saving and fills in SplitQty on create.
+    /// Validates a detail before saving and fills in SplitQty on create and update.
     /// </summary>
     [DisplayName("库存分卷明细保存后操作")]
     [Description("库存分卷明细保存后操作")]
@@ -16,8 +16,8 @@ namespace CYVIVO.WMS.Receipt.LabelSplits
     {
         protected override void Invoke(LabelSplitDetail entity, EntitySubmittingEventArgs e)
         {
-            // The size checks and the area calculation run only on create; updates skip them.
-            if (e.Action == SubmitAction.Create)
+            // The size checks and the area calculation run on both create and update.
+            if (e.Action == SubmitAction.Create || e.Action == SubmitAction.Update)
             {
                 if (entity.SplitLong == null || entity.SplitLong <= 0)
                 {
