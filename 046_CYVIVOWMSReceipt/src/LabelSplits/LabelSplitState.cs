@@ -22,7 +22,7 @@ namespace CYVIVO.WMS.Receipt.LabelSplits
         /// <summary>
         /// 取消
         /// </summary>
-        [Label("已完成")]
+        [Label("取消")]
         Cancel = 2
 
     }
