@@ -400,7 +400,7 @@ namespace CYVIVO.WMS.Receipt.Labels.ImportHandles
         private void CheckItemStockData(DataRow[] drs, Dictionary<double, ItemStockData> dicItemStock, PackingLabelEx packageLabel, List<string> tNoList, string p)
         {
             var labelSvice = AppRuntime.Service.Resolve<PackingLabelSnService>();
-            if (dicItemStock.Count > 0 && dicItemStock[packageLabel.ItemId.Value] != null && 
+            if (dicItemStock.ContainsKey(packageLabel.ItemId.Value) && dicItemStock[packageLabel.ItemId.Value] != null && 
                 dicItemStock[packageLabel.ItemId.Value].IsSerialNumber != null && dicItemStock[packageLabel.ItemId.Value].IsSerialNumber.Value &&
                 dicItemStock[packageLabel.ItemId.Value].SerialModel == SerialModel.Single)
             {
@@ -506,7 +506,7 @@ namespace CYVIVO.WMS.Receipt.Labels.ImportHandles
                             AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(t.ItemId.Value);
                         if (itemStock != null) dicItemStock.Add(t.ItemId.Value, itemStock);
                     }
-                    if (dicItemStock.Count > 0 && dicItemStock[t.ItemId.Value] != null &&
+                    if (dicItemStock.ContainsKey(t.ItemId.Value) && dicItemStock[t.ItemId.Value] != null &&
                         dicItemStock[t.ItemId.Value].IsSerialNumber != null && dicItemStock[t.ItemId.Value].IsSerialNumber.Value &&
                         dicItemStock[t.ItemId.Value].SerialModel == SerialModel.Single)
                     {
@@ -554,7 +554,7 @@ namespace CYVIVO.WMS.Receipt.Labels.ImportHandles
                 if (packingLabels.Where(c => c.PackingTypeId == snlabel.PackingTypeId)
                     .Any(c => c.IsSequence != snlabel.IsSequence))
                 {
-                    drs.Where(q => q[packageNo_index].ToString() == t.No).ForEach(d =>
+                    drs.Where(q => q[no_index].ToString() == t.No).ForEach(d =>
                     {
                         AppendErrorMsg(d, ImportDataHandle.MessageColumnName,
                                        "非序列号和序列号不能混放;".L10N());
@@ -562,7 +562,7 @@ namespace CYVIVO.WMS.Receipt.Labels.ImportHandles
                 }
                 if (labels.Any(c => c.SNState != SNState.Received && c.SNState != SNState.Allocated))
                 {
-                    drs.Where(q => q[packageNo_index].ToString() == t.No).ForEach(d =>
+                    drs.Where(q => q[no_index].ToString() == t.No).ForEach(d =>
                     {
                         AppendErrorMsg(d, ImportDataHandle.MessageColumnName,
                                        "序列号状态不是入库或分配;".L10N());
@@ -571,7 +571,7 @@ namespace CYVIVO.WMS.Receipt.Labels.ImportHandles
                 if (labels.Any(c => c.WarehouseId != labelSn.WarehouseId || c.StorageLocationId != labelSn.StorageLocationId ||
                                     c.Lpn != labelSn.Lpn))
                 {
-                    drs.Where(q => q[packageNo_index].ToString() == t.No).ForEach(d =>
+                    drs.Where(q => q[no_index].ToString() == t.No).ForEach(d =>
                     {
                         AppendErrorMsg(d, ImportDataHandle.MessageColumnName,
                                        "序列号的仓库或库位或LPN不一致;".L10N());
