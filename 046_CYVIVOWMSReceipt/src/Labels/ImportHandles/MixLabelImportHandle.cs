@@ -208,7 +208,7 @@ namespace CYVIVO.WMS.Receipt.Labels.ImportHandles
 
             // The adjacency check applies only when child and parent share the same package rule;
             // labels under different rules skip it.
-            if (packingLabel.ItemPackageRuleId == dicPackageNo[packageNo].ItemPackageRuleId)
+            if (packingLabel.ItemPackageRuleId.HasValue && packingLabel.ItemPackageRuleId == dicPackageNo[packageNo].ItemPackageRuleId)
             {
                 var detailId = PackageController.Instance.GetItemPackageRuleDetailData(packingLabel.ItemPackageRuleId.Value, packingLabel.PackingTypeId.Value);
                 var parDetailId = PackageController.Instance.GetItemPackageRuleDetail(dicPackageNo[packageNo].ItemPackageRuleId.Value, dicPackageNo[packageNo].PackingTypeId.Value);
@@ -348,7 +348,7 @@ namespace CYVIVO.WMS.Receipt.Labels.ImportHandles
                             AppendErrorMsg(d, ImportDataHandle.MessageColumnName, StringExtension.L10N("最下级序列号存在不同的库位;"));
                         });
                     }
-                    else if (snList.Select(t => t.Lpn).Distinct().Count() > 1)
+                    else if (snList.Where(t => t.Lpn != "*" && !string.IsNullOrEmpty(t.Lpn)).Select(t => t.Lpn).Distinct().Count() > 1)
                     {
                         drs.Where(q => q[0].ToString() == p).ForEach(d =>
                         {
