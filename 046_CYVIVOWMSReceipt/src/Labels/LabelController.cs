@@ -1415,20 +1415,20 @@ namespace CYVIVO.WMS.Receipt.Labels
             {
                 foreach (var dtl in asnDetails)
                 {
-                    // A serial-level rule allows batch generation only when no label at that level
-                    // exists yet for the line.
-                    if (ruleDtl.IsSequence && GetActualQty(dtl, ruleDtl.Id) > 0)
-                        throw new ValidationException("生成的包装层级是序列号并且已经标签表有标签，不能进行批量生成".L10N());
-
                     if (!model.IsCustomerPack)
                     {
                         ruleDtl = ruleDtls.FirstOrDefault(a => a.Id == dtl.ItemPackageRuleDetailId);
                         packQty = dtl.ItemPackQty;
                     }
 
+                    // A serial-level rule allows batch generation only when no label at that level
+                    // exists yet for the line.
+                    if (ruleDtl.IsSequence && GetActualQty(dtl, ruleDtl.Id) > 0)
+                        throw new ValidationException("生成的包装层级是序列号并且已经标签表有标签，不能进行批量生成".L10N());
+
                     // Ceiling division of the expected quantity by the pack size, as in
                     // CreateLabels.
-                    var generationQty = dtl.ExpectQty / packQty;
+                    var generationQty = Math.Floor(dtl.ExpectQty / packQty);
                     if (dtl.ExpectQty % packQty > 0) generationQty++;
 
                     // The nested transaction belongs to the outer scope, so one failing detail
