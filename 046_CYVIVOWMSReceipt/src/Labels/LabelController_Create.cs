@@ -462,15 +462,17 @@ namespace CYVIVO.WMS.Receipt.Labels
             {
                 var dic = Query<PackingLabelEx>().Where(p => ids.Contains(p.RootId)).ToList(options: new EagerLoadOptions().LoadWithViewProperty()).GroupBy(p => p.PackingTypeName).ToDictionary(p => p.Key, p => p.ToList());
 
-                // Inner labels are found by their packing-type name. A chunk without any throws
-                // KeyNotFoundException.
-                var inlabels = dic["主单位"].Select(p => p.Id).ToList();
+                // Inner labels are found by their packing-type name. A chunk without any has no
+                // inner labels to unbind.
+                List<PackingLabelEx> inList;
+                if (!dic.TryGetValue("主单位", out inList)) inList = new List<PackingLabelEx>();
+                var inlabels = inList.Select(p => p.Id).ToList();
 
                 //解除关系
-                LabelUnBinding(inlabels);
+                if (inlabels.Count > 0) LabelUnBinding(inlabels);
 
 
-                var innos = dic["主单位"].Select(p => p.No).ToList();
+                var innos = inList.Select(p => p.No).ToList();
 
                 DataProcessEx.SplitDataExecute(innos, nos =>
                 {
