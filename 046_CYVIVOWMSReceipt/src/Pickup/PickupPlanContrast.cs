@@ -224,11 +224,11 @@ namespace CYVIVO.WMS.Receipt.Pickup
                     {
                         pickupPlanContrast.Error = erpResult.ResponseStr;
                     }
-                    else if (!result.ResponseStatus.IsSuccess && result.ResponseStatus.Errors.IsNotEmpty())
+                    else if (!result.ResponseStatus.IsSuccess)
                     {
                         // 记录错误信息
-                        var erros = result.ResponseStatus.Errors.Select(p => p.Message).ToList();
-                        pickupPlanContrast.Error = string.Join(",", erros);
+                        var erros = result.ResponseStatus.Errors.IsNotEmpty() ? string.Join(",", result.ResponseStatus.Errors.Select(p => p.Message)) : null;
+                        pickupPlanContrast.Error = erros.IsNotEmpty() ? erros : erpResult.ResponseStr;
                     }
                     else
                     {
