@@ -537,6 +537,7 @@ namespace CYVIVO.WMS.Receipt.Pickup
             var needUpload = entities.Where(t => !string.IsNullOrEmpty(t.FId));
             if (needUpload.Any())
             {
+                var withdrawn = false;
                 try
                 {
                     var deleteParam =
@@ -561,13 +562,17 @@ namespace CYVIVO.WMS.Receipt.Pickup
                                                           erpResponse?.Result?.ResponseStatus?.Errors?.Select(t =>
                                                               t.Message)));
                     }
+                    withdrawn = true;
                 }
                 finally
                 {
-                    needUpload.ForEach(t =>
+                    if (withdrawn)
                     {
-                        action.Invoke(t);
-                    });
+                        needUpload.ForEach(t =>
+                        {
+                            action.Invoke(t);
+                        });
+                    }
                 }
             }
             var needInvoke = entities.Where(t =>
