@@ -178,6 +178,10 @@ namespace CYVIVO.WMS.Receipt.Receipt.Handles
                         CollectLabelSnDic = labelSnService.GetLabelSnLocationDatas(sns).ToDictionary(p => p.Sn);
                     }
                 }
+                else if (CollectLabelSnDic == null)
+                {
+                    CollectLabelSnDic = new Dictionary<string, LabelSnLocationData>();
+                }
             }
             else
             {
