@@ -185,12 +185,13 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
             // quantity. For example, two details with ErpKey "E1" and GroundingQty 3 and 5 give
             // FRealQty 8. Remark, lot, warehouse and dates come from the first detail of the
             // group, while serial numbers come from all of them.
-            Dictionary<string, List<AsnDetail>> tpDictionary = tpDetails.GroupBy(TempN => TempN.ErpKey).ToDictionary(TempN => TempN.Key, TempN => TempN.ToList());
+            // Details without an ErpKey are not grouped; each one becomes its own entry.
+            Dictionary<string, List<AsnDetail>> tpDictionary = tpDetails.GroupBy(TempN => TempN.ErpKey ?? "#" + TempN.Id).ToDictionary(TempN => TempN.Key, TempN => TempN.ToList());
             foreach (var key in tpDictionary)
             {
                 List<AsnDetail> fItems = key.Value;
                 AsnDetail FItem = fItems.FirstOrDefault();
-                var FEntryID = key.Key;
+                var FEntryID = FItem.ErpKey;
                 var FRealQty = key.Value.Sum(TempN => TempN.GroundingQty);
                 FInStockEntry fInStockEntry = new FInStockEntry();
                 fInStockEntry.FEntryID = FEntryID;
