@@ -194,12 +194,12 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
             var ReType = GetFReturnType(asn.Transaction.ErpProcessName);
             // Lines sharing an ErpKey are merged into one ERP entry. Quantities are summed, and
             // item, lot, warehouse and memo come from the first line of the group.
-            var AsnDetailDic = asn.AsnDetailList.GroupBy(TempN => TempN.ErpKey).ToDictionary(TempN => TempN.Key, TempN => TempN.ToList());
+            var AsnDetailDic = asn.AsnDetailList.GroupBy(TempN => TempN.ErpKey ?? "#" + TempN.Id).ToDictionary(TempN => TempN.Key, TempN => TempN.ToList());
             foreach (var Detail in AsnDetailDic)
             {
                 var selectW = Detail.Value.FirstOrDefault();
                 var res = new FPickMtrlEntry();
-                res.FEntryID = Detail.Key;
+                res.FEntryID = selectW.ErpKey;
                 res.FMaterialId = new FMaterialId() { FNumber = selectW.ItemCode };
                 res.FAPPQty = Detail.Value.Sum(TempN => TempN.ExpectQty);
                 // ?? binds tighter than ?:, so the fallback to 0 applies only to the ActualQty
