@@ -119,8 +119,9 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
                     var asnDetailIds = asnDetailsSnsList.Select(TempN => TempN.Id).ToList();
                     var asnSns = AppRuntime.Service.Resolve<AsnController>().GetAsnSnList(asnDetailIds);
                     var asnSnLst = asnSns.GroupBy(p => p.AsnDetailId).ToDictionary(s => s.Key, p => p.ToList());
-                    // Keys are taken before any save, so a failure deletes the PRD_INSTOCK bills
-                    // for every distinct ErpKey in the batch, not only the ones saved in this run.
+                    // Keys are taken before any save and each bill saved in this run is added, so a
+                    // failure deletes the PRD_INSTOCK bills for every distinct ErpKey in the batch
+                    // as well as the ones saved in this run.
                     var errorInFKeys = Asns.Select(p => p.ErpKey).ToList().Distinct().ToList();
 
                     foreach (Asn asn in Asns)
@@ -142,6 +143,7 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
                             // the keys are cleared on that Asn only.
                             break;
                         }
+                        if (!errorInFKeys.Contains(erpUploadResult.ResponseCode)) errorInFKeys.Add(erpUploadResult.ResponseCode);
                     }
                     if (isErrorLog)
                     {
