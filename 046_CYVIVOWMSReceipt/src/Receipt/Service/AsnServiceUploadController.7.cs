@@ -66,7 +66,7 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
             // One save entry per existing ERP entry id. For details with ErpKey E1 and quantities
             // 3 and 2, one entry is sent with FQty 5. Lot, stock and BOM come from the first
             // detail of the group.
-            var dtlDic = dtlList.GroupBy(TempN => TempN.ErpKey).ToDictionary(TempN => TempN.Key, TempN => TempN.ToList());
+            var dtlDic = dtlList.GroupBy(TempN => TempN.ErpKey ?? "#" + TempN.Id).ToDictionary(TempN => TempN.Key, TempN => TempN.ToList());
             // FID and FEntryID carry existing ERP keys, so this save targets a bill that was
             // created earlier.
             ReturnMaterialAsnSave.FID = asn.ErpKey;
@@ -74,7 +74,7 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
             {
                 var dtl = s.Value.FirstOrDefault();
                 var dic = new ReturnMaterialAsnSaveDtl();
-                dic.FEntryID = s.Key;
+                dic.FEntryID = dtl.ErpKey;
                 dic.FQty = s.Value.Sum(p => p.ActualQty) ?? 0;
                 dic.FLOT = new Number
                 {
@@ -152,9 +152,10 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
                         foreach (var keyValuePair in DeliveryDic)
                         {
                             var list = erpModel.Where(TempN => TempN.FSrcEntryId == keyValuePair.Key).ToList();
+                            if (list.Count == 0) continue;
                             // When ERP returns exactly one entry per delivery line of this source
-                            // key, entries are handed out in order. j advances once per receipt
-                            // detail, not once per delivery line.
+                            // key, entries are handed out in order. j advances once per delivery
+                            // line, so all receipt details of that line share its entry.
                             if (list.Count == keyValuePair.Value.Count)
                             {
                                 int j = 0;
@@ -165,8 +166,8 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
                                     {
                                         asnDtl.ErpKey = list[j]?.FEntity_FEntryID;
                                         DB.Update<AsnDetail>().Set(TempN => TempN.ErpKey, asnDtl.ErpKey).Where(TempN => TempN.Id == asnDtl.Id).Execute();
-                                        j++;
                                     }
+                                    j++;
                                 }
                             }
                             else
