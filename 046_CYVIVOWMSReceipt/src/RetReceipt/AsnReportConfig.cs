@@ -102,7 +102,7 @@ namespace CYVIVO.WMS.Receipt.RetReceipt
         /// </summary>
         /// <value>单据的编号</value>
         
-        [Label("单号"),Required,NotDuplicate]
+        [Label("单号")]
         [MaxLength(80)]
         public static readonly Property<string> NoProperty = P<RetAsnReportViewCriteria>.Register(e => e.No);
         public string No
