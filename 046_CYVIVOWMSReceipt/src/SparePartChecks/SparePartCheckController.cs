@@ -61,6 +61,7 @@ namespace CYVIVO.WMS.Receipt.SparePartChecks
     public virtual void OneKeyOk(EntityList<SparePartCheck> bills)
     {
       var asnService = this.Resolve<AsnService>();
+      var allots = new List<Action>();
       using (var scope = DbAccesserFactory.TransactionScope("WMS", IsolationLevel.Unspecified))
       {
         bills.ForEach(p =>
@@ -96,12 +97,12 @@ namespace CYVIVO.WMS.Receipt.SparePartChecks
             var data = asnService.CreateAsnDetailTask(asnDtl.Asn, asnDtl, lot, asnDtl.QualifiedQty);
             collectDatas.Add(data);
             // The tasks are created inside the transaction. Allotment is handed to
-            // AsyncHelper.InvokeSafe instead of being called inline.
+            // AsyncHelper.InvokeSafe once the transaction has been committed.
             var tasks = this.Resolve<TaskController>().CreateTask(collectDatas);
-            AsyncHelper.InvokeSafe(() =>
+            allots.Add(() => AsyncHelper.InvokeSafe(() =>
             {
               this.Resolve<TaskController>().ExecuteTaskAllotRule(tasks);
-            }, null);
+            }, null));
           }
           if (asnDtl.UnQualifiedQty != null && asnDtl.UnQualifiedQty > 0)
           {
@@ -111,6 +112,7 @@ namespace CYVIVO.WMS.Receipt.SparePartChecks
         RepositoryFactory.Save(bills);
         scope.Complete();
       }
+      allots.ForEach(a => a());
     }
 
     /// <summary>
@@ -165,6 +167,7 @@ namespace CYVIVO.WMS.Receipt.SparePartChecks
     public virtual void SubmitCheck(EntityList<SparePartCheck> bills)
     {
       var asnService = this.Resolve<AsnService>();
+      var allots = new List<Action>();
       using (var scope = DbAccesserFactory.TransactionScope("WMS", IsolationLevel.Unspecified))
       {
         bills.ForEach(p =>
@@ -215,10 +218,10 @@ namespace CYVIVO.WMS.Receipt.SparePartChecks
               var data = asnService.CreateAsnDetailTask(asnDtl.Asn, asnDtl, lot, asnDtl.QualifiedQty);
               collectDatas.Add(data);
               var tasks = this.Resolve<TaskController>().CreateTask(collectDatas);
-              AsyncHelper.InvokeSafe(() =>
+              allots.Add(() => AsyncHelper.InvokeSafe(() =>
               {
                 this.Resolve<TaskController>().ExecuteTaskAllotRule(tasks);
-              }, null);
+              }, null));
             }
             if (asnDtl.UnQualifiedQty > 0)
             {
@@ -235,6 +238,7 @@ namespace CYVIVO.WMS.Receipt.SparePartChecks
           RepositoryFactory.Save(bills);
           scope.Complete();
       }
+      allots.ForEach(a => a());
     }
 
 
@@ -245,6 +249,7 @@ namespace CYVIVO.WMS.Receipt.SparePartChecks
     public virtual void AddVerification(EntityList<SparePartCheck> bills)
     {
       var asnService = this.Resolve<AsnService>();
+      var allots = new List<Action>();
       using (var scope = DbAccesserFactory.TransactionScope("WMS", IsolationLevel.Unspecified))
       {
         bills.ForEach(p =>
@@ -290,10 +295,10 @@ namespace CYVIVO.WMS.Receipt.SparePartChecks
             var data = asnService.CreateAsnDetailTask(asnDtl.Asn, asnDtl, lot, asnDtl.QualifiedQty);
             collectDatas.Add(data);
             var tasks = this.Resolve<TaskController>().CreateTask(collectDatas);
-            AsyncHelper.InvokeSafe(() =>
+            allots.Add(() => AsyncHelper.InvokeSafe(() =>
             {
               this.Resolve<TaskController>().ExecuteTaskAllotRule(tasks);
-            }, null);
+            }, null));
           }
           if (asnDtl.UnQualifiedQty > 0)
           {
@@ -303,6 +308,7 @@ namespace CYVIVO.WMS.Receipt.SparePartChecks
         RepositoryFactory.Save(bills);
         scope.Complete();
       }
+      allots.ForEach(a => a());
     }
 
     /// <summary>
