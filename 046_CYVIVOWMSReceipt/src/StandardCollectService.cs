@@ -53,7 +53,7 @@ namespace CYVIVO.WMS.Receipt
             var recevieLoc = AppRuntime.Service.Resolve<WarehouseController>().GetEffectiveStorageLocationData(submmitData.WarehouseId, submmitData.LocCode);
             if (recevieLoc == null) throw new ValidationException("库位[{0}]不存在或不可用".L10nFormat(submmitData.LocCode));
             ItemStockData itemStockData = itemExtController.GetItemStockData(submmitData.ItemId);
-            AsnDetail asnDetail = new AsnDetail();
+            AsnDetail asnDetail = null;
 
 
             List<double> changedAsnDetailIds = null;
@@ -253,10 +253,10 @@ namespace CYVIVO.WMS.Receipt
             
             var deliveryDetails = asn.AsnDeliveryDetailList.Where(p => p.ItemId == submmitData.ItemId&&p.ItemExtPropName==submmitData.ItemExtPropName).ToList();
             var deliveryDetail = deliveryDetails.FirstOrDefault();
-            // The audited detail total is subtracted once per delivery line, not once overall.
+            // The audited detail total is subtracted once overall, not once per delivery line.
             // With two lines each expecting 50 and audited details totalling 20, the result is
-            // (50-20)+(50-20) = 60.
-            var eQty = deliveryDetails.Sum(p => p.ExpectQty - p.CancelQty - p.ReceiveQty - dtlEQty);
+            // 50+50-20 = 80.
+            var eQty = deliveryDetails.Sum(p => p.ExpectQty - p.CancelQty - p.ReceiveQty) - dtlEQty;
 
             // Zero and negative quantities are rejected here as well as quantities above the
             // remaining amount.
@@ -279,7 +279,7 @@ namespace CYVIVO.WMS.Receipt
             var receviceLoc = AppRuntime.Service.Resolve<WarehouseController>().GetStageStorageLocation(asn.WarehouseId);
             AsnDetail targetDetial = new AsnDetail()
             {
-                LineNo = (Convert.ToInt32(sdtds.Max(p => int.Parse(p.LineNo))) + 1).ToString(),
+                LineNo = (Convert.ToInt32(sdtds.Select(p => int.Parse(p.LineNo)).DefaultIfEmpty(0).Max()) + 1).ToString(),
                 ExpectQty = submmitData.Qty,
                 ActualQty = submmitData.Qty,
                 CollectDate = DateTime.Now,
@@ -454,9 +454,9 @@ namespace CYVIVO.WMS.Receipt
         {
             double itemPackRuleId = 0;
             if (asnDetail != null) { itemPackRuleId = asnDetail.ItemPackageRuleId; }
-            // An existing detail without a package rule falls back to the item's default rule.
-            // With no detail the id stays 0 and the detail lookup uses 0.
-            if (asnDetail?.ItemPackageRuleId == 0)
+            // Without a detail, or with a detail that has no package rule, the item's default
+            // rule is used.
+            if (asnDetail == null || asnDetail.ItemPackageRuleId == 0)
             {
                 var itemPackageRule = AppRuntime.Service.Resolve<PackageController>().GetDefaultItemPackageRuleByItemId(submmitData.ItemId);
                 if (itemPackageRule == null)
