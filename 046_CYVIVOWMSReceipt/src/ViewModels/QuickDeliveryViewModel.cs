@@ -47,7 +47,7 @@ namespace CYVIVO.WMS.Receipt.ViewModels
         public double TransactionId
         {
             set { SetRefNullableId(TransactionIdProperty, value); }
-            get { return (double)GetRefNullableId(TransactionIdProperty); }
+            get { return ((double?)GetRefNullableId(TransactionIdProperty)).GetValueOrDefault(); }
         }
         /// <summary>
         /// The entity and its id share one reference slot. Setting either one also changes what the
@@ -90,7 +90,7 @@ namespace CYVIVO.WMS.Receipt.ViewModels
             get { return GetRefEntity(EnterpriseProperty); }
         }
         [Label("部门名称")]
-        public static readonly Property<string> EnterpriseNameProperty = P<BaseAsn>.RegisterView<string>(e => e.EnterpriseName, p => p.Enterprise.Name);
+        public static readonly Property<string> EnterpriseNameProperty = P<QuickDeliveryViewModel>.RegisterView<string>(e => e.EnterpriseName, p => p.Enterprise.Name);
         public string EnterpriseName
         {
             get { return GetProperty(EnterpriseNameProperty); }
