@@ -23,6 +23,8 @@ namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards
         /// marshalling.
         /// </summary>
         private DispatcherTimer timer = new DispatcherTimer();
+        private INetworkChangeMonitor networkMonitor;
+        private bool monitoring;
         public BoardTitleControl()
         {
             InitializeComponent();
@@ -34,6 +36,36 @@ namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards
             // second per board.
             timer.Interval = TimeSpan.FromSeconds(1);
             timer.Start();
+            Loaded += BoardTitleControl_Loaded;
+            Unloaded += BoardTitleControl_Unloaded;
+        }
+
+        private void BoardTitleControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            if (monitoring) return;
+            NetworkChangeMonitor();
+            timer.Start();
+        }
+
+        private void BoardTitleControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (!monitoring) return;
+            monitoring = false;
+            timer.Stop();
+            networkMonitor.NetworkAvailableEvent -= OnNetworkAvailable;
+            networkMonitor.NetworkNotAvailableEvent -= OnNetworkNotAvailable;
+        }
+
+        private void OnNetworkAvailable(object sender, EventArgs e)
+        {
+            LogManager.Logger.Debug("module NetworkAvailableEvent");
+            timer.Start();
+        }
+
+        private void OnNetworkNotAvailable(object sender, EventArgs e)
+        {
+            LogManager.Logger.Debug("module NetworkAvailableEvent");
+            timer.Stop();
         }
 
         /// <summary>
@@ -41,20 +73,13 @@ namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards
         /// </summary>
         private void NetworkChangeMonitor()
         {
-            var log = LogManager.Logger;
             var networkChangeMonitor = AppRuntime.Service.Resolve<INetworkChangeMonitor>();
+            networkMonitor = networkChangeMonitor;
+            monitoring = true;
             // The clock resumes on reconnect and stops on disconnect, so the label keeps its last
             // value while the network is down.
-            networkChangeMonitor.NetworkAvailableEvent += delegate(object sender, EventArgs e)
-            {
-                log.Debug("module NetworkAvailableEvent");
-                timer.Start();
-            };
-            networkChangeMonitor.NetworkNotAvailableEvent += delegate(object sender, EventArgs e)
-            {
-                log.Debug("module NetworkAvailableEvent");
-                timer.Stop();
-            };
+            networkChangeMonitor.NetworkAvailableEvent += OnNetworkAvailable;
+            networkChangeMonitor.NetworkNotAvailableEvent += OnNetworkNotAvailable;
         }
         
         private void Timer_Tick(object sender, EventArgs e)
