@@ -49,41 +49,50 @@ namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards
         private void Dispatch()
         {
            NetworkChangeMonitor();
+           SubscribeReload();
         }
 
 
 
         private void NetworkChangeMonitor()
         {
-            var log = LogManager.Logger;
             var m = AppRuntime.Service.Resolve<CYVIVO.Wpf.Services.INetworkChangeMonitor>();
-            m.NetworkAvailableEvent += (sender, e) =>
-            {
-                log.Debug("module NetworkAvailableEvent");
-                scrollTimer.Start();
-                // The subscription is keyed on this tile; the network-lost handler and OnClose
-                // remove it by the same key.
-                AppRuntime.EventBus.Subscribe<TimerEvent>(this, ev =>
-                {
-                    var d = DateTime.Now;
-                    // _lastDispatchTime starts at DateTime.MinValue, so the first timer event
-                    // after subscribing always reloads.
-                    if (d >= _lastDispatchTime.AddSeconds(MinDispatchTimeSpanMilSecs))
-                    {
-                        _lastDispatchTime = d;
-                        BindingData();
-                    }
-                });
-                
-            };
+            m.NetworkAvailableEvent += OnNetworkAvailable;
+            m.NetworkNotAvailableEvent += OnNetworkNotAvailable;
+        }
 
-            m.NetworkNotAvailableEvent += (sender, e) =>
+        private void OnNetworkAvailable(object sender, EventArgs e)
+        {
+                LogManager.Logger.Debug("module NetworkAvailableEvent");
+                scrollTimer.Start();
+                SubscribeReload();
+                
+        }
+
+        private void SubscribeReload()
+        {
+            // The subscription is keyed on this tile; the network-lost handler and OnClose
+            // remove it by the same key.
+            AppRuntime.EventBus.Unsubscribe<TimerEvent>(this);
+            AppRuntime.EventBus.Subscribe<TimerEvent>(this, ev =>
             {
-                log.Debug("module NetworkAvailableEvent");
+                var d = DateTime.Now;
+                // _lastDispatchTime starts at DateTime.MinValue, so the first timer event
+                // after the tile starts always reloads.
+                if (d >= _lastDispatchTime.AddSeconds(MinDispatchTimeSpanMilSecs))
+                {
+                    _lastDispatchTime = d;
+                    BindingData();
+                }
+            });
+        }
+
+        private void OnNetworkNotAvailable(object sender, EventArgs e)
+        {
+                LogManager.Logger.Debug("module NetworkAvailableEvent");
                 scrollTimer.Stop();
                 AppRuntime.EventBus.Unsubscribe<TimerEvent>(this);
                
-            };
         }
         private void BindingData()
         {
@@ -134,10 +143,11 @@ namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards
             }
             else
             {
-                // Each series is sorted by its own count, highest first, before the page window is
-                // taken. With position 0 and ColumnNum 10, this is the ten largest.
-                intimeSeries.Points.AddRange(intimePoints.OrderByDescending(p => p.Value).Skip(position).Take(columnNum));
-                overtimeSeries.Points.AddRange(overtimePoints.OrderByDescending(p=>p.Value).Skip(position).Take(columnNum));
+                // Categories are sorted by pending count, highest first, before the page window is
+                // taken; the overdue series shows the same categories. With position 0 and ColumnNum 10, this is the ten largest.
+                var page = intimePoints.OrderByDescending(p => p.Value).Skip(position).Take(columnNum).ToList();
+                intimeSeries.Points.AddRange(page);
+                overtimeSeries.Points.AddRange(page.Select(ip => overtimePoints.First(op => op.Argument == ip.Argument)));
             }
             // Redraws the chart after both point lists have been replaced.
             columnarChart.UpdateData();
@@ -156,6 +166,9 @@ namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards
         {
             scrollTimer.Stop();
             AppRuntime.EventBus.Unsubscribe<TimerEvent>(this);
+            var m = AppRuntime.Service.Resolve<CYVIVO.Wpf.Services.INetworkChangeMonitor>();
+            m.NetworkAvailableEvent -= OnNetworkAvailable;
+            m.NetworkNotAvailableEvent -= OnNetworkNotAvailable;
             base.OnClose();
         }
     }
