@@ -16,9 +16,9 @@ namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards
         [Description("标题内容")]
         public string Content
         {
-            // The getter calls ToString on the label content, so it throws while no title has been
-            // set and Content is null.
-            get { return Item.boardTitle.Content.ToString(); }
+            // The getter calls ToString on the label content, reading a title that has not been
+            // set yet as empty.
+            get { return (Item.boardTitle.Content ?? string.Empty).ToString(); }
             set { this.Item.boardTitle.Content = value; }
         }
         [Category("标题设置")]
