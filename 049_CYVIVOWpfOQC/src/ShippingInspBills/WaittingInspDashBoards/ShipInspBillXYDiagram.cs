@@ -104,8 +104,8 @@ namespace CYVIVO.Wpf.OQC.ShippingInspBills.WaittingInspDashBoards
         }
 
         /// <summary>
-        /// Each series is sorted separately by its own value, so the nth pending and nth overdue
-        /// bars can belong to different lines.
+        /// Without paging each series is sorted by its own value. With paging the page is chosen by
+        /// pending count, and the overdue bars follow the same lines.
         /// </summary>
         private void UpdateData(int position, int columnNum = 0)
         {
@@ -118,8 +118,9 @@ namespace CYVIVO.Wpf.OQC.ShippingInspBills.WaittingInspDashBoards
             }
             else
             {
-                this.intimeSeries.Points.AddRange(intimePoints.OrderByDescending(p => p.Value).Skip(position).Take(columnNum));
-                this.overtimeSeries.Points.AddRange(overtimePoints.OrderByDescending(p => p.Value).Skip(position).Take(columnNum));
+                var pagePoints = intimePoints.OrderByDescending(p => p.Value).Skip(position).Take(columnNum).ToList();
+                this.intimeSeries.Points.AddRange(pagePoints);
+                this.overtimeSeries.Points.AddRange(pagePoints.Select(ip => overtimePoints.First(op => op.Argument == ip.Argument)));
             }
 
             // Forces the chart to redraw after the points are replaced.
