@@ -91,12 +91,12 @@ namespace CYVIVO.ShipPlan.ShippingInCns
                     RepositoryFactory.Save(tartget);
                     RepositoryFactory.Save(details);
                     // This runs after the saves, so the query may already show the moved lines
-                    // under the target. They are filtered out by Id below, leaving only what stays
-                    // on the source header.
+                    // under the target. Unless the target is the source header itself, they are
+                    // filtered out by Id below, leaving only what stays on the source header.
                     var sorceDetails = this.Query<ShippingInCnDetail>().Where(t => t.ShippingInCnId == source.Id).ToList(null, null);
 
                     var detailIds = details.Select(t => t.Id);
-                    var sourceDetails = sorceDetails.Where(t => !detailIds.Contains(t.Id));
+                    var sourceDetails = sorceDetails.Where(t => tartget.Id == source.Id || !detailIds.Contains(t.Id));
                     if (sourceDetails.Any())
                     {
                         var parentShippingState = CaculParentShippingState(sourceDetails.AsEntityList());
