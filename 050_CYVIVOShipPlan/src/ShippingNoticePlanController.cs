@@ -132,17 +132,16 @@ namespace CYVIVO.ShipPlan
             var itemIds = data.Select(p => p.ItemId).Distinct().ToList();
 
             var onhands = this.Query<LotLpnOnhand>().Where(p => itemIds.Contains(p.ItemId) && p.State == OnhandState.Normal).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
-            // The key joins the two ids with no separator. It relies on each concatenated pair
-            // being unique, so two different pairs that produce the same string would make
-            // ToDictionary throw on a duplicate key.
-            var onhandsDic = onhands.GroupBy(p => new { p.ItemId, p.WarehouseId }).Select(p => new { name = p.Key.ItemId.ToString() + p.Key.WarehouseId.ToString(), AvailableQty = p.Sum(g => g.AvailableQty) }).ToDictionary(p => p.name, p => p.AvailableQty);
+            // The key joins the two ids with a separator, so each item/warehouse pair maps to
+            // its own string.
+            var onhandsDic = onhands.GroupBy(p => new { p.ItemId, p.WarehouseId }).Select(p => new { name = p.Key.ItemId.ToString() + "|" + p.Key.WarehouseId.ToString(), AvailableQty = p.Sum(g => g.AvailableQty) }).ToDictionary(p => p.name, p => p.AvailableQty);
 
             data.ForEach(w =>
             {
                 decimal avaliableQty;
                 // A missing item/warehouse pair leaves avaliableQty at its out default of 0, so
                 // both branches assign the same value and plans with no stock show zero.
-                if (onhandsDic.TryGetValue(w.ItemId.ToString() + w.WarehouseId.ToString(), out avaliableQty))
+                if (onhandsDic.TryGetValue(w.ItemId.ToString() + "|" + w.WarehouseId.ToString(), out avaliableQty))
                     w.ImmediateInventory = avaliableQty;
                 else
                     w.ImmediateInventory = avaliableQty;
@@ -550,6 +549,10 @@ namespace CYVIVO.ShipPlan
                                                         && t.TaskNo == p.Key.TaskNo
                                                         && t.LotCode == p.Key.LotCode
                                                         && t.ProductBatch == p.Key.ProductBatch
+                                                        && (rule.IsSameDeliveryDate ? t.DeliveryDate : null) == p.Key.DeliveryDate
+                                                        && (rule.IsSameNo ? t.No : string.Empty) == p.Key.No
+                                                        && (rule.IsSameOrderNo ? t.OrderNo : string.Empty) == p.Key.OrderNo
+                                                        && (rule.IsSameErpWh ? t.ErpWarehouseId : null) == p.Key.ErpWarehouseId
                 ).Select(t => new InvAllotReqDtlParam
                 {
                     ItemId = t.ItemId,
