@@ -43,7 +43,7 @@ namespace CYVIVO.ShipPlan.ShippingNoticePlans
         /// <summary>
         /// 部分出库
         /// </summary>
-        [Label("部分发货")]
+        [Label("部分出库")]
         PartVmOut = 5,
         /// <summary>
         /// 部分拣货
