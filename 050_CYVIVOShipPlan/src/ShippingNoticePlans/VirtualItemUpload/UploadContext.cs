@@ -13,7 +13,7 @@ namespace CYVIVO.ShipPlan.ShippingNoticePlans.VirtualItemUpload
         /// True until a response says otherwise, so the first step always runs.
         /// </summary>
         public bool IsSuccess => Response?.Result?.ResponseStatus?.IsSuccess ?? true;
-        public string ErrorMsg => String.Join("；", Response?.Result?.ResponseStatus?.Errors?.Select(t => t.Message));
+        public string ErrorMsg => String.Join("；", Response?.Result?.ResponseStatus?.Errors?.Select(t => t.Message) ?? Enumerable.Empty<string>());
 
         public ErpResponse Response { get; set; }
 
