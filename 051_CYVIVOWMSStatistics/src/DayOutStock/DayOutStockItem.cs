@@ -61,7 +61,7 @@ namespace CYVIVO.WMS.Statistics.DayOutStock
                 }
                 else if (db.IsSqlserverDbServer())
                 {
-                    date_sql = "d.shipping_date";
+                    date_sql = "DATEADD(day, DATEDIFF(day, 0, d.shipping_date), 0)";
                 }
                 else if (db.IsMysqlDbServer())
                 {
@@ -75,7 +75,7 @@ namespace CYVIVO.WMS.Statistics.DayOutStock
                                           .Select(d => new
                                           {
                                               CollectDate = Sql.SqlSection(date_sql).As<DayOutStockItem>(t => t.CollectDate),
-                                              Id = Sql.SqlSection("d" + ".id||" + "so.id").As<DayOutStockItem>(t => t.Id),
+                                              Id = Sql.SqlSection("d.id").As<DayOutStockItem>(t => t.Id),
                                               WarehouseId = d.ShippingWarehouseId,
                                               ItemId = d.ItemId
                                           }))
