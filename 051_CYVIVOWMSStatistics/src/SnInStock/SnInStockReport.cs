@@ -709,7 +709,7 @@ namespace CYVIVO.WMS.Statistics.SnInStock
         /// 草丝曲度
         /// </summary>
         [Label("草丝曲度")]
-        public static readonly Property<string> CurvatureProperty = P<SnInStockReport>.RegisterView(e => e.Curvature, e => e.Item.WeavingWay);
+        public static readonly Property<string> CurvatureProperty = P<SnInStockReport>.RegisterView(e => e.Curvature, e => e.Item.Curvature);
         public string Curvature
         {
             get { return GetProperty(CurvatureProperty); }
