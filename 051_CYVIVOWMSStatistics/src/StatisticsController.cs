@@ -124,8 +124,8 @@ namespace CYVIVO.WMS.Statistics
             }
             else if (setting.IsSqlserverDbServer())
             {
-                // On SQL Server, DateName(month) returns the month's name, not its number.
-                monthSql = string.Format("DateName(month,{0})", colummName);
+                // On SQL Server, DatePart(month) returns the month's number.
+                monthSql = string.Format("DatePart(month,{0})", colummName);
             }
             else if (setting.IsMysqlDbServer())
             {
@@ -731,7 +731,7 @@ namespace CYVIVO.WMS.Statistics
             rst.LayoutFileName = rst.GetType().Name;
 
             // At least one end of the range is required. A missing end falls back to the current
-            // time below.
+            // time below, and a missing start to the first day of the end's month.
             if (!criteria.StockDate.BeginValue.HasValue && !criteria.StockDate.EndValue.HasValue)
             {
                 throw new ValidationException("请选择一个月的时间范围".L10N());
@@ -752,6 +752,10 @@ namespace CYVIVO.WMS.Statistics
                 endTime = endTime.AddHours(23);
                 endTime = endTime.AddMinutes(59);
                 endTime = endTime.AddSeconds(59);
+            }
+            if (!criteria.StockDate.BeginValue.HasValue)
+            {
+                beginTime = new DateTime(endTime.Year, endTime.Month, 1);
             }
             // The span may not exceed one calendar month from the start. For example, Jan 31 plus
             // one month is Feb 28 or 29.
@@ -792,8 +796,7 @@ namespace CYVIVO.WMS.Statistics
                 invData.Where(m => m.Item.Type == criteria.ItemType);
             // The lower date bound limits what is loaded. No upper bound is applied here, because
             // SetStartEndQty needs the transactions after endTime to roll current stock back.
-            if (criteria.StockDate.BeginValue.HasValue)
-                invData.Where(p => p.TransactionDate >= beginTime);//处理时间范围外的数据
+            invData.Where(p => p.TransactionDate >= beginTime);//处理时间范围外的数据
 
             var eagerLoadParam = new EagerLoadOptions()
                 .LoadWithViewProperty();
@@ -891,6 +894,7 @@ namespace CYVIVO.WMS.Statistics
             // transactions is the only way the period balances are derived.
             var invOnhands = invOnhandQuery.ToList();
             List<LotLpnOnhandQty> lotLpnOnhandQties = new List<LotLpnOnhandQty>();
+            List<BillStockViewModel> inboundRows = new List<BillStockViewModel>();
 
             invOnhands.GroupBy(p => new { p.WarehouseId, p.ItemId }).ForEach(p =>
             {
@@ -922,6 +926,7 @@ namespace CYVIVO.WMS.Statistics
                     {
                         f.EndInvQty = nowQty - inQty;
                         f.StartInvQty = nowQty - inQty2;
+                        inboundRows.Add(f);
                     });
                 });
 
@@ -941,12 +946,11 @@ namespace CYVIVO.WMS.Statistics
 
                     result.Where(f => f.ItemCode == p.Key.ItemCode && f.Warehouse == p.Key.WarehouseName).ForEach(f =>
                     {
-                        // A positive value means the inbound pass already set it from current
-                        // stock, so only the outbound quantity is added. If it is zero or
-                        // negative, the figure starts again from current stock. Because of this, a
-                        // true zero or negative balance left by the inbound pass is replaced
-                        // rather than adjusted.
-                        if (f.EndInvQty > 0)
+                        // If the inbound pass already set it from current stock, only the
+                        // outbound quantity is added. Otherwise the figure starts from current
+                        // stock.
+                        bool setByInbound = inboundRows.Exists(x => ReferenceEquals(x, f));
+                        if (setByInbound)
                         {
                             f.EndInvQty += outQty;
                         }
@@ -955,7 +959,7 @@ namespace CYVIVO.WMS.Statistics
                             f.EndInvQty = nowQty + outQty;
                         }
 
-                        if (f.StartInvQty > 0)
+                        if (setByInbound)
                         {
                             f.StartInvQty += outQty2;
                         }
