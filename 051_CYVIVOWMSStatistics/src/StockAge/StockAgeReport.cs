@@ -415,11 +415,10 @@ namespace CYVIVO.WMS.Statistics.StockAge
 			set { SetProperty(WeavingWayProperty, value); }
 		}
 			/// <summary>
-			/// Reads Item.WeavingWay, the same source as WeavingWay above, so both columns always
-			/// show the same value.
+			/// Reads Item.Curvature, the item's grass curvature attribute.
 			/// </summary>
 			[Label("草丝曲度")]
-	public static readonly Property<string> CurvatureProperty = P<StockAgeReport>.RegisterView(e => e.Curvature, p=>p.Item.WeavingWay);
+	public static readonly Property<string> CurvatureProperty = P<StockAgeReport>.RegisterView(e => e.Curvature, p=>p.Item.Curvature);
 		public string Curvature
 		{
 			get { return GetProperty(CurvatureProperty); }
