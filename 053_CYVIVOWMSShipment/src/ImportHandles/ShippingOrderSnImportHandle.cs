@@ -408,12 +408,12 @@ namespace CYVIVO.WMS.Shipment.ImportHandles
                     var billNos = dicShippingOrderDetail.Select(p => p.Value.ShippingOrderNo).Distinct().ToList();
 
                     // A top-level package allocated to an order outside this batch blocks the rows
-                    // matched by column 1.
+                    // matched by column 0.
                     if (tempAssignLabels.Any(p => !billNos.Contains(p.OrderNo)))
                     {
                         var assignedHighestNos = tempAssignLabels.Where(p => !billNos.Contains(p.OrderNo)).Select(p => p.PackageNo).Distinct().ToList();
                         var tempNos = tempLabelsAll.Where(p => assignedHighestNos.Contains(p.No)).Select(p => p.LowestNo).Distinct().ToList();
-                        drs.Where(q => tempNos.Contains(q[1].ToString()))
+                        drs.Where(q => tempNos.Contains(q[0].ToString()))
                             .ForEach(d =>
                             {
                                 AppendErrorMsg(d, ImportDataHandle.MessageColumnName, $"最上级包装已经分配;".L10N());
@@ -429,7 +429,7 @@ namespace CYVIVO.WMS.Shipment.ImportHandles
                 errors = packingLabelExController.CheckWholePackage(labelNos);
                 if (errors.Any())
                 {
-                    drs.Where(q => errors.Contains(q[1].ToString()))
+                    drs.Where(q => errors.Contains(q[0].ToString()))
                                 .ForEach(d =>
                                 {
                                     AppendErrorMsg(d, ImportDataHandle.MessageColumnName, $"序列号必须整包装导入;".L10N());
@@ -442,11 +442,11 @@ namespace CYVIVO.WMS.Shipment.ImportHandles
                 var tempAssignLabels = AppRuntime.Service.Resolve<PackingLabelAssignController>().GetPackingLabelAssigns(labelNos);//包装分配数据
                 var billNos = dicShippingOrderDetail.Select(p => p.Value.ShippingOrderNo).Distinct().ToList();
                 // Loose serials already allocated to another order are flagged on the rows matched
-                // by column 1.
+                // by column 0.
                 if (tempAssignLabels.Any(p => !billNos.Contains(p.OrderNo)))
                 {
                     var tempHighestNos = tempAssignLabels.Where(p => !billNos.Contains(p.OrderNo)).Select(p => p.PackageNo).Distinct().ToList();
-                    drs.Where(q => tempHighestNos.Contains(q[1].ToString()))
+                    drs.Where(q => tempHighestNos.Contains(q[0].ToString()))
                         .ForEach(d =>
                         {
                             AppendErrorMsg(d, ImportDataHandle.MessageColumnName, $"序列号已经分配;".L10N());
