@@ -216,7 +216,7 @@ namespace CYVIVO.WMS.Shipment.InterPackingPlans
             // end.
             if (allPlans.Any(p => p.PackingRequireBillId > 0))
             {
-                double? reqBillId = allPlans.Where(p => p.PackingRequireBillId != null).FirstOrDefault()
+                double? reqBillId = allPlans.Where(p => p.PackingRequireBillId > 0).FirstOrDefault()
                     .PackingRequireBillId;
                 requirBill = this.Query<PackingRequireBill>().Where(p => p.Id == reqBillId).FirstOrDefault();
             }
