@@ -308,10 +308,10 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 string destination = "";
                 if (replenish.OrderType == OrderType.移仓补货 || replenish.OrderType == OrderType.发货补货) destination = "目标";
                 if (replenish.OrderType == OrderType.收货补货) destination = "在途";
-                if (taskData.ToLpn.IsNullOrEmpty())
+                if (!taskData.ToLpn.IsNullOrEmpty() && taskData.ToLpn != "*")
                 {
-                    var badOns = this.Resolve<InvOnhandController>().GetLotLpnOnhands(taskData.WarehouseId, e => e.Join<StorageLocation>((a, b) => a.StorageLocationId == b.Id && a.Lpn == taskData.ToLpn && b.Code == taskData.ToLocCode), true);
-                    if (badOns.Count == 0) throw new ValidationException(destination + "LPN{0}只能在" + destination + "库位{1}有库存".L10nFormat(taskData.ToLpn, taskData.ToLocCode) + "");
+                    var badOns = this.Resolve<InvOnhandController>().GetLotLpnOnhands(taskData.WarehouseId, e => e.Join<StorageLocation>((a, b) => a.StorageLocationId == b.Id && a.Lpn == taskData.ToLpn && b.Code != taskData.ToLocCode && a.Id != confirmOnhand.Id), true);
+                    if (badOns.Count > 0) throw new ValidationException(destination + "LPN{0}只能在" + destination + "库位{1}有库存".L10nFormat(taskData.ToLpn, taskData.ToLocCode) + "");
                 }
                 // "*" stands for "no container", the same placeholder the handheld uses for an
                 // empty LPN.
@@ -973,10 +973,10 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 string destination = "";
                 if (submitData.OrderType == OrderType.移仓补货) destination = "目标";
                 if (submitData.OrderType == OrderType.收货补货) destination = "在途";
-                if (submitData.ToLpn.IsNullOrEmpty())
+                if (!submitData.ToLpn.IsNullOrEmpty() && submitData.ToLpn != "*")
                 {
-                    var badOns = this.Resolve<InvOnhandController>().GetLotLpnOnhands(submitData.WarehouseId, e => e.Join<StorageLocation>((a, b) => a.StorageLocationId == b.Id && a.Lpn == submitData.ToLpn && b.Code == submitData.ToLocCode), true);
-                    if (badOns.Count == 0) throw new ValidationException(destination + "LPN{0}只能在" + destination + "库位{1}有库存".L10nFormat(submitData.ToLpn, submitData.ToLocCode) + "");
+                    var badOns = this.Resolve<InvOnhandController>().GetLotLpnOnhands(submitData.WarehouseId, e => e.Join<StorageLocation>((a, b) => a.StorageLocationId == b.Id && a.Lpn == submitData.ToLpn && b.Code != submitData.ToLocCode && a.Id != confirmOnhand.Id), true);
+                    if (badOns.Count > 0) throw new ValidationException(destination + "LPN{0}只能在" + destination + "库位{1}有库存".L10nFormat(submitData.ToLpn, submitData.ToLocCode) + "");
                 }
                 if (!submitData.ContainerCode.IsNullOrEmpty() && submitData.ContainerCode != "*")
                 {
