@@ -58,11 +58,11 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 //存储区验证
                 if (shippingOrderDtl != null && shippingOrderDtl.AppointStorageAreaId != null)
                 {
-                    // Passes only when every location under the appointed area contains the
-                    // confirmed code in its code or name; a single area location that doesn't
-                    // match rejects the row. The lookup treats AppointStorageAreaId as a location
+                    // Passes when any location under the appointed area contains the confirmed
+                    // code in its code or name; the row is rejected only when no area location
+                    // matches. The lookup treats AppointStorageAreaId as a location
                     // id.
-                    if (appointAreaLocEntitys.Any(a => a.Code.Contains(p.ConfirmStorageLocation) == false && a.Name.Contains(p.ConfirmStorageLocation) == false))
+                    if (!appointAreaLocEntitys.Any(a => a.Code.Contains(p.ConfirmStorageLocation) || a.Name.Contains(p.ConfirmStorageLocation)))
                         throw new ValidationException("确认源库位:{0}不存在在指定库区下".L10nFormat(p.ConfirmStorageLocation));
                 }
                 //库位验证
