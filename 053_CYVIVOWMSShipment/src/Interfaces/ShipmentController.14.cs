@@ -196,7 +196,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                     labelList.ForEach(p =>
                     {
                         //从序列号预创建表单 wms_label_sn
-                        this.ValidateSequenceLabel(packageLabel);
+                        this.ValidateSequenceLabel(p);
 
                         LabelSnLocationData labelSnLocationData = Resolve<PackingLabelSnService>().GetLabelSnLocationDataByLabelId(p.Id);
                         if (labelSnLocationData != null)
