@@ -147,11 +147,11 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             foreach (var item in shippingOrderDetails)
             {
                 // A detail in picking or partial picking is left out when it has an inspection
-                // state that is not NotChecking, or when its result is not Fit. A null inspection
-                // state never excludes it, and details in other states are never excluded by this
-                // check.
+                // state and is not both inspected and Fit, as the delivery scan requires. A null
+                // inspection state never excludes it, and details in other states are never
+                // excluded by this check.
                 if ((item.OrderState == ShippingOrderState.PartPicking || item.OrderState == ShippingOrderState.Picking) && (item.QuaInspectionState != null &&
-                        (item.QuaInspectionState != QuaInspectionState.NotChecking || item.InspectionResult != InspectionResult.Fit)))
+                        (item.QuaInspectionState != QuaInspectionState.Inspected || item.InspectionResult != InspectionResult.Fit)))
                 {
                     continue;
                 }
