@@ -251,7 +251,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 var toLocation = toLocList.FirstOrDefault();
                 // A task is listed only if both its suggested source and target locations allow
                 // manual grounding.
-                if (!toLocation.IsAllowManualGrounding || !fromLocation.IsAllowManualGrounding)
+                if (toLocation == null || fromLocation == null || !toLocation.IsAllowManualGrounding || !fromLocation.IsAllowManualGrounding)
                     continue;
                 ShippingOrder shippingOrder;
                 if (!soList.TryGetValue(task.BillId, out shippingOrder))
