@@ -181,15 +181,11 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             }
             else
             {
-                // Non-serial labels are checked against the assignment lines instead, and need at
-                // least one picked assignment with unshipped quantity left.
-                List<double?> itemIds = labels.Select(p => p.ItemId).Distinct().ToList();
-                List<string> itemExtProps = labels.Select(p => p.ItemExtPropName).Distinct().ToList();
-                List<string> lotCodes = labels.Select(p => p.Lot).Distinct().ToList();
-                // Each field is matched separately against the sets of values from the labels, so
-                // one assignment can pass on item, property and lot taken from different labels.
-                if (!soHeader.ShippingOrderAssignList.Any(p=>itemIds.Contains(p.ItemId) && itemExtProps.Contains(p.ItemExtPropName) && lotCodes.Contains(p.PickingLot.Code) 
-                                                             && p.IsPicking && p.ShippingQty.GetValueOrDefault() < p.PickingQty))
+                // Non-serial labels are checked against the assignment lines instead, and each
+                // label needs a picked assignment with unshipped quantity left.
+                // Item, property and lot of every label must together match one assignment.
+                if (labels.Any(l => !soHeader.ShippingOrderAssignList.Any(p=>p.ItemId == l.ItemId && p.ItemExtPropName == l.ItemExtPropName && p.PickingLot.Code == l.Lot 
+                                                             && p.IsPicking && p.ShippingQty.GetValueOrDefault() < p.PickingQty)))
                     throw new ValidationException("标签条码:[{0}]最下级条码未找到符合条件的订单分配明细".L10nFormat(scanNo));
             }
             
