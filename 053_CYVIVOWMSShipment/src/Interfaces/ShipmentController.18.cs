@@ -87,8 +87,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
 
                     if (so.OrderType == OrderType.SaleOut)
                         isUpdateFlag = shippingOrderCotnroller.DeliverOverOnhandData(so, p.ShippingOrderDetail);
-                    var submitDeliveryAssignData = submitData.SubmitDeliveryAssignDatas.FirstOrDefault(q => q.SoAssignId == p.Id);
-                    invCollectDataList.Add(ScanDeliveryInvTransaction(so, p.ShippingOrderDetail, p, picker, isUpdateFlag,submitDeliveryAssignData.Qty,toStageLocId));
+                    var submitDeliveryAssignQty = submitData.SubmitDeliveryAssignDatas.Where(q => q.SoAssignId == p.Id).Sum(q => q.Qty);
+                    invCollectDataList.Add(ScanDeliveryInvTransaction(so, p.ShippingOrderDetail, p, picker, isUpdateFlag,submitDeliveryAssignQty,toStageLocId));
                     // Serials are matched by AssignId and must also be among the scanned serial
                     // numbers. Serials of the same assign that were not scanned are left
                     // untouched.
@@ -104,7 +104,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                     }
                     // Shipped quantity builds up over several scans. For example, an assign that
                     // has already shipped 3 and now scans 2 ends at 5.
-                    p.ShippingQty = (p.ShippingQty ?? 0) + submitDeliveryAssignData.Qty;
+                    p.ShippingQty = (p.ShippingQty ?? 0) + submitDeliveryAssignQty;
                     p.ShipperId = AppRuntime.IdentityId;
                     p.ShippingDate = DateTime.Now;
                     soSnList.Where(q => q.AssignId == p.AssignId && scanSnNos.Contains(q.SN)).ForEach(q =>
