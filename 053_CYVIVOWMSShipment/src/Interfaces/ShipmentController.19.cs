@@ -52,14 +52,13 @@ namespace CYVIVO.WMS.Shipment.Interfaces
 
             soAssignList.ForEach(p =>
             {
-                // Every assign line must have a matching submitted entry on both SoAssignId and
-                // AssignId. If none matches, tmpData is null and reading its Qty throws a
-                // NullReferenceException, not a ValidationException.
-                var tmpData = submitDeliveryData.FirstOrDefault(q => q.SoAssignId.Equals(p.Id) && q.AssignId.Equals(p.AssignId));
+                // Every submitted entry for this assign line counts; entries that repeat the line
+                // are summed, as the submit posts their total.
+                var tmpQty = submitDeliveryData.Where(q => q.SoAssignId.Equals(p.Id)).Sum(q => q.Qty);
                 // The remaining shippable quantity is PickingQty minus ShippingQty. For example,
                 // picked 10 and shipped 4 leaves 6, so a submitted 7 is rejected. If either side
-                // is null, the lifted comparison is false and the check passes.
-                if (p.PickingQty - p.ShippingQty < tmpData.Qty) throw new ValidationException("订单分配明细的拣货数:[{0}] - 发货数:[{1}]小于前端提交的发货数量:[{2}]".L10nFormat(p.PickingQty, p.ShippingQty, tmpData.Qty));
+                // is null, it counts as 0.
+                if (p.PickingQty.GetValueOrDefault() - p.ShippingQty.GetValueOrDefault() < tmpQty) throw new ValidationException("订单分配明细的拣货数:[{0}] - 发货数:[{1}]小于前端提交的发货数量:[{2}]".L10nFormat(p.PickingQty, p.ShippingQty, tmpQty));
 
                 var orderDetail = so.ShippingOrderDetailList.FirstOrDefault(q => q.Id.Equals(p.ShippingOrderDetailId));
                 // This per-line check applies in both partial and whole-order mode. A detail with
