@@ -305,9 +305,10 @@ namespace CYVIVO.WMS.Shipment.Interfaces
         {
             var curUser = Service.Resolve<EmployeeController>().GetEmployeeCodeById(AppRuntime.IdentityId);
 
-            // Reassigned on every pass of the loop, so each allocation line gets only its own
-            // quantity and nothing carries over from the line before.
+            // diskQty is reassigned on every pass of the loop, so each allocation line gets only
+            // its own quantity; usedLabelQty carries over what earlier lines took of each label group.
             decimal diskQty = 0;
+            var usedLabelQty = new Dictionary<string, decimal>();
             var snNos = labelSns.Select(p => p.Sn).Distinct().ToList();
             var invList=new List<InvCollectData>();
             //发运单明细
@@ -316,8 +317,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             {
                 // When the submitted labels carry serial numbers, the quantity is the sum of the
                 // shipping order serial rows that match this line's item, detail and AssignId.
-                // Otherwise it is the sum of the lowest labels that match the line's item, picked
-                // lot and extended property.
+                // Otherwise it is the part of the matching lowest labels (same item, picked lot and
+                // extended property) not yet taken by earlier lines, up to what this line still holds.
                 if (snNos.Any())
                 {
                     diskQty = soSnList.Where(t => snNos.Contains(t.SN) &&
@@ -327,10 +328,19 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 }
                 else
                 {
-                    diskQty = lowLabels.Where(t =>
+                    var labelKey = assign.ItemId + "|" + assign.PickingLot.Code + "|" + assign.ItemExtPropName;
+                    decimal usedQty;
+                    usedLabelQty.TryGetValue(labelKey, out usedQty);
+                    var restLabelQty = lowLabels.Where(t =>
                             t.ItemId == assign.ItemId && t.Lot == assign.PickingLot.Code &&
                             t.ItemExtPropName == assign.ItemExtPropName)
-                        .Sum(t => t.Qty);
+                        .Sum(t => t.Qty) - usedQty;
+                    diskQty = Math.Min(restLabelQty,
+                        assign.PickingQty.GetValueOrDefault() - assign.ShippingQty.GetValueOrDefault());
+                    if (diskQty > 0)
+                    {
+                        usedLabelQty[labelKey] = usedQty + diskQty;
+                    }
                 }
 
                 // A line that none of the submitted labels match is left untouched. It gets no
