@@ -343,8 +343,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 };
 
                 string shippingOrderNo = item.FirstOrDefault().ShippingOrderNo;
-                // Takes only the first onhand row for the slice. If there is none, the quantity
-                // checks below dereference null.
+                // Takes only the first onhand row for the slice. If there is none, the slice is
+                // rejected before the quantity checks below.
                 LotLpnOnhand lotLpnOnhands = AppRuntime.Service.Resolve<InvOnhandController>().GetLocItemLotLpnOnhands(warehouseId, onhandKewordData).FirstOrDefault();
 
                 //1、是否拣货为true
@@ -374,6 +374,11 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                     throw new CYVIVO.Domain.Validation.ValidationException("LPN下存在发运单[{0}]已报检但检验结果为不合格的发运单明细,无法发货!".L10nFormat(shippingOrderNo));
                 }
 
+                if (lotLpnOnhands == null)
+                {
+                    throw new CYVIVO.Domain.Validation.ValidationException("LPN下存在发运单[{0}]无对应的拣货库存".L10nFormat(shippingOrderNo));
+                }
+
                 //5、可用量和冻结数=0
                 if (lotLpnOnhands.AvailableQty > 0 || lotLpnOnhands.FreezingQty > 0)
                 {
@@ -397,7 +402,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 }
 
                 //8、是否允许部分发货=False 发运单状态 = 拣货
-                if (item.FirstOrDefault().IsPartShipping && item.FirstOrDefault().OrderState != ShippingOrderState.Picking)
+                if (!item.FirstOrDefault().IsPartShipping && item.FirstOrDefault().OrderState != ShippingOrderState.Picking)
                 {
                     throw new CYVIVO.Domain.Validation.ValidationException("LPN下存在发运单[{0}]不允许部分发货，且发运单状态不为拣货".L10nFormat(shippingOrderNo));
                 }
