@@ -260,7 +260,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 // message.
                 var submitData = submitDeliveryData.FirstOrDefault(q => q.SoAssignId == p.Id && q.AssignId == p.AssignId);
                 //订单分配明细的拣货数>=提交数量
-                if (p.PickingQty - p.ShippingQty < submitData.Qty)
+                if (p.PickingQty - (p.ShippingQty ?? 0) < submitData.Qty)
                     throw new ValidationException("订单分配明细的拣货数:[{0}] - 发货数:[{1}]小于前端提交的发货数量:[{2}]".L10nFormat(p.PickingQty, p.ShippingQty, submitData.Qty));
                 //发运单明细的质检合格判断
                 var detail = so.ShippingOrderDetailList.FirstOrDefault(q => q.Id == p.ShippingOrderDetailId);
