@@ -236,11 +236,11 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             var noList = querySnDataList.Select(p => p.No).Distinct().ToList();
 
             // The number list is queried in chunks through SplitContains. Any serial under these
-            // labels that is not already out-of-storage blocks the whole submit, and the message
+            // labels that is already out-of-storage blocks the whole submit, and the message
             // lists every offending label.
             var noDataList = noList.SplitContains(sns =>
             {
-                return Query<PackingLabelSn>().Join<PackingLabelEx>((x, y) => x.PackingLabelId == y.Id && sns.Contains(y.No) && x.SNState != SNState.OutStoraged)
+                return Query<PackingLabelSn>().Join<PackingLabelEx>((x, y) => x.PackingLabelId == y.Id && sns.Contains(y.No) && x.SNState == SNState.OutStoraged)
                     .ToList(null, new EagerLoadOptions().LoadWithViewProperty());
             });
             if (noDataList.Count > 0)
