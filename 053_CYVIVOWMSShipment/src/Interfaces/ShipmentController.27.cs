@@ -165,23 +165,25 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 // Only an assignment that is confirmed, not yet picking, on the same order line
                 // and the same onhand row counts. Any other assignment leaves the plain
                 // AvailableQty check below.
+                var prior = onhandDatas.TakeWhile(o => !ReferenceEquals(o, p)).Where(o => o.Id == p.Id).ToList();
+                var pickedQty = prior.Sum(o => o.PickingQty) + p.PickingQty;
                 var soAssign = so.ShippingOrderAssignList.FirstOrDefault(a => a.ShippingOrderDetailId == p.SoDtlId
                                                                               && a.IsConfirm && !a.IsPicking && a.LotLpnOnhandId == p.Id);
-                if (soAssign != null)
+                if (soAssign != null && !prior.Any(o => o.SoDtlId == p.SoDtlId))
                 {
                     // Stock held by this order's own confirmed, not-yet-picked assignment counts
                     // toward the pick. Example: AvailableQty 3 plus AssignQty 5 covers a
                     // PickingQty of 8, while 9 fails.
-                    if (soAssign.AssignQty + onhand.AvailableQty < p.PickingQty) throw new ValidationException("库存剩余可用数:{0}+当前单据分配数{2}小于拣货数:{1}".L10nFormat(onhand.AvailableQty, p.PickingQty, soAssign.AssignQty));
+                    if (soAssign.AssignQty + onhand.AvailableQty < pickedQty) throw new ValidationException("库存剩余可用数:{0}+当前单据分配数{2}小于拣货数:{1}".L10nFormat(onhand.AvailableQty, pickedQty, soAssign.AssignQty));
                     // The quantity this order already reserved on the same onhand row is added
                     // back to AvailableQty, so the returned onhands show stock as if this order's
                     // confirmed assignment were released. A later line for the same row sees the
                     // raised figure.
                     onhand.AvailableQty += soAssign.AssignQty;
                 }
-                else if (onhand.AvailableQty < p.PickingQty)
+                else if (onhand.AvailableQty < pickedQty)
                 {
-                    throw new ValidationException("库存可用数:{0}小于拣货数:{1}".L10nFormat(onhand.AvailableQty, p.PickingQty));
+                    throw new ValidationException("库存可用数:{0}小于拣货数:{1}".L10nFormat(onhand.AvailableQty, pickedQty));
                 }
                 //验证货主
                 if (onhand.StorerCode != so.ShipperCode)
@@ -263,16 +265,18 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 {
                     throw new ValidationException("库存不存在".L10N());
                 }
+                var prior = onhandDatas.TakeWhile(o => !ReferenceEquals(o, p)).Where(o => o.Id == p.Id).ToList();
+                var pickedQty = prior.Sum(o => o.PickingQty) + p.PickingQty;
                 var soAssign = so.ShippingOrderAssignList.FirstOrDefault(a => a.ShippingOrderDetailId == p.SoDtlId
                                                                               && a.IsConfirm && !a.IsPicking && a.LotLpnOnhandId == p.Id);
-                if (soAssign != null)
+                if (soAssign != null && !prior.Any(o => o.SoDtlId == p.SoDtlId))
                 {
-                    if (soAssign.AssignQty + onhand.AvailableQty < p.PickingQty) throw new ValidationException("库存剩余可用数:{0}+当前单据分配数{2}小于拣货数:{1}".L10nFormat(onhand.AvailableQty, p.PickingQty, soAssign.AssignQty));
+                    if (soAssign.AssignQty + onhand.AvailableQty < pickedQty) throw new ValidationException("库存剩余可用数:{0}+当前单据分配数{2}小于拣货数:{1}".L10nFormat(onhand.AvailableQty, pickedQty, soAssign.AssignQty));
                     onhand.AvailableQty += soAssign.AssignQty;
                 }
-                else if (onhand.AvailableQty < p.PickingQty)
+                else if (onhand.AvailableQty < pickedQty)
                 {
-                    throw new ValidationException("库存可用数:{0}小于拣货数:{1}".L10nFormat(onhand.AvailableQty, p.PickingQty));
+                    throw new ValidationException("库存可用数:{0}小于拣货数:{1}".L10nFormat(onhand.AvailableQty, pickedQty));
                 }
                 //验证货主
                 if (onhand.StorerCode != so.ShipperCode)
