@@ -260,7 +260,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 && a.ItemId == param.ItemId
                 && a.ItemExtProp == param.ItemExtProp
                 && a.LotCode == param.Lot
-                && a.ShipperCode == param.StorerCode
+                && a.StorerCode == param.StorerCode
                 && a.LotLpnOnhandStorageLocationId == param.LocId
                 && a.Lpn == param.Lpn
                 && a.LotLpnOnhandState == state
@@ -352,11 +352,16 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                     var dataOnhands = data.Onhands.Where(p => p.SourceLocCode == sn.Key.LocCode && p.SoDtlId == sn.Key.SoDtlId && p.Lot == sn.Key.Lot && p.SourceLpn == sn.Key.Lpn).ToList();
                     if (dataOnhands.Any())
                     {
-                        // Every onhand row that matches a scanned group gets the group's summed
-                        // quantity as its PickingQty. Labels of qty 3 and 5 with the same
-                        // location, detail, lot and LPN give each matching row 8, not a split
-                        // between rows.
-                        dataOnhands.ForEach(e => e.PickingQty = sn.Value);
+                        // The group's summed quantity is split between the matching onhand rows.
+                        // Each row but the last keeps at most its own PickingQty, and the last
+                        // row takes what remains.
+                        var lastOnhand = dataOnhands.Last();
+                        lastOnhand.PickingQty = sn.Value;
+                        dataOnhands.Take(dataOnhands.Count - 1).ForEach(e =>
+                        {
+                            if (e.PickingQty > lastOnhand.PickingQty) e.PickingQty = lastOnhand.PickingQty;
+                            lastOnhand.PickingQty -= e.PickingQty;
+                        });
                         result.AddRange(dataOnhands);
                     }
                     else
