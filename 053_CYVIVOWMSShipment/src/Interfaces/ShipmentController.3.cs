@@ -137,8 +137,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                         so.ShippingOrderAssignList.Add(assign);
                         newAssigns.Add(assign);
 
-                        // Every unconfirmed assignment of this line is marked Deleted, and that
-                        // includes the one just added. Only rows that stay New are turned into
+                        // Every unconfirmed assignment of this line is marked Deleted; the one just
+                        // added is confirmed, so it stays. Only rows that stay New are turned into
                         // inventory transactions below.
                         so.ShippingOrderAssignList.Where(a => a.ShippingOrderDetailId == dtl.Id && !a.IsConfirm)
                             .ForEach(a => a.PersistenceStatus = PersistenceStatus.Deleted);
@@ -230,7 +230,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             // Stock is grouped by item, so each plan line fans out into one model per available
             // onhand of its item.
             var onhandsDic = this.Query<LotLpnOnhand>()
-                    .Where(p => itemIds.Contains(p.ItemId) && p.AvailableQty > decimal.Zero
+                    .Where(p => itemIds.Contains(p.ItemId) && p.WarehouseId == warehouseId && p.AvailableQty > decimal.Zero
                         && p.State == LotLpnOnhandState.Available).LoadWithViewProperty().ToList()
                     .GroupBy(p => p.ItemId).ToDictionary(p => p.Key, p => p.ToList());
             deliveryPlans.ForEach(p => {
