@@ -371,7 +371,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
 
             foreach (var item in Olist)
             {
-                ItemStockData itemStockData = ItemStockDataList.FirstOrDefault();//设置物料参数
+                ItemStockData itemStockData = ItemStockDataList.FirstOrDefault(p => p.ItemId == item.ItemId);//设置物料参数
                 // 校验先进先出
                 CheckOnhand(item, itemStockData, wareHouseExt);
             }
