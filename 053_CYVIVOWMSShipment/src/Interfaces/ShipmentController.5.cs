@@ -412,9 +412,9 @@ namespace CYVIVO.WMS.Shipment.Interfaces
 
             RepositoryFactory.Save(soSns);
 
-            // Labels are updated with the assignment passed in, not with newAssign, so the target
-            // LPN and location come from that assignment.
-            SavePackingLabelSn(appData.SnLabels, pickOnhand, itemStockData, assign, so.No);
+            // Labels are updated with newAssign, so the target LPN and location come from the
+            // manual assignment.
+            SavePackingLabelSn(appData.SnLabels, pickOnhand, itemStockData, newAssign, so.No);
 
 
             var taskDatas = AppRuntime.Service.Resolve<ShipmentController>().CreateTaskData(new List<ShippingOrder> { so }, new List<double> { detail.Id }, new List<double> { newAssign.Id }, opCode, new List<double> { AppRuntime.IdentityId });//创建自动打印的任务
