@@ -88,7 +88,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces {
                 Dictionary<string, string> snDic = sos.Select(f => f.SN).ToDictionary(f => f);
                 var labels = this.Resolve<PackingLabelExService>().GetLowestLabelBaseDataExts(snDic.Keys.ToList());
                 var packNos = labels.Where(f => !string.IsNullOrEmpty(f.PackageNo) && !snDic.ContainsKey(f.No)).Select(f => f.PackageNo).ToList();
-                if (packNos.Count == 0)
+                if (packNos.Count > 0)
                     throw new ValidationException("导入的标签不是整包导入[外包装标签{0}]".L10nFormat(string.Join(",", packNos)));
 
                 List<LabelSnLocationData> iserialNumbers = this.Resolve<PackingLabelSnService>().GetLabelSnLocationDatas(snDic.Keys.ToList(), null);
