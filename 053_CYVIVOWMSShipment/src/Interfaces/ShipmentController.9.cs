@@ -89,7 +89,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 // stock; entries without location data are skipped silently.
                 sNs.ForEach(p =>
                 {
-                    ValidateSequenceLabel(packageLabel);
+                    ValidateSequenceLabel(p);
                     var snLableData = AppService.Resolve<PackingLabelSnService>().GetLabelSnLocationDataByLabelId(p.Id);
                     if (snLableData != null)
                     {
