@@ -75,20 +75,6 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             {
                 p.ShippingOrderDetailList.Where(q => shippingOrderDetailList.Contains(q.Id)).ForEach(q =>
                 {
-                    //事务数据
-                    var data = new CYVIVO.Inventory.TransactionProcessing.BaseTransactionData();
-                    data.StorerCode = p.ShipperCode;
-                    data.BillNo = p.No;
-                    data.BillId = p.Id;
-                    data.BillDetailId = q.Id;
-                    data.BillDetailNo = q.LineNo;
-                    data.EmployeeNo = employeeNo;
-                    data.Remark = p.Remark;
-                    data.SourceBillId = p.SourceKey;
-                    data.SourceBillDtlId = q.SourceKey;
-                    data.OrderType = p.OrderType; data.TransactionId = p.TransactionId;
-                    data.TransactionType = CYVIVO.Inventory.Transactions.TransactionType.SaleOutPick;
-                    data.TaskLevel = CYVIVO.Inventory.Task.TaskLevel.ShippingOrder;
 
                     // Only confirmed assignments of this detail line whose ids were passed in
                     // become tasks, one task per assignment, each holding a single stock move
@@ -112,6 +98,19 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                         stockTrans.Qty = a.AssignQty;
                         taskData.StockTransList.Add(a.Id, stockTrans);
                         //事务数据
+                        var data = new CYVIVO.Inventory.TransactionProcessing.BaseTransactionData();
+                        data.StorerCode = p.ShipperCode;
+                        data.BillNo = p.No;
+                        data.BillId = p.Id;
+                        data.BillDetailId = q.Id;
+                        data.BillDetailNo = q.LineNo;
+                        data.EmployeeNo = employeeNo;
+                        data.Remark = p.Remark;
+                        data.SourceBillId = p.SourceKey;
+                        data.SourceBillDtlId = q.SourceKey;
+                        data.OrderType = p.OrderType; data.TransactionId = p.TransactionId;
+                        data.TransactionType = CYVIVO.Inventory.Transactions.TransactionType.SaleOutPick;
+                        data.TaskLevel = CYVIVO.Inventory.Task.TaskLevel.ShippingOrder;
                         data.StorerCode = a.PickingLotLpnOnhandStorerCode;
                         data.ProjectNo = a.PickingLotLpnOnhandProjectNo;
                         data.TaskNo = a.PickingLotLpnOnhandTaskNo;
@@ -374,9 +373,9 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 var nos = lowestLabels.Where(p => p.IsScrapped).Select(p => p.No).Distinct().ToList();
                 throw new ValidationException("标签[{0}]已报废".FormatArgs(string.Join(",", nos)));
             }
-            if (lowestLabels.Any(p => p.ItemId <= 0))
+            if (lowestLabels.Any(p => p.ItemId == null || p.ItemId <= 0))
             {
-                var nos = lowestLabels.Where(p => p.ItemId <= 0).Select(p => p.No).Distinct().ToList();
+                var nos = lowestLabels.Where(p => p.ItemId == null || p.ItemId <= 0).Select(p => p.No).Distinct().ToList();
                 throw new ValidationException("标签[{0}]物料为空".FormatArgs(string.Join(",", nos)));
             }
             if (lowestLabels.Any(p => p.Lot.IsNullOrEmpty()))
