@@ -49,9 +49,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             #region 物料需要管理序列号的
             var scans = labels.Where(p => p.IsSequence).Select(p => p.No).ToList();
             var existSnLsts = labelSnSrv.GetLabelSnBaseDatas(scans);
-            // When no label has a serial state at all, the serial checks are skipped entirely
-            // rather than failing.
-            if (existSnLsts.Any())
+            // When no label is serial-tracked, the serial checks are skipped entirely.
+            if (scans.Any())
             {
                 if (scans.Count != existSnLsts.Count)
                 {
