@@ -29,9 +29,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             var sourceAssigns = so.ShippingOrderAssignList;
             foreach (ShippingOrderDetail soDetail in detailList)
             {
-                // Only the first detail per item becomes a row. Later details for the same item
-                // are skipped, so their quantities never reach the pick screen.
-                if (newDetails.Any(p => p.ItemId == soDetail.ItemId))
+                // Each detail becomes one row. A detail already added is skipped.
+                if (newDetails.Any(p => p.ShippingOrderDetailId == soDetail.Id))
                     continue;
 
                 var soDtlMode = new SaleOrderDtlModel();
@@ -135,9 +134,9 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 throw new ValidationException("拣货库位或集货库位不可为空！".L10N());
             }
             var snList = datas.SelectMany(p => p.SubmitLabels).Select(w => w.LabelNo).Distinct().ToList();
-            // Any submitted label with a serial record not in the Shipped state blocks the submit.
+            // Any submitted label with a serial record already in the Shipped state blocks the submit.
             // All such label numbers are reported together.
-            var exlabels = this.Query<PackingLabelSn>().Join<PackingLabelEx>((x, y) => x.PackingLabelId == y.Id && snList.Contains(y.No) && x.SNState != SNState.Shipped).ToList(eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty());
+            var exlabels = this.Query<PackingLabelSn>().Join<PackingLabelEx>((x, y) => x.PackingLabelId == y.Id && snList.Contains(y.No) && x.SNState == SNState.Shipped).ToList(eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty());
             //标签没有进行入库或是已经发运了
             if (exlabels.Count > 0)
             {
