@@ -103,7 +103,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                            && a.ItemId == onhandParam.ItemId
                            && a.ItemExtProp == onhandParam.ItemExtProp
                            && a.LotCode == onhandParam.Lot
-                           && a.ShipperCode == onhandParam.StorerCode
+                           && a.StorerCode == onhandParam.StorerCode
                            && a.LotLpnOnhandStorageLocationId == onhandParam.LocId
                            && a.Lpn == onhandParam.Lpn
                            && a.LotLpnOnhandState == onhandState
