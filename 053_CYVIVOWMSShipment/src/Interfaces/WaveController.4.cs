@@ -376,14 +376,15 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             {
                 var lot = AppContext.Service.Resolve<LotController>().GetLot(sowPool.LotCode);
                 var sowDetails = wavePlanExt.GetSowDetailDatasBySowPool(sowPool.Id, null);
+                var nextLineNo = sowDetails.Count == 0 ? 1 : sowDetails.Max(c => int.Parse(c.LineNo)) + 1;
                 submitData.DetailList.ForEach(q =>
                 {
                     var toLoc = toLocs.FirstOrDefault(t => t.Code == q.ToLocCode);
                     SowDetail sowDetail = new SowDetail();
                     // The line number continues from the highest existing number for the pool. It
-                    // is read once per pool, so details added in this loop for the same pool all
-                    // get the same number. LineNo must hold integers, or int.Parse throws.
-                    sowDetail.LineNo = sowDetails.Count == 0 ? "1" : (sowDetails.Max(c => int.Parse(c.LineNo)) + 1).ToString();
+                    // is read once per pool and then counted up for each detail added in this
+                    // loop. LineNo must hold integers, or int.Parse throws.
+                    sowDetail.LineNo = (nextLineNo++).ToString();
                     sowDetail.WavePlanCode = wavePlan.Code;
                     sowDetail.AssignId = waveAssign.AssignId;
                     sowDetail.SowQty = q.Qty;
