@@ -323,6 +323,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             //播种处理
             using (SingleTransactionScope tran = DbAccesserFactory.TransactionScope("WMS", IsolationLevel.Unspecified))
             {
+                //加上SQL防止并发提交同一个播种池
+                DB.Update<SowPool>().Where(p => p.Id == submitData.SowPoolId).Execute();
                 var sowPool = RF.GetById<SowPool>(submitData.SowPoolId);
                 var controller = CYVIVO.AppRuntime.Service.Resolve<WavePlanController>();
                 var wavePlan = controller.GetWavePlanByCode(sowPool.WavePlanCode);
