@@ -15,9 +15,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             var snService = Service.Resolve<CYVIVO.WMS.Labels.PackingLabelSnService>();
             var toLpn = submitData.DetailList.Select(p => p.ToLocCode).Distinct().ToList();
             var toLocs = Service.Resolve<CYVIVO.Warehouses.WarehouseController>().GetStorageLocationByCodes(toLpn, WareHouseId);
-            // This only fails when none of the codes resolve; a single unknown code leaves toLoc
-            // null later and the line is saved with a null ToLocationId.
-            if (!toLocs.Any())
+            // This fails when any of the codes does not resolve to a target location.
+            if (toLpn.Any(c => !toLocs.Any(t => t.Code == c)))
                 throw new ValidationException("目标库位不存在".L10N());
             // All target locations are checked before anything is built, so one disabled or frozen
             // location rejects the whole submission and the message lists every offending code.
@@ -47,7 +46,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 var toLoc = toLocs.FirstOrDefault(t => t.Code == q.ToLocCode);
                 var dtlModel = new SowDetail()
                 {
-                    LineNo = sowDetail.Count == 0 ? "1" : (sowDetail.Max(c => Int32.Parse(c.LineNo)) + 1).ToString(),
+                    LineNo = sowDetail.Count + sowDtls.Count == 0 ? "1" : (sowDetail.Concat(sowDtls).Max(c => Int32.Parse(c.LineNo)) + 1).ToString(),
                     WavePlanCode = wavePlan.Code,
                     AssignId = waveAssign.AssignId,
                     SowQty = q.Qty,
