@@ -130,7 +130,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             WavePlan wavePlan = this.Service.Resolve<WavePlanController>().GetWavePlanByWaveCode(waveCode);
             // The station is bound to some other wave, or to none. With no binding, a fresh grid
             // list numbered from 1 is proposed; an existing binding returns the grid numbers
-            // already saved on the wave orders.
+            // already saved on the wave orders, and an order without one its place in the list.
             if (sowStation.WavePlanCode != waveCode)
             {
                 // This comparison is with string.Empty only, so a null WavePlanCode counts as a
@@ -166,6 +166,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             }
             else
             {
+                int num = 1;
                 foreach (var waveOrder in wavePlan.WaveShippingOrderList)
                 {
                     // Each shipping order is loaded again here with its view properties, which
@@ -180,11 +181,12 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                         Customer = waveOrder.Customer,
                         ItemQty = shippingOrderDetails.Select(p => p.ItemId).Distinct().ToList().Count,
                         Qty = shippingOrderDetails.Sum(p => p.ExpectQty),
-                        GridNo = waveOrder.GridNum.Value,
+                        GridNo = waveOrder.GridNum ?? num,
                         WavePlanId = wavePlan.Id,
                         SowStationId = sowStation.Id,
                     };
                     fixedBinds.Add(bindData);
+                    num++;
                 }
 
             }
