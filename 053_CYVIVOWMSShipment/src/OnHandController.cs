@@ -30,7 +30,7 @@ namespace CYVIVO.WMS.Shipment
             var query = this.Query<LotLpnOnhand>(p => p.WarehouseId == warehouseId && p.ItemId == itemId && p.AvailableQty > 0 && p.Lpn.Contains(keyword));
             if(areaId != null)
             {
-                query = query.Join<StorageArea>((a,b) => a.WarehouseId == b.WarehouseId && b.Id == areaId);
+                query = query.Join<StorageArea>((a,b) => a.StorageAreaId == b.Id && b.Id == areaId);
             }
             if(storageLocationId != null)
             {
@@ -159,7 +159,7 @@ namespace CYVIVO.WMS.Shipment
                 {
                     query.Where(p => p.StorerCode == storeCode);
                 }
-                if (!string.IsNullOrEmpty(storeCode))
+                if (!string.IsNullOrEmpty(projectNo))
                 {
                     query.Where(p => p.ProjectNo == projectNo || p.ProjectNo == "*");
                 }
