@@ -22,9 +22,9 @@ namespace CYVIVO.WMS.Shipment
         public string CreateByName
         {
             get { return GetProperty(CreateByNameProperty); }
-            // The setter writes CreateByProperty, but the getter reads CreateByNameProperty, so a
-            // value set here does not come back through this getter.
-            set { SetProperty(CreateByProperty, value); }
+            // The setter writes CreateByNameProperty, the same property the getter reads, so a
+            // value set here comes back through this getter.
+            set { SetProperty(CreateByNameProperty, value); }
         }
 
         /// <summary>
