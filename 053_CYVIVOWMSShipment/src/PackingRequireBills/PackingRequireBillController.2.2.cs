@@ -157,10 +157,6 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                 labelData.Qty = sos.Qty;
             }
 
-            // boxData.Qty is the carton capacity the client sent; a label may not hold more than
-            // that.
-            if (labelData.Qty > boxData.Qty) throw new ValidationException("标签数量{0}不能大于纸箱的可装数量{1}".L10nFormat(labelData.Qty, boxData.Qty));
-
             //检查需求单是否存在
             PackingRequireBill bill = Query<PackingRequireBill>().Where(p => p.Id == billId).FirstOrDefault();
 
@@ -192,6 +188,11 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 
                 PackingRequireBoxDetail thisBox = boxList.Where(p => p.Id == boxData.BoxId).FirstOrDefault();
                 if (thisBox == null) throw new ValidationException("扫描的信息存在变动，请清空页面重新扫描".L10N());
+
+                // The capacity check and the full-box send below use the carton's room as the
+                // server works it out, not the value the client sent.
+                boxData.Qty = thisBox.BoxQty;
+                if (labelData.Qty > boxData.Qty) throw new ValidationException("标签数量{0}不能大于纸箱的可装数量{1}".L10nFormat(labelData.Qty, boxData.Qty));
 
                 EntityList<PackingRequireBoxDetailLabel> saveList = new EntityList<PackingRequireBoxDetailLabel>();
 
