@@ -70,6 +70,7 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                     .ToList(eager: e => e.LoadWithViewProperty()));
                 // Any child that fails the order filter makes the counts differ.
                 if (childSoSnes.Count() != childSns.Count()) throw new ValidationException("扫描内容存在不为【已拣货未发货】的【国际-销售出库单】的下级标签".L10N());
+                if (childSoSnes.Any(p => p.IsDeliveryPacking)) throw new ValidationException("条码已装箱".L10N());
 
                 var soIds = Query<PackingDeliveryDetail>().Where(p => p.PackingRequireBillId == billId).Select(p => p.ShippingOrderId).Distinct().ToList<double>();
                 if (childSoSnes.Any(p => !soIds.Contains(p.ShippingOrderId))) throw new ValidationException("扫描的序列号存在不属于装箱单推的销售出库的下级标签".L10N());
