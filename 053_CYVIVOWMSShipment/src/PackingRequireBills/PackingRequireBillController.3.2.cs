@@ -230,9 +230,10 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                 throw new ValidationException("未勾选自动解绑时，存在上级条码不允许扫描".L10N());
 
             var detailList = Query<RequireDetailItem>().Where(p => p.PackingRequireDetailId == boxData.RequireDetailId).ToList();
-            // The key is item id plus "_" plus BOM number. ToDictionary throws if one requirement
-            // detail holds two rows with the same item and BOM number.
-            var detailDic = detailList.ToDictionary(p => p.ItemId + "_" + p.BomNumber);
+            // The key is item id plus "_" plus BOM number. Box quantities of rows with the same
+            // item and BOM number in one requirement detail are summed under one key.
+            var detailDic = detailList.GroupBy(p => p.ItemId + "_" + p.BomNumber)
+                .ToDictionary(p => p.Key, s => s.Sum(q => q.BoxQty));
 
             // 获取物料清单中原装箱单对应的销售出库单明细 
             var details = Query<PackingDeliveryDetail>().Where(p => p.PackingRequireBillId == boxData.BillId).Select(p => p.ShippingOrderDetailId).ToList<double>();
@@ -280,7 +281,7 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                     // already holds for that same item and version. For example, BoxQty 10 with 10
                     // already packed rejects the scan, and BoxQty 10 with 7 packed lets it
                     // through.
-                    if (detail.BoxQty <= inPackingLabels.Where(p => p.ItemId == packingLabel.ItemId && p.LotAtt08 == packingLabel.LotAtt08).Sum(p => p.Qty))
+                    if (detail <= inPackingLabels.Where(p => p.ItemId == packingLabel.ItemId && p.LotAtt08 == packingLabel.LotAtt08).Sum(p => p.Qty))
                         throw new ValidationException("标签对应的物料是原纸箱物料不存在可装箱数！");
                 }
 
@@ -332,8 +333,9 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                     .ToList(new EagerLoadOptions().LoadWithViewProperty()));
 
                 // When filling a carton, every child must be a picked, unshipped packing-receipt
-                // serial. A count mismatch means at least one child fails these conditions.
-                if (!isBoxed && soSnList.Count != codes.Count)
+                // serial. A count mismatch means at least one child fails these conditions; a boxed
+                // carton needs at least one child that passes.
+                if ((!isBoxed && soSnList.Count != codes.Count) || soSnList.Count == 0)
                     throw new ValidationException("扫描内容存在不为【已拣货未发货】的【国际-销售出库单】的下级标签".L10N());
 
                 var soSnIds = soSnList.Select(p => p.Id).ToList();
