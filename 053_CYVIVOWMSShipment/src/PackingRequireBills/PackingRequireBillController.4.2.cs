@@ -173,12 +173,11 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                 var reqDtlItem2 = toreqDtlItems.Where(p => p.ItemId == e.Key.ItemId).FirstOrDefault();
                 toInstallItemQtyDic.TryGetValue(key, out decimal toInstallItemQty);
 
-                // For a new carton every group adds a line, and BoxQty is overwritten with the
-                // current group's quantity, so with several groups it holds only the last group's
-                // total.
+                // For a new carton every group adds a line, and BoxQty holds the quantity of all
+                // scanned serials across every group.
                 if (toCartonNoData.IsNew || reqDtlItem2 == null)
                 {
-                    toCartonboxDtl.BoxQty = toCartonNoData.IsNew ? e.Sum(t => t.Qty.Value) : toCartonboxDtl.BoxQty;
+                    toCartonboxDtl.BoxQty = toCartonNoData.IsNew ? shippingOrderSnQty : toCartonboxDtl.BoxQty;
                     //新增“装箱清单明细-物料清单”
                     toreqDtlItems.Add(new RequireDetailItem()
                     {
