@@ -115,9 +115,8 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 
             //第一次清空箱，则修改箱的状态为：未使用   
             if (sum_packingByItemId == decimal.Zero) DB.Update<PackingRequireBoxDetail>().Set(p => p.BoxState, BoxState.NotUsed).Where(p => p.Id == boxId).Execute();
-            // Runs after the NotUsed update, so an empty box whose BoxQty is above zero ends up as
-            // Using rather than NotUsed.
-            if ((sum_packingByItemId + sum_cancelByItemId) < sum) DB.Update<PackingRequireBoxDetail>().Set(p => p.BoxState, BoxState.Using).Where(p => p.Id == boxId).Execute();
+            // Runs only when the box is not empty, so an empty box stays NotUsed.
+            else if ((sum_packingByItemId + sum_cancelByItemId) < sum) DB.Update<PackingRequireBoxDetail>().Set(p => p.BoxState, BoxState.Using).Where(p => p.Id == boxId).Execute();
 
             //修改箱的状态为：已完成
             if (sum_packingByItemId + sum_cancelByItemId == sum)
