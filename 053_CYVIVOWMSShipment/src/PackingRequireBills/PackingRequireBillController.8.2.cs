@@ -230,9 +230,15 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 				.Where(p => p.Id == bill.Id);
 
 			//删除需求明细后，更新出箱标签明细的重量
-			var updateDtlExpr = DB.Update<PackingRequireDetail>()
-				.Set(p => p.Weight, dtl.Weight - requireDetailItems.Sum(p => p.Weight))
-				.Where(p => p.Id == dtl.Id);
+			var updateDtlExprs = requireDetailItems.GroupBy(p => p.PackingRequireDetailId).Select(g =>
+			{
+				var gDtl = g.First().PackingRequireDetail;
+				var gWeight = gDtl.Weight - g.Sum(p => p.Weight);
+				var gDtlId = gDtl.Id;
+				return DB.Update<PackingRequireDetail>()
+					.Set(p => p.Weight, gWeight)
+					.Where(p => p.Id == gDtlId);
+			}).ToList();
 
 			//国际装箱计划
 			var tailBoxes = Query<CYVIVO.WMS.Shipment.TailBoxs.TailBox>().Where(p => p.InterPackingPlanNo == bill.InterPackingPlanNo).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
@@ -240,8 +246,8 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 			string tailBoxNo = string.Empty;
 			if (tailBoxes.Count() > 0)
 			{
-				// The plan id comes from the first existing leftover box, whatever its item, and
-				// is reused for every new record.
+				// The fallback plan id comes from the first existing leftover box, whatever its
+				// item.
 				interPackingPlanId = tailBoxes[0].InterPackingPlanId.GetValueOrDefault();
 				tailBoxNo = tailBoxes[0].No;
 			}
@@ -253,10 +259,11 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 				tailBoxNo = AppRuntime.Service.Resolve<TailBoxController>().GetTailBoxNo();
 			}
 			var interPackingPlan = Query<CYVIVO.WMS.Shipment.InterPackingPlans.InterPackingPlan>().Where(p => p.Id == interPackingPlanId).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
+			var interPackingPlans = Query<CYVIVO.WMS.Shipment.InterPackingPlans.InterPackingPlan>().Where(p => p.No == bill.InterPackingPlanNo).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
 			using (var transactionScope = DbAccesserFactory.TransactionScope("WMS"))
 			{
 				updateExpr.Execute();
-				updateDtlExpr.Execute();
+				updateDtlExprs.ForEach(e => e.Execute());
 				EntityList<CYVIVO.WMS.Shipment.TailBoxs.TailBox> tailBoxesForUpdate = new EntityList<CYVIVO.WMS.Shipment.TailBoxs.TailBox>();
 				foreach (var kvp in itemNumberToQty)
 				{
@@ -269,6 +276,7 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 					}
 					else
 					{
+						var itemPlan = interPackingPlans.FirstOrDefault(p => p.ItemId == kvp.Key.ItemId && p.BomNumber == kvp.Key.BomNumber) ?? interPackingPlan;
 						tailBox = new CYVIVO.WMS.Shipment.TailBoxs.TailBox
 						{
 							No = tailBoxNo,
@@ -276,12 +284,12 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 							FullQty = kvp.Value,
 							NotPackQty = kvp.Value,
 							InterPackingPlanNo = bill.InterPackingPlanNo,
-							InterPackingPlanId = interPackingPlanId,
+							InterPackingPlanId = itemPlan != null ? itemPlan.Id : interPackingPlanId,
 							PackingRequireBillId = bill.Id,
 							ItemId = kvp.Key.ItemId,
 							CustomerId = bill.CustomerId,
 							BomNumber = kvp.Key.BomNumber,
-							ProductType = interPackingPlan?.ProductType
+							ProductType = itemPlan?.ProductType
 						};
 					}
 					tailBoxesForUpdate.Add(tailBox);
