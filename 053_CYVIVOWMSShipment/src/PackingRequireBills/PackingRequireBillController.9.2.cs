@@ -237,8 +237,8 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                 {
                     //增加待装箱尾箱数
                     tailBox.Qty = tailBox.Qty + kvp.Value;
-                    //增加未装箱数
-                    tailBox.PackQty = tailBox.PackQty - kvp.Value;
+                    //增加尾箱总数、未装箱数
+                    tailBox.FullQty = tailBox.FullQty + kvp.Value;
                     tailBox.NotPackQty = tailBox.NotPackQty + kvp.Value;
                     tailBox.InterPackingPlanId = isAdd ? tailBox.InterPackingPlanId : null;
                 }
