@@ -40,7 +40,8 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                 throw new ValidationException("未勾选自动解绑时，存在上级条码不允许扫描".L10N());
             //原纸箱的原箱单装箱明细
             var packingDeliveryDetailList = this.Query<RequireDetailItem>().Where(p => p.PackingRequireDetailId == boxData.RequireDetailId).ToList();
-            var requireDetailDict = packingDeliveryDetailList.ToDictionary(p => p.ItemId + "_" + p.BomNumber);
+            var requireDetailDict = packingDeliveryDetailList.GroupBy(p => p.ItemId + "_" + p.BomNumber)
+                .ToDictionary(p => p.Key, s => s.Sum(q => q.BoxQty));
             //检查物料是否满足包箱条件：
             var deliveryShippingOrderDetailIds = this.Query<PackingDeliveryDetail>()
                   .Where(p => p.PackingRequireBillId == boxData.BillId)
@@ -76,14 +77,14 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
 
                 // LotAtt08 on the label plays the role of BomNumber in the key.
                 var boxDetailKey = packingLabel.ItemId + "_" + packingLabel.LotAtt08;
-                RequireDetailItem boxDetail;
+                decimal boxDetail;
                 if (requireDetailDict.TryGetValue(boxDetailKey, out boxDetail))
                 {
-                    // Capacity check: BoxQty is compared with the quantity already bound to the
-                    // source box for the same item and lot. With BoxQty 10, bound labels summing
-                    // to 10 are rejected and 9 are allowed. The scanned label's own quantity is
-                    // not added.
-                    if (boxDetail.BoxQty <= snDataList.Where(p => p.ItemId == packingLabel.ItemId && p.LotAtt08 == packingLabel.LotAtt08).Sum(p => p.Qty))
+                    // Capacity check: BoxQty, summed over rows of the same item and BOM, is
+                    // compared with the quantity already bound to the source box for the same
+                    // item and lot. With BoxQty 10, bound labels summing to 10 are rejected and 9
+                    // are allowed. The scanned label's own quantity is not added.
+                    if (boxDetail <= snDataList.Where(p => p.ItemId == packingLabel.ItemId && p.LotAtt08 == packingLabel.LotAtt08).Sum(p => p.Qty))
                         throw new ValidationException("标签对应的物料是原纸箱物料不存在可装箱数！");
                 }
 
@@ -133,8 +134,8 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                 var soSnList = snList.SplitContains<ShippingOrderSn, string>(nos => this.Query<ShippingOrderSn>()
                .Where(p => nos.Contains(p.SN) && p.ShippingOrder.OrderType == OrderType.销售出库 && p.ShippingOrderDetail.OrderState == ShippingOrderState.Picking && !p.IsShipment).ToList(null, new EagerLoadOptions().LoadWithViewProperty()));
                 // The count must match only when not boxed. Otherwise, children failing the filter
-                // are simply left out of ChildSoSnIdList.
-                if (!isBoxed && soSnList.Count() != snList.Count())
+                // are left out of ChildSoSnIdList, but at least one child must pass.
+                if ((!isBoxed && soSnList.Count() != snList.Count()) || soSnList.Count() == 0)
                     throw new ValidationException("扫描内容存在不为【已拣货未发货】的【国际-销售出库单】的下级标签".L10N());
 
                 return new ScanLabelNoData()
