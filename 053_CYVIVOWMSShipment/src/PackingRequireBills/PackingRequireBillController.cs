@@ -88,6 +88,8 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                 //判断物料是否在需求数据列表
                 var collectedData = data.CollectedDataList.FirstOrDefault(p => p.ItemId == soSn.ItemId && (p.BomNumber.IsNotEmpty() ? p.BomNumber == label.LotAtt08 : true));
                 if (collectedData == null) throw new ValidationException("扫描的标签条码物料为[{0}],不在箱码的需求清单中".L10nFormat(soSn.ItemCode));
+                var itemNowQty = data.CollectingDataList.Where(p => p.ItemId == soSn.ItemId && (collectedData.BomNumber.IsNotEmpty() ? p.LotAtt08 == collectedData.BomNumber : true)).Sum(p => p.Qty) + soSn.Qty;
+                if (collectedData.CollectedQty + itemNowQty > collectedData.RequireQty) throw new ValidationException("扫描的标签条码总数{0}+已采集物料数{1},超过了物料的需求数{2}，请确认".L10nFormat(itemNowQty, collectedData.CollectedQty, collectedData.RequireQty));
 
                 //添加物料数据到采集列表
                 var collectingData = new CollectingData()
