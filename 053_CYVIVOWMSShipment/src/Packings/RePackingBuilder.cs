@@ -122,7 +122,7 @@ namespace CYVIVO.WMS.Shipment.Packings
                 var packing = DB.Query<PackingLabel>().Where(p => outBoxNos.Contains(p.PackageNo)).ToList();
                 var packDict = packing.GroupBy(p => p.PackageNo).ToDictionary(p => p.Key, s => s.ToList());
                 var nos = packing.Select(t => t.No);
-                var sn = DB.Query<ShippingOrderSn>().Where(p => nos.Contains(p.SN)).Where(t => t.IsDeliveryPacking == false)
+                var sn = DB.Query<ShippingOrderSn>().Where(p => nos.Contains(p.SN))
                     .Where(t => t.IsShipment == false).ToList(null, new EagerLoadOptions().LoadWith(ShippingOrderSn.ShippingOrderProperty).LoadWith(ShippingOrderSn.ItemProperty));
                 //本次扫描外箱号 需要装箱的标签
                 foreach (var iter in packOuterData)
@@ -131,10 +131,10 @@ namespace CYVIVO.WMS.Shipment.Packings
                     {
                         foreach (var label in labels)
                         {
-                            // Every label in the box needs a serial row that is not yet repacked
-                            // and not yet shipped. Serial rows are only loaded when both flags are
-                            // false, so a label without such a row stops the save with this
-                            // message.
+                            // Every label in the box needs a serial row that is not yet shipped.
+                            // Serial rows are only loaded when not yet shipped, so a label without
+                            // such a row stops the save with this message. A packed row is only
+                            // accepted for a box that was already on the bill.
                             var obj = sn.FirstOrDefault(t => t.SN == label.No) ?? throw new ValidationException("标签查询存在标签号" + label.No + ",序列号状态表却不存在，请检查数据完整性。");
                             if (obj.IsDeliveryPacking && iter.IsNewLabel)
                             {
@@ -419,6 +419,7 @@ namespace CYVIVO.WMS.Shipment.Packings
                                         ExceptQty = soDtl.ExpectQty,
                                         ItemId = soDtl.ItemId
                                     }, op).ShippingInCnDetailList[0];
+                                cnDtls.Add(cnDtl);
                             }
                         }
                         records.Add(WriteRecord(item, soDtl.ItemId, cnDtl, box, vm.Bill));
