@@ -226,6 +226,7 @@ namespace CYVIVO.WMS.Shipment.Packings
             var itemids = dtls.Select(p => p.ItemId).Distinct().ToList();
             var packedDtls = GetSoItemLotPackedQtys(soNo, itemids);
             var itemQtyDic = packedDtls.GroupBy(p => p.ItemId).Select(p => new { ItemId = p.Key, Qty = p.Sum(t => t.Qty) }).ToDictionary(p => p.ItemId, p => p.Qty);
+            var lotQtyDic = packedDtls.GroupBy(p => p.ItemId + "|" + p.LotCode).ToDictionary(p => p.Key, p => p.Sum(t => t.Qty));
 
 
             var includes = new EagerLoadOptions();
@@ -261,15 +262,20 @@ namespace CYVIVO.WMS.Shipment.Packings
                 lots.AddRange(lotsPick);
                 lots.ForEach(l =>
                 {
-                    // Packed quantity is matched on lot code alone, not on item or line, and
-                    // summed over every row with that code. A lot is listed only while its
-                    // assigned or picked quantity exceeds what is packed, reduced by that packed
-                    // amount.
-                    var soQty = packedDtls.Where(t => t.LotCode == l.LotCode).Sum(s => s.Qty);
+                    // Packed quantity is matched on item and lot code, and is consumed across
+                    // entries in order. A lot is listed only while its assigned or picked
+                    // quantity exceeds the remaining packed amount, reduced by that amount.
+                    var lotKey = p.ItemId + "|" + l.LotCode;
+                    decimal soQty = lotQtyDic.ContainsKey(lotKey) ? lotQtyDic[lotKey] : 0;
                     if (soQty < l.Qty)
                     {
                         l.Qty -= soQty;
+                        lotQtyDic[lotKey] = 0;
                         detail.LotCodes.Add(l);
+                    }
+                    else
+                    {
+                        lotQtyDic[lotKey] = soQty - l.Qty;
                     }
                 });
                 //已分配
