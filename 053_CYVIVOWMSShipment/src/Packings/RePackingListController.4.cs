@@ -34,7 +34,7 @@ namespace CYVIVO.WMS.Shipment.Packings
             var cns = Ids.SplitContains(temp=>this.Query<ShippingInCnRecord>().Where(t=>temp.Contains(t.Id)).ToList());
             //查出出运明细
             var ddtlIds = cns.Select(t=>t.ShippingInCnDetailId).Distinct();
-            var dtls = this.Query<ShippingInCnDetail>().Where(t=>ddtlIds.Contains(t.Id)).ToList();
+            var dtls = ddtlIds.SplitContains(temp=>this.Query<ShippingInCnDetail>().Where(t=>temp.Contains(t.Id)).ToList());
             //查出出运
             var shiipingInCnIds = dtls.Select(t=>t.ShippingInCnId);
             // The customer is loaded eagerly because both code and name are read from it for every
