@@ -138,6 +138,8 @@ namespace CYVIVO.WMS.Shipment.Packings
             var snIds = new List<double>();
             var dataList = new List<PushPayloadData>();
 
+            try
+            {
             foreach (var dr in entities)
             {
                 //组装数据
@@ -210,14 +212,17 @@ namespace CYVIVO.WMS.Shipment.Packings
                     RepositoryFactory.Save(dr);
                 }
             }
-
-            // Runs once after all entities have been pushed, so only successfully closed lists
-            // release their SNs.
-            if (snIds.Any())
+            }
+            finally
             {
-                // Clearing the repacking number and flag lets these SNs be packed again.
-                DB.Update<ShippingOrderSn>().Set(p => p.RePackingNo, "").Set(p=>p.IsDeliveryPacking,false)
-                    .Where(p => snIds.Contains(p.Id)).Execute();
+                // Runs once after the loop, also when a later push throws, so only successfully
+                // closed lists release their SNs.
+                if (snIds.Any())
+                {
+                    // Clearing the repacking number and flag lets these SNs be packed again.
+                    DB.Update<ShippingOrderSn>().Set(p => p.RePackingNo, "").Set(p=>p.IsDeliveryPacking,false)
+                        .Where(p => snIds.Contains(p.Id)).Execute();
+                }
             }
 
             return result;
@@ -246,7 +251,7 @@ namespace CYVIVO.WMS.Shipment.Packings
             var filterPlans = plans.Where(t => soDtls.Select(x=>x.OrderNo).Contains(t.No));
 
             //对接 webapi需要业务员名称
-            var ass = plans.Where(t => t.Customer != null).Select(t => t.Customer.Salesman).Distinct();
+            var ass = filterPlans.Where(t => t.Customer != null).Select(t => t.Customer.Salesman).Distinct();
 
             var orderNo2Plan = filterPlans.ToList().OrderBy(t => t.Id);
             // The plan with the lowest Id supplies Xid, address and consignee. This throws if none
@@ -254,9 +259,9 @@ namespace CYVIVO.WMS.Shipment.Packings
             var firstPlan = orderNo2Plan.ToList()[0];
 
             //出货计划对应的发货通知车次
-            var pici = string.Join(",", plans.Select(t => t.F_evtatro_PIHAO).Distinct());
+            var pici = string.Join(",", filterPlans.Select(t => t.F_evtatro_PIHAO).Distinct());
             //片区
-            var area = string.Join(",", plans.Select(t => t.AssistantArea).Distinct());
+            var area = string.Join(",", filterPlans.Select(t => t.AssistantArea).Distinct());
             //物资配置
             var tmsConfig = ConfigService.GetConfig<TmsWeightSelectedConfigValue>(new TmsWeightSelectedConfig(), typeof(DeliveryRePackingList));
             // When WeightFrom is 0, TotalItemWeight uses net weight, otherwise volume weight.
@@ -268,14 +273,14 @@ namespace CYVIVO.WMS.Shipment.Packings
                 CustomerCode = entity.Customer.Code,
                 CustomerName = entity.Customer.Name,
                 Attribute1 = string.Join(",", soDtls.Select(t => t.SaleOrderNo).Distinct()),
-                Attribute2 = string.Join(",", plans.Select(t => t.SalesDepartment).Distinct()),
+                Attribute2 = string.Join(",", filterPlans.Select(t => t.SalesDepartment).Distinct()),
                 Attribute3 = string.IsNullOrEmpty(area) ? "无" : area,
                 Attribute4 = string.Join(",", ass),
                 Attribute5 = string.IsNullOrEmpty(pici) ? "无" : pici,
                 Attribute25 = 0,
                 LineProcessCode = opration,
-                Remark = string.Join(",", plans.Where(t=>!string.IsNullOrEmpty(t.DtlRemark)).Select(t => t.DtlRemark).Distinct()),
-                MainRemark = string.Join(",", plans.Where(t=>!string.IsNullOrEmpty(t.Remark)).Select(t=>t.Remark).Distinct()),
+                Remark = string.Join(",", filterPlans.Where(t=>!string.IsNullOrEmpty(t.DtlRemark)).Select(t => t.DtlRemark).Distinct()),
+                MainRemark = string.Join(",", filterPlans.Where(t=>!string.IsNullOrEmpty(t.Remark)).Select(t=>t.Remark).Distinct()),
                 OriginAddress = originAddress,
                 Province = firstPlan.Province,
                 Municipality = firstPlan.Municipality,
@@ -331,6 +336,7 @@ namespace CYVIVO.WMS.Shipment.Packings
         {
             // The same service URL is used for the request and stored on the log row.
             var url = AppRuntime.Config.Get<string>("TmsRemoteOptions:ServiceUrl", null);
+            var sourceXid = payload.Xid;
 
             // 增加发货单发起请求记录并赋值
             var sysTmsLog = Query<SysUploadTmsLog>().Where(t => t.SourceNo == payload.Xid).OrderByDescending(t => t.Num).FirstOrDefault();
@@ -432,7 +438,11 @@ namespace CYVIVO.WMS.Shipment.Packings
                         _token = MakeTmsToken();
                     }, 3, 1000);
                     // The retried push writes its own log row.
-                    if (_token.IsNotEmpty()) PushToTMS(payload);
+                    if (_token.IsNotEmpty())
+                    {
+                        payload.Xid = sourceXid;
+                        responsePayloadData = PushToTMS(payload);
+                    }
                 }
                 else
                 {
