@@ -50,6 +50,9 @@ namespace CYVIVO.WMS.Shipment.Packings
                 badMsg += "发货装箱单[{0}]的行号[{1}]纸箱无物料信息，请录入完整！\r\n".L10nFormat(b.Value.First().DeliveryRePackingList.No, string.Join(",", b.Value.Select(p => p.LineNo).ToList()));
             }
 
+            if (!string.IsNullOrEmpty(badMsg))
+                throw new ValidationException(badMsg);
+
             SaveList(list);
         }
 
@@ -180,7 +183,7 @@ namespace CYVIVO.WMS.Shipment.Packings
                 // BillId and DetailId are sent as 0 when the bill or box is new.
                 var detailData = new ApiDetailData
                 {//BubbleWeight-泡沫包装, BoxWeight-包装箱重量
-                    IsCreateBill = t.DeliveryRePackingList.IsNew, IsCreateDetail = t.IsNew, IsUnbind = false, BubbleWeight = box.Item.BubbleWeight, BoxWeight = box.Item.Weight, CartonId = t.CartonPackSpecificationId, CartonCode = box.Code, CustomerId = t.DeliveryRePackingList.CustomerId, CartonName = t.DeliveryRePackingList.CustomerName, LineNo = t.LineNo, SpecificationModel = t.CartonPackSpecification.SpecificationModel, BillNo = t.DeliveryRePackingList.No, Weight = t.Weight, BillId = t.DeliveryRePackingList.IsNew ? 0 : t.DeliveryRePackingList.Id, DetailId = t.IsNew ? 0 : t.Id, LabelList = labels, BillSourceType = SourceType.Internal, RequireDate = t.RequireDate
+                    IsCreateBill = t.DeliveryRePackingList.IsNew, IsCreateDetail = t.IsNew, IsUnbind = false, BubbleWeight = box.Item.BubbleWeight, BoxWeight = box.Item.Weight, CartonId = t.CartonPackSpecificationId, CartonCode = box.Code, CustomerId = t.DeliveryRePackingList.CustomerId, CartonName = box.Item.Name, LineNo = t.LineNo, SpecificationModel = t.CartonPackSpecification.SpecificationModel, BillNo = t.DeliveryRePackingList.No, Weight = t.Weight, BillId = t.DeliveryRePackingList.IsNew ? 0 : t.DeliveryRePackingList.Id, DetailId = t.IsNew ? 0 : t.Id, LabelList = labels, BillSourceType = SourceType.Internal, RequireDate = t.RequireDate
                 };
                 AppRuntime.Service.Resolve<RePackingListController>().SubmitRePackingDetail(detailData);
             });
