@@ -208,6 +208,7 @@ namespace CYVIVO.WMS.Shipment.Packings
                 DB.Update<ShippingOrderSn>().Set(p => p.RePackingNo, "")
                        .Set(p => p.IsDeliveryPacking, false)
                        .Where(p => deleteSnIds.Contains(p.Id)).Execute();
+                UpdateShippingOrderState(bindSoIds);
 
                 UpdateShippingInCn(deleteReItemList);
             }
