@@ -287,7 +287,7 @@ namespace CYVIVO.WMS.Shipment.Packings
                                 ItemName = packingLabel.ItemName,
                                 LabelNo = packingLabel.No,
                                 Qty = item.Value.Sum(p => p.Qty),
-                                ShippingOrderId = 1,
+                                ShippingOrderId = item.Value.First().ShippingOrderId,
                                 Weight = item.Value.Sum(p => p.Weight),
                                 CustomerId = dtl.DeliveryRePackingList.CustomerId
                             });
