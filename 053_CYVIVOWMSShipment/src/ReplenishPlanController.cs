@@ -208,10 +208,9 @@ namespace CYVIVO.WMS.Shipment
                             });
                         }
 
-                        // Every row on the plan is posted here, manual and automatic, and this
-                        // runs once per detail. It covers rows of all details seen so far, not
-                        // only those of q.
-                        p.ReplenishPlanAssignList.ForEach(a =>
+                        // Every row of q is posted here, manual and automatic, and this
+                        // runs once per detail.
+                        p.ReplenishPlanAssignList.Where(a => a.ReplenishPlanDetailId == q.Id).ToList().ForEach(a =>
                         {
                             if (a.IsManual)
                             {
@@ -420,10 +419,9 @@ namespace CYVIVO.WMS.Shipment
 
                 plans.ForEach(p =>
                 {
-                    // Each plan executes all its assignments through the per-assignment path,
-                    // which opens its own nested scope. Already executed or closed rows make
-                    // validation throw and abort the whole batch.
-                    this.ExecuteReplenishPlanAssign(p.Id, p.ReplenishPlanAssignList.Select(c => c.Id).ToList());
+                    // Each plan executes its assignments not yet executed or closed through the
+                    // per-assignment path, which opens its own nested scope.
+                    this.ExecuteReplenishPlanAssign(p.Id, p.ReplenishPlanAssignList.Where(c => !c.IsExecute && !c.IsClose).Select(c => c.Id).ToList());
                 });
 
                 scope.Complete();
@@ -442,7 +440,7 @@ namespace CYVIVO.WMS.Shipment
 
                 plans.ForEach(p =>
                 {
-                    this.UnExecuteReplenishPlanAssign(p.Id,p.ReplenishPlanAssignList.Select(c => c.Id).ToList());
+                    this.UnExecuteReplenishPlanAssign(p.Id,p.ReplenishPlanAssignList.Where(c => c.IsExecute).Select(c => c.Id).ToList());
                 });
 
                 scope.Complete();
@@ -889,7 +887,7 @@ namespace CYVIVO.WMS.Shipment
             if (itemStockData != null && itemStockData.IsSerialNumber.HasValue && itemStockData.IsSerialNumber.Value && (plan.SourceWarehouseId != plan.StayWarehouseId || itemStockData.SerialModel == SerialModel.序列号跟着仓位走))
             {
                 //获取补货计划Sn
-                EntityList<ReplenishSn> sns = this.GetReplenishSnByAssignIdList(p.ReplenishPlanId, p.AssignId);
+                EntityList<ReplenishSn> sns = this.GetReplenishSnByAssignIdList(p.ReplenishPlanId, p.AssignId).Where(s => s.AssignId == p.AssignId).AsEntityList();
                 decimal snQty = sns.Sum(s => s.Qty);
                 //这里只需要校验序列号数量即可，分配数量已经在其他系统中进行产能限制
                 if (p.ActualQty != snQty) throw new ValidationException("分配ID为:{0}的实际数量:{1}与序列号汇总数量:{2}不一致".L10nFormat(p.AssignId, p.ActualQty, sns.Sum(s => s.Qty)));
@@ -1081,7 +1079,7 @@ namespace CYVIVO.WMS.Shipment
             StockTrans stockTrans = new StockTrans();
             // Falls back to the onhand's own bin when no actual bin was stored.
             stockTrans.FromLocationId = assign.ActualStorageLocationId ?? assign.ActualLotLpnOnhand.StorageLocationId;
-            stockTrans.FromLpn = assign.LotLpnOnhandLPN;
+            stockTrans.FromLpn = assign.ActualLotLpnOnhandId.HasValue ? assign.ActualLotLpnOnhand.Lpn : assign.LotLpnOnhandLPN;
             stockTrans.FromOnhandState = assign.ActualLotLpnOnhandId.HasValue ? assign.ActualLotLpnOnhand.State : assign.LotLpnOnhand.State;
             // The two-step order type lands stock on the pick-to bin, not the target. The inbound
             // plan later moves it from there.
@@ -1225,6 +1223,7 @@ namespace CYVIVO.WMS.Shipment
                         ActualQty = t.Sum(s => s.ActualQty)
                     }).ToList();
 
+                Dictionary<string, double> sourceOnhandIds = new Dictionary<string, double>(); //<分配ID，来源库存id>
                 query.ForEach(p =>
                 {
                     ReplenishPlanAssign assign = new ReplenishPlanAssign();
@@ -1233,6 +1232,7 @@ namespace CYVIVO.WMS.Shipment
                     // come out R1, R2, R3 in query order.
                     int tmp = replenishPlan.ReplenishPlanAssignList.Count > 0 ? replenishPlan.ReplenishPlanAssignList.Max(c => Int32.Parse(c.AssignId.Substring(1, c.AssignId.Length - 1))) : 0;
                     assign.AssignId = "R" + (tmp + 1).ToString().Trim();
+                    sourceOnhandIds[assign.AssignId] = p.ActualLotLpnOnhand.Id;
                     assign.ActualQty = p.ActualQty;
                     assign.ActualLotLpnOnhandId = p.ActualLotLpnOnhand.Id;
                     assign.ItemId = p.ItemId;
@@ -1289,7 +1289,7 @@ namespace CYVIVO.WMS.Shipment
                         {
                             ReplenishPlanAssign item = replenishPlan.ReplenishPlanAssignList.FirstOrDefault(a =>
                                 a.ReplenishPlanDetailId == planDetail.Id
-                                && a.ActualLotLpnOnhandId == tmpAssign.ActualLotLpnOnhandId
+                                && sourceOnhandIds.ContainsKey(a.AssignId) && sourceOnhandIds[a.AssignId] == tmpAssign.ActualLotLpnOnhandId
                                 && a.ItemId == tmpAssign.ItemId
                                 && a.PickToLocationId == tmpAssign.PickToLocationId
                                 && a.PickToLpn == tmpAssign.PickToLpn
@@ -1355,10 +1355,9 @@ namespace CYVIVO.WMS.Shipment
 
             List<InvCollectData> invCollectDataList = new List<InvCollectData>();
 
-            plan.ReplenishPlanDetailList.ForEach(dtl =>
+            plan.ReplenishPlanDetailList.Where(dtl => dtl.Id == assign.ReplenishPlanDetailId).ToList().ForEach(dtl =>
             {
-                // Every detail of the plan receives this assignment's quantities, not only the
-                // detail the assignment belongs to.
+                // Only the detail the assignment belongs to receives this assignment's quantities.
                 decimal finishQty = (decimal)assign.ActualQty; //汇总实际数量
 
                 decimal actQty = assign.AssignQty;//当前补货的数量
