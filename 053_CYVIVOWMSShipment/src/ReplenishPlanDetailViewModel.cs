@@ -542,11 +542,11 @@ namespace CYVIVO.WMS.Shipment
         }
 
         /// <summary>
-        /// Registered through P&lt;ReplenishPlanDetail&gt; rather than this view model, and read
+        /// Registered through P&lt;ReplenishPlanDetailViewModel&gt;, and read
         /// from Item.EnableExtendProperty. The property below has no setter, so callers can only
         /// read it.
         /// </summary>
-        public static readonly Property<bool> ItemEnableExtendPropertyProperty = P<ReplenishPlanDetail>.RegisterView(e => e.ItemEnableExtendProperty, p => p.Item.EnableExtendProperty);
+        public static readonly Property<bool> ItemEnableExtendPropertyProperty = P<ReplenishPlanDetailViewModel>.RegisterView(e => e.ItemEnableExtendProperty, p => p.Item.EnableExtendProperty);
         /// <summary>
         /// 物料扩展属性
         /// </summary>
