@@ -267,7 +267,7 @@ namespace CYVIVO.WMS.Shipment
                 }
 
                 // When the upper limit is null it stays null from the assignment above, and the
-                // Output basis then fails on .Value.
+                // Output basis then gives an error message for the item.
                 if (p.PickLocPkgQtyUpLimit != null)
                 {
                     if (String.IsNullOrEmpty(p.ItemPackageRuleDetailUnitName))
@@ -634,11 +634,16 @@ namespace CYVIVO.WMS.Shipment
             if (replenishBasis == ReplenishBasis.Output)
             {
                 // Limit-based refill only runs when the expected stock is at or below the lower
-                // limit. The lower limit and upper limit are read with .Value, so a null limit
-                // throws InvalidOperationException here rather than giving an error message.
+                // limit. The lower limit is read with .Value, so a null lower limit throws
+                // InvalidOperationException here; a null upper limit gives an error message.
                 if (preStoreQty > pickLocQtyLowLimit.Value)
                 {
                     errMsg = "预期库存数[{0}]大于拣货库位数量下限[{1}]！".FormatArgs(preStoreQty, pickLocQtyLowLimit.Value);
+                    return 0;
+                }
+                if (!pickLocQtyUpLimit.HasValue)
+                {
+                    errMsg = "拣货库位数量上限未设置！".L10N();
                     return 0;
                 }
                 // Worked example: upper limit 100, expected stock 30, minimum 50 gives 70 and a
