@@ -95,8 +95,7 @@ namespace CYVIVO.WMS.Shipment
                     // picked rows.
                     ForceHandlingWay(so, d, handlingWay, picker, cancelAssignDataList, closeStockSoDtlIds);
                     // 调拨出库库存校验
-                    if (so.OrderType == OrderType.Transfer)
-                        isUpdateFlag = DeliverOverOnhandData(so, d);
+                    isUpdateFlag = so.OrderType == OrderType.Transfer && DeliverOverOnhandData(so, d);
                     // Only picked, not deleted rows with picked quantity above shipped quantity
                     // are posted. ProductType.Product lines are skipped here; a missing product
                     // type counts as not Product. For example, picked 10 with 4 shipped posts a
@@ -140,9 +139,9 @@ namespace CYVIVO.WMS.Shipment
                         shippingSoDtlIds.Add(d.Id);
 
                 });
-                // For orders picked by package, any confirmed but still unpicked assign keeps the
-                // package assignment open, and HandlePkgAssignData receives the order number.
-                if (so.IsPickByPackage && so.ShippingOrderAssignList.Any(p => p.IsConfirm && !p.IsPicking))
+                // For orders picked by package, any confirmed, not deleted and still unpicked assign
+                // keeps the package assignment open, and HandlePkgAssignData receives the order number.
+                if (so.IsPickByPackage && so.ShippingOrderAssignList.Any(p => p.PersistenceStatus != PersistenceStatus.Deleted && p.IsConfirm && !p.IsPicking))
                 {
                     pkgAssingSoNos.Add(so.No);
                 }
