@@ -402,9 +402,9 @@ namespace CYVIVO.WMS.Shipment
                 so.IsRelease = true;
                 so.ReleaserId = AppRuntime.IdentityId;
                 so.ReleaseDate = DateTime.Now;
-                // This overwrites the DeliveryDate taken from the event a few lines above, so the
-                // stored delivery date is always the current time.
-                so.DeliveryDate = DateTime.Now;
+                // The stored delivery date is the one requested in the event, or the current
+                // time when the event carries none.
+                so.DeliveryDate = remoteSOEvent.DeliveryDate ?? DateTime.Now;
 
                 shippingOrderList.Add(so);
             }
