@@ -119,12 +119,12 @@ namespace CYVIVO.WMS.Shipment
 
             shippingOrderList.ForEach(p =>
             {
-                // Unlike the collection step, this filter does not accept a null
+                // Like the collection step, this filter accepts a null
                 // QuaInspectionState. Each order must keep at least one qualifying line, or the
                 // whole batch is rejected.
                 var soDetailList = p.ShippingOrderDetailList
                                    .Where(q => shippingOrderDetailIds.Contains(q.Id) &&
-                                           (q.OrderState == ShippingOrderState.PartPicking || q.OrderState == ShippingOrderState.Picking) && ((q.QuaInspectionState == QuaInspectionState.NotInspecte) || (q.QuaInspectionState == QuaInspectionState.Inspeced && q.InspectionResult.GetValueOrDefault() == InspectionResult.NotAccepted))).ToList(); ;
+                                           (q.OrderState == ShippingOrderState.PartPicking || q.OrderState == ShippingOrderState.Picking) && (!q.QuaInspectionState.HasValue || (q.QuaInspectionState == QuaInspectionState.NotInspecte) || (q.QuaInspectionState == QuaInspectionState.Inspeced && q.InspectionResult.GetValueOrDefault() == InspectionResult.NotAccepted))).ToList(); ;
                 if (!soDetailList.Any())
                     throw new ValidationException("发运单:[{0}]不存在明细状态为部分拣货、拣货之一，并且其质检状态为未报检、已质检并且质检结果为不合格之一".L10nFormat(p.No));
 
