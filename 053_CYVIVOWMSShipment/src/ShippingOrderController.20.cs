@@ -224,7 +224,7 @@ namespace CYVIVO.WMS.Shipment
                             iPickingQty += a.PickingQty.GetValueOrDefault();
                         }
                         //Inventory
-                        var invCollectList = this.GetAssignTransactionDatas(so, dtl, a, picker, warehouseExt.IsAllowOut);
+                        var invCollectList = this.GetAssignTransactionDatas(so, dtl, a, picker, warehouseExt?.IsAllowOut ?? false);
                         invCollectDataList.AddRange(invCollectList);
                         //Task
                         var taskList = this.GetAssignTaskDatas(so, a, empList);
