@@ -250,9 +250,9 @@ namespace CYVIVO.WMS.Shipment
             if (shippingOrder.OrderType == OrderType.LeShangShipOrder || shippingOrder.OrderType == OrderType.LeShangWithdrawalOrder)
                 isIgnoreItemProp = true;
 
-            // This overwrites the IsValidateState result set above. As a result, isValidateState
-            // ends up true only for the two LeShang order types and false for every other type.
-            collctData.isValidateState = isIgnoreItemProp;
+            // This keeps the IsValidateState result set above, except that isValidateState
+            // is always false for the two LeShang order types.
+            collctData.isValidateState = collctData.isValidateState && !isIgnoreItemProp;
             collctData.BusinessType = BusinessType.Ship;
 
             return collctData;
