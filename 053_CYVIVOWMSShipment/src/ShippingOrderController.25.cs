@@ -158,6 +158,10 @@ namespace CYVIVO.WMS.Shipment
                     var pickQty = data.PickQty;
                     var task = tasks.FirstOrDefault(p => p.Id == data.TaskId);
                     var assign = so.ShippingOrderAssignList.FirstOrDefault(p => p.Id == task.TaskSourceId);
+                    if (assign == null)
+                    {
+                        ValidateSoAssign(assign, task, pickQty, null);
+                    }
                     var detail = so.ShippingOrderDetailList.FirstOrDefault(p => p.Id == assign.ShippingOrderDetailId);
                     
                     var itemStockDic2 = itemStockDic;
@@ -186,7 +190,7 @@ namespace CYVIVO.WMS.Shipment
                         invCollectDataList.Add(ReleaseAllotInvCollectData(so, detail, assign, picker));
                     }
 
-                    var invDataList = GetAssignTransactionDatas(so, detail, assign, picker, whExt.IsAllowOut);
+                    var invDataList = GetAssignTransactionDatas(so, detail, assign, picker, whExt?.IsAllowOut ?? false);
                     invCollectDataList.AddRange(invDataList);
 
                     var taskData = GetAssignTaskDatas(so, assign, empList);
