@@ -289,7 +289,7 @@ namespace CYVIVO.WMS.Shipment
             so.ReleaserId = AppRuntime.IdentityId;
             so.OrderState = ShippingOrderState.Delivery;
             so.ProcessSegment = data.ProcessSegment;
-            so.EnterpriseId = data.EnterpriseId;
+            so.EnterpriseId = so.EnterpriseId ?? data.EnterpriseId;
             so.SourceType = SourceType.Onhand;
             // The header is saved before the details, assignments and serials that reference it
             // are created.
