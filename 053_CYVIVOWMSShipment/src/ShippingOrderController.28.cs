@@ -75,9 +75,9 @@ namespace CYVIVO.WMS.Shipment
             assignData.ItemExtProp = assign.ItemExtProp;
             assignData.SourceStorageLocationId = assign.SourceStorageLocationId;
             assignData.LotId = assign.LotId;
-            // The new assign points back to the assign it was split from through its Id, and
+            // The new assign uses the same onhand record as the assign it was split from, and
             // CreateNewAssignTask keys its stock transaction by the new assign's own Id.
-            assignData.LotLpnOnhandId = assign.Id;
+            assignData.LotLpnOnhandId = assign.LotLpnOnhandId;
             assignData.AssignQty = qty;
             // A split-off assign starts fully to be picked, so its picking quantity equals its
             // assigned quantity.
