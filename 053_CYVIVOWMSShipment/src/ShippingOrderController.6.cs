@@ -211,9 +211,9 @@ namespace CYVIVO.WMS.Shipment
                 //下方数据获取
                 FullLpnData fullLpnData = new FullLpnData();
                 // TryGetValue resets fullLpnData to null when the Lpn has no entry, so the
-                // FullLpnData created above is not a fallback; every Lpn reaching this loop must
-                // be a key in fullLpnDict or the next line dereferences null.
-                fullLpnDict.TryGetValue(assign.Lpn, out fullLpnData);
+                // FullLpnData created above is not a fallback; an Lpn without an entry in
+                // fullLpnDict gets no station instruction and is skipped.
+                if (!fullLpnDict.TryGetValue(assign.Lpn, out fullLpnData) || fullLpnData == null) continue;
 
                 confirmLpnToStation.SoNos = fullLpnData.SoNos;
                 confirmLpnToStation.WarehouseId = so.ShippingWareHouseId;
