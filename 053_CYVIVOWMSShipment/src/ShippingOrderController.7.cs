@@ -72,16 +72,17 @@ namespace CYVIVO.WMS.Shipment
                               };
                               task.StockTransList.Add(a.Id, stock);
 
-                              // These four fields are overwritten by every allocation of the line,
-                              // and all tasks of the line share this one transData object. A task
+                              // Each task gets its own copy of the line's transData, with these four
+                              // fields taken from its allocation. A task
                               // therefore carries the owner, project, task number and onhand state
                               // of the stock it draws from, not the order's shipper.
-                              transData.StorerCode = a.LotLpnOnhandStorerCode;
-                              transData.ProjectNo = a.LotLpnOnhandProjectNo;
-                              transData.TaskNo = a.LotLpnOnhandTaskNo;
-                              transData.OnhandState = a.LotLpnOnhandState;
+                              var taskTransData = CopyTransactionData(transData);
+                              taskTransData.StorerCode = a.LotLpnOnhandStorerCode;
+                              taskTransData.ProjectNo = a.LotLpnOnhandProjectNo;
+                              taskTransData.TaskNo = a.LotLpnOnhandTaskNo;
+                              taskTransData.OnhandState = a.LotLpnOnhandState;
 
-                              task.BaseTransactionData = transData;
+                              task.BaseTransactionData = taskTransData;
                               task.ItemExtProp = q.ItemExtProp;
                               task.ItemExtPropName = q.ItemExtPropName;
 
@@ -162,12 +163,13 @@ namespace CYVIVO.WMS.Shipment
                               };
                               task.StockTransList.Add(a.Id, stock);
 
-                              transData.StorerCode = a.LotLpnOnhandStorerCode;
-                              transData.ProjectNo = a.LotLpnOnhandProjectNo;
-                              transData.TaskNo = a.LotLpnOnhandTaskNo;
-                              transData.OnhandState = a.LotLpnOnhandState;
+                              var taskTransData = CopyTransactionData(transData);
+                              taskTransData.StorerCode = a.LotLpnOnhandStorerCode;
+                              taskTransData.ProjectNo = a.LotLpnOnhandProjectNo;
+                              taskTransData.TaskNo = a.LotLpnOnhandTaskNo;
+                              taskTransData.OnhandState = a.LotLpnOnhandState;
 
-                              task.BaseTransactionData = transData;
+                              task.BaseTransactionData = taskTransData;
                               task.ItemExtProp = q.ItemExtProp;
                               task.ItemExtPropName = q.ItemExtPropName;
 
@@ -512,6 +514,26 @@ namespace CYVIVO.WMS.Shipment
                     }
                 }
             }
+        }
+
+        private static BaseTransactionData CopyTransactionData(BaseTransactionData source)
+        {
+            return new BaseTransactionData()
+            {
+                StorerCode = source.StorerCode,
+                BillNo = source.BillNo,
+                BillId = source.BillId,
+                BillDetailId = source.BillDetailId,
+                BillDetailNo = source.BillDetailNo,
+                EmployeeNo = source.EmployeeNo,
+                Remark = source.Remark,
+                SourceBillId = source.SourceBillId,
+                SourceBillDtlId = source.SourceBillDtlId,
+                OrderType = source.OrderType,
+                TransactionId = source.TransactionId,
+                TransactionType = source.TransactionType,
+                TaskLevel = source.TaskLevel,
+            };
         }
 
     }
