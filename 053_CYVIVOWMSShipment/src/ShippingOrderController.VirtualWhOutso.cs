@@ -87,10 +87,9 @@ namespace CYVIVO.WMS.Shipment
                 double? toStageLocId = null;
                 if (bill.AllotModel == AllotModel.AutoShift && bill.RecWarehouseId != null)
                 {
-                     // If a receiving warehouse has no stage location, TryGetValue leaves locId at
-                     // 0. toStageLocId then holds 0, not null, and that 0 is later used as the
-                     // target location.
-                     toStageLocDic.TryGetValue(bill.RecWarehouseId.Value, out var locId);
+                     // If a receiving warehouse has no stage location, toStageLocId stays null and
+                     // the movement has no target location.
+                     if (toStageLocDic.TryGetValue(bill.RecWarehouseId.Value, out var locId))
                     toStageLocId = locId;
                 }
                 bill.ShippingOrderDetailList.Where(p => billDtlIds.Contains(p.Id) && p.OrderState != ShippingOrderState.Cancel && p.OrderState != ShippingOrderState.Delivery)
@@ -116,8 +115,8 @@ namespace CYVIVO.WMS.Shipment
                              }
 
                          }
-                         if (bill.OrderType == OrderType.DONationSo)
-                             isUpdateFlag = DeliverOverOnhandData(bill, d, false); //影响事务数据，无条件根据分配数进行重新计算出库数
+                         isUpdateFlag = bill.OrderType == OrderType.DONationSo
+                             ? DeliverOverOnhandData(bill, d, false) : false; //影响事务数据，无条件根据分配数进行重新计算出库数
                          // Only confirmed allocations with no shipped quantity are posted, so
                          // calling this again does not post the same allocation twice.
                          bill.ShippingOrderAssignList.Where(a => a.ShippingOrderDetailId == d.Id && a.IsConfirm && (a.ShippingQty ?? 0) == 0).ForEach(
@@ -151,7 +150,8 @@ namespace CYVIVO.WMS.Shipment
                             // When the factor is 0 or less, the previous value is kept.
                             d.PurchaseShippingQty = Math.Round(d.ShippingQty / d.PurchaseOrderDetail.ConvertFigre, 5);
                         }
-                        UpdateVirtualWhOutSoDtlState(d); //更新明细行的状态
+                        if (d.OrderState != ShippingOrderState.Cancel || d.AssignQty > 0)
+                            UpdateVirtualWhOutSoDtlState(d); //更新明细行的状态
 
                         // Lines that reach Delivery or Cancel are collected so their cancelled
                         // quantity can be set again once the header state has been updated.
