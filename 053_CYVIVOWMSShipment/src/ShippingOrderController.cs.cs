@@ -282,9 +282,9 @@ namespace CYVIVO.WMS.Shipment
             var cancelQty = soDetail.CancelQty;
             soReqDtlList.Where(p => p.ShipmentDetailId == soDetail.Id).OrderBy(p => p.RequirePlanDate).ToList().ForEach(item =>
             {
-                // Once the whole shipped quantity is used up, the remaining details are skipped,
-                // so the cancel quantity is no longer rolled back either.
-                if (qty <= 0)
+                // Once both the shipped and the cancel quantity are used up, the remaining
+                // details are skipped.
+                if (qty <= 0 && cancelQty <= 0)
                     return;
                 // Example: shipped 10 with requirement details of 6 then 8 gives 6→0 with 4 left,
                 // then 8→4.
@@ -293,6 +293,7 @@ namespace CYVIVO.WMS.Shipment
                     item.ShippingQty -= qty;
                     if (item.ShipPlanId.HasValue)
                         dpls.Where(p => p.Id == item.ShipPlanId).ForEach(p => p.ActualQty -= qty);
+                    qty = 0;
                 }
 
                 else
@@ -301,8 +302,7 @@ namespace CYVIVO.WMS.Shipment
                     qty = qty - item.ShippingQty;
                     item.ShippingQty = 0;
                 }
-                // The cancel quantity is only spread over details reached while some shipped
-                // quantity was still left to roll back.
+                // The cancel quantity is spread the same way, until it is used up.
                 if (cancelQty <= 0)
                     return;
                 if (item.CancelQty >= cancelQty)
@@ -310,6 +310,7 @@ namespace CYVIVO.WMS.Shipment
                     item.CancelQty -= cancelQty;
                     if (item.ShipPlanId.HasValue)
                         dpls.Where(p => p.Id == item.ShipPlanId).ForEach(p => p.ActualCancelQty -= cancelQty);
+                    cancelQty = 0;
                 }
 
                 else
