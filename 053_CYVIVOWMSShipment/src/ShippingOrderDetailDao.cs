@@ -403,7 +403,7 @@ namespace CYVIVO.WMS.Shipment
             // Only orders of type WorkOrderMaterial whose enterprise is one of the configured
             // workshops get their receive state changed; other orders keep their state even after
             // the flags are set.
-            if (shippingOrderSns != null && depertMentIds.Contains(so.EnterpriseId.Value) && so.OrderType == CYVIVO.Core.Enums.OrderType.WorkOrderMaterial)
+            if (shippingOrderSns != null && so.EnterpriseId.HasValue && depertMentIds.Contains(so.EnterpriseId.Value) && so.OrderType == CYVIVO.Core.Enums.OrderType.WorkOrderMaterial)
             {
 
                 // All() is true on an empty list, so an order with no serial label rows is marked
