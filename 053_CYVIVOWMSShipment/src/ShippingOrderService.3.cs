@@ -99,7 +99,7 @@ namespace CYVIVO.WMS.Shipment
                 AppRuntime.Service.Resolve<CYVIVO.WMS.Labels.PackingLabelSnService>().UpdatePackingLabelSnState(snNos, SNState.HasFinish, null);
 
                 //处理退货数据
-                HandleAsnReturnQty(shippingOrderList, null, 2);
+                HandleAsnReturnQty(shippingOrderList, effectDtlIds, 2);
 
                 // The cancelled detail ids are passed so the purchase order notified quantity is
                 // adjusted for them.
@@ -123,9 +123,9 @@ namespace CYVIVO.WMS.Shipment
                         EntityList<ShippingNoticePlan> shipPlans = AppRuntime.Service.Resolve<DeliveryPlanController>().GetShippingNoticePlans(shipPlanIds);
                         shipPlans.ForEach(p =>
                         {
-                            // This sums every require row that points at the plan, including rows
-                            // for details that were not cancelled in this call.
-                            List<ShippingOrderRequireDetail> requireDatas = soReqDatas.Where(t => t.ShipPlanId == p.Id).ToList();
+                            // This sums only the require rows that point at the plan for details
+                            // cancelled in this call.
+                            List<ShippingOrderRequireDetail> requireDatas = soReqDatas.Where(t => t.ShipPlanId == p.Id && t.ShippingOrderDetailId.HasValue && effectDtlIds.Contains(t.ShippingOrderDetailId.Value)).ToList();
 
                             p.DeliveryQty += requireDatas.Sum(t => t.ShippingQty);
                             p.NoCreateQty += requireDatas.Sum(t => t.CancelQty);
@@ -158,7 +158,7 @@ namespace CYVIVO.WMS.Shipment
                         EntityList<OutSourceStockPlan> outSourceStockPlans = AppRuntime.Service.Resolve<OutSourceStockPlanController>().GetOutSourceStockPlans(outSourceStockPlanIds);
                         outSourceStockPlans.ForEach(p =>
                         {
-                            List<ShippingOrderRequireDetail> requireDatas = soReqDatas.Where(t => t.ShipPlanId == p.Id).ToList();
+                            List<ShippingOrderRequireDetail> requireDatas = soReqDatas.Where(t => t.ShipPlanId == p.Id && t.ShippingOrderDetailId.HasValue && effectDtlIds.Contains(t.ShippingOrderDetailId.Value)).ToList();
 
                             p.NoCreateQty += requireDatas.Sum(t => t.CancelQty);
                             p.CreateQty = p.NoCreateQty;
@@ -336,9 +336,8 @@ namespace CYVIVO.WMS.Shipment
             }
             using (var scope = DbAccesserFactory.TransactionScope("WMS", System.Data.IsolationLevel.Unspecified))
             {
-                // The full input id list is passed, not only the ids in the declaring state that
-                // were checked above.
-                UpdateSoDetailOqcInspection(soDtlIds);
+                // Only the ids in the declaring state that were checked above are passed.
+                UpdateSoDetailOqcInspection(soDtlIdList);
                 scope.Complete();
             }
         }
