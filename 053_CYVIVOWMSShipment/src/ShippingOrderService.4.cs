@@ -274,9 +274,9 @@ namespace CYVIVO.WMS.Shipment
                 shippingOrderDetails.Add(dtl);
 
             }
-            // The total is the count after filtering this page, not the total that paging
-            // reported. A full page can hide further pages.
-            shippingOrderDetails.SetTotalCount(shippingOrderDetails.Count);
+            // A paged query keeps the paged total from the detail query when it reports one;
+            // otherwise the total is the number of lines kept.
+            shippingOrderDetails.SetTotalCount(!PagingInfo.IsNullOrEmpty(pagingInfo) && dtlList.TotalCount > 0 ? dtlList.TotalCount : shippingOrderDetails.Count);
             return shippingOrderDetails;
         }
 
@@ -329,8 +329,8 @@ namespace CYVIVO.WMS.Shipment
                 });
             }
 
-            // As above, the total covers only the filtered lines of this page.
-            selectSoDetailViewModels.SetTotalCount(selectSoDetailViewModels.Count);
+            // As above, a paged query keeps the paged total.
+            selectSoDetailViewModels.SetTotalCount(!PagingInfo.IsNullOrEmpty(pagingInfo) && dtlList.TotalCount > 0 ? dtlList.TotalCount : selectSoDetailViewModels.Count);
             return selectSoDetailViewModels;
         }
 
