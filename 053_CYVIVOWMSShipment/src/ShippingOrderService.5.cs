@@ -384,7 +384,7 @@ namespace CYVIVO.WMS.Shipment
                     LineNo = (incre + 1).ToString(),
                     ItemManagerName = item.ItemManagerName,
                     ItemId = item.ItemId,
-                    ExpectQty = item.Qty,
+                    ExpectQty = item.ExpectQty ?? item.Qty,
                     ItemExtProp = item.ItemExtProp,
                     ItemExtPropName = item.ItemExtPropName,
                     AppointProject = item.ProjectNo == "*" ? "" : item.ProjectNo,
