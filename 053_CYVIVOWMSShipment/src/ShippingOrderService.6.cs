@@ -228,10 +228,15 @@ namespace CYVIVO.WMS.Shipment
                 var eapectQty = soAssigns.Where(s => s.ShippingOrderDetailId == soDtl.Id).Sum(s => s.AssignQty);
                 // This blocks the batch once the detail line is already fully assigned. Example:
                 // ordered 10 with 10 already assigned gives 0, which is rejected. The new
-                // quantities in this batch are not added to the sum.
+                // quantities in this batch must also fit within the quantity still open.
                 if ((soDtl.ExpectQty - eapectQty) <= 0)
                 {
                     throw new ValidationException("明细的订货数:[{0}]-关联的订单分配明细的分配数汇总:[{1}] <= 0".L10nFormat(soDtl.ExpectQty, eapectQty));
+                }
+                var batchQty = models.Where(p => p.SoDetailId == soDtl.Id).Sum(p => p.ExpectQty ?? 0);
+                if (batchQty > soDtl.ExpectQty - eapectQty)
+                {
+                    throw new ValidationException("分配数汇总:[{0}]大于明细剩余可分配数:[{1}]".L10nFormat(batchQty, soDtl.ExpectQty - eapectQty));
                 }
             }
             var locIds = models.Select(p => p.StorageLocationId).Distinct().ToList();
