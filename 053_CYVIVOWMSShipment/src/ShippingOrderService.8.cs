@@ -87,8 +87,8 @@ namespace CYVIVO.WMS.Shipment
                     PlanEndDate = y.PlanEndDate,
                     ItemId = z.Id
                 }).OrderBy(p => p.Id).ToList<BatchAddWoBomViewModel>(critreia.PagingInfo).AsEntityList();
-            // This empty list is returned only when the query finds nothing; otherwise the loaded
-            // list itself is returned.
+            // In non-shipping mode this list collects the rows that still have something left and
+            // is returned; in work-order shipping mode the loaded list itself is returned.
             var result = new EntityList<BatchAddWoBomViewModel>();
             if (list.Count == 0) return result;
             //已生成发货单的所有明细行
@@ -96,17 +96,17 @@ namespace CYVIVO.WMS.Shipment
             list.ForEach(p =>
             {
                 // LeftNeedQty is set only when something is still left, or always in work-order
-                // shipping mode. Rows that are fully shipped stay in the returned list but keep
-                // their default LeftNeedQty.
+                // shipping mode. Rows that are fully shipped are not kept in the result.
                 var leftqty = GetBomLeftQty(soDtls, p.NeedQty, p.ItemId);
                 if (leftqty > 0 || critreia.IsWoShip)
                 {
                     p.LeftNeedQty = leftqty;
+                    result.Add(p);
                 }
             });
-            // With paging off, the total count is the number of rows loaded.
-            if (!critreia.IsWoShip) list.SetTotalCount(list.Count);
-            return list;
+            // With paging off, the total count is the number of rows kept.
+            if (!critreia.IsWoShip) result.SetTotalCount(result.Count);
+            return critreia.IsWoShip ? list : result;
         }
         /// <summary>
         /// 根据工单id和keyword获取bom
