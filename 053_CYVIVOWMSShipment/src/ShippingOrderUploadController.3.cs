@@ -146,8 +146,8 @@ namespace CYVIVO.WMS.Shipment
             List<FPurMrAppEntity> list = new List<FPurMrAppEntity>();
             foreach (var assign in assignList)
             {
-                // stockData is read without a null check, so every item on the list needs an
-                // ItemStockData row.
+                // stockData may be missing for an item, and then no lot is sent for that
+                // entry.
                 var stockData = Query<ItemStockData>().Where(p => p.ItemId == assign.ItemId).FirstOrDefault();
                 FPurMrAppEntity en = new FPurMrAppEntity()
                 {
@@ -156,7 +156,7 @@ namespace CYVIVO.WMS.Shipment
                 };
                 if (assign.PickingStorageLocation?.ErpWarehouse != null)
                     en.FStockId = new Number { FNumber = assign.PickingStorageLocation?.ErpWarehouse.Code };
-                if (stockData.IsBatch == true)
+                if (stockData?.IsBatch == true)
                     en.FLot = new Number { FNumber = assign.PickingLot?.LotAtt04 };
                 list.Add(en);
             }
