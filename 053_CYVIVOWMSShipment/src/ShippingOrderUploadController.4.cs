@@ -119,12 +119,12 @@ namespace CYVIVO.WMS.Shipment
                         string MyInterface = string.Empty;
                         string MyInterfaceCHName = string.Empty;
                         var shippingOrderDetailsForSourceId = so.ShippingOrderDetailList.Where(s => s.OrderState == ShippingOrderState.Delivery);
-                        // This is return, not continue: one order whose delivered lines have no
-                        // SourceKey at all stops the rest of the list from being sent as well.
-                        if (shippingOrderDetailsForSourceId.All(s => s.SourceKey == null)) return;
-                        // A mix of null and non-null SourceKey values would throw here, because a
-                        // null dictionary key is rejected.
-                        var shippingOrderDetails = shippingOrderDetailsForSourceId.GroupBy(s => s.SourceKey).ToDictionary(s => s.Key, p => p.ToList());
+                        // An order whose delivered lines have no SourceKey at all is skipped, and
+                        // the rest of the list is still sent.
+                        if (shippingOrderDetailsForSourceId.All(s => s.SourceKey == null)) continue;
+                        // Lines with a null SourceKey are left out here, because a null dictionary
+                        // key is rejected.
+                        var shippingOrderDetails = shippingOrderDetailsForSourceId.Where(s => s.SourceKey != null).GroupBy(s => s.SourceKey).ToDictionary(s => s.Key, p => p.ToList());
                         var shippingOrderAssigns = so.ShippingOrderAssignList.GroupBy(p => p.ShippingOrderDetailId).ToDictionary(s => s.Key, p => p.ToList());
                         var shippingOrderSns = so.ShippingOrderSnList.GroupBy(p => p.AssignId).ToDictionary(s => s.Key, p => p.ToList());
 
