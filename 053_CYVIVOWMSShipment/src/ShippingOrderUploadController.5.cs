@@ -35,11 +35,10 @@ namespace CYVIVO.WMS.Shipment
 
                 var item = AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(dtlEntry.ItemId);
 
-                List<ShippingOrderAssign> assigns;
-                // A detail group with no assignment produces no ERP entry at all. The lookup uses
-                // the Id of the first detail in the group, so other details under the same entry
-                // key are not read.
-                if (assignDic.TryGetValue(dtlEntry.Id, out assigns))
+                // A detail group with no assignment produces no ERP entry at all. The assignments
+                // of every detail under the same entry key are read.
+                var assigns = dtl.Value.Where(d => assignDic.ContainsKey(d.Id)).SelectMany(d => assignDic[d.Id]).ToList();
+                if (assigns.Count > 0)
                 {
                     // The first assignment fills the existing ERP entry identified by the
                     // dictionary key.
@@ -58,7 +57,7 @@ namespace CYVIVO.WMS.Shipment
 
                     // The lot number is sent only for batch-managed items and taken from LotAtt04
                     // of the picking lot. Otherwise FLOT stays null.
-                    if (item.IsBatch == true)
+                    if (item?.IsBatch == true)
                         dtlParam.FLOT = new Number { FNumber = assign.PickingLot?.LotAtt04 };
 
                     var snParams = new List<BaseSerialSubEntity>();
@@ -140,7 +139,7 @@ namespace CYVIVO.WMS.Shipment
 
                         // The batch flag comes from the detail's item, not from assigns[i].ItemId,
                         // so every extra line follows the first detail's lot rule.
-                        if (item.IsBatch == true)
+                        if (item?.IsBatch == true)
                             mtrlParam.FLOT = new Number { FNumber = assigns[i].PickingLot?.LotAtt04 };
 
                         var snsParams = new List<BaseSerialSubEntity>();
@@ -187,8 +186,8 @@ namespace CYVIVO.WMS.Shipment
 
                 var item = AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(dtlEntry.ItemId);
 
-                List<ShippingOrderAssign> assigns;
-                if (assignDic.TryGetValue(dtlEntry.Id, out assigns))
+                var assigns = dtl.Value.Where(d => assignDic.ContainsKey(d.Id)).SelectMany(d => assignDic[d.Id]).ToList();
+                if (assigns.Count > 0)
                 {
                     // As in the pick step, the first assignment updates the existing entry and the
                     // rest are appended.
@@ -204,7 +203,7 @@ namespace CYVIVO.WMS.Shipment
                     };
 
                     // The lot is sent only for batch-managed items. Otherwise FLOT stays null.
-                    if (item.IsBatch==true)
+                    if (item?.IsBatch==true)
                         dtlParam.FLOT = new Number { FNumber = assign.PickingLot?.LotAtt04 };
                     var snParams = new List<BaseSerialSubEntity>();
                     List<ShippingOrderSn> snEntrys;
@@ -267,7 +266,7 @@ namespace CYVIVO.WMS.Shipment
                             FEntity_Link = mtrlLinkParams
                         };
 
-                        if (item.IsBatch == true)
+                        if (item?.IsBatch == true)
                             mtrlParam.FLot = new Number { FNumber = assigns[i].PickingLot?.LotAtt04 };
                         var snsParams = new List<BaseSerialSubEntity>();
                         List<ShippingOrderSn> snsEntrys;
