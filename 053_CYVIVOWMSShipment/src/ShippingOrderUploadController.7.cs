@@ -46,7 +46,7 @@ namespace CYVIVO.WMS.Shipment
                 var itemData = AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(assign.ItemId);
                 // A lot number is attached only for batch-managed items, taken from the picking
                 // lot's LotAtt04.
-                if (itemData.IsBatch == true)
+                if (itemData?.IsBatch == true)
                     dtl.FLot = new Number { FNumber = assign.PickingLot?.LotAtt04 };
                 var dt = so.ShippingOrderDetailList?.FirstOrDefault(t => t.Id == assign.ShippingOrderDetailId);
                 dtl.FEntrtyDescription = dt?.Remark;
@@ -141,12 +141,12 @@ namespace CYVIVO.WMS.Shipment
                         //检查是否需要同步到ERP
                         var details = so.ShippingOrderDetailList.Where(s => s.OrderState == ShippingOrderState.Delivery);
                         if (details.All(s => s.SourceKey == null)) //如果所有明细全部是新增行则不用更新ERP 
-                            return;
+                            continue;
 
                         // Details are grouped by SourceKey, the ERP entry ID. Several local
                         // details that point at the same ERP entry become one key in the save
                         // request.
-                        var soDetailGroup = details.GroupBy(s => s.SourceKey).ToDictionary(s => s.Key, p => p.ToList());//分录ID作为KEY
+                        var soDetailGroup = details.Where(s => s.SourceKey != null).GroupBy(s => s.SourceKey).ToDictionary(s => s.Key, p => p.ToList());//分录ID作为KEY
 
                         //获取出货明细 对应分配
                         var soAssginGroup = so.ShippingOrderAssignList.GroupBy(p => p.ShippingOrderDetailId).ToDictionary(s => s.Key, p => p.ToList());
@@ -231,9 +231,10 @@ namespace CYVIVO.WMS.Shipment
                 var shippingOrderDetail = list.Value.First();
                 var itemData = AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(shippingOrderDetail.ItemId);
 
-                // Details that have no assignment are left out of the request completely, so their
-                // ERP entry receives no update.
-                if (assignDic.TryGetValue(shippingOrderDetail.Id, out List<ShippingOrderAssign> voAssignList))
+                // The assignments of every detail under the entry key are sent; a key none of whose
+                // details has an assignment gets no ERP update.
+                var voAssignList = list.Value.Where(d => assignDic.ContainsKey(d.Id)).SelectMany(d => assignDic[d.Id]).ToList();
+                if (voAssignList.Count > 0)
                 {
                     // The first assignment updates the existing ERP entry (FEntryID). Each further
                     // assignment becomes a new entry built from queried ERP data. For example, 3
@@ -250,7 +251,7 @@ namespace CYVIVO.WMS.Shipment
                         FScrapQty = assign.ShippingQty.Value,
                         FBomId = string.IsNullOrEmpty(assign.LotAtt08) ? null : new Number { FNumber = assign.LotAtt08 }
                     };
-                    if (itemData.IsBatch == true)
+                    if (itemData?.IsBatch == true)
                         dtl.FLOT = new Number { FNumber = assign.PickingLot?.LotAtt04 };
                     var snList = new List<BaseSerialSubEntity>();
                     if (CheckItemIsSnManage(assign.ItemId) && snDic.TryGetValue(assign.AssignId, out List<ShippingOrderSn> vasList))
@@ -324,7 +325,7 @@ namespace CYVIVO.WMS.Shipment
                             FParentOwnerId = new Number { FNumber = detailQueryResult.FParentOwnerId__FNumber },
                             FEntity_Link = linkList//上下游数据
                         };
-                        if (itemData.IsBatch == true)
+                        if (AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(voAssignList[i].ItemId)?.IsBatch == true)
                             dtlNew.FLot = new Number { FNumber = voAssignList[i].PickingLot?.LotAtt04 };
                         var snNewList = new List<BaseSerialSubEntity>();
                         if (CheckItemIsSnManage(voAssignList[i].ItemId) && snDic.TryGetValue(voAssignList[i].AssignId, out List<ShippingOrderSn> vasNewlist))
