@@ -60,9 +60,9 @@ namespace CYVIVO.WMS.Shipment
                         // Only details that carry the id of the returned receive-notice line can
                         // be pushed down.
                         var sods = shippingOrderDetails.Where(p => p.SourceKey != null); //被退供货通知单明细id字段
-                        // An empty selection ends the whole method, so any later orders in this
-                        // batch are skipped rather than just this one.
-                        if (!sods.Any()) return;
+                        // An empty selection skips just this order; later orders in this batch
+                        // are still processed.
+                        if (!sods.Any()) continue;
                         var sodDic = sods.GroupBy(s => s.SourceKey)
                             .ToDictionary(s => s.Key, p => p.ToList());
                         // Assignments are keyed by the source detail's SourceKey so they line up
