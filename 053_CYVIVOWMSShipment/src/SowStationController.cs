@@ -210,9 +210,9 @@ namespace CYVIVO.WMS.Shipment
         {
             var queryer = Query<SowResources>()
             .Where(p => p.GridNum == gridNum);
-            // All matching rows are fetched and only the first is kept, so if grid numbers repeat,
+            // Only the first matching row is fetched, so if grid numbers repeat,
             // which row comes first depends on the query order.
-            return queryer.ToList().FirstOrDefault();
+            return queryer.FirstOrDefault();
         }
         #endregion
 
