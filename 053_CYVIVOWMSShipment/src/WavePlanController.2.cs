@@ -392,10 +392,11 @@ namespace CYVIVO.WMS.Shipment
 
             if (wavePlan.WavePlanDetailList.Count > 0)
             {
-                var maxLineNo = wavePlan.WavePlanDetailList.Select(p => p.LineNo).Max();
+                var maxLineNo = wavePlan.WavePlanDetailList.Select(p => p.LineNo)
+                    .OrderByDescending(p => { int n; return int.TryParse(p, out n) ? n : int.MinValue; }).First();
 
-                // Max compares LineNo as strings, so "9" ranks above "10"; the next number is
-                // taken from the largest string, not the largest number.
+                // LineNo values are ranked by their numeric value, so "10" ranks above "9"; the
+                // next number is taken from the largest number.
                 if (!int.TryParse(maxLineNo, out lineNo))
                 {
                     throw new ValidationException("行号数据有误");
