@@ -434,6 +434,7 @@ namespace CYVIVO.WMS.Shipment
         /// <param name="wavePlanIdList"></param>
         public virtual void ReleaseWavePlan(List<double> wavePlanIdList)
         {
+            var allotActions = new List<Action>();
             using (var transaction = DbAccesserFactory.TransactionScope("WMS"))
             {
                 // The empty update locks every listed wave plan row for the rest of the
@@ -455,12 +456,16 @@ namespace CYVIVO.WMS.Shipment
                 var assigner = AppRuntime.Service.Resolve<EmployeeController>().GetEmployeeCodeById(AppRuntime.IdentityId);
                 wavePlanList.ForEach(p =>
                 {
+                    if (p.IsRelease)
+                    {
+                        throw new ValidationException("波次计划【{0}】已释放".L10nFormat(p.Code));
+                    }
                     p.IsRelease = true;
                     var taskList = CreateConfirmTask(p, assigner, null, p.ShipperCode);
                     var tasks = AppRuntime.Service.Resolve<WavePlanTaskController>().CreateTask(taskList);
-                    // Allot rules run asynchronously and may run before this transaction commits.
+                    // Allot rules run asynchronously after this transaction commits.
                     // Their failures do not roll back the release.
-                    AsyncHelper.InvokeSafe(() =>
+                    allotActions.Add(() =>
                     {
                         AppRuntime.Service.Resolve<CYVIVO.Inventory.Task.TaskController>().ExecuteTaskAllotRule(tasks);
                     });
@@ -470,6 +475,7 @@ namespace CYVIVO.WMS.Shipment
                 RepositoryFactory.Save(wavePlanList);
                 transaction.Complete();
             }
+            allotActions.ForEach(a => AsyncHelper.InvokeSafe(a));
         }
         #endregion 波次计划释放
     }
