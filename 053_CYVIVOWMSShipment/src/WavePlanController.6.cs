@@ -400,7 +400,7 @@ namespace CYVIVO.WMS.Shipment
                     orders.Add(o);
                     // Groups by that single OrderNo so that orders sharing it are planned together
                     // in one list.
-                    var orderNo = o.ShippingOrderDetailList.Select(p => p.OrderNo).Distinct().FirstOrDefault();
+                    var orderNo = o.ShippingOrderDetailList.Select(p => p.OrderNo).Distinct().FirstOrDefault() ?? string.Empty;
                     if (shippingOrderList.ContainsKey(orderNo))
                     {
                         shippingOrderList[orderNo].Add(o);
