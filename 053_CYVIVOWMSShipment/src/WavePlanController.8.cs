@@ -37,9 +37,9 @@ namespace CYVIVO.WMS.Shipment
       // Direct shipping is only allowed while the wave is in the OutPlaned state.
       wavePlan.CheckState(WaveState.OutPlaned);
 
-      // The batch-managed flag is taken from the first detail row and applied to the whole wave.
-      // First() throws if the wave has no detail rows.
-      bool isInvBatchManaged = wavePlan.WavePlanDetailList.First().ItemSnapshot.IsInvBatchManaged;
+      // The batch-managed flag is taken from the detail row of the shipped item, or from the first
+      // row when none matches. First() throws if the wave has no detail rows.
+      bool isInvBatchManaged = (wavePlan.WavePlanDetailList.FirstOrDefault(w => itemId == w.ItemId && itemExtProp == w.ItemInvExtPropLabel) ?? wavePlan.WavePlanDetailList.First()).ItemSnapshot.IsInvBatchManaged;
       string employeeCode = _user.IdentityCode;
 
       double allotAssignQty = 0;//分配数
@@ -429,7 +429,8 @@ namespace CYVIVO.WMS.Shipment
       #region 重拆
       // Allocations of the cancelled order details are marked Deleted before the list is replaced.
       wavePlan.WavePlanAssignList.Where(q => totalCancelsoDtlIds.Contains(q.ShippingOrderDtlId)).ForEach(q => { ((CYVIVO.Domain.Entity)q).PersistenceStatus = CYVIVO.Domain.PersistenceStatus.Deleted; });
-      var tmpwavePlanAssignList = new List<WavePlanAssign>();
+      var tmpwavePlanAssignList = new List<WavePlanAssign>(wavePlan.WavePlanAssignList.Where(a => !totalCancelsoDtlIds.Contains(a.ShippingOrderDtlId)
+        && !wavePlan.WavePlanDetailList.Any(q => q.Id == a.WavePlanDetailId && cancelsoDtlIds.Contains(q.WaveSoDtlId))));
       wavePlan.WavePlanDetailList.Where(q => cancelsoDtlIds.Contains(q.WaveSoDtlId)).ForEach(q =>
       {
         var dict = _siteServices.WavePlanServiceManager.Get_WavePlanAssign_DetailQtyStatisticsResult(q, _user.CurPlant.SetItem, false);
@@ -439,7 +440,7 @@ namespace CYVIVO.WMS.Shipment
       });
 
       // The temporary list replaces the wave's allocation list. Allocations of rows not
-      // reallocated here are not carried over.
+      // reallocated here are carried over.
       wavePlan.WavePlanAssignList = tmpwavePlanAssignList;
       #endregion
 
@@ -942,9 +943,8 @@ namespace CYVIVO.WMS.Shipment
         var remQty = (decimal)(w.AllotShipmentQty - w.AllotAssignQty);
         var message = _siteServices.WavePlanServiceManager.AssessingInventoryByWavePlanDetail(_user, wavePlan, w, remQty).ToString();
 
-        // The whole wave's allocation list is collected under each batch-managed row, not only
-        // that row's own allocations.
-        wavePlan.WavePlanAssignList.ForEach(a =>
+        // Only the allocations of this batch-managed row are collected under it.
+        wavePlan.WavePlanAssignList.Where(a => a.WavePlanDetailId == w.Id).ForEach(a =>
         {
           invCollectDataList.Add(AddAllotInvCollectData(wavePlan, w, a, 1, _user.IdentityCode));
         });
