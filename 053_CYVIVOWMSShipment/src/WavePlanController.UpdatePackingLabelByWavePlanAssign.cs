@@ -223,16 +223,15 @@ namespace CYVIVO.WMS.Shipment
 
 				RepositoryFactory.Save(wavePlanAssigns);
 
-				// When any source was repointed, only those labels move back; otherwise the labels
-				// of every selected assign return to the source location and LPN.
-				if (newAssignList.Count > 0) UpdatePackingLabelByWavePlanAssign(newAssignList, 1);
-				else UpdatePackingLabelByWavePlanAssign(wavePlanAssigns.ToList(), 1);
+				// The labels of every selected assign return to the source location and LPN,
+				// including those whose source was repointed.
+				UpdatePackingLabelByWavePlanAssign(wavePlanAssigns.ToList(), 1);
 
 
 				wavePlanDetailDatas.ForEach(p =>
 				{
-					decimal pickingQty = wavePlanAssigns.Where(q => q.WavePlanDetailId == p.Id && q.IsPicking && q.PickingQty != null).Sum(q => q.PickingQty.Value);
-					p.PickingQty = pickingQty;
+					decimal pickingQty = wavePlanAssigns.Where(q => q.WavePlanDetailId == p.Id && q.PickingQty != null).Sum(q => q.PickingQty.Value);
+					p.PickingQty -= pickingQty;
 					UpdateWavePlanDetailState(p);
 				});
 				RepositoryFactory.Save(wavePlanDetailDatas);
@@ -256,7 +255,7 @@ namespace CYVIVO.WMS.Shipment
 
 				#region 创建拣货播种对
 				var wavePlanExtCtl = AppRuntime.Service.Resolve<WavePlanExtController>();
-				// Only sales-order waves adjust sowing. The first pool matched on picking location
+				// Only sales-order waves adjust sowing. The first pool matched on target location
 				// and LPN loses the picked quantity. For example, Available 8, Sow 0 and picked 3
 				// gives Available 5 and UnSow 5. No match changes nothing.
 				if (wavePlan.OrderType == OrderType.WavePlanForSalesOrder)
@@ -269,8 +268,8 @@ namespace CYVIVO.WMS.Shipment
 								e.Where(p => p.WavePlanCode == wavePlan.Code && p.ItemId == wavePlanAssign.ItemId
 									&& p.LotCode == wavePlanAssign.PickingLot.Code
 											&& p.ItemExtPropName == wavePlanAssign.ItemExtPropName
-					&& p.OnhandState == OnhandState.Available && p.StorageLocationId == wavePlanAssign.PickingStorageLocationId.Value
-					&& p.Lpn == wavePlanAssign.PickingLpn);
+					&& p.OnhandState == OnhandState.Available && p.StorageLocationId == wavePlanAssign.TargetStorageLocationId.Value
+					&& p.Lpn == wavePlanAssign.TargetLpn);
 							});
 
 							var sowPool = sowPools.FirstOrDefault();
