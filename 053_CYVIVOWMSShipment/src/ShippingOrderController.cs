@@ -306,6 +306,10 @@ namespace CYVIVO.WMS.Shipment
                     onhand.AvailableQty -= pkgOnhand.Qty;
                     restores.Add(() => onhand.AvailableQty += pkgOnhand.Qty);
                     var soAssign = this.HandlePkgOnhandAssign(so, dtl, onhand, assignPackageData, soAssignList);
+                    // A row merged into an assign already on the order gives its quantity back
+                    // too if the package is not placed in full.
+                    if (!soAssignList.Contains(soAssign))
+                        restores.Add(() => soAssign.AssignQty -= assignPackageData.AssignQty);
 
                     // Only becomes true when every package row in the list is placed; an earlier
                     // break or a row that fits no line leaves it false.
@@ -330,7 +334,8 @@ namespace CYVIVO.WMS.Shipment
                 }
             }
 
-            // A package not placed in full gives back the availability its placed rows took.
+            // A package not placed in full gives back the availability and the merged assign
+            // quantity its placed rows took.
             if (!right)
                 restores.ForEach(r => r());
             return right;
