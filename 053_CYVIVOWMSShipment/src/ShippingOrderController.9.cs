@@ -242,9 +242,8 @@ namespace CYVIVO.WMS.Shipment
                 double? wmsLocErpId = null;
                 if (p.AllotModel == AllotModel.NormalAllot && p.RecWarehouseId != null)
                 {
-                    // If the warehouse has no stage location, TryGetValue leaves 0, so the target
-                    // stage location becomes 0 rather than null.
-                    toStageLocDic.TryGetValue(p.RecWarehouseId.Value, out double stageLocId);
+                    // If the warehouse has no stage location, the target stage location stays null.
+                    if (toStageLocDic.TryGetValue(p.RecWarehouseId.Value, out double stageLocId))
                     toStageLocId = stageLocId;
                     toStageLocErpDic.TryGetValue(p.RecWarehouseId.Value, out StorageLocation storageLocation);
                     wmsLocErpId = storageLocation?.ErpWarehouseId;
@@ -401,8 +400,8 @@ namespace CYVIVO.WMS.Shipment
                     double? stageLocId = null;
                     if (so.RecWarehouseId != null)
                     {
-                        // A missing stage location gives 0 here, not null.
-                        toStageLocDic.TryGetValue(so.RecWarehouseId.Value, out double toStageLocId);
+                        // A missing stage location leaves it null.
+                        if (toStageLocDic.TryGetValue(so.RecWarehouseId.Value, out double toStageLocId))
                         stageLocId = toStageLocId;
                     }
                     AppRuntime.Service.Resolve<PackingLabelSnService>()
