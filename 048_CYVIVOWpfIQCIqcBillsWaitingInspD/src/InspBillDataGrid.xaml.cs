@@ -55,35 +55,44 @@ namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards
         /// </summary>
         private void NetworkChangeMonitor()
         {                             
-            var log = LogManager.Logger;
             var networkChangeMonitor = AppRuntime.Service.Resolve<INetworkChangeMonitor>();
-            networkChangeMonitor.NetworkAvailableEvent += delegate (object sender, EventArgs e)
-            {
-                log.Debug("module NetworkAvailableEvent");
-                scrollTimer.Start();
-                // Subscribing only on reconnect means periodic reloads start after the first
-                // NetworkAvailableEvent is raised.
-                AppRuntime.EventBus.Subscribe<TimerEvent>(this, ev =>
-                {
-                    var now = DateTime.Now;
-                    // TimerEvent may fire more often than the reload interval; this throttles
-                    // reloads to one per 30 seconds.
-                    if (now >= _lastDispatchTime.AddSeconds(MinDispatchTimeSpanMilSecs))
-                    {
-                        _lastDispatchTime = now;
-                        BindingData();
-                    }
-                });
-            };
-            networkChangeMonitor.NetworkNotAvailableEvent += delegate(object sender, EventArgs e)
-            {
-                log.Debug("module NetworkAvailableEvent");
-                scrollTimer.Stop();
-                // Unsubscribing stops reloads while offline; scrolling also stops and the current
-                // page stays shown.
-                AppRuntime.EventBus.Unsubscribe<TimerEvent>(this);
-            };
+            networkChangeMonitor.NetworkAvailableEvent += OnNetworkAvailable;
+            networkChangeMonitor.NetworkNotAvailableEvent += OnNetworkNotAvailable;
+            SubscribeReload();
             
+        }
+
+        private void OnNetworkAvailable(object sender, EventArgs e)
+        {
+            LogManager.Logger.Debug("module NetworkAvailableEvent");
+            scrollTimer.Start();
+            // Resubscribing on reconnect resumes periodic reloads.
+            SubscribeReload();
+        }
+
+        private void OnNetworkNotAvailable(object sender, EventArgs e)
+        {
+            LogManager.Logger.Debug("module NetworkAvailableEvent");
+            scrollTimer.Stop();
+            // Unsubscribing stops reloads while offline; scrolling also stops and the current
+            // page stays shown.
+            AppRuntime.EventBus.Unsubscribe<TimerEvent>(this);
+        }
+
+        private void SubscribeReload()
+        {
+            AppRuntime.EventBus.Unsubscribe<TimerEvent>(this);
+            AppRuntime.EventBus.Subscribe<TimerEvent>(this, ev =>
+            {
+                var now = DateTime.Now;
+                // TimerEvent may fire more often than the reload interval; this throttles
+                // reloads to one per 30 seconds.
+                if (now >= _lastDispatchTime.AddSeconds(MinDispatchTimeSpanMilSecs))
+                {
+                    _lastDispatchTime = now;
+                    BindingData();
+                }
+            });
         }
 
         /// <summary>
@@ -105,7 +114,7 @@ namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards
             // under 48 pixels still gives a page of one row.
             var scrollNum = Math.Max(1, (int)(ActualHeight / 48));
 
-            // MinValue makes the first TimerEvent after reconnect reload immediately.
+            // MinValue makes the first TimerEvent after start or reconnect reload immediately.
             _lastDispatchTime = DateTime.MinValue;
             NetworkChangeMonitor();
             // Deferred through the dispatcher so the timer is set up after the current layout
@@ -242,6 +251,9 @@ namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards
         {
             scrollTimer.Stop();
             AppRuntime.EventBus.Unsubscribe<TimerEvent>(this);
+            var networkChangeMonitor = AppRuntime.Service.Resolve<INetworkChangeMonitor>();
+            networkChangeMonitor.NetworkAvailableEvent -= OnNetworkAvailable;
+            networkChangeMonitor.NetworkNotAvailableEvent -= OnNetworkNotAvailable;
             base.OnClose();
         }
     }

@@ -106,7 +106,7 @@ namespace CYVIVO.WMS.Statistics.DayInStock
                 }
                 else if (dbSetting.IsSqlserverDbServer())
                 {
-                    dateSql = "DATE(d.collect_date)";
+                    dateSql = "DATEADD(day, DATEDIFF(day, 0, d.collect_date), 0)";
                 }
                 else if (dbSetting.IsMysqlDbServer())
                 {
@@ -132,7 +132,7 @@ namespace CYVIVO.WMS.Statistics.DayInStock
                     .Select(d => new
                     {
                         CollectDate = Sql.SqlSection(dateSql).As<DayInStockBill>(t => t.CollectDate),
-                        Id = Sql.SqlSection("d" + ".id||" + "a.id").As<DayInStockBill>(t => t.Id),
+                        Id = Sql.SqlSection("a.id").As<DayInStockBill>(t => t.Id),
                         WarehouseId = d.AsnWarehouseId,
                         AsnId = d.AsnId
                     }).Distinct();

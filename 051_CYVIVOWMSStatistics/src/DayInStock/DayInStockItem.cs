@@ -105,9 +105,7 @@ namespace CYVIVO.WMS.Statistics.DayInStock
                 }
                 else if (dbSetting.IsSqlserverDbServer())
                 {
-                    // On SQL Server the raw collect_date is used with its time part, so receipts
-                    // of one item on one day can land in separate rows.
-                    dateSql = "d.collect_date";
+                    dateSql = "DATEADD(day, DATEDIFF(day, 0, d.collect_date), 0)";
                 }
                 else if (dbSetting.IsMysqlDbServer())
                 {
@@ -128,7 +126,7 @@ namespace CYVIVO.WMS.Statistics.DayInStock
                     .Select(d => new
                     {
                         CollectDate = Sql.SqlSection(dateSql).As<DayInStockItem>(t => t.CollectDate),
-                        Id = Sql.SqlSection("d" + ".id||" + "a.id").As<DayInStockItem>(t => t.Id),
+                        Id = Sql.SqlSection("d.id").As<DayInStockItem>(t => t.Id),
                         WarehouseId = d.AsnWarehouseId,
                         ItemId = d.ItemId
                     });

@@ -51,9 +51,8 @@ namespace CYVIVO.WMS.Statistics.DayOutStock
         {
             protected override void ConfigMeta()
             {
-                // The day expression depends on the database server. Oracle uses trunc and MySQL
-                // uses DATE to drop the time of day. SQL Server gets the shipping_date column as
-                // it is.
+                // The day expression depends on the database server. Oracle uses trunc, SQL Server
+                // DATEADD/DATEDIFF and MySQL DATE to drop the time of day.
                 string date_sql = string.Empty;
                 var db = RdbDataProvider.Get(RepositoryFactory.Find<ShippingOrderDetail>()).DbSetting;
                 if (db.IsOracleDbServer())
@@ -62,7 +61,7 @@ namespace CYVIVO.WMS.Statistics.DayOutStock
                 }
                 else if (db.IsSqlserverDbServer())
                 {
-                    date_sql = "d.shipping_date";
+                    date_sql = "DATEADD(day, DATEDIFF(day, 0, d.shipping_date), 0)";
                 }
                 else if (db.IsMysqlDbServer())
                 {
@@ -76,7 +75,7 @@ namespace CYVIVO.WMS.Statistics.DayOutStock
                                          .Select<ShippingOrderDetail>(d => new
                                          {
                                              CollectDate = Sql.SqlSection(date_sql).As<DayOutStockBill>(t=>t.CollectDate),
-                                             Id = Sql.SqlSection("d" + ".id||" + "so.id").As<DayOutStockBill>(t => t.Id),
+                                             Id = Sql.SqlSection("so.id").As<DayOutStockBill>(t => t.Id),
                                              WarehouseId = d.ShippingWarehouseId,
                                              SoId = d.ShippingOrderId
                                          }).Distinct())
