@@ -79,57 +79,58 @@ namespace CYVIVO.WMS.Receipt
                 throw new ValidationException("物料【{0}】需要配置包装规则".L10nFormat(item.Code));
             var itemStockData = Resolve<ItemExtController>().GetItemStockData(submitData.ItemId);
             pileController.ValidatePileData(submitData.Lpn);
-            // Takes a write lock on any existing receipt order with this number before it is read,
-            // so concurrent blind receipts for the same order number are serialized. If no row
-            // matches, nothing is locked.
-            DB.Update<Asn>().Where(p => p.No == submitData.AsnNo).Execute();
-            //创建asn
-            var asn = _asnService.GetAsn(submitData.AsnNo);
-            if (asn == null)
-                asn = CreateAsn(submitData, submitData.WarehouseId);
-            // For VMI orders the item must be supplied by the order's supplier under a
-            // supplier-booking supply type.
-            if (asn.OrderType == OrderType.ReceiptVMI)
-            {
-                if (!asn.SupplierId.HasValue)
-                    throw new ValidationException("VMI入库类型,供应商不能为空!".L10N());
-                ValidateVmiItem(asn.SupplierId.Value, new List<double>() { item.Id });
-            }
-            var transactionController = Resolve<TransactionController>();
-            var isIqc = transactionController.GetIsIqcByType(asn.OrderType);    //送检
-            PurchaseOrderDetail collectPoDetail = null;
-            EntityList<PurchaseOrder> pos = new EntityList<PurchaseOrder>();
-            Dictionary<double, PurchaseOrderDetail> collectPoDetailDic = new Dictionary<double, PurchaseOrderDetail>();
-            if (submitData.PODetailIdList.Count > 0)
-            {
-                pos = poController.GetPurchaseOrderByDetailId(submitData.PODetailIdList);
-                collectPoDetailDic = pos.SelectMany(p => p.PurchaseOrderDetailList).Where(p => submitData.PODetailIdList.Contains(p.Id)).ToDictionary(p => p.Id);
-                ValidatePurchaseOrder(pos, collectPoDetailDic, submitData); //验证采购订单
-                // Without delivery notices, only the first selected purchase line is linked to the
-                // receipt line for an ordinary receipt. Other selected lines are used only for
-                // validation and collect handling.
-                if (!submitData.IsEnable && asn.OrderType == OrderType.Receipt)
-                {
-                    collectPoDetail = collectPoDetailDic.Values.FirstOrDefault(); //不启用ASN且正常入库的情况下指定采购单
-                }
-
-                if (submitData.IsEnable) //配置项选中启用"收货预先发货通知"
-                {
-                    //生成送货单主表和送货单明细
-                    CreateDelivery(asn, collectPoDetailDic.Values.ToList(), submitData, isIqc);
-                }
-            }
-
-            //创建asnDetail
-            var asnDetail = CreateDetail(asn, submitData, item, itemPackageRule,
-                masterItemPackageRuleDetail, recvLoc.Id, isIqc, collectPoDetail);//库位 CYVIVO.Warehouses.StorageLocationData
-
-            var collectLabelSnDic = new Dictionary<string, LabelSnLocationData>();
             AsnCollectedMessage asnCollectedMessage = null;
-            // The serial and label inserts, the order save, the lot insert and the collect
-            // handling share one transaction. A failure in any of them rolls back all of them.
+            // The lock and read of the order, the serial and label inserts, the order save, the lot
+            // insert and the collect handling share one transaction. A failure in any of them rolls
+            // back all of them.
             using (var tran = DbAccesserFactory.TransactionScope())
             {
+                // Takes a write lock on any existing receipt order with this number before it is read,
+                // so concurrent blind receipts for the same order number are serialized. If no row
+                // matches, nothing is locked.
+                DB.Update<Asn>().Where(p => p.No == submitData.AsnNo).Execute();
+                //创建asn
+                var asn = _asnService.GetAsn(submitData.AsnNo);
+                if (asn == null)
+                    asn = CreateAsn(submitData, submitData.WarehouseId);
+                // For VMI orders the item must be supplied by the order's supplier under a
+                // supplier-booking supply type.
+                if (asn.OrderType == OrderType.ReceiptVMI)
+                {
+                    if (!asn.SupplierId.HasValue)
+                        throw new ValidationException("VMI入库类型,供应商不能为空!".L10N());
+                    ValidateVmiItem(asn.SupplierId.Value, new List<double>() { item.Id });
+                }
+                var transactionController = Resolve<TransactionController>();
+                var isIqc = transactionController.GetIsIqcByType(asn.OrderType);    //送检
+                PurchaseOrderDetail collectPoDetail = null;
+                EntityList<PurchaseOrder> pos = new EntityList<PurchaseOrder>();
+                Dictionary<double, PurchaseOrderDetail> collectPoDetailDic = new Dictionary<double, PurchaseOrderDetail>();
+                if (submitData.PODetailIdList.Count > 0)
+                {
+                    pos = poController.GetPurchaseOrderByDetailId(submitData.PODetailIdList);
+                    collectPoDetailDic = pos.SelectMany(p => p.PurchaseOrderDetailList).Where(p => submitData.PODetailIdList.Contains(p.Id)).ToDictionary(p => p.Id);
+                    ValidatePurchaseOrder(pos, collectPoDetailDic, submitData); //验证采购订单
+                    // Without delivery notices, only the first selected purchase line is linked to the
+                    // receipt line for an ordinary receipt. Other selected lines are used only for
+                    // validation and collect handling.
+                    if (!submitData.IsEnable && asn.OrderType == OrderType.Receipt)
+                    {
+                        collectPoDetail = collectPoDetailDic.Values.FirstOrDefault(); //不启用ASN且正常入库的情况下指定采购单
+                    }
+
+                    if (submitData.IsEnable) //配置项选中启用"收货预先发货通知"
+                    {
+                        //生成送货单主表和送货单明细
+                        CreateDelivery(asn, collectPoDetailDic.Values.ToList(), submitData, isIqc);
+                    }
+                }
+
+                //创建asnDetail
+                var asnDetail = CreateDetail(asn, submitData, item, itemPackageRule,
+                    masterItemPackageRuleDetail, recvLoc.Id, isIqc, collectPoDetail);//库位 CYVIVO.Warehouses.StorageLocationData
+
+                var collectLabelSnDic = new Dictionary<string, LabelSnLocationData>();
                 var asnBlinCollectSns = CreateAsnBlinCollectSn(submitData, asn, asnDetail, itemStockData,
                     collectLabelSnDic);
                 RepositoryFactory.Save(asn);

@@ -87,16 +87,6 @@ namespace CYVIVO.WMS.Receipt
             //校验托盘   
             pileController.ValidatePileData(submitData.Lpn);           
 
-            if (submitData.AsnNo.IsNotEmpty())
-            {
-                DB.Update<Asn>().Where(l => l.No == submitData.AsnNo).Execute();
-            }
-
-            // When AsnNo is given, the existing notice is loaded and new lines are appended to it.
-            // Otherwise a new blind notice is built in memory and only saved at the
-            // RepositoryFactory.Save call.
-            var asn = CreateAsn(submitData);
-            var isIqc = AppRuntime.Service.Resolve<TransactionController>().GetIsIqcByType(asn.OrderType);
             List<string> lowSnList = submitData.DetailDatas.SelectMany(f => f.SnDatas.SelectMany(a => a.LowSns)).Distinct().ToList();
             List<string> scanSns = submitData.DetailDatas.SelectMany(f => f.SnDatas).Select(p => p.ScanSn).Distinct().ToList();
             Dictionary<string, LabelCollectData> labelTreeDic = _labelExService.GetPackingLabelDatasTree(scanSns).ToDictionary(p => p.No);
@@ -105,10 +95,22 @@ namespace CYVIVO.WMS.Receipt
             EntityList<AsnSn> asnSns = new EntityList<AsnSn>();
             List<double> asnDetailIds = new List<double>();
             AsnCollectedMessage message = null;
-            // Everything up to the commit runs in one transaction: the header, the detail lines,
-            // the serial rows and the post-receipt handling are saved together or not at all.
+            Asn asn;
+            // Everything up to the commit runs in one transaction: the lock on an existing notice,
+            // the header, the detail lines, the serial rows and the post-receipt handling are
+            // saved together or not at all.
             using (var txScope = DbAccesserFactory.TransactionScope("WMS", System.Data.IsolationLevel.Unspecified))
             {
+                if (submitData.AsnNo.IsNotEmpty())
+                {
+                    DB.Update<Asn>().Where(l => l.No == submitData.AsnNo).Execute();
+                }
+
+                // When AsnNo is given, the existing notice is loaded and new lines are appended to it.
+                // Otherwise a new blind notice is built in memory and only saved at the
+                // RepositoryFactory.Save call.
+                asn = CreateAsn(submitData);
+                var isIqc = AppRuntime.Service.Resolve<TransactionController>().GetIsIqcByType(asn.OrderType);
 
                 //创建新的收货明细
                 //写序列号表

@@ -441,12 +441,12 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
             // The return type is read from the transaction's ErpProcessName, which must be a
             // positive integer.
             var ReturnType = GetFReturnType(asn.Transaction.ErpProcessName);
-            var detaildic = asn.AsnDetailList.GroupBy(TempN => TempN.ErpKey).ToDictionary(TempN => TempN.Key, TempN => TempN.ToList());
+            var detaildic = asn.AsnDetailList.GroupBy(TempN => TempN.ErpKey ?? "#" + TempN.Id).ToDictionary(TempN => TempN.Key, TempN => TempN.ToList());
             foreach (var detail in detaildic)
             {
                 var firstItem = detail.Value.FirstOrDefault();
                 var detailParam = new FPickMtrlEntry();
-                detailParam.FEntryID = detail.Key;
+                detailParam.FEntryID = firstItem.ErpKey;
                 detailParam.FMaterialId = new FMaterialId { FNumber = firstItem.ItemCode };
                 detailParam.FAPPQty = detail.Value.Sum(TempN => TempN.ExpectQty);
                 detailParam.FQty = detail.Value.Sum(p => p.ActualQty).GetValueOrDefault();

@@ -60,7 +60,7 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service.UploadErp.MaterialReturn
             int fReturnType = (int)isFReturnType;
             // Entries are grouped by ERP line key and read from the full detail list, so the
             // Grounding filter above only narrows which serial numbers are read.
-            var asnDetailDic = data.AsnDetailList.GroupBy(t => t.ErpKey).ToDictionary(t => t.Key, t => t.ToList());
+            var asnDetailDic = data.AsnDetailList.GroupBy(t => t.ErpKey ?? "#" + t.Id).ToDictionary(t => t.Key, t => t.ToList());
 
             var getItemIds = data.AsnDetailList.Select(t => t.ItemId).Distinct();
             // Item and warehouse lookups load only Id and code, split into batches of ids by
@@ -90,7 +90,7 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service.UploadErp.MaterialReturn
                 var dt = item.Value.FirstOrDefault();
                 var pickMtrlEntry = new FPickMtrlEntry
                 {
-                    FEntryID = item.Key,
+                    FEntryID = dt.ErpKey,
                     FMaterialId = new FMaterialId()
                     {
                         FNumber = itemList.First(x => x.Id == dt.ItemId).Code
