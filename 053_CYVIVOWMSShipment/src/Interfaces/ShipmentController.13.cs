@@ -329,7 +329,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 var unPick = submitUnPicks.FirstOrDefault(q => q.SoAssignId == p.Id && q.AssignId == p.AssignId);
                 // Only quantity that has been picked but not yet shipped can be returned. Example:
                 // picked 10 with 6 shipped allows at most 4.
-                if (p.PickingQty - p.ShippingQty < unPick.UnPickQty)
+                if (p.PickingQty - (p.ShippingQty ?? 0) < unPick.UnPickQty)
                 {
                     throw new ValidationException("订单分配明细的拣货数:[{0}] - 发货数:[{1}]小于前端提交的反拣数量:[{2}]".L10nFormat(p.PickingQty, p.ShippingQty, unPick.UnPickQty));
                 }
