@@ -542,18 +542,7 @@ namespace CYVIVO.ShipPlan
                 IsSameDeliveryDate = rule.IsSameDeliveryDate,
                 IsSameOrderNo = rule.IsSameOrderNo,
                 IsSameNo = rule.IsSameNo,
-                InvAllotReqDtlParams = selPlanDatas.Where(t => t.WarehouseId == p.Key.WarehouseId
-                                                        && t.TargetWarehouseId == p.Key.TargetWarehouseId
-                                                        && t.StorerCode == p.Key.StorerCode
-                                                        && t.ProjectNo == p.Key.ProjectNo
-                                                        && t.TaskNo == p.Key.TaskNo
-                                                        && t.LotCode == p.Key.LotCode
-                                                        && t.ProductBatch == p.Key.ProductBatch
-                                                        && (rule.IsSameDeliveryDate ? t.DeliveryDate : null) == p.Key.DeliveryDate
-                                                        && (rule.IsSameNo ? t.No : string.Empty) == p.Key.No
-                                                        && (rule.IsSameOrderNo ? t.OrderNo : string.Empty) == p.Key.OrderNo
-                                                        && (rule.IsSameErpWh ? t.ErpWarehouseId : null) == p.Key.ErpWarehouseId
-                ).Select(t => new InvAllotReqDtlParam
+                InvAllotReqDtlParams = p.Select(t => new InvAllotReqDtlParam
                 {
                     ItemId = t.ItemId,
                     RequireQty = t.CreateQty,

@@ -325,7 +325,7 @@ namespace CYVIVO.WMS.Shipment
                             FParentOwnerId = new Number { FNumber = detailQueryResult.FParentOwnerId__FNumber },
                             FEntity_Link = linkList//上下游数据
                         };
-                        if (AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(voAssignList[i].ItemId)?.IsBatch == true)
+                        if (itemData?.IsBatch == true)
                             dtlNew.FLot = new Number { FNumber = voAssignList[i].PickingLot?.LotAtt04 };
                         var snNewList = new List<BaseSerialSubEntity>();
                         if (CheckItemIsSnManage(voAssignList[i].ItemId) && snDic.TryGetValue(voAssignList[i].AssignId, out List<ShippingOrderSn> vasNewlist))

@@ -99,8 +99,8 @@ namespace CYVIVO.EMS.Maintains
 
             // The most recent performed item for this equipment, ordered by update date, drives
             // the day count shown as LastTime.
-            MaintainProject lastMaintain = GetMaintainProjects(p => p.MaintainPlan.EquipAccountId == detail[0].MaintainPlan.EquipAccountId &&
-                                                                   p.ExeState == ExeState.Performed).OrderByDescending(p => p.UpdateDate).FirstOrDefault();
+            MaintainProject lastMaintain = GetMaintainProject(p => p.MaintainPlan.EquipAccountId == detail[0].MaintainPlan.EquipAccountId &&
+                                                                   p.ExeState == ExeState.Performed, p => p.UpdateDate);
             List<MaintainProjectInfo> maintainProjectList = new List<MaintainProjectInfo>();
             projects.ForEach(e =>
             {
@@ -844,7 +844,7 @@ namespace CYVIVO.EMS.Maintains
             IEntityQueryer<MaintainProject> query = this.Query<MaintainProject>();
             if (exp != null)
                 query.Where(exp);
-            return query.OrderBy(orderby).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
+            return query.OrderByDescending(orderby).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
         }
 
         /// <summary>

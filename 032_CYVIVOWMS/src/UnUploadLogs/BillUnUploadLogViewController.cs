@@ -72,7 +72,9 @@ namespace CYVIVO.WMS.UnUploadLogs
             }
             // Runs against the "WMS" connection.
             var dba = DbAccesserFactory.Create("WMS");
-            var dthead = dba.ExecuteDataTable(sql, CommandType.Text, dba.ParameterFactory.CreateParameter(":InvOrg", AppRuntime.InvOrg));
+            // Only the ASN query names :InvOrg.
+            var dthead = criteria.BillType == BillType.ShippingOrder ? dba.ExecuteDataTable(sql, CommandType.Text)
+                : dba.ExecuteDataTable(sql, CommandType.Text, dba.ParameterFactory.CreateParameter(":InvOrg", AppRuntime.InvOrg));
 
             var result = new EntityList<BillUnUploadLogView>();
 

@@ -47,7 +47,7 @@ namespace CYVIVO.WMS.Receipt.ViewModels
         public double TransactionId
         {
             set { SetRefNullableId(TransactionIdProperty, value); }
-            get { return ((double?)GetRefNullableId(TransactionIdProperty)).GetValueOrDefault(); }
+            get { return (double)GetRefId(TransactionIdProperty); }
         }
         /// <summary>
         /// The entity and its id share one reference slot. Setting either one also changes what the

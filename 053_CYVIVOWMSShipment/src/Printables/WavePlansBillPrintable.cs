@@ -144,7 +144,7 @@ namespace CYVIVO.WMS.Shipment.Printables
                     WaveShippingOrder.OrderType.ToLabel() + Separator +
                     WaveShippingOrder.ShippingOrder?.Transaction?.Name + Separator +
                     WaveShippingOrder.ShippingOrder?.PriorityType.ToLabel() + Separator +
-                    Separator + // ShippingDate: a shipping order has none
+                    WaveShippingOrder.ShippingOrder?.ShippingOrderDetailList.Max(p => p.ShippingDate) + Separator +
                     WaveShippingOrder.ShippingOrder?.DeliveryDate + Separator +
                     WaveShippingOrder.ShippingOrder?.Customer?.Name + Separator +
                     WaveShippingOrder.ShippingOrder?.Supplier?.Name + Separator +

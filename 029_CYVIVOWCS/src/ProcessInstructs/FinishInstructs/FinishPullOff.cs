@@ -106,9 +106,9 @@ namespace CYVIVO.WCS.ProcessInstructs.FinishInstructs
                             }
                             allQty += assign.AssignQty;
                         });
-                        // The detail's assigned quantity is the sum of all its assignments, and
+                        // The detail's assigned quantity is the sum of its confirmed assignments, and
                         // the quantity picked in this call is added to the earlier picked value.
-                        q.AssignQty = so.ShippingOrderAssignList.Where(p => p.ShippingOrderDetailId == q.Id).Sum(p => p.AssignQty);
+                        q.AssignQty = so.ShippingOrderAssignList.Where(p => p.ShippingOrderDetailId == q.Id && p.IsConfirm && p.PersistenceStatus != PersistenceStatus.Deleted).Sum(p => p.AssignQty);
                         q.PickingQty += allQty;
                         AppRuntime.Service.Resolve<ShippingOrderService>().UpdateSoDtlState(q);
 

@@ -154,7 +154,6 @@ namespace CYVIVO.MSA.Algorithms.Linear
         private AnalysisResult CalAnalysisResult()
         {
             var inSpan = false;
-            var inRefSpan = false;
             var refMin = LinearGroups.Min(p => p.RefValue);
             var refMax = LinearGroups.Max(p => p.RefValue);
             // Samples the reference range in 100 equal steps from refMin up to just under refMax.
@@ -164,15 +163,8 @@ namespace CYVIVO.MSA.Algorithms.Linear
                 var refValue = refMin + refInc * i;
                 var maxValue = GetConfidenceSpanMax(refValue);
                 var minValue = GetConfidenceSpanMin(refValue);
-                var biasValue = Gradienet * refValue + Increment;
                 // Any sampled point where the zero-bias line falls outside the confidence band
-                // fails the study.
-                if (0 > maxValue || 0 < minValue)
-                {
-                    inRefSpan = true;
-                }
-                // Records whether the zero-bias line leaves the band anywhere, for
-                // IsOverConfidenceSpan.
+                // fails the study, and sets IsOverConfidenceSpan.
                 if (0 > maxValue || 0 < minValue)
                 {
                     inSpan = true;
@@ -183,7 +175,7 @@ namespace CYVIVO.MSA.Algorithms.Linear
                 }
             }
             IsOverConfidenceSpan = inSpan;
-            if (inRefSpan)
+            if (inSpan)
             {
                 return AnalysisResult.Fail;
             }
