@@ -154,9 +154,8 @@ namespace CYVIVO.WMS.Shipment
 
         public virtual WavePlanAssign GetWavePlanAssignByAssignId(double planId, string assignId)
         {
-            // Matches with Contains, not equality, so "D1" also matches "D10" and "D11". Only the
-            // first hit is returned.
-            return Query<WavePlanAssign>().Where(p => p.WavePlanId == planId && p.AssignId.Contains(assignId)).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
+            // Matches the AssignId exactly, so "D1" does not match "D10" or "D11".
+            return Query<WavePlanAssign>().Where(p => p.WavePlanId == planId && p.AssignId == assignId).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
         }
 
         /// <summary>
@@ -167,6 +166,7 @@ namespace CYVIVO.WMS.Shipment
         /// </summary>
         public virtual void PickingWavePlanAssignData(double wavePlanId, List<double> assignIdList)
         {
+            Action runAllotRule = null;
             using (var tran = DbAccesserFactory.TransactionScope("WMS", IsolationLevel.Unspecified))
             {
                 // Runs before the assigns are read back, inside the same transaction, so the
@@ -289,8 +289,8 @@ namespace CYVIVO.WMS.Shipment
                 // is passed when nothing was short.
                 var tasks =  AppRuntime.Service.Resolve<WavePlanTaskController>().CreateTask(taskCollectDataList);
                 // The allot rule runs through AsyncHelper.InvokeSafe, outside the calling flow,
-                // and may run before tran.Complete commits the new tasks.
-                AsyncHelper.InvokeSafe(() =>
+                // once the transaction scope has been disposed and the new tasks are committed.
+                runAllotRule = () => AsyncHelper.InvokeSafe(() =>
                 {
                     //执行波次计划任务运行规则
                    AppRuntime.Service.Resolve<TaskController>().ExecuteTaskAllotRule(tasks);
@@ -298,6 +298,7 @@ namespace CYVIVO.WMS.Shipment
 
                 tran.Complete();
             }
+            runAllotRule?.Invoke();
         }
 
         private TaskCollectData CreatePickTask(WavePlan wavePlan, WavePlanDetail detail, WavePlanAssign assign, string employeeNo)
