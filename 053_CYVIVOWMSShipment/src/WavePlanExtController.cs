@@ -126,7 +126,7 @@ namespace CYVIVO.WMS.Shipment
         /// <returns></returns>
         public virtual EntityList<SowPool> GetSowPoolDatasByContainerCodeNotSowing(string containerCode)
         {
-            return Query<SowPool>().Join<WavePlan, SowStation>((w, s) => w.SowStationId == s.Id && s.Code != string.Empty).Where(p => p.SowQty == 0 || (p.SowQty > 0 && p.SowQty < p.AvailableSowQty)).ToList();
+            return Query<SowPool>().Join<WavePlan>((p, w) => p.WavePlanCode == w.Code).Join<WavePlan, SowStation>((w, s) => w.SowStationId == s.Id && s.Code == containerCode).Where(p => p.SowQty == 0 || (p.SowQty > 0 && p.SowQty < p.AvailableSowQty)).ToList();
         }
 
         /// <summary>
@@ -402,7 +402,8 @@ namespace CYVIVO.WMS.Shipment
                 var shippingOrderIds = wvaeShippingOrderDetails.Select(p => p.ShippingOrderId).Distinct().ToList();
                 var shippingOrders = AppRuntime.Service.Resolve<ShippingOrderService>().GetShippingOrders(shippingOrderIds);
                 //播种明细
-                var sowDetails = this.GetSowDetailDataList(wavePlanCodes, null);
+                var sowDetails = new EntityList<SowDetail>();
+                sowDetails.AddRange(this.GetSowDetailDataList(wavePlanCodes, null).Where(p => p.State != SowDetailState.Cancel));
                 // Replaces the automatic allocations of each loaded order with new ones built from
                 // the sow details of these waves. If any stock record is missing, this throws and
                 // the whole completion rolls back.
@@ -631,6 +632,10 @@ namespace CYVIVO.WMS.Shipment
             {
                 DB.Update<SowDetail>().Where(p => sowDtlIdList.Contains(p.Id)).Execute();
                 var sowDetails = GetSowDetaillList(sowDtlIdList);
+                if (sowDetails.Any(p => p.State == SowDetailState.Cancel))
+                {
+                    throw new ValidationException("所选的播种明细:{0}已取消,不能再次取消".L10nFormat(string.Join(",", sowDetails.Where(p => p.State == SowDetailState.Cancel).Select(p => p.LineNo))));
+                }
                 //物料Id列表
                 var itemIdList = sowDetails.Select(p => p.ItemId).Distinct().ToList();
                 //物料上的是否序列号管理
