@@ -104,14 +104,15 @@ namespace CYVIVO.WMS.Shipment
                     {
                         if (!dicItemCounts.ContainsKey(itemId))
                         {
-                            dicItemCounts.Add(itemId, moreThanZore * selOrders[i]);
+                            IntVar itemVar = model.NewIntVar(0, 1, "item" + itemId.ToString());
+                            model.Add(itemVar >= selOrders[i]);
+                            dicItemCounts.Add(itemId, itemVar);
                         }
                         else
                         {
-                            // Once an item already has an expression, it is replaced by the
-                            // comparison result times this order's variable, so the count for that
-                            // item follows only the latest order that carries it.
-                            dicItemCounts[itemId] = ((dicItemCounts[itemId] + moreThanZore * selOrders[i] > 0) ? 1 : 0) * selOrders[i];
+                            // Once an item already has a count variable, it must also be at least
+                            // this order's variable, so it is 1 when any order carrying it is selected.
+                            model.Add(dicItemCounts[itemId] >= selOrders[i]);
                         }
 
 
