@@ -517,10 +517,10 @@ namespace CYVIVO.WMS.Shipment
     {
         public static readonly IRefIdProperty WavePlanIdProperty = P<WaveSowViewModel>.RegisterRefId(e => e.WavePlanId);
         /// <summary>
-        /// The reference is registered on WavePlanDetail while using the id property of this view
+        /// The reference is registered on this view model while using the id property of this view
         /// model.
         /// </summary>
-        public static readonly RefEntityProperty<WavePlan> WavePlanProperty = P<WavePlanDetail>.RegisterRef(e => e.WavePlan, WavePlanIdProperty);
+        public static readonly RefEntityProperty<WavePlan> WavePlanProperty = P<WaveSowViewModel>.RegisterRef(e => e.WavePlan, WavePlanIdProperty);
 
         public double WavePlanId
         {
