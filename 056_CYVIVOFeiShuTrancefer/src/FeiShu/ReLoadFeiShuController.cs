@@ -134,7 +134,7 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
         /// <summary>
         /// Splits the records into updates for rows that already have a stored link and inserts for
         /// everything else, then sends both in batches. Returns false if any batch fails.
-        /// Exceptions are caught here, and the log fields are set but not saved.
+        /// Exceptions are caught here, and the failure is written to the API log.
         /// </summary>
         private bool ToFeishuFun(SmomFeishuSyncConfig syncConfig, List<double> realIds, SmomFeishuApiLog log, EntityList<SmomFeishuFieldMapping> fieldMappings, DataTable smomViewData, List<SmomToFeishuSyncService.FeishuRecord> feishuRecords, string feishuToken)
 
@@ -208,7 +208,11 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
                             recordIds: batchIds,
                             configName: syncConfig.ConfigName
                         );
-                        if (queryResponse?.data?.records != null && queryResponse.data.records.Any())
+                        if (queryResponse?.data == null || queryResponse.code != 0)
+                        {
+                            validRecordIds.AddRange(batchIds);
+                        }
+                        else if (queryResponse.data.records != null && queryResponse.data.records.Any())
                         {
                             validRecordIds.AddRange(queryResponse.data.records.Select(x => x.record_id));
                         }
@@ -220,8 +224,8 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
                     {
                         // A linked row the service no longer returns is moved to the insert list
                         // with the same fields, so the record is recreated rather than lost. A
-                        // failed or empty batch_get makes every id in that group look missing, so
-                        // those rows are inserted.
+                        // failed batch_get keeps that group on the update path; an empty result
+                        // makes every id in that group look missing, so those rows are inserted.
                         if (validRecordIds.Contains(updateRecord.record_id))
                         {
                             finalRecordsToUpdate.Add(updateRecord);
@@ -291,6 +295,7 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
                 log.ErrorMsg = "批量同步飞书异常：" + ex.Message;
                 log.RequestStatus = SuccessFaildCategory.Failed;
                 log.EndTime = DateTime.Now;
+                AppRuntime.Service.Resolve<SmomFeishuSyncLogController>().AddSmomFeishuApiLog(log);
 
                 return false;
             }
