@@ -32,13 +32,12 @@ namespace CYVIVO.FeiShu.Trancefer.Log
 
         public virtual DateTime getLastSyncSuccessTime(double configId)
         {
-            // There is no ordering or status filter, so which row comes back is up to the
-            // database.
-            var lastSyncSuccessDate = DB.Query<SmomFeishuSyncLog>().Where(p => p.ConfigId == (decimal)configId).FirstOrDefault();
+            // Only runs with an end time are taken, newest first; there is no status filter, so a
+            // failed run may come back.
+            var lastSyncSuccessDate = DB.Query<SmomFeishuSyncLog>().Where(p => p.ConfigId == (decimal)configId && p.SyncEndTime != null).OrderByDescending(p => p.SyncEndTime).FirstOrDefault();
             if (lastSyncSuccessDate != null)
             {
-                // This throws if the row found has no end time, for example a run that is still
-                // Running.
+                // The row found always has an end time, since runs still Running are skipped.
                 return lastSyncSuccessDate.SyncEndTime.Value;
             }
             else
