@@ -191,10 +191,9 @@ namespace CYVIVO.FeiShu.Trancefer.Trancefers
 
                         try
                         {
-                            // Expects a data-URL prefix ending in a comma; content with no comma
-                            // throws IndexOutOfRangeException, which is wrapped by the generic
-                            // catch rather than reported as a Base64 error.
-                            var conent = dto.FileContent.Split(',')[1];
+                            // Strips an optional data-URL prefix ending in a comma; content with
+                            // no comma is taken as plain Base64.
+                            var conent = dto.FileContent.Substring(dto.FileContent.IndexOf(',') + 1);
                             byte[] bytes = Convert.FromBase64String(conent);
                             if (bytes.Length == 0)
                                 throw new ValidationException(("图片【" + dto.FileName + "】数据为空，不能上传。").L10N());
