@@ -70,13 +70,14 @@ namespace CYVIVO.FeiShu.Trancefer.Trancefers
                 if (p == null || p.Fields == null || double.IsNaN(p.Fields.ID) || double.IsInfinity(p.Fields.ID) || p.Fields.ID <= 0)
                     continue;
 
-                // Matches on PrimaryKey alone, across every bind type and config.
-                var recordList = DB.Query<SmomFeishuBind>().Where(x => x.PrimaryKey == p.Fields.ID).ToList();
+                // Matches on PrimaryKey within this config's bind type.
+                string bindType = GetBindType(configName).BindType;
+                var recordList = DB.Query<SmomFeishuBind>().Where(x => x.PrimaryKey == p.Fields.ID && x.BindType == bindType).ToList();
                 // Two or more links for one key are collapsed: all are deleted and a single new
                 // link is saved.
                 if (recordList.Count >= 2)
                 {
-                    DB.Delete<SmomFeishuBind>().Where(x => x.PrimaryKey == p.Fields.ID).Execute();
+                    DB.Delete<SmomFeishuBind>().Where(x => x.PrimaryKey == p.Fields.ID && x.BindType == bindType).Execute();
                     SmomFeishuBind bind = GetBindType(configName);
                     bind.PrimaryKey = p.Fields.ID;
                     bind.RecordId = p.RecordId;
@@ -92,7 +93,7 @@ namespace CYVIVO.FeiShu.Trancefer.Trancefers
                         .Set(q => q.SyncConfigId, sysConfigId)
                         .Set(q => q.RecordId, p.RecordId)
                         .Set(q => q.BindType, bind.BindType)
-                        .Where(q => q.PrimaryKey == p.Fields.ID)
+                        .Where(q => q.PrimaryKey == p.Fields.ID && q.BindType == bindType)
                         .Execute();
                 }
                 else
