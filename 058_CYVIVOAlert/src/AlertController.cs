@@ -119,7 +119,7 @@ namespace CYVIVO.Alert
             long count = Query<SeveritySysPlug>()
                 .Join<Severity>((sysPlug, sever) => sysPlug.SeverityId == sever.Id && sever.AlerterId == alerterId)
                 .Where(p => p.Id != plug.Id && p.PushPlugId == plug.PushPlugId)
-                .Where((sysPlug, sever) => sever.SeverityLevel != plug.Severity.SeverityLevel)
+                .Where((sysPlug, sever) => sever.SeverityLevel == plug.Severity.SeverityLevel)
                 .Count();
             return count > 0;
         }
@@ -275,6 +275,18 @@ namespace CYVIVO.Alert
                 // the repeat content is not updated.
                 if (resultBase.ResultList.Count > 0)
                 {
+                    if (!this.IsAlertBaseTime(alerter))
+                    {
+                        alertDll.log.State = AlertState.IntervalTimeFalse;
+                        alertDll.AddLog("预警[{0}]基准时间未到！".L10nFormat(alerter.Code));
+                        return;
+                    }
+                    if (!this.IsAlertRepeat(alerter, value))
+                    {
+                        alertDll.log.State = AlertState.IntervalTimeFalse;
+                        alertDll.AddLog("预警[{0}]重复预警未达到重复发送！".L10nFormat(alerter.Code));
+                        return;
+                    }
                     resultBase.ResultList.ForEach(e =>
                     {
                         this.ExecuteAlert(alerter, alertDll, e);
@@ -284,18 +296,6 @@ namespace CYVIVO.Alert
                 {
                     alertDll.log.State = AlertState.Success;
                     alertDll.AddLog("{0}预警值列表为空！".L10nFormat(alerter.Code));
-                    return;
-                }
-                if (!this.IsAlertBaseTime(alerter))
-                {
-                    alertDll.log.State = AlertState.IntervalTimeFalse;
-                    alertDll.AddLog("预警[{0}]基准时间未到！".L10nFormat(alerter.Code));
-                    return;
-                }
-                if (!this.IsAlertRepeat(alerter, value))
-                {
-                    alertDll.log.State = AlertState.IntervalTimeFalse;
-                    alertDll.AddLog("预警[{0}]重复预警未达到重复发送！".L10nFormat(alerter.Code));
                     return;
                 }
             }
