@@ -9,6 +9,7 @@ using CYVIVO.MetaModel;
 using CYVIVO.ObjectModel;
 using CYVIVO.Services;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace CYVIVO.Alert.AlertSqlManages
 {
@@ -96,11 +97,12 @@ namespace CYVIVO.Alert.AlertSqlManages
             var alertList = CYVIVO.Services.AppRuntime.Service.Resolve<CYVIVO.Alert.AlertController>().GetAllAlerter();
             int AlertCount = 0;
             // Matches the id as it appears in each alerter's JSON Config, for example
-            // "AlertSqlManageId":5. Each alerter whose text contains it counts once.
+            // "AlertSqlManageId":5. Each alerter whose text contains it, not followed by a further
+            // digit, counts once.
             string str = "\"AlertSqlManageId\":" + alertSqlManage.Id;
             foreach (var alert in alertList)
             {
-                if (alert.Config.Contains(str))
+                if (Regex.IsMatch(alert.Config, Regex.Escape(str) + @"(?!\d)"))
                     AlertCount++;
 
             }
