@@ -43,7 +43,7 @@ namespace CYVIVO.Andon.Andons.Configs
        /// </summary>
        public double? ReturnAndonId
        {
-           get { return (double)GetRefId(ReturnAndonIdProperty); }
+           get { return (double?)GetRefId(ReturnAndonIdProperty); }
            // Unlike the other configs, this setter uses SetRefId rather than SetRefNullableId.
            set { SetRefId(ReturnAndonIdProperty, value); }
        }
