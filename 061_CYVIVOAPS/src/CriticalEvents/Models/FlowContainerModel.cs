@@ -222,10 +222,15 @@ namespace CYVIVO.APS.CriticalEvents.Models
                 SelectElement = null;
             }
 
-            // Rules are not removed from Rules here, only steps and notes.
+            // Steps, rules and notes are each removed from their own list.
             if (Activitys.Contains(child))
             {
                 Activitys.Remove((child as IProcess));
+            }
+
+            if (Rules.Contains(child))
+            {
+                Rules.Remove((child as IProcessRule));
             }
 
             if (Notes.Contains(child))
@@ -244,10 +249,6 @@ namespace CYVIVO.APS.CriticalEvents.Models
             foreach (var element in SelectElements.OfType<IProcessChildElement>().ToList())
             {
                 RemoveChild(element);
-                if (element is IProcessRule)
-                {
-                    Rules.Remove(element as IProcessRule);
-                }
             }
             SelectedElement(null);
         }
@@ -473,9 +474,8 @@ namespace CYVIVO.APS.CriticalEvents.Models
             {
                 throw new ValidationException("{0}！关键事件流程图存在多个终点".L10nFormat(operation));
             }
-            // Self-link check compares only the first outgoing and first incoming rule; a step
-            // whose self-link is not at index 0 of both lists is not caught.
-            if (Activitys.Any(p => p.BeginRules.Count > 0 && p.EndRules.Count > 0 && p.BeginRules[0].Id == p.EndRules[0].Id))
+            // If any outgoing rule shares an Id with any incoming rule, the step links to itself.
+            if (Activitys.Any(p => p.BeginRules.Any(b => p.EndRules.Any(e => e.Id == b.Id))))
             {
                 throw new ValidationException("{0}！关键事件流程图存在自身连接自身的关键事件流节点".L10nFormat(operation));
             }
