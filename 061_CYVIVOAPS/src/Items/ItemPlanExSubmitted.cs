@@ -24,9 +24,8 @@ namespace CYVIVO.APS.Items
             // with an extended property leave it alone.
             if (entity.ItemExtProp.IsNullOrEmpty())
             { 
-                // && binds tighter than ||, so every Update syncs the route, but an Insert syncs
-                // it only when the record is the default.
-                if (e.Action == SubmitAction.Update || e.Action == SubmitAction.Insert && entity.IsDefault)
+                // An Update or an Insert syncs the route only when the record is the default.
+                if ((e.Action == SubmitAction.Update || e.Action == SubmitAction.Insert) && entity.IsDefault)
                 { 
                     AppRuntime.Service.Resolve<ItemPlanExController>().SetItemProcessTechRoute(entity, entity.ProcessTechRouteId);
                 }
