@@ -113,8 +113,8 @@ namespace CYVIVO.APS.MRP.DemandAnalysis
             DemandPool.LoadData();
 
             var itemIds = DemandPool.GetAllItemIds();
-            // With no demand items the later pools stay unset; Analysis then depends on BomPool
-            // and SupplyPool that were never loaded.
+            // With no demand items the later pools stay unset; Analysis then has nothing to
+            // process and returns without using them.
             if (itemIds.Count == 0) return;
 
             //加载生产类BOM
@@ -167,6 +167,8 @@ namespace CYVIVO.APS.MRP.DemandAnalysis
         /// </summary>
         public virtual void Analysis()
         {
+            if (BomPool == null || SupplyPool == null) return;
+
             foreach (var assignDetail in AssignDetailList)
             {
                 // Items are grouped by low-level code taken from the first tuple of each DicLLC
@@ -264,6 +266,7 @@ namespace CYVIVO.APS.MRP.DemandAnalysis
         /// <returns></returns>
         public virtual List<BaseDataRelation> GetBaseDataRelations()
         {
+            if (RelationPool == null) return new List<BaseDataRelation>();
             return RelationPool.GetBaseDataRelations();
         }
 
