@@ -153,9 +153,9 @@ namespace CYVIVO.APS.ProcessTechOrders
             this.MessageBuilder = p =>
             {
                 var ptb = p as ProcessTechOrderBom;
-                // The message shows the item code and the route step code, so the line must have
-                // its ProcessTech reference set when the rule fires.
-                return "该制程单BOM存在重复数据！{0}|{1}".L10nFormat(ptb.ItemCode, ptb.ProcessTech.Code);
+                // The message shows the item code and the route step code; a line with no route
+                // step shows an empty step code.
+                return "该制程单BOM存在重复数据！{0}|{1}".L10nFormat(ptb.ItemCode, ptb.ProcessTech?.Code);
             };
         }
     }
