@@ -41,6 +41,10 @@ namespace CYVIVO.APS.ProcessTechRoutes.ImportProcessTechRoutes
         /// 导入表格
         /// </summary>
         private DataTable _importTable;
+        /// <summary>
+        /// 导入同步锁
+        /// </summary>
+        private readonly object _importLock = new object();
 		#endregion
         #region 列效验内容
         /// <summary>
@@ -109,19 +113,24 @@ namespace CYVIVO.APS.ProcessTechRoutes.ImportProcessTechRoutes
         /// <param name="drs">数据行</param>
         public void ProcessBusinessDataHandle(DataRow[] drs)
         {
-            _importTable = this.ToDataTable(drs);
-
-            //获取待导入的数据
-            CreateImportData(drs);
-            //导入数据处理
-            ImportData();
-
-            // Only the save runs inside the transaction; validation and building happen before it.
-            // Complete is reached only when Save returns without throwing.
-            using (AutonomousTransactionScope _transaction = DbAccesserFactory.AutonomousTransactionScope(ApsCoreEntityDataProvider.ConnectionStringName, IsolationLevel.Unspecified))
+            lock (_importLock)
             {
-                SaveImportData();
-                _transaction.Complete();
+                _importTechRouteDatas = new List<ImportTechRouteData>();
+                _toSaveTechRouteList = new EntityList<ProcessTechRoute>();
+                _importTable = this.ToDataTable(drs);
+
+                //获取待导入的数据
+                CreateImportData(drs);
+                //导入数据处理
+                ImportData();
+
+                // Only the save runs inside the transaction; validation and building happen before it.
+                // Complete is reached only when Save returns without throwing.
+                using (AutonomousTransactionScope _transaction = DbAccesserFactory.AutonomousTransactionScope(ApsCoreEntityDataProvider.ConnectionStringName, IsolationLevel.Unspecified))
+                {
+                    SaveImportData();
+                    _transaction.Complete();
+                }
             }
         }
 
@@ -215,7 +224,7 @@ namespace CYVIVO.APS.ProcessTechRoutes.ImportProcessTechRoutes
                     isVerify = ValidateBatchRatio(techRouteNodeData);
                 }
                 //验证转运批量
-                if (!IsNumeric(techRouteNodeData.TransferBatch))
+                if (!IsNumeric(techRouteNodeData.TransferBatch) || !short.TryParse(techRouteNodeData.TransferBatch, out _))
                 {
                     _importTable.Rows[techRouteNodeData.Index][ImportDataHandle.MessageColumnName] += "转运批量[{0}]格式不正确!".L10N().FormatArgs(techRouteNodeData.TransferBatch);
                     isVerify = false;
@@ -315,7 +324,7 @@ namespace CYVIVO.APS.ProcessTechRoutes.ImportProcessTechRoutes
                 }
                 //和上一节点闭环
                 var preNodePorcessTechNames =
-                    _importTechRouteDatas.Where(p => p.PostProcessTechName == techRouteNodeData.ProcessTechName).Select(p => p.ProcessTechName).Distinct();
+                    _importTechRouteDatas.Where(p => p.TechRouteName == techRouteNodeData.TechRouteName && p.PostProcessTechName == techRouteNodeData.ProcessTechName).Select(p => p.ProcessTechName).Distinct();
                 // This catches a two-step loop, such as A→B in one row and B→A in another.
                 if (preNodePorcessTechNames.Contains(techRouteNodeData.PostProcessTechName))
                 {
@@ -437,6 +446,7 @@ namespace CYVIVO.APS.ProcessTechRoutes.ImportProcessTechRoutes
                 return isVerify;
             }
             List<string> isInProcess = new List<string>();
+            HashSet<string> visited = new HashSet<string>();
             for (var i = 0; i < startPorcessTechNames.Count; i++)
             {
                 var processTechName = startPorcessTechNames[i];
@@ -448,6 +458,7 @@ namespace CYVIVO.APS.ProcessTechRoutes.ImportProcessTechRoutes
                 while (nodeRelDic.ContainsKey(processTechName))
                 {
                     isInProcess.Add(processTechName);
+                    visited.Add(processTechName);
                     nodeRelDic.TryGetValue(processTechName, out processTechName);
                     if (isInProcess.Count > this._importTechRouteDatas.Count)
                     {
@@ -464,6 +475,15 @@ namespace CYVIVO.APS.ProcessTechRoutes.ImportProcessTechRoutes
                     isVerify = false;
                     break;
                 }
+            }
+            // Steps not reached from any start step can only belong to a detached cycle.
+            if (isVerify && visited.Count != nodeRelDic.Count)
+            {
+                techRouteNodeDatas.ForEach(p =>
+                {
+                    _importTable.Rows[p.Index][ImportDataHandle.MessageColumnName] += "制程路线存在回路!".L10N();
+                });
+                isVerify = false;
             }
             return isVerify;
         }
