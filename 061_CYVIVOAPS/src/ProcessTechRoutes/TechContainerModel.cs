@@ -200,8 +200,7 @@ namespace CYVIVO.APS.ProcessTechRoutes
         }
 
         /// <summary>
-        /// Only nodes and notes are removed from their lists here; a link passed in stays in Rules,
-        /// though its Delete is still called.
+        /// Nodes, links and notes are removed from their lists here, and Delete is still called.
         /// </summary>
         public void RemoveChild(IProcessChildElement child)
         {
@@ -213,6 +212,9 @@ namespace CYVIVO.APS.ProcessTechRoutes
 
             if (this.Notes.Contains(child))
                 this.Notes.Remove(child as IProcessNote);
+
+            if (this.Rules.Contains(child))
+                this.Rules.Remove(child as IProcessRule);
 
             // For a node, Delete detaches its links from the neighbouring nodes; the link objects
             // themselves stay in the container's Rules.
@@ -492,9 +494,8 @@ namespace CYVIVO.APS.ProcessTechRoutes
             if (this.Activitys.Count(p => p.BeginRules.Count == 0) > 1)
                 throw new Domain.Validation.ValidationException("{0}！制程路线图存在多个终点制程路线节点".L10nFormat(operation));
 
-            // Compares only the first outgoing link with the first incoming link; if they share an
-            // Id, the node links to itself.
-            if (this.Activitys.Any(p => p.BeginRules.Count > 0 && p.EndRules.Count > 0 && p.BeginRules[0].Id == p.EndRules[0].Id))
+            // If any outgoing link shares an Id with any incoming link, the node links to itself.
+            if (this.Activitys.Any(p => p.BeginRules.Any(b => p.EndRules.Any(e => e.Id == b.Id))))
                 throw new Domain.Validation.ValidationException("{0}！制程路线图存在自身连接自身的制程路线节点".L10nFormat(operation));
 
         }
