@@ -661,13 +661,9 @@ namespace CYVIVO.APS.ProcessTechRoutes
 
             // A copied route always starts disabled, so it must pass the enable checks before use.
             copyTechRoute.State = State.Disable;
-            // When target data is kept the route is left unchanged, and only its new nodes are
-            // saved. When the target was cleared it is marked modified so the emptied and replaced
-            // layout is written.
-            copyTechRoute.PersistenceStatus = PersistenceStatus.Unchanged;//指定状态
-
-            if (!isRetainTargeModelData)//不保留目标建模数据
-                copyTechRoute.PersistenceStatus = PersistenceStatus.Modified;//指定状态
+            // The route is marked modified whether target data is kept or cleared, so the
+            // appended or replaced layout and the disabled state are written.
+            copyTechRoute.PersistenceStatus = PersistenceStatus.Modified;//指定状态
 
             return copyTechRoute;
         }
