@@ -55,7 +55,7 @@ namespace CYVIVO.APS.ProcessTechRoutes
                         // pointing at itself.
                         if (node.Id == node.NextRouteNodeId)
                         { 
-                            e.BrokenDescription = "[{0}]制程工艺和下一节点的制程工艺不能相同".L10N().FormatArgs(node.ProcessTech.Name);
+                            e.BrokenDescription = "[{0}]制程工艺和下一节点的制程工艺不能相同".L10N().FormatArgs(node.ProcessTech?.Name);
                         }
                         if (node.ProductRelation == null)
                         {
@@ -63,7 +63,7 @@ namespace CYVIVO.APS.ProcessTechRoutes
                         }
                         if (node.BatchRatio <= 0m)
                         {
-                            e.BrokenDescription = "制程工艺节点[{0}]批量系数[{1}]必须大于零!".L10N().FormatArgs(node.ProcessTech.Name, node.BatchRatio);
+                            e.BrokenDescription = "制程工艺节点[{0}]批量系数[{1}]必须大于零!".L10N().FormatArgs(node.ProcessTech?.Name, node.BatchRatio);
                         }
                     }
                     else
@@ -112,6 +112,7 @@ namespace CYVIVO.APS.ProcessTechRoutes
             else
             {
                 var dic = miRoutingProcessList.ToDictionary(p => p.Id);
+                HashSet<double> visited = new HashSet<double>();
                 foreach (var node in first)
                 {
                     HashSet<double> ids = new HashSet<double>();
@@ -124,10 +125,17 @@ namespace CYVIVO.APS.ProcessTechRoutes
                             return true;
                         }
                         ids.Add(tempNode.Id);
+                        visited.Add(tempNode.Id);
                         // A missing next id falls back to 0; when no node has that id, TryGetValue
                         // sets tempNode to null and the walk ends.
                         dic.TryGetValue(tempNode.NextRouteNodeId.GetValueOrDefault(), out tempNode);
                     }
+                }
+                // Nodes not reached from any start node can only belong to a detached cycle.
+                if (visited.Count != miRoutingProcessList.Count)
+                {
+                    e.BrokenDescription = "制程路线存在回路!".L10N();
+                    return true;
                 }
             }
             return false;
