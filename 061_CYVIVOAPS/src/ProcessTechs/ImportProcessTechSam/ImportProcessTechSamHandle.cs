@@ -81,7 +81,7 @@ namespace CYVIVO.APS.ProcessTechs.ImportProcessTechSam
         public IBusinessImport CreaetColumnValid()
         {
             // The name columns are read at fixed ItemArray positions: 1 for item, 4 for process
-            // and 5 for resource, so reordering ColumnNameList breaks those checks. Priority and
+            // and 6 for resource, so reordering ColumnNameList breaks those checks. Priority and
             // SAM are required.
             ColumnValidList = new Dictionary<string, ValidColumn>
             {
@@ -253,7 +253,7 @@ namespace CYVIVO.APS.ProcessTechs.ImportProcessTechSam
                     } catch (Exception exception) {
                         var mes = AppRuntime.Location.ConnectDataDirectly
                             ? exception.Message
-                            : exception.InnerException.Message;
+                            : (exception.InnerException?.Message ?? exception.Message);
                         // Appended with +=, so earlier validation messages on the row are kept.
                         dr[ImportDataHandle.MessageColumnName] += mes;
                         continue;
@@ -385,8 +385,8 @@ namespace CYVIVO.APS.ProcessTechs.ImportProcessTechSam
                 // The resource is fetched again here rather than taken from the cache, so master
                 // data is queried once per row.
                 var res = AppRuntime.Service.Resolve<WipResourceController>().GetScheResourceByResCode(resourceCode);
-                if (Convert.ToString(dr.ItemArray[5]) != string.Empty) {
-                    if (res.Name != Convert.ToString(dr.ItemArray[5])) {
+                if (Convert.ToString(dr.ItemArray[6]) != string.Empty) {
+                    if (res.Name != Convert.ToString(dr.ItemArray[6])) {
                         messageTip = ("和资源名称要对应".L10N());
                         validResource = false;
                     }
