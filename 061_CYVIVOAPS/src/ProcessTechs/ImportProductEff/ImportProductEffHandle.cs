@@ -158,8 +158,8 @@ namespace CYVIVO.APS.ProcessTechs.ImportProductEff
                         }
                     } catch (Exception exception) {
                         // Over a direct data connection the exception's own message is shown;
-                        // otherwise the useful text is taken from the inner exception.
-                        var mes = AppRuntime.Location.ConnectDataDirectly ? exception.Message : exception.InnerException.Message;
+                        // otherwise the useful text is taken from the inner exception when there is one.
+                        var mes = AppRuntime.Location.ConnectDataDirectly ? exception.Message : exception.InnerException?.Message ?? exception.Message;
                         AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, mes);
                         continue;
                     }
