@@ -295,10 +295,10 @@ namespace CYVIVO.APS.ProductionOrderBoms.ImportHandles
                         // decimal.Parse throws.
                         detail.DemandQty = decimal.Parse(item[detailRequireQty_Index] as string);
                         detail.ProcessSegment = (item[techCode_Index] as string).IsNotEmpty() ? _dicProcessSegment[item[techCode_Index] as string] : null;
-                        // Any value other than the localized main-material text becomes an
+                        // Any value other than the literal main-material text becomes an
                         // alternative material, so this depends on ValidItemType having restricted
                         // the value.
-                        detail.ReplateItemType = ((string)item[itemType_Index] == "主料".L10N()) ? ReplateItemType.MainMaterial : ReplateItemType.AlternativeMaterial;
+                        detail.ReplateItemType = ((string)item[itemType_Index] == "主料") ? ReplateItemType.MainMaterial : ReplateItemType.AlternativeMaterial;
                         main.ProductionOrderBomDetailList.Add(detail);
                         i++;
                     }
