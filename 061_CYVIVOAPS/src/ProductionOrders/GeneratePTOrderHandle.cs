@@ -328,10 +328,11 @@ namespace CYVIVO.APS.ProductionOrders
                 {
                     // When the item has no default for this exact property name, the item's
                     // default with an empty property name is used. This happens only when the
-                    // order has a property name; orders with no property name and no default keep
+                    // order has a property name; orders with no matching default keep
                     // a null route and fail validation later.
-                    if (p.ItemExtPropName.IsNotEmpty())
-                        p.ProcessTechRouteId = tmpItem_ExtPropName_RouteDic[new Tuple<double, string>(p.ItemId, string.Empty)];
+                    double defaultRouteId;
+                    if (p.ItemExtPropName.IsNotEmpty() && tmpItem_ExtPropName_RouteDic.TryGetValue(new Tuple<double, string>(p.ItemId, string.Empty), out defaultRouteId))
+                        p.ProcessTechRouteId = defaultRouteId;
                 }
             });
         }
@@ -650,8 +651,8 @@ namespace CYVIVO.APS.ProductionOrders
                     }
                 }
                 ProcessTech processTech = null;
-                // Assumes every node has a ProcessTechId. Value throws when it is null.
-                if (ProcessTechDic.TryGetValue(techRouteNode.ProcessTechId.Value, out processTech))
+                // A node without a ProcessTechId takes the node-number fallback below.
+                if (techRouteNode.ProcessTechId != null && ProcessTechDic.TryGetValue(techRouteNode.ProcessTechId.Value, out processTech))
                 {
                     // Only orders of nodes already handled (higher No) can be found here. So the
                     // link is set only when the next scheduling node comes later in the walk.
@@ -687,7 +688,7 @@ namespace CYVIVO.APS.ProductionOrders
 
             ProcessTech processTech = null;
 
-            if (ProcessTechDic.TryGetValue(currentRouteNode.ProcessTechId.Value, out processTech))
+            if (currentRouteNode.ProcessTechId != null && ProcessTechDic.TryGetValue(currentRouteNode.ProcessTechId.Value, out processTech))
             {
                 //要使制程节点所对应的制程是进行排产的时候才获取此流程卡
                 if (processTech.IsScheduling)
