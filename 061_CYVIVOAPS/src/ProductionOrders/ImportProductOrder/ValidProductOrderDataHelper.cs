@@ -107,8 +107,8 @@ namespace CYVIVO.APS.ProductionOrders.ImportProductOrder
             }
             if (!productBomCodeDic.ContainsKey(context))
             {
-                // Item1 is the BOM and Item2 its product item code. Only the BOM is cached, so the
-                // item code is not returned on later hits for the same BOM code.
+                // Item1 is the BOM and Item2 its product item code. Only the BOM is cached, so on
+                // later hits for the same BOM code the item code is read from the cached BOM.
                 var productBom = AppRuntime.Service.Resolve<CYVIVO.Items.ProductBoms.ProductBomController>().FindProductBomByCode(context);
                 if (productBom.Item1 != null)
                 {
@@ -120,6 +120,10 @@ namespace CYVIVO.APS.ProductionOrders.ImportProductOrder
                     messageTip = "不存在于系统".L10N();
                     val = false;
                 }
+            }
+            else
+            {
+                productItemCode = productBomCodeDic[context].ProductCode ?? string.Empty;
             }
             return new Tuple<bool, string>(val, productItemCode);
         }
