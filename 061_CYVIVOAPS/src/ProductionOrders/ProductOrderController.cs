@@ -1811,7 +1811,7 @@ namespace CYVIVO.APS.ProductionOrders
                 var curRootIdPo = productOrdersGroupByTopId[rootOrderId];
                 // A tree is dropped if any of its orders is not Created or lacks SuggestStart. An
                 // order is also dropped when it is Created and its review status is None.
-                var validPo = curRootIdPo.Count(p => !(p.OrderState == ProductOrderState.Created ||
+                var validPo = curRootIdPo.Count(p => !(p.OrderState == ProductOrderState.Created &&
                                                         p.ReviewStatus != ReviewStatus.None) || !p.SuggestStart.HasValue);
                 if (validPo > 0)
                 {
