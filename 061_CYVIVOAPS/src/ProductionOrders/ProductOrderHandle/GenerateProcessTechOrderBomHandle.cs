@@ -963,12 +963,9 @@ namespace CYVIVO.APS.ProductionOrders.ProductOrderHandle
                     {
                         if (processSegmentQtyDic[bps][itemid][definition] > 0)
                         {
-                            double? benullps = null;
-                            // 0 in the pool stands for "no segment" and is turned back to null to
-                            // match the order BOM detail.
-                            if (bps != 0)
-                                benullps = bps;
-                            var OrderBomDetail = orderBomDetails.FirstOrDefault(x => x.ItemId == itemid && x.ProcessSegmentId == benullps && GetItemValueDefinitionByProductionOrderBomDetail(x) == definition);
+                            // 0 in the pool stands for "no segment"; Load keys such details on 0
+                            // as well, so the pool key is compared as is.
+                            var OrderBomDetail = orderBomDetails.FirstOrDefault(x => x.ItemId == itemid && x.ProcessSegmentId == bps && GetItemValueDefinitionByProductionOrderBomDetail(x) == definition);
                             if (OrderBomDetail != null && OrderBomDetail.MainMaterialId.HasValue == false)
                             {
                                 var techOrderBom = CreateProcessTechOrderBom(orderId, OrderBomDetail.ItemId, 1, OrderBomDetail.DemandQty, null, BomSourceType.ProductionOrderBom, bps);
@@ -1001,12 +998,9 @@ namespace CYVIVO.APS.ProductionOrders.ProductOrderHandle
                         decimal qty = ProcessSegmentQtyDic[orderId][ps][itemId][definition];
                         if (qty <= 0)
                             continue;
-                        // In the quantity pool segment 0 stands for "no segment", while the order
-                        // BOM detail holds null. So 0 is turned back into null before comparing.
-                        double? benullps = null;
-                        if (ps != 0)
-                            benullps = ps;
-                        var OrderBomDetail = orderBomDetails.FirstOrDefault(x => x.ItemId == itemId && x.ProcessSegmentId == benullps && GetItemValueDefinitionByProductionOrderBomDetail(x) == definition);
+                        // In the quantity pool segment 0 stands for "no segment", and Load keys
+                        // such details and rows on 0 too, so the pool key is compared as is.
+                        var OrderBomDetail = orderBomDetails.FirstOrDefault(x => x.ItemId == itemId && x.ProcessSegmentId == ps && GetItemValueDefinitionByProductionOrderBomDetail(x) == definition);
                         // Only rows whose main-material link equals the requested value are
                         // spread. With the default null these are the plain materials; when a main
                         // material Id is passed, only its substitutes are spread.
@@ -1016,7 +1010,7 @@ namespace CYVIVO.APS.ProductionOrders.ProductOrderHandle
                             var techBomList =
                                 processTechOrderBoms.Where(
                                     x =>
-                                        x.ItemId == itemId && x.ProcessSegmentId == benullps
+                                        x.ItemId == itemId && x.ProcessSegmentId == ps
                                         && GetItemValueDefinitionByProcessTechOrderBom(x) ==
                                         definition).ToList();
                             // value is the sum of the unit quantities of the matching rows, so one
@@ -1161,6 +1155,7 @@ namespace CYVIVO.APS.ProductionOrders.ProductOrderHandle
                     return resultString.ToString();
                 }
                 ptBoms.AddRange(clonereplate);
+                PutProcessTechOrderBomDic(ptBoms);
                 return resultString.ToString();
             }
             else if (!processSegmentQtyDic[ProcessSegmentId][itemId].ContainsKey(definition))
