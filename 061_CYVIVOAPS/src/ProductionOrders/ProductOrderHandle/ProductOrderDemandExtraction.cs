@@ -239,10 +239,9 @@ namespace CYVIVO.APS.ProductionOrders.ProductOrderHandle
                         demandDetailInfo.ItemExtPropName = detailItem.ChildItemExtPropName;
                         // A missing unit quantity counts as 1.
                         demandDetailInfo.UnitQty = detailItem.UnitQty ?? 1;
-                        // If PlanAmount or UnitQty is null the product is null and RequireQty
-                        // becomes 1, not PlanAmount. Example: PlanAmount 10, UnitQty 2.5 gives 25;
-                        // UnitQty null gives 1.
-                        demandDetailInfo.RequireQty = (item.PlanAmount * detailItem.UnitQty) ?? 1;
+                        // RequireQty uses the defaulted unit quantity. Example: PlanAmount 10,
+                        // UnitQty 2.5 gives 25; UnitQty null gives 10.
+                        demandDetailInfo.RequireQty = item.PlanAmount * demandDetailInfo.UnitQty;
 
                         // 需求开始日期（= 上游需求需求日期 - 上游需求提前期）
                         demandDetailInfo.RequireStartDate = item.RequireStartDate;
