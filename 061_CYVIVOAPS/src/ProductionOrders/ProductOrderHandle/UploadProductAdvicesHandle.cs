@@ -303,9 +303,8 @@ namespace CYVIVO.APS.ProductionOrders.ProductOrderHandle
                     else
                     {
                         // Several matches are narrowed to the first route that has property
-                        // groups. If every match has an empty group, this yields null and the
-                        // route.Id read in GetNewOrderByAdvice throws.
-                        route = nullExtProp_Routes.Where(r => !r.Item1).Select(r => r.Item2).FirstOrDefault();
+                        // groups. If every match has an empty group, the first match is used.
+                        route = nullExtProp_Routes.Where(r => !r.Item1).Select(r => r.Item2).FirstOrDefault() ?? nullExtProp_Routes[0].Item2;
                     }
 
 
