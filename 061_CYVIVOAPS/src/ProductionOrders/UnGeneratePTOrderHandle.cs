@@ -82,10 +82,11 @@ namespace CYVIVO.APS.ProductionOrders
             // message carries every failure.
             foreach (ProductOrder productOrder in ProductOrderList)
             {
-                msg = CheckCancelOrder(msg, productOrder);
-                // The message accumulates, so once any order fails this check also holds for later
-                // ones and they are skipped as well.
-                if (msg.Length > 0)
+                string orderMsg = CheckCancelOrder(string.Empty, productOrder);
+                msg += orderMsg;
+                // The message accumulates, so only this order's own message decides whether it is
+                // skipped.
+                if (orderMsg.Length > 0)
                     continue;
                 ValidateProductOrderList.Add(productOrder);
             }
