@@ -206,7 +206,7 @@ namespace CYVIVO.APS.ProductionOrders
         /// </summary>
         void UpdateLastProcessTechOrder(ProductOrder Order , ProductOrder BottomOrder, ProductOrderRealtionViewModel relViewModel)
         {
-            if (unOrderStateList.Contains(BottomOrder.OrderState))
+            if (unOrderStateList.Contains(BottomOrder.OrderState) && Order != BottomOrder)
                 return;
             List<ProcessTechOrders.ProcessTechOrder> bottomtechOrderList = null;
             if (!ProcessTechOrderDic.TryGetValue(BottomOrder.Id, out bottomtechOrderList))
