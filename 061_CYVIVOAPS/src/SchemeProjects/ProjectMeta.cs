@@ -97,7 +97,7 @@ namespace CYVIVO.APS.SchemeProjects
 		/// <summary>
 		/// 设置/获取 SchemeProjectDetail标识
 		/// </summary>
-		public static readonly IRefIdProperty SchemeProjectDetailIdProperty = P<ConstraintExecute>.RegisterRefId(e => e.SchemeProjectDetailId, ReferenceType.Root);
+		public static readonly IRefIdProperty SchemeProjectDetailIdProperty = P<ConstraintExecute>.RegisterRefId(e => e.SchemeProjectDetailId, ReferenceType.Parent);
 		
 		/// <summary>
 		/// 设置/获取 SchemeProjectDetail
