@@ -299,13 +299,14 @@ namespace CYVIVO.APS.SubResources
                 var allMouldAttachItem = AppRuntime.Service.Resolve<SubResourceController>().GetMouldAttachItemsByMainItem(mouldMainItem.Id);
                 var mouldAttachItemList = mouldMainItem.MouldAttachItemList;
                 // Stored attach items are fetched, minus those already removed in the unsaved
-                // list; their codes are then merged with the in-memory children. For example,
+                // list and those still in the in-memory list (whose current code is taken from
+                // there); their codes are then merged with the in-memory children. For example,
                 // stored codes {B, C}, C deleted and D added, with main A, gives [A, B, D].
-                var allMouldAttachItemList = allMouldAttachItem.Where(p => !mouldAttachItemList.DeletedList.OfType<MouldAttachItem>().Any(q => q.Id == p.Id)).Select(p=>p.Item.Code).ToList();
+                var allMouldAttachItemList = allMouldAttachItem.Where(p => !mouldAttachItemList.DeletedList.OfType<MouldAttachItem>().Any(q => q.Id == p.Id) && !mouldAttachItemList.Any(q => q.Id == p.Id)).Select(p=>p.Item.Code).ToList();
                 allMouldAttachItemList.AddRange(mouldAttachItemList.Where(p => p.Item!=null).Select(p => p.Item.Code));
                 mainCodeList.AddRange(allMouldAttachItemList);
-                // Duplicates are removed so that an attach item present both stored and in memory
-                // counts once.
+                // Duplicates are removed so that a code listed more than once, by two attach items
+                // or by the main item and an attach item, counts once.
                 mainCodeList = mainCodeList.Distinct().ToList();
   
                 var mouldMainItemList = AppRuntime.Service.Resolve<SubResourceController>().GetMouldMainItemList(mouldMainItem.MouldId);
