@@ -102,8 +102,8 @@ namespace CYVIVO.APS.SubResources
             base.OnPropertyChanged(propertyName);
 
             // Either name can change on its own, so both are checked. If the new type id points at
-            // nothing, SubResourceType is null and the copy throws.
-            if (propertyName == SubResourceTypeProperty.Name || propertyName == SubResourceTypeIdProperty.Name)
+            // nothing, SubResourceType is null and the copy is skipped.
+            if ((propertyName == SubResourceTypeProperty.Name || propertyName == SubResourceTypeIdProperty.Name) && this.SubResourceType != null)
                 this.AlgorithmMarking = this.SubResourceType.AlgorithmMarking;
         }
 
