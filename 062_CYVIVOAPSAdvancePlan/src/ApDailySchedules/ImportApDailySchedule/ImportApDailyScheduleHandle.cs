@@ -55,7 +55,7 @@ namespace CYVIVO.APS.AdvancePlan.ApDailySchedules.ImportApDailySchedule
             {
                 {"生产订单编号",new ValidColumn(ImportDataType.String,true,valid:ValidProduct,allowRepeat:true)},
                 {"制程名称",new ValidColumn(ImportDataType.String,true,valid:ValidProcessTechName,allowRepeat:true)},
-                {"生产日期",new ValidColumn(ImportDataType.String,true,allowRepeat:true)},
+                {"生产日期",new ValidColumn(ImportDataType.String,true,valid:ValidDate,allowRepeat:true)},
                 {"班次",new ValidColumn(ImportDataType.String,false,valid:ValidShift,allowRepeat:true)},
                 {"数量",new ValidColumn(ImportDataType.String,true,allowRepeat:true,valid:ValidQty) },
 
@@ -79,6 +79,22 @@ namespace CYVIVO.APS.AdvancePlan.ApDailySchedules.ImportApDailySchedule
             // Quantity is read as text, checked as an integer here, and converted to decimal when
             // the entity is built.
             return ImportApDailyScheduleDataValid.ValidInt(obj.ToString(), out messageTip);
+        }
+
+        /// <summary>
+        /// 验证生产日期
+        /// </summary>
+        private bool ValidDate(object obj, out string messageTip, DataRow dr)
+        {
+            DateTime dt;
+            string date = obj?.ToString();
+            if (ValidColumn.TransferDate(date, out dt) || TransferDate(date, out dt))
+            {
+                messageTip = string.Empty;
+                return true;
+            }
+            messageTip = "生产日期格式不正确".L10N();
+            return false;
         }
 
 
@@ -172,8 +188,8 @@ namespace CYVIVO.APS.AdvancePlan.ApDailySchedules.ImportApDailySchedule
             entity.Qty = Convert.ToDecimal(Qty);
             entity.CostHour = Convert.ToDecimal(costtime);
             DateTime dt;
-            // Tries the shared date parser first, then the local format; if both fail,
-            // ProductionDate keeps its default.
+            // Tries the shared date parser first, then the local format; ValidDate has already
+            // rejected text that neither parser accepts.
             bool b = ValidColumn.TransferDate(date,out dt);
             if (b == true)
             {
