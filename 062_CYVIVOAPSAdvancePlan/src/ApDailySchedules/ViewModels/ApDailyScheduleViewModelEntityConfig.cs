@@ -15,12 +15,12 @@ namespace CYVIVO.APS.AdvancePlan.ApDailySchedules.ViewModels
         protected override void ConfigMeta()
         {
             // The view yields one row per stage order of each approved production order, keyed by
-            // the stage order id; an approved order with no stage orders still yields a row, with
-            // the stage columns empty because of the left joins.
+            // the stage order id; an approved order with no stage orders yields no row, because
+            // the stage orders are inner-joined.
             Func<IQuery> sourceViewMeta = () => DB.Query<ProductOrder>("prod")
                .LeftJoin<ProcessTechRoute>("techroute", (x, y) => x.ProcessTechRouteId == y.Id)
                .LeftJoin<CYVIVO.Items.Item>("item", (x, y) => x.ItemId == y.Id)
-               .LeftJoin<ProcessTechOrder>("techorder", (x, y) => x.Id == y.ProductOrderId)
+               .Join<ProcessTechOrder>("techorder", (x, y) => x.Id == y.ProductOrderId)
                .LeftJoin<ProcessTechOrder, ProcessTech>("tech", (x, y) => x.ProcessTechId == y.Id)
                .Where(p => (int)p.ReviewStatus == (int)ReviewStatus.Approved)
                .Select((prod, techroute, item, techorder, tech) => new
