@@ -357,6 +357,14 @@ namespace CYVIVO.APS.AdvancePlan.AssignProjects
                     // order. Three items give orders 1, 2, 3 even if the model held 5, 2, 9.
                     assProjectItem.ExecuteOrder = orderItem;
                     assProjectItem.AssignDirection = item.AssignDirection;
+                    if (item.ExecutionOptionModel != null)
+                    {
+                        assProjectItem.IsContinueAssign = item.ExecutionOptionModel.IsContinueAssign;
+                        assProjectItem.EarliestMode = item.ExecutionOptionModel.EarliestMode;
+                        assProjectItem.LatestMode = item.ExecutionOptionModel.LatestMode;
+                        assProjectItem.AssignEndMode = item.ExecutionOptionModel.AssignEndMode;
+                        assProjectItem.AssignStartMode = item.ExecutionOptionModel.AssignStartMode;
+                    }
                     orderItem++;
 
                     // 遍历选择规则列表
