@@ -151,7 +151,7 @@ namespace CYVIVO.APS.AdvancePlan.AssignProjects
         }
 
         /// <summary>
-        /// Summary of the loaded ordering rules in execute order; an order type of 1 reads as
+        /// Summary of the visible ordering rules in execute order; an order type of 1 reads as
         /// ascending, any other value as descending.
         /// </summary>
         protected virtual string ToSequenceRules() // 防呆
@@ -160,9 +160,9 @@ namespace CYVIVO.APS.AdvancePlan.AssignProjects
             {
                 StringBuilder sbResult = new StringBuilder();
 
-                if (SequenceRuleList != null && SequenceRuleList.Any())
+                if (ViewSequenceRuleList != null && ViewSequenceRuleList.Any())
                 {
-                    SequenceRuleList.OrderBy(p => p.ExecuteOrder).ToList().ForEach(e =>
+                    ViewSequenceRuleList.OrderBy(p => p.ExecuteOrder).ToList().ForEach(e =>
                     {
                         if (e.Property > 0 && SequencePropertyIndex.Contains(e.Property))
                         {
@@ -180,8 +180,8 @@ namespace CYVIVO.APS.AdvancePlan.AssignProjects
         }
 
         /// <summary>
-        /// Every assign rule appears, with no property check, as its order followed by its method
-        /// label.
+        /// Every visible assign rule appears, with no property check, as its order followed by its
+        /// method label.
         /// </summary>
         protected virtual string ToAssignRules() // 防呆
         {
@@ -189,9 +189,9 @@ namespace CYVIVO.APS.AdvancePlan.AssignProjects
             {
                 StringBuilder sbResult = new StringBuilder();
 
-                if (AssignRuleList != null && AssignRuleList.Any())
+                if (ViewAssignRuleList != null && ViewAssignRuleList.Any())
                 {
-                    AssignRuleList.OrderBy(p => p.ExecuteOrder).ToList().ForEach(e =>
+                    ViewAssignRuleList.OrderBy(p => p.ExecuteOrder).ToList().ForEach(e =>
                     {
                         string strResult = "{0}{1};".L10nFormat(e.ExecuteOrder, e.AssignMethod.ToLabel());
                         sbResult.Append(strResult);
