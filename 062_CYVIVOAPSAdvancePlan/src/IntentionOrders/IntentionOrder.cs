@@ -260,7 +260,7 @@ namespace CYVIVO.APS.AdvancePlan.IntentionOrders
         /// </summary>
         [MaxLength(240)]
         [Label("物料名称")]
-        public static readonly Property<string> ItemNameProperty = P<IntentionOrder>.RegisterView(e => e.ItemCode, p => p.Item.Name);
+        public static readonly Property<string> ItemNameProperty = P<IntentionOrder>.RegisterView(e => e.ItemName, p => p.Item.Name);
         public string ItemName
         {
             get
