@@ -144,7 +144,7 @@ namespace CYVIVO.APS.AdvancePlan.IntentionOrders
                     ItemId = p.ItemId,
                     ItemName = p.Item.Name,
                     RequireDelivery = p.RequireDelivery,
-                    PromiseDelivery = p.RequireDelivery,
+                    PromiseDelivery = p.PromiseDelivery,
                     Priority = 100,
                     SuggestStart = p.SuggestStart,
                     SuggestEnd = p.SuggestEnd,
