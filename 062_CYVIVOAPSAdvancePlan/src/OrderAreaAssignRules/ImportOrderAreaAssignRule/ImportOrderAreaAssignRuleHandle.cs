@@ -60,7 +60,7 @@ namespace CYVIVO.APS.AdvancePlan.OrderAreaAssignRules.ImportOrderAreaAssignRule
                 { "客户", new ValidColumn(ImportDataType.String,false ,new Validation(this.ValidCustomer), true)},
                 { "产品机型", new ValidColumn(ImportDataType.String,false,new Validation(this.ValidProductModel), true)},
                 { "级别", new ValidColumn(ImportDataType.Enum,false,new Validation(this.ValidAssignLevel),true)},
-                { "属地", new ValidColumn(ImportDataType.Int,false, true)},
+                { "属地", new ValidColumn(ImportDataType.String,false, true)},
                 { "指定工厂", new ValidColumn(ImportDataType.String,false, new Validation(this.ValidFactory), true)},
                 { "优先级", new ValidColumn(ImportDataType.Double, true, new Validation(this.ValidPriority), true)}
             };
@@ -222,7 +222,7 @@ namespace CYVIVO.APS.AdvancePlan.OrderAreaAssignRules.ImportOrderAreaAssignRule
 
         private Double? GetProductModel(string key)
         {
-            if (productModelDic.ContainsKey(key)) return productModelDic[key];
+            if (!key.IsNullOrEmpty() && productModelDic.ContainsKey(key)) return productModelDic[key];
             return null;
         }
 
