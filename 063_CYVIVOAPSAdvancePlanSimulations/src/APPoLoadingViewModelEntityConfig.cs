@@ -17,7 +17,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
                 .LeftJoin<CYVIVO.APS.ProductionOrders.ProductOrderItemViewModel, CYVIVO.APS.ProductionOrders.ProductOrder>("r6", (m, n) => m.TopOrderId == n.Id)
                 .Select<CYVIVO.APS.ProcessTechOrders.ProcessTechOrder, CYVIVO.Items.Item, CYVIVO.Resources.ProcessTechs.ProcessTech, CYVIVO.APS.ProductionOrders.ProductOrder>((r1, r2, r3, r4, r6) => new
                 {
-                    Id = r1.Id,
+                    Id = r2.Id,
                     Product_Order_Id = r1.Id,
                     Product_Order_Code = r1.Code,
                     Sale_No = r1.SaleNo,
