@@ -57,6 +57,9 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.AdvancePlanKPIs
         {
             this.DelayProductQty = 0;
             this.AdvanceProductQty = 0;
+            this.AbnormalStartQty = 0;
+            this.AbnormalGapQty = 0;
+            this.AbnormalProductRelationQty = 0;
 
             double deliveryQty = 0;
             double startWorkQty = 0;
@@ -76,14 +79,14 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.AdvancePlanKPIs
 
                 if (lastPtOrder == null)
                 {
-                    // This ends the whole loop, not just this order, so the two rates below are
-                    // not set for this pass.
-                    return;
+                    // This skips only this order; the two rates below are still set for this
+                    // pass.
+                    continue;
                 }
 
                 if (lastPtOrder.ProcessSuggestEnd == null)
                 {
-                    return;
+                    continue;
                 }
 
                 // Compares dates only, e.g. delivery on the 10th with N of 3 counts as early when
@@ -149,9 +152,9 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.AdvancePlanKPIs
                     continue;
                 }
 
-                APLoadingData nextOrderData = orderData.PostpositionRelationOrders.Values.SelectMany(p => p).OrderBy(p => p.ProcessSuggestStart).FirstOrDefault();
+                APLoadingData nextOrderData = orderData.PostpositionRelationOrders.Values.SelectMany(p => p).Where(p => p.ProcessSuggestStart != null).OrderBy(p => p.ProcessSuggestStart).FirstOrDefault();
 
-                // Assumes the successor has a start value; Value throws if it is null.
+                // Only successors with a start value are considered.
                 if (nextOrderData != null && (nextOrderData.ProcessSuggestStart.Value - orderData.ProcessSuggestEnd.Value).TotalDays > gapDay)
                 {
                     isAbnormal = true;
@@ -177,7 +180,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.AdvancePlanKPIs
                     continue;
                 }
 
-                APLoadingData nextOrderData = orderData.PostpositionRelationOrders.Values.SelectMany(p => p).OrderBy(p => p.ProcessSuggestStart).FirstOrDefault();
+                APLoadingData nextOrderData = orderData.PostpositionRelationOrders.Values.SelectMany(p => p).Where(p => p.ProcessSuggestStart != null).OrderBy(p => p.ProcessSuggestStart).FirstOrDefault();
 
                 if (nextOrderData != null && nextOrderData.ProcessSuggestStart.Value < orderData.ProcessSuggestEnd.Value)
                 {
