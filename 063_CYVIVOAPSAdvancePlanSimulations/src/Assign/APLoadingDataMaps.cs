@@ -75,7 +75,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
         {
             List<AssignData> assignDatas = new List<AssignData>();
             //合单
-            var dicAssignData = orders.GroupBy(p => new { p.ProductOrderId, p.ProductOrderCode, p.CustomerId, p.PromiseDelivery, p.RequireDelivery, p.ItemId, p.FacotryId, AppointFactoryId = p.FacotryId, p.OrderType, p.ModelId, p.Qty, p.Priority, p.SaleNo, p.TopOrderCode, p.TopOrderId, p.RawMaterialDate,p.OrderState })
+            var dicAssignData = orders.GroupBy(p => new { p.ProductOrderId, p.ProductOrderCode, p.CustomerId, p.PromiseDelivery, p.RequireDelivery, p.ItemId, p.FacotryId, AppointFactoryId = p.AppointFactoryId, p.OrderType, p.ModelId, p.Qty, p.Priority, p.SaleNo, p.TopOrderCode, p.TopOrderId, p.RawMaterialDate,p.OrderState })
                 .ToDictionary(x => x.Key, y => y.ToList());
             foreach (var key in dicAssignData.Keys)
             {
@@ -90,6 +90,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
                 assignData.TopOrderCode = key.TopOrderCode;
                 assignData.TopOrderId = key.TopOrderId;
                 assignData.RequireDelivery = key.RequireDelivery;
+                assignData.PromiseDelivery = key.PromiseDelivery;
                 assignData.RawMaterialDate = key.RawMaterialDate;
                 assignData.ModelId = key.ModelId;
                 assignData.OldFactoryId = key.FacotryId;
