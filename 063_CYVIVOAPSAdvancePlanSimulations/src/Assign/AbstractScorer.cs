@@ -78,7 +78,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
                         // again scheduling backward from the latest finish.
                         result = AssignItemDatas(factoryid, data, true, AssignDirection.SuggestEnd);
                     }
-                    if (ExecutionOption.LatestMode == AssignMode.OnlyATC)
+                    if (ExecutionOption.EarliestMode == AssignMode.OnlyATC)
                     {
                         return false;
                     }
@@ -736,7 +736,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
                         continue;
 
                     DateTime r = GetConstraintPrevTime(factoryid, preRelation, date);
-                    DateTime l = GetConstraintResGroupTime(factoryid, preRelation, r, 1, ProductRelation.FinishToStart);
+                    DateTime l = GetConstraintResGroupTime(factoryid, preRelation, r, 1, ProductRelation.StartToStart);
                     processTechDateList.Add(l);
                 }
             }
@@ -909,7 +909,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
             // The latest finish is pulled one day before the required delivery date. For example,
             // a delivery on 10 May gives a latest finish of 9 May 00:00, which leaves the final
             // day free.
-            targetDate = targetDate.AddDays(-1); //20/10/18 降低前移時間 將可完工時間提前一天
+            targetDate = targetDate > DateTime.MinValue.AddDays(1) ? targetDate.AddDays(-1) : DateTime.MinValue; //20/10/18 降低前移時間 將可完工時間提前一天
             //排程判斷的規則是結束時間前移一天 這裡修改為將可完工時間提前一天
             if (targetDate > DateTime.MinValue)
                 currentDates.Add(targetDate.Date);
