@@ -14,8 +14,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
     public static class AssignDataMaps
     {
         /// <summary>
-        /// Any exception during mapping returns an empty list instead of propagating, so a failure
-        /// looks the same as an order with no items.
+        /// Any exception during mapping is propagated to the caller, so a failure is not
+        /// mistaken for an order with no items.
         /// </summary>
         public static List<APLoadingData> ToAPLoadingDatas(this Data.AssignData order)
         {
@@ -83,7 +83,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
             }
             catch
             {
-                return new List<APLoadingData> { };
+                throw;
             }
         }
     }
