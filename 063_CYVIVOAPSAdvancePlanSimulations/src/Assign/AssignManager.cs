@@ -82,10 +82,11 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
 
             if (!AssignHelper.Property.IsAppend)//不是在之前的基础下编排
             {
-                // In non-append mode, every old entry that is neither reviewed (已审核) nor locked is
-                // queued for reassignment together with the searched orders. Reviewed or locked
-                // entries keep their place in the plan.
-                List<APLoadingData> tmpUnAssignAplist = OldOrderList.Where(x => x.Value.ReviewStatus != ReviewStatus.已审核 && !x.Value.IsLocked).Select(x => x.Value).ToList();
+                // In non-append mode, every old entry that is neither reviewed (已审核) nor locked, and
+                // is not already among the searched orders, is queued for reassignment together with
+                // the searched orders. Reviewed or locked entries keep their place in the plan.
+                var searchedIds = new HashSet<double>(SearchUnAssignList.SelectMany(x => x.AssignItemDatas).Where(x => x.APID.HasValue).Select(x => x.APID.Value));
+                List<APLoadingData> tmpUnAssignAplist = OldOrderList.Where(x => x.Value.ReviewStatus != ReviewStatus.已审核 && !x.Value.IsLocked && !searchedIds.Contains(x.Key)).Select(x => x.Value).ToList();
                 List<AssignData> tmpUnAssignlist = APLoadingDataMaps.ToAssignData(tmpUnAssignAplist, AssignHelper.Pool.LoadingPool.DicProcessTech);
                 tmpUnAssignlist.ForEach(x => UnAssignOrderList.Add(x));
             }
@@ -544,6 +545,14 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
                 if (errorMessage.IsNullOrEmpty())
                 {
                     errorMessage = "分配方案未包含该订单！".L10N();
+                }
+            }
+            else
+            {
+                foreach (var ap in DeletedOrderList.Values.Where(x => !AssignHelper.Pool.LoadingPool.DicPoData.ContainsKey(x.ID)).ToList())
+                {
+                    AssignHelper.Pool.LoadingPool.AddLoadingData(ap, true, true);
+                    DeletedOrderList.Remove(ap.ID);
                 }
             }
             return errorMessage;
