@@ -191,8 +191,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign.Data
 
 		/// <summary>
 		/// Like PrevDurationTotal, but each predecessor contributes its shortest resource-group
-		/// duration in the given factory. A predecessor with resource groups but none in that
-		/// factory makes Min throw on an empty sequence.
+		/// duration in the given factory. A predecessor with no resource group in that factory
+		/// contributes 0.
 		/// </summary>
 		public double MinPrevDurationTotal(double factoryId)
 		{
@@ -201,7 +201,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign.Data
 			{
 				var items = this.PrevRelationOrder.SelectMany(x => x.Value);
 				if (items.Any())
-					totalHours += items.Max(x => x.MinPrevDurationTotal(factoryId) + (x.ResGroupDatas.Count > 0 ? x.ResGroupDatas.Where(y => y.FactoryId == factoryId).Min(k => k.Duration) : 0));
+					totalHours += items.Max(x => x.MinPrevDurationTotal(factoryId) + (x.ResGroupDatas.Any(y => y.FactoryId == factoryId) ? x.ResGroupDatas.Where(y => y.FactoryId == factoryId).Min(k => k.Duration) : 0));
 			}
 			return totalHours;
 		}
@@ -217,7 +217,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign.Data
 			{
 				var items = this.PostRelationOrder.SelectMany(x => x.Value);
 				if (items.Any())
-					totalHours += items.Max(x => x.MinPostDurationTotal(factoryId) + (x.ResGroupDatas.Count > 0 ? x.ResGroupDatas.Where(y => y.FactoryId == factoryId).Min(k => k.Duration) : 0));
+					totalHours += items.Max(x => x.MinPostDurationTotal(factoryId) + (x.ResGroupDatas.Any(y => y.FactoryId == factoryId) ? x.ResGroupDatas.Where(y => y.FactoryId == factoryId).Min(k => k.Duration) : 0));
 			}
 			return totalHours;
 		}
