@@ -32,9 +32,9 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
                 order.SetErrorMessage(megreAssignData.ErrorMessage);
                 order.SetAssignMarking(megreAssignData.AssignMarking);
                 order.AssignSeq = megreAssignData.AssignSeq;
-                // AssignFactoryId.Value throws if the merged job got no factory, so this expects
-                // every merged job passed in to carry one.
-                order.SetAssignFactory(megreAssignData.AssignFactoryId.Value, megreAssignData.AssignFactoryName, megreAssignData.AssignBasis);
+                // A merged job that got no factory leaves the order's factory unset.
+                if (megreAssignData.AssignFactoryId.HasValue)
+                    order.SetAssignFactory(megreAssignData.AssignFactoryId.Value, megreAssignData.AssignFactoryName, megreAssignData.AssignBasis);
                 foreach (AssignItemData assignItem in order.AssignItemDatas)
                 {
                     // Process steps are matched by ProcessTechId, so each step in a group must map
