@@ -99,9 +99,9 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign.Worker
                 if (distributionType == DistributionType.PushForward)
                 {
                     decimal upperLimit = resourceGroup.CapacityUpperLimit;
-                    // A ceiling of 0 is treated as 1 percent. The value is then turned into a
-                    // ratio, so 120 becomes 1.2 and 0 becomes 0.01.
-                    if (upperLimit == 0) upperLimit = 1;
+                    // A ceiling of 0 is treated as 100 percent. The value is then turned into a
+                    // ratio, so 120 becomes 1.2 and 0 becomes 1.
+                    if (upperLimit == 0) upperLimit = 100;
                     upperLimit = upperLimit / 100;
                     peakInfos = PeakCutPushForwardOrderList(beginDate, endDate, resourceGroup.ProcessTechTypeId, resourceGroup.EnterpriseId, resourceGroup.Id, upperLimit, out apids);
                 }
@@ -413,7 +413,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign.Worker
             double begin = beginDate.Year + beginDate.Month * 0.01;
             double end = endDate.Year + endDate.Month * 0.01;
 
-            for (var i = begin; i <= end; i += 0.01)
+            for (var i = begin; i <= end; i = Math.Truncate(i) + (Math.Round((i - Math.Truncate(i)) * 100) + 1) * 0.01)
             {
                 if (!grouploads.ContainsKey(i)) grouploads.Add(i, 0.0);
 
