@@ -99,9 +99,9 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.AssignHelpers
             }
             // When a code appears on several rows, the id from the first row is kept.
             PTOCodeId = techOrders.GroupBy(x => x.ProcessTechOrderCode).ToDictionary(x => x.Key, y => y.FirstOrDefault()?.ProcessTechOrderId ?? 0);
-            // ToDictionary throws on a duplicate ProcessTechOrderId. So although the loop above
-            // tolerates repeated rows, this line does not.
-            PTOIdCode = techOrders.ToDictionary(x => x.ProcessTechOrderId, y => y.ProcessTechOrderCode);
+            // When an id appears on several rows, the code from the first row is kept, as the
+            // loop above tolerates repeated rows.
+            PTOIdCode = techOrders.GroupBy(x => x.ProcessTechOrderId).ToDictionary(x => x.Key, y => y.First().ProcessTechOrderCode);
         }
 
         public void LoadProcessTechOrderRealtions(List<ProcessTechOrder> techOrders)
@@ -130,7 +130,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.AssignHelpers
                         PTODownRealtions[techOrder.NextSchedulingOrderId.Value].Add(preTechOrder);
                     }
                 }
-                if (!PTOUpRealtions.ContainsKey(techOrder.Id) && techOrder.NextSchedulingOrderId.HasValue && threeTechOrders.ContainsKey(techOrder.NextProcessTechOrderId.Value))
+                if (!PTOUpRealtions.ContainsKey(techOrder.Id) && techOrder.NextSchedulingOrderId.HasValue && techOrder.NextProcessTechOrderId.HasValue && threeTechOrders.ContainsKey(techOrder.NextProcessTechOrderId.Value))
                 {
                     var nextTechOrder = new SimpleTechOrderViewModel
                     {
@@ -143,8 +143,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.AssignHelpers
                     PTOUpRealtions.Add(techOrder.Id, nextTechOrder);
                 }
             }
-            // Both maps throw on a duplicate Code or Id, as does line 96, so each ProcessTechOrder
-            // must be unique.
+            // Both maps throw on a duplicate Code or Id, as does threeTechOrders above, so each
+            // ProcessTechOrder must be unique.
             PTOCodeId = techOrders.ToDictionary(x => x.Code, y => y.Id);
             PTOIdCode = techOrders.ToDictionary(x => x.Id, y => y.Code);
         }
