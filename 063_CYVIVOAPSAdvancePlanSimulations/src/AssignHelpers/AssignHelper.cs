@@ -118,10 +118,10 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.AssignHelpers
                 foreach (var peakInfo in Collection.PeakInfos.Keys)
                 {
                     // A key holds year.month with the month scaled by 100, so 2024.03 gives year
-                    // 2024 and ceiling(3.0…) = 3. Ceiling absorbs a fraction stored slightly low,
-                    // such as 2.9999.
+                    // 2024 and round(3.0…) = 3. Rounding absorbs a fraction stored slightly low
+                    // or high, such as 2.9999 or 3.0001.
                     int year = (int)Math.Truncate(peakInfo);
-                    int month = (int)Math.Ceiling((peakInfo - year) * 100);
+                    int month = (int)Math.Round((peakInfo - year) * 100);
                     double time = this.Pool.GetMonthLoadingTotal(year, month, processTechTypeId, factoryId, groupId);
                     keyValuePairs.Add(peakInfo, time);
                 }
