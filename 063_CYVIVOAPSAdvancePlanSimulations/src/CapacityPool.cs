@@ -232,13 +232,17 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
 
             int offsetSymbol = offset > 0 ? 1 : -1;
             // The hours are added to the full from value, not its date. The loop then moves by
-            // whole days until a day with capacity is found, with no upper limit on how far it
-            // searches.
+            // whole days until a day with capacity is found or the edge of the calendar pool is
+            // reached in the direction searched.
             DateTime curDate = from.AddHours(offset);
             while (true)
             {
                 var pill = this.GetData(new DateCycle(curDate.Date, curDate.Date, DateCycleType.Day), techTypeId, factoryId, groupId);
                 if (pill.Count != 0)
+                {
+                    break;
+                }
+                if ((offsetSymbol > 0 && curDate >= CalPool.To) || (offsetSymbol < 0 && curDate <= CalPool.From))
                 {
                     break;
                 }
