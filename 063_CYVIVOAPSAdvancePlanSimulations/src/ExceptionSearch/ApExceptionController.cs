@@ -99,8 +99,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.ExceptionSearch
             // The order is late when calculated end plus the factory and customer offset, less the
             // tolerance, is on or after the required delivery. Example: end on the 10th, offset 2,
             // tolerance 1 gives the 11th, which is flagged against a requirement on the 11th.
-            // Needs OffsetRulePool to be set and CalEndDate to have a value.
-            return apDatas.Where(p => (p.CalEndDate.Value.AddDays(OffsetRulePool.GetOffsetDay(p.FacotryId, p.CustomerId, string.Empty))).AddDays(delayDays * -1) >= p.RequireDelivery);
+            // Needs OffsetRulePool to be set; an order without a CalEndDate is not flagged.
+            return apDatas.Where(p => p.CalEndDate?.AddDays(OffsetRulePool.GetOffsetDay(p.FacotryId, p.CustomerId, string.Empty)).AddDays(delayDays * -1) >= p.RequireDelivery);
         }
 
         /// <summary>
@@ -162,9 +162,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.ExceptionSearch
 
         /// <summary>
         /// Start links need the earlier order to finish no later than the later one starts. Pass
-        /// links need the earlier order to start and finish no later than the later one does. Only
-        /// the related order's tested date is checked for a value; the order's own dates must be
-        /// set.
+        /// links need the earlier order to start and finish no later than the later one does. A
+        /// comparison that meets a missing date is false, so a missing date does not flag the order.
         /// </summary>
         private List<APLoadingData> ConstraintProductRelation(IEnumerable<APLoadingData> apDatas)
         {
@@ -178,8 +177,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.ExceptionSearch
                     foreach (var relaData in dic.Value)
                     {
                         if (!relaData.CalStartDate.HasValue) continue;
-                        if (dic.Key == ProductRelation.Start && apData.CalEndDate.Value.Date > relaData.CalStartDate.Value.Date ||
-                             dic.Key == ProductRelation.Pass && (apData.CalStartDate.Value.Date > relaData.CalStartDate.Value.Date || apData.CalEndDate.Value.Date > relaData.CalEndDate.Value.Date))
+                        if (dic.Key == ProductRelation.Start && apData.CalEndDate?.Date > relaData.CalStartDate.Value.Date ||
+                             dic.Key == ProductRelation.Pass && (apData.CalStartDate?.Date > relaData.CalStartDate.Value.Date || apData.CalEndDate?.Date > relaData.CalEndDate?.Date))
                         {
                             flag = true;
                             result.Add(apData);
@@ -194,8 +193,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.ExceptionSearch
                     foreach (var relaData in dic.Value)
                     {
                         if (!relaData.CalEndDate.HasValue) continue;
-                        if (dic.Key == ProductRelation.Start && relaData.CalEndDate.Value.Date > apData.CalStartDate.Value.Date ||
-                             dic.Key == ProductRelation.Pass && (relaData.CalStartDate.Value.Date > apData.CalStartDate.Value.Date || relaData.CalEndDate.Value.Date > apData.CalEndDate.Value.Date))
+                        if (dic.Key == ProductRelation.Start && relaData.CalEndDate.Value.Date > apData.CalStartDate?.Date ||
+                             dic.Key == ProductRelation.Pass && (relaData.CalStartDate?.Date > apData.CalStartDate?.Date || relaData.CalEndDate.Value.Date > apData.CalEndDate?.Date))
                         {
                             flag = true;
                             result.Add(apData);
