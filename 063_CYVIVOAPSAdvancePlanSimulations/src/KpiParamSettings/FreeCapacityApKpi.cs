@@ -47,8 +47,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.KpiParamSettings
             // never go negative.
             if (value < 0) value = 0;
             // Example: capacity 100 and loading 80 gives "20(20%)". With zero total capacity the
-            // percentage part is a division by zero.
-            string ret = string.Format("{0}({1}%)", Math.Round(value, 1), Math.Round(value / totalCapacity * 100.0, 1));
+            // percentage part is reported as 0.
+            string ret = string.Format("{0}({1}%)", Math.Round(value, 1), totalCapacity > 0 ? Math.Round(value / totalCapacity * 100.0, 1) : 0);
             return ret;
         }
     }
