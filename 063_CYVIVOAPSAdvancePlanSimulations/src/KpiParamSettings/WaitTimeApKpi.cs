@@ -30,11 +30,10 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.KpiParamSettings
             var GroupPlan = productData.Where(p => p.ProcessSuggestStart != null && p.ProcessSuggestEnd != null && p.PrepositionRelationOrders.Any()).GroupBy(p => p.ProcessTechOrderId).ToList();
             foreach (var ltls in GroupPlan)
             {
-                var preQ = ltls.SelectMany(q => q.PrepositionRelationOrders.SelectMany(s => s.Value)).ToList();
+                var preQ = ltls.SelectMany(q => q.PrepositionRelationOrders.SelectMany(s => s.Value)).Where(p => p.ProcessSuggestEnd != null).ToList();
                 if (preQ.Any())
                 {
-                    // The predecessors' values are dereferenced without a null check, so a
-                    // predecessor lacking a suggested end throws here.
+                    // Only predecessors that have a suggested end are considered here.
                     DateTime date = preQ.Max(p => p.ProcessSuggestEnd.Value);
                     DateTime preDate = date.Date;
                     // Waiting is counted from the midnight after the latest predecessor finishes,
