@@ -38,7 +38,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             // IsStandardUnitCalculation is only stored here; no method shown reads it.
             this.IsSchedulingCalculation = isSchedulingCalculation;
             this.IsStandardUnitCalculation = isStandardUnitCalculation;
-            // Created here, not in Load, so sub-resource totals are kept across reloads.
+            // Created here and recreated in Load, so sub-resource totals start empty on each load.
             // DicDetails and the other totals are rebuilt on every Load.
             this.DicSubResourceTotals = new Dictionary<double, Dictionary<DateTime, double>>();
         }
@@ -146,10 +146,11 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             var dicOrderLoadings = orderLoadings.GroupBy(x => x.ProcessTechOrderId).ToDictionary(x => x.Key, p => p.ToList());
 
             #region 【明细与负荷合计初始化】
-            // Both trees are recreated on each Load. References to the old dictionaries held
-            // elsewhere stop seeing updates.
+            // Both trees and the sub-resource totals are recreated on each Load. References to the
+            // old dictionaries held elsewhere stop seeing updates.
             DicDetails = new Dictionary<double, Dictionary<double, Dictionary<double, Dictionary<DateTime, Dictionary<double, PillarItemDetail>>>>>();
             DicDetailTotals = new Dictionary<double, Dictionary<double, Dictionary<double, Dictionary<DateTime, Dictionary<PillarItemType, double>>>>>();
+            DicSubResourceTotals = new Dictionary<double, Dictionary<DateTime, double>>();
             #endregion
 
             #region 【生产订单负荷数据】
@@ -465,9 +466,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             if (DicDetails.ContainsKey(processTechTypeId) && DicDetails[processTechTypeId].ContainsKey(factoryId)
                 && DicDetails[processTechTypeId][factoryId].ContainsKey(groupId.GetValueOrDefault()))
             {
-                // No .Date here, unlike GetDicDataTotalByDictionary, so from must already be a
-                // midnight date.
-                for (var dt = from; dt <= to; dt = dt.AddDays(1))
+                // from is truncated to a date so it matches the midnight keys.
+                for (var dt = from.Date; dt <= to; dt = dt.AddDays(1))
                 {
                     if (DicDetails[processTechTypeId][factoryId][groupId.GetValueOrDefault()].ContainsKey(dt))
                     {
@@ -493,7 +493,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             if (DicDetails.ContainsKey(processTechTypeId) && DicDetails[processTechTypeId].ContainsKey(factoryId)
                 && DicDetails[processTechTypeId][factoryId].ContainsKey(groupId.GetValueOrDefault()))
             {
-                for (var dt = from; dt <= to; dt = dt.AddDays(1))
+                for (var dt = from.Date; dt <= to; dt = dt.AddDays(1))
                 {
                     if (DicDetails[processTechTypeId][factoryId][groupId.GetValueOrDefault()].ContainsKey(dt))
                     {
@@ -676,7 +676,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             Dictionary<DateTime, Dictionary<double, PillarItemDetail>> dicItemDetail;
             Dictionary<double, PillarItemDetail> detail;
             PillarItemDetail itemDetail;
-            if (DicDetails.TryGetValue(processTechTypeId, out dicProcessTypes) && dicProcessTypes.TryGetValue(foId, out dicFas) && dicFas.TryGetValue(groupid, out dicItemDetail))
+            if (start.HasValue && end.HasValue && DicDetails.TryGetValue(processTechTypeId, out dicProcessTypes) && dicProcessTypes.TryGetValue(foId, out dicFas) && dicFas.TryGetValue(groupid, out dicItemDetail))
             {
                 // Steps whole days from start.Date up to and including end.Date.
                 for (var i = start.Value.Date; i.Date < end.Value.Date.AddDays(1); i = i.AddDays(1).Date)
@@ -762,10 +762,10 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             //取所有细化负荷的资源组
             var groupids = new List<double>();
             // Bottleneck loads remove and initialise every group named in their stored rows. A
-            // bottleneck with no rows gets an empty list, so nothing is removed by group.
+            // bottleneck with no rows falls back to its own resource group.
             if (loadingData.IsBottleneck && loadingData.LoadingDetails.IsNotEmpty())
                 groupids = loadingData.LoadingDetails.Select(x => x.ResourceGroupId).Distinct().ToList();
-            if (loadingData.IsBottleneck == false)
+            if (loadingData.IsBottleneck == false || groupids.Count == 0)
                 groupids.Add(loadingData.ResourceGroupId.GetValueOrDefault());
 
             RemoveLoadingData(loadingData.ID, loadingData.ProcessTechTypeId, loadingData.FacotryId, groupids, start, end);
@@ -852,9 +852,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             if (loadingData.ResourceGroupId.HasValue)
             {
                 var groupids = new List<double>();
-                // A non-null but empty LoadingDetails gives no groups, so only the dictionary
-                // entry is removed.
-                if (loadingData.LoadingDetails != null)
+                // A null or empty LoadingDetails falls back to the load's own resource group.
+                if (loadingData.LoadingDetails.IsNotEmpty())
                 {
                     groupids.AddRange(loadingData.LoadingDetails.Select(p => p.ResourceGroupId).Distinct().ToList());
                 }
@@ -1354,8 +1353,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
         protected virtual List<APLoadingData> GetArrangeLoading(List<double> resIds, DateTime startTime, DateTime endTime)
         {
             var ctrl = AppRuntime.Service.Resolve<APLoadingController>();
-            // Paging helper with a page size of 50000; a page that throws is logged and
-            // contributes no rows, so the load continues short.
+            // Paging helper with a page size of 50000; a page that throws is logged and the
+            // error is passed on, so the load stops.
             PageQueryHelper<APLoadingData> helper = new PageQueryHelper<APLoadingData>(50000);
             // Scheduling mode reads scheduled loads, ticket mode reads the PO variant; both are
             // filtered by resource IDs.
@@ -1376,6 +1375,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
                     catch (Exception e)
                     {
                         Console.WriteLine(e.Message);
+                        throw;
                     }
                     return list;
                 };
@@ -1397,6 +1397,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
                     catch (Exception e)
                     {
                         Console.WriteLine(e.Message);
+                        throw;
                     }
                     return list;
                 };
@@ -1432,6 +1433,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
                     catch (Exception e)
                     {
                         Console.WriteLine(e.Message);
+                        throw;
                     }
                     return list;
                 };
@@ -1453,6 +1455,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
                     catch (Exception e)
                     {
                         Console.WriteLine(e.Message);
+                        throw;
                     }
                     return list;
                 };
@@ -1486,6 +1489,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
                 catch (Exception e)
                 {
                     Console.WriteLine(e.Message);
+                    throw;
                 }
                 return list;
             };
