@@ -49,7 +49,8 @@
 
                         var rule1Fo_key = CreateKey1(foId, r1g);
 
-                        rule1FoResg[rule1Fo_key] = rule1Fr2;
+                        if (rule1FoResg.ContainsKey(rule1Fo_key)) rule1Fr2 = rule1FoResg[rule1Fo_key];
+                        else rule1FoResg[rule1Fo_key] = rule1Fr2;
 
                         var r1ml = rule1Fo.GroupBy(p => new { ProductModelId = p.ProductModelId.HasValue ? p.ProductModelId : -1, ItemId = p.ItemId.HasValue ? p.ItemId : -1 });
                         foreach (var rule1Fr in r1ml)
@@ -64,8 +65,8 @@
 
                             var rule2Qe_key = CreateKey2(modelId, itemId);
 
-                            // When several rows share a key, only the first one kept by grouping
-                            // order is used.
+                            // Within a group the first row is used; a later group that shares the
+                            // key replaces it.
                             rule1Fr2[rule2Qe_key] = rule1Fr.First();
 
                         }
