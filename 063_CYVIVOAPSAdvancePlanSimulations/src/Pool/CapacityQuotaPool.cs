@@ -46,7 +46,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Pool
                     double? duplicateFacId = factoryResGroup.Key.foId;
 
                     //重复资源组下 同一工艺只存在一条产能配额
-                    if (factoryResGroup.Key.resGroupId != null)
+                    if (factoryResGroup.Key.resGroupId != null && factoryResGroup.Key.resGroupId != -1)
                         duplicateFacId = null;
                     var key1 = CreateKey1(duplicateFacId, factoryResGroup.Key.resGroupId);
                     // Groups that map to the same key overwrite earlier ones, so the last group
@@ -88,7 +88,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Pool
 
         /// <summary>
         /// 可以找到产能配额的顺序：
-        /// 先按制程+资源组，再按制程（不限资源组）；
+        /// 先按制程+资源组，再按制程+工厂，再按制程（不限资源组、工厂）；
         /// 每一级内依次匹配：客户+物料、客户、物料、不限
         ///
         /// 特殊情况：如工厂+资源组+制程数据存在重复，则只计算用于最后遇到的值
@@ -99,13 +99,12 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Pool
             Dictionary<string, CapacityQuota> quotaByFacRes = null;
             CapacityQuota targetQuota = null;
 
-            // Keys are tried most specific first; the factory id is never part of the key, so the
-            // second entry repeats the first.
+            // Keys are tried most specific first: resource group, then factory, then neither.
             List<string> foRes = new List<string>();
             if (resGroupId != null && resGroupId > 0)
                 foRes.Add(CreateKey1(null, resGroupId));
             if (foId != null && foId > 0)
-                foRes.Add(CreateKey1(null, resGroupId));
+                foRes.Add(CreateKey1(foId, null));
             foRes.Add(CreateKey1(null, null));
 
             // Specificity order: customer and item, customer only, item only, then neither; ids of
