@@ -81,7 +81,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Pool
                 // Facilities with no group (GroupID null or below 1) go into one group per factory
                 // and process type with ResourceGroupID -1, added after the grouped ones and left
                 // unsorted.
-                foreach (var g in listAllResGroup.Where(p => p.GroupID < 1).GroupBy(p => new
+                foreach (var g in listAllResGroup.Where(p => p.GroupID == null || p.GroupID < 1).GroupBy(p => new
                 {
                     p.FactoryID,
                     p.ProcessTechTypeId
