@@ -184,7 +184,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.ReportViewModels
             DateTime end = criteria.SuggestEnd.Value.Date;
             while (start <= end)
             {
-                dt.Columns.Add(start.ToString("MM-dd"), typeof(decimal));
+                dt.Columns.Add(start.ToString("MM-dd"), typeof(decimal)).ExtendedProperties["Date"] = start;
                 start = start.AddDays(1);
             }
 
@@ -204,7 +204,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.ReportViewModels
             DateTime end = criteria.SuggestEnd.Value.Date;
             while (start <= end)
             {
-                dt.Columns.Add(start.ToString("MM-dd"), typeof(decimal));
+                dt.Columns.Add(start.ToString("MM-dd"), typeof(decimal)).ExtendedProperties["Date"] = start;
                 start = start.AddDays(1);
             }
 
@@ -229,14 +229,14 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.ReportViewModels
                         // Columns 0-8 are the fixed detail columns: eight descriptive fields, then
                         // the row total in column 8. Day columns start at 9, so DetailColList must
                         // hold exactly nine names for this offset to line up.
+                        decimal total = ptTechOrder.Qty == 0 ? 0 : dateQtyDic.Values.Sum(p => p * item.RequireQty / ptTechOrder.Qty);
                         for (int i = 9; i < dt.Columns.Count; i++)
                         {
                             DataColumn dc = dt.Columns[i];
                             decimal qty;
-                            // Day column names are "MM-dd" with no year, so Convert.ToDateTime
-                            // assumes the current year. A range that crosses a year boundary, or a
-                            // report for another year, will not match the calculated dates.
-                            DateTime d = Convert.ToDateTime(dc.ColumnName);
+                            // Day column names are "MM-dd" with no year, so the full date is
+                            // read from the column's extended properties.
+                            DateTime d = (DateTime)dc.ExtendedProperties["Date"];
                             if (dateQtyDic.TryGetValue(d, out qty))
                             {
                                 // This scales the order's per-day quantity by this BOM line's
@@ -245,15 +245,11 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.ReportViewModels
                                 // 12. An order Qty of zero throws DivideByZeroException.
                                 qty = qty * item.RequireQty / ptTechOrder.Qty;
                                 dr[dc] = qty;
-                                // The scaled value is written back so that the row total below
-                                // sums scaled amounts. Dates outside the report range stay
-                                // unscaled in the dictionary and are still added to that total.
-                                dateQtyDic[d] = qty;
                             }
                         }
                         // Column 8 is the row total, summed over every date the calculation
                         // returned, not only the days shown.
-                        dr[8] = dateQtyDic.Values.Sum();
+                        dr[8] = total;
 
                         dt.Rows.Add(dr);
                     }
@@ -321,7 +317,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.ReportViewModels
                     {
                         DataColumn dc = dt.Columns[i];
                         decimal qty;
-                        if (dateQtyDic.TryGetValue(Convert.ToDateTime(dc.ColumnName), out qty))
+                        if (dateQtyDic.TryGetValue((DateTime)dc.ExtendedProperties["Date"], out qty))
                         {
                             dr[dc] = qty;
                         }
