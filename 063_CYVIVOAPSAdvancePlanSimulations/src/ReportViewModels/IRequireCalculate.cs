@@ -65,9 +65,15 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.ReportViewModels
             // If the calendar gives no working hours the total is zero and the shares below cannot
             // be computed.
             double totalWorkHours = dailyWorkHour.Values.Sum();
-            // Each day is rounded up, e.g. 10 units over 8 and 8 hours gives 5 and 5; over 3 equal
-            // days it gives 4, 4, 4.
-            dailyWorkHour.ForEach(p => dicResult.Add(p.Key, Math.Ceiling(Convert.ToDecimal(p.Value / totalWorkHours) * ptOrder.Qty)));
+            // Each day is rounded up and capped at what remains, e.g. 10 units over 8 and 8 hours
+            // gives 5 and 5; over 3 equal days it gives 4, 4, 2.
+            decimal allocated = 0;
+            foreach (var p in dailyWorkHour.OrderBy(d => d.Key))
+            {
+                decimal share = Math.Min(Math.Ceiling(Convert.ToDecimal(p.Value / totalWorkHours) * ptOrder.Qty), ptOrder.Qty - allocated);
+                dicResult.Add(p.Key, share);
+                allocated += share;
+            }
             //需要的数量  以工作时数 占比等比分配   传统分配时 最后一天 剩余的数量处理  此处处理为等比后 最后一天 计算结果和与订单总数之差
             dicResult[dailyWorkHour.Max(p => p.Key)] = dicResult[dailyWorkHour.Max(p => p.Key)]
                 - (dicResult.Values.Sum() - ptOrder.Qty);
