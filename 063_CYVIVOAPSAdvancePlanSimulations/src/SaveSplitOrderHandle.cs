@@ -290,8 +290,10 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
                                                         .ToDictionary(p=>p.Key,p=>p.ToList());
 
                 SplitOrderDetail currPoDetail = null;
-                // A request whose own code has no reused-original entry is skipped entirely.
-                if(!SplitedOrgOrderDic.TryGetValue(tmpSplitOrder.Code, out currPoDetail) || currPoDetail == null)
+                // A request whose own code has no reused-original entry, or whose orders an earlier
+                // request's chain walk already generated, is skipped entirely.
+                if(!SplitedOrgOrderDic.TryGetValue(tmpSplitOrder.Code, out currPoDetail) || currPoDetail == null
+                    || this.GenPoOrderDic.ContainsKey(currPoDetail.Code))
                 {
                     continue;
                 }
