@@ -141,7 +141,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
                 poIds2.AddRange(bottomPoOrderList.Select(p => p.NextOrderId));
                 // Orders already loaded in the first pass are excluded so that
                 // PoOrderDic.ToDictionary does not see duplicate ids.
-                poIds2.RemoveAll(p => poIds.Contains(p));
+                poIds2.RemoveAll(p => this.SplitOrderParams.Any(q => q.OrderId == p));
                 poIds2 = poIds2.Distinct().ToList();
                 var poOrderList2 = PoCtrl.GetProductOrderList(poIds2);
                 var poTechOrderList2 = PoTechCtrl.GetTechOrderListByOrderIds(poIds2);
@@ -157,7 +157,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             ProcessTechDic = processTechs.ToDictionary(p => p.Id);
 
             var itemIds = poTechOrderList.Where(p => p.ProcessTechItemId.HasValue).Select(p => p.ProcessTechItemId.Value)
-                .Distinct().ToList();
+                .Concat(poOrderList.Select(p => p.ItemId)).Distinct().ToList();
             ItemDic = AppRuntime.Service.Resolve<ItemController>().GetItemList(itemIds).ToDictionary(p => p.Id);
         }
 
@@ -666,7 +666,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             var morningDate = endDate.Date;
             var splitRangeList2 = new List<SplitRange>();
             var sumQty = splitRangeList.Sum(p => p.SplitQty);
-            for (var i = splitRangeList.Count - 1; i >= 0; i--)
+            for (var i = 0; i < splitRangeList.Count; i++)
             {
                 var range = splitRangeList[i];
                 // Each child of the linked order keeps the same share of quantity as the matching
@@ -704,10 +704,9 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
             }
 
             // The truncation remainder goes to index 0, which is the latest range because the list
-            // is built from the end; Reverse then orders the ranges by date to match the upstream
-            // split order.
+            // is built from the end; the ranges stay latest first to match the order they are
+            // cascaded from.
             splitRangeList2[0].SplitQty += qty * this.SplitQtyRate - totalSplitQty;
-            splitRangeList2.Reverse();
             return splitRangeList2;
         }
 
