@@ -381,12 +381,13 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
                     loadingDetailList = loadingDetailList.Where(x => x.Facility.ID == fa.ID && x.DetailType == PillarItemType.已锁定负载).ToList();
                     PillarContainer container = new PillarContainer();
                     // Here too only loading is re-read on refresh. The refreshed loading data is
-                    // not filtered by facility or by the locked-load type the way the initial
-                    // build is, so a refreshed per-facility cell shows the whole group's load.
+                    // filtered by facility and by the locked-load type the same way the initial
+                    // build is.
                     container.OnDataForceRefresh += (data) =>
                     {
                         data.Clear();
                         List<PillarItemDetail> loadingDetail = this.LoadingPool.GetData(cycle, faGroup.ProcessTechTypeId, faGroup.FactoryId, faGroup.ResourceGroupID);
+                        loadingDetail = loadingDetail.Where(x => x.Facility.ID == fa.ID && x.DetailType == PillarItemType.已锁定负载).ToList();
                         var pillar1 = CreateCapacityPillar(capacityDetailList);
                         var pillar2 = CreateLoadingPillar(loadingDetail);
                         data.AddItem(pillar1);
