@@ -88,11 +88,11 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.VersionCompares
         /// <summary>
         /// An order counts as late when its calculated end, moved back by delayDays, is still on or
         /// after the required delivery. Example: end on the 20th, required the 18th, delayDays 2:
-        /// the 18th &gt;= the 18th, so it is flagged. CalEndDate must have a value here.
+        /// the 18th &gt;= the 18th, so it is flagged. Orders without a CalEndDate are not flagged.
         /// </summary>
         private IEnumerable<APLoadingData> ConstraintRequireDelay(IEnumerable<APLoadingData> apDatas, int delayDays)
         {
-            return apDatas.Where(p => p.CalEndDate.Value.AddDays(delayDays * -1) >= p.RequireDelivery);
+            return apDatas.Where(p => p.CalEndDate?.AddDays(delayDays * -1) >= p.RequireDelivery);
         }
         /// <summary>
         /// Flags an order when the gap to any linked order is more than techConnectionDays whole
@@ -172,8 +172,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.VersionCompares
         }
         /// <summary>
         /// Flags orders whose calculated dates break a dependency with a linked order, by relation
-        /// type. Only the linked order's date is null-checked; this order's calculated dates and
-        /// the child's CalEndDate are read directly.
+        /// type. A comparison that meets a missing date is false, so a missing date does not flag
+        /// the order.
         /// </summary>
         private List<APLoadingData> ConstraintProductRelation(IEnumerable<APLoadingData> apDatas)
         {
@@ -191,8 +191,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.VersionCompares
                         // For EndEndRel, this order's end must not fall after the successor's
                         // start. For EndStartRel, neither the start nor the end may be later than
                         // the successor's.
-                        if ((item.Key == CYVIVO.APS.Common.Schedulings.ProductRelation.EndEndRel && apdata.CalEndDate.Value.Date > child.CalStartDate.Value.Date)
-                            || (item.Key == CYVIVO.APS.Common.Schedulings.ProductRelation.EndStartRel && (apdata.CalStartDate.Value.Date > child.CalStartDate.Value.Date || apdata.CalEndDate.Value.Date > child.CalEndDate.Value.Date)))
+                        if ((item.Key == CYVIVO.APS.Common.Schedulings.ProductRelation.EndEndRel && apdata.CalEndDate?.Date > child.CalStartDate.Value.Date)
+                            || (item.Key == CYVIVO.APS.Common.Schedulings.ProductRelation.EndStartRel && (apdata.CalStartDate?.Date > child.CalStartDate.Value.Date || apdata.CalEndDate?.Date > child.CalEndDate?.Date)))
                         {
                             flag = true;
                             resultAPdatas.Add(apdata);
@@ -211,10 +211,10 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.VersionCompares
                     {
                         if (!parent.CalEndDate.HasValue)
                             continue;
-                        // Same rules with the predecessor on the left side. Here
-                        // parent.CalStartDate is read without a null check.
-                        if ((item.Key == CYVIVO.APS.Common.Schedulings.ProductRelation.EndEndRel && parent.CalEndDate.Value.Date > apdata.CalStartDate.Value.Date)
-                            || (item.Key == CYVIVO.APS.Common.Schedulings.ProductRelation.EndStartRel && (parent.CalStartDate.Value.Date > apdata.CalStartDate.Value.Date || parent.CalEndDate.Value.Date > apdata.CalEndDate.Value.Date)))
+                        // Same rules with the predecessor on the left side. Here a missing date
+                        // makes that comparison false.
+                        if ((item.Key == CYVIVO.APS.Common.Schedulings.ProductRelation.EndEndRel && parent.CalEndDate.Value.Date > apdata.CalStartDate?.Date)
+                            || (item.Key == CYVIVO.APS.Common.Schedulings.ProductRelation.EndStartRel && (parent.CalStartDate?.Date > apdata.CalStartDate?.Date || parent.CalEndDate.Value.Date > apdata.CalEndDate?.Date)))
                         {
                             resultAPdatas.Add(apdata);
                             flag = true;
