@@ -247,7 +247,7 @@ namespace CYVIVO.APS.Common.AdvancePlans
             delSettingList.Where(p => p.PersistenceStatus == Domain.PersistenceStatus.Insert).ForEach(p => ResourceGroupConfigDic.Remove(p.Code));
             // Stored records stay in the dictionary marked Delete so that SaveResourceGroupConfig
             // can send the delete. If the same code comes back later, the setter reuses the record
-            // but leaves its Delete status in place.
+            // and clears its Delete status.
             delSettingList.Where(p => p.PersistenceStatus != Domain.PersistenceStatus.Insert).ForEach(p => ResourceGroupConfigDic[p.Code].PersistenceStatus = Domain.PersistenceStatus.Delete);
 
             dic.ForEach(p => SetResourceGroupConfigValue(p.Key, p.Value));
@@ -259,6 +259,8 @@ namespace CYVIVO.APS.Common.AdvancePlans
             if (ResourceGroupConfigDic.ContainsKey(code))
             {
                 setting = ResourceGroupConfigDic[code];
+                if (setting.PersistenceStatus == Domain.PersistenceStatus.Delete)
+                    setting.PersistenceStatus = Domain.PersistenceStatus.Modified;
             }
             else
             {
@@ -385,6 +387,8 @@ namespace CYVIVO.APS.Common.AdvancePlans
             if (MenuConfigDic.ContainsKey(code))
             {
                 setting = MenuConfigDic[code];
+                if (setting.PersistenceStatus == Domain.PersistenceStatus.Delete)
+                    setting.PersistenceStatus = Domain.PersistenceStatus.Modified;
             }
             else
             {
@@ -823,10 +827,9 @@ namespace CYVIVO.APS.Common.AdvancePlans
         /// </summary>
         public double LowLoadingRate
         {
-            // The stored text is parsed as an int even though the property is a double. A value
-            // saved from a fraction, such as "82.5", makes int.Parse throw when it is read back,
-            // so only whole numbers round-trip.
-            get { return int.Parse(GetShapSettingValue("LowLoadingRate", "80")); }
+            // The stored text is parsed as a double, so values saved from a fraction, such as
+            // "82.5", round-trip as well as whole numbers.
+            get { return double.Parse(GetShapSettingValue("LowLoadingRate", "80")); }
             set { SetShapSettingValue("LowLoadingRate", value.ToString(), "低负荷数(%)"); }
         }
 
