@@ -59,11 +59,11 @@ namespace CYVIVO.APS.Common.AdvancePlans
         /// </summary>
         public double Hours
         {
-            // To is the last day itself, not the day after, so a full day period gives 0 hours and
-            // a 31-day month gives 720 hours, not 744.
+            // To is the last day itself, not the day after, so one day is added to count it: a
+            // full day period gives 24 hours and a 31-day month gives 744 hours.
             get
             {
-                var SectionDate = To.Subtract(From);
+                var SectionDate = To.AddDays(1).Subtract(From);
                 return SectionDate.TotalHours;
             }
         }
@@ -132,7 +132,7 @@ namespace CYVIVO.APS.Common.AdvancePlans
                 DateTime yearMonth1 = fromDate.AddMonths(-((fromDate.Month - 1) % 3)).AddDays(1 - fromDate.Day);
                 DateTime yearMonth2 = toDate.AddMonths(-((toDate.Month - 1) % 3)).AddDays(1 - toDate.Day);
                 // Inclusive bound, so the quarter that holds toDate is always included.
-                for (DateTime startDate = yearMonth1; startDate <= yearMonth2; startDate = startDate.AddMonths(3))
+                for (DateTime startDate = yearMonth1; startDate.Date <= yearMonth2.Date; startDate = startDate.AddMonths(3))
                 {
                     // Each quarter runs from its first day to the day before the next quarter,
                     // e.g. 1 April to 30 June.
