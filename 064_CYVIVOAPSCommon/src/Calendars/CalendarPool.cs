@@ -105,14 +105,13 @@ namespace CYVIVO.APS.Common.Calendars
 			if (dfCirSc == null)
 			{
 				dfCirSc = AppRuntime.Service.Resolve<CalendarSchemeController>().GetDefaultCalendarScheme();
-				// With no default scheme the load stops early, leaving DicShiftDayCalendar unset
-				// from this call, and later day lookups rely on it.
-				if (dfCirSc == null) return;
-				this.DicAllCalScheme[dfCirSc.Id] = dfCirSc;
+				// With no default scheme the load goes on, so DicShiftDayCalendar is still built
+				// for later day lookups.
+				if (dfCirSc != null) this.DicAllCalScheme[dfCirSc.Id] = dfCirSc;
 			}
 			// Key -1 maps to the default scheme so that a resource id of -1 resolves to it in
 			// GetDayCalendarList; other unknown resources still get an empty day.
-			DicResCalendar[-1] = dfCirSc.Id;
+			if (dfCirSc != null) DicResCalendar[-1] = dfCirSc.Id;
 			//班次时间
 			var lstShiftTime = AppRuntime.Service.Resolve<ShiftTypes.ShiftTypeExController>().GetShiftTimeInterval();
 
