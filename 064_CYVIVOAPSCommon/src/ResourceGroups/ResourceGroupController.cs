@@ -285,10 +285,10 @@ namespace CYVIVO.APS.Common.ResourceGroups
 
 
         /// <summary>
-        /// Note this property is registered through ResourceGroup, not ResourceGroupCriteria.
+        /// Name is filtered by substring in QueryResourceGroupList.
         /// </summary>
         [Label("名称")]
-        public static readonly Property<string> NameProperty = P<ResourceGroup>.Register(e => e.Name);
+        public static readonly Property<string> NameProperty = P<ResourceGroupCriteria>.Register(e => e.Name);
         public string Name
         {
             get { return GetProperty(NameProperty); }
