@@ -236,9 +236,9 @@ namespace CYVIVO.APS.Common.Schedulings
             this.ProcessTechOrderCode = srcDetail.ProcessTechOrderCode;
             this.NextProceTechOrderID = srcDetail.NextProceTechOrderID;
             this.ProductRelation = srcDetail.ProductRelation;
-            // This reads the derived PlanAmount but stores it as the raw amount. For a mixed item
-            // with raw 25 and UnitQTY 10, the copy holds 3 and would then report ceil(3 / 10) = 1.
-            this.PlanAmount = srcDetail.PlanAmount;
+            // The raw amount is copied, so for a mixed item with raw 25 and UnitQTY 10 the copy
+            // also holds 25 and reports ceil(25 / 10) = 3.
+            this.planAmount = srcDetail.StdPlanAmount;
             this.OrderQty = srcDetail.OrderQty;
             this.SAM = srcDetail.SAM;
             this.Eff = srcDetail.Eff;
