@@ -411,7 +411,7 @@ namespace CYVIVO.APS.Common.Schedulings
                 string tempGraphId = mergeGraphIdList.First();
                 List<string> relatedGraphIds = new List<string>() { tempGraphId };
                 //设置一个循环上限数，处理异常情况
-                for (int i = 1; i < 100; i++)
+                for (int i = 1; i <= DicTempGraphTask.Count; i++)
                 {
                     var taskIds = GetTaskIdByGraphId(relatedGraphIds);
                     var graphIds = GetGraphIdbyTaskId(taskIds);
@@ -434,6 +434,10 @@ namespace CYVIVO.APS.Common.Schedulings
                         break;
                     }
                     relatedGraphIds = graphIds;
+                }
+                if (!isSuccess)
+                {
+                    mergeGraphIdList.Remove(tempGraphId);
                 }
             }
         }
