@@ -119,6 +119,11 @@ namespace CYVIVO.APS.Common.Tools
                         StringBuilder sbListValue = new StringBuilder();
                         foreach (object listObj in iEnum)
                         {
+                            if (elementType == typeof(string) || elementType.IsValueType)
+                            {
+                                sbListValue.Append(GetElementValue(listObj)).Append(childObjectDivision);
+                                continue;
+                            }
                             string content = miConvertState.MakeGenericMethod(new Type[1] { elementType }).Invoke(type, new object[] { listObj, childPropertyDivision, childObjectDivision }).ToString();
                             sbListValue.Append(content).Append(childObjectDivision);
                         }
@@ -213,6 +218,16 @@ namespace CYVIVO.APS.Common.Tools
                         {
                             continue;
                         }
+                        if (elementType == typeof(string))
+                        {
+                            miAdd.Invoke(instance, new object[1] { item });
+                            continue;
+                        }
+                        if (elementType.IsValueType)
+                        {
+                            miAdd.Invoke(instance, new object[1] { GetValue(item, Nullable.GetUnderlyingType(elementType) ?? elementType) });
+                            continue;
+                        }
                         object listObj = miDeConvert.MakeGenericMethod(new Type[1] { elementType }).Invoke(typeC, new object[] { item, childPropertyDivision, childObjectDivision });
                         miAdd.Invoke(instance, new object[1] { listObj });
                     }
@@ -257,6 +272,18 @@ namespace CYVIVO.APS.Common.Tools
             }
             else
                 return null;
+        }
+        private static string GetElementValue(object value)
+        {
+            if (value == null)
+                return string.Empty;
+            if (value is bool)
+                return ((bool)value) ? "1" : "0";
+            if (value is DateTime)
+                return ((DateTime)value).ToString("yyyyMMddHHmmss");
+            if (value is Enum)
+                return Convert.ToInt32(value).ToString();
+            return value.ToString();
         }
         private static string GetChildDivision(string division)
         {
