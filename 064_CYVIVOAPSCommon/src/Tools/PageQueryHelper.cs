@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Runtime.ExceptionServices;
 namespace CYVIVO.APS.Common.Tools
 {
     /// <summary>
@@ -51,6 +52,7 @@ namespace CYVIVO.APS.Common.Tools
                 if (count % PageSize != 0)
                     pagecount++;
                 List<Thread> listThread = new List<Thread>();
+                ExceptionDispatchInfo firstError = null;
                 List<List<T>> listList = new List<List<T>>(pagecount);
                 for (int i = 1; i <= pagecount; i++)
                 {
@@ -59,13 +61,22 @@ namespace CYVIVO.APS.Common.Tools
                     listList.Add(tmpDatas);
                     Thread t = new Thread(() =>
                     {
-                        var ods = GetPageDataList(tmpIndex, PageSize);
-                        tmpDatas.AddRange(ods);
+                        try
+                        {
+                            var ods = GetPageDataList(tmpIndex, PageSize);
+                            tmpDatas.AddRange(ods);
+                        }
+                        catch (Exception ex)
+                        {
+                            Interlocked.CompareExchange(ref firstError, ExceptionDispatchInfo.Capture(ex), null);
+                        }
                     });
                     listThread.Add(t);
                     t.Start();
                 }
                 listThread.ForEach(p => p.Join());
+                if (firstError != null)
+                    firstError.Throw();
                 listList.ForEach(p => result.AddRange(p));
                 listThread.Clear();
             }
