@@ -20,7 +20,7 @@ namespace CYVIVO.APS.Common.Tools
             var typeList = assemblyQualifiedName.Split(',');
             if (typeList.Length > 1)
             {
-                var assembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(p => p.GetName().Name.Contains(typeList[1]));
+                var assembly = AppDomain.CurrentDomain.GetAssemblies().FirstOrDefault(p => string.Equals(p.GetName().Name, typeList[1].Trim(), StringComparison.OrdinalIgnoreCase));
 
                 if (assembly == null)
                 {
