@@ -21,13 +21,13 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Extensions
         /// <returns></returns>
         public static Expression<Func<T, bool>> CreateWhereExp<T>(this List<MrpWhere> whereRuleList)
         {
-            // Rules with neither a property nor a target value are skipped, and so are rules
+            // Rules without a property are skipped, and so are rules
             // naming a property that T lacks or whose target cannot be converted, so a bad rule
             // narrows nothing.
             List<SelectCondition> conditionList = new List<SelectCondition>();
             foreach (var whereRule in whereRuleList)
             {
-                if (whereRule.Property == null && whereRule.TargetValue == null)
+                if (whereRule.Property == null)
                 {
                     continue;
                 }
