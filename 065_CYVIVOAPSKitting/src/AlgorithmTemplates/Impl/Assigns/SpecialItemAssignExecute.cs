@@ -56,7 +56,8 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl.Assigns
                 ,SupplySourceType.OnlineInventory
                 ,SupplySourceType.RealTimeStock
             };
-            // Production supplies match when their special number contains the demand's sale code.
+            // Production supplies match when one comma- or semicolon-separated segment of their
+            // special number equals the demand's sale code.
             // Stock and in-transit supplies match only when their special number equals the
             // demand's order code, so stock is never assigned across orders.
             availableSupplyInfoList = availableSupplyInfoList.Where(p => !string.IsNullOrEmpty(p.SpecialNo) 
@@ -92,9 +93,9 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl.Assigns
             var nos = saleNo1.Split(new char[]{ ',', ';' });
             for(int i = 0;i < nos.Length; i++)
             {
-                // This is a substring test per segment, so "SO123" inside the segment "SO1234"
-                // also matches. The split is on both comma and semicolon.
-                if (nos[i].Contains(saleNo2))
+                // Each segment must equal the sale code, so "SO123" does not match the segment
+                // "SO1234". The split is on both comma and semicolon.
+                if (string.Equals(nos[i].Trim(), saleNo2))
                 {
                     return true;
                 }
