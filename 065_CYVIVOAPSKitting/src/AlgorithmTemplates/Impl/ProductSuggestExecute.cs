@@ -268,9 +268,9 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl
                 // In Append mode the remainder becomes its own batch only when it reaches the
                 // minimum; otherwise it is added to the last batch. With max 100 and min 60, 250
                 // gives 100 and 150; with min 40 it gives 100, 100 and 50.
-                if (BatchSettingConfig.Belong == MantissaBelong.Append)
+                if (BatchSettingConfig != null && BatchSettingConfig.Belong == MantissaBelong.Append)
                 {
-                    if (requireQty % itemSettingInfo.MaxProductBatch >= itemSettingInfo.MinProductBatch)
+                    if (requireQty % itemSettingInfo.MaxProductBatch != 0 && requireQty % itemSettingInfo.MaxProductBatch >= itemSettingInfo.MinProductBatch)
                     {
                         count++;
                     }
