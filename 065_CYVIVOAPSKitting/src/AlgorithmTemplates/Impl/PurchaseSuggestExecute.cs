@@ -225,13 +225,13 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl
                 // Number of whole max batches, truncated toward zero before the remainder is
                 // handled.
                 var requireCount = (int)(requireQty / itemSettingInfo.MaxPurchaseBatch);
-                if (BatchSettingConfig.Belong == MantissaBelong.Append)
+                if (BatchSettingConfig?.Belong == MantissaBelong.Append)
                 {
                     // Append mode: the remainder becomes its own batch only if it reaches the
                     // minimum batch. Otherwise it is folded into the last batch, which then
                     // exceeds the max. Example: max 100, min 30, need 250 gives 100, 100, 50; need
                     // 210 gives 100, 110.
-                    if (requireQty % itemSettingInfo.MaxPurchaseBatch >= itemSettingInfo.MinPurchaseBatch)
+                    if (requireQty % itemSettingInfo.MaxPurchaseBatch != 0 && requireQty % itemSettingInfo.MaxPurchaseBatch >= itemSettingInfo.MinPurchaseBatch)
                     {
                         requireCount++;
                     }
