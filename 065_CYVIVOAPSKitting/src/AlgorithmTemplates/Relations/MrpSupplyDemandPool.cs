@@ -131,7 +131,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Relations
                             // Cleans up the same relation in the supply index; its SupplyQty is
                             // already zero there, so the cascade does not return quantities a
                             // second time.
-                            RemoveRelationBySupply(oneRelation.Supply, oneRelation.DemandDetail);
+                            RemoveRelationBySupply(oneRelation.Supply, oneRelation.DemandDetail, isLocked);
                         }
 
                         relation.Remove(oneRelation);
@@ -175,7 +175,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Relations
                             oneRelation.SupplyQty = 0;
                             // Mirror of the demand-side removal; zeroed quantities stop the
                             // reverse call from subtracting again.
-                            RemoveRelationByDemandDetail(oneRelation.DemandDetail, oneRelation.Supply);
+                            RemoveRelationByDemandDetail(oneRelation.DemandDetail, oneRelation.Supply, isLocked);
                         }
 
                         relation.Remove(oneRelation);
