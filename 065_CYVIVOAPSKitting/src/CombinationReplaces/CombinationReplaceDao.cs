@@ -134,9 +134,12 @@ namespace CYVIVO.APS.Kitting.CombinationReplaces
         /// </summary>
         public virtual Dictionary<double, List<CombinationReplaceDetail>> GetComReplaceDicDetails(List<double> parentIds)
         {
-            var list = DB.Query<CombinationReplaceDetail>()
-                 .Where(p => parentIds.Contains(p.CombinationReplaceId))
-                .ToList<CombinationReplaceDetail>().GroupBy(p => p.CombinationReplaceId)
+            var list = DataProcessEx.SplitContains(parentIds, delegate (IEnumerable<double> tmpIds)
+            {
+                return DB.Query<CombinationReplaceDetail>()
+                     .Where(p => tmpIds.Contains(p.CombinationReplaceId))
+                    .ToList<CombinationReplaceDetail>().ToList();
+            }).GroupBy(p => p.CombinationReplaceId)
                 .ToDictionary(p => p.Key, p => p.ToList());
             return list;
         }
