@@ -49,8 +49,6 @@ namespace CYVIVO.APS.Kitting.ForecastAlgorithmTemplates.Demands
         /// <param name="demandRanges">需求范围名称列表</param>
         public void ExtractDemandsByRange(List<string> demandRanges)
         {
-            demandRanges.Clear();
-            demandRanges.Add("需求管理");
             // Extraction points come back ordered by SortIndex, so sources are created and run in
             // that order.
             List<Tuple<string, string, Type, Int32>> tuples = ForeExtractionPointAttribute.GetExtractionPointList(true);
