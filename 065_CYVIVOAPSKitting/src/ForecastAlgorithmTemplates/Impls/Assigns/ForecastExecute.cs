@@ -214,7 +214,7 @@ namespace CYVIVO.APS.Kitting.ForecastAlgorithmTemplates.Impls.Assigns
                     break;
                 case OffsetUnit.Week:
                     //向前
-                    var dayOfWeek = (int)delivery.DayOfWeek;
+                    var dayOfWeek = delivery.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)delivery.DayOfWeek;
                     if (forwardOffsets != null && forwardOffsets.Value != 0)
                     {
                         int? temp = forwardOffsets * 7;
