@@ -272,20 +272,21 @@ namespace CYVIVO.APS.Kitting.ItemReplaces
             itemCodes.AddRange(replaces);
 
             var ItemList = AppRuntime.Service.Resolve<ItemController>().GetItemsByCodeOrName(itemCodes);
-            // ToDictionary throws on duplicate keys, so two items with the same code or name among
-            // the results fail the whole import.
-            dicItemCode = ItemList.ToDictionary(p => p.Code);
-            dicItemName = ItemList.ToDictionary(p => p.Name);
+            // When several items among the results share a code, the first one found is kept for
+            // that code. A name shared by several items (or factories, customers) is left out, so a
+            // cell holding it is reported as not found instead of picking one of them.
+            dicItemCode = ItemList.GroupBy(p => p.Code).ToDictionary(g => g.Key, g => g.First());
+            dicItemName = ItemList.GroupBy(p => p.Name).Where(g => g.Count() == 1).ToDictionary(g => g.Key, g => g.First());
 
             // All factories are loaded, not only those in the file, because the factory column may
             // hold either a code or a name.
             var factoryList = AppRuntime.Service.Resolve<EnterpriseController>().GetEnterprises(EnterpriseType.Factory);
-            dicFactoryCode = factoryList.ToDictionary(p => p.Code, p => p.Id);
-            dicFactoryName = factoryList.ToDictionary(p => p.Name, p => p.Id);
+            dicFactoryCode = factoryList.GroupBy(p => p.Code).ToDictionary(g => g.Key, g => g.First().Id);
+            dicFactoryName = factoryList.GroupBy(p => p.Name).Where(g => g.Count() == 1).ToDictionary(g => g.Key, g => g.First().Id);
 
             var customers = AppRuntime.Service.Resolve<CustomerController>().GetCustomersbyCodeOrName(cuss);
-            dicCustomerCode = customers.ToDictionary(p => p.Code, p => p.Id);
-            dicCustomerName = customers.ToDictionary(p => p.Name, p => p.Id);
+            dicCustomerCode = customers.GroupBy(p => p.Code).ToDictionary(g => g.Key, g => g.First().Id);
+            dicCustomerName = customers.GroupBy(p => p.Name).Where(g => g.Count() == 1).ToDictionary(g => g.Key, g => g.First().Id);
         }
 
         protected virtual double? GetFactoryId(string plant)
