@@ -208,10 +208,9 @@ namespace CYVIVO.APS.Kitting.ItemReplaces
             {
                 foreach (var db in ar)
                 {
-                    // Without extended properties, only an existing list with an empty property
-                    // string counts as a duplicate. A null ItemExtProp does not equal "", so such
-                    // a row is not matched here.
-                    if (db.ItemExtProp == "") return true;
+                    // Without extended properties, only an existing list with an empty or null
+                    // property string counts as a duplicate.
+                    if (string.IsNullOrEmpty(db.ItemExtProp)) return true;
                 }
             }
 
