@@ -207,8 +207,8 @@ namespace CYVIVO.APS.Kitting.ItemReplaces
 
         /// <summary>
         /// Puts the original material first, before its substitutes, at rate 1. Its priority is one
-        /// below the lowest substitute's, e.g. substitutes 1 and 2 give 0. Min throws when the rule
-        /// has no substitutes.
+        /// below the lowest substitute's, e.g. substitutes 1 and 2 give 0. When the rule has no
+        /// substitutes, its priority keeps the default value.
         /// </summary>
         public virtual List<ItemReplaceDetailInfo> GetItemReplaceDetailList(ItemRelpaceInfo itemReplace)
         {
@@ -222,7 +222,10 @@ namespace CYVIVO.APS.Kitting.ItemReplaces
             sameItemReplace.PropertyInfoList = new List<ItemPropertyInfo>();
             // Copied into a new list, so changes to the result leave the cached rule unchanged.
             sameItemReplace.PropertyInfoList.AddRange(itemReplace.PropertyInfoList);
-            sameItemReplace.Prority = itemReplaceDetails.Min(p => p.Prority) - 1;
+            if (itemReplaceDetails.Count > 0)
+            {
+                sameItemReplace.Prority = itemReplaceDetails.Min(p => p.Prority) - 1;
+            }
             sameItemReplace.ReplaceRate = 1;
             rs.Add(sameItemReplace);
             rs.AddRange(itemReplaceDetails);
