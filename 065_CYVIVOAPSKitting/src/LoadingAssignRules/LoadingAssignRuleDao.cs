@@ -124,11 +124,11 @@ namespace CYVIVO.APS.Kitting.LoadingAssignRules
             //生产提前分析中如果物料扩展属性为空，则只能取出设置中扩展属性为空的
             else
             {
-                // Without requested extended properties, only rules whose ItemExtProp is exactly
-                // the empty string are returned; rules holding null are left out.
+                // Without requested extended properties, only rules whose ItemExtProp is empty
+                // are returned; rules holding null count as empty.
                 loadingAssignRuleList.ForEach(r =>
                 {
-                    if (r.ItemExtProp == "")
+                    if (string.IsNullOrEmpty(r.ItemExtProp))
                         returns.Add(r);
                 });
                 return returns;
