@@ -528,7 +528,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignHistoryReports
                         .Join<MrpAssignHistoryDemandDetail, MrpAssignHistoryDemand>("de", (dtl, de) => dtl.HistoryDemandId == de.Id)
                         .Select<MrpAssignHistoryDemand, MrpAssignHistoryDemandDetail>((rel, de, dtl) => new
                         {
-                            Id = de.Id,
+                            Id = rel.Id,
                             History_Supply_Id = rel.HistorySupplyId,
                             Execute_No = rel.ExecuteNo, 
 	                        Supply_Date = rel.SupplyDate, 
