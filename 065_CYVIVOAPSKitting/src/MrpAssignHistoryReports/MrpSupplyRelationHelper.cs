@@ -109,7 +109,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignHistoryReports
             var itemId = item.Property(Entity.IdProperty).ColumnMeta.ColumnName;
 
             // When the demand id is null and the list is null or empty, the filter stays empty and
-            // the WHERE clause ends in a dangling AND, so callers must always pass one of the two.
+            // the WHERE clause is left with no condition, so callers must always pass one of the two.
             string strfilter = string.Empty;
             if (mrpDemandId.HasValue)
             {
@@ -149,7 +149,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignHistoryReports
                                         JOIN {18} sitm
                                           ON su.{29} = sitm.{23})
                                      SELECT {0} ,{1} ,{2} ,{3} ,{4} ,{5} ,{6} ,{7} ,{8} ,{25} ,{32} ,{33} ,{11} ,{34} ,{13} ,{14} ,{15} ,{16} ,{35} ,{36} ,{31} ,{37}   
-                                      FROM p1 WHERE p1.{0} IS NOT NULL AND {30} 
+                                      FROM p1 WHERE {30} 
                                      ",
                                   dsupplyId, sourceType, scode, pcode, procode, plancode, wipcode, qty, time, itemCode, itemName, relationSupplyQty, relationDemandQty, relationDate,
                                   hisSupplyId, supplyCode, supplyQty, hisDemandTable, itemTable, hisdemandDetailTable, relationTable, supplyTable,
@@ -302,7 +302,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignHistoryReports
                     {
                         var model = new MrpBatchHisSupplyViewModel();
                         model.Id = Convert.ToDouble(dr[15]);
-                        model.TreePId = Convert.ToDouble(dr[0]);
+                        model.TreePId = dr.IsDBNull(0) ? default(double?) : Convert.ToDouble(dr[0]);
                         // Rows that belong to the requested demand are roots. Every deeper row
                         // keeps its source supply as parent. A deeper row reached again through
                         // the same demand id would also become a root.
