@@ -195,10 +195,10 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.Daos
             foreach (var x in l)
             {
                 // Converts the stored kitting quantity into whole parent units by dividing by the
-                // per-unit usage. decimal.Round with no digit count rounds to an integer using
-                // banker's rounding, so 13 / 2 = 6.5 gives 6, 15 / 2 = 7.5 gives 8, and 10 / 4 =
-                // 2.5 gives 2.
-                x.KittingQty = decimal.Round(x.KittingQty / x.UnitQty);
+                // per-unit usage and rounding down, so 13 / 2 = 6.5 gives 6, 15 / 2 = 7.5 gives 7,
+                // and 10 / 4 = 2.5 gives 2. A zero per-unit usage leaves the stored quantity as is.
+                if (x.UnitQty != 0)
+                    x.KittingQty = decimal.Floor(x.KittingQty / x.UnitQty);
                 // A detail whose kitting has not begun shows no expected kitting date, even when
                 // one is stored. The value is cleared only on the loaded view models, not in the
                 // database.
@@ -246,7 +246,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.Daos
 
             return DB.Query<MrpSupplyDemandRelation>()
                 .Where(p => relationIds.Contains(p.Id))
-                 .ToList();
+                 .ToList(null, load);
         }
 
         public virtual void DeletePriorsUpdateRelations(List<double> priorIds, List<double> RelationIds)
