@@ -338,8 +338,8 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.Services
             }
 
                 // The select list order sets the reader indexes used in GetBatchViewModelsByDr, so
-                // changing the order here means changing those indexes too. The "p1.{0} IS NOT
-                // NULL" filter keeps only demands that come from a supply.
+                // changing the order here means changing those indexes too. The first query is
+                // not limited to demands that come from a supply.
                 result = string.Format(@"WITH p1 AS
                                      (SELECT d.{0} ,d.{1} ,d.{2} ,d.{3} ,d.{4} ,d.{5} ,d.{6} ,d.{7} ,d.{8} , dd.{25},
                                                 ditm.{9} as {32} ,ditm.{10} as {33} ,
@@ -359,7 +359,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.Services
                                         JOIN {18} sitm
                                           ON su.{29} = sitm.{23})
                                      SELECT {0} ,{1} ,{2} ,{3} ,{4} ,{5} ,{6} ,{7} ,{8} ,{25} ,{32} ,{33} ,{11} ,{34} ,{13} ,{14} ,{15} ,{16} ,{35} ,{36} ,{31} ,{37}   
-                                      FROM p1 WHERE p1.{0} IS NOT NULL AND {30} 
+                                      FROM p1 WHERE {30} 
                                      ",
                                       demandMtcolumnSupplyId,
                                       demandMtColumnDemandSourceType,
@@ -425,7 +425,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.Services
                         viewModel.Id = Convert.ToDouble(dr[15]);
                         // Every row first takes its source supply as parent. Only rows whose
                         // demand Id equals parentId are made roots below.
-                        viewModel.TreePId = Convert.ToDouble(dr[0]);
+                        viewModel.TreePId = dr.IsDBNull(0) ? default(double?) : Convert.ToDouble(dr[0]);
                         // Column 9 is the demand Id from the detail table. Only first-level rows
                         // carry the requested demand Id.
                         if (Convert.ToDouble(dr[9]) == parentId)
