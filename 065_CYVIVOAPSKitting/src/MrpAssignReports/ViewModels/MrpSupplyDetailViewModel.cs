@@ -657,7 +657,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.ViewModels
                         .Join<MrpAssignDemandDetail, MrpAssignDemand>("demand", (ded, de) => ded.MrpAssignDemandId == de.Id)
                         .Select<MrpAssignDemand, MrpAssignDemandDetail, MrpSupplyDemandRelation>((overall, demand, demand_detail, relation) => new
                         {
-                            Id=demand.Id,
+                            Id=relation.Id,
                             Mrp_Assign_Supply_Id=relation.MrpAssignSupplyId,
                             Execute_No = relation.ExecuteNo,
                             Supply_Date = relation.SupplyDate,
