@@ -106,9 +106,8 @@ namespace CYVIVO.APS.Kitting.MrpPriorAssigns.Services
             prior.DemandItemId = dDetail.ItemId;
             prior.SupplyItemId = supply.ItemId;
             prior.DemandSourceType = dRelation.DemandSourceType;
-            // Advice supply is recorded as a production order, matching the later advice-to-order
-            // conversion.
-            prior.SupplySourceType = supply.SupplySourceType == SupplySourceType.ProductAdvice ? SupplySourceType.ProductOrder : supply.SupplySourceType;
+            // Advice supply is recorded as advice; the later advice-to-order conversion updates it.
+            prior.SupplySourceType = supply.SupplySourceType;
             prior.WarehouseId = supply.WarehouseId;
             prior.WorkShopId = supply.WorkShopId;
             return prior;
