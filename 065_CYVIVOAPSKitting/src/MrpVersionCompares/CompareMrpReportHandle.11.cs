@@ -176,7 +176,7 @@ namespace CYVIVO.APS.Kitting.MrpVersionCompares
                 pc.MrpAssignProject = string.Concat(assignProject);
                 pc.DemandQty = string.Concat(demandQty);
                 pc.StockAssignQty = string.Concat(StockAssignQty);
-                pc.InProcessAssignQty = string.Concat(inProcessAssignQty);
+                pc.OnWayAssignQty = string.Concat(inProcessAssignQty);
                 pc.SupplyItemCode = string.Concat(supplyItemCode);
                 pc.SupplyItemName = string.Concat(supplyItemName);
                 // If the item has no extension property, these fields are left untouched instead
