@@ -210,7 +210,7 @@ namespace CYVIVO.APS.Kitting.MrpVersionCompares
 
                 // isReverse is true only for groups left in SourceList2, so those groups are
                 // marked New. Groups from SourceList1 alone are marked Close.
-                detailModel.CompareType = isReverse ? CompareType.Close : CompareType.New;
+                detailModel.CompareType = isReverse ? CompareType.New : CompareType.Close;
                 detailModel.SupplyItem = string.Concat(supplyItem);
             }
             MrpVersionCompareDetailList.Add(detailModel);
