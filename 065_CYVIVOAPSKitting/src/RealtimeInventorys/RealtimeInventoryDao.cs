@@ -1,6 +1,7 @@
 using CYVIVO.APS.Common.MrpDatas;
 using CYVIVO.Core.Common;
 using CYVIVO.Core.Common.Dao;
+using CYVIVO.Data;
 using CYVIVO.Domain;
 using CYVIVO.Items;
 using CYVIVO.Resources.Enterprises;
@@ -72,9 +73,8 @@ namespace CYVIVO.APS.Kitting.RealtimeInventorys
                 }
                 else
                 {
-                    // With no warehouses given, this keeps every type except on-hand, the opposite
-                    // of the branch above.
-                    query.Where(x => x.RealtimeInventoryType != type.Value);
+                    // With no warehouses given, this keeps on-hand rows in every warehouse.
+                    query.Where(x => x.RealtimeInventoryType == type.Value);
                 }
             }
             // For on-line type both branches restrict to on-line rows; the workshop list only
@@ -235,14 +235,17 @@ namespace CYVIVO.APS.Kitting.RealtimeInventorys
         /// <returns></returns>
         public virtual string SyncRealtimeInventory(EntityList<RealtimeInventory> realtimeInventories)
         {
-            // Full replace: all rows are deleted, then the given list is saved. If saving throws
-            // after the delete, whether the table stays empty depends on whether both run in one
-            // transaction.
+            // Full replace: all rows are deleted, then the given list is saved, in one
+            // transaction, so a failed save leaves the old rows in place.
             try
             {
-                // 先清除所有记录
-                DB.Delete<RealtimeInventory>().Execute();
-                RepositoryFactory.Save(realtimeInventories);
+                using (var scope = DbAccesserFactory.TransactionScope(ApsCoreEntityDataProvider.ConnectionStringName))
+                {
+                    // 先清除所有记录
+                    DB.Delete<RealtimeInventory>().Execute();
+                    RepositoryFactory.Save(realtimeInventories);
+                    scope.Complete();
+                }
             }
             catch (Exception e)
             {
