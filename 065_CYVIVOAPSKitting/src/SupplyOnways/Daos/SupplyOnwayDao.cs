@@ -210,10 +210,14 @@ namespace CYVIVO.APS.Kitting.SupplyOnways.Daos
         {
             try
             {
-                //清空在途料件
-                DB.Delete<SupplyOnway>().Execute();
-                //保存新数据
-                RepositoryFactory.Save(supplyOnways);
+                using (var scope = DbAccesserFactory.TransactionScope(ApsCommonEntityDataProvider.ConnectionStringName))
+                {
+                    //清空在途料件
+                    DB.Delete<SupplyOnway>().Execute();
+                    //保存新数据
+                    RepositoryFactory.Save(supplyOnways);
+                    scope.Complete();
+                }
             }
             catch (Exception ex)
             {
