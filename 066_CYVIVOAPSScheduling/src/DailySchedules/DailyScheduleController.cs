@@ -376,8 +376,8 @@ namespace CYVIVO.APS.Scheduling.DailySchedules
                 if (otherDetailCount == otherDetailTotalCount && dailySchedulePlanData.FinishedAmount > 0)
                 {
                     // The overflow goes onto the schedule that was just returned. When that
-                    // schedule was an existing non-MES one, the returned object is the removed
-                    // one, not the new one that was added.
+                    // schedule was an existing non-MES one, the returned object is the new one
+                    // that was added.
                     dailySchedule.Qty += dailySchedulePlanData.FinishedAmount;
                     dailySchedule.CostHour += dailySchedulePlanData.CostHour;
                     dailySchedulePlanData.FinishedAmount = 0;
@@ -430,6 +430,7 @@ namespace CYVIVO.APS.Scheduling.DailySchedules
                         dailySchedule.PersistenceStatus = PersistenceStatus.Removed;
                         DailySchedule newDailySchedule = CreateDailySchedule(dailySchedulePlanData, task, taskDetail, gap, costHour);
                         dailyScheduleList.Add(newDailySchedule);
+                        dailySchedule = newDailySchedule;
                     }                 
                 }
                 else
