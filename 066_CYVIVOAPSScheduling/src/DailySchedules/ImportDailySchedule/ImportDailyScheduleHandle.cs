@@ -197,8 +197,8 @@ namespace CYVIVO.APS.Scheduling.DailySchedules.ImportDailySchedule
                         //生产计划与制程工艺单
                         var planTaskSer = AppRuntime.Service.Resolve<PlanTaskController>();
                         var tempPlanTaskList = planTaskSer.GetPlanTaskList(resourceId, proTechOrderId);
-                        // Groups with no matching plan task are silently skipped, yet still
-                        // committed with no changes.
+                        // Groups with no matching plan task are reported on their first row and
+                        // skipped.
                         if (tempPlanTaskList.Count > 0)
                         {
                             // Only the first plan task and its matching detail are used. Having no
@@ -222,16 +222,12 @@ namespace CYVIVO.APS.Scheduling.DailySchedules.ImportDailySchedule
                                 CostHour = costHour,
                             };
 
-                            // The future-date check runs only on the fallback format path. Dates
-                            // parsed by the standard parser are not limited to today or earlier.
-                            if (ValidColumn.TransferDate(productDate, out DateTime tmpDate))
-                            {
-                                model.FinishedDate = tmpDate;
-                            }
-                            else if (this.TransferDate(productDate, out tmpDate))
+                            // The future-date check applies to dates read by either parser.
+                            if (ValidColumn.TransferDate(productDate, out DateTime tmpDate)
+                                || this.TransferDate(productDate, out tmpDate))
                             {
                                 DateTime testDate = DateTime.Now.Date; //今天  
-                                if (tmpDate > testDate)
+                                if (tmpDate.Date > testDate)
                                 {
                                     dataFrame.rows[0][ImportDataHandle.MessageColumnName] = "生产日期只能是今天或今天之前的".L10N();
                                     continue;
@@ -254,6 +250,11 @@ namespace CYVIVO.APS.Scheduling.DailySchedules.ImportDailySchedule
                             {
                                 controller.UpdateDailyScheduleList(DailySchedulePlanDataList);
                             }
+                        }
+                        else
+                        {
+                            dataFrame.rows[0][ImportDataHandle.MessageColumnName] = "生产计划不存在于系统".L10N();
+                            continue;
                         }
                     }
                     catch (Exception ex)
