@@ -32,22 +32,19 @@ namespace CYVIVO.APS.Scheduling.EventWorkOrderSchedules
             {
                 // 判断完成时间是否大于计划表中关键工序完成时间
                 var CruxCompleteDate = planTaskDetail.CruxCompleteDate;
-                // On save, recalculation happens only when the detail already has a completion
-                // date and the new effective date reaches it. A null stored date is left null, and
-                // a null effective date never compares true.
+                // On save, recalculation happens when the detail has no completion date yet, or
+                // when the new effective date reaches it. A null stored date is always recalculated,
+                // and a null effective date never compares true.
                 if (e.Action == SubmitAction.Save)
                 {
                     //要保存的完成时间 >= 计划表中关键工序完成时间 , 则重新查询关键工序完成时间：max（计划完成时间，实际完成时间），修改计划明细表
-                    if (CruxCompleteDate != null)
+                    // Example: stored 5 May, effective 7 May, so recalculate. Effective 3 May
+                    // leaves 5 May as it is.
+                    if (CruxCompleteDate == null || effectiveComplateDate >= CruxCompleteDate)
                     {
-                        // Example: stored 5 May, effective 7 May, so recalculate. Effective 3 May
-                        // leaves 5 May as it is.
-                        if (effectiveComplateDate >= CruxCompleteDate)
-                        {
-                            var maxDate = GetCalculateMaxDate(planTaskDetail);
-                            planTaskDetail.CruxCompleteDate = maxDate;
-                            RepositoryFactory.Save(planTaskDetail);
-                        }
+                        var maxDate = GetCalculateMaxDate(planTaskDetail);
+                        planTaskDetail.CruxCompleteDate = maxDate;
+                        RepositoryFactory.Save(planTaskDetail);
                     }
                 }
                 else
