@@ -211,6 +211,7 @@ namespace CYVIVO.APS.Scheduling.OrderFollowUpReports
             var EnumerableReports = reports.Where(p => { return (!p.ProductFactoryId.HasValue || factoryIds.Contains(p.ProductFactoryId.Value)) && (!p.ScheduleFactoryId.HasValue || factoryIds.Contains(p.ScheduleFactoryId.Value)); });
             if (criteria.Factory.IsNotEmpty())
             {
+                EnumerableReports = EnumerableReports.Where(p => p.ScheduleFactory != null);
                 // A leading and/or trailing % picks contains, ends-with or starts-with matching;
                 // without % the name must be equal. For "%Plant%" the text searched is "Plant".
                 if (criteria.Factory.StartsWith("%") && criteria.Factory.EndsWith("%"))
@@ -235,6 +236,7 @@ namespace CYVIVO.APS.Scheduling.OrderFollowUpReports
             }
             if (criteria.Workshop.IsNotEmpty())
             {
+                EnumerableReports = EnumerableReports.Where(p => p.Workshop != null);
                 if (criteria.Workshop.StartsWith("%") && criteria.Workshop.EndsWith("%"))
                 {
                     string temp = criteria.Workshop.Substring(1).Substring(0, criteria.Workshop.Length - 2);
@@ -259,6 +261,7 @@ namespace CYVIVO.APS.Scheduling.OrderFollowUpReports
             }
             if (criteria.WipResource.IsNotEmpty())
             {
+                EnumerableReports = EnumerableReports.Where(p => p.WipResource != null);
                 if (criteria.WipResource.StartsWith("%") && criteria.WipResource.EndsWith("%"))
                 {
                     string temp = criteria.WipResource.Substring(1).Substring(0, criteria.WipResource.Length - 2);
