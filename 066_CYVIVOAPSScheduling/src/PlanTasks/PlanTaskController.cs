@@ -1105,11 +1105,18 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
             var tmpPTOIdNameDic = orderService.GetTechOrderIdList(orderCodeList).ToDictionary(p => p.Value, p => p.Id);
             //清除原有计划下需求数据
             {
-                // Both delete statements carry no condition, so every existing BOM matching row
-                // and supply row is removed, not only those of the incoming demands, before the
-                // new set is written.
-                DB.Delete<PlanTaskDetailBom>().Execute();
-                DB.Delete<PlanTaskDetailBomSupply>().Execute();
+                // Only the BOM matching rows and supply rows of the plan details in the incoming
+                // demands are removed before the new set is written.
+                var tmpDetailIds = tmpDemandList.Select(p => p.PlanTaskDetailId).Distinct().ToList();
+                var oldBomIds = ServiceResolver.Resolve<PlanTaskDetailBomController>().GetPlanTaskDetailBomList(tmpDetailIds).Select(p => p.Id).ToList();
+                oldBomIds.SplitDataExecute(ids =>
+                {
+                    DB.Delete<PlanTaskDetailBomSupply>().Where(p => ids.Contains(p.PlanTaskDetailBomId)).Execute();
+                });
+                tmpDetailIds.SplitDataExecute(ids =>
+                {
+                    DB.Delete<PlanTaskDetailBom>().Where(p => ids.Contains(p.PlanTaskDetailId)).Execute();
+                });
             }
             EntityList<PlanTaskDetailBom> addBomList = new EntityList<PlanTaskDetailBom>();
             EntityList<PlanTaskDetailBomSupply> addBomSupplyList = new EntityList<PlanTaskDetailBomSupply>();
@@ -1182,7 +1189,7 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
                 BeginTime = pt.StartTime,
                 EndTime = pt.EndTime
             }).ToList<OrderIdAndPlanTimeInfo>(null).GroupBy(p => p.ProcessTechOrderId)
-                .ToDictionary(p => p.Key, p => new Tuple<DateTime, DateTime>(p.First().BeginTime, p.First().EndTime));
+                .ToDictionary(p => p.Key, p => new Tuple<DateTime, DateTime>(p.Min(p1 => p1.BeginTime), p.Max(p2 => p2.EndTime)));
             return dic;
         }
 
@@ -1277,6 +1284,7 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
             var matchDic = new Dictionary<double, ProcTechOrderIdScheduleInfo>();
 
             var planTaskDic = Query<PlanTask>().Join<PlanTaskDetail>((pt, ptd) => pt.Id == ptd.PlanTaskId).Join<PlanTaskDetail, ProcessTechOrder>((ptd, pto) => ptd.ProcessTechTaskId == pto.Id).Join<WipResource>((pt, wr) => pt.ResourceId == wr.Id).LeftJoin<WipResource, Enterprise>((wr, ent) => wr.FactoryId == ent.Id)
+                .Where<PlanTaskDetail>((pt, ptd) => processTechOrderIds.Contains(ptd.ProcessTechTaskId))
                 .Select<ProcessTechOrder, PlanTaskDetail, Enterprise, WipResource>((pt, pto, ptd, ent, wr) => new
                 {
                     ProcessTechOrderId = pto.Id,
@@ -1331,20 +1339,27 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
                         List<DailySchedule> daily;
                         if (valDic.TryGetValue(planTaskId, out daily))
                         {
-                            // When several plan tasks of one order have daily records, each later
-                            // match overwrites the actual start, end and done quantity, so the
-                            // values reflect the last plan task in the list, not a total over all
-                            // of them.
-                            scheduleInfo.ActualStartTime = daily.Select(p => p.ProductionDate).Min();
+                            // When several plan tasks of one order have daily records, the actual
+                            // start is the earliest, the end the latest and the done quantity the
+                            // total over all of them.
+                            var actualStart = daily.Select(p => p.ProductionDate).Min();
+                            if (!scheduleInfo.ActualStartTime.HasValue || actualStart < scheduleInfo.ActualStartTime)
+                            {
+                                scheduleInfo.ActualStartTime = actualStart;
+                            }
                             var statuses = item.Value.Statuses;
                             // An actual end time is set only when every plan task of the order
                             // shares one status and that status is finished; a mix of statuses
                             // leaves it null.
                             if (statuses.Count == 1 && statuses.FirstOrDefault() == TaskPlanStatus.已完工)
                             {
-                                scheduleInfo.ActualEndTime = daily.Select(p => p.ProductionDate).Max();
+                                var actualEnd = daily.Select(p => p.ProductionDate).Max();
+                                if (!scheduleInfo.ActualEndTime.HasValue || actualEnd > scheduleInfo.ActualEndTime)
+                                {
+                                    scheduleInfo.ActualEndTime = actualEnd;
+                                }
                             }
-                            scheduleInfo.DoneQty = daily.Select(p => p.Qty).Sum();
+                            scheduleInfo.DoneQty += daily.Select(p => p.Qty).Sum();
                         }
                     }
                 }
