@@ -32,6 +32,7 @@ namespace CYVIVO.APS.Scheduling.PlanTasks
                     .Join<ProcessTechOrder, ProductOrder>("z1", (p, q) => p.ProductOrderId == q.Id)
                     .Select<ProductOrder>((t1, t2) => new
                     {
+                        Id = t1.Id,
                         ProcessTechOrderId = t1.Id,
                         OrderState = t1.OrderState,
                         RequireDelivery = t2.RequireDelivery,
