@@ -379,17 +379,17 @@ namespace CYVIVO.APS.Scheduling.ScheduleExceptionReports
             //单位时间生产量
             var totalHours = (info.PlanEndTime - info.PlanBeginTime).TotalSeconds;
 
-            var perHours = (double)group.Sum(p => p.PlanQty) / totalHours;
+            var planQty = (double)group.Sum(p => p.PlanQty);
+            var perHours = planQty / totalHours;
 
             var d = (DateTime.Now - info.PlanBeginTime).TotalSeconds;
 
             var x = perHours * d;
 
-            // The cap uses only the first row's quantity while the rate uses the group's total, so
-            // for multi-row groups the cap can be lower than the expected total.
-            if (x > (double)info.PlanQty)
+            // The cap uses the group's total quantity, the same total the rate is based on.
+            if (x > planQty)
             {
-                x = (double)info.PlanQty;
+                x = planQty;
             }
 
             // A positive value means more is done than elapsed time predicts. Before the plan
