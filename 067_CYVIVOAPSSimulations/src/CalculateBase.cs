@@ -35,7 +35,7 @@ namespace CYVIVO.APS.Simulations
 
         public static double CalculateAmount(AlgorithmMarking pt, double duration, double SAM, int wns = 0, double eff = 1)
         {
-            var amount = duration * SAM * eff;
+            var amount = duration * 3600d * eff / SAM;
             
             return amount;
         }
