@@ -219,7 +219,8 @@ namespace CYVIVO.APS.Simulations
             {
                 // Only the first manual entry matching the process order is used; an empty list
                 // gives null.
-                manual = lstManual.FirstOrDefault(x => x.ProcessTechOrderId == processOrderId);
+                manual = lstManual.FirstOrDefault(x => x.ProcessTechOrderId == processOrderId &&
+                    x.PersistenceStatus != PersistenceStatus.Deleted);
             }
 
             return manual;
@@ -242,8 +243,8 @@ namespace CYVIVO.APS.Simulations
                 else
                     man.PersistenceStatus = PersistenceStatus.Deleted;
             }
-            // Deleted entries stay in the list; GetManualEfficient does not check the status, so
-            // they can still be returned as overrides.
+            // Deleted entries stay in the list; GetManualEfficient skips them, so they are not
+            // returned as overrides.
             DicManualEff[strKey].RemoveAll(x => lstToDel.Contains(x));
         }
         /// <summary>設定人工產品效率
