@@ -41,9 +41,8 @@ namespace CYVIVO.APS.Simulations.EventFollows
 
             var eventFollowVMList = new List<EventFollowViewModel>();
             // Merges the plan-task rows of one schedule into one item, keeping the earliest start
-            // and the latest end. The key also holds Status, so rows that differ in status still
-            // become separate items.
-            eventFollowVMs.GroupBy(x => new { x.ProcessTechOrderCode, x.ProductOrderCode, x.CriticalEventName, x.EventScheduleId, x.Status, x.PlanFinishDate, x.ActualFinishDate, x.CriticalNodeType }).ForEach(x =>
+            // and the latest end. Rows that differ in status become one item.
+            eventFollowVMs.GroupBy(x => new { x.ProcessTechOrderCode, x.ProductOrderCode, x.CriticalEventName, x.EventScheduleId, x.PlanFinishDate, x.ActualFinishDate, x.CriticalNodeType }).ForEach(x =>
             {
                 var eventFollowVM = new EventFollowViewModel()
                 {
@@ -53,13 +52,12 @@ namespace CYVIVO.APS.Simulations.EventFollows
                     CriticalEventName = x.Key.CriticalEventName,
                     PlanFinishDate = x.Key.PlanFinishDate,
                     ActualFinishDate = x.Key.ActualFinishDate,
-                    Status = x.Key.Status,
+                    Status = x.First().Status,
                     StartTime = x.Min(p => p.StartTime),
                     EndTime = x.Max(p => p.EndTime)
                 };
                 // For a Simple node the status of the earliest-starting row wins. For a Multiple
-                // node the status of the latest-starting row wins. Because status is part of the
-                // grouping key, every row in a group has the same status anyway.
+                // node the status of the latest-starting row wins.
                 if (x.Count() > 1)
                 {
                     if (x.Key.CriticalNodeType == CriticalNodeType.Simple)
@@ -94,7 +92,7 @@ namespace CYVIVO.APS.Simulations.EventFollows
             if (criteria.GuidanceDate.BeginValue.HasValue && criteria.GuidanceDate.EndValue.HasValue)
             {
                 //4:要求完成开始时间和结束都不为空
-                eventFollowVMList = eventFollowVMList.Where(p => p.GuidanceFinishDate > criteria.GuidanceDate.BeginValue && p.GuidanceFinishDate < criteria.GuidanceDate.EndValue).ToList();
+                eventFollowVMList = eventFollowVMList.Where(p => p.GuidanceFinishDate >= criteria.GuidanceDate.BeginValue && p.GuidanceFinishDate <= criteria.GuidanceDate.EndValue).ToList();
             }
             else if (criteria.GuidanceDate.BeginValue.HasValue)
             {
