@@ -288,10 +288,10 @@ namespace CYVIVO.APS.Simulations.EventSchedules
                 {
                     var nextSch = EventWorkOrderScheduleDic[schId];
 
-                    // This return leaves the whole loop, so the remaining end checkpoints are
-                    // skipped.
+                    // This continue skips only this checkpoint, so the remaining end checkpoints
+                    // are still walked.
                     if (!nextSch.ActualFinishDate.HasValue && !nextSch.GuidanceFinishDate.HasValue)
-                        return;
+                        continue;
 
                     DateTime? finishTime = nextSch.ActualFinishDate.HasValue ? nextSch.ActualFinishDate.Value : nextSch.GuidanceFinishDate;
                     string taskId = PlanTaskDetailDic[nextSch.PlanTaskDetailId].PlanTaskId;
