@@ -71,9 +71,8 @@ namespace CYVIVO.APS.Simulations.EventWorkOrderUrges
             //查询时对辅助导引时间进行过滤
             if (criteria.GuidanceDate.BeginValue.HasValue && criteria.GuidanceDate.EndValue.HasValue)
             {
-                // With both bounds the range is exclusive at each end, but a single bound is
-                // inclusive, so a date exactly on a bound is dropped only when both are given.
-                data = data.Where(p => p.GuidanceFinishDate > criteria.GuidanceDate.BeginValue && p.GuidanceFinishDate < criteria.GuidanceDate.EndValue).ToList();
+                // With both bounds the range is inclusive at each end, as with a single bound.
+                data = data.Where(p => p.GuidanceFinishDate >= criteria.GuidanceDate.BeginValue && p.GuidanceFinishDate <= criteria.GuidanceDate.EndValue).ToList();
             }
             else if (criteria.GuidanceDate.BeginValue.HasValue)
             {
@@ -173,8 +172,7 @@ namespace CYVIVO.APS.Simulations.EventWorkOrderUrges
                     ResourceName = g.Name
                 });
 
-            // Mirrors the guidance filter: exclusive when both bounds are set, inclusive for one
-            // bound.
+            // Exclusive when both bounds are set, inclusive for one bound.
             if (criteria.ProductionDate.BeginValue.HasValue && criteria.ProductionDate.EndValue.HasValue)
                 query.Where<PlanTask>((q, p) => p.StartTime > criteria.ProductionDate.BeginValue && p.StartTime < criteria.ProductionDate.EndValue);
             else if (criteria.ProductionDate.BeginValue.HasValue)
