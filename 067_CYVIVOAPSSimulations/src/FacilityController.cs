@@ -21,9 +21,9 @@ namespace CYVIVO.APS.Simulations
         /// <returns></returns>
         public virtual DateTime GetLastCanStartTime(Facility fa,double excludeId=-1)
         {
-            // Tasks marked D (deleted) are ignored. Max throws InvalidOperationException when the
-            // resource has no remaining task, and excludeId is never used here.
-            return Sim.DicAllProdTask.Values.Where(x => x.OperateType != Common.Schedulings.DBOperateType.D && x.ResourceID == fa.ID).Max(x => x.EndTime);
+            // Tasks marked D (deleted) are ignored. A resource with no remaining task yields
+            // DateTime.MinValue, and excludeId is never used here.
+            return Sim.DicAllProdTask.Values.Where(x => x.OperateType != Common.Schedulings.DBOperateType.D && x.ResourceID == fa.ID).Select(x => x.EndTime).DefaultIfEmpty(DateTime.MinValue).Max();
         }
         /// <summary>
         /// 获取资源day开始时间
@@ -93,14 +93,14 @@ namespace CYVIVO.APS.Simulations
                     var tasks = Sim.ProdTaskPool.GetResourceProductionTask(fa.ID);
                     faVps = tasks.Where(x => x.Status != Common.Schedulings.TaskPlanStatus.Unplanned && !excludeIds.Contains(x.ID)).ToList();
                 }
-                // Only the first task covering start is used. If its end falls inside another
-                // task, start is not pushed again, so back-to-back tasks move start by only one
-                // slot.
-                lastTask = faVps.FirstOrDefault(x => (start - x.StartTime).TotalSeconds >= 0 && x.EndTime >= start);//当开始时间落在资源占用时间段
+                // Start is pushed to the end of each task covering it until no task covers it,
+                // so back-to-back tasks move start past all of them.
+                lastTask = faVps.FirstOrDefault(x => (start - x.StartTime).TotalSeconds >= 0 && x.EndTime > start);//当开始时间落在资源占用时间段
 
-                if (lastTask != null)
+                while (lastTask != null)
                 {
                     start = lastTask.EndTime;
+                    lastTask = faVps.FirstOrDefault(x => (start - x.StartTime).TotalSeconds >= 0 && x.EndTime > start);
                 }
             }
             #endregion
@@ -195,17 +195,7 @@ namespace CYVIVO.APS.Simulations
                 // In Stage scope the target set is the parent plus its children. A child resolves
                 // to its parent first, so any member of a stage selects the whole stage.
                 var cur = Sim.DicAllFacility[setting.ResourceId];
-                if (cur.Childs.IsNullOrEmpty() && cur.ParentId <= 0)
-                    resourceIds.Add(setting.ResourceId);
-                else
-                {
-                    List<double> ids = new List<double>();
-                    if (cur.ParentId > 0)
-                        cur = Sim.DicAllFacility[cur.ParentId];
-                    ids.Add(cur.ID);
-                    ids.AddRange(cur.Childs.Select(x => x.ID));
-                    resourceIds = ids.Distinct().ToList();
-                }
+                resourceIds = StageResourceIds(cur);
             }
             else
             {
@@ -264,6 +254,18 @@ namespace CYVIVO.APS.Simulations
             return result;
         }
 
+        private List<double> StageResourceIds(Facility cur)
+        {
+            if (cur.Childs.IsNullOrEmpty() && cur.ParentId <= 0)
+                return new List<double> { cur.ID };
+            List<double> ids = new List<double>();
+            if (cur.ParentId > 0)
+                cur = Sim.DicAllFacility[cur.ParentId];
+            ids.Add(cur.ID);
+            ids.AddRange(cur.Childs.Select(x => x.ID));
+            return ids.Distinct().ToList();
+        }
+
         /// <summary>
         /// 移除资源在日期范围内的特殊时间
         /// </summary>
@@ -273,8 +275,8 @@ namespace CYVIVO.APS.Simulations
         public virtual Dictionary<double, IEnumerable<DateTime>> RemoveSpecialTime(Facility facility, DateTime startDate, DateTime endDate,
             ResourceScope scope, SchedulingSnapshotCollection snapshots)
         {
-            // Same date checks as SetSpecialTime. Scope has no Stage branch here, so anything
-            // other than Single or All means every active resource.
+            // Same date checks as SetSpecialTime. Stage selects the parent and its children;
+            // anything other than Single, All or Stage means every active resource.
             if (startDate < DateTime.Today)
                 throw new Domain.Validation.ValidationException(System.StringExtension.L10nFormat("开始日期[{0:yyyy-MM-dd}]不能小于今天", startDate));
 
@@ -286,6 +288,8 @@ namespace CYVIVO.APS.Simulations
                 resourceIds.Add(facility.ID);
             else if (scope == ResourceScope.All)
                 resourceIds.AddRange(Sim.DicAllFacility.Values.Where(p => p.IsActivity && p.WorkShopID == facility.WorkShopID).Select(p => p.ID));
+            else if (scope == ResourceScope.Stage)
+                resourceIds = StageResourceIds(facility);
             else
             {
                 resourceIds.AddRange(Sim.DicAllFacility.Values.Where(p => p.IsActivity).Select(p => p.ID));
