@@ -148,6 +148,11 @@ namespace CYVIVO.APS.Simulations.PlanManageViewModels.ImportPlanManages
                     result = false;
                 }
             }
+            else if (!ProductOrderCodeDic.ContainsKey(dr[0].ToString()) || ProductOrderCodeDic[dr[0].ToString()].Id != ProcessTechOrderCodeDic[processCode].ProductOrderId)
+            {
+                messageTip = "与生产订单不对应".L10N();
+                result = false;
+            }
             return result;
         }
         /// <summary>
@@ -210,8 +215,8 @@ namespace CYVIVO.APS.Simulations.PlanManageViewModels.ImportPlanManages
                         }
                         else
                         {
-                        // A resource is cached on first success, so a later row with the same code
-                        // skips the type and factory checks against its own sheet and order.
+                        // A resource is cached on first success; a later row with the same code is
+                        // checked against its own sheet and order below.
                         WipResourceCodeDic.Add(resCode, wipResource);
                         }
                     }
@@ -219,6 +224,20 @@ namespace CYVIVO.APS.Simulations.PlanManageViewModels.ImportPlanManages
                 else
                 {
                     messageTip = "不存在于系统".L10N();
+                    result = false;
+                }
+            }
+            else
+            {
+                var cachedRes = WipResourceCodeDic[resCode];
+                if (!ProcessTechOrderCodeDic.ContainsKey(dr[1].ToString()) || (cachedRes.ProcessTechTypeId.HasValue && ProcessTechOrderCodeDic[dr[1].ToString()].ProcessTech.ProcessTechTypeId != cachedRes.ProcessTechTypeId.Value))
+                {
+                    messageTip = "与制程单的制程类型不对应".L10N();
+                    result = false;
+                }
+                else if (!ProductOrderCodeDic.ContainsKey(dr[0].ToString()) || (ProductOrderCodeDic[dr[0].ToString()].FactoryId.HasValue && ProductOrderCodeDic[dr[0].ToString()].FactoryId != cachedRes.FactoryId))
+                {
+                    messageTip = "与生产订单指定的分配工厂不匹配".L10N();
                     result = false;
                 }
             }
