@@ -1045,8 +1045,9 @@ namespace CYVIVO.APS.Simulations.PlanManageViewModels
             }
             var list = viewModels.ToList(pagingInfo);
             var productOrderIdsOfGenerate = list.Select(p => p.ProductOrderId).Distinct().ToList();
-            // The same paging is applied a second time, to the order query.
-            var results = Query<ProductOrder>().Where(p => productOrderIdsOfGenerate.Contains(p.Id)).ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+            // The order query is not paged again, because the ids already come from one page.
+            var results = Query<ProductOrder>().Where(p => productOrderIdsOfGenerate.Contains(p.Id)).ToList((PagingInfo)null, new EagerLoadOptions().LoadWithViewProperty());
+            results.SetTotalCount(list.TotalCount);
 
             return results;
         }
