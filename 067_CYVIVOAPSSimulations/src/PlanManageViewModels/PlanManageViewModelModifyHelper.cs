@@ -82,9 +82,6 @@ namespace CYVIVO.APS.Simulations.PlanManageViewModels
             }
             var planNos = Service.Resolve<NumberRuleController>().GenerateSegment(planNoConfig.NumberRule.Id, EntityListToImport.Count).ToList();
             var excetedIds = Simulation.ProdTaskPool.DicAllProdTask.Values.Where(p => exceptedStatus.Contains(p.Status)).Select(p => p.ID).ToList();
-            // Imported plans whose status is released or running are added too, so the overlap
-            // cleanup never moves them.
-            excetedIds.AddRange(EntityListToImport.Where(p => p.Status.HasValue && exceptedStatus.Contains(p.Status.Value)).Select(p => p.Id).ToList());
 
             // The list is ordered by required delivery, so earlier deliveries are placed first and
             // later ones are pushed behind them. planNos holds exactly one number for each plan.
@@ -95,6 +92,7 @@ namespace CYVIVO.APS.Simulations.PlanManageViewModels
                 // Released or running tasks keep the times they were given and are not checked for
                 // overlaps.
                 if (!exceptedStatus.Contains(pt.Status)) CleanUpOverlapping(pt, excetedIds);
+                else excetedIds.Add(pt.ID);
                 Simulation.ProdTaskPool.AddProductionTask(pt, true);//当前预排任务生产要排的任务，且要进行拆分合并
                 // The ids are recorded so that later imported tasks move after these tasks rather
                 // than pushing them.
