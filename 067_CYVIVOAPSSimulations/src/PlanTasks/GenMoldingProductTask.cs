@@ -129,6 +129,7 @@ namespace CYVIVO.APS.Simulations.PlanTasks
             foreach (var tempMould in mouldList.Where(p => p.ItemId == order.CaculateItemID && validMouldIdList.Contains(p.MouldId)))
             {
                 result = true;
+                unGenPTOrderList.RemoveAll(p => p.GenerateStatus == GenerateStatus.Success);
                 // The family is every row with the same mould and main item. All of its items are
                 // produced in one shot.
                 var currMList = mouldList.Where(p => p.MouldId == tempMould.MouldId && p.MouldMainItemId == tempMould.MouldMainItemId).ToList();
@@ -149,9 +150,9 @@ namespace CYVIVO.APS.Simulations.PlanTasks
                     canGenPTOrders = canGenPTOrders.Where(p => p.ResourceGroupId == order.ResourceGroupId);
                 }
                 var canGenPTOrderList = canGenPTOrders.ToList();
-                // Only orders of the first process type encountered are kept, so one task never
+                // Only orders of the base order's process type are kept, so one task never
                 // mixes process routes.
-                canGenPTOrderList = canGenPTOrderList.GroupBy(p => p.ProcessTechTypeId).Select(p => p.ToList()).ToList()[0];
+                canGenPTOrderList = canGenPTOrderList.Where(p => p.ProcessTechTypeId == order.ProcessTechTypeId).ToList();
 
                 //常模工单项次非主料对应工单对应物料在工单配置中同一条记录
                 var excludeOrderIds = canGenPTOrderList
