@@ -330,9 +330,10 @@ namespace CYVIVO.APS.Simulations.PlanTasks
                 // batching is on and the running total is already above the split size. The total
                 // is checked before the current order is added, so a batch can exceed the limit by
                 // one order. The current detail then goes into the fresh batch.
-                if (!(!productionTaskDetailList.Select(p => p.ProductOrderID).ToList().Contains(viewModelItem.ProductOrderId)
+                if (productionTaskDetailList.Count > 0
+                    && (!(!productionTaskDetailList.Select(p => p.ProductOrderID).ToList().Contains(viewModelItem.ProductOrderId)
                     && valueAndPriorities != null && valueAndPriorities.Count > 0)
-                    || (Sim.Settings.IsGreaterPTOrderAmount && allOrderQty > Sim.Settings.GreaterPTOrderAmout))
+                    || (Sim.Settings.IsGreaterPTOrderAmount && allOrderQty > Sim.Settings.GreaterPTOrderAmout)))
                 {
                     //拆分后统一添加到页面上去
                     allOrderQty = 0;
