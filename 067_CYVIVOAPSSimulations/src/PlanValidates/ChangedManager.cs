@@ -143,11 +143,15 @@ namespace CYVIVO.APS.Simulations.PlanValidates {
                     }
                     finally {
                         //完成架构处理
-                        uiContext.Send(UICompleted, null);
-						// Cleared only after Completed has run on the UI thread, so a new run
-						// cannot start while the old Completed handler is still executing.
-						IsRunning = false;
-                        CurrentCommand = null;
+                        try {
+                            uiContext.Send(UICompleted, null);
+                        }
+                        finally {
+							// Cleared only after Completed has run on the UI thread, so a new run
+							// cannot start while the old Completed handler is still executing.
+							IsRunning = false;
+                            CurrentCommand = null;
+                        }
                     }
                 });
 
