@@ -39,7 +39,7 @@ namespace CYVIVO.APS.Simulations.PlanValidates {
                     var exceptionData = new TaskExceptionSingleViewModel(task, dtl) {
                         ExceptionType = ExceptionType.PromiseDelivery,
                         NewValue = newValue,
-                        OldValue = task.StartTime,
+                        OldValue = task.EndTime,
                         ExceptionDescribe = msg,
                         AutoProcess = false
                     };
