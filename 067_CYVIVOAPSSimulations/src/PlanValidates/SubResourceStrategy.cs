@@ -37,12 +37,14 @@ namespace CYVIVO.APS.Simulations.PlanValidates
             // window; a null start or end leaves that side open.
             var EnableBarIds = SubResourceBars.Where(x => (x.StartTime == null || x.StartTime < DateTime.Now) && (x.EndTime == null || x.EndTime > DateTime.Now) && x.State == State.Enabled).ToDictionary(x => x.Id, y => y);
             // A task is checked when any active barcode is missing from the usable set; every
-            // sub-resource of such a task is then reported.
+            // sub-resource of such a task whose barcode is not usable is then reported.
             var checkSubResBarTasks = tasks.Where(x => x.ActiveSubResBarID.Any(y => !EnableBarIds.ContainsKey(y)));//跟已启用的副资源进行比较
             foreach (var task in checkSubResBarTasks)
             {
                 foreach (var sr in task.SubResList)
                 {
+                    if (EnableBarIds.ContainsKey(sr.SubResBarId))
+                        continue;
                     foreach (var taskDetail in task.ActiveDetails)
                     {
                         // A barcode that still exists in master data but is expired or disabled is
