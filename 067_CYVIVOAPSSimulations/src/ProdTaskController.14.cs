@@ -157,11 +157,6 @@ namespace CYVIVO.APS.Simulations
                 prod.PlanStartTime = task.StartTime;
                 prod.PlanEndTime = task.EndTime;
             }
-            // Overwrites the times set just above, so every detail leaves with the task's own
-            // start and end whatever the mode; the per-detail chaining still advances toStart for
-            // the next detail.
-            prod.PlanStartTime = task.StartTime;
-            prod.PlanEndTime = task.EndTime;
             if (facility != null)
                 prod.IsOutsource = facility.IsOutMade;
             prod.ProcessTechId = detail.ProcessTechID;
