@@ -240,7 +240,7 @@ namespace CYVIVO.APS.Simulations
         /// </summary>
         private DateTime CaculationNewStart(ProductionTask vp, ProductionTask preVp, double resId, DateTime start)
         {
-            if (preVp != null)
+            if (preVp != null && Sim.SetTimePool != null)
             {
                 // The behind time is recomputed because it depends on which task follows preVp,
                 // and that follower may now be vp.
