@@ -248,6 +248,7 @@ namespace CYVIVO.APS.Simulations
 
             if (behindBeside != null)
             {
+                currents.Remove(behindBeside);
                 currents.Insert(0, behindBeside);
 
                 toStart = behindBeside.StartTime;
