@@ -292,7 +292,7 @@ namespace CYVIVO.APS.Simulations
             {
                 double sam = 0;
                 double durationPC = 0;
-                ValueAndPriority vap = Sim.SamPool.GetSAM(vp, vd, vp.ResourceID, true);
+                ValueAndPriority vap = Sim.SamPool.GetSAM(vp, vd, resourceId, true);
                 if (vap != null)
                 {
                     sam = vap.GetSamValue(start);
