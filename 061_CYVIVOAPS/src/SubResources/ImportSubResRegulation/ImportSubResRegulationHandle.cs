@@ -259,9 +259,9 @@ namespace CYVIVO.APS.SubResources.ImportSubResRegulation
             if (isSuccess)
             {
                 var subResStrategy = AppRuntime.Service.Resolve<SubResStrategyController>().GetSubResStrategyByCode(value);
-                // After the code is known, a non-empty cell at position 7 must equal the
+                // After the code is known, a non-empty cell at position 8 must equal the
                 // strategy's name.
-                if (Convert.ToString(dr.ItemArray[7]) != string.Empty && subResStrategy.Name != Convert.ToString(dr.ItemArray[7]))
+                if (Convert.ToString(dr.ItemArray[8]) != string.Empty && subResStrategy.Name != Convert.ToString(dr.ItemArray[8]))
                 {
                     messageTip = "和副资源策略名称要对应".L10N();
                     isSuccess = false;
