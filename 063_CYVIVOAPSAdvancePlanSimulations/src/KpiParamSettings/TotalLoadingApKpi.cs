@@ -42,8 +42,8 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.KpiParamSettings
                 }
             }
             // Example: loading 80 over capacity 100 gives "80(80%)". With zero capacity the
-            // percentage part is a division by zero.
-            string ret = string.Format("{0}({1}%)", Math.Round(totalLoading, 1), Math.Round(totalLoading / totalCapacity * 100.0, 1));
+            // percentage part is reported as 0.
+            string ret = string.Format("{0}({1}%)", Math.Round(totalLoading, 1), totalCapacity > 0 ? Math.Round(totalLoading / totalCapacity * 100.0, 1) : 0);
             return ret;
         }
     }
