@@ -143,7 +143,7 @@ namespace CYVIVO.APS.Kitting.ForbidExpands
 
             returns = new EntityList<ForbidExpand>();
             // A filled extension property matches any stored rule whose property group intersects
-            // it. An empty one matches only rules with an empty string stored.
+            // it. An empty one matches only rules with no property stored (empty or null).
             if (itemExtProp.IsNotEmpty())
             {
                 var itemPropertyValuePool = new CYVIVO.Items.ItemPropertyValuePool();
@@ -164,9 +164,8 @@ namespace CYVIVO.APS.Kitting.ForbidExpands
             {
                 allEntity.ForEach(r =>
                 {
-                    // This is a plain comparison with the empty string, so a row whose ItemExtProp
-                    // is null is not added.
-                    if (r.ItemExtProp == "") returns.Add(r);
+                    // A row whose ItemExtProp is null counts as empty.
+                    if (string.IsNullOrEmpty(r.ItemExtProp)) returns.Add(r);
                 });
                 return returns;
             }

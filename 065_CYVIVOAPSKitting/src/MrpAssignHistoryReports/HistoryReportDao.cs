@@ -323,10 +323,10 @@ namespace CYVIVO.APS.Kitting.MrpAssignHistoryReports
             foreach (var item in list)
             {
                 // The stored KittingQty is in component units. Dividing by UnitQty turns it into
-                // parent units and rounds it. Example: KittingQty 12 with UnitQty 4 gives 3, and
-                // 10 with UnitQty 4 gives 2.5, which is rounded to 2 because Math.Round defaults
-                // to banker's rounding.
-                item.KittingQty = Math.Round(item.KittingQty / item.UnitQty);
+                // parent units, rounded down. Example: KittingQty 12 with UnitQty 4 gives 3, and
+                // 15 with UnitQty 2 gives 7.5, which becomes 7. A zero UnitQty leaves it as is.
+                if (item.UnitQty != 0)
+                    item.KittingQty = Math.Floor(item.KittingQty / item.UnitQty);
 
                 // A line that was never kitted should not show an expected kitting date, so any
                 // stored date is cleared for it.

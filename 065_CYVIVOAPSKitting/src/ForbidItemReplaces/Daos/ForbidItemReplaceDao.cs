@@ -137,7 +137,7 @@ namespace CYVIVO.APS.Kitting.ForbidItemReplaces.Daos
             {
                 foreach (var frInfo in entities)
                 {
-                    if (frInfo.ItemExtProp == "")
+                    if (string.IsNullOrEmpty(frInfo.ItemExtProp))
                     {
                         return frInfo;
                     }
