@@ -21,8 +21,8 @@ namespace CYVIVO.APS.Kitting.MrpVersionCompares
     {
         /// <summary>
         /// Records every purchase suggestion that found no partner in the other run. Rows are
-        /// grouped by demand key so each group yields one compare row, from list 1 as new and from
-        /// list 2 as missing.
+        /// grouped by demand key so each group yields one compare row, from list 1 (earlier run) as
+        /// cancelled and from list 2 (later run) as new.
         /// </summary>
         protected virtual void CompareNewPurchaseAdvice()
         {
@@ -189,9 +189,9 @@ namespace CYVIVO.APS.Kitting.MrpVersionCompares
                 {
                     pc.SupplyItemExtPropName = string.Concat(supplyExtPropName);
                 }
-                // Reversed rows exist only in the second run and are typed NotExit. Rows that
-                // exist only in the first run are typed NewAdd.
-                pc.CompareType = isReverse ? CompareType.NotExit : CompareType.NewAdd;
+                // Reversed rows exist only in the second (later) run and are typed NewAdd. Rows
+                // that exist only in the first run are typed NotExit.
+                pc.CompareType = isReverse ? CompareType.NewAdd : CompareType.NotExit;
             }
             PurchaseAdviceCompareList.Add(pc);
         }

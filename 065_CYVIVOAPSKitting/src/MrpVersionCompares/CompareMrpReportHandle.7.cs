@@ -35,7 +35,7 @@ namespace CYVIVO.APS.Kitting.MrpVersionCompares
                     var productHistoryAdviceModels1 = productAdvices.Value.ToList();
 
                     // An item key missing from version 2 stays uncompared here, so it is later
-                    // recorded as valid (only in version 1).
+                    // recorded as invalid (only in version 1).
                     if (!groupProductAdviceList2.TryGetValue(itemInfos.Key, out var productAdviceActions) ||
                         !productAdviceActions.TryGetValue(productAdvices.Key, out var productAdviceModels2))
                     {
@@ -65,7 +65,7 @@ namespace CYVIVO.APS.Kitting.MrpVersionCompares
             {
 
                 var addList = group.Value.ToList();
-                // A null second list makes CreatePoAdviceVersion record the group as valid (only
+                // A null second list makes CreatePoAdviceVersion record the group as invalid (only
                 // in version 1).
                 CreatePoAdviceVersion(addList, null);
             }
@@ -80,7 +80,7 @@ namespace CYVIVO.APS.Kitting.MrpVersionCompares
 
                 var addList = group.Value.ToList();
                 // isReverse puts these values on the new side of the change string and records the
-                // group as invalid (only in version 2).
+                // group as valid (new in version 2).
                 CreatePoAdviceVersion(addList, null, true);
             }
         }
@@ -166,7 +166,7 @@ namespace CYVIVO.APS.Kitting.MrpVersionCompares
                 poAdviceVersion.DemandQty = string.Concat(demandQty1);
                 poAdviceVersion.StockAssignQty = string.Concat(stockAssignQty1);
                 poAdviceVersion.InProcessAssignQty = string.Concat(inProcessAssignQty);
-                poAdviceVersion.CompareType = isReverse ? CompareType.Invalid : CompareType.Valid;
+                poAdviceVersion.CompareType = isReverse ? CompareType.Valid : CompareType.Invalid;
             }
 
             ProductAdviceCompareList.Add(poAdviceVersion);
