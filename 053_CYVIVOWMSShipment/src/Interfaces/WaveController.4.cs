@@ -214,6 +214,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             // Everything below runs in one "WMS" transaction, so nothing is persisted unless the
             // scope reaches Complete; any exception rolls back task, assign, stock, sowing and
             // serial-number changes together.
+            Action runAllotRule = null;
+            WaveState waveState;
             using (var scope = DbAccesserFactory.TransactionScope("WMS"))
             {
                 //更新任务组成功
@@ -256,7 +258,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 //创建拆分的新的assign
                 if (submitData.ConfirmPickingQty < assign.AssignQty)
                 {
-                    CreateAssignDtlAndTask(wavePlan, assign, submitData.ConfirmPickingQty, drs);
+                    runAllotRule = CreateAssignDtlAndTask(wavePlan, assign, submitData.ConfirmPickingQty, drs);
                 }
                 //更新assign
                 assign.PickingStorageLocationId = pickLlOnhand.StorageLocationId;
@@ -350,8 +352,10 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 // The plan is reloaded after commit, so the returned state is the persisted one
                 // and not the in-memory copy.
                 wavePlan= RF.GetById<WavePlan>(task.BillId);
-                return wavePlan.WaveState;
+                waveState = wavePlan.WaveState;
             }
+            runAllotRule?.Invoke();
+            return waveState;
         }
 
         /// <summary>

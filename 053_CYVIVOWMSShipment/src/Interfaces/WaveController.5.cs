@@ -361,7 +361,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
         }
 
         #region  分配作业
-        private void CreateAssignDtlAndTask(WavePlan wavePlan, WavePlanAssign wavePlanAssign, decimal ConfirmPickingQty,string empCode)
+        private Action CreateAssignDtlAndTask(WavePlan wavePlan, WavePlanAssign wavePlanAssign, decimal ConfirmPickingQty,string empCode)
         {
             //创建一个分配数据并生成task
             WavePlanAssign copyAssign = new WavePlanAssign();
@@ -383,12 +383,14 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             var taskData=AppRuntime.Service.Resolve<WavePlanTaskController>().CreateTask(taskList);
 
             //执行分配规则
-            AsyncHelper.InvokeSafe(() =>
+            // Returned to the caller, which starts it once its transaction scope has been disposed.
+            Action runAllotRule = () => AsyncHelper.InvokeSafe(() =>
             {
                 AppRuntime.Service.Resolve<TaskController>().ExecuteTaskAllotRule(taskData);
             });
 
             copyAssign.Save();
+            return runAllotRule;
         }
         /// <summary>
         /// 获取波次分配最大ID

@@ -464,10 +464,13 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
                             syncConfig.ConfigName
                         );
 
-                        // A null or failed batch_get response adds no ids. The rows it covered
-                        // then count as missing and fall through to insert below, so a failed
-                        // lookup can turn updates into inserts.
-                        if (batchQueryResponse?.data?.records != null && batchQueryResponse.data.records.Any())
+                        // A null or failed batch_get response keeps its ids on the update path;
+                        // only ids missing from a successful response fall through to insert below.
+                        if (batchQueryResponse?.data == null || batchQueryResponse.code != 0)
+                        {
+                            existingRecordIds.AddRange(currentQueryBatch);
+                        }
+                        else if (batchQueryResponse.data.records != null && batchQueryResponse.data.records.Any())
                         {
                             existingRecordIds.AddRange(
                                 batchQueryResponse.data.records.Select(x => x.record_id)
@@ -494,7 +497,8 @@ namespace CYVIVO.FeiShu.Trancefer.FeiShu
                         }
                     }
 
-                    // From here updateRecords holds only ids confirmed to exist on the table.
+                    // From here updateRecords holds the ids a successful lookup confirmed, and every
+                    // id of a batch whose lookup failed.
                     updateRecords = validUpdateRecords;
                 }
 
