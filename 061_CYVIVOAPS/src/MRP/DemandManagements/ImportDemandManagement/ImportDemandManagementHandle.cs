@@ -120,7 +120,7 @@ namespace CYVIVO.APS.MRP.DemandManagements.ImportDemandManagement
         }
         /// <summary>
         /// Results are cached by BOM code. Item2 holds the code returned by FindProductBomByCode,
-        /// and it stays empty when the BOM was already in the cache.
+        /// or the cached BOM's product code when the BOM was already in the cache.
         /// </summary>
         private Tuple<bool, string> ValidProductBom(ref Dictionary<string, ProductBom> productBomCodeDic, string context, out string messageTip)
         {
@@ -146,6 +146,8 @@ namespace CYVIVO.APS.MRP.DemandManagements.ImportDemandManagement
                 }
                
             }
+            else
+                reutrncontext = productBomCodeDic[context].ProductCode;
             return new Tuple<bool, string>(resut, reutrncontext);
         }
         /// <summary>
@@ -182,8 +184,8 @@ namespace CYVIVO.APS.MRP.DemandManagements.ImportDemandManagement
             ItemCodeDic.Clear();
             CustomerNameDic.Clear();
             EmployeeNameDic.Clear();
-            DemandTypeDic.Clear();
-            DemandStateDic.Clear();
+            DemandTypeDic?.Clear();
+            DemandStateDic?.Clear();
             productBomCodeDic.Clear();
         }
         #endregion
@@ -251,15 +253,17 @@ namespace CYVIVO.APS.MRP.DemandManagements.ImportDemandManagement
                 dm.LineNo = lineNo;//行号
             }
             // These indexers only succeed if validation has already put the cell's text into
-            // DemandTypeDic and DemandStateDic. An unseen key throws KeyNotFoundException.
+            // DemandTypeDic and DemandStateDic; a blank quantity or demand state is left as it is.
             dm.DemandType = (DemandType)DemandTypeDic[demandType];//需求类型
             // A blank order type leaves an existing record's order type as it was, rather than
             // clearing it.
             if (!orderType.IsNullOrEmpty())
                 dm.OrderType = GetOrderTypeCode(orderType);//订单类型
             dm.Item = GetItemCode(item);
-            dm.Qty = decimal.Parse(qty);
-            dm.DemandState = (DemandState)DemandStateDic[demandState];
+            if (!string.IsNullOrWhiteSpace(qty))
+                dm.Qty = decimal.Parse(qty);
+            if (!string.IsNullOrWhiteSpace(demandState))
+                dm.DemandState = (DemandState)DemandStateDic[demandState];
             // A blank assigned quantity resets to zero, even on an existing record.
             if (!string.IsNullOrWhiteSpace(assignqty))
             {
