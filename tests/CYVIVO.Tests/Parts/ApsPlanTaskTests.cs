@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CYVIVO.APS.Common.Schedulings;
+using CYVIVO.APS.CriticalEvents;
+using CYVIVO.APS.Kitting.AlgorithmTemplates.CallBackEvents;
+using CYVIVO.APS.Kitting.MrpAssignReports;
+using CYVIVO.APS.ProcessTechOrders;
+using CYVIVO.APS.Scheduling.DailySchedules;
+using CYVIVO.APS.Scheduling.EventWorkOrderSchedules;
+using CYVIVO.APS.Scheduling.PlanTasks;
+using CYVIVO.APS.Simulations;
+using CYVIVO.Domain;
+using CYVIVO.Resources.Enterprises;
+using CYVIVO.Resources.ProcessTechTypes;
+using CYVIVO.Resources.WipResources;
+using Xunit;
+
+namespace CYVIVO.Tests
+{
+    /// <summary>
+    /// 066/067 的计划任务：已存的关键事件填上计划完成日再保存时，计划明细空着的关键事件完成期被算出；
+    /// 订单跟踪取工艺单的完成数量为其各计划任务之和，且只取所给工艺单；物料齐套回写只清所回写计划明细的 BOM；
+    /// 按工时、SAM 与效率算出的产量
+    /// </summary>
+    [Collection("DataTests")]
+    public class ApsPlanTaskTests
+    {
+        private readonly string _key = Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        public ApsPlanTaskTests()
+        {
+            PartTables.Migrate(typeof(DailySchedule), typeof(PlanTask), typeof(PlanTaskDetail), typeof(PlanTaskDetailBom), typeof(PlanTaskDetailBomSupply),
+                typeof(ProcessTechOrder), typeof(WipResource), typeof(Enterprise), typeof(EnterpriseLevel), typeof(EventWorkOrderSchedule));
+        }
+
+        private ProcessTechOrder NewStep(string code)
+        {
+            var step = new ProcessTechOrder { Code = code, Qty = 10, ProductOrderId = 1, ProcessTechId = 1, ProcessTechItemId = 1, OrderState = ProcessTechOrderState.UNARRANGE };
+            RF.Save(step);
+            return step;
+        }
+
+        private WipResource NewLine()
+        {
+            var level = new EnterpriseLevel { Name = "S" + _key, Type = EnterpriseType.WorkShop };
+            RF.Save(level);
+            var shop = new Enterprise { Code = "S" + _key, Name = "车间" + _key, LevelId = level.Id };
+            RF.Save(shop);
+            var line = new WipResource { Code = "R" + _key, Name = "一号线" + _key, Qty = 1, ResourceState = ResourceState.Enabled, WorkShopId = shop.Id };
+            RF.Save(line);
+            return line;
+        }
+
+        private PlanTask NewTask(WipResource line, params (ProcessTechOrder Step, decimal Amount)[] details)
+        {
+            var start = DateTime.Today.AddDays(-3).AddHours(8);
+            var task = new PlanTask { ResourceId = line.Id, StartTime = start, EndTime = start.AddDays(2), Status = TaskPlanStatus.Undone, PlanNo = "PN" + _key };
+            task.GenerateId();
+            foreach (var (step, amount) in details)
+            {
+                var detail = new PlanTaskDetail { PlanTaskId = task.Id, ProcessTechTaskId = step.Id, PlanAmount = amount, SAM = 50, Eff = 1, UnitQty = 1, IsMainItem = true };
+                detail.GenerateId();
+                task.PlanTaskDetailList.Add(detail);
+            }
+            RF.Save(task);
+            return task;
+        }
+
+        [Fact]
+        public void Giving_a_saved_key_event_a_plan_finish_date_fills_the_empty_key_event_completion_date_of_the_plan_detail()
+        {
+            var step = NewStep("PT" + _key);
+            var line = NewLine();
+            var task = NewTask(line, (step, 10m));
+            var detail = task.PlanTaskDetailList.Single();
+            var finish = DateTime.Today.AddDays(5);
+
+            // 关键事件先不带日期保存，再填上计划完成日保存
+            var keyEvent = new EventWorkOrderSchedule { PlanTaskDetailId = detail.Id, PlanTaskId = task.Id, ProcessTechOrderId = step.Id, CriticalEventId = 1,
+                CriticalNodeType = CriticalNodeType.Crux, SerialNumber = 1 };
+            RF.Save(keyEvent);
+            keyEvent.PlanFinishDate = finish;
+            RF.Save(keyEvent);
+
+            Assert.Equal(finish, RF.Query<PlanTaskDetail>().Where(p => p.Id == detail.Id).ToList().Single().CruxCompleteDate);
+        }
+
+        [Fact]
+        public void The_follow_up_info_of_an_order_split_over_two_plan_tasks_sums_their_reports_and_holds_only_the_asked_order()
+        {
+            var step = NewStep("PT" + _key);
+            var other = NewStep("PO" + _key);
+            var line = NewLine();
+            var first = NewTask(line, (step, 5m));
+            var second = NewTask(line, (step, 5m), (other, 4m));
+            RF.Save(new DailySchedule { PlanTaskId = first.Id, ProcessTechOrderId = step.Id, WipResourceId = line.Id, ShiftId = 1, ProductionDate = DateTime.Today.AddDays(-2), Qty = 3, Sam = 50, DataSource = APS.Scheduling.DailySchedules.SourceType.MES });
+            RF.Save(new DailySchedule { PlanTaskId = second.Id, ProcessTechOrderId = step.Id, WipResourceId = line.Id, ShiftId = 1, ProductionDate = DateTime.Today.AddDays(-1), Qty = 4, Sam = 50, DataSource = APS.Scheduling.DailySchedules.SourceType.MES });
+
+            var infos = AppRuntime.Service.Resolve<PlanTaskController>().GetPlanTasksByTechOrderId(new List<double> { step.Id });
+
+            Assert.Equal(new[] { step.Id }, infos.Keys);
+            var info = infos[step.Id];
+            Assert.Equal((10m, 7m, DateTime.Today.AddDays(-2)), (info.PlanQty, info.DoneQty, info.ActualStartTime.Value));
+        }
+
+        [Fact]
+        public void A_kitting_callback_for_one_plan_detail_leaves_the_bom_rows_of_other_plan_details()
+        {
+            var step = NewStep("PT" + _key);
+            var line = NewLine();
+            var kept = NewTask(line, (step, 5m));
+            var replaced = NewTask(line, (step, 5m));
+            var keptDetail = kept.PlanTaskDetailList.Single();
+            var replacedDetail = replaced.PlanTaskDetailList.Single();
+            foreach (var detail in new[] { keptDetail, replacedDetail })
+            {
+                var bom = new PlanTaskDetailBom { PlanTaskDetailId = detail.Id, ProcessTechOrderId = step.Id, ProcessTechOrderBomId = 1, ItemId = 1, RequireQty = 5, UnitQty = 1 };
+                bom.GenerateId();
+                RF.Save(bom);
+            }
+
+            AppRuntime.Service.Resolve<PlanTaskController>().UpdatePlanTaskDetailBom(new List<DemandCallBackInfo>
+            {
+                new DemandCallBackInfo { DemandId = 1, DemandSourceType = DemandSourceType.生产计划, PlanCode = replaced.PlanNo, ProcessOrderCode = step.Code,
+                    PlanTaskDetailId = replacedDetail.Id, DemandQty = 5 }
+            }, new List<DemandDetailCallBackInfo>());
+
+            Assert.Equal(1, RF.Query<PlanTaskDetailBom>().Where(p => p.PlanTaskDetailId == keptDetail.Id).Count());
+            Assert.Equal(0, RF.Query<PlanTaskDetailBom>().Where(p => p.PlanTaskDetailId == replacedDetail.Id).Count());
+        }
+
+        [Fact]
+        public void The_amount_of_seven_and_a_half_hours_at_sam_36_and_efficiency_0_8_is_600()
+        {
+            Assert.Equal(600d, CalculateBase.CalculateAmount(AlgorithmMarking.AlgorithmLeisureState, 7.5, 36, 0, 0.8), 6);
+            Assert.Equal(7.5, CalculateBase.CalculateDuration(AlgorithmMarking.AlgorithmLeisureState, 36, 600, 0, 0.8), 6);
+        }
+    }
+}
