@@ -205,7 +205,7 @@ namespace CYVIVO.WMS.Shipment
             EntityList<WavePlanAssign> assigns = GetWavePlanAssigns(wavePlanDtlIdList);
             List<double> wavePlanAssignIdList = assigns.Select(p => p.Id).ToList();
 
-            PickingWavePlanAssignData(wavePlanId, wavePlanAssignIdList);
+            PickingWavePlanAssignData(wavePlanId, wavePlanAssignIdList)?.Invoke();
         }
 
         /// <summary>

@@ -162,9 +162,10 @@ namespace CYVIVO.WMS.Shipment
         /// Confirms picking for the selected assign lines in one transaction. It validates them,
         /// splits short picks into new lines and tasks, posts allot and inventory transactions,
         /// then rolls the picked quantities up to the details and the plan. Any exception rolls
-        /// back all of it.
+        /// back all of it. Returns the allot rule of the new tasks, which the caller starts once
+        /// its transaction has committed.
         /// </summary>
-        public virtual void PickingWavePlanAssignData(double wavePlanId, List<double> assignIdList)
+        public virtual Action PickingWavePlanAssignData(double wavePlanId, List<double> assignIdList)
         {
             Action runAllotRule = null;
             using (var tran = DbAccesserFactory.TransactionScope("WMS", IsolationLevel.Unspecified))
@@ -289,7 +290,7 @@ namespace CYVIVO.WMS.Shipment
                 // is passed when nothing was short.
                 var tasks =  AppRuntime.Service.Resolve<WavePlanTaskController>().CreateTask(taskCollectDataList);
                 // The allot rule runs through AsyncHelper.InvokeSafe, outside the calling flow,
-                // once the transaction scope has been disposed and the new tasks are committed.
+                // once the caller's transaction has committed the new tasks.
                 runAllotRule = () => AsyncHelper.InvokeSafe(() =>
                 {
                     //执行波次计划任务运行规则
@@ -298,7 +299,7 @@ namespace CYVIVO.WMS.Shipment
 
                 tran.Complete();
             }
-            runAllotRule?.Invoke();
+            return runAllotRule;
         }
 
         private TaskCollectData CreatePickTask(WavePlan wavePlan, WavePlanDetail detail, WavePlanAssign assign, string employeeNo)

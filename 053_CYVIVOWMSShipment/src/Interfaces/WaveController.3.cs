@@ -196,6 +196,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
 
         private void SubmitPickingTask(SubmitWavePickingData taskData)
         {
+            Action runAllotRule = null;
             using (SingleTransactionScope ts = DbAccesserFactory.TransactionScope("WMS"))
             {
                 // Updating the task row first, with no field set, takes a row lock inside the
@@ -351,12 +352,13 @@ namespace CYVIVO.WMS.Shipment.Interfaces
 
                 // Wave plan pick processing runs after the assignment is saved and inside the same
                 // transaction, so a failure there also rolls back the saved pick.
-                AppRuntime.Service.Resolve<WavePlanController>().PickingWavePlanAssignData(taskManagement.BillId, new List<double>() { waveAssign.Id });
+                runAllotRule = AppRuntime.Service.Resolve<WavePlanController>().PickingWavePlanAssignData(taskManagement.BillId, new List<double>() { waveAssign.Id });
 
                 // Nothing is committed unless every check and save above succeeded. An exception
                 // leaves the scope without Complete and rolls everything back.
                 ts.Complete();
             }
+            runAllotRule?.Invoke();
         }
 
         private CYVIVO.Warehouses.StorageLocation ValidatePickStorageLocation(SubmitWavePickingData submitData)

@@ -8,12 +8,13 @@ using CYVIVO.FeiShu.Trancefer.Trancefers;
 using CYVIVO.Packages;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Shipment;
+using CYVIVO.WMS.Shipment.Interfaces;
 using Xunit;
 
 namespace CYVIVO.Tests
 {
     /// <summary>
-    /// 053 的波次播种与 056 的飞书绑定：分配行号按全等查找（"D1" 不取到 "D10"）；已取消的播种明细不能再次取消，
+    /// 053 的波次播种与 056 的飞书绑定：分配行号按全等查找（"D1" 不取到 "D10"）；验证容器只取该播种工位波次的播种池；已取消的播种明细不能再次取消，
     /// 数量不被重复扣减；波次求解选出共有物料最多的订单；写入一个配置的绑定不改动另一配置对同一主键的绑定
     /// </summary>
     [Collection("DataTests")]
@@ -25,7 +26,7 @@ namespace CYVIVO.Tests
         {
             PartTables.Migrate(typeof(WavePlan), typeof(WavePlanDetail), typeof(WavePlanAssign), typeof(WaveShippingOrderDetail),
                 typeof(SowPool), typeof(SowDetail), typeof(ItemStockData), typeof(ShippingOrder), typeof(ShippingOrderDetail),
-                typeof(ItemPackageRule), typeof(ItemPackageRuleDetail), typeof(SmomFeishuBind));
+                typeof(ItemPackageRule), typeof(ItemPackageRuleDetail), typeof(SmomFeishuBind), typeof(SowStation));
         }
 
         [Fact]
@@ -39,6 +40,23 @@ namespace CYVIVO.Tests
             var assign = AppRuntime.Service.Resolve<WavePlanController>().GetWavePlanAssignByAssignId(wave.Id, "D1");
 
             Assert.Equal("D1", assign?.AssignId);
+        }
+
+        [Fact]
+        public void Validating_a_sow_station_code_returns_the_wave_bound_to_that_station()
+        {
+            var station = new SowStation { Code = "SS-" + _key, Name = "SS-" + _key };
+            var other = new SowStation { Code = "SO-" + _key, Name = "SO-" + _key };
+            RF.Save(station);
+            RF.Save(other);
+            var wave = new WavePlan { Code = "WV-" + _key, WaveState = WaveState.PartSowing, SowStationId = station.Id };
+            var otherWave = new WavePlan { Code = "WO-" + _key, WaveState = WaveState.PartSowing, SowStationId = other.Id };
+            RF.Save(wave);
+            RF.Save(otherWave);
+            RF.Save(new SowPool { LineNo = "1", WavePlanCode = wave.Code, ItemId = 1, AvailableSowQty = 5 });
+            RF.Save(new SowPool { LineNo = "1", WavePlanCode = otherWave.Code, ItemId = 1, AvailableSowQty = 5 });
+
+            Assert.Equal(wave.Code, AppRuntime.Service.Resolve<WaveController>().ValidateContainerCode(station.Code));
         }
 
         [Fact]
