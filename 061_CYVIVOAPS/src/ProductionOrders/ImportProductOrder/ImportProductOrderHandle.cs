@@ -231,13 +231,13 @@ namespace CYVIVO.APS.ProductionOrders.ImportProductOrder
         private bool ValidProductBom(object obj, out string messageTip, DataRow dr)
         {
             var ictString = obj.ToString();
-            // Item2 is the product item code of the BOM. It is filled only when the BOM is fetched
-            // fresh, and stays empty when the BOM code is already cached.
+            // Item2 is the product item code of the BOM. When the BOM code is already cached, the
+            // helper returns the cached BOM's product code.
             var bomResult = ValidProductOrderDataHelper.ValidProductBom(ref productBomCodeDic, ictString, out messageTip);
             bool valResult = bomResult.Item1;
             string productItemCode = bomResult.Item2;
-            // ItemArray[1] is the item-code column. Because Item2 is empty on a cache hit, a
-            // repeated BOM code in a later row fails this comparison.
+            // ItemArray[1] is the item-code column. A repeated BOM code in a later row is compared
+            // with the product code of the cached BOM.
             if (valResult && productItemCode != Convert.ToString(dr.ItemArray[1]))
             {
                 messageTip = "和物料编码要对应".L10N();
