@@ -887,7 +887,7 @@ namespace CYVIVO.WMS.Shipment
             if (itemStockData != null && itemStockData.IsSerialNumber.HasValue && itemStockData.IsSerialNumber.Value && (plan.SourceWarehouseId != plan.StayWarehouseId || itemStockData.SerialModel == SerialModel.序列号跟着仓位走))
             {
                 //获取补货计划Sn
-                EntityList<ReplenishSn> sns = this.GetReplenishSnByAssignIdList(p.ReplenishPlanId, p.AssignId).Where(s => s.AssignId == p.AssignId).AsEntityList();
+                EntityList<ReplenishSn> sns = this.GetReplenishSnByAssignIdList(p.ReplenishPlanId, p.AssignId);
                 decimal snQty = sns.Sum(s => s.Qty);
                 //这里只需要校验序列号数量即可，分配数量已经在其他系统中进行产能限制
                 if (p.ActualQty != snQty) throw new ValidationException("分配ID为:{0}的实际数量:{1}与序列号汇总数量:{2}不一致".L10nFormat(p.AssignId, p.ActualQty, sns.Sum(s => s.Qty)));
@@ -1782,7 +1782,7 @@ namespace CYVIVO.WMS.Shipment
             EagerLoadOptions options = new EagerLoadOptions();
             IEntityQueryer<ReplenishSn> query = this.Query<ReplenishSn>().Where(p => p.ReplenishPlanId == planId);
             if (!assignId.IsNullOrEmpty())
-                query.Where(p => p.AssignId.Contains(assignId));
+                query.Where(p => p.AssignId == assignId);
             options.LoadWithViewProperty();
             return query.ToList<ReplenishSn>(null, options);
         }

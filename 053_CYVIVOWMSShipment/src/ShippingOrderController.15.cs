@@ -187,7 +187,7 @@ namespace CYVIVO.WMS.Shipment
                 // is skipped when none of these lines qualify.
                 var billDtls = p.ShippingOrderDetailList.Where(q => soDtlIds.Contains(q.Id) && (q.OrderState == ShippingOrderState.PartPicking || q.OrderState == ShippingOrderState.Picking)).ToList();
                 //是否需要OQC
-                if (billDtls.Any() && billDtls.Any(q => !q.QuaInspectionState.HasValue || (q.QuaInspectionState == QuaInspectionState.Qualified && q.InspectionResult == InspectionResult.Rejected)))
+                if (billDtls.Any() && billDtls.Any(q => q.QuaInspectionState != QuaInspectionState.Qualified || q.InspectionResult == InspectionResult.Rejected))
                 {
                     throw new ValidationException("发运单:[{0}]明细的OQC状态不是已质检状态或检验结果不合格,不能进行发货操作!".L10nFormat(p.No));
                 }

@@ -73,10 +73,10 @@ namespace CYVIVO.WMS.Shipment
                               task.StockTransList.Add(a.Id, stock);
 
                               // Each task gets its own copy of the line's transData, with these four
-                              // fields taken from its allocation. A task
-                              // therefore carries the owner, project, task number and onhand state
-                              // of the stock it draws from, not the order's shipper.
-                              var taskTransData = CopyTransactionData(transData);
+                              // fields taken from its allocation, so a task carries the owner, project,
+                              // task number and onhand state of the stock it draws from, not the order's
+                              // shipper.
+                              var taskTransData = transData.MapTo<BaseTransactionData>();
                               taskTransData.StorerCode = a.LotLpnOnhandStorerCode;
                               taskTransData.ProjectNo = a.LotLpnOnhandProjectNo;
                               taskTransData.TaskNo = a.LotLpnOnhandTaskNo;
@@ -163,7 +163,7 @@ namespace CYVIVO.WMS.Shipment
                               };
                               task.StockTransList.Add(a.Id, stock);
 
-                              var taskTransData = CopyTransactionData(transData);
+                              var taskTransData = transData.MapTo<BaseTransactionData>();
                               taskTransData.StorerCode = a.LotLpnOnhandStorerCode;
                               taskTransData.ProjectNo = a.LotLpnOnhandProjectNo;
                               taskTransData.TaskNo = a.LotLpnOnhandTaskNo;
@@ -514,26 +514,6 @@ namespace CYVIVO.WMS.Shipment
                     }
                 }
             }
-        }
-
-        private static BaseTransactionData CopyTransactionData(BaseTransactionData source)
-        {
-            return new BaseTransactionData()
-            {
-                StorerCode = source.StorerCode,
-                BillNo = source.BillNo,
-                BillId = source.BillId,
-                BillDetailId = source.BillDetailId,
-                BillDetailNo = source.BillDetailNo,
-                EmployeeNo = source.EmployeeNo,
-                Remark = source.Remark,
-                SourceBillId = source.SourceBillId,
-                SourceBillDtlId = source.SourceBillDtlId,
-                OrderType = source.OrderType,
-                TransactionId = source.TransactionId,
-                TransactionType = source.TransactionType,
-                TaskLevel = source.TaskLevel,
-            };
         }
 
     }

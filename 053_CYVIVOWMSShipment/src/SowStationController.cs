@@ -210,9 +210,9 @@ namespace CYVIVO.WMS.Shipment
         {
             var queryer = Query<SowResources>()
             .Where(p => p.GridNum == gridNum);
-            // Only the first matching row is fetched, so if grid numbers repeat,
+            // All matching rows are fetched and only the first is kept, so if grid numbers repeat,
             // which row comes first depends on the query order.
-            return queryer.FirstOrDefault();
+            return queryer.ToList().FirstOrDefault();
         }
         #endregion
 

@@ -91,9 +91,8 @@ namespace CYVIVO.Recheck.RecheckInspBills
             this.MessageBuilder = e =>
             {
                 var detail = e as RecheckInspBillDetail;
-                // The message uses the parent bill, or loads it from the store, to work out the line
-                // number.
-                var bill = detail.RecheckInspBill ?? RF.GetById<RecheckInspBill>(detail.RecheckInspBillId);
+                // The message uses the parent bill to work out the line number.
+                var bill = detail.RecheckInspBill;
                 var index = AppRuntime.Service.Resolve<BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 return string.Format("行号:{0},项目:{1} 缺少缺陷数".L10N(), index, detail.InspectItemName);
             };
@@ -133,7 +132,7 @@ namespace CYVIVO.Recheck.RecheckInspBills
             this.MessageBuilder = e =>
             {
                 var detail = e as RecheckInspBillDetail;
-                var bill = detail.RecheckInspBill ?? RF.GetById<RecheckInspBill>(detail.RecheckInspBillId);
+                var bill = detail.RecheckInspBill;
                 var index = AppRuntime.Service.Resolve<BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 return string.Format("行号:{0},项目:{1} 无检验结果".L10N(), index, detail.InspectItemName);
             };
@@ -204,7 +203,7 @@ namespace CYVIVO.Recheck.RecheckInspBills
             this.MessageBuilder = e =>
             {
                 var detail = e as RecheckInspBillDetail;
-                var bill = detail.RecheckInspBill ?? RF.GetById<RecheckInspBill>(detail.RecheckInspBillId);
+                var bill = detail.RecheckInspBill;
                 var index = AppRuntime.Service.Resolve<BillBaseController>().IndexOfDetails(detail, bill.DetailList, detail.CheckTag);
                 return string.Format("行号:{0},项目:{1} 样本测试数量须大于等于配置项里配置的默认“生成检验值样本数量”".L10N(), index, detail.InspectItemName);
             };

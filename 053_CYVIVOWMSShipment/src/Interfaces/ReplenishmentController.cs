@@ -311,7 +311,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 if (!taskData.ToLpn.IsNullOrEmpty() && taskData.ToLpn != "*")
                 {
                     var badOns = this.Resolve<InvOnhandController>().GetLotLpnOnhands(taskData.WarehouseId, e => e.Join<StorageLocation>((a, b) => a.StorageLocationId == b.Id && a.Lpn == taskData.ToLpn && b.Code != taskData.ToLocCode && a.Id != confirmOnhand.Id), true);
-                    if (badOns.Count > 0) throw new ValidationException(destination + "LPN{0}只能在" + destination + "库位{1}有库存".L10nFormat(taskData.ToLpn, taskData.ToLocCode) + "");
+                    if (badOns.Count > 0) throw new ValidationException((destination + "LPN{0}只能在" + destination + "库位{1}有库存").L10nFormat(taskData.ToLpn, taskData.ToLocCode) + "");
                 }
                 // "*" stands for "no container", the same placeholder the handheld uses for an
                 // empty LPN.
@@ -976,7 +976,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 if (!submitData.ToLpn.IsNullOrEmpty() && submitData.ToLpn != "*")
                 {
                     var badOns = this.Resolve<InvOnhandController>().GetLotLpnOnhands(submitData.WarehouseId, e => e.Join<StorageLocation>((a, b) => a.StorageLocationId == b.Id && a.Lpn == submitData.ToLpn && b.Code != submitData.ToLocCode && a.Id != confirmOnhand.Id), true);
-                    if (badOns.Count > 0) throw new ValidationException(destination + "LPN{0}只能在" + destination + "库位{1}有库存".L10nFormat(submitData.ToLpn, submitData.ToLocCode) + "");
+                    if (badOns.Count > 0) throw new ValidationException((destination + "LPN{0}只能在" + destination + "库位{1}有库存").L10nFormat(submitData.ToLpn, submitData.ToLocCode) + "");
                 }
                 if (!submitData.ContainerCode.IsNullOrEmpty() && submitData.ContainerCode != "*")
                 {

@@ -354,7 +354,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                     {
                         // The group's summed quantity is split between the matching onhand rows.
                         // Each row but the last keeps at most its own PickingQty, and the last
-                        // row takes what remains.
+                        // row takes what remains; a row left with nothing is not picked.
                         var lastOnhand = dataOnhands.Last();
                         lastOnhand.PickingQty = sn.Value;
                         dataOnhands.Take(dataOnhands.Count - 1).ForEach(e =>
@@ -362,7 +362,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                             if (e.PickingQty > lastOnhand.PickingQty) e.PickingQty = lastOnhand.PickingQty;
                             lastOnhand.PickingQty -= e.PickingQty;
                         });
-                        result.AddRange(dataOnhands);
+                        result.AddRange(dataOnhands.Where(e => e.PickingQty > 0));
                     }
                     else
                     {

@@ -29,10 +29,6 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             var sourceAssigns = so.ShippingOrderAssignList;
             foreach (ShippingOrderDetail soDetail in detailList)
             {
-                // Each detail becomes one row. A detail already added is skipped.
-                if (newDetails.Any(p => p.ShippingOrderDetailId == soDetail.Id))
-                    continue;
-
                 var soDtlMode = new SaleOrderDtlModel();
                 soDtlMode.ShippingOrderId = soDetail.ShippingOrderId;
                 soDtlMode.ShippingOrderDetailId = soDetail.Id;

@@ -173,11 +173,10 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                 var reqDtlItem2 = toreqDtlItems.Where(p => p.ItemId == e.Key.ItemId).FirstOrDefault();
                 toInstallItemQtyDic.TryGetValue(key, out decimal toInstallItemQty);
 
-                // For a new carton every group adds a line, and BoxQty holds the quantity of all
-                // scanned serials across every group.
+                // For a new carton every group adds a line; BoxQty keeps the quantity of all
+                // scanned serials, set with the new carton above.
                 if (toCartonNoData.IsNew || reqDtlItem2 == null)
                 {
-                    toCartonboxDtl.BoxQty = toCartonNoData.IsNew ? shippingOrderSnQty : toCartonboxDtl.BoxQty;
                     //新增“装箱清单明细-物料清单”
                     toreqDtlItems.Add(new RequireDetailItem()
                     {

@@ -190,6 +190,7 @@ namespace CYVIVO.APS.AdvancePlan.AssignProjects
                 assignProjectItemModel.ExecutionOptionModel.LatestMode = assignProjectItem.LatestMode;
                 assignProjectItemModel.ExecutionOptionModel.AssignEndMode = assignProjectItem.AssignEndMode;
                 assignProjectItemModel.ExecutionOptionModel.AssignStartMode = assignProjectItem.AssignStartMode;
+                assignProjectItemModel.ExecutionOptionModel.IsMouldConstraint = assignProjectItem.IsMouldConstraint;
                 // The execution options are marked Unmodified so a freshly built model does not
                 // count as a pending change.
                 assignProjectItemModel.ExecutionOptionModel.PersistenceStatus = PersistenceStatus.Unmodified;
@@ -364,6 +365,7 @@ namespace CYVIVO.APS.AdvancePlan.AssignProjects
                         assProjectItem.LatestMode = item.ExecutionOptionModel.LatestMode;
                         assProjectItem.AssignEndMode = item.ExecutionOptionModel.AssignEndMode;
                         assProjectItem.AssignStartMode = item.ExecutionOptionModel.AssignStartMode;
+                        assProjectItem.IsMouldConstraint = item.ExecutionOptionModel.IsMouldConstraint;
                     }
                     orderItem++;
 

@@ -120,7 +120,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.OrderPlans
             // the changes committed.
             using (SingleTransactionScope ts = DbAccesserFactory.TransactionScope(ApsAdvanceSimCoreEntityDataProvider.ConnectionStringName, IsolationLevel.Unspecified))
             {
-                DeleteOldOrderLoadings(newOrderLoadings);
+                this.Resolve<OrderLoadingController>().DeleteOrderLoading(newOrderLoadings.Select(x => x.ProcessTechOrderId).ToList());
                 RepositoryFactory.Save(eList);
                 RepositoryFactory.Save(ptList);
                 // This list is always empty here; it is saved only to keep the save set alike
@@ -218,7 +218,22 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.OrderPlans
             #region 保存
             using (SingleTransactionScope ts = DbAccesserFactory.TransactionScope(ApsAdvanceSimCoreEntityDataProvider.ConnectionStringName, IsolationLevel.Unspecified))
             {
-                DeleteOldOrderLoadings(newOrderLoadings);
+                var tmpOrderLoadings = newOrderLoadings.ToList();
+                if (tmpOrderLoadings.IsNotEmpty())
+                {
+                    // Existing loadings of every process order that receives new ones are deleted
+                    // first, so the save replaces rather than adds to them; process orders with no
+                    // new loadings keep theirs.
+                    var ptOrderIds = tmpOrderLoadings.Select(x => x.ProcessTechOrderId).ToList();
+                    // Ids are deleted in chunks of 1000 to keep each IN list within database
+                    // parameter limits.
+                    ptOrderIds.SplitDataExecute(tmpIds =>
+                    {
+                        // The delete runs inside the same transaction, so it is rolled back if a
+                        // later save fails.
+                        DB.Delete<OrderLoading>().Where(p => tmpIds.Contains(p.ProcessTechOrderId)).Execute();
+                    }, 1000);
+                }
                 RepositoryFactory.Save(eList);
                 RepositoryFactory.Save(ptList);
                 RepositoryFactory.Save(newOrderLoadings);
@@ -226,26 +241,6 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.OrderPlans
                 ts.Complete();
             }
             #endregion
-        }
-
-        private static void DeleteOldOrderLoadings(IEnumerable<OrderLoading> newOrderLoadings)
-        {
-            var tmpOrderLoadings = newOrderLoadings.ToList();
-            if (tmpOrderLoadings.IsNotEmpty())
-            {
-                // Existing loadings of every process order that receives new ones are deleted
-                // first, so the save replaces rather than adds to them; process orders with no
-                // new loadings keep theirs.
-                var ptOrderIds = tmpOrderLoadings.Select(x => x.ProcessTechOrderId).ToList();
-                // Ids are deleted in chunks of 1000 to keep each IN list within database
-                // parameter limits.
-                ptOrderIds.SplitDataExecute(tmpIds =>
-                {
-                    // The delete runs inside the caller's transaction, so it is rolled back if a
-                    // later save fails.
-                    DB.Delete<OrderLoading>().Where(p => tmpIds.Contains(p.ProcessTechOrderId)).Execute();
-                }, 1000);
-            }
         }
         #endregion
         #region 订单拆单设置

@@ -94,13 +94,14 @@ namespace CYVIVO.Tests
             itemModel.ExecutionOptionModel.IsContinueAssign = true;
             itemModel.ExecutionOptionModel.EarliestMode = AssignMode.ForceAssign;
             itemModel.ExecutionOptionModel.AssignEndMode = AssignMode.END;
+            itemModel.ExecutionOptionModel.IsMouldConstraint = true;
             model.AssignProjectItemList.Add(itemModel);
             var controller = AppRuntime.Service.Resolve<AssignProjectController>();
 
             controller.TransformToSave(new List<AssignProjectModel> { model }, AssignProjectType.AP);
 
             var options = controller.GetAssignProjectViewModelByCode("AP" + _key).AssignProjectItemList.Single().ExecutionOptionModel;
-            Assert.Equal((true, AssignMode.ForceAssign, AssignMode.END), (options.IsContinueAssign, options.EarliestMode, options.AssignEndMode));
+            Assert.Equal((true, AssignMode.ForceAssign, AssignMode.END, true), (options.IsContinueAssign, options.EarliestMode, options.AssignEndMode, options.IsMouldConstraint));
         }
     }
 }

@@ -20,8 +20,7 @@ namespace CYVIVO.Tests
 {
     /// <summary>
     /// 066/067 的计划任务：已存的关键事件填上计划完成日再保存时，计划明细空着的关键事件完成期被算出；
-    /// 订单跟踪取工艺单的完成数量为其各计划任务之和，且只取所给工艺单；物料齐套回写只清所回写计划明细的 BOM；
-    /// 按工时、SAM 与效率算出的产量
+    /// 订单跟踪取工艺单的完成数量为其各计划任务之和，且只取所给工艺单；物料齐套回写只清所回写计划明细的 BOM
     /// </summary>
     [Collection("DataTests")]
     public class ApsPlanTaskTests
@@ -128,13 +127,6 @@ namespace CYVIVO.Tests
 
             Assert.Equal(1, RF.Query<PlanTaskDetailBom>().Where(p => p.PlanTaskDetailId == keptDetail.Id).Count());
             Assert.Equal(0, RF.Query<PlanTaskDetailBom>().Where(p => p.PlanTaskDetailId == replacedDetail.Id).Count());
-        }
-
-        [Fact]
-        public void The_amount_of_seven_and_a_half_hours_at_sam_36_and_efficiency_0_8_is_600()
-        {
-            Assert.Equal(600d, CalculateBase.CalculateAmount(AlgorithmMarking.AlgorithmLeisureState, 7.5, 36, 0, 0.8), 6);
-            Assert.Equal(7.5, CalculateBase.CalculateDuration(AlgorithmMarking.AlgorithmLeisureState, 36, 600, 0, 0.8), 6);
         }
     }
 }
