@@ -196,8 +196,8 @@ namespace CYVIVO.APS.Simulations
             //计算物料需要匹配 如果是正负责钢对线型总任务的合并,不用匹配物料,验证订单必须相同。
             //订单要同 模具
             if (source.AlgorithmMarking == AlgorithmMarking.Combin &&
-                target.ProcessTechOrderIds.ItemsToString(",") != source.ProcessTechOrderIds.ItemsToString(",") &&
-                target.MouldCode != source.MouldCode)
+                (target.ProcessTechOrderIds.ItemsToString(",") != source.ProcessTechOrderIds.ItemsToString(",") ||
+                target.MouldCode != source.MouldCode))
             {
                 return false;
             }
