@@ -22,10 +22,10 @@ namespace CYVIVO.APS.Simulations
         /// <returns></returns>
         protected virtual ProductionTask DoSplitTask(ProductionTask source, double splitQty)
         {
-            // Earliest promised delivery first, larger remaining work first on ties, so the
-            // split-off task takes the most urgent lines.
+            // Latest promised delivery first, larger remaining work first on ties, so the
+            // split-off task takes the same lines the preview marked.
             var detailList = source.ActiveDetails
-                .OrderBy(p => p.PromiseDelivery)
+                .OrderByDescending(p => p.PromiseDelivery)
                 .ThenByDescending(p => p.PlanAmount - p.FinishedAmount - p.OnlineAmount)
                 .ToList();
 
@@ -122,7 +122,7 @@ namespace CYVIVO.APS.Simulations
         /// <returns></returns>
         public virtual ProductionTask UpdateProductionTask(ProductionTask source, double splitQty, bool isCellValueChanged)
         {
-            // Latest promised delivery first, the reverse of DoSplitTask, so the preview marks the
+            // Latest promised delivery first, as in DoSplitTask, so the preview marks the
             // least urgent lines.
             var detailList = source.ActiveDetails
                 .OrderByDescending(p => p.PromiseDelivery)
@@ -168,7 +168,7 @@ namespace CYVIVO.APS.Simulations
             if (firtDetail == null)
                 throw new ValidationException("任务[{0}]没找到主料".L10N().FormatArgs(source.Code));
             //拆分比列
-            double PercentPlanAmout = splitQty / firtDetail.PlanAmount;
+            double PercentPlanAmout = splitQty / source.ActiveDetails.Where(p => p.IsMainItem).Sum(p => p.PlanAmount);
 
             var simulationController = AppRuntime.Service.Resolve<SimulationController>();
 
