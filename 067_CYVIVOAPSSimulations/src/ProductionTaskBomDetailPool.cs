@@ -202,13 +202,13 @@ namespace CYVIVO.APS.Simulations
         {
             if (DicTaskBomDetails != null)
                 DicTaskBomDetails.Clear();
-            DicTaskBomDetails = null;
+            DicTaskBomDetails = new Dictionary<string, List<ProductionTaskBomDetail>>();
             if (LoadedTaskIds != null)
                 LoadedTaskIds.Clear();
-            LoadedTaskIds = null;
+            LoadedTaskIds = new HashSet<string>();
             if (LoadedPtOrderIds != null)
                 LoadedPtOrderIds.Clear();
-            LoadedPtOrderIds = null;
+            LoadedPtOrderIds = new HashSet<double>();
         }
     }
 }
