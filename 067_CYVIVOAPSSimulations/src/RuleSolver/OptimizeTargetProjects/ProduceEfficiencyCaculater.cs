@@ -39,7 +39,7 @@ namespace CYVIVO.APS.Simulations.RuleSolver.OptimizeTargetProjects
             //该方案上的生产效能的平均值
             double ave = durationRateLst.Average();
             //当前工单
-            double durationRate = JobSolutionObj.Duration * dicVfs[JobSolutionObj.ToResID].WorkQty;
+            double durationRate = Math.Round(JobSolutionObj.Duration, 4) * dicVfs[JobSolutionObj.ToResID].WorkQty;
 
             // Efficiency is Duration × the facility's WorkQty, for example 2.5 × 4 = 10. The tests
             // run in order: a value equal to the average is Good before min or max are checked,
