@@ -156,6 +156,14 @@ namespace CYVIVO.APS.Simulations
                 DicProcessTech = processTechInfos.ToDictionary(x => x.ProcessTechId);
             }
 
+            DicSAM_P_M_W_K = DicSAM_P_M_W_K ?? new Dictionary<double, Dictionary<double, Dictionary<double, Dictionary<string, ProcessTechSamInfo>>>>();
+            DicSAM_P_M_WT_K = DicSAM_P_M_WT_K ?? new Dictionary<double, Dictionary<double, Dictionary<string, Dictionary<string, ProcessTechSamInfo>>>>();
+            DicSAM_P_M_W = DicSAM_P_M_W ?? new Dictionary<double, Dictionary<double, Dictionary<double, ProcessTechSamInfo>>>();
+            DicSAM_P_M_WT = DicSAM_P_M_WT ?? new Dictionary<double, Dictionary<double, Dictionary<string, ProcessTechSamInfo>>>();
+            DicSAM_P_M_K = DicSAM_P_M_K ?? new Dictionary<double, Dictionary<double, Dictionary<string, ProcessTechSamInfo>>>();
+            DicSAM_P_C_W = DicSAM_P_C_W ?? new Dictionary<double, Dictionary<string, Dictionary<double, ProcessTechSamInfo>>>();
+            DicSAM_P_C_WT = DicSAM_P_C_WT ?? new Dictionary<double, Dictionary<string, Dictionary<string, ProcessTechSamInfo>>>();
+
             // Each Init_* assigns into its table without clearing it first; a second call
             // overwrites keys but keeps old ones that no longer appear.
             Init_P_M_W_K(TechSamList);
@@ -202,14 +210,13 @@ namespace CYVIVO.APS.Simulations
                         // match.
                         if (facility != null && facility.IsActivity)
                         {
-                            // Properties are grouped over the whole item group, but each value
-                            // stored is the first rule of the machine group, so every property key
-                            // under one machine points to the same rule.
-                            var arrs4 = item2.GroupBy(x => x.ItemExtProp);
+                            // Properties are grouped within the machine group, and each property
+                            // key stores the first rule of that machine with that property.
+                            var arrs4 = item3.GroupBy(x => x.ItemExtProp);
                             DicSAM_P_M_W_K[item.Key][item2.Key.Value][item3.Key.Value] = new Dictionary<string, ProcessTechSamInfo>();
                             foreach (var item4 in arrs4)
                             {
-                                var sam = item3.First();
+                                var sam = item4.First();
                                 DicSAM_P_M_W_K[item.Key][item2.Key.Value][item3.Key.Value][item4.Key] = sam;
                             }
                         }
@@ -238,13 +245,13 @@ namespace CYVIVO.APS.Simulations
 
                     foreach (var item3 in arrs3)
                     {
-                        // As in Init_P_M_W_K, every property key for a machine type maps to the
-                        // first rule of that type.
-                        var arrs4 = item2.GroupBy(x => x.ItemExtProp);
+                        // As in Init_P_M_W_K, each property key for a machine type maps to the
+                        // first rule of that type with that property.
+                        var arrs4 = item3.GroupBy(x => x.ItemExtProp);
                         DicSAM_P_M_WT_K[item.Key][item2.Key.Value][item3.Key] = new Dictionary<string, ProcessTechSamInfo>();
                         foreach (var item4 in arrs4)
                         {
-                            var sam = item3.First();
+                            var sam = item4.First();
                             DicSAM_P_M_WT_K[item.Key][item2.Key.Value][item3.Key][item4.Key] = sam;
                         }
                     }
