@@ -128,7 +128,7 @@ namespace CYVIVO.APS.Simulations
                 FromDB = false
             }));
             // Tasks starting inside the frozen area or already in production are not compared.
-            // Sorting by start lets each task be compared only with its next neighbour.
+            // Sorting by start lets each task's comparisons stop once later tasks start after its end.
             lstAll = lstAll.Where(x => x.Start > Sim.DateFrozenArea && x.Status != TaskPlanStatus.InProduction).OrderBy(x => x.Start).ToList();
             var tasksDic = lstAll.GroupBy(x => x.ResourceID);
             foreach (var item in tasksDic)
@@ -142,19 +142,20 @@ namespace CYVIVO.APS.Simulations
 
                 int count = item.Count();
                 var prodArray = item.ToArray();
-                // Only adjacent pairs are compared, so a long task that overlaps a later
-                // non-adjacent task is caught only through the tasks in between. A task in two
-                // overlapping pairs gets two errors.
+                // Each task is compared with every later task that starts before it ends. A task
+                // in two overlapping pairs gets two errors.
                 for (int i = 0; i < count; i++)
                 {
-                    int index = i + 1;
-                    if (index >= count)
-                        continue;
-                    if (JudgeOverlap(prodArray[i], prodArray[index]))
+                    for (int index = i + 1; index < count; index++)
                     {
-                        var msg = "生产资源:{0} 的计划{1} 与 {2} 存在重叠现象".L10N().FormatArgs(fac.FacilityName, GetTaskStr(prodArray[i]), GetTaskStr(prodArray[index]));
-                        result.Add(new PlanTaskError(prodArray[i].ID, msg));
-                        result.Add(new PlanTaskError(prodArray[index].ID, msg));
+                        if ((prodArray[i].End - prodArray[index].Start).TotalSeconds <= 2)
+                            break;
+                        if (JudgeOverlap(prodArray[i], prodArray[index]))
+                        {
+                            var msg = "生产资源:{0} 的计划{1} 与 {2} 存在重叠现象".L10N().FormatArgs(fac.FacilityName, GetTaskStr(prodArray[i]), GetTaskStr(prodArray[index]));
+                            result.Add(new PlanTaskError(prodArray[i].ID, msg));
+                            result.Add(new PlanTaskError(prodArray[index].ID, msg));
+                        }
                     }
                 }
             }
