@@ -167,7 +167,7 @@ namespace CYVIVO.APS.Simulations
                 // Only visible tasks count, so edits on tasks of hidden facilities do not mark the
                 // schedule as changed.
                 if (DicAllProdTask.Values.FirstOrDefault(x => x.IsVisible && x.OperateType != DBOperateType.None) != null ||
-                    EffPool.DicManualEff.Any(p => p.Value.Any(q => q.PersistenceStatus != PersistenceStatus.Unchanged)) ||
+                    (EffPool != null && EffPool.DicManualEff.Any(p => p.Value.Any(q => q.PersistenceStatus != PersistenceStatus.Unchanged))) ||
                     CalPool.HasChanged)
                     return true;
                 return false;
@@ -476,6 +476,8 @@ namespace CYVIVO.APS.Simulations
             SetTimeRange(startTime, endTime);
 
             LoadingFacility(false, workShopIdList);
+
+            SchedulingValue = Service.Resolve<PlanTaskController>().GetSchedulingConfig();
 
             CalPool = new CalendarPool(DateStart, DateEnd);
             CalPool.Load();
