@@ -283,7 +283,7 @@ namespace CYVIVO.APS.Simulations.Solver.ConstraintResource
 					break;
 				}
 
-				if (dataList[i].JobId == data.JobId || dataList[refIndex].JobId.IsNullOrEmpty())
+				if (dataList[i].JobId == data.JobId || dataList[i].JobId.IsNullOrEmpty())
 				{
 					msgIndex = i;
 					dataList.RemoveAt(i);
@@ -302,7 +302,7 @@ namespace CYVIVO.APS.Simulations.Solver.ConstraintResource
 					break;
 				}
 
-				if (dataList[i].JobId == data.JobId || dataList[refIndex].JobId.IsNullOrEmpty())
+				if (dataList[i].JobId == data.JobId || dataList[i].JobId.IsNullOrEmpty())
 				{
 					msgIndex = i;
 					dataList.RemoveAt(i);
