@@ -63,7 +63,7 @@ namespace CYVIVO.APS.Simulations.Solver.Impls
                 // Keyed by mould barcode with the mould id as value; ToDictionary throws if one
                 // barcode appears with two different mould ids among the jobs, since Distinct only
                 // removes identical pairs.
-                dicMouldBarTypeMould = jobPool.DicJob.Values.Select(x =>new { x.MouldId,x.MouldBarId}).Distinct().ToDictionary(p=>p.MouldBarId,p=>p.MouldId);
+                dicMouldBarTypeMould = jobPool.DicJob.Values.Where(x => x.MouldBarId > 0).Select(x =>new { x.MouldId,x.MouldBarId}).Distinct().ToDictionary(p=>p.MouldBarId,p=>p.MouldId);
                 //把需要的生产任务过滤出来,过滤出这些任务的目的是为了找到关联条码上的最大结束时间，找到这些任务的subid是为了过滤出条码的个数以减少后续的比较
                 lstMouldChangeTask = lstProdTask.Where(x => 
                     x.MouldBarId > 0 && x.Status != TaskPlanStatus.已结束 && !noUseJobIds.Contains(x.ID) && subs.Contains(x.MouldBarId))
