@@ -97,6 +97,8 @@ namespace CYVIVO.APS.Simulations.Solver.Impls
                 OrbitResourceHandle copyResHandle = d.Value.DeepCopyResource();
                 copyResource.DicOrbitResourceHandle.Add(d.Key,copyResHandle);
             }
+            copyResource.DicOrbitResId = DicOrbitResId == null ? null : new Dictionary<double, List<double>>(DicOrbitResId);
+            copyResource.DicParentResId = DicParentResId == null ? null : new Dictionary<double, double>(DicParentResId);
             return copyResource;
         }
 
