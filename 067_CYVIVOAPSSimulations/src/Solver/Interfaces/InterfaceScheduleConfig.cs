@@ -138,6 +138,7 @@ namespace CYVIVO.APS.Simulations.Solver.Interfaces
                 if (Equals(tmpResource, default(T)))
                 {
                     tmpResource = ReflectionHelper.CreateInstance<T>(strType);
+                    DicResource[strType] = tmpResource;
                 }
                 resourceHandleList.Add(tmpResource);
             }
@@ -164,6 +165,7 @@ namespace CYVIVO.APS.Simulations.Solver.Interfaces
                 if (Equals(tmpResource, default(T)))
                 {
                     tmpResource = ReflectionHelper.CreateInstance<T>(strType);
+                    DicResource[strType] = tmpResource;
                 }
                 dicResourceHandle.Add(strType, tmpResource);
             }
