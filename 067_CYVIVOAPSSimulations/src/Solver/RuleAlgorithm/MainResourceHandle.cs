@@ -155,7 +155,7 @@ namespace CYVIVO.APS.Simulations.Solver.RuleAlgorithm
                     else
                     {
                         pi.To = val2;
-                        pi.ToTime = curPlanInfo.EndTime;
+                        pi.ToTime = curPlanInfo.ProductionEndTime;
                     }
                     if (i + 1 < arrTaskPlanAll.Count)
                     {
