@@ -40,11 +40,12 @@ namespace CYVIVO.APS.Simulations.Solver.RuleAlgorithm
 
         public void SetStartTime(DateTime startTime, List<double> filterResIds)
         {
-            // Rebuilding only runs when the window start changes. Each rebuild appends to
-            // FilterOrderList without clearing it, so lines from earlier windows stay in the list.
+            // Rebuilding only runs when the window start changes. Each rebuild clears
+            // FilterOrderList first, so lines from earlier windows do not stay in the list.
             if (StartTime != startTime)
             {
                 StartTime = startTime;
+                FilterOrderList.Clear();
                 if (ImportTasks != null)
                 {
                     FilterOrderList.AddRange(ImportFilterOrderList);
