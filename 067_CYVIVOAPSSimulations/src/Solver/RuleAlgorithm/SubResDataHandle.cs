@@ -189,6 +189,7 @@ namespace CYVIVO.APS.Simulations.Solver.RuleAlgorithm
 				//起始时间前面的间隙，x,y,z分别为分组Index，Bar ID Index，间隙ID Index，TimeSegment为其间隙，起始状态的初始值
 				List<Tuple<int, int, int, TimeSegment>> calTimeSegment = new List<Tuple<int, int, int, TimeSegment>>();
 				TimeSegment tempTS = ValidateTimeSegment.DeepCopy();
+				tempTS.SubResBarIdList.Clear();
 				calTimeSegment.Add(Tuple.Create(0, 0, 0, tempTS));
 				// Depth-first search with backtracking. One entry per chosen bar, holding the type
 				// index, the bar index, the slot index and the intersection so far. Entry 0 is the
