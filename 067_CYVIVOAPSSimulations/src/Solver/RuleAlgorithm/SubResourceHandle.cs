@@ -499,7 +499,7 @@ namespace CYVIVO.APS.Simulations.Solver.RuleAlgorithm
                 {
                     // The gap between this blocker and the earlier-found one is measured in
                     // calendar working hours, not clock time.
-                    if (!isFirst && pTs.ToTime < tmpTs.FromTime && sim.CalPool.CalculateWorkHours(ts.ResourceID, pTs.ToTime, tmpTs.FromTime, false) - duration > AccuracyValue)
+                    if (!isFirst && pTs.ToTime < tmpTs.FromTime && sim.CalPool.CalculateWorkHours(ts.ResourceID, pTs.ToTime, tmpTs.FromTime, false) - duration > -AccuracyValue)
                     {
                         var fromTime = pTs.ToTime;
                         var toTime = tmpTs.FromTime;
