@@ -1012,9 +1012,8 @@ namespace CYVIVO.APS.Simulations.Solver
 
                 this.CurrentSolveJobs = this.GetProductionTaskByJobStep(steps);
 
-                // Continue here does not refresh sameCondSteps, so the loop re-reads the same
-                // group. When every step in the group is already solved or unknown, the loop does
-                // not end.
+                // Groups hold only steps whose job is in the pool and not yet solved, so this
+                // list is not expected to be empty here.
                 if (this.CurrentSolveJobs.Count == 0)
                 {
                     continue;
@@ -1209,6 +1208,7 @@ namespace CYVIVO.APS.Simulations.Solver
 
             //获取启用排程任务
             List<JobStep> jobSteps = this.JobStepManager.UnOptimizationJobDic.Values
+                .Where(p => this.OpJobPool.DicJob.ContainsKey(p.TaskId) && !this.JobResultPool.DicJobSolution.ContainsKey(p.TaskId))
                 .OrderBy(p => p.StepId)
                 .ToList();
 
