@@ -138,8 +138,8 @@ namespace CYVIVO.APS.Simulations.Solver
             {
                 OnSolveProgress?.Invoke(4, num.ToString() + "/" + RuleParameterList.Count.ToString());
                 Solution solution = null;
-                // A rule whose SolutionType is not exactly Solution leaves solution null, and the
-                // null is still passed to the debug check and added to the list.
+                // A rule whose SolutionType is not exactly Solution leaves solution null, and is
+                // then skipped by the debug check and not added to the list.
                 if (rp.SolutionType == typeof(Solution))
                 {
                     solution = new Solution(Sim, OptimizationJobPool, stepBreakHandle);
@@ -154,9 +154,12 @@ namespace CYVIVO.APS.Simulations.Solver
                 }
                 // This check runs after every rule's solve and walks all single-use facilities, so
                 // its cost adds to each run.
-                Debug_ProductionTask(solution);
+                if (solution != null)
+                {
+                    Debug_ProductionTask(solution);
 
-                LstSolution.Add(solution);
+                    LstSolution.Add(solution);
+                }
                 num = num + 1;
             }
             OnSolveProgress?.Invoke(5, "");
