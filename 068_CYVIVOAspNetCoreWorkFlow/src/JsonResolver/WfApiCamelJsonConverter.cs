@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace CYVIVO.AspNetCore.WorkFlow.JsonResolver
@@ -26,15 +27,15 @@ namespace CYVIVO.AspNetCore.WorkFlow.JsonResolver
 
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
-            // Reads the next token as a string and deserializes the JSON text it contains.
-            return JsonConvert.DeserializeObject(reader.ReadAsString(), objectType, Settings);
+            // Loads the current token and deserializes it with the converter's own settings.
+            return JToken.Load(reader).ToObject(objectType, JsonSerializer.Create(Settings));
         }
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            // Lists and dictionaries are wrapped in array tokens; every other value is wrapped in
+            // Lists are wrapped in array tokens; every other value, dictionaries included, is wrapped in
             // object tokens.
-            var isWriteArrayOjbect = value is IList || value is IDictionary;
+            var isWriteArrayOjbect = value is IList;
             if (isWriteArrayOjbect)
                 writer.WriteStartArray();
             else
