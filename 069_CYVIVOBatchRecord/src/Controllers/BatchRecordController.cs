@@ -138,7 +138,7 @@ namespace CYVIVO.BatchRecord.Controllers
                     throw new Domain.Validation.ValidationException("该条码找不到生产订单信息，请检查扫描的领料单是否正确");
                 }
             }
-            var hasExsit = this.Query<BatchRecord>().Where(t => t.PageNo == wo.No).Where(t => t.BoxNo != null || t.BoxNo != "").FirstOrDefault();
+            var hasExsit = this.Query<BatchRecord>().Where(t => t.PageNo == wo.No).Where(t => t.BoxNo != null && t.BoxNo != "").FirstOrDefault();
             if (hasExsit != null)
                 throw new Domain.Validation.ValidationException("该批记录已经装盒");
 
@@ -196,7 +196,7 @@ namespace CYVIVO.BatchRecord.Controllers
                             locId = item.LocationId;
                         DateTime? nullDatetime = null;
                         DB.Update<BatchRecord>()
-                                .Set(t => t.LocationId, locId)
+                                .Set(t => t.LocationId, (double?)null)
                                 .Set(t => t.InStoreDate, nullDatetime)
                                 .Set(t => t.InStoreUser, string.Empty)
                                 .Set(t => t.BoxNo, string.Empty)
