@@ -81,10 +81,10 @@ namespace CYVIVO.Caches {
 
         /// <summary>
         /// Expiry is changed by writing the entry again with a sliding span. A missing key is
-        /// stored as null and then counts as present, and the result is always true.
+        /// left absent and the result is then false.
         /// </summary>
         public bool Expire(string key, TimeSpan expire) {
-            _memoryCache.TryGetValue(key, out object current);
+            if (!_memoryCache.TryGetValue(key, out object current)) return false;
             using (var entry = _memoryCache.CreateEntry(key)) {
                 entry.SetSlidingExpiration(expire);
                 entry.Value = current;
