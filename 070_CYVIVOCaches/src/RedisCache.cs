@@ -9,8 +9,8 @@ namespace CYVIVO.Caches {
         private IDatabase _db;
 
         /// <summary>
-        /// Stays null until the async connect below completes, so calls made right after
-        /// construction can get this exception.
+        /// Set by the connect below during construction; this exception guards against a missing
+        /// database.
         /// </summary>
         private IDatabase DB => _db ?? throw new PlatformException("Redis未连接");
 
@@ -26,11 +26,11 @@ namespace CYVIVO.Caches {
         }
 
         /// <summary>
-        /// async void: the constructor returns before the connection is open, and a connect failure
-        /// is not passed back to the caller.
+        /// Connects synchronously: the constructor returns with the connection open, and a connect
+        /// failure is passed back to the caller.
         /// </summary>
-        private async void Init(string connection) {
-            _redis = await ConnectionMultiplexer.ConnectAsync(connection);
+        private void Init(string connection) {
+            _redis = ConnectionMultiplexer.Connect(connection);
             _db = _redis.GetDatabase();
         }
 
@@ -104,9 +104,10 @@ namespace CYVIVO.Caches {
         /// <param name="field"></param>
         /// <returns></returns>
         public T HGet<T>(string key, string field) {
-            // Values are read as JSON written by HSet; a missing field gives a null RedisValue to
-            // deserialize.
-            return JsonConvert.DeserializeObject<T>(DB.HashGet(key, field));
+            // Values are read as JSON written by HSet; a missing field gives default(T).
+            var value = DB.HashGet(key, field);
+            if (value.IsNull) return default(T);
+            return JsonConvert.DeserializeObject<T>(value);
         }
 
         /// <summary>
