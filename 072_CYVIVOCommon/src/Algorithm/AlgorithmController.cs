@@ -45,8 +45,8 @@ namespace CYVIVO.Common.Algorithm
                     {
                         result = new DateSequence();
                         result.CurrentValue = startValue;
-                        // Stores the full DateTime, while lookups compare against date.Date.
-                        result.Date = date;
+                        // Stores the calendar day, matching lookups that compare against date.Date.
+                        result.Date = date.Date;
                         result.DetailId = detailId;
                         RepositoryFactory.Save(result);
                     }
