@@ -105,33 +105,28 @@ namespace CYVIVO.Common.Announcements
 			}
 
 			// Searches only announcements the current employee may see.
-			var criteriaItems = GetList();
+			IEnumerable<Announcement> criteriaItems = GetList();
 
 			if (criteria.Subject.IsNotEmpty())
 			{
-				// Matches are exact. Each filled criterion appends its own matches, so the result
-				// is a union and an item matching two criteria is added once per match.
-				result.AddRange((criteriaItems.Where(p => p.Subject == criteria.Subject)));
+				// Matches are exact. Each filled criterion narrows the items kept so far, so an
+				// item must match every filled criterion and is added once.
+				criteriaItems = criteriaItems.Where(p => p.Subject == criteria.Subject);
 			}
 
 			if (criteria.Content.IsNotEmpty())
 			{
-				result.AddRange((criteriaItems.Where(p => p.Content == criteria.Content)));
+				criteriaItems = criteriaItems.Where(p => p.Content == criteria.Content);
 			}
 
 			if (criteria.Publisher != null)
 			{
 				// Compares CreateBy with PublisherId.
-				result.AddRange((criteriaItems.Where(p => p.CreateBy == criteria.PublisherId)));
+				criteriaItems = criteriaItems.Where(p => p.CreateBy == criteria.PublisherId);
 			}
 
 			// With no criteria, every visible announcement is returned.
-			if (!criteria.Subject.IsNotEmpty()
-				&& !criteria.Content.IsNotEmpty()
-				&& criteria.Publisher == null)
-			{
-				result.AddRange(criteriaItems);
-			}
+			result.AddRange(criteriaItems);
 
 			return result;
 		}
