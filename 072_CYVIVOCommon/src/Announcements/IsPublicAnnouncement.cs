@@ -9,9 +9,9 @@ namespace CYVIVO.Common.Announcements
     /// </summary>
     [DisplayName("设置公告可见事件")]
     [Description("创建新公告前判断是否所有人可见")]
-    public class IsPublicAnnouncement : OnSubmitted<Announcement>
+    public class IsPublicAnnouncement : OnSubmitting<Announcement>
     {
-        protected override void Invoke(Announcement entity, EntitySubmittedEventArgs e)
+        protected override void Invoke(Announcement entity, EntitySubmittingEventArgs e)
         {
             // An announcement with no employee and no group recipients is visible to everyone; any
             // single recipient makes it private.
