@@ -46,12 +46,12 @@ namespace CYVIVO.Common.AttachPropertys
                     if (result != null) 
                     {
                         this.Value = result.Id;
-                        this.OnPropertyChanged(DisplayValue);
+                        this.OnPropertyChanged("DisplayValue");
                         return;
                     }
                 }
                 this.Value = value;
-                this.OnPropertyChanged(DisplayValue);
+                this.OnPropertyChanged("DisplayValue");
             }
         }
 
