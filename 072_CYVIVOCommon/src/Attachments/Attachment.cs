@@ -190,13 +190,11 @@ namespace CYVIVO.Common.Attachments
             if (!string.IsNullOrEmpty(typeRoot))
             {
                 var typeExt = Path.GetExtension(fileName);
-                if(!string.IsNullOrEmpty(typeExt))
+                typeExt = (typeExt ?? string.Empty).TrimStart('.').ToLower();
+                var allowedTypes = typeRoot.Split(new[] { ',', ';', '|', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if(string.IsNullOrEmpty(typeExt) || !Array.Exists(allowedTypes, t => string.Equals(t.Trim().TrimStart('*', '.'), typeExt, StringComparison.OrdinalIgnoreCase)))
                 {
-                    typeExt = typeExt.TrimStart('.').ToLower();
-                    if(!typeRoot.Contains(typeExt))
-                    {
-                        throw new CYVIVO.Domain.Validation.ValidationException("上传文件类型不在配置范畴！".L10N());
-                    }
+                    throw new CYVIVO.Domain.Validation.ValidationException("上传文件类型不在配置范畴！".L10N());
                 }
             }
             FileProviderFactory.Current.GetFileStorageProvder().Storage(fileName, content, filePath);
