@@ -43,7 +43,7 @@ namespace CYVIVO.Common.Attachments
                 var fullPath = System.IO.Path.GetFullPath(Path + "/" + filePath);
                 if (!IsUnderBase(Path, fullPath))
                     throw new PlatformException("文件路径无效！");
-                var fileStream = new FileStream(fullPath, FileMode.Open);
+                var fileStream = new FileStream(fullPath, FileMode.Open, FileAccess.Read, FileShare.Read);
                 var bytes = new byte[fileStream.Length];
                 fileStream.Read(bytes, 0, bytes.Length);
                 fileStream.Close();
