@@ -72,6 +72,8 @@ namespace CYVIVO.Common.Attachments
 
 
 
+        private static readonly object DownloadLock = new object();
+
         /// <summary>
         /// 下载文件
         /// </summary>
@@ -80,6 +82,8 @@ namespace CYVIVO.Common.Attachments
         /// <returns></returns>
         public byte[] Download(string filePath, string fileName)
         {
+            lock (DownloadLock)
+            {
             try
             {
                 // Blocks the caller until the transfer finishes; a failure inside arrives wrapped
@@ -103,6 +107,7 @@ namespace CYVIVO.Common.Attachments
             {
                 throw ex;
 
+            }
             }
         }
 
