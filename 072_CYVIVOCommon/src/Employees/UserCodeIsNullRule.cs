@@ -29,7 +29,7 @@ class UserCodeIsNullRule : EntityRule<Employee>
         // Any UserId of zero or below counts as no account linked.
         if (me.UserId <= 0)
         {
-            e.BrokenDescription = "用户账号不能为空！".L10nFormat(me.User.Code);
+            e.BrokenDescription = "用户账号不能为空！".L10nFormat(me.User?.Code);
         }
     }
 }
