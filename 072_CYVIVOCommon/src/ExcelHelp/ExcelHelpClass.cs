@@ -223,9 +223,12 @@ namespace CYVIVO.Common.ExcelHelp
                 case CellType.Error:
                     return cell.ErrorCellValue;
                 case CellType.Formula:
-                    // A formula returns its cached result: a double when it is numeric, otherwise
-                    // the string value.
-                    return cell.CachedFormulaResultType == CellType.Numeric ? (object)cell.NumericCellValue : (object)cell.StringCellValue;
+                    // A formula returns its cached result: a double when it is numeric, a bool or
+                    // error code when it is boolean or an error, otherwise the string value.
+                    return cell.CachedFormulaResultType == CellType.Numeric ? (object)cell.NumericCellValue
+                        : cell.CachedFormulaResultType == CellType.Boolean ? (object)cell.BooleanCellValue
+                        : cell.CachedFormulaResultType == CellType.Error ? (object)cell.ErrorCellValue
+                        : (object)cell.StringCellValue;
                 case CellType.Unknown:
                 default:
                     // Any other cell type falls back to its formula text with a leading "=".
