@@ -115,9 +115,9 @@ namespace CYVIVO.Common.ImportHelper
         }
 
         /// <summary>
-        /// "hh" is the 12-hour field, so an hour such as 13 does not match these patterns.
+        /// "HH" is the 24-hour field, so an hour such as 13 matches these patterns.
         /// </summary>
-        public static readonly List<string> DateTimeFormatList = new List<string>() { "yyyy-MM-dd hh:mm:ss", "yyyyMMdd hhmmss", "yyyy/MM/dd hh:mm:ss" };
+        public static readonly List<string> DateTimeFormatList = new List<string>() { "yyyy-MM-dd HH:mm:ss", "yyyyMMdd HHmmss", "yyyy/MM/dd HH:mm:ss" };
         public static bool ValidDateTime(object content, out string tip, DataRow dr)
         {
             tip = string.Empty;
