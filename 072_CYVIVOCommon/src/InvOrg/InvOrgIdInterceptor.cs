@@ -61,6 +61,7 @@ namespace CYVIVO.Common.InvOrg
                 var mainTable = e.Args.MainTable;
 
                 var column = mainTable.FindColumn(InvOrgIdExtension.INV_ORG_IDProperty);
+                if (column is null) { return; }
                 // A null constraint means the scope is disabled, so the where clause is left
                 // unchanged.
                 var constrint = InvOrgConstraint(column);
