@@ -274,7 +274,7 @@ namespace CYVIVO.Common.Organizations
                     // Replaces, not merges: positions that are no longer listed are dropped from
                     // the relation.
                     o.Org2Emp2PositionList.Clear();
-                    foreach (var p in o.PositionIds.Split(',').Select(p => Convert.ToDouble(p)))
+                    foreach (var p in (o.PositionIds ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(p => Convert.ToDouble(p)))
                     {
                         Org2Emp2Position p1 = new Org2Emp2Position();
                         p1.Org2EmployeeId = o.Id;
