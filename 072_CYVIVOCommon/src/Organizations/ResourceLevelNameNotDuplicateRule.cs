@@ -14,7 +14,8 @@ namespace CYVIVO.Common.Organizations
     public class ResourceLevelNameNotDuplicateRule : EntityRule<OrganizationLevel>
     {
       /// <summary>
-      /// Runs on every save and queries storage, so an already saved level may match its own name.
+      /// Runs on every save and queries storage; an already saved level that keeps its stored name
+      /// is not counted against its own row.
       /// </summary>
       public ResourceLevelNameNotDuplicateRule()
       {
@@ -26,6 +27,8 @@ namespace CYVIVO.Common.Organizations
       {
         // Fails with a null reference if the entity is not an OrganizationLevel.
         OrganizationLevel level = entity as OrganizationLevel;
+        if (level.PersistenceStatus != PersistenceStatus.New && RF.GetById<OrganizationLevel>(level.Id)?.Name == level.Name)
+          return;
           // 层级名称验证
         if (AppRuntime.Service.Resolve<OrganizationController>().CountResourceLevelByName(level.Name) > 0)
           e.BrokenDescription = "层级名称{0}已经存在，不允许重复".L10nFormat((object) level.Name);
