@@ -49,6 +49,11 @@ namespace CYVIVO.Common.Prints
                             e.BrokenDescription = StringExtension.L10N("文件名不能包含下列任何字符：\n\\/:*?\" <>| ");
                             return;
                         }
+                        // An existing file already proves the name is valid; it is left untouched.
+                        if (File.Exists(candidate))
+                        {
+                            return;
+                        }
                         // Path is assigned only after the directory check passes, so the finally
                         // block never deletes a file outside the base directory.
                         path = candidate;
