@@ -20,7 +20,7 @@ namespace CYVIVO.Common.Queues
         private static EventQueueAdapter Adapter = new EmptyEventQueueAdapter();
 
         private static Dictionary<string, QueueAction> EventActions = new Dictionary<string, QueueAction>();
-        private object syncObject = new object();
+        private static object syncObject = new object();
 
         public EventQueue(string topic)
         {
@@ -48,22 +48,19 @@ namespace CYVIVO.Common.Queues
             try
             {
                 string key = Topic + "|" + typeof(T).Name + "|" + group;
-                if (!EventActions.TryGetValue(key, out QueueAction queueAction))
+                lock (syncObject)
                 {
-                    lock (syncObject)
+                    if (!EventActions.TryGetValue(key, out QueueAction queueAction))
                     {
-                        if (!EventActions.TryGetValue(key, out queueAction))
-                        {
-                            var pAction = CreateAction(key, handler);
-                            queueAction = new QueueAction();
-                            queueAction.Queue = Adapter.Subscribe(Topic + typeof(T).Name, null, pAction, group);
-                            EventActions.Add(key, queueAction);
-                        }
+                        var pAction = CreateAction(key, handler);
+                        queueAction = new QueueAction();
+                        queueAction.Queue = Adapter.Subscribe(Topic + typeof(T).Name, null, pAction, group);
+                        EventActions.Add(key, queueAction);
                     }
-                }
 
-                //添加事件动作
-                Enqueue(queueAction.EventActions, handler, owner);
+                    //添加事件动作
+                    Enqueue(queueAction.EventActions, handler, owner);
+                }
             }
             catch (Exception ex)
             {
@@ -106,21 +103,18 @@ namespace CYVIVO.Common.Queues
             try
             {
                 string key = Topic + "|" + tag + "|" + group;
-                if (!EventActions.TryGetValue(key, out QueueAction queueAction))
+                lock (syncObject)
                 {
-                    lock (syncObject)
+                    if (!EventActions.TryGetValue(key, out QueueAction queueAction))
                     {
-                        if (!EventActions.TryGetValue(key, out queueAction))
-                        {
-                            var pAction = CreateAction(key, handler);
-                            queueAction = new QueueAction();
-                            queueAction.Queue = Adapter.Subscribe(Topic + tag, null, pAction, group);
-                            EventActions.Add(key, queueAction);
-                        }
+                        var pAction = CreateAction(key, handler);
+                        queueAction = new QueueAction();
+                        queueAction.Queue = Adapter.Subscribe(Topic + tag, null, pAction, group);
+                        EventActions.Add(key, queueAction);
                     }
+                    //添加事件动作
+                    queueAction.EventActions.Add(new EventAction<JDynamic>() { Owner = new WeakReference(owner), Action = handler });
                 }
-                //添加事件动作
-                queueAction.EventActions.Add(new EventAction<JDynamic>() { Owner = new WeakReference(owner), Action = handler });
             }
             catch (Exception ex)
             {
@@ -195,6 +189,7 @@ namespace CYVIVO.Common.Queues
         /// <param name="key"></param>
         private void Unsubscribe(object owner, string key)
         {
+            lock (syncObject)
             if (EventActions.TryGetValue(key, out QueueAction queueAction))
             {
                 foreach (var eventAction in queueAction.EventActions.ToList())
@@ -224,9 +219,18 @@ namespace CYVIVO.Common.Queues
         {
             return p =>
             {
-                if (EventActions.TryGetValue(key, out QueueAction queueAction))
+                QueueAction queueAction;
+                List<EventAction> actions = null;
+                lock (syncObject)
                 {
-                    foreach (EventAction<T> action in queueAction.EventActions.ToList())
+                    if (EventActions.TryGetValue(key, out queueAction))
+                    {
+                        actions = queueAction.EventActions.ToList();
+                    }
+                }
+                if (actions != null)
+                {
+                    foreach (EventAction<T> action in actions)
                     {
                         Invoke(queueAction, key, action, p);
                     }
@@ -242,6 +246,7 @@ namespace CYVIVO.Common.Queues
                 action.Action(obj);
             }
             else
+            lock (syncObject)
             {
                 queue.EventActions.Remove(action);
                 //没有任何事件动作，释放消息队列订阅
