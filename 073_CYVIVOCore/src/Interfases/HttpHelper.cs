@@ -160,9 +160,9 @@ namespace CYVIVO.Core.Interfases
             }
             catch (Exception ex)
             {
-                // On failure the exception message is returned in place of the reply body, so both
-                // come back as a plain string.
-                returnStr = ex.Message;
+                // On failure the exception is passed on to the caller, so it is never mistaken for
+                // a reply body.
+                throw;
             }
             finally
             {
@@ -222,7 +222,7 @@ namespace CYVIVO.Core.Interfases
             }
             catch (Exception ex)
             {
-                returnStr = ex.Message;
+                throw;
             }
             finally
             {
