@@ -21,6 +21,9 @@ namespace CYVIVO.Core.QyWechat
         /// </summary>
         protected CookieContainer craboCookie = new CookieContainer();
 
+        /// <summary>请求同步锁</summary>
+        private readonly object __RequestLock__ = new object();
+
         /// <summary>URL地址</summary>
         protected string __Uri__ = null;
         /// <summary>URL地址</summary>
@@ -57,11 +60,14 @@ namespace CYVIVO.Core.QyWechat
         public HttpWebResponse OpenRequest(string requestUriString, string requestReferer)
         {
             // The overloads store the request in shared instance fields, and OpenRequest() reads
-            // them back. Through Instance the latest call's values are the ones sent.
-            __Uri__ = requestUriString;
-            __Referer__ = requestReferer;
-            __Method__ = "GET";
-            return OpenRequest();
+            // them back. The lock keeps concurrent calls through Instance from mixing their values.
+            lock (__RequestLock__)
+            {
+                __Uri__ = requestUriString;
+                __Referer__ = requestReferer;
+                __Method__ = "GET";
+                return OpenRequest();
+            }
         }
 
         /// <summary>
@@ -73,11 +79,14 @@ namespace CYVIVO.Core.QyWechat
         /// <returns></returns>
         public HttpWebResponse OpenRequest(string requestUriString, string requestReferer, string requestData)
         {
-            __Uri__ = requestUriString;
-            __Referer__ = requestReferer;
-            __Data__ = requestData;
-            __Method__ = "POST";
-            return OpenRequest();
+            lock (__RequestLock__)
+            {
+                __Uri__ = requestUriString;
+                __Referer__ = requestReferer;
+                __Data__ = requestData;
+                __Method__ = "POST";
+                return OpenRequest();
+            }
         }
 
         /// <summary>
@@ -89,11 +98,14 @@ namespace CYVIVO.Core.QyWechat
         /// <returns></returns>
         public HttpWebResponse OpenRequestJson(string requestUriString, string requestReferer, string requestData)
         {
-            __Uri__ = requestUriString;
-            __Referer__ = requestReferer;
-            __Data__ = requestData;
-            __Method__ = "POST";
-            return OpenRequestJson();
+            lock (__RequestLock__)
+            {
+                __Uri__ = requestUriString;
+                __Referer__ = requestReferer;
+                __Data__ = requestData;
+                __Method__ = "POST";
+                return OpenRequestJson();
+            }
         }
        
         /// <summary>
