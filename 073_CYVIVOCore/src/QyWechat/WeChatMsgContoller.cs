@@ -43,8 +43,9 @@ namespace CYVIVO.Core.QyWechat
             }
             catch (System.Exception exc)
             {
-                // On failure, SendState and State keep their default values, and FailMsg is
+                // On failure, SendState is set to Fail, State keeps its default value, and FailMsg is
                 // overwritten, replacing any err that was passed in.
+                weChat.SendState = SendState.Fail;
                 weChat.FailMsg = "工号["+empCode+ "]推送消息[" + msg + "]失败，详情：[" + exc.GetExceptionMessage() + "]";
                 // If this Save throws, the exception leaves the method and nothing is recorded.
                 weChat.Save();
