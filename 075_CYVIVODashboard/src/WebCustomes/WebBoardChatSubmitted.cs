@@ -7,19 +7,16 @@ namespace CYVIVO.Dashboard.WebCustomes
 {
     [DisplayName("看板保存前自动添加首页信息")]
     [Description("看板保存前自动添加首页信息")]
-    public class WebBoardChatSubmitted : OnSubmitted<WebBoardChart>
+    public class WebBoardChatSubmitted : OnSubmitting<WebBoardChart>
     {
         /// <summary>
-        /// Runs after a chart is submitted, and acts only on the insert of a chart named "HOME".
+        /// Runs before a chart is submitted, and acts only on the insert of a chart named "HOME".
         /// </summary>
-        protected override void Invoke(WebBoardChart entity, EntitySubmittedEventArgs e)
+        protected override void Invoke(WebBoardChart entity, EntitySubmittingEventArgs e)
         {
             if (e.Action == SubmitAction.Insert && entity.Name == "HOME") {
 
-                RepositoryFactory.Save<WebBoardChart>(new WebBoardChart {
-                    Name = "HOME",
-                    Description = "首页".L10N(),
-                });
+                entity.Description = "首页".L10N();
 
             }
         }
