@@ -70,7 +70,7 @@ namespace CYVIVO.DataSync.DataSyncTasks
                 task.TaskStatus = TaskState.Canceled;
 
             task.FailTimes++;
-            task.FailReason = errMsg;
+            task.FailReason = errMsg != null && errMsg.Length > 1000 ? errMsg.Substring(0, 1000) : errMsg;
             RepositoryFactory.Save(task);
         }
     }
