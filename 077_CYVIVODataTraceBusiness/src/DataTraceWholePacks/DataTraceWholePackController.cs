@@ -99,6 +99,7 @@ namespace CYVIVO.DataTrace.Business.DataTraceWholePacks
             if (wo == null) return;//工单不存在
 
             var wholePack = this.Query<DataTraceWholePack>().Where(p => p.WorkOrderId == msg.WorkOrderId).FirstOrDefault();
+            if (wholePack == null) return;
             var resource = this.Query<WipResource>().Where(p => p.Id == wo.ResourceId).FirstOrDefault();
             double reviewId = 0;
             // The resource director reviews unless there is none or the director is also the
@@ -112,7 +113,7 @@ namespace CYVIVO.DataTrace.Business.DataTraceWholePacks
                                 .Join<Process, ProcessSegment>((p, s) => p.SegmentId == s.Id)
                                 .Where((p, s) => p.WorkOrderId == wo.Id && p.PrincipalId != wholePack.RecordById && s.Name != "预装段")       //排除记录人 排除预装段
                                     .OrderByDescending(p => p.UpdateDate)
-                            ).FirstOrDefault().PrincipalId;
+                            ).FirstOrDefault()?.PrincipalId ?? 0;
 
             // Every table row for the work order gets the same reviewer and date, and moves to the
             // Record audit state.
@@ -156,9 +157,10 @@ namespace CYVIVO.DataTrace.Business.DataTraceWholePacks
                 wholePack.AuditState = DataTraceAuditState.None;
 
                 var resource = this.Query<WipResource>().Where(p => p.Id == wo.ResourceId).FirstOrDefault();
+                var directorId = resource?.DirectorId;
 
                 var lastTask = this.Query<DispatchTask>().Where(p => p.WorkOrderId == wo.Id).OrderByDescending(p => p.Seq).FirstOrDefault();
-                var record = this.Query<ReportRecord>().Where(p => p.DispatchTaskId == lastTask.Id && p.PrincipalId != resource.DirectorId).FirstOrDefault();
+                var record = lastTask == null ? null : this.Query<ReportRecord>().Where(p => p.DispatchTaskId == lastTask.Id && p.PrincipalId != directorId).FirstOrDefault();
                 if (record == null)
                 {
                     //没有找到装配记录，查找最近一个组装序列工序的操作人
@@ -166,7 +168,7 @@ namespace CYVIVO.DataTrace.Business.DataTraceWholePacks
                     this.Query<ReportRecord>()
                     .Join<Process>((r, p) => r.ProcessId == p.Id)
                     .Join<Process, ProcessSegment>((p, s) => p.SegmentId == s.Id)
-                    .Where((p, s) => p.WorkOrderId == wo.Id && p.PrincipalId != resource.DirectorId && s.Name != "预装段")       //排除记录人 排除预装段
+                    .Where((p, s) => p.WorkOrderId == wo.Id && p.PrincipalId != directorId && s.Name != "预装段")       //排除记录人 排除预装段
                     .OrderByDescending(p => p.UpdateDate)
                     .FirstOrDefault();
                 }
