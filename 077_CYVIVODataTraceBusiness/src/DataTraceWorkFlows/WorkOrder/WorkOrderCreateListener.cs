@@ -51,9 +51,9 @@ namespace CYVIVO.DataTrace.Business.DataTraceWorkFlows.WorkOrder
 
         public bool IsOnScheduleServer()
         {
-            // GetEntryAssembly can return null when there is no managed entry point, which would
-            // throw here.
-            var cu = Assembly.GetEntryAssembly().GetName().Name;
+            // GetEntryAssembly can return null when there is no managed entry point, in which
+            // case the name is null here.
+            var cu = Assembly.GetEntryAssembly()?.GetName().Name;
             var cp = Process.GetCurrentProcess().ProcessName;
 
             // Either the process name or the entry assembly name is enough to count as the
