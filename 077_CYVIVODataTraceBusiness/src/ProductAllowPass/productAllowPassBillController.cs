@@ -477,9 +477,9 @@ namespace CYVIVO.DataTrace.Business.ProductAllowPass
           var tasks = Query<FlowTask>()
                      .Where(p => mainIds.Contains(p.BusinessId) && !p.IsHandled && p.ActivityType == "QualityAudit")
                      .ToList(null, new EagerLoadOptions().LoadWith<FlowTask>(p => p.FlowInstance, p => p.Handler))
-                     .GroupBy(p => p.FlowInstanceId.ToString() + p.ActivityType).ToDictionary(p => p.Key, s => s.FirstOrDefault());
-          // Task keys are built from FlowInstanceId while bills are matched by TraceMainDataId, so
-          // a bill group is processed only where these two ids have the same value.
+                     .GroupBy(p => p.BusinessId.ToString() + p.ActivityType).ToDictionary(p => p.Key, s => s.FirstOrDefault());
+          // Task keys are built from BusinessId, which holds the trace main data id the bills are
+          // matched by.
           var processGroups = qualityBills.Where(p => tasks.Keys.Contains(p.TraceMainDataId.ToString() + "QualityAudit"))
               .GroupBy(p => p.TraceMainDataId).ToDictionary(p => p.Key, s => s.ToList());
           foreach (var item in processGroups)
@@ -510,9 +510,14 @@ namespace CYVIVO.DataTrace.Business.ProductAllowPass
               }
 
               var dataTrace = workOrdersDict[billGroup.Key.GetValueOrDefault()];
-              // Besides the cumulative check above, this group's own quantity must reach the plan
-              // on its own before the workflow is triggered.
-              if (qty < dataTrace.PlanQty)
+              // Besides the cumulative check above, this work order's approved quantity, earlier
+              // bills included, must reach the plan before the workflow is triggered.
+              var woId = billGroup.Key;
+              var groupIds = billGroup.Value.Select(p => p.Id).ToList();
+              var woFinishQty = Query<ProductAllowPassBill>()
+                .Where(p => p.WorkOrderId == woId && p.QualityAuditorId != null && !groupIds.Contains(p.Id))
+                .ToList().Sum(p => p.Qty);
+              if (woFinishQty + qty < dataTrace.PlanQty)
               {
                 continue;
               }
@@ -542,7 +547,7 @@ namespace CYVIVO.DataTrace.Business.ProductAllowPass
 
     public virtual bool IsOnScheduleServer()
     {
-      string entryAssemblyName = Assembly.GetEntryAssembly().GetName().Name;
+      string entryAssemblyName = Assembly.GetEntryAssembly()?.GetName().Name;
       // True when either the process name or the entry assembly name matches, covering both hosted
       // and self-named launches.
       return Process.GetCurrentProcess().ProcessName == "CYVIVO.ScheduleServer"
