@@ -39,7 +39,11 @@ namespace CYVIVO.DataTrace.Business.ProductFlowCards
                 return false;
             }
             var flowCard = this.Query<DataTraceProdFlowCard>().Where(p => p.TraceMainDataId == traceMainDataId).FirstOrDefault();
-            // This assumes a card exists for the trace record. It runs outside any transaction
+            if (flowCard == null)
+            {
+                return true;
+            }
+            // This runs only when a card exists for the trace record. It runs outside any transaction
             // scope of this method.
             DB.Update<DataTraceProdFlowCardDetail>()
                 .Set(p => p.ReviewStatus, ReviewStatus.Check)
