@@ -18,12 +18,12 @@ namespace CYVIVO.DataTrace.Business.WorkFlowExtensions
         /// </summary>
         [Label("产品编号")]
         public static readonly Property<string> ItemCodeProperty = P<FlowTaskCriteria>.RegisterExtension<string>("ItemCode", typeof(FlowTaskCriteriaExt));
-        public static string GetItemCode(this FlowTask me) => me.GetProperty(ItemCodeProperty);
-        public static void SetItemCode(this FlowTask me, string value) => me.SetProperty(ItemCodeProperty, value);
+        public static string GetItemCode(this FlowTaskCriteria me) => me.GetProperty(ItemCodeProperty);
+        public static void SetItemCode(this FlowTaskCriteria me, string value) => me.SetProperty(ItemCodeProperty, value);
 
         [ObjectModel.Label("工单号")]
         public static readonly Property<string> WorkOrderNoProperty = P<FlowTaskCriteria>.RegisterExtension<string>("WorkOrderNo", typeof(FlowTaskCriteriaExt));
-        public static string GetWorkOrderNo(this FlowInstance me) => me.GetProperty(WorkOrderNoProperty);
+        public static string GetWorkOrderNo(this FlowTaskCriteria me) => me.GetProperty(WorkOrderNoProperty);
 
         /// <summary>
         /// Optional strong reference to an enterprise, used as a filter. Null id means no
@@ -41,7 +41,7 @@ namespace CYVIVO.DataTrace.Business.WorkFlowExtensions
           "Enterprise", typeof(FlowTaskCriteriaExt), EnterpriseIdProperty);
         public static Enterprise GetEnterprise(this FlowTaskCriteria me) => me.GetRefEntity(EnterpriseProperty);
         public static void SetEnterpriseId(this FlowTaskCriteria me, double? value) => me.SetRefNullableId(EnterpriseIdProperty, value);
-        public static void SetEnterprise(this FlowTaskCriteria me, FlowTaskCriteria value) => me.SetRefEntity(EnterpriseProperty, value);
+        public static void SetEnterprise(this FlowTaskCriteria me, Enterprise value) => me.SetRefEntity(EnterpriseProperty, value);
 
         /// <summary>
         /// Optional work-in-process resource filter, built the same way as the enterprise pair.
@@ -54,6 +54,6 @@ namespace CYVIVO.DataTrace.Business.WorkFlowExtensions
           "WipResource", typeof(FlowTaskCriteriaExt), WipResourceIdProperty);
         public static WipResource GetWipResource(this FlowTaskCriteria me) => me.GetRefEntity(WipResourceProperty);
         public static void SetWipResourceId(this FlowTaskCriteria me, double? value) => me.SetRefNullableId(WipResourceIdProperty, value);
-        public static void SetWipResource(this FlowTaskCriteria me, FlowTaskCriteria value) => me.SetRefEntity(WipResourceProperty, value);
+        public static void SetWipResource(this FlowTaskCriteria me, WipResource value) => me.SetRefEntity(WipResourceProperty, value);
     }
 }
