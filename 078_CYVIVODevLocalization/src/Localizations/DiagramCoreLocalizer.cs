@@ -174,9 +174,8 @@ namespace CYVIVO.Dev.Localization.Localizations
                 case DiagramControlStringId.MenuElbowConnectionType_Rectangular: return "直角".L10N();
                 case DiagramControlStringId.MenuElbowConnectionType_Straight: return "直的".L10N();
                 case DiagramControlStringId.CollapseButtonShapeType_Circular: return "圆形的".L10N();
-                // This literal contains a bare digit where a name might be expected, not a {0}
-                // placeholder. No formatting index is read from it.
-                case DiagramControlStringId.QuestionSaveForClose: return "要关闭的文档有未保存的更改。是否要保存0？".L10N();
+                // This literal carries a {0} placeholder where the document name is put in.
+                case DiagramControlStringId.QuestionSaveForClose: return "要关闭的文档有未保存的更改。是否要保存{0}？".L10N();
                 case DiagramControlStringId.ActionCopyToClipboardCaption: return "将所选内容的副本放入剪贴板，以便将其粘贴到其他位置。".L10N();
                 case DiagramControlStringId.ActionCutToClipboardCaption: return "删除所选内容并将其放到剪贴板上，以便将其粘贴到其他位置。".L10N();
                 case DiagramControlStringId.ActionDecreaseTextSizeCaption: return "减小字体大小".L10N();
@@ -312,9 +311,8 @@ namespace CYVIVO.Dev.Localization.Localizations
                 case DiagramControlStringId.FontFamilyDescription: return "为文本选择新字体。".L10N();
                 case DiagramControlStringId.FontSizeDescription: return "更改文本的大小。".L10N();
                 case DiagramControlStringId.FontSizeErrorCaption: return "指定的字体大小无效。".L10N();
-                // The digits in this message are part of the literal and are not placeholders. No
-                // value is filled in here.
-                case DiagramControlStringId.FontSizeErrorMessage: return "字体大小必须介于0和1之间。".L10N();
+                // This message carries {0} and {1} placeholders for the allowed minimum and maximum.
+                case DiagramControlStringId.FontSizeErrorMessage: return "字体大小必须介于{0}和{1}之间。".L10N();
                 case DiagramControlStringId.GroupTextSizeToolSectionCaption: return "字体大小和系列按钮组".L10N();
                 case DiagramControlStringId.GroupTextToolSectionCaption: return "字体和颜色按钮组".L10N();
                 case DiagramControlStringId.ForecolorDescription: return "更改文本的颜色。".L10N();
