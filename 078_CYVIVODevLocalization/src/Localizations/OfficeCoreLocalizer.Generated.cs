@@ -157,12 +157,12 @@ namespace CYVIVO.Dev.Localization.Localizations
 				case (DevExpress.Office.Localization.OfficeStringId)6 : return  System.StringExtension.L10N("错误：源和目标文件模型是不同的");
 				case (DevExpress.Office.Localization.OfficeStringId)5 : return  System.StringExtension.L10N("错误:调用EndUpdate或CancelUpate时没有调用BeginUpdate或者在BeginInit内部。");
 				case (DevExpress.Office.Localization.OfficeStringId)3 : return  System.StringExtension.L10N("错误:调用EndUpdate或CancelUpate时没有BeginUpdate或者在BeginInit内部。");
-				// The spaces inside the braces are part of the string that is handed to the
+				// The text inside the braces is part of the string that is handed to the
 				// formatter, so any change to these placeholders needs to be checked against
 				// string.Format before it ships.
-				case (DevExpress.Office.Localization.OfficeStringId)9 : return  System.StringExtension.L10N("这个数字必须在{ 0 }和{ 1 }之间。");
+				case (DevExpress.Office.Localization.OfficeStringId)9 : return  System.StringExtension.L10N("这个数字必须在{0}和{1}之间。");
 				case (DevExpress.Office.Localization.OfficeStringId)10 : return  System.StringExtension.L10N("这不是一个有效的号码。");
-				case (DevExpress.Office.Localization.OfficeStringId)0 : return  System.StringExtension.L10N("' { 0 } '不是作为“{ 1 }”的一个有效的值");
+				case (DevExpress.Office.Localization.OfficeStringId)0 : return  System.StringExtension.L10N("' {0} '不是作为“{1}”的一个有效的值");
 				case (DevExpress.Office.Localization.OfficeStringId)7 : return  System.StringExtension.L10N("加载...");
 				case (DevExpress.Office.Localization.OfficeStringId)8 : return  System.StringExtension.L10N("你试图打开的文件与指定的文件扩展名格式不同。");
 				// The unit abbreviations from here to id 27 are short symbols shown next to
