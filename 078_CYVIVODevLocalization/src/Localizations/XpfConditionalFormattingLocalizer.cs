@@ -26,7 +26,7 @@ namespace CYVIVO.Dev.Localization.Localizations
                 case ConditionalFormattingStringId.AboveAverage:
                     return "高于平均值".L10N();
                 case ConditionalFormattingStringId.AboveAverageDescription:
-                    return "低于平均值".L10N();
+                    return "高于平均值".L10N();
                 case ConditionalFormattingStringId.And:
                     return "与".L10N();
                 case ConditionalFormattingStringId.AndConnector:
@@ -132,7 +132,7 @@ namespace CYVIVO.Dev.Localization.Localizations
                 case ConditionalFormattingStringId.RuleGlyphFormatListElementAll:
                     return "(全部)".L10N();
                 case ConditionalFormattingStringId.RuleGreaterThan:
-                    return "字体".L10N();
+                    return "大于".L10N();
                 case ConditionalFormattingStringId.RuleGroupFormat:
                     return "格式".L10N();
                 case ConditionalFormattingStringId.RuleIconFormatForeground:
@@ -170,7 +170,7 @@ namespace CYVIVO.Dev.Localization.Localizations
                 // RuleType_HighlighItems below are spelled as the library declares them, and they
                 // must stay that way to compile.
                 case ConditionalFormattingStringId.RuleSelectorItemLabel_BottomItems:
-                    return "顶部".L10N();
+                    return "底部".L10N();
                 case ConditionalFormattingStringId.RuleSelectorItemLabel_BottomValues:
                     return "只有顶部或底部排列值设置格式".L10N();
                 // The literal "%" is part of this key. It is not a format placeholder, since the
