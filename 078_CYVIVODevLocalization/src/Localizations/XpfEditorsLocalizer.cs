@@ -389,9 +389,9 @@ namespace CYVIVO.Dev.Localization.Localizations
                 // The PostFixes and PrefixFixes captions are matched by id, not by name. Check the
                 // shown text against the id when editing either.
                 case EditorStringId.CustomFormatting_TextForMeasurementUnits_PostFixes:
-                    return StringExtension.L10N("前缀：");
-                case EditorStringId.CustomFormatting_TextForMeasurementUnits_PrefixFixes:
                     return StringExtension.L10N("后缀：");
+                case EditorStringId.CustomFormatting_TextForMeasurementUnits_PrefixFixes:
+                    return StringExtension.L10N("前缀：");
                 case EditorStringId.CustomFormatting_TextForMeasurementUnits_RecordType:
                     return StringExtension.L10N("添加记录：");
                 // Help texts for the expression editor's function list start here. Each id names
@@ -915,7 +915,7 @@ namespace CYVIVO.Dev.Localization.Localizations
                 case EditorStringId.DataExplorer_Filtering_Filtering_Contain_Condition:
                     return StringExtension.L10N("包含");
                 case EditorStringId.DataExplorer_Filtering_IDS_Filtering_Contains:
-                    return StringExtension.L10N("以结束");
+                    return StringExtension.L10N("包含");
                 case EditorStringId.DataExplorer_Filtering_Filtering_NoOrEmpty:
                     return StringExtension.L10N("没有或为空");
                 case EditorStringId.DataExplorer_Filtering_Filtering_Condition_BeginsWith:
@@ -925,7 +925,7 @@ namespace CYVIVO.Dev.Localization.Localizations
                 case EditorStringId.DataExplorer_Filtering_Filtering_Condition_Or:
                     return StringExtension.L10N("或");
                 case EditorStringId.DataExplorer_Filtering_Filtering_DoesNotContain_Condition:
-                    return StringExtension.L10N("在今年之前");
+                    return StringExtension.L10N("不包含");
                 case EditorStringId.DataExplorer_Filtering_Filtering_IsNotNull:
                     return StringExtension.L10N("不为空");
                 case EditorStringId.DataExplorer_Filtering_Filtering_Condition_NotLike:
@@ -1001,10 +1001,10 @@ namespace CYVIVO.Dev.Localization.Localizations
                 // splits the description from the pattern depends on separators it expects in the
                 // string, so keep that structure when editing.
                 case EditorStringId.DataImportEditor_BMPExtensionFilter_Content:
-                    return StringExtension.L10N("图像文件（.bmp；.jpg；.gif；.png）.bmp；.jpg；.gif；.png所有文件（.）。");
+                    return StringExtension.L10N("图像文件（*.bmp；*.jpg；*.gif；*.png）|*.bmp;*.jpg;*.gif;*.png|所有文件（*.*）|*.*");
 
                 case EditorStringId.DataImportEditor_JpgExtensionFilter_Content:
-                    return StringExtension.L10N("图像文件（.jpg；.png）.jpg；.png所有文件（.）。");
+                    return StringExtension.L10N("图像文件（*.jpg；*.png）|*.jpg;*.png|所有文件（*.*）|*.*");
                 // List of supported image formats used by the image import editor.
                 case EditorStringId.DataImportEditor_SupportedImageFormats:
                     return StringExtension.L10N("PNG（.png）.png.bmp（.bmp）.bmp.jpg（.jpg）.jpg.gif（.gif）.gif");
