@@ -257,7 +257,7 @@ namespace CYVIVO.Dev.Localization.Localizations
                 case PdfViewerStringId.FormDataFileFilter:
                     // Text for the form data file dialog filter. It covers both the .fdf and .xml
                     // extensions, so keep both when editing.
-                    return "FDF文件（.fdf）.fdf.xml文件（.xml）.xml".L10N();
+                    return "FDF文件（.fdf）|*.fdf|xml文件（.xml）|*.xml".L10N();
 
                 case PdfViewerStringId.FormDataMenu:
                     return "表单数据".L10N();
@@ -474,7 +474,7 @@ namespace CYVIVO.Dev.Localization.Localizations
                     return "景观".L10N();
 
                 case PdfViewerStringId.LandscapeReversedString:
-                    return "肖像".L10N();
+                    return "横向（反转）".L10N();
                 //PrintDocumentForm_PrintToFile
                 case PdfViewerStringId.PrintDocumentForm_PrintToFile:
                     return "打印到文件".L10N();
