@@ -52,7 +52,7 @@ namespace CYVIVO.Dev.Localization.Localizations
                 // The Chinese text is given as it stands. Any other wording still has to go
                 // through L10N() like the rest.
                 case PrintingStringId.Ready:
-                    return "未找到打印机".L10N();
+                    return "就绪".L10N();
                 case PrintingStringId.CsvTitle:
                     return "CSV文档".L10N();
                 case PrintingStringId.CsvTitleFile:
