@@ -661,11 +661,11 @@ namespace CYVIVO.Dev.Localization.Localizations
                 case ReportStringId.UI_ReportRibbonControl_DesignerTextAlignTopLeftCommand: return "左".L10N();
                 case ReportStringId.UI_ReportRibbonControl_DesignerTextAlignMiddleLeftCommand: return "居中".L10N();
                 case ReportStringId.UI_ReportRibbonControl_DesignerTextAlignBottomLeftCommand: return "右".L10N();
-                case ReportStringId.UI_ReportRibbonControl_DesignerBringToFrontCommand: return "顶".L10N();
-                case ReportStringId.UI_ReportRibbonControl_DesignerSendToBackCommand: return "中".L10N();
-                case ReportStringId.UI_ReportRibbonControl_DesignerAlignGridAlignCommand: return "底".L10N();
-                case ReportStringId.UI_ReportRibbonControl_DesignerSizeWidthCommand: return "网格".L10N();
-                case ReportStringId.UI_ReportRibbonControl_DesignerSizeBothCommand: return "宽度".L10N();
+                case ReportStringId.UI_ReportRibbonControl_DesignerBringToFrontCommand: return "置于顶层".L10N();
+                case ReportStringId.UI_ReportRibbonControl_DesignerSendToBackCommand: return "置于底层".L10N();
+                case ReportStringId.UI_ReportRibbonControl_DesignerAlignGridAlignCommand: return "网格".L10N();
+                case ReportStringId.UI_ReportRibbonControl_DesignerSizeWidthCommand: return "宽度".L10N();
+                case ReportStringId.UI_ReportRibbonControl_DesignerSizeBothCommand: return "大小相同".L10N();
                 case ReportStringId.UI_ReportRibbonControl_DesignerSizeGridAlignCommand: return "按网格调整大小".L10N();
                 case ReportStringId.UI_ReportRibbonControl_DesignerSizeHeightCommand: return "高".L10N();
                 case ReportStringId.UI_ReportRibbonControl_DesignerSizeBothCommand2: return "Both".L10N();
@@ -965,8 +965,8 @@ namespace CYVIVO.Dev.Localization.Localizations
                 case ReportStringId.UI_FpRibbonContext_Table2: return "表".L10N();
                 case ReportStringId.UI_FpRibbonContext_Rows2: return "行".L10N();
                 case ReportStringId.UI_FpRibbonContext_Columns2: return "列".L10N();
-                case ReportStringId.UI_FpRibbonContext_Merge: return "拆分单元格".L10N();
-                case ReportStringId.UI_FpRibbonContext_Unmerge: return "合并单元格".L10N();
+                case ReportStringId.UI_FpRibbonContext_Merge: return "合并单元格".L10N();
+                case ReportStringId.UI_FpRibbonContext_Unmerge: return "拆分单元格".L10N();
                 case ReportStringId.UI_FpRibbonContext_RunPivotGridDesigner: return "运行设计器".L10N();
                 case ReportStringId.UI_FpRibbonContext_ChooseReportDataSource: return "添加数据源".L10N();
                 case ReportStringId.UI_FpRibbonContext_PivotGridAddField: return "添加字段".L10N();
