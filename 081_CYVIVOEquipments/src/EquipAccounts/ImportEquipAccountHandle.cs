@@ -430,22 +430,26 @@ namespace CYVIVO.Equipments.EquipAccounts
                 throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
             }
             var workShopName = obj.ToString();
-            if (!workShopNameDic.ContainsKey(workShopName))
+            // Workshops are resolved under the row's use department, so the cache is keyed by
+            // department and workshop name together.
+            var depart = dr.ItemArray[ColIndex("使用部门")].ToString();
+            var workShopKey = PairKey(depart, workShopName);
+            if (!workShopNameDic.ContainsKey(workShopKey))
             {
-                // Workshops are resolved under the row's use department, but the cache is keyed by
-                // workshop name alone, so the first department seen for a given workshop name
-                // decides its Id for all later rows.
-                var depart = dr.ItemArray[ColIndex("使用部门")].ToString();
-                // Indexer lookup, not TryGetValue: this relies on the 使用部门 validator having run on
-                // this row first and cached the department. If that department failed validation,
-                // this throws KeyNotFoundException instead of returning a message.
-                var upId = userDepartmentNameDic[depart];
+                // This relies on the 使用部门 validator having run on this row first and cached the
+                // department. If that department is empty or failed validation, the row gets a message.
+                double upId;
+                if (!userDepartmentNameDic.TryGetValue(depart, out upId))
+                {
+                    messageTip = "使用部门下车间[{0}]不存在于系统".L10nFormat(workShopName);
+                    return false;
+                }
                 var where = new PagingInfo { PageNumber = 1, PageSize = Int32.MaxValue - 1, IsNeedCount = true };
                 var workShop = AppRuntime.Service.Resolve<EnterpriseController>();
                 var data = workShop.GetWorkShopByNameAndUpId(where, workShopName, upId);
                 if (data != null)
                 {
-                    workShopNameDic.Add(workShopName, data.Id);
+                    workShopNameDic.Add(workShopKey, data.Id);
                 }
                 else
                 {
@@ -468,19 +472,26 @@ namespace CYVIVO.Equipments.EquipAccounts
                 return result;
             }
             var lineName = obj.ToString();
-            // Keyed by line name only, so a line name that exists under two workshops resolves to
-            // whichever workshop was validated first.
-            if (!lineNameDic.ContainsKey(lineName))
+            // Keyed by use department, workshop and line name together, so a line name that exists
+            // under two workshops resolves to the row's own workshop.
+            var depart = dr.ItemArray[ColIndex("车间")].ToString();
+            var workShopKey = PairKey(dr.ItemArray[ColIndex("使用部门")].ToString(), depart);
+            var lineKey = PairKey(workShopKey, lineName);
+            if (!lineNameDic.ContainsKey(lineKey))
             {
-                var depart = dr.ItemArray[ColIndex("车间")].ToString();
                 // Same dependency as the workshop check: 车间 must already be in workShopNameDic
-                // from this row's earlier validation, otherwise the indexer throws.
-                var upId = workShopNameDic[depart];
+                // from this row's earlier validation, otherwise the row gets a message.
+                double upId;
+                if (!workShopNameDic.TryGetValue(workShopKey, out upId))
+                {
+                    messageTip = "车间下产线[{0}]不存在于系统".L10nFormat(lineName);
+                    return false;
+                }
                 var line = AppRuntime.Service.Resolve<EnterpriseController>();
                 var data = line.GetLineByNameAndPId(lineName, upId);
                 if (data != null)
                 {
-                    lineNameDic.Add(lineName, data.Id);
+                    lineNameDic.Add(lineKey, data.Id);
                 }
                 else
                 {
@@ -552,6 +563,20 @@ namespace CYVIVO.Equipments.EquipAccounts
         /// Returns -1 for a name not in the list, which makes the Field/ItemArray access throw.
         /// </summary>
         private int ColIndex(string columnName) { return ColumnNameList.IndexOf(columnName); }
+
+        private static string PairKey(string upName, string name) { return upName + "\u0001" + name; }
+
+        private static int TreeDepth(Dictionary<string, string> parentOf, string code)
+        {
+            var depth = 0;
+            string pCode;
+            while (parentOf.TryGetValue(code, out pCode) && !pCode.IsNullOrEmpty() && depth < parentOf.Count)
+            {
+                depth++;
+                code = pCode;
+            }
+            return depth;
+        }
 
         /// <summary>
         /// Validators that read another column's cache depend on the framework validating 使用部门
@@ -682,11 +707,11 @@ namespace CYVIVO.Equipments.EquipAccounts
                 }
                 num++;
             }
-            // Parents must exist before children can resolve TreePId, so rows with a parent code
-            // go first (true sorts after false, hence descending), then by parent code. Rows
-            // without a parent are saved last, so a child whose parent is only defined in this
-            // same file will find no parent and get an error on its rows.
-            groupItems = groupItems.OrderByDescending(o => (o.PCode != null)).ThenBy(p => p.PCode).ToList();//根据父编码进行降序排序
+            // Parents must exist before children can resolve TreePId, so rows are saved by their
+            // depth in the parent chain within this file (parents before their children), then by
+            // parent code.
+            var parentOf = groupItems.ToDictionary(g => g.Code, g => g.PCode);
+            groupItems = groupItems.OrderBy(o => TreeDepth(parentOf, o.Code)).ThenBy(p => p.PCode).ToList();//根据父子层级排序
             foreach (var group in groupItems)
             {
                 EquipAccount displayInfo = null;
@@ -725,17 +750,18 @@ namespace CYVIVO.Equipments.EquipAccounts
                 {
                     displayInfo.UseDepartmentId = userDepartmentNameDic[group.UseDepartment];
                 }
-                if (workShopNameDic != null && !group.WorkShop.IsNullOrEmpty() && workShopNameDic.ContainsKey(group.WorkShop))
+                var workShopKey = PairKey(group.UseDepartment, group.WorkShop);
+                if (workShopNameDic != null && !group.WorkShop.IsNullOrEmpty() && workShopNameDic.ContainsKey(workShopKey))
                 {
-                    displayInfo.WorkShopId = workShopNameDic[group.WorkShop];
+                    displayInfo.WorkShopId = workShopNameDic[workShopKey];
                 }
                 if (processNameDic != null && !group.Process.IsNullOrEmpty() && processNameDic.ContainsKey(group.Process))
                 {
                     displayInfo.ProcessId = processNameDic[group.Process];
                 }
-                if (lineNameDic != null && !group.Resource.IsNullOrEmpty() && lineNameDic.ContainsKey(group.Resource))
+                if (lineNameDic != null && !group.Resource.IsNullOrEmpty() && lineNameDic.ContainsKey(PairKey(workShopKey, group.Resource)))
                 {
-                    displayInfo.ResourceId = lineNameDic[group.Resource];
+                    displayInfo.ResourceId = lineNameDic[PairKey(workShopKey, group.Resource)];
                 }
                 if (departmentNameDic != null && !group.ManageDepartment.IsNullOrEmpty() && departmentNameDic.ContainsKey(group.ManageDepartment))
                 {
@@ -773,11 +799,15 @@ namespace CYVIVO.Equipments.EquipAccounts
                 {
                     displayInfo.TransactionId = transactionDic[group.Transaction];
                 }
-                // Only "是" sets the flag. "否" or an empty cell leaves an existing record's
+                // "是" sets the flag and "否" clears it. An empty cell leaves an existing record's
                 // IsFeeder as it was.
                 if (group.IsFeeder == "是")
                 {
                     displayInfo.IsFeeder = true;
+                }
+                else if (group.IsFeeder == "否")
+                {
+                    displayInfo.IsFeeder = false;
                 }
                 displayInfo.Remark = group.Remark;
                 try
