@@ -18,7 +18,7 @@ namespace CYVIVO.ERPInterface.Common.AlertPlugs
         /// 周期
         /// </summary>
         [Label("预警天数范围")]
-        public static readonly Property<int> PeriodProperty = P<DownloadFailAlertPlugConfig>.Register(e => e.Period);
+        public static readonly Property<int> PeriodProperty = P<UploadFailAlertPlugConfig>.Register(e => e.Period);
         /// <summary>
         /// 预警周期
         /// </summary>
