@@ -87,11 +87,16 @@ namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download.QMInspectBills
         /// <returns></returns>
         private string GetFUsePolicyDesc()
         {
-            // FUsePolicy must be the exact name or number of a ProcessMode member. Enum.Parse
-            // throws on a null value, throws on an empty or unknown name, and is case-sensitive in
-            // this overload. A numeric string that matches no member still parses, for example
-            // "99" gives (ProcessMode)99, and ToLabel then gets a value with no label.
-            return ((ProcessMode)Enum.Parse(typeof(ProcessMode), this.FUsePolicy)).ToLabel();
+            // FUsePolicy should be the exact name or number of a ProcessMode member. Enum.TryParse
+            // fails on a null value or an empty or unknown name, which gives an empty description,
+            // and is case-sensitive in this overload. A numeric string that matches no member still
+            // parses, for example "99" gives (ProcessMode)99, and ToLabel then gets a value with no label.
+            ProcessMode mode;
+            if (!Enum.TryParse(this.FUsePolicy, out mode))
+            {
+                return string.Empty;
+            }
+            return mode.ToLabel();
         }
 
         #endregion
@@ -201,8 +206,8 @@ namespace CYVIVO.ERPInterface.Common.InfDataEntitys.Download.QMInspectBills
         public string FUsePolicyDesc
         {
             // This value is computed, not stored. It is registered with StateProperty as its
-            // dependency, so it is recalculated when that property changes. Reading it can throw
-            // when FUsePolicy does not parse.
+            // dependency, so it is recalculated when that property changes. Reading it gives an
+            // empty string when FUsePolicy does not parse.
             get { return this.GetProperty(FUsePolicyDescProperty); }
         }
     }
