@@ -175,7 +175,7 @@ namespace CYVIVO.ERPInterface.K3.Connection
                 List<string> ids = new List<string>();
                 // Ids are looked up 50 mobiles at a time. For example, 120 mobiles give i = 0, 1,
                 // 2 with batches of 50, 50 and 20.
-                for (int i = 0; i <= (mobiles.Count / 50); i++)
+                for (int i = 0; i < (mobiles.Count + 49) / 50; i++)
                 {
                     List<string> lstmulti = mobiles.Skip(i * 50).Take(50).ToList();
                     var tmp = new BatchGetIdParam()
@@ -186,7 +186,7 @@ namespace CYVIVO.ERPInterface.K3.Connection
                 }
                 // Messages go out in batches of 200 ids. For example, 450 ids give batches of 200,
                 // 200 and 50.
-                for (int i = 0; i <= ids.Count / 200; i++)
+                for (int i = 0; i < (ids.Count + 199) / 200; i++)
                 {
                     List<string> lstmulti = ids.Skip(i * 200).Take(200).ToList();
                     var tmp = new BatchSend()
