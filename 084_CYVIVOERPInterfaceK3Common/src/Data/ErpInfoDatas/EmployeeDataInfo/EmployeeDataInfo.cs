@@ -8,14 +8,13 @@ namespace CYVIVO.ERPInterface.K3.Common.Data.ErpInfoDatas.EmployeeDataInfo
     public class EmployeeDataInfoRest
     {
         /// <summary>
-        /// Envelope of a list reply; Value is typed as this same class, so the staff records of
-        /// type EmployeeDataInfoData are not reachable through it.
+        /// Envelope of a list reply; Value holds the staff records of type EmployeeDataInfoData.
         /// </summary>
         public int returnState { get; set; }
         public string message { get; set; }
         public int count { get; set; }
         public string timeStamp { get; set; }
-        public List<EmployeeDataInfoRest> Value { get; set; }
+        public List<EmployeeDataInfoData> Value { get; set; }
     }
 
     /// <summary>
