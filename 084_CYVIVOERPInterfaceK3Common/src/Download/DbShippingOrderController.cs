@@ -41,7 +41,7 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
             var erpWhs = wmsErpWarehouses.Select(p => p.Code).Distinct().ToList();
 
             //WMS仓库用于赋值
-            var erpWhDic = wmsErpWarehouses.ToDictionary(p => p.Code, p => p);
+            var erpWhDic = wmsErpWarehouses.GroupBy(p => p.Code).ToDictionary(g => g.Key, g => g.First());
             if (isManual)
             {
                 // A manual run passes no date, so only the bill number and the mapped warehouses
@@ -498,8 +498,8 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
                 result.FParentMatId = p.FParentMatId__FNumber;
                 result.FBomId = p.FBomId;
                 result.FBomIdFNumber = p.FBomId__FNumber;
-                // Unlike the fields above, FSrcBillNo is trimmed without a null check.
-                result.SaleOrderNo = p.FSrcBillNo.Trim();
+                // Like the fields above, FSrcBillNo is trimmed only when present.
+                result.SaleOrderNo = p.FSrcBillNo == null ? null : p.FSrcBillNo.Trim();
                 result.FSaleOrderEntryld = p.FSOEntryId;
                 result.FOrderSeq = p.FOrderSeq;
                 DateTime modifyDate;
