@@ -43,10 +43,10 @@ namespace CYVIVO.ERPInterface.K3.Common.Download {
 
             var erpResult = new QueryController().ErpDownloadItems(reqParam, new TransRequestInfo());
             var now = DateTime.Now;
-            // The ERP-to-local warehouse map is built once per run, not once per row. ToDictionary
-            // throws if two warehouses share an ERP code.
+            // The ERP-to-local warehouse map is built once per run, not once per row. When two
+            // warehouses share an ERP code, the first one is used.
             var warehouseList = AppRuntime.Service.Resolve<CYVIVO.Warehouses.WarehouseController>().GetWmsErpWarehouses();
-            Dictionary<string, CYVIVO.Warehouses.ErpWarehouse> erpWhDic = warehouseList.ToDictionary(p=>p.Code);
+            Dictionary<string, CYVIVO.Warehouses.ErpWarehouse> erpWhDic = warehouseList.GroupBy(p=>p.Code).ToDictionary(g=>g.Key, g=>g.First());
             var rlt = downloadReceiptInfBaseController.SaveInfData(erpResult, p =>
             {
                 var inf = new CYVIVO.ERPInterface.Common.InfDataEntitys.Download.ErpTransRequestInf()
@@ -120,7 +120,6 @@ namespace CYVIVO.ERPInterface.K3.Common.Download {
             var erpResult = new QueryController().ErpDownloadItems(reqParam, new TransDirectInfo());
             // Every row in this batch gets the same LastUpdateDate, taken once before mapping.
             var createDate = DateTime.Now;
-            var procResult = new ProcessResult();
             var endResult = downloadTransferDirectInfBaseController.SaveInfData(erpResult, p => new CYVIVO.ERPInterface.Common.InfDataEntitys.Download.ErpTransDirectInf()
             {
                 ErpKey = p.FID,
@@ -138,7 +137,7 @@ namespace CYVIVO.ERPInterface.K3.Common.Download {
                 StockOrgInId = p.FStockOrgId__FNumber,
                 LastUpdateDate = createDate
             }, JobType.DownloadTransDirect, downloadJobTime, downloadJobTimeDetail, isManual);
-            return procResult;
+            return endResult;
         }
     }
 }
