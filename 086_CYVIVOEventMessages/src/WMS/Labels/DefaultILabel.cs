@@ -13,9 +13,8 @@ namespace CYVIVO.EventMessages.WMS.Labels
         /// <returns></returns>
         public DateTime? GetShelfLifeDate(double itemId, DateTime date)
         {
-            // Returns the entry date unchanged, so the expiry date equals the entry date and is
-            // never null here.
-            return date;
+            // No shelf life is configured here, so no expiry date is returned.
+            return null;
         }
 
         /// <summary>
