@@ -29,8 +29,9 @@ namespace CYVIVO.Gantt {
         }
 
         public override void AddBlock(ShapeBlock block) {
-            // A block already in this row is removed first so it is not listed twice.
-            if (block.Parent != null && block.Parent == this)
+            // A block already in this or another row is removed from that row first so it is not
+            // listed twice.
+            if (block.Parent != null && block.Parent is ApTaskLiner)
                 (block.Parent as ApTaskLiner).RemoveBlock(block);
 
             // Task blocks go into both LstTaskBlock and LstBlock directly, bypassing the base
