@@ -179,9 +179,9 @@ namespace CYVIVO.Gantt
         private void DrawHourRect(Graphics g, DateTime date, Rectangle rectDay)
         {
             var scalewith = DayWidth;
-            // Integer division happens before the float conversion, so a DayWidth of 500 gives 20
-            // rather than 20.83, and the hour cells drift left of the true hour positions.
-            float hours = scalewith / 24;
+            // Float division keeps the hour width exact, so a DayWidth of 500 gives 20.83 and the
+            // hour cells span the whole day.
+            float hours = scalewith / 24f;
             var height = Height / 2;
 
             //绘制日期
@@ -284,7 +284,7 @@ namespace CYVIVO.Gantt
         private void DrawHourScale(Graphics g, DateTime date, Rectangle rectDay)
         {
             //所有时间
-            var dayscalewidth = DayWidth / 24;
+            var dayscalewidth = DayWidth / 24f;
             //绘制小时刻度 以及月份
             for (var i = 1; i <= 24; i++)
             {
