@@ -36,13 +36,16 @@ namespace CYVIVO.Gantt
         {
             if (LoadingPersent != null)
             {
-                g.FillRectangle(new SolidBrush(Color.White), Bounds);
+                using (var whiteBrush = new SolidBrush(Color.White)) g.FillRectangle(whiteBrush, Bounds);
                
                 if (LoadingPersent != 0)
                 {
                     // The value is a percentage, so it is divided by 100 before "P" formatting: 85
                     // becomes 0.85 and shows as 85.00 %. Zero draws no label.
-                    g.DrawString((LoadingPersent.Value/100).ToString("P"),new  Font("宋体",7.5f),new SolidBrush(Color.Gray),Bounds, new StringFormat() { Alignment = StringAlignment.Center });
+                    using (var loadFont = new Font("宋体", 7.5f))
+                    using (var loadBrush = new SolidBrush(Color.Gray))
+                    using (var loadFormat = new StringFormat() { Alignment = StringAlignment.Center })
+                        g.DrawString((LoadingPersent.Value/100).ToString("P"), loadFont, loadBrush, Bounds, loadFormat);
                 }
                 int height;
                 // Bar height is capped at the cell height from 100 up; below that it scales, e.g.
@@ -51,7 +54,7 @@ namespace CYVIVO.Gantt
                 // The bar grows upward from the bottom edge of the cell.
                 Rectangle bounds = new Rectangle(Bounds.X, Y + Height - height, Bounds.Width, height);
                 if (Setting!=null)
-                {  g.FillRectangle(new SolidBrush(Color.FromArgb(80, LoadingPersent>100 ? Color.Red : Setting.ColorWorkingTime)), bounds);
+                {  using (var barBrush = new SolidBrush(Color.FromArgb(80, LoadingPersent>100 ? Color.Red : Setting.ColorWorkingTime))) g.FillRectangle(barBrush, bounds);
 }
             }
             else if (Setting != null)
@@ -59,13 +62,16 @@ namespace CYVIVO.Gantt
                 // A special color such as a holiday replaces the normal back color.
                 if (SepecialColor != null)
                 {
-                    g.FillRectangle(new SolidBrush(SepecialColor.Value), Bounds);
+                    using (var specialBrush = new SolidBrush(SepecialColor.Value)) g.FillRectangle(specialBrush, Bounds);
                 }
-                else g.FillRectangle(new SolidBrush(BackColor), Bounds);
+                else using (var backBrush = new SolidBrush(BackColor)) g.FillRectangle(backBrush, Bounds);
 
                 if (Title.IsNotEmpty())
                 {
-                    g.DrawString(Title, new Font("宋体", 7.5f), new SolidBrush(Color.Gray), Bounds, new StringFormat() { Alignment = StringAlignment.Center });
+                    using (var titleFont = new Font("宋体", 7.5f))
+                    using (var titleBrush = new SolidBrush(Color.Gray))
+                    using (var titleFormat = new StringFormat() { Alignment = StringAlignment.Center })
+                        g.DrawString(Title, titleFont, titleBrush, Bounds, titleFormat);
                 }
                 if (Setting != null && Setting.IsShowWorkingTime && WorkRanges != null)
                 {
@@ -87,7 +93,7 @@ namespace CYVIVO.Gantt
                     // FillRectangles is only called with at least one rectangle.
                     if (lstRect.Count() > 0)
                     {
-                        g.FillRectangles(new SolidBrush(Color.FromArgb(80, Setting.ColorWorkingTime)), lstRect.ToArray());
+                        using (var workBrush = new SolidBrush(Color.FromArgb(80, Setting.ColorWorkingTime))) g.FillRectangles(workBrush, lstRect.ToArray());
                     }
                 }
                 if (IsAlert)
@@ -98,7 +104,7 @@ namespace CYVIVO.Gantt
                     var p2 = new Point(Bounds.Right, Y);
                     var p3 = new Point(Bounds.Right, Y + 9);
                     path.AddLines(new Point[] { p1, p2, p3, p1 });
-                    g.FillPath(new SolidBrush(Color.Red), path);
+                    using (var alertBrush = new SolidBrush(Color.Red)) g.FillPath(alertBrush, path);
                 }
             }
         }
