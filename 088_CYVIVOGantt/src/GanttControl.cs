@@ -26,7 +26,11 @@ namespace CYVIVO.Gantt
 
         [Browsable(true)]
         [Description("生产头的右键菜单")]
-        public ContextMenuStrip LinerHeaderContextMenu { get; set; }
+        public ContextMenuStrip LinerHeaderContextMenu
+        {
+            get { return linerHeader.ContextMenuStrip; }
+            set { linerHeader.ContextMenuStrip = value; }
+        }
 
         [Browsable(true)]
         [Description("生产计划的右键菜单")]
@@ -1082,8 +1086,9 @@ namespace CYVIVO.Gantt
 
             double hscrollvalue = hScorll * Settings.GanttDayWidth;
             int vscrollvalue = SchedulingVScroll;
-            // The scroll is restored before SetScrollStyle recomputes the range.
-            // SchedulingScrollTo clamps against the old maximum.
+            // The range is recomputed for the new day width before the scroll is restored, so
+            // SchedulingScrollTo clamps against the new maximum.
+            SetScrollStyle();
             SchedulingScrollTo((int)hscrollvalue, vscrollvalue);
 
             ZoomRatio = zoomTimes;
@@ -1206,9 +1211,8 @@ namespace CYVIVO.Gantt
             foreach (var t in tps)
             {
                 TaskPlanBlock tpb = this.DicTaskBlock.ContainsKey(t.ID) ? this.DicTaskBlock[t.ID] : null;
-                // The first task without a block ends the loop, so the tasks after it in the list
-                // are not deleted.
-                if (tpb == null) return;
+                // Tasks without a block are skipped, and the rest of the list is still deleted.
+                if (tpb == null) continue;
 
                 if (this.CurrentTaskBlock == tpb) this.CurrentTaskBlock = null;
                 // A block is removed only when the task's current ResourceID still has a liner.
@@ -1306,10 +1310,10 @@ namespace CYVIVO.Gantt
             var oldY = tpb.InitLocation.Y;
             // UI调整
             if (hScrollBar.Value > oldX || schedulingCanvas.Width + hScrollBar.Value < oldX)
-                hScrollBar.Value = oldX;
+                hScrollBar.Value = Math.Min(oldX, hScrollBar.Maximum);
 
             if (vScrollBar.Value > oldY || vScrollBar.Value + schedulingCanvas.Height < oldY)
-                vScrollBar.Value = oldY;
+                vScrollBar.Value = Math.Min(oldY, vScrollBar.Maximum);
 
             schedulingCanvas.RefreshByScroll(vScrollBar.Value, hScrollBar.Value, true);
 
@@ -1458,12 +1462,12 @@ namespace CYVIVO.Gantt
         //生产计划什么日时选中了生产计划
         private void SchedulingCanvas_OnTaskBlockDragOver(TaskPlanBlock source, TaskPlanBlock target, DragEventArgs e)
         {
-            if ((target == null) || (target == source))
+            if ((source == null) || (target == null) || (target == source))
                 e.Effect = DragDropEffects.None;
             else
                 e.Effect = DragDropEffects.All;
 
-            OnTaskBlockDragOver?.Invoke(source.TaskPlanObj, target?.TaskPlanObj, e);
+            OnTaskBlockDragOver?.Invoke(source?.TaskPlanObj, target?.TaskPlanObj, e);
         }
 
         //生产计划选中了计划
@@ -1489,8 +1493,8 @@ namespace CYVIVO.Gantt
         //生产线上的计划被拖动前
         private void SchedulingCanvas_OnChartLinerDragOver(TaskPlanBlock source, ProductionLiner targetLiner, DragEventArgs e)
         {
-            // The drop is refused only when there is neither a source nor a target liner.
-            if ((source == null) && (targetLiner == null))
+            // The drop is refused when there is no source or no target liner.
+            if ((source == null) || (targetLiner == null))
                 e.Effect = DragDropEffects.None;
             else
                 e.Effect = DragDropEffects.All;
