@@ -132,9 +132,8 @@ namespace CYVIVO.Gantt
         /// <inheritdoc/>
         public virtual void ReSetBlockData(APS.Common.AdvancePlans.PillarContainer newData)
         {
-            // Data is only replaced when it is null. Otherwise Data is kept, and only the old bars
-            // are cleared. The bars are then built from newData, while the alert below is computed
-            // from Data.
+            // Data is replaced by newData. When Data is not null, the old bars are cleared first.
+            // The bars are then built from newData, and the alert below is computed from Data.
             if (Data == null) Data = newData;
             else
             {
@@ -147,6 +146,7 @@ namespace CYVIVO.Gantt
                 }
 
                 this.Items.Clear();
+                Data = newData;
             }
 
             PillarBlock pillar;
@@ -178,10 +178,10 @@ namespace CYVIVO.Gantt
             g.FillRectangle(new System.Drawing.SolidBrush(System.Drawing.Color.White), this.Bounds);
             System.Drawing.Pen pen = new System.Drawing.Pen(new System.Drawing.SolidBrush(System.Drawing.Color.Silver));
             double percentage = 0;
-            // The percentage is shown only when the first total is positive. Its red colour uses a
-            // fixed 1, not LevelWarnningValue, so the text and the alert frame can disagree when
-            // the limit is not 1.
-            if (Data.Items[0].TotalValue > 0)
+            // The percentage is shown only when there are two items and the first total is
+            // positive. Its red colour uses a fixed 1, not LevelWarnningValue, so the text and the
+            // alert frame can disagree when the limit is not 1.
+            if (Data.Items.Count >= 2 && Data.Items[0].TotalValue > 0)
             {
                 percentage = Data.Items[1].TotalValue / Data.Items[0].TotalValue;
                 var text = percentage.ToString("P2");
@@ -229,7 +229,7 @@ namespace CYVIVO.Gantt
             var rect = new System.Drawing.Rectangle(new System.Drawing.Point(Bounds.X + SpanWidth - 3, Bounds.Bottom - LabelRegionHeight + 4),
                 new System.Drawing.Size(Bounds.Width - (2 * SpanWidth), LabelRegionHeight - 2));
             g.DrawString(
-                $"C:{Data.Items[0].TotalValue.ToString("N2")}\r\nL:{Data.Items[1].TotalValue.ToString("N2")}", LableFont,
+                $"C:{Data.Items[0].TotalValue.ToString("N2")}\r\nL:{(Data.Items.Count >= 2 ? Data.Items[1].TotalValue.ToString("N2") : string.Empty)}", LableFont,
                 new System.Drawing.SolidBrush(System.Drawing.Color.Black), rect);
 
 
@@ -313,9 +313,8 @@ namespace CYVIVO.Gantt
                                 break;
                         }
 
-                        // The event is set after success or after any other exception. Three
-                        // InvalidOperationException failures in a row end the loop without setting
-                        // it.
+                        // The event is set after success, after any other exception, or after three
+                        // InvalidOperationException failures in a row end the loop.
                         if (mEvent != null) mEvent.Set();
                         isOver = true;
                     }
@@ -331,6 +330,8 @@ namespace CYVIVO.Gantt
                         return;
                     }
                 }
+
+                if (!isOver && mEvent != null) mEvent.Set();
             });
             var thread = new System.Threading.Thread(new System.Threading.ThreadStart(action));
 
