@@ -35,8 +35,10 @@ namespace CYVIVO.Gantt
         {
             base.OnClick(e);
             // MouseDrawItem is the last block highlighted under the pointer, so a click reports
-            // the block hovered most recently even if the pointer has since left it.
+            // it only while the pointer is still over it.
             if (PillarBlockClicked == null || MouseDrawItem == null)
+                return;
+            if (this.GetShapeByPoint(this.PointToClient(Control.MousePosition)) != this.MouseDrawItem)
                 return;
 
             foreach (var header in LstLiner)
@@ -107,7 +109,8 @@ namespace CYVIVO.Gantt
 
                     // The highlight is drawn straight onto a graphics object from CreateGraphics,
                     // outside OnPaint, so the next full repaint clears it.
-                    Graphics g = this.CreateGraphics();
+                    using (Graphics g = this.CreateGraphics())
+                    {
 
                     //重绘之前的
                     if (this.MouseDrawBlock != null && this.MouseDrawBlock != curBlock)
@@ -136,6 +139,7 @@ namespace CYVIVO.Gantt
                                 }
                             }
                         }
+                    }
                     }
 
                 }
