@@ -58,9 +58,9 @@ namespace CYVIVO.Gantt
         /// <param name="block"></param>
         public override void AddBlock(ShapeBlock block)
         {
-            // A block already owned by this row is taken out first, so re-adding it does not leave
-            // stale entries.
-            if (block.Parent != null && block.Parent == this)
+            // A block already owned by this or another row is taken out of that row first, so
+            // re-adding or moving it does not leave stale entries.
+            if (block.Parent != null && block.Parent is ProductionLiner)
             {
                 (block.Parent as ProductionLiner).RemoveBlock(block);
             }
