@@ -390,9 +390,9 @@ namespace CYVIVO.Gantt
             // The view scrolls only when the target lies outside the visible range. Otherwise the
             // current offsets are kept.
             if (this.hScrollBar.Value > x || schedulingCanvas.Width + this.hScrollBar.Value < x)
-                this.hScrollBar.Value = x;
+                this.hScrollBar.Value = Math.Min(x, this.hScrollBar.Maximum);
             if (this.vScrollBar.Value > y || vScrollBar.Value + schedulingCanvas.Height < y)
-                this.vScrollBar.Value = y;
+                this.vScrollBar.Value = Math.Min(y, this.vScrollBar.Maximum);
             this.schedulingCanvas.RefreshByScroll(this.vScrollBar.Value, this.hScrollBar.Value);
             this.calendarHeader.RefreshCalendar(this.Settings.WholeDayWidth, this.hScrollBar.Value);
 
@@ -658,6 +658,7 @@ namespace CYVIVO.Gantt
                 else
                 {
                     item.Visible = true;
+                    lstValue.Add(item.Height);
                     sum += 1;
                 }
             }
@@ -699,6 +700,7 @@ namespace CYVIVO.Gantt
                 else
                 {
                     item.Visible = false;
+                    lstValue.Add(item.Height);
                 }
             }
 
