@@ -101,9 +101,9 @@ namespace CYVIVO.Gantt
         }
         public virtual void ReSetBlockData(PillarContainer newData)
         {
-            // When Data is null the new data is adopted. Otherwise Data is left unchanged and only
-            // the child blocks are rebuilt from newData, so the alert below is still computed from
-            // the old Data.
+            // When Data is null the new data is adopted. Otherwise the old child blocks are cleared
+            // first and newData is then adopted, so the alert below is computed from
+            // the new Data.
             if (Data == null) Data = newData;
             else
             {   //清除原Items中的元素
@@ -115,6 +115,7 @@ namespace CYVIVO.Gantt
                     }
                 }
                 Items.Clear();
+                Data = newData;
             }
             foreach (var pillar in newData.Items)
             {
@@ -140,9 +141,9 @@ namespace CYVIVO.Gantt
             //绘制比例  
             var ratio = 0d;
 
-            // Items[1] is read with only Count > 0 checked above, so a container with a single bar
-            // throws here when its first total is positive.
-            if (Data.Items[0].TotalValue > 0)
+            // The ratio needs a second bar, so a container with a single bar
+            // skips it.
+            if (Data.Items.Count >= 2 && Data.Items[0].TotalValue > 0)
             {
                 ratio = Data.Items[1].TotalValue / Data.Items[0].TotalValue;
                 var text = ratio.ToString("P2");
@@ -193,9 +194,9 @@ namespace CYVIVO.Gantt
             var labelBounds = new Point(Bounds.X + SpanWidth - 3, Bounds.Bottom - LabelRegionHeight + 4);
 
             Rectangle labelArea = new Rectangle(labelBounds, new Size(Bounds.Width - 2 * SpanWidth, LabelRegionHeight - 2));
-            // The label always reads the first two bars, so fewer than two bars throws here even
-            // when the ratio branch was skipped.
-            g.DrawString("C:" + Data.Items[0].TotalValue.ToString("N2") + "\r\nL:" + Data.Items[1].TotalValue.ToString("N2"), LableFont, new SolidBrush(Color.Black), labelArea);
+            // The label reads the first two bars; with a single bar the second value
+            // is left blank.
+            g.DrawString("C:" + Data.Items[0].TotalValue.ToString("N2") + "\r\nL:" + (Data.Items.Count > 1 ? Data.Items[1].TotalValue.ToString("N2") : ""), LableFont, new SolidBrush(Color.Black), labelArea);
             DrawAlertBounds(g);
             g.DrawRectangle(BorderPen, Bounds);
         }
@@ -294,6 +295,8 @@ namespace CYVIVO.Gantt
                         return;
                     }
                 }
+                if (!match && mEvent != null)
+                    mEvent.Set();
             });
             var thread = new Thread(method.Invoke);
             thread.Start();
