@@ -54,6 +54,7 @@ namespace CYVIVO.Gantt
             Pen pen = new Pen(new SolidBrush(Color.Silver));
             e.Graphics.DrawRectangle(pen, rec);
             Font = new Font(Font.FontFamily, 9, FontStyle.Bold);
+            e.Graphics.DrawString(Text, Font, new SolidBrush(ForeColor), rec, sf);
         }
 
         public void SelfAdaption()
