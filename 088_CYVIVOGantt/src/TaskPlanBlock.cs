@@ -179,13 +179,17 @@ namespace CYVIVO.Gantt
 
         protected override void RemoveItem(int index)
         {
-            // A removed block keeps its old index. Only the remaining blocks are renumbered.
+            // A removed block drops back to unnumbered (-1). The remaining blocks are renumbered.
+            TaskPlanBlock removed = this[index];
             base.RemoveItem(index);
+            if (removed != null) removed.SelectedIndex = -1;
             UpdateIndex();
         }
         protected override void SetItem(int index, TaskPlanBlock item)
         {
+            TaskPlanBlock replaced = this[index];
             base.SetItem(index, item);
+            if (replaced != null && replaced != item) replaced.SelectedIndex = -1;
             UpdateIndex();
         }
     }
