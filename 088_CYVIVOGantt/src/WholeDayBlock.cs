@@ -55,10 +55,8 @@ namespace CYVIVO.Gantt
             //绘画工作时间
             if (Setting != null && Setting.IsShowWorkingTime && WorkRanges != null)
             {
-                // Integer division truncates the pixels per hour. Example: a width of 100 gives 4,
-                // so 24 hours span only 96 pixels, and any cell narrower than 24 gives 0 and draws
-                // nothing.
-                var sizebyhour = this.Width / 24;
+                // Pixels per hour are kept fractional, so 24 hours span the full cell width.
+                var sizebyhour = this.Width / 24f;
 
                 var rs = new List<RectangleF>();
                 foreach (var item in this.WorkRanges)
