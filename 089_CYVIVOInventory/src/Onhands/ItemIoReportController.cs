@@ -277,7 +277,7 @@ namespace CYVIVO.Inventory.Onhands
             criteriaDto.TransactionDate = criteria.TransactionDate;
             criteriaDto.TransactionType = criteria.TransactionType;
 
-            string[] itemCodes = ((string)criteria.ItemCodes).Split(',');
+            string[] itemCodes = ((string)criteria.ItemCodes)?.Split(',') ?? new string[0];
             if (itemCodes.Length > 0)
                 criteriaDto.ItemIds = string.Join(",", this.Query<Items.Item>().Where(p => itemCodes.Contains(p.Code))
                     .Select(p => p.Id).ToList().Select(p => p.Id));
