@@ -237,9 +237,15 @@ namespace CYVIVO.Items.AssistWeights
 				{
 					inst.Unit = unit;
 				}
-				// Weight is read as text; Convert.ToDecimal uses the current culture, so "1.5"
+				// Weight is read as text; decimal.TryParse uses the current culture, so "1.5"
 				// parses differently under a culture whose decimal separator is a comma.
-				inst.Weight = Convert.ToDecimal(mainDataItem.Weight);
+				decimal weight;
+				if (!decimal.TryParse(mainDataItem.Weight, out weight))
+				{
+					mainDataItem.DetailInfo.ToList().BatchAppendText(ImportDataHandle.MessageColumnName, "标准重量格式不正确".L10N());
+					continue;
+				}
+				inst.Weight = weight;
 				// dicAssistType is filled on the first ValidAssistType call; rows are assumed to
 				// pass column validation first, otherwise this indexer throws
 				// KeyNotFoundException.
