@@ -72,17 +72,21 @@ namespace CYVIVO.Items.Items.Models
                 var setItem = paramList.Where(t => t.ItemCode == item.Code).FirstOrDefault();
                 if (setItem != null)
                 {
-                    // A failed parse leaves the threshold at 0, so a blank or non-numeric cell is
-                    // sent as 0 days rather than rejected.
-                    decimal.TryParse(setItem.MaxDullTime, out decimal maxDullTime);
-                    decimal.TryParse(setItem.MediumDullTime, out decimal medium);
-                    decimal.TryParse(setItem.LightDullTime, out decimal light);
+                    // A blank cell leaves that level unset (null); non-numeric text stops the
+                    // import before anything is sent.
+                    decimal? ToDays(string cell)
+                    {
+                        if (string.IsNullOrWhiteSpace(cell)) return null;
+                        if (!decimal.TryParse(cell, out decimal days))
+                            throw new FormatException($"物料编码 {item.Code} 的库龄(天)不是有效数字");
+                        return days;
+                    }
                     setList.Add(new SetDullTimeInfoData()
                     {
                         ItemId = item.Id,
-                        MaxDullTime = maxDullTime,
-                        MediumDullTime = medium,
-                        LightDullTime = light
+                        MaxDullTime = ToDays(setItem.MaxDullTime),
+                        MediumDullTime = ToDays(setItem.MediumDullTime),
+                        LightDullTime = ToDays(setItem.LightDullTime)
                     });
                 }
 
