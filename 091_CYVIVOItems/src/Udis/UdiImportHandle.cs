@@ -53,18 +53,17 @@ namespace CYVIVO.Items.Udis {
         }
 
         /// <summary>
-        /// Every selected field is trimmed, so a null cell in any of the six columns throws before
-        /// anything is saved.
+        /// Every selected field is trimmed; a null cell in any of the six columns stays null.
         /// </summary>
         public void ProcessBusinessDataHandle(DataRow[] drs) {
             var validDatas = from dr in drs
                              select new {
-                                 ProductCode = dr.Field<string>(ColumnNameList.IndexOf("物料编码")).Trim(),
-                                 UdiModel = dr.Field<string>(ColumnNameList.IndexOf("机器型号")).Trim(),
-                                 Language = dr.Field<string>(ColumnNameList.IndexOf("语言")).Trim(),
-                                 Brand = dr.Field<string>(ColumnNameList.IndexOf("品牌")).Trim(),
-                                 InvCode = dr.Field<string>(ColumnNameList.IndexOf("组织代码")).Trim(),
-                                 ProductNum = dr.Field<string>(ColumnNameList.IndexOf("产品编号")).Trim()
+                                 ProductCode = dr.Field<string>(ColumnNameList.IndexOf("物料编码"))?.Trim(),
+                                 UdiModel = dr.Field<string>(ColumnNameList.IndexOf("机器型号"))?.Trim(),
+                                 Language = dr.Field<string>(ColumnNameList.IndexOf("语言"))?.Trim(),
+                                 Brand = dr.Field<string>(ColumnNameList.IndexOf("品牌"))?.Trim(),
+                                 InvCode = dr.Field<string>(ColumnNameList.IndexOf("组织代码"))?.Trim(),
+                                 ProductNum = dr.Field<string>(ColumnNameList.IndexOf("产品编号"))?.Trim()
                              };
             // One device-identifier product is built per distinct model, language, brand, org code
             // and product number. The material codes in the group are all linked to it.
@@ -114,14 +113,14 @@ namespace CYVIVO.Items.Udis {
             var existDatas = AppRuntime.Service.Resolve<UdiItemController>().GetExistsByGS1(udiItems.Select(t => t.OrgCodeSeq).ToList());
             var existIds = existDatas.Select(t => t.Id).ToList();
             var existChildren = AppRuntime.Service.Resolve<IUdiItemService>().GetByUdiItemIds(existIds).Select(t => t.ItemCode);
-            EntityList<UdiItem> entitys = null;
+            EntityList<UdiItem> entitys = new EntityList<UdiItem>();
             var itemProductViewModels = new List<UdiItemProductlViewModel>();
-            // Each pass replaces entitys, so only the last existing record's changes reach Save.
+            // Each pass adds its changed existing record to entitys, so all changes reach Save.
             foreach (var item in existDatas) {
                 // First throws if no imported item has this OrgCodeSeq. The lookup came from these
                 // same items, so a match is expected.
                 var ex = udiItems.First(t => t.OrgCodeSeq == item.OrgCodeSeq);
-                entitys = HandleParent(ex, item);
+                foreach (var changed in HandleParent(item, ex)) entitys.Add(changed);
                 var itemList2 = udiImportModels.Where(t => t.UdiItem.OrgCodeSeq == item.OrgCodeSeq).SelectMany(t => t.ItemCodeList);
                 // Material codes already linked to any existing record are skipped, so links are
                 // not inserted twice.
