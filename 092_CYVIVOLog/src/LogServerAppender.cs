@@ -249,6 +249,7 @@ namespace CYVIVO.Log
                     // These names are skipped because LogInfo already carries them at the top
                     // level.
                     if (prop.Name == "LogId" || prop.Name == "LogTime" || prop.Name == "LogNum") continue;
+                    if (prop.GetIndexParameters().Length > 0) continue;
 
                     var propValue = prop.GetValue(obj);
                     // Null properties are omitted, so record shape varies with the message
