@@ -23,7 +23,7 @@ namespace CYVIVO.Mda.Metadatas.Domain
             base.AddValidations(rules);
             // Rejects a second record with the same Name and Type; the message shows both values,
             // for example "不能重复添加Order/Shop.Order".
-            rules.Add(new NotDuplicateRule { Properties = { EntityMetadata.NameProperty, EntityMetadata.TypeProperty }, MessageBuilder = (e) => "不能重复添加{0}/{1}".L10nFormat(e.GetProperty<string>(EntityMetadata.NameProperty), e.GetProperty<string>(EntityMetadata.TypeProperty)) }, new RuleMeta { Scope = EntityStatusScopes.UpdateSaved | EntityStatusScopes.Removed });
+            rules.Add(new NotDuplicateRule { Properties = { EntityMetadata.NameProperty, EntityMetadata.TypeProperty }, MessageBuilder = (e) => "不能重复添加{0}/{1}".L10nFormat(e.GetProperty<string>(EntityMetadata.NameProperty), e.GetProperty<string>(EntityMetadata.TypeProperty)) }, new RuleMeta { Scope = EntityStatusScopes.Add | EntityStatusScopes.UpdateSaved });
         }
 
         /// <summary>
