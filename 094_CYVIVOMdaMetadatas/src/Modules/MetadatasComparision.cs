@@ -17,7 +17,7 @@ namespace CYVIVO.Mda.Metadatas.Modules
             Check.NotNull(moduleMeta, nameof(moduleMeta));
 
             moduleMeta.AggtBlocksName = databaseMeta.AggtBlocksName;
-            moduleMeta.Label = moduleMeta.Label;
+            moduleMeta.Label = databaseMeta.Name;
             // Type.GetType returns null for a name it cannot resolve, which quietly clears the
             // built-in CustomUI, template or entity type.
             moduleMeta.CustomUI = System.Type.GetType(databaseMeta.CustomUi);
