@@ -20,7 +20,7 @@ namespace CYVIVO.Mda.Metadatas.Views
 		/// <summary>
 		/// 引用实体属性视图元数据版本Id
 		/// </summary>
-		public static readonly IRefIdProperty EntityViewMetadataVerIdProperty = P<DetailPropertyGroupVer>.RegisterRefId(e => e.EntityViewMetadataVerId, ReferenceType.Required);
+		public static readonly IRefIdProperty EntityViewMetadataVerIdProperty = P<DetailPropertyGroupVer>.RegisterRefId(e => e.EntityViewMetadataVerId, ReferenceType.Parent);
 
 		/// <summary>
 		/// 引用实体属性视图元数据版本
@@ -31,7 +31,7 @@ namespace CYVIVO.Mda.Metadatas.Views
 		/// </summary>
 		public double EntityViewMetadataVerId
 		{
-			// The id is registered as Required, so the cast to double assumes a stored value is
+			// The id is registered as the parent link, so the cast to double assumes a stored value is
 			// present; an entity read before the reference is set will fail here rather than
 			// return a default.
 			get { return (double)GetRefId(EntityViewMetadataVerIdProperty); }
