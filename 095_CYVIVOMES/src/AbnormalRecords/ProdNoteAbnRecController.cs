@@ -279,9 +279,9 @@ namespace CYVIVO.MES.AbnormalRecords
             }
              
 
-            // A record counts only if it starts and ends strictly inside the window; records that
-            // cross a shift boundary are left out.
-            var restingTimeList = Query<ProdNoteAbnormalRecord>().Where(p => p.ProductionNoteId == prodNoteId && p.BeginTime > CreateTimeB && p.EndTime < CreateTimeE).ToList();
+            // A record counts only if it starts at or after the window's start and ends strictly
+            // before its end; records that cross a shift boundary are left out.
+            var restingTimeList = Query<ProdNoteAbnormalRecord>().Where(p => p.ProductionNoteId == prodNoteId && p.BeginTime >= CreateTimeB && p.EndTime < CreateTimeE).ToList();
             if (restingTimeList != null && restingTimeList.Count > 0)
             {
                 restingTime = restingTimeList.Sum(p => p.AbnormalTime);
