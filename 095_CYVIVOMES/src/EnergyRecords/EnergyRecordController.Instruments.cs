@@ -85,7 +85,7 @@ namespace CYVIVO.MES.EnergyRecords
                     energyRecords.ForEach(p =>
                     {
                         var lastInstrumentDaq = lastInstrumentDaqs.FirstOrDefault(x => x.Instrument.EnergyType == p.EnergyType && x.CircuitNo == p.Instrument.CircuitNo && x.CollectTime == p.BeginTime);
-                        var data = ecemsBaseReturn.data?.FirstOrDefault(x => x.fCircuitid == lastInstrumentDaq?.CircuitNo);
+                        var data = ecemsBaseReturn.data?.FirstOrDefault(x => x.fCircuitid == p.Instrument.CircuitNo);
                         DateTime recordTime = data?.fCollecttime ?? Repo<EnergyRecord>().GetDbTime();
                         // Without service data the last collected reading is used negated; with
                         // neither it falls back to 0.
@@ -172,7 +172,7 @@ namespace CYVIVO.MES.EnergyRecords
                     var ecemsReturn =
                         RF.Resolve<ECEMSBaseController>().GetEcemsBaseReturns(ecemsMerDetailQueryCriteria);
 
-                    if (ecemsReturn.data != null)
+                    if (ecemsReturn.data != null && ecemsReturn.data.Any())
                     {
                         // The last data row takes the service time as its collect time, so the
                         // record's end time is the time of the query.
