@@ -43,10 +43,9 @@ namespace CYVIVO.MES.EnergyRecords
                                 .Where(p => energyRecordIds.Contains(p.Id))
                                 .ToList(new EagerLoadOptions());
 
-            // Default record time, shared across the loop; once a record with an EndTime
-            // overwrites it, later records without one reuse that earlier EndTime instead of the
-            // database time.
-            var recordTime = Repo<EnergyRecord>().GetDbTime(); //记录时间
+            // Default record time, read once; each record starts from it and uses its own
+            // EndTime when it has one.
+            var dbTime = Repo<EnergyRecord>().GetDbTime(); //记录时间
 
             // Resolved once for the calling user; null when the user has no Employee row or no
             // work group, and passed on as null.
@@ -108,6 +107,8 @@ namespace CYVIVO.MES.EnergyRecords
                     if (silkRop == null)
                         throw new ValidationException("没有找到【原料&草丝通知单】的工单".L10N());
 
+                    var recordTime = dbTime;
+
                     // The record's own end time wins over the database time so the shift matches
                     // when consumption ended.
                     if (energyRecord.EndTime.HasValue)
@@ -117,9 +118,9 @@ namespace CYVIVO.MES.EnergyRecords
 
                     WorkShift workShift = WorkShift.SundayOne;
 
-                    // The weekday comes from the server clock, not from recordTime, so a Sunday
-                    // record audited on Monday uses the weekday shift lookup.
-                    var week = DateTime.Now.DayOfWeek;
+                    // The weekday comes from recordTime, so the shift lookup follows the record's
+                    // own day.
+                    var week = recordTime.DayOfWeek;
 
                     if (week == DayOfWeek.Sunday)
                     {
