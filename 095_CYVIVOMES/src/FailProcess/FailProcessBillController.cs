@@ -101,7 +101,7 @@ namespace CYVIVO.MES.FailProcess
                 .ToList(pagingInfo);
             var rs = new EntityList<Item>();
             rs.AddRange(items);
-            rs.SetTotalCount(items.Count);
+            rs.SetTotalCount(pagingInfo != null && pagingInfo.IsNeedCount ? pagingInfo.TotalCount : items.Count);
             return rs;
         }
 
