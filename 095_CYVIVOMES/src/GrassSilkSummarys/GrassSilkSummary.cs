@@ -298,9 +298,8 @@ namespace CYVIVO.MES.GrassSilkSummarys
         /// </summary>
         public double? AuditPeopleId
         {
-            // Declared nullable, yet read through GetRefId with a non-nullable cast, unlike
-            // MachineId, which uses GetRefNullableId.
-            get { return (double)GetRefId(AuditPeopleIdProperty); }
+            // Declared nullable and read through GetRefNullableId, as MachineId is.
+            get { return (double?)GetRefNullableId(AuditPeopleIdProperty); }
             set { SetRefId(AuditPeopleIdProperty, value); }
         }
         /// <summary>
@@ -447,9 +446,8 @@ namespace CYVIVO.MES.GrassSilkSummarys
         /// </summary>
         public double? WarehousingId
         {
-            // Declared nullable, yet read through GetRefId with a non-nullable cast, as
-            // AuditPeopleId is.
-            get { return (double)GetRefId(WarehousingIdProperty); }
+            // Declared nullable and read through GetRefNullableId, as AuditPeopleId is.
+            get { return (double?)GetRefNullableId(WarehousingIdProperty); }
             set { SetRefId(WarehousingIdProperty, value); }
         }
         /// <summary>
