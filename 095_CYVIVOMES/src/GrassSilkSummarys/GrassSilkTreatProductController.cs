@@ -346,6 +346,7 @@ namespace CYVIVO.MES.GrassSilkSummarys
 						silkTrea.GrassSilkTreatProductDtlList.Add(treatDt);
 					} 
 					RepositoryFactory.Save(silkTrea);
+					oldGssTrea.Add(silkTrea);
 				}
 				//更改为已生成总表
 				if(source ==2)
