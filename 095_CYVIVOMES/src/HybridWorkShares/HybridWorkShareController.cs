@@ -93,9 +93,11 @@ namespace CYVIVO.MES.HybridWorkShares
             {
                 foreach (var id in planIdList)
                 {
-                    // Each id is fetched and reset to PendingReview whatever its current state,
+                    // Each id is fetched and reset to PendingReview unless it is already closed,
                     // all inside one transaction.
                     var planList = RF.GetById<HybridWorkShare>(id);
+                    if (planList.ApprovalState == ApprovalState.Close)
+                        throw new ValidationException("已关闭的均摊计划不能取消审核。");
                     planList.ApprovalState = ApprovalState.PendingReview;
                     RepositoryFactory.Save(planList);
                 }
@@ -116,6 +118,8 @@ namespace CYVIVO.MES.HybridWorkShares
                 foreach (var id in IdList)
                 {
                     var planList = RF.GetById<HybridWorkShare>(id, new EagerLoadOptions().LoadWithViewProperty());
+                    if (planList.ApprovalState != ApprovalState.Finish)
+                        throw new ValidationException("只有已审核的均摊计划才能生成投料出库单。");
                     foreach (var detail in planList.WorkShareDetailList)
                     {
                         // The machine is taken from the detail's production note; it picks the
