@@ -46,6 +46,10 @@ namespace CYVIVO.MES.InstrumentDaqs
                     var prodNoteId = prodNote.Id;
                     query.Where(p => p.ProductionNoteId == prodNoteId);
                 }
+                else
+                {
+                    return new EntityList<InstrumentDaq>();
+                }
             }
 
             // Ordering is applied before paging, so each page is a slice of the sorted list.
