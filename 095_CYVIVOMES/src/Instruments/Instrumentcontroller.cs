@@ -203,7 +203,7 @@ namespace CYVIVO.MES.Instruments
                 instrumentReport.CircuitNo = m.CircuitNo;
                 // A meter with no record from the service keeps empty readings but still gets a
                 // report line.
-                if (dic_rtnData.ContainsKey(m.CircuitNo))
+                if (m.CircuitNo != null && dic_rtnData.ContainsKey(m.CircuitNo))
                 {
                     if (dic_rtnData[m.CircuitNo] != null)
                     {
