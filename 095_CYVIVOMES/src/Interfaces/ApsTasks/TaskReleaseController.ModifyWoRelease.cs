@@ -129,11 +129,11 @@ namespace CYVIVO.MES.Interfaces.ApsTasks
             List<ModifyWoResult> modifyWoReleaseResults = new List<ModifyWoResult>();    //完整的修改工单结果集
             List<string> woNos = modifyWoDatas.Select(p => p.WorkOrder).ToList();        //获取所有工单编号
             EntityList<WorkOrder> workOrders = new EntityList<WorkOrder>();
-            // workOrders is reassigned on each pass, so with more than 1000 numbers only the last
-            // chunk's orders stay. Orders from earlier chunks then report as not found.
+            // Work order numbers are queried in chunks of 1000, and each chunk's orders are added
+            // to workOrders.
             for (int i = 0; i < Math.Ceiling(woNos.Count / 1000.0); i++)
             {
-                workOrders = this.Query<WorkOrder>().Where(p => woNos.Skip(i * 1000).Take(1000).Contains(p.No)).ToList();     //获取所有工单对象
+                this.Query<WorkOrder>().Where(p => woNos.Skip(i * 1000).Take(1000).Contains(p.No)).ToList().ForEach(p => workOrders.Add(p));     //获取所有工单对象
             }
 
             var workOrderInfos = new List<WorkOrderInfo>();
