@@ -351,9 +351,8 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                     // are assumed to belong to a single note.
                     ProductionNoteId = lsq.FirstOrDefault().ProductionNoteId;
                     var lsqq = this.Query<AdhesiveReportSeq>().Where(p => p.ProductionNoteId == ProductionNoteId).ToList(eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty());
-                    // If no rolls remain after the delete, AddGlueFinishQty is left at its old
-                    // value rather than being reset to 0.
-                    if (lsqq?.Count > 0)
+                    // If no rolls remain after the delete, AddGlueFinishQty is reset to 0.
+                    if (lsqq != null)
                     {
                         decimal totalAdhArea = 0;//总背胶面积
                         totalAdhArea = lsqq.Sum(p => p.SingleRollArea);
