@@ -181,8 +181,8 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                 // three earlier widths are summed into beforeQty.
                 if (vm.FourWidth > 0)
                 {
-                    lastIndex = 4;
-                    beforeQty = onl.VolumeLong.Value * (vm.OneWidth.Value + vm.TwoWidth.Value + vm.ThreeWidth.Value);
+                    lastIndex = vm.ThreeWidth > 0 ? 4 : 3;
+                    beforeQty = onl.VolumeLong.Value * (vm.OneWidth.Value + vm.TwoWidth.Value + (vm.ThreeWidth ?? 0));
                 }
 
                 // 一段标签更新
@@ -195,7 +195,7 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
 
                 if (vm.FourWidth > 0)
                 {
-                    GenerateItemLabel(onl, vm.FourWidth.Value, 4, lastIndex, beforeQty);
+                    GenerateItemLabel(onl, vm.FourWidth.Value, lastIndex, lastIndex, beforeQty);
                 }
 
             }
