@@ -143,9 +143,8 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
             // throws here or at the merge check below.
             double tuftProdVolumeId = adhesiveReportSeq.ProductNoteVolumeId.Value;
             ProductNoteVolume tuftingProdNoteroductVolume = this.Query<ProductNoteVolume>().Where(p => p.Id== tuftProdVolumeId).ToList(new EagerLoadOptions().LoadWithViewProperty()).FirstOrDefault();
-            // Merged-roll handling is skipped only when the merge number is the empty string; a
-            // null merge number still enters this block.
-            if (tuftingProdNoteroductVolume.MergeVolumeNo != "")
+            // Merged-roll handling is skipped when the merge number is null or the empty string.
+            if (!string.IsNullOrEmpty(tuftingProdNoteroductVolume.MergeVolumeNo))
             {
                 // Letters are stripped and the rest parsed as a decimal, so a number like "A12"
                 // becomes 12; a number with no digits, or with other characters left after
