@@ -173,10 +173,10 @@ namespace CYVIVO.MES.LawnWorkOrders
                     DB.Update<ProductionNote>().Where(p => splitIds.Contains(p.Id)).Set(p => p.UpdateDate, DateTime.Now).Execute();
                 });
 
-                // The selection yields only No and State, so every later read of the loaded notes
-                // must stay within those two fields.
+                // The selection yields only No, State and IsSampleOrderNew, so every later read of
+                // the loaded notes must stay within those three fields.
                 var productionNotes = ids.SplitContains<ProductionNote, double>(splitIds => Query<ProductionNote>().Where(p => splitIds.Contains(p.Id))
-                    .Select(p => new { p.No, p.State })
+                    .Select(p => new { p.No, p.State, p.IsSampleOrderNew })
                 .ToList());
                 var productNode = productionNotes.FirstOrDefault();
                 if (productNode == null)
