@@ -42,9 +42,9 @@ namespace CYVIVO.MES.LawnWorkOrders
             //工单Id
             List<double> lawnWorkOrderIdList = prodNotes.Where(p => p.LawnWorkOrderId > 0).Select(p => p.LawnWorkOrderId).Distinct().ToList();
             //根据工单查找组件
-            var bomList = this.Query<WorkOrderBom>().Join<Item>((a, b) => a.ItemId == b.Id).Where(p => lawnWorkOrderIdList.Contains(p.WorkOrderId)).ToList();
-            // This query joins Item but does not filter on item group, so any BOM component counts
-            // here.
+            var bomList = this.Query<WorkOrderBom>().Join<Item>((a, b) => a.ItemId == b.Id).Join<Item, ItemGroup>((b, c) => b.ItemGroupId == c.Id && (c.Code == "S000003" || c.Code == "S000008")).Where(p => lawnWorkOrderIdList.Contains(p.WorkOrderId)).ToList();
+            // This query joins Item and ItemGroup, so only components in item groups S000003 and
+            // S000008 count here.
             if (bomList.Count == 0)
             {
                 throw new ValidationException("查询不到物料组为[S000003]或者[S000008]的组件".L10N());
@@ -53,6 +53,7 @@ namespace CYVIVO.MES.LawnWorkOrders
             List<double> bomItemIdList = bomList.Select(p => p.ItemId).Distinct().ToList();
             //组件批号信息
             var bomProdNoteBatchList = this.Query<ProductNoteBatch>().Where(p => p.ProductionNoteId == productionNote.Id && bomItemIdList.Contains(p.ItemId)).ToList();
+            var newOverProductionNoMap = new Dictionary<double, string>();
             //循环工单组件，考虑存在物料不同，但是原材料批次相同
             foreach (var woBom in bomList)
             {
@@ -74,8 +75,12 @@ namespace CYVIVO.MES.LawnWorkOrders
                     // list throws on the index. The new code is used only in this call and is not
                     // written back to the scheduling, so each call generates a fresh number when
                     // none is stored.
-                    var codeList = GetOverProductionNo(1);
-                    no = codeList[0];
+                    if (!newOverProductionNoMap.TryGetValue(woBom.WorkOrderId, out no))
+                    {
+                        var codeList = GetOverProductionNo(1);
+                        no = codeList[0];
+                        newOverProductionNoMap[woBom.WorkOrderId] = no;
+                    }
 
                 }
                 else
@@ -83,12 +88,12 @@ namespace CYVIVO.MES.LawnWorkOrders
                     no = scheduling.OverProductionNo;
                 }
                 //处理一下组件数据（合并（ItemId,Lot)相同的数据）
-                var bomProdNoteBatch = bomProdNoteBatchList.GroupBy(x => (x.ItemId, x.Lot));
+                var bomProdNoteBatch = bomProdNoteBatchList.Where(x => x.ItemId == woBom.ItemId).GroupBy(x => (x.ItemId, x.Lot));
                 //组件需求总数,给Item的Properties赋值
                 var totalRequireQty = bomList.Where(p => p.ItemId == woBom.ItemId).Sum(p => p.RequireQty);
-                // bomProdNoteBatch groups every batch of every component on the note, not only
-                // this component's. So each component gets one share per distinct (ItemId, Lot)
-                // pair, including lots that belong to other items.
+                // bomProdNoteBatch groups only this component's batches on the note. So each
+                // component gets one share per distinct (ItemId, Lot)
+                // pair of its own lots.
                 if (bomProdNoteBatch.Count() == 0)
                 {
                     CreateWorkShareData(productionNote, woBom, "", totalRequireQty, no);
@@ -145,7 +150,7 @@ namespace CYVIVO.MES.LawnWorkOrders
                 //订单面积累计
                 sumArea += prodWoDetail.Area;
                 //需求数量累计=（当前面积累计/订单面积）*需求总数 
-                sumRequireQty += (sumArea / prodWoDetail.OrderArea) * woBom.RequireQty;
+                sumRequireQty = (sumArea / prodWoDetail.OrderArea) * woBom.RequireQty;
             }
             // A detail is matched by note number, not note Id. It is also matched on
             // over-production number, work order, item and batch, so rerunning this method updates
@@ -223,7 +228,7 @@ namespace CYVIVO.MES.LawnWorkOrders
                     .Join<Item>((a, b) => a.ItemId == b.Id)
                     .Join<Item, ItemGroup>((b, c) => b.ItemGroupId == c.Id && (c.Code == "S000003" || c.Code == "S000008"))
                     .Where(p => lawnWorkOrderIdList.Contains(p.WorkOrderId)).ToList();
-                // Unlike CreateWorkShare, this method limits components to item groups S000003 and
+                // Like CreateWorkShare, this method limits components to item groups S000003 and
                 // S000008.
                 if (bomList.Count > 0)
                 {
