@@ -145,12 +145,12 @@ namespace CYVIVO.MES.LawnWorkOrders
                     var detail = Query<DeliveryDetail>().Where(a => a.BatchBarCode == baddjLot.BatchBarCode).ToList().OrderByDescending(a => a.CreateMark).FirstOrDefault();
                     var detail02 = Query<DeliveryDetail>().Where(a => a.BatchBarCode == baddjLot.MaterialBatchBarCode).ToList().OrderByDescending(a => a.CreateMark).FirstOrDefault();
 
-                    var beLot = detail.MaterialBatchBarCode;
+                    var beLot = detail?.MaterialBatchBarCode;
 
                     // When the last delivery of this barcode used the requested lot, LubName comes
                     // from the material batch it was drawn from, provided its outgoing quantity
                     // plus available stock is not zero.
-                    if(detail.Lot == Lot)
+                    if(detail != null && detail.Lot == Lot)
                     {
                         var DeliveryDetail = Query<DeliveryDetail>().Where(a => a.BatchBarCode == beLot).ToList().OrderByDescending(a => a.CreateMark).FirstOrDefault();
                         if (DeliveryDetail != null)
