@@ -30,7 +30,7 @@ namespace CYVIVO.MES.LawnWorkOrders
         public virtual void SelectProductNoteBatches(EntityList<ProductNoteBatch> items)
         {
             var batchs = items.Where(p=>p.AssignQty.HasValue == true).ToList();
-            if (batchs.Any()) throw new ValidationException("需要存在任一行的分配数量大于0".L10N());
+            if (!batchs.Any()) throw new ValidationException("需要存在任一行的分配数量大于0".L10N());
             if (batchs.Any(p => p.AssignQty <=0 )) throw new ValidationException("分配数量不能小于0".L10N());
             using (var scope = DbAccesserFactory.TransactionScope("MES", IsolationLevel.Unspecified))
             {
