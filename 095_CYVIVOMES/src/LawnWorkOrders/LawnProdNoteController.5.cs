@@ -147,9 +147,9 @@ namespace CYVIVO.MES.LawnWorkOrders
                      var vSortie = CreateNewVolumeNoSortie(now);
                      vSortie.ProductionNoteId = noteId;
                      vSortie.MergeType = MES.ProductionVolumes.Enums.VolumeSortieMergeType.Self;
-                     // The group's VolumeType is set only further down, so at this point the value
-                     // copied here is still the default of a new record, not Tile or Roll.
-                     vSortie.VolumeType = groupSortie.VolumeType;
+                     // The group's VolumeType is set only further down, so the type is worked out
+                     // here from the group's grass type, as Tile or Roll.
+                     vSortie.VolumeType = g.Key.GrassVolumeType == GrassVolumeType.Mosaic ? MES.ProductionVolumes.Enums.VolumeSortieType.Tile : MES.ProductionVolumes.Enums.VolumeSortieType.Roll;
                      vSortie.VolumeNoSeg = s.VolumeNoSeg;
                      vSortie.VolumeNoCode = s.VolumeId.ToString();
                      vSortie.No = s.VolumeNoSortie;
