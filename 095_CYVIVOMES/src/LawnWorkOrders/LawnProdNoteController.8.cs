@@ -45,8 +45,7 @@ namespace CYVIVO.MES.LawnWorkOrders
             if (newestNote.SubmitState != ProdNoteSubmitState.ToBeFinished)
                 throw new ValidationException("该生产通知单的提交状态是【{0}】，只有【{1}】才能进行【签单完成】".L10nFormat(newestNote.SubmitState.ToLabel(), ProdNoteSubmitState.ToBeFinished.ToLabel()));
             // When a special contract review exists, both the plan comments and the R&D feedback
-            // must be filled in. Only an exact empty string is rejected here; a null value passes
-            // these checks.
+            // must be filled in. Both a null value and an empty string are rejected here.
             if (newestNote.HasSpclContract == SpclContractEnum.Has)
             {
                 SpecialContract specialContract = AppRuntime.Service.Resolve<LawnProdNoteController>().GetSpecialContract(note.Id, "0");
@@ -54,11 +53,11 @@ namespace CYVIVO.MES.LawnWorkOrders
                 {
                     throw new ValidationException("获取特殊合同评审信息失败，请先查看特殊合同评审".L10N());
                 }
-                if (specialContract.PlanComments == "")
+                if (string.IsNullOrEmpty(specialContract.PlanComments))
                 {
                     throw new ValidationException("特殊合同评审计划意见为空，不可签单完成".L10N());
                 }
-                if (specialContract.RdFeedback == "")
+                if (string.IsNullOrEmpty(specialContract.RdFeedback))
                 {
                     throw new ValidationException("特殊合同评审研发审批意见为空，不可签单完成".L10N());
                 }
