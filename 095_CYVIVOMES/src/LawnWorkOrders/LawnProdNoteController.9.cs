@@ -216,9 +216,11 @@ namespace CYVIVO.MES.LawnWorkOrders
         public virtual void Cancel(List<double> ids)
         {
 
-            // Only the first matching note is loaded and closed. A null result from FirstOrDefault
-            // throws on the next line, because the process code is read straight away.
-            var list = this.Query<ProductionNote>().Where(p => ids.Contains(p.Id)).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
+            // Every matching note is loaded and checked before any of them is closed.
+            var notes = this.Query<ProductionNote>().Where(p => ids.Contains(p.Id)).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+            var closeIds = new List<double>();
+            foreach (var list in notes)
+            {
             //如果工序不是 簇绒和背胶
             if(list.ProcessCode!="CR"&&list.ProcessCode!="BJ") throw new ValidationException("非簇绒和背胶通知单不可以订单取消");
 
@@ -242,9 +244,12 @@ namespace CYVIVO.MES.LawnWorkOrders
                 }
 
             }
-                // Closing is a single direct update with no transaction scope, since only one row
-                // changes.
-                DB.Update<ProductionNote>().Set(p => p.State, ProdNoteState.Close).Where(p=>p.Id== list.Id).Execute();
+                closeIds.Add(list.Id);
+            }
+                // Closing is a single direct update with no transaction scope, covering every
+                // checked note.
+                if (closeIds.Count > 0)
+                DB.Update<ProductionNote>().Set(p => p.State, ProdNoteState.Close).Where(p=>closeIds.Contains(p.Id)).Execute();
             
         }
         /// <summary>
