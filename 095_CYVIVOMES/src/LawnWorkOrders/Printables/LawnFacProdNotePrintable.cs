@@ -279,7 +279,7 @@ namespace CYVIVO.MES.LawnWorkOrders.Printables
                     // with the machine and release machine code and name.
                     result +=
                     simple.ProdNote?.NoteType.ToLabel() + Separator +
-                    simple.ProdNote.No + Separator +
+                    simple.ProdNote?.No + Separator +
                     simple.ProdNote?.ProductionType.ToLabel() + Separator +
                     simple.ProductionVolume?.VolumeNo + Separator +
                     simple.ProductionVolume?.Prefix + Separator +
