@@ -239,7 +239,7 @@ namespace CYVIVO.MES.LawnWorkOrders.SupermarketGrassNotes
                             {
                                 if (requirement.Matter == "标签/唛头数量")
                                     note.LabelNumber = requirement.Requirement;
-                                else if (requirement.Matter == "标签/啧头料号")
+                                else if (requirement.Matter == "标签/唛头料号")
                                     labelNo = requirement.Requirement;
                                 else if (requirement.Matter == "标签/唛头位置要求")
                                     labelRequirement = requirement.Requirement;
