@@ -348,7 +348,7 @@ namespace CYVIVO.MES.LawnWorkOrders.SupermarketGrassNotes
 
                             CheckProcessPrepara(prenataPreparas, requirement, process);
                             // LabelNumber takes the raw cell text; no number is parsed from it.
-                            if (requirement.Matter == 列名_标签_唛头数量)
+                            if (requirement.Matter == 列名_标签_唛头标签数量)
                                 item.LabelNumber = requirement.Requirement;
                             else if (requirement.Matter == "标签/啧头料号")
                                 Label_Number = requirement.Requirement;
@@ -382,10 +382,12 @@ namespace CYVIVO.MES.LawnWorkOrders.SupermarketGrassNotes
                             requirement.Requirement = column_value;
 
                             CheckProcessPrepara(prenataPreparas, requirement, process);
+                            if (requirement.Matter == 列名_标签_唛头料号)
+                                Label_Number = requirement.Requirement;
                             requirements.Add(requirement);
                         }
-                        // This is built from the values captured in the packing loop; each stays
-                        // empty when no matching Matter was seen.
+                        // This is built from the values captured in the packing and boxing loops;
+                        // each stays empty when no matching Matter was seen.
                         item.LabelRequirement = "标签/啧头料号：{0}，标签/唛头位置要求：{1}".FormatArgs(Label_Number, Label_Position);
                         item.Qty = workOrder.PlanQty;
                         // A work order of type 生产订单 maps to 样订单, and every other type maps to
