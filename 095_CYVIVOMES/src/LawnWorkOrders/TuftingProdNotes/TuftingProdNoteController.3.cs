@@ -95,9 +95,9 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                 {
                     foreach (var item in workReport.LawnWorkReportDetailList)
                     {
-                        // Looks for an earlier detail that contains the new start roll or the new
-                        // end roll. A range that overlaps only partly is rejected at once.
-                        if (item.StartBoxNum <= reportingWorkData.StartBoxNum && item.EndBoxNum >= reportingWorkData.StartBoxNum || (item.StartBoxNum <= reportingWorkData.EndBoxNum && item.EndBoxNum >= reportingWorkData.EndBoxNum))
+                        // Looks for an earlier detail whose range overlaps the new range in any
+                        // way. A range that overlaps only partly is rejected at once.
+                        if (item.StartBoxNum <= reportingWorkData.EndBoxNum && item.EndBoxNum >= reportingWorkData.StartBoxNum)
                         {
                             //开始箱数量和结束箱数量等于历史
                             if (item.StartBoxNum == reportingWorkData.StartBoxNum && item.EndBoxNum == reportingWorkData.EndBoxNum)
@@ -180,14 +180,6 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             workReportDetail.MergeGuid = MergeGuid;
             // Actual area is the reported meters times the segment width.
             workReportDetail.Area = reportingWorkData.Meters * productNoteVolume.Width;
-            //机台退回长度
-            decimal extraCost = productNoteVolume.SingleExtraCost;
-            workReportDetail.FailQty = (extraCost - productNoteVolume.SingleTheoryCost) * workReportDetail.BoxQty;
-            // A machine return length below zero is stored as 0.
-            if (workReportDetail.FailQty <= 0)
-            {
-                workReportDetail.FailQty = 0;
-            }
             //本次实际报的理论米数
             decimal actualBoxQty = reportingWorkData.EndBoxNum - reportingWorkData.StartBoxNum + 1;
             decimal singleRollLen = actualBoxQty * productNoteVolume.SingleRollLen;
@@ -282,6 +274,14 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             }
 
             workReportDetail.BoxQty = remainBoxNum;
+            //机台退回长度
+            decimal extraCost = productNoteVolume.SingleExtraCost;
+            workReportDetail.FailQty = (extraCost - productNoteVolume.SingleTheoryCost) * workReportDetail.BoxQty;
+            // A machine return length below zero is stored as 0.
+            if (workReportDetail.FailQty <= 0)
+            {
+                workReportDetail.FailQty = 0;
+            }
 
 
             //添加报工明细
