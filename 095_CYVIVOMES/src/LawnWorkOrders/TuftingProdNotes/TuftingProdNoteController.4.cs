@@ -108,10 +108,10 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             {
                 foreach (LawnWorkReportDetail lawnWorkReportDetail in workReport.LawnWorkReportDetailList)
                 {
-                    // A new range is rejected when its start or its end falls inside an existing
-                    // line's range. An exact match of start and end is rejected only when two such
-                    // lines already exist.
-                    if ((lawnWorkReportDetail.StartBoxNum <= reportingWorkData.StartBoxNum && lawnWorkReportDetail.EndBoxNum >= reportingWorkData.StartBoxNum) || (lawnWorkReportDetail.StartBoxNum <= reportingWorkData.EndBoxNum && lawnWorkReportDetail.EndBoxNum >= reportingWorkData.EndBoxNum))
+                    // A new range is rejected when it overlaps an existing line's range in any
+                    // way. An exact match of start and end is rejected only when two such lines
+                    // already exist.
+                    if (lawnWorkReportDetail.StartBoxNum <= reportingWorkData.EndBoxNum && lawnWorkReportDetail.EndBoxNum >= reportingWorkData.StartBoxNum)
                     {
                         if (lawnWorkReportDetail.StartBoxNum == reportingWorkData.StartBoxNum && lawnWorkReportDetail.EndBoxNum == reportingWorkData.EndBoxNum)
                         {
@@ -332,12 +332,12 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                     .Execute();
             }
             List<string> no = new List<string>();
-            // These keys are the volume prefix followed by the roll number. For example, prefix
-            // "A" and roll 3 give "A3". The start is cast to int, so any fractional part is
+            // These keys are the parent labels "note no/line no/prefix+roll". For example, prefix
+            // "A" and roll 3 end in "A3". The start is cast to int, so any fractional part is
             // dropped.
             for (int i = (int)reportingWorkData.StartBoxNum; i <= reportingWorkData.EndBoxNum; i++)
             {
-                no.Add(string.Concat(productNoteVolume.Prefix, i));
+                no.Add("{0}/{1}/{2}{3}".FormatArgs(productionNote.No, productNoteVolume.LineNo, productNoteVolume.Prefix, i));
             }
             double? currMachineId = reportingWorkData.CurrMachineId;
             // The IN list is sent in batches of 1000 numbers to keep each statement's parameter
