@@ -73,7 +73,7 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
 
                 //加工单已扫描筒子数条数
                 if (productNoteVs.IsNotEmpty())
-                    note.DispTubeCount = productNoteVs.Where(p => productNoteVolumeIds.Contains(p.Id) & p.PackOrNot == true).Count();
+                    note.DispTubeCount = productNoteVs.Where(p => p.ProdNoteId == note.Id & productNoteVolumeIds.Contains(p.ProductionVolumeId) & p.PackOrNot == true).Count();
             });
 
             return notes;
