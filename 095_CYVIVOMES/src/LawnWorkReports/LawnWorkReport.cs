@@ -37,10 +37,9 @@ namespace CYVIVO.MES.LawnWorkReports
 		[Label("生产通知单")]
 		public double ProductionNoteId
         {
-            // ProductionNoteId is a non-nullable double over a nullable reference id, so the
-            // explicit cast throws InvalidOperationException when no production note is set;
-            // assign a note before reading this.
-            get { return (double)GetRefNullableId<double>(ProductionNoteIdProperty); }
+            // ProductionNoteId is a non-nullable double over a nullable reference id, so it
+            // reads the default 0 when no production note is set.
+            get { return GetRefNullableId<double>(ProductionNoteIdProperty).GetValueOrDefault(); }
             // The value is boxed into the nullable id slot, so a default of 0 is stored as id 0
             // rather than cleared; ProcessId and ProductNoteVolumeId take null to clear.
             set { SetRefNullableId(ProductionNoteIdProperty, value); }
