@@ -357,7 +357,7 @@ namespace CYVIVO.MES.LawnWorkReports
                         {
                             sql = "select PROD_WO_DTL.WIDTH as WIDTH1,PRODUCTION_VOLUME.WIDTH as WIDTH2 from PROD_WO_DTL left join PRODUCTION_VOLUME on PROD_WO_DTL.Production_Volume_Id=PRODUCTION_VOLUME.ID where PROD_WO_DTL.Work_Order_Id='" + EscapeSql(wid) + "'";
                             var dbt2 = dbAccesser.ExecuteDataTable(sql);
-                            if (dbt2.Rows.Count > 1)
+                            if (dbt2.Rows.Count > 0)
                             {
                                 try
                                 {
@@ -374,7 +374,7 @@ namespace CYVIVO.MES.LawnWorkReports
                                     time2 += machHour;
                                     time3 += restHour;
                                 }
-                                catch { }
+                                catch { str = "fail"; }
                             }
                         }
                         else
