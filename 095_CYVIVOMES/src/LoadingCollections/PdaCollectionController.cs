@@ -290,7 +290,7 @@ namespace CYVIVO.MES.LoadingCollections
                 {
                     // Only items whose MRP controller starts with "B" are checked for scrapped or
                     // warehouse-returned labels.
-                    if (itemLabel.Item.MrpPerson.StartsWith("B") &&
+                    if (itemLabel.Item.MrpPerson?.StartsWith("B") == true &&
                         (itemLabel.LabelStatus == LabelStatus.Scrapped || itemLabel.IsWhReturn == YesNo.Yes))
                     {
                         throw new ValidationException("提仓返检、作废状态的标签无法上料".L10N());
@@ -386,6 +386,10 @@ namespace CYVIVO.MES.LoadingCollections
                         }
 
                         var proLabelk202505 = new List<double>();
+                        if (itemLabel == null)
+                        {
+                            throw new ValidationException("找不到该物料标签");
+                        }
                             // Labels produced by the tufted shop are not deducted here. They
                             // generate back-glue report sequences, one per layer. Every other
                             // label is validated, recorded as fed and deducted.
@@ -1413,7 +1417,7 @@ namespace CYVIVO.MES.LoadingCollections
                     var silkWOProdNoteLawn = Query<LawnWOProdNote>().Where(p => p.ProductionNoteId == productionNote.Id)
                         .FirstOrDefault();
                     dtlCallEvent.WorkNo = silkWOProdNoteLawn?.LawnWorkOrder?.No;
-                    callEvent.WorkOrderId = silkWOProdNoteLawn.LawnWorkOrder?.Id;
+                    callEvent.WorkOrderId = silkWOProdNoteLawn?.LawnWorkOrder?.Id;
                 }
 
                 dtlCallEvent.ItemId = item.Id;
@@ -1435,8 +1439,9 @@ namespace CYVIVO.MES.LoadingCollections
                 //set-添加物料批次、物料标签、物料质检结论
                 var itemLabel = Query<ItemLabel>().Where(p => p.Label == barcode).FirstOrDefault();
                 dtlCallEvent.AppointLotCode = itemLabel?.Lot;
-                dtlCallEvent.ProductLot = itemLabel.ProductBatch;
-                callEvent.InspectionResult = itemLabel.InspectionResult;
+                dtlCallEvent.ProductLot = itemLabel?.ProductBatch;
+                if (itemLabel != null)
+                    callEvent.InspectionResult = itemLabel.InspectionResult;
                 callEvent.DetailList.Add(dtlCallEvent);
 
                 soEvent.RemoteSOEventList.Add(callEvent);
@@ -1476,7 +1481,7 @@ namespace CYVIVO.MES.LoadingCollections
                     var silkWOProdNoteLawn = Query<LawnWOProdNote>().Where(p => p.ProductionNoteId == productionNote.Id)
                         .FirstOrDefault();
                     dtlCallEvent.WorkNo = silkWOProdNoteLawn?.LawnWorkOrder?.No;
-                    callEvent.WorkOrderId = silkWOProdNoteLawn.LawnWorkOrderId;
+                    callEvent.WorkOrderId = silkWOProdNoteLawn?.LawnWorkOrderId;
                 }
 
                 dtlCallEvent.ItemId = item.Id;
@@ -1498,7 +1503,7 @@ namespace CYVIVO.MES.LoadingCollections
                 //set-添加物料批次、物料标签
                 var itemLabel = Query<ItemLabel>().Where(p => p.ParentLabel == barcode).FirstOrDefault();
                 dtlCallEvent.AppointLotCode = itemLabel?.Lot;
-                dtlCallEvent.ProductLot = itemLabel.ProductBatch;
+                dtlCallEvent.ProductLot = itemLabel?.ProductBatch;
                 callEvent.DetailList.Add(dtlCallEvent);
 
                 soEvent.RemoteSOEventList.Add(callEvent);
