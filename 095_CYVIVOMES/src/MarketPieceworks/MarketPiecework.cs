@@ -40,8 +40,8 @@ namespace CYVIVO.MES.MarketPieceworks
         public static readonly IRefIdProperty LogEmployeeIdProperty = P<MarketPiecework>.RegisterRefId<double>(e => e.LogEmployeeId);
         public double LogEmployeeId
         {
-            // The id is read through the nullable accessor and cast to double.
-            get { return (double)GetRefNullableId(LogEmployeeIdProperty); }
+            // The id is read through the nullable accessor and cast to double; an unset id reads as 0.
+            get { return (double)(GetRefNullableId(LogEmployeeIdProperty) ?? 0d); }
             set { SetRefNullableId(LogEmployeeIdProperty, value); }
         }
 
