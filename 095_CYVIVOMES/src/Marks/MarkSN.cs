@@ -88,7 +88,7 @@ namespace CYVIVO.MES.Marks
         /// <summary>
         /// 刻标记录id
         /// </summary>
-        public static readonly IRefIdProperty MarkRecordIdProperty = P<MarkSN>.RegisterRefId(e => e.MarkRecordId, ReferenceType.Strong);
+        public static readonly IRefIdProperty MarkRecordIdProperty = P<MarkSN>.RegisterRefId(e => e.MarkRecordId, ReferenceType.Parent);
         public double MarkRecordId
         {
             get { return (double)GetRefId(MarkRecordIdProperty); }
