@@ -205,9 +205,13 @@ namespace CYVIVO.MES.OutSourceStockPlans
                 deliveryPlan.No = shipPlan.PlanOrderNo;
                 deliveryPlan.LineNo = shipPlan.PlanDtlLineNo;
 
-                // The item list is checked only for being empty, not for this code. If this item
-                // code was not found, item is null and the next line throws.
+                // The item list is checked for being empty and for this code. If this item
+                // code was not found, the whole batch is refused.
                 var item = items.FirstOrDefault(p => p.Code == shipPlan.ItemCode);
+                if (item == null)
+                {
+                    throw new ValidationException("未找到物料".L10N());
+                }
                 deliveryPlan.ItemId = item.Id;
                 deliveryPlan.Item = item;
                 deliveryPlan.TargetErpWarehouseId = shipPlan.TargetErpWarehouseId;
@@ -635,9 +639,12 @@ namespace CYVIVO.MES.OutSourceStockPlans
                 var orderTypes = plans.Select(p => p.OrderType).Distinct().ToList();
                 var rules = GetMergeCreateRules(orderTypes);
                 // Plans are grouped only under a rule whose OrderType matches. A plan whose type
-                // has no rule goes into no shipping order, but its quantities are still reduced
-                // below.
+                // has no rule is refused before any quantity is reduced.
                 if (!rules.Any())
+                {
+                    throw new ValidationException("合并创单规则未初始化数据".L10N());
+                }
+                if (plans.Any(p => !rules.Any(r => r.OrderType == p.OrderType)))
                 {
                     throw new ValidationException("合并创单规则未初始化数据".L10N());
                 }
