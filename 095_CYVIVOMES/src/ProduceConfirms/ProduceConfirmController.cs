@@ -236,7 +236,7 @@ namespace CYVIVO.MES.ProduceConfirms
             //保存
             else if (operateType == 3)
             {
-                if (produceConfirm.DetailInfos.Where(p => p.ConfirmResult == null).Count() > 1)//定性确认时，验证
+                if (produceConfirm.DetailInfos.Where(p => p.ConfirmType == (int)ConnfirmTypeEnum.Qualitative && p.ConfirmResult == null).Count() > 0)//定性确认时，验证
                 {
                     throw new ValidationException("当前首件三方确认单明细存在确认结果为空，请确认数据。".L10N());
                 }
