@@ -231,11 +231,16 @@ namespace CYVIVO.MES.ProductBatchRecipes
                 }       
             }
             
-            // Only transport errors are checked; the response body and its Status are ignored.
+            // Transport errors and a failed Status in the response body are both raised.
             NetworkResponseData<string> responseStr = HttpHelper.Post<string>(url, jsonObject.ToString());
             if (responseStr.HasError)
             {
                 throw new ValidationException("请求出错：{0}".L10nFormat(responseStr.ErrorMessage));
+            }
+            ScadaApiResponse postResponseModel = JsonConvert.DeserializeObject<ScadaApiResponse>(responseStr.Response);
+            if (postResponseModel != null && !postResponseModel.Status)
+            {
+                throw new ValidationException("请求出错：{0}".L10nFormat(postResponseModel.Message));
             }
         }
 
