@@ -56,8 +56,8 @@ namespace CYVIVO.MES.ProductFeedRecords
 		{
 			// ProductionNoteId is exposed as a non-nullable double, but it is read and written
 			// through the nullable-id accessors. The value returned by GetRefNullableId is cast to
-			// double here.
-			get { return (double)GetRefNullableId(ProductionNoteIdProperty); }
+			// double? here, and an unset id reads as the default double.
+			get { return ((double?)GetRefNullableId(ProductionNoteIdProperty)).GetValueOrDefault(); }
 			set { SetRefNullableId(ProductionNoteIdProperty, value);
             }
 		}
