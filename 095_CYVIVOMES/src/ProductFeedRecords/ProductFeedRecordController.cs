@@ -1015,6 +1015,7 @@ namespace CYVIVO.MES.ProductFeedRecords
                             entity.MachineCodeShow = itemLabel?.Machine?.Code;
                         }
                         result.AddRange(list);
+                        result.SetTotalCount(list.TotalCount);
                         result.MarkSaved();
                     }
                 }
@@ -1022,7 +1023,7 @@ namespace CYVIVO.MES.ProductFeedRecords
             //获取总数
             if (result.Count() > 0)
             {
-                result.SetTotalCount(result.Count());
+                result.SetTotalCount(Math.Max(result.TotalCount, result.Count()));
             }
             return result;
         }
