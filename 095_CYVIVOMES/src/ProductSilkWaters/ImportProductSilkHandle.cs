@@ -196,13 +196,13 @@ namespace CYVIVO.MES.ProductSilkWaters
                     entity.SilkSeries = item.SilkSeries;
                 }
 
-                // Convert.ToDecimal and Convert.ToDateTime give 0 and DateTime.MinValue for a null
-                // cell, so an empty optional column does not stay null. Text that cannot be parsed
+                // An empty optional column is stored as null; Convert.ToDecimal and
+                // Convert.ToDateTime run only for a filled cell. Text that cannot be parsed
                 // throws outside the try block and aborts the import.
-                entity.HotSeasonWater = Convert.ToDecimal(item.HotSeasonWater);
-                entity.ColdSeasonWater = Convert.ToDecimal(item.ColdSeasonWater);
-                entity.HotSeasonStartTime = Convert.ToDateTime(item.HotSeasonStartTime);
-                entity.HotSeasonEndTime = Convert.ToDateTime(item.HotSeasonEndTime);
+                entity.HotSeasonWater = string.IsNullOrWhiteSpace(item.HotSeasonWater) ? (decimal?)null : Convert.ToDecimal(item.HotSeasonWater);
+                entity.ColdSeasonWater = string.IsNullOrWhiteSpace(item.ColdSeasonWater) ? (decimal?)null : Convert.ToDecimal(item.ColdSeasonWater);
+                entity.HotSeasonStartTime = string.IsNullOrWhiteSpace(item.HotSeasonStartTime) ? (DateTime?)null : Convert.ToDateTime(item.HotSeasonStartTime);
+                entity.HotSeasonEndTime = string.IsNullOrWhiteSpace(item.HotSeasonEndTime) ? (DateTime?)null : Convert.ToDateTime(item.HotSeasonEndTime);
 
                 entity.Remark = item.Remark;
                 try
