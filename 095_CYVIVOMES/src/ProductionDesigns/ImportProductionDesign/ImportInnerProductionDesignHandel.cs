@@ -131,6 +131,8 @@ namespace CYVIVO.MES.ProductionDesigns.ImportProductionDesign
                 {
                     pd = AppRuntime.Service.Resolve<ProductionDesignController>().GetProductionDesignByDesignNo(DesingNo);
                     if (pd == null) throw new ValidationException("找不到对应的设计单号".L10nFormat(DesingNo));
+                    // A design that is no longer new is refused before its lines are replaced.
+                    if (pd.ProductionDesignState != ProductionDesignState.New) throw new ValidationException("导入失败，单据状态不是新建".L10N());
                 }
                 pd.ContractNo = contractNo;
                 pd.AuditState = ProductionAuditState.ToAudit;
@@ -320,6 +322,7 @@ namespace CYVIVO.MES.ProductionDesigns.ImportProductionDesign
                     pd.SyncState = "导入失败，单据状态不是新建";
                 }
                 #endregion
+                RepositoryFactory.Save(pd);
                 // Nothing is written until Complete is called. Any exception thrown above this
                 // point (header, sales order or merge-length checks) rolls back the whole import,
                 // including the line deletion.
