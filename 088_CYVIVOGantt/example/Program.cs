@@ -6,6 +6,8 @@ using System.Windows.Forms;
 using CYVIVO.APS.Common.Calendars;
 using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.Schedulings;
+using CYVIVO.APS.Common.ShiftTypes;
+using CYVIVO.APS.Common.SpecialTimes;
 using CYVIVO.Resources.CalendarSchemes;
 using CYVIVO.Resources.Holidays;
 using CYVIVO.Resources.ProcessTechTypes;
@@ -15,7 +17,7 @@ namespace CYVIVO.Gantt.Example
 {
     /// <summary>
     /// 甘特图示例：两台注塑机一周内的几个生产任务。
-    /// 日历池向资源、日历方案与节假日控制器取日历；示例不连服务器，这几个控制器给出空的日历（无节假日、无特殊时间）。
+    /// 日历池向资源、日历方案、节假日、班次与特殊时间控制器取日历；示例不连服务器，这几个控制器给出空的日历（无节假日、无特殊时间）。
     /// </summary>
     public static class Program
     {
@@ -26,6 +28,8 @@ namespace CYVIVO.Gantt.Example
             AppRuntime.Service.Register<WipResourceController>(new NoResourceSchemes());
             AppRuntime.Service.Register<CalendarSchemeController>(new NoCalendarSchemes());
             AppRuntime.Service.Register<HolidayController>(new NoHolidays());
+            AppRuntime.Service.Register<ShiftTypeExController>(new NoShiftTimes());
+            AppRuntime.Service.Register<SpecialTimeController>(new NoSpecialTimes());
 
             var monday = DateTime.Today.AddDays(-(((int)DateTime.Today.DayOfWeek + 6) % 7));
             var sunday = monday.AddDays(6);
@@ -82,6 +86,16 @@ namespace CYVIVO.Gantt.Example
         private class NoHolidays : HolidayController
         {
             public override List<HolidayInfo> GetHolidayInfos(DateTime from, DateTime to) => new List<HolidayInfo>();
+        }
+
+        private class NoShiftTimes : ShiftTypeExController
+        {
+            public override Domain.EntityList<ShiftTimeInterval> GetShiftTimeInterval() => new Domain.EntityList<ShiftTimeInterval>();
+        }
+
+        private class NoSpecialTimes : SpecialTimeController
+        {
+            public override Domain.EntityList<SpecialTime> GetSpecialTime(DateTime from, DateTime to) => new Domain.EntityList<SpecialTime>();
         }
     }
 }
