@@ -399,12 +399,12 @@ namespace CYVIVO.MES.GrassSilkSummarys
         [Label("生产通知单")]
         public static readonly IRefIdProperty ProductionNoteIdProperty = P<GrassSilkSummaryDtl>.RegisterRefId<double>(e => e.ProductionNoteId, ReferenceType.Normal);
         /// <summary>
-        /// Declared as double? while the getter returns the stored id cast to double.
+        /// Declared as double? and read through GetRefNullableId, so an unset id reads as null.
         /// </summary>
         [DataMember]
         public double? ProductionNoteId
         {
-            get { return (double)GetRefId(ProductionNoteIdProperty); }
+            get { return (double?)GetRefNullableId(ProductionNoteIdProperty); }
             set { SetRefId(ProductionNoteIdProperty, value); }
         }
 
@@ -428,7 +428,7 @@ namespace CYVIVO.MES.GrassSilkSummarys
         [DataMember]
         public double? ShippingWarehouseId
         {
-            get { return (double)GetRefId(ShippingWarehouseIdProperty); }
+            get { return (double?)GetRefNullableId(ShippingWarehouseIdProperty); }
             set { SetRefId(ShippingWarehouseIdProperty, value); }
         }
 
