@@ -254,9 +254,9 @@ namespace CYVIVO.APS.Simulations.Solver.ConstraintResource
 					{
 						double hrsTemp = sim.CalPool.CalculateWorkHours(
 							v.ResourceID, interTsTemp.ToTime, curInterTsTemp.FromTime);
-						// This test is strict (> +AccuracyValue), unlike the end and start gaps,
-						// so a gap between two occupied segments must exceed duration.
-						if (hrsTemp - duration > AccuracyValue)
+						// Same tolerance as the end and start gaps, so a gap between two occupied
+						// segments that exactly fits duration is kept.
+						if (hrsTemp - duration > -AccuracyValue)
 						{
 							TimeSegment timeTemp = v.DeepCopy();
 							timeTemp.FromTime = interTsTemp.ToTime;
