@@ -37,7 +37,7 @@ namespace CYVIVO.DataSync.DataSyncPush
         public bool IsOnScheduleServer()
         {
             Assembly entryAssembly = Assembly.GetEntryAssembly();
-            var entity = entryAssembly.GetName().Name;
+            var entity = entryAssembly?.GetName().Name;
             return Process.GetCurrentProcess().ProcessName == "CYVIVO.ScheduleServer" ||
                 entity == "CYVIVO.ScheduleServer";
         }

@@ -16,6 +16,6 @@ namespace CYVIVO.DataTrace.Business.WorkFlowExtensions
         /// </summary>
         [Label("工单号")]
         public static readonly Property<string> WorkOrderNoProperty = P<FlowInstanceCriteria>.RegisterExtension<string>("WorkOrderNo", typeof(FlowInstanceCriteriaExt));
-        public static string GetWorkOrderNo(this FlowInstance me) => me.GetProperty(WorkOrderNoProperty);
+        public static string GetWorkOrderNo(this FlowInstanceCriteria me) => me.GetProperty(WorkOrderNoProperty);
     }
 }

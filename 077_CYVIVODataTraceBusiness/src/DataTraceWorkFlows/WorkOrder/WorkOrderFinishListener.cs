@@ -40,7 +40,7 @@ namespace CYVIVO.DataTrace.Business.DataTraceWorkFlows.WorkOrder
         public bool IsOnScheduleServer()
         {
             Assembly assembly = Assembly.GetEntryAssembly();
-            var name = assembly.GetName().Name;
+            var name = assembly?.GetName().Name;
             // The schedule server is detected by either the process name or the entry assembly
             // name.
             return Process.GetCurrentProcess().ProcessName == "CYVIVO.ScheduleServer"
