@@ -275,9 +275,13 @@ namespace CYVIVO.ShipPlan
                 //获取创单规则
                 var orderTypes = selPlanDatas.Select(p => p.OrderType).Distinct().ToList();
                 var rules = GetMergeCreateRules(orderTypes);
-                // The check only confirms that at least one rule exists. Order types without a
-                // rule are skipped in silence.
+                // Every plan's order type must have a rule; a plan whose type has none is
+                // refused before any quantity is reduced.
                 if (!rules.Any())
+                {
+                    throw new ValidationException("合并创单规则未初始化数据".L10N());
+                }
+                if (selPlanDatas.Any(p => !rules.Any(r => r.OrderType == p.OrderType)))
                 {
                     throw new ValidationException("合并创单规则未初始化数据".L10N());
                 }
