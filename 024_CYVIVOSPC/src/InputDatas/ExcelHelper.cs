@@ -144,7 +144,7 @@ namespace CYVIVO.SPC.InputDatas
                 if (sheet == null) sheet = book.GetSheetAt(0);
 
                 if (sheet == null) return data;
-                IRow firstRow = sheet.GetRow(0);
+                IRow firstRow = sheet.GetRow(sheet.FirstRowNum);
                 if (null != firstRow)
                 {
                     // Data starts at FirstRowNum; with a header it moves one row past it.
@@ -156,9 +156,8 @@ namespace CYVIVO.SPC.InputDatas
                         {
                             ICell cell = firstRow.GetCell(i);
                             if (cell == null) { data.Columns.Add(); continue; }
-                            // Reading StringCellValue on a non-text header cell may throw in NPOI,
-                            // so header cells are expected to hold text.
-                            string cellValue = cell.StringCellValue;
+                            // The header text is taken from the cell's text form, whatever its type.
+                            string cellValue = cell.ToString();
                             if (cellValue == null) { data.Columns.Add(); continue; }
                             DataColumn column = new DataColumn(cellValue) { Caption = cellValue };
                             data.Columns.Add(column);
@@ -249,16 +248,17 @@ namespace CYVIVO.SPC.InputDatas
                         {
                             IRow row = sheet.GetRow(i);
                             if (row == null) continue;
-                            // Cells are taken from row.Cells by position, which lists only
-                            // existing cells, so a gap in a row shifts later columns.
-                            for (int j = startColNum - 1; j < (endColNum ?? row.Cells.Count); j++)
+                            // Cells are looked up by column number; missing cells are skipped.
+                            for (int j = startColNum - 1; j < (endColNum ?? row.LastCellNum); j++)
                             {
+                                ICell cell = row.GetCell(j);
+                                if (cell == null) continue;
                                 // Only text and numeric cells are added; other cell types add
                                 // nothing, so the list can be shorter than the range.
-                                if (row.Cells[j].CellType == CellType.String)
-                                    list.Add(row.Cells[j].StringCellValue);
-                                if (row.Cells[j].CellType == CellType.Numeric)
-                                    list.Add(row.Cells[j].NumericCellValue.ToString());
+                                if (cell.CellType == CellType.String)
+                                    list.Add(cell.StringCellValue);
+                                if (cell.CellType == CellType.Numeric)
+                                    list.Add(cell.NumericCellValue.ToString());
                             }
                         }
                     }

@@ -30,7 +30,7 @@ class EmployeeEmailRule : EntityRule<Employee>
     {
         var me = entity as Employee;
         if (!me.Email.IsNullOrWhiteSpace()
-            && !new Regex(@"^([a-zA-Z0-9])+@([a-zA-Z0-9_-])+((\.[a-zA-Z0-9_-]+)+)$").IsMatch(me.Email))
+            && !new Regex(@"^([a-zA-Z0-9._%+-])+@([a-zA-Z0-9_-])+((\.[a-zA-Z0-9_-]+)+)$").IsMatch(me.Email))
         {
             e.BrokenDescription = "员工邮箱格式不正确";
         }

@@ -60,9 +60,8 @@ namespace CYVIVO.Common.ImportHelper
             int rowIndex = 0;
             ISheet sheet = null;
             IWorkbook workbook = CreateWorkbook(excelType);
-            // OpenOrCreate does not truncate; writing a shorter workbook over a longer existing
-            // file can leave trailing bytes.
-            using (FileStream fs = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+            // Create truncates an existing file, so no trailing bytes of an older workbook remain.
+            using (FileStream fs = new FileStream(fileName, FileMode.Create, FileAccess.ReadWrite))
             {
                 if (workbook != null)
                 {
@@ -170,12 +169,13 @@ namespace CYVIVO.Common.ImportHelper
 
             var first = data.First();
             var masterColumns = first.Key.Table.Columns.Cast<DataColumn>().Select(p => p.ColumnName).ToList();
-            // Column names come from the first entry only; all masters and details must match its
-            // layouts, and the first entry needs at least one detail row.
-            var slaveColumns = first.Value.First().Table.Columns.Cast<DataColumn>().Select(p => p.ColumnName).ToList();
-            // Union drops a detail column whose name repeats a master column, but values below are
-            // still written by position, so shared names shift the header against the data.
-            var excelColumns = masterColumns.Union(slaveColumns).ToList();
+            // Master column names come from the first entry and detail column names from the first
+            // entry with detail rows; all masters and details must match those layouts.
+            var firstSlaves = data.Values.FirstOrDefault(p => p.Length > 0);
+            var slaveColumns = firstSlaves == null ? new List<string>() : firstSlaves.First().Table.Columns.Cast<DataColumn>().Select(p => p.ColumnName).ToList();
+            // Master and detail names are listed in full, so the header matches the values written
+            // by position below, even when names are shared.
+            var excelColumns = masterColumns.Concat(slaveColumns).ToList();
 
             IRow headerRow = sheet.CreateRow(0);
             // handling header.
@@ -302,9 +302,8 @@ namespace CYVIVO.Common.ImportHelper
             }
             if (sheet == null) return data;
 
-            // Row 0 is read even when FirstRowNum is higher; it also bounds the column count for
-            // every data row.
-            IRow row = sheet.GetRow(0);    //读取当前行数据  
+            // The first stored row is read; it also bounds the column count for every data row.
+            IRow row = sheet.GetRow(sheet.FirstRowNum);    //读取当前行数据  
             rowIndex = sheet.FirstRowNum;
 
             if (isFirstRowColumn == true) //第一行为列名行或第一行数据
@@ -314,8 +313,8 @@ namespace CYVIVO.Common.ImportHelper
                     ICell cell = row.GetCell(j);
                     if (cell != null)
                     {
-                        // StringCellValue requires a text header; a numeric header cell throws.
-                        string cellValue = cell.StringCellValue;
+                        // The header text is taken from the cell's text form, whatever its type.
+                        string cellValue = cell.ToString();
                         if (cellValue != null)
                         {
                             DataColumn column = new DataColumn(cellValue);
@@ -327,6 +326,10 @@ namespace CYVIVO.Common.ImportHelper
                 }
                 rowIndex++;
             }
+            else
+            {
+                for (int j = 0; j < row.LastCellNum; j++) data.Columns.Add();
+            }
             for (int rowNum = rowIndex; rowNum <= sheet.LastRowNum; rowNum++)
             {
                 IRow dataRow = sheet.GetRow(rowNum);
@@ -335,7 +338,7 @@ namespace CYVIVO.Common.ImportHelper
                     DataRow dr = data.NewRow();
 
                     // Columns run up to the header row's last cell, so extra cells to the right
-                    // are ignored; with no header-built columns, dr[i] throws.
+                    // are ignored.
                     for (int i = dataRow.FirstCellNum; i < row.LastCellNum; i++)
                     {
                         if (dataRow.GetCell(i) != null)
@@ -412,13 +415,14 @@ namespace CYVIVO.Common.ImportHelper
                         {
                             IRow dataRow = sheet.GetRow(rowNum);
                             if (dataRow == null) continue;
-                            // Cells is indexed by position in the row's stored cells, not by
-                            // column number, so gaps shift the columns read.
-                            for (int j = startColNum - 1; j < (endColNum == null ? dataRow.Cells.Count : endColNum); j++)
+                            // Cells are looked up by column number; missing cells are skipped.
+                            for (int j = startColNum - 1; j < (endColNum == null ? dataRow.LastCellNum : endColNum); j++)
                             {
+                                ICell cell = dataRow.GetCell(j);
+                                if (cell == null) continue;
                                 //如果为无格式文本时
-                                if (dataRow.Cells[j].CellType == CellType.String) datas.Add(dataRow.Cells[j].StringCellValue);
-                                if (dataRow.Cells[j].CellType == CellType.Numeric) datas.Add(dataRow.Cells[j].NumericCellValue.ToString());
+                                if (cell.CellType == CellType.String) datas.Add(cell.StringCellValue);
+                                if (cell.CellType == CellType.Numeric) datas.Add(cell.NumericCellValue.ToString());
                             }
                         }
                     }

@@ -34,7 +34,7 @@ namespace CYVIVO.SPC.SpcCharts.Pushers
             
             rules.AddRule(EmailSenderConfig.SendFromProperty, new RegexMatchRule
             {
-                Regex = new Regex(@"^([a-zA-Z0-9\._-])+@([a-zA-Z0-9_-])+((\.[a-zA-Z0-9_-]+)+)$"),
+                Regex = new Regex(@"^([a-zA-Z0-9\._%+-])+@([a-zA-Z0-9_-])+((\.[a-zA-Z0-9_-]+)+)$"),
                 MessageBuilder = o => "邮箱格式不正确".L10N()
             });
         }
