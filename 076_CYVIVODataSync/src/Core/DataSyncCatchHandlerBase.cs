@@ -30,7 +30,7 @@ namespace CYVIVO.DataSync.Core
             AppRuntime.Logger.Error(ex);
 
             task.FailTimes++;
-            task.FailReason = ex.Message;
+            task.FailReason = ex.Message != null && ex.Message.Length > 1000 ? ex.Message.Substring(0, 1000) : ex.Message;
             RepositoryFactory.Save(task);
         }
     }
