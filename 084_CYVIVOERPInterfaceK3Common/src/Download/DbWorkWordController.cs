@@ -83,8 +83,8 @@ namespace CYVIVO.ERPInterface.K3.Common.Download
                 // The quantity goes through double before decimal, so values beyond double
                 // precision may be rounded.
                 tmp.PlanQty = Convert.ToDecimal(Convert.ToDouble(p.FQty));
-                // Trim throws if the ERP returns a null sales order number.
-                tmp.SaleOrderNo = p.FSALEORDERNO.Trim();//去空格，否则会在内控订单开关匹配到错误的销售单单据编号
+                // The sales order number is trimmed only when present; a null stays null.
+                tmp.SaleOrderNo = p.FSALEORDERNO == null ? null : p.FSALEORDERNO.Trim();//去空格，否则会在内控订单开关匹配到错误的销售单单据编号
                 tmp.ProductCode = p.FMaterialId__FNumber;
                 tmp.ProductName = p.FMaterialName;
                 tmp.WorkOrderState = p.FStatus;
