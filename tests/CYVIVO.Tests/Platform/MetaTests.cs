@@ -170,7 +170,7 @@ namespace CYVIVO.Tests
         public void Submit_handlers_declared_for_an_entity_type_or_its_base_type_are_found_and_called()
         {
             var bill = new MetaTestSaleBill();
-            var container = SubmitEventContainer.Instance;
+            var container = new SubmitEventContainer();
 
             foreach (var handler in container.GetSubmittingEvents(typeof(MetaTestSaleBill)))
                 handler.Invoke(new EntitySubmittingEventArgs(bill, SubmitAction.Insert));
