@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.ProcessTechOrders;
+using CYVIVO.APS.ProcessTechs;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.Scheduling.PlanTasks;
 using CYVIVO.APS.Simulations;
@@ -21,7 +22,8 @@ using Xunit;
 namespace CYVIVO.Tests
 {
     /// <summary>
-    /// 067 的排程模拟：前一个模拟清掉共用的任务 BOM 池后，再载入的（计划导入用的）模拟仍取得计划明细的 BOM
+    /// 067 的排程模拟：前一个模拟清掉共用的任务 BOM 池后，再载入的（计划导入用的）模拟仍取得计划明细的 BOM；
+    /// 同一设备上按扩展属性区分的几条工艺定额规则，各按自己的属性取得 SAM
     /// </summary>
     [Collection("DataTests")]
     public class ApsSimulationPoolTests : IDisposable
@@ -105,6 +107,25 @@ namespace CYVIVO.Tests
             sim.TaskBomPool.LoadProductionTaskBomDetail(new List<ProductionTask> { sim.DicAllProdTask[detail.PlanTaskId] });
 
             Assert.Equal(_item.Id, Assert.Single(sim.TaskBomPool.GetTaskBomDetails(detail.Id)).ItemId);
+        }
+
+        [Fact]
+        public void A_machine_with_sam_rules_for_two_properties_gets_the_sam_of_the_rule_for_the_asked_property()
+        {
+            NewLineAndStep();
+            // 同一设备、物料、制程上两条规则：“红”与“蓝”（唯一键不含扩展属性，故以工艺参数分类区分）
+            foreach (var (prop, sam, category) in new[] { ("1:红", 10m, "A" + _key), ("1:蓝", 20m, "B" + _key) })
+            {
+                RF.Save(new ProcessTechSam { Priority = 1, Sam = sam, ProcessTechId = _step.ProcessTechId, ItemId = _item.Id, WipResourceId = _line.Id, ItemExtProp = prop, TechParamCategory = category });
+            }
+
+            var sim = new Simulation();
+            sim.SimpleLoadSimulation(_start.AddDays(-1), _start.AddDays(1), new List<double> { _shop.Id }, isSamPool: true);
+            var sams = sim.SamPool.GetSAM(_step.Id, _item.Id, "1:蓝", null, _step.ProcessTechId, -1, true);
+
+            // 取“蓝”的任务，得到的是“蓝”那条规则的 20，而不是“红”那条的
+            var blue = Assert.Single(sams);
+            Assert.Equal((_line.Id, 20d), (blue.FacilityID, blue.SamValue));
         }
     }
 }
