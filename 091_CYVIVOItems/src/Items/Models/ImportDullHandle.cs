@@ -78,7 +78,7 @@ namespace CYVIVO.Items.Items.Models
                     {
                         if (string.IsNullOrWhiteSpace(cell)) return null;
                         if (!decimal.TryParse(cell, out decimal days))
-                            throw new FormatException($"物料编码 {item.Code} 的库龄(天)不是有效数字");
+                            throw new CYVIVO.Domain.Validation.ValidationException("物料编码[{0}]的库龄(天)不是有效数字".L10nFormat(item.Code));
                         return days;
                     }
                     setList.Add(new SetDullTimeInfoData()
