@@ -242,7 +242,7 @@ namespace CYVIVO.MES.ProductionDesigns.ImportProductionDesign
                                 productionVolume.StartBoxNum = Convert.ToDecimal(BoxNum);
 
 
-                                Match EntBoxNum = Regex.Match(VolumeNo, @"-(\d+)");
+                                Match EntBoxNum = Regex.Match(VolumeNo, @"-[a-zA-Z]*(\d+)");
                                 string entBoxNum = EntBoxNum.Groups[1].Value;
                                 productionVolume.EndBoxNum = Convert.ToDecimal(entBoxNum);
                             }
@@ -365,15 +365,16 @@ namespace CYVIVO.MES.ProductionDesigns.ImportProductionDesign
                 "=", "!=", "<", "<=", ">", ">="
             };
             var str = obj.ToString();
-            string filter = @"\D+";
+            string filter = @"[^\d.]+";
 
             var matchs = Regex.Matches(str, filter);               //获取匹配到的字符串数组
             var value = matchs.Count > 0 ? matchs[0].Value.ToString() : "";      //把匹配到的数组转为字符串
             if (value.IsNotEmpty())
             {
-                var check = signList.Contains(str);
-                if (check)
+                var check = signList.Contains(value);
+                if (!check)
                 {
+                    result = false;
                     messageTip = "该字符【{0}】不是比较符号".L10nFormat(value);
                 }
             }
@@ -381,12 +382,12 @@ namespace CYVIVO.MES.ProductionDesigns.ImportProductionDesign
             {
                 string filter2 = @"\d+";
                 var check1 = Regex.Match(str, filter2).Success;
-                if (check1)
+                if (!check1)
                 {
+                    result = false;
                     messageTip = "需输入数值".L10nFormat();
                 }
             }
-            messageTip = "需输入数值".L10nFormat();
             return result;
         }
 
