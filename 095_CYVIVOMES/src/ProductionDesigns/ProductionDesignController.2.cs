@@ -102,7 +102,7 @@ namespace CYVIVO.MES.ProductionDesigns
                 }
                 dtl.ProductionVolume = productionVolume;
                 dtl.ProductionVolumeId = productionVolume.Id;
-                if (dtl.PersistenceStatus != PersistenceStatus.New || dtl.PersistenceStatus != PersistenceStatus.Deleted)
+                if (dtl.PersistenceStatus != PersistenceStatus.New && dtl.PersistenceStatus != PersistenceStatus.Deleted)
                 {
                     dtl.PersistenceStatus = PersistenceStatus.Original;
                 }
