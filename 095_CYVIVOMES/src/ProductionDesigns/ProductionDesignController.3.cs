@@ -181,9 +181,9 @@ namespace CYVIVO.MES.ProductionDesigns
                     //写入工单完成量
                     totArea = Math.Round(totArea, 3);
                     DB.Update<WorkOrder>().Set(p => p.AssignedArea, totArea).Where(p => p.Id == workOrderId).Execute();
-                    // A row is flagged as the tail only when no detail row of the same work order
+                    // A row is flagged as the tail only when no other detail row of the same work order
                     // already has IsTail. Otherwise this row's flag is cleared.
-                    var prodWorkOrderDtl = dtls2.Where(p => p.IsTail).FirstOrDefault();
+                    var prodWorkOrderDtl = dtls2.Where(p => p.IsTail && p.Id != dtl.Id).FirstOrDefault();
                     if (moveFoot && prodWorkOrderDtl == null)
                     {
                         DB.Update<ProductionWorkOrderDtl>().Set(p => p.IsTail, true).Where(p => p.Id == dtl.Id).Execute();
