@@ -23,16 +23,18 @@ namespace CYVIVO.MES.ProductionDesigns
             {
                 return base.Query<ProductionVolume>().Where(p => splitIds.Contains(p.Id)).LoadWithViewProperty().ToList();
             });
-            // Only the first loaded volume's contract number is used for every line, so all lines
-            // are assumed to share one contract. With no volume found, no line is checked.
+            // Each line is checked against the contract number of its own volume. With no volume
+            // found, no line is checked.
             var volume = volumeList.FirstOrDefault();
             if (volume != null)
             {
                 foreach (var item in list)
                 {
+                    var itemVolume = volumeList.FirstOrDefault(p => object.Equals(p.Id, item.ProductionVolumeId));
+                    if (itemVolume == null) continue;
                     // Looks up the sales-order line by contract code and the work order's sales
                     // line number, one query per line. A missing sales line skips the check.
-                    var saleOrderDetail = base.Query<SaleOrderDetail>().Where(p => p.SaleOrder.Code == volume.ContractNoView && p.LineNo == item.WorkOrder.SaleOrderLineNo).LoadWithViewProperty().FirstOrDefault();
+                    var saleOrderDetail = base.Query<SaleOrderDetail>().Where(p => p.SaleOrder.Code == itemVolume.ContractNoView && p.LineNo == item.WorkOrder.SaleOrderLineNo).LoadWithViewProperty().FirstOrDefault();
                     if (saleOrderDetail?.Item?.MrpPerson == "A02")
                     {
                         // A missing product or item code on only one side counts as a mismatch and
