@@ -226,9 +226,9 @@ namespace CYVIVO.MES.ProductionNotes.ProductLots
 					productLot.SourceNo = sourceNo;
 					if (!inspectionTypeField.IsNullOrEmpty())
 					{
-						// The returned flag and tip are not used; an unknown inspection type
-						// leaves InspectionType unchanged on the lot instead of failing the row.
-						ValidEnum<InspectionType>(this.dicInspectionType, inspectionTypeField, out string tip);
+						// An unknown inspection type fails the row with the list of accepted labels.
+						if (!ValidEnum<InspectionType>(this.dicInspectionType, inspectionTypeField, out string tip))
+							throw new ValidationException(tip);
 
 						if (dicInspectionType != null && dicInspectionType.ContainsKey(inspectionTypeField))
 						{
@@ -237,9 +237,9 @@ namespace CYVIVO.MES.ProductionNotes.ProductLots
 					}
 					if (!hostDirection.IsNullOrEmpty())
 					{
-						// As with inspection type, an unrecognised direction is silently ignored
-						// and the existing HostDirection value on the lot is kept.
-						ValidEnum<HostDirection>(this.dicHostDirection, hostDirection, out string tip);
+						// As with inspection type, an unrecognised direction fails the row.
+						if (!ValidEnum<HostDirection>(this.dicHostDirection, hostDirection, out string tip))
+							throw new ValidationException(tip);
 
 						if (dicHostDirection != null && dicHostDirection.ContainsKey(hostDirection))
 						{
