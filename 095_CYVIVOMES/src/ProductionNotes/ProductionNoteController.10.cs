@@ -480,9 +480,9 @@ namespace CYVIVO.MES.ProductionNotes
         public virtual string GetProductionNoteProductBatch(double itemId, DateTime now)
         {
             string productBatch = "";
-            DateTime beginTime = now.Date;
+            DateTime beginTime = now.Date.AddDays(1 - now.Day);
             DateTime endTime = now;
-            // Counts only the silk notes created for this item from midnight up to `now`. The next
+            // Counts only the silk notes created for this item from the first day of the month up to `now`. The next
             // number is that count plus one. The count and the later save are separate steps, so
             // two notes made at the same moment can get the same number.
             EntityList<ProductionNote> productionNotes = this.Query<ProductionNote>()
@@ -493,7 +493,7 @@ namespace CYVIVO.MES.ProductionNotes
             var count = productionNotes.Count;
             count++;
             // The batch number is "G", then the two-digit year, then the two-digit month, then the
-            // day's sequence padded to three digits. Example: the third note of the day in March
+            // month's sequence padded to three digits. Example: the third note of the month in March
             // 2024 gives G2403003. The year is not zero-padded, so years ending 00–09 give a
             // single digit, and sequences above 999 grow longer than three digits.
             productBatch = "G{0}{1}{2}".FormatArgs(now.Year % 100, now.Month.ToString().PadLeft(2, '0'), count.ToString().PadLeft(3, '0'));
