@@ -152,7 +152,7 @@ namespace CYVIVO.MES.ProductionNotes
 								// to SCADA table name, then equipment account code to child
 								// equipment code.
 								var scadaData = scadaDataCollectList.FirstOrDefault(p => p.ScadaTableName == info.assetCode);
-								var batchRecipe = batchRecipes.FirstOrDefault(p => p.ChildEquipCode == scadaData.EquipAccountCode);
+								var batchRecipe = scadaData == null ? null : batchRecipes.FirstOrDefault(p => p.ChildEquipCode == scadaData.EquipAccountCode);
 								// Reply entries with no matching sub-recipe are skipped.
 								if (batchRecipe != null)
 								{
