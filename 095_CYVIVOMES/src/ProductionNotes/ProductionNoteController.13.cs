@@ -140,14 +140,19 @@ namespace CYVIVO.MES.ProductionNotes
             var batchRecipes = new EntityList<ProductBatchRecipe>();
             var productRecipeRelations = new EntityList<ProductRecipeRelation>();
 
-            // One batch recipe and one product recipe relation are built per row, and all are
-            // saved together in one transaction so that either both sets are stored or neither is.
+            // One batch recipe is built per row and one product recipe relation per item, machine
+            // and equipment, and all are saved together in one transaction so that either both
+            // sets are stored or neither is.
             foreach (var spinPlate in prodSpinPlateList.Where(t => t.StandardRecipeId > 0))
             {
                 standardRecipeDic.TryGetValue(spinPlate.StandardRecipeId.Value, out StandardRecipe standardRecipe);
                 var batchRecipe = CreateProductBatchRecipe(ProdutionNote, workOrder, standardRecipe, spinPlate, itemDic);
                 batchRecipes.Add(batchRecipe);
-                productRecipeRelations.Add(SaveProductRecipeRelation(batchRecipe));
+                var sameRelation = productRecipeRelations.FirstOrDefault(r => r.ItemId == batchRecipe.ItemId && r.MachineId == batchRecipe.MachineId && r.EquipId == batchRecipe.ChildEquipId);
+                if (sameRelation != null)
+                    sameRelation.StandardRecipeId = batchRecipe.StandardRecipeId;
+                else
+                    productRecipeRelations.Add(SaveProductRecipeRelation(batchRecipe));
             }
 
             using (var scope = DbAccesserFactory.TransactionScope("MES", IsolationLevel.Unspecified))
@@ -310,9 +315,9 @@ namespace CYVIVO.MES.ProductionNotes
                 var entity = records.Where(p => p.Id == records.Max(t => t.Id)).FirstOrDefault();
                 if (entity != null && entity.EndDate == null)
                 {
-                    // Sets the end time on every record of this note, not only the latest one, so
-                    // earlier closed runs also get this end time.
-                    DB.Update<OpenCompleteRecord>().Set(p => p.EndDate, end).Where(p => p.ProductionNoteId == noteId).Execute();
+                    // Sets the end time on the latest record of this note only, so earlier closed
+                    // runs keep their own end times.
+                    DB.Update<OpenCompleteRecord>().Set(p => p.EndDate, end).Where(p => p.Id == entity.Id).Execute();
                 }
             }
         }
@@ -399,19 +404,19 @@ namespace CYVIVO.MES.ProductionNotes
                 if (item.PersistenceStatus == PersistenceStatus.Added || item.PersistenceStatus == PersistenceStatus.Modified)
                 {
                     // Rows without a colour, without a matching fixture encode, or with a zero or
-                    // negative count end the check early with true, so rows after them in the list
-                    // are not checked at all.
+                    // negative count are skipped, and rows after them in the list are still
+                    // checked.
                     if (item.Color.IsNullOrEmpty())
-                        return true;
+                        continue;
                     FixtureEncode itemEncode = fixtureEncodeList.Where(p => p.Id == item.FixtureEncodeId).FirstOrDefault();
                     if (itemEncode == null)
-                        return true;
+                        continue;
                     decimal qty = itemEncode.ApertureQty;
                     decimal root = item.RootQty ;//输入根数
                     if (root <= 0)
-                        return true;
+                        continue;
                     if (qty <= 0)
-                        return true;
+                        continue;
                     // The die hole count must be an exact multiple of the strand count; for
                     // example 48 holes with 12 strands passes (48 % 12 = 0), while 48 holes with
                     // 10 strands leaves 8 and fails the whole list.
