@@ -167,8 +167,18 @@ namespace CYVIVO.MES.ProductionNotes
                     zennotiaProduction.IsChanged = true;
                     zennotiaProduction.PlanEndDateChanged = true;
                 }
-                // SortIndex and OverProductionNo are reset here without setting IsChanged or their
-                // own flags.
+                // SortIndex and OverProductionNo are reset here, and IsChanged plus their own
+                // flags are set when the stored values differ.
+                if (zennotiaProduction.SortIndex != 0)
+                {
+                    zennotiaProduction.IsChanged = true;
+                    zennotiaProduction.SortIndexChanged = true;
+                }
+                if (!zennotiaProduction.OverProductionNo.IsNullOrEmpty())
+                {
+                    zennotiaProduction.IsChanged = true;
+                    zennotiaProduction.OverProductionNoChanged = true;
+                }
                 zennotiaProduction.SortIndex = 0;//取生产通知单排序号为0
                 zennotiaProduction.OverProductionNo = string.Empty;
             }
