@@ -207,10 +207,10 @@ namespace CYVIVO.MES.ProductionNotes
                   .FirstOrDefault(eagerLoad: new EagerLoadOptions().LoadWithViewProperty());
             // Contract lines come from twisting schedules for QS notes, and from grass-silk
             // schedules for every other process. Both branches apply only when the product's MRP
-            // person code starts with "B". WorkOrder, Product and MrpPerson are dereferenced
+            // person code starts with "B". WorkOrder and Product are dereferenced
             // without null checks here. Any other case returns an empty list.
             if (silkWOProdNote != null && silkWOProdNote.PrimaryNameView == ProcessNameEnum.QS
-                && silkWOProdNote.WorkOrder.Product.MrpPerson.StartsWith("B"))
+                && silkWOProdNote.WorkOrder.Product.MrpPerson?.StartsWith("B") == true)
             {
                 // The right join keeps twisting schedules that have no associated plan. Their
                 // fields are read through t.Scheduling, so each plan-less schedule still yields a
@@ -238,7 +238,7 @@ namespace CYVIVO.MES.ProductionNotes
 
             }
             else if (silkWOProdNote != null && silkWOProdNote.PrimaryNameView != ProcessNameEnum.QS
-                && silkWOProdNote.WorkOrder.Product.MrpPerson.StartsWith("B"))
+                && silkWOProdNote.WorkOrder.Product.MrpPerson?.StartsWith("B") == true)
             {
                 var datas= this.Query<GrasssilkScheduling>()
                      .Where(p => p.Process == SchedulingProcess.GrassSilk && p.WorkOrderId == silkWOProdNote.WorkOrderId).ToList();
