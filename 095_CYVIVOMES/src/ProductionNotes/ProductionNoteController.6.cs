@@ -218,6 +218,7 @@ namespace CYVIVO.MES.ProductionNotes
                     existProductNoteBatch.ProdDate = prodDate;
                     existProductNoteBatch.ReCheckDate = recheckDate;
                     existProductNoteBatch.OverdueFlag = overdueFlag;
+                    existProductNoteBatch.IsRepeal = false;
                     //生成预配数据
                     InvReservation reservation = new InvReservation();
                     reservation.ProductionNoteNo = productionNote.No;
@@ -354,11 +355,12 @@ namespace CYVIVO.MES.ProductionNotes
             if (productNoteBatch == null) throw new ValidationException("没有找到Id[{0}]的【指定批次】".L10nFormat(batchId));
             //预配数据
             double itemId = productNoteBatch.ItemId;
-            double? warehouseId = productNoteBatch.WarehouseId;
+            double? warehouseId = AppRuntime.Service.Resolve<ProductNoteBatchController>().GetProductNoteBatchConfig<LawnFacProdNote>().WarehouseId;
             string lotCode = productNoteBatch.Lot;
-            // Every Normal reservation for this item, lot and warehouse is rejected, not only
-            // those of this production note, because the query does not filter by note number.
-            EntityList<InvReservation> invReservations = Query<InvReservation>().Where(p => p.State == StateEnum.Normal && p.WarehouseId == warehouseId && p.ItemId == itemId && p.LotCode == lotCode).ToList();
+            string noteNo = GetById<ProductionNote>(productionNoteId)?.No;
+            // Only the Normal reservations of this production note for this item, lot and
+            // feed-tank warehouse are rejected.
+            EntityList<InvReservation> invReservations = Query<InvReservation>().Where(p => p.State == StateEnum.Normal && p.ProductionNoteNo == noteNo && p.WarehouseId == warehouseId && p.ItemId == itemId && p.LotCode == lotCode).ToList();
             foreach (var invReservation in invReservations)
             {
                 invReservation.State = StateEnum.Rejected;
