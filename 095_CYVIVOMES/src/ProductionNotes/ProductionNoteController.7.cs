@@ -98,8 +98,6 @@ namespace CYVIVO.MES.ProductionNotes
             DateTime todayNineteen = new DateTime(dt.Year, dt.Month, dt.Day, 19, 0, 0);
             //当前日期的二十三点五十九
             DateTime todayTwentyThree = new DateTime(dt.Year, dt.Month, dt.Day, 23, 59, 59);
-            //前一天的早班日期
-            DateTime yesterdaySeven = todaySeven.AddDays(-1);
 
             DateTime startTime;
             // Shifts run 07:00–19:00 and 19:00–07:00; the second test ends at midnight so that
@@ -114,9 +112,9 @@ namespace CYVIVO.MES.ProductionNotes
             }
             else
             {
-                // Between midnight and 07:00 the window reaches back to yesterday's 07:00, so it
-                // spans both the previous day shift and the night shift, up to 24 hours.
-                startTime = yesterdaySeven;
+                // Between midnight and 07:00 the window starts at yesterday's 19:00, the start of
+                // the night shift.
+                startTime = todayNineteen.AddDays(-1);
             }
             double restingTotalTime = 0;
             string startTimeStr = startTime.ToString("yyyy-MM-dd HH:mm:ss");
