@@ -179,9 +179,9 @@ namespace CYVIVO.MES.ProductionSchedulings
                                                                .RightJoin<DissipationRuleDtl>((x, y) => x.Id == y.DissipationRuleId)
                                                                .Where<DissipationRuleDtl>((x, y) => y.DissipationCondition.Process == SchedulingProcess.GrassSilk && y.DissipationCondition.Variable == DissipationDefine.Space && y.DissipationValue == gaugeValue)
                                                                .ToList(null, new EagerLoadOptions().LoadWithViewProperty());
-            // The matching loop runs only when more than one row comes back; a single candidate is
-            // never checked and null is returned.
-            if (dissipationRules.Count() > 1)
+            // The matching loop runs only when at least one row comes back; with no candidate
+            // null is returned.
+            if (dissipationRules.Count() > 0)
             {
                 // The first rule in query order whose conditions are all met wins; later ones are
                 // not looked at.
