@@ -98,9 +98,9 @@ namespace CYVIVO.MES.ProductionSchedulings
         {
             get
             {
-                // The getter casts to double before returning double?, so reading ItemId while no
-                // product is chosen depends on GetRefId returning a non-null value.
-                return (double)GetRefId(ItemIdProperty);
+                // The getter casts to double?, so reading ItemId while no product is chosen
+                // returns null.
+                return (double?)GetRefId(ItemIdProperty);
             }
             set
             {
