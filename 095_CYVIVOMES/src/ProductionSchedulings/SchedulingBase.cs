@@ -201,7 +201,7 @@ namespace CYVIVO.MES.ProductionSchedulings
         /// </summary>
         public double? MesProcessId
         {
-            get { return (double)GetRefId(MesProcessIdProperty); }
+            get { return (double?)GetRefId(MesProcessIdProperty); }
             set { SetRefId(MesProcessIdProperty, value); }
         }
         /// <summary>
@@ -245,7 +245,7 @@ namespace CYVIVO.MES.ProductionSchedulings
         /// </summary>
         public double? WipResourceId
         {
-            get { return (double)GetRefId(WipResourceIdProperty); }
+            get { return (double?)GetRefId(WipResourceIdProperty); }
             set { SetRefId(WipResourceIdProperty, value); }
         }
         /// <summary>
@@ -853,7 +853,7 @@ namespace CYVIVO.MES.ProductionSchedulings
         {
             // This reads the id of the linked work order. OrderState, OrderQty, FinishQty,
             // WorkOrderSapOrderType and WorkOrderMrpView are all read through this link.
-            get { return (double)GetRefId(WorkOrderIdProperty); }
+            get { return (double?)GetRefId(WorkOrderIdProperty); }
             set { SetRefId(WorkOrderIdProperty, value); }
         }
         /// <summary>
