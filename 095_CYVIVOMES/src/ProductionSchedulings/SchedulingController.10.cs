@@ -115,11 +115,12 @@ namespace CYVIVO.MES.ProductionSchedulings
             // themselves are left untouched.
             EntityList<AssociatedPlan> associatedPlans = AppRuntime.Service.Resolve<SchedulingController>().GetAssociatedPlans(null, copyAssociatedId);
             EntityList<AssociatedPlan> planList = new EntityList<AssociatedPlan>();
-            // The clone keeps the original ids while only AssociatedId changes. The batch insert
-            // can therefore collide with the source rows' keys.
+            // The clone keeps the original ids, so each copy is given a new id along with its new
+            // AssociatedId before the batch insert.
             planList.Clone(associatedPlans, new CloneOptions(CloneActions.UseSameId));
             foreach (AssociatedPlan item in planList)
             {
+                item.GenerateId();
                 item.AssociatedId = associatedId;
             }
             RepositoryFactory.BatchInsert(planList);
