@@ -278,6 +278,11 @@ namespace CYVIVO.MES.ProductionSchedulings
                 {
                     //备库比例扣减合格数
                     var qty = (p.NeedQty * (decimal)criteria.StockRatio / 100) - p.QualifiedQty;
+                    if (qty < 0)
+                    {
+                        p.GenerateData = new List<GenerateSchedulingData>();
+                        return;
+                    }
 
                     //发次大小
                     var unit = p.BreakingCapacity;
@@ -328,6 +333,11 @@ namespace CYVIVO.MES.ProductionSchedulings
                 {
                     //备库比例扣减合格数
                     var qty = p.ActualQuantity - p.QualifiedQty;
+                    if (qty < 0)
+                    {
+                        p.GenerateData = new List<GenerateSchedulingData>();
+                        return;
+                    }
 
                     //发次大小
                     var unit = p.BreakingCapacity;
@@ -631,6 +641,7 @@ namespace CYVIVO.MES.ProductionSchedulings
             if (scheduling != null && scheduling.Count > 0)
             {
                 schedulingIds = scheduling.Select(p => p.Id).Distinct().ToList();
+                DB.Query<AssociatedPlan>().Where(p => schedulingIds.Contains(p.AssociatedId)).ToList().ForEach(a => associatedPlans.Add(a));
 
                 foreach (var item in scheduling)
                 {
@@ -711,7 +722,7 @@ namespace CYVIVO.MES.ProductionSchedulings
             if (sch != null && sch.Count > 0)
             {
                 // Only children whose contract is already collected are followed.
-                sch.Where(p => contractNos.Contains(p.ContractNo)).ToList().ForEach(p =>
+                sch.Where(p => contractNos != null && contractNos.Contains(p.ContractNo)).ToList().ForEach(p =>
                 {
                     scheduIds.Add(p.Id);
                     GetDataByRelation(p, scheduIds, scheduKdkIds, contractNos, processCodes);
@@ -721,7 +732,7 @@ namespace CYVIVO.MES.ProductionSchedulings
             // check stops the walk from cycling between them.
             var schKdk = DB.Query<SchedulingBase>().Where(p => p.MesProcess.PrimaryName == Core.Processs.Enums.ProcessNameEnum.Masterbatch
             && p.ContractNo == item.ContractNo && p.ContractLineNo == item.ContractLineNo).ToList();
-            if (schKdk != null && schKdk.Count > 0)
+            if (schKdk != null && schKdk.Count > 0 && !string.IsNullOrEmpty(item.ContractNo) && !string.IsNullOrEmpty(item.ContractLineNo))
             {
                 schKdk.ForEach(p =>
                 {
