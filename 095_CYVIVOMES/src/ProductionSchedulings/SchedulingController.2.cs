@@ -69,7 +69,7 @@ namespace CYVIVO.MES.ProductionSchedulings
                         query.Where(p => p.IsColorMasterbatch == false);
                     //都选中了
                     if (criteria.IsColorMasterbatch && criteria.IsMasterbatch)
-                        query.Where(p => p.IsColorMasterbatch == false || p.IsMasterbatch == false);
+                        query.Where(p => p.IsColorMasterbatch == false && p.IsMasterbatch == false);
 
                     #endregion
 
@@ -262,7 +262,7 @@ namespace CYVIVO.MES.ProductionSchedulings
                     item.NanjingRemark = "";
                     // Only the first tufting plan on the same contract and line is used; when
                     // there are several, the one taken depends on query order.
-                    var exp = tufting.FirstOrDefault(p => p.ContractNo == item.ContractNo && p.ContractLineNo == item.ContractLineNo);
+                    var exp = tufting.FirstOrDefault(p => p.Process == SchedulingProcess.Tufting && p.ContractNo == item.ContractNo && p.ContractLineNo == item.ContractLineNo);
                     if (exp != null)
                     {
                         item.TuftedStartDate = exp.StartPlanDate;
