@@ -56,7 +56,7 @@ namespace CYVIVO.MES.ProductionSchedulings
                         // When both masterbatch flags and twisting are set, all of these
                         // conditions AND together with the ones above.
                         query.Where(p => p.IsTwisting == false && p.TwistingItemId > 0
-                                                               && p.OrderNo != null && p.BillState == BillState.OrderCancel
+                                                               && p.OrderNo != null && p.BillState != BillState.OrderCancel
                                                                && processIds.Contains(p.MesProcessId));
                     }
                 }
@@ -182,9 +182,9 @@ namespace CYVIVO.MES.ProductionSchedulings
                         Query<SchedulingBase>().Where(p => p.Process == SchedulingProcess.Tufting && contractNos.Contains(p.ContractNo) || p.Process == SchedulingProcess.Twisting && twistingNos.Contains(p.No)).ToList();
                 foreach (var item in list)
                 {
-                    // This match can also hit a Twisting record that shares the contract and line.
+                    // Only Tufting records that share the contract and line are matched.
                     // The first match in list order wins.
-                    var firstOrDefault = beforeList.FirstOrDefault(p => p.ContractNo == item.ContractNo && p.ContractLineNo == item.ContractLineNo);
+                    var firstOrDefault = beforeList.FirstOrDefault(p => p.Process == SchedulingProcess.Tufting && p.ContractNo == item.ContractNo && p.ContractLineNo == item.ContractLineNo);
                     if (firstOrDefault != null)
                     {
                         item.TuftedStartDate = firstOrDefault.StartPlanDate;
