@@ -130,9 +130,11 @@ namespace CYVIVO.MES.ProductionSchedulings
             DisspationRuleViewModel viewModel = new DisspationRuleViewModel();
             viewModel.GenerateId();
             EntityList<GrasssilkScheduling> schedulingList = Query<GrasssilkScheduling>().Where(p => schedulingIds.Contains(p.Id)).ToList(options: new EagerLoadOptions().LoadWith(SchedulingBase.ItemProperty).LoadWithViewProperty());
-            // FirstOrDefault returns null when none of the ids match, so the Item check below
-            // would throw. An empty list of ids is not guarded.
+            // FirstOrDefault returns null when none of the ids match or the id list is empty, and
+            // the empty view model is then returned.
             GrasssilkScheduling grasssilkScheduling = schedulingList.FirstOrDefault();
+            if (grasssilkScheduling == null)
+                return viewModel;
             decimal? gramweight = null;
             decimal? breadth = null;
             if (grasssilkScheduling.Item != null)
