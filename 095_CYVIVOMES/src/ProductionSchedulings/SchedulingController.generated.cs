@@ -80,7 +80,7 @@ namespace CYVIVO.MES.ProductionSchedulings
                     createReturn = AppRuntime.Service.Resolve<IInterfaseProductOrder>().CreateOrder(createOrder);
                 }
                 // 初绒，配置为mrp(156)厂的无需创生产订单
-                if (scheduling.Item.MrpPerson == "B02" && scheduling.Process == SchedulingProcess.GrassSilk)
+                else if (scheduling.Item.MrpPerson == "B02" && scheduling.Process == SchedulingProcess.GrassSilk)
                 {
                     // This branch sends nothing to the ERP. It makes an order number from the
                     // local time to the second, a 14-digit string, so two calls in the same second
