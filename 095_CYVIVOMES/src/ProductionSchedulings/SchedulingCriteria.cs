@@ -152,8 +152,8 @@ namespace CYVIVO.MES.ProductionSchedulings
         [CYVIVO.ObjectModel.LabelAttribute("产品编码")]
         public double? ItemId
         {
-            // The cast to double runs on every read, even though the property type is nullable.
-            get { return (double)GetRefId(ItemIdProperty); }
+            // The cast to nullable double runs on every read, matching the property type.
+            get { return (double?)GetRefId(ItemIdProperty); }
             set { SetRefId(ItemIdProperty, value); }
         }
         /// <summary>
