@@ -115,10 +115,12 @@ namespace CYVIVO.MES.ProductionSchedulings {
                     // and SampleArea is "1.0" (rounded to 3 decimals).
                     Size = SampleLabel8 + " * "+ SampleLabel9;
 
-                    if (StringExtension.IsNullOrEmpty(SampleLabel8) || StringExtension.IsNullOrEmpty(SampleLabel9))
+                    decimal sampleLength, sampleWidth;
+                    if (StringExtension.IsNullOrEmpty(SampleLabel8) || StringExtension.IsNullOrEmpty(SampleLabel9)
+                        || !decimal.TryParse(SampleLabel8, out sampleLength) || !decimal.TryParse(SampleLabel9, out sampleWidth))
                         SampleArea = "0";
                     else
-                        SampleArea = Math.Round(decimal.Parse(SampleLabel8) * decimal.Parse(SampleLabel9), 3).ToString();
+                        SampleArea = Math.Round(sampleLength * sampleWidth, 3).ToString();
 
                     // "0.###" drops trailing zeros, so a Qty of 10 prints as "10" and 12.5 as
                     // "12.5".
