@@ -422,6 +422,7 @@ namespace CYVIVO.MES.ProductionVolumes
             {
                 var prefix = productNoteVolume.Prefix; //卷头（卷号前缀）
                 var VolumeNoSortie = prefix + Nos;
+                List<string> rangeNos = null;
                 //判断——的格式是否正确
                 if (Nos.IndexOf('-') > 0)
                 {
@@ -434,6 +435,7 @@ namespace CYVIVO.MES.ProductionVolumes
                     if (isNos_From && isNos_To)
                     {
                         VolumeNoSortie = "";
+                        rangeNos = new List<string>();
                         // Both ends must parse as int, or the single prefix + Nos value is kept.
                         // Each number in the inclusive range gets the prefix and a trailing comma.
                         // Example: prefix "A", Nos "3-5" gives "A3,A4,A5,". If From is greater
@@ -441,12 +443,21 @@ namespace CYVIVO.MES.ProductionVolumes
                         for (int i = Convert.ToInt32(_From); i <= Convert.ToInt32(_To); i++)
                         {
                             VolumeNoSortie = VolumeNoSortie + prefix + Convert.ToString(i) + ",";
+                            rangeNos.Add(prefix + Convert.ToString(i));
                         }
                     }
 
                 }
-                // Whatever string was built above is applied as a Contains filter on No.
-                entitys.Where(p => p.No.Contains(VolumeNoSortie));
+                // A range matches No exactly against each code in it, and an empty range matches
+                // nothing. Otherwise prefix + Nos is applied as a Contains filter on No.
+                if (rangeNos != null)
+                {
+                    if (rangeNos.Count == 0)
+                        return new EntityList<VolumeNoSortie>();
+                    entitys.Where(p => rangeNos.Contains(p.No));
+                }
+                else
+                    entitys.Where(p => p.No.Contains(VolumeNoSortie));
             }
             var voluemeNoSortieList = entitys.OrderBy(orderInfos)
                 .ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
