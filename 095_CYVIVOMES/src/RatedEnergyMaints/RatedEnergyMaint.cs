@@ -131,8 +131,8 @@ namespace CYVIVO.MES.RatedEnergyMaints
         public double UnitId
         {
             // Non-nullable wrapper over a nullable reference id; reading it when no unit is set
-            // will fail on the cast to double.
-            get { return (double)GetRefNullableId(UnitIdProperty); }
+            // returns 0.
+            get { return (double?)GetRefNullableId(UnitIdProperty) ?? 0; }
             set { SetRefNullableId(UnitIdProperty, value); }
         }
         /// <summary>
