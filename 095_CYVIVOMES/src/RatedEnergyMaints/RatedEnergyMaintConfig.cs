@@ -17,11 +17,11 @@ namespace CYVIVO.MES.RatedEnergyMaints
     {
         protected override void AddValidations(IValidationDeclarer rules)
         {
-            // The uniqueness key is business category, machine, product and energy type together,
+            // The uniqueness key is business category, machine, product, energy type and process together,
             // so the same machine may hold one record per product and energy type.
             rules.AddRule(new NotDuplicateRule
             {
-                Properties = { RatedEnergyMaint.BusinessTypeProperty, RatedEnergyMaint.WipResourceIdProperty, RatedEnergyMaint.ProductIdProperty,RatedEnergyMaint.EnergyTypeProperty },
+                Properties = { RatedEnergyMaint.BusinessTypeProperty, RatedEnergyMaint.WipResourceIdProperty, RatedEnergyMaint.ProductIdProperty,RatedEnergyMaint.EnergyTypeProperty, RatedEnergyMaint.ProcessIdProperty },
                 MessageBuilder = entity =>
                 {
                     RatedEnergyMaint ratedEnergyMaint = entity.CastTo<RatedEnergyMaint>();
@@ -46,9 +46,11 @@ namespace CYVIVO.MES.RatedEnergyMaints
                     }
                     else
                     {
-                        // Process-type duplicates yield an empty message, since their machine and
+                        // Process-type duplicates name only category and energy type, since their machine and
                         // product fields are not meant to be filled.
-                        return string.Empty;
+                        var businessType = ratedEnergyMaint.BusinessType.ToLabel();
+                        var energyType = ratedEnergyMaint.EnergyType.ToLabel();
+                        return "存在业务分类[{0}]能源类型[{1}]的相同工序重复数据，请检查。".L10nFormat(businessType, energyType);
                     }    
                 }
             });
