@@ -107,9 +107,9 @@ namespace CYVIVO.MES.SilkWorkOrders
         public double ProductionNoteId
         {
             // Reads and writes through the nullable-id accessors, unlike WorkOrderId, and casts
-            // the result to double. Code that reads this before a production notice is assigned
-            // should check the ProductionNote reference or the raw ref id first.
-            get { return (double)GetRefNullableId(ProductionNoteIdProperty); }
+            // the result to double. Reading this before a production notice is assigned
+            // returns 0.
+            get { return (double)(GetRefNullableId(ProductionNoteIdProperty) ?? 0d); }
             set { SetRefNullableId(ProductionNoteIdProperty, value); }
         }
 
