@@ -89,6 +89,7 @@ namespace CYVIVO.MES.SilkWorkOrders
                         PostingDate = DateTime.Now
                     };
                     RepositoryFactory.Save(pfr);
+                    exProductFDR.Add(pfr);
                 }
 
 
