@@ -182,7 +182,7 @@ namespace CYVIVO.MES.SilkWorkOrders
             if (orderType == OrderType.REJECTRECEIVING)
             {
                 masterInfo.WorkOrderId = itemLabel.ReturnWorkOrderId ?? silkWOProdNote?.WorkOrderId;
-                detailInfo.WorkNo = itemLabel?.ReturnWorkOrder?.No ?? wo.No;
+                detailInfo.WorkNo = itemLabel?.ReturnWorkOrder?.No ?? wo?.No;
 
                 var boms = Query<WorkOrderBom>().Where(p => p.WorkOrderId == masterInfo.WorkOrderId && p.ItemId == itemLabel.ItemId).FirstOrDefault();
                 detailInfo.ReserveNo = boms?.ReserveNo;
@@ -191,7 +191,7 @@ namespace CYVIVO.MES.SilkWorkOrders
             else
             {
                 masterInfo.WorkOrderId = silkWOProdNote?.WorkOrderId;
-                detailInfo.WorkNo = wo.No;
+                detailInfo.WorkNo = wo?.No;
 
                 var boms = Query<WorkOrderBom>().Where(p => p.WorkOrderId == masterInfo.WorkOrderId && p.ItemId == itemLabel.ItemId).FirstOrDefault();
                 detailInfo.ReserveNo = boms?.ReserveNo;
