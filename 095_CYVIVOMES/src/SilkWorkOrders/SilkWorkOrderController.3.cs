@@ -126,7 +126,7 @@ namespace CYVIVO.MES.SilkWorkOrders
                 //如果对应的工单中包含 B03
                 if (silkWOProdNote.WorkOrder.BomList.Any(p => p.Item.MrpPerson == "B03")) weaveType = WeaveType.SemiFinished;
                 //如果对应的工单中包含 B0*---（非B03）
-                if (silkWOProdNote.WorkOrder.BomList.Any(p => p.Item.MrpPerson != "B03" && p.Item.MrpPerson.StartsWith("B"))) weaveType = WeaveType.SemiFinished;
+                if (silkWOProdNote.WorkOrder.BomList.Any(p => p.Item.MrpPerson != null && p.Item.MrpPerson != "B03" && p.Item.MrpPerson.StartsWith("B"))) weaveType = WeaveType.SemiFinished;
             }
 
             YesNo isSaleOutGrass = GetIsSaleOutGrass(silkWOProdNote, productionNote);
