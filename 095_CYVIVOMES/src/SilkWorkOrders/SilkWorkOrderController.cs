@@ -394,19 +394,16 @@ namespace CYVIVO.MES.SilkWorkOrders {
             // With no ids to exclude, one paged query is enough.
             if (exceptIds.Count == 0) { return query.OrderBy(p => p.ReleaseDate).ToList(pagingInfo, loto); }
 
-            var totalCount = 0;//总数
-            // The excluded ids are processed in chunks; each chunk runs its own paged query and
-            // the total count is the sum of the chunk totals.
-            var result = exceptIds.SplitContains(splitIds =>
+            // The excluded ids are added to the filter in chunks, then one paged query runs with
+            // every chunk excluded, so its total count covers the whole result.
+            exceptIds.SplitContains(splitIds =>
             {
-                var temp = query.Where(p => !splitIds.Contains(p.Id)).OrderBy(p => p.ReleaseDate)
-                    .ToList(pagingInfo, loto);
-
-                totalCount += temp.TotalCount;
-                return temp;
+                var ids = splitIds.ToList();
+                query.Where(p => !ids.Contains(p.Id));
+                return new EntityList<SilkWOProdNote>();
             });
 
-            result.SetTotalCount(totalCount);
+            var result = query.OrderBy(p => p.ReleaseDate).ToList(pagingInfo, loto);
             return result;
         }
         /// <summary>
