@@ -104,7 +104,7 @@ namespace CYVIVO.MES.SilkWorkOrders
                         toleranceWaterQty = GetStrengthBuckleWaterQty(itemLabel);//加强扣水容差
                         // The reinforced tolerance is a percentage of gross minus tare. For
                         // example, gross 105, tare 5 and a rate of 2 give 100 * 0.02 = 2.
-                        toleranceWaterQty = (reportQty - itemLabel.TareWeight ?? 0) * (toleranceWaterQty / 100);
+                        toleranceWaterQty = (reportQty - (itemLabel.TareWeight ?? 0)) * (toleranceWaterQty / 100);
                     }
                     else
                     {
@@ -126,7 +126,7 @@ namespace CYVIVO.MES.SilkWorkOrders
                         toleranceWaterQty = Math.Floor(toleranceWaterQty * (itemLabel.LayerQty > 4 ? 4 : itemLabel.LayerQty) / 4);
                     }
 
-                    netWeight = (reportQty - itemLabel.TareWeight ?? 0) - toleranceWaterQty;
+                    netWeight = (reportQty - (itemLabel.TareWeight ?? 0)) - toleranceWaterQty;
                     // Dregs are always rounded down. Other labels use Math.Round on a decimal,
                     // which rounds halves to even, so 12.5 becomes 12 and 13.5 becomes 14.
                     if(itemLabel.PrimaryNameView == ProcessNameEnum.Dregs)
