@@ -68,6 +68,10 @@ namespace CYVIVO.MES.SkilFeedDetails
 
             //将SCADA调用结果解析成ScadaApiResponse类
             var scadaApiResponse = JsonConvert.DeserializeObject<ScadaApiResponse>(result.Response);
+            if (scadaApiResponse.Status == false)
+            {
+                throw new ValidationException("请求出错：{0}".L10nFormat(scadaApiResponse.Message));
+            }
 
             //解析SCADA接口返回值中的Result实体
             var list = scadaApiResponse.Result;
