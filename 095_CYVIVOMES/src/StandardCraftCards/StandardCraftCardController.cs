@@ -269,9 +269,9 @@ namespace CYVIVO.MES.StandardCraftCards
         {
             var standardCraftCards = GetStandardCraftCards(idList);
             var isState = "0";
-            // This check passes as long as at least one card is awaiting audit or is an audited
+            // This check passes only when every card is awaiting audit or is an audited
             // current version. Every card in the list is then set to rejected.
-            if (standardCraftCards.Any(p => p.State == CraftCardState.ToBeAudit || (p.State == CraftCardState.Audited && p.IsHistoryVer == false)))
+            if (standardCraftCards.All(p => p.State == CraftCardState.ToBeAudit || (p.State == CraftCardState.Audited && p.IsHistoryVer == false)))
             {
                 isState = "1";
             }
