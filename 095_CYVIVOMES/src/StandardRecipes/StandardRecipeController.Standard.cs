@@ -369,7 +369,7 @@ namespace CYVIVO.MES.StandardRecipes
             var ids = gamRecipe.Select(m => m.id).ToList();
 
             //组装VM
-            var productBatchRecipes = Query<ProductBatchRecipe>().Where(m => ids.Contains(m.Id)).ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+            var productBatchRecipes = Query<ProductBatchRecipe>().Where(m => ids.Contains(m.Id)).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
             // Each row of the view model takes the machine, the equipment account and the standard
             // recipe code and name from one batch recipe.
             foreach (var item in productBatchRecipes)
