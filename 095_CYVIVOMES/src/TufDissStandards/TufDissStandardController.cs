@@ -144,10 +144,6 @@ namespace CYVIVO.MES.TufDissStandards
 					else
 					{
 						standard.GenerateId();
-						// New standards are added to the in-memory list, so a later row with the
-						// same number in this batch updates the new record instead of inserting a
-						// duplicate.
-						standardDBList.Add(standard);
 					}
 					// A customer name with no match leaves CustomerId as it was imported.
 					var customer = customeList.FirstOrDefault(p => p.Name == standard.CustomerName);
@@ -172,6 +168,13 @@ namespace CYVIVO.MES.TufDissStandards
 							RepositoryFactory.Save(detail);
 						}
 						t.Complete();
+					}
+					// New standards are added to the in-memory list once saved, so a later row with
+					// the same number in this batch updates the new record instead of inserting a
+					// duplicate.
+					if(standardExist == null)
+					{
+						standardDBList.Add(standard);
 					}
 					// Row numbers are reported one-based from the zero-based RowIndex.
 					results.Add(new ImportMessageResult() { RowNum = data.RowIndex + 1, MsgType = ImportMessageType.Succeed, Message = "保存成功！".L10N() });
