@@ -897,7 +897,7 @@ namespace CYVIVO.MES.WIP.Packings
         private void MoveOnPackageProcess(string barcode, CollectData collectData, Workcell workcell, PackingUnit currentPackingUnit)
         {
             // A single item label moves by itself. An inner package moves every label it contains.
-            if (currentPackingUnit.IsMasterUnit)
+            if (currentPackingUnit == null || currentPackingUnit.IsMasterUnit)
             {
                 Move(new[] { barcode }, collectData, workcell);
             }
