@@ -472,10 +472,10 @@ namespace CYVIVO.MES.WIP.RepairCollections
             }
 
 
-            // The total count is set from the rows on this page, so it is at most the page size,
-            // not the full match count.
+            // The total count is the full match count across all pages, not the rows on this page.
+            var totalCount = query.Distinct().Count();
             var result = query.Distinct().ToList(criteria.PagingInfo, new CYVIVO.Domain.EagerLoadOptions().LoadWithViewProperty());
-            result.SetTotalCount(result.Count);
+            result.SetTotalCount(totalCount);
             return result;
         }
 
