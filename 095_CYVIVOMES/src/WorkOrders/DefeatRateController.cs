@@ -117,9 +117,9 @@ namespace CYVIVO.MES.WorkOrders
                 viewModel.Specification = item.SpecificationModel;
 
                 //获取总量
-                viewModel.TotalInventory = invTransactions.Where(s => key.Contains(s.ItemId.ToString() + "-" + s.ProductBatch)).Sum(s => s.Qty);
+                viewModel.TotalInventory = invTransactions.Where(s => key == s.ItemId.ToString() + "-" + s.ProductBatch).Sum(s => s.Qty);
                 //获取当前总量
-                viewModel.CurrentInventory = onhands.Where(s => key.Contains(s.ItemId.ToString() + "-" + s.Lot.LotAtt04)).Sum(s => s.Qty);
+                viewModel.CurrentInventory = onhands.Where(s => key == s.ItemId.ToString() + "-" + s.Lot.LotAtt04).Sum(s => s.Qty);
 
                 //获取制程不良量
                 viewModel.OperationDefectCount = asnDtlDatasOperation.Where(s => s.ItemId == itemId && s.ProductBatch == lot).Sum(s => s.Qty);
