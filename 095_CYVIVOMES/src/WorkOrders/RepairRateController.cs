@@ -117,21 +117,19 @@ namespace CYVIVO.MES.WorkOrders
                     {
                         var list = countDict[wo.Id];
                         vm.DebugRepairCount += (int)list[0];
-                        //调试不合格率%
-                        vm.FinalAssemblyDebugPercentage = (double)vm.DebugRepairCount / (double)vm.TotalProduction;
 
                         vm.AgingRepairCount += (int)list[1];
-                        //老化不合格率%
-                        vm.FinalAssemblyStabilityTestPercentage = (double)vm.AgingRepairCount / (double)vm.TotalProduction;
 
                         vm.InspectionRepairCount += (int)list[2];
-                        //检验不合格率%
-                        vm.FinalAssemblyInspectionPercentage = (double)vm.InspectionRepairCount / (double)vm.TotalProduction;
 
                         //完修率
                         vm.CompletionRepairCount +=(int) wo.RepairQty;
-                        vm.CompletionRepairRate = (double)vm.CompletionRepairCount / (double)vm.TotalProduction;
                     }
+                    //调试、老化、检验不合格率%，完修率
+                    vm.FinalAssemblyDebugPercentage = (double)vm.DebugRepairCount / (double)vm.TotalProduction;
+                    vm.FinalAssemblyStabilityTestPercentage = (double)vm.AgingRepairCount / (double)vm.TotalProduction;
+                    vm.FinalAssemblyInspectionPercentage = (double)vm.InspectionRepairCount / (double)vm.TotalProduction;
+                    vm.CompletionRepairRate = (double)vm.CompletionRepairCount / (double)vm.TotalProduction;
                     //计算各个维修率
                     vm.TotalRepairRatePercentage = (double)(vm.DebugRepairCount + vm.AgingRepairCount + vm.InspectionRepairCount) / (double)vm.TotalProduction;
                     
@@ -182,7 +180,7 @@ namespace CYVIVO.MES.WorkOrders
             if (vms.UdiModel.IsNotEmpty())
             {
                 var itemIds = Query<Item>().Where(s => s.UdiModel == vms.UdiModel).ToList().Select(s => s.Id).ToList();
-                workOrders.Where(s => itemIds.Contains(s.ProductId));
+                workOrders = Query<WorkOrder>().Where(s => woIds.Contains(s.Id) && itemIds.Contains(s.ProductId)).ToList(null, lo);
             }
 
             var workIds = workOrders.ToList().Select(p => p.Id).ToList();
@@ -211,22 +209,20 @@ namespace CYVIVO.MES.WorkOrders
                     if (countDict != null && countDict.ContainsKey(wo.Id))
                     {
                         vm.DebugRepairCount += (int)countDict[wo.Id][0];
-                        //调试不合格率%
-                        vm.FinalAssemblyDebugRate = (double)vm.DebugRepairCount / (double)vm.TotalProduction;
 
                         vm.AgingRepairCount += (int)countDict[wo.Id][1];
-                        //老化不合格率%
-                        vm.StabilityTestRate = (double)vm.AgingRepairCount / (double)vm.TotalProduction;
 
                         vm.InspectionRepairCount += (int)countDict[wo.Id][2];
-                        //检验不合格率%
-                        vm.FinalAssemblyInspectionRate = (double)vm.InspectionRepairCount / (double)vm.TotalProduction;
 
                         //完修率
                         vm.CompletionRepairCount += (int)wo.RepairQty;
-                        vm.CompletionRepairRate = (double)vm.CompletionRepairCount / (double)vm.TotalProduction;
                     }
                    
+                    //调试、老化、检验不合格率%，完修率
+                    vm.FinalAssemblyDebugRate = (double)vm.DebugRepairCount / (double)vm.TotalProduction;
+                    vm.StabilityTestRate = (double)vm.AgingRepairCount / (double)vm.TotalProduction;
+                    vm.FinalAssemblyInspectionRate = (double)vm.InspectionRepairCount / (double)vm.TotalProduction;
+                    vm.CompletionRepairRate = (double)vm.CompletionRepairCount / (double)vm.TotalProduction;
                     vm.WorkOrderId = vms.WorkOrderId;
                     // These ids feed GetRepairRate4WorkOrderViewModel for the per-order view.
                     vm.AddWoId(wo.Id);
@@ -268,7 +264,7 @@ namespace CYVIVO.MES.WorkOrders
             //筛选t指令
             if (viewModle.WorkOrderId > 0)
             {
-                workOrders.Where(s => s.Id == viewModle.WorkOrderId);
+                workOrders = Query<WorkOrder>().Where(s => workIds.Contains(s.Id) && s.Id == viewModle.WorkOrderId).ToList(null, lo);
             }
 
             var newworkIds = workOrders.ToList().Select(p => p.Id).ToList();
