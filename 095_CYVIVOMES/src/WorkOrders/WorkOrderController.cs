@@ -836,7 +836,7 @@ namespace CYVIVO.MES.WorkOrders
                 SaveWorkOrderLog(workOrder.Id, WorkOrderLogType.Open, reason);
                 tran.Complete();
             }
-            NotifyClose(workOrder);
+            NotifyRelease(workOrder);
         }
 
         /// <summary>
