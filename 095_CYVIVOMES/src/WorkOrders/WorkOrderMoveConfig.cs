@@ -119,14 +119,14 @@ namespace CYVIVO.MES.WorkOrders
             if (e.Action == SubmitAction.Update)
             {
                 UpdateWorkOrderBatch(entity);
+            }
+            else if (e.Action == SubmitAction.Create)
+            {
                 if (entity.VersionId.HasValue)
                 {
                     AppRuntime.Service.Resolve<RoutingController>()
                         .UpdateVersionRefTimes(entity.VersionId.Value, 1);
                 }
-            }
-            else if (e.Action == SubmitAction.Create)
-            {
                 // Returning here also skips the batch save, the scheduling update and the event
                 // publish below.
                 if(entity.IsNotTriggerSumbit)
