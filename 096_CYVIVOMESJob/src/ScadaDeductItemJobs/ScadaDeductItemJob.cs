@@ -21,17 +21,22 @@ namespace CYVIVO.MES.Job.ScadaDeductItemJobs
         /// </summary>
         public static bool IsRun = false;
 
+        private static readonly object RunLock = new object();
+
         protected override void ExecuteJob(object param)
         {
             // A second run that starts while one is in progress throws before touching the flag,
             // so it never resets the running run's flag.
-            if (IsRun)
-                throw new ValidationException("任务正在运行中,不允许并发执行".L10N());
+            lock (RunLock)
+            {
+                if (IsRun)
+                    throw new ValidationException("任务正在运行中,不允许并发执行".L10N());
 
-            // Set before logging and before the try, so only the finally below clears it; the
-            // check and the set are not atomic, so two runs starting at the same instant can both
-            // pass.
-            IsRun = true;
+                // Set before logging and before the try, so only the finally below clears it; the
+                // check and the set happen under one lock, so only one of two simultaneous runs
+                // can pass.
+                IsRun = true;
+            }
             AddLog(string.Format("当前组织[{0}],当前身份[{1}]\r\n", AppRuntime.InvOrg, AppRuntime.IdentityId));
             try
             {
