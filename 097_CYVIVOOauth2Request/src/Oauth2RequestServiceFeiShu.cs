@@ -23,6 +23,8 @@ namespace CYVIVO.Oauth2Request
         private readonly HttpClient _httpClient;
         // 默认参数（构造函数传入的默认值）
         private readonly FeishuTenantTokenParam _defaultParam;
+        // 当前缓存Token所属的AppId/AppSecret
+        private static string _cachedCredentialKey;
 
         /// <summary>
         /// 构造函数：注入自定义参数（无则用默认值）
@@ -51,10 +53,15 @@ namespace CYVIVO.Oauth2Request
         {
             // Only a cache miss or an expired cache runs the delegate, and the delegate always
             // uses this instance's default parameters.
+            string key = _defaultParam.AppId + "|" + _defaultParam.AppSecret;
+            if (_cachedCredentialKey != key)
+                FeishuTokenCacheManager.ClearCache();
             return await FeishuTokenCacheManager.GetCachedTokenAsync(async () =>
             {
                 // 传入获取最新Token的委托（使用默认参数）
-                return await GetFeishuTenantAccessTokenAsync(() => _defaultParam);
+                string token = await GetFeishuTenantAccessTokenAsync(() => _defaultParam);
+                _cachedCredentialKey = key;
+                return token;
             });
         }
     
@@ -128,7 +135,7 @@ namespace CYVIVO.Oauth2Request
                 // 调用异步方法并同步等待
                 var _service = new Oauth2RequestServiceFeiShu(appId, appSecret);
                 // Blocks the calling thread until the async chain finishes. The new instance only
-                // supplies parameters when the shared cache is empty or expired.
+                // supplies parameters when the shared cache is empty, expired or holds another app's token.
                 string token = _service.GetFeishuTokenWithCacheAsync().GetAwaiter().GetResult();
                 return token;
             }
