@@ -81,7 +81,7 @@ namespace CYVIVO.QMS.AlertPlugs
                 }
             }
 
-            // Runs after the template step, so whatever it sets on the message is what gets sent.
+            // Runs after the template step and fills the message only when the template left it empty.
             ProcessWxWorkSendParam(wxWorkAlerterParam, result, param);
 
             return wxWorkAlerterParam;
@@ -97,7 +97,10 @@ namespace CYVIVO.QMS.AlertPlugs
         {
             var stringResult = result as StringAlertResult;
 
-            wxSendParam.Messge = stringResult.Message;
+            if (wxSendParam.Messge.IsNullOrWhiteSpace())
+            {
+                wxSendParam.Messge = stringResult.Message;
+            }
             return wxSendParam;
         }
 
