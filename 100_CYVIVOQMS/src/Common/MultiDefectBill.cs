@@ -117,9 +117,8 @@ namespace CYVIVO.QMS.Common
                         continue;
                     }
 
-                    // Throws if any part is not numeric, for example "12,,15" gives an empty part
-                    // and fails here.
-                    var tempIds = noteBill.DefectCodes.Split(',').ToList().ConvertAll(Convert.ToDouble);
+                    // Throws if any part is not numeric; empty parts, as in "12,,15", are skipped.
+                    var tempIds = noteBill.DefectCodes.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList().ConvertAll(Convert.ToDouble);
                     if (tempIds.Any())
                     {
                         // Output order follows the returned defect list, not the order in
