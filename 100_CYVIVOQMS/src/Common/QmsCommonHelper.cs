@@ -98,9 +98,9 @@ namespace CYVIVO.QMS.Common
         /// <returns></returns>
         public static bool IsInteger(this decimal num)
         {
-            // A decimal keeps its scale in text, so 5.0 prints "5.0" and counts as not an integer
-            // here.
-            string tempnum = num.ToString();
+            // A decimal keeps its scale in text, so 5.0 would print "5.0"; whole values are
+            // truncated first to drop trailing zeros.
+            string tempnum = (num == decimal.Truncate(num) ? decimal.Truncate(num) : num).ToString();
 
             Regex pattern = new Regex(@"^\-?[0-9]+$");
             
