@@ -35,10 +35,10 @@ namespace CYVIVO.QMS.CurrentStageRecords
             this.currentRecord = currentRecord;
 
             // Same date test as when loading the record, plus the case of an older bill whose
-            // inspection began after lastInspectDate. lastInspectDate is not yet assigned here, so
-            // it is still DateTime.MinValue during this check.
+            // inspection began after the stored inspection date. The stored date is read from the
+            // saved record, since lastInspectDate is not yet assigned here.
             if ( ( bill.CreateDate >= latestDate || !latestDate.HasValue )
-                 || ( bill.CreateDate < latestDate && bill.InspectDateBegin >  lastInspectDate ) ) {
+                 || ( bill.CreateDate < latestDate && bill.InspectDateBegin >  latestDate ) ) {
                 this.lastInspectDate = inspectionTime;
                 // Moves the record's InspectionDate forward to the given inspection time only when
                 // the test above passes.
