@@ -67,6 +67,7 @@ namespace CYVIVO.QMS.InspectionFreeLists
             if (obj == null || string.IsNullOrEmpty(obj.ToString())) return success;
             string code = obj.ToString();
             // Looks up each distinct code once; a known code skips the database query.
+            lock (supplierCodeDic)
             if (!supplierCodeDic.ContainsKey(code))
             {
                 Supplier supplier = AppRuntime.Service.Resolve<SupplierController>().GetSupplierFromCode(code);
@@ -95,6 +96,7 @@ namespace CYVIVO.QMS.InspectionFreeLists
             messageTip = string.Empty;
             if (obj == null || string.IsNullOrEmpty(obj.ToString())) return success;
             string code = obj.ToString();
+            lock (itemCodeDic)
             if (!itemCodeDic.ContainsKey(code))
             {
                 Item item = AppRuntime.Service.Resolve<ItemController>().GetItemFromCode(code);
@@ -172,6 +174,7 @@ namespace CYVIVO.QMS.InspectionFreeLists
                     var changeInfo = list[i];
                      
                     double? supplierId = null;
+                    lock (supplierCodeDic)
                     if (supplierCodeDic != null && !string.IsNullOrEmpty(changeInfo.SupplierCode) && supplierCodeDic.ContainsKey(changeInfo.SupplierCode))
                     {
                         supplierId = supplierCodeDic[changeInfo.SupplierCode];
@@ -180,6 +183,7 @@ namespace CYVIVO.QMS.InspectionFreeLists
                     if (supplierId is null || supplierId <= 0) throw new ValidationException("供应商不存在".L10N());
                     
                     double? itemid = null;
+                    lock (itemCodeDic)
                     if (itemCodeDic != null && !string.IsNullOrEmpty(changeInfo.ItemCode) && itemCodeDic.ContainsKey(changeInfo.ItemCode))
                     {
                         itemid = itemCodeDic[changeInfo.ItemCode];
