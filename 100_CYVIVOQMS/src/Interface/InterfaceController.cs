@@ -119,7 +119,7 @@ namespace CYVIVO.QMS.Interface
                 // The StorageLocationId and WarehouseId keys are read with .Value, so a serial
                 // without a location or warehouse throws here.
                 var lotLock = invOnhandController.GetLotLpnOnhandNotZero(g.Key.StorageLocationId.Value, g.Key.ItemId, g.Key.Lot, optionalParam);
-                if (lotLock == null || (lotLock.AvailableQty <= 0 && lotLock.AvailableQty < qty))
+                if (lotLock == null || (lotLock.AvailableQty <= 0 || lotLock.AvailableQty < qty))
                     continue;
                 var data = new SubmitInvFrozneData();
                 data.WarehouseId = g.Key.WarehouseId.Value;
@@ -263,9 +263,9 @@ namespace CYVIVO.QMS.Interface
                 var backMachine = productNote.Select(p => p.BackGlueMachineView).Distinct().ToList();
 
                 var entity = new VolumeNoSortieModel();
-                // The id packs the batch, note and contract into one key. GetVolumeNoSortieSns
+                // The id packs the batch, contract and note into one key. GetVolumeNoSortieSns
                 // reads that key back with GetCriteria, so the two must stay in step.
-                entity.Id = VolumeNoSortieExtension.CreateKey(gSn.Key.VolumeNoSortie, gSn.Key.ProductionNoteNo,gSn.Key.ContactNo);
+                entity.Id = VolumeNoSortieExtension.CreateKey(gSn.Key.VolumeNoSortie, gSn.Key.ContactNo, gSn.Key.ProductionNoteNo);
                 entity.ContractNo = gSn.Key.ContactNo;
                 entity.ProductionNoteNo = gSn.Key.ProductionNoteNo;
                 entity.VolumeNoSortie = gSn.Key.VolumeNoSortie;
