@@ -363,16 +363,16 @@ namespace CYVIVO.QMS.Interface
 
         public static VolumeNoSortieModelCriteria GetCriteria(this string key)
         {
-            // RemoveEmptyEntries drops empty parts, so a missing middle value shifts later ones
-            // forward: "V01########N3" splits into ["V01", "N3"] and "N3" lands in ContractNo. A
-            // value containing "####" also splits into extra parts. A null key throws here.
-            var strs = key.Split(new string[] { KeySplitStr }, StringSplitOptions.RemoveEmptyEntries);
+            // Empty parts are kept, so each value stays at its position: "V01########N3" splits
+            // into ["V01", "", "N3"]. A value containing "####" also splits into extra parts. A
+            // null key throws here.
+            var strs = key.Split(new string[] { KeySplitStr }, StringSplitOptions.None);
             var criteria = new VolumeNoSortieModelCriteria();
-            // Absent trailing parts become null rather than empty strings, so the criteria leaves
+            // Absent or empty parts become null rather than empty strings, so the criteria leaves
             // those fields unset.
-            criteria.ContractNo = strs.Length > 1 ? strs[1] : null;
-            criteria.ProductionNoteNo = strs.Length > 2 ? strs[2] : null;
-            criteria.VolumeNoSortie = strs.Length > 0 ? strs[0] : null;
+            criteria.ContractNo = strs.Length > 1 && !string.IsNullOrEmpty(strs[1]) ? strs[1] : null;
+            criteria.ProductionNoteNo = strs.Length > 2 && !string.IsNullOrEmpty(strs[2]) ? strs[2] : null;
+            criteria.VolumeNoSortie = strs.Length > 0 && !string.IsNullOrEmpty(strs[0]) ? strs[0] : null;
 
             return criteria;
         }
