@@ -54,9 +54,14 @@ namespace CYVIVO.QMS.LawnQualitys
         {
             using (InvOrgs.WithAll())
             {
-                // Finds the newest report date across all rows. This needs at least one row, or
-                // the chained .Date throws.
-                DateTime newData = this.Query<LawnQuality>().OrderByDescending(m => m.Date).FirstOrDefault().Date;
+                // Finds the newest report date across all rows. With no rows an empty list is
+                // returned.
+                var newRow = this.Query<LawnQuality>().OrderByDescending(m => m.Date).FirstOrDefault();
+                if (newRow == null)
+                {
+                    return new EntityList<LawnQuality>();
+                }
+                DateTime newData = newRow.Date;
                 var builder = DB.Query<LawnQuality>()
                     .Where(p => p.Date == newData);
 
@@ -97,9 +102,10 @@ namespace CYVIVO.QMS.LawnQualitys
             {
                 // Yesterday's figures are the comparison point against the previous stored date.
                 DateTime yesDate = DateTime.Today.AddDays(-1); // 当前日期的前一天日期为本月报表上月最后一天数据。
-                // Takes the latest report date before yesterday as the baseline. The chained .Date
-                // needs at least one such row, or FirstOrDefault returns null and the call throws.
-                DateTime BefData = this.Query<LawnQuality>().Where(p => p.Date < yesDate).OrderByDescending(m => m.Date).FirstOrDefault().Date;
+                // Takes the latest report date before yesterday as the baseline. With no such row
+                // the baseline is empty and its total is 0.
+                var befRow = this.Query<LawnQuality>().Where(p => p.Date < yesDate).OrderByDescending(m => m.Date).FirstOrDefault();
+                DateTime BefData = befRow == null ? default(DateTime) : befRow.Date;
                 var builder = DB.Query<LawnQuality>()
                     .Where(p => p.Date == yesDate);
                 var builder1 = DB.Query<LawnQuality>()
@@ -122,7 +128,7 @@ namespace CYVIVO.QMS.LawnQualitys
                 }
 
                 EntityList<LawnQuality> det = builder.ToList();
-                EntityList<LawnQuality> det1 = builder1.ToList();
+                EntityList<LawnQuality> det1 = befRow == null ? new EntityList<LawnQuality>() : builder1.ToList();
 
                 decimal det2 = det.Sum(p => p.MonthToDate); // 本月上月末总数量
                 decimal det3 = det1.Sum(p => p.MonthToDate); // 上月上月末总数量
@@ -250,19 +256,17 @@ namespace CYVIVO.QMS.LawnQualitys
                                     var colorDiffData = resultList?.Where(p => p.Type == 0 && p.Team == 0).FirstOrDefault();
                                     var colorDiffDataOut = resultList?.Where(p => p.Type == 3 && p.Team == 0).FirstOrDefault();
                                     var colorDiffDataAmount = resultList?.Where(p => p.Type == 4 && p.Team == 0).FirstOrDefault();
-                                    // A missing type 0 row leaves mainQty null rather than 0, and
-                                    // that null carries into the sum below.
+                                    // A missing type 0 row leaves mainQty null rather than 0; the
+                                    // sum below counts it as 0.
                                     decimal? mainQty = colorDiffData ==null ? (decimal?)null : colorDiffData.TotalQty * 1.5M;
                                     decimal? outQty = colorDiffDataOut?.TotalQty * colorDiffDegree;
                                     decimal? totalQty = mainQty + outQty;
                                     decimal? diffAmountFactoryQty = colorDiffDataAmount?.TotalQty * rollingDegree;
-                                    // The + operators bind before ??, so the default of 0 applies
-                                    // only when the whole sum is null. Lifted decimal addition
-                                    // turns the sum null if any one of the three rows is missing,
-                                    // so the index is then 0 even when the other rows carry loss.
+                                    // Each term defaults to 0 when its row is missing, so the
+                                    // other rows still count.
                                     // Example: main 10, out 2, amount 3 gives 10*1.5 + 2*6 + 3*2 =
                                     // 15 + 12 + 6 = 33.
-                                    diffExtendAmountQty = totalQty + diffAmountFactoryQty ?? 0;
+                                    diffExtendAmountQty = (mainQty ?? 0) + (outQty ?? 0) + (diffAmountFactoryQty ?? 0);
 
                                     improve.ProjectTypeSource = ProjectTypeSource.ColorDiff;
                                     improve.IsPercent = YesNo.N;
@@ -275,7 +279,7 @@ namespace CYVIVO.QMS.LawnQualitys
                                     decimal? outQty1 = rollingDataOut?.TotalQty * colorDiffDegree;
                                     decimal? totalQty1 = mainQty1 + outQty1;
                                     decimal? diffAmountFactoryQty3 = rollingDataAmount?.TotalQty * rollingDegree;
-                                    diffExtendAmountQty = totalQty1 + diffAmountFactoryQty3 ?? 0;
+                                    diffExtendAmountQty = (mainQty1 ?? 0) + (outQty1 ?? 0) + (diffAmountFactoryQty3 ?? 0);
 
                                     improve.ProjectTypeSource = ProjectTypeSource.Rolling;
                                     improve.IsPercent = YesNo.N;
@@ -288,7 +292,7 @@ namespace CYVIVO.QMS.LawnQualitys
                                     decimal? outQty2 = sheddingDataOut?.TotalQty * colorDiffDegree;
                                     decimal? totalQty2 = mainQty2 + outQty2;
                                     decimal? diffAmountFactoryQty2 = sheddingDataAmount?.TotalQty * rollingDegree;
-                                    diffExtendAmountQty = totalQty2 + diffAmountFactoryQty2 ?? 0;
+                                    diffExtendAmountQty = (mainQty2 ?? 0) + (outQty2 ?? 0) + (diffAmountFactoryQty2 ?? 0);
 
                                     improve.ProjectTypeSource = ProjectTypeSource.Shedding;
                                     improve.IsPercent = YesNo.N;
@@ -301,7 +305,7 @@ namespace CYVIVO.QMS.LawnQualitys
                                     decimal? outQty3 = lawnHumanErrorDataOut?.TotalQty * colorDiffDegree;
                                     decimal? totalQty3 = mainQty3 + outQty3;
                                     decimal? diffAmountFactoryQty1 = lawnHumanErrorDataAmount?.TotalQty * rollingDegree;
-                                    diffExtendAmountQty = totalQty3 + diffAmountFactoryQty1 ?? 0;
+                                    diffExtendAmountQty = (mainQty3 ?? 0) + (outQty3 ?? 0) + (diffAmountFactoryQty1 ?? 0);
 
                                     improve.ProjectTypeSource = ProjectTypeSource.LawnHumanError;
                                     improve.IsPercent = YesNo.N;
@@ -314,7 +318,7 @@ namespace CYVIVO.QMS.LawnQualitys
                                     decimal? outQty4 = otherHumanErrorDataOut?.TotalQty * colorDiffDegree;
                                     decimal? totalQty4 = mainQty4 + outQty4;
                                     decimal? diffAmountFactoryQty4 = otherHumanErrorDataAmount?.TotalQty * rollingDegree;
-                                    diffExtendAmountQty = totalQty4 + diffAmountFactoryQty4 ?? 0;
+                                    diffExtendAmountQty = (mainQty4 ?? 0) + (outQty4 ?? 0) + (diffAmountFactoryQty4 ?? 0);
 
                                     improve.ProjectTypeSource = ProjectTypeSource.OtherHumanError;
                                     improve.IsPercent = YesNo.N;
@@ -327,7 +331,7 @@ namespace CYVIVO.QMS.LawnQualitys
                                     decimal? outQty5 = otherDataOut?.TotalQty * colorDiffDegree;
                                     decimal? totalQty5 = mainQty5 + outQty5;
                                     decimal? diffAmountFactoryQty5 = otherDataAmount?.TotalQty * rollingDegree;
-                                    diffExtendAmountQty = totalQty5 + diffAmountFactoryQty5 ?? 0;
+                                    diffExtendAmountQty = (mainQty5 ?? 0) + (outQty5 ?? 0) + (diffAmountFactoryQty5 ?? 0);
 
                                     improve.ProjectTypeSource = ProjectTypeSource.Other;
                                     improve.IsPercent = YesNo.N;
@@ -340,7 +344,7 @@ namespace CYVIVO.QMS.LawnQualitys
                                     decimal? outQty6 = factoryDataOut?.TotalQty * colorDiffDegree;
                                     decimal? totalQty6 = mainQty6 + outQty6;
                                     decimal? diffAmountFactoryQty6 = factoryDataAmount?.TotalQty * rollingDegree;
-                                    diffExtendAmountQty = totalQty6 + diffAmountFactoryQty6 ?? 0;
+                                    diffExtendAmountQty = (mainQty6 ?? 0) + (outQty6 ?? 0) + (diffAmountFactoryQty6 ?? 0);
 
                                     improve.ProjectTypeSource = ProjectTypeSource.Factory;
                                     improve.IsPercent = YesNo.N;
