@@ -1090,7 +1090,7 @@ namespace CYVIVO.QMS.QualityExceptions.Lawns
         {
             // Opening-stock rows have no roll segment and every barcode appears in the
             // opening-stock list.
-            List<string> barcodeList = lawnDetail.LabelNo.Split(',').ToList();
+            List<string> barcodeList = (lawnDetail.LabelNo ?? string.Empty).Split(',').ToList();
 
             if (lawnDetail.ProductionVolumeId == null && barcodeList.Except(initLabels).Count() == 0)
                 return true;
