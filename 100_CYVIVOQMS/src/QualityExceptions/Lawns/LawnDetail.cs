@@ -536,7 +536,7 @@ namespace CYVIVO.QMS.QualityExceptions.Lawns
         /// 机台
         /// </summary>
         [Label("机台")]
-        public static readonly Property<string> MachineCodeProperty = P<LawnDetail>.RegisterView(e => e.MachineCode, p => p.Lawn.ProductionNote.Machine.Name);
+        public static readonly Property<string> MachineCodeProperty = P<LawnDetail>.RegisterView(e => e.MachineCode, p => p.Lawn.ProductionNote.Machine.Code);
         public string MachineCode
         {
             get { return GetProperty(MachineCodeProperty); }
