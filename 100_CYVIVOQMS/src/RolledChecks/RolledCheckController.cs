@@ -310,11 +310,12 @@ namespace CYVIVO.QMS.RolledChecks
                         InAllocate(item, productionNote, sourceWarehouseId, barcodeList, listItemLabel.First(), result);
                     }
                     service.UpdateLabel(barcodeList, result, item.HandleScheme);
+                    ItemLabel updatedLabel = service.GetItemLabels(new List<string> { listItemLabel.First().Label }).FirstOrDefault();
                     // The work report is updated with the label's inspection result, which is read
                     // after UpdateLabel so it reflects the new judgement.
-                    if (!item.WorkGuid.IsNullOrEmpty() && item.ItemLabelCode.IsNotEmpty() && listItemLabel.First().InspectionResult.HasValue)
+                    if (!item.WorkGuid.IsNullOrEmpty() && item.ItemLabelCode.IsNotEmpty() && updatedLabel != null && updatedLabel.InspectionResult.HasValue)
                     {
-                        InspectionResult aql = listItemLabel.First().InspectionResult.Value;
+                        InspectionResult aql = updatedLabel.InspectionResult.Value;
                         LawnWorkReportDetail lawnWorkReportDetail = Query<LawnWorkReportDetail>().Where(p => p.WorkGuid == item.WorkGuid).FirstOrDefault();
                         if (lawnWorkReportDetail != null)
                         {
@@ -568,12 +569,12 @@ namespace CYVIVO.QMS.RolledChecks
                         .Where(p => p.CheckNo == vm.CheckNo)
                         .Execute();
                 }
-                // When lengths changed as well, this update runs last and overwrites the width
-                // update, leaving the summed length and the first row's width.
+                // When lengths changed as well, this update runs last and stores the summed length,
+                // keeping the summed width when widths changed.
                 if (lengthdViewModels.Count > 0)
                 {
                     var volumeLength = lengthdViewModels.Sum(p => p.VolumeLength);
-                    DB.Update<RolledCheck>().Set(p => p.ShortVolumeLong, (decimal?)volumeLength).Set(p => p.ShortVolumeWidth, (decimal?)vm.VolumeWidth)
+                    DB.Update<RolledCheck>().Set(p => p.ShortVolumeLong, (decimal?)volumeLength).Set(p => p.ShortVolumeWidth, (decimal?)(widthdViewModels.Count > 0 ? widthdViewModels.Sum(w => w.VolumeWidth) : vm.VolumeWidth))
                         .Where(p => p.CheckNo == vm.CheckNo)
                         .Execute();
                 }
@@ -755,9 +756,9 @@ namespace CYVIVO.QMS.RolledChecks
             {
                 throw new ValidationException("标签[{0}]未关联到已完成可冲销的生产入库单，请检查单据。".L10nFormat(string.Join(",", noContainsLabel)));
             }
-            // A detail shared by several serials appears once per serial here, so it is reversed
-            // more than once.
-            return list.Select(p => p.AsnDetail).ToList();
+            // A detail shared by several serials appears once per serial here, so only one copy
+            // of each detail is returned.
+            return list.Select(p => p.AsnDetail).GroupBy(p => p.Id).Select(g => g.First()).ToList();
         }
 
         /// <summary>
