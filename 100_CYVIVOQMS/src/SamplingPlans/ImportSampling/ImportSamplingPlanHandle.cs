@@ -201,10 +201,10 @@ namespace CYVIVO.QMS.SamplingPlans.ImportSampling
                     catch (Exception ex)
                     {
                         var errorMsg = ex.GetBaseException()?.Message;
-                        // Unlike a plan failure, processing does not continue to the next group:
-                        // ProcessDeepDetailData still runs with the unsaved SamplingAql, so its
-                        // rows get a SamplingAqlId from an unsaved object.
+                        // As with a plan failure, processing continues to the next group, so no
+                        // rows are saved under a SamplingAql that was not saved.
                         tempSamplingAQL.DetailInfo.ToList().BatchAppendText(ImportDataHandle.MessageColumnName, errorMsg);
+                        continue;
                     }
                 }
 
