@@ -97,7 +97,7 @@ namespace CYVIVO.QMS.SamplingPlans
         {
             // The stored parent id is nullable, but this property exposes it as a plain double, so
             // callers always get a number rather than a null.
-            get { return (double)this.GetRefNullableId(SamplingPlanIdProperty); }
+            get { return this.GetRefNullableId(SamplingPlanIdProperty).GetValueOrDefault(); }
             set { this.SetRefNullableId(SamplingPlanIdProperty, value); }
         }
 
