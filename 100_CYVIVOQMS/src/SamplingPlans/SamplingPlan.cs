@@ -90,7 +90,7 @@ namespace CYVIVO.QMS.SamplingPlans
         /// </summary>
         public double StandardTypeId
         {
-            get { return (double)this.GetRefNullableId(StandardTypeIdProperty); }
+            get { return (double)(this.GetRefNullableId(StandardTypeIdProperty) ?? 0d); }
             set { this.SetRefNullableId(StandardTypeIdProperty, value); }
         }
 
