@@ -146,10 +146,11 @@ namespace CYVIVO.QMS.SamplingPlans
             }
             else if (detail.StringencyTransfer == StringencyTransfer.StringencyToNormal)
             {
-                // StringencyToNormal clears the other transfers but does not set its own flag,
-                // unlike the two branches above. A StringencyTransfer value not listed here
+                // StringencyToNormal clears the other transfers and sets its own flag,
+                // like the two branches above. A StringencyTransfer value not listed here
                 // changes nothing.
                 DB.Update<TransferRuleDetail>().Set(p => p.IsBeginStage, false).Where(p => (p.StringencyTransfer == StringencyTransfer.NormalToRelaxation || p.StringencyTransfer == StringencyTransfer.NormalToStringency || p.StringencyTransfer == StringencyTransfer.RelaxationToNormal) && p.TransferRuleId == detail.TransferRuleId).Execute();
+                DB.Update<TransferRuleDetail>().Set(p => p.IsBeginStage, true).Where(p => p.Id == detail.Id).Execute();
             }
         }
 
