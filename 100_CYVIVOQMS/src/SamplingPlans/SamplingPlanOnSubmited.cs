@@ -12,12 +12,11 @@ namespace CYVIVO.QMS.SamplingPlans
     class SamplingPlanOnSubmited : OnSubmitted<SamplingPlan>
     {
         /// <summary>
-        /// Same eviction policy as transfer rules: insert and delete drop the cached plan, and
-        /// updates do not.
+        /// Insert, update and delete all drop the cached plan.
         /// </summary>
         protected override void Invoke(SamplingPlan entity, EntitySubmittedEventArgs e)
         {
-            if (e.Action == SubmitAction.Delete || e.Action == SubmitAction.Insert)
+            if (e.Action == SubmitAction.Delete || e.Action == SubmitAction.Insert || e.Action == SubmitAction.Update)
             {
                 EntityCacheHelper.DeleteCacheEntity<SamplingPlan>(entity.Id);
             }
