@@ -12,12 +12,11 @@ namespace CYVIVO.QMS.SamplingPlans
     class TransferRuleOnSubmited : OnSubmitted<TransferRule>
     {
         /// <summary>
-        /// The cached rule is evicted only on insert and delete; an update leaves any cached copy
-        /// in place.
+        /// The cached rule is evicted on insert, update and delete.
         /// </summary>
         protected override void Invoke(TransferRule entity, EntitySubmittedEventArgs e)
         {
-            if (e.Action == SubmitAction.Delete || e.Action == SubmitAction.Insert)
+            if (e.Action == SubmitAction.Delete || e.Action == SubmitAction.Insert || e.Action == SubmitAction.Update)
             {
                 EntityCacheHelper.DeleteCacheEntity<TransferRule>(entity.Id);
             }
