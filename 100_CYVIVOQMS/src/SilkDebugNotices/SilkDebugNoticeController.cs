@@ -382,11 +382,11 @@ namespace CYVIVO.QMS.SilkDebugNotices
             // The alarm lists all created numbers comma-joined, for example "A1,A2" for two
             // processes.
             string no = string.Join(",", list.Select(t => t.DebugNo).ToList());
-            // pt is dereferenced directly, so the production note must exist even though the line
-            // is read with a null-safe access.
+            // pt and the line are both read with a null-safe access, so a missing production note
+            // leaves its number empty.
             var pt = RF.GetById<ProductionNote>(info.ProductionNoteId);
             var pt2 = RF.GetById<WipResource>(info.WipResourceId);
-            msg = msg + "调试单号:"+no + "生产通知单号:" +pt.No+"机台号:"+ pt2?.Code;
+            msg = msg + "调试单号:"+no + "生产通知单号:" +pt?.No+"机台号:"+ pt2?.Code;
 
             // Errors from raising the line alarm are swallowed, so notices already saved stay
             // created.
