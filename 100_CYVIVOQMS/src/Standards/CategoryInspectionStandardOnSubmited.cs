@@ -13,9 +13,9 @@ namespace CYVIVO.QMS.Standards
     {
         protected override void Invoke(CategoryInspectionStandard entity, EntitySubmittedEventArgs e)
         {
-            // Only insert and update clear the cache, so the next read of this category standard
+            // Insert, update and delete clear the cache, so the next read of this category standard
             // reloads the saved row.
-            if (e.Action == SubmitAction.Update || e.Action == SubmitAction.Insert)
+            if (e.Action == SubmitAction.Update || e.Action == SubmitAction.Insert || e.Action == SubmitAction.Delete)
             {
                 EntityCacheHelper.DeleteCacheEntity<CategoryInspectionStandard>(entity.Id);
             }
