@@ -399,10 +399,14 @@ namespace CYVIVO.QMS.Standards.ImportItemInspection
                 //类别是周期检，则存在周期检验类型和间隔周期
                 if (inspectionItem.InspectionCategory == InspectionCategory.RecurInsp)
                 {
-                    inspectionItem.PeriodType = (PeriodType)dicPeriodTypeRange[row[ColIndex("周期类型")].ToString()];
-                    // Convert.ToInt32 throws on an empty or non-integer interval. That exception
-                    // escapes this row's try and fails the whole group.
-                    inspectionItem.Period = Convert.ToInt32(row[ColIndex("间隔周期")].ToString());
+                    string periodTypeStr = row[ColIndex("周期类型")].ToString();
+                    if (!string.IsNullOrEmpty(periodTypeStr))
+                        inspectionItem.PeriodType = (PeriodType)dicPeriodTypeRange[periodTypeStr];
+                    // An empty interval leaves Period null so row validation reports it. Convert.ToInt32
+                    // throws on a non-integer interval, which escapes this row's try and fails the whole group.
+                    string periodStr = row[ColIndex("间隔周期")].ToString();
+                    if (!string.IsNullOrEmpty(periodStr))
+                        inspectionItem.Period = Convert.ToInt32(periodStr);
                 }
                 #endregion
 
@@ -616,9 +620,8 @@ namespace CYVIVO.QMS.Standards.ImportItemInspection
             }
 
             string itStr = obj.ToString().Trim();
-            // This indexer throws if the check tag text failed ValidCheckTag, because the key
-            // check comes only afterwards.
-            if ((CheckTag)dicCheckTagRange[CheckTagVal] == CheckTag.Var && string.IsNullOrEmpty(itStr) && string.IsNullOrEmpty(LIMIT_MAXVal))
+            // An unknown check tag skips this check. The check-tag column reports its own error.
+            if (dicCheckTagRange.ContainsKey(CheckTagVal) && (CheckTag)dicCheckTagRange[CheckTagVal] == CheckTag.Var && string.IsNullOrEmpty(itStr) && string.IsNullOrEmpty(LIMIT_MAXVal))
             {
                 messageTip = "和规格上限不能同时为空".L10N();
                 valid = false;
