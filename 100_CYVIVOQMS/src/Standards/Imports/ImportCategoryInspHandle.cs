@@ -299,10 +299,10 @@ namespace CYVIVO.QMS.Standards.Imports
                 try
                 {
                     // Rejects a group when an earlier accepted standard in this batch has the same
-                    // inspection type and version but a different name. Only groups already added
+                    // inspection type, quality category and version but a different name. Only groups already added
                     // to categoryInspectionStandards are compared, so a group that failed detail
                     // validation is never used as a reference.
-                    var exitData = categoryInspectionStandards.Any(p => p.InspectionType == inspectionType && p.Version == mainDataItem.Version && p.Name != mainDataItem.Name);
+                    var exitData = categoryInspectionStandards.Any(p => p.InspectionType == inspectionType && p.QualityCategoryId == qualityCategoryId && p.Version == mainDataItem.Version && p.Name != mainDataItem.Name);
                     if (exitData)
                     {
                         // The error text goes onto every row of the rejected group, so each
@@ -414,8 +414,12 @@ namespace CYVIVO.QMS.Standards.Imports
                 // are optional elsewhere.
                 if (inspDetail.InspectionCategory == InspectionCategory.RecurInsp)
                 {
-                    inspDetail.PeriodType = (PeriodType)dicPeriodTypeRange[dr[ColIndex("周期类型")].ToString()];
-                    inspDetail.Period = Convert.ToInt32(dr[ColIndex("间隔周期")].ToString());
+                    var periodType = dr[ColIndex("周期类型")].ToString();
+                    if (!string.IsNullOrEmpty(periodType))
+                        inspDetail.PeriodType = (PeriodType)dicPeriodTypeRange[periodType];
+                    var period = dr[ColIndex("间隔周期")].ToString();
+                    if (!string.IsNullOrEmpty(period))
+                        inspDetail.Period = Convert.ToInt32(period);
                 }
 
                 try
