@@ -826,11 +826,11 @@ namespace CYVIVO.QMS.Standards
                 var customerIds = istdList.Where(p => p.CustomerId > 0).Select(t => t.CustomerId).Distinct().ToList();
                 return Query<ItemInspectionStandard>()
                                 .WhereIf(inspectionTypes.Any(), p => inspectionTypes.Contains(p.InspectionType))
-                                .WhereIf(itemIds.Count > 0, p => itemIds.Contains(p.ItemId))
+                                .WhereIf(itemIds.Count > 0 && istdList.All(t => t.ItemId > 0), p => itemIds.Contains(p.ItemId))
                                 .WhereIf(names.Count > 0, p => names.Contains(p.Name))
                                 .WhereIf(versions.Count > 0, p => versions.Contains(p.Version))
-                                .WhereIf(models.Count > 0, p => models.Contains(p.Model))
-                                .WhereIf(customerIds.Count > 0, p => customerIds.Contains(p.CustomerId)).ToList();
+                                .WhereIf(models.Count > 0 && istdList.All(t => !t.Model.IsNullOrEmpty()), p => models.Contains(p.Model))
+                                .WhereIf(customerIds.Count > 0 && istdList.All(t => t.CustomerId > 0), p => customerIds.Contains(p.CustomerId)).ToList();
             });
 
             foreach (var std in stdList)
