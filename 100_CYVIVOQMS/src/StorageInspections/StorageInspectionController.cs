@@ -126,8 +126,8 @@ namespace CYVIVO.QMS.StorageInspections
         public bool DeleteStorageInspection(string deliveryNo, string packingLabelNo)
         {
             //检查是否有删除的条目
-            var q = Query<InspectionDetail>().Where(m => m.LabelNo.Contains(packingLabelNo) && m.StorageInspection.DeliveryNo == deliveryNo);
-            // Only the first line of that delivery whose label contains the given text is removed
+            var q = Query<InspectionDetail>().Where(m => m.LabelNo == packingLabelNo && m.StorageInspection.DeliveryNo == deliveryNo);
+            // Only the first line of that delivery whose label equals the given text is removed
             // per call.
             var detail = q.FirstOrDefault();
             // Nothing matching counts as success, so repeated deletes do no harm.
@@ -206,9 +206,10 @@ namespace CYVIVO.QMS.StorageInspections
 
             using (var scope = DbAccesserFactory.TransactionScope(QmsEntityDataProvider.ConnectionStringName, IsolationLevel.Unspecified))
             {
-                // Saving always moves the order back to Inspecting. A later Submit therefore runs
-                // as a first inspection, not a recheck.
-                insp.InspectionStatus = InspectionStatusEnum.Inspecting;
+                // Saving moves an order not yet inspected to Inspecting. An inspected order keeps
+                // its status, so a later Submit runs as a recheck.
+                if (!isRechek)
+                    insp.InspectionStatus = InspectionStatusEnum.Inspecting;
                 RepositoryFactory.Save(insp);
                 RepositoryFactory.Save(details);
                 scope.Complete();
