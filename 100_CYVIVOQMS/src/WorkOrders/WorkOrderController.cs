@@ -38,10 +38,10 @@ namespace CYVIVO.QMS.WorkOrders
                 entityQueryer.Join<CYVIVO.Core.Items.Item>((wo, item) => wo.ProductId == item.Id);
                 entityQueryer.Where<CYVIVO.Core.Items.Item>((p,item) => item.Code.Contains(criteria.Item));
             }
-            // Both range ends must be set or the date filter is skipped. Both ends are exclusive,
-            // and the end of the range is compared with PlanEndDate, not PlanBeginDate.
+            // Both range ends must be set or the date filter is skipped. Both ends are inclusive,
+            // and both are compared with PlanBeginDate.
             if (criteria.PlanBeginDate.BeginValue.HasValue && criteria.PlanBeginDate.EndValue.HasValue)
-                entityQueryer.Where(p => p.PlanBeginDate > criteria.PlanBeginDate.BeginValue && p.PlanEndDate < criteria.PlanBeginDate.EndValue);
+                entityQueryer.Where(p => p.PlanBeginDate >= criteria.PlanBeginDate.BeginValue && p.PlanBeginDate <= criteria.PlanBeginDate.EndValue);
 
             // The inspection type is fixed to incoming inspection here, so this overload only
             // matches groups of that type.
