@@ -302,9 +302,9 @@ namespace CYVIVO.QMS.WorkbenchDatabase {
         /// </summary>
         /// <returns></returns>
         private int GetPersonCurrentMonthTimelyFinishedTaskCount() {
-            // Uses the same filter as GetPersonCurrentMonthFinishedTaskCount, so it returns the
-            // same value.
-            var taskInfoList = this.Query<TaskInfo>().Where(p => p.TaskType.Name == "检验任务" && p.Status == TaskStatus.Completed && p.AssignToId == AppRuntime.IdentityId).ToList();
+            // Uses the same filter as GetPersonCurrentMonthFinishedTaskCount, then drops tasks
+            // whose ActualEnd is later than PlanEnd; a task without either time counts as timely.
+            var taskInfoList = this.Query<TaskInfo>().Where(p => p.TaskType.Name == "检验任务" && p.Status == TaskStatus.Completed && p.AssignToId == AppRuntime.IdentityId).ToList().Where(p => !(p.ActualEnd > p.PlanEnd)).ToList();
             int count = 0;
             int index;
             string str;
