@@ -107,7 +107,7 @@ namespace CYVIVO.Rbac.APPMenus
                         }
                         if (item["image"].ToString() != "")
                         {
-                            menu.Icon = (byte[])item["image"];//"image":"ggggg",
+                            menu.Icon = Convert.FromBase64String(item["image"].ToString());//"image":"ggggg",
                         }
                         menu.TreePId = pid;//父ID
                         menu.Version = ver;
