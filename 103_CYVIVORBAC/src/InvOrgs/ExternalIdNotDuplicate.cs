@@ -17,9 +17,13 @@ namespace CYVIVO.Rbac.InvOrgs
         protected override void Validate(IEntity entity, RuleArgs e)
         {
             var invOrg = entity as InvOrg;
-            if (invOrg != null && !invOrg.ExternalId.IsNullOrWhiteSpace() && AppRuntime.Service.Resolve<InvOrgController>().GetInvOrgIdByExternalId(invOrg.ExternalId) > 0)
+            if (invOrg != null && !invOrg.ExternalId.IsNullOrWhiteSpace())
             {
-                e.BrokenDescription = "已经存在[外部ID]是{0}的[库存组织]".L10nFormat(invOrg.ExternalId);
+                var existingId = AppRuntime.Service.Resolve<InvOrgController>().GetInvOrgIdByExternalId(invOrg.ExternalId);
+                if (existingId > 0 && existingId != invOrg.Id)
+                {
+                    e.BrokenDescription = "已经存在[外部ID]是{0}的[库存组织]".L10nFormat(invOrg.ExternalId);
+                }
             }
         }
     }
