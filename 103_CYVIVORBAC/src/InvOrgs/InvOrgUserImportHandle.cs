@@ -66,6 +66,8 @@ namespace CYVIVO.Rbac.InvOrgs
                         IsErrorRow = false;
                         return IsErrorRow;
                     }
+                    dicInvOrg.Add(iInvOrgCode, invOrg);
+                }
 
                     //这是为了消除xml合并导致数据有问题才判断的
                     var userInIinvOrg = AppRuntime.Service.Resolve<InvOrgController>().GetInOrgUser(userCode, iInvOrgCode);
@@ -76,9 +78,6 @@ namespace CYVIVO.Rbac.InvOrgs
                         IsErrorRow = false;
                         return IsErrorRow;
                     }
-
-                    dicInvOrg.Add(iInvOrgCode, invOrg);
-                }
                 #endregion
             }
             return IsErrorRow;
@@ -150,7 +149,7 @@ namespace CYVIVO.Rbac.InvOrgs
                     InvOrgId = dicInvOrg[Convert.ToInt32(item.InvOrgCode)].Id,
                     
                 };
-                var key = item.InvOrgCode + "-" + item.UserCode;
+                var key = Convert.ToInt32(item.InvOrgCode) + "-" + item.UserCode;
                 userInInvOrg.UserId = dicUser[key].Id;
                 RepositoryFactory.Save(userInInvOrg);
             }
