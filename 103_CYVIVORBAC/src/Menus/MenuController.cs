@@ -220,8 +220,8 @@ namespace CYVIVO.Rbac.Menus
                     {
                         // The parent is the first menu with that exact label, including menus
                         // already in the database.
-                        var treepid = menus.FirstOrDefault(p => p.Label == treeLable)?.Id;
-                        if (treepid == null)//不存在父节点
+                        var treepid = treeLable.IsNullOrEmpty() ? (double?)null : menus.FirstOrDefault(p => p.Label == treeLable)?.Id;
+                        if (treepid == null && !treeLable.IsNullOrEmpty())//不存在父节点
                         {
                             // A missing parent is created on the fly with only its label, so it
                             // has no platform.
