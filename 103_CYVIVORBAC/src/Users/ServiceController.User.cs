@@ -244,7 +244,7 @@ namespace CYVIVO.Rbac.Users
                 //子查询
                 var subQuery = queryFactory.Query(RepositoryFactory.Find<UserInInvOrg>());
                 subQuery.Selection = queryFactory.Literal("1");
-                subQuery.Where = queryFactory.Constraint((IQueryNode)firstQuery.MainTable.FindColumn(CYVIVO.Domain.Entity.IdProperty), orgQuery.MainTable.FindColumn(UserInInvOrg.UserIdProperty));
+                subQuery.Where = queryFactory.Constraint((IQueryNode)firstQuery.MainTable.FindColumn(CYVIVO.Domain.Entity.IdProperty), subQuery.MainTable.FindColumn(UserInInvOrg.UserIdProperty));
                 CYVIVO.Domain.Query.IConstraint condition2 = queryFactory.Exists(subQuery, true);//没有分配库存组织的用户也允许访问
 
                 firstQuery.Where = queryFactory.And(firstQuery.Where, queryFactory.Or(condition1, condition2));
@@ -297,6 +297,10 @@ namespace CYVIVO.Rbac.Users
         public virtual void SetPassword(double id, string pwd)
         {
             var user = this.Query<UserSecurity>().Where(p => p.UserId == id).FirstOrDefault();
+            if (user == null)
+            {
+                user = new UserSecurity { UserId = id };
+            }
             SaveRawPwd(user, pwd);
         }
 
@@ -515,7 +519,8 @@ namespace CYVIVO.Rbac.Users
             var needNumber = policy.NeetNumber;
             var needSymbol = policy.NeetSymbol;
             var caseSensitivity = policy.CaseSensitivity;
-            if (password.IsNotEmpty())
+            password = password ?? "";
+            if (password != null)
             {
                 if (passLen != null && password.Length < passLen)
                 {
@@ -804,7 +809,7 @@ namespace CYVIVO.Rbac.Users
         {
             var data = this.Query<UserData>().Where(p => p.UserId == userId)
                 .Select(p => p.CurInvOrg)
-                .FirstOrDefault<int>();
+                .FirstOrDefault<int?>();
             return data;
         }
         
@@ -1091,6 +1096,10 @@ namespace CYVIVO.Rbac.Users
             if (user.Employee == null)
             {
                 throw new AuthenticationException(AuthenticationErrorCode.UserOrPasswordIncorrect, "账号未与员工关联".L10N());
+            }
+            if (IsLocked(user))
+            {
+                throw new AuthenticationException(AuthenticationErrorCode.UserLocked, "账号被锁定".L10N());
             }
             if (electronicType == ElectronicSignatureType.FaceSign)
             {
