@@ -22,9 +22,8 @@ namespace CYVIVO.Schedule
             }
             try
             {
-                // The created zone has a fixed zero offset and no daylight rules, named after the
-                // id.
-                var timeZoneInfo = TimeZoneInfo.CreateCustomTimeZone(key, TimeSpan.Zero, key, key);
+                // The system zone with the same id is used, keeping its offsets and daylight rules.
+                var timeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById(key);
                 var policy = new CacheItemPolicy { AbsoluteExpiration = ObjectCache.InfiniteAbsoluteExpiration };
                 cache.Set(key, timeZoneInfo, policy);
                 return timeZoneInfo;
