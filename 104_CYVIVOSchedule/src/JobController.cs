@@ -24,13 +24,13 @@ namespace CYVIVO.Schedule
             foreach (var type in types)
             {
                 // Types without a JobAttribute are skipped.
-                if (jobClass.IsNotEmpty() || type.GetQualifiedName().Contains(jobClass))
+                if (jobClass.IsNullOrEmpty() || type.GetQualifiedName().Contains(jobClass))
                 {
                     var att = type.GetCustomAttribute<JobAttribute>();
                     if (att != null)
                     {
                         var conf = new JobConfig { Name = att.Description, JobClass = type.GetQualifiedName() };
-                        if (conf.Name.Contains(name) && conf.JobClass.Contains(jobClass))
+                        if ((name.IsNullOrEmpty() || conf.Name.Contains(name)) && (jobClass.IsNullOrEmpty() || conf.JobClass.Contains(jobClass)))
                         {
                             list.Add(conf);
                         }
