@@ -60,8 +60,12 @@ namespace CYVIVO.WMS.WorkFlow
             }
 
             // whCodeDefId is still 0 when every enabled definition has a config naming some other
-            // warehouse; adjustFlow is then null and the first bill fails when its Id is read.
+            // warehouse; adjustFlow is then null and no bill is processed.
             var adjustFlow = defs.FirstOrDefault(a => a.Id == whCodeDefId);
+            if (adjustFlow == null)
+            {
+                throw new ValidationException("没有配置[{0}]工作流".L10nFormat(InvAdjustBillCategory.CategoryName));
+            }
 
 
             //获取库存调整单信息
