@@ -38,10 +38,10 @@ namespace CYVIVO.WorkFlow.Core.ActivityEntity
                     {
                         // Each provider needs a public parameterless constructor.
                         var r = Activator.CreateInstance(type) as IActivityEntityProvider;
-                        // The key is the full name of the first generic argument of the first
-                        // interface returned. A provider whose first interface is not generic is
+                        // The key is the full name of the first generic argument of the generic
+                        // provider interface. A provider without a generic provider interface is
                         // skipped.
-                        var providerFace = type.GetInterfaces().FirstOrDefault();
+                        var providerFace = type.GetInterfaces().FirstOrDefault(i => i.IsGenericType && typeof(IActivityEntityProvider).IsAssignableFrom(i));
                         var activityProviderKey = providerFace?.GenericTypeArguments.FirstOrDefault()?.FullName;
                         if (activityProviderKey != null)
                         {
