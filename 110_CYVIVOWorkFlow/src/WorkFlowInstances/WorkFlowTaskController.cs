@@ -523,9 +523,13 @@ namespace CYVIVO.WorkFlow.WorkFlowInstances
         /// </summary>
         public virtual void FinishToDoOrDoingFlowTaskInActivitiId(double flowInstanceId, string activityId)
         {
-            // Finishes every task of the activity within the instance, which can be several
-            // parallel tasks, not just one.
-            Update(flowInstanceId, activityId, WorkFlowHandleStatus.Finished);
+            // Finishes every to-do or doing task of the activity within the instance, which can be
+            // several parallel tasks, not just one.
+            DB.Update<FlowTask>()
+                .Set(p => p.WorkFlowHandleStatus, WorkFlowHandleStatus.Finished)
+                .Where(p => p.ActivityId == activityId && p.FlowInstanceId == flowInstanceId &&
+                            ((int) p.WorkFlowHandleStatus == (int) WorkFlowHandleStatus.ToDo ||
+                             (int) p.WorkFlowHandleStatus == (int) WorkFlowHandleStatus.Doing)).Execute();
         }
 
         /// <summary>
