@@ -186,7 +186,7 @@ namespace CYVIVO.WorkFlow.WorkFlows
             // Every draft saved here uses WorkflowBurst persistence, whether it is new or already
             // existed.
             workflowDefinition.PersistenceBehavior = WorkflowPersistenceBehavior.WorkflowBurst;
-            _workflowPublisher.SaveDraftAsync(workflowDefinition);
+            _workflowPublisher.SaveDraftAsync(workflowDefinition).GetAwaiter().GetResult();
         }
 
         /// <summary>
