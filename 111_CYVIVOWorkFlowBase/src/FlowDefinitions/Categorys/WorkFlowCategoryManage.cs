@@ -67,7 +67,7 @@ namespace CYVIVO.WorkFlow.Base.FlowDefinitions.Categorys
                 }
                 if (pagingInfo != null)
                 {
-                    pagingInfo.TotalCount = categorys.Count;
+                    pagingInfo.TotalCount = result.Count;
                 }
             }
             return result;
