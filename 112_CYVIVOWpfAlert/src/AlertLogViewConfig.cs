@@ -30,14 +30,14 @@ namespace CYVIVO.Wpf.Alert
 
         protected override void ConfigQueryView()
         {
-            // The alerter filter is chosen from a paged lookup over alerters; both display and
-            // value use the alerter name.
+            // The alerter filter is chosen from a paged lookup over alerters; the display uses the
+            // alerter name and the value uses the alerter id.
             View.Property(p => p.AlerterId).UseSelectionViewMeta(
                 new SelectionViewMeta()
                 {
                     SelectionEntityType = typeof(Alerter),
                     DisplayMemberPath = Alerter.NameProperty,
-                    SelectedValuePath = Alerter.NameProperty
+                    SelectedValuePath = Alerter.IdProperty
                 }).UseDataSource((e, p, r) =>
                  {
                      // The lookup rows come from the controller, which is given the request
