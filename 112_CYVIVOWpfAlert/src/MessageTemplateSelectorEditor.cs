@@ -125,10 +125,12 @@ namespace CYVIVO.Wpf.Alert
                     // Cancel is made the default button, so Enter in the template fields does not
                     // confirm the dialog.
                     w.DefaultButton = DialogResult.Cancel;
-                    // Validation runs on every close, Cancel included, so invalid data keeps the
-                    // dialog open; the template is saved only on OK.
+                    // Validation runs only when closing with OK, so invalid data keeps the
+                    // dialog open then; the template is saved only on OK.
                     w.Closing += (o, e) =>
                     {
+                        if (w.Result != DialogResult.OK)
+                            return;
                         var brokenRules = CYVIVO.Domain.Validation.Validator.Validate(view.Data);
                         if (brokenRules.Count > 0)
                         {
