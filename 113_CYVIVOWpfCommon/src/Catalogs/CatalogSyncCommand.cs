@@ -91,6 +91,7 @@ namespace CYVIVO.Wpf.Common.Catalogs
 			catch (Exception ex)
 			{
 				LogManager.GetLogger("error_logger")?.Error("快码同步失败，同步库存组织[{0}]，错误信息：{1}".FormatArgs(oldInvOrg, ex.Message));
+				throw;
 			}
 			finally
 			{
