@@ -49,8 +49,8 @@ namespace CYVIVO.Wpf.Common.Configs.Module
 			{
 				config.PersistenceStatus = PersistenceStatus.Modified;
 			}
-			// Only the first stored row is rewritten; any further rows are left as they are.
-			ConfigDetail configDetail = config.ConfigDetailList.FirstOrDefault<ConfigDetail>();
+			// Only the stored row of the default category is rewritten; rows of other categories are left as they are.
+			ConfigDetail configDetail = config.ConfigDetailList.FirstOrDefault<ConfigDetail>((ConfigDetail p) => object.Equals(p.Category, DefaultCategory.Default.Id));
 			bool flag2 = configDetail == null;
 			if (flag2)
 			{
