@@ -8,14 +8,14 @@ namespace CYVIVO.Wpf.Common.Converters
 	public class BoolToYesNoConverter : IValueConverter
 	{
 		/// <summary>
-		/// Expects a string such as "True" or "false"; any non-string value makes the cast throw.
+		/// Expects a boolean or a string such as "True" or "false".
 		/// </summary>
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
 			if( value != null )
 			{
 				bool retVal;
-				if( bool.TryParse( (string)value, out retVal ) )
+				if( bool.TryParse( value.ToString(), out retVal ) )
 				{
 					if( retVal )
 						return EnumViewModel.EnumToLabel( YesNo.Yes );
