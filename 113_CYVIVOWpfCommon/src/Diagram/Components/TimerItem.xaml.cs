@@ -13,6 +13,7 @@ namespace CYVIVO.Wpf.Common.Diagram.Components
     public partial class TimerItem : ComponentItem
     {
         DispatcherTimer _timer;
+        Services.INetworkChangeMonitor _networkMonitor;
         private TimerProperty Property { get; set; }
 
         public TimerItem()
@@ -26,6 +27,11 @@ namespace CYVIVO.Wpf.Common.Diagram.Components
             // _timer stays null until OnRun, so closing an item that never ran does nothing.
             if (_timer != null)
                 _timer.Stop();
+            if (_networkMonitor != null)
+            {
+                _networkMonitor.NetworkAvailableEvent -= OnNetworkAvailable;
+                _networkMonitor.NetworkNotAvailableEvent -= OnNetworkNotAvailable;
+            }
            
         }
         protected override void OnRun()
@@ -51,20 +57,26 @@ namespace CYVIVO.Wpf.Common.Diagram.Components
         // 监控网络状态变化
         private void NetworkChangeMonitor()
         {
-            var log = LogManager.Logger;
             var svc = AppRuntime.Service.Resolve<Services.INetworkChangeMonitor>();
-            svc.NetworkAvailableEvent += ((sender, e) =>
-            {
-                log.Debug("module NetworkAvailableEvent");
-                _timer.Start();
-            });
+            _networkMonitor = svc;
+            svc.NetworkAvailableEvent -= OnNetworkAvailable;
+            svc.NetworkAvailableEvent += OnNetworkAvailable;
 
             // 监控网络事件 NetworkNotAvailableEvent
-            svc.NetworkNotAvailableEvent += ((sender, e) =>
-            {
-                log.Debug("module NetworkNotAvailableEvent");
-                _timer.Stop();
-            });
+            svc.NetworkNotAvailableEvent -= OnNetworkNotAvailable;
+            svc.NetworkNotAvailableEvent += OnNetworkNotAvailable;
+        }
+
+        private void OnNetworkAvailable(object sender, EventArgs e)
+        {
+            LogManager.Logger.Debug("module NetworkAvailableEvent");
+            _timer.Start();
+        }
+
+        private void OnNetworkNotAvailable(object sender, EventArgs e)
+        {
+            LogManager.Logger.Debug("module NetworkNotAvailableEvent");
+            _timer.Stop();
         }
     }
 
