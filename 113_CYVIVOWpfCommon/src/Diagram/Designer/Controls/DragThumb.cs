@@ -91,8 +91,8 @@ namespace CYVIVO.Wpf.Common.Diagram.Designer.Controls {
                 return;
             }
 
-            // Only decorators that are not Collapsed are committed.
-            var selects = DesignerCanvas.Children.OfType<ResizeRotateDecorator>().Where(p => p.Visibility != Visibility.Collapsed);
+            // Only decorators that are Visible are committed.
+            var selects = DesignerCanvas.Children.OfType<ResizeRotateDecorator>().Where(p => p.Visibility == Visibility.Visible);
 
             List<DragSnapshot> snapshops = new List<DragSnapshot>();
 
