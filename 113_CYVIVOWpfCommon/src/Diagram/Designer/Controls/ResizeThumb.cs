@@ -84,7 +84,7 @@ namespace CYVIVO.Wpf.Common.Diagram.Designer.Controls
 
             // Every decorator still visible is treated as part of this drag. Its bounds are copied
             // onto its owner, and the before and after values are recorded for undo.
-            foreach (ResizeRotateDecorator adorner in DesignerCanvas.Children.OfType<ResizeRotateDecorator>().Where(p => p.Visibility != Visibility.Collapsed))
+            foreach (ResizeRotateDecorator adorner in DesignerCanvas.Children.OfType<ResizeRotateDecorator>().Where(p => p.Visibility == Visibility.Visible))
             {
                 ResizeSnapshop snapshop = new ResizeSnapshop();
                 snapshop.Target = adorner.Owner;
@@ -96,7 +96,7 @@ namespace CYVIVO.Wpf.Common.Diagram.Designer.Controls
                 adorner.Owner.Width = adorner.Width;
                 adorner.Owner.Height = adorner.Height;
                 // Hidden rather than Collapsed, so the decorator keeps taking part in layout. Only
-                // decorators that are not Collapsed get picked up at the start of the next drag.
+                // decorators made Visible again by the next drag get picked up when it completes.
                 adorner.Visibility = Visibility.Hidden;
 
                 snapshop.Size = new Size(adorner.Owner.Width, adorner.Owner.Height);
