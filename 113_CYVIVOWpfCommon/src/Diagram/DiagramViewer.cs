@@ -133,9 +133,9 @@ namespace CYVIVO.Wpf.Common.Diagram
 						componentItem.Width = designerSize.Width / this.Diagram.DesignWidth * this.ActualWidth / hs;
 						componentItem.Height = designerSize.Height;
 
-						// This line divides the canvas's ActualWidth, while the width above
-						// divides this control's ActualWidth.
-						Canvas.SetLeft(componentItem, designerLocation.X / this.Diagram.DesignWidth * this.Diagram.ActualWidth / hs);
+						// This line divides this control's ActualWidth, as the width above
+						// does.
+						Canvas.SetLeft(componentItem, designerLocation.X / this.Diagram.DesignWidth * this.ActualWidth / hs);
 						Canvas.SetTop(componentItem, designerLocation.Y);
 					}
 				}
