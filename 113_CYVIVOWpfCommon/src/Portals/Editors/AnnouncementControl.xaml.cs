@@ -38,9 +38,9 @@ namespace CYVIVO.Wpf.Common.Portals.Editors
         protected override Size ArrangeOverride(Size arrangeBounds)
         {
             var startSize = base.ArrangeOverride(arrangeBounds);
-            // Gives the text block an explicit width, 45 less than the arranged width. For
-            // example, 600 gives 555.
-            textBlock.Width = startSize.Width - 45;
+            // Gives the text block an explicit width, 45 less than the arranged width but not below
+            // zero. For example, 600 gives 555.
+            textBlock.Width = System.Math.Max(0, startSize.Width - 45);
             return startSize;
         }
 
