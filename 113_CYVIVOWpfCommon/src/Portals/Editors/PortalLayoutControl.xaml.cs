@@ -53,8 +53,8 @@ namespace CYVIVO.Wpf.Common.Portals.Editors
 
         /// <summary>
         /// Task.Run only queues the work back to the UI thread at Send priority. InitWidget and
-        /// CreateControl run on the UI thread. Exceptions thrown inside the queued delegate surface
-        /// on the dispatcher, not in these catch blocks.
+        /// CreateControl run on the UI thread. Exceptions thrown inside the queued delegate are
+        /// caught and reported inside that delegate.
         /// </summary>
         private void ShowWidget()
         {
@@ -66,14 +66,21 @@ namespace CYVIVO.Wpf.Common.Portals.Editors
                     {
                         this.Dispatcher.BeginInvoke(DispatcherPriority.Send, new Action(() =>
                         {
-                            Model.InitWidget();
-                            if (Model.Widget == null)
+                            try
                             {
-                                return;
+                                Model.InitWidget();
+                                if (Model.Widget == null)
+                                {
+                                    return;
+                                }
+                                // When Widget is null the previous content stays in place. Each
+                                // successful call replaces it with a new control.
+                                this.contentControl.Content = Model.Widget.CreateControl();
                             }
-                            // When Widget is null the previous content stays in place. Each
-                            // successful call replaces it with a new control.
-                            this.contentControl.Content = Model.Widget.CreateControl();
+                            catch (Exception innerEx)
+                            {
+                                ClientRuntime.MessageService.ShowMessage("加载部件失败，错误信息：{0}".L10nFormat(innerEx.Message));
+                            }
                         }));
                     }
                     catch (Exception ex)
