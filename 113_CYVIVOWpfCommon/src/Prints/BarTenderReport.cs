@@ -35,7 +35,7 @@ namespace CYVIVO.Wpf.Common.Prints
 
             stream.Read(buffer, 0, buffer.Length);
 
-            using (var fileStream = new FileStream(path, FileMode.OpenOrCreate))
+            using (var fileStream = new FileStream(path, FileMode.Create))
             {
                 fileStream.Write(buffer, 0, buffer.Length);
                 fileStream.Flush();
