@@ -665,8 +665,8 @@ namespace Reports
                         }
                     }
                     // The child type is taken from the first child item. If no entity has items,
-                    // the recursion returns without writing a file for that list.
-                    GenerateDataFiles(printable, listValue);
+                    // the list's element type is used, so a header-only file is still written.
+                    GenerateDataFiles(printable, listValue, listProperty?.PropertyType.GetGenericArguments().FirstOrDefault());
                 }
             }
             #endregion
