@@ -119,13 +119,13 @@ namespace CYVIVO.Wpf.Mda.Controllers
 					}
 
 					this.UpdateMethod(ctlMetadata, ctlType);
-					// Runs after every controller with the dictionary gathered so far, so earlier
-					// sub-controllers are saved again on each pass.
-					this.UpdateSubController(dicSubController);
 				}
 
 				#endregion 初始化ControllerMetadata元数据
 			}
+
+			// Runs once, after every type in the assembly has been scanned.
+			this.UpdateSubController(dicSubController);
 		}
 
 		/// <summary>
@@ -133,8 +133,8 @@ namespace CYVIVO.Wpf.Mda.Controllers
 		/// </summary>
 		private void UpdateSubController(Dictionary<Type, string> subControllers)
 		{
-			// Sub-controller records under each base controller are deleted when their type is not
-			// among the sub-controllers gathered from this assembly so far.
+			// Sub-controller records of this assembly under each base controller are deleted when
+			// their type is not among the sub-controllers gathered from this assembly.
 			foreach (var subCtlType in subControllers.Values)
 			{
 				var ctlMeta = AppRuntime.Service.Resolve<ControllerMetadataController>().GetControllerMetadatas(subCtlType);
@@ -143,7 +143,7 @@ namespace CYVIVO.Wpf.Mda.Controllers
 					foreach (var subCtlMeta in ctlMeta.SubControllerMetadataList)
 					{
 						var subCtl = (from p in subControllers.Keys where p.GetQualifiedName() == subCtlMeta.Type select p).FirstOrDefault();
-						if (subCtl == null)
+						if (subCtl == null && subControllers.Keys.Any(k => k.Assembly.GetName().Name == subCtlMeta.Assembly))
 						{
 							subCtlMeta.PersistenceStatus = PersistenceStatus.DeletedFromDatabase;
 							RepositoryFactory.Save(subCtlMeta);
@@ -266,9 +266,10 @@ namespace CYVIVO.Wpf.Mda.Controllers
 			}
 			else
 			{
-				// method.ToString() gives e.g. "Void Save(System.Int32)". The last token makes
-				// "M:Ns.OrderController.Save(System.Int32)".
-				summarynode = "M:{0}.{1}".FormatArgs(ctlType.FullName, method.ToString().Split(' ').LastOrDefault());
+				// Builds e.g. "M:Ns.OrderController.Save(System.Int32,System.String)", or
+				// "M:Ns.OrderController.Save" when there are no parameters.
+				var parameters = method.GetParameters();
+				summarynode = "M:{0}.{1}".FormatArgs(ctlType.FullName, parameters.Length == 0 ? method.Name : "{0}({1})".FormatArgs(method.Name, string.Join(",", parameters.Select(p => p.ParameterType.FullName))));
 			}
 
 			foreach (XmlElement element in xmlnode)
