@@ -63,6 +63,8 @@ namespace CYVIVO.Wpf.Mda
 
             AddNewPropertyEditor(app);
 
+            AssignValueMethod();
+
             // The customize-UI commands are added only while debugging is enabled, so normal runs
             // never show them.
             if (AppRuntime.IsDebuggingEnabled)
