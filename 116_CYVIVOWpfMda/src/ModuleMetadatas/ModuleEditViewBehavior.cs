@@ -69,7 +69,7 @@ namespace CYVIVO.Wpf.Mda.ModuleMetadatas
                     {
                         // EntityType holds a qualified type name, so the built-in root module is
                         // matched by comparing qualified names; the first match wins.
-                        module = CommonModel.Modules.Roots.FirstOrDefault(f => f.EntityType.GetQualifiedName() == moduleMetadata.EntityType) as WPFModuleMeta;
+                        module = CommonModel.Modules.Roots.FirstOrDefault(f => f.EntityType != null && f.EntityType.GetQualifiedName() == moduleMetadata.EntityType) as WPFModuleMeta;
                     }
                     else
                     {
