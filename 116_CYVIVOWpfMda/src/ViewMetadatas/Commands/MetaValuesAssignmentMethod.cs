@@ -50,7 +50,6 @@ namespace CYVIVO.Wpf.Mda.ViewMetadatas.Commands
 				var viewCommand = data.Commands?.Where(p => p.Name == command.Name).FirstOrDefault();
 				if (viewCommand != null)
 				{
-					data.Commands?.Add(viewCommand);
 					ConfigCommands(command, viewCommand);
 				}
 				else
@@ -88,10 +87,9 @@ namespace CYVIVO.Wpf.Mda.ViewMetadatas.Commands
 		{
 			foreach (var child in meta.ChildrenProperties)
 			{
-				// The lookup compares Name against the property type's full name, but
-				// ConfigEntityChildrenProperty writes ChildType.Name. A record filled here may
-				// therefore not match on the next pass.
-				var childProperty = data.ChildPropertys?.Where(p => p.Name == child.PropertyMeta?.PropertyType?.FullName).FirstOrDefault();
+				// The lookup compares Name against ChildType.Name, which is what
+				// ConfigEntityChildrenProperty writes.
+				var childProperty = data.ChildPropertys?.Where(p => p.Name == child.PropertyMeta?.ChildType?.Name).FirstOrDefault();
 				if (childProperty != null)
 				{
 					ConfigEntityChildrenProperty(child, childProperty);
