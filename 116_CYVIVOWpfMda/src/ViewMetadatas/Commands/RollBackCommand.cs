@@ -50,6 +50,7 @@ namespace CYVIVO.Wpf.Mda.ViewMetadatas.Commands
                     return;
                 }
                 var currentVer = listView.Current as EntityViewMetadataVer;
+                if (currentVer == null) return;
                 if (ClientRuntime.MessageService.AskQuestion($"你确认回滚到 {currentVer.VersionNo} 版本吗？"))
                 {
                     var oldVer = currentVer.VersionNo;
