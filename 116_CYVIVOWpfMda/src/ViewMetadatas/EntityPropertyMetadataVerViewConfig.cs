@@ -29,7 +29,7 @@ namespace CYVIVO.Wpf.Mda.ViewMetadatas
             using (View.OrderProperties(1))
             {
                 //基本属性
-                View.Property(p => p.Name).Show(ShowInWhere.MainTitle | ShowInWhere.MainGrid | ShowInWhere.NavigationTitle | ShowInWhere.DetailTitle).Readonly(p => p.PersistenceStatus != PersistenceStatus.Deleted);//主列表标题.导航列表标题.明细标题
+                View.Property(p => p.Name).Show(ShowInWhere.MainTitle | ShowInWhere.MainGrid | ShowInWhere.NavigationTitle | ShowInWhere.DetailTitle).Readonly(p => p.PersistenceStatus != PersistenceStatus.New);//主列表标题.导航列表标题.明细标题
                 View.Property(p => p.Label).Show(ShowInWhere.MainTitle | ShowInWhere.MainGrid | ShowInWhere.NavigationTitle | ShowInWhere.DetailTitle);//主列表标题.导航列表标题.明细标题
                 View.Property(p => p.IsVisible).Show(ShowInWhere.MainTitle | ShowInWhere.MainGrid | ShowInWhere.NavigationTitle | ShowInWhere.DetailTitle);//主列表标题.导航列表标题.明细标题
                 View.Property(p => p.OrderNo).Show(ShowInWhere.MainTitle | ShowInWhere.MainGrid | ShowInWhere.NavigationTitle | ShowInWhere.DetailTitle);//主列表标题.导航列表标题.明细标题
@@ -70,7 +70,7 @@ namespace CYVIVO.Wpf.Mda.ViewMetadatas
             using (View.OrderProperties(1))
             {
                 //基本属性
-                View.Property(p => p.Name).Show(ShowInWhere.MainTitle | ShowInWhere.MainGrid | ShowInWhere.NavigationTitle | ShowInWhere.DetailTitle).Readonly(p => p.PersistenceStatus != PersistenceStatus.Deleted);//主列表标题.导航列表标题.明细标题
+                View.Property(p => p.Name).Show(ShowInWhere.MainTitle | ShowInWhere.MainGrid | ShowInWhere.NavigationTitle | ShowInWhere.DetailTitle).Readonly(p => p.PersistenceStatus != PersistenceStatus.New);//主列表标题.导航列表标题.明细标题
                 View.Property(p => p.Label).Show(ShowInWhere.MainTitle | ShowInWhere.MainGrid | ShowInWhere.NavigationTitle | ShowInWhere.DetailTitle);//主列表标题.导航列表标题.明细标题
                 View.Property(p => p.IsVisible).Show(ShowInWhere.MainTitle | ShowInWhere.MainGrid | ShowInWhere.NavigationTitle | ShowInWhere.DetailTitle);//主列表标题.导航列表标题.明细标题
                 View.Property(p => p.OrderNo).Show(ShowInWhere.MainTitle | ShowInWhere.MainGrid | ShowInWhere.NavigationTitle | ShowInWhere.DetailTitle);//主列表标题.导航列表标题.明细标题
