@@ -32,14 +32,18 @@ namespace CYVIVO.Wpf.Messages.Widgets
         public AlertMessagesControl()
         {
             InitializeComponent();
+            Unloaded += (s, e) => refreshTimer.Tick -= RefreshTimer_Tick;
+        }
+
+        private void RefreshTimer_Tick(object sender, EventArgs e)
+        {
+            BingdControl();
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            refreshTimer.Tick += (x, y) =>
-            {
-                BingdControl();
-            };
+            refreshTimer.Tick -= RefreshTimer_Tick;
+            refreshTimer.Tick += RefreshTimer_Tick;
             // TimeSpan(days, hours, minutes, seconds) gives one minute between refreshes.
             refreshTimer.Interval = new TimeSpan(0, 0, 1, 0);
             refreshTimer.Start();
