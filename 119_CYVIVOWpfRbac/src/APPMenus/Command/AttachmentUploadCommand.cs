@@ -79,11 +79,6 @@ namespace CYVIVO.Wpf.Rbac.APPMenus.Command
 						return;
 					}
 
-					// The attachment and code are applied only after the root code is validated,
-					// so a rejected config leaves the menu unchanged.
-					vm2Json.AppDoc.Add(file);
-					vm2Json.Code = rootCode;
-
 					var ops = String.Empty;
 					if (jo.ContainsKey("ops"))
 					{
@@ -109,6 +104,11 @@ namespace CYVIVO.Wpf.Rbac.APPMenus.Command
 					{
 						RepositoryFactory.Save(appSubMenus);
 					}
+
+					// The attachment and code are applied only after the config is validated and its
+					// submenus are saved, so a rejected config leaves the menu unchanged.
+					vm2Json.AppDoc.Add(file);
+					vm2Json.Code = rootCode;
 				}
 				else
 				{
@@ -162,8 +162,8 @@ namespace CYVIVO.Wpf.Rbac.APPMenus.Command
 				{
 					var childJo = ja2 as JObject;
 					var appSubMenu = new AppSubMenu();
-					appSubMenu.Code = childJo["code"].ToString();
-					appSubMenu.Name = childJo["name"].ToString();
+					appSubMenu.Code = childJo["code"]?.ToString();
+					appSubMenu.Name = childJo["name"]?.ToString();
 					appSubMenu.AppMenu = appMenu;
 					if (childJo.ContainsKey("ops"))
 					{
