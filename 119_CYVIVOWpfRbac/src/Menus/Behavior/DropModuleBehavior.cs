@@ -115,7 +115,7 @@ namespace CYVIVO.Wpf.Rbac.Menus.Behavior
                     menu.Label = module.Label;
                     menu.ModuleKey = module.Key;
                     menu.TreePId = (_MenuView.Current as Menu)?.Id;
-                    menu.Platform = Platform.Web;
+                    menu.Platform = module.Platform;
                     addedMenus.Add(menu);
                 }
 
