@@ -32,7 +32,7 @@ namespace CYVIVO.Wpf.Rbac.Query.Commands
                     entity.ModuleKey = view.ModuleKey;
                     // The entity is filled on every close, including cancel, and nothing here
                     // saves it.
-                    entity.CriteriaString = gridList.ActualFilterCriteria.ToString();
+                    entity.CriteriaString = gridList.ActualFilterCriteria?.ToString();
                     entity.CreateBy = AppRuntime.Identity.Id;
                 };
             });
