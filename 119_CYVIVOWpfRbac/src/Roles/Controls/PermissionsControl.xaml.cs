@@ -33,6 +33,11 @@ namespace CYVIVO.Wpf.Rbac.Roles.Controls
         private bool _IsLoad;
 
         /// <summary>
+        /// Bumped on each load; only the latest load may publish its result.
+        /// </summary>
+        private int _LoadVersion;
+
+        /// <summary>
         /// 所有模块
         /// </summary>
         public List<ModuleModel> Modules { get; private set; }
@@ -68,40 +73,44 @@ namespace CYVIVO.Wpf.Rbac.Roles.Controls
             // Anything that is not a Role, including null, leaves the tree as it was and the
             // loading panel showing.
             this.Role = this.DataContext as Role;
-            if (Role == null) return;
+            var version = ++this._LoadVersion;
+            var role = this.Role;
+            if (role == null) return;
             // The module tree is built off the UI thread; only the final assignment to the tree
             // view is sent back through the dispatcher.
             Task.Run(() =>
             {
                 try
                 {
-                    this.Modules = ModuleModelFactory.Current.GetModels(this.Role.IsAdmin).ToList();
-                    this.ClearNoneOperationModule();
+                    var modules = ModuleModelFactory.Current.GetModels(role.IsAdmin).ToList();
+                    this.ClearNoneOperationModule(modules);
                     var appOperations = new List<OperationModel>();
-                    var list = this.Modules.SelectMany(p => p.GetAllOperations()).ToList();
+                    var list = modules.SelectMany(p => p.GetAllOperations()).ToList();
                     // Duplicate allow entries for the same module, scope and operation are
                     // collapsed first, since ToDictionary throws on a repeated key. Example key:
                     // "M|S|O".
-                    var allows = this.Role.PermissionAllowList.Distinct((x, y) => x.ModuleKey == y.ModuleKey && x.ScopeKey == y.ScopeKey && x.OperationKey == y.OperationKey).ToDictionary(p => p.ModuleKey + "|" + p.ScopeKey + "|" + p.OperationKey, p => p);
+                    var allows = role.PermissionAllowList.Distinct((x, y) => x.ModuleKey == y.ModuleKey && x.ScopeKey == y.ScopeKey && x.OperationKey == y.OperationKey).ToDictionary(p => p.ModuleKey + "|" + p.ScopeKey + "|" + p.OperationKey, p => p);
                     // Operations are ticked only when their module, scope and operation keys all
                     // match an allow entry of this role.
                     var result = list.Where(p => allows.ContainsKey(p.ModuleKey + "|" + p.ScopeKey + "|" + p.OperationKey)).ToList();
                     appOperations.AddRange(result);
                     appOperations.ForEach(p => { p.IsChecked = true; });
-                    foreach (var m in this.Modules)
+                    foreach (var m in modules)
                     {
                         // Every operation gets the role so that ticking it later can act on this
                         // role's permissions.
-                        m.GetAllOperations().ForEach(p => { p.Role = this.Role; });
+                        m.GetAllOperations().ForEach(p => { p.Role = role; });
                     }
                     Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Send, new Action(() =>
                     {
-                        this.ItemsSource = this.Modules;
+                        if (version != this._LoadVersion) return;
+                        this.Modules = modules;
+                        this.ItemsSource = modules;
                         // Building the tree marks the role dirty through the ticks above; an
                         // existing role is reset to saved so merely opening it asks for no save,
                         // while a new role keeps its unsaved state.
-                        if (Role.PersistenceStatus != PersistenceStatus.New)
-                            Role.MarkSaved();
+                        if (role.PersistenceStatus != PersistenceStatus.New)
+                            role.MarkSaved();
                         loaded.Visibility = Visibility.Visible;
                         loading.Visibility = Visibility.Hidden;
                         Filter();
@@ -122,18 +131,18 @@ namespace CYVIVO.Wpf.Rbac.Roles.Controls
         /// <summary>
         /// 清除不包含任何操作的模块
         /// </summary>
-        private void ClearNoneOperationModule()
+        private void ClearNoneOperationModule(List<ModuleModel> modules)
         {
             // All empty modules are collected before any removal so the tree is not changed while
             // it is being walked.
-            var list = this.Modules.SelectMany(p => p.GetAllModules()).Where(p => p.GetAllOperations().Count() == 0).ToList();
+            var list = modules.SelectMany(p => p.GetAllModules()).Where(p => p.GetAllOperations().Count() == 0).ToList();
             foreach (var app in list)
             {
                 var parent = app.Parent;
                 if (parent != null && parent.Modules.Contains(app))
                     parent.Modules.Remove(app);
-                if (parent == null && this.Modules.Contains(app))
-                    this.Modules.Remove(app);
+                if (parent == null && modules.Contains(app))
+                    modules.Remove(app);
             }
         }
 
