@@ -54,6 +54,7 @@ namespace CYVIVO.Wpf.Rbac.Roles
         {
             View.UseDefaultBehaviors();
             View.DeclareExtendViewGroup(PermissionsViewGroup);
+            View.DeclareExtendViewGroup(AppMenusPermissionsViewGroup);
             // The permission tabs reuse the Role view under their own groups. Each tab shows a
             // single full-width editor instead of the role's normal fields.
             if (ViewGroup == PermissionsViewGroup)
