@@ -34,11 +34,12 @@ namespace CYVIVO.Wpf.Rbac.Security
             {
                 if (e.PropertyName == RetrievePwdViewModel.PushPlugProperty.Name)
                 {
-                    if (mainVm.PushPlug == null && addition != null)
+                    if (addition != null)
                     {
                         panel.Children.Remove(addition);
                         addition = null;
-                        return;
+                        if (mainVm.PushPlug == null)
+                            return;
                     }
                     additionVm = pwdProvider.GetAddition(mainVm.PushPlug);
                     DetailLogicalView view = ViewFactory.CreateDetailView(additionVm.GetType(), "DetailsView", null);
