@@ -12,6 +12,7 @@ using CYVIVO.Wpf.Command;
 using CYVIVO.Wpf.Common.Prints;
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 namespace CYVIVO.Wpf.Rbac.Users.Commands
@@ -67,7 +68,11 @@ namespace CYVIVO.Wpf.Rbac.Users.Commands
             List<QRLoginInfo> loginInfoList = new List<QRLoginInfo>();
 
             //读取Excel内容
-             IWorkbook workbook = new XSSFWorkbook(path);
+             IWorkbook workbook;
+             using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
+             {
+                 workbook = WorkbookFactory.Create(stream);
+             }
 
             //因为只有一个Sheet 所以GetSheetAt(0)
         
