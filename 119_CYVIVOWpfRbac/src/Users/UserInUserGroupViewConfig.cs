@@ -28,9 +28,10 @@ namespace CYVIVO.Wpf.Rbac.Users
                 typeof(ListDeleteCommand)
             );
 
-           // The extra view group is declared first, so the "UserGroup" branch below gets its own
+           // The extra view groups are declared first, so each branch below gets its own
            // configuration.
            this.View.DeclareExtendViewGroup("UserGroup");
+           this.View.DeclareExtendViewGroup("GroupUser");
             // These names must match the ones passed to AttachChildrenProperty on the group and
             // user screens, or neither column set is applied.
             if (this.ViewGroup == "UserGroup")
