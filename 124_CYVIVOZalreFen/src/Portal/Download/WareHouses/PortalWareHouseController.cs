@@ -423,7 +423,7 @@ namespace CYVIVO.ZalreFen.Portal.Download.WareHouses
                     data.IsTemporary = item.IsTemporary;
                     data.SourceKey = item.SourceKey;
                     data.RowNo = item.RowNo;
-                    data.LayerNo = item.RowNo;
+                    data.LayerNo = item.LayerNo;
                     data.ColumnNo = item.ColumnNo;
                     data.Depth = item.Depth;
                     data.IsInLock = item.IsInLock;
