@@ -148,7 +148,7 @@ namespace CYVIVO.ZalreFen.Portal.Query
                 stoLocaData.IsTemporary = p.IsTemporary;
                 stoLocaData.SourceKey = p.SourceKey;
                 stoLocaData.RowNo = p.RowNo;
-                stoLocaData.LayerNo = p.RowNo;
+                stoLocaData.LayerNo = p.LayerNo;
                 stoLocaData.ColumnNo = p.ColumnNo;
                 stoLocaData.Depth = p.Depth;
                 stoLocaData.IsInLock = p.IsInLock;
