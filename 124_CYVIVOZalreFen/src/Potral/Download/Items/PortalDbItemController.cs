@@ -97,6 +97,8 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
             {
                 try
                 {
+                    using (SingleTransactionScope scope = DbAccesserFactory.TransactionScope("INTERFACE"))
+                    {
                     PotralItemInf itemInf = new PotralItemInf();
                     itemInf.GenerateId();
                     itemInf.ErpKey = t.Id.ToString();
@@ -136,6 +138,8 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
 
                     RepositoryFactory.Save<PotralItemInf>(itemInf);
                     SaveItemIOLimitInfInfo(itemInf, t);
+                    scope.Complete();
+                    }
                     apiResult.SuccessCount = apiResult.SuccessCount + 1;
                 }
                 catch (Exception ex)
@@ -271,6 +275,7 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
             var erpWhMaps = erpWhCodes.SplitContains(codes => Query<ErpWarehouse>().Where(p => codes.Contains(p.Code)).ToList(null, loadOption)).ToDictionary(p => p.Code);
             foreach (PotralItemInf data in datas)
             {
+                Unit createdUnit = null;
                 try
                 {
                     using (SingleTransactionScope transactionScope = DbAccesserFactory.TransactionScope("INTERFACE"))
@@ -287,6 +292,7 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
                             unit.GenerateId();
                             RepositoryFactory.Save(unit);
                             unitMaps.Add(data.UnitCode, unit);
+                            createdUnit = unit;
                         }
 
                         this.SaveItem(data, itemMaps, unitMaps, itemStockDataMaps, itemBatchProgramMaps,
@@ -299,6 +305,10 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
                 catch (Exception ex)
                 {
                     //处理失败
+                    if (createdUnit != null)
+                    {
+                        unitMaps.Remove(data.UnitCode);
+                    }
                     downloadBaseController.UpdateCuxDataState<PotralItemInf>(data, ProcessState.Failure);
                     failCount++;
                     endTime = DateTime.Now;
