@@ -134,6 +134,8 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
             {
                 try
                 {
+                    using (var scope = DbAccesserFactory.TransactionScope("INTERFACE", IsolationLevel.Unspecified))
+                    {
                     PortalPackingLabelInf labelInf = new PortalPackingLabelInf
                     {
                         Id = labelGuids[labelIndex].ToString(),
@@ -203,6 +205,8 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
                     // save throws part-way through, the logs already consumed stay skipped, and
                     // later labels still get unused Ids.
                     SavePortalPackingLabelLogInf(labelInf, labelInfo, detailGuids, ref detailIndex);
+                    scope.Complete();
+                    }
                     ret.SuccessCount = ret.SuccessCount + 1;
                 }
                 catch (Exception ex)
@@ -337,6 +341,8 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
 
             foreach (var data in datas)
             {
+                var labelExisted = data.No != null && labelDic.ContainsKey(data.No);
+                var rootExisted = dicRootLabel.ContainsKey(data.RootId);
                 try
                 {
                     // Each label runs in its own transaction, so one failure is recorded against
@@ -345,6 +351,10 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
                 }
                 catch (Exception ex)
                 {
+                    if (!labelExisted && data.No != null)
+                        labelDic.Remove(data.No);
+                    if (!rootExisted)
+                        dicRootLabel.Remove(data.RootId);
                     errors.Add(new ErpErrorData
                     {
                         ErrMsg = ex.Message,
@@ -360,7 +370,7 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
             Dictionary<string, Supplier> dicSupplier, Dictionary<string, CYVIVO.CSM.Customers.Customer> dicCustomer, Dictionary<string, CYVIVO.Items.Item> dicItem, Dictionary<string, ItemPackageRule> dicPackageRule, Dictionary<string, PackingUnit> dicPackingUnit,bool? IsPotal=null)
         {
             // The label and its logs commit together, and only when scope.Complete runs. Every
-            // throw or early return before it leaves nothing committed.
+            // throw, or early return other than a delete, before it leaves nothing committed.
             using (var scope = DbAccesserFactory.TransactionScope("INTERFACE", IsolationLevel.Unspecified))
             {
                 var ctl = AppRuntime.Service.Resolve<DownloadBusBaseController>();
@@ -379,6 +389,7 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
                         if (data.IsDelete)
                         {
                             ctl.DeleteEntity(dic, no, dic[no]);
+                            scope.Complete();
                             return;
                         }
                     }
