@@ -101,6 +101,8 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
             {
                 try
                 {
+                    using (SingleTransactionScope scope = DbAccesserFactory.TransactionScope("INTERFACE"))
+                    {
                     // Each fetched rule gets a fresh Id, so re-fetching the same portal rule
                     // inserts another interface row rather than updating one; ErpKey keeps the
                     // portal Id.
@@ -153,6 +155,8 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
 
                             RepositoryFactory.Save(potralItemPackRuleDtlInf);
                         }
+                    }
+                    scope.Complete();
                     }
                     // A rule counts as successful only after its header and all details saved;
                     // FailCount is derived from DataCount minus this.
@@ -254,6 +258,7 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
             //逐条保存数据
             foreach (var data in datas)
             {
+                var unitCodesBefore = new HashSet<string>(packUnitDic.Keys);
                 try
                 {
                     // Each record runs in its own transaction; the Success state is written inside
@@ -277,6 +282,10 @@ namespace CYVIVO.ZalreFen.Potral.Download.Items
                 }
                 catch (Exception ex)
                 {
+                    foreach (var unitCode in packUnitDic.Keys.Where(k => !unitCodesBefore.Contains(k)).ToList())
+                    {
+                        packUnitDic.Remove(unitCode);
+                    }
                     // A failed record is marked Error and logged on its own with counts 1/0/1 and
                     // its Id; it is not picked up again unless set back to Reprocess.
                     downloadBusBaseController.UpdateCuxDataState(data, ProcessState.Error);
