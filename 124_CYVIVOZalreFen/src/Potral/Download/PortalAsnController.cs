@@ -125,6 +125,8 @@ namespace CYVIVO.ZalreFen.Potral.Download
             {
                 try
                 {
+                    using (SingleTransactionScope scope = DbAccesserFactory.TransactionScope("INTERFACE"))
+                    {
                     // Every download creates new staging rows with a new Id, so an ASN received
                     // twice is staged twice and processed in LastUpdateDate order.
                     var inf = new PortalAsnInf(); inf.GenerateId();
@@ -313,6 +315,8 @@ namespace CYVIVO.ZalreFen.Potral.Download
 
                     //保存序列号
                     SaveAsnSnDataToInf(item, inf);
+                    scope.Complete();
+                    }
                     result.SuccessCount++;
                 }
                 catch (Exception ex)
@@ -535,6 +539,8 @@ namespace CYVIVO.ZalreFen.Potral.Download
 
             foreach (var data in datas)
             {
+                var asnExisted = data.No != null && asnDic.ContainsKey(data.No);
+                var snsBefore = new HashSet<string>(asnSnDic.Keys);
                 try
                 {
                     // The transaction covers only SaveAsn. The staged record's state is updated
@@ -555,6 +561,10 @@ namespace CYVIVO.ZalreFen.Potral.Download
                 {
                     // A failed record is marked Failing and logged with its own Id, so it is
                     // picked up again by the next run's query.
+                    if (!asnExisted && data.No != null)
+                        asnDic.Remove(data.No);
+                    foreach (var snNo in asnSnDic.Keys.Where(k => !snsBefore.Contains(k)).ToList())
+                        asnSnDic.Remove(snNo);
                     initialDownloadController.UpdateCuxDataState(data, ProcessState.Failing, "");
                     fail++;
                     endTime = DateTime.Now;
@@ -627,7 +637,7 @@ namespace CYVIVO.ZalreFen.Potral.Download
 
 
             //同步门户时，已存在且非暂存状态的ASN单不修改
-            if (IsPotal.HasValue && asn.PersistenceStatus == PersistenceStatus.Modified && asn.AsnState != AsnState.Temp)
+            if (IsPotal.HasValue && asn.PersistenceStatus != PersistenceStatus.New && asn.AsnState != AsnState.Temp)
             {
                 return;
             }
