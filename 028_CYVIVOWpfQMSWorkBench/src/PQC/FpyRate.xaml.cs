@@ -26,29 +26,31 @@ namespace CYVIVO.Wpf.QMS.WorkBench.PQC
         public FpyRate()
         {
             InitializeComponent();
-            // Subscribes before the timer is configured, so a network event only starts or stops
-            // the same timer instance.
-            NetworkChangeMonitor();
             timer.Tick += new EventHandler(Timer_Tick);
             timer.Interval = TimeSpan.FromSeconds(30);
         }
 
         private void NetworkChangeMonitor()
         {
-            var log = LogManager.Logger;
             var monitor = AppRuntime.Service.Resolve<INetworkChangeMonitor>();
             // Network recovery resumes periodic refresh; loss pauses it. Neither triggers an
-            // immediate refresh.
-            monitor.NetworkAvailableEvent += (sender, e) =>
-            {
-                log.Debug($"module NetworkAvailableEvent");
-                timer.Start();
-            };
-            monitor.NetworkNotAvailableEvent += (sender, e) =>
-            {
-                log.Debug($"module NetworkAvailableEvent");
-                timer.Stop();
-            };
+            // immediate refresh. Subscribed on each run and released on close.
+            monitor.NetworkAvailableEvent -= OnNetworkAvailable;
+            monitor.NetworkAvailableEvent += OnNetworkAvailable;
+            monitor.NetworkNotAvailableEvent -= OnNetworkNotAvailable;
+            monitor.NetworkNotAvailableEvent += OnNetworkNotAvailable;
+        }
+
+        private void OnNetworkAvailable(object sender, EventArgs e)
+        {
+            LogManager.Logger.Debug($"module NetworkAvailableEvent");
+            timer.Start();
+        }
+
+        private void OnNetworkNotAvailable(object sender, EventArgs e)
+        {
+            LogManager.Logger.Debug($"module NetworkAvailableEvent");
+            timer.Stop();
         }
 
         /// <summary>
@@ -56,6 +58,7 @@ namespace CYVIVO.Wpf.QMS.WorkBench.PQC
         /// </summary>
         protected override void OnRun()
         {
+            NetworkChangeMonitor();
             Refresh();
             timer.Start();
         }
@@ -74,6 +77,9 @@ namespace CYVIVO.Wpf.QMS.WorkBench.PQC
         {
             base.OnClose();
             timer.Stop();
+            var monitor = AppRuntime.Service.Resolve<INetworkChangeMonitor>();
+            monitor.NetworkAvailableEvent -= OnNetworkAvailable;
+            monitor.NetworkNotAvailableEvent -= OnNetworkNotAvailable;
         }
 
         public override void Refresh()

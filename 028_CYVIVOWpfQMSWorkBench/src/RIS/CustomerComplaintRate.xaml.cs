@@ -26,40 +26,41 @@ namespace CYVIVO.Wpf.QMS.WorkBench.RIS
         public CustomerComplaintRate()
         {
             InitializeComponent();
-            // Subscribed before the Tick handler is attached, but the timer only starts on Start,
-            // so no tick is lost; the lambdas keep this panel referenced by the monitor.
-            NetworkChangeMonitor();
 
             this.timer.Tick += Timer_Tick;
             this.timer.Interval = TimeSpan.FromSeconds(30);
         }
 
+        // Subscribed on each run and released on close, so a closed panel is not restarted or
+        // kept referenced by the monitor.
         private void NetworkChangeMonitor()
         {
-            var netService = LogManager.Logger;
             var netMonitor = AppRuntime.Service.Resolve<INetworkChangeMonitor>();
 
-            netMonitor.NetworkAvailableEvent +=
-            (object sender, EventArgs e) =>
-            {
-                netService.Debug("module NetworkAvailableEvent");
-                // Restarts the timer even if the panel was never run or has been closed, so ticks
-                // can resume after OnClose.
-                this.timer.Start();
-            };
+            netMonitor.NetworkAvailableEvent -= OnNetworkAvailable;
+            netMonitor.NetworkAvailableEvent += OnNetworkAvailable;
 
-            netMonitor.NetworkNotAvailableEvent +=
-            (object sender, EventArgs e) =>
-            {
-                netService.Debug("module NetworkAvailableEvent");
-                this.timer.Stop();
-            };
+            netMonitor.NetworkNotAvailableEvent -= OnNetworkNotAvailable;
+            netMonitor.NetworkNotAvailableEvent += OnNetworkNotAvailable;
+        }
+
+        private void OnNetworkAvailable(object sender, EventArgs e)
+        {
+            LogManager.Logger.Debug("module NetworkAvailableEvent");
+            this.timer.Start();
+        }
+
+        private void OnNetworkNotAvailable(object sender, EventArgs e)
+        {
+            LogManager.Logger.Debug("module NetworkAvailableEvent");
+            this.timer.Stop();
         }
 
         protected override void OnRun()
         {
             // Refresh first so the labels fill at once instead of after the first 30 second
             // interval.
+            NetworkChangeMonitor();
             Refresh();
             this.timer.Start();
         }
@@ -78,6 +79,9 @@ namespace CYVIVO.Wpf.QMS.WorkBench.RIS
         {
             base.OnClose();
             this.timer.Stop();
+            var netMonitor = AppRuntime.Service.Resolve<INetworkChangeMonitor>();
+            netMonitor.NetworkAvailableEvent -= OnNetworkAvailable;
+            netMonitor.NetworkNotAvailableEvent -= OnNetworkNotAvailable;
         }
 
         /// <summary>

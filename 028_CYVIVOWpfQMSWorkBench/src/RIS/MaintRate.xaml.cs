@@ -35,7 +35,6 @@ namespace CYVIVO.Wpf.QMS.WorkBench.RIS
         public MaintRate()
         {
             InitializeComponent();
-            NetworkChangeMonitor();
 
             this.timer.Tick += Timer_Tick;
             this.timer.Interval = TimeSpan.FromSeconds(30);
@@ -43,27 +42,31 @@ namespace CYVIVO.Wpf.QMS.WorkBench.RIS
 
         private void NetworkChangeMonitor()
         {
-            var netService = LogManager.Logger;
             var netMonitor = AppRuntime.Service.Resolve<INetworkChangeMonitor>();
 
-            netMonitor.NetworkAvailableEvent +=
-            (object sender, EventArgs e) =>
-            {
-                netService.Debug("module NetworkAvailableEvent");
-                this.timer.Start();
-            };
+            netMonitor.NetworkAvailableEvent -= OnNetworkAvailable;
+            netMonitor.NetworkAvailableEvent += OnNetworkAvailable;
 
-            netMonitor.NetworkNotAvailableEvent +=
-            (object sender, EventArgs e) =>
-            {
-                netService.Debug("module NetworkAvailableEvent");
-                this.timer.Stop();
-            };
+            netMonitor.NetworkNotAvailableEvent -= OnNetworkNotAvailable;
+            netMonitor.NetworkNotAvailableEvent += OnNetworkNotAvailable;
+        }
+
+        private void OnNetworkAvailable(object sender, EventArgs e)
+        {
+            LogManager.Logger.Debug("module NetworkAvailableEvent");
+            this.timer.Start();
+        }
+
+        private void OnNetworkNotAvailable(object sender, EventArgs e)
+        {
+            LogManager.Logger.Debug("module NetworkAvailableEvent");
+            this.timer.Stop();
         }
 
 
         protected override void OnRun()
         {
+            NetworkChangeMonitor();
             Refresh();
             this.timer.Start();
         }
@@ -80,6 +83,9 @@ namespace CYVIVO.Wpf.QMS.WorkBench.RIS
         {
             base.OnClose();
             this.timer.Stop();
+            var netMonitor = AppRuntime.Service.Resolve<INetworkChangeMonitor>();
+            netMonitor.NetworkAvailableEvent -= OnNetworkAvailable;
+            netMonitor.NetworkNotAvailableEvent -= OnNetworkNotAvailable;
         }
 
         public override void Refresh()
