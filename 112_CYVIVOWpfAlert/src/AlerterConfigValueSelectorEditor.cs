@@ -98,10 +98,12 @@ namespace CYVIVO.Wpf.Alert
 					w.MinHeight = 200;
 					w.MinWidth = 400;
 					w.Width = 400;
-					// Validation runs on every close, Cancel included, so invalid data keeps the
-					// dialog open until it is corrected.
+					// Validation runs only when closing with OK, so invalid data keeps the
+					// dialog open then.
 					w.Closing += (o, e) =>
 					{
+						if (w.Result != DialogResult.OK)
+							return;
 						var brokenRules = CYVIVO.Domain.Validation.Validator.Validate(view.Data);
 						if (brokenRules.Count > 0)
 						{
