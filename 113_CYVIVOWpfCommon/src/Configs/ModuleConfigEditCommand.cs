@@ -106,9 +106,9 @@ namespace CYVIVO.Wpf.Common.Configs
 							{
 								config.PersistenceStatus = PersistenceStatus.Modified;
 							}
-							// Only the first detail row is reused, so a single-value setting keeps
-							// exactly one stored row under the default category.
-							ConfigDetail configDetail = config.ConfigDetailList.FirstOrDefault<ConfigDetail>();
+							// Only the stored row of the default category is rewritten; rows of
+							// other categories are left as they are.
+							ConfigDetail configDetail = config.ConfigDetailList.FirstOrDefault<ConfigDetail>((ConfigDetail p) => object.Equals(p.Category, DefaultCategory.Default.Id));
 							bool flag3 = configDetail == null;
 							if (flag3)
 							{
