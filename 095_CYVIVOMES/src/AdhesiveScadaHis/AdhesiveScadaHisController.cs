@@ -104,6 +104,10 @@ namespace CYVIVO.MES.AdhesiveScadaHis
                     // A missing or invalid response body leaves apiRes or Data null. IsNotEmpty
                     // guards only the list, not apiRes itself.
                     var apiRes = JsonConvert.DeserializeObject<ScadaApiResponse>(response.Response);
+                    if (apiRes.Status == false)
+                    {
+                        throw new ValidationException("请求出错：{0}".L10nFormat(apiRes.Message));
+                    }
                     var ret = apiRes.Data;
                     if (ret.IsNotEmpty())
                     {
