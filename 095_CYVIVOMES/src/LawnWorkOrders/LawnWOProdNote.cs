@@ -59,7 +59,7 @@ namespace CYVIVO.MES.LawnWorkOrders
         /// </summary>
         public double ProductionNoteId
         {
-           get { return (double)GetRefNullableId(ProductionNoteIdProperty); }
+           get { return (double)(GetRefNullableId(ProductionNoteIdProperty) ?? 0d); }
            set { this.SetRefNullableId(ProductionNoteIdProperty, value); }
         }
 
