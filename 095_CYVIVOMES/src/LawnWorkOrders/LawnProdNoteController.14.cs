@@ -147,9 +147,9 @@ namespace CYVIVO.MES.LawnWorkOrders
                 decimal tmpPlanQty = tmpWorkOrder.PlanQty;
 
                 // Only live BOM lines with a positive requirement and an MRP person starting with
-                // "B" are kept, which covers blankets and pads. An item whose MrpPerson is null
-                // throws here.
-                List<WorkOrderBom> tmpBomList = tmpWorkOrder.BomList.Where(p => p.RequireQty > decimal.Zero && p.Item.MrpPerson.StartsWith("B") && !p.IsDelete).ToList(); //毯子、垫片
+                // "B" are kept, which covers blankets and pads. An item with no MrpPerson is
+                // left out.
+                List<WorkOrderBom> tmpBomList = tmpWorkOrder.BomList.Where(p => p.RequireQty > decimal.Zero && p.Item.MrpPerson != null && p.Item.MrpPerson.StartsWith("B") && !p.IsDelete).ToList(); //毯子、垫片
                 tmpBomList.ForEach(bom =>
                 {
                     // Requirement per BOM line is the work-order area times the BOM quantity per
@@ -276,7 +276,7 @@ namespace CYVIVO.MES.LawnWorkOrders
                     decimal tmpArea = wo.Area;
                     decimal tmpPlanQty = tmpWorkOrder.PlanQty;
 
-                    List<WorkOrderBom> tmpBomList = tmpWorkOrder.BomList.Where(p => p.RequireQty > decimal.Zero && p.Item.MrpPerson.StartsWith("B") && !p.IsDelete).ToList(); //毯子、垫片
+                    List<WorkOrderBom> tmpBomList = tmpWorkOrder.BomList.Where(p => p.RequireQty > decimal.Zero && p.Item.MrpPerson != null && p.Item.MrpPerson.StartsWith("B") && !p.IsDelete).ToList(); //毯子、垫片
                     tmpBomList.ForEach(bom =>
                     {
                         var tmpReqQty = Math.Round(tmpArea * (bom.RequireQty / tmpPlanQty), 2);    //需求数量（工单母单位数量/工单数量）*子阶BOM,保留2位
