@@ -91,11 +91,13 @@ namespace CYVIVO.ZalreFen.Potral.Download
             //处理数据
             foreach (var pOInfo in pOInfoDatas)
             {
-                // Each portal order is saved outside a transaction: the header first, then each
-                // line. If a line fails, the header and the lines already saved stay in staging,
-                // while the order counts as a failure.
+                // Each portal order is saved in its own transaction: the header first, then each
+                // line. If a line fails, the header and the lines already saved are rolled back,
+                // and the order counts as a failure.
                 try
                 {
+                    using (SingleTransactionScope scope = DbAccesserFactory.TransactionScope("INTERFACE"))
+                    {
                     PortalPOInf dataModel = new PortalPOInf();
                     dataModel.GenerateId();
 
@@ -156,6 +158,8 @@ namespace CYVIVO.ZalreFen.Potral.Download
                             FMRPCloseStatus = d.FMRPCloseStatus,
                             FMrpTerminateStatus = d.FMrpTerminateStatus
                         });
+                    }
+                    scope.Complete();
                     }
                     apiResult.SuccessCount++;
                 }
@@ -241,6 +245,7 @@ namespace CYVIVO.ZalreFen.Potral.Download
 
             foreach (var data in datas)
             {
+                var poExisted = data.No != null && poDic.ContainsKey(data.No);
                 try
                 {
                     // Each staging record gets its own transaction, so one bad order does not roll
@@ -262,6 +267,8 @@ namespace CYVIVO.ZalreFen.Potral.Download
                 }
                 catch (Exception e)
                 {
+                    if (!poExisted && data.No != null)
+                        poDic.Remove(data.No);
                     _downBaseCont.UpdateCuxDataState(data, ProcessState.Fail, "");
                     failCount++;
                     //保存下载执行日志
@@ -341,9 +348,8 @@ namespace CYVIVO.ZalreFen.Potral.Download
                 purcahseOrder = new PurchaseOrder();
                 purcahseOrder.GenerateId();
                 // The new order goes into the shared poDic, so a later staging row with the same
-                // No in this batch updates it instead of creating a second order. The dictionary
-                // is not rolled back when the transaction fails. A later row can therefore see
-                // this order, or the fields assigned below, as if they had been saved.
+                // No in this batch updates it instead of creating a second order; a failed record's
+                // new order is taken out of it again.
                 poDic.Add(data.No, purcahseOrder);
                 purcahseOrder.No = data.No;
             }
