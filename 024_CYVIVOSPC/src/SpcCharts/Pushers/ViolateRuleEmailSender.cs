@@ -18,7 +18,7 @@ namespace CYVIVO.SPC.SpcCharts.Pushers
     {
         /// <summary>
         /// Builds recipients, attachments and template text, then hands off to
-        /// ProcessEmailSendParam, which replaces the body.
+        /// ProcessEmailSendParam, which builds the body only when the template left it empty.
         /// </summary>
         public override ISendParam CreateSendParam(AlertResultBase result, ReceiveParam param)
         {
@@ -47,7 +47,7 @@ namespace CYVIVO.SPC.SpcCharts.Pushers
                 }
             }
 
-            // Runs last, so the body it builds overwrites any body parsed from the template.
+            // Runs last and builds the body only when the template left it empty.
             ProcessEmailSendParam(emailSendParam,result, param);
 
             return emailSendParam;
@@ -84,7 +84,8 @@ namespace CYVIVO.SPC.SpcCharts.Pushers
                     stringBuilder.Append(Environment.NewLine);
                 }
 
-            emailSendParam.Body = stringBuilder.ToString();
+            if (emailSendParam.Body.IsNullOrWhiteSpace())
+                emailSendParam.Body = stringBuilder.ToString();
             return emailSendParam;
         }
 

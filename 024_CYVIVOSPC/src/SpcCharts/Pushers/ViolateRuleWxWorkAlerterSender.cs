@@ -44,14 +44,14 @@ namespace CYVIVO.SPC.SpcCharts.Pushers
                 {
                     var service = AppRuntime.Service.Resolve<IRazorScript>();
                     WxSendParam.Subject = service.Parse(template.Subject, result);
-                    // When the template parses, the message text comes from it, but
-                    // ProcessWxWorkSendParam later overwrites it.
+                    // When the template parses, the message text comes from it;
+                    // ProcessWxWorkSendParam fills the message only when it is left empty.
                     WxSendParam.Messge = service.Parse(template.Message, result);
                 }
                 else
                 {
                     // The else runs only if deserialization yields null; the raw JSON becomes the
-                    // message until it is replaced below.
+                    // message.
                     WxSendParam.Messge = param.MessageTemplateJson;
 
                 }
@@ -87,8 +87,9 @@ namespace CYVIVO.SPC.SpcCharts.Pushers
                     stringBuilder.Append($"{AlertInfo.Name}: {AlertInfo.Value}<br/>");
                     stringBuilder.Append(Environment.NewLine);
                 }
-            // Replaces any template or raw-JSON message set in CreateSendParam.
-            wxSendParam.Messge = stringBuilder.ToString();
+            // Used only when CreateSendParam set no template or raw-JSON message.
+            if (wxSendParam.Messge.IsNullOrWhiteSpace())
+                wxSendParam.Messge = stringBuilder.ToString();
             return wxSendParam;
         }
 
