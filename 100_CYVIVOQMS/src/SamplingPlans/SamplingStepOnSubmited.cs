@@ -12,11 +12,11 @@ namespace CYVIVO.QMS.SamplingPlans
     class SamplingStepOnSubmited : OnSubmitted<SamplingStep>
     {
         /// <summary>
-        /// Sampling steps follow the same policy: only insert and delete evict the cached entry.
+        /// Sampling steps follow the same policy: insert, update and delete evict the cached entry.
         /// </summary>
         protected override void Invoke(SamplingStep entity, EntitySubmittedEventArgs e)
         {
-            if (e.Action == SubmitAction.Delete || e.Action == SubmitAction.Insert)
+            if (e.Action == SubmitAction.Delete || e.Action == SubmitAction.Insert || e.Action == SubmitAction.Update)
             {
                 EntityCacheHelper.DeleteCacheEntity<SamplingStep>(entity.Id);
             }

@@ -13,9 +13,9 @@ namespace CYVIVO.QMS.Standards
     {
         protected override void Invoke(ItemInspectionStandard entity, EntitySubmittedEventArgs e)
         {
-            // Only insert and update clear the cache, so the next read loads the saved item
+            // Insert, update and delete clear the cache, so the next read loads the saved item
             // standard again.
-            if (e.Action == SubmitAction.Update || e.Action == SubmitAction.Insert)
+            if (e.Action == SubmitAction.Update || e.Action == SubmitAction.Insert || e.Action == SubmitAction.Delete)
             {
                 EntityCacheHelper.DeleteCacheEntity<ItemInspectionStandard>(entity.Id);
             }
