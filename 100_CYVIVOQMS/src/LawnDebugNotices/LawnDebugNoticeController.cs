@@ -326,7 +326,7 @@ namespace CYVIVO.QMS.LawnDebugNotices
             string no = String.Join(",", list.Select(t => t.DebugNo).ToList());
             ProductionNote productionNote = RF.GetById<ProductionNote>(info.ProductionNoteId);
             WipResource wipResource = RF.GetById<WipResource>(info.WipResourceId);
-            alertMessage = alertMessage + "调试单号:" + no + "生产通知单号:" + productionNote.No + "机台号:" + wipResource?.Code;
+            alertMessage = alertMessage + "调试单号:" + no + "生产通知单号:" + productionNote?.No + "机台号:" + wipResource?.Code;
             // Alert errors are swallowed so a failed andon never undoes the notices already saved.
             try
             {
