@@ -227,7 +227,7 @@ namespace CYVIVO.MES.ProductionDesigns.ImportProductionDesign
                                 var start = Regex.Match(volumeno, @"(\d+)-");
                                 var startnum = start.Groups[1].Value;
                                 pv.StartBoxNum = Convert.ToDecimal(startnum);
-                                var end = Regex.Match(volumeno, @"-(\d+)");
+                                var end = Regex.Match(volumeno, @"-[a-zA-Z]*(\d+)");
                                 var endnum = end.Groups[1].Value;
                                 pv.EndBoxNum = Convert.ToDecimal(endnum);
                             }
