@@ -362,7 +362,8 @@ namespace CYVIVO.ZalreFen.Portal.Download.WareHouses
             // Areas are keyed by (Code, WarehouseCode) to match storageAreakey, which pairs the
             // item's AreaCode with its WarehouseCode.
             var storageAreaDic = this.Query<StorageArea>().ToList(null, new EagerLoadOptions().LoadWithViewProperty()).ToDictionary(p => Tuple.Create(p.Code, p.WarehouseCode));
-            var erpWareDic = this.Query<ErpWarehouse>().ToList(null, new EagerLoadOptions().LoadWithViewProperty()).ToDictionary(p => p.Code);
+            // Two WMS warehouses can map to one ERP warehouse code; the first one is used.
+            var erpWareDic = this.Query<ErpWarehouse>().ToList(null, new EagerLoadOptions().LoadWithViewProperty()).GroupBy(p => p.Code).ToDictionary(g => g.Key, g => g.First());
             foreach (var item in datas)
             {
                 // One error object per row. It is added at most once, because each branch that
