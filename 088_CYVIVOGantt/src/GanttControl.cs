@@ -206,7 +206,6 @@ namespace CYVIVO.Gantt
             schedulingCanvas.OnDrawAllTaskBlockEnd += new DrawAllTaskBlockHandle(SchedulingCanvas_OnDrawAllTaskBlockEnd);
 
             header.SizeChanged += new EventHandler(Header_SizeChanged);
-            linerHeader.ContextMenuStrip = LinerHeaderContextMenu;
             linerHeader.OnFacilityHeaderClick += (fa) => OnFacilityHeaderClick?.Invoke(fa);
         }
 
@@ -1092,7 +1091,6 @@ namespace CYVIVO.Gantt
             SchedulingScrollTo((int)hscrollvalue, vscrollvalue);
 
             ZoomRatio = zoomTimes;
-            SetScrollStyle();
         }
 
         private double ZoomRatio { get; set; }

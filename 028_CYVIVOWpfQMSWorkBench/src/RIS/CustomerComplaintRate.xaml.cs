@@ -58,9 +58,9 @@ namespace CYVIVO.Wpf.QMS.WorkBench.RIS
 
         protected override void OnRun()
         {
+            NetworkChangeMonitor();
             // Refresh first so the labels fill at once instead of after the first 30 second
             // interval.
-            NetworkChangeMonitor();
             Refresh();
             this.timer.Start();
         }

@@ -190,11 +190,14 @@ namespace CYVIVO.Common.Attachments
             if (!string.IsNullOrEmpty(typeRoot))
             {
                 var typeExt = Path.GetExtension(fileName);
-                typeExt = (typeExt ?? string.Empty).TrimStart('.').ToLower();
-                var allowedTypes = typeRoot.Split(new[] { ',', ';', '|', ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                if(string.IsNullOrEmpty(typeExt) || !Array.Exists(allowedTypes, t => string.Equals(t.Trim().TrimStart('*', '.'), typeExt, StringComparison.OrdinalIgnoreCase)))
+                if(!string.IsNullOrEmpty(typeExt))
                 {
-                    throw new CYVIVO.Domain.Validation.ValidationException("上传文件类型不在配置范畴！".L10N());
+                    typeExt = typeExt.TrimStart('.').ToLower();
+                    var allowedTypes = typeRoot.Split(new[] { ',', ';', '|', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    if(!Array.Exists(allowedTypes, t => string.Equals(t.Trim().TrimStart('*', '.'), typeExt, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        throw new CYVIVO.Domain.Validation.ValidationException("上传文件类型不在配置范畴！".L10N());
+                    }
                 }
             }
             FileProviderFactory.Current.GetFileStorageProvder().Storage(fileName, content, filePath);

@@ -131,6 +131,7 @@ namespace CYVIVO.MES.LawnWorkOrders
                 var groupSortie = CreateNewVolumeNoSortie(now);
              groupSortie.ProductionNoteId = noteId;
              groupSortie.GrassVolumeType = g.Key.GrassVolumeType;
+             groupSortie.VolumeType = g.Key.GrassVolumeType == GrassVolumeType.Mosaic ? MES.ProductionVolumes.Enums.VolumeSortieType.Tile : MES.ProductionVolumes.Enums.VolumeSortieType.Roll;
              groupSortie.No = g.Key.GroupVolumeNo;
              // Segments and volume ids are sorted before de-duplicating, so a group over volumes
              // A2 and A1 always reads "A1&A2", whatever order the rows came in.
@@ -147,9 +148,7 @@ namespace CYVIVO.MES.LawnWorkOrders
                      var vSortie = CreateNewVolumeNoSortie(now);
                      vSortie.ProductionNoteId = noteId;
                      vSortie.MergeType = MES.ProductionVolumes.Enums.VolumeSortieMergeType.Self;
-                     // The group's VolumeType is set only further down, so the type is worked out
-                     // here from the group's grass type, as Tile or Roll.
-                     vSortie.VolumeType = g.Key.GrassVolumeType == GrassVolumeType.Mosaic ? MES.ProductionVolumes.Enums.VolumeSortieType.Tile : MES.ProductionVolumes.Enums.VolumeSortieType.Roll;
+                     vSortie.VolumeType = groupSortie.VolumeType;
                      vSortie.VolumeNoSeg = s.VolumeNoSeg;
                      vSortie.VolumeNoCode = s.VolumeId.ToString();
                      vSortie.No = s.VolumeNoSortie;
@@ -161,7 +160,6 @@ namespace CYVIVO.MES.LawnWorkOrders
              {
                  groupSortie.MergeType = MES.ProductionVolumes.Enums.VolumeSortieMergeType.No;
              }
-             groupSortie.VolumeType = g.Key.GrassVolumeType == GrassVolumeType.Mosaic ? MES.ProductionVolumes.Enums.VolumeSortieType.Tile : MES.ProductionVolumes.Enums.VolumeSortieType.Roll;
              // A merge group record is built but never added, so only its per-box Self records are
              // saved. Unmerged groups save just the group record.
              if (groupSortie.MergeType != MES.ProductionVolumes.Enums.VolumeSortieMergeType.Merge)

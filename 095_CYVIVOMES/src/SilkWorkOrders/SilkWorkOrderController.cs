@@ -396,12 +396,7 @@ namespace CYVIVO.MES.SilkWorkOrders {
 
             // The excluded ids are added to the filter in chunks, then one paged query runs with
             // every chunk excluded, so its total count covers the whole result.
-            exceptIds.SplitContains(splitIds =>
-            {
-                var ids = splitIds.ToList();
-                query.Where(p => !ids.Contains(p.Id));
-                return new EntityList<SilkWOProdNote>();
-            });
+            exceptIds.SplitDataExecute(splitIds => query.Where(p => !splitIds.Contains(p.Id)));
 
             var result = query.OrderBy(p => p.ReleaseDate).ToList(pagingInfo, loto);
             return result;

@@ -402,8 +402,7 @@ namespace CYVIVO.QMS.Standards.ImportItemInspection
                     string periodTypeStr = row[ColIndex("周期类型")].ToString();
                     if (!string.IsNullOrEmpty(periodTypeStr))
                         inspectionItem.PeriodType = (PeriodType)dicPeriodTypeRange[periodTypeStr];
-                    // An empty interval leaves Period null so row validation reports it. Convert.ToInt32
-                    // throws on a non-integer interval, which escapes this row's try and fails the whole group.
+                    // An empty interval leaves Period null so row validation reports it.
                     string periodStr = row[ColIndex("间隔周期")].ToString();
                     if (!string.IsNullOrEmpty(periodStr))
                         inspectionItem.Period = Convert.ToInt32(periodStr);

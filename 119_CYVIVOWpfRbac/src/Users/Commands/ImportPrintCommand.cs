@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using NPOI.SS.UserModel;
-using NPOI.XSSF.UserModel;
 using CYVIVO.Common.Configs;
 using CYVIVO.Common.Prints;
 using CYVIVO.Domain;
