@@ -284,7 +284,7 @@ namespace CYVIVO.WMS.Shipment.PackingRequireBills
                 //更新原箱箱状态  待装箱
                 UpdateRequireItemsBoxState(cartonreqDtlItems, cartonboxDtl.Id);
 
-                //【销售出库重装-业务流程优化】.需求 #55420 restful_API：提交，更新销售发货通知单重装状态
+                //【销售出库重装-业务流程优化】restful_API：提交，更新销售发货通知单重装状态
                 List<double> orderIds = labels.Select(p => p.Id).Distinct().ToList();
                 // Ids come from the scanned labels, with duplicates removed, so each sales order
                 // is updated once.
