@@ -1,137 +1,101 @@
 using System;
-using System.Linq.Expressions;
-
-using CYVIVO.Common.Signature;
 using CYVIVO.Domain;
 using CYVIVO.ManagedProperty;
-using CYVIVO.MetaModel;
-using CYVIVO.Modules;
 using CYVIVO.ObjectModel;
-using CYVIVO.Rbac;
-using CYVIVO.Rbac.Query;
+using CYVIVO.RBAC.Query;
+using CYVIVO.Security;
 
-namespace CYVIVO.RBAC.Query
+namespace CYVIVO.Rbac.Query
 {
-     /// <summary>
-     /// Child row of an EntityQuery, mapped to SYS_USER_QUERY_DTL. Rows form a tree via TreeId, so
-     /// one saved query can nest condition groups under each other.
-     /// </summary>
-     [Serializable]
     /// <summary>
-    /// 查询条件详情
+    /// 自定义查询
     /// </summary>
-    [ChildEntity]
-    [Label("查询条件详情")]
-    public class EntityQueryDetail:DataEntity
+    [Serializable]
+    [RootEntity]
+    [Label("查询条件实体")]
+    [DisplayMember(nameof(Name))]
+    public class EntityQuery : DataEntity, IAllowAnonymous
     {
         /// <summary>
-        /// 树ID
+        /// 名称
         /// </summary>
-        [Label("树ID")]
-        public static readonly Property<double> TreeIdProperty = P<EntityQueryDetail>.Register(e => e.TreeId);
-        public double TreeId
-        {
-            get { return GetProperty(TreeIdProperty); }
-            set { SetProperty(TreeIdProperty, value); }
-        }
-
-        /// <summary>
-        /// 条件名
-        /// </summary>
-        [Label("条件名")]
+        [Label("名称")]
         [Required]
-        public static readonly Property<string> NameProperty = P<EntityQueryDetail>.Register(e => e.Name);
-        public string Name
-        {
-            get { return GetProperty(NameProperty); }
-            set { SetProperty(NameProperty, value); }
-        }
+        [MaxLength(80)]
+        public static readonly Property<String> NameProperty = P<EntityQuery>.Register(e => e.Name);
+
         /// <summary>
-        /// 条件组类型
+        /// 模块
         /// </summary>
-        [Label("条件组类型")]
-        [Required]
-        public static readonly Property<ConditionType> ConditionTypeProperty = P<EntityQueryDetail>.Register(e => e.ConditionType);
+        [MaxLength(200)]
+        public static readonly Property<String> ModuleKeyProperty = P<EntityQuery>.Register(e => e.ModuleKey);
+
         /// <summary>
-        /// Required, unlike OperatorType and RelationType, which are nullable because a group row
-        /// may carry no comparison of its own.
+        /// 查询条件
         /// </summary>
-        public ConditionType ConditionType
+        [Label("查询语句")]
+        [MaxLength(1000)]
+        public static readonly Property<String> CriteriaStringProperty = P<EntityQuery>.Register(e => e.CriteriaString);
+
+        /// <summary>
+        /// 查询分享类别
+        /// </summary>
+        [Label("可见性")]
+        public static readonly Property<QueryShareType> ShareTypeProperty = P<EntityQuery>.Register(e => e.ShareType, new PropertyMetadata<QueryShareType>());
+
+        /// <summary>
+        /// 自定义查询明细
+        /// </summary>
+        public static readonly ListProperty<EntityList<EntityQueryDetail>> DetailsProperty = P<EntityQuery>.RegisterList(e => e.Details);
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public String Name
         {
-            get { return GetProperty(ConditionTypeProperty); }
-            set { SetProperty(ConditionTypeProperty, value); }
+            // Required and at most 80 characters; unique per module and creator, see
+            // EntityQueryConfig.
+            get { return this.GetProperty(NameProperty); }
+            set { this.SetProperty(NameProperty, value); }
         }
 
         /// <summary>
-        /// 比较类型
+        /// 组件ID
         /// </summary>
-        [Label("比较类型")]
-        public static readonly Property<OperatorType?> OperatorTypeProperty = P<EntityQueryDetail>.Register(e => e.OperatorType);
-        public OperatorType? OperatorType
+        public String ModuleKey
         {
-            get { return GetProperty(OperatorTypeProperty); }
-            set { SetProperty(OperatorTypeProperty, value); }
-        }
-        /// <summary>
-        /// 比较值
-        /// </summary>
-        [Label("比较值")]
-        public static readonly Property<string> ValueProperty = P<EntityQueryDetail>.Register(e => e.Value);
-        /// <summary>
-        /// Stored as a string whatever the compared property's type, so any conversion happens
-        /// where the condition is applied.
-        /// </summary>
-        public string Value
-        {
-            get { return GetProperty(ValueProperty); }
-            set { SetProperty(ValueProperty, value); }
-        }
-        /// <summary>
-        /// 条件关系
-        /// </summary>
-        [Label("条件关系")]
-        public static readonly Property<RelationType?> RelationTypeProperty = P<EntityQueryDetail>.Register(e => e.RelationType);
-        public RelationType? RelationType
-        {
-            get { return GetProperty(RelationTypeProperty); }
-            set { SetProperty(RelationTypeProperty, value); }
+            // Ties the saved query to the module it was made in.
+            get { return this.GetProperty(ModuleKeyProperty); }
+            set { this.SetProperty(ModuleKeyProperty, value); }
         }
 
         /// <summary>
-        /// Parent reference: a detail cannot exist without its EntityQuery, and the id is read back
-        /// as double to match the parent's key type.
+        /// 查询条件
         /// </summary>
-        public static readonly IRefIdProperty EntityQueryIdProperty = P<EntityQueryDetail>.RegisterRefId(e => e.EntityQueryId, ReferenceType.Parent);
-        public double EntityQueryId
+        public String CriteriaString
         {
-            get { return (double)GetRefId(EntityQueryIdProperty); }
-            set { SetRefId(EntityQueryIdProperty, value); }
+            // The property allows at most 1000 characters, while the column is 2000 wide.
+            get { return this.GetProperty(CriteriaStringProperty); }
+            set { this.SetProperty(CriteriaStringProperty, value); }
         }
 
-        public static readonly RefEntityProperty<EntityQuery> EntityQueryProperty = P<EntityQueryDetail>.RegisterRef(e => e.EntityQuery, EntityQueryIdProperty);
         /// <summary>
-        /// 实体查询
+        /// 查询分享类别
         /// </summary>
-        public EntityQuery EntityQuery
+        public QueryShareType ShareType
         {
-            get { return GetRefEntity(EntityQueryProperty); }
-            set { SetRefEntity(EntityQueryProperty, value); }
+            // Controls who may see the saved query besides its creator.
+            get { return this.GetProperty(ShareTypeProperty); }
+            set { this.SetProperty(ShareTypeProperty, value); }
         }
 
-    }
-    /// <summary>
-    /// Phantom support means deleted rows are flagged rather than removed, and SupportTree enables
-    /// the parent-child nesting of conditions.
-    /// </summary>
-    internal class EntityQueryDtlConfig : EntityConfig<EntityQueryDetail>
-    {
-        protected override void ConfigMeta()
+        /// <summary>
+        /// 自定义查询明细
+        /// </summary>
+        public EntityList<EntityQueryDetail> Details
         {
-            Meta.MapTable("SYS_USER_QUERY_DTL").MapAllProperties();
-
-            Meta.EnablePhantoms();
-            Meta.SupportTree();
+            // Loaded only when first read.
+            get { return GetLazyList(DetailsProperty); }
         }
     }
-
 }
