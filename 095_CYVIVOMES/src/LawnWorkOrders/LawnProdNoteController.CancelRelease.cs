@@ -194,7 +194,7 @@ namespace CYVIVO.MES.LawnWorkOrders
                 // whichever note happens to come first; a null flag is treated the same as No.
                 if (hasIsSampleOrderNew == YesNo.No || hasIsSampleOrderNew == null) 
                 {
-                    workOders = ids.SplitContains<LawnWorkOrder, double>(dtt);
+                    workOders = ids.SplitContains<LawnWorkOrder, double>(QueryNoteLawnWorkOrders);
                     // Cancelling completion is refused when a linked work order is already
                     // Finished or Closed, and every offending order number is listed in one
                     // message.

@@ -31,7 +31,7 @@ namespace CYVIVO.MES.LawnWorkOrders
         /// <summary>
         /// 通知单关联的草坪工单（按通知单Id）
         /// </summary>
-        protected virtual EntityList<LawnWorkOrder> dtt(List<double> noteIds)
+        protected virtual EntityList<LawnWorkOrder> QueryNoteLawnWorkOrders(List<double> noteIds)
         {
             var woIds = Query<LawnWOProdNote>().Where(p => noteIds.Contains(p.ProductionNoteId)).ToList()
                 .Select(p => p.LawnWorkOrderId).Distinct().ToList();
