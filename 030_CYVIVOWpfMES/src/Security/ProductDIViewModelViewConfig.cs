@@ -1,26 +1,16 @@
-using CYVIVO.Wpf.Controls;
-using CYVIVO.MES;
-using CYVIVO.MES.WOSecuritys;
+using CYVIVO;
 using CYVIVO.Packages;
-using CYVIVO.Services;
-using CYVIVO.Wpf.Common.Prints;
-using CYVIVO.Wpf.Editors;
-using System.Windows;
-using System.Windows.Controls;
-using CYVIVO.Domain;
-using static CYVIVO.AppRuntime;
 
 namespace CYVIVO.Wpf.MES.Security
 {
+    /// <summary>
+    /// In selection lists only the DI code is shown.
+    /// </summary>
     public class ProductDIViewModelViewConfig : WPFViewConfig<ProductDIViewModel>
     {
-        /// <summary>
-        /// The selection view shows only DiCode, so it is the single column users pick by.
-        /// </summary>
         protected override void ConfigSelectionView()
         {
-            base.View
-                .Property(vm => vm.DiCode).Show();
+            this.View.Property(p => p.DiCode).Show();
         }
     }
 }

@@ -1,32 +1,33 @@
-using CYVIVO;
-using CYVIVO.View.Framework;
-using CYVIVO.Wpf.View.Framework;
-using CYVIVO.Wpf.Command;
-using CYVIVO.MES.ProcessEquipParams;
-
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
 {
-    [CommandAttribute(Label = "添加", ImageName = "AddEntity", GroupType = 10)]
+    using CYVIVO;
+    using CYVIVO.Domain;
+    using CYVIVO.MES.ProcessEquipParams;
+    using CYVIVO.Wpf;
+    using CYVIVO.Wpf.Command;
+    using CYVIVO.Wpf.MES.TaskManagement.Reports;
+
+    [CYVIVO.Command(Label="添加", ImageName="AddEntity", GroupType=GroupType.Normal)]
     public class AddProcessEquipParamFailCommand : ListAddCommand
     {
         public override bool CanExecute(ListLogicalView view)
         {
-            var parent = view.Parent?.Current as ProcessEquipParamViewModel;
-            // A new row must hang off a selected parameter row.
-            return view.CanAddItem() && parent != null;
+            ProcessEquipParamViewModel current = view.Parent?.Current as ProcessEquipParamViewModel;
+            // Failure records can only be added under a parent record that is a
+            // ProcessEquipParamViewModel flagged IsPoor.
+            return (view.CanAddItem() && (current != null)) && current.IsPoor;
         }
 
-        /// <summary>
-        /// The new defect row is tied to the selected parent through ProcessStepId, which is set to
-        /// the parent's Id.
-        /// </summary>
-        protected override Domain.Entity CreateNewItem()
+        protected override Entity CreateNewItem()
         {
-            var item = base.CreateNewItem() as ProcessEquipParamFailViewModel;
-            var parent = base.View.Parent.Current as ProcessEquipParamViewModel;
-            //设置查询参数
-            item.ProcessStepId = parent.Id;
-            return item;
+            ProcessEquipParamFailViewModel model = base.CreateNewItem() as ProcessEquipParamFailViewModel;
+            // This relies on CanExecute having checked that the parent current item is a
+            // ProcessEquipParamViewModel.
+            ProcessEquipParamViewModel parentModel = base.View.Parent.Current as ProcessEquipParamViewModel;
+            // The new failure record is linked to its parent by copying the parent's Id into
+            // ProcessStepId.
+            model.ProcessStepId = parentModel.Id;
+            return model;
         }
     }
 }

@@ -1,81 +1,78 @@
-using CYVIVO;
-using CYVIVO.MES.TaskManagement.Dispatchs;
-using CYVIVO.MES.TaskManagement.Reports;
-using CYVIVO.View.Framework;
-using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.MES.WIP;
-using CYVIVO.Wpf.View.Framework;
-using System;
-
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
 {
-	/// <summary>
-	/// 创建子批次
-	/// </summary>
-	[CommandAttribute(ImageName = "AddEntity", Label = "创建追溯子批", ToolTip = "创建追溯子批", GroupType = 10)]
-	public class CreateChildBatchCommand : DetailViewCommand
-	{
-		public override bool CanExecute(DetailLogicalView view)
-		{
-            var vm = view.Current as TaskReportViewModel;
-			// Offered only while the dispatch task is Issued.
-			return base.CanExecute(view) && vm != null  && vm.DispatchTask != null && vm.DispatchTask.TaskStatus == DispatchTaskStatus.Issued;
-		}
+    using CYVIVO;
+    using CYVIVO.MES.TaskManagement.Dispatchs;
+    using CYVIVO.MES.TaskManagement.Reports;
+    using CYVIVO.MetaModel;
+    using CYVIVO.Wpf;
+    using CYVIVO.Wpf.Command;
+    using CYVIVO.Wpf.MES.TaskManagement.Reports;
+    using CYVIVO.Wpf.MES.WIP;
+    using CYVIVO.View.Workbench;
+    using System;
+    using System.ComponentModel;
+    using System.Runtime.CompilerServices;
+
+    [Command(ImageName="AddEntity", Label="创建追溯子批", ToolTip="创建追溯子批", GroupType=GroupType.Normal)]
+    public class CreateChildBatchCommand : DetailViewCommand
+    {
+        public override bool CanExecute(DetailLogicalView view)
+        {
+            TaskReportViewModel current = view.Current as TaskReportViewModel;
+            // Sub-lots can only be created while the dispatch task is in process.
+            return (base.CanExecute(view) && (((current != null) && (current.DispatchTask != null)) && (current.DispatchTask.TaskStatus == DispatchTaskStatus.Executing)));
+        }
 
         public override void Execute(DetailLogicalView view)
         {
-            #region 登录工程师
-            // An engineer login is required; its employee id is later stored on the created
-            // sub-lot record.
-            var logReq = new InitLoginModel
-            {
+            InitLoginModel loginModel = new InitLoginModel {
                 ParentType = "",
-                CommandName = Label,
+                CommandName = base.Label,
                 FullName = typeof(TaskReportViewModel).FullName,
-                ModelName = MetaModel.CommonModel.Entities.Find(typeof(TaskReportViewModel)).Label,
+                ModelName = CommonModel.Entities.Find(typeof(TaskReportViewModel)).Label,
                 ModelType = typeof(TaskReportViewModel).GetQualifiedName(),
-                Platform = MarkType.Wpf
+                Platform = 1
             };
-            var login = new LoginViewModel(logReq);
-            if (!login.IsPass) return;
-            #endregion
-
-            var vm = view.Current as TaskReportViewModel; 
-            try
+            LoginViewModel login = new LoginViewModel(loginModel);
+            if (login.IsPass)
             {
-                // The same view model is bound as the dialog's data, so the last item, lot and SN
-                // list are cleared first and the dialog opens empty.
-                vm.ItemLotNo = null;
-                vm.ItemId = null;
-                vm.Item = null;
-                vm.SubLotRecordSnList.Clear();
-                // A new retrospect number is fetched on every opening, including openings that are
-                // later cancelled.
-                vm.RetrospectNo = AppRuntime.Service.Resolve<ReportController>().GetSubLotRecordNo();
-                var ui = new DetailsUITemplate(vm.GetType(), "CreateChildLotView", view.ModuleKey).CreateUI();
-                ui.MainView.Data = vm;                      
-                ClientRuntime.Workbench.ShowDialog(ui, w =>
-                    {
-                        w.Width = 800;
-                        w.Height = 500;
-                        w.DefaultButton = 1994;
+                TaskReportViewModel vm = view.Current as TaskReportViewModel;
+                // Errors from resetting fields, fetching the number or building the dialog are
+                // shown to the operator as a message.
+                try
+                {
+                    // The previous item, lot and serial number list are cleared so the dialog
+                    // starts empty. These fields stay cleared even if the dialog is cancelled.
+                    vm.ItemLotNo = null;
+                    vm.ItemId = null;
+                    vm.Item = null;
+                    vm.SubLotRecordSnList.Clear();
+                    // A new retrospect number is requested each time the dialog opens, including
+                    // when it is later cancelled.
+                    vm.RetrospectNo = AppRuntime.Service.Resolve<ReportController>().GetSubLotRecordNo();
+                    ControlResult control = new DetailsUITemplate(((object) vm).GetType(), "CreateChildLotView", view.ModuleKey).CreateUI();
+                    // The dialog edits the current model directly, not a copy.
+                    control.MainView.Data = vm;
+                    WorkbenchExtension.ShowDialog(ClientRuntime.Workbench, control, delegate (CYVIVO.View.Workbench.IDialogContent w) {
+                        w.Width = 800.0;
+                        w.Height = 500.0;
+                        w.DefaultButton = 0x7ca;
                         w.Title = "创建追溯子批";
-                        w.Closing += (s, e) =>
+                        w.Closing += delegate (object s, CancelEventArgs e) {
+                            if (w.Result == 0)
                             {
-                                if (w.Result == 0)
-                                {
-                                    // The sub-lot record is created only for Result 0. The
-                                    // employee id is null when the login has no user.
-                                    vm.CreateSubLotRecord(login.LoginUser?.EmployeeId);
-                                }
-                            };
+                                // This is the employee of the user who signed in for this command.
+                                // It is null when no login user is returned.
+                                var loginUserEmployeeId = login.LoginUser?.EmployeeId;
+                                vm.CreateSubLotRecord(loginUserEmployeeId);
+                            }
+                        };
                     });
-            }
-            catch (Exception ex)
-            {
-                // Errors from preparing or opening the dialog are shown on the view model instead
-                // of leaving the command.
-                vm.ShowError(ex.Message);
+                }
+                catch (Exception exception)
+                {
+                    vm.ShowError(exception.Message);
+                }
             }
         }
     }

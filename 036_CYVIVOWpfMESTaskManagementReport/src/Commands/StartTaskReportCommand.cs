@@ -1,50 +1,44 @@
-using CYVIVO;
-using CYVIVO.View.Framework;
-using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.View.Framework;
-using CYVIVO.Wpf.MES.WIP;
-using CYVIVO.MES.TaskManagement.Dispatchs;
-using CYVIVO.MES.TaskManagement.Reports;
-using CYVIVO.MetaModel;
-
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Commands
 {
-    /// <summary>
-    /// 开工
-    /// </summary>
-    [CommandAttribute(ImageName = "Play", Label = "任务开工", ToolTip = "任务开工", GroupType = 10)]
+    using System;
+    using CYVIVO;
+    using CYVIVO.MES.TaskManagement.Dispatchs;
+    using CYVIVO.MetaModel;
+    using CYVIVO.Wpf;
+    using CYVIVO.Wpf.Command;
+    using CYVIVO.Wpf.MES.TaskManagement.Reports;
+    using CYVIVO.Wpf.MES.WIP;
+    using System.Runtime.CompilerServices;
+
+    [Command(ImageName="Play", Label="任务开工", ToolTip="任务开工", GroupType=GroupType.Normal)]
     public class StartTaskReportCommand : DetailViewCommand
     {
-        /// <summary>
-        /// Only a dispatch task still in Create can be started here; the job-start and report
-        /// commands need Issued.
-        /// </summary>
         public override bool CanExecute(DetailLogicalView view)
         {
-            var vm = view.Current as TaskReportViewModel;
-            return base.CanExecute(view) && vm != null && vm.DispatchTask!=null && vm.DispatchTask.TaskStatus == DispatchTaskStatus.Create ;
+            TaskReportViewModel current = view.Current as TaskReportViewModel;
+            // A task can only be started while it is unexecuted. The other report commands require
+            // it to be in process.
+            return (base.CanExecute(view) && (((current != null) && (current.DispatchTask != null)) && (current.DispatchTask.TaskStatus == DispatchTaskStatus.Dispatched)));
         }
 
         public override void Execute(DetailLogicalView view)
         {
-            #region 登录工程师
-            // An engineer login is required. Here it only allows or blocks the command; nothing
-            // from it is passed to StartWork.
-            var logReq = new InitLoginModel
-            {
+            InitLoginModel loginModel = new InitLoginModel {
                 ParentType = "",
-                CommandName = Label,
+                CommandName = base.Label,
                 FullName = typeof(TaskReportViewModel).FullName,
-                ModelName = MetaModel.CommonModel.Entities.Find(typeof(TaskReportViewModel)).Label,
+                ModelName = CommonModel.Entities.Find(typeof(TaskReportViewModel)).Label,
                 ModelType = typeof(TaskReportViewModel).GetQualifiedName(),
-                Platform = MarkType.Wpf
+                Platform = 1
             };
-            var login = new LoginViewModel(logReq);
-            if (!login.IsPass) return;
-            #endregion
-
-            var vm = view.Current as TaskReportViewModel;
-            vm.StartWork();
+            LoginViewModel loginViewModel = new LoginViewModel(loginModel);
+            // Nothing happens unless the sign-in passes.
+            if (loginViewModel.IsPass)
+            {
+                TaskReportViewModel vm = view.Current as TaskReportViewModel;
+                // StartWork gets no sign-in details. Here the sign-in only gates the action.
+                vm.StartWork();
+            }
         }
     }
 }

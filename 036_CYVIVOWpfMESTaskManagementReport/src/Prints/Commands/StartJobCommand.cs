@@ -1,52 +1,58 @@
-using System.Threading.Tasks;
-using CYVIVO.ManagedProperty;
-using CYVIVO.MetaModel;
-using CYVIVO.MetaModel.View;
-using CYVIVO.Wpf.Util;
-using CYVIVO.MES.TaskManagement.Dispatchs;
+using System;
+using System.Windows;
+using CYVIVO;
+using System.Security;
+using CYVIVO.Domain;
+using CYVIVO.Wpf;
 using CYVIVO.Wpf.Command;
-using CYVIVO.Wpf.MES.WIP;
+using CYVIVO.Services;
+using CYVIVO.Domain.Validation;
+using System.Windows.Controls;
 using CYVIVO.MES.WorkOrders;
+using CYVIVO.MES.WIP;
+using CYVIVO.MES.TaskManagement.Dispatchs;
+using CYVIVO.Wpf.MES.WIP;
+using CYVIVO.MES.TaskManagement.Reports;
+using CYVIVO.MetaModel;
+using CYVIVO.Wpf.MES.TaskManagement.Reports;
+
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints.Commands
 {
-  [Command(ImageName = "Play", Label = "开始作业", ToolTip = "开始作业", GroupType = CommandGroupType.OperateTask)]
-  public class StartJobCommand : DetailViewCommand
-  {
     /// <summary>
-    /// Enabled only for a task in the 已领取 status. StartTaskReportCommand covers 已下发, so the two are
-    /// never enabled for the same task.
+    /// Starts a job on a task that is already running; it needs a fresh operator login each time.
     /// </summary>
-    public override bool CanExecute(DetailLogicalView view)
+    [Command(ImageName = "Play", Label = "开始作业", ToolTip = "开始作业", GroupType = CommandGroupType.Processing)]
+    public class StartJobCommand : DetailViewCommand
     {
-      var printVM = view.Current as PrintViewModel;
-      return base.CanExecute(view) && printVM != null && printVM.DispatchTask != null && printVM.DispatchTask.TaskStatus == DispatchTaskStatus.已领取;
-     
+        public override bool CanExecute(DetailLogicalView view)
+        {
+            var model = view.Current as PrintViewModel;
+            // Enabled only while the dispatch task is Running; StartTaskReportCommand covers the
+            // NotStarted state.
+            return base.CanExecute(view) && model != null && model.DispatchTask != null && model.DispatchTask.TaskStatus == DispatchTaskStatus.Running;
+        }
+
+        public override void Execute(DetailLogicalView view)
+        {
+            // The login is tagged with this command's label and the PrintViewModel type, so the
+            // check and its record refer to this screen and action.
+            var init = new InitLoginModel
+            {
+                ParentType = "",
+                CommandName = this.Label,
+                FullName = typeof(PrintViewModel).FullName,
+                ModelName = CommonModel.Entities.Find(typeof(PrintViewModel)).Label,
+                ModelType = typeof(PrintViewModel).GetQualifiedName(),
+                Platform = 1
+            };
+            var login = new LoginViewModel(init);
+
+            // If the login fails or is cancelled, nothing is started. The login result is passed
+            // on so the job is tied to the operator who signed in.
+            if (!login.IsPass) return;
+            var model = view.Current as PrintViewModel;
+            model.StartJob(login);
+        }
     }
-
-    public override void Execute(DetailLogicalView view)
-    {
-      // The login context names this command and PrintViewModel. Platform is 1 in both start
-      // commands.
-      InitLoginModel init = new InitLoginModel()
-      {
-        ParentType = "",
-        CommandName = this.Label,
-        FullName = typeof(PrintViewModel).FullName,
-        ModelName = CommonModel.Entities.Find(typeof(PrintViewModel)).Label,
-        ModelType = typeof(PrintViewModel).GetQualifiedName(),
-        Platform = 1
-      };
-
-      LoginViewModel login = new WIP.LoginViewModel(init);
-      // Nothing starts unless the login passes. Unlike StartWork, StartJob receives the login
-      // result.
-      if (!login.IsPass)
-        return;
-
-      PrintViewModel printViewModel = view.Current as PrintViewModel;
-
-      printViewModel.StartJob(login);
-    }
-  }
 }

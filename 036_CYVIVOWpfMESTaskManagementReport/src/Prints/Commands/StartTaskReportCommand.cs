@@ -1,46 +1,53 @@
-using System.Threading.Tasks;
-using CYVIVO.ManagedProperty;
-using CYVIVO.MetaModel;
-using CYVIVO.MES.TaskManagement.Dispatchs;
+using System;
+using System.Windows;
+using CYVIVO;
+using System.Security;
+using CYVIVO.Domain;
+using CYVIVO.Wpf;
 using CYVIVO.Wpf.Command;
+using CYVIVO.Services;
+using CYVIVO.Domain.Validation;
+using System.Windows.Controls;
+using CYVIVO.MES.WorkOrders;
+using CYVIVO.MES.WIP;
+using CYVIVO.MES.TaskManagement.Dispatchs;
 using CYVIVO.Wpf.MES.WIP;
-
+using CYVIVO.MES.TaskManagement.Reports;
+using CYVIVO.MetaModel;
+using CYVIVO.Wpf.MES.TaskManagement.Reports;
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints.Commands
 {
-    [Command(ImageName = "Play", Label = "任务开工", ToolTip = "任务开工", GroupType = CommandGroupType.OperateTask)]
+    /// <summary>
+    /// Starts a dispatch task that has not begun; it needs a fresh operator login each time.
+    /// </summary>
+    [Command(ImageName = "Play", Label = "任务开工", ToolTip = "任务开工", GroupType = CommandGroupType.Processing)]
     public class StartTaskReportCommand : DetailViewCommand
     {
         public override bool CanExecute(DetailLogicalView view)
         {
-            var printVM = view.Current as PrintViewModel;
-            // Enabled only while the dispatch task is 已下发, the status before 已领取 is handled by
+            var model = view.Current as PrintViewModel;
+            // Enabled only while the task is NotStarted. Once running, the task moves over to
             // StartJobCommand.
-            return base.CanExecute(view) && printVM != null && printVM.DispatchTask != null && printVM.DispatchTask.TaskStatus == DispatchTaskStatus.已下发;
-
+            return base.CanExecute(view) && model != null && model.DispatchTask != null && model.DispatchTask.TaskStatus == DispatchTaskStatus.NotStarted;
         }
-
         public override void Execute(DetailLogicalView view)
         {
-            // Same login setup as StartJobCommand, except that CommandName comes from this
-            // command's Label.
-            InitLoginModel init = new InitLoginModel()
-            {
-                ParentType = "",
-                CommandName = this.Label,
-                FullName = typeof(PrintViewModel).FullName,
-                ModelName = CommonModel.Entities.Find(typeof(PrintViewModel)).Label,
-                ModelType = typeof(PrintViewModel).GetQualifiedName(),
-                Platform = 1
-            };
+            var init = new InitLoginModel
+                        {
+                            ParentType = "",
+                            CommandName = this.Label,
+                            FullName = typeof(PrintViewModel).FullName,
+                            ModelName = CommonModel.Entities.Find(typeof(PrintViewModel)).Label,
+                            ModelType = typeof(PrintViewModel).GetQualifiedName(),
+                            Platform = 1
+                        };
+            var login = new LoginViewModel(init);
 
-            LoginViewModel login = new WIP.LoginViewModel(init);
-            // A failed login ends here, and StartWork is given no login result.
-            if (!login.IsPass)
-                return;
-
-            PrintViewModel printViewModel = view.Current as PrintViewModel;
-
-            printViewModel.StartWork();
+            // A failed or cancelled login stops here. Unlike StartJob, StartWork gets no login, so
+            // the login acts only as a gate.
+            if (!login.IsPass) return;
+            var model = view.Current as PrintViewModel;
+            model.StartWork();
         }
     }
 }

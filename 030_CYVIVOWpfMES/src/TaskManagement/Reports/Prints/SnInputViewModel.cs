@@ -1,132 +1,127 @@
-using CYVIVO;
 using CYVIVO.Domain;
+using CYVIVO.ManagedProperty;
 using CYVIVO.ObjectModel;
 using System;
-using System.Linq.Expressions;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports.Prints
 {
     /// <summary>
-    /// One row stands for one unit of a material's usage. RowIndex is 1-based, and Sn is the only
-    /// field the operator fills in.
+    /// 序列号录入视图模型
     /// </summary>
-    [RootEntity]//对户可见实体
-    [Serializable]//支持序列化
+    [Serializable]
+    [RootEntity]
     [Label("序列号录入")]
     public class SnInputViewModel : ViewModel
     {
         /// <summary>
-        /// 属性 行号
+        /// 行序号
         /// </summary>
         [Label("行号")]
         public static readonly Property<int> RowIndexProperty = P<SnInputViewModel>.Register(e => e.RowIndex);
         /// <summary>
-        /// 属性 物料编码
+        /// One-based position assigned by BuildRows; it follows the order of the source materials
+        /// and repeats nothing across units.
+        /// </summary>
+        public int RowIndex
+        {
+            get => GetProperty(RowIndexProperty);
+            set => SetProperty(RowIndexProperty, value);
+        }
+
+        /// <summary>
+        /// 物料编码
         /// </summary>
         [Label("物料编码")]
         public static readonly Property<string> ItemCodeProperty = P<SnInputViewModel>.Register(e => e.ItemCode);
         /// <summary>
-        /// 属性 物料名称
+        /// Copied from the source material for display only; validation uses ItemId, not this code.
+        /// </summary>
+        public string ItemCode
+        {
+            get => GetProperty(ItemCodeProperty);
+            set => SetProperty(ItemCodeProperty, value);
+        }
+
+        /// <summary>
+        /// 物料名称
         /// </summary>
         [Label("物料名称")]
         public static readonly Property<string> ItemNameProperty = P<SnInputViewModel>.Register(e => e.ItemName);
+        public string ItemName
+        {
+            get => GetProperty(ItemNameProperty);
+            set => SetProperty(ItemNameProperty, value);
+        }
+
         /// <summary>
-        /// 属性 规格型号
+        /// 规格型号
         /// </summary>
         [Label("规格型号")]
         public static readonly Property<string> SpecificationModelProperty = P<SnInputViewModel>.Register(e => e.SpecificationModel);
+        public string SpecificationModel
+        {
+            get => GetProperty(SpecificationModelProperty);
+            set => SetProperty(SpecificationModelProperty, value);
+        }
+
         /// <summary>
-        /// 属性 用量
+        /// 用量
         /// </summary>
         [Label("用量")]
         public static readonly Property<decimal> UnitUsageProperty = P<SnInputViewModel>.Register(e => e.UnitUsage);
         /// <summary>
-        /// 属性 序列号
+        /// Holds the full usage of the material, not one; every row generated for that material
+        /// carries the same value.
+        /// </summary>
+        public decimal UnitUsage
+        {
+            get => GetProperty(UnitUsageProperty);
+            set => SetProperty(UnitUsageProperty, value);
+        }
+
+        /// <summary>
+        /// 序列号
         /// </summary>
         [Label("序列号")]
         public static readonly Property<string> SnProperty = P<SnInputViewModel>.Register(e => e.Sn);
         /// <summary>
-        /// 属性 物料ID
+        /// Empty until scanned; the dialog trims it before validation and clears it after a failed
+        /// check or a successful submit.
+        /// </summary>
+        public string Sn
+        {
+            get => GetProperty(SnProperty);
+            set => SetProperty(SnProperty, value);
+        }
+
+        /// <summary>
+        /// 物料ID
         /// </summary>
         [Label("物料ID")]
         public static readonly Property<double> ItemIdProperty = P<SnInputViewModel>.Register(e => e.ItemId);
         /// <summary>
-        /// 属性 工单ID
-        /// </summary>
-        [Label("工单ID")]
-        public static readonly Property<double> WorkOrderIdProperty = P<SnInputViewModel>.Register(e => e.WorkOrderId);
-
-        /// <summary>
-        /// 行号
-        /// </summary>
-        public int RowIndex
-        {
-            // This is set once in BuildRows, counting 1, 2, 3… across all materials, so it differs
-            // from the 0-based row handle the dialog uses.
-            get { return this.GetProperty(RowIndexProperty); }
-            set { this.SetProperty(RowIndexProperty, value); }
-        }
-        /// <summary>
-        /// 物料编码
-        /// </summary>
-        public string ItemCode
-        {
-            get { return this.GetProperty(ItemCodeProperty); }
-            set { this.SetProperty(ItemCodeProperty, value); }
-        }
-        /// <summary>
-        /// 物料名称
-        /// </summary>
-        public string ItemName
-        {
-            get { return this.GetProperty(ItemNameProperty); }
-            set { this.SetProperty(ItemNameProperty, value); }
-        }
-        /// <summary>
-        /// 规格型号
-        /// </summary>
-        public string SpecificationModel
-        {
-            get { return this.GetProperty(SpecificationModelProperty); }
-            set { this.SetProperty(SpecificationModelProperty, value); }
-        }
-        /// <summary>
-        /// 用量
-        /// </summary>
-        public decimal UnitUsage
-        {
-            // Each row holds the material's whole usage, not 1, so every row of the same material
-            // shows the same number.
-            get { return this.GetProperty(UnitUsageProperty); }
-            set { this.SetProperty(UnitUsageProperty, value); }
-        }
-        /// <summary>
-        /// 序列号
-        /// </summary>
-        public string Sn
-        {
-            // The dialog and the view config find this column by the field name "Sn", so renaming
-            // the property breaks editing and focus.
-            get { return this.GetProperty(SnProperty); }
-            set { this.SetProperty(SnProperty, value); }
-        }
-        /// <summary>
-        /// 物料ID
+        /// Compared with the label's item id in ValidateSn, so it must match the source material's
+        /// ItemId exactly.
         /// </summary>
         public double ItemId
         {
-            // This is copied from the material and passed to ValidateSn as the expected item.
-            get { return this.GetProperty(ItemIdProperty); }
-            set { this.SetProperty(ItemIdProperty, value); }
+            get => GetProperty(ItemIdProperty);
+            set => SetProperty(ItemIdProperty, value);
         }
+
         /// <summary>
         /// 工单ID
         /// </summary>
+        [Label("工单ID")]
+        public static readonly Property<double> WorkOrderIdProperty = P<SnInputViewModel>.Register(e => e.WorkOrderId);
+        /// <summary>
+        /// Set on every row to the dialog's work order; ValidateSn compares against the dialog
+        /// field rather than this copy.
+        /// </summary>
         public double WorkOrderId
         {
-            // Every row gets the same work order ID that was passed to the dialog.
-            get { return this.GetProperty(WorkOrderIdProperty); }
-            set { this.SetProperty(WorkOrderIdProperty, value); }
+            get => GetProperty(WorkOrderIdProperty);
+            set => SetProperty(WorkOrderIdProperty, value);
         }
     }
 }
