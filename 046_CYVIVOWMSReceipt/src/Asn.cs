@@ -1,134 +1,228 @@
-using System;
-using CYVIVO;
-using CYVIVO.ManagedProperty;
-using CYVIVO.ObjectModel;
-using CYVIVO.ObjectModel.Validation;
 using CYVIVO.Domain;
-using CYVIVO.Log;
+using CYVIVO.Domain.Validation;
+using CYVIVO.Logging;
+using CYVIVO.ManagedProperty;
 using CYVIVO.MetaModel;
-using CYVIVO.WMS.Receipt.OtherReceipt;
-using CYVIVO.Core;
-using CYVIVO.Inventory;
+using CYVIVO.ObjectModel;
 using CYVIVO.WMS.Common;
-using CYVIVO.WMS.Receipt;
-using CYVIVO.Items;
-using static CYVIVO.MetaModel.ColumnMeta;
-using CYVIVO.Common;
+using CYVIVO.WMS.Receipt.Configs;
+using CYVIVO.WMS.Receipt.Receipt.Configs;
+using System;
+using CYVIVO.Common.Configs;
+using System.Collections.Generic;
+using CYVIVO.WMS.Configs;
 
 namespace CYVIVO.WMS.Receipt
 {
     /// <summary>
-    /// 其他入库单
+    /// Root notice entity holding receipt lines, pallet records, bookings and delivery lines, each
+    /// loaded lazily on first access.
     /// </summary>
     [Serializable]
     [RootEntity]
-    [ConditionQueryType(typeof(OtherAsnCriteria))]
-    [DisplayMember("No")]
-    [Label("其他入库")]
-    public class OtherAsn : BaseAsn
+    [EntityWithConfig(typeof(AsnNoConfig))]
+    [EntityWithConfig(typeof(DepartmentConfig))]
+    [EntityWithConfig(typeof(AsnIsEnabelConfig))]
+    [EntityWithConfig(typeof(AsnUploapConfig))]
+    [ConditionQueryType(typeof(AsnCriteria))]
+    [EntityWithConfig(typeof(AsnProductDateVerifyConfig))]
+    [LabelAttribute("ASN管理")]
+    [DisplayMember(nameof(Asn.No))]
+    public class Asn : BaseAsn
     {
-        #region 构造函数
 
-        public OtherAsn() { }
+        [LabelAttribute("收货明细")]
+        public static readonly ListProperty<EntityList<AsnDetail>> AsnDetailListProperty = P<Asn>.RegisterList(e => e.AsnDetailList);
+        public EntityList<AsnDetail> AsnDetailList
+        { get { return GetLazyList(AsnDetailListProperty); } }
 
-        #endregion
+        [LabelAttribute("码盘明细")]
+        public static readonly ListProperty<EntityList<AsnDisk>> AsnDiskListProperty = P<Asn>.RegisterList(e => e.AsnDiskList);
+        public EntityList<AsnDisk> AsnDiskList
+        { get { return GetLazyList(AsnDiskListProperty); } }
 
-        #region 子对象容器属性
+        [LabelAttribute("预约信息")]
+        public static readonly ListProperty<EntityList<AsnSchedule>> AsnScheduleListProperty = P<Asn>.RegisterList(e => e.AsnScheduleList);
+        public EntityList<AsnSchedule> AsnScheduleList
+        { get { return GetLazyList(AsnScheduleListProperty); } }
 
-        /// <summary>
-        /// 到货明细
-        /// </summary>
-        [Label("收货明细")]
-        public static readonly ListProperty<EntityList<OtherAsnDetail>> AsnDetailListProperty = P<OtherAsn>.RegisterList(e => e.AsnDetailList);
-        /// <summary>
-        /// Detail, pallet, schedule and delivery lists load lazily; each is read from the database
-        /// only on first access.
-        /// </summary>
-        public EntityList<OtherAsnDetail> AsnDetailList
-        {
-            get { return GetLazyList(AsnDetailListProperty); }
-        }
+        [LabelAttribute("送货明细")]
+        public static readonly ListProperty<EntityList<AsnDeliveryDetail>> AsnDeliveryDetailListProperty = P<Asn>.RegisterList(e => e.AsnDeliveryDetailList);
+        public EntityList<AsnDeliveryDetail> AsnDeliveryDetailList
+        { get { return GetLazyList(AsnDeliveryDetailListProperty); } }
 
-        /// <summary>
-        /// 码盘明细
-        /// </summary>
-        [Label("码盘明细")]
-        public static readonly ListProperty<EntityList<OtherAsnDisk>> AsnDiskListProperty = P<OtherAsn>.RegisterList(e => e.AsnDiskList);
-        public EntityList<OtherAsnDisk> AsnDiskList
-        {
-            get { return GetLazyList(AsnDiskListProperty); }
-        }
 
         /// <summary>
-        /// Schedule lines have no label, so they carry the registered property name wherever a
-        /// label would be shown.
+        /// States that count as cancellable: audited, or collection, inspection or quality
+        /// inspection partly or fully done.
         /// </summary>
-        public static readonly ListProperty<EntityList<OtherAsnSchedule>> AsnScheduleListProperty = P<OtherAsn>.RegisterList(e => e.AsnScheduleList);
-        public EntityList<OtherAsnSchedule> AsnScheduleList
-        {
-            get { return GetLazyList(AsnScheduleListProperty); }
-        }
-        public static readonly ListProperty<EntityList<OtherAsnDeliveryDetail>> AsnDeliveryDetailListProperty = P<OtherAsn>.RegisterList(e => e.AsnDeliveryDetailList);
-        public EntityList<OtherAsnDeliveryDetail> AsnDeliveryDetailList
-        {
-            get { return GetLazyList(AsnDeliveryDetailListProperty); }
-        }
+        public static readonly List<AsnState> CancelState = new List<AsnState>() { AsnState.Audit, AsnState.PartCollect, AsnState.Collect, AsnState.PartInspection, AsnState.Inspection, AsnState.PartQuaInspection, AsnState.QuaInspection };
 
-        #endregion
-
-        #region 派生属性
         /// <summary>
-        ///有无明细
+        /// HasDetail and HasDelivery are runtime flags with no column in the Asn table.
         /// </summary>
-        [Label("有无明细")]
-        public static readonly Property<bool> HasDetailProperty =
-             P<OtherAsn>.Register(e => e.HasDetail);
-        /// <summary>
-        /// HasDetail and HasDelivery are kept in memory only; the config excludes them from
-        /// columns, so they must be filled by whoever loads the order.
-        /// </summary>
+        public static readonly Property<bool> HasDetailProperty = P<Asn>.Register(e => e.HasDetail);
         public bool HasDetail
         {
-            get { return GetProperty(HasDetailProperty); }
+            get { return (bool)GetProperty(HasDetailProperty); }
             set { SetProperty(HasDetailProperty, value); }
         }
-        /// <summary>
-        /// 有无送货单
-        /// </summary>
-        [Label("有无送货单")]
-        public static readonly Property<bool> HasDeliveryProperty =
-             P<OtherAsn>.Register(e => e.HasDelivery);
+        public static readonly Property<bool> HasDeliveryProperty = P<Asn>.Register(e => e.HasDelivery);
         public bool HasDelivery
         {
-            get { return GetProperty(HasDeliveryProperty); }
+            get { return (bool)GetProperty(HasDeliveryProperty); }
             set { SetProperty(HasDeliveryProperty, value); }
         }
-        #endregion
-    }
 
-    /// <summary>
-    /// 其他入库单配置
-    /// </summary>
-    internal class OtherAsnConfig : EntityConfig<OtherAsn>
+        /// <summary>
+        /// 设备台账
+        /// </summary>
+        [Label("设备台账")]
+        public static readonly Property<double?> EquipAccountIdProperty = P<Asn>.Register(e => e.EquipAccountId);
+        public double? EquipAccountId
+        {
+            get { return GetProperty(EquipAccountIdProperty); }
+            set { SetProperty(EquipAccountIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 错误信息
+        /// </summary>
+        [Label("错误信息")]
+        public static readonly Property<string> ErrMessageProperty = P<Asn>.Register(e => e.ErrMessage);
+        public string ErrMessage
+        {
+            get { return GetProperty(ErrMessageProperty); }
+            set { SetProperty(ErrMessageProperty, value); }
+        }
+
+        /// <summary>
+        /// 是否作废
+        /// </summary>
+        [Label("是否作废")]
+        public static readonly Property<bool> IsObsoleteProperty = P<Asn>.Register(e => e.IsObsolete);
+        public bool IsObsolete
+        {
+            get { return GetProperty(IsObsoleteProperty); }
+            set { SetProperty(IsObsoleteProperty, value); }
+        }
+
+        /// <summary>
+        /// 销售退货类型
+        /// </summary>
+        [Label("销售退货类型")]
+        public static readonly Property<string> SaleRetTypeProperty = P<Asn>.Register(e => e.SaleRetType);
+        public string SaleRetType
+        {
+            get { return GetProperty(SaleRetTypeProperty); }
+            set { SetProperty(SaleRetTypeProperty, value); }
+        }
+
+        /// <summary>
+        /// 最终客户
+        /// </summary>
+        [Label("最终客户")]
+        public static readonly Property<double?> FinalCustomerIdProperty = P<Asn>.Register(e => e.FinalCustomerId);
+        public double? FinalCustomerId
+        {
+            get { return GetProperty(FinalCustomerIdProperty); }
+            set { SetProperty(FinalCustomerIdProperty, value); }
+        }
+
+        /// <summary>
+        /// 是否免检
+        /// </summary>
+        [Label("是否免检")]
+        public static readonly Property<bool?> IsNotInspectionProperty = P<Asn>.Register(e => e.IsNotInspection);
+        public bool? IsNotInspection
+        {
+            get { return GetProperty(IsNotInspectionProperty); }
+            set { SetProperty(IsNotInspectionProperty, value); }
+        }
+
+        /// <summary>
+        /// 收货组织：即单据的组织（EnterpriseId）
+        /// </summary>
+        public double? ReceiveSiteId
+        {
+            get { return EnterpriseId; }
+        }
+
+        /// <summary>
+        /// 责任人
+        /// </summary>
+        [Label("责任人")]
+        public static readonly IRefIdProperty RepEmployeeIdProperty = P<Asn>.RegisterRefId(e => e.RepEmployeeId, ReferenceType.Normal);
+        public double? RepEmployeeId
+        {
+            get { return GetRefNullableId(RepEmployeeIdProperty); }
+            set { SetRefNullableId(RepEmployeeIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Resources.Employees.Employee> RepEmployeeProperty = P<Asn>.RegisterRef(e => e.RepEmployee, RepEmployeeIdProperty);
+        public CYVIVO.Resources.Employees.Employee RepEmployee
+        {
+            get { return GetRefEntity(RepEmployeeProperty); }
+            set { SetRefEntity(RepEmployeeProperty, value); }
+        }
+
+        /// <summary>
+        /// 责任部门
+        /// </summary>
+        [Label("责任部门")]
+        public static readonly IRefIdProperty RepWipResourceIdProperty = P<Asn>.RegisterRefId(e => e.RepWipResourceId, ReferenceType.Normal);
+        public double? RepWipResourceId
+        {
+            get { return GetRefNullableId(RepWipResourceIdProperty); }
+            set { SetRefNullableId(RepWipResourceIdProperty, value); }
+        }
+        public static readonly RefEntityProperty<CYVIVO.Resources.WipResources.WipResource> RepWipResourceProperty = P<Asn>.RegisterRef(e => e.RepWipResource, RepWipResourceIdProperty);
+        public CYVIVO.Resources.WipResources.WipResource RepWipResource
+        {
+            get { return GetRefEntity(RepWipResourceProperty); }
+            set { SetRefEntity(RepWipResourceProperty, value); }
+        }
+    }
+    internal class AsnConfig : EntityConfig<Asn>
     {
         protected override void ConfigMeta()
         {
-            // Other receipts share the Asn table with other receipt kinds rather than having their
-            // own.
             Meta.MapTable("Asn").MapAllProperties();
-            // Shipper name and remark are widened here, overriding the lengths the base receipt
-            // type would otherwise map.
-            this.Meta.Property(BaseAsn.ShipperNameProperty).ColumnMeta.HasLength(480);
-            this.Meta.Property(BaseAsn.RemarkProperty).ColumnMeta.HasLength(4000);
-            #region 映射成列
-            // These flags are computed values, so they are excluded from mapping to avoid needing
-            // columns in the Asn table.
-            this.Meta.Property(OtherAsn.HasDetailProperty).ColumnMeta.DontMapColumn();
-            this.Meta.Property(OtherAsn.HasDeliveryProperty).ColumnMeta.DontMapColumn();
-            #endregion
+            Meta.Property(BaseAsn.ShipperNameProperty).ColumnMeta.HasLength(480);
+            Meta.Property(BaseAsn.RemarkProperty).ColumnMeta.HasLength(4000);
+            Meta.Property(Asn.HasDetailProperty).DontMapColumn();
+            Meta.Property(Asn.HasDeliveryProperty).DontMapColumn();
+            // Composite index on warehouse and creation date.
+            Meta.IndexGroupOnProperties(BaseAsn.WarehouseIdProperty,DataEntity.CreateDateProperty);
+            Meta.EnablePhantoms();
+        }
+    }
 
-            // Phantom support keeps deleted receipts as phantoms instead of removing rows.
-            this.Meta.EnablePhantoms();
+    [CompiledPropertyDeclarer]
+    public static class AsnExtentionDetailProperty
+    {
+        /// <summary>
+        /// Serial-number list attached to Asn as an extension property instead of a declared
+        /// member.
+        /// </summary>
+        public static readonly ListProperty<EntityList<AsnSn>> AsnSnProperty = P<Asn>.RegisterExtensionList<EntityList<AsnSn>>(nameof(AsnSn), typeof(AsnExtentionDetailProperty));
+        public static EntityList<AsnSn> GetAsnSn(this Asn me)
+        {
+            return me.GetProperty(AsnSnProperty);
+        }
+
+        public static void SetAsnSn(this Asn me, EntityList<AsnSn> value)
+        {
+            // LoadProperty stores the list.
+            me.LoadProperty(AsnSnProperty, value);
+        }
+
+        internal class AsnExtentionDetailPropertyConfig : EntityConfig<Asn>
+        {
+            protected override void ConfigMeta()
+            {
+                // The serial list is a child list and has no column in the Asn table.
+                Meta.Property(AsnExtentionDetailProperty.AsnSnProperty).DontMapColumn();
+            }
         }
     }
 }
