@@ -24,7 +24,7 @@ namespace CYVIVO.WMS.INV.Count
     /// </summary>
     public partial class StockCountController : DomainController
     {
-        private sealed partial class abe
+        private sealed partial class LostStageAsnBuilder
         {
             /// <summary>
             /// Appends one receipt-notice line for a counted surplus, packed by the item's default
@@ -33,11 +33,11 @@ namespace CYVIVO.WMS.INV.Count
             /// </summary>
             internal void AddAsnDetail(StockCountDetail p)
             {
-                var itemPackageRule = gih.gif.packCtl.GetDefaultItemPackageRuleByItemId(p.ItemId);
+                var itemPackageRule = scope.source.packCtl.GetDefaultItemPackageRuleByItemId(p.ItemId);
                 // An item with no default package rule cannot be received, so the whole conversion
                 // stops here with a validation error naming the item code.
                 if (itemPackageRule == null) throw new ValidationException("物料【{0}】需要配置包装规则".L10nFormat(p.Item.Code));
-                var masterItemPackageRule = gih.gif.packCtl.GetMasterItemPackageRuleDetail(itemPackageRule.Id);//获取主要包装规则
+                var masterItemPackageRule = scope.source.packCtl.GetMasterItemPackageRuleDetail(itemPackageRule.Id);//获取主要包装规则
                 // A default rule without a master detail is reported with the same message, so the
                 // user sees one fix for both cases.
                 if (masterItemPackageRule == null) throw new ValidationException("物料【{0}】需要配置包装规则".L10nFormat(p.Item.Code));
@@ -46,7 +46,7 @@ namespace CYVIVO.WMS.INV.Count
                 AsnDetail asnDetail = new AsnDetail()
                 {
                     LineNo = (++lineNo).ToString(),
-                    OrderNo = gih.gif.bill.No,
+                    OrderNo = scope.source.bill.No,
                     ReceiveStorageLocation = slStage,
                     ItemId = p.ItemId,
                     Lot = AsnDetail.LotProperty.Name,

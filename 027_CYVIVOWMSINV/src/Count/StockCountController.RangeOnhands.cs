@@ -29,9 +29,9 @@ namespace CYVIVO.WMS.INV.Count
         /// <summary>
         /// 盘盈生成ASN明细时共用的状态：暂存库位、ASN、当前行号，以及单据与包装控制器
         /// </summary>
-        private sealed partial class abe
+        private sealed partial class LostStageAsnBuilder
         {
-            internal LostStageAsnScope gih;
+            internal LostStageAsnScope scope;
             internal StorageLocation slStage;
             internal Asn asn;
             internal int lineNo;
@@ -42,7 +42,7 @@ namespace CYVIVO.WMS.INV.Count
         /// </summary>
         private sealed class LostStageAsnScope
         {
-            internal LostStageAsnSource gif;
+            internal LostStageAsnSource source;
         }
 
         /// <summary>
