@@ -165,13 +165,9 @@ namespace CYVIVO.WMS.Receipt
         }
 
         /// <summary>
-        /// Builds one receipt line per group of remote lines. It returns the next unused line
-        /// number, which is also kept in context.
-        /// </summary>
-        /// <summary>
         /// AddAsnDetail 的上下文：送货单、物料、包装规则、暂存库位与当前行号
         /// </summary>
-        private struct ds
+        private struct AddAsnDetailContext
         {
             public List<RemoteAsnDTLEvent> hasLotDetails;
             public Asn asn;
@@ -183,7 +179,11 @@ namespace CYVIVO.WMS.Receipt
             public int lineNo;
         }
 
-        private int AddAsnDetail(bool isManageSn, List<RemoteAsnDTLEvent> data, ref ds context)
+        /// <summary>
+        /// Builds one receipt line per group of remote lines. It returns the next unused line
+        /// number, which is also kept in context.
+        /// </summary>
+        private int AddAsnDetail(bool isManageSn, List<RemoteAsnDTLEvent> data, ref AddAsnDetailContext context)
         {
             var logs = context.hasLotDetails.Select(p => p.SourceLot).Distinct().ToList();
             // ToDictionary throws if two lots share a code.

@@ -167,7 +167,7 @@ namespace CYVIVO.WMS.Receipt
                 // lineNo is passed by ref and also reassigned from the return value, so the second
                 // call continues numbering after the first.
                 // 批次明细的上下文，交给 AddAsnDetail 逐组生成收货明细
-                var context = new ds { hasLotDetails = hasLotDetails, asn = asn, itemList = itemList, itemPackageRules = itemPackageRules, itemPackageRuleDetails = itemPackageRuleDetails, itemStockDataDic = itemStockDataDic, stageLocation = stageLocation };
+                var context = new AddAsnDetailContext { hasLotDetails = hasLotDetails, asn = asn, itemList = itemList, itemPackageRules = itemPackageRules, itemPackageRuleDetails = itemPackageRuleDetails, itemStockDataDic = itemStockDataDic, stageLocation = stageLocation };
                 int HandleHasLot(bool isManageSn, List<RemoteAsnDTLEvent> data, ref int no)
                 {
                     context.lineNo = no;

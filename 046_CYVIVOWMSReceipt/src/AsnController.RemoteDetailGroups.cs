@@ -15,7 +15,7 @@ namespace CYVIVO.WMS.Receipt
         /// <summary>
         /// CreateAsnDetails 的上下文：送货单、物料、包装规则、暂存库位与当前行号
         /// </summary>
-        private struct dx
+        private struct CreateAsnDetailsContext
         {
             public Asn asn;
             public CYVIVO.Domain.EntityList<CYVIVO.Items.Item> itemList;
@@ -31,7 +31,7 @@ namespace CYVIVO.WMS.Receipt
         /// context.asn.AsnDetailList and advances context.lineNo once per detail. It returns the
         /// next unused line number, so a later call can continue the numbering.
         /// </summary>
-        private int CreateAsnDetails(bool isManageSn, List<CYVIVO.EventMessages.Receipt.RemoteAsnDTLEvent> data, ref dx context)
+        private int CreateAsnDetails(bool isManageSn, List<CYVIVO.EventMessages.Receipt.RemoteAsnDTLEvent> data, ref CreateAsnDetailsContext context)
         {
             List<CYVIVO.WMS.Receipt.Receipt.Models.NoLotGroupData> noLlotGroupList = null;
             // When serials are not managed, UDI is part of the grouping key, so lines with
