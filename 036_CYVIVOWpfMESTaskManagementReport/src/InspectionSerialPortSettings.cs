@@ -1,123 +1,191 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.IO.Ports;
-using System.Linq;
 using Newtonsoft.Json;
-using CYVIVO.Wpf.MES.TaskManagement.Reports;
+using CYVIVO.ObjectModel;
 
 namespace CYVIVO.Wpf.MES.TaskManagement.Reports
 {
-    #region 串口配置
+    /// <summary>
+    /// 串口奇偶校验（与 System.IO.Ports.Parity 值对应，便于界面直接绑定枚举）
+    /// </summary>
+    public enum SerialParity
+    {
+        /// <summary>无校验 None</summary>
+        [Label("无校验 None")]
+        None = 0,
+
+        /// <summary>奇校验 Odd</summary>
+        [Label("奇校验 Odd")]
+        Odd = 1,
+
+        /// <summary>偶校验 Even</summary>
+        [Label("偶校验 Even")]
+        Even = 2,
+
+        /// <summary>标记 Mark</summary>
+        [Label("标记 Mark")]
+        Mark = 3,
+
+        /// <summary>空格 Space</summary>
+        [Label("空格 Space")]
+        Space = 4
+    }
 
     /// <summary>
-    /// 数据项顺序配置（与串口配置共用同一配置文件夹）
-    /// 报文不传顺序、也不传设备类型，必须按「工单物料 + 工序 + 项目类别 + 项目名称」的组合维度记忆各自的顺序。
-    /// 同一设备只要工单/物料/工序不同，每种组合都独立一套顺序，互不牵连。
+    /// 串口停止位（与 System.IO.Ports.StopBits 值对应）
     /// </summary>
-    public class InspectionItemOrderSettings
+    public enum SerialStopBits
     {
-        private const string FileName = "InspectionItemOrder.json";
+        /// <summary>1</summary>
+        [Label("1")]
+        One = 1,
 
-        /// <summary>配置文件完整路径（与串口配置同目录）</summary>
+        /// <summary>2</summary>
+        [Label("2")]
+        Two = 2,
+
+        /// <summary>1.5</summary>
+        [Label("1.5")]
+        OnePointFive = 3
+    }
+
+    /// <summary>
+    /// 串口握手协议（与 System.IO.Ports.Handshake 值对应）
+    /// </summary>
+    public enum SerialHandshake
+    {
+        /// <summary>无 None</summary>
+        [Label("无 None")]
+        None = 0,
+
+        /// <summary>软件 XON/XOFF</summary>
+        [Label("软件 XON/XOFF")]
+        XOnXOff = 1,
+
+        /// <summary>硬件 RTS</summary>
+        [Label("硬件 RTS")]
+        RequestToSend = 2,
+
+        /// <summary>硬件+软件 RTS/XON</summary>
+        [Label("硬件+软件 RTS/XON")]
+        RequestToSendXOnXOff = 3
+    }
+
+    /// <summary>
+    /// 检测仪器串口参数，持久化到公共应用数据目录下的
+    /// %ProgramData%\SMOM\InspectionSerialPort.json
+    /// </summary>
+    public class InspectionSerialPortSettings
+    {
+        private const string FolderName = "SMOM";
+        private const string FileName = "InspectionSerialPort.json";
+
+        /// <summary>
+        /// 配置文件完整路径
+        /// </summary>
         public static string FilePath
         {
             get
             {
-                string folder = Path.GetDirectoryName(InspectionSerialPortSettings.FilePath);
-                return Path.Combine(folder, FileName);
+                // CommonApplicationData is shared by all users of the machine, so every account
+                // reads and writes the same settings.
+                var appDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
+                var folderPath = Path.Combine(appDataPath, FolderName);
+                return Path.Combine(folderPath, FileName);
+            }
+        }
+
+        public InspectionSerialPortSettings()
+        {
+            // These defaults are used whenever the file is missing, unreadable, or has invalid
+            // fields.
+            PortName = "COM3";
+            BaudRate = 9600;
+            DataBits = 8;
+            Parity = SerialParity.None;
+            StopBits = SerialStopBits.One;
+            Handshake = SerialHandshake.None;
+        }
+
+        /// <summary>串口 COM</summary>
+        public string PortName { get; set; }
+
+        /// <summary>波特率 bps</summary>
+        public int BaudRate { get; set; }
+
+        /// <summary>数据位 bits</summary>
+        public int DataBits { get; set; }
+
+        /// <summary>奇偶校验</summary>
+        public SerialParity Parity { get; set; }
+
+        /// <summary>停止位</summary>
+        public SerialStopBits StopBits { get; set; }
+
+        /// <summary>握手</summary>
+        public SerialHandshake Handshake { get; set; }
+
+        /// <summary>
+        /// 加载本地串口配置，配置文件不存在或读取失败时返回默认配置
+        /// </summary>
+        public static InspectionSerialPortSettings Load()
+        {
+            try
+            {
+                var path = FilePath;
+                if (!File.Exists(path))
+                    return new InspectionSerialPortSettings();
+                // If the JSON omits a property, Json.NET leaves the value set by the constructor,
+                // so missing keys keep their defaults.
+                var settings = JsonConvert.DeserializeObject<InspectionSerialPortSettings>(File.ReadAllText(path));
+                return settings == null ? new InspectionSerialPortSettings() : settings.Normalize();
+            }
+            catch (Exception)
+            {
+                // Any read or parse error silently falls back to the defaults; a corrupt file is
+                // not reported and is replaced on the next Save.
+                return new InspectionSerialPortSettings();
             }
         }
 
         /// <summary>
-        /// 顺序映射：key = 工单物料 + 工序（见 BuildKey），value = 该维度下已记忆的数据项标识列表（见 BuildItemKey）
+        /// 保存串口配置到本地
         /// </summary>
-        public Dictionary<string, List<string>> Orders { get; set; }
-
-        public InspectionItemOrderSettings()
-        {
-            this.Orders = new Dictionary<string, List<string>>();
-        }
-
-        /// <summary>构造【工单物料 + 工序】维度的键</summary>
-        public static string BuildKey(double? modelId, double? itemId, double? processId)
-        {
-            // A positive model id takes precedence over the item id. Example: (12, 7, 5) gives
-            // "M12|P5"; (null, 7, null) gives "I7|P0".
-            string source = (modelId != null && modelId.Value > 0) ? ("M" + modelId.Value) : ("I" + (itemId ?? 0));
-            return source + "|P" + (processId ?? 0);
-        }
-
-        /// <summary>构造数据项的唯一标识（项目类别 + 分隔符 + 项目名称）</summary>
-        public static string BuildItemKey(string category, string name)
-        {
-            // Nulls become empty strings. ("Size", "Length") gives "Size|Length", and (null, "A")
-            // gives the same key as ("", "A").
-            return (category ?? String.Empty) + "|" + (name ?? String.Empty);
-        }
-
-        /// <summary>从配置目录加载，没有或损坏则返回空配置</summary>
-        public static InspectionItemOrderSettings Load()
-        {
-            try
-            {
-                string path = InspectionItemOrderSettings.FilePath;
-                if (!File.Exists(path))
-                    return new InspectionItemOrderSettings();
-
-                string json = File.ReadAllText(path);
-                var settings = JsonConvert.DeserializeObject<InspectionItemOrderSettings>(json);
-                if (settings == null)
-                    return new InspectionItemOrderSettings();
-                // A file with "Orders": null would otherwise leave callers indexing a null
-                // dictionary.
-                if (settings.Orders == null)
-                    settings.Orders = new Dictionary<string, List<string>>();
-                return settings;
-            }
-            catch (Exception)
-            {
-                return new InspectionItemOrderSettings();
-            }
-        }
-
-        /// <summary>保存到配置目录</summary>
         public void Save()
         {
-            string path = InspectionItemOrderSettings.FilePath;
-            string folder = Path.GetDirectoryName(path);
-            if (!Directory.Exists(folder))
-                Directory.CreateDirectory(folder);
-
+            // Save does not catch errors; a failure to create the directory or write the file
+            // reaches the caller.
+            var path = FilePath;
+            var dir = Path.GetDirectoryName(path);
+            if (!Directory.Exists(dir))
+                Directory.CreateDirectory(dir);
             File.WriteAllText(path, JsonConvert.SerializeObject(this, Formatting.Indented));
         }
 
         /// <summary>
-        /// 取得某维度当前的顺序：以已记忆的顺序为基础，与当前批次合并
-        /// （已记忆但当前批次没有的项丢弃、当前批次新增的项追加在末尾）。无记忆时直接按当前批次原样返回。
+        /// 对加载出的配置做兜底，确保必要字段合法
         /// </summary>
-        public List<string> GetOrder(string key, IList<string> currentItemKeys)
+        private InspectionSerialPortSettings Normalize()
         {
-            // Example: saved [A, B, C] and current [C, D, A] give [A, C, D]. An empty saved list
-            // counts as no memory. The result is always a new list, never the stored one.
-            List<string> saved;
-            if (!this.Orders.TryGetValue(key, out saved) || saved == null || saved.Count == 0)
-                return new List<string>(currentItemKeys);
-
-            var existed = new HashSet<string>(currentItemKeys);
-            var result = saved.Where(k => existed.Contains(k)).Distinct().ToList();
-            result.AddRange(currentItemKeys.Where(k => !result.Contains(k)));
-            return result;
-        }
-
-        /// <summary>记录某维度下数据项的人工顺序</summary>
-        public void SetOrder(string key, IEnumerable<string> itemKeys)
-        {
-            // Stores a copy and replaces the previous order. Nothing is written to disk until
-            // Save.
-            this.Orders[key] = itemKeys.ToList();
+            var defaults = new InspectionSerialPortSettings();
+            if (string.IsNullOrWhiteSpace(PortName))
+                PortName = defaults.PortName;
+            // Only non-positive baud rates are replaced; any positive value is kept and checked
+            // only when the port opens.
+            if (BaudRate <= 0)
+                BaudRate = defaults.BaudRate;
+            // Accepted data bits are 5 to 8; anything else, such as 9 or 0, becomes 8.
+            if (DataBits < 5 || DataBits > 8)
+                DataBits = defaults.DataBits;
+            // The enum values are cast directly to the System.IO.Ports enums in Start, so an
+            // undefined number from the file is replaced here before that cast.
+            if (!Enum.IsDefined(typeof(SerialParity), Parity))
+                Parity = defaults.Parity;
+            if (!Enum.IsDefined(typeof(SerialStopBits), StopBits))
+                StopBits = defaults.StopBits;
+            if (!Enum.IsDefined(typeof(SerialHandshake), Handshake))
+                Handshake = defaults.Handshake;
+            return this;
         }
     }
-
-    #endregion
 }
