@@ -3,7 +3,7 @@ namespace CYVIVO
     /// <summary>
     /// 文本转换
     /// </summary>
-    public static class GroupW1Extensions
+    public static class TextConvertExtension
     {
         /// <summary>
         /// 转为 int?：空白或不是整数的文本为 null
