@@ -5,7 +5,7 @@ namespace CYVIVO.Domain.Validation
     /// <summary>
     /// 断言式校验：value.Is(expected).OrThrow("消息")
     /// </summary>
-    public static class GroupS2AssertExtension
+    public static class ValidationAssertExtension
     {
         /// <summary>值是否等于期望值</summary>
         public static bool Is<T>(this T value, T expected) => EqualityComparer<T>.Default.Equals(value, expected);
