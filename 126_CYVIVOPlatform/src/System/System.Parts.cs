@@ -30,7 +30,7 @@ namespace System
     /// <summary>
     /// 泛型字典扩展（可空键）：键为 null 或没有该键时为默认值
     /// </summary>
-    public static class GroupS2NullableKeyDictionaryExtension
+    public static class NullableKeyDictionaryExtension
     {
         /// <summary>可空键对应的值；字典或键为 null、或没有该键时返回 default</summary>
         public static TValue GetValue<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey? key) where TKey : struct
@@ -43,7 +43,7 @@ namespace System
     /// <summary>
     /// 取值转换：可空数值
     /// </summary>
-    public static class GroupS2ConvertExtension
+    public static class NullableNumberConvertExtension
     {
         /// <summary>转为 double?；null、DBNull 或空串为 null</summary>
         public static double? ToDoubleNullable(this object value)
