@@ -32,10 +32,10 @@ using Xunit;
 namespace CYVIVO.Tests
 {
     /// <summary>
-    /// 前两轮（新代码的缺陷、为部件写的枚举值）查出而未修的作业：带关键字的手持上架清单、MES 的产品入库收货请求、来料检验的阶段记录
+    /// 作业中的缺陷：带关键字的手持上架清单、MES 的产品入库收货请求、来料检验的阶段记录、波次与补货作业
     /// </summary>
     [Collection("DataTests")]
-    public class JobFaultTests2
+    public class ReceiptAndWaveJobFaultTests
     {
         private readonly string _tag = Guid.NewGuid().ToString("N").Substring(0, 8);
 
