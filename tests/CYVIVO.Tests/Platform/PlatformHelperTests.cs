@@ -17,7 +17,7 @@ namespace CYVIVO.Tests
     /// <summary>
     /// 平台帮助类：动态 IN 条件、日期格式、事件追踪、HTTP 帮助、类型层次、配置与服务解析
     /// </summary>
-    public class Plat3Tests
+    public class PlatformHelperTests
     {
         public class Row
         {
@@ -119,17 +119,17 @@ namespace CYVIVO.Tests
             finally { AppRuntime.Config = old; }
         }
 
-        public class Plat3Service { }
+        public class RegisteredService { }
 
         [Fact]
         public void ServiceResolver_ResolvesFromTheRuntimeContainer()
         {
-            var instance = new Plat3Service();
-            AppRuntime.Service.Register<Plat3Service>(instance);
+            var instance = new RegisteredService();
+            AppRuntime.Service.Register<RegisteredService>(instance);
 
-            Assert.Same(instance, ((IServiceResolver)AppRuntime.Service).Resolve<Plat3Service>());
-            Assert.Same(instance, IServiceResolver.Service.Resolve<Plat3Service>());
-            Assert.Same(instance, Resolver.Resolve<Plat3Service>());
+            Assert.Same(instance, ((IServiceResolver)AppRuntime.Service).Resolve<RegisteredService>());
+            Assert.Same(instance, IServiceResolver.Service.Resolve<RegisteredService>());
+            Assert.Same(instance, Resolver.Resolve<RegisteredService>());
         }
 
         private enum Shade { Red, Green, Blue }
