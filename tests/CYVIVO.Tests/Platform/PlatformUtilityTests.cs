@@ -11,9 +11,9 @@ using Xunit;
 namespace CYVIVO.Tests
 {
     /// <summary>
-    /// 平台补充：条件表达式组合、Scoped 服务、提交动作同义名、空值判断、字典取值、控制器事务声明、直接 SQL 行取值
+    /// 平台工具：条件表达式组合、Scoped 服务、提交动作同义名、空值判断、字典取值、控制器事务声明、直接 SQL 行取值
     /// </summary>
-    public class Plat4Tests
+    public class PlatformUtilityTests
     {
         public class Bill
         {
