@@ -17,33 +17,33 @@ namespace CYVIVO.Tests
     #region 测试用的实体、配置与服务
 
     [Serializable]
-    public class P5Bill : Entity
+    public class TypedMetaBill : Entity
     {
-        public static readonly Property<string> CodeProperty = P<P5Bill>.Register(e => e.Code);
+        public static readonly Property<string> CodeProperty = P<TypedMetaBill>.Register(e => e.Code);
         public string Code { get => GetProperty(CodeProperty); set => SetProperty(CodeProperty, value); }
     }
 
     [Serializable]
-    public class P5SaleBill : P5Bill
+    public class TypedMetaSaleBill : TypedMetaBill
     {
-        public static readonly Property<string> CustomerProperty = P<P5SaleBill>.Register(e => e.Customer);
+        public static readonly Property<string> CustomerProperty = P<TypedMetaSaleBill>.Register(e => e.Customer);
         public string Customer { get => GetProperty(CustomerProperty); set => SetProperty(CustomerProperty, value); }
 
-        public static readonly Property<string> NoteProperty = P<P5SaleBill>.Register(e => e.Note);
+        public static readonly Property<string> NoteProperty = P<TypedMetaSaleBill>.Register(e => e.Note);
         public string Note { get => GetProperty(NoteProperty); set => SetProperty(NoteProperty, value); }
     }
 
-    internal class P5BillConfig : EntityConfig<P5Bill>
+    internal class TypedMetaBillConfig : EntityConfig<TypedMetaBill>
     {
         // 基类的配置也作用于派生类的元数据
         protected override void ConfigMeta()
         {
-            Meta.MapTable("P5_BILL").MapAllProperties();
+            Meta.MapTable("TYPED_META_BILL").MapAllProperties();
             Meta.MapColumn(p => p.Code).HasLength(500);
         }
     }
 
-    internal class P5SaleBillConfig : EntityConfig<P5SaleBill>
+    internal class TypedMetaSaleBillConfig : EntityConfig<TypedMetaSaleBill>
     {
         protected override void ConfigMeta()
         {
@@ -52,69 +52,69 @@ namespace CYVIVO.Tests
         }
     }
 
-    public class P5DataProvider : RdbDataProvider
+    public class TestDataProvider : RdbDataProvider
     {
-        public const string ConnectionStringName = "Plat5Test";
+        public const string ConnectionStringName = "CYVIVOTest";
         protected override string ConnectionStringSettingName => ConnectionStringName;
     }
 
-    [DataProvider(typeof(P5DataProvider))]
-    public class P5Repository<T> : EntityRepository<T> where T : Entity { }
+    [DataProvider(typeof(TestDataProvider))]
+    public class TestRepository<T> : EntityRepository<T> where T : Entity { }
 
     [Serializable]
-    public class P5Customer : DataEntity
+    public class EagerLoadCustomer : DataEntity
     {
-        public static readonly Property<string> NameProperty = P<P5Customer>.Register(e => e.Name);
+        public static readonly Property<string> NameProperty = P<EagerLoadCustomer>.Register(e => e.Name);
         public string Name { get => GetProperty(NameProperty); set => SetProperty(NameProperty, value); }
     }
 
     [Serializable]
-    public class P5Order : DataEntity
+    public class EagerLoadOrder : DataEntity
     {
-        public static readonly Property<string> NoProperty = P<P5Order>.Register(e => e.No);
+        public static readonly Property<string> NoProperty = P<EagerLoadOrder>.Register(e => e.No);
         public string No { get => GetProperty(NoProperty); set => SetProperty(NoProperty, value); }
 
-        public static readonly IRefIdProperty CustomerIdProperty = P<P5Order>.RegisterRefId(e => e.CustomerId);
+        public static readonly IRefIdProperty CustomerIdProperty = P<EagerLoadOrder>.RegisterRefId(e => e.CustomerId);
         public double? CustomerId { get => GetRefNullableId(CustomerIdProperty); set => SetRefNullableId(CustomerIdProperty, value); }
-        public static readonly RefEntityProperty<P5Customer> CustomerProperty = P<P5Order>.RegisterRef(e => e.Customer, CustomerIdProperty);
-        public P5Customer Customer { get => GetRefEntity(CustomerProperty); set => SetRefEntity(CustomerProperty, value); }
+        public static readonly RefEntityProperty<EagerLoadCustomer> CustomerProperty = P<EagerLoadOrder>.RegisterRef(e => e.Customer, CustomerIdProperty);
+        public EagerLoadCustomer Customer { get => GetRefEntity(CustomerProperty); set => SetRefEntity(CustomerProperty, value); }
     }
 
-    internal class P5CustomerConfig : EntityConfig<P5Customer>
+    internal class EagerLoadCustomerConfig : EntityConfig<EagerLoadCustomer>
     {
-        protected override void ConfigMeta() => Meta.MapTable("P5_CUSTOMER").MapAllProperties();
+        protected override void ConfigMeta() => Meta.MapTable("EAGER_LOAD_CUSTOMER").MapAllProperties();
     }
 
-    internal class P5OrderConfig : EntityConfig<P5Order>
+    internal class EagerLoadOrderConfig : EntityConfig<EagerLoadOrder>
     {
         protected override void ConfigMeta()
         {
-            Meta.MapTable("P5_ORDER").MapAllProperties();
+            Meta.MapTable("EAGER_LOAD_ORDER").MapAllProperties();
             Meta.MapColumn(p => p.No).HasLength(40);
         }
     }
 
-    public class P5ScopedPart { }
+    public class ScopedPart { }
 
-    public class P5PortalService
+    public class ScopedPartPortalService
     {
         public virtual object[] ResolveTwice()
-            => new object[] { AppRuntime.Service.Resolve<P5ScopedPart>(), AppRuntime.Service.Resolve<P5ScopedPart>() };
+            => new object[] { AppRuntime.Service.Resolve<ScopedPart>(), AppRuntime.Service.Resolve<ScopedPart>() };
     }
 
     #endregion
 
     /// <summary>
-    /// 平台补充：数据门户每次调用一个服务范围、带类型的实体元数据、日期范围类型
+    /// 平台：数据门户每次调用一个服务范围、带类型的实体元数据、日期范围类型
     /// </summary>
-    public class Plat5Tests
+    public class PortalScopeAndTypedMetaTests
     {
         private static object[] CallResolveTwice()
         {
             var request = new DataPortalRequest
             {
-                ServiceName = typeof(P5PortalService).AssemblyQualifiedName,
-                Method = nameof(P5PortalService.ResolveTwice),
+                ServiceName = typeof(ScopedPartPortalService).AssemblyQualifiedName,
+                Method = nameof(ScopedPartPortalService.ResolveTwice),
                 ArgumentDeclareTypes = new string[0],
                 Arguments = new object[0],
                 Context = new HybridDictionary(),
@@ -127,7 +127,7 @@ namespace CYVIVO.Tests
         [Fact]
         public void DataPortalCall_SharesScopedServicesInsideOneCallOnly()
         {
-            AppRuntime.Service.Register<P5ScopedPart>(ServiceLifeStyle.Scoped);
+            AppRuntime.Service.Register<ScopedPart>(ServiceLifeStyle.Scoped);
 
             var first = CallResolveTwice();
             var second = CallResolveTwice();
@@ -140,13 +140,13 @@ namespace CYVIVO.Tests
         [Fact]
         public void TypedMeta_LambdaMappingOfBaseAndOwnConfigApplyToDerivedEntity()
         {
-            var meta = EntityConfig.GetMeta(typeof(P5SaleBill));
+            var meta = EntityConfig.GetMeta(typeof(TypedMetaSaleBill));
 
-            Assert.IsType<EntityMeta<P5SaleBill>>(meta);
-            Assert.Equal("P5_BILL", meta.TableMeta.TableName);
-            Assert.Equal(500, meta.Property(P5Bill.CodeProperty).ColumnMeta.DataTypeLength);
-            Assert.Equal(80, meta.Property(P5SaleBill.CustomerProperty).ColumnMeta.DataTypeLength);
-            Assert.Null(meta.Property(P5SaleBill.NoteProperty).ColumnMeta);
+            Assert.IsType<EntityMeta<TypedMetaSaleBill>>(meta);
+            Assert.Equal("TYPED_META_BILL", meta.TableMeta.TableName);
+            Assert.Equal(500, meta.Property(TypedMetaBill.CodeProperty).ColumnMeta.DataTypeLength);
+            Assert.Equal(80, meta.Property(TypedMetaSaleBill.CustomerProperty).ColumnMeta.DataTypeLength);
+            Assert.Null(meta.Property(TypedMetaSaleBill.NoteProperty).ColumnMeta);
             Assert.All(meta.EntityProperties, p => Assert.Same(meta, p.Owner));
         }
 
@@ -176,15 +176,15 @@ namespace CYVIVO.Tests
         {
             var cs = Environment.GetEnvironmentVariable("CYVIVO_TEST_DB");
             if (string.IsNullOrWhiteSpace(cs)) cs = "Server=127.0.0.1;Port=3306;Database=cyvivo_test;User ID=cyvivo;Password=cyvivo";
-            DbSetting.SetSetting(P5DataProvider.ConnectionStringName, cs);
-            using (var db = DbAccesserFactory.Create(P5DataProvider.ConnectionStringName))
-                foreach (var t in new[] { "P5_ORDER", "P5_CUSTOMER" }) db.ExecuteNonQuery("DROP TABLE IF EXISTS " + t);
-            DbMigrationRunner.MigrateTables(P5DataProvider.ConnectionStringName, new[] { typeof(P5Customer), typeof(P5Order) });
+            DbSetting.SetSetting(TestDataProvider.ConnectionStringName, cs);
+            using (var db = DbAccesserFactory.Create(TestDataProvider.ConnectionStringName))
+                foreach (var t in new[] { "EAGER_LOAD_ORDER", "EAGER_LOAD_CUSTOMER" }) db.ExecuteNonQuery("DROP TABLE IF EXISTS " + t);
+            DbMigrationRunner.MigrateTables(TestDataProvider.ConnectionStringName, new[] { typeof(EagerLoadCustomer), typeof(EagerLoadOrder) });
 
-            var acme = new P5Customer { Name = "Acme" };
+            var acme = new EagerLoadCustomer { Name = "Acme" };
             RF.Save(acme);
-            RF.Save(new P5Order { No = "A-1", CustomerId = acme.Id });
-            RF.Save(new P5Order { No = "A-2" });
+            RF.Save(new EagerLoadOrder { No = "A-1", CustomerId = acme.Id });
+            RF.Save(new EagerLoadOrder { No = "A-2" });
         }
 
         [Fact]
@@ -192,22 +192,22 @@ namespace CYVIVO.Tests
         {
             PrepareOrders();
 
-            var order = RF.Query<P5Order>().FirstOrDefault(o => o.No == "A-1", o => o.Customer);
+            var order = RF.Query<EagerLoadOrder>().FirstOrDefault(o => o.No == "A-1", o => o.Customer);
             Assert.Equal("A-1", order.No);
-            Assert.True(order.IsRefLoaded(P5Order.CustomerProperty));
+            Assert.True(order.IsRefLoaded(EagerLoadOrder.CustomerProperty));
             Assert.Equal("Acme", order.Customer.Name);
 
             // 按名称给出的预加载属性
-            var byName = RF.Query<P5Order>().Where(o => o.No == "A-1").FirstOrDefault(new EagerLoadOptions(true, "Customer"));
-            Assert.True(byName.IsRefLoaded(P5Order.CustomerProperty));
+            var byName = RF.Query<EagerLoadOrder>().Where(o => o.No == "A-1").FirstOrDefault(new EagerLoadOptions(true, "Customer"));
+            Assert.True(byName.IsRefLoaded(EagerLoadOrder.CustomerProperty));
 
             // 条件为空、按位置给出预加载选项
-            Assert.NotNull(RF.Query<P5Order>().Where(o => o.No == "A-2").FirstOrDefault<P5Order>((EagerLoadOptions)null));
-            var withOptions = RF.Query<P5Order>().Where(o => o.No == "A-1").FirstOrDefault(null, new EagerLoadOptions().LoadWith(P5Order.CustomerProperty));
-            Assert.True(withOptions.IsRefLoaded(P5Order.CustomerProperty));
+            Assert.NotNull(RF.Query<EagerLoadOrder>().Where(o => o.No == "A-2").FirstOrDefault<EagerLoadOrder>((EagerLoadOptions)null));
+            var withOptions = RF.Query<EagerLoadOrder>().Where(o => o.No == "A-1").FirstOrDefault(null, new EagerLoadOptions().LoadWith(EagerLoadOrder.CustomerProperty));
+            Assert.True(withOptions.IsRefLoaded(EagerLoadOrder.CustomerProperty));
 
-            Assert.Equal("Acme", EntityRepository.Find<P5Customer>().Single(c => c.Name == "Acme").Name);
-            Assert.Throws<InvalidOperationException>(() => EntityRepository.Find<P5Order>().Single(o => o.No.StartsWith("A")));
+            Assert.Equal("Acme", EntityRepository.Find<EagerLoadCustomer>().Single(c => c.Name == "Acme").Name);
+            Assert.Throws<InvalidOperationException>(() => EntityRepository.Find<EagerLoadOrder>().Single(o => o.No.StartsWith("A")));
         }
     }
 }
