@@ -83,7 +83,7 @@ namespace CYVIVO.Tests
         /// <summary>在应用下运行（编码段算法按应用模块的程序集查找）</summary>
         private static void WithApp(Action job)
         {
-            var app = new Plat6.P6App();
+            var app = new RepositoryMapping.TestApp();
             app.Modules.Add(new CYVIVO.WCS.Module());
             var previous = AppRuntime.App;
             if (previous == null) AppRuntime.App = app;
@@ -178,7 +178,7 @@ namespace CYVIVO.Tests
         /// </summary>
         private Employee PublishUnqualifiedAuditFlow()
         {
-            var app = new Plat6.P6App();
+            var app = new RepositoryMapping.TestApp();
             app.Modules.Add(new CYVIVO.AspNetCore.WorkFlow.Module());
             AppRuntime.App = app;
             AppRuntime.Service.AddElsa(elsa => elsa.AddActivitiesFromCyvivoModule());

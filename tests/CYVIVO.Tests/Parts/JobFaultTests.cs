@@ -44,7 +44,7 @@ namespace CYVIVO.Tests
         private static void WithModules(Action job)
         {
             if (!_sortIntercepted) { SortInterceptor.Intercept(); _sortIntercepted = true; }
-            var app = new Plat6.P6App();
+            var app = new RepositoryMapping.TestApp();
             app.Modules.Add(new CYVIVO.WCS.Module());
             var previous = AppRuntime.App;
             if (previous == null) AppRuntime.App = app;

@@ -79,7 +79,7 @@ namespace CYVIVO.Tests
                 return data;
             }
             // 053 模块注册 ICreateSo；编码段算法按应用模块所在的程序集查找（未启动服务端时临时给出）
-            var app = new Plat6.P6App();
+            var app = new RepositoryMapping.TestApp();
             var module = new CYVIVO.WMS.Shipment.Module();
             module.Initialize(app);
             app.Modules.Add(module);

@@ -15,7 +15,7 @@ namespace CYVIVO.Tests
         public void Each_algorithm_is_registered_once_though_the_modules_share_an_assembly()
         {
             PartTables.Migrate(typeof(NumberSegment));
-            var app = new Plat6.P6App();
+            var app = new RepositoryMapping.TestApp();
             app.Modules.Add(new CYVIVO.MES.Module());
             app.Modules.Add(new CYVIVO.WCS.Module());
             var previous = AppRuntime.App;

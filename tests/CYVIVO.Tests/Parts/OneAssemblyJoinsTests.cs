@@ -62,7 +62,7 @@ namespace CYVIVO.Tests
         /// <summary>在服务端的模块与给定设置下运行（设置为发布的 appsettings.json 加上 overrides）</summary>
         private static void WithServerModules(Action action, IDictionary<string, string> overrides = null, params Modules.DomainModule[] modules)
         {
-            var app = new Plat6.P6App();
+            var app = new RepositoryMapping.TestApp();
             app.Modules.Add(new CYVIVO.MES.Module());
             foreach (var module in modules) { module.Initialize(app); app.Modules.Add(module); }
             var previous = (AppRuntime.App, AppRuntime.Config);

@@ -369,7 +369,7 @@ namespace CYVIVO.Tests
                 return pusher;
             }
             // 072 按推送插件的程序集在应用的模块中找发送者
-            var app = new Plat6.P6App();
+            var app = new RepositoryMapping.TestApp();
             app.Modules.Add(new CYVIVO.SPC.Module());
             var previousApp = AppRuntime.App;
             AppRuntime.App = app;

@@ -27,7 +27,7 @@ namespace CYVIVO.Tests
                 // 保存物料时其他部件的提交处理写入的表
                 typeof(CYVIVO.Elec.Core.Electronics.ItemElectronics), typeof(CYVIVO.Elec.Core.Items.PcbItemProperty), typeof(CYVIVO.WMS.Common.ItemStorage), typeof(CYVIVO.WMS.Common.ItemStockData), typeof(CYVIVO.WMS.ItemBatchProgram));
             // 保存后回显明细时取工单工序：由 095 模块注册的服务给出
-            new CYVIVO.MES.Module().Initialize(new Plat6.P6App());
+            new CYVIVO.MES.Module().Initialize(new RepositoryMapping.TestApp());
         }
 
         [Fact]

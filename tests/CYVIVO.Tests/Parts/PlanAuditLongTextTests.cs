@@ -47,7 +47,7 @@ namespace CYVIVO.Tests
         /// <summary>079 的模块按设置 Log.EnableEntityLog 登记实体提交的日志并启动其写入（在服务器上由启动时的模块初始化做）</summary>
         private static readonly Lazy<bool> _entityLog = new Lazy<bool>(() =>
         {
-            OutsideServer.WithSettings(new Dictionary<string, string> { ["Log.EnableEntityLog"] = "true" }, () => new CYVIVO.Diagnostics.Module().Initialize(new Plat6.P6App()));
+            OutsideServer.WithSettings(new Dictionary<string, string> { ["Log.EnableEntityLog"] = "true" }, () => new CYVIVO.Diagnostics.Module().Initialize(new RepositoryMapping.TestApp()));
             return true;
         });
 

@@ -110,7 +110,7 @@ namespace CYVIVO.Tests
             try
             {
                 // 单号规则经应用模块的程序集找编码算法
-                if (AppRuntime.App == null) { var app = new Plat6.P6App(); app.Modules.Add(new CYVIVO.WCS.Module()); AppRuntime.App = app; }
+                if (AppRuntime.App == null) { var app = new RepositoryMapping.TestApp(); app.Modules.Add(new CYVIVO.WCS.Module()); AppRuntime.App = app; }
                 var rule = AppRuntime.Service.Resolve<CYVIVO.Core.Common.NumberRuleExtController>().CreateFormNoNumberRule("XJ" + key, "XJ" + key, 4);
                 var configs = AppRuntime.Service.Resolve<CYVIVO.Common.Configs.ConfigController>();
                 var config = configs.Get(typeof(CYVIVO.Common.Configs.CommonConfigs.NoConfig).GetQualifiedName(), typeof(PatrolInspBill).GetQualifiedName())

@@ -55,7 +55,7 @@ namespace CYVIVO.Tests
             AppRuntime.Config = new AppConfig(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["CyvivoQueueConnectionString"] = rabbit }).Build());
             try
             {
-                new CYVIVO.Queue.Module().Initialize(new Plat6.P6App());
+                new CYVIVO.Queue.Module().Initialize(new RepositoryMapping.TestApp());
                 Assert.IsType<CYVIVO.Queue.RabbitMqEventBus>(AppRuntime.MQueueEventBus);
 
                 // 076 的数据同步推送（调度服务器上的监听不自动确认）：未确认的消息再投递一次
@@ -99,7 +99,7 @@ namespace CYVIVO.Tests
         [Fact]
         public void A_razor_script_renders_its_model_again_with_each_new_model_and_leaves_an_empty_template_as_it_is()
         {
-            new CYVIVO.Script.Module().Initialize(new Plat6.P6App());
+            new CYVIVO.Script.Module().Initialize(new RepositoryMapping.TestApp());
             var script = AppRuntime.Service.Resolve<IRazorScript>();
             var template = "SPC 异常 @Model.Value：@foreach (var i in Model.AlertInfoList) {<text>@i.Name=@i.Value;</text>}";
 
@@ -133,7 +133,7 @@ namespace CYVIVO.Tests
                     new ViolateRulePusher { Name = "预警时间", Value = "2024-05-01 09:00" },
                 }
             };
-            var app = new Plat6.P6App();
+            var app = new RepositoryMapping.TestApp();
             app.Modules.Add(new CYVIVO.SPC.Module());
             var previousApp = AppRuntime.App;
             var previousLogger = AppRuntime.Logger;

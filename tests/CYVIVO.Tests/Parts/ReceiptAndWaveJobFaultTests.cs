@@ -84,7 +84,7 @@ namespace CYVIVO.Tests
             var request = new RemoteAsnEvent { OrderType = (int)OrderType.ProductIn, DeliveryDate = DateTime.Now, WarehouseId = warehouse.Id, RequireNo = "IN" + _tag, ReceiveQty = 6 };
             request.DetailList.Add(new RemoteAsnDTLEvent { ItemId = item.Id, ExpectQty = 6, SN = "SN" + _tag });
 
-            var app = new Plat6.P6App();
+            var app = new RepositoryMapping.TestApp();
             app.Modules.Add(new CYVIVO.WCS.Module());
             var previous = AppRuntime.App;
             if (previous == null) AppRuntime.App = app;

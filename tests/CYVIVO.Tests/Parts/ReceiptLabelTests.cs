@@ -64,7 +64,7 @@ namespace CYVIVO.Tests
         {
             // 编码规则的算法按应用模块所在的程序集查找（未启动服务端时临时给出）
             var previous = AppRuntime.App;
-            if (previous == null) AppRuntime.App = new Plat6.P6App { Modules = { new CYVIVO.WCS.Module() } };
+            if (previous == null) AppRuntime.App = new RepositoryMapping.TestApp { Modules = { new CYVIVO.WCS.Module() } };
             try { MakeBatchLabels(); }
             finally { AppRuntime.App = previous; }
         }

@@ -98,7 +98,7 @@ namespace CYVIVO.Tests
         [Fact]
         public void Every_job_class_of_the_build_is_available()
         {
-            var app = new Plat6.P6App();
+            var app = new RepositoryMapping.TestApp();
             app.Modules.Add(new CYVIVO.MES.Module());
             var previous = AppRuntime.App;
             AppRuntime.App = app;

@@ -35,7 +35,7 @@ namespace CYVIVO.Tests
         public WcsInstructFinishTests()
         {
             PartTables.Migrate(typeof(InstructOperate), typeof(TaskInstruct), typeof(TaskManagement), typeof(TaskOperator), typeof(Pile), typeof(Employee), typeof(LotLpnOnhand), typeof(CYVIVO.WMS.Common.WareHouseExt));
-            new CYVIVO.WCS.Module().Initialize(new Plat6.P6App());
+            new CYVIVO.WCS.Module().Initialize(new RepositoryMapping.TestApp());
         }
 
         [Fact]

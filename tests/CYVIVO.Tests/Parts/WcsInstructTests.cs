@@ -31,7 +31,7 @@ namespace CYVIVO.Tests
         {
             PartTables.Migrate(typeof(InstructOperate), typeof(TaskInstruct), typeof(TaskManagement), typeof(Pile), typeof(CYVIVO.WMS.Common.WareHouseExt));
             // IInstruct 由 029 模块注册为 WcsCommonController（未启动服务端时由测试初始化该模块）
-            new CYVIVO.WCS.Module().Initialize(new Plat6.P6App());
+            new CYVIVO.WCS.Module().Initialize(new RepositoryMapping.TestApp());
         }
 
         [Fact]

@@ -38,7 +38,7 @@ namespace CYVIVO.Tests
                 // 保存物料时其他部件的提交处理写入的表
                 typeof(CYVIVO.Elec.Core.Electronics.ItemElectronics), typeof(CYVIVO.Elec.Core.Items.PcbItemProperty), typeof(ItemStorage), typeof(ItemStockData), typeof(CYVIVO.WMS.ItemBatchProgram));
             // IInstruct 等由 029 模块注册（未启动服务端时由测试初始化该模块）
-            new CYVIVO.WCS.Module().Initialize(new Plat6.P6App());
+            new CYVIVO.WCS.Module().Initialize(new RepositoryMapping.TestApp());
         }
 
         /// <summary>收货：ASN 明细已收到托盘 lpn，按收货的做法为它建上架任务（建议库位即物料在该仓的默认库位）</summary>

@@ -44,7 +44,7 @@ namespace CYVIVO.Tests
             PartTables.Migrate(typeof(FlowDefinition), typeof(FlowInstance), typeof(FlowTask), typeof(FlowProcessRecord), typeof(WorkFlowTaskAttachment),
                 typeof(IqcBill), typeof(FailedListAudit), typeof(CYVIVO.QMS.ItemInspCharacteristicses.ItemInspCharacteristics), typeof(Employee), typeof(CYVIVO.Common.Employees.Employee), typeof(CYVIVO.Common.Organizations.Organization), typeof(CYVIVO.Warehouses.WarehouseEmployee),
                 typeof(ConfigDetail), typeof(NumberRule), typeof(NumberRuleDetail), typeof(NumberSegment));
-            var app = new Plat6.P6App();
+            var app = new RepositoryMapping.TestApp();
             app.Modules.Add(new CYVIVO.AspNetCore.WorkFlow.Module());
             AppRuntime.App = app;
             AppRuntime.Service.AddElsa(elsa => elsa.AddActivitiesFromCyvivoModule());

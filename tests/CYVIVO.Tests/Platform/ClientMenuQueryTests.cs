@@ -39,7 +39,7 @@ namespace CYVIVO.Tests.ClientMenuQuery
             // 119 登记的用户模块
             var module = new WPFModuleMeta { Label = "用户", EntityType = typeof(User), IsOnlyAdmin = true };
             CommonModel.Modules.AddModules(module);
-            var app = new Plat6.P6App();
+            var app = new RepositoryMapping.TestApp();
             app.Modules.Add(new ClientMenuTestModule());
             var previous = AppRuntime.App;
             AppRuntime.App = app;
