@@ -317,11 +317,11 @@ namespace CYVIVO.IQC.ResidentBills
             {
                 // This guards the same child case when MergeState was not set to Merged.
                 if (bill.MasterBillId != null && bill.IsMerge) return;
-                bool flag1 = bill.DetailList.All(p => p.InspectionResult == null);
-                bool flag2 = bill.DetailList.Any(p => p.IsEnable);
+                bool noDetailResult = bill.DetailList.All(p => p.InspectionResult == null);
+                bool anyDetailEnabled = bill.DetailList.Any(p => p.IsEnable);
                 // If no detail has a result yet and at least one is enabled, the bill result stays
                 // open.
-                if (flag1 && flag2)
+                if (noDetailResult && anyDetailEnabled)
                     bill.InspectionResult = null;
                 else if (bill.DetailList.Any(p => p.IsEnable && p.InspectionResult == InspectionResult.Fail))
                 {
