@@ -320,29 +320,29 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                     var value2 = pivotCellBaseEventArgs.GetCellValue(columnIndex, rowIndex - 2);
                     double num = 0;
 
-                    double num2 = 0;
-                    double num3 = 0;
+                    double numerator = 0;
+                    double denominator = 0;
                     // If either cell is null, both numbers stay 0 and the text is "0%". A value
                     // that fails to parse also counts as 0, and a 0 denominator skips the
                     // division.
                     if (value1 != null && value2 != null)
                     {
-                        double.TryParse(value1.ToString(), out num2);
-                        double.TryParse(value2.ToString(), out num3);
+                        double.TryParse(value1.ToString(), out numerator);
+                        double.TryParse(value2.ToString(), out denominator);
                         // The larger of the two cells above is used as the denominator and the
                         // smaller as the numerator, so the result is at most 100% whichever row
                         // order the layout produces. Example: 45 and 50 give 45 / 50 = 0.9, shown
                         // as "90%". Rounding to 4 places before multiplying keeps two decimals, so
                         // 0.12345 is shown as "12.35%".
-                        var numnew = Math.Max(num3, num2);   //获取最大值 作为比率的分母
-                        var numold = Math.Min(num3, num2);
-                        num3 = numnew;
-                        num2 = numold;
+                        var numnew = Math.Max(denominator, numerator);   //获取最大值 作为比率的分母
+                        var numold = Math.Min(denominator, numerator);
+                        denominator = numnew;
+                        numerator = numold;
                     }
-                    if (num3 != 0)
+                    if (denominator != 0)
                     {
                         //计算比率
-                        num = Math.Round((num2 / num3), 4) * 100;
+                        num = Math.Round((numerator / denominator), 4) * 100;
                     }
                     e.DisplayText = $"{num}%";
                 }
