@@ -492,14 +492,14 @@ namespace CYVIVO.WMS.INV.Adjust
             // Null strings are replaced by the empty string before hashing so that GetHashCode is
             // never called on null. Null and empty then share a hash, which is allowed because
             // Equals still separates them.
-            var temp1 = obj.Lpn.IsNullOrEmpty() ? string.Empty : obj.Lpn;
-            var temp2 = obj.StorerCode.IsNullOrEmpty() ? string.Empty : obj.StorerCode;
-            var temp3 = obj.ProjectNo.IsNullOrEmpty() ? string.Empty : obj.ProjectNo;
+            var lpn = obj.Lpn.IsNullOrEmpty() ? string.Empty : obj.Lpn;
+            var storerCode = obj.StorerCode.IsNullOrEmpty() ? string.Empty : obj.StorerCode;
+            var projectNo = obj.ProjectNo.IsNullOrEmpty() ? string.Empty : obj.ProjectNo;
             // XOR does not depend on operand order, so the order of the fields in this expression
             // does not change the result.
-            return obj.ItemId.GetHashCode() ^ obj.LotId.GetHashCode() ^ temp1.GetHashCode()
-                ^ obj.StorageLocationId.GetHashCode() ^ temp2.GetHashCode()
-               ^ temp3.GetHashCode() ^ obj.OnhandState.GetHashCode();
+            return obj.ItemId.GetHashCode() ^ obj.LotId.GetHashCode() ^ lpn.GetHashCode()
+                ^ obj.StorageLocationId.GetHashCode() ^ storerCode.GetHashCode()
+               ^ projectNo.GetHashCode() ^ obj.OnhandState.GetHashCode();
         }
     }
 }
