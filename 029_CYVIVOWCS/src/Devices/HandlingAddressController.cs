@@ -120,9 +120,9 @@ namespace CYVIVO.WCS.Devices
                     {
                         // Both strings must contain a ':' here. Without one, index [1] throws.
                         var temp = p.Split(':')[1].Split('_');
-                        var temp2 = code.Split(':')[1].Split('_');
+                        var codeSegments = code.Split(':')[1].Split('_');
                         // If the segment counts differ, the address cannot match.
-                        if (temp.Length == temp2.Length)
+                        if (temp.Length == codeSegments.Length)
                         {
                             rst = true;
                             for (int i = 0; i < temp.Length; i++)
@@ -131,7 +131,7 @@ namespace CYVIVO.WCS.Devices
                                 // of code.
                                 if (rst == true &&
                                     temp[i] != string.Empty &&
-                                    temp[i] != temp2[i])
+                                    temp[i] != codeSegments[i])
                                 {
                                     rst = false;
                                     break;
