@@ -102,11 +102,11 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.FunctionUIs
             var ctlBottom = dialogContent.GetLogicalChild<DevExpress.Xpf.Core.XPFItemsControl>();
             foreach (var p in ctlBottom.Items)
             {
-                var temp1 = p as DevExpress.Xpf.Core.SimpleButton;
-                if (temp1 != null)
+                var button = p as DevExpress.Xpf.Core.SimpleButton;
+                if (button != null)
                 {
-                    temp1.Height = 50;
-                    temp1.Width = 120;
+                    button.Height = 50;
+                    button.Width = 120;
                 }
             }
         }
