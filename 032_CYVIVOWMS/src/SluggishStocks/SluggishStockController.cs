@@ -283,19 +283,19 @@ namespace CYVIVO.WMS.SluggishStocks
         private decimal? getPriceSale(QualityState qualityState, int sluggishDays, decimal? priceInit)
         {
             //以下是Ng或PartOk公式的取值
-            int num15 = 20;
+            int ngHighPrice = 20;
             int num10 = 10;
-            int num9 = 9;
-            int num7 = 7;
-            int num4 = 4;
+            int ngHighFloor = 9;
+            int ngMidFloor = 7;
+            int ngLowFloor = 4;
 
             //以下是Ok公式的取值
-            int num35 = 35;
-            int num25 = 25;
-            int num15_1 = 15;
-            int num12 = 12;
-            int num8 = 8;
-            int num5 = 5;
+            int okTopPrice = 35;
+            int okHighPrice = 25;
+            int okMidPrice = 15;
+            int okTopFloor = 12;
+            int okMidFloor = 8;
+            int okLowFloor = 5;
 
             decimal? price = null;
             // Zero counts the same as missing here, so the caller gets null, not 0.
@@ -336,12 +336,12 @@ namespace CYVIVO.WMS.SluggishStocks
                 }
                 else if (sluggishDays > 420)
                 {
-                    if (priceInit >= num15)
+                    if (priceInit >= ngHighPrice)
                     {
                         price = new decimal(9);
                     }
 
-                    if (priceInit >= num10 && priceInit < num15)
+                    if (priceInit >= num10 && priceInit < ngHighPrice)
                     {
                         price = new decimal(7);
                     }
@@ -357,17 +357,17 @@ namespace CYVIVO.WMS.SluggishStocks
                 // days gives 8 × 0.4 = 3.2, which is raised to 4 because 8 is below num10.
                 if (sluggishDays <= 420)
                 {
-                    if (priceInit >= num15 && price < num9)
+                    if (priceInit >= ngHighPrice && price < ngHighFloor)
                     {
                         price = 9;
                     }
 
-                    if (priceInit >= num10 && priceInit < num15 && price < num7)
+                    if (priceInit >= num10 && priceInit < ngHighPrice && price < ngMidFloor)
                     {
                         price = 7;
                     }
 
-                    if (priceInit < num10 && price < num4)
+                    if (priceInit < num10 && price < ngLowFloor)
                     {
                         price = 4;
                     }
@@ -406,48 +406,48 @@ namespace CYVIVO.WMS.SluggishStocks
                 }
                 else if (sluggishDays > 420)
                 {
-                    if (priceInit >= num35)
+                    if (priceInit >= okTopPrice)
                     {
                         price = new decimal(12);
                     }
 
-                    if (priceInit >= num25 && priceInit < num35)
+                    if (priceInit >= okHighPrice && priceInit < okTopPrice)
                     {
                         price = new decimal(10);
                     }
 
-                    if (priceInit >= num15_1 && priceInit < num25)
+                    if (priceInit >= okMidPrice && priceInit < okHighPrice)
                     {
                         price = new decimal(8);
                     }
 
-                    if (priceInit < num15_1)
+                    if (priceInit < okMidPrice)
                     {
                         price = new decimal(5);
                     }
                 }
 
                 // For example, Ok at 30 and 200 days gives 30 × 0.7 = 21, which stays 21 because
-                // it is above the 10 floor for the num25 to num35 tier. Ok at 12 and 400 days
+                // it is above the 10 floor for the okHighPrice to okTopPrice tier. Ok at 12 and 400 days
                 // gives 4.8, which is raised to 5.
                 if (sluggishDays <= 420)
                 {
-                    if (priceInit >= num35 && price < num12)
+                    if (priceInit >= okTopPrice && price < okTopFloor)
                     {
                         price = 12;
                     }
 
-                    if (priceInit >= num25 && priceInit < num35 && price < num10)
+                    if (priceInit >= okHighPrice && priceInit < okTopPrice && price < num10)
                     {
                         price = num10;
                     }
 
-                    if (priceInit >= num15_1 && priceInit < num25 && price < num8)
+                    if (priceInit >= okMidPrice && priceInit < okHighPrice && price < okMidFloor)
                     {
                         price = 8;
                     }
 
-                    if (priceInit < num15_1 && price < num5)
+                    if (priceInit < okMidPrice && price < okLowFloor)
                     {
                         price = 5;
                     }
@@ -487,12 +487,12 @@ namespace CYVIVO.WMS.SluggishStocks
                 }
                 else if (sluggishDays > 420)
                 {
-                    if (priceInit >= num15)
+                    if (priceInit >= ngHighPrice)
                     {
                         price = new decimal(9);
                     }
 
-                    if (priceInit >= num10 && priceInit < num15)
+                    if (priceInit >= num10 && priceInit < ngHighPrice)
                     {
                         price = new decimal(7);
                     }
@@ -505,17 +505,17 @@ namespace CYVIVO.WMS.SluggishStocks
 
                 if (sluggishDays <= 420)
                 {
-                    if (priceInit >= num15 && price < num9)
+                    if (priceInit >= ngHighPrice && price < ngHighFloor)
                     {
                         price = 9;
                     }
 
-                    if (priceInit >= num10 && priceInit < num15 && price < num7)
+                    if (priceInit >= num10 && priceInit < ngHighPrice && price < ngMidFloor)
                     {
                         price = 7;
                     }
 
-                    if (priceInit < num10 && price < num4)
+                    if (priceInit < num10 && price < ngLowFloor)
                     {
                         price = 4;
                     }
