@@ -59,10 +59,10 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 if (p.AsnNo == lowLabel.AsnNo)
                 {
                     global::System.Nullable<double> num = p.SourceId;
-                    global::System.Nullable<double> num2 = lowLabel.SourceId;
+                    global::System.Nullable<double> lowLabelSourceId = lowLabel.SourceId;
                     // Lifted nullable equality written out by hand: the values must match and both
                     // must have or lack a value.
-                    c = !(num.GetValueOrDefault() == num2.GetValueOrDefault() & num.HasValue == num2.HasValue);
+                    c = !(num.GetValueOrDefault() == lowLabelSourceId.GetValueOrDefault() & num.HasValue == lowLabelSourceId.HasValue);
                 }
                 else
                 {
@@ -79,9 +79,9 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             {
                 global::System.Nullable<double> warehouseId = f.WarehouseId;
                 double num = warehouseId.GetValueOrDefault();
-                global::System.Nullable<double> num2 = warehouseId;
-                double num3 = this.warehouseId;
-                return !(num == num3 & num2.HasValue);
+                global::System.Nullable<double> labelWarehouseId = warehouseId;
+                double contextWarehouseId = this.warehouseId;
+                return !(num == contextWarehouseId & labelWarehouseId.HasValue);
             }
         }
 
