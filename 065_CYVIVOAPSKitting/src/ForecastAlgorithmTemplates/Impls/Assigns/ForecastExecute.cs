@@ -218,10 +218,10 @@ namespace CYVIVO.APS.Kitting.ForecastAlgorithmTemplates.Impls.Assigns
                     if (forwardOffsets != null && forwardOffsets.Value != 0)
                     {
                         int? temp = forwardOffsets * 7;
-                        int? temp1 = dayOfWeek;
+                        int? weekdayNumber = dayOfWeek;
                         // Widens the range back to the Monday. Example: from a Wednesday (3) with
                         // one week, 7 + 3 - 1 = 9 days.
-                        forwardOffsets = (temp + temp1 - 1);
+                        forwardOffsets = (temp + weekdayNumber - 1);
                         if (delivery.Date.AddDays(-1 * forwardOffsets.Value) < DateTime.Today)
                         {
                             forwardOffsets = (delivery.Date - DateTime.Today).Days;
@@ -234,8 +234,8 @@ namespace CYVIVO.APS.Kitting.ForecastAlgorithmTemplates.Impls.Assigns
                         // Runs to the end of the week counted from Sunday. Example: from a
                         // Wednesday with one week, 14 - 3 = 11 days.
                         int? temp = (backwardOffsets + 1) * 7;
-                        int? temp1 = dayOfWeek;
-                        backwardOffsets = (temp - temp1);
+                        int? weekdayNumber = dayOfWeek;
+                        backwardOffsets = (temp - weekdayNumber);
                     }
 
                     break;
