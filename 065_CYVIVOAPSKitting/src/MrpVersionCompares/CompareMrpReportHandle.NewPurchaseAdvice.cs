@@ -197,22 +197,22 @@ namespace CYVIVO.APS.Kitting.MrpVersionCompares
         }
 
         /// <summary>
-        /// Returns str1 when the strings are equal. Otherwise it returns both strings joined by
+        /// Returns firstValue when the strings are equal. Otherwise it returns both strings joined by
         /// ChangeKey and sets isChange. The comparison is ordinal, so "1.0" and "1" count as
         /// different.
         /// </summary>
-        protected string GenerateChangeString(string str1, string str2, out bool isChange)
+        protected string GenerateChangeString(string firstValue, string secondValue, out bool isChange)
         {
-            if (str1 != str2)
+            if (firstValue != secondValue)
             {
                 isChange = true;
-                var ret = str1 + ChangeKey + str2;
+                var ret = firstValue + ChangeKey + secondValue;
                 return ret;
             }
             else
             {
                 isChange = false;
-                return str1;
+                return firstValue;
             }
         }
 
