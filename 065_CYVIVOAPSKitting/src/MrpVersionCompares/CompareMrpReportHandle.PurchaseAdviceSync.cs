@@ -94,7 +94,7 @@ public partial class CompareMrpReportHandle
             var dicSource4 = isPre ? DicStockSource1 : DicStockSource2;
             // Stock demand has no order code, so it is keyed by item, leaf item and then the exact
             // RequireDate.
-            if (dicSource4.TryGetValue(relationItemKey, out Dictionary<string, Dictionary<DateTime, List<MrpHisallAnalysisModel>>> temp2) && temp2.TryGetValue(sourceLeafItemKey, out Dictionary<DateTime, List<MrpHisallAnalysisModel>> dicSource5))
+            if (dicSource4.TryGetValue(relationItemKey, out Dictionary<string, Dictionary<DateTime, List<MrpHisallAnalysisModel>>> dicStockSourceItem) && dicStockSourceItem.TryGetValue(sourceLeafItemKey, out Dictionary<DateTime, List<MrpHisallAnalysisModel>> dicSource5))
             {
                 dicSource5.TryGetValue(first.RequireDate, out source);
             }
