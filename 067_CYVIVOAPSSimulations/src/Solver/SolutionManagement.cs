@@ -229,7 +229,7 @@ namespace CYVIVO.APS.Simulations.Solver
         {
             List<string> lstFaNames = new List<string>();
             int num = 0;
-            int num2 = 0;
+            int checkedCount = 0;
             // Only visible facilities that do not allow parallel work are checked, because only
             // they must never hold two jobs at once.
             foreach (var fa in Sim.DicAllFacility.Values.Where(p => p.Visible && !p.IsAllowParallelism)) //单排产能
@@ -245,7 +245,7 @@ namespace CYVIVO.APS.Simulations.Solver
                     // Each interval is shrunk by two seconds at both ends, so jobs that only touch
                     // or overlap by under two seconds are not reported as conflicts.
                     DateTime st = js.ToStartTime.AddSeconds(2), et = js.ToEndTime.AddSeconds(-2);
-                    num2++;
+                    checkedCount++;
                     // The overlap test is symmetric, so every conflicting pair is logged twice,
                     // once from each side, and num counts both.
                     if (lstJob.Any(p => p.ID != js.ID && p.ToStartTime < et && p.ToEndTime > st))
@@ -262,7 +262,7 @@ namespace CYVIVO.APS.Simulations.Solver
                     }
                 }
             }
-            Debug.WriteLine("检查个数共：" + solution.JobResultPool.LstJobSolution.Count + ",错误个数：" + num + ",错误生产资源：" + string.Join("|", lstFaNames.Distinct()) + ",已检查个数：" + num2);
+            Debug.WriteLine("检查个数共：" + solution.JobResultPool.LstJobSolution.Count + ",错误个数：" + num + ",错误生产资源：" + string.Join("|", lstFaNames.Distinct()) + ",已检查个数：" + checkedCount);
         }
 
         /// <summary>
