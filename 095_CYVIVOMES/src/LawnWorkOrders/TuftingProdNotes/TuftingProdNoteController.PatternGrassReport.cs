@@ -70,7 +70,7 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             decimal machHour = reportingWorkData.MachineHours - reportingWorkData.RestingTime + num;
             // Person hours are the head count times the adjusted machine hours. For example, 3
             // people × 7.5 h = 22.5.
-            decimal num2 = reportingWorkData.PersonQty * machHour;
+            decimal personHours = reportingWorkData.PersonQty * machHour;
             LawnWorkReport workReport = Query<LawnWorkReport>().Where((LawnWorkReport p) => p.ProductionNoteId == productionNote.Id && p.ProductNoteVolumeId == productVolumeId).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
             if (workReport == null)
             {
@@ -115,8 +115,8 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                     {
                         if (lawnWorkReportDetail.StartBoxNum == reportingWorkData.StartBoxNum && lawnWorkReportDetail.EndBoxNum == reportingWorkData.EndBoxNum)
                         {
-                            int num4 = workReport.LawnWorkReportDetailList.Where((LawnWorkReportDetail p) => p.StartBoxNum == lawnWorkReportDetail.StartBoxNum && p.EndBoxNum == lawnWorkReportDetail.EndBoxNum).ToList().Count();
-                            if (num4 >= 2)
+                            int sameRangeCount = workReport.LawnWorkReportDetailList.Where((LawnWorkReportDetail p) => p.StartBoxNum == lawnWorkReportDetail.StartBoxNum && p.EndBoxNum == lawnWorkReportDetail.EndBoxNum).ToList().Count();
+                            if (sameRangeCount >= 2)
                             {
                                 throw new ValidationException("该卷号存已经存在上报记录！".L10N());
                             }
@@ -177,18 +177,18 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             }
             // The theoretical length and area scale with the number of rolls in the range, using
             // the volume's single-roll figures.
-            decimal num5 = lawnWorkReportDetail2.ReportVolumeQty * productNoteVolume.SingleRollLen;
+            decimal theoryReportQty = lawnWorkReportDetail2.ReportVolumeQty * productNoteVolume.SingleRollLen;
             decimal TheoryFinishArea = lawnWorkReportDetail2.ReportVolumeQty * productNoteVolume.SingleRollArea;
             if (workReport.LawnWorkReportDetailList != null && workReport.LawnWorkReportDetailList.Count > 0)
             {
-                int num6 = workReport.LawnWorkReportDetailList.Where(p => p.WorkGuid == text).ToList().Count();
-                if (num6 == 1)
+                int sameGuidCount = workReport.LawnWorkReportDetailList.Where(p => p.WorkGuid == text).ToList().Count();
+                if (sameGuidCount == 1)
                 {
-                    num5 = 0m;
+                    theoryReportQty = 0m;
                     TheoryFinishArea = 0m;
                 }
             }
-            lawnWorkReportDetail2.TheoryReportQty = num5;
+            lawnWorkReportDetail2.TheoryReportQty = theoryReportQty;
             lawnWorkReportDetail2.TheoryFinishArea = TheoryFinishArea;
             workReport.LawnWorkReportDetailList.Add(lawnWorkReportDetail2);
             workReport.BoxQty = workReport.LawnWorkReportDetailList.Sum((LawnWorkReportDetail p) => p.BoxQty);
@@ -222,9 +222,9 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                     // Each work order's share is its SumQty over the group's total, rounded to 4
                     // places. For example, 30 and 70 give 0.3 and 0.7. A zero total makes this
                     // divide fail, and the catch below turns that into a ValidationException.
-                    decimal num8 = Math.Round(woHour.SumQty / sumQty, 4);
+                    decimal hourShare = Math.Round(woHour.SumQty / sumQty, 4);
                     decimal theoryFinishArea = TheoryFinishArea;
-                    decimal num9 = 0m;
+                    decimal reportingQty = 0m;
                     // The reported quantity uses the work order's AreaRate on the theoretical
                     // area, not the hour share. A work order missing from the volume's detail list
                     // is still sent, but with a quantity of 0.
@@ -232,22 +232,22 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                     if (productionWorkOrderDtl != null)
                     {
                         decimal areaRate = productionWorkOrderDtl.AreaRate;
-                        num9 = Math.Round(areaRate * theoryFinishArea, 3);
+                        reportingQty = Math.Round(areaRate * theoryFinishArea, 3);
                     }
                     list.Add(new WoReportDetailEvent
                     {
                         ProductionNoteId = productionNote.Id,
                         WorkOrderId = woHour.WorkOrderId,
                         ProcessId = productionNote.ProcessId.Value,
-                        ReportingQty = num9,
+                        ReportingQty = reportingQty,
                         WipResourceId = reportingWorkData.CurrMachineId.Value,
                         LawnWorkReportDetailId = lawnWorkReportDetail2.Id,
                         InspectionResult = InspectionResult.Pass,
-                        RestingTime = Math.Round(num * num8, 3),
-                        WorkingHours = Math.Round(num2 * num8, 3),
-                        MachineHours = Math.Round(machHour * num8, 3),
+                        RestingTime = Math.Round(num * hourShare, 3),
+                        WorkingHours = Math.Round(personHours * hourShare, 3),
+                        MachineHours = Math.Round(machHour * hourShare, 3),
                         PersonQty = (int)lawnWorkReportDetail2.PerSum,
-                        Electricity = Math.Round(lawnWorkReportDetail2.EleConsumption * num8, 3),
+                        Electricity = Math.Round(lawnWorkReportDetail2.EleConsumption * hourShare, 3),
                         RecordTime = recordTime
                     });
                 }
@@ -264,45 +264,45 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             }
             AppRuntime.Service.Resolve<IReportingDetail>().SaveReportingDetails(list);
             decimal meters = default(decimal);
-            decimal num10 = default(decimal);
-            decimal num13 = default(decimal);
+            decimal noteTheoryFinishArea = default(decimal);
+            decimal finishBoxQty = default(decimal);
             EntityList<LawnWorkReportDetail> lawnWorkReportDetails = AppRuntime.Service.Resolve<TuftingProdNoteController>().GetLawnWorkReportDetails(productionNote.Id);
             if (lawnWorkReportDetails.Count > 0)
             {
                 meters = lawnWorkReportDetails.Sum((LawnWorkReportDetail p) => p.Area);
-                num10 = lawnWorkReportDetails.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
+                noteTheoryFinishArea = lawnWorkReportDetails.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
             }
-            decimal num14 = default(decimal);
-            decimal num15 = default(decimal);
-            decimal num16 = default(decimal);
-            decimal num17 = default(decimal);
-            decimal num18 = default(decimal);
+            decimal totalTheoryMeter = default(decimal);
+            decimal totalTheoryArea = default(decimal);
+            decimal totalActualArea = default(decimal);
+            decimal passQty = default(decimal);
+            decimal ngQty = default(decimal);
             EntityList<LawnWorkReportDetail> lawnWorkReportDetails2 = GetLawnWorkReportDetails(productionNote.Id, productNoteVolume.Id);
             if (lawnWorkReportDetails2.Count > 0)
             {
-                num14 = lawnWorkReportDetails2.Sum((LawnWorkReportDetail p) => p.TheoryReportQty);
-                num15 = lawnWorkReportDetails2.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
-                num16 = lawnWorkReportDetails2.Sum((LawnWorkReportDetail p) => p.Area);
+                totalTheoryMeter = lawnWorkReportDetails2.Sum((LawnWorkReportDetail p) => p.TheoryReportQty);
+                totalTheoryArea = lawnWorkReportDetails2.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
+                totalActualArea = lawnWorkReportDetails2.Sum((LawnWorkReportDetail p) => p.Area);
                 List<LawnWorkReportDetail> list2 = lawnWorkReportDetails2.Where((LawnWorkReportDetail p) => p.InspectionResult.HasValue && p.InspectionResult == InspectionResult.Pass).ToList();
                 if (list2.Count > 0)
                 {
-                    num17 = list2.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
+                    passQty = list2.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
                 }
                 List<LawnWorkReportDetail> list3 = lawnWorkReportDetails2.Where((LawnWorkReportDetail p) => p.InspectionResult.HasValue && p.InspectionResult == InspectionResult.Fail).ToList();
                 if (list3.Count > 0)
                 {
-                    num18 = list3.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
+                    ngQty = list3.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
                 }
             }
             // Meters and roll count are added to the stored values. The theoretical, actual, pass
             // and fail totals are overwritten with sums recomputed from every report line of this
             // volume.
             DB.Update<ProductNoteVolume>().Set((ProductNoteVolume p) => p.TotalWorkMeter, (ProductNoteVolume p) => p.TotalWorkMeter + reportingWorkData.Meters).Set((ProductNoteVolume p) => p.WorkQty, (ProductNoteVolume p) => p.WorkQty + workQty)
-                .Set((ProductNoteVolume p) => p.TotalTheoryMeter, num14)
-                .Set((ProductNoteVolume p) => p.TotalTheoryArea, num15)
-                .Set((ProductNoteVolume p) => p.TotalActualArea, num16)
-                .Set((ProductNoteVolume p) => p.PassQty, num17)
-                .Set((ProductNoteVolume p) => p.NgQty, num18)
+                .Set((ProductNoteVolume p) => p.TotalTheoryMeter, totalTheoryMeter)
+                .Set((ProductNoteVolume p) => p.TotalTheoryArea, totalTheoryArea)
+                .Set((ProductNoteVolume p) => p.TotalActualArea, totalActualArea)
+                .Set((ProductNoteVolume p) => p.PassQty, passQty)
+                .Set((ProductNoteVolume p) => p.NgQty, ngQty)
                 .Where((ProductNoteVolume p) => p.Id == productNoteVolume.Id)
                 .Execute();
             // The volume is read again so the check sees WorkQty after the increment above. It is
@@ -315,11 +315,11 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             EntityList<ProductNoteVolume> entityList = Query<ProductNoteVolume>().Where((ProductNoteVolume p) => p.ProdNoteId == productionNote.Id).ToList();
             if (entityList.Count > 0)
             {
-                num13 = entityList.Sum((ProductNoteVolume p) => p.WorkQty);
+                finishBoxQty = entityList.Sum((ProductNoteVolume p) => p.WorkQty);
             }
             // The note's totals are replaced with sums over all of its report lines and volumes,
             // not incremented, so repeated calls stay consistent with the stored lines.
-            DB.Update<ProductionNote>().Set((ProductionNote p) => p.FinishQty, meters).Set((ProductionNote p) => p.TheoryFinishQty, num10).Set((ProductionNote p) => p.FinishBoxQty, num13)
+            DB.Update<ProductionNote>().Set((ProductionNote p) => p.FinishQty, meters).Set((ProductionNote p) => p.TheoryFinishQty, noteTheoryFinishArea).Set((ProductionNote p) => p.FinishBoxQty, finishBoxQty)
                 .Where((ProductionNote p) => p.Id == productionNote.Id)
                 .Execute();
             ProductionNote byId = RF.GetById<ProductionNote>(productionNote.Id);
@@ -370,8 +370,8 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                 EquipAccount equipAccount4 = byId2;
                 decimal? productSum2 = byId2.ProductSum;
                 // The machine's product total grows by the theoretical area of the reported rolls.
-                decimal num21 = productNoteVolume.SingleRollArea * lawnWorkReportDetail2.ReportVolumeQty;
-                equipAccount4.ProductSum = ((!productSum2.HasValue) ? null : new decimal?(productSum2.GetValueOrDefault() + num21));
+                decimal reportedRollArea = productNoteVolume.SingleRollArea * lawnWorkReportDetail2.ReportVolumeQty;
+                equipAccount4.ProductSum = ((!productSum2.HasValue) ? null : new decimal?(productSum2.GetValueOrDefault() + reportedRollArea));
                 RepositoryFactory.Save(byId2);
             }
             EntityList<ItemLabel> entityList2 = new EntityList<ItemLabel>();
@@ -403,10 +403,10 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                 }
                 entityList2.AddRange(entityList3);
             }
-            decimal num20 = reportingWorkData.EndBoxNum - reportingWorkData.StartBoxNum + 1m;
+            decimal rollCount = reportingWorkData.EndBoxNum - reportingWorkData.StartBoxNum + 1m;
             // The reported meters are spread evenly across the rolls, rounded to 2 places. For
             // example, 100 m over 3 rolls gives 33.33 per roll.
-            decimal num19 = Math.Round(reportingWorkData.Meters / num20, 2);
+            decimal metersPerRoll = Math.Round(reportingWorkData.Meters / rollCount, 2);
             var workGroupId2 = RF.GetById<Employee>(AppRuntime.IdentityId)?.WorkGroupId;
             List<double> ids = entityList2.Select((ItemLabel p) => p.Id).Distinct().ToList();
             ids.SplitDataExecute(delegate (List<double> p)
@@ -415,8 +415,8 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                 // quantity as both physical and good quantity, and its detail rows are flagged as
                 // deleted.
                 DB.Update<ReportingWorkItemLabelData>().Where((ReportingWorkItemLabelData d) => p.Contains(d.ItemLabelId) && d.State != ReportingWorkItemLabelDataState.Closed).Set((ReportingWorkItemLabelData d) => d.State, ReportingWorkItemLabelDataState.Closed)
-                    .Set((ReportingWorkItemLabelData d) => d.PhysicalQty, num19)
-                    .Set((ReportingWorkItemLabelData d) => d.GoodQty, num19)
+                    .Set((ReportingWorkItemLabelData d) => d.PhysicalQty, metersPerRoll)
+                    .Set((ReportingWorkItemLabelData d) => d.GoodQty, metersPerRoll)
                     .Set((ReportingWorkItemLabelData d) => d.InspectionResult, InspectionResult.Pass)
                     .Set((ReportingWorkItemLabelData d) => d.InspectionUserId, AppRuntime.IdentityId)
                     .Set((ReportingWorkItemLabelData d) => d.EmployeeId, AppRuntime.IdentityId)
