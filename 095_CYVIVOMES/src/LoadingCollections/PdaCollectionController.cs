@@ -1186,17 +1186,17 @@ namespace CYVIVO.MES.LoadingCollections
                 param.AppointStorageLocationId = packingLabelSn.StorageLocationId;
 
                 // MustItemMaterial notes create no feed shipping order unless the item is B03.
-                var flag1 = true;
+                var createFeedShippingOrder = true;
                 var pn = Query<ProductionNote>().Where(p => p.Id == productionNote.Id)
                     .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
                 var i = Query<Item>().Where(p => p.Id == pckLabel.ItemId)
                     .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
                 if (pn != null && pn.PrimaryName == ProcessNameEnum.MustItemMaterial && i != null && i.MrpPerson != "B03")
                 {
-                    flag1 = false;
+                    createFeedShippingOrder = false;
                 }
 
-                if (flag1)
+                if (createFeedShippingOrder)
                 {
                     AppRuntime.Service.Resolve<WorkFeedSOController>().CreateWorkFeedSO(param, pckLabel.InitProjectNo);
                 }
