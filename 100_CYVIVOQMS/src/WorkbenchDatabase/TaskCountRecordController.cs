@@ -337,13 +337,13 @@ namespace CYVIVO.QMS.WorkbenchDatabase {
             int finishedCount = this.GetPersonCurrentMonthFinishedTaskCount();
             int taskCount = this.GetPersonCurrentMonthTaskCount();
             // Completion share out of 50 points. Example: 6 finished of 8 gives 6 / 8 * 50 = 37.5.
-            double temp1 = taskCount == 0 ? 0 : (double)finishedCount / taskCount * 50;
+            double completionScore = taskCount == 0 ? 0 : (double)finishedCount / taskCount * 50;
             int count1 = this.GetPersonCurrentMonthTimelyFinishedTaskCount();
             // Timeliness share out of 50 points, with a guard so that division by zero gives 0
             // when nothing is finished.
-            double temp2 = finishedCount == 0 ? 0 : (double)count1 / finishedCount * 50;
+            double timelinessScore = finishedCount == 0 ? 0 : (double)count1 / finishedCount * 50;
             // Each half is truncated before the sum; for example, 37.5 + 50 gives 37 + 50 = 87.
-            int score = (int)temp1 + (int)temp2;
+            int score = (int)completionScore + (int)timelinessScore;
             return score;
         }
 
