@@ -51,8 +51,8 @@ namespace CYVIVO.Wpf.Common.Configs.Module
 			}
 			// Only the stored row of the default category is rewritten; rows of other categories are left as they are.
 			ConfigDetail configDetail = config.ConfigDetailList.FirstOrDefault<ConfigDetail>((ConfigDetail p) => object.Equals(p.Category, DefaultCategory.Default.Id));
-			bool flag2 = configDetail == null;
-			if (flag2)
+			bool isNewDetail = configDetail == null;
+			if (isNewDetail)
 			{
 				configDetail = new ConfigDetail();
 				config.ConfigDetailList.Add(configDetail);
@@ -111,8 +111,8 @@ namespace CYVIVO.Wpf.Common.Configs.Module
 				{
 					ModuleConfigDetail item = enumerator.Current;
 					string text = null;
-					bool flag2 = item.Value == null;
-					if (flag2)
+					bool valueMissing = item.Value == null;
+					if (valueMissing)
 					{
 						// Messages use a 1-based row number, so index 0 is reported as row 1.
 						int num = moduleConfig.DetailList.IndexOf(item);
@@ -132,18 +132,18 @@ namespace CYVIVO.Wpf.Common.Configs.Module
 						}
 						catch (Exception ex)
 						{
-							int num2 = moduleConfig.DetailList.IndexOf(item);
+							int rowIndex = moduleConfig.DetailList.IndexOf(item);
 							ClientRuntime.MessageService.ShowError("第[{0}]行值不能序列化:".FormatArgs(new object[]
 							{
-								num2 + 1
+								rowIndex + 1
 							}) + ex.Message);
 							return;
 						}
 						// Rows are matched by id; a row added in the view gets a new ConfigDetail
 						// of its own.
 						ConfigDetail configDetail = cfg.ConfigDetailList.FirstOrDefault((ConfigDetail p) => object.Equals(p.Id, item.Id));
-						bool flag3 = configDetail == null;
-						if (flag3)
+						bool isNewDetail = configDetail == null;
+						if (isNewDetail)
 						{
 							configDetail = new ConfigDetail();
 							cfg.ConfigDetailList.Add(configDetail);
