@@ -93,8 +93,8 @@ namespace CYVIVO.Wpf.Common.Configs
 								throw new ValidationException(brokenRulesCollection.ToString());
 							}
 							Config config = AppRuntime.Service.Resolve<ConfigController>().Get(source.TypeName, source.EntityType);
-							bool flag2 = config == null;
-							if (flag2)
+							bool isNewConfig = config == null;
+							if (isNewConfig)
 							{
 								config = new Config();
 								config.GenerateId();
@@ -109,8 +109,8 @@ namespace CYVIVO.Wpf.Common.Configs
 							// Only the stored row of the default category is rewritten; rows of
 							// other categories are left as they are.
 							ConfigDetail configDetail = config.ConfigDetailList.FirstOrDefault<ConfigDetail>((ConfigDetail p) => object.Equals(p.Category, DefaultCategory.Default.Id));
-							bool flag3 = configDetail == null;
-							if (flag3)
+							bool isNewDetail = configDetail == null;
+							if (isNewDetail)
 							{
 								configDetail = new ConfigDetail();
 								config.ConfigDetailList.Add(configDetail);
@@ -193,11 +193,11 @@ namespace CYVIVO.Wpf.Common.Configs
 				{
 					// Edits to the object itself or to any category row both count as unsaved
 					// changes.
-					bool flag2 = moduleConfig.IsDirty || moduleConfig.DetailList.IsDirty;
-					if (flag2)
+					bool hasUnsavedChanges = moduleConfig.IsDirty || moduleConfig.DetailList.IsDirty;
+					if (hasUnsavedChanges)
 					{
-						bool flag3 = !ClientRuntime.MessageService.AskQuestion("数据未保存，是否继续退出?".L10N(), "保存提示".L10N());
-						if (flag3)
+						bool stayOpen = !ClientRuntime.MessageService.AskQuestion("数据未保存，是否继续退出?".L10N(), "保存提示".L10N());
+						if (stayOpen)
 						{
 							n.Cancel = true;
 						}
