@@ -186,10 +186,10 @@ namespace CYVIVO.Wpf.Common.Diagram.Designer.Controls
                             // beyond the item's own top, so the item cannot collapse to zero.
                             if (temp < 5)
                             {
-                                var temp1 = Math.Floor((offsetY + DesignerCanvas.VStep + 1) / DesignerCanvas.VStep) * DesignerCanvas.VStep - offsetY;
-                                if(temp < temp1)
+                                var firstGridLineHeight = Math.Floor((offsetY + DesignerCanvas.VStep + 1) / DesignerCanvas.VStep) * DesignerCanvas.VStep - offsetY;
+                                if(temp < firstGridLineHeight)
                                 {
-                                    temp = temp1;
+                                    temp = firstGridLineHeight;
                                 }
                             }
                         }
@@ -219,10 +219,10 @@ namespace CYVIVO.Wpf.Common.Diagram.Designer.Controls
                             tempWidth = Math.Floor((offsetX + tempWidth ) / DesignerCanvas.HStep) * DesignerCanvas.HStep - offsetX;//求x宽度最接近变化的(向下)倍数
                             if (tempWidth < 5)
                             {
-                                var temp1 = Math.Floor((offsetX + DesignerCanvas.HStep + 1) / DesignerCanvas.HStep) * DesignerCanvas.HStep - offsetX;
-                                if (tempWidth < temp1)
+                                var firstGridLineWidth = Math.Floor((offsetX + DesignerCanvas.HStep + 1) / DesignerCanvas.HStep) * DesignerCanvas.HStep - offsetX;
+                                if (tempWidth < firstGridLineWidth)
                                 {
-                                    tempWidth = temp1;
+                                    tempWidth = firstGridLineWidth;
                                 }
                             }
                         }
