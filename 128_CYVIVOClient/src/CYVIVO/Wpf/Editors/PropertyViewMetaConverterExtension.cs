@@ -7,9 +7,9 @@ using CYVIVO.Utils;
 namespace CYVIVO.Wpf.Editors
 {
     /// <summary>
-    /// 属性视图元数据的显示转换（113 的编辑器绑定时用）
+    /// 属性视图元数据的显示转换（编辑器绑定时用）
     /// </summary>
-    public static class PropertyViewMetaExtension113
+    public static class PropertyViewMetaConverterExtension
     {
         /// <summary>属性值显示时的转换：枚举显示为标签，其它属性不转换（为空）</summary>
         public static IValueConverter GetValueConverter(this EntityPropertyViewMeta meta)

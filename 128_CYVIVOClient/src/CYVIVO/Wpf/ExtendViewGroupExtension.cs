@@ -5,7 +5,7 @@ namespace CYVIVO.Wpf
     /// <summary>
     /// 视图元数据在客户端部件中的调用形式
     /// </summary>
-    public static class ViewMetaExtension036
+    public static class ExtendViewGroupExtension
     {
         /// <summary>
         /// 声明实体 <typeparamref name="TEntity"/> 的扩展视图分组（即视图所配置的实体的分组）
