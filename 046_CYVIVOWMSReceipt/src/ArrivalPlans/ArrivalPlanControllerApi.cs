@@ -73,14 +73,14 @@ namespace CYVIVO.WMS.Receipt.ArrivalPlans
             var date = DateTime.Now;
             date = date.AddDays(-7);
             var date7 = date.Date;
-            var list = Query<ArrivalPlanDetail>().Where(m => m.ArrivalPlan.CreateDate > date7 && m.ArrivalPlan.CarNumber == cardNumber).ToList(imports: new EagerLoadOptions().LoadWithViewProperty());
+            var details = Query<ArrivalPlanDetail>().Where(m => m.ArrivalPlan.CreateDate > date7 && m.ArrivalPlan.CarNumber == cardNumber).ToList(imports: new EagerLoadOptions().LoadWithViewProperty());
 
             // Groups are keyed on the full CreateDate timestamp. Plans created at different times
             // on the same day therefore produce repeated date headers.
-            var list1 = list.GroupBy(m => m.ArrivalPlan.CreateDate).ToDictionary(p => p.Key, p => p);
+            var detailsByCreateDate = details.GroupBy(m => m.ArrivalPlan.CreateDate).ToDictionary(p => p.Key, p => p);
             List<SelectItemByDate> selectItemByDates = new List<SelectItemByDate>();
 
-            list1.ForEach(d =>
+            detailsByCreateDate.ForEach(d =>
             {
                 //插入Header
                 SelectItemByDate header = new SelectItemByDate();
@@ -118,11 +118,11 @@ namespace CYVIVO.WMS.Receipt.ArrivalPlans
         {
             string reg = @"^([京津沪渝冀豫云辽黑湘皖鲁新苏浙赣鄂桂甘晋蒙陕吉闽贵粤青藏川宁琼使领A-Z]{1}[a-zA-Z](([DF]((?![IO])[a-zA-Z0-9](?![IO]))[0-9]{4})|([0-9]{5}[DF]))|[京津沪渝冀豫云辽黑湘皖鲁新苏浙赣鄂桂甘晋蒙陕吉闽贵粤青藏川宁琼使领A-Z]{1}[A-Z]{1}[A-Z0-9]{4}[A-Z0-9挂学警港澳]{1})$";
 
-            Regex reg1=new Regex(reg);
+            Regex plateRegex=new Regex(reg);
             // The plate is upper-cased first, so lower-case input passes the pattern and is stored
             // upper-case.
             data.CardNumber = data.CardNumber.ToUpper();
-            var matches = reg1.Match(data.CardNumber);
+            var matches = plateRegex.Match(data.CardNumber);
             if(!matches.Success)
             {
                 throw new ValidationException("车牌号不合法".L10N());
