@@ -147,19 +147,19 @@ namespace CYVIVO.WMS.Receipt
                         }));
                     }
                     asnDetail.Lot = AppRuntime.Service.Resolve<CYVIVO.WMS.ItemBatchProgramController>().GetBatchProgramCode(asnDetail.ItemId, supplierCode, asnDetail.Item.Code, asnDetail.LotAtt04, itemStockData);
-                    AsnDetail asnDetail2 = asnDetail;
+                    AsnDetail productionDateDetail = asnDetail;
                     DateTime? lotAtt = asnDetailTemp.LotAtt01;
                     // Only the date part is kept, so 14:30 on a day becomes midnight of that day.
-                    asnDetail2.LotAtt01 = ((lotAtt != null) ? new DateTime?(lotAtt.GetValueOrDefault().Date) : null);
+                    productionDateDetail.LotAtt01 = ((lotAtt != null) ? new DateTime?(lotAtt.GetValueOrDefault().Date) : null);
                     // With a shelf life, the expiry date is computed from the production date.
                     // Without one, DateTime.MaxValue marks the lot as never expiring.
                     if (itemStockData != null && itemStockData.ShelfLife != null)
                     {
-                        AsnDetail asnDetail3 = asnDetail;
+                        AsnDetail expiryDateDetail = asnDetail;
                         CYVIVO.WMS.Common.ItemExtController itemExtController = AppRuntime.Service.Resolve<CYVIVO.WMS.Common.ItemExtController>();
-                        CYVIVO.WMS.Common.ItemStockData itemStockData2 = itemStockData;
+                        CYVIVO.WMS.Common.ItemStockData shelfLifeStockData = itemStockData;
                         lotAtt = asnDetail.LotAtt01;
-                        asnDetail3.LotAtt02 = new DateTime?(itemExtController.ComputeEndDate(itemStockData2, lotAtt.Value));
+                        expiryDateDetail.LotAtt02 = new DateTime?(itemExtController.ComputeEndDate(shelfLifeStockData, lotAtt.Value));
                     }
                     else
                     {
@@ -180,8 +180,8 @@ namespace CYVIVO.WMS.Receipt
                     }
                 }
                 context.asn.AsnDetailList.Add(asnDetail);
-                List<CYVIVO.EventMessages.Receipt.RemoteAsnDTLEvent> list = asnDetailTemp.DetailList.ToList<CYVIVO.EventMessages.Receipt.RemoteAsnDTLEvent>();
-                if (list.Count > 0 && list.Count != asnDetailTemp.DetailList.Count)
+                List<CYVIVO.EventMessages.Receipt.RemoteAsnDTLEvent> detailEvents = asnDetailTemp.DetailList.ToList<CYVIVO.EventMessages.Receipt.RemoteAsnDTLEvent>();
+                if (detailEvents.Count > 0 && detailEvents.Count != asnDetailTemp.DetailList.Count)
                 {
                     throw new CYVIVO.Domain.Validation.ValidationException("LPN的汇总数量与明细数量不一致！".L10N());
                 }
