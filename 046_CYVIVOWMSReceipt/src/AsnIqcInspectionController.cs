@@ -646,10 +646,10 @@ namespace CYVIVO.WMS.Receipt
                     stockTransList.Add(p.Id, stockTrans);
                     taskCollectData.operationType = OperationType.Pickway;
                     taskCollectData.StockTransList = stockTransList;
-                    Lot lot1;
-                    if (lotDic.TryGetValue(actualAsnDtl.Lot, out lot1))
+                    Lot actualLot;
+                    if (lotDic.TryGetValue(actualAsnDtl.Lot, out actualLot))
                     {
-                        taskCollectData.Lot = lot1;
+                        taskCollectData.Lot = actualLot;
                     }
                     taskCollectData.SecondLineNo = p.Lpn;
                     taskDatas.Add(taskCollectData);
