@@ -79,16 +79,16 @@ namespace CYVIVO.WMS.Receipt.CostCenterReturns.Configs
         public override string Display()
         {
             var type = "NIL";
-            var num = "NIL";
+            var numberRuleName = "NIL";
             if (NumberRule != null)
             {
-                num = NumberRule.Name;
+                numberRuleName = NumberRule.Name;
             }
             if (Transaction != null)
             {
                 type = Transaction.Name;
             }
-            return "条码规则:{0},单据小类:{1}".FormatArgs(num, type);
+            return "条码规则:{0},单据小类:{1}".FormatArgs(numberRuleName, type);
         }
     }
 }
