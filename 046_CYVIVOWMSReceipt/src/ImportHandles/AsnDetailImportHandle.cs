@@ -157,8 +157,8 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
             if (number != "")
             {
                 decimal d;
-                var str = decimal.TryParse(number, out d);
-                if (str == false)
+                var isNumber = decimal.TryParse(number, out d);
+                if (isNumber == false)
                 {
                     messageTip = "请输入正确的数字".L10N();
                     return false;
@@ -396,7 +396,7 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                                                 EntityList<ItemPackageRule> itemPkgRules,
                                                 EntityList<ItemPackageRuleDetail> itemPkgRuleDtls, double stageId)
         {
-            bool flag = true;
+            bool isValid = true;
             // Assumes VaildItem has already confirmed that the code exists in dicItem. An unknown
             // code here throws KeyNotFoundException.
             Item item = dicItem[dr["物料编码"].ToString()];
@@ -419,13 +419,13 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                     var pitems = strItemExtProps.Where(a => a.IndexOf(p.Key + ":") >= 0).ToList();
                     if (pitems.Count == 0)
                     {
-                        flag = false;
+                        isValid = false;
                         var msg = "物料扩展属性[{1}]没有录入；".L10nFormat(item.Code, p.Key);
                         AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, msg);
                     }
                     else if (pitems.Count > 1)
                     {
-                        flag = false;
+                        isValid = false;
                         var msg = "物料扩展属性[{1}]重复录入；".L10nFormat(item.Code, p.Key);
                         AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, msg);
                     }
@@ -437,7 +437,7 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                         var propInfo = p.FirstOrDefault(a => a.Value == values);
                         if (propInfo == null)
                         {
-                            flag = false;
+                            isValid = false;
                             var msg = "物料扩展属性[{1}]没有值[{2}]；".L10nFormat(item.Code, p.Key, values);
                             AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, msg);
                         }
@@ -451,7 +451,7 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                     }
                 });
 
-                if (flag && itemExtPropName.IsNotEmpty())
+                if (isValid && itemExtPropName.IsNotEmpty())
                 {
                     // Drops the trailing ';'. For example "颜色:红色;高度:1米;" becomes "颜色:红色;高度:1米".
                     itemExtPropName = itemExtPropName.Remove(itemExtPropName.Length - 1, 1);
@@ -463,7 +463,7 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                 itemExtPropName = string.Empty;
             }
 
-            if (!flag)
+            if (!isValid)
                 return;
 
             //第二步处理批次信息
@@ -479,14 +479,14 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                     //显式判断扩展属性一致
                     if (lot != null && lot.ItemExtPropName != itemExtPropName)
                     {
-                        flag = false;
+                        isValid = false;
                         var lotmsg = "批次号{0}已存在；".L10nFormat(lotCode);
                         AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, lotmsg);
                     }
                 }
 
                 //检查批次
-                if (flag)
+                if (isValid)
                 {
                     // i starts at 1 so that the first program detail in OrderIndex order reads row
                     // cell 6, the production date column. The second reads cell 7, and so on.
@@ -494,12 +494,12 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                     programDtls.OrderBy(f => f.OrderIndex).ForEach(p =>
                     {
                         if (!CheckLotAttr(dr, i, p))
-                            flag = false;
+                            isValid = false;
                         i++;
                     });
                 }
             }
-            if (!flag)
+            if (!isValid)
                 return;
 
             //赋值
@@ -568,12 +568,12 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
 
         private bool CheckLotAttr(DataRow detailInfo, int i, ItemBatchProgramDetail p)
         {
-            var flag = true;
+            var isValid = true;
             // IQC-type attributes must be filled in. Auto and System types must be left blank
             // because their values are produced elsewhere.
             if (p.InputType == InputType.IQC && detailInfo[5 + i].ToString().IsNullOrEmpty())
             {
-                flag = false;
+                isValid = false;
                 //{0}必填
                 var msg = (p.Name + "必填").L10N();
                 AppendErrorMsg(detailInfo, ImportDataHandle.MessageColumnName, msg);
@@ -582,10 +582,10 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
             {
                 var msg = (p.Name + "不需要填写").L10N();
                 AppendErrorMsg(detailInfo, ImportDataHandle.MessageColumnName, msg);
-                flag = false;
+                isValid = false;
             }
 
-            return flag;
+            return isValid;
         }
         /// <summary>
         /// 检验包装规则
