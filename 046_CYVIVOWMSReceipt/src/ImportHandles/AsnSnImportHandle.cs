@@ -297,8 +297,8 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                 }
                 else
                 {
-                    bool flag=AppRuntime.Service.Resolve<AsnService>().CheckDiskNotReceive(lpn, asnDetail.Id);
-                    if (!flag)
+                    bool isLpnOnOpenDisk=AppRuntime.Service.Resolve<AsnService>().CheckDiskNotReceive(lpn, asnDetail.Id);
+                    if (!isLpnOnOpenDisk)
                     {
                         msg = "LPN(托盘号)未存在当前ASN明细下的码盘明细中并且未收货;".L10N();
                     }
@@ -725,9 +725,9 @@ namespace CYVIVO.WMS.Receipt.ImportHandles
                     {
                         drs.Where(a => a[0].ToString() == f.Key).ForEach(p =>
                         {
-                            string str = "本次导入的序列号合计数量超过明细的预期数[{0}];".L10nFormat(dtl.ExpectQty);
+                            string overExpectMsg = "本次导入的序列号合计数量超过明细的预期数[{0}];".L10nFormat(dtl.ExpectQty);
 
-                            AppendErrorMsg(p, ImportDataHandle.MessageColumnName, str);
+                            AppendErrorMsg(p, ImportDataHandle.MessageColumnName, overExpectMsg);
                             allSuccess = false;
                         });
                     }
