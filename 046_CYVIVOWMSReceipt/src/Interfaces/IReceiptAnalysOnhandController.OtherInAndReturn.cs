@@ -110,13 +110,13 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 throw new Domain.Validation.ValidationException("单据小类:[转仓入库]未维护");
             }
 
-            int num = 0;
+            int noIndex = 0;
 
             foreach (var data in paramDatas)
             {
                 Asn asn = new Asn();
-                // num advances once per parameter, so notice i takes number i.
-                asn.No = nos[num];
+                // noIndex advances once per parameter, so notice i takes number i.
+                asn.No = nos[noIndex];
                 asn.GenerateId();
                 asn.OrderType = OrderType.转仓入库;
                 // Transfer-in notices start as delivered and audited, ready to be put away without
@@ -143,7 +143,7 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 asn.IsEnableDelivery = false;
                 asn.IsDelivery = false;
                 asn.RequireNo = data.SoNo;
-                num++;
+                noIndex++;
 
                 // Line numbers restart at 1 for every notice.
                 int lineNo = 1;
