@@ -58,11 +58,11 @@ namespace CYVIVO.WMS.Receipt.Interfaces
                 bool c;
                 if (p.AsnNo == lowLabel.AsnNo)
                 {
-                    global::System.Nullable<double> num = p.SourceId;
+                    global::System.Nullable<double> labelSourceId = p.SourceId;
                     global::System.Nullable<double> lowLabelSourceId = lowLabel.SourceId;
                     // Lifted nullable equality written out by hand: the values must match and both
                     // must have or lack a value.
-                    c = !(num.GetValueOrDefault() == lowLabelSourceId.GetValueOrDefault() & num.HasValue == lowLabelSourceId.HasValue);
+                    c = !(labelSourceId.GetValueOrDefault() == lowLabelSourceId.GetValueOrDefault() & labelSourceId.HasValue == lowLabelSourceId.HasValue);
                 }
                 else
                 {
@@ -78,10 +78,10 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             internal bool IsOtherWarehouse(PackingLabelSn f)
             {
                 global::System.Nullable<double> warehouseId = f.WarehouseId;
-                double num = warehouseId.GetValueOrDefault();
+                double labelWarehouseIdValue = warehouseId.GetValueOrDefault();
                 global::System.Nullable<double> labelWarehouseId = warehouseId;
                 double contextWarehouseId = this.warehouseId;
-                return !(num == contextWarehouseId & labelWarehouseId.HasValue);
+                return !(labelWarehouseIdValue == contextWarehouseId & labelWarehouseId.HasValue);
             }
         }
 
@@ -108,8 +108,8 @@ namespace CYVIVO.WMS.Receipt.Interfaces
             internal bool IsReceiveLocation(LabelSnLocationData p)
             {
                 global::System.Nullable<double> storageLocationId = p.StorageLocationId;
-                double num = storageLocationId.GetValueOrDefault();
-                return storageLocationId.HasValue & num == this.detail.ReceiveStorageLocationId;
+                double storageLocationIdValue = storageLocationId.GetValueOrDefault();
+                return storageLocationId.HasValue & storageLocationIdValue == this.detail.ReceiveStorageLocationId;
             }
 
             /// <summary>
