@@ -497,8 +497,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             if (orderLineNos.Any())
                 query.Where(p => orderLineNos.Contains(p.OrderLineNo));
 
-            var list = query.ToList();
-            if (list.Any())
+            var details = query.ToList();
+            if (details.Any())
                 isHasData = true;
 
             return isHasData;
@@ -512,8 +512,8 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             if (orderLineNos.Any())
                 query.Where(p => orderLineNos.Contains(p.OrderLineNo));
 
-            var list = query.ToList();
-            var selOrderLineNo = list.Select(TempN => TempN.OrderLineNo).ToList();
+            var details = query.ToList();
+            var selOrderLineNo = details.Select(TempN => TempN.OrderLineNo).ToList();
             // Returns the requested line numbers that have no non-cancelled line under orderNo.
             // Requesting 1, 2 and 3 when 1 and 3 exist gives ["2"].
             var noOrderList = orderLineNos.Except(selOrderLineNo).ToList();
@@ -635,11 +635,11 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 var packingRequireBills = Query<PackingRequireBill>().Where(p=>billNo.Contains(p.No)).ToList();
                 packingRequireBills.ForEach(t =>
                 {
-                    foreach(var o in so.ShippingOrderDetailList)
+                    foreach(var soDetail in so.ShippingOrderDetailList)
                     {
                         PackingDeliveryDetail packingDeliveryDetail = new PackingDeliveryDetail();
                         packingDeliveryDetail.ShippingOrderId = so.Id;
-                        packingDeliveryDetail.ShippingOrderDetailId = o.Id;
+                        packingDeliveryDetail.ShippingOrderDetailId = soDetail.Id;
                         packingDeliveryDetail.PackingRequireBillId = t.Id;
                         packingDeliveryDetails.Add(packingDeliveryDetail);
                     }
