@@ -143,7 +143,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 {
                     throw new ValidationException("波次{0}已经绑定了播种工位{1}".L10nFormat(waveCode, wavePlan.SowStation.Code));
                 }
-                int num = 1;
+                int gridNo = 1;
                 foreach (var waveOrder in wavePlan.WaveShippingOrderList)
                 {
                     EntityList<ShippingOrderDetail> shippingOrderDetails = waveOrder.ShippingOrder.ShippingOrderDetailList;
@@ -155,18 +155,18 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                         Customer = waveOrder.Customer,
                         ItemQty = shippingOrderDetails.Select(p => p.ItemId).Distinct().ToList().Count,
                         Qty = shippingOrderDetails.Sum(p => p.ExpectQty),
-                        GridNo = num,
+                        GridNo = gridNo,
                         Container = "*",
                         WavePlanId = wavePlan.Id,
                         SowStationId = sowStation.Id,
                     };
                     fixedBinds.Add(bindData);
-                    num++;
+                    gridNo++;
                 }
             }
             else
             {
-                int num = 1;
+                int gridNo = 1;
                 foreach (var waveOrder in wavePlan.WaveShippingOrderList)
                 {
                     // Each shipping order is loaded again here with its view properties, which
@@ -181,12 +181,12 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                         Customer = waveOrder.Customer,
                         ItemQty = shippingOrderDetails.Select(p => p.ItemId).Distinct().ToList().Count,
                         Qty = shippingOrderDetails.Sum(p => p.ExpectQty),
-                        GridNo = waveOrder.GridNum ?? num,
+                        GridNo = waveOrder.GridNum ?? gridNo,
                         WavePlanId = wavePlan.Id,
                         SowStationId = sowStation.Id,
                     };
                     fixedBinds.Add(bindData);
-                    num++;
+                    gridNo++;
                 }
 
             }
@@ -352,7 +352,7 @@ namespace CYVIVO.WMS.Shipment.Interfaces
             // Grid numbers are proposed in list order, 1, 2, 3 and so on, one for each shipping
             // order. They follow list position, not the real slot numbers, so FixedSubmit has to
             // check them against the station's active slots.
-            int num = 1;
+            int gridNo = 1;
             foreach (var s in wave.WaveShippingOrderList)
             {
                 EntityList<ShippingOrderDetail> shippingOrderDetails = s.ShippingOrder.ShippingOrderDetailList;
@@ -364,14 +364,14 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                     Customer = s.Customer,
                     ItemQty = shippingOrderDetails.Select(p => p.ItemId).Distinct().ToList().Count,
                     Qty = shippingOrderDetails.Sum(p => p.ExpectQty),
-                    GridNo = num,
+                    GridNo = gridNo,
                     WavePlanId = wave.Id,
                     WavePlanCode = wave.Code,
                     SowStationId = sowStation.Id,
                     SowStationCode = sowStation.Code,
                 };
                 res.Add(sa);
-                num++;
+                gridNo++;
             }
             return res;
         }
