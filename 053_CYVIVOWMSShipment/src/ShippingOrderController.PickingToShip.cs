@@ -29,11 +29,11 @@ namespace CYVIVO.WMS.Shipment
             // stock data and the whole check is skipped.
             if (itemStockDatas.Any() && itemStockDatas.Any(f => f.Value.IsSerialNumber == true))
             {
-                List<double> stockItemIds2 = new List<double>();
+                List<double> serialItemIds = new List<double>();
                 itemStockDatas.ForEach(f =>
                 {
                     if (f.Value.IsSerialNumber ?? false)
-                        stockItemIds2.Add(f.Key);
+                        serialItemIds.Add(f.Key);
                 });
                 var shippingOrderSnLists = AppRuntime.Service.Resolve<ShippingOrderService>().GetShippingOrderSns(shippingOrderList.Select(f => f.Id).ToList());
                 var allLabels = AppRuntime.Service.Resolve<PackingLabelExService>().GetLabelBaseDataExts(shippingOrderSnLists.Select(f => f.SN).ToList(), false);
@@ -41,7 +41,7 @@ namespace CYVIVO.WMS.Shipment
                 foreach (var so in shippingOrderList)
                 {
                     // Non-serial items in the same order are ignored for every check below.
-                    var assignsList = shippingOrderAssignList.Where(f => f.ShippingOrderId == so.Id && stockItemIds2.Contains(f.ItemId));
+                    var assignsList = shippingOrderAssignList.Where(f => f.ShippingOrderId == so.Id && serialItemIds.Contains(f.ItemId));
                     if (!assignsList.Any()) continue;
                     //对单个分配进行序列号对比校验
                     assignsList.ForEach(f =>
@@ -143,7 +143,7 @@ namespace CYVIVO.WMS.Shipment
             var funs = this.Query<Function>().ToList();
             shippingOrderList.ForEach(so =>
             {
-                bool flag = false;
+                bool isPickedEnough = false;
                 // A null or empty detail id list means all details of the order are considered.
                 var soDetail = so.ShippingOrderDetailList.Where(d => (shippingOrderDetailIdList == null || shippingOrderDetailIdList.Count == 0 || shippingOrderDetailIdList.Contains(d.Id))).AsEntityList();
                 //如果启用部分出货,检查出货单明细是否有一行拣货数量大于等于发货数量的
@@ -153,15 +153,15 @@ namespace CYVIVO.WMS.Shipment
                     // every selected line must be fully picked.
                     if (soDetail.Any(f => f.PickingQty >= f.ExpectQty))
                     {
-                        flag = true;
+                        isPickedEnough = true;
                     }
                 }
                 else if (soDetail.All(f => f.PickingQty >= f.ExpectQty))
                 {
-                    flag = true;
+                    isPickedEnough = true;
                 }
 
-                if (flag)
+                if (isPickedEnough)
                 {
                     // Auto delivery is configured per function whose name equals the order type
                     // label; no match means no auto delivery.

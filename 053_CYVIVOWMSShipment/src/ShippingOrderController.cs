@@ -375,11 +375,11 @@ namespace CYVIVO.WMS.Shipment
 
                 // Next assign number is the highest numeric suffix already on the order plus the
                 // entries created in this pass, so new ids continue the sequence. Example:
-                // existing D1..D4 and two pending in soAssignList gives num 6 and id "D7". Every
+                // existing D1..D4 and two pending in soAssignList gives lastAssignNo 6 and id "D7". Every
                 // existing AssignId must be one letter followed by digits, or int.Parse throws.
-                int num = so.ShippingOrderAssignList.Count > 0 ? so.ShippingOrderAssignList.Max(c => int.Parse(c.AssignId.Substring(1, c.AssignId.Length - 1))) : 0;
-                num += soAssignList.Count();
-                soAssign.AssignId = "D" + (num + 1).ToString().Trim();
+                int lastAssignNo = so.ShippingOrderAssignList.Count > 0 ? so.ShippingOrderAssignList.Max(c => int.Parse(c.AssignId.Substring(1, c.AssignId.Length - 1))) : 0;
+                lastAssignNo += soAssignList.Count();
+                soAssign.AssignId = "D" + (lastAssignNo + 1).ToString().Trim();
 
                 if (dtl.PurchaseOrderDetailId.HasValue)
                 {
