@@ -76,10 +76,10 @@ namespace CYVIVO.WMS.Shipment
                     {
                         string billType = "PRD_PPBOM";
                         var shippingOrder = RF.GetById<ShippingOrder>(so.Id);
-                        var details1 = shippingOrder.ShippingOrderDetailList.Where(s => s.OrderState == ShippingOrderState.Delivery);
+                        var deliveredDetails = shippingOrder.ShippingOrderDetailList.Where(s => s.OrderState == ShippingOrderState.Delivery);
                         // Delivered details are grouped by their source key, one group per
                         // material list entry, so the push-down keeps that ERP link.
-                        var d = details1.GroupBy(s=>s.SourceKey).ToDictionary(s => s.Key,p=>p.ToList());
+                        var d = deliveredDetails.GroupBy(s=>s.SourceKey).ToDictionary(s => s.Key,p=>p.ToList());
                         // Keyed by detail Id here, unlike the save branch, because the ERP key
                         // write-back walks details and collects their assigns.
                         var assigns = shippingOrder.ShippingOrderAssignList.GroupBy(p => p.ShippingOrderDetailId).ToDictionary(s => s.Key, p => p.ToList());
@@ -102,8 +102,8 @@ namespace CYVIVO.WMS.Shipment
                         // The log holds detail Ids joined by "," within a source group and ";"
                         // between groups, for example "11,12;20".
                         d.ForEach(p=>dtlIdList.Add(string.Join(",", p.Value.Select(s => s.Id))));
-                        UploadLog uploadLog2 = new UploadLog(description_down, billType, so.No, so.Id,string.Join(";",dtlIdList), ErpBatchId);
-                        var result = AppRuntime.Service.Resolve<IErpUpload>().ErpUpload(billType, cloudType, uploadLog2, pushParam);
+                        UploadLog pushDownLog = new UploadLog(description_down, billType, so.No, so.Id,string.Join(";",dtlIdList), ErpBatchId);
+                        var result = AppRuntime.Service.Resolve<IErpUpload>().ErpUpload(billType, cloudType, pushDownLog, pushParam);
                         var erpResult = JsonConvert.DeserializeObject<ErpResult>(result.ResponseStr);
                         if (erpResult.Result.ResponseStatus.IsSuccess)
                         {
