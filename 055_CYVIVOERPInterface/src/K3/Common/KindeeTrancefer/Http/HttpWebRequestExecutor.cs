@@ -35,7 +35,7 @@ namespace CYVIVO.ERPInterface.K3.Common.KindeeTrancefer.Http
                     stringContent.Add("timestamp", DateTime.Now);
                     stringContent.Add("v", "1.0");
 
-                    StringContent stringContent1 = new StringContent(stringContent.ToString(), Encoding.UTF8, "application/json");
+                    StringContent jsonContent = new StringContent(stringContent.ToString(), Encoding.UTF8, "application/json");
 
                     try
                     {
@@ -45,7 +45,7 @@ namespace CYVIVO.ERPInterface.K3.Common.KindeeTrancefer.Http
                         // relative to it.
                         client.BaseAddress = new Uri(host);
                         // Blocks on the async call; a non-success status throws on the next line.
-                        HttpResponseMessage response = client.PostAsync(url, stringContent1).Result;
+                        HttpResponseMessage response = client.PostAsync(url, jsonContent).Result;
 
                         response.EnsureSuccessStatusCode();
 
