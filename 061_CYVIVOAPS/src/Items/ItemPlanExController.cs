@@ -142,11 +142,11 @@ namespace CYVIVO.APS.Items
         }
         public virtual Dictionary<double, List<ProcessTechRNodeItem>> GetItemPlanExIdNodeItemsDic()
         {
-            var list = this.Query<ProcessTechRNodeItem>()
+            var nodeItems = this.Query<ProcessTechRNodeItem>()
                        .ToList();
             // The result is grouped by ItemPlanExId across the whole table, so every node-item row
             // is loaded into memory.
-            return list.GroupBy((p) => p.ItemPlanExId).ToDictionary((p) => p.Key, (p) => p.ToList());
+            return nodeItems.GroupBy((p) => p.ItemPlanExId).ToDictionary((p) => p.Key, (p) => p.ToList());
         }
 
         public virtual EntityList<ProcessTechRNodeItem> GetItemIdsByPlanExIdElo(double itemPlanExIds)
@@ -156,10 +156,10 @@ namespace CYVIVO.APS.Items
             elo.LoadWith(ProcessTechRouteNode.ProcessTechProperty);
             elo.LoadWith(ProcessTechRNodeItem.ProcessTechItemProperty);
             elo.LoadWithViewProperty();
-            var list = this.Query<ProcessTechRNodeItem>()
+            var nodeItems = this.Query<ProcessTechRNodeItem>()
                        .Where(p => p.ItemPlanExId == itemPlanExIds)
                        .ToList(elo);
-            list.ForEach(item =>
+            nodeItems.ForEach(item =>
             {
                 // The route node and its process tech may not be loaded, so null-conditional
                 // access leaves the code and name null. ProcessTechItem is read directly and
@@ -168,7 +168,7 @@ namespace CYVIVO.APS.Items
                 item.ProcessTechName = item.ProcessTechRouteNode?.ProcessTech?.Name;
                 item.ProcessTechItemName = item.ProcessTechItem.Name;
             });
-            return list;
+            return nodeItems;
         }
 
         public virtual List<double> GetItemIdsByPlanExIds(List<double> itemPlanExIds)
@@ -188,16 +188,16 @@ namespace CYVIVO.APS.Items
             elo.LoadWith(ProcessTechRouteNode.ProcessTechProperty);
             elo.LoadWith(ProcessTechRNodeItem.ProcessTechItemProperty);
             elo.LoadWithViewProperty();
-            var list = this.Query<ProcessTechRNodeItem>()
+            var nodeItems = this.Query<ProcessTechRNodeItem>()
                        .Where(p =>p.ItemId== productId && p.ProcessTechRouteId== routeId)
                        .ToList(elo);
-            list.ForEach(item =>
+            nodeItems.ForEach(item =>
             {
                 item.ProcessTechCode = item.ProcessTechRouteNode?.ProcessTech?.Code;
                 item.ProcessTechName = item.ProcessTechRouteNode?.ProcessTech?.Name;
                 item.ProcessTechItemName= item.ProcessTechItem.Name;
             });
-            return list;
+            return nodeItems;
         }
 
         #endregion
@@ -434,17 +434,17 @@ namespace CYVIVO.APS.Items
                 return pvList;
             var pvstr = itemExtProp.Split(';');
             var propstr = itemExtPropName.Split(';');
-            int num = -1;
+            int propIndex = -1;
             foreach (string p in pvstr)
             {
-                num++;
+                propIndex++;
 
                 ItemPropertyInfo pv = new ItemPropertyInfo();
                 pv.RelationId = 0;
                 pv.DetailId = "";
                 pv.Value = p.Split(':')[1];
                 pv.DefinitionId = double.Parse(p.Split(':')[0]);
-                pv.DefinitionName = propstr[num].Split(':')[0];
+                pv.DefinitionName = propstr[propIndex].Split(':')[0];
                 pv.PropertyGroup = "";
                 pvList.Add(pv);
             }
@@ -624,10 +624,10 @@ namespace CYVIVO.APS.Items
                 // one list.
                 itemIds.SplitDataExecute(sons =>
                 {
-                    var list = Query<ItemPlanEx>().Where(p => p.IsDefault).Where(p => sons.Contains(p.ItemId))
+                    var defaultInfos = Query<ItemPlanEx>().Where(p => p.IsDefault).Where(p => sons.Contains(p.ItemId))
            .Select(p => new { IsDefault = p.IsDefault, ProcessTechRouteId = p.ProcessTechRouteId, ItemId = p.ItemId, ItemExtProp = p.ItemExtProp, ItemExtPropName = p.ItemExtPropName })
            .ToList<ItemPlanExInfo>().ToList();
-                    infos.AddRange(list);
+                    infos.AddRange(defaultInfos);
                 }, 1000);
 
                 return infos;
