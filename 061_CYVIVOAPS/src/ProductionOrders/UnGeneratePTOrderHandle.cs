@@ -160,11 +160,11 @@ namespace CYVIVO.APS.ProductionOrders
             // process orders.
             handle.UpdateOrdersRelation(ref updateOrders, ref techOrderList, null);
 
-            EntityList<ProductOrder> entityList = new EntityList<ProductOrder>();
-            entityList.AddRange(updateOrders);
+            EntityList<ProductOrder> productOrdersToSave = new EntityList<ProductOrder>();
+            productOrdersToSave.AddRange(updateOrders);
 
-            EntityList<ProcessTechOrder> entityList1 = new EntityList<ProcessTechOrder>();
-            entityList1.AddRange(techOrderList);
+            EntityList<ProcessTechOrder> techOrdersToSave = new EntityList<ProcessTechOrder>();
+            techOrdersToSave.AddRange(techOrderList);
 
             var delTechOrderIds = techOrderList.Select(p => p.Id).ToList();
 
@@ -187,8 +187,8 @@ namespace CYVIVO.APS.ProductionOrders
 
                 // Process orders are deleted after their dependent data, then the reset orders are
                 // saved.
-                RepositoryFactory.Save(entityList1);
-                RepositoryFactory.Save(entityList);
+                RepositoryFactory.Save(techOrdersToSave);
+                RepositoryFactory.Save(productOrdersToSave);
                 transactionScope.Complete();
             }
 
