@@ -21,7 +21,7 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
 
     internal bool Assign(AssignData data, AssignDirection direction)
     {
-      bool flag = true;
+      bool isAssigned = true;
       // Steps and hours must be computed before the resource group check and the offset
       // calculation read them.
       data = AssignHelper.CalculatedProcessSteps(data);
@@ -30,23 +30,23 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.Assign
       if (!message.IsNullOrEmpty())
       {
         data.SetErrorMessage(message);
-        flag = false;
+        isAssigned = false;
       }
 
       // Offsets are computed even after a failed check, so OffsetDays is filled either way.
       data = AssignHelper.CalculatedOffset(data);
-      if (flag)
-        flag = AssignFactory(data, direction);
+      if (isAssigned)
+        isAssigned = AssignFactory(data, direction);
 
       // Success needs both a true result and AssignMarking; otherwise the stored message is
       // localised and the call fails.
-      if (!(flag && data.AssignMarking))
+      if (!(isAssigned && data.AssignMarking))
       {
         data.SetErrorMessage(data.ErrorMessage.L10N());
-        flag = false;
+        isAssigned = false;
       }
 
-      return flag;
+      return isAssigned;
     }
 
     public bool AssignFactory(AssignData data, AssignDirection direction)
