@@ -102,10 +102,10 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.VersionCompares
         private List<APLoadingData> ConstraintTechConnection(IEnumerable<APLoadingData> apDatas,int techConnectionDays)
         {
             var resultAPDatas = new List<APLoadingData>();
-            bool flag = false;
+            bool isAdded = false;
             foreach (var apData in apDatas)
             {
-                flag = false;
+                isAdded = false;
                 foreach (var item in apData.PostpositionRelationOrders)
                 {
                     foreach (var child in item.Value)
@@ -121,18 +121,18 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.VersionCompares
                            var span = child.CalStartDate.Value.Date - apData.CalEndDate.Value.Date;
                            if (span.TotalDays > techConnectionDays)
                                {
-                                flag = true;
+                                isAdded = true;
                                 resultAPDatas.Add(apData);
                                 break;
                                }
                         }
                     }
-                    if (flag)
+                    if (isAdded)
                         break;
                 }
                 // An order already flagged through a successor is not checked against its
                 // predecessors, so it is added only once.
-                if (flag)
+                if (isAdded)
                     continue;
                 foreach (var item in apData.PrepositionRelationOrders)
                 {
@@ -148,13 +148,13 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.VersionCompares
                             var span = apData.CalStartDate.Value.Date - parent.CalEndDate.Value.Date;
                             if (span.TotalDays > techConnectionDays)
                             {
-                                flag = true;
+                                isAdded = true;
                                 resultAPDatas.Add(apData);
                                 break;
                             }
                         }
                     }
-                    if (flag)
+                    if (isAdded)
                         break;
                 }
 
@@ -178,10 +178,10 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.VersionCompares
         private List<APLoadingData> ConstraintProductRelation(IEnumerable<APLoadingData> apDatas)
         {
             var resultAPdatas = new List<APLoadingData>();
-            bool flag = false;
+            bool isAdded = false;
             foreach (var apdata in apDatas)
             {
-                flag = false;
+                isAdded = false;
                 foreach (var item in apdata.PostpositionRelationOrders)
                 {
                     foreach (var child in item.Value)
@@ -194,16 +194,16 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.VersionCompares
                         if ((item.Key == CYVIVO.APS.Common.Schedulings.ProductRelation.EndEndRel && apdata.CalEndDate?.Date > child.CalStartDate.Value.Date)
                             || (item.Key == CYVIVO.APS.Common.Schedulings.ProductRelation.EndStartRel && (apdata.CalStartDate?.Date > child.CalStartDate.Value.Date || apdata.CalEndDate?.Date > child.CalEndDate?.Date)))
                         {
-                            flag = true;
+                            isAdded = true;
                             resultAPdatas.Add(apdata);
                             break;
 
                         }
                     }
-                    if (flag)
+                    if (isAdded)
                         break;
                 }
-                if (flag)
+                if (isAdded)
                     continue;
                 foreach (var item in apdata.PrepositionRelationOrders)
                 {
@@ -217,12 +217,12 @@ namespace CYVIVO.APS.AdvancePlan.Simulations.VersionCompares
                             || (item.Key == CYVIVO.APS.Common.Schedulings.ProductRelation.EndStartRel && (parent.CalStartDate?.Date > apdata.CalStartDate?.Date || parent.CalEndDate.Value.Date > apdata.CalEndDate?.Date)))
                         {
                             resultAPdatas.Add(apdata);
-                            flag = true;
+                            isAdded = true;
                             break;
 
                         }
                     }
-                    if (flag)
+                    if (isAdded)
                         break;
                 }
             }
