@@ -142,8 +142,8 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl
                         thisRequireQty -= thisAssignQty;
                         // A true result ends this group's supply loop. Later groups still get
                         // their own shares.
-                        var flag = AssignItemBySupplyInfo(demand, demandDetail, supply.SupplyInfo, thisRequireItemQty, supply.ReplaceRate);
-                        if (flag)
+                        var isLineFilled = AssignItemBySupplyInfo(demand, demandDetail, supply.SupplyInfo, thisRequireItemQty, supply.ReplaceRate);
+                        if (isLineFilled)
                         {
                             break;
                         }
@@ -191,8 +191,8 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl
                     // The full remaining supply quantity is passed in. The amount actually taken
                     // is decided by AssignItemBySupplyInfo, and a true result stops further
                     // supplies from being used.
-                    var flag = AssignItemBySupplyInfo(demand, demandDetail, supply.SupplyInfo, supply.SupplyInfo.RemainSupplyQty, supply.ReplaceRate);
-                    if (flag)
+                    var isLineFilled = AssignItemBySupplyInfo(demand, demandDetail, supply.SupplyInfo, supply.SupplyInfo.RemainSupplyQty, supply.ReplaceRate);
+                    if (isLineFilled)
                     {
                         break;
                     }
@@ -270,7 +270,7 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl
         /// </summary>
         protected virtual bool AssignItemByReplaceSupply(DemandInfo demand, DemandDetailInfo demandDetail, List<ReplaceSupplyInfo> validateSupplys, List<string> supplyItemStyles, int? replaceNum)
         {
-            bool flag = false;
+            bool isLineFilled = false;
             for (int i = 0; i < validateSupplys.Count; i++)
             {
                 var supply = validateSupplys[i];
@@ -281,13 +281,13 @@ namespace CYVIVO.APS.Kitting.AlgorithmTemplates.Impl
                 {
                     break;
                 }
-                flag = AssignItemBySupplyInfo(demand, demandDetail, supply.SupplyInfo, supply.SupplyInfo.RemainSupplyQty, supply.ReplaceRate);
-                if (flag)
+                isLineFilled = AssignItemBySupplyInfo(demand, demandDetail, supply.SupplyInfo, supply.SupplyInfo.RemainSupplyQty, supply.ReplaceRate);
+                if (isLineFilled)
                 {
                     break;
                 }
             }
-            return flag;
+            return isLineFilled;
         }
 
 
