@@ -166,12 +166,12 @@ namespace CYVIVO.APS.Kitting.CapacityFreezeValiditys.ImportCapacityFreezeValidit
                         int? freezeDayQty = null;
                         if (freezeDay.IsNotEmpty())
                         {
-                            var num = 0;
-                            if (!int.TryParse(freezeDay, out num))
+                            var parsedFreezeDays = 0;
+                            if (!int.TryParse(freezeDay, out parsedFreezeDays))
                             {
                                 throw new ValidationException("冻结天数需为整数");
                             }
-                            freezeDayQty = num;
+                            freezeDayQty = parsedFreezeDays;
                         }
 
                         decimal? termOfValidityQty = null;
