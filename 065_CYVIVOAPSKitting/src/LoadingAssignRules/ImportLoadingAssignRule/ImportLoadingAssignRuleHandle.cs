@@ -137,17 +137,17 @@ namespace CYVIVO.APS.Kitting.LoadingAssignRules.ImportLoadingAssignRule
             // ToString on a null cell would throw, so this relies on the caller passing a non-null
             // value.
             string input = obj.ToString();
-            bool flag = true;
+            bool isValid = true;
             MessageTip = string.Empty;
             // Zero is allowed as a start quantity, unlike end quantity and cycle; text that is not
             // a decimal fails with the same message.
             if (!decimal.TryParse(input, out decimal val) || val<0)
             {
                 MessageTip = "必须大于等于0".L10N();
-                flag = false;
+                isValid = false;
             }
 
-            return flag;
+            return isValid;
         }
 
         /// <summary>结束数量代理验证
@@ -159,15 +159,15 @@ namespace CYVIVO.APS.Kitting.LoadingAssignRules.ImportLoadingAssignRule
         private bool ValidOrderQtyUpper(object obj, out string MessageTip, DataRow dr)
         {
             string input = obj.ToString();
-            bool flag = true;
+            bool isValid = true;
             MessageTip = string.Empty;
             // End quantity must be strictly positive, so 0 is rejected while 0.5 passes.
             if (!decimal.TryParse(input, out decimal val) || val <= 0)
             {
                 MessageTip = "必须大于0".L10N();
-                flag = false;
+                isValid = false;
             }
-            return flag;
+            return isValid;
         }
 
 
@@ -176,16 +176,16 @@ namespace CYVIVO.APS.Kitting.LoadingAssignRules.ImportLoadingAssignRule
         private bool ValidCycle(object obj, out string MessageTip, DataRow dr)
         {
             string input = obj.ToString();
-            bool flag = true;
+            bool isValid = true;
             MessageTip = string.Empty;
             // Cycle is in hours and must be strictly positive, so 0 is rejected.
             if (!decimal.TryParse(input, out decimal val) || val<=0)
             {
                 MessageTip = "必须大于0".L10N();
-                flag = false;
+                isValid = false;
             }
 
-            return flag;
+            return isValid;
         }
         
         /// <summary>
