@@ -30,7 +30,7 @@ namespace CYVIVO.APS.Kitting.LoadingAssignRules.ImportLoadingAssignRule
         {
             // Each validator lazily creates the caller's cache through ref, so the handle's field
             // is set on first use.
-            bool flag = true;
+            bool isValid = true;
             messageTip = string.Empty;
             if (factoryDic == null)
             {
@@ -42,21 +42,21 @@ namespace CYVIVO.APS.Kitting.LoadingAssignRules.ImportLoadingAssignRule
             {
                 // Factories are looked up among enterprises of type Factory only, so another
                 // enterprise type with the same code fails.
-                var o = AppRuntime.Service.Resolve<EnterpriseController>().GetEnterprisesImport(EnterpriseType.Factory, context);
-                if (o != null)
+                var factory = AppRuntime.Service.Resolve<EnterpriseController>().GetEnterprisesImport(EnterpriseType.Factory, context);
+                if (factory != null)
                 {
                     // Only found codes are cached, so an unknown code is looked up again on every
                     // row that carries it.
-                    factoryDic.Add(context, o.Id);
+                    factoryDic.Add(context, factory.Id);
                 }
                 else
                 {
                     // The message names the offending code so the user can spot it on the row.
                     messageTip = "工厂[{0}]不存在于系统".L10nFormat(context);
-                    flag = false;
+                    isValid = false;
                 }
             }
-            return flag;
+            return isValid;
         }
 
         #region  产品机型|物料编码代理验证
@@ -68,7 +68,7 @@ namespace CYVIVO.APS.Kitting.LoadingAssignRules.ImportLoadingAssignRule
         /// <returns></returns>
         internal static bool ValidProductModel(ref Dictionary<string, double> productModelDic, string context, out string messageTip)
         {
-            bool flag = true;
+            bool isValid = true;
             messageTip = string.Empty;
             if (productModelDic == null)
             {
@@ -77,18 +77,18 @@ namespace CYVIVO.APS.Kitting.LoadingAssignRules.ImportLoadingAssignRule
             // Same cache-then-query pattern as ValidFactory, keyed on the product model code.
             if (!productModelDic.ContainsKey(context))
             {
-                var o = AppRuntime.Service.Resolve<ProductModelController>().GetProductModel(context);
-                if (o != null)
+                var productModel = AppRuntime.Service.Resolve<ProductModelController>().GetProductModel(context);
+                if (productModel != null)
                 {
-                    productModelDic.Add(context, o.Id);
+                    productModelDic.Add(context, productModel.Id);
                 }
                 else
                 {
                     messageTip = "产品机型[{0}]不存在于系统".L10nFormat(context);
-                    flag = false;
+                    isValid = false;
                 }
             }
-            return flag;
+            return isValid;
         }
 
         /// <summary>物料
@@ -98,7 +98,7 @@ namespace CYVIVO.APS.Kitting.LoadingAssignRules.ImportLoadingAssignRule
         /// <returns></returns>
         internal static bool ValidItemCode(ref Dictionary<string, double> itemCodeDic, string context, out string messageTip)
         {
-            bool flag = true;
+            bool isValid = true;
             messageTip = string.Empty;
             if (itemCodeDic == null)
             {
@@ -107,18 +107,18 @@ namespace CYVIVO.APS.Kitting.LoadingAssignRules.ImportLoadingAssignRule
             // Same cache-then-query pattern, keyed on the material code.
             if (!itemCodeDic.ContainsKey(context))
             {
-                Item o = AppRuntime.Service.Resolve<ItemController>().GetItem(context);
-                if (o != null)
+                Item item = AppRuntime.Service.Resolve<ItemController>().GetItem(context);
+                if (item != null)
                 {
-                    itemCodeDic.Add(context, o.Id);
+                    itemCodeDic.Add(context, item.Id);
                 }
                 else
                 {
                     messageTip = "物料[{0}]不存在于系统".L10nFormat(context);
-                    flag = false;
+                    isValid = false;
                 }
             }
-            return flag;
+            return isValid;
         }
         #endregion
 
@@ -130,7 +130,7 @@ namespace CYVIVO.APS.Kitting.LoadingAssignRules.ImportLoadingAssignRule
         /// <returns></returns>
         internal static bool ValidProcessTech(ref Dictionary<string, double> processTechDic, string context, out string messageTip)
         {
-            bool flag = true;
+            bool isValid = true;
             messageTip = string.Empty;
             if (processTechDic == null)
             {
@@ -140,18 +140,18 @@ namespace CYVIVO.APS.Kitting.LoadingAssignRules.ImportLoadingAssignRule
             // Same cache-then-query pattern, keyed on the process code.
             if (!processTechDic.ContainsKey(context))
             {
-                var o = AppRuntime.Service.Resolve<ProcessTechBaseController>().GetProcessTech(context);
-                if (o != null)
+                var processTech = AppRuntime.Service.Resolve<ProcessTechBaseController>().GetProcessTech(context);
+                if (processTech != null)
                 {
-                    processTechDic.Add(context, o.Id);
+                    processTechDic.Add(context, processTech.Id);
                 }
                 else
                 {
                     messageTip = "制程[{0}]不存在于系统".L10nFormat(context);
-                    flag = false;
+                    isValid = false;
                 }
             }
-            return flag;
+            return isValid;
         }
     }
 }
