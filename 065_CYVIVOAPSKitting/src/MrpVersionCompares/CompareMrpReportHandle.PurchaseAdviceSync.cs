@@ -26,13 +26,13 @@ public partial class CompareMrpReportHandle
         var dicSupplyOrderCodeRelations = srcList.Where(p => supplyCodes.Contains(p.SupplyOrderCode)).GroupBy(p => p.SupplyOrderCode)
             .ToDictionary(p => p.Key, p => p.Where(a => a.ExecuteNo > 0).OrderBy(a => a.ExecuteNo).ToList());
 
-        List<MrpHisallAnalysisModel> list = null;
+        List<MrpHisallAnalysisModel> relatedAnalyses = null;
 
         foreach (var item in advices)
         {
-            if (!dicSupplyOrderCodeRelations.TryGetValue(item.Code, out list)) { continue; }
+            if (!dicSupplyOrderCodeRelations.TryGetValue(item.Code, out relatedAnalyses)) { continue; }
 
-            SyncPurchaseAdviceInfo(item, list, isPre);
+            SyncPurchaseAdviceInfo(item, relatedAnalyses, isPre);
         }
     }
 
@@ -67,36 +67,36 @@ public partial class CompareMrpReportHandle
         if (first.DemandSourceType == DemandSourceType.SaleOrder)
         {
             // isPre picks the first run's maps; otherwise the second run's.
-            var dicSource1 = isPre ? DicSoSource1 : DicSoSource2;
-            if (dicSource1.TryGetValue(first.SaleOrderCode, out dicSource) && dicSource.TryGetValue(relationItemKey, out dicSourceItem))
+            var dicSoSource = isPre ? DicSoSource1 : DicSoSource2;
+            if (dicSoSource.TryGetValue(first.SaleOrderCode, out dicSource) && dicSource.TryGetValue(relationItemKey, out dicSourceItem))
             {
                 dicSourceItem.TryGetValue(sourceLeafItemKey, out source);
             }
         }
         else if (first.WoNo.IsNotEmpty())
         {
-            var dicSource2 = isPre ? DicWoSource1 : DicWoSource2;
-            if (dicSource2.TryGetValue(first.WoNo, out dicSource) && dicSource.TryGetValue(relationItemKey, out dicSourceItem))
+            var dicWoSource = isPre ? DicWoSource1 : DicWoSource2;
+            if (dicWoSource.TryGetValue(first.WoNo, out dicSource) && dicSource.TryGetValue(relationItemKey, out dicSourceItem))
             {
                 dicSourceItem.TryGetValue(sourceLeafItemKey, out source);
             }
         }
         else if (first.ProductOrderCode.IsNotEmpty())
         {
-            var dicSource3 = isPre ? DicPoSource1 : DicPoSource2;
-            if (dicSource3.TryGetValue(first.ProductOrderCode, out dicSource) && dicSource.TryGetValue(relationItemKey, out dicSourceItem))
+            var dicPoSource = isPre ? DicPoSource1 : DicPoSource2;
+            if (dicPoSource.TryGetValue(first.ProductOrderCode, out dicSource) && dicSource.TryGetValue(relationItemKey, out dicSourceItem))
             {
                 dicSourceItem.TryGetValue(sourceLeafItemKey, out source);
             }
         }
         else if (first.DemandSourceType == DemandSourceType.MinStock || first.DemandSourceType == DemandSourceType.StockPlan)
         {
-            var dicSource4 = isPre ? DicStockSource1 : DicStockSource2;
+            var dicStockSource = isPre ? DicStockSource1 : DicStockSource2;
             // Stock demand has no order code, so it is keyed by item, leaf item and then the exact
             // RequireDate.
-            if (dicSource4.TryGetValue(relationItemKey, out Dictionary<string, Dictionary<DateTime, List<MrpHisallAnalysisModel>>> dicStockSourceItem) && dicStockSourceItem.TryGetValue(sourceLeafItemKey, out Dictionary<DateTime, List<MrpHisallAnalysisModel>> dicSource5))
+            if (dicStockSource.TryGetValue(relationItemKey, out Dictionary<string, Dictionary<DateTime, List<MrpHisallAnalysisModel>>> dicStockSourceItem) && dicStockSourceItem.TryGetValue(sourceLeafItemKey, out Dictionary<DateTime, List<MrpHisallAnalysisModel>> dicStockSourceByDate))
             {
-                dicSource5.TryGetValue(first.RequireDate, out source);
+                dicStockSourceByDate.TryGetValue(first.RequireDate, out source);
             }
         }
 
@@ -124,12 +124,12 @@ public partial class CompareMrpReportHandle
             .ToDictionary(p => p.Key, p => p.GroupBy(a => CreateItemKey(a.ItemId, a.ItemExtProp)).ToDictionary(o => o.Key, o => o.ToList()));
 
         Dictionary<string, List<PurchaseHistoryAdviceModel>> dic2; List<PurchaseHistoryAdviceModel> list2;
-        foreach (var item in advices1)
+        foreach (var saleOrderGroup in advices1)
         {
-            foreach (var item2 in item.Value)
+            foreach (var itemGroup in saleOrderGroup.Value)
             {
-                var list1 = item2.Value.ToList();
-                if (advices2.TryGetValue(item.Key, out dic2) && dic2.TryGetValue(item2.Key, out list2))
+                var list1 = itemGroup.Value.ToList();
+                if (advices2.TryGetValue(saleOrderGroup.Key, out dic2) && dic2.TryGetValue(itemGroup.Key, out list2))
                 {
                     // Both sides are marked before the version is created.
                     list2.ForEach(p => p.IsCompared = true);
