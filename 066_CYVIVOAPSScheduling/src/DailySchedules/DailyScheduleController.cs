@@ -219,14 +219,14 @@ namespace CYVIVO.APS.Scheduling.DailySchedules
             // orders are then served in sorted order until the quantity runs out.
             if (dailySchedulePlanData.FinishedAmount > 0)
             {
-                int num = 0;
+                int detailNo = 0;
                 foreach (var otherTaskDetail in sortedTaskDetails)
                 {
-                    num++;
+                    detailNo++;
                     PlanTask otherTask = null;
                     if (planTaskDictionary.TryGetValue(otherTaskDetail.PlanTaskId, out otherTask))
                     {
-                        CaculateDailySchedule(dailyScheduleList, dailySchedulePlanData, otherTask, totalNum, num, otherTaskDetail);
+                        CaculateDailySchedule(dailyScheduleList, dailySchedulePlanData, otherTask, totalNum, detailNo, otherTaskDetail);
                         if (dailySchedulePlanData.FinishedAmount <= 0)
                             return;
                     }
@@ -404,13 +404,13 @@ namespace CYVIVO.APS.Scheduling.DailySchedules
             Dictionary<DateTime, List<DailySchedule>> dailyScheduleOfDateDictionary, EntityList<DailySchedule> dailyScheduleList,
             decimal gap, decimal costHour)
         {
-            List<DailySchedule> dailyScheduleList2 = null;
+            List<DailySchedule> dailySchedulesOfDate = null;
             DailySchedule dailySchedule = null;
-            if (dailyScheduleOfDateDictionary.TryGetValue(dailySchedulePlanData.FinishedDate, out dailyScheduleList2))
+            if (dailyScheduleOfDateDictionary.TryGetValue(dailySchedulePlanData.FinishedDate, out dailySchedulesOfDate))
             {
                 // ToDictionary throws if two schedules on the same date share a shift. This keeps
                 // to one schedule per date and shift within a task's order.
-                var dailyScheduleDictionary = dailyScheduleList2.ToDictionary(p => p.ShiftId);
+                var dailyScheduleDictionary = dailySchedulesOfDate.ToDictionary(p => p.ShiftId);
                 if (dailyScheduleDictionary.TryGetValue(dailySchedulePlanData.ShiftId, out dailySchedule))
                 {
                     // Schedules that came from MES are added to. A schedule from any other source
@@ -535,7 +535,7 @@ namespace CYVIVO.APS.Scheduling.DailySchedules
         private EntityList<PlanTask> GetFinishedTasks(PlanTask task, List<PlanTaskDetail> taskDetailsOfTask, Dictionary<double,List<DailySchedule>> dailySchedulesOfTechOrderDictionary)
         {
             EntityList<PlanTask> finishedTasks = new EntityList<PlanTask>();
-            int num = 0;
+            int reachedDetailCount = 0;
             foreach (PlanTaskDetail taskDetail in taskDetailsOfTask)
             {
                 List<DailySchedule> dailySchedules = null;
@@ -550,12 +550,12 @@ namespace CYVIVO.APS.Scheduling.DailySchedules
                 {
                     var qty = dailySchedules.Sum(p => p.Qty);
                     if (taskDetail.PlanAmount <= qty)
-                        num++;
+                        reachedDetailCount++;
                 }
             }
             // The task counts as done only when every detail's schedules reach its plan amount. A
             // detail with no schedules keeps the task from being done.
-            if (taskDetailsOfTask.Count == num)
+            if (taskDetailsOfTask.Count == reachedDetailCount)
             {
                 task.Status = TaskPlanStatus.Production;
                 task.PersistenceStatus = PersistenceStatus.Updated;
