@@ -352,7 +352,7 @@ namespace CYVIVO.APS.Simulations.Solver.Impls
         /// <returns></returns>
         public bool IsUsableSpace(Solution solution, Job job, TimeSegment ts)
         {
-            bool flag = true;
+            bool isUsable = true;
             // Bars without a handle impose no constraint. The check stops at the first bar that is
             // not free, and an empty bar list returns true.
             foreach (var id in ts.SubResBarIdList)
@@ -360,11 +360,11 @@ namespace CYVIVO.APS.Simulations.Solver.Impls
                 SubResourceHandle subHandle = null;
                 if (DicSubResourceHandle.TryGetValue(id, out subHandle))
                 {
-                    flag = subHandle.AvailableSpace(ts);
-                    if (!flag) break;
+                    isUsable = subHandle.AvailableSpace(ts);
+                    if (!isUsable) break;
                 }
             }
-            return flag;
+            return isUsable;
         }
 
         /// <summary>
