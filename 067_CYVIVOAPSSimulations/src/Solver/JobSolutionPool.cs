@@ -373,11 +373,11 @@ namespace CYVIVO.APS.Simulations.Solver
             }
             else
             {
-                CompareTask compareTask1 = prevJs.ToCompareTask();
-                CompareTask compareTask2 = js.ToCompareTask();
-                int[] iArray2 = Sim.SetTimePool.GetFrontTimeSimilarity(js.ToResID, compareTask2, compareTask1);
-                js.FrontSchScore.Similarity = iArray2[0];
-                js.FrontSchScore.TotalCompare = iArray2[1];
+                CompareTask prevCompareTask = prevJs.ToCompareTask();
+                CompareTask thisCompareTask = js.ToCompareTask();
+                int[] similarityResult = Sim.SetTimePool.GetFrontTimeSimilarity(js.ToResID, thisCompareTask, prevCompareTask);
+                js.FrontSchScore.Similarity = similarityResult[0];
+                js.FrontSchScore.TotalCompare = similarityResult[1];
             }
             // The double casts keep the rate fractional rather than integer division.
             js.FrontSchScore.SimilarityRate = ((Double)js.FrontSchScore.Similarity / (Double)js.FrontSchScore.TotalCompare);
@@ -402,11 +402,11 @@ namespace CYVIVO.APS.Simulations.Solver
             }
             else
             {
-                CompareTask compareTask1 = nextJs.ToCompareTask();
-                CompareTask compareTask3 = js.ToCompareTask();
-                int[] iArray2 = Sim.SetTimePool.GetBehindTimeSimilarity(js.ToResID, compareTask3, compareTask1);
-                js.PostSchScore.Similarity = iArray2[0];
-                js.PostSchScore.TotalCompare = iArray2[1];
+                CompareTask nextCompareTask = nextJs.ToCompareTask();
+                CompareTask thisCompareTask = js.ToCompareTask();
+                int[] similarityResult = Sim.SetTimePool.GetBehindTimeSimilarity(js.ToResID, thisCompareTask, nextCompareTask);
+                js.PostSchScore.Similarity = similarityResult[0];
+                js.PostSchScore.TotalCompare = similarityResult[1];
             }
             js.PostSchScore.SimilarityRate = ((Double)js.PostSchScore.Similarity / (Double)js.PostSchScore.TotalCompare);
             js.PostSchScore.CalOrbitPriority(Sim, js, js.ToResID);
