@@ -260,25 +260,25 @@ namespace CYVIVO.APS.Simulations.Solver
                     {
                         //生成所有的设定方案
                         //通过计算可用区间的资源占用情况来判断
-                        int i1 = 0;
-                        foreach (Job job1 in chooseJobs)
+                        int placedCount = 0;
+                        foreach (Job chosenJob in chooseJobs)
                         {
-                            List<TimeSegment> item = null;
-                            if (!dicUsableSpace.TryGetValue(job1.ID, out item)) continue;
+                            List<TimeSegment> usableSpaces = null;
+                            if (!dicUsableSpace.TryGetValue(chosenJob.ID, out usableSpaces)) continue;
 
-                            List<JobSolution> lstJobSolution = this.InterfaceConfigDetail.GeneratingHandle.GenerateJobSolutions(this, job1, item);
+                            List<JobSolution> lstJobSolution = this.InterfaceConfigDetail.GeneratingHandle.GenerateJobSolutions(this, chosenJob, usableSpaces);
 
                             if (lstJobSolution.IsNullOrEmpty()) continue;
 
                             //方案过滤筛选
-                            JobSolution js = this.InterfaceConfigDetail.ChooseResultHandle.ChooseJobSolution(this, job1, lstJobSolution);
+                            JobSolution js = this.InterfaceConfigDetail.ChooseResultHandle.ChooseJobSolution(this, chosenJob, lstJobSolution);
 
                             if (js == null) continue;
 
                             //结果注入（及时更新跟随，open串排，资源规划可用状态等）
                             this.AddJobSolution(js);
 
-                            i1++;
+                            placedCount++;
 
                             //下一步的排程可用空间跟随变化
                             this.InterfaceConfigDetail.UpdatingHandle.UpdateRelevantData(this, js);
@@ -287,7 +287,7 @@ namespace CYVIVO.APS.Simulations.Solver
                         // A combination counts only if every chosen job was placed. A partial
                         // result is rolled back without switching the step log, and the next index
                         // is tried.
-                        validChoose = i1 == chooseJobs.Count;
+                        validChoose = placedCount == chooseJobs.Count;
                         if (!validChoose)
                         {
                             //多工单组合排程失败，回滚已排工单。
@@ -304,11 +304,11 @@ namespace CYVIVO.APS.Simulations.Solver
                 if (!validChoose)
                 {
                     //处理失败计划单
-                    List<Job> list1 = this.FailedRelJobs(chooseJobs);
+                    List<Job> failedJobs = this.FailedRelJobs(chooseJobs);
 
-                    failedJobList.AddRange(list1);
+                    failedJobList.AddRange(failedJobs);
                     //从待分配列表中删除已分配工单
-                    list1.ForEach(p => jobList.Remove(p));
+                    failedJobs.ForEach(p => jobList.Remove(p));
                 }
                 else
                 {
