@@ -129,14 +129,14 @@ namespace CYVIVO.APS.Simulations.Solver
         {
             this.LstSolution = new List<Solution>();
             OnSolveProgress?.Invoke(4, "");
-            var num = 1;
+            var ruleNo = 1;
             // Solutions are told to run in parallel mode whenever there is more than one rule, as
             // they all share one job pool.
             var IsParallelism = RuleParameterList.Count > 1;
             //每个规则对应一个解决方案
             foreach (var rp in RuleParameterList)
             {
-                OnSolveProgress?.Invoke(4, num.ToString() + "/" + RuleParameterList.Count.ToString());
+                OnSolveProgress?.Invoke(4, ruleNo.ToString() + "/" + RuleParameterList.Count.ToString());
                 Solution solution = null;
                 // A rule whose SolutionType is not exactly Solution leaves solution null, and is
                 // then skipped by the debug check and not added to the list.
@@ -160,7 +160,7 @@ namespace CYVIVO.APS.Simulations.Solver
 
                     LstSolution.Add(solution);
                 }
-                num = num + 1;
+                ruleNo = ruleNo + 1;
             }
             OnSolveProgress?.Invoke(5, "");
         }
@@ -228,7 +228,7 @@ namespace CYVIVO.APS.Simulations.Solver
         private void Debug_ProductionTask(Solution solution)
         {
             List<string> lstFaNames = new List<string>();
-            int num = 0;
+            int conflictCount = 0;
             int checkedCount = 0;
             // Only visible facilities that do not allow parallel work are checked, because only
             // they must never hold two jobs at once.
@@ -247,22 +247,22 @@ namespace CYVIVO.APS.Simulations.Solver
                     DateTime st = js.ToStartTime.AddSeconds(2), et = js.ToEndTime.AddSeconds(-2);
                     checkedCount++;
                     // The overlap test is symmetric, so every conflicting pair is logged twice,
-                    // once from each side, and num counts both.
+                    // once from each side, and conflictCount counts both.
                     if (lstJob.Any(p => p.ID != js.ID && p.ToStartTime < et && p.ToEndTime > st))
                     {
-                        var js1 = lstJob.First(p => p.ID != js.ID && p.ToStartTime < et && p.ToEndTime > st);
+                        var overlappingJs = lstJob.First(p => p.ID != js.ID && p.ToStartTime < et && p.ToEndTime > st);
                         lstFaNames.Add(fa.FacilityName);
-                        num++;
+                        conflictCount++;
                         string strLog = "JobSolution ID:" + js.ID + "RES:" + js.ToResID.ToString() + fa.FacilityName + ",startime:" +
                             DateTimeFormat.ToLongFormat2(js.ToStartTime) + ",endtime:" +
                             DateTimeFormat.ToLongFormat2(js.ToEndTime) + "出现重叠计划" +
-                             ",重叠计划：" + js1.ID + ",startime:" + DateTimeFormat.ToLongFormat2(js1.ToStartTime)
-                             + ",endtime:" + DateTimeFormat.ToLongFormat2(js1.ToEndTime);
+                             ",重叠计划：" + overlappingJs.ID + ",startime:" + DateTimeFormat.ToLongFormat2(overlappingJs.ToStartTime)
+                             + ",endtime:" + DateTimeFormat.ToLongFormat2(overlappingJs.ToEndTime);
                         Debug.WriteLine(strLog);
                     }
                 }
             }
-            Debug.WriteLine("检查个数共：" + solution.JobResultPool.LstJobSolution.Count + ",错误个数：" + num + ",错误生产资源：" + string.Join("|", lstFaNames.Distinct()) + ",已检查个数：" + checkedCount);
+            Debug.WriteLine("检查个数共：" + solution.JobResultPool.LstJobSolution.Count + ",错误个数：" + conflictCount + ",错误生产资源：" + string.Join("|", lstFaNames.Distinct()) + ",已检查个数：" + checkedCount);
         }
 
         /// <summary>
