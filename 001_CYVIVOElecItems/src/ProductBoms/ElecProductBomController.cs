@@ -259,17 +259,17 @@ namespace CYVIVO.Elec.Items.ProductBoms
          BomReturnInfoViewModel result = new BomReturnInfoViewModel { StrMsg = string.Empty };
          EntityList<ItemPropertyDefinition> definitionList = AppRuntime.Service.Resolve<ItemElectronicsController>().GetItemPropertyDefinitionList();
          List<ProductBomDetailViewModel> empList = GetExcelRowList(importTable, solution);  //优先处理按Excel列和Excel行的
-         // The flag records whether any per-row columns were configured. CheckItemPropertyRow
+         // hasExcelRows records whether any per-row columns were configured. CheckItemPropertyRow
          // rejects property columns read per row when there are no per-row data rows to attach
          // them to.
-         bool flag = empList.Any();
+         bool hasExcelRows = empList.Any();
          // Fixed-cell values are copied onto every row, overwriting per-row values of the same
          // property. If no per-row rows exist, one row is created from the fixed cells alone.
          GetNoExcelRowList(empList, importTable, solution);  //处理只有列（行无数据）的
          result.StrMsg += CheckItemId(empList);
          if (!string.IsNullOrEmpty(result.StrMsg))
             return result;
-         result.StrMsg += CheckItemProperty(empList, solution, definitionList, importTable, flag);
+         result.StrMsg += CheckItemProperty(empList, solution, definitionList, importTable, hasExcelRows);
          if (!string.IsNullOrEmpty(result.StrMsg))
             return result;
          string strMsg = string.Empty;
@@ -396,9 +396,9 @@ namespace CYVIVO.Elec.Items.ProductBoms
          var listGroup = empList.Where(w => w.IsAltMaterial).GroupBy(g => new { g.MainMaterialCode }).Select(s => new { s.Key.MainMaterialCode }).ToList();
          foreach (var group in listGroup)
          {
-            var list = empList.Where(w => w.MainMaterialCode == group.MainMaterialCode).ToList();
-            var validModeCodeList1 = list.Select(s => s.ItemCode).Distinct().ToList();
-            if (list.Count != validModeCodeList1.Count)
+            var groupRows = empList.Where(w => w.MainMaterialCode == group.MainMaterialCode).ToList();
+            var validModeCodeList1 = groupRows.Select(s => s.ItemCode).Distinct().ToList();
+            if (groupRows.Count != validModeCodeList1.Count)
             {
                return System.StringExtension.L10N("同个主料不能导入重复替代料");
             }
