@@ -36,8 +36,8 @@ namespace CYVIVO.Elec.Items.ProductBoms
                 //清除空白行
                 ExcelConvert.RemoveEmptyData(importTable, solution.BeginRow - 1);
                 //检查导入文件是否合格
-                var flag = CheckImportFile(importTable, solution, type, ref strMsg);
-                if (flag)
+                var isFileValid = CheckImportFile(importTable, solution, type, ref strMsg);
+                if (isFileValid)
                 {
                     Logging.LogManager.Logger.Error("============================== flag begin============================");
                     var proveller = AppRuntime.Service.Resolve<ElecProductBomController>();
@@ -79,7 +79,7 @@ namespace CYVIVO.Elec.Items.ProductBoms
         /// <returns></returns>
         private bool CheckImportFile(DataTable importTable, ProductBomImportSolution solution, Type type, ref string strMsg)
         {
-            bool flag = true;
+            bool isValid = true;
             // Empty table, missing scheme or a scheme without details each stop the import before
             // any column lookup.
             if (importTable == null || importTable.Rows.Count == 0)
@@ -158,9 +158,9 @@ namespace CYVIVO.Elec.Items.ProductBoms
                         // The default is written back into the table before validation, so a blank
                         // cell is checked as its default.
                         if (Convert.IsDBNull(importTable.Rows[rowIndex][index])) importTable.Rows[rowIndex][index] = item.Default;
-                        flag = ExcelConvert.ValidDataTable(ptype, rowIndex, index, importTable.Rows[rowIndex][index], ref strMsg);
+                        isValid = ExcelConvert.ValidDataTable(ptype, rowIndex, index, importTable.Rows[rowIndex][index], ref strMsg);
 
-                        if (!flag) return false;
+                        if (!isValid) return false;
                     }
                     else
                     {
@@ -171,17 +171,17 @@ namespace CYVIVO.Elec.Items.ProductBoms
                         for (int i = rowIndex; i < importTable.Rows.Count; i++)
                         {
                             if (Convert.IsDBNull(importTable.Rows[i][index])) importTable.Rows[i][index] = item.Default;
-                            flag = ExcelConvert.ValidDataTable(ptype, i, index, importTable.Rows[i][index], ref strMsg);
+                            isValid = ExcelConvert.ValidDataTable(ptype, i, index, importTable.Rows[i][index], ref strMsg);
 
                             // Stops at the first invalid cell; strMsg then holds that cell's
                             // message.
-                            if (!flag) return false;
+                            if (!isValid) return false;
                         }
                     }
                 }
             }
 
-            return flag;
+            return isValid;
         }
 
         /// <summary>
