@@ -571,8 +571,8 @@ namespace CYVIVO.Packages.ItemLabels
 		private bool IsNumber(string str)
 		{
 			int tmp = -1;
-			bool flag = Int32.TryParse(str, out tmp);
-			return flag;
+			bool isNumber = Int32.TryParse(str, out tmp);
+			return isNumber;
 		}
 		private int GetNumber(string str)
 		{
