@@ -225,10 +225,10 @@ namespace CYVIVO.EMS.Repairs
                     byte[] arr = Convert.FromBase64String(imageData);//1、将base64转成字符 
                     attachment.FileExtesion = ".png";
                     attachment.FileName = fileName;//文件名称
-                    int num = imageData.IndexOf('=');
+                    int paddingIndex = imageData.IndexOf('=');
                     if (imageData.IndexOf('=') != -1)
                     {
-                        imageData = imageData.Substring(0, num);
+                        imageData = imageData.Substring(0, paddingIndex);
                     }
                     int strLength = imageData.Length;
                     double byteLength = Math.Round((strLength - (strLength / 8) * 2) / 1024.0, 2);
@@ -599,10 +599,10 @@ namespace CYVIVO.EMS.Repairs
                         byte[] arr = Convert.FromBase64String(imageData);//1、将base64转成字符 
                         attachment.FileExtesion = ".png";
                         attachment.FileName = fileName;//文件名称
-                        int num = imageData.IndexOf('=');
+                        int paddingIndex = imageData.IndexOf('=');
                         if (imageData.IndexOf('=') != -1)
                         {
-                            imageData = imageData.Substring(0, num);
+                            imageData = imageData.Substring(0, paddingIndex);
                         }
                         int strLength = imageData.Length;
                         double byteLength = Math.Round((strLength - (strLength / 8) * 2) / 1024.0, 2);
@@ -1732,9 +1732,9 @@ namespace CYVIVO.EMS.Repairs
             if (log != null)
             {
                 DateTime dt = RepositoryFactory.Find<RepairLog>().GetDbTime();
-                double num = ((dt - log.CreateDate).TotalMinutes);
-                int n = (int)Math.Round(num, MidpointRounding.AwayFromZero);
-                return n;
+                double elapsedMinutes = ((dt - log.CreateDate).TotalMinutes);
+                int roundedMinutes = (int)Math.Round(elapsedMinutes, MidpointRounding.AwayFromZero);
+                return roundedMinutes;
             }
             return 0;
         }
