@@ -607,7 +607,7 @@ namespace CYVIVO.FMEA.Standards.Import
         /// </summary>
         private bool ValidFmeaType(object obj, out string messageTip, DataRow dr)
         {
-            bool flag = true;
+            bool isValid = true;
             string content = obj.ToString();
            
             messageTip = string.Empty;
@@ -618,9 +618,9 @@ namespace CYVIVO.FMEA.Standards.Import
             if (!fmeaTypeDic.ContainsKey(content))
             {
                 messageTip = "只能选择".L10N()+ string.Join(",", fmeaTypeDic.Keys);
-                flag = false;
+                isValid = false;
             } 
-            return flag;
+            return isValid;
         }
 
         /// <summary>
@@ -629,7 +629,7 @@ namespace CYVIVO.FMEA.Standards.Import
         /// </summary>
         private bool ValidAPLevel(object obj, out string messageTip, DataRow dr)
         {
-            bool flag = true;
+            bool isValid = true;
             string content = obj.ToString();
 
             messageTip = string.Empty;
@@ -640,9 +640,9 @@ namespace CYVIVO.FMEA.Standards.Import
             if (!apLevelDic.ContainsKey(content))
             {
                 messageTip = "只能选择".L10N() + string.Join(",", apLevelDic.Keys);
-                flag = false;
+                isValid = false;
             }
-            return flag;
+            return isValid;
         }
 
         /// <summary>
