@@ -42,13 +42,13 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 			IEntityQueryer<SupplierShipBill> queryer = Query<SupplierShipBill>();
 			// When ids is empty no Id filter is applied.
 			if (ids.Count > 0) queryer.Where(ExpressionEx.CreateContainsExpression<SupplierShipBill>(ids, "x", "Id"));
-			EntityList<SupplierShipBill> list = queryer.ToList();
-			List<SupplierShipBill> orderList = list.OrderBy(p => p.CreateDate).ToList();
+			EntityList<SupplierShipBill> sourceBills = queryer.ToList();
+			List<SupplierShipBill> orderList = sourceBills.OrderBy(p => p.CreateDate).ToList();
 			MergeValidate(orderList);
 			SupplierShipBill newBill = new SupplierShipBill();
 			// Header fields are copied from one source bill. Every field that differs between
 			// sources is overwritten or cleared below.
-			newBill.Clone(list.FirstOrDefault());
+			newBill.Clone(sourceBills.FirstOrDefault());
 			newBill.GenerateId();
 			newBill.No = GetSupplierShipBillNo();
 			newBill.Qty = orderList.Sum(p => p.Qty);
@@ -153,12 +153,12 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 				bill.InspectionStatus = InspectionStatus.UnChecked;
 				RepositoryFactory.Save(bill);
 				// This runs after the bill is saved, so the list no longer contains it.
-				EntityList<SupplierShipBill> list = GetChildBills(masterBill.Id);
+				EntityList<SupplierShipBill> childBills = GetChildBills(masterBill.Id);
 				// With one child or none left, the merge is dissolved. The last child is released
 				// and the master deleted.
-				if (list.Count <= 1)
+				if (childBills.Count <= 1)
 				{
-					list.ForEach(p =>
+					childBills.ForEach(p =>
 					{
 						p.MasterBillId = null;
 						p.IsMerge = false;
@@ -167,7 +167,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 						p.InspectionStatus = InspectionStatus.UnChecked;
 					});
 					masterBill.PersistenceStatus = PersistenceStatus.Deleted;
-					RepositoryFactory.Save(list);
+					RepositoryFactory.Save(childBills);
 				}
 				else
 				{
@@ -176,11 +176,11 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 					// children.
 					masterBill.Qty = masterBill.Qty - bill.Qty;
 					masterBill.AsnNo = string.Join(",",
-						list.Where(p => p.AsnNo.IsNotEmpty()).Select(p => p.AsnNo).Distinct());
+						childBills.Where(p => p.AsnNo.IsNotEmpty()).Select(p => p.AsnNo).Distinct());
 					masterBill.BatchNo = string.Join(",",
-						list.Where(p => p.BatchNo.IsNotEmpty()).Select(p => p.BatchNo).Distinct());
+						childBills.Where(p => p.BatchNo.IsNotEmpty()).Select(p => p.BatchNo).Distinct());
 					masterBill.PoNo = string.Join(",",
-						list.Where(p => p.PoNo.IsNotEmpty()).Select(p => p.PoNo).Distinct());
+						childBills.Where(p => p.PoNo.IsNotEmpty()).Select(p => p.PoNo).Distinct());
 				}
 				RepositoryFactory.Save(masterBill);
 				tx.Complete();
@@ -353,7 +353,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 			IEntityQueryer<ReceiverSupShipBill> queryer = Query<ReceiverSupShipBill>();
 			if (criteria != null)
 			{
-				bool flag = false;
+				bool expandMerged = false;
 				Expression<Func<ReceiverSupShipBill, bool>> andExp = null;
 				if (criteria.No.IsNotEmpty()) andExp = andExp.And(p => p.No.Contains(criteria.No));
 				if (criteria.AsnNo.IsNotEmpty()) andExp = andExp.And(p => p.AsnNo.Contains(criteria.AsnNo));
@@ -380,13 +380,13 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 				{
 					andExp = andExp.And(p => p.IsMerge == false);
 				}
-				else flag = true;
+				else expandMerged = true;
 
 				if (criteria.SupplierId != null) andExp = andExp.And(p => p.SupplierId == criteria.SupplierId);
 				if (criteria.SupplierCode.IsNotEmpty()) andExp = andExp.And(p => p.Supplier.Code.Contains(criteria.SupplierCode));
 
 				//Merge 
-				if (flag)
+				if (expandMerged)
 				{
 					IEntityQueryer<ReceiverSupShipBill> q = Query<ReceiverSupShipBill>().Where(andExp);
 					IList<double> idList = q.Where(p => p.IsMerge == true).Select(p => p.MasterBillId).Distinct().ToList<double>();
@@ -408,7 +408,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 			IEntityQueryer<SupplierShipBill> queryer = Query<SupplierShipBill>();
 			if (criteria != null)
 			{
-				bool flag = false;
+				bool expandMerged = false;
 				Expression<Func<SupplierShipBill, bool>> andExp = null;
 				// The supplier restriction is applied first, so every other filter only narrows
 				// the current user's own bills.
@@ -441,13 +441,13 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 				{
 					andExp = andExp.And(p => p.IsMerge == false);
 				}
-				else flag = true;
+				else expandMerged = true;
 
 				if (criteria.SupplierId != null)andExp = andExp.And(p => p.SupplierId == criteria.SupplierId);
 				
 
 				//Merge 
-				if (flag)
+				if (expandMerged)
 				{
 					IEntityQueryer<SupplierShipBill> q = Query<SupplierShipBill>().Where(andExp);
 					// The ids are sorted and only added when present, so an empty list never adds
@@ -552,13 +552,13 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 
 		private EntityList<SupplierShipValue> BuildSupplierShipValues(int num)
 		{
-			EntityList<SupplierShipValue> list = new EntityList<SupplierShipValue>();
+			EntityList<SupplierShipValue> values = new EntityList<SupplierShipValue>();
 			for (int i = 0; i < num; i++)
 			{
 				SupplierShipValue value = new SupplierShipValue();
-				list.Add(value);
+				values.Add(value);
 			}
-			return list;
+			return values;
 		}
 
 		[IgnoreProxy]
@@ -692,9 +692,9 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 			supShipBill.DetailList.ForEach(p => p.ValueList.Clear());
 			supShipBill.DetailList.Clear();
 
-			IEnumerable<SupplierShipBillDetail> list =
+			IEnumerable<SupplierShipBillDetail> regeneratedDetails =
 				GetBillDetail(supShipBill).BillDetails.OfType<SupplierShipBillDetail>();
-			if (supShipBill.DetailList.Count == 0) supShipBill.DetailList.AddRange(list);
+			if (supShipBill.DetailList.Count == 0) supShipBill.DetailList.AddRange(regeneratedDetails);
 
 			ValueConfigValue config = ConfigService.GetConfig<ValueConfigValue>(new ValueConfig(),
 				typeof(SupplierShipBill));
@@ -790,7 +790,7 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 
 		private List<double> GetDefectIds(List<SupplierShipBillDetail> details)
 		{
-			List<string> list = new List<string>();
+			List<string> defectIdTexts = new List<string>();
 			if (details?.Count > 0)
 			{
 				foreach (SupplierShipBillDetail detail in details)
@@ -798,20 +798,20 @@ namespace CYVIVO.IQC.IqcSupplierShipBills
 					if (detail == null || detail.DefectCodes.IsNullOrEmpty()) continue;
 					string[] detailDefects = detail.DefectCodes.Split(',');
 					//concat & union concat会含有重复数据
-					list = list.Union(detailDefects).ToList();
+					defectIdTexts = defectIdTexts.Union(detailDefects).ToList();
 				}
 			}
-			List<double> list2 = list.ConvertAll(p => Convert.ToDouble(p));
-			return list2;
+			List<double> defectIds = defectIdTexts.ConvertAll(p => Convert.ToDouble(p));
+			return defectIds;
 		}
 
 		//根据object引用类型不同，创建一个新的sib，解决页面对象引用问题，一样不会影响数据库更新；
 		public virtual EntityList<SupplierShipBillDetail> GetViewInspBillDetails(SupplierShipBill bill)
 		{
-			List<SupplierShipBillDetail> list = bill.DetailList.ToList();
+			List<SupplierShipBillDetail> details = bill.DetailList.ToList();
 
 			EntityList<SupplierShipBillDetail> srcDetailList =
-					GetDetailList(list);
+					GetDetailList(details);
 			return srcDetailList;
 		}
 		public virtual EntityList<SupplierShipBillDetail> GetWritingReportDetails(List<SupplierShipBillDetail> list)
