@@ -132,8 +132,8 @@ namespace CYVIVO.WMS.Portal.Receipt
             messageTip = string.Empty;
             if (obj != null)
             {
-                decimal num = 0;
-                if (!decimal.TryParse(obj.ToString(), out num) || num <= 0)
+                decimal qty = 0;
+                if (!decimal.TryParse(obj.ToString(), out qty) || qty <= 0)
                 {
                     messageTip = "数量必须大于0;".L10N();
                     AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, messageTip);
@@ -469,25 +469,25 @@ namespace CYVIVO.WMS.Portal.Receipt
                 var itemProps = itemExtProps.Where(a => a.RelationId == item.Id).ToList();
                 // Definitions are grouped by name after ordering by id, so properties are handled
                 // in definition id order.
-                var item1 = itemExtPropName.Split(';');
+                var propParts = itemExtPropName.Split(';');
                 itemExtPropName = string.Empty;
                 itemProps.OrderBy(a=>a.DefinitionId).GroupBy(a => a.DefinitionName).ForEach(p =>
                 {
                     // IndexOf matches "name:" anywhere in a part, not only at its start.
-                    var items2 = item1.Where(a => a.IndexOf(p.Key+":")>=0).ToList();
-                    if (items2.Count == 0)
+                    var matchedParts = propParts.Where(a => a.IndexOf(p.Key+":")>=0).ToList();
+                    if (matchedParts.Count == 0)
                     {
                         var msg = "物料扩展属性[{1}]没有录入或格式不正确，正确格式如[颜色:红色;高度:1米]；".L10nFormat(itemCode, p.Key);
                         throw new ValidationException(msg);
                     }
-                    if (items2.Count>1)
+                    if (matchedParts.Count>1)
                     {
                         var msg = "物料扩展属性[{1}]重复录入；".L10nFormat(itemCode, p.Key);
                         throw new ValidationException(msg);
                     }
                     // Only the text after the first ':' is taken as the value, and it must match a
                     // defined value exactly.
-                    var values = items2.First().Split(':')[1];
+                    var values = matchedParts.First().Split(':')[1];
                     var prop = p.FirstOrDefault(a => a.Value == values);
                     if (prop == null)
                     {
