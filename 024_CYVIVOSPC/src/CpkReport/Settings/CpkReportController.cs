@@ -309,10 +309,10 @@ namespace CYVIVO.SPC.CpkReport.Settings
         /// </summary>
         internal static string EscapeSqlValue(object value, string databaseType)
         {
-            string text = Convert.ToString(value) ?? string.Empty;
+            string escapedValue = Convert.ToString(value) ?? string.Empty;
             if (databaseType == "MySql")
-                text = text.Replace("\\", "\\\\");
-            return text.Replace("'", "''");
+                escapedValue = escapedValue.Replace("\\", "\\\\");
+            return escapedValue.Replace("'", "''");
         }
 
         private SpcChartCriteria GetQueryCriteria(CpkReportSetting setting)
