@@ -316,19 +316,19 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                 }
                 else
                 {
-                    var value1 = pivotCellBaseEventArgs.GetCellValue(columnIndex, rowIndex - 1);
-                    var value2 = pivotCellBaseEventArgs.GetCellValue(columnIndex, rowIndex - 2);
-                    double num = 0;
+                    var valueAbove = pivotCellBaseEventArgs.GetCellValue(columnIndex, rowIndex - 1);
+                    var valueTwoAbove = pivotCellBaseEventArgs.GetCellValue(columnIndex, rowIndex - 2);
+                    double ratePercent = 0;
 
                     double numerator = 0;
                     double denominator = 0;
                     // If either cell is null, both numbers stay 0 and the text is "0%". A value
                     // that fails to parse also counts as 0, and a 0 denominator skips the
                     // division.
-                    if (value1 != null && value2 != null)
+                    if (valueAbove != null && valueTwoAbove != null)
                     {
-                        double.TryParse(value1.ToString(), out numerator);
-                        double.TryParse(value2.ToString(), out denominator);
+                        double.TryParse(valueAbove.ToString(), out numerator);
+                        double.TryParse(valueTwoAbove.ToString(), out denominator);
                         // The larger of the two cells above is used as the denominator and the
                         // smaller as the numerator, so the result is at most 100% whichever row
                         // order the layout produces. Example: 45 and 50 give 45 / 50 = 0.9, shown
@@ -342,9 +342,9 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                     if (denominator != 0)
                     {
                         //计算比率
-                        num = Math.Round((numerator / denominator), 4) * 100;
+                        ratePercent = Math.Round((numerator / denominator), 4) * 100;
                     }
-                    e.DisplayText = $"{num}%";
+                    e.DisplayText = $"{ratePercent}%";
                 }
             }
         }
@@ -587,8 +587,8 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                 this.lsBarPoint.Clear();
                 this.lsBar2Point.Clear();
                 this.lsLinePoint.Clear();
-                Dictionary<string, int> bar = new Dictionary<string, int>();
-                Dictionary<string, int> bar2 = new Dictionary<string, int>();
+                Dictionary<string, int> passedBar = new Dictionary<string, int>();
+                Dictionary<string, int> inspectedBar = new Dictionary<string, int>();
                 Dictionary<string, double> line = new Dictionary<string, double>();
                 var XQualifiedRateReportCollection = this.ReportViewModel.XQualifiedRateReports;
                 // Sorting before grouping puts the dictionaries, and therefore the chart points,
@@ -597,7 +597,7 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                                group p by p.InspectionDate;
                 foreach (var item in grouping)
                 {
-                    double num = 0d;
+                    double rate = 0d;
                     int molecule = 0;
                     int denominator = 0;
                     // Rows are told apart by comparing DescName with localized captions, so the
@@ -611,23 +611,23 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                     // A rate is passed lots divided by inspected lots for the group, rounded to 4
                     // places, for example 47 / 50 = 0.94. A group with no inspected lots gets a
                     // rate of 0.
-                    if (denominator != 0) num = Math.Round((double)molecule / denominator, 4);
+                    if (denominator != 0) rate = Math.Round((double)molecule / denominator, 4);
                     DateTime key = item.Key;
-                    bar.Add(key.ToString("d/M"), molecule);
-                    bar2.Add(key.ToString("d/M"), denominator);
-                    line.Add(key.ToString("d/M"), num);
+                    passedBar.Add(key.ToString("d/M"), molecule);
+                    inspectedBar.Add(key.ToString("d/M"), denominator);
+                    line.Add(key.ToString("d/M"), rate);
                 }
-                foreach (var item2 in bar)
+                foreach (var entry in passedBar)
                 {
-                    this.lsBarPoint.Add(new SeriesPoint { Argument = item2.Key, Value = item2.Value });
+                    this.lsBarPoint.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
-                foreach (var item2 in bar2)
+                foreach (var entry in inspectedBar)
                 {
-                    this.lsBar2Point.Add(new SeriesPoint { Argument = item2.Key, Value = item2.Value });
+                    this.lsBar2Point.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
-                foreach (var item3 in line)
+                foreach (var entry in line)
                 {
-                    this.lsLinePoint.Add(new SeriesPoint { Argument = item3.Key, Value = item3.Value });
+                    this.lsLinePoint.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
                 if (line.Count > 0)
                 {
@@ -666,17 +666,17 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                 this.lsBarPoint.Clear();
                 this.lsBar2Point.Clear();
                 this.lsLinePoint.Clear();
-                Dictionary<string, int> bar = new Dictionary<string, int>();
-                Dictionary<string, int> bar2 = new Dictionary<string, int>();
+                Dictionary<string, int> passedBar = new Dictionary<string, int>();
+                Dictionary<string, int> inspectedBar = new Dictionary<string, int>();
                 Dictionary<string, double> line = new Dictionary<string, double>();
                 IEnumerable<XQualifiedRateReport> XQualifiedRateReportCollection = this.ReportViewModel.XQualifiedRateReports;
                 // Week numbers are taken distinct and in ascending order. Each week then filters
                 // the full collection again.
-                List<int> list = ((from p in XQualifiedRateReportCollection.Select((XQualifiedRateReport p) => p.Week).OrderBy((int p) => p)
+                List<int> weeks = ((from p in XQualifiedRateReportCollection.Select((XQualifiedRateReport p) => p.Week).OrderBy((int p) => p)
                                    select p).Distinct()).ToList();
-                foreach (int week in list)
+                foreach (int week in weeks)
                 {
-                    double num = 0d;
+                    double rate = 0d;
                     int molecule = 0;
                     int denominator = 0;
                     var groupingWeek = from p in XQualifiedRateReportCollection
@@ -688,24 +688,24 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                     denominator = (from p in groupingWeek
                                    where p.DescName == inspectAllBatch.L10N()
                                    select p).Sum((XQualifiedRateReport p) => p.Qty);
-                    if (denominator != 0) num = Math.Round((double)molecule / denominator, 4);
+                    if (denominator != 0) rate = Math.Round((double)molecule / denominator, 4);
                     // If the localized text is empty, the untranslated format is used so that the
                     // argument text is never empty.
-                    bar.Add(string.Format(weekFormat.L10N().IsNullOrEmpty() ? weekFormat : weekFormat.L10N(), week), molecule);
-                    bar2.Add(string.Format(weekFormat.L10N().IsNullOrEmpty() ? weekFormat : weekFormat.L10N(), week), denominator);
-                    line.Add(string.Format(weekFormat.L10N().IsNullOrEmpty() ? weekFormat : weekFormat.L10N(), week), num);
+                    passedBar.Add(string.Format(weekFormat.L10N().IsNullOrEmpty() ? weekFormat : weekFormat.L10N(), week), molecule);
+                    inspectedBar.Add(string.Format(weekFormat.L10N().IsNullOrEmpty() ? weekFormat : weekFormat.L10N(), week), denominator);
+                    line.Add(string.Format(weekFormat.L10N().IsNullOrEmpty() ? weekFormat : weekFormat.L10N(), week), rate);
                 }
-                foreach (var item in bar)
+                foreach (var entry in passedBar)
                 {
-                    this.lsBarPoint.Add(new SeriesPoint { Argument = item.Key, Value = item.Value });
+                    this.lsBarPoint.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
-                foreach (var item in bar2)
+                foreach (var entry in inspectedBar)
                 {
-                    this.lsBar2Point.Add(new SeriesPoint { Argument = item.Key, Value = item.Value });
+                    this.lsBar2Point.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
-                foreach (var item2 in line)
+                foreach (var entry in line)
                 {
-                    this.lsLinePoint.Add(new SeriesPoint { Argument = item2.Key, Value = item2.Value });
+                    this.lsLinePoint.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
                 if (line.Count > 0)
                 {
@@ -739,8 +739,8 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                 this.lsBarPoint.Clear();
                 this.lsBar2Point.Clear();
                 this.lsLinePoint.Clear();
-                Dictionary<string, int> bar = new Dictionary<string, int>();
-                Dictionary<string, int> bar2 = new Dictionary<string, int>();
+                Dictionary<string, int> passedBar = new Dictionary<string, int>();
+                Dictionary<string, int> inspectedBar = new Dictionary<string, int>();
                 Dictionary<string, double> line = new Dictionary<string, double>();
                 var XQualifiedRateReportCollection = this.ReportViewModel.XQualifiedRateReports;
                 DateTime minDate = XQualifiedRateReportCollection.Min((XQualifiedRateReport p) => p.InspectionDate);
@@ -754,31 +754,31 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                 // Mar 3, so the loop stops there.
                 do
                 {
-                    double num = 0d;
+                    double rate = 0d;
                     int molecule = 0;
                     int denominator = 0;
                     var group = XQualifiedRateReportCollection.Where(p => p.InspectionDate.Year == year && p.InspectionDate.Month == month);
                     molecule = group.Where(p => p.DescName == "合格批次".L10N()).Sum(p => p.Qty);
                     denominator = group.Where(p => p.DescName == inspectAllBatch.L10N()).Sum(p => p.Qty);
-                    if (denominator != 0) num = Math.Round((double)molecule / denominator, 4);
-                    bar.Add(string.Format(yearMonthRange.L10N().IsNullOrEmpty() ? yearMonthRange : yearMonthRange.L10N(), year, month), molecule);
-                    bar2.Add(string.Format(yearMonthRange.L10N().IsNullOrEmpty() ? yearMonthRange : yearMonthRange.L10N(), year, month), denominator);
-                    line.Add(string.Format(yearMonthRange.L10N().IsNullOrEmpty() ? yearMonthRange : yearMonthRange.L10N(), year, month), num);
+                    if (denominator != 0) rate = Math.Round((double)molecule / denominator, 4);
+                    passedBar.Add(string.Format(yearMonthRange.L10N().IsNullOrEmpty() ? yearMonthRange : yearMonthRange.L10N(), year, month), molecule);
+                    inspectedBar.Add(string.Format(yearMonthRange.L10N().IsNullOrEmpty() ? yearMonthRange : yearMonthRange.L10N(), year, month), denominator);
+                    line.Add(string.Format(yearMonthRange.L10N().IsNullOrEmpty() ? yearMonthRange : yearMonthRange.L10N(), year, month), rate);
                     time = time.AddMonths(1);
                     year = time.Year;
                     month = time.Month;
                 } while (time <= maxDate);
-                foreach (var item in bar)
+                foreach (var entry in passedBar)
                 {
-                    this.lsBarPoint.Add(new SeriesPoint { Argument = item.Key, Value = item.Value });
+                    this.lsBarPoint.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
-                foreach (var item in bar2)
+                foreach (var entry in inspectedBar)
                 {
-                    this.lsBar2Point.Add(new SeriesPoint { Argument = item.Key, Value = item.Value });
+                    this.lsBar2Point.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
-                foreach (var item2 in line)
+                foreach (var entry in line)
                 {
-                    this.lsLinePoint.Add(new SeriesPoint { Argument = item2.Key, Value = item2.Value });
+                    this.lsLinePoint.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
                 if (line.Count > 0)
                 {
@@ -812,8 +812,8 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                 this.lsBarPoint.Clear();
                 this.lsBar2Point.Clear();
                 this.lsLinePoint.Clear();
-                Dictionary<string, int> bar = new Dictionary<string, int>();
-                Dictionary<string, int> bar2 = new Dictionary<string, int>();
+                Dictionary<string, int> passedBar = new Dictionary<string, int>();
+                Dictionary<string, int> inspectedBar = new Dictionary<string, int>();
                 Dictionary<string, double> line = new Dictionary<string, double>();
                 var XQualifiedRateReportCollection = this.ReportViewModel.XQualifiedRateReports;
                 DateTime minDate = XQualifiedRateReportCollection.Min((XQualifiedRateReport p) => p.InspectionDate);
@@ -825,30 +825,30 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                 // because the data set is known to be non-empty.
                 do
                 {
-                    double num = 0d;
+                    double rate = 0d;
                     int molecule = 0;
                     int denominator = 0;
                     var group = XQualifiedRateReportCollection.Where(p => p.InspectionDate.Year == year);
                     molecule = group.Where(p => p.DescName == "合格批次".L10N()).Sum(p => p.Qty);
                     denominator = group.Where(p => p.DescName == inspectAllBatch.L10N()).Sum(p => p.Qty);
-                    if (denominator != 0) num = Math.Round((double)molecule / denominator, 4);
-                    bar.Add(string.Format("{0}年".L10N().IsNullOrEmpty() ? "{0}年" : "{0}年".L10N(), year), molecule);
-                    bar2.Add(string.Format("{0}年".L10N().IsNullOrEmpty() ? "{0}年" : "{0}年".L10N(), year), denominator);
-                    line.Add(string.Format("{0}年".L10N().IsNullOrEmpty() ? "{0}年" : "{0}年".L10N(), year), num);
+                    if (denominator != 0) rate = Math.Round((double)molecule / denominator, 4);
+                    passedBar.Add(string.Format("{0}年".L10N().IsNullOrEmpty() ? "{0}年" : "{0}年".L10N(), year), molecule);
+                    inspectedBar.Add(string.Format("{0}年".L10N().IsNullOrEmpty() ? "{0}年" : "{0}年".L10N(), year), denominator);
+                    line.Add(string.Format("{0}年".L10N().IsNullOrEmpty() ? "{0}年" : "{0}年".L10N(), year), rate);
                     ++year;
 
                 } while (year <= maxYear);
-                foreach (var item in bar)
+                foreach (var entry in passedBar)
                 {
-                    this.lsBarPoint.Add(new SeriesPoint { Argument = item.Key, Value = item.Value });
+                    this.lsBarPoint.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
-                foreach (var item in bar2)
+                foreach (var entry in inspectedBar)
                 {
-                    this.lsBar2Point.Add(new SeriesPoint { Argument = item.Key, Value = item.Value });
+                    this.lsBar2Point.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
-                foreach (var item2 in line)
+                foreach (var entry in line)
                 {
-                    this.lsLinePoint.Add(new SeriesPoint { Argument = item2.Key, Value = item2.Value });
+                    this.lsLinePoint.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
                 if (line.Count > 0)
                 {
@@ -882,11 +882,11 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                 this.lsBarPoint.Clear();
                 this.lsBar2Point.Clear();
                 this.lsLinePoint.Clear();
-                Dictionary<string, int> bar = new Dictionary<string, int>();
-                Dictionary<string, int> bar2 = new Dictionary<string, int>();
+                Dictionary<string, int> passedBar = new Dictionary<string, int>();
+                Dictionary<string, int> inspectedBar = new Dictionary<string, int>();
                 Dictionary<string, double> line = new Dictionary<string, double>();
                 var XQualifiedRateReportCollection = this.ReportViewModel.XQualifiedRateReports;
-                double num = 0d;
+                double rate = 0d;
                 int molecule = 0;
                 int denominator = 0;
                 molecule = (from p in XQualifiedRateReportCollection
@@ -895,23 +895,23 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                 denominator = (from p in XQualifiedRateReportCollection
                                where p.DescName == inspectAllBatch.L10N()
                                select p).Sum((XQualifiedRateReport p) => p.Qty);
-                if (denominator != 0) num = Math.Round((double)molecule / denominator, 4);
+                if (denominator != 0) rate = Math.Round((double)molecule / denominator, 4);
                 // Overall mode produces a single point, labelled with the pass-rate caption.
-                bar.Add(string.Format(batchPercentOfPass.L10N()), molecule);
-                bar2.Add(string.Format(batchPercentOfPass.L10N()), denominator);
-                line.Add(string.Format(batchPercentOfPass.L10N()), num);
+                passedBar.Add(string.Format(batchPercentOfPass.L10N()), molecule);
+                inspectedBar.Add(string.Format(batchPercentOfPass.L10N()), denominator);
+                line.Add(string.Format(batchPercentOfPass.L10N()), rate);
 
-                foreach (var item in bar)
+                foreach (var entry in passedBar)
                 {
-                    this.lsBarPoint.Add(new SeriesPoint { Argument = item.Key, Value = item.Value });
+                    this.lsBarPoint.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
-                foreach (var item in bar2)
+                foreach (var entry in inspectedBar)
                 {
-                    this.lsBar2Point.Add(new SeriesPoint { Argument = item.Key, Value = item.Value });
+                    this.lsBar2Point.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
-                foreach (var item2 in line)
+                foreach (var entry in line)
                 {
-                    this.lsLinePoint.Add(new SeriesPoint { Argument = item2.Key, Value = item2.Value });
+                    this.lsLinePoint.Add(new SeriesPoint { Argument = entry.Key, Value = entry.Value });
                 }
                 if (line.Count > 0)
                 {
