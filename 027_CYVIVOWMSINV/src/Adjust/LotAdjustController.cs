@@ -79,7 +79,7 @@ namespace CYVIVO.WMS.INV.Adjust
         public virtual void ValidateLotAdjust(LotAdjust lotAdjust)
         {
             var details = lotAdjust.Detail;
-            bool flag = true;
+            bool isUnchanged = true;
             // The slots are filled by the detail's attribute name, not by position. An attribute
             // that is missing leaves its slot null, and the date checks below skip that slot.
             string[] dates = new string[3];//生产日期、失效日期、收获日期 对应下标是0，1，2
@@ -93,7 +93,7 @@ namespace CYVIVO.WMS.INV.Adjust
                 // format counts as a change.
                 if (det.NewValue != det.OldValue)
                 {
-                    flag = false;
+                    isUnchanged = false;
                 }
                 if (det.ItemBatchProgramDetail.Name == "生产日期")
                 {
@@ -108,7 +108,7 @@ namespace CYVIVO.WMS.INV.Adjust
                     dates[2] = det.NewValue;
                 }
             }
-            if (flag)
+            if (isUnchanged)
             {
                 throw new ValidationException("[{0}]单的新批次属性和原批次属性不能完全一致".L10nFormat(lotAdjust.No));
             }
