@@ -56,8 +56,8 @@ namespace CYVIVO.WMS.INV.Interfaces
 			StockCountRange range = bill.StockCountRangeList.FirstOrDefault();//一个盘点单只有一个盘点范围
 			if (isSerialNumber)
 			{
-				List<LabelEagerData> list = AppRuntime.Service.Resolve<PackingLabelExService>().GetLowestLabelEagerDatas(packageLabel.No);
-				List<double> listLabelIds = list.Select(p => p.Id).ToList();
+				List<LabelEagerData> lowestLabels = AppRuntime.Service.Resolve<PackingLabelExService>().GetLowestLabelEagerDatas(packageLabel.No);
+				List<double> listLabelIds = lowestLabels.Select(p => p.Id).ToList();
 				List<LabelSnLocationData> snList = AppRuntime.Service.Resolve<PackingLabelSnService>().GetLabelSnLocationDatasByLabelIds(listLabelIds);
 				if (snList.Count == 0)
 					throw new ValidationException("条码:{0}未存在序列号状态表".L10nFormat(packageLabel.No));
@@ -83,8 +83,8 @@ namespace CYVIVO.WMS.INV.Interfaces
 				if (range.IsConfirmQty == true)
 				{
 					//存在序列号
-					var list1 = snList.Where(p => p.Sn == packageLabel.No).ToList();
-					if (list1.Count == 0)
+					var scannedSns = snList.Where(p => p.Sn == packageLabel.No).ToList();
+					if (scannedSns.Count == 0)
 						throw new ValidationException("条码:{0}未存在序列号状态表".L10nFormat(packageLabel.No));
 				}
 				else
@@ -94,7 +94,7 @@ namespace CYVIVO.WMS.INV.Interfaces
 				}
 				// The result holds the lowest-level labels under the scanned barcode, and each
 				// entry carries the original scan in ScanNo so the handheld can group them.
-				lpnData = list.Select(label => new LpnData()
+				lpnData = lowestLabels.Select(label => new LpnData()
 				{
 					Id = label.Id,
 					ScanNo = barCode,
