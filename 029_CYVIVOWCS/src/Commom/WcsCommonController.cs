@@ -120,9 +120,9 @@ namespace CYVIVO.WCS.Commom
         public virtual bool CheckWmsInstructStatus(string lpn)
         {
             var instructController = AppRuntime.Service.Resolve<InstructController>();
-            var num = instructController.GetCreatedSendedInstructs(lpn);
+            var instructCount = instructController.GetCreatedSendedInstructs(lpn);
             // True when at least one instruction for this pallet is counted as created or sent.
-            return num > 0;
+            return instructCount > 0;
         }
 
         /// <summary>
