@@ -184,9 +184,9 @@ namespace CYVIVO.Wpf.MES.ProductionNotes.ProduceTaskUIs.ViewModels
 			if (ProcessNameEnum.PostClip == name)
 			{
                 // A null IsColdWind counts as "否", the same as false.
-                bool flag = (this.SilkWOProdNote.ProductionNote.IsColdWind != null && (bool)this.SilkWOProdNote.ProductionNote.IsColdWind) ? true:false;
+                bool hasColdWind = (this.SilkWOProdNote.ProductionNote.IsColdWind != null && (bool)this.SilkWOProdNote.ProductionNote.IsColdWind) ? true:false;
                 string iscoldwind = "否";
-                if (flag)
+                if (hasColdWind)
                 {
                     iscoldwind = "是";
                 }
