@@ -824,8 +824,8 @@ namespace CYVIVO.Wpf.MES.WIP.Repairs
                 {
                     if (v.Result == 0)
                     {
-                        var list = mainView as ListLogicalView;
-                        if (list.Data.Count==0)
+                        var listView = mainView as ListLogicalView;
+                        if (listView.Data.Count==0)
                         {
                             // Answering no keeps the dialog open so records can still be entered.
                             if (ClientRuntime.MessageService.AskQuestion("未选择数据，确定退出吗".L10N()))
@@ -841,8 +841,8 @@ namespace CYVIVO.Wpf.MES.WIP.Repairs
                         {
                             try
                             {
-                                var list1 = list.Data as EntityList<FailRecordViewModel>;
-                                AppRuntime.Service.Resolve<FailProcessBillController>().CreateFailProcessBill(list1);
+                                var failRecords = listView.Data as EntityList<FailRecordViewModel>;
+                                AppRuntime.Service.Resolve<FailProcessBillController>().CreateFailProcessBill(failRecords);
                             }
                             catch (Exception ex)
                             {
@@ -886,8 +886,8 @@ namespace CYVIVO.Wpf.MES.WIP.Repairs
             RepairTaskList.Clear();
             // Steps come from the current DispatchTask, which SetDispatchTask must have set before
             // this runs.
-            var list = AppRuntime.Service.Resolve<DispatchController>().GetDispatchFontProcessStepDurations(DispatchTask);
-            foreach (var item in list)
+            var stepDurations = AppRuntime.Service.Resolve<DispatchController>().GetDispatchFontProcessStepDurations(DispatchTask);
+            foreach (var item in stepDurations)
             {
                 RepairTaskList.Add(new EvtatroRepairTaskViewModel() { IsSelect = false, Index =  item.Index, ProcessId = item.ProcessId, ProcessStepId = item.ProcessStepId });
             }
@@ -896,8 +896,8 @@ namespace CYVIVO.Wpf.MES.WIP.Repairs
         public virtual void SetAllRepairTaskList()
         {
             RepairTaskList.Clear();
-            var list = AppRuntime.Service.Resolve<DispatchController>().GetWoProcessStepDurations(WorkOrder);
-            foreach (var item in list)
+            var stepDurations = AppRuntime.Service.Resolve<DispatchController>().GetWoProcessStepDurations(WorkOrder);
+            foreach (var item in stepDurations)
             {
                 RepairTaskList.Add(new EvtatroRepairTaskViewModel() { IsSelect = false, Index = item.Index, ProcessId = item.ProcessId, ProcessStepId = item.ProcessStepId });
             }
