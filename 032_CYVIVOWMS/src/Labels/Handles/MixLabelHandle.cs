@@ -83,9 +83,9 @@ namespace CYVIVO.WMS.Labels.Handles
             OperateType operateType, string changeDesc = null)
         {
             // A log is written only when at least one row changed.
-            var num = packingLabelExDao.UpdatePackingLabels(labelIds, updateAction);
+            var changedCount = packingLabelExDao.UpdatePackingLabels(labelIds, updateAction);
 
-            if (num > 0)
+            if (changedCount > 0)
             {
                 packingLabelLogService.InsertPackingLabelLogs(labelIds, operateType, changeDesc);
             }
