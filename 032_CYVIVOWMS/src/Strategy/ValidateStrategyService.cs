@@ -56,14 +56,14 @@ namespace CYVIVO.WMS.Strategy
 				// null locExtViewData to ValidateFixedAttribute.
 				locExtViewDatDic.TryGetValue(loc.Id, out LocationExtViewData locExtViewData);
 
-				bool flag = ValidateFixedAttribute(loc, locExtViewData, param);
-				if (!flag)
+				bool isValid = ValidateFixedAttribute(loc, locExtViewData, param);
+				if (!isValid)
 				{
 					continue;
 				}
 				//路径规则限制验证
-				flag = CheckLocRoute(loc, param, routeList);
-				if (!flag)
+				isValid = CheckLocRoute(loc, param, routeList);
+				if (!isValid)
 				{
 					continue;
 				}
@@ -131,8 +131,8 @@ namespace CYVIVO.WMS.Strategy
 				{
 					infoStr = $"对应深库位同“物料+物料扩展属性”托,";
 
-					bool flag = ValidateItemProperty(param, firstDeepLocOnhand.ItemId, firstDeepLocOnhand.ItemExtProp);
-					if (!flag)
+					bool isValid = ValidateItemProperty(param, firstDeepLocOnhand.ItemId, firstDeepLocOnhand.ItemExtProp);
+					if (!isValid)
 					{
 						AddLog(param, firstRoutewayLoc.Code, $"{infoStr}库存默认属性“物料编码、物料扩展属性”不匹配");
 						return false;
@@ -164,14 +164,14 @@ namespace CYVIVO.WMS.Strategy
 				{
 					//都是混放才会进入这个方法
 					infoStr = $"对应深库位是个单一库存托,";
-					bool flag = ValidateItemProperty(param, firstDeepLocOnhand.ItemId, firstDeepLocOnhand.ItemExtProp);
-					if (!flag)
+					bool isValid = ValidateItemProperty(param, firstDeepLocOnhand.ItemId, firstDeepLocOnhand.ItemExtProp);
+					if (!isValid)
 					{
 						AddLog(param, firstRoutewayLoc.Code, $"{infoStr}库存默认属性“物料编码、物料扩展属性”不匹配");
 						return false;
 					}
-					flag = ValidateOtherProperty(param, firstDeepLocOnhand.StorerCode, firstDeepLocOnhand.ProjectNo, firstDeepLocOnhand.TaskNo, firstDeepLocOnhand.State);
-					if (!flag)
+					isValid = ValidateOtherProperty(param, firstDeepLocOnhand.StorerCode, firstDeepLocOnhand.ProjectNo, firstDeepLocOnhand.TaskNo, firstDeepLocOnhand.State);
+					if (!isValid)
 					{
 						AddLog(param, firstRoutewayLoc.Code, $"{infoStr}库存默认属性“货主、项目号、任务号、库存状态”不匹配");
 						return false;
@@ -267,15 +267,15 @@ namespace CYVIVO.WMS.Strategy
 				{
 					infoStr = $"对应深库位在途库存同“物料+物料扩展属性”托，深库位任务[{deepLocTask.No}]与";
 
-					bool flag = ValidateItemProperty(param, deepLocTask.ItemId, deepLocTask.ItemExtProp);
-					if (!flag)
+					bool isValid = ValidateItemProperty(param, deepLocTask.ItemId, deepLocTask.ItemExtProp);
+					if (!isValid)
 					{
 						AddLog(param, firstRoutewayLoc.Code, $"{infoStr}默认属性“物料编码、物料扩展属性”不匹配");
 						return false;
 					}
-					flag = ValidateOtherProperty(param, deepLocTask.StorerCode, deepLocTask.ProjectNo, deepLocTask.TaskNo,
+					isValid = ValidateOtherProperty(param, deepLocTask.StorerCode, deepLocTask.ProjectNo, deepLocTask.TaskNo,
 						deepLocTask.OnhandState);
-					if (!flag)
+					if (!isValid)
 					{
 						AddLog(param, firstRoutewayLoc.Code, $"{infoStr}默认属性“货主、项目号、任务号、库存状态”不匹配");
 						return false;
@@ -328,17 +328,17 @@ namespace CYVIVO.WMS.Strategy
 
 			LotLpnOnhand firstDepthShallowOnhand = firstShallowLocOnhands.FirstOrDefault();
 
-			bool flag = true;
+			bool isValid = true;
 			StorageLocation depthLoc = firstDepthShallowOnhand?.StorageLocation;
 			// Stock on the deeper location takes priority. Only when it is empty are the
 			// in-transit tasks consulted.
 			if (firstShallowLocOnhands.Count >= 1)
 			{
-				flag = CheckDeepLocOnhand(firstRoutewayLoc, firstShallowLocOnhands, param, areaWcsDic);
+				isValid = CheckDeepLocOnhand(firstRoutewayLoc, firstShallowLocOnhands, param, areaWcsDic);
 			}
 			else
 			{
-				flag = CheckDeepLocTask(firstRoutewayLoc, ref depthLoc, param, areaWcsDic);
+				isValid = CheckDeepLocTask(firstRoutewayLoc, ref depthLoc, param, areaWcsDic);
 			}
 
 			// The lock checks run even when the content check failed. Either lock rejects the
@@ -348,16 +348,16 @@ namespace CYVIVO.WMS.Strategy
 				if (depthLoc.IsOutLock)
 				{
 					AddLog(param, firstRoutewayLoc.Code, $"对应深库位出库锁锁定");
-					flag = false;
+					isValid = false;
 				}
 				if (depthLoc.IsCountLock)
 				{
 					AddLog(param, firstRoutewayLoc.Code, $"对应深库位盘点锁锁锁定");
-					flag = false;
+					isValid = false;
 				}
 			}
 
-			return flag;
+			return isValid;
 		}
 
 		/// <summary>
@@ -419,8 +419,8 @@ namespace CYVIVO.WMS.Strategy
 					else
 					{
 
-						var flag = CheckDeepLocation(firstRoutewayLoc, depthShallowLocOnhands, param, areaWcsDic);
-						if (flag) fitLoc = firstRoutewayLoc;
+						var isFit = CheckDeepLocation(firstRoutewayLoc, depthShallowLocOnhands, param, areaWcsDic);
+						if (isFit) fitLoc = firstRoutewayLoc;
 					}
 				}
 				// Locations are tried in the given order, so the first one that passes and wins
@@ -888,33 +888,33 @@ namespace CYVIVO.WMS.Strategy
 
 				// Checks run from cheap to costly, and space limits query tasks. The first
 				// location passing all of them is returned.
-				bool flag = ValidateFixedAttribute(loc, lotOnhands, locOnhands, locExtViewData, param);
-				if (!flag)
+				bool isValid = ValidateFixedAttribute(loc, lotOnhands, locOnhands, locExtViewData, param);
+				if (!isValid)
 				{
 					continue;
 				}
-				flag = ValidateOperationLimit(loc, dtl, locExtViewData, param);
-				if (!flag)
+				isValid = ValidateOperationLimit(loc, dtl, locExtViewData, param);
+				if (!isValid)
 				{
 					continue;
 				}
-				flag = ValidateStorageLimit(loc, dtl, locExtViewData, param);
-				if (!flag)
+				isValid = ValidateStorageLimit(loc, dtl, locExtViewData, param);
+				if (!isValid)
 				{
 					continue;
 				}
-				flag = ValidateOnhandLimit(loc, locIdList, dtl, locOnhands, param);
-				if (!flag)
+				isValid = ValidateOnhandLimit(loc, locIdList, dtl, locOnhands, param);
+				if (!isValid)
 				{
 					continue;
 				}
-				flag = ValidateLotAttLimit(loc, dtl, lotOnhands, param);
-				if (!flag)
+				isValid = ValidateLotAttLimit(loc, dtl, lotOnhands, param);
+				if (!isValid)
 				{
 					continue;
 				}
-				flag = ValidateSpaceLimit(loc, dtl, locOnhands, locExtViewData, param);
-				if (!flag)
+				isValid = ValidateSpaceLimit(loc, dtl, locOnhands, locExtViewData, param);
+				if (!isValid)
 				{
 					continue;
 				}
@@ -1150,52 +1150,52 @@ namespace CYVIVO.WMS.Strategy
 
 		private bool ValidateAreaWcsLimit(LotType lotType, Lot targetLot, Lot sourcelot)
 		{
-			bool flag = true;
+			bool isMatch = true;
 			switch (lotType)
 			{
 				case LotType.批次:
-					flag = targetLot.Code == sourcelot.Code;
+					isMatch = targetLot.Code == sourcelot.Code;
 					break;
 				case LotType.批属性1:
 					// For attributes 1 to 3 and 12: both null is a match, exactly one null is a
 					// mismatch, and otherwise the values are compared.
-					flag = targetLot.LotAtt01 == null && sourcelot.LotAtt01 == null ? true : targetLot.LotAtt01 != null && sourcelot.LotAtt01 != null ? targetLot.LotAtt01.Value == sourcelot.LotAtt01.Value : false;
+					isMatch = targetLot.LotAtt01 == null && sourcelot.LotAtt01 == null ? true : targetLot.LotAtt01 != null && sourcelot.LotAtt01 != null ? targetLot.LotAtt01.Value == sourcelot.LotAtt01.Value : false;
 					break;
 				case LotType.批属性2:
-					flag = targetLot.LotAtt02 == null && sourcelot.LotAtt02 == null ? true : targetLot.LotAtt02 != null && sourcelot.LotAtt02 != null ? targetLot.LotAtt02.Value == sourcelot.LotAtt02.Value : false;
+					isMatch = targetLot.LotAtt02 == null && sourcelot.LotAtt02 == null ? true : targetLot.LotAtt02 != null && sourcelot.LotAtt02 != null ? targetLot.LotAtt02.Value == sourcelot.LotAtt02.Value : false;
 					break;
 				case LotType.批属性3:
-					flag = targetLot.LotAtt03 == null && sourcelot.LotAtt03 == null ? true : targetLot.LotAtt03 != null && sourcelot.LotAtt03 != null ? targetLot.LotAtt03.Value == sourcelot.LotAtt03.Value : false;
+					isMatch = targetLot.LotAtt03 == null && sourcelot.LotAtt03 == null ? true : targetLot.LotAtt03 != null && sourcelot.LotAtt03 != null ? targetLot.LotAtt03.Value == sourcelot.LotAtt03.Value : false;
 					break;
 				case LotType.批属性4:
-					flag = targetLot.LotAtt04 == sourcelot.LotAtt04;
+					isMatch = targetLot.LotAtt04 == sourcelot.LotAtt04;
 					break;
 				case LotType.批属性5:
-					flag = targetLot.LotAtt05 == sourcelot.LotAtt05;
+					isMatch = targetLot.LotAtt05 == sourcelot.LotAtt05;
 					break;
 				case LotType.批属性6:
-					flag = targetLot.LotAtt06 == sourcelot.LotAtt06;
+					isMatch = targetLot.LotAtt06 == sourcelot.LotAtt06;
 					break;
 				case LotType.批属性7:
-					flag = targetLot.LotAtt07 == sourcelot.LotAtt07;
+					isMatch = targetLot.LotAtt07 == sourcelot.LotAtt07;
 					break;
 				case LotType.批属性8:
-					flag = targetLot.LotAtt08 == sourcelot.LotAtt08;
+					isMatch = targetLot.LotAtt08 == sourcelot.LotAtt08;
 					break;
 				case LotType.批属性9:
-					flag = targetLot.LotAtt09 == sourcelot.LotAtt09;
+					isMatch = targetLot.LotAtt09 == sourcelot.LotAtt09;
 					break;
 				case LotType.批属性10:
-					flag = targetLot.LotAtt10 == sourcelot.LotAtt10;
+					isMatch = targetLot.LotAtt10 == sourcelot.LotAtt10;
 					break;
 				case LotType.批属性11:
-					flag = targetLot.LotAtt11 == sourcelot.LotAtt11;
+					isMatch = targetLot.LotAtt11 == sourcelot.LotAtt11;
 					break;
 				case LotType.批属性12:
-					flag = targetLot.LotAtt12 == null && sourcelot.LotAtt12 == null ? true : targetLot.LotAtt12 != null && sourcelot.LotAtt12 != null ? targetLot.LotAtt12.Value == sourcelot.LotAtt12.Value : false;
+					isMatch = targetLot.LotAtt12 == null && sourcelot.LotAtt12 == null ? true : targetLot.LotAtt12 != null && sourcelot.LotAtt12 != null ? targetLot.LotAtt12.Value == sourcelot.LotAtt12.Value : false;
 					break;
 			}
-			return flag;
+			return isMatch;
 
 		}
 
@@ -1226,12 +1226,12 @@ namespace CYVIVO.WMS.Strategy
 		/// <returns></returns>
 		private bool ValidateItemProperty(Invertory.Strategy.OnShelvesParam param, double? itemId, string itemExtProp)
 		{
-			bool flag = true;
+			bool isValid = true;
 			if (param.Item.Id != itemId || param.ItemExtProp != itemExtProp)
 			{
-				flag = false;
+				isValid = false;
 			}
-			return flag;
+			return isValid;
 		}
 
 		/// <summary>
@@ -1245,18 +1245,18 @@ namespace CYVIVO.WMS.Strategy
 		{
 			// With no shipper the code "*" is compared against the stock owner code.
 			string shipperCode = param.Shipper == null ? "*" : param.Shipper.Code;
-			bool flag = true;
+			bool isValid = true;
 
 			if (shipperCode != storerCode || param.ProjectNo != projectNo || param.TaskNo != taskNo)
 			{
-				flag = false;
+				isValid = false;
 			}
 			//如果质检的的库存，不允许再次质检吗？比如此单上架到原库位，或者同库区巷道其他库位都不算混放
 			if (param.OnhandState != onhandState)
 			{
-				flag = false;
+				isValid = false;
 			}
-			return flag;
+			return isValid;
 		}
 
 		/// <summary>
@@ -1273,15 +1273,15 @@ namespace CYVIVO.WMS.Strategy
 				// With the flag set, a location already holding two or more LotAtt09 values is
 				// rejected outright. A location with one value accepts only the same value, and an
 				// empty location accepts anything.
-				var lotAtt09 = lotOnhands.GroupBy(p => p.Lot.LotAtt09).Select(p => p.Key).ToList();
-				if (lotAtt09.Count > 1)
+				var lotAtt09Values = lotOnhands.GroupBy(p => p.Lot.LotAtt09).Select(p => p.Key).ToList();
+				if (lotAtt09Values.Count > 1)
 				{
 					AddLog(param, loc.Code, "固有属性验证:禁止批属性09混放控制");
 					return false;
 				}
-				if (lotAtt09.Count == 1)
+				if (lotAtt09Values.Count == 1)
 				{
-					if (param.FromLot.LotAtt09 != lotAtt09.FirstOrDefault())
+					if (param.FromLot.LotAtt09 != lotAtt09Values.FirstOrDefault())
 					{
 						AddLog(param, loc.Code, "固有属性验证:禁止批属性09混放控制");
 						return false;
@@ -1291,15 +1291,15 @@ namespace CYVIVO.WMS.Strategy
 			//批次属性10禁止混放控制
 			if (locExtViewData.IsBanMixedBatch10)
 			{
-				var lotAtt10 = lotOnhands.GroupBy(p => p.Lot.LotAtt10).Select(p => p.Key).ToList();
-				if (lotAtt10.Count > 1)
+				var lotAtt10Values = lotOnhands.GroupBy(p => p.Lot.LotAtt10).Select(p => p.Key).ToList();
+				if (lotAtt10Values.Count > 1)
 				{
 					AddLog(param, loc.Code, "固有属性验证:禁止批属性10混放混放控制");
 					return false;
 				}
-				if (lotAtt10.Count == 1)
+				if (lotAtt10Values.Count == 1)
 				{
-					if (param.FromLot.LotAtt10 != lotAtt10.FirstOrDefault())
+					if (param.FromLot.LotAtt10 != lotAtt10Values.FirstOrDefault())
 					{
 						AddLog(param, loc.Code, "固有属性验证:禁止批属性10混放控制");
 						return false;
@@ -1419,8 +1419,8 @@ namespace CYVIVO.WMS.Strategy
 		private bool ValidateFixedAttribute(StorageLocation loc, EntityList<LotOnhand> lotOnhands, List<LocationOnhand> locOnhands, LocationExtViewData locExtViewData, Invertory.Strategy.OnShelvesParam param)
 		{
 			ItemExtViewData itemExtViewData = param.ItemExtViewData;
-			bool flag = ValidateFixedAttribute(loc, locExtViewData, param);
-			if (!flag)
+			bool isValid = ValidateFixedAttribute(loc, locExtViewData, param);
+			if (!isValid)
 			{
 				return false;
 			}
@@ -1464,8 +1464,8 @@ namespace CYVIVO.WMS.Strategy
 			}
 
 			//禁止混放批次控制
-			flag = ValidateBanMixedBatch(loc, lotOnhands, locExtViewData, param);
-			if (!flag)
+			isValid = ValidateBanMixedBatch(loc, lotOnhands, locExtViewData, param);
+			if (!isValid)
 			{
 				return false;
 			}
@@ -1690,7 +1690,7 @@ namespace CYVIVO.WMS.Strategy
 		/// <returns></returns>
 		private bool ValidateLotAttLimit(StorageLocation loc, OnShelvesRuleDetail dtl, EntityList<LotOnhand> lotOnhands, Invertory.Strategy.OnShelvesParam param)
 		{
-			bool flag = true;
+			bool isValid = true;
 			var lots = lotOnhands.Select(p => p.Lot).ToList();
 			// Each lot is tested against the four limits in order, and only the first failing
 			// limit is logged for that lot. All lots are still checked before the method returns.
@@ -1699,25 +1699,25 @@ namespace CYVIVO.WMS.Strategy
 				if (dtl.ToLotAtt01 != null && !CompareLotValue(dtl.ToLotAtt01.ToString(), dtl.ToLotAtt01Value, lot))
 				{
 					AddLog(param, loc.Code, $"目标库位库存批次属性限制：限制1");
-					flag = false;
+					isValid = false;
 				}
 				else if (dtl.ToLotAtt02 != null && !CompareLotValue(dtl.ToLotAtt02.ToString(), dtl.ToLotAtt02Value, lot))
 				{
 					AddLog(param, loc.Code, $"目标库位库存批次属性限制：限制2");
-					flag = false;
+					isValid = false;
 				}
 				else if (dtl.ToLotAtt03 != null && !CompareLotValue(dtl.ToLotAtt03.ToString(), dtl.ToLotAtt03Value, lot))
 				{
 					AddLog(param, loc.Code, $"目标库位库存批次属性限制：限制3");
-					flag = false;
+					isValid = false;
 				}
 				else if (dtl.ToLotAtt04 != null && !CompareLotValue(dtl.ToLotAtt04.ToString(), dtl.ToLotAtt04Value, lot))
 				{
 					AddLog(param, loc.Code, $"目标库位库存批次属性限制：限制4");
-					flag = false;
+					isValid = false;
 				}
 			}
-			if (!flag)
+			if (!isValid)
 			{
 				return false;
 			}
@@ -1785,8 +1785,8 @@ namespace CYVIVO.WMS.Strategy
 			{
 				// The rule's enum name is used as a Lot property name, and values are compared as
 				// strings. A null lot always passes.
-				var tsetP = lot.GetType().GetProperty(lotName);
-				string value = tsetP.GetValue(lot, null)?.ToString();
+				var lotProperty = lot.GetType().GetProperty(lotName);
+				string value = lotProperty.GetValue(lot, null)?.ToString();
 				//存在对应批属性
 				if (!lotValue.Equals(value))
 					return false;
