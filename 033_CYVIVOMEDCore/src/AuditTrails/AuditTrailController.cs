@@ -95,10 +95,10 @@ namespace CYVIVO.MED.Core.AuditTrails
                                 .Select(p => p.LogId.MAX())
                                 .FirstOrDefault<long>();
 
-            bool flag = true;
+            bool hasMoreItems = true;
             IList<OrderInfo> order = new List<OrderInfo>();
 
-            while (flag)
+            while (hasMoreItems)
             {
                 List<AuditItem> auditItems = GetAuditItem(1000, maxLogId, 1);
 
@@ -118,9 +118,9 @@ namespace CYVIVO.MED.Core.AuditTrails
                     List<double> detailIds = AppRuntime.Service.Resolve<CommonController>().GetBatchIdList<AuditTrailDetail>(9000);
                     // These cursors point into the id blocks. Each one resets to 0 whenever its
                     // block is fetched again.
-                    int count = 0;//模块视图id位置
-                    int count2 = 0;//详细模块视图id位置
-                    int count3 = 0;//改变内容id位置
+                    int moduleViewIdIndex = 0;//模块视图id位置
+                    int viewIdIndex = 0;//详细模块视图id位置
+                    int detailIdIndex = 0;//改变内容id位置
                     EntityList<AuditTrail> auditTrailData = new EntityList<AuditTrail>();
                     EntityList<AuditTrailModuleView> moduleViews = new EntityList<AuditTrailModuleView>();
                     EntityList<DetailInModuleView> detailInModule = new EntityList<DetailInModuleView>();
@@ -144,7 +144,7 @@ namespace CYVIVO.MED.Core.AuditTrails
                         // Maps a model type to its module view id within one trail item. All
                         // changes to the same entity type under this trace share one
                         // AuditTrailModuleView row.
-                        Dictionary<string, double> dic = new Dictionary<string, double>();
+                        Dictionary<string, double> moduleViewIdByType = new Dictionary<string, double>();
                         for (int j = 0; j < entityLogs.Count; j++)
                         {
                             var data = entityLogs[j];
@@ -163,7 +163,7 @@ namespace CYVIVO.MED.Core.AuditTrails
 
                                 double id = 0;
                                 AuditTrailModuleView moduleView;
-                                if (!dic.ContainsKey(data.ModelType))
+                                if (!moduleViewIdByType.ContainsKey(data.ModelType))
                                 {
                                     moduleView = new AuditTrailModuleView()
                                     {
@@ -171,33 +171,33 @@ namespace CYVIVO.MED.Core.AuditTrails
                                         Key = data.ModelType,
                                         Name = meta.Label
                                     };
-                                    // The block holds 1000 ids at indexes 0..999. When count would
+                                    // The block holds 1000 ids at indexes 0..999. When moduleViewIdIndex would
                                     // reach 1000, a new block is fetched before the index is read.
-                                    if (count + 1 > 1000)
+                                    if (moduleViewIdIndex + 1 > 1000)
                                     {
                                         moduleViewIds = AppRuntime.Service.Resolve<CommonController>().GetBatchIdList<AuditTrailModuleView>(1000);
-                                        count = 0;
+                                        moduleViewIdIndex = 0;
                                     }
-                                    moduleView.Id = moduleViewIds[count];
-                                    count++;
+                                    moduleView.Id = moduleViewIds[moduleViewIdIndex];
+                                    moduleViewIdIndex++;
 
                                     moduleViews.Add(moduleView);
-                                    dic.Add(data.ModelType, moduleView.Id);
+                                    moduleViewIdByType.Add(data.ModelType, moduleView.Id);
                                     id = moduleView.Id;
                                 }
                                 else
                                 {
-                                    id = dic.GetValue(data.ModelType, 0.00);
+                                    id = moduleViewIdByType.GetValue(data.ModelType, 0.00);
                                 }
                                 DetailInModuleView detailInModuleView = SetDetailInModuleViewData(data, id);
-                                if (count2 + 1 > 1000)
+                                if (viewIdIndex + 1 > 1000)
                                 {
                                     viewIds = AppRuntime.Service.Resolve<CommonController>().GetBatchIdList<DetailInModuleView>(1000);
-                                    count2 = 0;
+                                    viewIdIndex = 0;
                                 }
-                                detailInModuleView.Id = viewIds[count2];
+                                detailInModuleView.Id = viewIds[viewIdIndex];
                                 detailInModule.Add(detailInModuleView);
-                                count2++;
+                                viewIdIndex++;
                                 // Field-level details are built from the serialized entity. When
                                 // there is no data and the action is not a single add, modify or
                                 // delete, the code falls through to the branch below and stores
@@ -232,20 +232,20 @@ namespace CYVIVO.MED.Core.AuditTrails
                                             }
                                             else
                                             {
-                                                var detailData2 = SetDetaiData(newData, meta, property, detailInModuleView,
+                                                var detailRow = SetDetaiData(newData, meta, property, detailInModuleView,
                                                     model.Id, id, oldData);
-                                                if (detailData2 != null)
+                                                if (detailRow != null)
                                                 {
                                                     // Same rule as for the other id blocks: the 9000-id
                                                     // block is refilled before index 9000 would be read.
-                                                    if (count3 + 1 > 9000)
+                                                    if (detailIdIndex + 1 > 9000)
                                                     {
                                                         detailIds = AppRuntime.Service.Resolve<CommonController>().GetBatchIdList<AuditTrailDetail>(9000);
-                                                        count3 = 0;
+                                                        detailIdIndex = 0;
                                                     }
-                                                    detailData2.Id = detailIds[count3];
-                                                    detailData.Add(detailData2);
-                                                    count3++;
+                                                    detailRow.Id = detailIds[detailIdIndex];
+                                                    detailData.Add(detailRow);
+                                                    detailIdIndex++;
                                                 }
                                             }
                                         }
@@ -258,25 +258,25 @@ namespace CYVIVO.MED.Core.AuditTrails
                                         var detailDataSql = SetAuditTrailDetailData(model.Id,
                                             detailInModuleView, moduleViewId: id,
                                             code: "Sql", val: data.Sql);
-                                        if (count3 + 1 > 9000)
+                                        if (detailIdIndex + 1 > 9000)
                                         {
                                             detailIds = AppRuntime.Service.Resolve<CommonController>().GetBatchIdList<AuditTrailDetail>(9000);
-                                            count3 = 0;
+                                            detailIdIndex = 0;
                                         }
-                                        detailDataSql.Id = detailIds[count3];
+                                        detailDataSql.Id = detailIds[detailIdIndex];
                                         detailData.Add(detailDataSql);
-                                        count3++;
+                                        detailIdIndex++;
                                         var detailDataRowaff = SetAuditTrailDetailData(model.Id,
                                             detailInModuleView, moduleViewId: id,
                                             code: "影响行数", val: data.RowAffected);
-                                        if (count3 + 1 > 9000)
+                                        if (detailIdIndex + 1 > 9000)
                                         {
                                             detailIds = AppRuntime.Service.Resolve<CommonController>().GetBatchIdList<AuditTrailDetail>(9000);
-                                            count3 = 0;
+                                            detailIdIndex = 0;
                                         }
-                                        detailDataRowaff.Id = detailIds[count3];
+                                        detailDataRowaff.Id = detailIds[detailIdIndex];
                                         detailData.Add(detailDataRowaff);
-                                        count3++;
+                                        detailIdIndex++;
                                     }
                                 }
                             }
@@ -295,7 +295,7 @@ namespace CYVIVO.MED.Core.AuditTrails
                     AppRuntime.Service.Resolve<CommonController>().BatchInsertSave(detailData, true);
                 }
                 else
-                    flag = false;
+                    hasMoreItems = false;
             }
         }
 
