@@ -41,7 +41,7 @@ namespace CYVIVO.PDCA.Experiences.ImportExperience
         {
             // A blank value passes this check. Whether the category is required is left to the
             // caller.
-            bool flag = true;
+            bool isValid = true;
             messageTip = string.Empty;
 
             // The dictionary is created on first use and handed back through ref, so the caller
@@ -67,12 +67,12 @@ namespace CYVIVO.PDCA.Experiences.ImportExperience
                 else
                 {
                     messageTip = "不存在于系统".L10N();
-                    flag = false;
+                    isValid = false;
                 }
 
             }
           
-            return flag;
+            return isValid;
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace CYVIVO.PDCA.Experiences.ImportExperience
         /// <returns></returns>
         public static bool ValidQualityType(ref Dictionary<string, System.Enum> qualityTypeRange, string context, out string messageTip)
         {
-            bool flag = true;
+            bool isValid = true;
             messageTip = string.Empty;
 
             if (qualityTypeRange == null)
@@ -102,10 +102,10 @@ namespace CYVIVO.PDCA.Experiences.ImportExperience
                 messageTip
                    = "只能选择".L10N()
                       + string.Join("、", qualityTypeRange.Keys);
-                flag = false;
+                isValid = false;
             }
 
-            return flag;
+            return isValid;
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace CYVIVO.PDCA.Experiences.ImportExperience
         /// <returns></returns>
         public static bool ValidDefect(ref Dictionary<string, double> defectCodeDic, string context, out string messageTip)
         {
-            bool flag = true;
+            bool isValid = true;
             messageTip = string.Empty;
             
             if (defectCodeDic == null)
@@ -143,12 +143,12 @@ namespace CYVIVO.PDCA.Experiences.ImportExperience
 
                     messageTip = "不存在于系统".L10N();
 
-                    flag = false;
+                    isValid = false;
                 }
             }
             
 
-            return flag;
+            return isValid;
         }
 
 
@@ -161,7 +161,7 @@ namespace CYVIVO.PDCA.Experiences.ImportExperience
         /// <returns></returns>
         public static bool ValidReasonCategory(ref Dictionary<string, System.Enum> reasonCategoryRange, string context, out string messageTip)
         {
-            bool flag = true;
+            bool isValid = true;
             messageTip = string.Empty;
 
             if (reasonCategoryRange == null)
@@ -176,10 +176,10 @@ namespace CYVIVO.PDCA.Experiences.ImportExperience
                 messageTip
                    = "只能选择".L10N()
                       + string.Join("、", reasonCategoryRange.Keys);
-                flag = false;
+                isValid = false;
             }
 
-            return flag;
+            return isValid;
         }
 
     }
