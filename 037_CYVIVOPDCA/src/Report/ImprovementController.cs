@@ -709,19 +709,19 @@ namespace CYVIVO.PDCA.Report
                 DbAccesserFactory.TransactionScope(PdcaEntityDataProvider.ConnectionStringName, System.Data.IsolationLevel.Unspecified))
             {
                 var repository = improvement.GetRepository() as EntityRepository;
-                Improvement improvement1 = this.GetById<Improvement>(improvement.Id);
+                Improvement storedImprovement = this.GetById<Improvement>(improvement.Id);
                 // Only the verification fields are copied onto the stored bill; other fields sent
                 // by the client are ignored.
-                improvement1.VerifyDate = improvement.VerifyDate;
-                improvement1.VerifyNo = improvement.VerifyNo;
-                improvement1.Batch = improvement.Batch;
-                improvement1.Conclusion = improvement.Conclusion;
-                improvement1.EffectVerifierId = improvement.EffectVerifierId;
-                improvement1.Summarize = improvement.Summarize;
+                storedImprovement.VerifyDate = improvement.VerifyDate;
+                storedImprovement.VerifyNo = improvement.VerifyNo;
+                storedImprovement.Batch = improvement.Batch;
+                storedImprovement.Conclusion = improvement.Conclusion;
+                storedImprovement.EffectVerifierId = improvement.EffectVerifierId;
+                storedImprovement.Summarize = improvement.Summarize;
                 // Without submit the fields are saved as a draft and the state is unchanged.
                 if (submit)
                 {
-                    improvement1.State = BillState.Closed;
+                    storedImprovement.State = BillState.Closed;
                     // Two logs are written: the verification pass and the close; the Closed log's
                     // time is what the closing-rate statistics use.
                     OperationLog operationLog = new OperationLog();
@@ -745,9 +745,9 @@ namespace CYVIVO.PDCA.Report
                     // 回写经验数据到经验库
                     WirteBackExperience(improvement.Id);
                 }
-                RepositoryFactory.Save(improvement1);
+                RepositoryFactory.Save(storedImprovement);
                 scope.Complete();
-                return improvement1.State;
+                return storedImprovement.State;
             }
         }
         #endregion
@@ -846,7 +846,7 @@ namespace CYVIVO.PDCA.Report
             // step.
             BillState state = current_state >= BillState.ReasonAnalysis ? current_state : BillState.ReasonAnalysis;
 
-            var nodes = this.Query<PresetNodes>().Where(nodes2 => nodes2.Source == source).FirstOrDefault();
+            var nodes = this.Query<PresetNodes>().Where(preset => preset.Source == source).FirstOrDefault();
             // With no preset node row for this source the bill simply advances to the next enum
             // value, so this relies on the BillState members being declared in workflow order.
             if (nodes == null)
