@@ -255,11 +255,11 @@ namespace CYVIVO.MSA.Plans
                     if (!endDate.HasValue)
                         throw new ValidationException("计划结束时间不能为空".L10N());
                     //同为天则直接按照分段周期数划分
-                    bool flag = true;
+                    bool beforeEnd = true;
                     DateTime tempDate = beginDate;
                     // The begin date is always added first, even when it already lies after the
                     // end date, so this branch never returns an empty list.
-                    while (flag)
+                    while (beforeEnd)
                     {
                         result.Add(tempDate);
                         tempDate = tempDate.AddDays(period);
@@ -268,10 +268,10 @@ namespace CYVIVO.MSA.Plans
                         // period 3 the starts are 1, 4 and 7 Jan, and 10 Jan is dropped because it
                         // equals the end.
                         if (tempDate == endDate.Value)
-                            flag = false;
+                            beforeEnd = false;
 
                         if (tempDate > endDate.Value)
-                            flag = false;
+                            beforeEnd = false;
                     }
                 }
                 else //如果间隔类型为周、月、年,先按照当天拆分
