@@ -101,8 +101,8 @@ namespace CYVIVO.PQC.FirstInspBills
         {
             var detail = entity as FirstInspBillDetail;
             var defect = detail.DefectQty;
-            var num = detail.SamplingQty;
-            if (defect>num)
+            var samplingQty = detail.SamplingQty;
+            if (defect>samplingQty)
             {
                 e.BrokenDescription = MessageBuilder(detail);
             }
