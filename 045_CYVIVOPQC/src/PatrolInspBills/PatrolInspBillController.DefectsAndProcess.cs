@@ -279,7 +279,7 @@ namespace CYVIVO.PQC.PatrolInspBills
         {
             // An empty process id list means no process filter, so every standard that has a
             // process is kept.
-            bool flag = processIdList.Count < 1;
+            bool noProcessFilter = processIdList.Count < 1;
             var details = new List<PatrolInspBillDetail>();
             foreach (var detail in itemDetails)
             {
@@ -296,7 +296,7 @@ namespace CYVIVO.PQC.PatrolInspBills
                     else
                     {
                         id = t.ProcessId.Value;
-                        if (!flag && !processIdList.Contains(t.ProcessId.Value))
+                        if (!noProcessFilter && !processIdList.Contains(t.ProcessId.Value))
                         {
                             continue;
                         }
@@ -312,7 +312,7 @@ namespace CYVIVO.PQC.PatrolInspBills
                     else
                     {
                         id = t.ProcessId.Value;
-                        if (!flag && !processIdList.Contains(t.ProcessId.Value))
+                        if (!noProcessFilter && !processIdList.Contains(t.ProcessId.Value))
                         {
                             continue;
                         }
@@ -368,11 +368,11 @@ namespace CYVIVO.PQC.PatrolInspBills
                         foreach (var item in processList)
                             sb.Append(item.Name + ",");
                         // Removes the trailing separator, so "A,B," becomes "A,B".
-                        var processName1 = string.IsNullOrEmpty(sb.ToString()) ? "" : sb.ToString().Trim(',');
+                        var workOrderProcessNames = string.IsNullOrEmpty(sb.ToString()) ? "" : sb.ToString().Trim(',');
                         // True only when no item belongs to any process of the bill's work orders.
-                        var flag = detailList.All(p => !processIds.Contains(p.ProcessId.Value));
-                        if (flag)
-                            throw new ValidationException(StringExtension.L10N("{0}单据 {1}产品 工单:{2} 工序:{3} 均未找到检验项目，至少要维护一个工序的检验项目，请检查").FormatArgs(patrolBill.No, patrolBill.Item.Name, patrolBill.JoinDisplayWorkOrder, processName1));
+                        var noItemInProcesses = detailList.All(p => !processIds.Contains(p.ProcessId.Value));
+                        if (noItemInProcesses)
+                            throw new ValidationException(StringExtension.L10N("{0}单据 {1}产品 工单:{2} 工序:{3} 均未找到检验项目，至少要维护一个工序的检验项目，请检查").FormatArgs(patrolBill.No, patrolBill.Item.Name, patrolBill.JoinDisplayWorkOrder, workOrderProcessNames));
                     }
                 }
             }
