@@ -153,7 +153,7 @@ namespace CYVIVO.PQC.SamplingInspBills
                     {
                         string moduleKey = typeof(SamplingInspBill).GetQualifiedName();
                         double[] ids = new double[] { bill.Id };
-                        EntityList<SamplingInspBill> list = new EntityList<SamplingInspBill>()
+                        EntityList<SamplingInspBill> signedBills = new EntityList<SamplingInspBill>()
                         {
                             bill
                         };
@@ -165,7 +165,7 @@ namespace CYVIVO.PQC.SamplingInspBills
                             ModelType = moduleKey,
                             ModelName = "过程检验",
                             ModelIds = ids,
-                            Models = list,
+                            Models = signedBills,
                             SignatureType = LogContext.SignatureType,
                             CommandName = "提交",
                             CommandClass = "CYVIVO.Web.PQC.SamplingInspBills.Commands.SubmitSamplingInspBillCommand",
@@ -854,11 +854,11 @@ namespace CYVIVO.PQC.SamplingInspBills
                         }
                     }
 
-                    List<SamplingInspVal> list = billDetail.ValueList.ToList();
-                    list.Sort((x, y) => x.Index.CompareTo(y.Index));
-                    for (int i = 0; i < list.Count; i++)
+                    List<SamplingInspVal> sortedValues = billDetail.ValueList.ToList();
+                    sortedValues.Sort((x, y) => x.Index.CompareTo(y.Index));
+                    for (int i = 0; i < sortedValues.Count; i++)
                     {
-                        list[i].Index = i + 1;
+                        sortedValues[i].Index = i + 1;
                     }
 
                 }
@@ -1001,8 +1001,8 @@ namespace CYVIVO.PQC.SamplingInspBills
                     detail.JoinDefectCodeDescriptions = string.Join(",", defect.Select(p => p.Description));
                     if (detail.SamplingInspBill.InspectionStatus == InspectionStatus.Done)
                     {
-                        var list2 = detail.ValueList.Where(p => p.CheckValue.HasValue && !MatchInspectValueResult(p.CheckValue, detail)).Select(p => p.CheckValue).ToList();
-                        if (list2.Count > 0) detail.JoinCheckValues = string.Join(",", list2);
+                        var failedCheckValues = detail.ValueList.Where(p => p.CheckValue.HasValue && !MatchInspectValueResult(p.CheckValue, detail)).Select(p => p.CheckValue).ToList();
+                        if (failedCheckValues.Count > 0) detail.JoinCheckValues = string.Join(",", failedCheckValues);
                     }
                 }
 
@@ -1014,7 +1014,7 @@ namespace CYVIVO.PQC.SamplingInspBills
 
         private List<double> GetDefectIds(IList<SamplingInspBillDetail> details)
         {
-            var list = new List<string>();
+            var defectIdTexts = new List<string>();
             if (details != null && details.Count > 0)
             {
                 foreach (var detail in details)
@@ -1022,11 +1022,11 @@ namespace CYVIVO.PQC.SamplingInspBills
                     if (detail == null || detail.DefectCodes.IsNullOrEmpty()) continue;
 
                     string[] arr = detail.DefectCodes.Split(',');
-                    list = list.Union(arr).ToList();
+                    defectIdTexts = defectIdTexts.Union(arr).ToList();
                 }
             }
 
-            List<double> listIds = list.ConvertAll(p => Convert.ToDouble(p));
+            List<double> listIds = defectIdTexts.ConvertAll(p => Convert.ToDouble(p));
 
             return listIds;
         }
@@ -1038,8 +1038,8 @@ namespace CYVIVO.PQC.SamplingInspBills
         /// <returns>检验单明细</returns>
         public virtual EntityList<SamplingInspBillDetail> GetViewInspBillDetails(SamplingInspBill bill)
         {
-            var list = bill.DetailList.ToList();
-            EntityList<SamplingInspBillDetail> detailList = GetDetailList(list);
+            var details = bill.DetailList.ToList();
+            EntityList<SamplingInspBillDetail> detailList = GetDetailList(details);
             return detailList;
         }
 
@@ -1065,12 +1065,12 @@ namespace CYVIVO.PQC.SamplingInspBills
         /// <returns>检验单</returns>
         public virtual SamplingInspBill SubmitFailedAuditList(SamplingInspBill bill, FailedListAudit failedListAudit)
         {
-            var list = failedListAudit;
-            if (list.PersistenceStatus != PersistenceStatus.New) list.PersistenceStatus = PersistenceStatus.Modified;
-            list.AudittingState = AudittingState.DecisionMaking;
-            list.DecisionDate = (list.GetRepository() as EntityRepository).GetDbTime();
-            list.DecisionPenson = RF.GetById<Resources.Employees.Employee>(AppRuntime.IdentityId);
-            RF.Save(list);
+            var audit = failedListAudit;
+            if (audit.PersistenceStatus != PersistenceStatus.New) audit.PersistenceStatus = PersistenceStatus.Modified;
+            audit.AudittingState = AudittingState.DecisionMaking;
+            audit.DecisionDate = (audit.GetRepository() as EntityRepository).GetDbTime();
+            audit.DecisionPenson = RF.GetById<Resources.Employees.Employee>(AppRuntime.IdentityId);
+            RF.Save(audit);
             return bill;
         }
 
@@ -1090,12 +1090,12 @@ namespace CYVIVO.PQC.SamplingInspBills
                       .Where(p => p.Id == details.FirstOrDefault().Id)
                       .Execute();
 
-                EntityList<SamplingInspVal> list = Query<SamplingInspVal>().Where(p => p.SamplingInspBillDetailId == id).ToList();
-                for (int i = 0; i < list.Count; i++)
+                EntityList<SamplingInspVal> sampleValues = Query<SamplingInspVal>().Where(p => p.SamplingInspBillDetailId == id).ToList();
+                for (int i = 0; i < sampleValues.Count; i++)
                 {
-                    list[i].CheckValue = values[i];
+                    sampleValues[i].CheckValue = values[i];
                 }
-                RF.Save(list);
+                RF.Save(sampleValues);
 
                 scope.Complete();
             }
@@ -1223,11 +1223,11 @@ namespace CYVIVO.PQC.SamplingInspBills
             }
             //物料工序标准校验
             StandardsController controller = AppRuntime.Service.Resolve<StandardsController>();
-            var item2 = controller.GetHighestVersionDoc(wo.ProductId, InspectionType.InspectionProcess);
-            if (item2 != null)
+            var itemStandardDoc = controller.GetHighestVersionDoc(wo.ProductId, InspectionType.InspectionProcess);
+            if (itemStandardDoc != null)
             {
                 int result = Query<ItemInspectionStandardDetail>()
-                    .Where(a => a.ItemInspectionId == item2.Id && a.ProcessId == processId
+                    .Where(a => a.ItemInspectionId == itemStandardDoc.Id && a.ProcessId == processId
                     && (a.EffectiveStartTime <= DateTime.Today.AddDays(1).AddMilliseconds(-1) && (a.EffectiveEndTime >= DateTime.Today || a.EffectiveEndTime == null)))
                     .Count();
                 if (result > 0)
