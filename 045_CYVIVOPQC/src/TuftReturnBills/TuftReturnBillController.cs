@@ -321,11 +321,11 @@ namespace CYVIVO.PQC.TuftReturnBills
             {
                 // The work order is only linked when the note number matches a silk-type
                 // production note. Otherwise WorkOrderId stays unset.
-                ProductionNote productionNote2 = this.Query<ProductionNote>().Where(p => p.No == grassSilK.ProductionNoteNo && p.NoteType == ProductionNoteType.SilkPN).FirstOrDefault();
-                if (productionNote2 != null)
+                ProductionNote silkProductionNote = this.Query<ProductionNote>().Where(p => p.No == grassSilK.ProductionNoteNo && p.NoteType == ProductionNoteType.SilkPN).FirstOrDefault();
+                if (silkProductionNote != null)
                 {
                     SilkWorkOrderController workOrderSvc = AppRuntime.Service.Resolve<SilkWorkOrderController>();
-                    SilkWOProdNote silkWOProdNote = workOrderSvc.GetSilkWOProdNote(productionNote2.Id);
+                    SilkWOProdNote silkWOProdNote = workOrderSvc.GetSilkWOProdNote(silkProductionNote.Id);
                     grassSilK.WorkOrderId = silkWOProdNote?.WorkOrderId;
                 }
             }
