@@ -53,12 +53,12 @@ namespace CYVIVO.Common.Algorithm
                 // Builds the digit dictionary on first use; later calls reuse the one stored in
                 // the context.
                 ComputeValueChar();//计算值
-                int num = 16;
+                int radix = 16;
                 if (config.SystemType == SystemType.DUO)
                 {
-                    num = 32;
+                    radix = 32;
                 }
-                result = ComputeResultByDic(value, num, SequenceBase);
+                result = ComputeResultByDic(value, radix, SequenceBase);
             }
             else
             {
@@ -131,13 +131,13 @@ namespace CYVIVO.Common.Algorithm
                 {
                     char number = 'A';//定义起始字母
                     char maxChar = 'Z';
-                    int num = 16;
+                    int radix = 16;
                     if (config.SystemType == SystemType.DUO)
                     {
-                        num = 32;
+                        radix = 32;
                     }
                     int i = 0;
-                    while (i < num)
+                    while (i < radix)
                     {
                         if (i < 10)
                         {
