@@ -62,36 +62,36 @@ namespace CYVIVO.Common.Catalogs
         /// </summary>
         private bool VaildCataCode(object obj, out string messageTip,DataRow dr)
         {
-            bool flag = true;
+            bool isValid = true;
             messageTip = string.Empty;
-            string val = obj.ToString();
+            string groupCode = obj.ToString();
             if (dicCatalogType == null) dicCatalogType = new Dictionary<string, CatalogType>();
-            if (val.IsNullOrEmpty())
+            if (groupCode.IsNullOrEmpty())
             {
                 messageTip = "快码组编码不能为空;".L10N();
                 this.AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, messageTip);
-                flag = false;
+                isValid = false;
             }
             else
             {
                 // A group code that is already cached skips the database lookup.
-                if (!dicCatalogType.ContainsKey(val))
+                if (!dicCatalogType.ContainsKey(groupCode))
                 {
-                    var currentCode = AppRuntime.Service.Resolve<CatalogController>().GetCatalogType(val);
-                    if (currentCode == null)
+                    var catalogType = AppRuntime.Service.Resolve<CatalogController>().GetCatalogType(groupCode);
+                    if (catalogType == null)
                     {
                         messageTip = "不存在系统中;".L10N();
                         this.AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, messageTip);
-                        flag = false;
-                        return flag;
+                        isValid = false;
+                        return isValid;
                     }
                     else
                     {
-                        dicCatalogType.Add(val, currentCode);
+                        dicCatalogType.Add(groupCode, catalogType);
                     }
                 }
             }
-            return flag;
+            return isValid;
         }
         /// <summary>
         /// Validates the code column. The code must be present, must not exist already under its
@@ -99,48 +99,48 @@ namespace CYVIVO.Common.Catalogs
         /// </summary>
         private bool VaildCode(object obj, out string messageTip, DataRow dr)
         {
-            bool flag = true;
+            bool isValid = true;
             messageTip = string.Empty;
-            string val = obj.ToString();
+            string code = obj.ToString();
             var CataCode=dr[0].ToString();
             if (dicCatalog == null) dicCatalog = new Dictionary<string, string>();
-            if (val.IsNullOrEmpty())
+            if (code.IsNullOrEmpty())
             {
                 messageTip = "编码不能为空;".L10N();
                 this.AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, messageTip);
-                flag = false;
+                isValid = false;
             }
             else
             {
                 // For example, group "A" with code "01" becomes the key "A-01", so the same code
                 // under another group is still accepted.
-                var codePar = CataCode+"-"+val;
+                var codePar = CataCode+"-"+code;
                 if (!dicCatalog.ContainsKey(codePar))
                 {
                     // The pair is checked against the database only the first time it appears, and
                     // a second occurrence falls through to the duplicate branch.
-                    var currentCode = AppRuntime.Service.Resolve<CatalogController>().GetCatalog(CataCode,val);
-                    if (currentCode != null)
+                    var existingCatalog = AppRuntime.Service.Resolve<CatalogController>().GetCatalog(CataCode,code);
+                    if (existingCatalog != null)
                     {
                         messageTip = "已存在系统中,不能重复添加;".L10N();
                         this.AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, messageTip);
-                        flag = false;
-                        return flag;
+                        isValid = false;
+                        return isValid;
                     }
                     else
                     {
-                        dicCatalog.Add(codePar,val);
+                        dicCatalog.Add(codePar,code);
                     }
                 }
                 else
                 {
                     messageTip = "编码已存在,不能重复添加;".L10N();
                     this.AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, messageTip);
-                    flag = false;
-                    return flag;
+                    isValid = false;
+                    return isValid;
                 }
             }
-            return flag;
+            return isValid;
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace CYVIVO.Common.Catalogs
         {
             if (drs.Length == 0)
                 return;
-            var list= drs.Select(g => new
+            var importRows= drs.Select(g => new
             {
                 CataCode=g.Field<string>(ColIndex("快码组编码")),
                 Code=g.Field<string>(ColIndex("编码")),
@@ -158,17 +158,17 @@ namespace CYVIVO.Common.Catalogs
                 Desc =g.Field<string>(ColIndex("描述")),
                 dr=g
             });
-            var entityList = new EntityList<Catalog>();
-            foreach (var parameter in list)
+            var catalogs = new EntityList<Catalog>();
+            foreach (var parameter in importRows)
             {
-                entityList.Add(new Catalog() { 
+                catalogs.Add(new Catalog() { 
                     CatalogTypeId=dicCatalogType[parameter.CataCode]?.Id,
                     Code=parameter.Code,
                     Name=parameter.Name,
                     Description=parameter.Desc
                 });
             }
-            RepositoryFactory.BatchInsert(entityList);
+            RepositoryFactory.BatchInsert(catalogs);
         }
 
         private int ColIndex(string columnName)
