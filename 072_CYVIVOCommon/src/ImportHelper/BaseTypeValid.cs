@@ -98,20 +98,20 @@ namespace CYVIVO.Common.ImportHelper
             int idx = 0;
             // The free-form parse runs first, so any text the current culture accepts passes
             // before the listed formats are tried.
-            bool flag = DateTime.TryParse(content.ToString(), out result);
-            if (!flag)
+            bool parsed = DateTime.TryParse(content.ToString(), out result);
+            if (!parsed)
             {
                 // Tries each format in order until one matches; idx stops at the list length.
                 do
                 {
-                    flag = DateTime.TryParseExact(content.ToString(), DtFormarts[idx++], CultureInfo.CurrentCulture, DateTimeStyles.None, out result);
-                } while (!flag && idx < DtFormarts.Count);
+                    parsed = DateTime.TryParseExact(content.ToString(), DtFormarts[idx++], CultureInfo.CurrentCulture, DateTimeStyles.None, out result);
+                } while (!parsed && idx < DtFormarts.Count);
             }
-            if (!flag)
+            if (!parsed)
             {
                 tip = string.Format("不是{0}格式".L10N(), string.Join("、", DtFormarts));
             }
-            return flag;
+            return parsed;
         }
 
         /// <summary>
@@ -124,17 +124,17 @@ namespace CYVIVO.Common.ImportHelper
             List<string> dtFormarts = DateTimeFormatList;
             DateTime result;
             int idx = 0;
-            bool flag = false;
+            bool parsed = false;
             // Unlike ValidDate there is no free-form parse; only these exact formats are accepted.
             do
             {
-                flag = DateTime.TryParseExact(content.ToString(), dtFormarts[idx++], CultureInfo.CurrentCulture, DateTimeStyles.None, out result);
-            } while (!flag && idx < dtFormarts.Count);
-            if (!flag)
+                parsed = DateTime.TryParseExact(content.ToString(), dtFormarts[idx++], CultureInfo.CurrentCulture, DateTimeStyles.None, out result);
+            } while (!parsed && idx < dtFormarts.Count);
+            if (!parsed)
             {
                 tip = string.Format("不是{0}格式".L10N(), string.Join("、", dtFormarts));
             }
-            return flag;
+            return parsed;
         }
 
         public static bool ValidBool(object content, out string tip, DataRow dr)
