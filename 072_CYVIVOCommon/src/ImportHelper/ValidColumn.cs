@@ -30,16 +30,16 @@ namespace CYVIVO.Common.ImportHelper
         {
             dt = DateTime.MinValue;
             var index = 0;
-            bool flag = DateTime.TryParse(content.ToString(), out dt);
-            if (!flag)
+            bool parsed = DateTime.TryParse(content.ToString(), out dt);
+            if (!parsed)
             {
                 do
                 {
-                    flag = DateTime.TryParseExact(content.ToString(), BaseTypeValid.DateFormatList[index++], CultureInfo.InvariantCulture, DateTimeStyles.None, out dt);
-                } while (!flag && index < BaseTypeValid.DateFormatList.Count);
+                    parsed = DateTime.TryParseExact(content.ToString(), BaseTypeValid.DateFormatList[index++], CultureInfo.InvariantCulture, DateTimeStyles.None, out dt);
+                } while (!parsed && index < BaseTypeValid.DateFormatList.Count);
             }
 
-            return flag;
+            return parsed;
         }
 
         /// <summary>
@@ -49,13 +49,13 @@ namespace CYVIVO.Common.ImportHelper
         {
             dt = DateTime.MinValue;
             var index = 0;
-            var flag = false;
+            var parsed = false;
             do
             {
-                flag = DateTime.TryParseExact(content.ToString(), BaseTypeValid.DateTimeFormatList[index++], CultureInfo.InvariantCulture, DateTimeStyles.None, out dt);
-            } while (!flag && index < BaseTypeValid.DateTimeFormatList.Count);
+                parsed = DateTime.TryParseExact(content.ToString(), BaseTypeValid.DateTimeFormatList[index++], CultureInfo.InvariantCulture, DateTimeStyles.None, out dt);
+            } while (!parsed && index < BaseTypeValid.DateTimeFormatList.Count);
 
-            return flag;
+            return parsed;
         }
 
         /// <summary>
