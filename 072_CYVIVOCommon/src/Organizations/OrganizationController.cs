@@ -249,17 +249,17 @@ namespace CYVIVO.Common.Organizations
                 var userIds = (from Org2Employee o in org2Emps select o.EmployeeId).ToArray();
                 // Loads every relation of the affected employees so that all their other
                 // departments are cleared first.
-                var entityList = Query<Org2Employee>().Where(o => userIds.Contains(o.EmployeeId)).ToList();
-                entityList.ForEach(o => { o.IsMainDepartment = false; });
+                var employeeRelations = Query<Org2Employee>().Where(o => userIds.Contains(o.EmployeeId)).ToList();
+                employeeRelations.ForEach(o => { o.IsMainDepartment = false; });
                 // This save must come before the second one. Otherwise an employee would briefly
                 // have two main departments, or, if the chosen rows were included in the cleared
                 // list, their true value could be overwritten with false.
-                RepositoryFactory.Save(entityList);
+                RepositoryFactory.Save(employeeRelations);
                 // If two ids belong to the same employee, both rows end up as main departments.
                 org2Emps.ForEach(o => { o.IsMainDepartment = true; });
-                var entityList2 = new EntityList<Org2Employee>();
-                entityList2.AddRange(org2Emps);
-                RepositoryFactory.Save(entityList2);
+                var chosenRelations = new EntityList<Org2Employee>();
+                chosenRelations.AddRange(org2Emps);
+                RepositoryFactory.Save(chosenRelations);
                 return true;
             }
             /// <summary>
@@ -268,7 +268,7 @@ namespace CYVIVO.Common.Organizations
             public virtual bool SaveOrg2Emp2Position(ICollection<Org2Employee> org2Emps)
             {
                 Check.NotNull(org2Emps, "org2Emps");
-                EntityList<Org2Employee> entityList = new EntityList<Org2Employee>();
+                EntityList<Org2Employee> relationsToSave = new EntityList<Org2Employee>();
                 foreach (var o in org2Emps)
                 {
                     // Replaces, not merges: positions that are no longer listed are dropped from
@@ -276,14 +276,14 @@ namespace CYVIVO.Common.Organizations
                     o.Org2Emp2PositionList.Clear();
                     foreach (var p in (o.PositionIds ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(p => Convert.ToDouble(p)))
                     {
-                        Org2Emp2Position p1 = new Org2Emp2Position();
-                        p1.Org2EmployeeId = o.Id;
-                        p1.PositionId = p;
-                        o.Org2Emp2PositionList.Add(p1);
+                        Org2Emp2Position org2Emp2Position = new Org2Emp2Position();
+                        org2Emp2Position.Org2EmployeeId = o.Id;
+                        org2Emp2Position.PositionId = p;
+                        o.Org2Emp2PositionList.Add(org2Emp2Position);
                     }
-                    entityList.Add(o);
+                    relationsToSave.Add(o);
                 }
-                RepositoryFactory.Save(entityList);
+                RepositoryFactory.Save(relationsToSave);
                 return true;
             }
 
@@ -296,7 +296,7 @@ namespace CYVIVO.Common.Organizations
             {
 
                 Check.NotNull(org2Emps, "org2Emps");
-                EntityList<Org2Employee> entityList = new EntityList<Org2Employee>();
+                EntityList<Org2Employee> newRelations = new EntityList<Org2Employee>();
 
                 // The main department is set automatically only for a single selection, and only
                 // if the employee has no main department yet; with several rows the caller's flags
@@ -317,9 +317,9 @@ namespace CYVIVO.Common.Organizations
                     m.OrganizationId = o.OrganizationId;
                     m.EmployeeId = o.EmployeeId;
                     m.IsMainDepartment = o.IsMainDepartment;
-                    entityList.Add(m);
+                    newRelations.Add(m);
                 }
-                RepositoryFactory.Save(entityList);
+                RepositoryFactory.Save(newRelations);
                 return true;
             }
     }
