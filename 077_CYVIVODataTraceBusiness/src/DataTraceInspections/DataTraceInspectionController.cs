@@ -61,13 +61,13 @@ namespace CYVIVO.DataTrace.Business.DataTraceInspections
             // trace main data is confirmed instead of new details being written.
             if (!msg.ProcessId.HasValue)
             {
-                int num = DB.Update<DataTraceInspection>()
+                int confirmedCount = DB.Update<DataTraceInspection>()
                     .Set(p => p.AuditState, DataTraceAuditState.Confirmed)
                     .Where(p => p.TraceMainDataId == mainData.Id)
                     .Execute();
                 // The detail sync is only told the inspection stage is finished when at least one
                 // record was confirmed; with zero rows nothing is sent.
-                if (num > 0)
+                if (confirmedCount > 0)
                 {
                     CYVIVO.DataTrace.TraceMainDtls.TraceMainDtlMsg traceMainDtlMsg = new TraceMainDtls.TraceMainDtlMsg()
                     {
