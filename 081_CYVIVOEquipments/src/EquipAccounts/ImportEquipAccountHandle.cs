@@ -159,9 +159,9 @@ namespace CYVIVO.Equipments.EquipAccounts
             var result = true;
             messageTip = string.Empty;
 
-            var val = obj.ToString();
+            var useLevel = obj.ToString();
             // The match is exact and case-sensitive: "a" or " A" are rejected.
-            if (val != "A" && val != "B" && val != "C")
+            if (useLevel != "A" && useLevel != "B" && useLevel != "C")
             {
                 messageTip = "只能选择".L10N() + "A、B、C";
                 result = false;
@@ -250,8 +250,8 @@ namespace CYVIVO.Equipments.EquipAccounts
             {
                 return result;
             }
-            var val = obj.ToString();
-            if (val != "是" && val != "否")
+            var isFeederText = obj.ToString();
+            if (isFeederText != "是" && isFeederText != "否")
             {
                 messageTip = "只能选择".L10N() + "是、否";
                 result = false;
@@ -270,18 +270,18 @@ namespace CYVIVO.Equipments.EquipAccounts
             {
                 throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
             }
-            var research = obj.ToString();
-            if (!costCenterNameDic.ContainsKey(research))
+            var costCenterName = obj.ToString();
+            if (!costCenterNameDic.ContainsKey(costCenterName))
             {
                 var costCenter = AppRuntime.Service.Resolve<CostCenterController>();
-                var data = costCenter.GeCostCenterFromName(research);
+                var data = costCenter.GeCostCenterFromName(costCenterName);
                 if (data != null)
                 {
-                    costCenterNameDic.Add(research, data.Id);
+                    costCenterNameDic.Add(costCenterName, data.Id);
                 }
                 else
                 {
-                    messageTip = "成本中心名称[{0}]不存在于系统".L10nFormat(research);
+                    messageTip = "成本中心名称[{0}]不存在于系统".L10nFormat(costCenterName);
                     result = false;
                 }
             }
@@ -304,15 +304,15 @@ namespace CYVIVO.Equipments.EquipAccounts
             {
                 throw new ValidationException((EMPTY_FORMAT).L10nFormat(nameof(obj)));
             }
-            var research = obj.ToString();
-            if (!transactionDic.ContainsKey(research))
+            var transactionCode = obj.ToString();
+            if (!transactionDic.ContainsKey(transactionCode))
             {
                 var transaction = AppRuntime.Service.Resolve<TransactionController>();
                 Transaction data = null;
                 var datalist = transaction.GetTransactions(null, null, OrderType.CostcenterPicking);
                 foreach (var item in datalist)
                 {
-                    if (item.Code == research)
+                    if (item.Code == transactionCode)
                     {
                         data=item;
                     }
@@ -320,11 +320,11 @@ namespace CYVIVO.Equipments.EquipAccounts
                     
                 if (data != null)
                 {
-                    transactionDic.Add(research, data.Id);
+                    transactionDic.Add(transactionCode, data.Id);
                 }
                 else
                 {
-                    messageTip = "单据小类[{0}]不存在于系统或不属于成本中心领料".L10nFormat(research);
+                    messageTip = "单据小类[{0}]不存在于系统或不属于成本中心领料".L10nFormat(transactionCode);
                     result = false;
                 }
             }
@@ -474,8 +474,8 @@ namespace CYVIVO.Equipments.EquipAccounts
             var lineName = obj.ToString();
             // Keyed by use department, workshop and line name together, so a line name that exists
             // under two workshops resolves to the row's own workshop.
-            var depart = dr.ItemArray[ColIndex("车间")].ToString();
-            var workShopKey = PairKey(dr.ItemArray[ColIndex("使用部门")].ToString(), depart);
+            var workShopName = dr.ItemArray[ColIndex("车间")].ToString();
+            var workShopKey = PairKey(dr.ItemArray[ColIndex("使用部门")].ToString(), workShopName);
             var lineKey = PairKey(workShopKey, lineName);
             if (!lineNameDic.ContainsKey(lineKey))
             {
@@ -511,8 +511,8 @@ namespace CYVIVO.Equipments.EquipAccounts
             {
                 return result;
             }
-            var val = obj.ToString();
-            if (!IsValidDate(val))
+            var warrantyPeriod = obj.ToString();
+            if (!IsValidDate(warrantyPeriod))
             {
                 messageTip = "保修期格式只能是：".L10N() + "yyyy-MM-dd";
                 result = false;
@@ -528,15 +528,15 @@ namespace CYVIVO.Equipments.EquipAccounts
         public bool IsValidDate(string inputDate)
         {
             DateTime dt;
-            String format = "yyyy-MM-dd";
-            String format1 = "yyyy/MM/dd";
-            var check = DateTime.TryParseExact(inputDate, format, CultureInfo.InvariantCulture,
+            String dashFormat = "yyyy-MM-dd";
+            String slashFormat = "yyyy/MM/dd";
+            var check = DateTime.TryParseExact(inputDate, dashFormat, CultureInfo.InvariantCulture,
               DateTimeStyles.None, out dt);
             if (check)
             {
                 return true;
             }
-            check = DateTime.TryParseExact(inputDate, format1, CultureInfo.InvariantCulture,
+            check = DateTime.TryParseExact(inputDate, slashFormat, CultureInfo.InvariantCulture,
               DateTimeStyles.None, out dt);
             if (check)
             {
@@ -688,24 +688,24 @@ namespace CYVIVO.Equipments.EquipAccounts
                 DetailInfo = inst
             });
             var equipService = AppRuntime.Service.Resolve<EquipAccountController>();
-            var dic = new Dictionary<string, string>();
+            var seenCodes = new Dictionary<string, string>();
             // Starts at 2 on the assumption that spreadsheet row 1 is the header. It counts groups
             // rather than DataRows, so once identical rows have been merged the number reported
             // can drift from the real sheet row.
-            int num = 2;
+            int sheetRowNumber = 2;
             foreach (var item in groupItems)
             {
-                if (dic.ContainsKey(item.Code))
+                if (seenCodes.ContainsKey(item.Code))
                 {
                     // One duplicate code aborts the whole import before anything is saved. Each
                     // group is therefore unique by code from here on.
-                    throw new ValidationException("导入失败，第" + num + "行【设备编码】重复".L10nFormat());
+                    throw new ValidationException("导入失败，第" + sheetRowNumber + "行【设备编码】重复".L10nFormat());
                 }
                 else
                 {
-                    dic.Add(item.Code, item.Code);
+                    seenCodes.Add(item.Code, item.Code);
                 }
-                num++;
+                sheetRowNumber++;
             }
             // Parents must exist before children can resolve TreePId, so rows are saved by their
             // depth in the parent chain within this file (parents before their children), then by
@@ -714,102 +714,102 @@ namespace CYVIVO.Equipments.EquipAccounts
             groupItems = groupItems.OrderBy(o => TreeDepth(parentOf, o.Code)).ThenBy(p => p.PCode).ToList();//根据父子层级排序
             foreach (var group in groupItems)
             {
-                EquipAccount displayInfo = null;
+                EquipAccount equipAccount = null;
                 // Imports upsert: an existing account with this code is overwritten field by
                 // field, and a new one gets a fresh Id.
-                displayInfo = equipService.GetEquipAccountsByCode(group.Code);
-                if (displayInfo == null)
+                equipAccount = equipService.GetEquipAccountsByCode(group.Code);
+                if (equipAccount == null)
                 {
-                    displayInfo = new EquipAccount();
-                    displayInfo.GenerateId();
+                    equipAccount = new EquipAccount();
+                    equipAccount.GenerateId();
                 }
-                displayInfo.Code = group.Code;
-                displayInfo.Name = group.Name;
-                displayInfo.Alias = group.Alias;
+                equipAccount.Code = group.Code;
+                equipAccount.Name = group.Name;
+                equipAccount.Alias = group.Alias;
                 // Lookup fields are set only when the cached dictionary has the value. An empty
                 // cell or a value that failed validation leaves the existing record's field
                 // unchanged rather than clearing it.
                 if (equipModelCodeDic != null && !group.EquipModel.IsNullOrEmpty() && equipModelCodeDic.ContainsKey(group.EquipModel))
                 {
-                    displayInfo.EquipModelId = equipModelCodeDic[group.EquipModel];
+                    equipAccount.EquipModelId = equipModelCodeDic[group.EquipModel];
                 }
                 if (dicAccountState != null && !group.State.IsNullOrEmpty() && dicAccountState.ContainsKey(group.State))
                 {
-                    displayInfo.State = (AccountState)dicAccountState[group.State];
+                    equipAccount.State = (AccountState)dicAccountState[group.State];
                 }
                 if (dicAccountUseState != null && !group.UseState.IsNullOrEmpty() && dicAccountUseState.ContainsKey(group.UseState))
                 {
-                    displayInfo.UseState = (AccountUseState)dicAccountUseState[group.UseState];
+                    equipAccount.UseState = (AccountUseState)dicAccountUseState[group.UseState];
                 }
-                displayInfo.UseLevel = group.UseLevel;
+                equipAccount.UseLevel = group.UseLevel;
                 if (enterpriseNameDic != null && !group.Factory.IsNullOrEmpty() && enterpriseNameDic.ContainsKey(group.Factory))
                 {
-                    displayInfo.FactoryId = enterpriseNameDic[group.Factory];
+                    equipAccount.FactoryId = enterpriseNameDic[group.Factory];
                 }
                 if (userDepartmentNameDic != null && !group.UseDepartment.IsNullOrEmpty() && userDepartmentNameDic.ContainsKey(group.UseDepartment))
                 {
-                    displayInfo.UseDepartmentId = userDepartmentNameDic[group.UseDepartment];
+                    equipAccount.UseDepartmentId = userDepartmentNameDic[group.UseDepartment];
                 }
                 var workShopKey = PairKey(group.UseDepartment, group.WorkShop);
                 if (workShopNameDic != null && !group.WorkShop.IsNullOrEmpty() && workShopNameDic.ContainsKey(workShopKey))
                 {
-                    displayInfo.WorkShopId = workShopNameDic[workShopKey];
+                    equipAccount.WorkShopId = workShopNameDic[workShopKey];
                 }
                 if (processNameDic != null && !group.Process.IsNullOrEmpty() && processNameDic.ContainsKey(group.Process))
                 {
-                    displayInfo.ProcessId = processNameDic[group.Process];
+                    equipAccount.ProcessId = processNameDic[group.Process];
                 }
                 if (lineNameDic != null && !group.Resource.IsNullOrEmpty() && lineNameDic.ContainsKey(PairKey(workShopKey, group.Resource)))
                 {
-                    displayInfo.ResourceId = lineNameDic[PairKey(workShopKey, group.Resource)];
+                    equipAccount.ResourceId = lineNameDic[PairKey(workShopKey, group.Resource)];
                 }
                 if (departmentNameDic != null && !group.ManageDepartment.IsNullOrEmpty() && departmentNameDic.ContainsKey(group.ManageDepartment))
                 {
-                    displayInfo.ManageDepartmentId = departmentNameDic[group.ManageDepartment];
+                    equipAccount.ManageDepartmentId = departmentNameDic[group.ManageDepartment];
                 }
                 if (dicProprietorship != null && !group.Proprietorship.IsNullOrEmpty() && dicProprietorship.ContainsKey(group.Proprietorship))
                 {
-                    displayInfo.Proprietorship = (Proprietorship)dicProprietorship[group.Proprietorship];
+                    equipAccount.Proprietorship = (Proprietorship)dicProprietorship[group.Proprietorship];
                 }
-                displayInfo.PurchaseUnit = group.PurchaseUnit;
-                displayInfo.Manufacturer = group.Manufacturer;
+                equipAccount.PurchaseUnit = group.PurchaseUnit;
+                equipAccount.Manufacturer = group.Manufacturer;
                 if (supplierCodeDic != null && !group.SupplierCode.IsNullOrEmpty() && supplierCodeDic.ContainsKey(group.SupplierCode))
                 {
-                    displayInfo.SupplierId = supplierCodeDic[group.SupplierCode];
+                    equipAccount.SupplierId = supplierCodeDic[group.SupplierCode];
                 }
-                displayInfo.InstallationLocation = group.InstallationLocation;
-                displayInfo.OriginalSerialNumber = group.OriginalSerialNumber;
-                displayInfo.RFID = group.RFID;
-                displayInfo.UsefulLife = group.UsefulLife;
+                equipAccount.InstallationLocation = group.InstallationLocation;
+                equipAccount.OriginalSerialNumber = group.OriginalSerialNumber;
+                equipAccount.RFID = group.RFID;
+                equipAccount.UsefulLife = group.UsefulLife;
                 // An empty cell can arrive as an empty string rather than null. If TryParse fails,
-                // dt is DateTime.MinValue and that gets stored. ValidWarrantyPeriodr accepts only
+                // parsedWarrantyPeriod is DateTime.MinValue and that gets stored. ValidWarrantyPeriodr accepts only
                 // yyyy-MM-dd or yyyy/MM/dd, while this uses culture-dependent parsing.
                 if (group.WarrantyPeriod != null)
                 {
-                    DateTime dt;
-                    DateTime.TryParse(group.WarrantyPeriod, out dt);
-                    displayInfo.WarrantyPeriod = dt;
+                    DateTime parsedWarrantyPeriod;
+                    DateTime.TryParse(group.WarrantyPeriod, out parsedWarrantyPeriod);
+                    equipAccount.WarrantyPeriod = parsedWarrantyPeriod;
                 }
-                displayInfo.SpecificationsModel = group.SpecificationsModel;
+                equipAccount.SpecificationsModel = group.SpecificationsModel;
                 if (costCenterNameDic != null && !group.CostCenter.IsNullOrEmpty() && costCenterNameDic.ContainsKey(group.CostCenter))
                 {
-                    displayInfo.CostCenterId = costCenterNameDic[group.CostCenter];
+                    equipAccount.CostCenterId = costCenterNameDic[group.CostCenter];
                 }
                 if (transactionDic != null && !group.Transaction.IsNullOrEmpty() && transactionDic.ContainsKey(group.Transaction))
                 {
-                    displayInfo.TransactionId = transactionDic[group.Transaction];
+                    equipAccount.TransactionId = transactionDic[group.Transaction];
                 }
                 // "是" sets the flag and "否" clears it. An empty cell leaves an existing record's
                 // IsFeeder as it was.
                 if (group.IsFeeder == "是")
                 {
-                    displayInfo.IsFeeder = true;
+                    equipAccount.IsFeeder = true;
                 }
                 else if (group.IsFeeder == "否")
                 {
-                    displayInfo.IsFeeder = false;
+                    equipAccount.IsFeeder = false;
                 }
-                displayInfo.Remark = group.Remark;
+                equipAccount.Remark = group.Remark;
                 try
                 {
                     if (group.PCode != null&&group.PCode!="")
@@ -817,18 +817,18 @@ namespace CYVIVO.Equipments.EquipAccounts
                         // The parent is looked up in the database, not in this batch, so it
                         // resolves only if an earlier iteration already saved it or it existed
                         // before the import.
-                        var p = equipService.GetEquipAccountsByCode(group.PCode);
-                        if(p == null)
+                        var parentAccount = equipService.GetEquipAccountsByCode(group.PCode);
+                        if(parentAccount == null)
                         {
                             throw new ValidationException("设备编码:[{0}]的父编码不存在".L10nFormat(group.Code));
                         }
-                        displayInfo.TreePId = p.Id;
+                        equipAccount.TreePId = parentAccount.Id;
                     }
                     // Each record is saved in its own transaction, so a failure on one record does
                     // not roll back records already saved.
                     using (var scope = DbAccesserFactory.TransactionScope())
                     {
-                        RepositoryFactory.Save(displayInfo);
+                        RepositoryFactory.Save(equipAccount);
 
                         scope.Complete();
                     }
