@@ -39,20 +39,20 @@ namespace CYVIVO.ERPInterface.Common.AlertPlugs
             DateTime end = DateTime.Now;
             // The window ends now and reaches back Period days. For example, Period 7 starts it
             // 168 hours before end.
-            DateTime satrt = end.AddDays(period * -1);//预警天数范围
-            IList<DownloadFailStatistics> downloadFailStatisticList = AppRuntime.Service.Resolve<InterfaceAlertController>().GetDownloadFailStatistics(satrt, end);
+            DateTime start = end.AddDays(period * -1);//预警天数范围
+            IList<DownloadFailStatistics> downloadFailStatisticList = AppRuntime.Service.Resolve<InterfaceAlertController>().GetDownloadFailStatistics(start, end);
             if(downloadFailStatisticList.Any())
             {
                 StringAlertResult result = new StringAlertResult();
                 StringBuilder msg = new StringBuilder();
                 msg.Append("ERP接口调度下载失败统计:\\n\r".L10N());
-                msg.Append("日期:{0} - {1}\\n\r".L10nFormat(satrt.ToString(), end.ToString()));
+                msg.Append("日期:{0} - {1}\\n\r".L10nFormat(start.ToString(), end.ToString()));
                 // Rows are numbered from 1, padded to two digits: 01, 02 … 99, then 100.
-                int num = 1;
+                int rowNumber = 1;
                 foreach (var item in downloadFailStatisticList)
                 {
-                    msg.Append("({0}){1} - {2} - {3}\\n\r".L10nFormat(num.ToString("00"), item.JobType, item.JobDirection, item.FailCount));
-                    num++;
+                    msg.Append("({0}){1} - {2} - {3}\\n\r".L10nFormat(rowNumber.ToString("00"), item.JobType, item.JobDirection, item.FailCount));
+                    rowNumber++;
                 }
                 msg.Append("\\n\r");
                 msg.Append("请接口负责人及时查看并处理接口失败问题。");
