@@ -140,7 +140,7 @@ namespace CYVIVO.MES.EnergyRecords
             , EntityList<Instrument> instruments
             , EntityList<EnergyRecord> energyEntityList)
         {
-            EcemsBaseReturn ecemsBaseReturn1 = new EcemsBaseReturn();
+            EcemsBaseReturn mergedEcemsReturn = new EcemsBaseReturn();
 
             List<EnergyType> types = new List<EnergyType>();
 
@@ -177,7 +177,7 @@ namespace CYVIVO.MES.EnergyRecords
                         // The last data row takes the service time as its collect time, so the
                         // record's end time is the time of the query.
                         ecemsReturn.data.Last().fCollecttime = ecemsReturn.data.Last().servicetime;
-                        ecemsBaseReturn1.data.AddRange(ecemsReturn.data);
+                        mergedEcemsReturn.data.AddRange(ecemsReturn.data);
 
                         types.Add(instrument.EnergyType);
                     }
@@ -196,7 +196,7 @@ namespace CYVIVO.MES.EnergyRecords
                 }
             }
             
-            return new Tuple<EcemsBaseReturn, IEnumerable<EnergyType>>(ecemsBaseReturn1, types);
+            return new Tuple<EcemsBaseReturn, IEnumerable<EnergyType>>(mergedEcemsReturn, types);
         }
 
         private EntityList<InstrumentDaq> GetLastInstrumentDaq(EntityList<EnergyRecord> energyEntityList,
