@@ -135,16 +135,16 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
         {
             // All problems are collected into one message, so the caller sees every invalid width
             // at once instead of the first one only.
-            int num = 1;
+            int minWidth = 1;
             StringBuilder sb = new StringBuilder();
 
             // 基本参数验证
-            if (vm.OneWidth == null || vm.OneWidth < num) sb.AppendLine("一段必须大于等于1。".L10N());
-            if (vm.TwoWidth == null || vm.TwoWidth < num) sb.AppendLine("二段必须大于等于1。".L10N());
+            if (vm.OneWidth == null || vm.OneWidth < minWidth) sb.AppendLine("一段必须大于等于1。".L10N());
+            if (vm.TwoWidth == null || vm.TwoWidth < minWidth) sb.AppendLine("二段必须大于等于1。".L10N());
             // Segments three and four are optional: null is allowed, but a given value must be at
             // least 1.
-            if (vm.ThreeWidth != null && vm.ThreeWidth < num) sb.AppendLine("三段必须大于等于1或者为空。".L10N());
-            if (vm.FourWidth != null && vm.FourWidth < num) sb.AppendLine("四段必须大于等于1或者为空。".L10N());
+            if (vm.ThreeWidth != null && vm.ThreeWidth < minWidth) sb.AppendLine("三段必须大于等于1或者为空。".L10N());
+            if (vm.FourWidth != null && vm.FourWidth < minWidth) sb.AppendLine("四段必须大于等于1或者为空。".L10N());
 
             // 将各个宽度加起来比较，看下是否和总宽度相等
             decimal sumWidth = (vm.OneWidth ?? 0) + (vm.TwoWidth ?? 0) + (vm.ThreeWidth ?? 0) + (vm.FourWidth ?? 0);
@@ -163,39 +163,39 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
         /// </summary>
         private void SplitGenerateItemLabel(ProductNoteVolume noteVolume, AdhesiveBackPreCutViewModel vm, EntityList<ItemLabel> itemLabels)
         {
-            foreach (var onl in itemLabels)
+            foreach (var sourceLabel in itemLabels)
             {
                 int lastIndex = 2;
                 // beforeQty is the quantity of all segments except the last one, so the last
                 // segment can take the remainder. Example: length 50, widths 1.2, 2.3, 0.5 gives
                 // beforeQty = 50 × 3.5 = 175.
-                decimal beforeQty = onl.VolumeLong.Value * vm.OneWidth.Value;
+                decimal beforeQty = sourceLabel.VolumeLong.Value * vm.OneWidth.Value;
                 // A null width compares as not greater than 0, so an empty segment leaves
                 // lastIndex and beforeQty unchanged.
                 if (vm.ThreeWidth > 0)
                 {
                     lastIndex = 3;
-                    beforeQty = onl.VolumeLong.Value * (vm.OneWidth.Value + vm.TwoWidth.Value);
+                    beforeQty = sourceLabel.VolumeLong.Value * (vm.OneWidth.Value + vm.TwoWidth.Value);
                 }
                 // The fourth width is checked after the third, so when four segments are given the
                 // three earlier widths are summed into beforeQty.
                 if (vm.FourWidth > 0)
                 {
                     lastIndex = vm.ThreeWidth > 0 ? 4 : 3;
-                    beforeQty = onl.VolumeLong.Value * (vm.OneWidth.Value + vm.TwoWidth.Value + (vm.ThreeWidth ?? 0));
+                    beforeQty = sourceLabel.VolumeLong.Value * (vm.OneWidth.Value + vm.TwoWidth.Value + (vm.ThreeWidth ?? 0));
                 }
 
                 // 一段标签更新
-                GenerateItemLabel(onl, vm.OneWidth.Value, 1, lastIndex, beforeQty);
-                GenerateItemLabel(onl, vm.TwoWidth.Value, 2, lastIndex, beforeQty);
+                GenerateItemLabel(sourceLabel, vm.OneWidth.Value, 1, lastIndex, beforeQty);
+                GenerateItemLabel(sourceLabel, vm.TwoWidth.Value, 2, lastIndex, beforeQty);
                 if (vm.ThreeWidth > 0)
                 {
-                    GenerateItemLabel(onl, vm.ThreeWidth.Value, 3, lastIndex, beforeQty);
+                    GenerateItemLabel(sourceLabel, vm.ThreeWidth.Value, 3, lastIndex, beforeQty);
                 }
 
                 if (vm.FourWidth > 0)
                 {
-                    GenerateItemLabel(onl, vm.FourWidth.Value, lastIndex, lastIndex, beforeQty);
+                    GenerateItemLabel(sourceLabel, vm.FourWidth.Value, lastIndex, lastIndex, beforeQty);
                 }
 
             }
@@ -286,18 +286,18 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
         /// <param name="ProdNoteType"></param>
         public virtual void CollectionProdNoteLabelNew(string barcode, double silkWOProdNoteId, int ProdNoteType)
         {
-            EagerLoadOptions add = new EagerLoadOptions();
-            add.LoadWith(SilkWOProdNote.ProductionNoteProperty);
-            add.LoadWithViewProperty();
-            SilkWOProdNote profdNote = this.Query<SilkWOProdNote>().Where(m => m.Id == silkWOProdNoteId).FirstOrDefault(add);
+            EagerLoadOptions silkNoteLoadOptions = new EagerLoadOptions();
+            silkNoteLoadOptions.LoadWith(SilkWOProdNote.ProductionNoteProperty);
+            silkNoteLoadOptions.LoadWithViewProperty();
+            SilkWOProdNote silkWOProdNote = this.Query<SilkWOProdNote>().Where(m => m.Id == silkWOProdNoteId).FirstOrDefault(silkNoteLoadOptions);
             ProductionNote productionNote = null;
             EagerLoadOptions options = new EagerLoadOptions();
             options.LoadWith(ProductionNote.ProcessProperty);
             options.LoadWithViewProperty();
             // With ProdNoteType 1 the id is read as a silk work-order note id; otherwise, or when
             // no such note exists, it is read as a production note id.
-            if (profdNote != null && ProdNoteType == 1)
-                productionNote = profdNote.ProductionNote;
+            if (silkWOProdNote != null && ProdNoteType == 1)
+                productionNote = silkWOProdNote.ProductionNote;
             else
                 productionNote = RF.GetById<ProductionNote>(silkWOProdNoteId, options);
             if (productionNote == null)
@@ -392,18 +392,18 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                 // deduction use the packing label's item, quantity and batch data.
                 if (itemLabel == null && productionNote.IsInventory)
                 {
-                    var entitys = this.Query<PackingLabelEx>().Where(p => p.Id == pckLabel.Id).FirstOrDefault();
+                    var packingLabelEx = this.Query<PackingLabelEx>().Where(p => p.Id == pckLabel.Id).FirstOrDefault();
 
-                    LabelData labelData1 = new LabelData()
+                    LabelData packingLabelData = new LabelData()
                     {
                         ItemId = (double)pckLabel.ItemId,
                         LabelNo = pckLabel.No,
                         LotNo = pckLabel.Lot,
                         ProductLot = pckLabel.ProductBatch,
                         Qty = pckLabel.Qty,
-                        ColorMasterBatch = entitys?.ColorMasterBatch
+                        ColorMasterBatch = packingLabelEx?.ColorMasterBatch
                     };
-                    GenerateProductFeedRecord(null, labelData1, productionNote);
+                    GenerateProductFeedRecord(null, packingLabelData, productionNote);
 
                     BuckleMaterial(pckLabel.Item, pckLabel.Qty, null, productionNote, barcode);
                 }
@@ -425,7 +425,7 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                         }
                     }
 
-                    LabelData labelData2 = new LabelData()
+                    LabelData itemLabelData = new LabelData()
                     {
                         ItemId = itemLabel.ItemId,
                         LabelNo = itemLabel.Label,
@@ -435,7 +435,7 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                     };
                     // Feed record and material deduction use the item label's quantity on this
                     // path.
-                    GenerateProductFeedRecord(null, labelData2, productionNote);
+                    GenerateProductFeedRecord(null, itemLabelData, productionNote);
                     BuckleMaterial(itemLabel.Item, itemLabel.Qty, null, productionNote, barcode);
                 }
                 // 记录生产投料记录
@@ -464,7 +464,7 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                 workFeedSOData.ProductLot = pckLabel.ProductBatch;
                 workFeedSOData.ItemLabelNo = pckLabel.No;
                 workFeedSOData.AppointStorageLocationId = packingLabelSn.StorageLocationId;
-                bool noSend = true;
+                bool shouldCreateWorkFeedSO = true;
                 //预切不需要生成出库单
                 var pro = this.Query<ProductionNote>().Where(p => p.Id == productionNote.Id).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
                 var item = this.Query<Item>().Where(p => p.Id == pckLabel.ItemId).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
@@ -472,9 +472,9 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                 // person other than "B03"; all other cases create one.
                 if (pro != null && pro.PrimaryName == ProcessNameEnum.SliceProcess && item != null && item.MrpPerson != "B03")
                 {
-                    noSend = false;
+                    shouldCreateWorkFeedSO = false;
                 }
-                if (noSend)
+                if (shouldCreateWorkFeedSO)
                 {
                     string remarkCode = pckLabel.InitProjectNo;
                     AppRuntime.Service.Resolve<WorkFeedSOController>().CreateWorkFeedSO(workFeedSOData, remarkCode);

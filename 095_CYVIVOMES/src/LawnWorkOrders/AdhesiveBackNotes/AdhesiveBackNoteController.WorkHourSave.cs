@@ -61,7 +61,7 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
             var ids = details.Select(p => p.ProductionNoteId).ToList();
             // The note ids are split into batches, which keeps the Contains query within the
             // database's parameter limits.
-            var noteLsit = ids.SplitContains(ids => this.Query<LawnWOProdNote>().Where(p => ids.Contains(p.ProductionNoteId))
+            var noteList = ids.SplitContains(ids => this.Query<LawnWOProdNote>().Where(p => ids.Contains(p.ProductionNoteId))
                                        .ToList(eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty()));
 
             using (var trans = DbAccesserFactory.TransactionScope("MES", IsolationLevel.Unspecified))
@@ -111,10 +111,10 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                     {
                         // This check runs only on submit, so a draft may reference notes that have
                         // no work-order link.
-                        var Listnote = noteLsit.Where(p => p.ProductionNoteId == detail.ProductionNoteId).ToList();
+                        var Listnote = noteList.Where(p => p.ProductionNoteId == detail.ProductionNoteId).ToList();
                         if (!Listnote.Any()) throw new ValidationException(L10nFormat("通知单【{0}】找不到工单信息", detail.ProductionNoteNo));
                         //计划停机 计算可用时间
-                        decimal count = 0;
+                        decimal plannedStopTime = 0;
                         var shiftStartTime = workHour.Date;//班次开始时间
                         var shiftEndTime = workHour.Date;//班次结束时间
                         if (workHour.WorkShift == WorkShift.Daytime)
@@ -130,7 +130,7 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                             shiftEndTime = workHour.Date.AddHours(31);
                         }
                         // Any failure while reading the planned-stop records is swallowed, so
-                        // count stays 0 and the resting time is then computed with no deduction.
+                        // plannedStopTime stays 0 and the resting time is then computed with no deduction.
                         try
                         {
                             var noteids = Listnote.Select(q => q.ProductionNoteId).ToList();
@@ -140,7 +140,7 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                             var recordlist = this.Query<ProdNoteAbnormalRecord>().Where(p => noteids.Contains(p.ProductionNoteId) && p.MachineId == workHour.MachineId && p.BeginTime >= shiftStartTime && p.EndTime < shiftEndTime.AddMinutes(1) && p.AbnormalCategory.AndonName.Contains("%计划停机%")).ToList(eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty());
                             if (recordlist.Count() > 0)
                             {
-                                count = recordlist.Sum(p => p.AbnormalTime).ToDecimal(-1);
+                                plannedStopTime = recordlist.Sum(p => p.AbnormalTime).ToDecimal(-1);
                             }
                         }
                         catch { }
@@ -156,8 +156,8 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                         var orderDLT = this.Query<ProductionWorkOrderDtl>().Where(p => TionVolumeIds.Contains(p.ProductionVolumeId)).ToList(eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty());
 
                         //查找品名对应上胶收卷的工单
-                        int num = 0;
-                        // num counts only the work orders of this note that have a matching work
+                        int sharingOrderCount = 0;
+                        // sharingOrderCount counts only the work orders of this note that have a matching work
                         // order detail in this shift's reports. Orders without one get no share of
                         // the hours.
                         foreach (var group in groups)
@@ -165,50 +165,50 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                             var listProductionVolumeDtl = orderDLT.Where(p => p.WorkOrderId == group.Key).ToList();
                             if (listProductionVolumeDtl != null && listProductionVolumeDtl.Count > 0)
                             {
-                                num = num + 1;
+                                sharingOrderCount = sharingOrderCount + 1;
                             }
                         }
                         // If no order qualifies, the whole save is rejected. This also stops the
-                        // division by num below from hitting zero.
-                        if (num == 0)
+                        // division by sharingOrderCount below from hitting zero.
+                        if (sharingOrderCount == 0)
                         {
                             throw new ValidationException(L10N("获取工时平摊工单失败！"));
                         }
 
                         //计算平均数
-                        decimal unitPerhours = Math.Round(detail.WorkHour / num, 3);//每张工单平滩台时
+                        decimal unitPerhours = Math.Round(detail.WorkHour / sharingOrderCount, 3);//每张工单平滩台时
                         //制程不良和工时平摊
                         decimal unitexception = detail.FinishProAbnormal;
                         // Resting time per order is (abnormal time + machine hours - planned stop)
-                        // / num, e.g. (0.5 + 6 - 1.5) / 2 = 2.5. The planned-stop sum is
+                        // / sharingOrderCount, e.g. (0.5 + 6 - 1.5) / 2 = 2.5. The planned-stop sum is
                         // subtracted once per detail, not once per order.
-                        decimal RestingTime = Math.Round((unitexception + detail.WorkHour - count) / num, 3);//待机时间
+                        decimal RestingTime = Math.Round((unitexception + detail.WorkHour - plannedStopTime) / sharingOrderCount, 3);//待机时间
 
                         foreach (var group in groups)//工通知单中对应的工单
                         {
                             var listProductionVolumeDtl = orderDLT.Where(p => p.WorkOrderId == group.Key).ToList();
                             if (listProductionVolumeDtl != null && listProductionVolumeDtl.Count > 0)
                             {
-                                WoReportDetailEvent info1 = new WoReportDetailEvent();
-                                info1.ProductionNoteId = detail.ProductionNoteId;
-                                info1.WorkOrderId = group.Key;
-                                info1.Shift = workHour.WorkShift;
+                                WoReportDetailEvent reportEvent = new WoReportDetailEvent();
+                                reportEvent.ProductionNoteId = detail.ProductionNoteId;
+                                reportEvent.WorkOrderId = group.Key;
+                                reportEvent.Shift = workHour.WorkShift;
                                 // These events carry machine and resting time only. Labour hours
                                 // and quantity are left at 0, and IsAdhesiveWorkHour marks them
                                 // for withdrawal.
-                                info1.WorkingHours = 0;
-                                info1.MachineHours = unitPerhours;
-                                info1.RestingTime = RestingTime;
-                                info1.PersonQty = detail.PeopleQty;
-                                info1.RecordTime = workHour.Date;
-                                info1.ProcessId = workHour.ProcessId;
-                                info1.ReportingQty = 0;
-                                info1.WipResourceId = workHour.MachineId;
-                                info1.InspectionResult = InspectionResult.Qualified;
-                                info1.IsAdhesiveWorkHour = true;
+                                reportEvent.WorkingHours = 0;
+                                reportEvent.MachineHours = unitPerhours;
+                                reportEvent.RestingTime = RestingTime;
+                                reportEvent.PersonQty = detail.PeopleQty;
+                                reportEvent.RecordTime = workHour.Date;
+                                reportEvent.ProcessId = workHour.ProcessId;
+                                reportEvent.ReportingQty = 0;
+                                reportEvent.WipResourceId = workHour.MachineId;
+                                reportEvent.InspectionResult = InspectionResult.Qualified;
+                                reportEvent.IsAdhesiveWorkHour = true;
 
-                                info1.AdhesiveWorkHourId = workHour.Id;
-                                proEvt_list.Add(info1);
+                                reportEvent.AdhesiveWorkHourId = workHour.Id;
+                                proEvt_list.Add(reportEvent);
                             }
                         }
                     }
@@ -244,12 +244,12 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
             var ballReportDtlIdList = new List<double>();
             foreach (var item in reoprtIdsArr)
             {
-                double dquid = 0;
+                double reportDetailId = 0;
                 if (!string.IsNullOrEmpty(item))
                 {
-                    if (double.TryParse(item, out dquid))
+                    if (double.TryParse(item, out reportDetailId))
                     {
-                        ballReportDtlIdList.Add(dquid);
+                        ballReportDtlIdList.Add(reportDetailId);
                     }
                 }
             }
@@ -332,36 +332,36 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                 // Touching UpdateDate first locks the rows within the transaction before their
                 // state is checked.
                 DB.Update<AdhesiveReportSeq>().Where(p => seqIds.Contains(p.Id)).Set(p => p.UpdateDate, DateTime.Now).Execute();
-                var lsq = this.Query<AdhesiveReportSeq>().Where(p => seqIds.Contains(p.Id)).ToList(eagerLoadOptions: new EagerLoadOptions().LoadWith<AdhesiveReportSeq>(AdhesiveReportSeq.ProductNoteVolumeProperty));
-                if (lsq.Count == 0) throw new ValidationException(L10nFormat("数据异常，没找到ID【{0}】背胶报工顺序数据。", string.Join(",", seqIds)));
+                var selectedSeqs = this.Query<AdhesiveReportSeq>().Where(p => seqIds.Contains(p.Id)).ToList(eagerLoadOptions: new EagerLoadOptions().LoadWith<AdhesiveReportSeq>(AdhesiveReportSeq.ProductNoteVolumeProperty));
+                if (selectedSeqs.Count == 0) throw new ValidationException(L10nFormat("数据异常，没找到ID【{0}】背胶报工顺序数据。", string.Join(",", seqIds)));
                 // If any selected roll is already reported, the whole cancel is refused, so
                 // partial cancels never happen.
-                if (lsq.Any(p => p.ReportState == ReportState.Finish))
+                if (selectedSeqs.Any(p => p.ReportState == ReportState.Finish))
                 {
-                    var reportVolumeNoLst = lsq.Where(p => p.ReportState == ReportState.Finish).Select(p => p.ReportVolumeNo).ToList();
+                    var reportVolumeNoLst = selectedSeqs.Where(p => p.ReportState == ReportState.Finish).Select(p => p.ReportVolumeNo).ToList();
                     var reportVolumeNo = string.Join(",", reportVolumeNoLst);
                     throw new ValidationException(L10nFormat("卷号【{0}】已报工，无法取消", reportVolumeNo));
                 }
                 DB.Delete<AdhesiveReportSeq>().Where(p => seqIds.Contains(p.Id)).Execute();
 
-                if (lsq != null)
+                if (selectedSeqs != null)
                 {
                     double ProductionNoteId = 0;
                     // The note total is recomputed only for the first row's note. The selected ids
                     // are assumed to belong to a single note.
-                    ProductionNoteId = lsq.FirstOrDefault().ProductionNoteId;
-                    var lsqq = this.Query<AdhesiveReportSeq>().Where(p => p.ProductionNoteId == ProductionNoteId).ToList(eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty());
+                    ProductionNoteId = selectedSeqs.FirstOrDefault().ProductionNoteId;
+                    var remainingSeqs = this.Query<AdhesiveReportSeq>().Where(p => p.ProductionNoteId == ProductionNoteId).ToList(eagerLoadOptions: new EagerLoadOptions().LoadWithViewProperty());
                     // If no rolls remain after the delete, AddGlueFinishQty is reset to 0.
-                    if (lsqq != null)
+                    if (remainingSeqs != null)
                     {
                         decimal totalAdhArea = 0;//总背胶面积
-                        totalAdhArea = lsqq.Sum(p => p.SingleRollArea);
+                        totalAdhArea = remainingSeqs.Sum(p => p.SingleRollArea);
                         DB.Update<ProductionNote>().Set(p => p.AddGlueFinishQty, totalAdhArea).Where(p => p.Id == ProductionNoteId).Execute();
                     }
                 }
                 // Patrol-inspection load info for the cancelled rolls is cleared in the same
                 // transaction.
-                ClearGluePatrolInspLoadItemInfo(lsq);
+                ClearGluePatrolInspLoadItemInfo(selectedSeqs);
                 trans.Complete();
             }
         }

@@ -142,21 +142,21 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
             // Assumes the report record exists and carries a roll id; a null id or a missing roll
             // throws here or at the merge check below.
             double tuftProdVolumeId = adhesiveReportSeq.ProductNoteVolumeId.Value;
-            ProductNoteVolume tuftingProdNoteroductVolume = this.Query<ProductNoteVolume>().Where(p => p.Id== tuftProdVolumeId).ToList(new EagerLoadOptions().LoadWithViewProperty()).FirstOrDefault();
+            ProductNoteVolume reportedNoteVolume = this.Query<ProductNoteVolume>().Where(p => p.Id== tuftProdVolumeId).ToList(new EagerLoadOptions().LoadWithViewProperty()).FirstOrDefault();
             // Merged-roll handling is skipped when the merge number is null or the empty string.
-            if (!string.IsNullOrEmpty(tuftingProdNoteroductVolume.MergeVolumeNo))
+            if (!string.IsNullOrEmpty(reportedNoteVolume.MergeVolumeNo))
             {
                 // Letters are stripped and the rest parsed as a decimal, so a number like "A12"
                 // becomes 12; a number with no digits, or with other characters left after
                 // removing letters, makes Convert.ToDecimal throw before any merged roll is
                 // reported.
                 decimal ReportVolumeNo = Convert.ToDecimal(Regex.Replace(adhesiveReportSeq.ReportVolumeNo, "[a-zA-Z]", ""));
-                decimal StartBoxNum = tuftingProdNoteroductVolume.StartBoxNum;
+                decimal StartBoxNum = reportedNoteVolume.StartBoxNum;
 
                 List<double> ReportedReportSeqIds = new List<double>();
                 //查询合卷信息
                 var productionVolumes = this.Query<ProductNoteVolume>()
-                    .Where(n => (n.ProdNoteId == tuftingProdNoteroductVolume.ProdNoteId) && (n.ProductionVolume.MergeVolumeNo == tuftingProdNoteroductVolume.MergeVolumeNo)).ToList(new EagerLoadOptions().LoadWithViewProperty());
+                    .Where(n => (n.ProdNoteId == reportedNoteVolume.ProdNoteId) && (n.ProductionVolume.MergeVolumeNo == reportedNoteVolume.MergeVolumeNo)).ToList(new EagerLoadOptions().LoadWithViewProperty());
 
                 // The query also returns the reported roll itself; its computed number equals the
                 // reported one, and the Id filter below skips it.
@@ -167,12 +167,12 @@ namespace CYVIVO.MES.LawnWorkOrders.AdhesiveBackNotes
                     // The reported record itself is excluded by Id, and only records still
                     // awaiting report for the same order and sibling roll are picked, so siblings
                     // already reported are not reported twice.
-                    AdhesiveReportSeq adhesiveReportSeq2 = this.Query<AdhesiveReportSeq>()
+                    AdhesiveReportSeq siblingReportSeq = this.Query<AdhesiveReportSeq>()
                         .Where(p => p.Id != adhesiveReportSeq.Id && p.ProductionNoteId == adhesiveReportSeq.ProductionNoteId && p.ProductNoteVolumeId == productNoteVolume.Id && p.ReportVolumeNo == ReportVolumeNoNew && p.ReportState== ReportState.ToBeReport).FirstOrDefault();
                     //报工
-                    if (adhesiveReportSeq2 != null)
+                    if (siblingReportSeq != null)
                     {
-                        ReportedReportSeqIds.Add(adhesiveReportSeq2.Id);
+                        ReportedReportSeqIds.Add(siblingReportSeq.Id);
                     }
                 }
 
