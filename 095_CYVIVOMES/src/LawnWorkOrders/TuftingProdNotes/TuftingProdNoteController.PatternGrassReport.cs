@@ -53,21 +53,21 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             }
             // Only the part of the resting time above the planned stop for this note and machine
             // counts. A positive resting time smaller than the planned stop is rejected. A resting
-            // time of zero skips the check and leaves num at zero.
-            decimal num = reportingWorkData.RestingTime;
-            if (num > 0m)
+            // time of zero skips the check and leaves excessRestingTime at zero.
+            decimal excessRestingTime = reportingWorkData.RestingTime;
+            if (excessRestingTime > 0m)
             {
-                decimal jHTJTime = GetJHTJTime(productionNote.Id, reportingWorkData.CurrMachineId.Value);
-                if (num < jHTJTime)
+                decimal plannedStopTime = GetJHTJTime(productionNote.Id, reportingWorkData.CurrMachineId.Value);
+                if (excessRestingTime < plannedStopTime)
                 {
                     throw new ValidationException("休息时间不可以小于当前班次时间段的计划停机时间！".L10N());
                 }
-                num -= jHTJTime;
+                excessRestingTime -= plannedStopTime;
             }
             // When resting time is positive this equals MachineHours minus the planned stop. For
-            // example, machine 8, rest 1.5 and planned stop 1 give num = 0.5 and machHour = 7.5.
+            // example, machine 8, rest 1.5 and planned stop 1 give excessRestingTime = 0.5 and machHour = 7.5.
             // With no resting time, machHour is MachineHours.
-            decimal machHour = reportingWorkData.MachineHours - reportingWorkData.RestingTime + num;
+            decimal machHour = reportingWorkData.MachineHours - reportingWorkData.RestingTime + excessRestingTime;
             // Person hours are the head count times the adjusted machine hours. For example, 3
             // people × 7.5 h = 22.5.
             decimal personHours = reportingWorkData.PersonQty * machHour;
@@ -85,12 +85,12 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                 workReport.PreDiameter = productNoteVolume.PreDiameter;
                 workReport.SingleCost = productNoteVolume.SingleExtraCost;
                 workReport.FreeSampleSize = productNoteVolume.FreeSampleSize;
-                decimal result = default(decimal);
+                decimal parsedFreeSampleVolumeLong = default(decimal);
                 // A blank or non-numeric free-sample length leaves FreeSampleVolumeLong unset
                 // instead of failing.
-                if (!productNoteVolume.FreeSampleVolumeLong.IsNullOrEmpty() && decimal.TryParse(productNoteVolume.FreeSampleVolumeLong, out result))
+                if (!productNoteVolume.FreeSampleVolumeLong.IsNullOrEmpty() && decimal.TryParse(productNoteVolume.FreeSampleVolumeLong, out parsedFreeSampleVolumeLong))
                 {
-                    workReport.FreeSampleVolumeLong = result;
+                    workReport.FreeSampleVolumeLong = parsedFreeSampleVolumeLong;
                 }
                 workReport.LawnModel = productNoteVolume.LawnModel;
                 workReport.Remark = productNoteVolume.Remark;
@@ -128,10 +128,10 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                     }
                 }
             }
-            LawnWorkReportDetail lawnWorkReportDetail2 = new LawnWorkReportDetail();
-            lawnWorkReportDetail2.GenerateId();
-            lawnWorkReportDetail2.Shift = reportingWorkData.Shift;
-            lawnWorkReportDetail2.WorkGroupId = RF.GetById<Employee>(AppRuntime.IdentityId)?.WorkGroupId;
+            LawnWorkReportDetail newReportDetail = new LawnWorkReportDetail();
+            newReportDetail.GenerateId();
+            newReportDetail.Shift = reportingWorkData.Shift;
+            newReportDetail.WorkGroupId = RF.GetById<Employee>(AppRuntime.IdentityId)?.WorkGroupId;
             // The current machine is required. It becomes the report line's resource and tufting
             // machine.
             if (!reportingWorkData.CurrMachineId.HasValue) throw new ValidationException("生产通知单[{0}]的当前机台号为空".L10nFormat(productionNote.No));
@@ -143,54 +143,54 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             {
                 recordTime = recordTime.AddDays(-1);
             }
-            lawnWorkReportDetail2.WipResourceId = reportingWorkData.CurrMachineId.Value;
-            lawnWorkReportDetail2.TuftingMachineId = reportingWorkData.CurrMachineId.Value;
-            lawnWorkReportDetail2.LogTime = recordTime;
-            lawnWorkReportDetail2.VolumeNo = productNoteVolume.VolumeNo;
-            lawnWorkReportDetail2.StartBoxNum = reportingWorkData.StartBoxNum;
-            lawnWorkReportDetail2.EndBoxNum = reportingWorkData.EndBoxNum;
-            lawnWorkReportDetail2.Specs = productNoteVolume.LawnModel;
-            lawnWorkReportDetail2.UnitName = "㎡";
-            lawnWorkReportDetail2.ReportQty = reportingWorkData.Meters;
-            lawnWorkReportDetail2.PerSum = reportingWorkData.PersonQty;
-            lawnWorkReportDetail2.WorkHour = reportingWorkData.WorkingHours;
-            lawnWorkReportDetail2.MachHour = reportingWorkData.MachineHours;
-            lawnWorkReportDetail2.EleConsumption = 0m;
-            lawnWorkReportDetail2.RestHour = reportingWorkData.RestingTime;
-            lawnWorkReportDetail2.Remark = reportingWorkData.Remark;
+            newReportDetail.WipResourceId = reportingWorkData.CurrMachineId.Value;
+            newReportDetail.TuftingMachineId = reportingWorkData.CurrMachineId.Value;
+            newReportDetail.LogTime = recordTime;
+            newReportDetail.VolumeNo = productNoteVolume.VolumeNo;
+            newReportDetail.StartBoxNum = reportingWorkData.StartBoxNum;
+            newReportDetail.EndBoxNum = reportingWorkData.EndBoxNum;
+            newReportDetail.Specs = productNoteVolume.LawnModel;
+            newReportDetail.UnitName = "㎡";
+            newReportDetail.ReportQty = reportingWorkData.Meters;
+            newReportDetail.PerSum = reportingWorkData.PersonQty;
+            newReportDetail.WorkHour = reportingWorkData.WorkingHours;
+            newReportDetail.MachHour = reportingWorkData.MachineHours;
+            newReportDetail.EleConsumption = 0m;
+            newReportDetail.RestHour = reportingWorkData.RestingTime;
+            newReportDetail.Remark = reportingWorkData.Remark;
             // The roll range is inclusive. For example, rolls 5 to 8 give 4.
-            lawnWorkReportDetail2.ReportVolumeQty = reportingWorkData.EndBoxNum - reportingWorkData.StartBoxNum + 1m;
-            lawnWorkReportDetail2.InspectionResult = InspectionResult.Pass;
-            string text = (lawnWorkReportDetail2.WorkGuid = Guid.NewGuid().ToString("N"));
-            lawnWorkReportDetail2.MergeGuid = MergeGuid;
-            lawnWorkReportDetail2.BoxQty = reportingWorkData.EndBoxNum - reportingWorkData.StartBoxNum + 1m;
+            newReportDetail.ReportVolumeQty = reportingWorkData.EndBoxNum - reportingWorkData.StartBoxNum + 1m;
+            newReportDetail.InspectionResult = InspectionResult.Pass;
+            string workGuid = (newReportDetail.WorkGuid = Guid.NewGuid().ToString("N"));
+            newReportDetail.MergeGuid = MergeGuid;
+            newReportDetail.BoxQty = reportingWorkData.EndBoxNum - reportingWorkData.StartBoxNum + 1m;
             // The actual area is the reported meters times the volume width. For example, 100 m ×
             // 4 m = 400.
-            lawnWorkReportDetail2.Area = reportingWorkData.Meters * productNoteVolume.Width;
+            newReportDetail.Area = reportingWorkData.Meters * productNoteVolume.Width;
             decimal singleExtraCost = productNoteVolume.SingleExtraCost;
             // The excess of the extra cost over the theoretical cost is charged per roll. A
             // negative result is clipped to zero.
-            lawnWorkReportDetail2.FailQty = ((singleExtraCost - productNoteVolume.SingleTheoryCost) * lawnWorkReportDetail2.BoxQty);
-            if (lawnWorkReportDetail2.FailQty <= 0m)
+            newReportDetail.FailQty = ((singleExtraCost - productNoteVolume.SingleTheoryCost) * newReportDetail.BoxQty);
+            if (newReportDetail.FailQty <= 0m)
             {
-                lawnWorkReportDetail2.FailQty = 0m;
+                newReportDetail.FailQty = 0m;
             }
             // The theoretical length and area scale with the number of rolls in the range, using
             // the volume's single-roll figures.
-            decimal theoryReportQty = lawnWorkReportDetail2.ReportVolumeQty * productNoteVolume.SingleRollLen;
-            decimal TheoryFinishArea = lawnWorkReportDetail2.ReportVolumeQty * productNoteVolume.SingleRollArea;
+            decimal theoryReportQty = newReportDetail.ReportVolumeQty * productNoteVolume.SingleRollLen;
+            decimal TheoryFinishArea = newReportDetail.ReportVolumeQty * productNoteVolume.SingleRollArea;
             if (workReport.LawnWorkReportDetailList != null && workReport.LawnWorkReportDetailList.Count > 0)
             {
-                int sameGuidCount = workReport.LawnWorkReportDetailList.Where(p => p.WorkGuid == text).ToList().Count();
+                int sameGuidCount = workReport.LawnWorkReportDetailList.Where(p => p.WorkGuid == workGuid).ToList().Count();
                 if (sameGuidCount == 1)
                 {
                     theoryReportQty = 0m;
                     TheoryFinishArea = 0m;
                 }
             }
-            lawnWorkReportDetail2.TheoryReportQty = theoryReportQty;
-            lawnWorkReportDetail2.TheoryFinishArea = TheoryFinishArea;
-            workReport.LawnWorkReportDetailList.Add(lawnWorkReportDetail2);
+            newReportDetail.TheoryReportQty = theoryReportQty;
+            newReportDetail.TheoryFinishArea = TheoryFinishArea;
+            workReport.LawnWorkReportDetailList.Add(newReportDetail);
             workReport.BoxQty = workReport.LawnWorkReportDetailList.Sum((LawnWorkReportDetail p) => p.BoxQty);
             workReport.ReportQty = workReport.LawnWorkReportDetailList.Sum((LawnWorkReportDetail p) => p.ReportQty);
             workReport.FailQty = workReport.LawnWorkReportDetailList.Sum((LawnWorkReportDetail p) => p.FailQty);
@@ -210,14 +210,14 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             {
                 throw new ValidationException("生产通知单[{0}]的[卷号段][{1}]没有找到工单信息".L10nFormat(productionNote.No, productNoteVolume.VolumeNo));
             }
-            List<WoReportDetailEvent> list = new List<WoReportDetailEvent>();
+            List<WoReportDetailEvent> reportEvents = new List<WoReportDetailEvent>();
             try
             {
                 var workGroupId = RF.GetById<Employee>(AppRuntime.IdentityId)?.WorkGroupId;
-                EntityList<CrWorkHour> source = Query<CrWorkHour>().Where(p => p.InvId == AppRuntime.InvOrg.Value && p.WorkGroupId == Convert.ToDouble(workGroupId) && p.No == productionNote.No && p.ShifitDate == recordTime.Date).ToList();
+                EntityList<CrWorkHour> crWorkHours = Query<CrWorkHour>().Where(p => p.InvId == AppRuntime.InvOrg.Value && p.WorkGroupId == Convert.ToDouble(workGroupId) && p.No == productionNote.No && p.ShifitDate == recordTime.Date).ToList();
                 decimal sumQty = 0m;
-                sumQty += source.Sum((CrWorkHour p) => p.SumQty);
-                foreach (CrWorkHour woHour in source)
+                sumQty += crWorkHours.Sum((CrWorkHour p) => p.SumQty);
+                foreach (CrWorkHour woHour in crWorkHours)
                 {
                     // Each work order's share is its SumQty over the group's total, rounded to 4
                     // places. For example, 30 and 70 give 0.3 and 0.7. A zero total makes this
@@ -234,20 +234,20 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                         decimal areaRate = productionWorkOrderDtl.AreaRate;
                         reportingQty = Math.Round(areaRate * theoryFinishArea, 3);
                     }
-                    list.Add(new WoReportDetailEvent
+                    reportEvents.Add(new WoReportDetailEvent
                     {
                         ProductionNoteId = productionNote.Id,
                         WorkOrderId = woHour.WorkOrderId,
                         ProcessId = productionNote.ProcessId.Value,
                         ReportingQty = reportingQty,
                         WipResourceId = reportingWorkData.CurrMachineId.Value,
-                        LawnWorkReportDetailId = lawnWorkReportDetail2.Id,
+                        LawnWorkReportDetailId = newReportDetail.Id,
                         InspectionResult = InspectionResult.Pass,
-                        RestingTime = Math.Round(num * hourShare, 3),
+                        RestingTime = Math.Round(excessRestingTime * hourShare, 3),
                         WorkingHours = Math.Round(personHours * hourShare, 3),
                         MachineHours = Math.Round(machHour * hourShare, 3),
-                        PersonQty = (int)lawnWorkReportDetail2.PerSum,
-                        Electricity = Math.Round(lawnWorkReportDetail2.EleConsumption * hourShare, 3),
+                        PersonQty = (int)newReportDetail.PerSum,
+                        Electricity = Math.Round(newReportDetail.EleConsumption * hourShare, 3),
                         RecordTime = recordTime
                     });
                 }
@@ -258,40 +258,40 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             }
             // If the group has no CrWorkHour rows for this note and shift date, nothing can be
             // split and the report is refused.
-            if (list == null || list.Count == 0)
+            if (reportEvents == null || reportEvents.Count == 0)
             {
                 throw new ValidationException("获取当前报工班组已报工记录失败！".L10N());
             }
-            AppRuntime.Service.Resolve<IReportingDetail>().SaveReportingDetails(list);
+            AppRuntime.Service.Resolve<IReportingDetail>().SaveReportingDetails(reportEvents);
             decimal meters = default(decimal);
             decimal noteTheoryFinishArea = default(decimal);
             decimal finishBoxQty = default(decimal);
-            EntityList<LawnWorkReportDetail> lawnWorkReportDetails = AppRuntime.Service.Resolve<TuftingProdNoteController>().GetLawnWorkReportDetails(productionNote.Id);
-            if (lawnWorkReportDetails.Count > 0)
+            EntityList<LawnWorkReportDetail> noteReportDetails = AppRuntime.Service.Resolve<TuftingProdNoteController>().GetLawnWorkReportDetails(productionNote.Id);
+            if (noteReportDetails.Count > 0)
             {
-                meters = lawnWorkReportDetails.Sum((LawnWorkReportDetail p) => p.Area);
-                noteTheoryFinishArea = lawnWorkReportDetails.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
+                meters = noteReportDetails.Sum((LawnWorkReportDetail p) => p.Area);
+                noteTheoryFinishArea = noteReportDetails.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
             }
             decimal totalTheoryMeter = default(decimal);
             decimal totalTheoryArea = default(decimal);
             decimal totalActualArea = default(decimal);
             decimal passQty = default(decimal);
             decimal ngQty = default(decimal);
-            EntityList<LawnWorkReportDetail> lawnWorkReportDetails2 = GetLawnWorkReportDetails(productionNote.Id, productNoteVolume.Id);
-            if (lawnWorkReportDetails2.Count > 0)
+            EntityList<LawnWorkReportDetail> volumeReportDetails = GetLawnWorkReportDetails(productionNote.Id, productNoteVolume.Id);
+            if (volumeReportDetails.Count > 0)
             {
-                totalTheoryMeter = lawnWorkReportDetails2.Sum((LawnWorkReportDetail p) => p.TheoryReportQty);
-                totalTheoryArea = lawnWorkReportDetails2.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
-                totalActualArea = lawnWorkReportDetails2.Sum((LawnWorkReportDetail p) => p.Area);
-                List<LawnWorkReportDetail> list2 = lawnWorkReportDetails2.Where((LawnWorkReportDetail p) => p.InspectionResult.HasValue && p.InspectionResult == InspectionResult.Pass).ToList();
-                if (list2.Count > 0)
+                totalTheoryMeter = volumeReportDetails.Sum((LawnWorkReportDetail p) => p.TheoryReportQty);
+                totalTheoryArea = volumeReportDetails.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
+                totalActualArea = volumeReportDetails.Sum((LawnWorkReportDetail p) => p.Area);
+                List<LawnWorkReportDetail> passDetails = volumeReportDetails.Where((LawnWorkReportDetail p) => p.InspectionResult.HasValue && p.InspectionResult == InspectionResult.Pass).ToList();
+                if (passDetails.Count > 0)
                 {
-                    passQty = list2.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
+                    passQty = passDetails.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
                 }
-                List<LawnWorkReportDetail> list3 = lawnWorkReportDetails2.Where((LawnWorkReportDetail p) => p.InspectionResult.HasValue && p.InspectionResult == InspectionResult.Fail).ToList();
-                if (list3.Count > 0)
+                List<LawnWorkReportDetail> failDetails = volumeReportDetails.Where((LawnWorkReportDetail p) => p.InspectionResult.HasValue && p.InspectionResult == InspectionResult.Fail).ToList();
+                if (failDetails.Count > 0)
                 {
-                    ngQty = list3.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
+                    ngQty = failDetails.Sum((LawnWorkReportDetail p) => p.TheoryFinishArea);
                 }
             }
             // Meters and roll count are added to the stored values. The theoretical, actual, pass
@@ -307,42 +307,42 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                 .Execute();
             // The volume is read again so the check sees WorkQty after the increment above. It is
             // marked finished once the rolls worked reach BoxQty.
-            ProductNoteVolume productNoteVolume2 = Query<ProductNoteVolume>().Where(p => p.Id == productNoteVolume.Id).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
-            if (productNoteVolume2 != null && productNoteVolume2.WorkQty >= productNoteVolume2.BoxQty)
+            ProductNoteVolume reloadedNoteVolume = Query<ProductNoteVolume>().Where(p => p.Id == productNoteVolume.Id).FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
+            if (reloadedNoteVolume != null && reloadedNoteVolume.WorkQty >= reloadedNoteVolume.BoxQty)
             {
                 DB.Update<ProductNoteVolume>().Set((ProductNoteVolume p) => p.State, ProdNoteVolumeState.Finish).Where((ProductNoteVolume p) => p.Id == productNoteVolume.Id).Execute();
             }
-            EntityList<ProductNoteVolume> entityList = Query<ProductNoteVolume>().Where((ProductNoteVolume p) => p.ProdNoteId == productionNote.Id).ToList();
-            if (entityList.Count > 0)
+            EntityList<ProductNoteVolume> noteVolumes = Query<ProductNoteVolume>().Where((ProductNoteVolume p) => p.ProdNoteId == productionNote.Id).ToList();
+            if (noteVolumes.Count > 0)
             {
-                finishBoxQty = entityList.Sum((ProductNoteVolume p) => p.WorkQty);
+                finishBoxQty = noteVolumes.Sum((ProductNoteVolume p) => p.WorkQty);
             }
             // The note's totals are replaced with sums over all of its report lines and volumes,
             // not incremented, so repeated calls stay consistent with the stored lines.
             DB.Update<ProductionNote>().Set((ProductionNote p) => p.FinishQty, meters).Set((ProductionNote p) => p.TheoryFinishQty, noteTheoryFinishArea).Set((ProductionNote p) => p.FinishBoxQty, finishBoxQty)
                 .Where((ProductionNote p) => p.Id == productionNote.Id)
                 .Execute();
-            ProductionNote byId = RF.GetById<ProductionNote>(productionNote.Id);
-            if (byId != null)
+            ProductionNote reloadedNote = RF.GetById<ProductionNote>(productionNote.Id);
+            if (reloadedNote != null)
             {
-                decimal theoryFinishQty = byId.TheoryFinishQty;
+                decimal theoryFinishQty = reloadedNote.TheoryFinishQty;
                 // The theoretical finish quantity is copied to every lawn-workshop note with the
                 // same number, not only to this note.
                 DB.Update<ProductionNote>().Set((ProductionNote p) => p.TuftingFinishQty, theoryFinishQty).Where((ProductionNote p) => p.NoteType == ProdNoteType.LawnWorkShop && p.No == productionNote.No)
                     .Execute();
             }
-            List<string> no = new List<string>();
+            List<string> parentLabels = new List<string>();
             // These keys are the parent labels "note no/line no/prefix+roll". For example, prefix
             // "A" and roll 3 end in "A3". The start is cast to int, so any fractional part is
             // dropped.
             for (int i = (int)reportingWorkData.StartBoxNum; i <= reportingWorkData.EndBoxNum; i++)
             {
-                no.Add("{0}/{1}/{2}{3}".FormatArgs(productionNote.No, productNoteVolume.LineNo, productNoteVolume.Prefix, i));
+                parentLabels.Add("{0}/{1}/{2}{3}".FormatArgs(productionNote.No, productNoteVolume.LineNo, productNoteVolume.Prefix, i));
             }
             double? currMachineId = reportingWorkData.CurrMachineId;
             // The IN list is sent in batches of 1000 numbers to keep each statement's parameter
             // count bounded.
-            no.SplitDataExecute(delegate (List<string> p)
+            parentLabels.SplitDataExecute(delegate (List<string> p)
             {
                 DB.Update<ItemLabel>().Set((ItemLabel p) => p.ActualEndBoxNum, reportingWorkData.EndBoxNum).Set((ItemLabel p) => p.ActualVolumeLong, reportingWorkData.Meters)
                     .Set((ItemLabel p) => p.ActualTheoryVolumeLong, TheoryFinishArea)
@@ -351,64 +351,64 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                     .Set((ItemLabel p) => p.TheoryVolumeLong, TheoryFinishArea)
                     .Set((ItemLabel p) => p.VolumeLong, TheoryFinishArea)
                     .Set((ItemLabel p) => p.ReportWipResourceId, currMachineId)
-                    .Where((ItemLabel p) => p.ParentLabel != null && p.ParentLabel.IsIn(no))
+                    .Where((ItemLabel p) => p.ParentLabel != null && p.ParentLabel.IsIn(parentLabels))
                     .Execute();
             }, 1000);
-            EquipAccount byId2 = Query<EquipAccount>().Join<Enterprise>((EquipAccount x, Enterprise y) => x.ResourceId == (double?)y.Id).Join<Enterprise, WipResource>((Enterprise y, WipResource y1) => y.Code == y1.Code && y.Id == (double?)currMachineId)
+            EquipAccount machineAccount = Query<EquipAccount>().Join<Enterprise>((EquipAccount x, Enterprise y) => x.ResourceId == (double?)y.Id).Join<Enterprise, WipResource>((Enterprise y, WipResource y1) => y.Code == y1.Code && y.Id == (double?)currMachineId)
                 .Where((EquipAccount p) => p.TreePId == null)
                 .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
-            if (byId2 != null)
+            if (machineAccount != null)
             {
-                byId2.PersistenceStatus = PersistenceStatus.Modified;
-                decimal? productSum = byId2.ProductSum;
+                machineAccount.PersistenceStatus = PersistenceStatus.Modified;
+                decimal? productSum = machineAccount.ProductSum;
                 if (!productSum.HasValue)
                 {
                     // A null ProductSum is set to zero first, so the addition below always
                     // produces a value.
-                    byId2.ProductSum = 0m;
+                    machineAccount.ProductSum = 0m;
                 }
-                EquipAccount equipAccount4 = byId2;
-                decimal? productSum2 = byId2.ProductSum;
+                EquipAccount updatedMachineAccount = machineAccount;
+                decimal? baseProductSum = machineAccount.ProductSum;
                 // The machine's product total grows by the theoretical area of the reported rolls.
-                decimal reportedRollArea = productNoteVolume.SingleRollArea * lawnWorkReportDetail2.ReportVolumeQty;
-                equipAccount4.ProductSum = ((!productSum2.HasValue) ? null : new decimal?(productSum2.GetValueOrDefault() + reportedRollArea));
-                RepositoryFactory.Save(byId2);
+                decimal reportedRollArea = productNoteVolume.SingleRollArea * newReportDetail.ReportVolumeQty;
+                updatedMachineAccount.ProductSum = ((!baseProductSum.HasValue) ? null : new decimal?(baseProductSum.GetValueOrDefault() + reportedRollArea));
+                RepositoryFactory.Save(machineAccount);
             }
-            EntityList<ItemLabel> entityList2 = new EntityList<ItemLabel>();
+            EntityList<ItemLabel> reportedLabels = new EntityList<ItemLabel>();
             for (int j = (int)reportingWorkData.StartBoxNum; j <= reportingWorkData.EndBoxNum; j++)
             {
                 // Labels are looked up by the parent label "note no/line no/prefix+roll". Each
                 // roll in the range must have at least one label.
                 string parentLabelNo = "{0}/{1}/{2}{3}".FormatArgs(productionNote.No, productNoteVolume.LineNo, productNoteVolume.Prefix, j);
-                EntityList<ItemLabel> entityList3 = Query<ItemLabel>().Where((ItemLabel p) => p.ParentLabel != null && p.ParentLabel == parentLabelNo).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
-                if (entityList3 == null || entityList3.Count <= 0)
+                EntityList<ItemLabel> rollLabels = Query<ItemLabel>().Where((ItemLabel p) => p.ParentLabel != null && p.ParentLabel == parentLabelNo).ToList(null, new EagerLoadOptions().LoadWithViewProperty());
+                if (rollLabels == null || rollLabels.Count <= 0)
                 {
                     throw new ValidationException("没有找到主标签是[{0}]的物料标签。".L10nFormat(parentLabelNo));
                 }
                 // Every label must carry a work order and a process. Product storage below reads
                 // WorkOrderId.Value, and the allocation depends on both.
-                if (entityList3.Any((ItemLabel p) => !p.WorkOrderId.HasValue || p.WorkOrderId <= 0.0))
+                if (rollLabels.Any((ItemLabel p) => !p.WorkOrderId.HasValue || p.WorkOrderId <= 0.0))
                 {
                     throw new ValidationException("主标签[{0}]的物料标签，有物料标签没关联工单。".L10nFormat(parentLabelNo));
                 }
-                if (entityList3.Any((ItemLabel p) => !p.ProcessId.HasValue || p.ProcessId <= 0.0))
+                if (rollLabels.Any((ItemLabel p) => !p.ProcessId.HasValue || p.ProcessId <= 0.0))
                 {
                     throw new ValidationException("主标签[{0}]的物料标签，有物料标签工序为空。".L10nFormat(parentLabelNo));
                 }
                 // A label that already has an actual length counts as reported, so the whole range
                 // is refused.
-                if (entityList3.Any((ItemLabel p) => p.ActualVolumeLong != null && p.ActualVolumeLong > 0m))
+                if (rollLabels.Any((ItemLabel p) => p.ActualVolumeLong != null && p.ActualVolumeLong > 0m))
                 {
                     throw new ValidationException("【卷号】:[{0}]到【卷号】：[{1}]:之间，存在已报工的卷号，无法重复报工。".L10nFormat(reportingWorkData.StartBoxNum, reportingWorkData.EndBoxNum));
                 }
-                entityList2.AddRange(entityList3);
+                reportedLabels.AddRange(rollLabels);
             }
             decimal rollCount = reportingWorkData.EndBoxNum - reportingWorkData.StartBoxNum + 1m;
             // The reported meters are spread evenly across the rolls, rounded to 2 places. For
             // example, 100 m over 3 rolls gives 33.33 per roll.
             decimal metersPerRoll = Math.Round(reportingWorkData.Meters / rollCount, 2);
-            var workGroupId2 = RF.GetById<Employee>(AppRuntime.IdentityId)?.WorkGroupId;
-            List<double> ids = entityList2.Select((ItemLabel p) => p.Id).Distinct().ToList();
+            var employeeWorkGroupId = RF.GetById<Employee>(AppRuntime.IdentityId)?.WorkGroupId;
+            List<double> ids = reportedLabels.Select((ItemLabel p) => p.Id).Distinct().ToList();
             ids.SplitDataExecute(delegate (List<double> p)
             {
                 // Only label data not yet closed is updated. It is closed with the per-roll
@@ -421,7 +421,7 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                     .Set((ReportingWorkItemLabelData d) => d.InspectionUserId, AppRuntime.IdentityId)
                     .Set((ReportingWorkItemLabelData d) => d.EmployeeId, AppRuntime.IdentityId)
                     .Set((ReportingWorkItemLabelData d) => d.RecordUserId, AppRuntime.IdentityId)
-                    .Set((ReportingWorkItemLabelData d) => d.WorkGroupId, workGroupId2)
+                    .Set((ReportingWorkItemLabelData d) => d.WorkGroupId, employeeWorkGroupId)
                     .Set((ReportingWorkItemLabelData d) => d.RecordTime, AppRuntime.Now)
                     .Set((ReportingWorkItemLabelData d) => d.InspectionTime, reportingWorkData.RecordTime)
                     .Execute();
@@ -429,7 +429,7 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                     .Execute();
             }, 1000);
             AdhesiveBackNoteController adhesiveBackNoteController = AppRuntime.Service.Resolve<AdhesiveBackNoteController>();
-            foreach (ItemLabel itemLabel in entityList2)
+            foreach (ItemLabel itemLabel in reportedLabels)
             {
                 adhesiveBackNoteController.ProductStorage(itemLabel.WorkOrderId.Value, itemLabel);
             }
@@ -443,51 +443,51 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
             // and process names are shown to help fix the configuration.
             if (linesideEntityWarehouse == null || linesideEntityWarehouse.WarehouseId <= 0.0 || !linesideEntityWarehouse.StorageLocationId.HasValue || linesideEntityWarehouse.StorageLocationId.Value <= 0.0)
             {
-                WipResource byId3 = RF.GetById<WipResource>(wipResourceId);
-                Process byId4 = RF.GetById<Process>(processId);
-                throw new ValidationException("没有找到产线线边仓数据,请检查以下配置：工序[{0}]、资源[{1}]、业务类型[{2}]、检验结果[{3}]".L10nFormat(byId4?.Name, byId3?.Name, BusinessType.Utilize.ToLabel(), InspectionResult.Pass.ToLabel()));
+                WipResource wipResource = RF.GetById<WipResource>(wipResourceId);
+                Process process = RF.GetById<Process>(processId);
+                throw new ValidationException("没有找到产线线边仓数据,请检查以下配置：工序[{0}]、资源[{1}]、业务类型[{2}]、检验结果[{3}]".L10nFormat(process?.Name, wipResource?.Name, BusinessType.Utilize.ToLabel(), InspectionResult.Pass.ToLabel()));
             }
-            LinesideWarehouse linesideWarehouse2 = new LinesideWarehouse();
-            linesideWarehouse2.AllocateWarehouseId = linesideEntityWarehouse.AllocateWarehouseId;
-            linesideWarehouse2.AllocateWarehouse = linesideEntityWarehouse.AllocateWarehouse;
-            linesideWarehouse2.WarehouseId = linesideEntityWarehouse.WarehouseId;
-            linesideWarehouse2.Warehouse = linesideEntityWarehouse.Warehouse;
-            linesideWarehouse2.StorageLocationId = linesideEntityWarehouse.StorageLocationId;
-            linesideWarehouse2.StorageLocation = linesideEntityWarehouse.StorageLocation;
-            linesideWarehouse2.InspectionResult = linesideEntityWarehouse.InspectionResult;
-            linesideWarehouse2.ProcessMode = linesideEntityWarehouse.ProcessMode;
-            linesideWarehouse2.BusinessType = linesideEntityWarehouse.BusinessType;
+            LinesideWarehouse storageWarehouse = new LinesideWarehouse();
+            storageWarehouse.AllocateWarehouseId = linesideEntityWarehouse.AllocateWarehouseId;
+            storageWarehouse.AllocateWarehouse = linesideEntityWarehouse.AllocateWarehouse;
+            storageWarehouse.WarehouseId = linesideEntityWarehouse.WarehouseId;
+            storageWarehouse.Warehouse = linesideEntityWarehouse.Warehouse;
+            storageWarehouse.StorageLocationId = linesideEntityWarehouse.StorageLocationId;
+            storageWarehouse.StorageLocation = linesideEntityWarehouse.StorageLocation;
+            storageWarehouse.InspectionResult = linesideEntityWarehouse.InspectionResult;
+            storageWarehouse.ProcessMode = linesideEntityWarehouse.ProcessMode;
+            storageWarehouse.BusinessType = linesideEntityWarehouse.BusinessType;
             MaterialBillController materialBillController = AppRuntime.Service.Resolve<MaterialBillController>();
             // One storage event and one allocation are created for each parent label, each with
             // that label's distinct barcodes.
-            IEnumerable<IGrouping<string, ItemLabel>> enumerable = from p in entityList2
+            IEnumerable<IGrouping<string, ItemLabel>> labelsByParent = from p in reportedLabels
                                                                    group p by p.ParentLabel;
-            foreach (IGrouping<string, ItemLabel> item in enumerable)
+            foreach (IGrouping<string, ItemLabel> parentLabelGroup in labelsByParent)
             {
-                List<string> list4 = new List<string>();
-                string key = item.Key;
-                List<ItemLabel> list5 = item.ToList();
-                foreach (ItemLabel item2 in list5)
+                List<string> barcodes = new List<string>();
+                string key = parentLabelGroup.Key;
+                List<ItemLabel> groupLabels = parentLabelGroup.ToList();
+                foreach (ItemLabel label in groupLabels)
                 {
-                    list4.Add(item2.Label);
+                    barcodes.Add(label.Label);
                 }
-                list4 = list4.Distinct().ToList();
+                barcodes = barcodes.Distinct().ToList();
                 ToStorageBarcodeInfoEvent toStorageBarcodeInfoEvent = new ToStorageBarcodeInfoEvent();
                 toStorageBarcodeInfoEvent.ProductionNoteNo = productionNote.No;
                 toStorageBarcodeInfoEvent.ParentLabel = key;
                 toStorageBarcodeInfoEvent.BarcodeList = new List<string>();
-                toStorageBarcodeInfoEvent.BarcodeList.AddRange(list4);
+                toStorageBarcodeInfoEvent.BarcodeList.AddRange(barcodes);
                 toStorageBarcodeInfoEvent.IsCreateAsn = true;
                 toStorageBarcodeInfoEvent.AutotCollectAsn = true;
-                toStorageBarcodeInfoEvent.WarehouseId = linesideWarehouse2.WarehouseId;
-                toStorageBarcodeInfoEvent.StorageLocationId = linesideWarehouse2.StorageLocationId;
+                toStorageBarcodeInfoEvent.WarehouseId = storageWarehouse.WarehouseId;
+                toStorageBarcodeInfoEvent.StorageLocationId = storageWarehouse.StorageLocationId;
                 toStorageBarcodeInfoEvent.InspectionResult = InspectionResult.Pass;
                 toStorageBarcodeInfoEvent.HandleScheme = null;
                 toStorageBarcodeInfoEvent.GrassVolumeType = 1;
                 AppRuntime.Service.Resolve<IToStorageBarcode>().ToStorageByBarcodes(toStorageBarcodeInfoEvent);
                 // Every allocation here uses the same move type.
                 OnhandMoveType onhandMoveType = OnhandMoveType.GuaranteeInOrderBack;
-                materialBillController.CreatetFinInAllocateByBarcodes(productionNote.Id, list4, key, linesideWarehouse2, onhandMoveType);
+                materialBillController.CreatetFinInAllocateByBarcodes(productionNote.Id, barcodes, key, storageWarehouse, onhandMoveType);
             }
             singleTransactionScope.Complete();
         }

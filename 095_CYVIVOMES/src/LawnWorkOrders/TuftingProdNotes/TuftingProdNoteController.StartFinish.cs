@@ -343,15 +343,15 @@ namespace CYVIVO.MES.LawnWorkOrders.TuftingProdNotes
                                     // Reported quantity is (cost area + free sample area) * area
                                     // rate, rounded to 3 places. For example, (100 + 5) * 0.5 =
                                     // 52.5. Zero or negative results produce no event.
-                                    var num = Math.Round((costarea + freesamplearea) * areaRate, 3);
-                                    if (num > 0)
+                                    var reportingQty = Math.Round((costarea + freesamplearea) * areaRate, 3);
+                                    if (reportingQty > 0)
                                     {
                                         var model = new WoReportDetailEvent();
                                         model.ProductionNoteId = productionNote.Id;
                                         model.WorkOrderId = item.WorkOrderId;
                                         // ProcessId.Value throws if the note has no process.
                                         model.ProcessId = productionNote.ProcessId.Value;
-                                        model.ReportingQty = num;
+                                        model.ReportingQty = reportingQty;
                                         model.WipResourceId = productionNote.MachineId;
                                         model.InspectionResult = InspectionResult.One;
 
