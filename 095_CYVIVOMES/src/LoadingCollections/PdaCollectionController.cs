@@ -147,9 +147,9 @@ namespace CYVIVO.MES.LoadingCollections
                              p.ProductionNote.State == ProdNoteState.Producing);
             // View properties are loaded so that WorkOrder and its Product can be read in the loop
             // without further lookups.
-            var i = new EagerLoadOptions();  
-            i.LoadWithViewProperty(); 
-            var result = query.ToList(null, i);
+            var loadOptions = new EagerLoadOptions();  
+            loadOptions.LoadWithViewProperty(); 
+            var result = query.ToList(null, loadOptions);
             var results = new List<SilkWOProdNoteModel>();
 
             if (type == 1)
@@ -208,13 +208,13 @@ namespace CYVIVO.MES.LoadingCollections
         {
             var IsNewProc = true;
             
-            var list = new EntityList<AdhesiveReportSeq>();
+            var adhesiveSeqs = new EntityList<AdhesiveReportSeq>();
             var query = this.Query<SilkWOProdNote>();
-            var o = new EagerLoadOptions();
-            o.LoadWith(CYVIVO.MES.SilkWorkOrders.SilkWOProdNote.ProductionNoteProperty);
-            o.LoadWithViewProperty();
+            var silkNoteOptions = new EagerLoadOptions();
+            silkNoteOptions.LoadWith(CYVIVO.MES.SilkWorkOrders.SilkWOProdNote.ProductionNoteProperty);
+            silkNoteOptions.LoadWithViewProperty();
 
-            var silkWOProdNote = query.Where(m => m.Id == silkWOProdNoteId).FirstOrDefault(o);
+            var silkWOProdNote = query.Where(m => m.Id == silkWOProdNoteId).FirstOrDefault(silkNoteOptions);
             // For ProdNoteType 2 the id belongs to a ProductionNote, so any SilkWOProdNote that
             // happens to share that number is dropped. The note is then loaded directly below.
             if (ProdNoteType == 2)
@@ -267,7 +267,7 @@ namespace CYVIVO.MES.LoadingCollections
                 }
             }
 
-            var list1 = new List<ReturnCollectionProdNoteLabel>();
+            var returnLabels = new List<ReturnCollectionProdNoteLabel>();
             var processName = productionNote.Process.PrimaryName;
                 // Bonding-lawn notes take a separate path that uses parent labels and line-side
                 // serial records. It returns before any item-label, inspection or weight check
@@ -278,8 +278,8 @@ namespace CYVIVO.MES.LoadingCollections
                     {
                         throw new ValidationException("通知单已暂停，禁止上料".L10N());
                     }
-                    list1 = ScanSuperMarketGrassNote(productionNote, barcode);
-                    return  list1 ;
+                    returnLabels = ScanSuperMarketGrassNote(productionNote, barcode);
+                    return  returnLabels ;
                 }
 
                 var itemLabelController = AppRuntime.Service.Resolve<ItemLabelController>();
@@ -350,19 +350,19 @@ namespace CYVIVO.MES.LoadingCollections
                         }
                         // The serial record is looked up by package number first and then by
                         // packing-label number, because the scanned barcode may be either.
-                        var itemLabelNew = Query<PackingLabelSn>().Where(p => p.PackingLabel.PackageNo == barcode)
+                        var packingLabelSn = Query<PackingLabelSn>().Where(p => p.PackingLabel.PackageNo == barcode)
                             .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
-                        if (itemLabelNew == null)
+                        if (packingLabelSn == null)
                         {
-                            itemLabelNew = Query<PackingLabelSn>().Where(p => p.PackingLabel.No == barcode)
+                            packingLabelSn = Query<PackingLabelSn>().Where(p => p.PackingLabel.No == barcode)
                                 .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
                         }
 
-                        if (itemLabelNew != null)
+                        if (packingLabelSn != null)
                         {
                             //扫描包装条码
-                            if (itemLabelNew.Warehouse != null && (itemLabelNew.Warehouse.Category != "W08" ||
-                                                                   string.IsNullOrEmpty(itemLabelNew.Warehouse
+                            if (packingLabelSn.Warehouse != null && (packingLabelSn.Warehouse.Category != "W08" ||
+                                                                   string.IsNullOrEmpty(packingLabelSn.Warehouse
                                                                        .Category)))
                             {
                                 throw new ValidationException("该条码不在车间线边库");
@@ -385,7 +385,7 @@ namespace CYVIVO.MES.LoadingCollections
                             }
                         }
 
-                        var proLabelk202505 = new List<double>();
+                        var adhesiveSeqIds = new List<double>();
                         if (itemLabel == null)
                         {
                             throw new ValidationException("找不到该物料标签");
@@ -398,10 +398,10 @@ namespace CYVIVO.MES.LoadingCollections
                                 // A machine id of 0 means the PDA sent no current machine, so the
                                 // new sequences keep no MachineId.
                                 if( CurrMachineId==0)
-                                    proLabelk202505 = GenerateAdhesiveReportSeq(productionNote, itemLabel);
+                                    adhesiveSeqIds = GenerateAdhesiveReportSeq(productionNote, itemLabel);
                                 else
                                 {
-                                    proLabelk202505 = GenerateAdhesiveReportSeq(productionNote, itemLabel,CurrMachineId);
+                                    adhesiveSeqIds = GenerateAdhesiveReportSeq(productionNote, itemLabel,CurrMachineId);
                                 }
                             }
                             else
@@ -422,22 +422,22 @@ namespace CYVIVO.MES.LoadingCollections
                             }
 
                         //获取背胶报工顺序
-                        list = Query<AdhesiveReportSeq>().Where(m => (proLabelk202505.Contains(m.Id)))
+                        adhesiveSeqs = Query<AdhesiveReportSeq>().Where(m => (adhesiveSeqIds.Contains(m.Id)))
                             .ToList(null, new EagerLoadOptions().LoadWithViewProperty());
-                        foreach (var p1 in list)
+                        foreach (var seq in adhesiveSeqs)
                         {
                             var result = new ReturnCollectionProdNoteLabel();
                             result.LabelNo = itemLabel.Label;
-                            result.ProductionNoteNo = p1.ProductionNoteNo;
-                            result.ProductNoteVolume = p1.VolumeNo;
-                            result.ReportVolumeNo = p1.ReportVolumeNo;
+                            result.ProductionNoteNo = seq.ProductionNoteNo;
+                            result.ProductNoteVolume = seq.VolumeNo;
+                            result.ReportVolumeNo = seq.ReportVolumeNo;
                             result.Type = 1;
-                            list1.Add(result);
+                            returnLabels.Add(result);
                         }
 
                         // When no back-glue sequence was produced, a single Type 2 row echoes the
                         // label's item, unit and quantity.
-                        if (list1.Count() == 0)
+                        if (returnLabels.Count() == 0)
                         {
                             var result = new ReturnCollectionProdNoteLabel();
                             result.LabelNo = itemLabel.Label;
@@ -445,7 +445,7 @@ namespace CYVIVO.MES.LoadingCollections
                             result.UnitName = itemLabel.UnitName;
                             result.Qty = itemLabel.Qty;
                             result.Type = 2;
-                            list1.Add(result);
+                            returnLabels.Add(result);
                         }
 
                         #region 新增：草坪扣料后生成发货通知单和发货单, 只限合并的工序，自制部件草坪工序不走这个逻辑
@@ -490,7 +490,7 @@ namespace CYVIVO.MES.LoadingCollections
                             param.ItemLabelNo = itemLabel.Label;
                             // The storage location comes from the serial record. It stays null
                             // when the barcode was matched only as an item label.
-                            param.AppointStorageLocationId = itemLabelNew?.StorageLocationId;
+                            param.AppointStorageLocationId = packingLabelSn?.StorageLocationId;
 
                             //涂胶工序跳过创建发货单
                             if (IsNewProc)
@@ -502,7 +502,7 @@ namespace CYVIVO.MES.LoadingCollections
                     else
                     {
                         // Packing-label path: the barcode resolved to a packing label.
-                        PackingLabelSn itemLabelNew = null;
+                        PackingLabelSn packingLabelSn = null;
                         if (pckLabel != null)
                         {
                             if (pckLabel.Qty <= decimal.Zero)
@@ -516,28 +516,28 @@ namespace CYVIVO.MES.LoadingCollections
                             // location is sent on.
                             if (pckLabel.IsSequence)
                             {
-                                itemLabelNew = Query<PackingLabelSn>().Where(p => p.PackingLabel.PackageNo == barcode)
+                                packingLabelSn = Query<PackingLabelSn>().Where(p => p.PackingLabel.PackageNo == barcode)
                                     .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
-                                if (itemLabelNew != null &&
-                                    itemLabelNew.Warehouse != null &&
-                                    (itemLabelNew.Warehouse.Category != "W08" ||
-                                     string.IsNullOrEmpty(itemLabelNew.Warehouse.Category)))
+                                if (packingLabelSn != null &&
+                                    packingLabelSn.Warehouse != null &&
+                                    (packingLabelSn.Warehouse.Category != "W08" ||
+                                     string.IsNullOrEmpty(packingLabelSn.Warehouse.Category)))
                                 {
                                     throw new ValidationException("该条码不在车间线边库");
                                 }
 
-                                itemLabelNew = Query<PackingLabelSn>().Where(p => p.PackingLabel.No == barcode)
+                                packingLabelSn = Query<PackingLabelSn>().Where(p => p.PackingLabel.No == barcode)
                                     .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
-                                if (itemLabelNew != null &&
-                                    itemLabelNew.Warehouse != null &&
-                                    (itemLabelNew.Warehouse.Category != "W08" ||
-                                     string.IsNullOrEmpty(itemLabelNew.Warehouse.Category)))
+                                if (packingLabelSn != null &&
+                                    packingLabelSn.Warehouse != null &&
+                                    (packingLabelSn.Warehouse.Category != "W08" ||
+                                     string.IsNullOrEmpty(packingLabelSn.Warehouse.Category)))
                                 {
                                     throw new ValidationException("该条码不在车间线边库");
                                 }
                             }
 
-                            var pkLabel = Query<PackingLabelEx>().Where(p => p.Id == pckLabel.Id)
+                            var packingLabelEx = Query<PackingLabelEx>().Where(p => p.Id == pckLabel.Id)
                                 .FirstOrDefault();
                             ValidationItem(pckLabel.Item, silkWOProdNote);
                      
@@ -548,7 +548,7 @@ namespace CYVIVO.MES.LoadingCollections
                                 LotNo = pckLabel.Lot,
                                 ProductLot = pckLabel.ProductBatch,
                                 Qty = pckLabel.Qty,
-                                ColorMasterBatch = pkLabel?.ColorMasterBatch
+                                ColorMasterBatch = packingLabelEx?.ColorMasterBatch
                             }, productionNote);
 
                             BuckleMaterial(pckLabel.Item, pckLabel.Qty, silkWOProdNote, productionNote,barcode);
@@ -596,7 +596,7 @@ namespace CYVIVO.MES.LoadingCollections
                                 param.LotCode = pckLabel.Lot;
                                 param.ProductLot = pckLabel.ProductBatch;
                                 param.ItemLabelNo = pckLabel.No;
-                                param.AppointStorageLocationId = itemLabelNew?.StorageLocationId;
+                                param.AppointStorageLocationId = packingLabelSn?.StorageLocationId;
 
                                 //涂胶工序跳过创建发货单
                                 if (IsNewProc)
@@ -614,7 +614,7 @@ namespace CYVIVO.MES.LoadingCollections
                         result.UnitName = pckLabel.ItemUnitName;
                         result.Qty = pckLabel.Qty;
                         result.Type = 2;
-                        list1.Add(result);
+                        returnLabels.Add(result);
                     }
 
                     //草丝车间合并工序生成汇总数据
@@ -690,7 +690,7 @@ namespace CYVIVO.MES.LoadingCollections
 
                 #endregion
 
-                return list1;
+                return returnLabels;
         }
 
  
@@ -1035,8 +1035,8 @@ namespace CYVIVO.MES.LoadingCollections
 
                 var packingLabelSn = Query<PackingLabelSn>().Where(p => p.PackingLabel.PackageNo == barcode)
                     .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
-                var itemLabelController = AppRuntime.Service.Resolve<PackingLabelController>();
-                var pckLabel = itemLabelController.GetPackingLabelByP(barcode);
+                var packingLabelController = AppRuntime.Service.Resolve<PackingLabelController>();
+                var pckLabel = packingLabelController.GetPackingLabelByP(barcode);
                 // For rework or inventory notes, a barcode with no child item label is matched by
                 // label number instead, and scrapped packing labels are ignored.
                 if ((productionNote.ProductionType == ProductionType.Rework || productionNote.IsInventory == true) &&
@@ -1187,11 +1187,11 @@ namespace CYVIVO.MES.LoadingCollections
 
                 // MustItemMaterial notes create no feed shipping order unless the item is B03.
                 var createFeedShippingOrder = true;
-                var pn = Query<ProductionNote>().Where(p => p.Id == productionNote.Id)
+                var reloadedNote = Query<ProductionNote>().Where(p => p.Id == productionNote.Id)
                     .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
-                var i = Query<Item>().Where(p => p.Id == pckLabel.ItemId)
+                var item = Query<Item>().Where(p => p.Id == pckLabel.ItemId)
                     .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
-                if (pn != null && pn.PrimaryName == ProcessNameEnum.MustItemMaterial && i != null && i.MrpPerson != "B03")
+                if (reloadedNote != null && reloadedNote.PrimaryName == ProcessNameEnum.MustItemMaterial && item != null && item.MrpPerson != "B03")
                 {
                     createFeedShippingOrder = false;
                 }
@@ -1357,15 +1357,15 @@ namespace CYVIVO.MES.LoadingCollections
             if (machine == null)
                 throw new ValidationException("通知单[{0}]没有机台号。".L10nFormat(productionNote.No));
 
-            var slw = AppRuntime.Service.Resolve<LinesideWarehouseController>()
+            var linesideWarehouse = AppRuntime.Service.Resolve<LinesideWarehouseController>()
                 .GetLinesideWarehouse(machine.Id, BusinessType.ShippingSO);
-            if (slw == null)
+            if (linesideWarehouse == null)
                 throw new ValidationException("机台[{0}]没有维护产线线边仓-投料数据。".L10nFormat(machine.Code));
 
             // The posting and delivery dates use database time, not server time.
             var postingDate = RepositoryFactory.Find<Warehouse>().GetDbTime();
 
-            if (slw.Warehouse.LibraryType == CYVIVO.Warehouses.LibraryType.Line || item.MrpPerson == "B03")
+            if (linesideWarehouse.Warehouse.LibraryType == CYVIVO.Warehouses.LibraryType.Line || item.MrpPerson == "B03")
             {
                 var soEvent = new RemoteWorkFeedSOEvent();
                 soEvent.RemoteSOEventList = new List<RemoteSOEvent>();
@@ -1400,7 +1400,7 @@ namespace CYVIVO.MES.LoadingCollections
                 }
                 else
                 {
-                    callEvent.ShippingWareHouseId = slw.WarehouseId;
+                    callEvent.ShippingWareHouseId = linesideWarehouse.WarehouseId;
                 }
 
                 callEvent.DetailList = new List<RemoteSODTLEvent>();
@@ -1461,7 +1461,7 @@ namespace CYVIVO.MES.LoadingCollections
                 callEvent.OrderType = (int)OrderType.ShippingSOEntry;
                 callEvent.PriorityType = (int)PriorityType.常规件;
                 callEvent.EnterpriseId = enterprise.Id;
-                callEvent.ShippingWareHouseId = slw.WarehouseId;
+                callEvent.ShippingWareHouseId = linesideWarehouse.WarehouseId;
                 // Partial shipping is allowed, so the order can be completed with less than the
                 // expected quantity.
                 callEvent.IsPartShipping = true;//允许少发
@@ -1586,12 +1586,12 @@ namespace CYVIVO.MES.LoadingCollections
             EntityList<LawnWorkReportDetail> reportDetails, ItemLabel itemLabel, double? currMachineId)
         {
             var result = new EntityList<AdhesiveReportSeq>(); //返回值，背靠背顺序
-            var nowTIme = RepositoryFactory.Find<AdhesiveReportSeq>().GetDbTime();
+            var nowTime = RepositoryFactory.Find<AdhesiveReportSeq>().GetDbTime();
             // The day shift runs from 07:00 to 19:00. Before 07:00 the work date is the previous
             // day, so 03:00 on the 5th is the night shift of the 4th, while 20:00 on the 5th is
             // the night shift of the 5th.
-            var workShift = nowTIme.Hour >= 7 && nowTIme.Hour < 19 ? WorkShift.Day : WorkShift.Night;
-            var workDate = nowTIme.Hour < 7 ? DateTime.Today.AddDays(-1) : DateTime.Today; //看看是昨天还是今天
+            var workShift = nowTime.Hour >= 7 && nowTime.Hour < 19 ? WorkShift.Day : WorkShift.Night;
+            var workDate = nowTime.Hour < 7 ? DateTime.Today.AddDays(-1) : DateTime.Today; //看看是昨天还是今天
 
             var volumeIds = reportDetails.Select(p => p.ProductNoteVolumeIdView).Distinct().ToList();
             //新，为了解决in 2100条数据的问题
@@ -1647,16 +1647,16 @@ namespace CYVIVO.MES.LoadingCollections
                     adhesiveReportSeq.Add(seq);
 
                     double tuftProdVolumeId = seq.ProductNoteVolumeId.Value;
-                    var tuftingProdNoteroductVolume = editProductionVol?.FirstOrDefault(p => p.Id == tuftProdVolumeId);
-                    if (tuftingProdNoteroductVolume == null)
+                    var seqNoteVolume = editProductionVol?.FirstOrDefault(p => p.Id == tuftProdVolumeId);
+                    if (seqNoteVolume == null)
                         throw new ValidationException("没有找到Id[{0}]的卷号段".L10nFormat(tuftProdVolumeId));
-                    if (!tuftingProdNoteroductVolume.ProductionVolumeId.HasValue)
+                    if (!seqNoteVolume.ProductionVolumeId.HasValue)
                         throw new ValidationException("生产通知单[{0}]没有找到卷号段信息".L10nFormat(lawnShopProdNote.No));
                     var productionNoteVolumn = productionNoteVolume.
-                        FirstOrDefault(p => p.LineNo==tuftingProdNoteroductVolume.LineNo);
+                        FirstOrDefault(p => p.LineNo==seqNoteVolume.LineNo);
                     if (productionNoteVolumn == null)
                         throw new ValidationException("生产通知单[{0}]没有找到行号为[{1}]的卷号段信息"
-                            .L10nFormat(lawnShopProdNote.No,tuftingProdNoteroductVolume.LineNo));
+                            .L10nFormat(lawnShopProdNote.No,seqNoteVolume.LineNo));
 
                     // The parent label is "note/line/report volume". Pre-cut volumes match any
                     // label containing that prefix followed by "-", and each one gets its own
@@ -1684,10 +1684,10 @@ namespace CYVIVO.MES.LoadingCollections
 
                     if (productionNoteVolumn.IsPreCut)
                     {
-                        foreach (var itemLabel1 in productionLabels)
+                        foreach (var preCutLabel in productionLabels)
                         {
                             GenerateGluePatrolInsp(lawnShopProdNote, seq, detail, productionNoteVolumn,
-                                new List<ItemLabel>() { itemLabel1 });
+                                new List<ItemLabel>() { preCutLabel });
                         }
                     }
                     else
@@ -1701,8 +1701,8 @@ namespace CYVIVO.MES.LoadingCollections
 
             RepositoryFactory.Save(result);
             
-            var list = result.Select(m => m.Id).ToList();
-            return list;
+            var seqIds = result.Select(m => m.Id).ToList();
+            return seqIds;
         }
 
         /// <summary>
@@ -1826,25 +1826,25 @@ namespace CYVIVO.MES.LoadingCollections
             }
 
             var workOrderId = itemLabel.WorkOrderId;
-            var query1 = Query<SchedulingBase>();
+            var schedulingQuery = Query<SchedulingBase>();
             // A label without a work order leaves the query unfiltered, so the first scheduling
             // row of any order is used.
             if (itemLabel.WorkOrderId != null)
             {
-                query1.Where(p => p.WorkOrderId == workOrderId);
+                schedulingQuery.Where(p => p.WorkOrderId == workOrderId);
             }
 
-            var sbase = query1
+            var sbase = schedulingQuery
                 .ToList(null, new EagerLoadOptions().LoadWithViewProperty()).FirstOrDefault();
             if (sbase == null) return "";
-            var listS = Query<SchedulingBase>()
+            var relatedSchedulings = Query<SchedulingBase>()
                 .Where(p => (p.Process == SchedulingProcess.Tufting && p.ContractNo == sbase.ContractNo) ||
                             (p.Process == SchedulingProcess.Twisting && p.No == sbase.TwistingNo)).ToList();
-            var res = listS.FirstOrDefault(p => p.ContractNo == sbase.ContractNo && p.ContractLineNo == sbase.ContractLineNo);
+            var res = relatedSchedulings.FirstOrDefault(p => p.ContractNo == sbase.ContractNo && p.ContractLineNo == sbase.ContractLineNo);
             var result = "";
             if (sbase.TwistingNo.IsNotEmpty())
             {
-                var twisting = listS.FirstOrDefault(p => p.No == sbase.TwistingNo);
+                var twisting = relatedSchedulings.FirstOrDefault(p => p.No == sbase.TwistingNo);
                 if (twisting != null)
                 {
                     result = twisting.OrderNo;
