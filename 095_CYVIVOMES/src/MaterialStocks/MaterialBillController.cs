@@ -231,7 +231,7 @@ namespace CYVIVO.MES.MaterialStocks
             // Null and empty lot codes are skipped, so those groups end up with a null LotId.
             var lotNoList = originMaterialList.Where(p => p.Lot != null && p.Lot != "" ).Select(p => p.Lot).Distinct().ToList();
             var lotList = this.Query<CYVIVO.Inventory.Commom.Lot>().Where(p => lotNoList.Contains(p.Code)).ToList();
-			var num = 1;
+			var lineNo = 1;
             foreach (var item in groupingMaterial)
             {
                 decimal qty = item.ToList().Sum(p => p.Qty);
@@ -243,7 +243,7 @@ namespace CYVIVO.MES.MaterialStocks
                 req.GenerateId();
                 req.InventoryAllocateId = trans.Id;
                 // Line numbers start at 1 and run in group order.
-                req.LineNo = num;
+                req.LineNo = lineNo;
                 req.ItemId = item.Key.ItemId.Value;
                 req.RequireQty = qty;
                 req.SourceRequireQty = qty;
@@ -279,14 +279,14 @@ namespace CYVIVO.MES.MaterialStocks
                 {
                     // The sales order project comes from the first label of the group only, and is
                     // set only when both the order number and line number are present.
-                    var item1 = itemLabelDic.Where(p => p.Label == packlabel.No).FirstOrDefault();
-                    if (item1 != null && !string.IsNullOrEmpty(item1.SaleOrderNo) && !string.IsNullOrEmpty(item1.SaleOrderLineNo))
+                    var matchedItemLabel = itemLabelDic.Where(p => p.Label == packlabel.No).FirstOrDefault();
+                    if (matchedItemLabel != null && !string.IsNullOrEmpty(matchedItemLabel.SaleOrderNo) && !string.IsNullOrEmpty(matchedItemLabel.SaleOrderLineNo))
                     {
-                        req.Project = "{0}/{1}".FormatArgs(item1.SaleOrderNo, item1.SaleOrderLineNo);
+                        req.Project = "{0}/{1}".FormatArgs(matchedItemLabel.SaleOrderNo, matchedItemLabel.SaleOrderLineNo);
                     }
                 }
                 RepositoryFactory.Save(req);
-                num++;
+                lineNo++;
                 trans.RequirementList.Add(req);
             }
 
@@ -600,11 +600,11 @@ namespace CYVIVO.MES.MaterialStocks
 
                         if (processCodes.IndexOf(string.Concat(",", processCode, ",")) >= 0)
                         {
-                            List<double> ids1 = new List<double> { invallocate.Id };
+                            List<double> invAllocateIds = new List<double> { invallocate.Id };
                             // For configured processes the transfer is allocated and confirmed
                             // inside the same database transaction as the audit.
-                            this.Resolve<InventoryAllocateController>().AllotInvAllocateDatasOnhandMove(ids1, true, true);
-                            this.Resolve<InventoryAllocateController>().ConfirmInvAllocateDatasOnhandMove(ids1);
+                            this.Resolve<InventoryAllocateController>().AllotInvAllocateDatasOnhandMove(invAllocateIds, true, true);
+                            this.Resolve<InventoryAllocateController>().ConfirmInvAllocateDatasOnhandMove(invAllocateIds);
                         }
                         #endregion
                     }
