@@ -76,9 +76,9 @@ namespace CYVIVO.MES.PrenatalPreparas
             // reuse the first load.
             if (!checkTagRange.Any())
             {
-                var dic = ImportExtension.GetEnumLabel(typeof(T), string.Empty);
-                if (dic.Any())
-                    dic.ForEach(item => checkTagRange.Add(item.Key, item.Value));
+                var enumLabels = ImportExtension.GetEnumLabel(typeof(T), string.Empty);
+                if (enumLabels.Any())
+                    enumLabels.ForEach(item => checkTagRange.Add(item.Key, item.Value));
             }
 
             result = true;
@@ -108,14 +108,14 @@ namespace CYVIVO.MES.PrenatalPreparas
             if (obj == null || obj.ToString().IsNullOrEmpty())
                 return result;
 
-            var context = obj.ToString();
+            var processName = obj.ToString();
             // Loads the process list once per handler and reuses it for later rows and for the
             // save step.
             if (processList == null || processList.Count == 0)
             {
                 processList = AppRuntime.Service.Resolve<PrenatalPreparaController>().Getprocesss_Import();
             }
-            Process process = processList.FirstOrDefault(p => p.Name == context);
+            Process process = processList.FirstOrDefault(p => p.Name == processName);
             if (process == null)
             {
                 messageTip = "不存在于系统".L10N();
@@ -231,21 +231,21 @@ namespace CYVIVO.MES.PrenatalPreparas
 
             PrenatalPreparaController controller = AppRuntime.Service.Resolve<PrenatalPreparaController>();
 
-            Dictionary<string, string> dicCount = new Dictionary<string, string>();
+            Dictionary<string, string> seenKeys = new Dictionary<string, string>();
             // Starts at 2 to allow for the header row, but it counts groups, so after merged rows
             // it can differ from the spreadsheet row number.
-            int num = 2;
+            int sheetRowNumber = 2;
             foreach (var item in grouped)
             {
                 // Process, department and item together form the business key; the same key with a
                 // different standard or category rejects the whole import before anything is
                 // saved.
-                if (dicCount.ContainsKey(item.Process + ";" + item.ConfirmEnterprise + ";" + item.ConfirmProject))
+                if (seenKeys.ContainsKey(item.Process + ";" + item.ConfirmEnterprise + ";" + item.ConfirmProject))
                 {
-                    throw new ValidationException("导入失败，第" + num + "行【工序】+【确认部门】+ 【确认项目】重复".L10nFormat());
+                    throw new ValidationException("导入失败，第" + sheetRowNumber + "行【工序】+【确认部门】+ 【确认项目】重复".L10nFormat());
                 }
-                dicCount.Add(item.Process + ";" + item.ConfirmEnterprise + ";" + item.ConfirmProject, item.Process + ";" + item.ConfirmEnterprise + ";" + item.ConfirmProject);
-                num++;
+                seenKeys.Add(item.Process + ";" + item.ConfirmEnterprise + ";" + item.ConfirmProject, item.Process + ";" + item.ConfirmEnterprise + ";" + item.ConfirmProject);
+                sheetRowNumber++;
             }
 
             foreach (var mainDataItem in grouped)
