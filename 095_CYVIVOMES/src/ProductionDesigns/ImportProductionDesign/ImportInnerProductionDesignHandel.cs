@@ -255,8 +255,8 @@ namespace CYVIVO.MES.ProductionDesigns.ImportProductionDesign
                             }
                             else
                             {
-                                var num = Regex.Match(volumeno, @"(\d+)");
-                                var startnum = num.Groups[0].Value;
+                                var numberMatch = Regex.Match(volumeno, @"(\d+)");
+                                var startnum = numberMatch.Groups[0].Value;
                                 pv.StartBoxNum = Convert.ToDecimal(startnum);
                                 pv.EndBoxNum = Convert.ToDecimal(startnum);
                             }
@@ -350,8 +350,8 @@ namespace CYVIVO.MES.ProductionDesigns.ImportProductionDesign
             
             else 
             {
-                var pattern1 = @"\d+";  
-                if(Regex.Match(diameter, pattern1).Success)
+                var digitPattern = @"\d+";  
+                if(Regex.Match(diameter, digitPattern).Success)
                 {
                     messageTip = "需输入数值".L10nFormat();
                 }
@@ -413,7 +413,7 @@ namespace CYVIVO.MES.ProductionDesigns.ImportProductionDesign
         private string GetMergeVolumeNo(string MergeVolume)
         {
             var MergeVolumeNo = MergeVolume.Split('/').ToArray();
-            List<string> result = new List<string>();
+            List<string> mergedGroups = new List<string>();
             List<List<string>> segments = new List<List<string>>();
             foreach (var segment in MergeVolumeNo)
             {
@@ -446,13 +446,13 @@ namespace CYVIVO.MES.ProductionDesigns.ImportProductionDesign
                     {
                         mergedGroup.Add(seg[i]);
                     }
-                    result.Add(string.Join("/", mergedGroup));
+                    mergedGroups.Add(string.Join("/", mergedGroup));
                 }
             }
             var MergeVolumeNoString = "";
-            foreach(var strings in result)
+            foreach(var mergedGroupText in mergedGroups)
             {
-                MergeVolumeNoString += strings + "、";
+                MergeVolumeNoString += mergedGroupText + "、";
             }
             var MergeVolumeNoStrings = MergeVolumeNoString.TrimEnd('、');
             return MergeVolumeNoStrings;
