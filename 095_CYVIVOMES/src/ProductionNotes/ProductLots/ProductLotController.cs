@@ -348,7 +348,7 @@ namespace CYVIVO.MES.ProductionNotes.ProductLots
                         if (FeedRecordList.Count > 0)
                         {
                             //工单BOM的加工标签都上料过
-                            bool flag = true;
+                            bool allBomItemsFed = true;
                             // Requires at least one feed record for every BOM line. If any BOM
                             // item has not been fed, no lot is created.
                             foreach (var loadItemBom in workOrderBomList)
@@ -356,11 +356,11 @@ namespace CYVIVO.MES.ProductionNotes.ProductLots
                                 var material = FeedRecordList.Where(p => p.ProductId == loadItemBom.ItemId).FirstOrDefault();
                                 if (material == null)
                                 {
-                                    flag = false;
+                                    allBomItemsFed = false;
                                     break;
                                 }
                             }
-                            if (flag)
+                            if (allBomItemsFed)
                             {
                                 //标签号
                                 var lableList = FeedRecordList.Select(p => p.LabelNo).ToList();
