@@ -296,9 +296,9 @@ namespace CYVIVO.MES.SilkWorkOrders {
 
             try
             {
-                var item = this.Query<SilkWOProdNote>().Where(p => p.Id == item1.Id)
+                var loadedSilkNote = this.Query<SilkWOProdNote>().Where(p => p.Id == item1.Id)
                     .FirstOrDefault(new EagerLoadOptions().LoadWithViewProperty());
-                return GetDeliverdQty(item);
+                return GetDeliverdQty(loadedSilkNote);
             }
             catch
             {
@@ -311,8 +311,8 @@ namespace CYVIVO.MES.SilkWorkOrders {
             string processCode = silkWOProdNote.ProcessCode;
             // For these process codes the figure is planned quantity minus finished quantity;
             // every other process reports the delivered quantity.
-            bool flag = (processCode == "TAC" || processCode == "SM" || processCode == "ML" || processCode == "PL" || processCode == "SJ" || processCode == "PJ" || processCode == "PRTDBSF" || processCode == "FSZL");
-            if (flag)
+            bool usesPlanMinusFinished = (processCode == "TAC" || processCode == "SM" || processCode == "ML" || processCode == "PL" || processCode == "SJ" || processCode == "PJ" || processCode == "PRTDBSF" || processCode == "FSZL");
+            if (usesPlanMinusFinished)
             {
                 // G29 prints a decimal without trailing zeros, e.g. 12.50 becomes "12.5".
                 return (silkWOProdNote.WoPlanQty - silkWOProdNote.FinishQty).ToString("G29");
@@ -320,8 +320,8 @@ namespace CYVIVO.MES.SilkWorkOrders {
             else
             {
                 // A null delivered quantity is reported as "0".
-                decimal value = silkWOProdNote.DeliveredQty.GetValueOrDefault();
-                return value.ToString("G29");
+                decimal deliveredQty = silkWOProdNote.DeliveredQty.GetValueOrDefault();
+                return deliveredQty.ToString("G29");
             }
         }
         /// <summary>
@@ -331,9 +331,9 @@ namespace CYVIVO.MES.SilkWorkOrders {
         /// <returns></returns>
         public virtual ProductionNote GetProduct(SilkWOProdNote item1)
         {
-            var item = this.Query<ProductionNote>().Where(p => p.Id == item1.ProductionNoteId)
+            var productionNote = this.Query<ProductionNote>().Where(p => p.Id == item1.ProductionNoteId)
                 .FirstOrDefault();
-            return item;
+            return productionNote;
         }
         //获取生产状态单据
         public virtual EntityList<SilkWOProdNote> GetSilkWOProdNotes(double machineId, double processId, PagingInfo pagingInfo)
@@ -343,10 +343,10 @@ namespace CYVIVO.MES.SilkWorkOrders {
             query.Where(p => p.ProductionNote.ProcessId == processId);//工序
             query.Where(p => p.ProductionNote.State == ProdNoteState.Sended || p.ProductionNote.State == ProdNoteState.Producing);
 
-            EagerLoadOptions loto = new EagerLoadOptions();
-            loto.LoadWithViewProperty();
-            loto.LoadWith(SilkWOProdNote.ProductionNoteProperty);
-            return query.OrderBy(p => p.INDEX_).OrderBy(p => p.ReleaseDate).ToList(pagingInfo, loto);
+            EagerLoadOptions loadOptions = new EagerLoadOptions();
+            loadOptions.LoadWithViewProperty();
+            loadOptions.LoadWith(SilkWOProdNote.ProductionNoteProperty);
+            return query.OrderBy(p => p.INDEX_).OrderBy(p => p.ReleaseDate).ToList(pagingInfo, loadOptions);
         }
         /// <summary>
         /// 获取收料表
@@ -357,9 +357,9 @@ namespace CYVIVO.MES.SilkWorkOrders {
         {
             var query = this.Query<GrassSilkTreatProduct>();
             query.Where(p => p.WorkOrderId == WorkOrderId);
-            EagerLoadOptions loto = new EagerLoadOptions();
-            loto.LoadWithViewProperty();
-            return query.ToList(null, loto).FirstOrDefault();
+            EagerLoadOptions loadOptions = new EagerLoadOptions();
+            loadOptions.LoadWithViewProperty();
+            return query.ToList(null, loadOptions).FirstOrDefault();
         }
         /// <summary>
         /// 获取虚仓返检事务
@@ -388,17 +388,17 @@ namespace CYVIVO.MES.SilkWorkOrders {
             query.Where(p => p.ProductionNote.MachineId != exceptMachineId);//机台
             query.Where(p => p.ProductionNote.ProcessId == processId);//工序
             query.Where(p => p.ProductionNote.State == ProdNoteState.Sended || p.ProductionNote.State == ProdNoteState.Producing);
-            EagerLoadOptions loto = new EagerLoadOptions();
-            loto.LoadWithViewProperty();
-            loto.LoadWith(SilkWOProdNote.ProductionNoteProperty);
+            EagerLoadOptions loadOptions = new EagerLoadOptions();
+            loadOptions.LoadWithViewProperty();
+            loadOptions.LoadWith(SilkWOProdNote.ProductionNoteProperty);
             // With no ids to exclude, one paged query is enough.
-            if (exceptIds.Count == 0) { return query.OrderBy(p => p.ReleaseDate).ToList(pagingInfo, loto); }
+            if (exceptIds.Count == 0) { return query.OrderBy(p => p.ReleaseDate).ToList(pagingInfo, loadOptions); }
 
             // The excluded ids are added to the filter in chunks, then one paged query runs with
             // every chunk excluded, so its total count covers the whole result.
             exceptIds.SplitDataExecute(splitIds => query.Where(p => !splitIds.Contains(p.Id)));
 
-            var result = query.OrderBy(p => p.ReleaseDate).ToList(pagingInfo, loto);
+            var result = query.OrderBy(p => p.ReleaseDate).ToList(pagingInfo, loadOptions);
             return result;
         }
         /// <summary>
