@@ -36,21 +36,21 @@ namespace CYVIVO.MES.TufDissStandards
 			var shortBackAdheWay = IEnumerableExtension.DistinctBy(this.Query<Item>()
 				.Where(p => p.ShortBackAdheWay != "")
 				.ToList(), p => p.ShortBackAdheWay);
-			EntityList<ShortBackAdheWayViewModel> source = new EntityList<ShortBackAdheWayViewModel>();
+			EntityList<ShortBackAdheWayViewModel> viewModels = new EntityList<ShortBackAdheWayViewModel>();
 			// Ids are a running sequence starting at 1, so three distinct values give "1", "2" and
 			// "3"; they follow query order and are not stable keys.
-			double num = 1;
+			double nextId = 1;
 			foreach (var item in shortBackAdheWay)
 			{
-				source.Add(new ShortBackAdheWayViewModel
+				viewModels.Add(new ShortBackAdheWayViewModel
 				{
-					Id = num.ToString(),
+					Id = nextId.ToString(),
 					ShortBackAdheWay = item.ShortBackAdheWay,
 					ShortBackAdheWayName = item.ShortBackAdheWay
 				});
-				num++;
+				nextId++;
 			}
-			return source;
+			return viewModels;
 		}
 
 		#endregion SO参数发货减BACK-ADHE用途
@@ -61,23 +61,23 @@ namespace CYVIVO.MES.TufDissStandards
 		/// </summary>
 		public virtual EntityList<SelectConditionViewModel> GetSelectConditionViewModels(SelectConditionCritreia critreia)
 		{
-			EntityList<SelectConditionViewModel> source = new EntityList<SelectConditionViewModel>();
-			var result = DB.Query<DissipationCondition>("i");
+			EntityList<SelectConditionViewModel> viewModels = new EntityList<SelectConditionViewModel>();
+			var conditionQuery = DB.Query<DissipationCondition>("i");
 			if(critreia.Process != null)
 			{
-				// The filtered query returned by Where is not assigned back to result, so Process
+				// The filtered query returned by Where is not assigned back to conditionQuery, so Process
 				// is not applied and every process's rows are listed.
-				result.Where(p => p.Process == critreia.Process);
+				conditionQuery.Where(p => p.Process == critreia.Process);
 			}
-			var dissipationConditions = result.ToList(critreia.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
+			var dissipationConditions = conditionQuery.ToList(critreia.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
 			if (!dissipationConditions.Any())
 			{
-				return source;
+				return viewModels;
 			}
 
 			foreach (var data in dissipationConditions)
 			{
-				source.Add(new SelectConditionViewModel
+				viewModels.Add(new SelectConditionViewModel
 					{
 						IdG = data.Id,
 						Process = data.Process,
@@ -95,8 +95,8 @@ namespace CYVIVO.MES.TufDissStandards
 					});
 			}
 			// Falls back to the page row count when the paged list reports no total count.
-			source.SetTotalCount(dissipationConditions.TotalCount > 0 ? dissipationConditions.TotalCount : dissipationConditions.Count);
-			return source;
+			viewModels.SetTotalCount(dissipationConditions.TotalCount > 0 ? dissipationConditions.TotalCount : dissipationConditions.Count);
+			return viewModels;
 		}
 		#endregion
 		/// <summary>
