@@ -115,12 +115,12 @@ namespace CYVIVO.MES.WorkOrders
                     //加上 调试，老化，检验不合数量
                     if (countDict!=null && countDict.ContainsKey(wo.Id))
                     {
-                        var list = countDict[wo.Id];
-                        vm.DebugRepairCount += (int)list[0];
+                        var repairCounts = countDict[wo.Id];
+                        vm.DebugRepairCount += (int)repairCounts[0];
 
-                        vm.AgingRepairCount += (int)list[1];
+                        vm.AgingRepairCount += (int)repairCounts[1];
 
-                        vm.InspectionRepairCount += (int)list[2];
+                        vm.InspectionRepairCount += (int)repairCounts[2];
 
                         //完修率
                         vm.CompletionRepairCount +=(int) wo.RepairQty;
@@ -157,12 +157,12 @@ namespace CYVIVO.MES.WorkOrders
             var queryTakenum = PagingInfo.PageSize;
 
             // Paging applies to the grouped families, not to work orders.
-            var list2 = viewModels.OrderByDescending(s => s.UdiModel)?.Skip(skip).Take(queryTakenum).ToList();
-            var viewModelList2 = list2.AsEntityList();
+            var pageViewModels = viewModels.OrderByDescending(s => s.UdiModel)?.Skip(skip).Take(queryTakenum).ToList();
+            var pagedResult = pageViewModels.AsEntityList();
             //两种情况（forms列表和lx列表）
             var TotalCount = viewModels.Count();
-            viewModelList2.SetTotalCount(TotalCount);
-            return viewModelList2;
+            pagedResult.SetTotalCount(TotalCount);
+            return pagedResult;
         }
         /// <summary>
         /// 查询看板damo2——以二级型号维度看整机返修率
@@ -236,15 +236,15 @@ namespace CYVIVO.MES.WorkOrders
                 vm.FinalAssemblyInspectionRate = Math.Round(vm.FinalAssemblyInspectionRate * 100, 2);
             }
 
-            var PagingInfo2 = PagingInfo;
-            var skip = (PagingInfo2.PageNumber - 1) * (PagingInfo2.PageSize);
-            var queryTakenum = PagingInfo2.PageSize;
-            var list2 = viewModels.OrderByDescending(s => s.ModelName)?.Skip(skip).Take(queryTakenum).ToList();
-            var viewModelList2 = list2.AsEntityList();
+            var paging = PagingInfo;
+            var skip = (paging.PageNumber - 1) * (paging.PageSize);
+            var queryTakenum = paging.PageSize;
+            var pageViewModels = viewModels.OrderByDescending(s => s.ModelName)?.Skip(skip).Take(queryTakenum).ToList();
+            var pagedResult = pageViewModels.AsEntityList();
             //两种情况（forms列表和lx列表）
             var TotalCount = viewModels.Count();
-            viewModelList2.SetTotalCount(TotalCount);
-            return viewModelList2;
+            pagedResult.SetTotalCount(TotalCount);
+            return pagedResult;
         }
         /// <summary>
         /// 查询看板damo2——以T指令维度看整机返修率
@@ -272,9 +272,9 @@ namespace CYVIVO.MES.WorkOrders
             // Repair counts are fetched for every order, even though only one page of orders is
             // turned into rows.
             var countDict = AppRuntime.Service.Resolve<EventMessages.Release.IDispatch>().GetRepairCount(newworkIds, true);
-            var PagingInfo2 = PagingInfo;
-            var skip = (PagingInfo2.PageNumber - 1) * (PagingInfo2.PageSize);
-            var queryTakenum = PagingInfo2.PageSize;
+            var paging = PagingInfo;
+            var skip = (paging.PageNumber - 1) * (paging.PageSize);
+            var queryTakenum = paging.PageSize;
 
             // The count is taken over all orders before paging, so the list can report the full
             // total.
@@ -282,9 +282,9 @@ namespace CYVIVO.MES.WorkOrders
 
             // Here paging is applied to work orders sorted by No, descending, before any rows are
             // built.
-            var list2 = workOrders.ToList().OrderByDescending(s => s.No)?.Skip(skip).Take(queryTakenum).ToList();
+            var pageWorkOrders = workOrders.ToList().OrderByDescending(s => s.No)?.Skip(skip).Take(queryTakenum).ToList();
 
-            foreach (var wo in list2)//列表
+            foreach (var wo in pageWorkOrders)//列表
             {
                 var vm = new RepairRate4WorkOrderViewModel();
                 vm.WorkOrder = wo.No;
@@ -335,10 +335,10 @@ namespace CYVIVO.MES.WorkOrders
                 vm.TotalRepairRatePercentage = Math.Round(vm.TotalRepairRatePercentage * 100, 2);
                 vm.TotalRepairRatePercentageStr = vm.TotalRepairRatePercentage + "%";
             }
-            var viewModelList2 = viewModels.AsEntityList();
+            var pagedResult = viewModels.AsEntityList();
             //两种情况（forms列表和lx列表）
-            viewModelList2.SetTotalCount(TotalCount);
-            return viewModelList2;
+            pagedResult.SetTotalCount(TotalCount);
+            return pagedResult;
         }
 
     }
