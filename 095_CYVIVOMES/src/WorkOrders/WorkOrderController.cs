@@ -1163,34 +1163,34 @@ namespace CYVIVO.MES.WorkOrders
                     passRateProcessName.Append(activity.Text + ",");//工单工艺路线直通率工序名称字符串
                 }
 
-                WorkOrderRoutingProcess process0 = CreateRoutingProcess(workOrder, activity, process);
+                WorkOrderRoutingProcess routingProcess = CreateRoutingProcess(workOrder, activity, process);
                 // A rule that leaves the Start node marks this activity as the entry step. The
                 // activity is remembered so the optional-chain walk below can start from it.
-                var rule = activity.EndRules.FirstOrDefault(p => p.BeginActivity.Type == ActivityType.Start);
+                var fromStartRule = activity.EndRules.FirstOrDefault(p => p.BeginActivity.Type == ActivityType.Start);
 
-                if (rule != null)
+                if (fromStartRule != null)
                 {
-                    process0.Sign = RoutingProcessSign.End;
+                    routingProcess.Sign = RoutingProcessSign.End;
                     endRateActivty = activity;
                 }
-                var rule2 = activity.BeginRules.FirstOrDefault(p => p.EndActivity.Type == ActivityType.End);
+                var toEndRule = activity.BeginRules.FirstOrDefault(p => p.EndActivity.Type == ActivityType.End);
                 // A rule into the End node adds the Start flag with a bitwise OR. This keeps End
                 // when one activity is both first and last.
-                if (rule2 != null)
-                    process0.Sign |= RoutingProcessSign.Start;
+                if (toEndRule != null)
+                    routingProcess.Sign |= RoutingProcessSign.Start;
                 // An activity connected to neither Start nor End carries no sign, which overrides
                 // any earlier assignment.
-                if (rule == null && rule2 == null) //是否配置了脱站率 开始结束节点
-                    process0.Sign = RoutingProcessSign.None;
+                if (fromStartRule == null && toEndRule == null) //是否配置了脱站率 开始结束节点
+                    routingProcess.Sign = RoutingProcessSign.None;
                 foreach (var item in activity.Bom)
                 {
                     //创建工序工艺物料
                     WorkOrderRoutingProcessBom Bom = new WorkOrderRoutingProcessBom
                     {
                         ItemId = item.Id,
-                        ProcessId = process0.Id
+                        ProcessId = routingProcess.Id
                     };
-                    process0.BomConfigList.Add(Bom);
+                    routingProcess.BomConfigList.Add(Bom);
                 }
 
                 // This dereferences activityModel and process directly. Collect steps and defects
@@ -1203,10 +1203,10 @@ namespace CYVIVO.MES.WorkOrders
                         WorkOrderRoutingProcessCollectStep processStep = new WorkOrderRoutingProcessCollectStep
                         {
                             IsUnbound = step.IsUnbound,
-                            Process = process0,
+                            Process = routingProcess,
                             Step = step.Step
                         };
-                        process0.CollectStepList.Add(processStep);
+                        routingProcess.CollectStepList.Add(processStep);
                     }
 
                     //创建工序不良现象表
@@ -1215,12 +1215,12 @@ namespace CYVIVO.MES.WorkOrders
                         WorkOrderRoutingProcessDefect pd = new WorkOrderRoutingProcessDefect
                         {
                             Defect = defect.Defect,
-                            Process = process0
+                            Process = routingProcess
                         };
-                        process0.DefectList.Add(pd);
+                        routingProcess.DefectList.Add(pd);
                     }
                 }
-                workOrder.RoutingProcessList.Add(process0);
+                workOrder.RoutingProcessList.Add(routingProcess);
 
             }
             //保存节点(为外键)
@@ -1231,7 +1231,7 @@ namespace CYVIVO.MES.WorkOrders
             {
                 // Matched by activity id. This relies on every Process activity having produced
                 // exactly one routing process in the first loop.
-                var process0 = workOrder.RoutingProcessList.FirstOrDefault(p => p.ActivityId == activity.Id);
+                var routingProcess = workOrder.RoutingProcessList.FirstOrDefault(p => p.ActivityId == activity.Id);
 
                 //工序参数
                 foreach (var rule in activity.BeginRules)
@@ -1240,7 +1240,7 @@ namespace CYVIVO.MES.WorkOrders
                     WorkOrderRoutingProcessParameter parameter = new WorkOrderRoutingProcessParameter
                     {
                         Description = rule.Text,
-                        Process = process0,
+                        Process = routingProcess,
                         ResultType = rule.ParamResultType,
                         Expression = rule.Expression,
                         RuleId = rule.Id
@@ -1252,15 +1252,15 @@ namespace CYVIVO.MES.WorkOrders
                         // null.
                         parameter.NextProcess = workOrder.RoutingProcessList.FirstOrDefault(p => p.ActivityId == rule.EndActivity.Id);
                     }
-                    process0.ParameterList.Add(parameter);
+                    routingProcess.ParameterList.Add(parameter);
                 }
 
                 // Activities that belong to a group may have no outgoing rules. Any other process
                 // without parameters aborts the whole transaction.
-                if (process0.ParameterList.Count == 0 && (activity as Tech.Routings.Technologys.ActivityModel).GroupId.IsNullOrEmpty())
+                if (routingProcess.ParameterList.Count == 0 && (activity as Tech.Routings.Technologys.ActivityModel).GroupId.IsNullOrEmpty())
                     throw new ValidationException("工单工艺路线工序参数为空，请检查工艺路线".L10N());
 
-                RepositoryFactory.Save(process0.ParameterList);
+                RepositoryFactory.Save(routingProcess.ParameterList);
             }
 
             //保存 点击“任意”或者“通过”之后下一个必经工序关系 处理
@@ -1321,7 +1321,7 @@ namespace CYVIVO.MES.WorkOrders
         private static WorkOrderRoutingProcess CreateRoutingProcess(WorkOrder workOrder, IActivity activity, CYVIVO.Tech.Processs.Process process)
         {
             //创建工序
-            WorkOrderRoutingProcess process0 = new WorkOrderRoutingProcess
+            WorkOrderRoutingProcess routingProcess = new WorkOrderRoutingProcess
             {
                 ActivityId = activity.Id,
                 WorkOrder = workOrder,
@@ -1348,16 +1348,16 @@ namespace CYVIVO.MES.WorkOrders
             };
             if (process != null)
             {
-                process0.SegmentId = process.SegmentId;
-                process0.Name = process.Name;
-                process0.ProcessType = process.Type.Value;
+                routingProcess.SegmentId = process.SegmentId;
+                routingProcess.Name = process.Name;
+                routingProcess.ProcessType = process.Type.Value;
             }
             if (activity as Tech.Routings.Technologys.ActivityModel != null)
             {
-                process0.IsGroup = (activity as Tech.Routings.Technologys.ActivityModel).IsGroup;
-                process0.GroupId = (activity as Tech.Routings.Technologys.ActivityModel).GroupId;
+                routingProcess.IsGroup = (activity as Tech.Routings.Technologys.ActivityModel).IsGroup;
+                routingProcess.GroupId = (activity as Tech.Routings.Technologys.ActivityModel).GroupId;
             }
-            return process0;
+            return routingProcess;
         }
 
         /// <summary>
@@ -1717,11 +1717,11 @@ namespace CYVIVO.MES.WorkOrders
             int subtractNum = months - 1;
             // Builds the first day of the earliest month in the window. For example, dbTime
             // 2024-05-17 with months = 3 steps back two months and gives 2024-03-01.
-            DateTime dt1 = DateTime.Parse(dbTime.AddMonths(-subtractNum).Year.ToString() + "-" + dbTime.AddMonths(-subtractNum).Month.ToString() + "-01");
+            DateTime rangeStart = DateTime.Parse(dbTime.AddMonths(-subtractNum).Year.ToString() + "-" + dbTime.AddMonths(-subtractNum).Month.ToString() + "-01");
             // The end is exclusive and lies `months` months after the start. With the example
             // above that is 2024-06-01, so the range covers March, April and May in full.
-            DateTime dt2 = dt1.AddMonths(months);
-            DateRange range = new DateRange { BeginValue = dt1, EndValue = dt2 };
+            DateTime rangeEnd = rangeStart.AddMonths(months);
+            DateRange range = new DateRange { BeginValue = rangeStart, EndValue = rangeEnd };
 
             return this.GetWorkOrdersByDateRange(workshopId, range);
         }
@@ -1875,12 +1875,12 @@ namespace CYVIVO.MES.WorkOrders
         /// <returns></returns>
         public virtual bool IsExistPackingUnit(double workOrderId)
         {
-            var entity = this.GetById<WorkOrder>(workOrderId);
-            if (entity == null)
+            var workOrder = this.GetById<WorkOrder>(workOrderId);
+            if (workOrder == null)
             {
                 return false;
             }
-            return entity.PackageRuleDetailList.Count > 0;
+            return workOrder.PackageRuleDetailList.Count > 0;
         }
         /// <summary>
         /// 通过工单ID获取工单
