@@ -98,11 +98,11 @@ namespace CYVIVO.QMS.Common
             if (detailInfo.CheckTag == CheckTag.MultiplePoints)
             {
                 // Blank trailing values are trimmed only beyond the configured point count, capped
-                // at the sample quantity. For example, with Qty 5 and SamplingQty 3, num is 3 and
+                // at the sample quantity. For example, with Qty 5 and SamplingQty 3, keptPointCount is 3 and
                 // only entries from index 3 upward can be dropped.
-                var num = Math.Min(config.Qty.Value, (int)detail.SamplingQty); ;
+                var keptPointCount = Math.Min(config.Qty.Value, (int)detail.SamplingQty); ;
                 //去掉没有值的结果
-                for (int j = detailInfo.ValueList?.Count - 1 ?? 0; j >= num; j--)
+                for (int j = detailInfo.ValueList?.Count - 1 ?? 0; j >= keptPointCount; j--)
                 {
                     if (detailInfo.ValueList[j].CheckValue == null)
                         detailInfo.ValueList.RemoveAt(j);
@@ -498,10 +498,10 @@ namespace CYVIVO.QMS.Common
                             var originalAql = originalPlan.SampAqlList.Where(p => p.Aql < aqlVal.SamplingAql.Aql && p.Stringency == InspStringency.Normal).OrderByDescending(p => p.Aql).FirstOrDefault();
                             if (originalAql == null)
                                 return;
-                            var originalAql2 = originalAql.SampleValList.FirstOrDefault(p => p.MinLotSize == aqlVal.MinLotSize);
-                            if (originalAql2 == null)
+                            var originalSampleVal = originalAql.SampleValList.FirstOrDefault(p => p.MinLotSize == aqlVal.MinLotSize);
+                            if (originalSampleVal == null)
                                 return;
-                            aqlVal.AC1 = originalAql2.AC;
+                            aqlVal.AC1 = originalSampleVal.AC;
                             billDtl.AC1 = aqlVal.AC1;
                         }
                     }
@@ -837,19 +837,19 @@ namespace CYVIVO.QMS.Common
         /// <param name="checkTag">按检验类型过滤，为空时不过滤</param>
         public virtual int IndexOfDetails(BillDetailBase detail, IEnumerable<BillDetailBase> details, CheckTag? checkTag = null)
         {
-            List<BillDetailBase> list = null;
+            List<BillDetailBase> filteredDetails = null;
             if (checkTag.HasValue)
             {
-                list = details.Where(p => p.CheckTag == checkTag).ToList();
+                filteredDetails = details.Where(p => p.CheckTag == checkTag).ToList();
             }
             else
             {
-                list = details.ToList();
+                filteredDetails = details.ToList();
             }
             // The item is looked up in the unfiltered list, so a detail outside the CheckTag
             // filter gives IndexOf -1 and a result of 0, as does a missing one.
             var item = details.FirstOrDefault(p => p.Id == detail.Id);
-            return list.IndexOf(item) + 1;
+            return filteredDetails.IndexOf(item) + 1;
         }
 
         /// <summary>
