@@ -228,27 +228,27 @@ namespace CYVIVO.QMS.Interface
             criteria.ProductionNoteNo = productionNoteNo;
 
             var sns = GetInStorageSns(criteria);
-            var entityList = new EntityList<VolumeNoSortiesSelectModel>();
+            var selectModels = new EntityList<VolumeNoSortiesSelectModel>();
             // Each distinct combination of note, batch and volume appears once, with no quantities
             // attached.
             var sysGroup = sns.GroupBy(p => new {p.ProductionNoteNo, p.VolumeNoSortie,p.VolumeNo });
             foreach (var gSn in sysGroup)
             {
-                var entity = new VolumeNoSortiesSelectModel();
-                entity.ProductionNoteNo = gSn.Key.ProductionNoteNo;
-                entity.VolumeNoSortie = gSn.Key.VolumeNoSortie;
-                entity.VolumeNo = gSn.Key.VolumeNo;
-                entityList.Add(entity);
+                var selectModel = new VolumeNoSortiesSelectModel();
+                selectModel.ProductionNoteNo = gSn.Key.ProductionNoteNo;
+                selectModel.VolumeNoSortie = gSn.Key.VolumeNoSortie;
+                selectModel.VolumeNo = gSn.Key.VolumeNo;
+                selectModels.Add(selectModel);
             }
-            entityList.SetTotalCount(entityList.Count());
-            return entityList;
+            selectModels.SetTotalCount(selectModels.Count());
+            return selectModels;
         }
 
         public virtual EntityList<VolumeNoSortieModel> GetVolumeNoSorties(VolumeNoSortieModelCriteria criteria)
         {
             var sns = GetSns(criteria);
 
-            var entityList = new EntityList<VolumeNoSortieModel>();
+            var sortieModels = new EntityList<VolumeNoSortieModel>();
             // Rows are grouped on contract, production note, batch, volume, machines and
             // warehouse. Each distinct combination becomes one line, numbered from 1 in the order
             // the groups are first met.
@@ -258,44 +258,44 @@ namespace CYVIVO.QMS.Interface
             {
                 // Machine names come from the batch records of the production note, not from the
                 // serial rows. The same query runs again for every group.
-                var productNote = Query<VolumeNoSortie>().Where(p => p.ProductionNote.No == gSn.Key.ProductionNoteNo && p.No == gSn.Key.VolumeNoSortie).ToList(options: new EagerLoadOptions().LoadWithViewProperty());
-                var tftMachines = productNote.Select(p => p.TuftingMachineView).Distinct().ToList();
-                var backMachine = productNote.Select(p => p.BackGlueMachineView).Distinct().ToList();
+                var noteSorties = Query<VolumeNoSortie>().Where(p => p.ProductionNote.No == gSn.Key.ProductionNoteNo && p.No == gSn.Key.VolumeNoSortie).ToList(options: new EagerLoadOptions().LoadWithViewProperty());
+                var tftMachines = noteSorties.Select(p => p.TuftingMachineView).Distinct().ToList();
+                var backMachine = noteSorties.Select(p => p.BackGlueMachineView).Distinct().ToList();
 
-                var entity = new VolumeNoSortieModel();
+                var sortieModel = new VolumeNoSortieModel();
                 // The id packs the batch, contract and note into one key. GetVolumeNoSortieSns
                 // reads that key back with GetCriteria, so the two must stay in step.
-                entity.Id = VolumeNoSortieExtension.CreateKey(gSn.Key.VolumeNoSortie, gSn.Key.ContactNo, gSn.Key.ProductionNoteNo);
-                entity.ContractNo = gSn.Key.ContactNo;
-                entity.ProductionNoteNo = gSn.Key.ProductionNoteNo;
-                entity.VolumeNoSortie = gSn.Key.VolumeNoSortie;
-                entity.MachineNo = string.Join(",", backMachine);
-                entity.TuftingMachine = string.Join(",", tftMachines);
-                entity.WhCode = gSn.Key.WarehouseCode;
-                entity.StorageLocationCode = string.Join(",", gSn.ToList().Select(p => p.StorageLocationCode).Distinct());
-                entity.LineNo = lineNo++;
-                entity.Sns = string.Join(",", gSn.ToList().Select(p => p.Sn));
-                entity.ItemCodes = string.Join(",", gSn.ToList().Select(p => p.ItemCode));
-                entity.ParentSns = string.Join(",", gSn.ToList().Select(p => p.ParentLabel));
-                entity.Qty = gSn.ToList().Select(p => p.Qty).Sum();
+                sortieModel.Id = VolumeNoSortieExtension.CreateKey(gSn.Key.VolumeNoSortie, gSn.Key.ContactNo, gSn.Key.ProductionNoteNo);
+                sortieModel.ContractNo = gSn.Key.ContactNo;
+                sortieModel.ProductionNoteNo = gSn.Key.ProductionNoteNo;
+                sortieModel.VolumeNoSortie = gSn.Key.VolumeNoSortie;
+                sortieModel.MachineNo = string.Join(",", backMachine);
+                sortieModel.TuftingMachine = string.Join(",", tftMachines);
+                sortieModel.WhCode = gSn.Key.WarehouseCode;
+                sortieModel.StorageLocationCode = string.Join(",", gSn.ToList().Select(p => p.StorageLocationCode).Distinct());
+                sortieModel.LineNo = lineNo++;
+                sortieModel.Sns = string.Join(",", gSn.ToList().Select(p => p.Sn));
+                sortieModel.ItemCodes = string.Join(",", gSn.ToList().Select(p => p.ItemCode));
+                sortieModel.ParentSns = string.Join(",", gSn.ToList().Select(p => p.ParentLabel));
+                sortieModel.Qty = gSn.ToList().Select(p => p.Qty).Sum();
                 var detailSns = new EntityList<VolumeNoSortieSnModel>();                
                 foreach(var g in gSn.ToList())
                 {
                     var sn = new VolumeNoSortieSnModel();
                     sn.Sn = g.Sn;
                     sn.ItemCode = g.ItemCode;
-                    sn.LineNo = entity.LineNo;
+                    sn.LineNo = sortieModel.LineNo;
                     sn.ItemSpecificationModel = g.SpecificationModel;
                     detailSns.Add(sn);
                 }
                 // The serial details are stored as JSON on the summary row, and
                 // GetVolumeNoSortieSns later rebuilds them from this text.
-                entity.DetailJson= JsonConvert.SerializeObject(detailSns);
+                sortieModel.DetailJson= JsonConvert.SerializeObject(detailSns);
 
-                entityList.Add(entity);
+                sortieModels.Add(sortieModel);
             }
-            entityList.SetTotalCount(entityList.Count());
-            return entityList;
+            sortieModels.SetTotalCount(sortieModels.Count());
+            return sortieModels;
         }
 
         public virtual VolumeNoSortieModel GetVolumeNoSortie(string contractNo, string productionNoteNo, string volumeNoSortie)
@@ -305,8 +305,8 @@ namespace CYVIVO.QMS.Interface
             criteria.ProductionNoteNo = productionNoteNo;
             criteria.VolumeNoSortie = volumeNoSortie;
             // Only the first matching summary is returned, or null when none matches.
-            var entity = GetVolumeNoSorties(criteria).FirstOrDefault();
-            return entity;
+            var sortieModel = GetVolumeNoSorties(criteria).FirstOrDefault();
+            return sortieModel;
         }
 
         public virtual EntityList<VolumeNoSortieSnModel> GetVolumeNoSortieSns(string parentId)
@@ -478,14 +478,14 @@ namespace CYVIVO.QMS.Interface
                 int lineNo = 1;
                 foreach (var label in labelList)
                 {
-                    LotLpnOnhand lotLpnOnhand1;
-                    if (!lotLpnOnhandDic.TryGetValue(label.Id, out lotLpnOnhand1))
+                    LotLpnOnhand labelOnhand;
+                    if (!lotLpnOnhandDic.TryGetValue(label.Id, out labelOnhand))
                         throw new ValidationException(
                                             "标签号:[{0}]没有找到[批次和标签库存]".L10nFormat(label.Label));
                     // Each label becomes its own detail line, numbered from 1 in list order. The
                     // label quantity is the adjustment, and the onhand's current figures are
                     // copied as the before-state.
-                    var dtl = CreateBillDtl(lotLpnOnhand1, lineNo.ToString(), label.Qty, OnhandState.QualityFrozen);
+                    var dtl = CreateBillDtl(labelOnhand, lineNo.ToString(), label.Qty, OnhandState.QualityFrozen);
                     bill.Detail.Add(dtl);
                     var itemStockData = Resolve<ItemExtController>().GetItemStockData(dtl.ItemId);
                     // Serial rows are added only for items tracked by serial number. Other items
@@ -517,11 +517,11 @@ namespace CYVIVO.QMS.Interface
                 int lineNo = 1;
                 foreach (var label in labelList)
                 {
-                    LotLpnOnhand lotLpnOnhand1;
-                    if (!lotLpnOnhandDic.TryGetValue(label.Id, out lotLpnOnhand1))
+                    LotLpnOnhand labelOnhand;
+                    if (!lotLpnOnhandDic.TryGetValue(label.Id, out labelOnhand))
                         throw new ValidationException(
                                             "标签号:[{0}]没有找到[批次和标签库存]".L10nFormat(label.No));
-                    var dtl = CreateBillDtl(lotLpnOnhand1, lineNo.ToString(), label.Qty, OnhandState.QualityFrozen);
+                    var dtl = CreateBillDtl(labelOnhand, lineNo.ToString(), label.Qty, OnhandState.QualityFrozen);
                     bill.Detail.Add(dtl);
                     var itemStockData = Resolve<ItemExtController>().GetItemStockData(dtl.ItemId);
                     if (itemStockData.IsSerialNumber == true)
