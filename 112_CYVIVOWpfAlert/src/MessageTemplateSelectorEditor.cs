@@ -75,12 +75,12 @@ namespace CYVIVO.Wpf.Alert
                 // The "as" cast gives null if the sender is not a SenderBase, and the next line
                 // then throws into the catch below.
                 SenderBase senderbase = AppRuntime.Service.Resolve<PushPlugController>().GetSender(pusher.PushPlug) as SenderBase;
-                MessageTemplateBase MessageTemplateBase = senderbase.CreateMessageTemplate();
-                var view = AutoUI.ViewFactory.CreateDetailView(MessageTemplateBase.GetType(), "DetailsView");
+                MessageTemplateBase messageTemplate = senderbase.CreateMessageTemplate();
+                var view = AutoUI.ViewFactory.CreateDetailView(messageTemplate.GetType(), "DetailsView");
                 // The stored template string is loaded into the sender's template object before it
                 // becomes the view data.
-                MessageTemplateBase.Initialize(pusher.MessageTemplate);
-                view.Data = MessageTemplateBase;
+                messageTemplate.Initialize(pusher.MessageTemplate);
+                view.Data = messageTemplate;
                 Menu tabMenu = new Menu();
                 // The code item has no click handler; only the syntax template item acts.
                 MenuItem codeMenuItem = new MenuItem();
