@@ -36,8 +36,8 @@ namespace CYVIVO.Wpf.Common.Configs.Module
 			// A missing stored config is created as New with a fresh id; an existing one is marked
 			// Modified so Save updates it.
 			Config config = configController.Get(moduleConfig.TypeName, moduleConfig.EntityType);
-			bool flag = config == null;
-			if (flag)
+			bool isNewConfig = config == null;
+			if (isNewConfig)
 			{
 				config = new Config();
 				config.GenerateId();
@@ -82,8 +82,8 @@ namespace CYVIVO.Wpf.Common.Configs.Module
 			ConfigController configController = AppRuntime.Service.Resolve<ConfigController>();
 			ModuleConfig moduleConfig = view.Data as ModuleConfig;
 			Config cfg = configController.Get(moduleConfig.TypeName, moduleConfig.EntityType);
-			bool flag = cfg == null;
-			if (flag)
+			bool isNewConfig = cfg == null;
+			if (isNewConfig)
 			{
 				cfg = new Config();
 				cfg.GenerateId();
@@ -110,15 +110,15 @@ namespace CYVIVO.Wpf.Common.Configs.Module
 				while (enumerator.MoveNext())
 				{
 					ModuleConfigDetail item = enumerator.Current;
-					string text = null;
+					string serializedValue = null;
 					bool valueMissing = item.Value == null;
 					if (valueMissing)
 					{
 						// Messages use a 1-based row number, so index 0 is reported as row 1.
-						int num = moduleConfig.DetailList.IndexOf(item);
+						int rowIndex = moduleConfig.DetailList.IndexOf(item);
 						ClientRuntime.MessageService.ShowError("第[{0}]行值不能为空".FormatArgs(new object[]
 						{
-							num + 1
+							rowIndex + 1
 						}));
 						// Returning here skips the save entirely, although stored rows may already
 						// have been removed in memory above.
@@ -128,7 +128,7 @@ namespace CYVIVO.Wpf.Common.Configs.Module
 					{
 						try
 						{
-							text = DomainJsonConvert.SerializeObject(item.Value, ConfigValueSerializerSettings.Settings);
+							serializedValue = DomainJsonConvert.SerializeObject(item.Value, ConfigValueSerializerSettings.Settings);
 						}
 						catch (Exception ex)
 						{
@@ -149,7 +149,7 @@ namespace CYVIVO.Wpf.Common.Configs.Module
 							cfg.ConfigDetailList.Add(configDetail);
 						}
 						configDetail.Category = item.CategoryKey;
-						configDetail.Value = text;
+						configDetail.Value = serializedValue;
 					}
 				}
 			}
