@@ -52,13 +52,13 @@ namespace CYVIVO.Wpf.Common.Configs
 			DetailsUITemplate detailsUITemplate = new DetailsUITemplate(source.ValueType, "DetailsView", null);
 			ControlResult controlResult = detailsUITemplate.CreateUI();
 			ConfigController configController = AppRuntime.Service.Resolve<ConfigController>();
-			string value = configController.GetValue(source.Config.GetType().GetQualifiedName(), source.EntityType, DefaultCategory.Default);
+			string storedValue = configController.GetValue(source.Config.GetType().GetQualifiedName(), source.EntityType, DefaultCategory.Default);
 			ConfigValue configValue = null;
 			try
 			{
 				// A stored value that fails to deserialize is swallowed here, so the dialog still
 				// opens and falls back to a fresh instance below.
-				configValue = (DomainJsonConvert.DeserializeObject(value, source.ValueType, ConfigValueSerializerSettings.Settings, true) as ConfigValue);
+				configValue = (DomainJsonConvert.DeserializeObject(storedValue, source.ValueType, ConfigValueSerializerSettings.Settings, true) as ConfigValue);
 			}
 			catch
 			{
@@ -85,8 +85,8 @@ namespace CYVIVO.Wpf.Common.Configs
 						try
 						{
 							BrokenRulesCollection brokenRulesCollection = EntityValidator.Validate(configValue);
-							bool flag = brokenRulesCollection.Any<BrokenRule>();
-							if (flag)
+							bool hasBrokenRules = brokenRulesCollection.Any<BrokenRule>();
+							if (hasBrokenRules)
 							{
 								// Throwing here reaches the catch below, which keeps the dialog
 								// open so the user can correct the input.
@@ -154,25 +154,25 @@ namespace CYVIVO.Wpf.Common.Configs
 				moduleConfig.ValueType = source.ValueType;
 				ConfigController configController = AppRuntime.Service.Resolve<ConfigController>();
 				Config config = configController.Get(source.Config.GetType().GetQualifiedName(), source.EntityType);
-				bool flag = config != null;
-				if (flag)
+				bool configExists = config != null;
+				if (configExists)
 				{
-					foreach (ConfigDetail current in config.ConfigDetailList)
+					foreach (ConfigDetail storedDetail in config.ConfigDetailList)
 					{
 						ConfigValue configValue = null;
 						try
 						{
 							// A row whose value fails to deserialize is still added with a null
 							// Value, and the category save refuses it until it is filled in.
-							configValue = (DomainJsonConvert.DeserializeObject(current.Value, source.ValueType, ConfigValueSerializerSettings.Settings, true) as ConfigValue);
+							configValue = (DomainJsonConvert.DeserializeObject(storedDetail.Value, source.ValueType, ConfigValueSerializerSettings.Settings, true) as ConfigValue);
 						}
 						catch
 						{
 						}
 						moduleConfig.DetailList.Add(new ModuleConfigDetail
 						{
-							Id = current.Id,
-							CategoryKey = current.Category,
+							Id = storedDetail.Id,
+							CategoryKey = storedDetail.Category,
 							Value = configValue,
 							ModuleConfig = moduleConfig
 						});
@@ -183,9 +183,9 @@ namespace CYVIVO.Wpf.Common.Configs
 				moduleConfig.DetailList.MarkSaved();
 				ControlResult controlResult = detailsUITemplate.CreateUI();
 				controlResult.MainView.Data = moduleConfig;
-				foreach (LogicalView current2 in controlResult.MainView.ChildrenViews)
+				foreach (LogicalView childView in controlResult.MainView.ChildrenViews)
 				{
-					current2.IsReadOnly = ReadOnlyStatus.Readwrite;
+					childView.IsReadOnly = ReadOnlyStatus.Readwrite;
 				}
 				(controlResult.MainView.Data as IDirtyAware).MarkSaved();
 				view.Title = "配置项维护".L10N();
