@@ -276,8 +276,8 @@ namespace Reports
 
             string path = GetPath();
             string file = System.IO.Path.Combine(path, GetFileFullName(fileName));
-            string text = NewTemplate.FormatArgs(path, printable.Separator, columns);
-            System.IO.File.WriteAllText(file, text);
+            string templateContent = NewTemplate.FormatArgs(path, printable.Separator, columns);
+            System.IO.File.WriteAllText(file, templateContent);
             return file;
         }
 
@@ -295,9 +295,9 @@ namespace Reports
             GenerateTemplate(ref dataSources, ref relations, billPrintSource, billPrintSource.EntityType, ref databasePathIndex);
             // The page, watermark and printer settings take the three numbers after the last one
             // used by the data sources and relations, so no Ref value is repeated in the file.
-            string text = NewBillTemplate.FormatArgs(database, dataSources, relations, databasePathIndex + 1, databasePathIndex + 2, databasePathIndex + 3);
+            string templateContent = NewBillTemplate.FormatArgs(database, dataSources, relations, databasePathIndex + 1, databasePathIndex + 2, databasePathIndex + 3);
             string file = System.IO.Path.Combine(path, GetFileFullName(fileName));
-            System.IO.File.WriteAllText(file, text);
+            System.IO.File.WriteAllText(file, templateContent);
             return file;
         }
 
@@ -640,8 +640,8 @@ namespace Reports
                         // column.
                         foreach (dynamic entity in datas)
                         {
-                            var entityList = (entity as DataEntity).GetLazyList(listDefine, null);
-                            listValue.AddRange(entityList.Cast<dynamic>());
+                            var childEntities = (entity as DataEntity).GetLazyList(listDefine, null);
+                            listValue.AddRange(childEntities.Cast<dynamic>());
                         }
 
                         GenerateDataFiles(printable, listValue, listDefine.ItemType);
