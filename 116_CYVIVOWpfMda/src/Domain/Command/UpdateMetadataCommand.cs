@@ -62,10 +62,10 @@ namespace CYVIVO.Wpf.Mda.Domain.Command
                 WaitWin.AddOutput("开始读取数据库中所有规则和事件", null);
                 // Stored metadata is keyed by type name; duplicate Type values make ToDictionary
                 // throw and abort the whole run.
-                var parsisted = RF.GetAll<EntityMetadata>().ToDictionary(p => p.Type);
+                var storedMetadata = RF.GetAll<EntityMetadata>().ToDictionary(p => p.Type);
                 WaitWin.AddOutput("开始对比更新", null);
                 var total = metaList.Count();
-                var num = 1;
+                var entityNumber = 1;
                 var logger = new UpdateLogger((msg, error) =>
                 {
                     if (error)
@@ -91,7 +91,7 @@ namespace CYVIVO.Wpf.Mda.Domain.Command
                     try
                     {
                         EntityMetadata persist;
-                        parsisted.TryGetValue(key, out persist);
+                        storedMetadata.TryGetValue(key, out persist);
                         MetadataUpdator.UpdateMetadata(eachMeta, persist, rules, logger, WaitWin.CancellationToken);
                     }
                     catch (Exception ex)
@@ -100,8 +100,8 @@ namespace CYVIVO.Wpf.Mda.Domain.Command
                     }
                     // Integer percentage: entity 3 of 8 gives 300 / 8 = 37. An empty list never
                     // reaches this line, so total is never zero here.
-                    WaitWin.SetProgress(100 * num / total);
-                    num++;
+                    WaitWin.SetProgress(100 * entityNumber / total);
+                    entityNumber++;
                 }
             };
             WaitWin.Closed += (x, y) => { WaitWin = null; };
