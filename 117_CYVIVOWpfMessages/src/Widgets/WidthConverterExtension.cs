@@ -14,10 +14,10 @@ namespace CYVIVO.Wpf.Messages.Widgets
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // A value that cannot be converted falls back to 25, which is then returned as is.
-            var num = value.ConvertTo<double>(width);
-            if (num > width)
-                return num - width;
-            return num;
+            var boundWidth = value.ConvertTo<double>(width);
+            if (boundWidth > width)
+                return boundWidth - width;
+            return boundWidth;
         }
 
         public object ConvertBack(object value, Type targetTypes, object parameter, System.Globalization.CultureInfo culture)
