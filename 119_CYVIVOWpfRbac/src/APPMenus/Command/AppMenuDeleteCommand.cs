@@ -20,8 +20,8 @@ namespace CYVIVO.Wpf.Rbac.APPMenus.Command
             {
                 // A menu with children can never be deleted, even a root, so no child is left
                 // without its parent.
-                bool flag = AppRuntime.Service.Resolve<AppsMenuController>().AppMenuHasChild(appMenu.Id);
-                if (flag)
+                bool hasChildren = AppRuntime.Service.Resolve<AppsMenuController>().AppMenuHasChild(appMenu.Id);
+                if (hasChildren)
                     return false;
                 // 根节点
                 if (appMenu.TreePId == null)
