@@ -13,7 +13,3 @@ namespace DevExpress.Mvvm.UI.Interactivity
         public Type TargetType { get; }
     }
 }
-
-namespace DevExpress.Mvvm.UI
-{
-}
