@@ -147,11 +147,12 @@ namespace CYVIVO.WMS.Portal.Labels
             string no, string packageNo, string strNo, bool isEnableMix, PackingLabel packingLabel,DataRow dr)
         {
             string errorMsg = string.Empty;
-            // Each parent is fetched and checked once per import; later rows for that parent reuse
-            // the cached label and skip the mix-config comparison.
-            if (!dicPackageNo.ContainsKey(packageNo))
+            // Each parent is fetched once per import; later rows for that parent reuse the cached
+            // label, and every row is compared with it under the mix config.
+            PackingLabel curPackingLabel;
+            if (!dicPackageNo.TryGetValue(packageNo, out curPackingLabel))
             {
-                var curPackingLabel =
+                curPackingLabel =
                     AppRuntime.Service.Resolve<PackingLabelExService>().GetPackingLabel(packageNo);
                 if (curPackingLabel == null)
                 {
@@ -159,20 +160,20 @@ namespace CYVIVO.WMS.Portal.Labels
                     AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, errorMsg);
                     return true;
                 }
-                // With mixing disabled, item, extended property, package rule and lot must all
-                // equal the parent's; the row is still cached so later checks run.
-                if (!isEnableMix && packingLabel != null)
-                {
-                    if (packingLabel.ItemId != curPackingLabel.ItemId ||
-                        packingLabel.ItemExtPropName != curPackingLabel.ItemExtPropName
-                        || packingLabel.ItemPackageRuleId != curPackingLabel.ItemPackageRuleId ||
-                        packingLabel.Lot != curPackingLabel.Lot)
-                    {
-                        errorMsg = "当前配置不允许混包：条码{0}".L10nFormat(no);
-                        AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, errorMsg);
-                    }
-                }
                 dicPackageNo.Add(packageNo, curPackingLabel);
+            }
+            // With mixing disabled, item, extended property, package rule and lot must all
+            // equal the parent's; the row still goes on to the later checks.
+            if (!isEnableMix && packingLabel != null)
+            {
+                if (packingLabel.ItemId != curPackingLabel.ItemId ||
+                    packingLabel.ItemExtPropName != curPackingLabel.ItemExtPropName
+                    || packingLabel.ItemPackageRuleId != curPackingLabel.ItemPackageRuleId ||
+                    packingLabel.Lot != curPackingLabel.Lot)
+                {
+                    errorMsg = "当前配置不允许混包：条码{0}".L10nFormat(no);
+                    AppendErrorMsg(dr, ImportDataHandle.MessageColumnName, errorMsg);
+                }
             }
             // A scrapped parent returns before caching, so this block only runs for parents that
             // exist.
