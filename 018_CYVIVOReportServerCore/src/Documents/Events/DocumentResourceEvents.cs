@@ -108,14 +108,16 @@ namespace CYVIVO.ReportServerCore.Documents.Events
         protected override void Invoke(DocumentBase entity, EntitySubmittedEventArgs e)
         {
             // The menu key is the label prefix plus the document name, so renaming a document
-            // makes a new key and leaves the old entry unchanged.
+            // makes a new key; the entry made under the former name is found by the document's
+            // url and takes the new key.
             var moduleKey = "{0}{1}".FormatArgs(DocumentController.ModuleKeyLabel, entity.Name);
             // When no menu entry exists, a new one is created with a fresh id; it is only
             // persisted if the branches below make it dirty.
-            var config = moduleConfigController.GetModuleConfig(moduleKey) ?? CreateModuleConfig(moduleKey);
+            var config = moduleConfigController.GetModuleConfig(moduleKey) ?? GetDocumentModuleConfig(entity) ?? CreateModuleConfig(moduleKey);
 
             if ((e.Action == SubmitAction.Insert || e.Action == SubmitAction.Update))
             {
+                config.Key = moduleKey;
                 config.Platform = Common.Platform.Platform.Web;
                 config.IsInside = false;
                 config.Label = entity.Name;
@@ -133,6 +135,12 @@ namespace CYVIVO.ReportServerCore.Documents.Events
             {
                 RepositoryFactory.Save(config);
             }
+        }
+
+        private Mda.Metadatas.Modules.ModuleConfig GetDocumentModuleConfig(DocumentBase entity)
+        {
+            var customUrl = "http://#domainName#/Modules/Reports/Display/{0}".FormatArgs(entity.Id);
+            return DB.Query<Mda.Metadatas.Modules.ModuleConfig>().Where(p => p.CustomUrl == customUrl).FirstOrDefault();
         }
 
         private Mda.Metadatas.Modules.ModuleConfig CreateModuleConfig(string moduleKey)
