@@ -82,9 +82,9 @@ namespace CYVIVO.SPC.InputDatas
             var stationIds = Query<InspStationInUser>().Where(d => d.UserId == user_id).ToList().Select(d => d.InspectionStationId).ToList();
             // Only enabled data sources are listed.
             var query = Query<ManuallyInputData>().Where(d => d.State == State.Enabled);
-            // A station filter is only built when the user is linked to at least one station.
-            if (stationIds.Count > 0)
-                query.Where(ExpressionEx.CreateContainsExpression<ManuallyInputData>(stationIds, "x", "InspectionStationId"));
+            // Only the data sources of the user's stations are listed, so a user linked to no
+            // station gets none.
+            query.Where(ExpressionEx.CreateContainsExpression<ManuallyInputData>(stationIds, "x", "InspectionStationId"));
 
             // The keyword is matched as a substring of either the code or the name.
             if (!keyword.IsNullOrEmpty())

@@ -187,6 +187,24 @@ namespace CYVIVO.Tests
         }
 
         [Fact]
+        public void A_user_lists_the_data_sources_of_their_own_inspection_stations_and_a_user_of_no_station_none()
+        {
+            PartTables.Migrate(typeof(ManuallyInputData), typeof(InspStationInUser));
+            var station = new InspectionStation { Code = "S" + _tag, InspStation = "站台" + _tag };
+            RF.Save(station);
+            var rule = new ControlChartRule { Code = "R" + _tag, Name = "规则" + _tag, Type = "I-MR", SubGroupSize = 1, SubGroupCount = 25, Mode = GetDataMode.Manual };
+            RF.Save(rule);
+            var data = new ManuallyInputData { Code = "D" + _tag, Name = "数据源" + _tag, Type = MonitorType.Process, ControlChartRuleId = rule.Id, InspectionStationId = station.Id };
+            RF.Save(data);
+            var inspector = new InspStationInUser { UserId = station.Id + 1, InspectionStationId = station.Id };
+            RF.Save(inspector);
+            var inputs = AppRuntime.Service.Resolve<ManuallyInputDataController>();
+
+            Assert.Equal(new[] { data.Id }, inputs.GetListByUser(inspector.UserId, null, _tag).Select(p => p.Id).ToArray());
+            Assert.Empty(inputs.GetListByUser(station.Id + 2, null, _tag));
+        }
+
+        [Fact]
         public void The_default_monitor_item_search_finds_an_item_created_a_month_ago_and_updated_today()
         {
             PartTables.Migrate(typeof(MonitorItem));
