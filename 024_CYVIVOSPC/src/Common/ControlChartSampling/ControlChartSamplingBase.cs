@@ -242,7 +242,7 @@ namespace CYVIVO.SPC.Common.ControlChartSampling
             DateTime date = Convert.ToDateTime(dataRow[groupField.Name]);
 
             // 1970时间
-            long time1970Span = (TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)).Ticks);
+            long time1970Span = (new DateTime(1970, 1, 1).Ticks);
             // 计算当前时间
             long curSeconds = (date.Ticks - time1970Span) / TimeSpan.TicksPerSecond;
             // 按照刻度计算当前时间足

@@ -231,10 +231,10 @@ namespace CYVIVO.SPC.Common.SpcChartHelper
         protected override DateTime GetTimeSlot(int freq, Dictionary<object,object> d, GroupField field, DateTime? end)
         {
             var value = Convert.ToDateTime(d[field.Name]);
-            // Ticks of the Unix epoch in local time. Slots are counted from this origin rather
-            // than from DateTime.MinValue, so slot boundaries fall on whole seconds past local
-            // midnight of 1970-01-01.
-            var timestamp = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)).Ticks;
+            // Ticks of local midnight of 1970-01-01, the same clock as the row times. Slots are
+            // counted from this origin rather than from DateTime.MinValue, so daily slots start at
+            // local midnight.
+            var timestamp = new DateTime(1970, 1, 1).Ticks;
             // Elapsed whole seconds from the local epoch. Integer division by 10000000 ticks drops
             // the sub-second part.
             var dt = (value.Ticks - timestamp) / 10000000;
