@@ -592,9 +592,9 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                 Dictionary<string, double> line = new Dictionary<string, double>();
                 var XQualifiedRateReportCollection = this.ReportViewModel.XQualifiedRateReports;
                 // Sorting before grouping puts the dictionaries, and therefore the chart points,
-                // in date order. Each group holds one InspectionDate value.
+                // in date order. Each group holds one calendar day, whatever its times of day.
                 var grouping = from p in XQualifiedRateReportCollection.OrderBy(p => p.InspectionDate)
-                               group p by p.InspectionDate;
+                               group p by p.InspectionDate.Date;
                 foreach (var item in grouping)
                 {
                     double rate = 0d;
@@ -613,9 +613,9 @@ namespace CYVIVO.Wpf.QMS.Reports.Editors
                     // rate of 0.
                     if (denominator != 0) rate = Math.Round((double)molecule / denominator, 4);
                     DateTime key = item.Key;
-                    passedBar.Add(key.ToString("d/M"), molecule);
-                    inspectedBar.Add(key.ToString("d/M"), denominator);
-                    line.Add(key.ToString("d/M"), rate);
+                    passedBar.Add(key.ToString("d/M/yyyy"), molecule);
+                    inspectedBar.Add(key.ToString("d/M/yyyy"), denominator);
+                    line.Add(key.ToString("d/M/yyyy"), rate);
                 }
                 foreach (var entry in passedBar)
                 {
