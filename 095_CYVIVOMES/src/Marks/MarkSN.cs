@@ -125,6 +125,8 @@ namespace CYVIVO.MES.Marks
             Meta.MapTable("MES_MARK_SN").MapAllProperties();
           Meta.Property(MarkSN.SNProperty).ColumnMeta.HasLength(200);
 			Meta.Property(MarkSN.TaskReportRemarkProperty).ColumnMeta.HasLength(1000);
+            //密码不映射到数据库
+            Meta.Property(MarkSN.PasswordProperty).DontMapColumn();
             Meta.EnablePhantoms();        
         }
     }
