@@ -1028,7 +1028,7 @@ namespace CYVIVO.Rbac.Users
                 }
                 throw new AuthenticationException(AuthenticationErrorCode.PasswordChangeRequired, "签名密码需要修改,请修改签名密码后进行操作".L10N());
             }
-            if (UserPasswordMd5(password) != security.SignPassword && password != security.SignPassword)
+            if (UserPasswordMd5(password) != security.SignPassword)
             {
                 AppRuntime.Logger.Warn("signPwd mismatch, user:" + userCode);
                 security.FailedPwdTimes++;

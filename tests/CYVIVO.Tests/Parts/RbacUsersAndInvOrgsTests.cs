@@ -18,7 +18,7 @@ namespace CYVIVO.Tests
 {
     /// <summary>
     /// 103 的用户与库存组织：已保存的库存组织带着外部ID再次保存；导入库存组织用户（同一组织的第二行已有的用户、带前导零的组织编码）；
-    /// 非管理员按库存组织列出用户；签名密码错误次数超限后签名被锁定；密码策略下不能改成空密码
+    /// 非管理员按库存组织列出用户；签名密码错误次数超限后签名被锁定；以存储的签名密码值签名被拒绝；密码策略下不能改成空密码
     /// </summary>
     [Collection("DataTests")]
     public class RbacUsersAndInvOrgsTests : IDisposable
@@ -148,6 +148,20 @@ namespace CYVIVO.Tests
 
             var locked = Assert.Throws<AuthenticationException>(() => Users.SignCheck(user.Code, "sign" + _key));
             Assert.Equal(AuthenticationErrorCode.UserLocked, locked.ErrorCode);
+        }
+
+        [Fact]
+        public void A_signature_is_refused_with_the_stored_signature_password_value_and_passes_with_the_password()
+        {
+            var user = this.NewUser("");
+            user.EnableSignature = true;
+            RF.Save(user);
+            var security = DB.Query<UserSecurity>().Where(p => p.UserId == user.Id).FirstOrDefault();
+            Users.SaveSignPwd(security, "sign" + _key);
+            var stored = DB.Query<UserSecurity>().Where(p => p.UserId == user.Id).FirstOrDefault().SignPassword;
+
+            Assert.Throws<AuthenticationException>(() => Users.SignCheck(user.Code, stored));
+            Assert.Equal(user.Id, Users.SignCheck(user.Code, "sign" + _key).Id);
         }
 
         [Fact]
