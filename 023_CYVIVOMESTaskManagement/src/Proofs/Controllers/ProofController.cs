@@ -841,7 +841,7 @@ namespace CYVIVO.MES.TaskManagement.Proofs.Controllers
             var config = new ProofRoleChooiseConfig().GetConfig(typeof(ProofTask));
             if (config?.EvaluateRoleId != null)
             {
-                var hasRole = Query<UserInRole>().Where(t => evaluater == t.User.Employee.Name).Select(t => new { ROLE_ID = t.RoleId }).ToList().Select(t => t.RoleId).Contains(config.EvaluateRoleId.Value);
+                var hasRole = Query<UserInRole>().WhereIf(fromOA, t => evaluater == t.User.Employee.Name).WhereIf(!fromOA, t => t.UserId == AppRuntime.Identity.UserId).Select(t => new { ROLE_ID = t.RoleId }).ToList().Select(t => t.RoleId).Contains(config.EvaluateRoleId.Value);
                 if (!hasRole)
                 {
                     throw new ValidationException("当前用户没有权限进行此操作");
