@@ -8,8 +8,8 @@ using CYVIVO.Documents;
 namespace CYVIVO.Common.Attachments
 {
     /// <summary>
-    /// Fetches a file over FTP by first copying it to a local file named fileName, relative to the
-    /// process working directory, then reading it into memory.
+    /// Fetches a file over FTP by first copying it to a local file named by the last part of
+    /// fileName, in the process working directory, then reading it into memory.
     /// </summary>
     public class FtpFileDownloadProvder : IFileDownloadProvder
     {
@@ -90,7 +90,7 @@ namespace CYVIVO.Common.Attachments
                 // in an AggregateException from Wait.
                 Task.Run(() => FtpDownload(filePath, fileName)).Wait();
                 // Same local path that FtpDownload wrote to.
-                var downPath = fileName;
+                var downPath = Path.GetFileName(fileName);
                 var fileInfo = new FileInfo(downPath);
                 byte[] bs;
                 using (FileStream fulestream = fileInfo.Open(FileMode.Open, FileAccess.Read))
@@ -135,7 +135,7 @@ namespace CYVIVO.Common.Attachments
 
             using (FtpClient ftpClient = new FtpClient(ftpClientConfiguration))
             {
-                var downPath = fileName;
+                var downPath = Path.GetFileName(fileName);
                 // A stale local file must go first: the write below uses OpenOrCreate, which
                 // leaves the tail of a longer old file in place.
                 if (File.Exists(downPath))
