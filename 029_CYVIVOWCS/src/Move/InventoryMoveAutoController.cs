@@ -56,6 +56,7 @@ namespace CYVIVO.WCS.Move
             // allocates, creates tasks, updates state and pallets, then issues instructions.
             var inventoryMoveController = AppRuntime.Service.Resolve<InventoryMoveController>();
             var pileController = AppRuntime.Service.Resolve<PileController>();
+            var tasks = new EntityList<TaskManagement>();
             using (var ts = DbAccesserFactory.TransactionScope("WMS", IsolationLevel.Unspecified))
             {
                 //数据重新获取，确保数据是最新的
@@ -96,14 +97,8 @@ namespace CYVIVO.WCS.Move
                     throw new ValidationException("来源库位出库锁或盘点锁已锁，不能审核".L10N());
                 }
 
-                var tasks = new EntityList<TaskManagement>();
                 //创建TaskManagement和StockTrans
                 CreateTasks(inventoryMove, inventoryMoveDtlList, allLocs, tasks);
-                // Tasks are triggered asynchronously and failures are swallowed; the trigger is
-                // sent before the transaction commits, so receivers may briefly miss the new tasks
-                // or see them rolled back if a later step throws.
-                AsyncHelper.InvokeSafe(() => SckRequest.Create().SetBizData(tasks).SetBizCaller(this)
-                    .Send("WMS.WH.Task.Trigger"));
 
                 //修改库存移动单明细为已分配
                 inventoryMoveController.UpdateInventoryMoveState(inventoryMove);
@@ -118,6 +113,11 @@ namespace CYVIVO.WCS.Move
                 // state, allocation and tasks.
                 ts.Complete();
             }
+            // Tasks are triggered asynchronously and failures are swallowed; the trigger is sent
+            // only after the transaction scope has ended, so a step that throws and rolls the tasks
+            // back sends none.
+            AsyncHelper.InvokeSafe(() => SckRequest.Create().SetBizData(tasks).SetBizCaller(this)
+                .Send("WMS.WH.Task.Trigger"));
             return inventoryMove;
         }
         /// <summary>
