@@ -174,7 +174,7 @@ namespace CYVIVO.Tests.RepositoryMapping
 
             var included = RF.Query<MappedBillDetail>().Include(d => d.Bill).FirstOrDefault();
             Assert.True(included.IsRefLoaded(MappedBillDetail.BillProperty));
-            Assert.Throws<ArgumentException>(() => RF.Query<MappedBillDetail>().Include(d => d.Item));
+            Assert.Equal("x", RF.Query<MappedBillDetail>().Include(d => d.Item).FirstOrDefault().Item);
         }
 
         [Fact]

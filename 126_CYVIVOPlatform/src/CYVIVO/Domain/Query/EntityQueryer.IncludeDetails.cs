@@ -11,7 +11,7 @@ namespace CYVIVO.Domain
         /// <summary>查询主表实体的仓库</summary>
         IRepository Repository { get; }
 
-        /// <summary>查询实体时一并加载表达式 p =&gt; p.Xxx 所指的引用实体或子列表</summary>
+        /// <summary>查询实体时一并加载表达式 p =&gt; p.Xxx 所指的引用实体或子列表（一般属性本就随实体查出）</summary>
         IEntityQueryer<T> Include<TProperty>(Expression<Func<T, TProperty>> property);
     }
 
@@ -23,8 +23,10 @@ namespace CYVIVO.Domain
         {
             var name = CYVIVO.MetaModel.EntityMetaTyping.NameOf(property);
             var mp = ManagedPropertyRepository.Find(typeof(T), name);
-            if (!(mp is IRefEntityProperty) && !(mp is IListProperty))
-                throw new ArgumentException("实体 " + typeof(T).FullName + " 的 " + name + " 不是引用实体属性或列表属性，不能一并加载。");
+            if (mp == null)
+                throw new ArgumentException("实体 " + typeof(T).FullName + " 没有托管属性 " + name + "，不能一并加载。");
+            // 一般属性本就随实体查出，无需另行加载
+            if (!(mp is IRefEntityProperty) && !(mp is IListProperty)) return this;
             return this.EagerLoad(mp);
         }
     }
