@@ -30,7 +30,8 @@ namespace CYVIVO.EMS.Fixtures
         [Required, Label("工装型号")]
         public static readonly IRefIdProperty FixtureModelIdProperty = P<FixtureStoreView>.RegisterRefId(e => e.FixtureModelId, ReferenceType.None);
         /// <summary>
-        /// Required because every view row is built from a model; the value equals the row Id.
+        /// Required because every view row is built from a model; a model stored at several
+        /// locations gives one row for each.
         /// </summary>
         public double FixtureModelId { get => (double)GetRefId(FixtureModelIdProperty); set => SetRefId(FixtureModelIdProperty, value); }
 
@@ -107,7 +108,7 @@ namespace CYVIVO.EMS.Fixtures
                 .Select((ea, em, et) =>
                          new
                          {
-                             Id = em.Id,
+                             Id = ea.Id.MIN(),
                              FIXTURE_MODEL_ID = em.Id,
                              FIXTURE_MODEL_CODE = em.Code,
                              FIXTURE_MODEL_NAME = em.Name,
