@@ -28,16 +28,15 @@ namespace CYVIVO.FMEA.FmeaRangePlans
 
         public virtual EntityList<Item> GetFmeaPlanProducts(PagingInfo pagingInfo, string keyword)
         {
-            // The inner join lists an item once for each plan on it, so an item with two plans can
-            // appear twice on a page.
-            var queryer = DB.Query<Item>().Join<FmeaRangePlan>((i, p) => i.Id == p.ItemId);
+            // An item with plans of several FMEA types is listed once.
+            var queryer = DB.Query<Item>().Join<FmeaRangePlan>((i, p) => i.Id == p.ItemId).Distinct();
             if (keyword.IsNotEmpty()) queryer.Where(p => p.Code.Contains(keyword) || p.Name.Contains(keyword));
             return queryer.ToList(pagingInfo, new EagerLoadOptions().LoadWithViewProperty());
         }
 
         public virtual EntityList<Item> GetFmeaExperienceProducts(FmeaType? fmeaType, PagingInfo pagingInfo, string keyword)
         {
-            var queryer = DB.Query<Item>().Join<FmeaExperience>((i, p) => i.Id == p.ItemId);
+            var queryer = DB.Query<Item>().Join<FmeaExperience>((i, p) => i.Id == p.ItemId).Distinct();
             // Null means every type; the filter is on the experience row, not the item.
             if(fmeaType.HasValue) queryer.Where((i, p) => p.FmeaType == fmeaType);
             if (keyword.IsNotEmpty()) queryer.Where(p => p.Code.Contains(keyword) || p.Name.Contains(keyword));

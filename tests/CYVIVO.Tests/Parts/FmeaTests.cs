@@ -95,6 +95,28 @@ namespace CYVIVO.Tests
         }
 
         [Fact]
+        public void A_product_with_plans_of_two_fmea_types_takes_one_place_on_a_page()
+        {
+            var plan = NewPlan();
+            var process = new FmeaStandard { Name = "过程标准" + _tag, FmeaType = FmeaType.PFMEA };
+            RF.Save(process);
+            var second = new FmeaRangePlan { ItemId = plan.ItemId, FmeaStandardId = process.Id, FmeaType = FmeaType.PFMEA };
+            RF.Save(second);
+            var other = new Item { Code = "Q" + _tag, Name = "产品" + _tag, UnitId = plan.Item.UnitId, Type = ItemType.Product };
+            RF.Save(other);
+            var third = new FmeaRangePlan { ItemId = other.Id, FmeaStandardId = plan.FmeaStandardId, FmeaType = FmeaType.DFMEA };
+            RF.Save(third);
+            foreach (var p in new[] { plan, second, third })
+                RF.Save(new CYVIVO.FMEA.Experiences.FmeaExperience { FmeaRangePlanId = p.Id, ItemId = p.ItemId, FmeaType = p.FmeaType.Value });
+            var service = AppRuntime.Service.Resolve<FmeaRangePlanService>();
+
+            // 一页两行：两个产品都在第一页
+            var products = new[] { plan.ItemId, other.Id };
+            Assert.Equal(products, service.GetPlanProducts(new PagingInfo(1, 2), _tag).Cast<Item>().Select(i => i.Id).OrderBy(id => id));
+            Assert.Equal(products, service.GetFmeaExperienceProducts(null, new PagingInfo(1, 2), _tag).Cast<Item>().Select(i => i.Id).OrderBy(id => id));
+        }
+
+        [Fact]
         public void A_failure_moved_to_another_parent_failure_keeps_one_risk_action_under_the_new_parent()
         {
             var system = new DesignFmeaElement { Name = "系统" + _tag };
