@@ -96,9 +96,9 @@ namespace CYVIVO.Elec.MES.Repairs
 				var productId = items.FirstOrDefault(p => p.Code == mainDataItem.ProductCode)?.Id;
 				var customerId = customers.FirstOrDefault(p => p.Code == mainDataItem.CustomerCode)?.Id;
 				var parmaId = AppRuntime.Service.Resolve<ProductRepairController>().GetParamId(productId, customerId);
-				model.RepairParamId = parmaId.Value;
 				try
 				{
+					model.RepairParamId = parmaId.Value;
 					RepositoryFactory.Save(model);
 				}
 				catch (Exception ex)
