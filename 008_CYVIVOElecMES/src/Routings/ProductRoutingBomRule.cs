@@ -104,11 +104,10 @@ namespace CYVIVO.Elec.MES.Routings
             {
                 #region 验证单位用量不能超过产品bom
                 var unitQty = productBomDetail.UnitQty;//产品bom中物料的单位用量
-                // The total leaves this row out, so on an update the current amount is added back;
-                // a new row's amount is never added here.
+                // The total leaves this row out, so the current amount is added back, for a new row
+                // as for an update.
                 var toltalUnitQty = AppRuntime.Service.Resolve<ElecRoutingController>().GetRountingBomUnitQty(prb.ProductRoutingVersionId, prb.MaterialId, prb.Id);//工序bom中的物料的总用量合，排除自身
-                if (prb.Id > 0)
-                    toltalUnitQty += prb.Amount;
+                toltalUnitQty += prb.Amount;
 
                 // Example: with a BOM unit quantity of 2 and other rows summing 1.5, an amount of
                 // 0.5 passes and 0.6 fails.

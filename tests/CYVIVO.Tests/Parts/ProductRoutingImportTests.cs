@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using CYVIVO.Common.ImportHelper;
 using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
 using CYVIVO.Elec.MES.Routings;
 using CYVIVO.Elec.MES.Routings.ImportRoutings;
 using CYVIVO.Items;
@@ -23,7 +25,7 @@ namespace CYVIVO.Tests
 
         public ProductRoutingImportTests()
         {
-            PartTables.Migrate(typeof(Routing), typeof(RoutingVersion), typeof(ProductRoutingVersion), typeof(ProductRoutingBom),
+            PartTables.Migrate(typeof(Routing), typeof(RoutingVersion), typeof(ProductRoutingVersion), typeof(ProductRoutingBom), typeof(ProductRoutingBomImportRecord), typeof(ProductBomDetail), typeof(ProductBomDetailPropertyValue), typeof(ProductBomDetailAlternative), typeof(CYVIVO.Elec.Core.ProductBoms.ProductBomDeck), typeof(CYVIVO.Tech.Processs.Process), typeof(CYVIVO.Tech.Routings.RoutingProcess), typeof(CYVIVO.Tech.Processs.WorkStep),
                 // 保存物料时其他部件的提交处理写入的表
                 typeof(CYVIVO.Elec.Core.Electronics.ItemElectronics), typeof(CYVIVO.Elec.Core.Items.PcbItemProperty), typeof(ItemStorage), typeof(ItemStockData), typeof(CYVIVO.WMS.ItemBatchProgram));
         }
@@ -78,6 +80,26 @@ namespace CYVIVO.Tests
             var result = Import(new[] { "NO" + _tag, "R1" + _tag, "V1", "" }, new[] { product.Code, "R1" + _tag, "V1", "" });
 
             Assert.Contains("已经存在", result.Rows[1][ImportDataHandle.MessageColumnName].ToString());
+        }
+
+        [Fact]
+        public void A_new_process_bom_row_over_the_product_bom_unit_quantity_is_refused()
+        {
+            var product = NewProduct();
+            var material = new Item { Code = "M" + _tag, Name = "物料" + _tag, UnitId = product.UnitId, Type = ItemType.RawMaterial };
+            RF.Save(material);
+            var bom = new ProductBom { Code = "BOM" + _tag, ProductId = product.Id };
+            RF.Save(bom);
+            RF.Save(new ProductBomDetail { ProductBomId = bom.Id, ItemId = material.Id, UnitId = product.UnitId, UnitQty = 2 });
+            var rv = NewRoutingVersion("R1" + _tag, "V1");
+            var version = new ProductRoutingVersion { ProductId = product.Id, RoutingId = rv.RoutingId, RoutingVersionId = rv.Id };
+            RF.Save(version);
+            var process = new CYVIVO.Tech.Processs.Process { Code = "P" + _tag, Name = "工序" + _tag };
+            RF.Save(process);
+
+            var row = new ProductRoutingBom { ProductRoutingVersionId = version.Id, MaterialId = material.Id, ProcessId = process.Id, Amount = 3 };
+            var refused = Assert.Throws<ValidationException>(() => AppRuntime.Service.Resolve<ElecRoutingController>().SaveProductRoutingBom(new List<ProductRoutingBom> { row }, new List<ProductRoutingBomImportRecord>()));
+            Assert.Contains("超过了产品bom", refused.Message);
         }
     }
 }
