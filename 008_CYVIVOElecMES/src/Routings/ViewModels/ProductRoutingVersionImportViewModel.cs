@@ -91,12 +91,12 @@ namespace CYVIVO.Elec.MES.Routings.ViewModels
         public static readonly IRefIdProperty ProductCodeProperty = P<ProductRoutingVersion>.RegisterRefId(e => e.Product.Code, ReferenceType.Normal);
 
         /// <summary>
-        /// Unboxed to double like the id properties, so any stored code must be a boxed double or
-        /// the getter throws.
+        /// The product's code text, read with a string cast like the other names, so an unset code
+        /// reads as null.
         /// </summary>
-        public double ProductCode
+        public string ProductCode
         {
-            get { return (double)GetProperty(ProductCodeProperty); }
+            get { return (string)GetProperty(ProductCodeProperty); }
             set { this.SetProperty(ProductCodeProperty, value); }
         }
 
