@@ -61,9 +61,8 @@ namespace CYVIVO.IQC.IqcBills
         /// </summary>
         public Double IqcBillId
         {
-            // Stored as a nullable reference but exposed as non-nullable, so reading it while no
-            // bill is set fails on the cast instead of returning null.
-            get { return (double)GetRefNullableId(IqcBillIdProperty); }
+            // Reads 0 while no bill is set yet.
+            get { return (double)GetRefId(IqcBillIdProperty); }
             set { SetRefNullableId(IqcBillIdProperty, value); }
         }
 
