@@ -111,15 +111,14 @@ namespace CYVIVO.WMS.Common
             // Route data is rebuilt only when the chosen package sits in a max-deep slot and no
             // other candidate package shares its location, so emptying that location changes what
             // is reachable next on the route.
-            if (returnKeyValue.Value.IsMaxDeep && !(pkgItemCountDic.Any(a => a.Value.LocId == returnKeyValue.Value.LocId && a.Key != returnKeyValue.Key)))
+            if (returnKeyValue.Value != null && returnKeyValue.Value.IsMaxDeep && !(pkgItemCountDic.Any(a => a.Value.LocId == returnKeyValue.Value.LocId && a.Key != returnKeyValue.Key)))
             {
                 packingAssignData.RouteList = AppRuntime.Service.Resolve<WarehouseController>().GetNewRoutList(packingAssignData.RouteList, returnKeyValue.Value.RouteNo);
                 packingAssignData.LocSortData = AppRuntime.Service.Resolve<WarehouseController>().PackassignGetStorageLocation(packingAssignData.Locs, packingAssignData.RouteList);
             }
 
             // When no candidate exists the returned pair is default, with a null Key and null
-            // Value; the IsMaxDeep check above dereferences Value, so callers must supply at least
-            // one package with a routed location.
+            // Value; the route data is then left as it is.
             return returnKeyValue;
         }
 
