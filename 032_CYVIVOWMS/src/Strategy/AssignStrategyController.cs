@@ -1407,8 +1407,9 @@ namespace CYVIVO.WMS.Strategy
                             }
 
                             SetActualyUseQty(p, assignOnhandList);
-                            // Returns at once with the result from the first line that succeeds.
-                            return assignOnhandList;
+                            // Once a detail succeeds the remaining independent details are not
+                            // tried, and allocation goes on with the next line.
+                            break;
                         }
                     }
                 }

@@ -13,9 +13,11 @@ using CYVIVO.Items;
 using CYVIVO.Packages;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Warehouses;
+using CYVIVO.WMS;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Receipt.Interfaces;
 using CYVIVO.WMS.Shipment;
+using CYVIVO.WMS.Strategy;
 using Xunit;
 
 namespace CYVIVO.Tests
@@ -137,6 +139,32 @@ namespace CYVIVO.Tests
             Assert.Equal(ShippingOrderState.Delivery, RF.GetById<ShippingOrder>(so.Id).OrderState);
             Assert.Equal(4, OnhandAt(_shelf));
             Assert.Equal(0, OnhandAt(pickTo));
+        }
+
+        [Fact]
+        public void Every_line_of_an_independent_package_rule_gets_stock_from_the_shelf()
+        {
+            ReceiveAndPutAway("ASN" + _key, 10);
+            var packing = Saved(new PackingUnit { Code = "P" + _key, Name = "P" + _key, IsMasterUnit = true });
+            var package = new ItemPackageRule { Code = "P" + _key, Name = "P" + _key, IsDefault = true, ItemId = _item.Id };
+            package.ItemPackageRuleDetailList.Add(new ItemPackageRuleDetail { PackageUnitId = packing.Id, Qty = 1, LevelQty = 1, IsMasterUnit = true });
+            RF.Save(package);
+            var assignRule = new AssignRule { Code = "AR" + _key, Name = "AR" + _key };
+            assignRule.AssignRuleDetailList.Add(new AssignRuleDetail { LineNo = "1", AssignBase = AssignBase.Package, Sort1 = AssignSortType.NonAreaAutomated });
+            RF.Save(assignRule);
+            var turnOver = Saved(new TurnOverRule { Code = "TR" + _key, Name = "TR" + _key });
+            var lines = Enumerable.Range(0, 2).Select(_ => new AssignParam { ItemId = _item.Id, WarehouseId = _warehouse.Id, OrderType = OrderType.SO, Qty = 4, AssignRuleId = assignRule.Id, TurnOverRuleId = turnOver.Id }).ToList();
+
+            AppRuntime.Service.Resolve<AssignStrategyController>().GetAssignOnhands(lines, new Dictionary<double, decimal>());
+
+            Assert.NotEmpty(lines[1].OnhandUseData);
+        }
+            var dtl = new OnShelvesRuleDetail { WarehouseId = _warehouse.Id, Strategy = StrategyType.均分巷道, SceneType = SceneType.备货 };
+            var param = new OnShelvesParam { Warehouse = _warehouse, Item = _item, ItemExtViewData = new ItemExtViewData { ItemId = _item.Id }, RouteFromAddr = "Dock" };
+
+            var loc = AppRuntime.Service.Resolve<ValidateStrategyService>().ValidateASRSTargetLoc(locs, dtl, param);
+
+            Assert.Equal(locs[1].Id, loc.Id);
         }
     }
 }
