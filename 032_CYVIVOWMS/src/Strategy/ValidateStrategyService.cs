@@ -78,10 +78,10 @@ namespace CYVIVO.WMS.Strategy
 
 
 			StorageLocation storageLoc;
-			// For the three equal-split strategy types the first fitting location is returned
-			// directly. Every other strategy goes through the Redis routeway rotation in
-			// SharingRoutewayLocs.
-			if (dtl.Strategy == StrategyType.均分巷道 || dtl.Strategy == StrategyType.均分巷道手持 || dtl.Strategy == StrategyType.均分巷道设备)
+			// The three equal-split strategy types go through the Redis routeway rotation in
+			// SharingRoutewayLocs. For every other strategy the first fitting location is
+			// returned directly.
+			if (dtl.Strategy != StrategyType.均分巷道 && dtl.Strategy != StrategyType.均分巷道手持 && dtl.Strategy != StrategyType.均分巷道设备)
 			{
 				storageLoc = fitLocs.FirstOrDefault();
 			}

@@ -9,11 +9,13 @@ using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.Strategy;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Transactions;
+using CYVIVO.Invertory.Strategy;
 using CYVIVO.Items;
 using CYVIVO.Packages;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Warehouses;
 using CYVIVO.WMS;
+using CYVIVO.WMS.Common.Datas;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Receipt.Interfaces;
 using CYVIVO.WMS.Shipment;
@@ -159,6 +161,17 @@ namespace CYVIVO.Tests
 
             Assert.NotEmpty(lines[1].OnhandUseData);
         }
+
+        [Fact]
+        public void An_equal_split_put_away_starts_on_the_first_routeway_in_turn()
+        {
+            // 库位按巷道 2、1 的顺序给出；均分巷道从巷道 1 开始轮换
+            var locs = new EntityList<StorageLocation>();
+            foreach (var number in new[] { 2, 1 })
+            {
+                var lane = Saved(new Routeway { Code = "RW" + number + _key, Name = "RW" + number + _key, RoutewayNumber = number, WarehouseId = _warehouse.Id, AreaId = _shelf.AreaId });
+                locs.Add(Saved(new StorageLocation { Code = "L" + number + _key, Name = "L" + number + _key, WarehouseId = _warehouse.Id, AreaId = _shelf.AreaId, RoutewayId = lane.Id, IsMaxDepth = true }));
+            }
             var dtl = new OnShelvesRuleDetail { WarehouseId = _warehouse.Id, Strategy = StrategyType.均分巷道, SceneType = SceneType.备货 };
             var param = new OnShelvesParam { Warehouse = _warehouse, Item = _item, ItemExtViewData = new ItemExtViewData { ItemId = _item.Id }, RouteFromAddr = "Dock" };
 
