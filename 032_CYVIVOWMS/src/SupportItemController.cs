@@ -90,6 +90,8 @@ namespace CYVIVO.WMS
                     query.Join<CYVIVO.Items.Item>((a, i) => (a.ItemId == i.Id || a.LinkItemId == i.Id))
                         .Join<CYVIVO.Items.Item, CYVIVO.Resources.Employees.Employee>((c, d) => c.ItemManagerId == d.Id && d.Name.Contains("%" + criteria.ItemManagerName + "%"));
                 }
+                // A pairing whose item and linked item both match is returned once.
+                query.Distinct();
             }
             // Sorting and paging come from the criteria.
             query.OrderBy(criteria.OrderInfoList);
