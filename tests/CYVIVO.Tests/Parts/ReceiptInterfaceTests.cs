@@ -3,18 +3,26 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using CYVIVO.Common.ImportHelper;
+using CYVIVO.Common.Configs;
 using CYVIVO.Core.Enums;
+using CYVIVO.Core.SynchronousUploadConfigs;
 using CYVIVO.Data.DbMigration;
 using CYVIVO.DataPortal;
 using CYVIVO.Domain;
+using CYVIVO.EventMessages.ErpUpdaLoad;
+using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.Inventory.Task;
+using CYVIVO.Inventory.Transactions;
 using CYVIVO.Items;
 using CYVIVO.Packages;
 using CYVIVO.Packages.Packages;
+using CYVIVO.Warehouses;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Receipt.ImportHandles;
 using CYVIVO.WMS.Receipt.Interfaces;
+using CYVIVO.WMS.Receipt.Receipt.Data;
+using CYVIVO.WMS.Receipt.Receipt.Service;
 using Xunit;
 
 namespace CYVIVO.Tests
@@ -155,6 +163,60 @@ namespace CYVIVO.Tests
             var lines = RF.GetById<Asn>(asn.Id).AsnDetailList.ToDictionary(p => p.LineNo, p => p.Id);
             Assert.Equal(lines["1"], RF.GetById<PackingLabelEx>(labels[0].Id).SourceId);
             Assert.Equal(lines["2"], RF.GetById<PackingLabelEx>(labels[1].Id).SourceId);
+        }
+
+        /// <summary>
+        /// 记下发往ERP的请求，ERP回复失败（不再往下推进）
+        /// </summary>
+        private class Erp : CYVIVO.ERPInterface.K3.Controller.UpLoadController
+        {
+            public readonly List<object> Sent = new List<object>();
+
+            public override ErpUpLoadResult ErpUpload<T>(string FromId, int cloudTypeIndex, UploadLog uploadLog, T upLoadParam)
+            {
+                Sent.Add(upLoadParam);
+                return new ErpUpLoadResult { ResponseStr = "{\"Result\":{\"ResponseStatus\":{\"IsSuccess\":false,\"Errors\":[{\"Message\":\"no\"}]}}}" };
+            }
+        }
+
+        /// <summary>
+        /// 一张本系统来源与一张ERP来源的通知单（各一行已上架）一起上传ERP
+        /// </summary>
+        private void UploadWithAnErpNotice(Erp erp, OrderType orderType, AsnSource own)
+        {
+            var item = NewItem();
+            var transaction = new Transaction { Code = "T" + _key, Name = "T" + _key };
+            RF.Save(transaction);
+            var erpWarehouse = new ErpWarehouse { Code = "E" + _key, Name = "E" + _key };
+            RF.Save(erpWarehouse);
+            var asns = new[] { own, AsnSource.ErpWay }.Select(source =>
+            {
+                var fromErp = source == AsnSource.ErpWay;
+                var asn = new Asn { No = "UP" + source + _key, OrderType = orderType, AsnSource = source, TransactionId = transaction.Id, WarehouseId = _warehouseId, ErpKey = fromErp ? "K" + _key : null };
+                asn.AsnDetailList.Add(new AsnDetail { LineNo = "1", ItemId = item.Id, Lot = "L" + _key, ExpectQty = 1, ActualQty = 1, ItemPackQty = 1, AsnState = AsnState.Grounding, ToErpWarehouseId = erpWarehouse.Id, SourceKey = fromErp ? "1" : null });
+                RF.Save(asn);
+                return RF.GetById<Asn>(asn.Id);
+            }).ToList();
+            AppRuntime.Service.Register<IErpUpload>(erp);
+            AppRuntime.Location.IsTest = true;
+            ConfigService.Mock = c => c is SynchronousUploadConfig ? new IsUpLoadlConfigValue { IsUpLoad = true } : null;
+            try { AppRuntime.Service.Resolve<AsnServiceUploadController>().UploadExternalSystem(asns, orderType, 0); }
+            finally
+            {
+                ConfigService.Mock = null;
+                AppRuntime.Location.IsTest = false;
+                AppRuntime.Service.Register<IErpUpload, CYVIVO.ERPInterface.K3.Controller.UpLoadController>();
+            }
+        }
+
+        [Fact]
+        public void An_other_inbound_upload_saves_only_the_erp_sourced_notice_back_to_the_erp()
+        {
+            var erp = new Erp();
+            UploadWithAnErpNotice(erp, OrderType.OtherInBound, AsnSource.Internal);
+
+            // 内部单在ERP新建一次，ERP来源单保存回ERP一次
+            Assert.Equal(new[] { typeof(UpLoadParam<MisAsnCreateParam>), typeof(UpLoadParam<MisAsnSaveParam>) }, erp.Sent.Select(p => p.GetType()).ToArray());
         }
     }
 }

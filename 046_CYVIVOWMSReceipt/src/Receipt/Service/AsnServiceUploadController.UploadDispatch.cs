@@ -95,7 +95,7 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
                     if (otherInBoundReveiveAsn.Any())
                         UploadPcOtherIn(cloudType, otherInBoundReveiveAsn, ErpBatchId);
                     if (otherInBoundErpAsn.Any())
-                        UploadOtherInErpWays(new List<Asn>(OtherInBoundList), ErpBatchId);
+                        UploadOtherInErpWays(new List<Asn>(otherInBoundErpAsn), ErpBatchId);
                     break;
                 case OrderType.MaterialReturn:
                     var myValues3 = values as List<Asn>;
