@@ -9,6 +9,7 @@ using CYVIVO.Core.SynchronousUploadConfigs;
 using CYVIVO.Data.DbMigration;
 using CYVIVO.DataPortal;
 using CYVIVO.Domain;
+using CYVIVO.Domain.Validation;
 using CYVIVO.EventMessages.ErpUpdaLoad;
 using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.Inventory.Task;
@@ -217,6 +218,16 @@ namespace CYVIVO.Tests
 
             // 内部单在ERP新建一次，ERP来源单保存回ERP一次
             Assert.Equal(new[] { typeof(UpLoadParam<MisAsnCreateParam>), typeof(UpLoadParam<MisAsnSaveParam>) }, erp.Sent.Select(p => p.GetType()).ToArray());
+        }
+
+        [Fact]
+        public void A_refused_finished_goods_push_deletes_no_bill_of_an_erp_sourced_notice()
+        {
+            var erp = new Erp();
+            Assert.Throws<ValidationException>(() => UploadWithAnErpNotice(erp, OrderType.MakeOrder, AsnSource.MesWay));
+
+            // 生产入库下推被拒：只清理本系统来源单据的ERP单，不删ERP来源单据的单
+            Assert.DoesNotContain("K" + _key, Assert.Single(erp.Sent.OfType<DeleteParam>()).Ids);
         }
     }
 }

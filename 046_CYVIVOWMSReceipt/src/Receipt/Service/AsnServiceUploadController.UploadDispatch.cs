@@ -114,9 +114,7 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
                         UploadFinishedErpWays(cloudType, MakeOrderErpAsn, isCreateMessage, ErpBatchId);
                     if (MakeOrderReveiveAsn.Any())
                     {
-                        // The whole input list is passed here, not only the internal and MES
-                        // subset.
-                        FinishedINSTOCKPush(cloudType, materialValues, ErpBatchId);
+                        FinishedINSTOCKPush(cloudType, MakeOrderReveiveAsn, ErpBatchId);
                     }
                     break;
                 case OrderType.ErpOutMaterialReturn:
