@@ -166,6 +166,26 @@ namespace CYVIVO.Tests
             Assert.Equal(lines["2"], RF.GetById<PackingLabelEx>(labels[1].Id).SourceId);
         }
 
+        [Fact]
+        public void A_sales_return_entry_of_two_lines_carries_the_serials_of_both_lines()
+        {
+            var item = NewItem();
+            var stock = AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(item.Id);
+            stock.IsSnManage = true;
+            RF.Save(stock);
+            var asn = new Asn { No = "SR" + _key, OrderType = OrderType.SaleReturn, WarehouseId = _warehouseId };
+            foreach (var lineNo in new[] { "1", "2" })
+                asn.AsnDetailList.Add(new AsnDetail { LineNo = lineNo, ItemId = item.Id, Lot = "L" + _key, ExpectQty = 1, ActualQty = 1, ItemPackQty = 1, SourceKey = "7" });
+            RF.Save(asn);
+            var lines = asn.AsnDetailList.ToList();
+            var sns = lines.ToDictionary(p => p.Id, p => new List<AsnSn> { new AsnSn { AsnDetailId = p.Id, SN = "S" + p.LineNo + _key } });
+
+            var save = AppRuntime.Service.Resolve<AsnServiceUploadController>().CreateReturnStockAsnSaveParam(asn, lines, sns).Model;
+
+            var entry = Assert.Single(save.FEntity);
+            Assert.Equal((2m, 2), (entry.FQty, entry.FSerialSubEntity.Count));
+        }
+
         /// <summary>
         /// 记下发往ERP的请求，ERP回复失败（不再往下推进）
         /// </summary>

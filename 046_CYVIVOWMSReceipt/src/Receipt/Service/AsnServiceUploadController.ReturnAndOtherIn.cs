@@ -82,9 +82,9 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
                 var isSnDtl = CheckItemIsSnManage(dtl.ItemId);
                 if (isSnDtl)
                 {
-                    // Only serials recorded against the group's first line are sent. Serials on
-                    // other lines with the same SourceKey are not included.
-                    if (snDic.TryGetValue(dtl.Id, out var sns))
+                    // The serials recorded against every line of the group are sent.
+                    foreach (var line in item.Value)
+                    if (snDic.TryGetValue(line.Id, out var sns))
                     {
                         foreach (var sn in sns)
                         {

@@ -298,7 +298,7 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
 
         /// <summary>
         /// Same grouping as the sales return save. Details are merged by SourceKey, quantities are
-        /// summed with null as 0, and serial numbers come from the first detail of each group.
+        /// summed with null as 0, and serial numbers come from every detail of each group.
         /// </summary>
         public virtual UpLoadParam<MisAsnSaveParam> CreateMisAsnSaveParam(Asn asn, List<AsnDetail> dtlList, Dictionary<double, List<AsnSn>> snDic)
         {
@@ -314,7 +314,8 @@ namespace CYVIVO.WMS.Receipt.Receipt.Service
                 detailParam.FLOT = new Number { FNumber = firstItem.LotAtt04 };
                 detailParam.FSTOCKID = new Number { FNumber = firstItem.ToErpWarehouseCode == null ? "" : firstItem.ToErpWarehouseCode };
                 List<BaseSerialSubEntity> FSerialSubEntity = new List<BaseSerialSubEntity>();
-                if (CheckItemIsSnManage(firstItem.ItemId) && snDic.TryGetValue(firstItem.Id, out var sns))
+                foreach (var line in detail.Value)
+                if (CheckItemIsSnManage(firstItem.ItemId) && snDic.TryGetValue(line.Id, out var sns))
                 {
                     foreach (var sn in sns)
                     {
