@@ -45,9 +45,10 @@ namespace CYVIVO.WMS.Receipt
             {
                 var packingLabel = new PackingLabelEx();
                 var labelDataExit = labelDatasDic.ContainsKey(rel.PackageNo);
-                // An Id is generated only for labels not collected yet. A collected label is
-                // written back through UpdateLabelFromMes and is not added to the returned list.
-                if (!labelDataExit) { packingLabel.GenerateId(); }
+                // An Id is generated only for labels not collected yet. A collected label keeps its
+                // stored Id, is written back through UpdateLabelFromMes and is not added to the
+                // returned list.
+                if (!labelDataExit) { packingLabel.GenerateId(); } else { packingLabel.Id = labelDatasDic[rel.PackageNo].Id; }
                 packingLabel.RootId = packingLabel.Id;
 
                 packingLabel.AsnCreateTime = asnDtl.CreateDate;
@@ -89,7 +90,7 @@ namespace CYVIVO.WMS.Receipt
             {
                 var packingLabel = new PackingLabelEx();
                 var labelDataExit = labelDatasDic.ContainsKey(rel.PackageNo);
-                if (!labelDataExit) { packingLabel.GenerateId(); }
+                if (!labelDataExit) { packingLabel.GenerateId(); } else { packingLabel.Id = labelDatasDic[rel.PackageNo].Id; }
 
                 string topNo = string.Empty;
                 // Walks ParentNo links upward to the package whose relation has no parent. For

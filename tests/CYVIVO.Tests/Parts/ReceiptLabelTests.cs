@@ -104,5 +104,29 @@ namespace CYVIVO.Tests
 
             Assert.Null(RF.GetById<PackingLabelEx>(label.Id));
         }
+
+        [Fact]
+        public void A_collected_top_package_is_written_back_to_its_stored_label()
+        {
+            var unit = new PackingUnit { Code = "PK" + _key, Name = "PK" + _key, IsMasterUnit = true };
+            RF.Save(unit);
+            var rule = new ItemPackageRule { Code = "R" + _key, Name = "R" + _key, ItemId = 1, IsDefault = true };
+            rule.ItemPackageRuleDetailList.Add(new ItemPackageRuleDetail { PackageUnitId = unit.Id, Qty = 1, LevelQty = 1, IsMasterUnit = true });
+            RF.Save(rule);
+            var asn = new Asn { No = "PK" + _key, AsnState = AsnState.Audit };
+            var dtl = new AsnDetail { LineNo = "1", ItemId = 1, Lot = "LotDefault", ExpectQty = 5, ItemPackQty = 1, ItemPackageRuleId = rule.Id };
+            asn.AsnDetailList.Add(dtl);
+            RF.Save(asn);
+            var box = new PackingLabelEx { No = "BX" + _key, PackingTypeId = unit.Id, Qty = 0 };
+            RF.Save(box);
+
+            // 已采集过的顶层箱：按关系写回它原有的标签
+            AppRuntime.Service.Resolve<AsnController>().UpdatePcbPackingLabel(RF.GetById<AsnDetail>(dtl.Id),
+                new List<CYVIVO.WMS.Labels.LabelCollectData> { new CYVIVO.WMS.Labels.LabelCollectData { Id = box.Id, No = box.No } },
+                new List<PackingRelation> { new PackingRelation { PackageNo = box.No, PackageUnitId = unit.Id, ItemQty = 5 } }, new List<CYVIVO.Packages.ItemLabels.ItemLabel>());
+
+            var stored = RF.GetById<PackingLabelEx>(box.Id);
+            Assert.Equal((5m, (double?)dtl.Id), (stored.Qty, stored.SourceId));
+        }
     }
 }
