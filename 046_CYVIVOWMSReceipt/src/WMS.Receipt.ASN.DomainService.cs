@@ -247,7 +247,7 @@ namespace CYVIVO.WMS.Receipt
                     // to cancel. Expected 100 with 80 received cancels 20.
                     sumCancelQty = sumExpiryQty - sumActualQty;
                     sumPassQty = asnDetails.Where(q => q.ItemId == deliveryDtl.ItemId && q.ItemExtPropName == deliveryDtl.ItemExtPropName && q.DeliveryLineNo == deliveryDtl.LineNo).Sum(q => q.QualifiedQty.GetValueOrDefault());//行合格数量合计(接收数量)
-                    sumFailQty = asnDetails.Where(q => q.ItemId == deliveryDtl.ItemId && q.ItemExtPropName == deliveryDtl.ItemExtPropName && q.DeliveryLineNo == deliveryDtl.LineNo).Sum(q => q.QualifiedQty.GetValueOrDefault());
+                    sumFailQty = asnDetails.Where(q => q.ItemId == deliveryDtl.ItemId && q.ItemExtPropName == deliveryDtl.ItemExtPropName && q.DeliveryLineNo == deliveryDtl.LineNo).Sum(q => q.UnQualifiedQty.GetValueOrDefault());
                     sumGroundingQty = asnDetails.Where(q => q.ItemId == deliveryDtl.ItemId && q.ItemExtPropName == deliveryDtl.ItemExtPropName && q.DeliveryLineNo == deliveryDtl.LineNo).Sum(q => q.GroundingQty);//行上架数量合计,可能部分上架
                 }
                 else

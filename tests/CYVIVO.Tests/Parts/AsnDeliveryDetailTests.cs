@@ -89,5 +89,21 @@ namespace CYVIVO.Tests
             var lines = RF.GetById<Asn>(asn.Id).AsnDeliveryDetailList.OrderBy(p => p.LineNo).ToList();
             Assert.Equal(new decimal?[] { 3, 0 }, lines.Select(p => (decimal?)(p.GroupQty ?? 0)).ToArray());
         }
+
+        [Fact]
+        public void Updating_delivery_lines_books_the_unqualified_quantity_as_failed()
+        {
+            var item = NewItem();
+            var asn = new Asn { No = "FQ" + _key, AsnState = AsnState.Save };
+            asn.AsnDetailList.Add(new AsnDetail { LineNo = "1", ItemId = item.Id, Lot = "LotDefault", ExpectQty = 10, ActualQty = 10, QualifiedQty = 4, UnQualifiedQty = 2, ItemPackQty = 1, DeliveryLineNo = "1" });
+            RF.Save(asn);
+            var line = new AsnDeliveryDetail { AsnId = asn.Id, LineNo = "1", ItemId = item.Id, ExpectQty = 10, PassQty = 0, FailQty = 0 };
+            RF.Save(line);
+
+            // 实收 10，合格 4、不合格 2（其余待检）：送货行不合格为 2
+            AppRuntime.Service.Resolve<AsnService>().UpdateAsnDeliveryDetailData(new EntityList<AsnDeliveryDetail> { line }, RF.GetById<Asn>(asn.Id).AsnDetailList.ToList());
+            line = RF.GetById<AsnDeliveryDetail>(line.Id);
+            Assert.Equal((10m, 4m, 2m), (line.ReceiveQty, line.PassQty ?? 0, line.FailQty ?? 0));
+        }
     }
 }
