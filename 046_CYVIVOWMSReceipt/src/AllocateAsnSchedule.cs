@@ -30,11 +30,11 @@ namespace CYVIVO.WMS.Receipt
             set { this.SetRefNullableId(AsnIdProperty, value); }
         }
         /// <summary>
-        /// The parent reference is typed as OutRetAsn rather than AllocateAsn.
+        /// The parent transfer-receipt ASN.
         /// </summary>
-        public static readonly RefEntityProperty<OutRetAsn> AsnProperty
+        public static readonly RefEntityProperty<AllocateAsn> AsnProperty
                 = P<AllocateAsnSchedule>.RegisterRef(e => e.Asn, AsnIdProperty);
-        public OutRetAsn Asn
+        public AllocateAsn Asn
         {
             get { return this.GetRefEntity(AsnProperty); }
             set { this.SetRefEntity(AsnProperty, value); }

@@ -53,6 +53,17 @@ namespace CYVIVO.Tests
         }
 
         [Fact]
+        public void An_allocate_notice_keeps_its_appointments_with_its_preparation_progress()
+        {
+            var asn = new AllocateAsn { No = "AP" + _key, AsnState = AsnState.Save, PrepareState = GoodsPrepareState.Audit };
+            asn.AsnScheduleList.Add(new AllocateAsnSchedule { Driver = "D" + _key });
+            RF.Save(asn);
+
+            var schedule = Assert.Single(RF.GetById<AllocateAsn>(asn.Id).AsnScheduleList);
+            Assert.Equal(((double?)asn.Id, GoodsPrepareState.Audit), (schedule.AsnId, schedule.AsnPrepareState));
+        }
+
+        [Fact]
         public void Delivery_lines_from_a_shipping_detail_are_numbered_after_the_highest_and_an_edit_may_lower_its_quantity()
         {
             var item = NewItem();
