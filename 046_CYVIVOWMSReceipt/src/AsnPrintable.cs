@@ -268,6 +268,33 @@ namespace CYVIVO.WMS.Receipt
                     ToErpWarehouseName + this.Separator
                 ;
             }
+            if (data is AsnDisk)
+            {
+                var entity = data as AsnDisk;
+                value +=
+                    entity.Item?.Code + this.Separator +
+                    entity.Item?.Name + this.Separator +
+                    entity.Item?.Description + this.Separator +
+                    entity.Item?.SpecificationModel + this.Separator +
+                    entity.Item?.Unit?.Code + this.Separator +
+                    entity.AdviseStorageLocation?.Code + this.Separator +
+                    entity.AdviseStorageLocation?.Name + this.Separator +
+                    entity.PlanStorageLocation?.Code + this.Separator +
+                    entity.PlanStorageLocation?.Name + this.Separator +
+                    entity.GroundingStorageLocation?.Code + this.Separator +
+                    entity.GroundingStorageLocation?.Name + this.Separator
+                ;
+            }
+            if (data is AsnSchedule)
+            {
+                var entity = data as AsnSchedule;
+                value +=
+                    entity.WhDeliveryAddress + this.Separator +
+                    entity.WhCompany + this.Separator +
+                    entity.WhContact + this.Separator +
+                    entity.WhContactNumber + this.Separator
+                ;
+            }
             if (data is AsnDeliveryDetail)
             {
                 var entity = data as AsnDeliveryDetail;

@@ -36,5 +36,18 @@ namespace CYVIVO.Tests
             ctl.AuditPtAsn(new List<double> { asn.Id });
             Assert.Equal(GoodsPrepareState.Audit, RF.GetById<Asn>(asn.Id).PrepareState);
         }
+
+        [Fact]
+        public void A_printed_appointment_row_fills_its_warehouse_contact_column()
+        {
+            var asn = new Asn { No = "PR-" + Guid.NewGuid().ToString("N").Substring(0, 8), PrepareState = GoodsPrepareState.Save };
+            asn.AsnScheduleList.Add(new AsnSchedule { WhDeliveryAddress = "Dock 1", WhCompany = "Main", WhContact = "Lee", WhContactNumber = "010-1234567" });
+            RF.Save(asn);
+            var printable = new AsnPrintable();
+
+            var names = printable.GetPropertys(typeof(AsnSchedule)).ToList();
+            var values = printable.ConverterData(RF.GetById<Asn>(asn.Id).AsnScheduleList.Single()).Split(printable.Separator);
+            Assert.Equal("Lee", values.ElementAtOrDefault(names.IndexOf("R_WhContact")));
+        }
     }
 }
