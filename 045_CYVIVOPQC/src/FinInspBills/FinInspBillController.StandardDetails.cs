@@ -481,7 +481,7 @@ namespace CYVIVO.PQC.FinInspBills
             // A draw is redrawn if it falls outside [min, max], or sits on a bound that the
             // compare type marks as exclusive. Each retry raises count, so recursion depth is at
             // most ten.
-            if (randomNumber < min || randomNumber > max || (limitMaxCompare == CompareType.LessThanOrEqual && randomNumber <= min) || (limitLowCompare == CompareType.LessThan && randomNumber >= max))
+            if (randomNumber < min || randomNumber > max || (limitLowCompare == CompareType.GreaterThan && randomNumber <= min) || (limitMaxCompare == CompareType.LessThan && randomNumber >= max))
             {
                 count++;
                 randomNumber = GetRandomNumber(max, min, limitLowCompare, limitMaxCompare, precision, count);
