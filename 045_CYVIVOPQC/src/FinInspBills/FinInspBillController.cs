@@ -1036,9 +1036,9 @@ namespace CYVIVO.PQC.FinInspBills
 
             if (criteria.Process.IsNotEmpty()) queryer.Join<Process>((bill, process) => bill.ProcessId == process.Id && process.Name.Contains(criteria.Process));
 
-            if (criteria.InspectionItem.IsNotEmpty()) queryer.Join<FinInspSampleDetail>((bill, detail) => bill.Id == detail.FinInspSampleId && detail.InspectItemName.Contains(criteria.InspectionItem));
+            if (criteria.InspectionItem.IsNotEmpty()) queryer.Exists<FinInspSampleDetail>((bill, details) => details.Where(detail => detail.FinInspSample.FinInspBillId == bill.Id && detail.InspectItemName.Contains(criteria.InspectionItem)));
 
-            if (criteria.IssueTypeId > 0) queryer.Join<FinInspSampleDetail>((bill, detail) => bill.Id == detail.FinInspSampleId && detail.ProblemType.Contains(criteria.IssueType.Name));
+            if (criteria.IssueTypeId > 0) queryer.Exists<FinInspSampleDetail>((bill, details) => details.Where(detail => detail.FinInspSample.FinInspBillId == bill.Id && detail.ProblemType.Contains(criteria.IssueType.Name)));
 
             if (criteria.InspectionDate.BeginValue.HasValue) queryer.Where(p => p.UpdateDate >= criteria.InspectionDate.BeginValue);
             if (criteria.InspectionDate.EndValue.HasValue) queryer.Where(p => p.UpdateDate <= criteria.InspectionDate.EndValue);
@@ -1083,9 +1083,9 @@ namespace CYVIVO.PQC.FinInspBills
 
             if (criteria.Process.IsNotEmpty()) queryer.Join<Process>((bill, process) => bill.ProcessId == process.Id && process.Name.Contains(criteria.Process));
 
-            if (criteria.InspectionItem.IsNotEmpty()) queryer.Join<FinInspSampleDetail>((bill, detail) => bill.Id == detail.FinInspSampleId && detail.InspectItemName.Contains(criteria.InspectionItem));
+            if (criteria.InspectionItem.IsNotEmpty()) queryer.Exists<SamplingInspBillDetail>((bill, details) => details.Where(detail => detail.SamplingInspBillId == bill.Id && detail.InspectItemName.Contains(criteria.InspectionItem)));
 
-            if (criteria.IssueTypeId > 0) queryer.Join<FinInspSampleDetail>((bill, detail) => bill.Id == detail.FinInspSampleId && detail.ProblemType.Contains(criteria.IssueType.Name));
+            if (criteria.IssueTypeId > 0) queryer.Exists<SamplingInspBillDetail>((bill, details) => details.Where(detail => detail.SamplingInspBillId == bill.Id && detail.ProblemType.Contains(criteria.IssueType.Name)));
 
             if (criteria.InspectionDate.BeginValue.HasValue) queryer.Where(p => p.InspectDateBegin >= criteria.InspectionDate.BeginValue);
             if (criteria.InspectionDate.EndValue.HasValue) queryer.Where(p => p.InspectDateEnd <= criteria.InspectionDate.EndValue);

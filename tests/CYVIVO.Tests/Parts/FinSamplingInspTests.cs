@@ -25,5 +25,25 @@ namespace CYVIVO.Tests
             for (int i = 0; i < 200; i++)
                 Assert.True(FinInspBillController.GetRandomNumber(1.2m, 1m, CompareType.GreaterThan, CompareType.LessThan, 2, 0) > 1m);
         }
+
+        [Fact]
+        public void The_failure_report_filtered_by_inspection_item_returns_the_bill_once()
+        {
+            PartTables.Migrate(typeof(FinInspBill), typeof(FinInspSample), typeof(FinInspSampleDetail), typeof(SamplingInspBill), typeof(SamplingInspBillDetail));
+            var tag = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var bill = new FinInspBill { No = "FI-" + tag, IsFinInsp = true, InspectionResult = InspectionResult.Disqualified };
+            RepositoryFactory.SaveIngoreValidations(bill);
+            // 第一个样本没有该项目：样本的 Id 与单据的 Id 不同
+            for (int i = 0; i < 3; i++)
+            {
+                var sample = new FinInspSample { Code = tag + i, FinInspBillId = bill.Id };
+                RepositoryFactory.SaveIngoreValidations(sample);
+                if (i > 0) RepositoryFactory.SaveIngoreValidations(new FinInspSampleDetail { FinInspSampleId = sample.Id, InspectItemName = "外观" + tag });
+            }
+            var ctl = AppRuntime.Service.Resolve<FinInspBillController>();
+            var criteria = new DisqualifiedReprotViewModleCriteria { InspectionItem = "外观" + tag, InspectionDate = new DateRange() };
+            Assert.Equal(bill.Id, Assert.Single(ctl.GetFinInspBills(criteria)).Id);
+            Assert.Empty(ctl.GetSamplingInspBill(criteria));
+        }
     }
 }
