@@ -480,7 +480,7 @@ namespace CYVIVO.PQC.SamplingInspBills
                 }
                 else
                 {
-                    bill.InspectionResult = InspectionResult.Qualified;
+                    bill.InspectionResult = bill.DetailList.Any(p => p.IsEnable && !p.InspectionResult.HasValue) ? (InspectionResult?)null : InspectionResult.Qualified;
                 }
             }
         }

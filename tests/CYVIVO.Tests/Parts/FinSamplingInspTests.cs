@@ -45,5 +45,16 @@ namespace CYVIVO.Tests
             Assert.Equal(bill.Id, Assert.Single(ctl.GetFinInspBills(criteria)).Id);
             Assert.Empty(ctl.GetSamplingInspBill(criteria));
         }
+
+        [Fact]
+        public void A_bill_with_an_undetermined_enabled_item_is_not_judged_qualified()
+        {
+            PartTables.Migrate(typeof(SamplingInspBill), typeof(SamplingInspBillDetail));
+            var bill = new SamplingInspBill();
+            bill.DetailList.Add(new SamplingInspBillDetail { IsEnable = true, InspectionResult = InspectionResult.Qualified });
+            bill.DetailList.Add(new SamplingInspBillDetail { IsEnable = true, InspectionResult = null });
+            AppRuntime.Service.Resolve<SamplingInspBillController>().MatchBillResult(bill);
+            Assert.Null(bill.InspectionResult);
+        }
     }
 }
