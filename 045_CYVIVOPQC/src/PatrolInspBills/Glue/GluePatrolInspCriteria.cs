@@ -16,12 +16,10 @@ namespace CYVIVO.PQC.PatrolInspBills.Glue
     public class GluePatrolInspCriteria : Criteria
     {
         /// <summary>
-        /// Required and NotDuplicate sit on the bill number of a search form, so a search with this
-        /// left blank may fail validation before Fetch runs.
+        /// The bill number is an optional search field: it may be left blank or name an existing
+        /// bill.
         /// </summary>
         [Label("检验单号")]
-        [Required]
-        [NotDuplicate]
         public static readonly Property<string> NoProperty = P<GluePatrolInspCriteria>.Register(e => e.No);
         public string No
         {
