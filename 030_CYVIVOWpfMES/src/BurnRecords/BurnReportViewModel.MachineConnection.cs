@@ -140,11 +140,11 @@ namespace CYVIVO.Wpf.MES.BurnRecords
                 while (!cancellationToken.IsCancellationRequested && _networkStream != null)
                 {
                     int bytesRead = await _networkStream.ReadAsync(buffer, 0, buffer.Length, cancellationToken);
-                    // Zero bytes means the machine closed the connection. The loop ends but
-                    // _isConnected stays true, so later sends are attempted on the closed stream
-                    // and fail there.
+                    // Zero bytes means the machine closed the connection. The loop ends and
+                    // _isConnected is cleared, so the next send reconnects.
                     if (bytesRead == 0)
                     {
+                        _isConnected = false;
                         break;
                     }
 
@@ -173,9 +173,11 @@ namespace CYVIVO.Wpf.MES.BurnRecords
             catch (Exception ex)
             {
                 // Cancellation from CloseMachineConnection surfaces as an exception, and it is not
-                // shown as an error.
+                // shown as an error. Any other read failure leaves the stream dead, so the next
+                // send reconnects.
                 if (!cancellationToken.IsCancellationRequested)
                 {
+                    _isConnected = false;
                     ClientRuntime.MainThread.InvokeIfRequired(() =>
                     {
                         SetErrorMessage($"接收数据异常：{ex.Message}");
