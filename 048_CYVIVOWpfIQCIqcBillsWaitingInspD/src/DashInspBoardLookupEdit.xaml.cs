@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Data;
+using DevExpress.Xpf.Editors;
 using CYVIVO.IQC.IqcBills;
 using CYVIVO.Services;
 using CYVIVO.Wpf.Common.Diagram;
@@ -23,11 +24,11 @@ namespace CYVIVO.Wpf.IQC.IqcBills.WaitingInspDashBoards
                 var property = PropertyEditorBinder.GetPropertyName(this);
                 // The converter turns the selected groups into the single string stored on the
                 // property, which the grid later splits on semicolons.
-                groupLookupEdit.EditValue = new Binding(property)
+                groupLookupEdit.SetBinding(BaseEdit.EditValueProperty, new Binding(property)
                 {
                     Mode = BindingMode.TwoWay,
                     Converter = new ListToStringConverter()
-                };
+                });
                 // Groups are loaded on every Loaded event, so reopening the editor fetches them
                 // again.
                 groupLookupEdit.ItemsSource = AppRuntime.Service.Resolve<IqcBillController>().GetInspGroups();
