@@ -100,12 +100,11 @@ namespace CYVIVO.WCS.Statistics
             }
             else
             {
-                // The id list is handed over in chunks of 1000 so that each Contains query stays
-                // bounded. The caller's sort order and paging are applied to each chunk's query.
-                ids.SplitDataExecute(sons =>
-                {
-                    devices = Query<EquipAccount>().Where(p => sons.Contains(p.Id)).OrderBy(criteria.OrderInfoList).ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
-                }, 1000);
+                // The id list is handed over in chunks of 1000 so that each IN list stays bounded.
+                // The chunks are OR-ed in one device query, so the caller's sort order and paging
+                // apply over all devices.
+                var idChunks = DataProcessEx.Split(ids, 1000).ToList();
+                devices = Query<EquipAccount>().Where(p => idChunks.Any(sons => sons.Contains(p.Id))).OrderBy(criteria.OrderInfoList).ToList(criteria.PagingInfo, new EagerLoadOptions().LoadWithViewProperty());
                 // An empty device result gives an empty report rather than one with zero rows and
                 // a count.
                 if (devices.Count == 0) return new EntityList<InstructDeviceReport>();

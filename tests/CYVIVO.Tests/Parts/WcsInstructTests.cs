@@ -9,6 +9,8 @@ using CYVIVO.Inventory.Piles;
 using CYVIVO.Inventory.Task;
 using CYVIVO.Warehouses;
 using CYVIVO.WCS.Instructs;
+using CYVIVO.WCS.Statistics;
+using CYVIVO.Equipments.EquipAccounts;
 using CYVIVO.WMS.Interfaces;
 using Xunit;
 
@@ -86,6 +88,25 @@ namespace CYVIVO.Tests
             var ids = AppRuntime.Service.Resolve<InstructController>().GetTasksByBillid(CYVIVO.Core.Enums.OrderType.ShippingOrder, billId, CYVIVO.WMS.WMSStatus.Execute);
 
             Assert.Equal(new[] { executing.Id }, ids);
+        }
+
+        [Fact]
+        public void The_device_report_pages_and_sorts_over_more_than_a_thousand_devices()
+        {
+            PartTables.Migrate(typeof(InstructDevice), typeof(EquipAccount));
+            var key = Guid.NewGuid().ToString("N").Substring(0, 8);
+            var op = new InstructOperate { PalletBarcode = "P-" + key };
+            RF.Save(op);
+            var devices = Enumerable.Range(0, 1001).Select(i => new EquipAccount { Code = key + "-" + i.ToString("D4"), Name = "设备" + i }).ToList();
+            RepositoryFactory.BatchInsert(devices);
+            RepositoryFactory.BatchInsert(devices.Select(d => new InstructDevice { EquipAccountId = d.Id, InstructOperateId = op.Id, InstructDeviceStatus = InstructDeviceStatus.Create }).ToList());
+            var criteria = new InstructDeviceReportCriteria { Code = key, PagingInfo = new PagingInfo(1, 20) };
+            criteria.OrderInfoList.Add(new OrderInfo { Property = "Code", SortOrder = System.ComponentModel.ListSortDirection.Ascending });
+
+            var report = AppRuntime.Service.Resolve<InstructDeviceReportController>().GetInstructDeviceReport(criteria);
+
+            Assert.Equal(1001, report.TotalCount);
+            Assert.Equal(key + "-0000", report.First().Code);
         }
     }
 }
