@@ -679,9 +679,6 @@ namespace CYVIVO.OQC.OobInspBills
 
             //构建明细
             this.BuildDetails(bill);
-            // CustomerId is cleared after the details have been built, so the saved bill has no
-            // customer.
-            bill.CustomerId = null;
             RepositoryFactory.Save(bill);
             return bill;
         }

@@ -276,9 +276,6 @@ namespace CYVIVO.OQC.ShippingInspBills
 
             // Details are rebuilt from the newly resolved standard Ids before anything is saved.
             BuildDetails(bill);
-            // The customer is used to pick the standards and then cleared, so the bill is saved
-            // with a null CustomerId.
-            bill.CustomerId = null;
             RF.Save(bill);
             return bill;
         }

@@ -4,6 +4,15 @@ using CYVIVO.Core.Enums;
 using CYVIVO.Domain;
 using CYVIVO.OQC.CustomerBills;
 using CYVIVO.OQC.OutboundBills;
+using CYVIVO.OQC.OobInspBills;
+using CYVIVO.OQC.ShippingInspBills;
+using CYVIVO.CSM.Customers;
+using CYVIVO.Items;
+using CYVIVO.Items.Items;
+using CYVIVO.QMS.SamplingPlans;
+using CYVIVO.QMS.Standards;
+using CheckTag = CYVIVO.Defects.InspectionItems.CheckTag;
+using InspectionType = CYVIVO.Core.Inspections.InspectionType;
 using CYVIVO.QMS.Common;
 using Xunit;
 
@@ -18,7 +27,21 @@ namespace CYVIVO.Tests
         public OqcBillTests()
         {
             PartTables.Migrate(typeof(OutboundBill), typeof(OutboundBillDetail),
-                typeof(CustomerBill), typeof(CustomerBillDetail), typeof(CustomerCheckVal), typeof(CustomerCheckItem), typeof(CustomerBillVn));
+                typeof(CustomerBill), typeof(CustomerBillDetail), typeof(CustomerCheckVal), typeof(CustomerCheckItem), typeof(CustomerBillVn),
+                typeof(OobInspBill), typeof(OobInspBillDetail), typeof(OobInspVal), typeof(ShippingInspBill), typeof(CYVIVO.QMS.InspectionGroups.InspectGroupUser), typeof(Customer),
+                typeof(ItemCategoryRelation), typeof(ItemCategory), typeof(SamplingStep), typeof(ItemInspectionStandard), typeof(ItemInspectionStandardDetail),
+                typeof(CategoryInspectionStandard), typeof(CategoryInspectionDetail), typeof(CYVIVO.Common.Configs.ConfigDetail), typeof(CYVIVO.QMS.StageRecords.CurrentStageRecord),
+                // 保存物料时其他部件的提交处理写入的表
+                typeof(CYVIVO.Elec.Core.Electronics.ItemElectronics), typeof(CYVIVO.Elec.Core.Items.PcbItemProperty), typeof(CYVIVO.WMS.Common.ItemStorage), typeof(CYVIVO.WMS.Common.ItemStockData), typeof(CYVIVO.WMS.ItemBatchProgram));
+        }
+
+        static Item NewItem(string no)
+        {
+            var unit = new Unit { Code = no, Name = "个", Precision = 0 };
+            RF.Save(unit);
+            var item = new Item { Code = no, Name = "草坪" + no, UnitId = unit.Id, Type = ItemType.RawMaterial };
+            RF.Save(item);
+            return item;
         }
 
         [Fact]
@@ -47,6 +70,30 @@ namespace CYVIVO.Tests
 
             var details = RF.GetById<CustomerBill>(bill.Id).CustomerBillDetailList;
             Assert.Contains(details, d => d.CheckItem == "草高");
+        }
+
+        [Fact]
+        public void Changing_the_customer_of_an_outgoing_bill_saves_the_new_customer()
+        {
+            var no = "OC-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var item = NewItem(no);
+            var category = new ItemCategory { Code = no, Name = "草坪" };
+            RF.Save(category);
+            RF.Save(new ItemCategoryRelation { ItemId = item.Id, ItemCategoryId = category.Id, Type = CategoryType.Quality });
+            var step = new SamplingStep { Code = no, Description = "固定抽样" + no, SamplingMethod = SamplingMethod.Fixed, SampleQty = 1 };
+            RF.Save(step);
+            var customer = new Customer { Code = no, Name = "客户" + no };
+            RF.Save(customer);
+            var standard = new ItemInspectionStandard { Name = no, Version = "1.0", ItemId = item.Id, InspectionType = InspectionType.ShippingInsp, State = State.Enable, EffectiveStartTime = DateTime.Today.AddDays(-1) };
+            standard.ItemDetailList.Add(new ItemInspectionStandardDetail { Name = "外观", CheckTag = CheckTag.Qualitative, IsSuitable = true, InspectionModeId = 1, SamplingStepId = step.Id, EffectiveStartTime = DateTime.Today.AddDays(-1) });
+            RF.Save(standard);
+            var bill = new OobInspBill { No = no, ShippingNo = no, WarehouseId = 1, ItemId = item.Id, Qty = 10, InspectionModeId = 1, InspectionStatus = InspectionStatus.NotExamined };
+            RF.Save(bill);
+
+            bill.CustomerId = customer.Id;
+            AppRuntime.Service.Resolve<OobInspBillController>().ChangeCustomer(bill);
+
+            Assert.Equal(customer.Id, RF.GetById<OobInspBill>(bill.Id).CustomerId);
         }
     }
 }
