@@ -363,13 +363,12 @@ namespace CYVIVO.OQC.ShippingInspBills
                 DateTimePart = DateTimePart.Day,
                 DateRangeType = DateRangeType.Yesterday
             };
-            // Production date defaults to a day-granular range of type Today. Combined with the
-            // creation default, a fresh query matches bills created yesterday whose production
-            // date is today; clear either range to widen the search.
+            // Production date defaults to a day-granular range of type All, so a fresh query
+            // matches every bill created yesterday whatever its production date.
             this.ProductDate = new DateRange()
             {
                 DateTimePart = DateTimePart.Day,
-                DateRangeType = DateRangeType.Today
+                DateRangeType = DateRangeType.All
             };
         }
 

@@ -95,5 +95,22 @@ namespace CYVIVO.Tests
 
             Assert.Equal(customer.Id, RF.GetById<OobInspBill>(bill.Id).CustomerId);
         }
+
+        [Fact]
+        public void A_fresh_shipping_bill_query_finds_a_bill_created_yesterday()
+        {
+            var no = "SQ-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            var item = NewItem(no);
+            var wo = new CYVIVO.QMS.WorkOrders.WorkOrder { No = no, ProductId = item.Id, State = CYVIVO.Core.WorkOrders.WorkOrderState.Producting, PlanQty = 10 };
+            RF.Save(wo);
+            var bill = new ShippingInspBill { No = no, ItemId = item.Id, Qty = 10, WorkOrderId = wo.Id, EnterpriseId = 1, FactoryId = 1, ResourceId = 1, InspectionModeId = 1, InspectionStatus = InspectionStatus.WaitInspection,
+                ProductDate = DateTime.Today.AddDays(-2), CreateDate = DateTime.Today.AddDays(-1).AddHours(9) };
+            RF.Save(bill);
+
+            var criteria = new ShippingInspBillCriteria { No = no };
+            var found = AppRuntime.Service.Resolve<ShippingInspBillController>().GetShippingInspBills(criteria, criteria.PagingInfo);
+
+            Assert.Contains(found, b => b.Id == bill.Id);
+        }
     }
 }
