@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.Core.Enums;
+using CYVIVO.Common.Catalogs;
 using CYVIVO.Domain;
+using CYVIVO.EventMessages.ErpUpdaLoad;
+using CYVIVO.EventMessages.ErpUpdaLoad.Data;
 using CYVIVO.Inventory.Onhands;
 using CYVIVO.Inventory.TransactionProcessing;
 using CYVIVO.Inventory.Transactions;
@@ -133,6 +136,58 @@ namespace CYVIVO.Tests
             var plans = AppRuntime.Service.Resolve<ShippingNoticePlanController>().GetShippingNoticePlans(new ShippingNoticePlanCriteria { No = "NP" + _key });
 
             Assert.Equal(new[] { 5m, 6m }, plans.OrderBy(p => p.LineNo).Select(p => p.ImmediateInventory).ToArray());
+        }
+
+        /// <summary>
+        /// ERP 下推成功；给定单号的出库单保存时抛出异常，其余单号保存失败
+        /// </summary>
+        private class PushThenFailingSave : IErpUpload
+        {
+            public string No;
+            public int Pushes;
+            public ErpUpLoadResult ErpUpload<T>(string FromId, int cloudTypeIndex, UploadLog uploadLog, T upLoadParam)
+            {
+                if (FromId == "SAL_DELIVERYNOTICE" && uploadLog.BillNo == No) Pushes++;
+                if (FromId == "SAL_DELIVERYNOTICE")
+                    return new ErpUpLoadResult { ResponseStr = "{\"Result\":{\"ResponseStatus\":{\"IsSuccess\":true,\"SuccessEntitys\":[{\"Id\":\"100\",\"EntryIds\":{\"FEntity\":[\"101\"]}}]}}}" };
+                if (uploadLog.BillNo == No) throw new InvalidOperationException("ERP 连接中断");
+                return new ErpUpLoadResult { ResponseStr = "{\"Result\":{\"ResponseStatus\":{\"IsSuccess\":false}}}" };
+            }
+            public List<T> GetErpParamList<T>(string FromId, string criteria, T Model) => new List<T>();
+            public void UpdateFailSysUploadTransLog(UploadLog uploadLog, int cloudTypeIndex, string errorMessage, string requestStr, bool isReUpload) { }
+            public ErpUpLoadResult GetReceiveBillRes<T>(string FromId, string ResponseCode, T Model) => new ErpUpLoadResult();
+            public double? SaveUploadInvTransactionsToInf(string BillNo) => null;
+            public bool GetErpIsUpLoad() => true;
+            public void FeiShuBatchSendMsgByOrg(List<string> orgList, string msg, string address) { }
+            public string HttpSendOA(string ApiUrl, string no, byte[] content, string fileName) => null;
+            public void WriteLogs(IEnumerable<ErpUploadModel> logs) { }
+            public List<string> GetExistLogByBillIds(List<string> billNos, int cloudTypeIndex) => new List<string>();
+            public bool GetExistLogByBillNo(string billNo, string operationType) => false;
+            public void SaveLog(ErpInterfaceLogModel log) { }
+        }
+
+        [Fact]
+        public void A_virtual_item_plan_pushed_once_is_not_pushed_again_after_its_save_failed()
+        {
+            PartTables.Migrate(typeof(Catalog), typeof(CatalogType), typeof(CYVIVO.Elec.Core.Electronics.ItemElectronics), typeof(CYVIVO.Elec.Core.Items.PcbItemProperty),
+                typeof(CYVIVO.WMS.Common.ItemStorage), typeof(CYVIVO.WMS.Common.ItemStockData), typeof(CYVIVO.WMS.ItemBatchProgram));
+            var (item, wh) = ItemAndWarehouse();
+            var type = RF.GetAll<CatalogType>().FirstOrDefault(p => p.Code == "VIRTUAL_ITEM") ?? new CatalogType { Code = "VIRTUAL_ITEM", Name = "虚拟物料" };
+            if (type.Id <= 0) RF.Save(type);
+            RF.Save(new Catalog { CatalogTypeId = type.Id, Code = item.Code, Name = item.Name });
+            RF.Save(new ShippingNoticePlan { No = "NP" + _key, LineNo = 1, IsNoticePlan = true, ItemId = item.Id, WarehouseId = wh.Id, RequireQty = 1,
+                State = DeliveryState.Aduited, ErpStatus = "审核", ErpDtlKey = "K" + _key });
+            var erp = new PushThenFailingSave { No = "NP" + _key };
+            AppRuntime.Service.Register<IErpUpload>(erp);
+            try
+            {
+                var ctl = AppRuntime.Service.Resolve<ShippingNoticePlanController>();
+                Assert.ThrowsAny<Exception>(() => ctl.VirtualItemUploadErp("B1"));
+                Assert.ThrowsAny<Exception>(() => ctl.VirtualItemUploadErp("B1"));
+            }
+            finally { AppRuntime.Service.Register<IErpUpload, CYVIVO.ERPInterface.K3.Controller.UpLoadController>(); }
+
+            Assert.Equal(1, erp.Pushes);
         }
     }
 }

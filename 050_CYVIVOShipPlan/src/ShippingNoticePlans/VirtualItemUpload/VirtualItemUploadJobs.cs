@@ -69,8 +69,8 @@ namespace CYVIVO.ShipPlan.ShippingNoticePlans.VirtualItemUpload
             //状态判断
             var plan = context.Data;
             // Status is compared by enum order, so Push, Save, Submit and Audit must stay in that
-            // order.
-            if (plan.UploadStatus >UploadStatus.Push)
+            // order. A stored ERP id means an earlier push already succeeded.
+            if (plan.UploadStatus >UploadStatus.Push || plan.UploadId != null)
                 return;
 
             var param1 = CreateSaleOutPushParam(plan.ErpDtlKey);
