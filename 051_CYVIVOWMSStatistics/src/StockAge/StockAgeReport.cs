@@ -168,8 +168,8 @@ namespace CYVIVO.WMS.Statistics.StockAge
 					/// </summary>
 					[Required]
 			[Label("数量(主)")]
-		public static readonly Property<decimal> QtyProperty = P<StockAgeReport>.Register(e => e.Qty);
-		public decimal Qty
+		public static readonly Property<decimal?> QtyProperty = P<StockAgeReport>.Register(e => e.Qty);
+		public decimal? Qty
 		{
 			get { return GetProperty(QtyProperty); }
 			set { SetProperty(QtyProperty, value); }
