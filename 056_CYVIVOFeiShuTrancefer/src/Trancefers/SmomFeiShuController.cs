@@ -39,9 +39,7 @@ namespace CYVIVO.FeiShu.Trancefer.Trancefers
         [ApiService]
         public virtual void ExecuteSmomFeiShuData(SmomFeishuSyncConfig smomFeiShuData)
         {
-            // Saves a new empty config on every call, and the queried list is never used.
-            RepositoryFactory.Save(new SmomFeishuSyncConfig());
-            var fengshus = this.Query<SmomFeishuSyncConfig>().ToList();
+            AppRuntime.Service.Resolve<CYVIVO.FeiShu.Trancefer.FeiShu.SmomToFeishuSyncService>().SyncViewToFeishu((long)smomFeiShuData.Id);
         }
 
         /// <summary>

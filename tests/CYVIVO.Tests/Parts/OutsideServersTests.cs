@@ -268,6 +268,38 @@ namespace CYVIVO.Tests
             }
         }
 
+        [Fact]
+        public void Executing_a_feishu_sync_config_sends_its_view_rows_to_the_bitable()
+        {
+            var table = "feishu_exec_" + _tag;
+            using (var db = DbAccesserFactory.Create("MES"))
+            {
+                db.ExecuteNonQuery("CREATE TABLE " + table + " (ID INT, NAME VARCHAR(50), UPDATE_DATE DATETIME)");
+                db.ExecuteNonQuery("INSERT INTO " + table + " VALUES (8, 'C', DATE_ADD(NOW(), INTERVAL 1 DAY))");
+            }
+            try
+            {
+                var config = new SmomFeishuSyncConfig
+                {
+                    ConfigName = "执行" + _tag, ViewName = table, FeishuAppId = "cli_cyvivo", FeishuAppSecret = "cyvivo",
+                    FeishuAppToken = "app" + _tag, FeishuTableId = "tbl" + _tag, SyncType = SyncTypeCategory.RealTime, Status = StatusCategory.Enable,
+                };
+                RF.Save(config);
+                RF.Save(new SmomFeishuFieldMapping { ConfigId = config.Id, SourceField = "ID", TargetField = "id", FieldType = FieldTypeCategory.Number, IsRequired = IsRequiredCategory.Yes });
+                RF.Save(new SmomFeishuFieldMapping { ConfigId = config.Id, SourceField = "NAME", TargetField = "名称", FieldType = FieldTypeCategory.Text, IsRequired = IsRequiredCategory.No });
+
+                OutsideServer.WithSettings(new Dictionary<string, string> { ["FeiShu:BaseUrl"] = OutsideServer.Url + "feishu/open-apis/" },
+                    () => AppRuntime.Service.Resolve<SmomFeiShuController>().ExecuteSmomFeiShuData(config));
+
+                var record = this.FeiShuRecords(config).Single();
+                Assert.Equal(("8", "C"), ((string)record["fields"]["id"], (string)record["fields"]["名称"]));
+            }
+            finally
+            {
+                using (var db = DbAccesserFactory.Create("MES")) db.ExecuteNonQuery("DROP TABLE " + table);
+            }
+        }
+
         /// <summary>
         /// 替身中该配置的飞书表的记录（以配置的应用取令牌）
         /// </summary>
