@@ -24,12 +24,11 @@ namespace CYVIVO.APS.CriticalEvents
             if (techOrder != null)
             {
                 DateTime? cruxCompleteDate = techOrder.CruxCompleteDate;
-                // On edit, the order is recalculated only when the new date reaches or passes the
-                // stored date. A date moved earlier leaves the stored maximum unchanged, and no
-                // recalculation happens while the stored date is null.
+                // On edit, the order is recalculated when the stored date is still null or the new
+                // date reaches or passes it. A date moved earlier leaves the stored maximum unchanged.
                 if (e.Action == SubmitAction.Modified)//判断是编辑事件进度列表
                 {
-                    if (cruxCompleteDate != null && date >= cruxCompleteDate)
+                    if (cruxCompleteDate == null || date >= cruxCompleteDate)
                     {
                         DateTime? max = GetCalculateMaxDate(techOrder);
                         techOrder.CruxCompleteDate = max;

@@ -4,8 +4,10 @@ using System.Data;
 using System.Linq;
 using CYVIVO.APS.Common.AdvancePlans;
 using CYVIVO.APS.Common.Schedulings;
+using CYVIVO.APS.CriticalEvents;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.ProductionOrders.ImportProductOrder;
+using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS.SubResStrategys;
 using CYVIVO.APS.SubResources;
 using CYVIVO.APS.SubResources.ImportSubResRegulation;
@@ -111,6 +113,20 @@ namespace CYVIVO.Tests
             var passed = handle.ColumnValidList["副资源策略编码"].OnValidation(strategy.Code, out var tip, row);
 
             Assert.True(passed, tip);
+        }
+
+        [Fact]
+        public void Giving_a_schedule_its_first_completion_date_on_edit_sets_the_order_critical_completion_date()
+        {
+            var order = new ProcessTechOrder { Code = "PT" + _key, Qty = 1, ProductOrderId = 1, ProcessTechId = 1, ProcessTechItemId = 1, OrderState = ProcessTechOrderState.UNARRANGE };
+            RF.Save(order);
+            var schedule = new EventSchedule { ProcessTechOrderId = order.Id, CriticalEventId = 1, CriticalEventFlowNodeId = 1, CriticalNodeType = CriticalNodeType.BeforeProducting };
+            RF.Save(schedule);
+
+            schedule.PlanFinishDate = DateTime.Today.AddDays(3);
+            RF.Save(schedule);
+
+            Assert.Equal(DateTime.Today.AddDays(3), AppRuntime.Service.Resolve<CriticalEventController>().GetProcessTechOrderById(order.Id).CruxCompleteDate);
         }
     }
 }
