@@ -50,15 +50,15 @@ internal class EntityLogInterceptor
         // Only entity types whose metadata sets "@IsEntityLogEnabled" to true are logged.
         if (dp.Repository.EntityMeta.GetPropertyOrDefault("@IsEntityLogEnabled", false) == true)
         {
-            //复制一份用于并行读数据库
+            //复制一份用于后台比较
             var entityCopy = dp.Repository.New();
             entityCopy.Clone(e.Entity, CloneOptions.ReadDbRow());
+            //对比前一个状态，须在写入前读出旧值
+            var oldEntity = dp.Repository.GetById(entityCopy.GetId());
 
             //将检查记录与新值放在一起，这样可以少开线程
             AsyncHelper.InvokeSafe(() =>
             {
-                //对比前一个状态
-                var oldEntity = dp.Repository.GetById(entityCopy.GetId());
                 var entityMeta = CommonModel.Entities.Find(dp.Repository.EntityType);
                 // References, lists, views and the fields added by DataEntity, sync and timestamp
                 // are not logged.
