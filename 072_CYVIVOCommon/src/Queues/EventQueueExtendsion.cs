@@ -52,22 +52,25 @@ namespace CYVIVO.Common.Queues
             {
                 var time = DateTime.Now;
 
-                foreach (var kv in Dict)
+                lock (locker)
                 {
-                    if ((time - kv.Value.LastSendTime).TotalMinutes >= 3 && !kv.Value.IsFinish)
+                    foreach (var kv in Dict)
                     {
-                        kv.Value.LastSendTime = DateTime.Now;
-                        kv.Value.RetryCount++;
-
-                        EventQueue queue = null;
-
-                        if (!Queues.TryGetValue(kv.Value.EventQueueName, out queue))
+                        if ((time - kv.Value.LastSendTime).TotalMinutes >= 3 && !kv.Value.IsFinish)
                         {
-                            queue = new EventQueue(kv.Value.EventQueueName);
-                            Queues.Add(kv.Value.EventQueueName, queue);
-                        }
+                            kv.Value.LastSendTime = DateTime.Now;
+                            kv.Value.RetryCount++;
 
-                        queue.Publish(kv.Value);
+                            EventQueue queue = null;
+
+                            if (!Queues.TryGetValue(kv.Value.EventQueueName, out queue))
+                            {
+                                queue = new EventQueue(kv.Value.EventQueueName);
+                                Queues.Add(kv.Value.EventQueueName, queue);
+                            }
+
+                            queue.Publish(kv.Value);
+                        }
                     }
                 }
 
