@@ -46,18 +46,18 @@ namespace CYVIVO.Common.Schdules
                 log.StartTime = DateTime.Now;
                 log.State = JobState.Start;
 
-                // An unexpired lock held by another run causes a skip; needUnLock is cleared so
-                // the other run's lock stays in place.
-                if (locker != null && locker.UnLockTime > DateTime.Now)
+                // An unexpired lock held by another run, or a lock another run took first, causes a
+                // skip; needUnLock is cleared so the other run's lock stays in place.
+                // The lock is released in finally whether the job succeeds or fails.
+                if (locker != null && locker.UnLockTime > DateTime.Now || !service.Lock(this.GetType(), invOrg, context.LockTimeOut))
                 {
+                    locker = service.GetLocker(this.GetType(), invOrg);
                     AddLog("任务已锁，锁定时间[{0}],解锁时间[{1}],本次不执行".FormatArgs(locker.LockTime.ToString("yyyy-MM-dd HH:mm:ss"), locker.UnLockTime.ToString("yyyy-MM-dd HH:mm:ss")));
                     log.State = JobState.Skip;
                     SaveLog(log);
                     needUnLock = false;
                     return;
                 }
-                // The lock is released in finally whether the job succeeds or fails.
-                service.Lock(this.GetType(), invOrg, context.LockTimeOut);
                 SaveLog(log);
                 ExecuteJob(context);
                 log.State = JobState.Success;

@@ -33,25 +33,28 @@ namespace CYVIVO.Common.Schdules
         /// </summary>
         /// <param name="jobClass"></param>
         /// <param name="invOrg"></param>
-        public virtual void Lock(Type jobClass, int? invOrg, int timeout)
+        /// <returns>false when another run holds an unexpired lock</returns>
+        public virtual bool Lock(Type jobClass, int? invOrg, int timeout)
         {
             // A timeout below 1 minute means the job runs unlocked; nothing is written.
-            if (timeout < 1) return;
+            if (timeout < 1) return true;
             Check.NotNull(jobClass, nameof(jobClass));
             var key = GetKey(jobClass, invOrg);
-            // Update first and insert only when no row matched; two callers racing on a new key
-            // may both insert.
+            // Only an expired lock is taken over, so of two callers racing on one key only one
+            // gets it. Insert only when no row exists; two callers racing on a new key may both insert.
             var count = DB.Update<JobLocker>()
                 .Set(p => p.LockTime, DateTime.Now)
                 .Set(p => p.UnLockTime, DateTime.Now.AddMinutes(timeout))
-                .Where(p => p.Key == key)
+                .Where(p => p.Key == key && p.UnLockTime <= DateTime.Now)
                 .Execute();
             if (count <= 0)
             {
+                if (GetLocker(jobClass, invOrg) != null) return false;
                 // Example: timeout 30 at 10:00 gives UnLockTime 10:30.
                 var entity = new JobLocker() { Key = key, LockTime = DateTime.Now, UnLockTime = DateTime.Now.AddMinutes(timeout) };
                 RepositoryFactory.Save(entity);
             }
+            return true;
         }
 
         /// <summary>
