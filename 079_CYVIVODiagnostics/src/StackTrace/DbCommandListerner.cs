@@ -41,13 +41,13 @@ namespace CYVIVO.Diagnostics.StackTrace
                     LogTime = DateTime.Now,
                     LogBy = AppRuntime.Identity.Name,
                     InvOrg = AppRuntime.InvOrg?.ToString(),
-                    Ip = "Logger:" + Utils.Util.GetIP() + ",Client:" + DistributionContext.ClientContext["ClientIPAddress"]
+                    Ip = "Logger:" + Utils.Util.GetIP() + ",Client:" + DistributionContext.ClientContext["ClientIPAddress"],
+                    Content = cmd.ToTraceString()
                 };
                 RunAsync(() =>
                 {
                     try
                     {
-                        log.Content = cmd.ToTraceString();
                         log.Elapsed = elapsed;
                         CYVIVO.Diagnostics.LogServiceFactory.LogService.Add(log);
                     }
@@ -62,15 +62,15 @@ namespace CYVIVO.Diagnostics.StackTrace
             {
                 var log = CreateLog();
                 log.ContextId = LogStackContext.ContextId;
-                // The connection may already be closed or gone inside the async task, so the
-                // database name is read now.
+                // The command may already be disposed or reused inside the async task, so the
+                // database name and the command text are read now.
                 log.Caption = cmd.Connection?.Database;
+                log.Content = cmd.ToTraceString();
+                log.SqlContent = cmd.CommandText;
                 RunAsync(() =>
                 {
                     log.Elapsed = elapsed;
                     log.Category = "SQL";
-                    log.Content = cmd.ToTraceString();
-                    log.SqlContent = cmd.CommandText;
                     Save(log);
                 });
             }
