@@ -98,10 +98,9 @@ namespace CYVIVO.Mda.Metadatas.Modules
             base.AddValidations(rules);
             rules.Add(ModuleOperationMetadata.KeyProperty, new RequiredRule());
             rules.Add(ModuleOperationMetadata.NameProperty, new RequiredRule());
-            // Because the rule is declared on Key alone, two modules cannot both define an
-            // operation with the same key such as "Save", even though operations belong to
-            // different modules.
-            rules.Add(ModuleOperationMetadata.KeyProperty, new NotDuplicateRule());
+            // Keys are unique within their module, so two modules can both define an operation
+            // with the same key such as "Save".
+            rules.Add(ModuleOperationMetadata.KeyProperty, new NotDuplicateRule { Properties = { ModuleOperationMetadata.KeyProperty, ModuleOperationMetadata.RefPropertyNameIdProperty } });
         }
     }
 }

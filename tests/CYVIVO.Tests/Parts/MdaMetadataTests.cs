@@ -3,6 +3,7 @@ using System.Linq;
 using CYVIVO.Domain;
 using CYVIVO.Mda.DbManagement;
 using CYVIVO.Mda.Metadatas.Controllers;
+using CYVIVO.Mda.Metadatas.Modules;
 using Xunit;
 
 namespace CYVIVO.Tests
@@ -33,6 +34,22 @@ namespace CYVIVO.Tests
             Assert.Equal(meta.Id, found.Id);
             Assert.Equal("Sub" + _tag, found.SubControllerMetadataList.Single().Type);
             Assert.Null(AppRuntime.Service.Resolve<ControllerMetadataController>().GetControllerMetadatas("No" + type));
+        }
+
+        [Fact]
+        public void Two_modules_can_each_have_an_operation_with_the_same_key()
+        {
+            PartTables.Migrate(typeof(ModuleMetadata), typeof(ModuleOperationMetadata));
+            foreach (var name in new[] { "A", "B" })
+            {
+                var module = new ModuleMetadata { Key = "M" + name + _tag, Name = "模块" + name + _tag };
+                module.CustomOperationList.Add(new ModuleOperationMetadata { Key = "Save" + _tag, Name = "保存" });
+                RF.Save(module);
+            }
+
+            var second = AppRuntime.Service.Resolve<ModuleMetadataController>().LoadMetadataFromDatabase("MB" + _tag);
+
+            Assert.Equal("Save" + _tag, second.CustomOperationList.Single().Key);
         }
 
         [Fact]
