@@ -43,8 +43,8 @@ namespace CYVIVO.WMS.Shipment
                 // above zero.
                 if (qty <= 0) continue;
 
-                // When this line covers what is left, qty is not reduced here. Later lines still
-                // pass the qty check and give back the same amount again.
+                // When this line covers what is left, it gives back the rest and nothing carries
+                // to later lines.
                 if (item.ShippingQty >= qty)
                 {
                     item.ShippingQty -= qty;
@@ -54,6 +54,7 @@ namespace CYVIVO.WMS.Shipment
                         // plan's ShippedQty by its own share.
                         planList.Where(p => p.Id == item.ShipPlanId).ForEach(p => p.ShippedQty -= qty);
                     }
+                    qty = 0;
                 }
                 else
                 {
@@ -76,6 +77,7 @@ namespace CYVIVO.WMS.Shipment
                     {
                         planList.Where(p => p.Id == item.ShipPlanId).ForEach(p => p.ChipBackQty -= cancelQty);
                     }
+                    cancelQty = 0;
                 }
                 else
                 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CYVIVO.Common.Configs;
 using CYVIVO.Core.Enums;
 using CYVIVO.Data.DbMigration;
 using CYVIVO.DataPortal;
@@ -11,6 +12,7 @@ using CYVIVO.Inventory.Task;
 using CYVIVO.Inventory.Transactions;
 using CYVIVO.Invertory.Strategy;
 using CYVIVO.Items;
+using CYVIVO.MES.OutSourceStockPlans;
 using CYVIVO.Packages;
 using CYVIVO.Packages.Packages;
 using CYVIVO.Warehouses;
@@ -19,6 +21,7 @@ using CYVIVO.WMS.Common.Datas;
 using CYVIVO.WMS.Receipt;
 using CYVIVO.WMS.Receipt.Interfaces;
 using CYVIVO.WMS.Shipment;
+using CYVIVO.WMS.Shipment.Configs;
 using CYVIVO.WMS.Strategy;
 using Xunit;
 
@@ -178,6 +181,54 @@ namespace CYVIVO.Tests
             var loc = AppRuntime.Service.Resolve<ValidateStrategyService>().ValidateASRSTargetLoc(locs, dtl, param);
 
             Assert.Equal(locs[1].Id, loc.Id);
+        }
+
+        [Fact]
+        public void Reversing_one_shipped_outsourcing_line_gives_back_only_its_own_plan()
+        {
+            ReceiveAndPutAway("ASN" + _key, 10);
+            var packing = Saved(new PackingUnit { Code = "P" + _key, Name = "P" + _key, IsMasterUnit = true });
+            var package = new ItemPackageRule { Code = "P" + _key, Name = "P" + _key, IsDefault = true, ItemId = _item.Id };
+            package.ItemPackageRuleDetailList.Add(new ItemPackageRuleDetail { PackageUnitId = packing.Id, Qty = 1, LevelQty = 1, IsMasterUnit = true });
+            RF.Save(package);
+            var assignRule = new AssignRule { Code = "AR" + _key, Name = "AR" + _key };
+            assignRule.AssignRuleDetailList.Add(new AssignRuleDetail { LineNo = "1", AssignBase = AssignBase.Qty, Sort1 = AssignSortType.NonAreaAutomated, Sort2 = AssignSortType.NonAreaAutomated, Sort3 = AssignSortType.NonAreaAutomated });
+            RF.Save(assignRule);
+            var turnOver = Saved(new TurnOverRule { Code = "TR" + _key, Name = "TR" + _key });
+            Saved(new StorageLocation { Code = WarehouseController.PickToCode, Name = "T" + _key, WarehouseId = _warehouse.Id, AreaId = _shelf.AreaId });
+            var so = new ShippingOrder { No = "SO" + _key, OrderType = OrderType.Outsourcing, SourceType = SourceType.Outsourcing, ShippingWareHouseId = _warehouse.Id, TransactionId = NewTransaction(OrderType.Outsourcing).Id };
+            foreach (var qty in new[] { 4m, 6m })
+                so.ShippingOrderDetailList.Add(new ShippingOrderDetail { LineNo = qty.ToString(), ItemId = _item.Id, ExpectQty = qty, AssignRuleId = assignRule.Id, TurnOverRuleId = turnOver.Id });
+            RF.Save(so);
+            var ids = new List<double> { so.Id };
+            AppRuntime.Service.Resolve<ShippingOrderService>().AuditShippingOrder(ids);
+            if (!RF.GetById<ShippingOrder>(so.Id).IsRelease)
+                AppRuntime.Service.Resolve<ShippingOrderService>().ReleaseShippingOrder(ids, 1, DateTime.Now);
+            var ctl = AppRuntime.Service.Resolve<ShippingOrderController>();
+            ctl.AssignShippingOrder(ids);
+            ctl.ConfirmAssignShippingOrder(ids);
+            ctl.PickingShippingOrder(ids);
+            ctl.DeliverShippingOrder(ids);
+            // 每行各有一条委外备料计划需求，发货数量等于行的数量
+            var reqs = so.ShippingOrderDetailList.Select(d =>
+            {
+                var plan = Saved(new OutSourceStockPlan { No = "OP" + d.LineNo + _key, RequireQty = d.ExpectQty, ShippedQty = d.ExpectQty });
+                return Saved(new ShippingOrderRequireDetail { ShippingOrderId = so.Id, ShippingOrderDetailId = d.Id, ItemId = _item.Id, RequireQty = d.ExpectQty, ShippingQty = d.ExpectQty, ShipPlanId = plan.Id });
+            }).ToList();
+
+            // 取消发货时间限制设为 24 小时
+            AppRuntime.Location.IsTest = true;
+            ConfigService.Mock = c => c is CancelShippingConfig ? new CancelShippingConfigValue { CancelTimeLimit = 24 } : null;
+            try { ctl.UnDeliverShippingOrderDetail(new List<double> { so.ShippingOrderDetailList[0].Id }); }
+            finally
+            {
+                ConfigService.Mock = null;
+                AppRuntime.Location.IsTest = false;
+            }
+
+            Assert.Equal(0m, RF.GetById<ShippingOrderRequireDetail>(reqs[0].Id).ShippingQty);
+            Assert.Equal(6m, RF.GetById<ShippingOrderRequireDetail>(reqs[1].Id).ShippingQty);
+            Assert.Equal(6m, RF.GetById<OutSourceStockPlan>(reqs[1].ShipPlanId.Value).ShippedQty);
         }
     }
 }
