@@ -534,12 +534,11 @@ namespace CYVIVO.WMS.Shipment
 
                                 var soDtl = new ShippingOrderDetail();
 
-                                // Remaining = RequireQty − BuildQty − already planned. For
-                                // example, with RequireQty 10, BuildQty 4 and 2 already planned, a
-                                // package of 8 is cut to 4.
-                                if (item.RequireQty - item.BuildQty - soDetailDtlExist < shouldQty)//投料剩余数量小于本次提货数量
+                                // Remaining = BuildQty − already planned. For example, with
+                                // BuildQty 6 and 2 already planned, a package of 8 is cut to 4.
+                                if (item.BuildQty - soDetailDtlExist < shouldQty)//投料剩余数量小于本次提货数量
                                 {
-                                    shouldQty = item.RequireQty - item.BuildQty - soDetailDtlExist;//剩余数量作为本次提货数量 
+                                    shouldQty = item.BuildQty - soDetailDtlExist;//剩余数量作为本次提货数量 
                                 }
 
                                 // Nothing remains for this item, so this onhand yields no detail
