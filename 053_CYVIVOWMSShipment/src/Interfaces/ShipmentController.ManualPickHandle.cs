@@ -245,31 +245,30 @@ namespace CYVIVO.WMS.Shipment.Interfaces
                 var soNo = so.No;
                 Service.Resolve<PileController>().UpdatePiles(lpnList, soNo, BusinessType.整车发运);
 
-                // Everything above commits as one transaction. The ERP upload below queues its
-                // work inside the scope after Complete is called, and its query may run before the
-                // commit is visible.
+                // Everything above commits as one transaction when the scope is disposed. The ERP
+                // upload below starts only after that, so its query sees the committed state.
                 scope.Complete();
-
-                AsyncHelper.InvokeSafe(() =>
-                {
-                    var con = Service.Resolve<IErpUpload>();
-                    var b = con.GetErpIsUpLoad();
-                    if (b == true)
-                    {
-                        var soList1 = Query<ShippingOrder>().Where(s => s.Id == so.Id).ToList(loadOptions => loadOptions.LoadWithViewProperty());
-                        // Only goods-return orders flagged as received-bill returns, with
-                        // transaction code "库存退货", that are now in Picking state are uploaded.
-                        var soList2 = soList1.Where(s => s.OrderState == ShippingOrderState.Picking && s.OrderType == OrderType.GRSNORDER && s.IsRecBillReturn == true && s.TransactionCode == "库存退货").ToList();
-                        Service.Resolve<ShippingOrderUploadController>().ShippingSaveInvTransactionsToInf<ShippingOrder>(soList2, OrderType.GRSNORDER, 1);
-                    }
-                });
-
-                return new ManualPickRetData()
-                {
-                    CurrentSoAssignIds = soAssignList.Select(t => t.Id).ToList(),
-                    AllSoAssignIds = so.ShippingOrderAssignList.Select(t => t.Id).ToList(),
-                };
             }
+
+            AsyncHelper.InvokeSafe(() =>
+            {
+                var con = Service.Resolve<IErpUpload>();
+                var b = con.GetErpIsUpLoad();
+                if (b == true)
+                {
+                    var soList1 = Query<ShippingOrder>().Where(s => s.Id == so.Id).ToList(loadOptions => loadOptions.LoadWithViewProperty());
+                    // Only goods-return orders flagged as received-bill returns, with
+                    // transaction code "库存退货", that are now in Picking state are uploaded.
+                    var soList2 = soList1.Where(s => s.OrderState == ShippingOrderState.Picking && s.OrderType == OrderType.GRSNORDER && s.IsRecBillReturn == true && s.TransactionCode == "库存退货").ToList();
+                    Service.Resolve<ShippingOrderUploadController>().ShippingSaveInvTransactionsToInf<ShippingOrder>(soList2, OrderType.GRSNORDER, 1);
+                }
+            });
+
+            return new ManualPickRetData()
+            {
+                CurrentSoAssignIds = soAssignList.Select(t => t.Id).ToList(),
+                AllSoAssignIds = so.ShippingOrderAssignList.Select(t => t.Id).ToList(),
+            };
         }
 
 
