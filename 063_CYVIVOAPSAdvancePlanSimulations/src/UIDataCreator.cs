@@ -375,19 +375,17 @@ namespace CYVIVO.APS.AdvancePlan.Simulations
                     capacityDetailList = capacityDetailList.Where(x => x.Facility.ID == fa.ID).ToList();
 
                     List<PillarItemDetail> loadingDetailList = this.LoadingPool.GetData(cycle, faGroup.ProcessTechTypeId, faGroup.FactoryId, faGroup.ResourceGroupID);
-                    // The per-facility view keeps only locked-load details. With InLocked off,
-                    // CreateLoadingPillar sorts by the other detail types, so this list
-                    // contributes nothing to those buckets.
-                    loadingDetailList = loadingDetailList.Where(x => x.Facility.ID == fa.ID && x.DetailType == PillarItemType.已锁定负载).ToList();
+                    // The per-facility view keeps every loading detail of this facility;
+                    // CreateLoadingPillar then sorts them into the buckets of the display options.
+                    loadingDetailList = loadingDetailList.Where(x => x.Facility.ID == fa.ID).ToList();
                     PillarContainer container = new PillarContainer();
                     // Here too only loading is re-read on refresh. The refreshed loading data is
-                    // filtered by facility and by the locked-load type the same way the initial
-                    // build is.
+                    // filtered by facility the same way the initial build is.
                     container.OnDataForceRefresh += (data) =>
                     {
                         data.Clear();
                         List<PillarItemDetail> loadingDetail = this.LoadingPool.GetData(cycle, faGroup.ProcessTechTypeId, faGroup.FactoryId, faGroup.ResourceGroupID);
-                        loadingDetail = loadingDetail.Where(x => x.Facility.ID == fa.ID && x.DetailType == PillarItemType.已锁定负载).ToList();
+                        loadingDetail = loadingDetail.Where(x => x.Facility.ID == fa.ID).ToList();
                         var pillar1 = CreateCapacityPillar(capacityDetailList);
                         var pillar2 = CreateLoadingPillar(loadingDetail);
                         data.AddItem(pillar1);

@@ -2,12 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CYVIVO.APS.AdvancePlan.CapacityQuotas;
+using CYVIVO.APS.AdvancePlan.Simulations;
 using CYVIVO.APS.AdvancePlan.Simulations.ExceptionSearch;
 using CYVIVO.APS.AdvancePlan.Simulations.KpiParamSettings;
 using CYVIVO.APS.AdvancePlan.Simulations.Pool;
 using CYVIVO.APS.AdvancePlan.Simulations.VersionCompares;
 using CYVIVO.APS.Common.AdvancePlans;
+using CYVIVO.APS.Common.Calendars;
+using CYVIVO.APS.Common.Facilitys;
 using CYVIVO.APS.Common.Schedulings;
+using CYVIVO.Data.DbMigration;
 using CYVIVO.Domain;
 using Xunit;
 
@@ -15,7 +19,7 @@ namespace CYVIVO.Tests
 {
     /// <summary>
     /// 063 的高级计划模拟：等待工时指标跳过尚未排定的前工序；异常查询（延期、前后关系）跳过尚未排定的订单；
-    /// 按工厂设置的产能额度各归各工厂
+    /// 按工厂设置的产能额度各归各工厂；按资源展开的负载柱含该资源的全部负载
     /// </summary>
     [Collection("DataTests")]
     public class AdvancePlanSimulationTests
@@ -84,6 +88,31 @@ namespace CYVIVO.Tests
                 pool.GetCapacityQuota(factory2, group, tech, null, null)?.LoadDailyUpperHours,
                 pool.GetCapacityQuota(null, group, tech, null, null)?.LoadDailyUpperHours
             });
+        }
+
+        [Fact]
+        public void The_per_facility_view_shows_the_load_of_the_facility_when_locked_loads_are_not_split_out()
+        {
+            DbMigrationRunner.MigrateTables("master", DbMigrationRunner.GetMappedEntityTypes());
+            double factory = _key, techType = _key + 1, group = _key + 2;
+            var day = DateTime.Today;
+            var line = new Facility { ID = _key + 3, FacilityName = "一号线", FactoryID = factory, ProcessTechTypeId = techType, GroupID = group };
+            var creator = new UIDataCreator();
+            creator.FaPool.LoadingFacility(null);
+            var calendar = new CalendarPool(day, day);
+            creator.CapacityPool = new CapacityPool(calendar);
+            creator.LoadingPool = new LoadingPool(calendar);
+            creator.LoadingPool.Load(day, day, new List<Facility> { line });
+            // 计划员把 8 小时的负荷排到这条线上（锁定负载未单独显示）
+            var load = new APLoadingData { FacotryId = factory, ProcessTechTypeId = techType, ResourceGroupId = group, Amount = 8, ProcessSuggestStart = day.AddHours(8), ProcessSuggestEnd = day.AddHours(16),
+                LoadingDetails = new List<APLoadingDetail> { new APLoadingDetail { ResourceGroupId = group, LoadingDate = day, LoadingValue = 8, PlanAmount = 8 } } };
+            load.GenerateID();
+            creator.LoadingPool.AddLoadingData(load);
+
+            var rows = creator.GenerateFacilityPillarContainerRow(new List<DateCycle> { new DateCycle(day, day, DateCycleType.Day) },
+                new FacilityGroup { FactoryId = factory, ProcessTechTypeId = techType, ResourceGroupID = group, GroupDetailList = new List<Facility> { line } });
+
+            Assert.Equal(8d, Assert.Single(rows).Climax);
         }
     }
 }
