@@ -9,9 +9,9 @@ namespace CYVIVO.APS.Common.ShiftTypes
     public class ShiftTimeIntervalDetailProperty
     {
         /// <summary>
-        /// Extension list on ShiftType; the registered name keeps its leading space as written.
+        /// Extension list on ShiftType, registered under the name ShiftTimeIntervalList.
         /// </summary>
-        public static readonly ListProperty<EntityList<ShiftTimeInterval>> ShiftTimeIntervalListProperty = P<ShiftType>.RegisterExtensionList<EntityList<ShiftTimeInterval>>(" ShiftTimeIntervalList", typeof(ShiftTimeIntervalDetailProperty));
+        public static readonly ListProperty<EntityList<ShiftTimeInterval>> ShiftTimeIntervalListProperty = P<ShiftType>.RegisterExtensionList<EntityList<ShiftTimeInterval>>("ShiftTimeIntervalList", typeof(ShiftTimeIntervalDetailProperty));
 
         public static EntityList<ShiftTimeInterval> GetShiftTimeIntervalList(ShiftType me)
         {
