@@ -7,6 +7,8 @@ using CYVIVO.APS.Kitting.AlgorithmTemplates.Impl.Assigns;
 using CYVIVO.APS.Kitting.ItemBatchSettings;
 using CYVIVO.APS.Kitting.ItemBatchSettings.Models;
 using CYVIVO.APS.Kitting.ItemReplaces;
+using CYVIVO.APS.Kitting.MrpAssignReports;
+using CYVIVO.APS.Kitting.MrpAssignReports.Services;
 using CYVIVO.APS.Kitting.RealtimeInventorys;
 using CYVIVO.Domain;
 using Xunit;
@@ -15,7 +17,8 @@ namespace CYVIVO.Tests
 {
     /// <summary>
     /// 065 的齐套/MRP：批量补充按最大批量拆分（无批量配置、尾数追加且需求正好是整批）、
-    /// 专用供应按销售单号整段匹配、实时库存按库存类型查询、扩展属性为空（null）的替代清单判重
+    /// 专用供应按销售单号整段匹配、实时库存按库存类型查询、扩展属性为空（null）的替代清单判重、
+    /// 需求明细的每条供应分配各成一行
     /// </summary>
     [Collection("DataTests")]
     public class KittingMrpTests
@@ -101,6 +104,28 @@ namespace CYVIVO.Tests
             var exists = AppRuntime.Service.Resolve<ItemReplaceService>().IsExistsItemReplace(0, null, null, null, _itemId, null);
 
             Assert.True(exists);
+        }
+
+        [Fact]
+        public void A_demand_detail_covered_by_two_supplies_shows_each_supply_row_under_its_own_key()
+        {
+            PartTables.Migrate(typeof(MrpAssignDemand), typeof(MrpAssignDemandDetail), typeof(MrpAssignSupply), typeof(MrpSupplyDemandRelation));
+            var reportId = _itemId;
+            var demand = new MrpAssignDemand { MrpAssignReportId = reportId, ItemId = _itemId, DemandQty = 10, RequireDate = DateTime.Today };
+            var detail = new MrpAssignDemandDetail { MrpAssignReportId = reportId, ItemId = _itemId, DemandQty = 10, UnitQty = 1 };
+            demand.MrpAssignDemandDetailList.Add(detail);
+            RF.Save(demand);
+            foreach (var qty in new[] { 4m, 6m })
+            {
+                var supply = new MrpAssignSupply { MrpAssignReportId = reportId, ItemId = _itemId, AvailableQty = qty };
+                RF.Save(supply);
+                RF.Save(new MrpSupplyDemandRelation { MrpAssignReportId = reportId, MrpAssignDemandDetailId = detail.Id, MrpAssignSupplyId = supply.Id, SupplyQty = qty, DemandQty = qty, SupplyDate = DateTime.Today });
+            }
+
+            var rows = AppRuntime.Service.Resolve<MrpAssignReportService>().QueryDemandDetailDatas(reportId, demand.Id);
+
+            Assert.Equal(new[] { 4m, 6m }, rows.OrderBy(p => p.SupplyQty).Select(p => p.SupplyQty).ToArray());
+            Assert.Equal(2, rows.Select(p => p.Id).Distinct().Count());
         }
     }
 }
