@@ -36,10 +36,10 @@ namespace CYVIVO.APS.Simulations.KpiParamSettings
             var dicResTasks = new Dictionary<double, List<ProductionTask>>();
             foreach (var resID in dicResIDs)
             {
-                // Only plans starting at or after the simulation time are kept, and blocking plans
+                // Only plans ending after the simulation day starts are kept, and blocking plans
                 // count even when hidden. Every calculator therefore sees the same upcoming
                 // window.
-                var planList = sim.ProdTaskPool.GetResourceProductionTask(resID).Where(p => p.OperateType != DBOperateType.Delete && (p.IsVisible || p.Status == TaskPlanStatus.ProductionBlocking) && p.StartTime >= now).ToList();
+                var planList = sim.ProdTaskPool.GetResourceProductionTask(resID).Where(p => p.OperateType != DBOperateType.Delete && (p.IsVisible || p.Status == TaskPlanStatus.ProductionBlocking) && p.EndTime > now).ToList();
                 if (planList.Any())
                 {
                     // Resources with no qualifying plans are left out, so calculators never meet

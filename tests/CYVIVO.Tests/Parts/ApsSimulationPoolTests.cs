@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CYVIVO.APS.Common.KpiParamSettings.Models;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.ProcessTechOrders;
 using CYVIVO.APS.ProcessTechs;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.Scheduling.PlanTasks;
 using CYVIVO.APS.Simulations;
+using CYVIVO.APS.Simulations.KpiParamSettings;
 using CYVIVO.APS.Simulations.PlanManageViewModels;
 using CYVIVO.Data.DbMigration;
 using CYVIVO.DataPortal;
@@ -23,7 +25,7 @@ namespace CYVIVO.Tests
 {
     /// <summary>
     /// 067 的排程模拟：前一个模拟清掉共用的任务 BOM 池后，再载入的（计划导入用的）模拟仍取得计划明细的 BOM；
-    /// 同一设备上按扩展属性区分的几条工艺定额规则，各按自己的属性取得 SAM
+    /// 同一设备上按扩展属性区分的几条工艺定额规则，各按自己的属性取得 SAM；昨天开工、仍在进行的计划计入进行数指标
     /// </summary>
     [Collection("DataTests")]
     public class ApsSimulationPoolTests : IDisposable
@@ -126,6 +128,24 @@ namespace CYVIVO.Tests
             // 取“蓝”的任务，得到的是“蓝”那条规则的 20，而不是“红”那条的
             var blue = Assert.Single(sams);
             Assert.Equal((_line.Id, 20d), (blue.FacilityID, blue.SamValue));
+        }
+
+        [Fact]
+        public void A_plan_in_production_since_yesterday_counts_in_the_executing_plan_kpi()
+        {
+            NewLineAndStep();
+            var yesterday = DateTime.Today.AddDays(-1).AddHours(8);
+            var detail = SavePlans(("P" + _key, yesterday, yesterday.AddDays(2))).Values.Single();
+            var task = RF.Query<PlanTask>().Where(t => t.Id == detail.PlanTaskId).ToList().Single();
+            task.Status = TaskPlanStatus.Executing;
+            RF.Save(task);
+            var sim = new Simulation();
+            sim.SimpleLoadSimulation(DateTime.Today.AddDays(-3), DateTime.Today.AddDays(3), new List<double> { _shop.Id });
+            sim.KpiParamSettingInfos = new List<KpiParamSettingInfo> { new KpiParamSettingInfo { Caption = "[计划]进行数", KpiExecuteCode = typeof(GrantPlanQtyKpi).AssemblyQualifiedName } };
+
+            var kpis = new KpiManager().CalculateKpiParam(sim);
+
+            Assert.Equal("1", Assert.Single(kpis).Value);
         }
     }
 }
