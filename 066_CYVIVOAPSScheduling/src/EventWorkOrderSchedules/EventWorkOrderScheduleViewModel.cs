@@ -14,8 +14,8 @@ using CYVIVO.APS.CriticalEvents;
 namespace CYVIVO.APS.Scheduling.EventWorkOrderSchedules
 {
     /// <summary>
-    /// Read-only row built from a joined view, one per plan-task detail that has a key-event flow;
-    /// its Id is the plan-task detail Id, so the string key type must match that column.
+    /// Read-only row built from a joined view, one per plan-task detail that has a key-event flow and
+    /// node of that flow; its Id joins the plan-task detail Id and the node Id, so the key type is string.
     /// </summary>
     [Serializable]
     [CYVIVO.ObjectModel.Label("工单关键事件进度")]
@@ -320,7 +320,7 @@ namespace CYVIVO.APS.Scheduling.EventWorkOrderSchedules
             {
                 // Each join alias names the table that the projection parameters below refer to,
                 // in Select type order: planTaskDetail, task, techOrder, productOrder,
-                // processTech, wipRes, cEvent.
+                // processTech, wipRes, eventNode, cEvent.
                 return DB.Query<PlanTaskDetail>("planTaskDetail")
                           .LeftJoin<PlanTask>("task", (x, y) => x.PlanTaskId == y.Id)
                           .LeftJoin<ProcessTechOrder>("techOrder", (x, y) => x.ProcessTechTaskId == y.Id)
@@ -331,9 +331,9 @@ namespace CYVIVO.APS.Scheduling.EventWorkOrderSchedules
                           .LeftJoin<CriticalEventFlow>("flow", (x,y)=>x.CriticalEventFlowId==y.Id)
                           .LeftJoin<CriticalEventFlow, CriticalEventFlowNode>("eventNode", (x,y)=>x.Id==y.CriticalEventFlowId)
                           .LeftJoin<CriticalEventFlowNode,CriticalEvent >("event", (x,y)=>x.CriticalEventId==y.Id)
-                          .Select<PlanTask, ProcessTechOrder, ProductOrder, ProcessTech, WipResource,CriticalEvent >((planTaskDetail, task, techOrder, productOrder, processTech, wipRes, cEvent) => new
+                          .Select<PlanTask, ProcessTechOrder, ProductOrder, ProcessTech, WipResource, CriticalEventFlowNode, CriticalEvent >((planTaskDetail, task, techOrder, productOrder, processTech, wipRes, eventNode, cEvent) => new
                           {
-                              Id = planTaskDetail.Id,
+                              Id = planTaskDetail.Id + "_" + ((double?)eventNode.Id ?? 0),
                               Plan_Task_Detail_Id = planTaskDetail.Id,
                               Process_Tech_Task_Id = techOrder.Id,
                               Plan_Task_Id = task.Id,
