@@ -61,27 +61,27 @@ namespace CYVIVO.APS.Scheduling.ProduceScheduleReports
 
 		private bool ValidCountOfDatas(int top, ProduceScheduleReportCriteria criteria)
 		{
-			// The query is built here and stored for GetDatas. Plan view counts detail rows, while
-			// plan-and-order view counts distinct plan tasks.
+			// The query is built here and stored for GetDatas. Plan view counts distinct plan tasks,
+			// while plan-and-order view counts detail rows, as each gives one table row.
 			Query = AppRuntime.Service.Resolve<ProduceScheduleReportController>().UpdateQuerySentences(criteria);
 			if (criteria.DisplayDimension == DisplayDimension.InPlanWay)
 			{
-				return Query.Count() > top;
+				return Query.Select(p => p.PlanTaskId).Distinct().Count() > top;
 			}
 			else if (criteria.DisplayDimension == DisplayDimension.InPlanAndProcOrderWay)
 			{
-				return Query.Select(p => p.PlanTaskId).Distinct().Count() > top;
+				return Query.Count() > top;
 			}
 			return false;
 		}
 
 		private void GetDatas(ProduceScheduleReportCriteria criteria)
 		{
-			if (criteria.DisplayDimension == DisplayDimension.InPlanAndProcOrderWay)
+			if (criteria.DisplayDimension == DisplayDimension.InPlanWay)
 			{
 
-				// In plan-and-order view the query is rebuilt from the criteria instead of reusing
-				// the one built for counting.
+				// In plan view the query is rebuilt from the criteria instead of reusing the one
+				// built for counting.
 				Query = AppRuntime.Service.Resolve<ProduceScheduleReportController>().UpdateQuerySentences(criteria);
 			}
 			this.Datas = AppRuntime.Service.Resolve<ProduceScheduleReportController>().GetDatas(Query);
