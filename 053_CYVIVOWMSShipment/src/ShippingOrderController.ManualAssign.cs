@@ -43,6 +43,7 @@ namespace CYVIVO.WMS.Shipment
             {
                 so.ShippingOrderAssignList.Remove(t);
             });
+            assignDtls.ForEach(d => d.AssignQty = so.ShippingOrderAssignList.Where(a => a.ShippingOrderDetailId == d.Id && a.AssignQty > 0).Sum(a => a.AssignQty));
             // Package rows are merged per stock key with their quantities summed, then handled
             // smallest first. Two rows of 3 and 5 on the same location, lot and LPN become one
             // entry of 8.
@@ -62,7 +63,7 @@ namespace CYVIVO.WMS.Shipment
                 // Lines with more already assigned come first. A line counts if it still needs
                 // quantity, or if it has an assigned quantity and the same extended property as
                 // the package.
-                var dtlList = assignDtls.OrderByDescending(d => d.AssignQty).Where(d => d.AssignQty < d.ExpectQty || (!d.AssignQty.IsNullOrEmpty() && d.ItemExtProp.Equals(p.ItemExtProp))).ToList();   //相同特性的优先分配
+                var dtlList = assignDtls.OrderByDescending(d => d.AssignQty).Where(d => d.AssignQty < d.ExpectQty || (!d.AssignQty.IsNullOrEmpty() && Equals(d.ItemExtProp, p.ItemExtProp))).ToList();   //相同特性的优先分配
                 decimal assignQty = 0;
                 foreach (var d in dtlList)
                 {
@@ -91,8 +92,10 @@ namespace CYVIVO.WMS.Shipment
                         transQty = p.Qty;
                     }
                     assignQty += transQty;
-                    // The line's own AssignQty is not raised here. It is recalculated later in
-                    // HandlePkgAssignSoData from the assign records.
+                    // The line's AssignQty is raised here so the next package group sees what is
+                    // still open. It is recalculated later in HandlePkgAssignSoData from the assign
+                    // records.
+                    d.AssignQty += transQty;
                     soAssign = HandleManualAssignData(so, d, updateSoAssignIds, onhand, transQty);
                     //分配仓库库存库存commit
                     var soStockTrans = AddSoCollectData(so, d, soAssign, 1, employeeCode);
