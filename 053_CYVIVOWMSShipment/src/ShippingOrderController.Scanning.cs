@@ -135,8 +135,9 @@ namespace CYVIVO.WMS.Shipment
         private void SetShippingDetailPackQty(ShippingOrderDetail d, decimal dPickingQty, bool isAllowOut)
         {
             // The summed allocation may not exceed the ordered quantity minus the quantity already
-            // picked. Example: ordered 100, picked 70, so at most 30 more.
-            if (dPickingQty > d.ExpectQty - d.PickingQty + decimal.Zero)
+            // picked, plus the allowed over-ship quantity when over-shipping is allowed. Example:
+            // ordered 100, picked 70, so at most 30 more.
+            if (dPickingQty > d.ExpectQty - d.PickingQty + (isAllowOut ? AppRuntime.Service.Resolve<ShippingOrderService>().GetAllowOutQty(d.OrderType, d.ShippingWarehouseId, d.ItemId, d.ExpectQty) : decimal.Zero))
             {
                 throw new ValidationException("明细行[{0}]分配数汇总值需要小于等于明细的“订货数-拣货数+允许超发数".L10nFormat(d.LineNo));
             }
