@@ -101,10 +101,10 @@ namespace CYVIVO.WMS.Shipment
         /// <returns>出货订单</returns>
         public virtual EntityList<ShippingOrder> GetShippingSuiteOrders(List<double> shippingOrderIdList, EagerLoadOptions elo)
         {
-            // Details with picked quantity above zero, not of suite type (or with no type), are
-            // left-joined. The id filter still limits the result to the requested orders.
+            // Only orders with a detail of picked quantity above zero, not of suite type (or with
+            // no type), are returned.
             return shippingOrderIdList.SplitContains(ids => Query()
-                .LeftJoin<ShippingOrderDetail>((x, y) => x.Id == y.ShippingOrderId && y.PickingQty > 0
+                .Join<ShippingOrderDetail>((x, y) => x.Id == y.ShippingOrderId && y.PickingQty > 0
                     && (y.ProductType != ProductType.Suite || y.ProductType == null))
                 .Where(p => ids.Contains(p.Id))
                 .ToList(null, elo));
