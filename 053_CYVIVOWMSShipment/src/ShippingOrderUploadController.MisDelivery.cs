@@ -103,8 +103,9 @@ namespace CYVIVO.WMS.Shipment
             misDeliverySaveParam.F_evtatro_QTCRKDYWLX = new Number { FNumber = so.Transaction.Code };
 
             // Each dictionary entry becomes one ERP entry: FEntryID is the key, and the quantity
-            // is the sum over all its picks. Warehouse, BOM, lot and serials are taken from the
-            // first pick only. For example, picks of 3 and 2 under one key send FQty 5.
+            // is the sum over all its picks, with the serials of all its picks. Warehouse, BOM and
+            // lot are taken from the first pick only. For example, picks of 3 and 2 under one key
+            // send FQty 5.
             foreach (var item in assignDic)
             {
                 var assign = item.Value.First();
@@ -128,11 +129,10 @@ namespace CYVIVO.WMS.Shipment
                     subDto.FProduceDate = assign.PickingLot?.LotAtt01.ToString();
                 }
                 List<BaseSerialSubEntity> baseSerialSubEntities = new List<BaseSerialSubEntity>();
-                // Serial numbers are looked up by the first pick's AssignId, so serials stored
-                // under the other picks of the same entry are not sent.
-                if (CheckItemIsSnManage(assign.ItemId) && snDic.TryGetValue(assign.AssignId, out var fd1))
+                // Serial numbers are gathered from every pick of the entry by its AssignId.
+                if (CheckItemIsSnManage(assign.ItemId))
                 {
-                    foreach (var ssn in fd1)
+                    foreach (var ssn in item.Value.Where(a => snDic.ContainsKey(a.AssignId)).SelectMany(a => snDic[a.AssignId]))
                     {
                         var sn = new BaseSerialSubEntity { FSerialNo = ssn.SN };
                         baseSerialSubEntities.Add(sn);

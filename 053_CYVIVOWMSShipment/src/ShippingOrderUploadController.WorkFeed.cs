@@ -37,8 +37,8 @@ namespace CYVIVO.WMS.Shipment
                         // payload, so all assigns sharing one ERP entry are summed into a single
                         // line.
                         var assigns = shippingOrder.ShippingOrderAssignList.GroupBy(p => p.ErpKey).ToDictionary(s => s.Key, p => p.ToList());
-                        // Serial numbers are grouped by AssignId and looked up with each group's
-                        // first assign, so only that assign's serials reach the line.
+                        // Serial numbers are grouped by AssignId and looked up for every assign of
+                        // each group, so the line carries the serials of all its assigns.
                         Dictionary<string, List<ShippingOrderSn>> sns = AppRuntime.Service.Resolve<ShippingOrderService>().
                             GetShippingOrderSns(shippingOrder.Id).GroupBy(p => p.AssignId).ToDictionary(s => s.Key, p => p.ToList());
                         ErpUpLoadResult uploadResult = new ErpUpLoadResult();
@@ -244,7 +244,7 @@ namespace CYVIVO.WMS.Shipment
             foreach (var p in assignDic)
             {
                 // Item, warehouse, lot and BOM are taken from the first assign of each group; the
-                // other assigns only add to the quantity.
+                // other assigns add to the quantity and serials.
                 var assign = p.Value.First();
                 PickMtrlSaveDtl pickMtrlSaveDtl = new PickMtrlSaveDtl()
                 {
@@ -267,9 +267,9 @@ namespace CYVIVO.WMS.Shipment
                 List<BaseSerialSubEntity> serialSubEntities = new List<BaseSerialSubEntity>();
                 // Serials are added only for serial-managed items that have recorded serials;
                 // otherwise an empty list is sent.
-                if (CheckItemIsSnManage(assign.ItemId) && snDic.TryGetValue(assign.AssignId,out var sns))
+                if (CheckItemIsSnManage(assign.ItemId))
                 {
-                    foreach (var sn in sns)
+                    foreach (var sn in p.Value.Where(a => snDic.ContainsKey(a.AssignId)).SelectMany(a => snDic[a.AssignId]))
                     {
                         BaseSerialSubEntity baseSerialSubEntity = new BaseSerialSubEntity
                         {

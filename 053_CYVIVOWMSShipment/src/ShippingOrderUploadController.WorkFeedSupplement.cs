@@ -53,12 +53,12 @@ namespace CYVIVO.WMS.Shipment
                 dtl.FFeedReasonId = new Number { FNumber = dt?.AddItemReson };
 
                 var snList = new List<BaseSerialSubEntity>();
-                // Serial numbers are included only for serial-managed items, and only those
-                // recorded under the first assignment's AssignId. An empty list is sent when there
-                // are none.
-                if (CheckItemIsSnManage(assign.ItemId) && snDic.TryGetValue(assign.AssignId, out List<ShippingOrderSn> sns))
+                // Serial numbers are included only for serial-managed items, gathered from every
+                // assignment of the entry by its AssignId. An empty list is sent when there are
+                // none.
+                if (CheckItemIsSnManage(assign.ItemId))
                 {
-                    foreach (var sn in sns)
+                    foreach (var sn in list.Value.Where(a => snDic.ContainsKey(a.AssignId)).SelectMany(a => snDic[a.AssignId]))
                     {
                         var s = new BaseSerialSubEntity()
                         {

@@ -5,6 +5,7 @@ using CYVIVO.Common;
 using CYVIVO.DataPortal;
 using CYVIVO.Domain;
 using CYVIVO.Domain.Validation;
+using CYVIVO.Inventory.Transactions;
 using CYVIVO.Items;
 using CYVIVO.WMS.Common;
 using CYVIVO.WMS.Inspections;
@@ -26,7 +27,7 @@ namespace CYVIVO.Tests
 
         public ShipmentInterfaceTests()
         {
-            PartTables.Migrate(typeof(ShippingOrder), typeof(ShippingOrderDetail), typeof(ShippingOrderAssign), typeof(Item), typeof(PackingLabelEx), typeof(PackingLabelSn));
+            PartTables.Migrate(typeof(ShippingOrder), typeof(ShippingOrderDetail), typeof(ShippingOrderAssign), typeof(Item), typeof(PackingLabelEx), typeof(PackingLabelSn), typeof(ItemStockData), typeof(Transaction));
             AppRuntime.Principal = new DataPortalPrincipal(1, 1, "tester");
         }
 
@@ -102,6 +103,24 @@ namespace CYVIVO.Tests
 
             ctl.ValidateBeforePick(pick(SNState.InStorage));
             Assert.Throws<ValidationException>(() => ctl.ValidateBeforePick(pick(SNState.OutStorage)));
+        }
+
+        [Fact]
+        public void Saving_a_misc_delivery_entry_sends_the_serials_of_every_pick_under_it()
+        {
+            var item = NewItem();
+            var stock = AppRuntime.Service.Resolve<ItemExtController>().GetItemStockData(item.Id) ?? new ItemStockData { ItemId = item.Id };
+            stock.IsSnManage = true;
+            RF.Save(stock);
+            var transaction = new Transaction { Code = "T" + _key, Name = "T" + _key };
+            RF.Save(transaction);
+            var so = new ShippingOrder { No = "MD" + _key, TransactionId = transaction.Id };
+            var picks = new[] { "D1", "D2" }.Select(id => new ShippingOrderAssign { AssignId = id, ItemId = item.Id, ShippingQty = 1 }).ToList();
+            var sns = picks.ToDictionary(a => a.AssignId, a => new List<ShippingOrderSn> { new ShippingOrderSn { AssignId = a.AssignId, SN = a.AssignId + _key } });
+
+            var param = AppRuntime.Service.Resolve<ShippingOrderUploadController>().SaveMisDeliveryUpLoadParam(so, new Dictionary<string, List<ShippingOrderAssign>> { { "1", picks } }, sns);
+
+            Assert.Equal(new[] { "D1" + _key, "D2" + _key }, param.Model.FEntity.Single().FSerialSubEntity.Select(s => s.FSerialNo).ToArray());
         }
     }
 }
