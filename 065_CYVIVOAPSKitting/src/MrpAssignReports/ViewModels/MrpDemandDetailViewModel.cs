@@ -378,8 +378,6 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.ViewModels
                 // Row shape: one row per demand detail for each relation it has, or a single row
                 // if it has none. Id joins demand_detail.Id and relation.Id (0 without a
                 // relation), so a detail with two allocations gives two rows with their own Id.
-                // Mrp_Assign_Demand_Detail_Id is read through the relation (falling back to the
-                // detail) so that the detail's primary key column is not taken as the row key.
                 // Each anonymous member name is the property name split at capitals with
                 // underscores, e.g. ExpectKittingDate becomes
                 // Expect_Kitting_Date. Renaming a property therefore means renaming its member
@@ -395,7 +393,7 @@ namespace CYVIVO.APS.Kitting.MrpAssignReports.ViewModels
                     {
                         Id = demand_detail.Id + "_" + ((double?)relation.Id ?? 0),
                         Mrp_Assign_Demand_Id = demand_detail.MrpAssignDemandId,
-                        Mrp_Assign_Demand_Detail_Id = (double?)relation.MrpAssignDemandDetailId ?? demand_detail.Id,
+                        Mrp_Assign_Demand_Detail_Id = demand_detail.Id,
                         Item_Id = demand_detail.ItemId,
                         Item_Ext_Prop_Name = demand_detail.ItemExtPropName,
                         Unit_Qty = demand_detail.UnitQty,

@@ -188,7 +188,7 @@ namespace CYVIVO.Data
                     var table = new DataTable();
                     var ds = new DataSet { EnforceConstraints = false };
                     ds.Tables.Add(table);
-                    table.Load(reader);
+                    ReaderTableLoader.Load(table, reader);
                     return (IDataReader)new NullValueDataReader(table.CreateDataReader());
                 }
             });
@@ -211,7 +211,7 @@ namespace CYVIVO.Data
                     // 不加载约束，避免查询结果中的重复列引起异常
                     var ds = new DataSet { EnforceConstraints = false };
                     ds.Tables.Add(table);
-                    table.Load(reader);
+                    ReaderTableLoader.Load(table, reader);
                     ds.Tables.Remove(table);
                     return table;
                 }
@@ -240,6 +240,14 @@ namespace CYVIVO.Data
         {
             _ownConnection?.Dispose();
         }
+    }
+
+    /// <summary>
+    /// 把读取器读入内存表：只取列，不取源表的主键，联表结果中主键相同的多行各自保留
+    /// </summary>
+    internal sealed class ReaderTableLoader : DbDataAdapter
+    {
+        public static void Load(DataTable table, IDataReader reader) => new ReaderTableLoader().Fill(table, reader);
     }
 
     /// <summary>
