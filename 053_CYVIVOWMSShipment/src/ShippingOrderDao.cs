@@ -102,11 +102,12 @@ namespace CYVIVO.WMS.Shipment
         public virtual EntityList<ShippingOrder> GetShippingSuiteOrders(List<double> shippingOrderIdList, EagerLoadOptions elo)
         {
             // Only orders with a detail of picked quantity above zero, not of suite type (or with
-            // no type), are returned.
+            // no type), are returned, each once.
             return shippingOrderIdList.SplitContains(ids => Query()
                 .Join<ShippingOrderDetail>((x, y) => x.Id == y.ShippingOrderId && y.PickingQty > 0
                     && (y.ProductType != ProductType.Suite || y.ProductType == null))
                 .Where(p => ids.Contains(p.Id))
+                .Distinct()
                 .ToList(null, elo));
         }
 
