@@ -8,10 +8,9 @@ namespace CYVIVO.APS.Items
     public class NodeItemDetailProperty
     {
         /// <summary>
-        /// The registered name begins with a space; it is used as it stands, and any lookup by name
-        /// must match it exactly.
+        /// Extension list on ItemPlanEx, registered under the name NodeItemList.
         /// </summary>
-        public static readonly ListProperty<EntityList<ProcessTechRNodeItem>> NodeItemListProperty = P<ItemPlanEx>.RegisterExtensionList<EntityList<ProcessTechRNodeItem>>(" NodeItemList",typeof(NodeItemDetailProperty));
+        public static readonly ListProperty<EntityList<ProcessTechRNodeItem>> NodeItemListProperty = P<ItemPlanEx>.RegisterExtensionList<EntityList<ProcessTechRNodeItem>>("NodeItemList",typeof(NodeItemDetailProperty));
         public static EntityList<ProcessTechRNodeItem> GetNodeItemList(ItemPlanEx me)
         {
             return me.GetProperty(NodeItemListProperty);
