@@ -20,7 +20,8 @@ namespace CYVIVO.Tests
 {
     /// <summary>
     /// 066/067 的计划任务：已存的关键事件填上计划完成日再保存时，计划明细空着的关键事件完成期被算出；
-    /// 订单跟踪取工艺单的完成数量为其各计划任务之和，且只取所给工艺单；物料齐套回写只清所回写计划明细的 BOM
+    /// 订单跟踪取工艺单的完成数量为其各计划任务之和，且只取所给工艺单；物料齐套回写只清所回写计划明细的 BOM；
+    /// 两节点关键事件流程在工单关键事件进度里的两行 Id 各不相同
     /// </summary>
     [Collection("DataTests")]
     public class ApsPlanTaskTests
@@ -30,7 +31,8 @@ namespace CYVIVO.Tests
         public ApsPlanTaskTests()
         {
             PartTables.Migrate(typeof(DailySchedule), typeof(PlanTask), typeof(PlanTaskDetail), typeof(PlanTaskDetailBom), typeof(PlanTaskDetailBomSupply),
-                typeof(ProcessTechOrder), typeof(WipResource), typeof(Enterprise), typeof(EnterpriseLevel), typeof(EventWorkOrderSchedule));
+                typeof(ProcessTechOrder), typeof(WipResource), typeof(Enterprise), typeof(EnterpriseLevel), typeof(EventWorkOrderSchedule),
+                typeof(CriticalEventFlow), typeof(CriticalEventFlowNode), typeof(CriticalEvent));
         }
 
         private ProcessTechOrder NewStep(string code)
@@ -127,6 +129,29 @@ namespace CYVIVO.Tests
 
             Assert.Equal(1, RF.Query<PlanTaskDetailBom>().Where(p => p.PlanTaskDetailId == keptDetail.Id).Count());
             Assert.Equal(0, RF.Query<PlanTaskDetailBom>().Where(p => p.PlanTaskDetailId == replacedDetail.Id).Count());
+        }
+
+        [Fact]
+        public void Each_node_of_a_two_node_key_event_flow_gets_its_own_row_id_in_the_work_order_key_event_progress()
+        {
+            var step = NewStep("PT" + _key);
+            var task = NewTask(NewLine(), (step, 10m));
+            var detail = task.PlanTaskDetailList.Single();
+            var flow = new CriticalEventFlow { Code = "F" + _key, Name = "流程" + _key };
+            foreach (var no in new[] { 1, 2 })
+            {
+                var cEvent = new CriticalEvent { Code = "E" + no + _key, Name = "事件" + no + _key, OffsetTime = 1 };
+                RF.Save(cEvent);
+                flow.CriticalEventFlowNodeList.Add(new CriticalEventFlowNode { Code = "N" + no + _key, No = no, CriticalEventId = cEvent.Id });
+            }
+            RF.Save(flow);
+            detail.CriticalEventFlowId = flow.Id;
+            RF.Save(task);
+
+            var rows = AppRuntime.Service.Resolve<EventWorkOrderScheduleController>()
+                .GetEventWorkOrderScheduleList(new EventWorkOrderViewModelScheduleCriteria { PlanTaskDetailId = detail.Id });
+
+            Assert.Equal(2, rows.Select(r => r.Id).Distinct().Count());
         }
     }
 }
