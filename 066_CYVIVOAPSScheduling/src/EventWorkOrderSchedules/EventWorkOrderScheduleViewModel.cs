@@ -285,7 +285,7 @@ namespace CYVIVO.APS.Scheduling.EventWorkOrderSchedules
         #region CriticalEventName
         /// <summary>
         /// The flow is joined to all of its nodes, so a flow with N nodes yields N rows for one
-        /// detail, each with a different event code and name but the same Id.
+        /// detail, each with a different event code and name and an Id joined from the detail and node Ids.
         /// </summary>
         [Label("关键事件名称")]
         public static readonly Property<string> CriticalEventNameProperty = P<EventWorkOrderScheduleViewModel>.Register(e => e.CriticalEventName);
