@@ -421,7 +421,9 @@ namespace CYVIVO.Domain.Query
             _ctx.InlineValues = true;
             try
             {
-                var projection = this.Projection?.Select(kv => new KeyValuePair<string, string>(kv.Key, CYVIVO.MetaModel.EntityMeta.ToColumnName(kv.Value))).ToList();
+                // 成员名即列名（Item_Id → ITEM_ID）；驼峰名转为列名（ItemId → ITEM_ID），该列名已由带下划线的成员写出时保留原名
+                var projection = this.Projection?.Select(kv => new KeyValuePair<string, string>(kv.Key, !kv.Value.Contains('_') && this.Projection.Any(o => o.Value.Contains('_') && CYVIVO.MetaModel.EntityMeta.ToColumnName(o.Value) == CYVIVO.MetaModel.EntityMeta.ToColumnName(kv.Value))
+                    ? kv.Value : CYVIVO.MetaModel.EntityMeta.ToColumnName(kv.Value))).ToList();
                 var sql = this.BuildSelect(projection, null);
                 if (_ctx.Parameters.Count == 0) return sql;
                 // 已作为参数的值写回为字面量（从后往前，避免 @p1 与 @p10 混淆）
