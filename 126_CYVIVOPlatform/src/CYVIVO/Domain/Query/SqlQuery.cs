@@ -201,6 +201,10 @@ namespace CYVIVO.Domain.Query
             right.Left = left;
             this.Bind(condition, left, right);
             var on = _translator.Predicate(condition.Body);
+            // 条件中经已有的表导航加入的引用表须连接在新表之前（经新表导航的留在其后）
+            var aliases = new HashSet<string> { right.Alias };
+            foreach (var t in _ctx.Tables.SkipWhile(t => t != right).Skip(1).Where(t => t.NavigationKey != null && !(aliases.Contains(t.NavigationKey.Substring(0, t.NavigationKey.IndexOf('.'))) && aliases.Add(t.Alias))).ToList())
+            { _ctx.Tables.Remove(t); _ctx.Tables.Insert(_ctx.Tables.IndexOf(right), t); }
             var phantom = PhantomCondition(right);
             right.JoinCondition = phantom == null ? on : "(" + on + ") AND " + phantom;
         }
