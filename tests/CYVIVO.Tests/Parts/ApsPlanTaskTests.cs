@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using CYVIVO.APS.Common.Schedulings;
 using CYVIVO.APS.CriticalEvents;
@@ -17,6 +18,7 @@ using CYVIVO.Resources.WipResources;
 using CYVIVO.APS.ProcessTechRoutes;
 using CYVIVO.APS.ProductionOrders;
 using CYVIVO.APS.Scheduling.ProduceScheduleReports;
+using CYVIVO.APS.Scheduling.ProduceScheduleReports.Enums;
 using CYVIVO.CSM.Customers;
 using CYVIVO.DataPortal;
 using CYVIVO.Resources.Employees;
@@ -28,7 +30,8 @@ namespace CYVIVO.Tests
     /// <summary>
     /// 066/067 的计划任务：已存的关键事件填上计划完成日再保存时，计划明细空着的关键事件完成期被算出；
     /// 订单跟踪取工艺单的完成数量为其各计划任务之和，且只取所给工艺单；物料齐套回写只清所回写计划明细的 BOM；
-    /// 两节点关键事件流程在工单关键事件进度里的两行 Id 各不相同；生产排程报表列出用户可见工厂的计划任务及其完成数
+    /// 两节点关键事件流程在工单关键事件进度里的两行 Id 各不相同；生产排程报表列出用户可见工厂的计划任务及其完成数，
+    /// 计划视图下有两条明细的计划任务按一行计入行数上限
     /// </summary>
     [Collection("DataTests")]
     public class ApsPlanTaskTests
@@ -187,6 +190,38 @@ namespace CYVIVO.Tests
                 var controller = AppRuntime.Service.Resolve<ProduceScheduleReportController>();
                 var rows = controller.GetDatas(controller.UpdateQuerySentences(new ProduceScheduleReportCriteria { PlanNo = "PN" + _key }));
                 Assert.Equal(4m, Assert.Single(rows).CompleteQty);
+            }
+            finally { AppRuntime.Principal = old; }
+        }
+
+        [Fact]
+        public void The_plan_view_of_the_produce_schedule_report_counts_a_plan_task_with_two_details_as_one_row_against_the_limit()
+        {
+            PartTables.Migrate(typeof(ProductOrder), typeof(ProcessTech), typeof(ProcessTechType), typeof(Customer), typeof(ProcessTechRoute), typeof(CriticalEventFlow), typeof(EmployeeEnterprise));
+            var type = new ProcessTechType { Code = _key, Name = "簇绒" };
+            RF.Save(type);
+            var tech = new ProcessTech { Code = _key, Name = "簇绒", ProcessTechTypeId = type.Id };
+            RF.Save(tech);
+            var order = new ProductOrder { Code = _key, Qty = 10, Priority = 1, ItemId = 1, RequireDelivery = DateTime.Today.AddDays(7), PromiseDelivery = DateTime.Today.AddDays(7) };
+            RF.Save(order);
+            var step = new ProcessTechOrder { Code = "PT" + _key, Qty = 10, ProductOrderId = order.Id, ProcessTechId = tech.Id, ProcessTechItemId = 1, OrderState = ProcessTechOrderState.UNARRANGE };
+            RF.Save(step);
+            var other = new ProcessTechOrder { Code = "PO" + _key, Qty = 10, ProductOrderId = order.Id, ProcessTechId = tech.Id, ProcessTechItemId = 1, OrderState = ProcessTechOrderState.UNARRANGE };
+            RF.Save(other);
+            var line = NewLine();
+            DB.Update<WipResource>().Set(r => r.FactoryId, line.WorkShopId).Where(r => r.Id == line.Id).Execute();
+            NewTask(line, (step, 6m), (other, 4m));
+            var employeeId = (double)new Random().Next(1_000_000, 9_000_000);
+            RF.Save(new EmployeeEnterprise { EmployeeId = employeeId, EnterpriseId = line.WorkShopId.Value });
+
+            var old = AppRuntime.Principal;
+            AppRuntime.Principal = new DataPortalPrincipal(employeeId, 1, "tester");
+            try
+            {
+                var table = AppRuntime.Service.Resolve<ProduceScheduleReportController>()
+                    .GetPSReportTable(new ProduceScheduleReportCriteria { PlanNo = "PN" + _key, DisplayDimension = DisplayDimension.InPlanWay }, 1);
+                Assert.NotNull(table);
+                Assert.Single(table.Rows.Cast<DataRow>());
             }
             finally { AppRuntime.Principal = old; }
         }
