@@ -243,7 +243,7 @@ namespace CYVIVO.MES.LawnWorkOrders
                         if (lawnProdBatches.Count > 0)
                         {
                             //处理一下组件数据（合并（ItemId,Lot)相同的数据）
-                            var groupBatch = lawnBatch.GroupBy(x => (x.ItemId, x.Lot));
+                            var groupBatch = lawnProdBatches.GroupBy(x => (x.ItemId, x.Lot));
                             //循环每个组件，创建工单份额明细
                             foreach (var item in groupBatch)
                             {
@@ -278,6 +278,13 @@ namespace CYVIVO.MES.LawnWorkOrders
 
                     }
 
+                    //按组件和批次创建工单份额，明细随份额保存
+                    foreach (var group in workShareDetailList.GroupBy(p => (p.ItemId, p.BatchNo)))
+                    {
+                        var hybridWorkShare = new HybridWorkShare { OverProductionNo = productionNote.OverProductionNo, ItemId = group.Key.ItemId, BatchNo = group.Key.BatchNo, WorkShareState = WorkShareState.New, ApprovalState = ApprovalState.PendingReview };
+                        hybridWorkShare.WorkShareDetailList.AddRange(group);
+                        RepositoryFactory.Save(hybridWorkShare);
+                    }
                 }
             }
 

@@ -98,6 +98,29 @@ namespace CYVIVO.Tests
         }
 
         [Fact]
+        public void A_tufting_notes_hybrid_work_share_is_saved_with_one_share_for_each_lot_of_its_yarn()
+        {
+            var yarn = NewItem("S000003", "Y");
+            var other = NewItem("G" + _tag, "O");
+            var wo = new MesWorkOrder { No = "WO" + _tag, ProductId = yarn.Id, State = WorkOrderState.Produce, PlanQty = 100, OrderQty = 100, FactoryId = 11, WorkShopId = 12, IsNotTriggerSumbit = true };
+            RF.Save(wo);
+            RF.Save(new WorkOrderBom { WorkOrderId = wo.Id, ItemId = yarn.Id, RequireQty = 100, ErpKey = "KY" + _tag });
+            var process = DB.Query<Process>().Where(p => p.Name == "簇绒").FirstOrDefault() ?? new Process { Code = "CRH" + _tag, Name = "簇绒", PrimaryName = ProcessNameEnum.Tufting };
+            if (process.IsNew) RF.Save(process);
+            var note = new ProductionNote { No = "PN-" + _tag + "H", State = ProdNoteState.New, ProcessId = process.Id, OverProductionNo = "OPH" + _tag };
+            RF.Save(note);
+            RF.Save(new LawnWOProdNote { ProductionNoteId = note.Id, LawnWorkOrderId = wo.Id });
+            RF.Save(new ProductNoteBatch { ProductionNoteId = note.Id, ItemId = yarn.Id, Lot = "LY" });
+            RF.Save(new ProductNoteBatch { ProductionNoteId = note.Id, ItemId = other.Id, Lot = "LO" });
+
+            AppRuntime.Service.Resolve<LawnProdNoteController>().CreateHybridWorkShare(RF.GetById<ProductionNote>(note.Id, new EagerLoadOptions().LoadWithViewProperty()));
+
+            var share = Assert.Single(DB.Query<HybridWorkShare>().Where(p => p.OverProductionNo == note.OverProductionNo).ToList());
+            Assert.Equal("LY", share.BatchNo);
+            Assert.Equal("LY", Assert.Single(share.WorkShareDetailList).BatchNo);
+        }
+
+        [Fact]
         public void A_closed_work_share_refuses_cancelling_its_audit()
         {
             var closed = new HybridWorkShare { OverProductionNo = "OPC" + _tag, BatchNo = "B1", ApprovalState = ApprovalState.Close };
