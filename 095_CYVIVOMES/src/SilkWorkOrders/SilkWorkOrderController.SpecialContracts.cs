@@ -156,12 +156,12 @@ namespace CYVIVO.MES.SilkWorkOrders
             #endregion
 
             // Writes all three fields even when no special contract was found, so a B-controlled
-            // note with no reviews ends with HasSpclContract=No, SpecialContract=null and Remark
-            // cleared to "". The old remark is only kept when at least one review exists.
+            // note with no reviews ends with HasSpclContract=No and SpecialContract=null, and
+            // keeps its old remark unchanged.
             DB.Update<ProductionNote>()
                 .Set(p => p.HasSpclContract, hasSpclContract)
                 .Set(p => p.SpecialContract, seqNo)
-                .Set(p => p.Remark, remark.IsNotEmpty() ? remark.Trim(',') : "")
+                .Set(p => p.Remark, remark.IsNotEmpty() ? remark.Trim(',') : productionNote.Remark)
                 .Where(p => p.Id == productionNoteId)
                 .Execute();
         }

@@ -24,7 +24,7 @@ namespace CYVIVO.Tests
 {
     /// <summary>
     /// 095 草丝称重（没有皮重的标签按毛重计净重），排除很多通知单后的生产状态单据分页，工艺卡批量驳回（状态混杂时整批拒绝），
-    /// 工单引用工艺路线版本的次数（新建时加一，修改不再加）
+    /// 工单引用工艺路线版本的次数（新建时加一，修改不再加），绑定特殊合同评审（没有评审时保留原备注）
     /// </summary>
     [Collection("DataTests")]
     public class SilkWeighAndWorkOrderTests : IDisposable
@@ -35,7 +35,7 @@ namespace CYVIVO.Tests
         public SilkWeighAndWorkOrderTests()
         {
             PartTables.Migrate(typeof(ItemLabel), typeof(ProductionNote), typeof(SilkWOProdNote), typeof(SilkWorkOrder), typeof(MesWorkOrder), typeof(Process),
-                typeof(StandardCraftCard), typeof(RoutingVersion),
+                typeof(StandardCraftCard), typeof(RoutingVersion), typeof(CYVIVO.MES.ProductionSchedulings.SchedulingBase),
                 // 保存物料时其他部件的提交处理写入的表
                 typeof(CYVIVO.Elec.Core.Electronics.ItemElectronics), typeof(CYVIVO.Elec.Core.Items.PcbItemProperty), typeof(ItemStorage), typeof(ItemStockData), typeof(CYVIVO.WMS.ItemBatchProgram));
             AppRuntime.Principal = new DataPortalPrincipal(new LoginUser { Id = 3, EmployeeId = 1, Code = "api", Name = "接口用户" });
@@ -128,6 +128,26 @@ namespace CYVIVO.Tests
             RF.Save(workOrder);
 
             Assert.Equal(1, RF.GetById<RoutingVersion>(version.Id).RefTimes);
+        }
+
+        [Fact]
+        public void Binding_special_contracts_without_any_review_keeps_the_note_remark()
+        {
+            var item = NewItem();
+            item.MrpPerson = "B01";
+            RF.Save(item);
+            var workOrder = new SilkWorkOrder { No = "W" + _tag, OrderQty = 3, PlanQty = 3, FactoryId = 11, WorkShopId = 12, ProductId = item.Id, IsNotTriggerSumbit = true };
+            RF.Save(workOrder);
+            var productionNote = new ProductionNote { No = "PN-" + _tag, State = ProdNoteState.Sended, ProcessId = NewProcess().Id, MachineId = 21, Remark = "客户加急" };
+            RF.Save(productionNote);
+            var silkNote = new SilkWOProdNote { ProductionNoteId = productionNote.Id, WorkOrderId = workOrder.Id };
+            RF.Save(silkNote);
+
+            AppRuntime.Service.Resolve<SilkWorkOrderController>().BindingSpecialContract(silkNote.Id);
+
+            var note = RF.GetById<ProductionNote>(productionNote.Id);
+            Assert.Equal(SpclContractEnum.No, note.HasSpclContract);
+            Assert.Equal("客户加急", note.Remark);
         }
     }
 }
