@@ -1070,7 +1070,7 @@ namespace CYVIVO.MES.WorkOrders
                 workOrder.RoutingProcessList.Clear();
                 UpdateRoutingProcessList(workOrder, layout);
                 //生产工艺路线 Activity=ProductUid
-                CreateProductRouting(workOrder.Id, workOrder.Layout.Layout);
+                CreateProductRouting(workOrder.Id, layout);
 
                 workOrder.Layout.Layout = layout;
 
