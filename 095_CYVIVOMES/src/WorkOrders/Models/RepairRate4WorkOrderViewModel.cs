@@ -50,15 +50,15 @@ namespace CYVIVO.MES.WorkOrders.Models
         /// <summary>
         /// 维修率机型模型
         /// </summary>
-        public static readonly RefEntityProperty<RepairRate4WorkOrderViewModel> RepairRate4ModelViewModelProperty = P<RepairRate4WorkOrderViewModel>.RegisterRef<RepairRate4WorkOrderViewModel>(e => e.RepairRate4ModelViewModel, RepairRate4ModelViewModelIdProperty);
+        public static readonly RefEntityProperty<RepairRate4ModelViewModel> RepairRate4ModelViewModelProperty = P<RepairRate4WorkOrderViewModel>.RegisterRef<RepairRate4ModelViewModel>(e => e.RepairRate4ModelViewModel, RepairRate4ModelViewModelIdProperty);
         /// <summary>
         /// 维修率机型模型
         /// </summary>
-        public RepairRate4WorkOrderViewModel RepairRate4ModelViewModel
+        public RepairRate4ModelViewModel RepairRate4ModelViewModel
         {
         	// The reference is resolved through RepairRate4ModelViewModelIdProperty, so setting
         	// this entity and setting the id both change the same link.
-        	get{return  GetRefEntity<RepairRate4WorkOrderViewModel>(RepairRate4ModelViewModelProperty);}
+        	get{return  GetRefEntity<RepairRate4ModelViewModel>(RepairRate4ModelViewModelProperty);}
         	set{SetRefEntity(RepairRate4ModelViewModelProperty, value);}
         }
         /// <summary>
