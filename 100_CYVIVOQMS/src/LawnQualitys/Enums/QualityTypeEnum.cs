@@ -21,10 +21,10 @@ namespace CYVIVO.QMS.LawnQualitys.Enums
         [Label("客诉赔偿")]
         [Category("CustomerComplaintsAmount")]
         CustomerComplaintsAmount,
-        [Label("客户当年生产赔偿")]
+        [Label("客户往年生产赔偿")]
         [Category("CustomerPastComplaintsAmount")]
         CustomerPastComplaintsAmount,
-        [Label("客户往年生产赔偿")]
+        [Label("客户当年生产赔偿")]
         [Category("CustomerNowComplaintsAmount")]
         CustomerNowComplaintsAmount
     }
