@@ -78,27 +78,30 @@ namespace CYVIVO.QMS.Common
         {
             EntityList<Employee> employeesWh = null;
             EntityList<Employee> employeesFac = null;
-            // With only one id given, only that list is fetched and returned as is.
+            // With only one id given, only that list is fetched and returned as is. With both, each
+            // list is fetched whole and the intersection is paged below.
+            var listPaging = warehouseId != null && factoryId != null ? null : pagingInfo;
             if (warehouseId != null)
             {
-                employeesWh = Resolve<WarehouseController>().GetEmployeesByWarehouse(warehouseId, keyword, pagingInfo, eagerLoadOptions);
+                employeesWh = Resolve<WarehouseController>().GetEmployeesByWarehouse(warehouseId, keyword, listPaging, eagerLoadOptions);
             }
             if (factoryId != null)
             {
-                employeesFac = Resolve<EmployeeController>().GetEmployeesByFactoryAuth(factoryId, keyword, pagingInfo, eagerLoadOptions);
+                employeesFac = Resolve<EmployeeController>().GetEmployeesByFactoryAuth(factoryId, keyword, listPaging, eagerLoadOptions);
             }
             // With neither id, all employees are returned, filtered by keyword and paged.
             if (warehouseId == null && factoryId == null) return Resolve<EmployeeController>().GetEmployees(null, pagingInfo, keyword);
             if (warehouseId == null) return employeesFac;
             if (factoryId == null) return employeesWh;
 
-            // Both given: only employees authorised for both warehouse and factory are kept. With
-            // paging, each list is already one page, so the intersection covers only those pages.
-            var intersection = employeesWh.Where(w => employeesFac.Any(f=> f.Id == w.Id)).AsEntityList();
-            // Total count is reset to the intersection size so paging shows the filtered count,
+            // Both given: only employees authorised for both warehouse and factory are kept, then
+            // the requested page is taken from the whole intersection.
+            var intersection = employeesWh.Where(w => employeesFac.Any(f=> f.Id == w.Id)).ToList();
+            var page = (PagingInfo.IsNullOrEmpty(pagingInfo) ? intersection : intersection.Skip((int)pagingInfo.Skip).Take(pagingInfo.PageSize)).AsEntityList();
+            // Total count is the intersection size so paging shows the filtered count,
             // not either source total.
-            intersection.SetTotalCount(intersection.Count);
-            return intersection;
+            page.SetTotalCount(intersection.Count);
+            return page;
         }
     }
 }
