@@ -28,7 +28,7 @@ namespace CYVIVO.QMS.Interface
             {
                 return null;
             }
-            return false;
+            return curvedCheckAgain.InspectionStatus == InspectionStatusEnum.Inspectioned;
         }
 
         /// <summary>
