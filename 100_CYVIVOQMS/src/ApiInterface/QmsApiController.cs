@@ -191,9 +191,8 @@ namespace CYVIVO.QMS.ApiInterface
             }
 
             apiResult.WorkShopList = workShopInfoList;
-            // This count uses the same level and organisation conditions as GetEnterprises but has
-            // no keyword filter.
-            apiResult.TotalCount = this.Query<WorkShop>().Where(p => p.Level.Type == EnterpriseType.WorkShop && (p.InvOrgId == 0 || p.InvOrgId == AppRuntime.InvOrg)).Count();
+            // TotalCount comes from the entity list, so it counts every workshop the keyword keeps.
+            apiResult.TotalCount = items.TotalCount;
 
             return apiResult;
         }
@@ -229,8 +228,8 @@ namespace CYVIVO.QMS.ApiInterface
             }
 
             apiResult.CustomerList = customerInfoList;
-            // This counts all enabled customers and applies no keyword filter.
-            apiResult.TotalCount = this.Query<Customer>().Where(p => p.State == State.Enable).Count();
+            // TotalCount comes from the entity list, so it counts every enabled customer the keyword keeps.
+            apiResult.TotalCount = items.TotalCount;
 
             return apiResult;
         }
