@@ -26,15 +26,15 @@ namespace CYVIVO.MES.LoadItems
     public enum DeductItemConsumeType
     {
         /// <summary>
-        /// 推式
-        /// </summary>
-        [Label("推式")]
-        Pull = 10,
-
-        /// <summary>
         /// 拉式
         /// </summary>
         [Label("拉式")]
+        Pull = 10,
+
+        /// <summary>
+        /// 推式
+        /// </summary>
+        [Label("推式")]
         Push = 20
     }
 
