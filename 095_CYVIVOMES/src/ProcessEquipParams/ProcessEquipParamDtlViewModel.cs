@@ -23,7 +23,7 @@ namespace CYVIVO.MES.ProcessEquipParams
     [Serializable]
     [ChildEntity]
     [Label("工序设备参数视图")]
-    public class ProcessEquipParamDtlViewModel : Entity<Double>
+    public class ProcessEquipParamDtlViewModel : Entity<string>
     {
         #region 属性定义
         
@@ -213,7 +213,9 @@ namespace CYVIVO.MES.ProcessEquipParams
                 LeftJoin<Enterprise, WipResource>((i, j) => i.Code == j.Code).
                 Select<EquipModel, EquipAccount, EquipModelParam, WipResource, EquipAccountEnterprise>((p, equipModel, equipAccount, param, wip, ent) => new
                 {
-                    Id = p.Id,
+                    // One row per step account, enterprise link and model parameter, so the Id
+                    // joins all three.
+                    Id = p.Id + "_" + ent.Id + "_" + ((double?)param.Id ?? 0),
                     Process_Step_Id = p.ProcessStepDurationId,
                     Equip_Model_Id = equipModel.Id,
                     Equip_Account_Id = equipAccount.Id,
