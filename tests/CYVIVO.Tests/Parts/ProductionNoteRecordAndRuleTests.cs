@@ -2,6 +2,9 @@ using System;
 using System.Data;
 using System.Linq;
 using CYVIVO.Common.ImportHelper;
+using CYVIVO.Core.Inspections;
+using CYVIVO.Core.Processs;
+using CYVIVO.Core.Processs.Enums;
 using CYVIVO.CSM.Customers;
 using CYVIVO.DataPortal;
 using CYVIVO.Domain;
@@ -9,6 +12,7 @@ using CYVIVO.MES.ProductionDesigns;
 using CYVIVO.MES.ProductionDesigns.ImportProductionDesign;
 using CYVIVO.MES.ProductionNotes;
 using CYVIVO.MES.ProductionNotes.Enum;
+using CYVIVO.MES.ProductionNotes.ProductLots;
 using CYVIVO.MES.ProductionNotes.Silks;
 using CYVIVO.MES.ProductionSchedulings;
 using CYVIVO.MES.SilkWorkOrders;
@@ -145,6 +149,23 @@ namespace CYVIVO.Tests
             Assert.Equal("YB0001-YB0003", volume.VolumeNo);
             Assert.Equal(1m, volume.StartBoxNum);
             Assert.Equal(3m, volume.EndBoxNum);
+        }
+
+        [Fact]
+        public void Repeating_an_empty_control_inspection_without_colour_keeps_the_one_lot_of_its_source()
+        {
+            PartTables.Migrate(typeof(ProductLot));
+            var process = new Process { Code = "P-" + _tag, Name = "去丝" + _tag, PrimaryName = ProcessNameEnum.QuSi };
+            RF.Save(process);
+            var note = new ProductionNote { No = "PN-" + _tag, State = ProdNoteState.Producing, NoteType = ProdNoteType.Silk, ProcessId = process.Id };
+            RF.Save(note);
+            var sourceNo = "KC-" + _tag;
+            RF.Save(new ProductLot { ProductionNoteId = note.Id, SourceNo = sourceNo, InspectionType = InspectionType.KongChanJianYanDan, ColorMother = "WBW", Lot = "S" + _tag });
+
+            AppRuntime.Service.Resolve<ProductLotController>().CreateData(note.Id, "", null, sourceNo, "A", inspectionType: InspectionType.KongChanJianYanDan);
+
+            var lot = Assert.Single(RF.Query<ProductLot>().Where(p => p.SourceNo == sourceNo).ToList());
+            Assert.Equal("WBW", lot.ColorMother);
         }
     }
 }

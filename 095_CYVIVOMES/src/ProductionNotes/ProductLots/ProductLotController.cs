@@ -685,15 +685,14 @@ namespace CYVIVO.MES.ProductionNotes.ProductLots
                         {
                             var oldLot = this.Query<ProductLot>().Where(p => p.SourceNo == sourceNo && p.InspectionType == InspectionType.KongChanJianYanDan).FirstOrDefault();
                             // For KongChanJianYanDan an existing lot is updated only when a colour
-                            // masterbatch is passed. When it is not passed, even an existing lot
-                            // leads to the else branch, which creates an additional lot.
+                            // masterbatch is passed; a new lot is created only when none exists yet.
                             if (oldLot != null && !colorMother.IsNullOrEmpty())
                             {
                                 oldLot.MixedBatchScheme = mixedBatchScheme;
                                 oldLot.ColorMother = colorMother;
                                 RepositoryFactory.Save(oldLot);
                             }
-                            else
+                            else if (oldLot == null)
                             {
                                 var dbTimenow = RepositoryFactory.Find<ProductLot>().GetDbTime();
                                 var workOrder = this.Resolve<ProductionNoteController>().GetWorkOrderBySilk(productionNoteId);
