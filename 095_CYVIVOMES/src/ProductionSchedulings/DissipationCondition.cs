@@ -206,15 +206,15 @@ namespace CYVIVO.MES.ProductionSchedulings
         /// 变量名称属性
         /// </summary>
         [Label("变量名称")]
-        public static readonly Property<string> VariableNameProperty = P<DissipationCondition>.RegisterView(e => e.VariableName,p=>p.Dissipation.Variable);
+        public static readonly Property<string> VariableNameProperty = P<DissipationCondition>.RegisterView(e => e.VariableName,p=>p.Dissipation.VariableName);
 
         /// <summary>
         /// 变量名称
         /// </summary>
         public string VariableName
         {
-            // Read-only view of the referenced Dissipation's Variable, so it always shows the
-            // current value there, while the stored Variable only matches it as of the last save.
+            // Read-only view of the referenced Dissipation's VariableName, so it always shows the
+            // current name there, while the stored Variable only matches it as of the last save.
             get { return GetProperty(VariableNameProperty); }
         }
     }
